@@ -1,0 +1,11 @@
+namespace AppCommon.Controls {
+    using Xamarin.Forms;
+
+    /// <summary>
+    /// Label subclass with no members of its own.
+    /// </summary>
+    public class LongLabel : Label {
+        public LongLabel() {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using Xamarin.Forms;
+using System.Reactive.Disposables;
+
+namespace AppCommon
+{
+}

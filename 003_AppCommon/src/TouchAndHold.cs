@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using System.Reactive.Disposables;
+
+namespace AppCommon
+{
+}

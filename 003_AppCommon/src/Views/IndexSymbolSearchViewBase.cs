@@ -1,0 +1,24 @@
+using Xamarin.Forms;
+
+using MELSALIN.Model;
+
+namespace AppCommon.Views {
+
+  public abstract class IndexSymbolSearchViewBase : ContentView {
+
+    protected IndexSymbolSearchViewBase() {
+    }
+
+    /// <summary>
+    /// Runs the cell's command, then clears the selection so the same cell can be chosen again.
+    /// </summary>
+    protected void ItemSelected(object sender, SelectedItemChangedEventArgs e) {
+      if (e.SelectedItem != null) {
+        var vm = e.SelectedItem as IndexSymbolSearchCellVM;
+        vm.DoCmd.Execute(null);
+      }
+      ((ListView)sender).SelectedItem = null;
+    }
+  }
+
+}

@@ -1,0 +1,29 @@
+using System.Collections.Concurrent;
+using MELSALIN.Common;
+using MELSALIN.Common.MessageService;
+using MELSALIN.Common.MessageService.Messages;
+using System.Reactive.Subjects;
+using System.Reactive.Linq;
+using System.Reactive.Concurrency;
+using System.Reactive;
+using Xamarin.Forms;
+using MELSALIN.Model;
+using MELSALIN.Model.Core;
+using Xamarin.Forms.PlatformConfiguration;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Microsoft.FSharp.Core;
+using MenuHeaderStyle = MELSALIN.Model.MenuHeaderStyle;
+
+
+namespace AppCommon.Views
+{
+    public partial class MvxVCont3 : ContentView
+    {
+        /// <summary>
+        /// InitializeComponent is not called here, so the XAML placeholder is never loaded.
+        /// </summary>
+        public MvxVCont3()
+        {
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using static MELSALIN.Common.Log;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+
+using System.Windows;
+
+using Newtonsoft.Json.Linq;
+
+using MELSALIN.Common;
+using MELSALIN.Model;
+using MELSALIN.Model.Core;
+using MELSALIN.Common.CommonUtil;
+using MELSALIN.Model.RestUtil;
+using static MELSALIN.Model.JsonParseUtil;
+
+
+namespace ElnoRex.FS {
+    [Serializable]
+    public class ExchangeSymbolListVM : GeneralSymbolListVMBase, IDisposable {
+        internal SecurityTransferStatusVM _statusVM;
+        internal Subject<bool> _fxAccountOpeningBtnDispFlg;
+        internal Subject<bool> _fxAppDownloadInductionBtnDispFlg;
+        internal IDisposable disposable;
+
+
+        /// <summary>
+        /// The base activation runs first, then the nested status view-model asks for a fresh FX
+        /// transfer status each time this list activates.
+        /// </summary>
+        public override void OnActivate() {
+            base.OnActivate();
+            this._statusVM.OnActivate();
+            return;
+        }
+
+        public SecurityTransferStatusVM StatusVM => _statusVM;
+
+        public Subject<bool> FxAccountOpeningBtnDispFlg => _fxAccountOpeningBtnDispFlg;
+
+        public Subject<bool> FxAppDownloadInductionBtnDispFlg => _fxAppDownloadInductionBtnDispFlg;
+
+        /// <summary>
+        /// Explicit interface implementation, so callers reach Dispose only through IDisposable.
+        /// The disposable field must be assigned first, or a null reference exception is thrown.
+        /// </summary>
+        void IDisposable.Dispose() {
+            this.disposable.Dispose();
+            return;
+        }
+
+    }
+
+
+}

@@ -1,0 +1,136 @@
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows.Input;
+using System.Linq;
+using MELSALIN;
+using MELSALIN.Model;
+using MELSALIN.Model.BaseDef;
+using MELSALIN.Model.Items;
+using MELSALIN.Model.Core;
+using MELSALIN.Model.CommonServices;
+using App.OrderFlow;
+using static MELSALIN.Model.ModelCommonUtil;
+
+namespace ElnoRex.FS.Model
+{
+    /// <summary>
+    /// Ranking view model for a single security type and ranking key; the request, the parsing of
+    /// its reply and the empty-state flag all live here.
+    /// </summary>
+    [Serializable]
+    public class HomeRankingKantanVM : ListKVVM
+    {
+        /// <summary>
+        /// Each activation sends a fresh request, so switching back to this ranking reloads its
+        /// data.
+        /// </summary>
+        public override void OnActivate()
+        {
+            req();
+        }
+
+        internal string secTName;
+        internal int secT;
+        public string Category
+        {
+            get
+            {
+                return category;
+            }
+        }
+        public bool NothingVisible
+        {
+            get
+            {
+                return _nothingVisible.contents;
+            }
+        }
+        internal string rankingType;
+        internal string category;
+        internal FSharpRef<HomeRankingKantanVM> @this;
+        internal FSharpFunc<bool, Unit> setNothingVisible;
+        internal FSharpRef<bool> _nothingVisible;
+        internal Items<KVOwner> _items;
+        public int SecurityType
+        {
+            get
+            {
+                return secT;
+            }
+        }
+        public string SecurityTypeName
+        {
+            get
+            {
+                return secTName;
+            }
+        }
+        public Items<KVOwner> Items
+        {
+            get
+            {
+                return _items;
+            }
+        }
+        internal FSharpList<Tuple<string, string, string, string, string>> _valueNamesUnit;
+        /// <summary>
+        /// Turns a ranking reply into list items. A TotalCount of zero clears the existing list
+        /// rather than parsing elements, so stale rows never stay on screen.
+        /// </summary>
+        internal void convF(JToken jt)
+        {
+            var jo = (JObject)jt;
+            var TotalCount = Extensions.Value<int>(jo["TotalCount"]);
+            if (TotalCount != 0)
+            {
+                FSharpFunc<Tuple<string, JObject>, IEnumerable<Tuple<string, string>>> elemNameNConvVF = new HomeKantanHandlers.ValueNamesSelector(this);
+                this.@this.contents.SetKVList(jt, SeqModule.Empty<Tuple<string, string>>(), FSharpOption<FSharpFunc<Tuple<string, JObject>, IEnumerable<Tuple<string, string>>>>.Some(elemNameNConvVF), MapModule.Empty<string, ICommand>(), true);
+                _items.Items = ArrayModule.OfSeq(this.@this.contents.ResultList);
+                // The empty flag follows the parsed result, so a nonzero TotalCount that yields no
+                // rows still shows the empty state.
+                setNothingVisible.Invoke(this.@this.contents.ResultList.Count == 0);
+            }
+            else
+            {
+                setNothingVisible.Invoke(true);
+                // Items is not reset on this path; only ResultList is cleared.
+                this.@this.contents.ResultList.Clear();
+            }
+        }
+        /// <summary>
+        /// Sends the ranking request unless "Ranking" is listed as disabled on open. An account
+        /// user gets the request even then.
+        /// </summary>
+        internal void req()
+        {
+            var disableOnOpenExists = MELSALIN.Model.Environment.disableOnOpenUserScreens.Contains("Ranking");
+            var recFrom = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<ILoginMgr>(Services.resolveByType(typeof(ILoginMgr))).CurrentUser;
+            if (!disableOnOpenExists || recFrom is User.AccUser)
+            {
+                // The request asks for 30 rows from offset 0, using this instance's ranking type
+                // and category.
+                var range = RankingUtil.reqParamFormat<string>(rankingType, "30", "0", category);
+                // The process name is always built for SecT.KABU, whatever secT this instance
+                // holds.
+                var securityType = SecT.KABU;
+                var procNameForMarketSpeed = ModelCommonUtil.modReqBySecT.Invoke(securityType, "Ranking");
+                // An empty parameter string means no request is sent. This happens for an
+                // unexpected security type, which gets an empty key.
+                var matchVal = string.Equals(range, "");
+                if (!matchVal)
+                {
+                    RestUtil.QPrm q = RestUtil.QPrm.NewQ(range);
+                    // This is a one-shot request with no polling; a later refresh comes from
+                    // OnActivate or Reload.
+                    RepT repType = RepT.NoPolling;
+                    this.@this.contents.RequestWithUrl(q, new HomeKantanHandlers.ConvertToken(this), repType, procNameForMarketSpeed, FSharpOption<bool>.Some(true));
+                }
+            }
+        }
+    }
+}

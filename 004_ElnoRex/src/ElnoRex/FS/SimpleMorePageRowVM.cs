@@ -1,0 +1,10 @@
+using System.Windows.Input;
+using Microsoft.FSharp.Core;
+
+namespace ElnoRex.FS {
+[global::System.Serializable, global::Microsoft.FSharp.Core.CompilationMapping(global::Microsoft.FSharp.Core.SourceConstructFlags.ObjectType)]
+public class SimpleMorePageRowVM{
+ internal ICommand navCmd;
+ internal string name;
+}
+}

@@ -1,0 +1,158 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Windows.Input;
+using MELSALIN.Model;
+using MELSALIN.Model.Core;
+using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.ModelCommonUtil;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using MELSALIN.Common.CommonUtil;
+using App.OrderFlow;
+
+namespace ElnoRex.FS
+{
+    [Serializable()]
+    public class SimpleOrderHistoryTabVM : ViewModelBase
+    {
+        internal FSharpFunc<ViewMessage, Unit> postVMsg;
+
+        internal SimplePositionListViewModel _posListVM;
+        internal SimpleAccountPL _acPLVM;
+        internal SimpleAccountPLDetailVM _plDetailVM;
+
+        internal Subject<ViewModelBase> _currentVM;
+        internal Subject<int> _type;
+        internal int _curIdx;
+
+        internal FSharpList<OPTBtnVM> _bvms;
+
+        /// <summary>
+        /// Forwards activation only to the tab shown now, so hidden tabs stay inactive until they
+        /// are switched to.
+        /// </summary>
+        public override void OnActivate()
+        {
+            _currentVM.Value.OnActivate();
+        }
+
+        public override void OnDeactivate()
+        {
+            _currentVM.Value.OnDeactivate();
+        }
+
+        public Subject<ViewModelBase> CurrentVMSub => _currentVM;
+
+        public Subject<int> TypeSub => _type;
+
+        /// <summary>
+        /// The button list must hold at least three entries, in the order position list, detail,
+        /// account; a shorter list throws on access.
+        /// </summary>
+        public OPTBtnVM PosListBVM => _bvms[0];
+
+        public OPTBtnVM PlDetailBVM => _bvms[1];
+
+        public OPTBtnVM ACPLBVM => _bvms[2];
+
+        public SimplePositionListViewModel PosListVM => _posListVM;
+
+        public SimpleAccountPLDetailVM PlDetailVM => _plDetailVM;
+
+        public SimpleAccountPL ACPLVM => _acPLVM;
+
+        public ICommand ToOrderListCmd => VmUtil.toEverCmd(new OrderHistoryBindings.ShowOrderListPopup(this));
+
+        public void Reload() => reload();
+
+        public void ChangeType(string indexS) => changeType(indexS);
+
+        /// <summary>
+        /// Input that does not parse as an integer is ignored and the current type stays as it was,
+        /// so a bad index never reaches the subscribers of _type.
+        /// </summary>
+        internal void changeType(string indexS)
+        {
+            int ii;
+            if (int.TryParse(indexS, out ii))
+            {
+                _type.Value = ii;
+            }
+        }
+
+        /// <summary>
+        /// Only a current view model of type KVVM is reloaded; any other tab type makes this a
+        /// no-op.
+        /// </summary>
+        internal void reload()
+        {
+            switch (_currentVM.Value)
+            {
+                case KVVM vm:
+                    vm.Reload();
+                    break;
+            }
+        }
+    }
+
+
+    [Serializable()]
+    public class SimpleMorePageVM : ViewModelBase, IDisposable
+    {
+        internal FSharpFunc<ViewMessage, Unit> postVMsg;
+
+        internal ILoginMgr _loginMgr;
+        internal NeedLoginDelay _needLoginDelay;
+        internal System.Collections.ObjectModel.ObservableCollection<SimpleMorePageRowVM> _moreRows;
+        internal VipVM _vipVm;
+
+        internal IDisposable _keepAlive;
+
+        public override void OnActivate()
+        {
+            _vipVm.OnActivate();
+        }
+
+        public NeedLoginDelay NeedLoginDelay => _needLoginDelay;
+
+        public System.Collections.ObjectModel.ObservableCollection<SimpleMorePageRowVM> RowVMs => _moreRows;
+
+        public ICommand LogoutCmd => VmUtil.toEverCmd(new MorePageCommands.LogoutAction(this));
+
+        public VipVM VipVm => _vipVm;
+
+        /// <summary>
+        /// Disposes only the login delay and the VIP view model; _keepAlive is left untouched here.
+        /// </summary>
+        void IDisposable.Dispose()
+        {
+            ((IDisposable)_needLoginDelay).Dispose();
+            ((IDisposable)_vipVm).Dispose();
+        }
+
+        /// <summary>
+        /// Throws KeyNotFoundException when vmKey is not in _keyToVMInfoMap; the factory is invoked
+        /// with null as its argument.
+        /// </summary>
+        internal ViewModelBase createVm(string vmKey)
+        {
+            var info = VMInfoUtil._keyToVMInfoMap[vmKey];
+            return info.VMF.Invoke(null);
+        }
+
+        //画面遷移できる項目
+        internal SimpleMorePageRowVM toNavRow(string name, string vmKey)
+        {
+            return new SimpleMorePageRowVM(name, VmUtil.toEverCmd(new MorePageCommands.ShowVmPopupAction(this, vmKey)));
+        }
+
+        //外部URLへのリンク
+        internal SimpleMorePageRowVM toOpenBrowserRow(string name, string url) =>
+            new SimpleMorePageRowVM(name, VmUtil.toEverCmd(new MorePageCommands.OpenUrlAction(url)));
+
+        /// <summary>
+        /// Disposing _keepAlive here keeps a reference to it from this object.
+        /// </summary>
+        internal void avoidOptimizeF() => _keepAlive.Dispose();
+    }
+}

@@ -1,0 +1,16 @@
+using AppCommon.Utils;
+
+namespace AppCommon.Droid.Helper
+{
+    class ColorInitilizer : IColorSettingInitilizer
+    {
+        public void InitColorSettings()
+        {
+            // The hook is optional; with none assigned, nothing happens.
+            if (ColorPatternUtil.InitColorSettings != null)
+            {
+                ColorPatternUtil.InitColorSettings();
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Android.Content;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace AppCommon.Droid.Renderer
+{
+    /// <summary>
+    /// Lets a label wrap to as many as 1000 lines.
+    /// </summary>
+    public class LongLabelRenderer : LabelRenderer
+    {
+        public LongLabelRenderer(Context context) : base(context) { }
+        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.Label> e)
+        {
+            base.OnElementChanged(e);
+            Control.SetMaxLines(1000);
+        }
+    }
+}

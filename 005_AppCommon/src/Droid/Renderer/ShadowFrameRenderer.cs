@@ -1,0 +1,28 @@
+using Android.Content;
+using AppCommon.Droid;
+using AppCommon.Controls;
+using Xamarin.Forms.Platform.Android;
+
+namespace AppCommon.Droid.Renderer
+{
+    /// <summary>
+    /// Replaces the frame background with the shadow drawable.
+    /// </summary>
+    class ShadowFrameRenderer: FrameRenderer
+    {
+        public ShadowFrameRenderer(Context context) : base(context)
+        {
+            SetWillNotDraw(false);
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.Frame> e)
+        {
+            base.OnElementChanged(e);
+
+            // Nothing is set when the renderer is being detached.
+            if (e.NewElement == null) { return; }
+
+            this.ViewGroup.SetBackgroundResource(Resource.Drawable.shadow);
+        }
+    }
+}

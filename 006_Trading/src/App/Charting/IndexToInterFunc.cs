@@ -1,0 +1,22 @@
+namespace App.Charting
+{
+    using Trading.Chart;
+    using Trading.Chart.BaseTypes;
+    using Microsoft.FSharp.Core;
+
+    internal static partial class PFViewHelpers
+    {
+        internal class IndexToInterFunc : OptimizedClosures.FSharpFunc<SymbolDataNode, int, double>
+        {
+            public PFView @this;
+
+            /// <summary>
+            /// Ignores the node; the position depends only on the index.
+            /// </summary>
+            public override double Invoke(SymbolDataNode node, int ind)
+            {
+                return this.@this.indToInter(ind);
+            }
+        }
+    }
+}

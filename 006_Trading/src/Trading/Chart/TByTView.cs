@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+using MisaNo.Util;
+using MisaNo.SeriesData;
+using MisaNo.UI;
+using MisaNo.UI.Primitive;
+using Trading.SeriesData;
+using App.Charting;
+
+namespace Trading.Chart {
+  using static BaseTypes;
+  using static ProcessorBase;
+  using static Processor;
+
+  [ReflectedDefinition]
+  public class TByTView : IHasViewport, IMouseHandlerSource, IView, IDisposable {
+    internal ChartUIInteraction uiIntera;
+    internal ProcessHub processor;
+    internal TByTPlot _plot;
+    internal int _gridInterval;
+    internal bool _subGrid;
+    internal bool _dayGrid;
+    internal ViewportSet _vpSet;
+    internal ViewCore<TickDatum> CoreView;
+    internal Lazy<ViewCore<TickDatum>> LazyCoreView;
+    internal ScrollViewCommonLib.ScrollViewCommon<TickDatum> _sVCommon;
+    internal bool _onAppend;
+    internal IDisposable unSubP;
+    internal IDisposable unSubPW;
+    public FSharpList<IMouseHandlerSource> OptionalMHSrcs { set {
+      _sVCommon.setOptionalMHSrcs (value);
+    }
+    }
+    public TByTPlot MainDataPlot { get { return _plot; } set { _plot = value; } }
+    public Tuple<int, bool, bool> GridProperty {
+      set {
+        // Item1 is the grid interval, Item2 turns the sub grid on and Item3 turns the day grid on.
+        int v0; bool v1; bool v2; v0 = value.Item1; v1 = value.Item2; v2 = value.Item3;
+        _gridInterval = v0;
+        _subGrid = v1;
+        _dayGrid = v2;
+      }
+    }
+    public bool IsChangingVPort { get { return _sVCommon._changingVPort; } }
+    public FSharpFunc<SymbolDataNode, FSharpFunc<int, double>> NodeToIndToInter {
+      get {
+        return new TByTClosureFactory.NodeIndexToInterMapper(this);
+      }
+    }
+    void IDisposable.Dispose() {
+      {
+        var matchValue = CoreView;
+        ((IDisposable)matchValue).Dispose();
+      }
+      unSubP.Dispose();
+      unSubPW.Dispose();
+    }
+    SymbolDataNode IView.SetData(SymbolInfo sInfo) {
+      var _this = this;
+      var node = _this.toNode(sInfo);
+      CoreView.setData(node);
+      return node;
+    }
+    SymbolDataNode IView.AddSubData(SymbolInfo sInfo) {
+      // Secondary data series are not supported; adding or removing one always throws.
+      throw new Exception("TByTView doesn't support AddSubData");
+    }
+    void IView.RemoveSubData(SymbolDataNode dNode) {
+      // The message mentions AddSubData although this member is RemoveSubData.
+      throw new Exception("TByTView doesn't support AddSubData");
+    }
+    CalcNode IView.AddIndicator(FSharpFunc<FSharpList<Tuple<string, Tuple<object, TypeOfValue>>>, FSharpFunc<ISeries, Tuple<CalcSetInner, FSharpFunc<FSharpList<Tuple<string, Tuple<object, TypeOfValue>>>, CalcSetInner>>>> calc, string bKey, IndicatorInfo indInfo) {
+      return CoreView.addIndicator(calc, bKey, indInfo);
+    }
+    void IView.RemoveIndicator(CalcNode cNode) {
+      CoreView.removeIndicator(cNode);
+    }
+    void IView.UpdateIndicatorInfo(CalcNode cNode) {
+      CoreView.updateIndicatorInfo(cNode);
+    }
+    void IView.UpdateProcList(FSharpList<IDataEventProc> procList) {
+      CoreView.updateProcList(procList);
+    }
+    FSharpOption<FSharpFunc<bool, Unit>> IView.RenderNotify { set {
+      CoreView._renderNotify = value;
+    }
+    }
+    FSharpFunc<IGraphics, Unit> IView.Renderer {
+      get {
+        return new TByTClosureFactory.RenderPipeline(this);
+      }
+    }
+    FSharpOption<SymbolDataNode> IView.MainData { get { return CoreView._mainData; } }
+    Tuple<AreaInfo, FSharpList<AreaInfo>, FSharpList<AreaInfo>> IView.AllAreaInfos { get { return CoreView.AllAreaInfos; } }
+    FSharpOption<TransferSet> IView.AreaIntoToTransferSet(AreaInfo aInfo) {
+      return CoreView.AreaInfoToTransferSet(aInfo);
+    }
+    FSharpList<SymbolDataNode> IView.AllDataNodeList { get { return CoreView.allDataNodeList(); } }
+    FSharpList<Tuple<FSharpFunc<double, double>, FSharpFunc<AreaInfo, FSharpFunc<double, double>>, FSharpOption<int>>> IView.CrossCursorVs { get {
+      {
+        var matchValue = CoreView;
+        return matchValue._crossCVFs.Invoke(matchValue._mAInfo);
+      }
+    }
+    }
+    FSharpList<double> IView.YLabelWidths { get { return CoreView.yLblWs(); } }
+    SizeF IView.Size { get { return CoreView._size; } set { _sVCommon.setSize (value); } }
+    LayoutBase IView.LayoutBase { get { return CoreView._layoutB; } }
+    IEnumerable<SymbolDataNode> IView.EnumSymbolTree { get {
+      {
+        var matchValue = CoreView;
+        return matchValue.allDataNodeList();
+      }
+    }
+    }
+    /// <summary>
+    /// Setting the property stores it, re-renders the core view and then rebuilds the mouse handler
+    /// sources, in that order, so the handlers are built after the core view already holds the new
+    /// property.
+    /// </summary>
+    ViewProperty IView.ViewProperty { get { return CoreView._prop; } set {
+      {
+        var matchValue = CoreView;
+        matchValue._prop = value;
+        matchValue.resetThenRender();
+      }
+      _sVCommon.setHandlerSrc();
+    }
+    }
+    IChartStyle IView.ChartStyle { set {
+      CoreView.ChartStyle = value;
+    }
+    get {
+      return CoreView._style;
+    }
+    }
+    ViewOperation IView.ViewOperation { get { return _sVCommon._vOp; } set { _sVCommon.setViewOperation (value); } }
+    Tuple<double, double> IView.CurrentFromTo { get { return CoreView.fromTo(); } }
+    Tuple<FSharpList<DNodeValFromX>, FSharpList<MDNodeValFromX>> IView.ValueFromX(double x) {
+      // Converts the screen x into the main area's data coordinate with the main area's reverse
+      // transform; the lookup below takes the raw x together with the node list.
+      var x_ = ((CoreView._mATransSetF.Invoke(CoreView._mAInfo)).xyRevTransformFactory.Invoke(null)).XRevTransform.Invoke(x);
+      var dataList = ListModule.Map<SymbolDataNode, Tuple<SymbolDataNode, FSharpFunc<TickDatum, TypedValue>, Series<TickDatum>, FSharpFunc<int, double>>>
+      (new TByTClosureFactory.NodeToSeriesTuple(this), CoreView.allDataNodeList());
+      return new Tuple<FSharpList<DNodeValFromX>, FSharpList<MDNodeValFromX>>
+        (ValFromXUtil.dNodeValFromX(x, dataList, CoreView._multiDataPolicy), FSharpList<MDNodeValFromX>.Empty);
+    }
+    double IView.Main1SubRatio { get { return CoreView._main1SubRatio; }
+      set { CoreView._main1SubRatio = value; }
+    }
+    FSharpOption<IPinchHandler> IView.PinchHandlerOpt { get { return _sVCommon.PinchHandlerOpt; } }
+    ChartSetting IView.Setting { set { _sVCommon.setSetting (value); } }
+    MouseHandleResult IMouseHandlerSource.Match(MouseEvent me, MouseHandleContext ctx) {
+      {
+        var matchValue = _sVCommon;
+        return matchValue._handlerSrcSet.Match(me, ctx);
+      }
+    }
+    void IMouseHandlerSource.ClearMatchState(MouseHandleContext ctx) {
+      {
+        var matchValue = _sVCommon;
+        matchValue._handlerSrcSet.ClearMatchState(ctx);
+      }
+    }
+    IMouseHandler IMouseHandlerSource.Handler(MouseEvent me) {
+      {
+        var matchValue = _sVCommon;
+        return matchValue._handlerSrcSet.Handler(me);
+      }
+    }
+    ViewportAttr IHasViewport.Attribute { get { return _vpSet._attr; } set { _vpSet._attr = value; } }
+    /// <summary>
+    /// Setting goes through updVPort with false rather than assigning the field directly, unlike
+    /// the attribute and mode setters.
+    /// </summary>
+    Viewport IHasViewport.Viewport { get { return _vpSet._vPort; } set { _vpSet.updVPort(false, value); } }
+    ViewportMode IHasViewport.ViewportMode { set { _vpSet._vPMode = value; } }
+    Viewport IHasViewport.CurrentViewport { get { return _vpSet.curViewport(); } }
+    double IHasViewport.DatumWidth { get { return _sVCommon.DatumWidth; } set { _sVCommon.DatumWidth = value; } }
+    internal FSharpList<IDrawingItem> dItemFilter(FSharpList<IDrawingItem> dItemList) {
+      // The current system day is read once per call and shared by every item tested, so the whole
+      // list is filtered against one day.
+      int sDay = Environment._systemDayF.contents.Invoke(null);
+      return DrawingItemLib.filterByPt((FSharpFunc<IDrawingItem, bool>)new TByTClosureFactory.SameDayPointFilter(sDay), dItemList);
+    }
+    internal double nodeToIndToInter(SymbolDataNode d, int ind) {
+      // Maps a series index to an inter-position counted back from the newest datum: with SerCount
+      // 100, index 99 gives 0.0 and index 0 gives 99.0. An empty series with index 0 gives -1.0.
+      return ((double)(((d.seriesPair.SerCount - 1) - ind)));
+    }
+    internal SymbolDataNode toNode(SymbolInfo sInfo) {
+      // Reads and then advances the shared Util.CurrentId counter, so every node made here gets a
+      // new id; the read and the increment are separate steps, not one atomic operation.
+      int id = Util.CurrentId;
+      Util.CurrentId = Util.CurrentId + 1;
+      // The node starts with an empty pair of tick series, no indicators, no event processors and
+      // an empty option reference; data is filled in after it is passed to CoreView.setData.
+      return new SymbolDataNode(new Util.Id(id), sInfo, TypedSeriesPair.NewTickDatumSerPair(new SeriesPair<TickDatum>(new Series<TickDatum>(),
+        new Series<TickDatum>())), FSharpList<CalcNode>.Empty, FSharpList<IDataEventProc>.Empty, new FSharpRef<FSharpOption<double>>(null));
+    }
+    internal ViewCore<TickDatum> _vCore() {
+      // Builds the core view from this view's closures; the time-to-position mapper passed here is
+      // a not-implemented variant, so tick positions come only from series indices.
+      return new ViewCore<TickDatum>(new ViewCoreBaseParam<TickDatum>(
+        this.processor,
+        new TByTClosureFactory.TickRendererFactory(this),
+        new TByTClosureFactory.NodeInterpolator(this),
+        new TByTClosureFactory.TimeToInterNotImplemented(),
+        new TByTClosureFactory.DateTimeMinTupleMapper(),
+        new TByTClosureFactory.ViewportProvider(this),
+        new TransformPair<AbsoluteX, double>(new TByTClosureFactory.AbsoluteXToInter(), new TByTClosureFactory.InterToAbsoluteX()), AxisPolicy.Default,
+        new TByTClosureFactory.DrawXAdapter(this),
+        new TByTClosureFactory.EmptyTupleListProvider(),
+        new TByTClosureFactory.IndKeyFactory(),
+        new TByTClosureFactory.DrawingItemFilter(this)));
+    }
+    internal RectangleF mainAreaRect() {
+      return CoreView._mAInfo.Bounds;
+    }
+    internal double xMax() {
+      // Folds over every data node starting from 0.0, so with no nodes the result is 0.0.
+      return ListModule.Fold<SymbolDataNode, double>(((FSharpFunc<double, FSharpFunc<SymbolDataNode, double>>)(new TByTClosureFactory.MaxSerCountReducer())), 0.0, CoreView.allDataNodeList());
+    }
+  }
+}

@@ -1,0 +1,33 @@
+using Trading.Chart.BaseTypes;
+using MisaNo;
+using MisaNo.UI;
+using Microsoft.FSharp.Core;
+using MisaNo.UI.Primitive;
+
+
+namespace Trading.Chart
+{
+	/// <summary>
+	/// Claims wheel events only while the show-all mode is off.
+	/// </summary>
+	public class WheelHandlerSrc : IMouseHandlerSource
+	{
+		internal FSharpFunc<Unit, bool> isShowAll;
+		// コンストラクタ代わり
+		internal IMouseHandler handler;
+		MouseHandleResult IMouseHandlerSource.Match(MouseEvent me2, MouseHandleContext ctx2)
+		{
+			if(me2.EventType == MouseEventType.ScrollWheel && !isShowAll.Invoke(null))
+			{
+				return MouseHandleResult.NewMHRHandled(Cursor.CurDefault);
+			}
+			return MouseHandleResult.MHRNotHandled;
+		}
+		void IMouseHandlerSource.ClearMatchState(MouseHandleContext ctx3) {}
+		IMouseHandler IMouseHandlerSource.Handler(MouseEvent me3)
+		{
+			return handler;
+		}
+	}
+
+}

@@ -1,0 +1,35 @@
+using System;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+using PLPrimitive = MisaNo.UI.Primitive;
+using Utils = MisaNo.Util.Utils;
+
+namespace Trading
+{
+    namespace Chart
+    {
+        /// <summary>
+        /// Rectangle loupe: the start factory tracks the drag rectangle, and the end factory
+        /// applies it on release.
+        /// </summary>
+        [CompilationMapping(SourceConstructFlags.ObjectType)]
+        public class LoupeHandlerSrc : PLPrimitive.IMouseHandlerSource
+        {
+            internal FSharpFunc<BaseTypes.LoupeType, Microsoft.FSharp.Core.Unit> setLoupe;
+            internal FSharpFunc<Microsoft.FSharp.Core.Unit, BaseTypes.XYRevTransform> getRevTrans;
+            internal FSharpFunc<Microsoft.FSharp.Core.Unit, PLPrimitive.RectangleF> getRect;
+            internal FSharpOption<Tuple<double, double, double, double>> _lrtb;
+
+
+            /// <summary>
+            /// A new handler is built for each press, so no drag state carries over from one
+            /// gesture to the next.
+            /// </summary>
+            PLPrimitive.IMouseHandler PLPrimitive.IMouseHandlerSource.Handler (PLPrimitive.MouseEvent me)
+            {
+                return (PLPrimitive.IMouseHandler) new PLPrimitive.MouseHandlerBaseByPt((FSharpFunc<Tuple<PLPrimitive.PointF, PLPrimitive.PointF>, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>) new App.Charting.HandlerFactories.LoupeRectStartFactory(this), (FSharpFunc<Tuple<PLPrimitive.PointF, PLPrimitive.PointF>, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>) new App.Charting.HandlerFactories.LoupeRectEndFactory(this), (FSharpFunc<PLPrimitive.MouseEvent, PLPrimitive.Cursor>) new App.Charting.HandlerFactories.DefaultCursorQuery());
+            }
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+using PLPrimitive = MisaNo.UI.Primitive;
+using Utils = MisaNo.Util.Utils;
+
+namespace Trading
+{
+    namespace Chart
+    {
+        /// <summary>
+        /// Horizontal-only loupe; it differs from LoupeHandlerSrc by the _reset flag and its own
+        /// start and end factories.
+        /// </summary>
+        [CompilationMapping(SourceConstructFlags.ObjectType)]
+        public class LoupeXHandlerSrc : PLPrimitive.IMouseHandlerSource
+        {
+            internal FSharpFunc<BaseTypes.LoupeType, Microsoft.FSharp.Core.Unit> setLoupe;
+            internal FSharpFunc<Microsoft.FSharp.Core.Unit, BaseTypes.XYRevTransform> getRevTrans;
+            internal FSharpFunc<Microsoft.FSharp.Core.Unit, PLPrimitive.RectangleF> getRect;
+            internal FSharpOption<Tuple<double, double, double, double>> _lrtb;
+            internal bool _reset;
+
+
+            /// <summary>
+            /// A fresh handler is built per gesture. The start factory receives the start and
+            /// current points, and the end factory receives them on release.
+            /// </summary>
+            PLPrimitive.IMouseHandler PLPrimitive.IMouseHandlerSource.Handler (PLPrimitive.MouseEvent me)
+            {
+                return (PLPrimitive.IMouseHandler) new PLPrimitive.MouseHandlerBaseByPt((FSharpFunc<Tuple<PLPrimitive.PointF, PLPrimitive.PointF>, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>) new App.Charting.HandlerFactories.LoupeXRectStartFactory(this), (FSharpFunc<Tuple<PLPrimitive.PointF, PLPrimitive.PointF>, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>) new App.Charting.HandlerFactories.LoupeXRectEndFactory(this), (FSharpFunc<PLPrimitive.MouseEvent, PLPrimitive.Cursor>) new App.Charting.HandlerFactories.DefaultCursorPicker());
+            }
+        }
+    }
+}

@@ -1,0 +1,518 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Input;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+using MELSALIN.Model.BaseDef;
+
+namespace MELSALIN.Model
+{
+    /// <summary>
+    /// Internal fields of [Serializable] classes are serialised by field name. Renaming a field
+    /// here breaks previously serialised data.
+    /// </summary>
+    [Serializable]
+    public class HomeTabVM
+    {
+        internal ICommand navCmd;
+
+        internal string name;
+
+        internal string imageSource;
+
+        internal string tabkey;
+
+        internal MELSALIN.Common.CommonUtil.Subject<bool> _canNavCmdSub;
+    }
+
+    [Serializable]
+    public class ThemeImageObj
+    {
+        internal string url;
+
+        internal string size;
+    }
+
+    [Serializable]
+    public class ValUnitRowVM
+    {
+        internal string value;
+
+        internal string unit;
+
+        internal string name;
+
+        internal string id;
+    }
+
+    [Serializable]
+    public class ThemeRelationObj
+    {
+        internal string name;
+
+        internal string id;
+    }
+
+    [Serializable]
+    public class ThemeSymbolObj
+    {
+        internal string symbol;
+
+        /// <summary>
+        /// This is a raw int, not SecT. Cast it to SecT before comparing, and note that an unknown
+        /// number casts to an undefined value rather than throwing.
+        /// </summary>
+        internal int secT;
+
+        internal string relateDegree;
+    }
+
+    [Serializable]
+    public class ThemePair
+    {
+        internal ThemeObj themeR;
+
+        internal ThemeObj themeL;
+    }
+
+    [Serializable]
+    public class RefineSearchParameter
+    {
+        internal IndividualSymbol[] individualList;
+
+        /// <summary>
+        /// This is an int flag, not a bool. Its accepted values are not constrained here.
+        /// </summary>
+        internal int unrefineFlag;
+    }
+
+    [Serializable]
+    public class IndividualSymbol
+    {
+        internal string symbolName;
+
+        internal string symbol;
+    }
+
+    [Serializable]
+    public class SymbolItem
+    {
+        internal string symbolNameS;
+
+        internal string symbolName;
+
+        internal string symbolCode;
+        
+        internal string symbol;
+        
+        internal string star;
+
+        internal SecT secT;
+
+        internal string jSecCodeName;
+
+        internal string exchangeName;
+        
+        internal string exchange;
+
+        internal string announceDate;
+    }
+
+    [Serializable]
+    public class SymbolSearchResultObject
+    {
+        internal string symbolNameS;
+
+        internal string symbolName;
+
+        internal string symbolCode;
+
+        internal string symbol;
+
+        /// <summary>
+        /// The security type is stored as an int, whereas SymbolItem uses the SecT enum. Convert it
+        /// with a cast when moving data between them.
+        /// </summary>
+        internal int secTInt;
+
+        internal string exchangeName;
+
+        internal string exchange;
+    }
+
+    [Serializable]
+    public class MailSettingItem
+    {
+        internal string title;
+
+        internal bool switchable;
+
+        internal MELSALIN.Common.CommonUtil.Subject<bool> enable;
+
+        internal string mtype;
+    }
+
+    /// <summary>
+    /// This enum is zero-based, so its default is Genbutsu.
+    /// </summary>
+    [Serializable]
+    public enum MailSettingType
+    {
+        Genbutsu = 0,
+        Shinyou = 1,
+        Other = 2
+    }
+    [Serializable]
+    public class ExpenesesItem
+    {
+        internal string value;
+
+        internal string name;
+    }
+    [Serializable]
+    public class OrderSymbol
+    {
+        internal string symbolName;
+
+        internal string symbol;
+    }
+
+    [Serializable]
+    public class OrderRefineSearchParameter
+    {
+        internal OrderSymbol[] orderList;
+
+        internal int unrefineFlag;
+    }
+    /// <summary>
+    /// The numbers match OrderListParameter_SortOrder but not SpecialBenefitParameter_SortOrder,
+    /// where Asc is 0.
+    /// </summary>
+    [Serializable]
+    public enum SortOrder
+    {
+        None = 0,
+        Asc = 1,
+        Desc = 2
+    }
+
+    [Serializable]
+    public enum SortItem
+    {
+        None = 0,
+        Side = 1,
+        Symbol = 2,
+        Exchange = 3,
+        MarginTradeType = 4,
+        HyokaPaL = 5,
+        HyokaPaLPercent = 6,
+        HyokaValue = 7
+    }
+
+    [Serializable]
+    public class SearchResultItem
+    {
+        internal string symbolCode;
+
+        internal string symbolName;
+
+        internal string symbolNameS;
+
+        /// <summary>
+        /// This uses the SecT enum, so its default of 0 means Index, not None.
+        /// </summary>
+        internal SecT securityType;
+
+        internal string price;
+
+        /// <summary>
+        /// The decimal count is kept as a string and must be parsed before use as a scale. PriceS
+        /// keeps its scale as an int.
+        /// </summary>
+        internal string numberOfDecimals;
+
+        internal string mainExchange;
+
+        internal string keyword;
+
+        internal string jsecCodeName;
+
+        internal string jsecCode;
+
+        internal string id;
+
+        internal ExchangeCode exchange;
+
+        internal string exName;
+
+        /// <summary>
+        /// This holds JSON tokens from Newtonsoft.Json rather than typed objects. It may be a lazy
+        /// sequence, so enumerating it twice can repeat work.
+        /// </summary>
+        internal IEnumerable<JToken> division;
+    }
+
+    [Serializable]
+    public class NewsSymbolListItem
+    {
+        internal string text;
+
+        internal ICommand cmd;
+    }
+
+    [Serializable]
+    public class RelatedThemeListItem
+    {
+        internal string themeName;
+
+        internal ICommand cmd;
+    }
+
+    [Serializable]
+    public class NewsItem
+    {
+        internal string updDateTime;
+
+        internal string title;
+
+        internal NewsSymbol[] symbolList;
+
+        internal string id;
+
+        internal string content;
+
+        internal string categoryName;
+
+        internal string category;
+    }
+
+    [Serializable]
+    public class NewsRefineItemSetting
+    {
+        /// <summary>
+        /// Maps a refine item key to its on/off state. A key that is absent has no entry, which
+        /// differs from an entry set to false.
+        /// </summary>
+        internal Dictionary<string, bool> items;
+    }
+
+    [Serializable]
+    public class NewsSymbol
+    {
+        internal string symbolNameS;
+
+        internal string symbolCode;
+
+        internal string symbol;
+
+        internal SecT secT;
+
+        internal string exchangeName;
+
+        internal string exchange;
+    }
+
+    [Serializable]
+    public class PinpointNewsDetailItem
+    {
+        internal string _title;
+
+        internal string _startDateTime;
+
+        internal bool _importantFlg;
+
+        internal string _deadlineDateTime;
+
+        internal string _content;
+
+        internal string _confirmDateTime;
+
+        /// <summary>
+        /// The double leading underscore is part of the field name, and serialisation uses that
+        /// name.
+        /// </summary>
+        internal string __ppNewsNo;
+
+        internal bool __isRequest;
+    }
+
+    [Serializable]
+    public class KVMapWrapper
+    {
+        /// <summary>
+        /// This wraps an immutable F# map, so updating it means assigning a new map to the field.
+        /// </summary>
+        internal FSharpMap<string, string> map;
+    }
+
+    [Serializable]
+    public class PriceRepVM
+    {
+        internal MELSALIN.Common.CommonUtil.Subject<string> limitSub;
+
+        internal MELSALIN.Model.ModelCommonUtil.NumBoxVM nBox;
+    }
+
+    /// <summary>
+    /// PSOff is 0, so an uninitialised mode means passwords are not saved.
+    /// </summary>
+    [Serializable]
+    public enum PassSaveMode
+    {
+        PSOff = 0,
+        PSEver = 1,
+        PSUntilAppClose = 2
+    }
+
+    [Serializable]
+    public class PriceS
+    {
+        /// <summary>
+        /// This is the number of decimal places used to render the price strings below, for example
+        /// 2 turns 1234 into "12.34" if scaled by 10^2.
+        /// </summary>
+        internal int _decScale;
+
+        internal MELSALIN.Common.CommonUtil.Subject<MELSALIN.Model.ModelCommonUtil.AttrStr> _arrowSSub;
+
+        internal MELSALIN.Common.CommonUtil.Subject<MELSALIN.Model.ModelCommonUtil.AttrStr> _priceSSub;
+
+        internal MELSALIN.Common.CommonUtil.Subject<MELSALIN.Model.ModelCommonUtil.AttrStr> _statusSSub;
+    }
+
+    [Serializable]
+    public class PriceRepContainerVM
+    {
+        internal PriceRepVM priceRep;
+    }
+
+    [Serializable]
+    public class TriggerConditionRepVM
+    {
+        internal MELSALIN.Common.CommonUtil.Subject<string> trgCondSub;
+
+        internal PriceRepVM priceRep;
+    }
+
+    [Serializable]
+    public class PriceRepHostVM
+    {
+        internal PriceRepVM priceRep;
+    }
+
+    [Serializable]
+    public class ExecutionPriceRepVM
+    {
+        internal PriceRepVM priceRep;
+    }
+
+    [Serializable]
+    public class ExecutionPriceRepAltVM
+    {
+        internal PriceRepVM priceRep;
+    }
+
+    [Serializable]
+    public class GenWSasiVM : OCOVM
+    {
+        internal int generalWaitCount;
+    }
+
+    [Serializable]
+    public class GenGyakusasiVM : GyakusasiVM
+    {
+        internal int generalReverseLimitCount;
+    }
+    
+    [Serializable]
+    public class FXGyakusasiVM : GyakusasiVM
+    {
+        internal int reverseLimitCount;
+    }
+
+    [Serializable]
+    public partial class FXTrailVM : ISettableVM
+    {
+        internal ModelCommonUtil.NumBoxVM _nBox;
+    }
+
+    [Serializable]
+    public class SymbolSearchVM : SymbolSearchVMBase
+    {
+        internal int searchHitCount;
+    }
+
+    [Serializable]
+    public class ForexSymbolListVM : GeneralSymbolListVMBase
+    {
+        internal int symbolListCount;
+    }
+
+    [Serializable]
+    public class RankingViewModel : RankingViewModelBase
+    {
+        internal int rankingIndex;
+    }
+
+    [Serializable]
+    public class FXSymbolSearchCellVM : SymbolSearchCellVMBase
+    {
+        /// <summary>
+        /// These fields mirror the other symbol-search cells, but only this one and the future cell
+        /// carry a SecT. Each cell type holds its own lot count.
+        /// </summary>
+        internal string symbolName;
+
+        internal string symbol;
+
+        internal SecT secT;
+
+        internal ExchangeCode ex;
+
+        internal int marginLotCount;
+    }
+
+    [Serializable]
+    public class IndexSymbolSearchCellVM : SymbolSearchCellVMBase
+    {
+        internal string symbolName;
+
+        internal string symbol;
+
+        internal ExchangeCode exchange;
+
+        internal int indexLotCount;
+    }
+
+    [Serializable]
+    public class FutureSymbolSearchCellVM : SymbolSearchCellVMBase
+    {
+        internal string symbolName;
+
+        internal string symbol;
+
+        internal SecT secT;
+
+        internal int futureLotCount;
+    }
+
+    [Serializable]
+    public class ForexDetailVM : SymbolDetailVMBase
+    {
+        internal int detailCount;
+    }
+
+    [Serializable]
+    public class FutureListOrdTypeSeleViewModel : FutureListViewModel
+    {
+        internal int orderTypeSelectIndex;
+    }
+
+    [Serializable]
+    public class FutureList2WayViewModel : FutureListViewModel
+    {
+        internal int twoWayCount;
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+
+
+using MELSALIN.Common;
+
+using Newtonsoft.Json.Linq;
+
+using Microsoft.FSharp.Core;
+
+namespace MELSALIN.Model.Core
+{
+    // Mutable for ViewModel, because SerializableAttribute
+    [Serializable]
+    public class MvxVCont2VM : ViewModelBase
+    {
+        string label;
+        #region コンテンツ切り替え時のシリアライズ・デシリアライズ
+        /// <summary>
+        /// Key "MvxVCont2" with JSON holding the local time; new hides the base method, so a
+        /// base-typed call does not reach it.
+        /// </summary>
+        public new FSharpOption<Tuple<string, string>> Serialize()
+        {
+            return FSharpOption<Tuple<string, string>>.Some(
+                new Tuple<string, string>(
+                "MvxVCont2",
+                PrintfModule.PrintFormatToStringThen<FSharpFunc<string, string>>(
+                      new PrintfFormat<FSharpFunc<string, string>, Unit, string, string, string>("{\"now\":\"Cont2-%s\"}"))
+                      .Invoke(DateTime.Now.ToString())));
+        }
+        #endregion
+    }
+}

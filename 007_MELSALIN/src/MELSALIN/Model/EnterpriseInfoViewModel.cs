@@ -1,0 +1,124 @@
+using System;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using Newtonsoft.Json.Linq;
+using MELSALIN.Common;
+using MELSALIN.Model.BaseDef;
+using MELSALIN.Model.Core;
+
+namespace MELSALIN.Model {
+    [Serializable]
+    public partial class EnterpriseInfoRowVM : ViewModelBase {
+      /// <summary>
+      /// One company-profile row; url is optional and decides whether a link is offered.
+      /// </summary>
+      readonly string title,
+                      value,
+                      url;
+      readonly EIRowType eirType;
+
+      public FSharpOption<ICommand> LinkCmd {
+        get {
+          // An empty or null url gives no command, so the row is not shown as a link.
+          if (string.IsNullOrEmpty(url)) return null;
+          else return FSharpOption<ICommand>.Some(VmUtil.toEverCmd(FSharpFunc<object, Unit>.FromConverter(_ => {
+            // The link is passed on as a url message rather than opened here.
+            Message.objRBool(new { type = "url", url });
+            return null;
+          })));
+        }
+      }
+    }
+
+    /// <summary>
+    /// Company-profile tab; loads once per activation, with no polling.
+    /// </summary>
+    [System.Serializable]
+    public class EnterpriseInfoVM : ListKVVM, ISymbolInfoAcceptable, IDisplayRegisterAndOrderAction
+    {
+        //公開
+
+        public override void OnActivate()
+        {
+            // Each activation reloads the profile from scratch.
+            RequestCompanyInfo();
+        }
+
+        public override bool HaveToLogin() => true;
+
+        //非公開
+
+        readonly FSharpRef<Ticket> ticket;
+        readonly SymbolInfoExVM symbolInfoVM;
+        readonly CommonUtil.Subject<bool> enable2WaySub;
+        readonly FSharpRef<EnterpriseInfoVM> @this;
+        readonly FSharpFunc<ViewMessage, Unit> postVMsg;
+
+        /// <summary>
+        /// rowTypeの定義
+        /// </summary>
+        readonly FSharpList<Tuple<string, string, EIRowType>> _rowType =
+        new FSharpList<Tuple<string, string, EIRowType>>(new Tuple<string, string, EIRowType>(null, null, EIRowType.SIZING), FSharpList<Tuple<string, string, EIRowType>>.Empty);
+
+        //外部公開データソース
+
+        readonly ObservableCollection<EnterpriseInfoRowVM> _itemList = new ObservableCollection<EnterpriseInfoRowVM>();
+        public ObservableCollection<EnterpriseInfoRowVM> ItemList => _itemList;
+
+        //表示操作
+
+        internal void convF(JToken jt)
+        {
+            // The response must first be loaded into KVList, since the rows below look values up
+            // by key.
+            @this.contents.SetKVList(jt, SeqModule.Empty<Tuple<string, string>>(), null, MapModule.Empty<string, ICommand>(), true);
+            var rowType = _rowType;
+
+            SeqModule.Iterate(FSharpFunc<Tuple<string, string, EIRowType>, Unit>.FromConverter(x => {
+                // Rows follow _rowType order, not response order; a key missing from the response
+                // still yields a row with no value.
+                var item = @this.contents.KVList.Find(y2 => y2.Key == x.Item2);
+                var rvm = item != null ?
+                          new EnterpriseInfoRowVM(item.Key, item.Value, x.Item1, x.Item3) :
+                          new EnterpriseInfoRowVM(x.Item2, null, null, x.Item3);
+
+                _itemList.Add(rvm);
+                return null;
+            }), rowType);
+        }
+
+        internal void convpF(JToken jt)
+        {
+            var jo = (JObject)((JArray)jt["ResultList"]).First;
+            var @this2 = @this.contents;
+            var symbolInfoVM2 = symbolInfoVM;
+
+            SymbolDetailUtil.setFromJO(@this2, symbolInfoVM2, false, jo);
+        }
+
+        internal void RequestCompanyInfo()
+        {
+            // The list is cleared before the request so a reload does not append to old rows.
+            _itemList.Clear();
+            var param = "Symbol=" + ticket.contents.ticketCode;
+            var url_ = ModelCommonUtil.modReqBySecT.Invoke(ticket.contents.securityType, "GetCompanyInfo");
+            FSharpFunc<JToken, Unit> mangeFunctions() {
+                var f = FSharpFunc<JToken, Unit>.FromConverter(jt => { convF(jt); return null; });
+                return f;
+            }
+
+            // Sent once with NoPolling; convF adds rows, so a second response without a clear
+            // would duplicate them.
+            @this.contents.RequestWithUrl(RestUtil.QueryParam.NewQ(param), mangeFunctions(), PollingMode.NoPolling, url_, FSharpOption<bool>.Some(true));
+        }
+
+        //ISymbolInfoAcceptableインターフェース実装
+        SymbolInfoLayout ISymbolInfoAcceptable.LayoutType { get => SymbolInfoLayout.SILD; }
+
+        //IDisplayRegisterAndOrderActionインターフェース実装
+        void IDisplayRegisterAndOrderAction.Show() => postVMsg.Invoke(ViewMessage.NewVMOverwrap(new OrderTypeSelectViewModel(ticket.contents, enable2WaySub.Value, null), new BottomOverwrapVM()));
+    }
+}

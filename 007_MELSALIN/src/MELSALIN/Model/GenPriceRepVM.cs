@@ -1,0 +1,36 @@
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+using System;
+using MELSALIN.Common;
+
+namespace MELSALIN.Model
+{
+    /// <summary>
+    /// Holds the price-type choice, its option buttons, a number box and a limit-price text stream;
+    /// every member is a read-only view of an internal field, so values are set only from inside
+    /// the assembly.
+    /// </summary>
+    [Serializable]
+    [CompilationMappingAttribute(SourceConstructFlags.ObjectType)]
+    public class GenPriceRepVM
+    {
+        /// <summary>
+        /// Two-case choice: the price type is either one case or the other, never both.
+        /// </summary>
+        internal CommonUtil.Subject<FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>> ptSub;
+
+        internal FSharpList<ModelCommonUtil.OPTBtnVM> ptBVMs;
+
+        internal ModelCommonUtil.NumBoxVM nBox;
+
+        internal CommonUtil.Subject<string> limitSub;
+
+        public CommonUtil.Subject<FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>> PTSub => ptSub;
+
+        public FSharpList<ModelCommonUtil.OPTBtnVM> PTBVMs => ptBVMs;
+
+        public ModelCommonUtil.NumBoxVM NumBoxVM => nBox;
+
+        public CommonUtil.Subject<string> LimitSub => limitSub;
+    }
+}

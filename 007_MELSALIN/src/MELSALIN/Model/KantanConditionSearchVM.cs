@@ -1,0 +1,256 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Timers;
+using System.Windows.Input;
+
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+using Newtonsoft.Json;
+
+using FSharpX;
+using WebAccessUtil;
+using JsonParseUtil;
+using CryptUtil;
+using ZanUtil;
+using TMUtil;
+
+using MELSALIN.Model.Core;
+using MELSALIN.Model.CommonType;
+using MELSALIN.Common;
+using MELSALIN.Model.Items;
+using ModelCommonUtil;
+using static MELSALIN.Common.CommonUtil;
+
+using AnnaiJson = MELSALIN.Model.AnnaiJson;
+
+namespace MELSALIN.Model
+{
+    [Serializable]
+    public partial class KantanConditionSearchVM : ViewModelBase
+    {
+
+        #region ---- ctor ------
+        public override void OnActivate()
+        {
+        }
+
+        #endregion
+
+        #region ---- public members ------
+        /// <summary>
+        /// ここを監視しよう
+        /// </summary>
+        public bool ExecSearch => execSearch;
+
+        /// <summary>
+        /// 取引代金のボタン
+        /// </summary>
+        public Items.ObservableItems<OPTBtnVM> TradValBVMs => new Items.ObservableItems<OPTBtnVM>(ListModule.ToArray(_tradValVms));
+
+        /// <summary>
+        /// 変化率のボタン
+        /// </summary>
+        public Items.ObservableItems<OPTBtnVM> ChangeRatioBVMs => new Items.ObservableItems<OPTBtnVM>(ListModule.ToArray(_crbvms));
+        /// <summary>
+        /// 株主優待のボタン
+        /// </summary>
+        public Items.ObservableItems<OPTBtnVM> StockHoldBVMs => new Items.ObservableItems<OPTBtnVM>(ListModule.ToArray(_shbvms));
+
+        public ICommand ExecCmd 
+        {
+            get
+            {
+                return VmUtil.toEverCmd(FuncConvert.FromAction(() =>
+                {
+                    // The panel is switched first, then the choices are stored, and only then is
+                    // execSearch raised for the view to observe.
+                    _switch.OnNext(true);
+                    StoreSubs();
+                    execSearch = true;
+                }));
+            }
+        }
+        public ICommand CloseCmd 
+        {
+            get
+            {
+                return VmUtil.toEverCmd(FuncConvert.FromAction(() =>
+                {
+                    _switch.OnNext(false);
+                    execSearch = false;
+                    // The where clause is pushed to the closer only if a callback was set through
+                    // OnCloseF.
+                    if (onCloseF != null)
+                    {
+                        onCloseF.Invoke(getWhere());
+                    }
+                }));
+            }
+        }
+
+        public Subject<bool> SwitchSub => _switch;
+
+        public string GetWhere => getWhere();
+
+        public Tuple<string, string, string> GetCondStr => getCondStr();
+
+        public FSharpFunc<string, Unit> OnCloseF { set { onCloseF = value; } }
+        #endregion
+
+        #region ---- private members ------
+
+        /// <summary>
+        /// 取引代金のボタン
+        /// </summary>
+        Subject<string> tradVSub;
+        /// <summary>
+        /// 株主優待のボタン
+        /// </summary>
+        Subject<string> stockHSub;
+        /// <summary>
+        /// 検索も実行した
+        /// </summary>
+        bool execSearch;
+        /// <summary>
+        /// 変化率のボタン
+        /// </summary>
+        Subject<string> changeRSub;
+        /// <summary>
+        /// ViewMessageをポストするやつ
+        /// </summary>
+        FSharpFunc<ViewMessage, Unit> postVMsg;
+        /// <summary>
+        /// 閉じるやつ
+        /// </summary>
+        Subject<bool> _switch;
+        FSharpFunc<string, Unit> onCloseF;
+
+        /// <summary>
+        /// 取引代金のボタン
+        /// </summary>
+        FSharpList<OPTBtnVM> _tradValVms;
+        /// <summary>
+        /// 取引代金のボタン
+        /// </summary>
+        Subject<Tuple<Tuple<FSharpOption<string>, FSharpOption<string>>, string>> _tradValSub;
+
+        /// <summary>
+        /// 変化率のボタン
+        /// </summary>
+        FSharpList<OPTBtnVM> _crbvms;
+        /// <summary>
+        /// 変化率ボタンのリザルト
+        /// </summary>
+        Subject<Tuple<int, string>> _changeRatioSub;
+        /// <summary>
+        /// 株主優待のボタン
+        /// </summary>
+        Subject<Tuple<int, string>> _stockHoldSub;
+        /// <summary>
+        /// 株主優待のボタン
+        /// </summary>
+        FSharpList<OPTBtnVM> _shbvms;
+        #endregion
+
+        #region ---- privateな関数 ------
+        /// <summary>
+        /// where文を作る。
+        /// </summary>
+        string getWhere()
+        {
+            string str1;
+            var tradV = _tradValSub.Value.Item1;
+            // A missing bound is an F# None, which is null in C#, so each side of the trading
+            // value range is optional. Examples: ("1","5") gives a range, (None,"5") an upper
+            // bound only, and neither side gives no condition.
+            if (tradV.Item1 != null && tradV.Item2 != null)
+            {
+                str1 = PrintfModule.PrintFormatToStringThen(
+                       new PrintfFormat<FSharpFunc<string,
+                            FSharpFunc<string,string>>,
+                            Unit,
+                            string,
+                            string,
+                            Tuple<string,string>>("(EzTradableValue >= %s and EzTradableValue < %s)"))
+                       .Invoke(tradV.Item1.Value).Invoke(tradV.Item2.Value);
+            }
+            else if (tradV.Item1 == null && tradV.Item2 != null)
+            {
+                str1 = PrintfModule.PrintFormatToStringThen(
+                       new PrintfFormat<FSharpFunc<string,string>,
+                            Unit,
+                            string,
+                            string,
+                            string>("(EzTradableValue < %s)"))
+                       .Invoke(tradV.Item2.Value);
+            }
+            else if (tradV.Item1 != null && tradV.Item2 == null)
+            {
+                str1 = PrintfModule.PrintFormatToStringThen(
+                       new PrintfFormat<FSharpFunc<string,string>,
+                            Unit,
+                            string,
+                            string,
+                            string>("(EzTradableValue >= %s)"))
+                       .Invoke(tradV.Item1.Value);
+            }
+            else
+            {
+                str1 = "";
+            }
+            // 1 selects the bargain flag and 2 the sudden-rise flag. Any other value adds no
+            // condition.
+            var changeR = _changeRatioSub.Value.Item1;
+            string str2;
+            if (changeR == 1)
+            {
+                str2 = "BargainPriceFlag=true";
+            }
+            else if (changeR == 2)
+            {
+                str2 = "SuddenRiseFlag=true";
+            }
+            else
+            {
+                str2 = "";
+            }
+            // 1 requires perks and 2 excludes them. Any other value adds no condition.
+            var stockHold = _stockHoldSub.Value.Item1;
+            string str3;
+            if (stockHold == 1)
+            {
+                str3 = "HasYuutai=true";
+            }
+            else if (stockHold == 2)
+            {
+                str3 = "HasYuutai=false";
+            }
+            else
+            {
+                str3 = "";
+            }
+
+            // Empty parts are dropped so no dangling "and" appears. For example, "" +
+            // "SuddenRiseFlag=true" + "HasYuutai=true" joins to "SuddenRiseFlag=true and
+            // HasYuutai=true", and all empty gives "".
+            return string.Join(" and ",
+                Microsoft.FSharp.Collections.SeqModule.Filter(FSharpFunc<string, bool>.FromConverter(s => s != ""),
+                    Microsoft.FSharp.Core.Operators.CreateSequence(new List<string>(4) { str1, str2, str3 })));
+        }
+
+        /// <summary>
+        /// 条件を文章で作る。取引代金、変化率、株主優待
+        /// </summary>
+        Tuple<string, string, string> getCondStr()
+        {
+            // These are the display labels of the current choices, in the order trading value,
+            // change ratio, perks.
+            return new Tuple<string, string, string>(_tradValSub.Value.Item2,_changeRatioSub.Value.Item2,_stockHoldSub.Value.Item2);
+        }
+        #endregion
+    }
+
+}

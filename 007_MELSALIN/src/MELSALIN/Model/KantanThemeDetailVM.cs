@@ -1,0 +1,56 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Timers;
+
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+using Newtonsoft.Json;
+
+using FSharpX;
+using WebAccessUtil;
+using JsonParseUtil;
+using CryptUtil;
+using ZanUtil;
+using TMUtil;
+
+using MELSALIN.Model.Core;
+using MELSALIN.Model.CommonType;
+using MELSALIN.Common;
+using MELSALIN.Model.Items;
+using static MELSALIN.Common.CommonUtil;
+
+using AnnaiJson = MELSALIN.Model.AnnaiJson;
+
+namespace MELSALIN.Model
+{
+    /// <summary>
+    /// Exposes only the theme subject, which stays null until it is assigned elsewhere.
+    /// </summary>
+    [Serializable]
+    public class KantanThemeDetailVM : ViewModelBase
+    {
+
+        #region ---- ctor ------
+        #endregion
+
+
+        #region ---- public members ------
+
+        /// <summary>
+        /// テーマ
+        /// </summary>
+        public Subject<ThemeObj> ThemeSub => theme;
+
+        #endregion
+
+        #region ---- private members ------
+
+        /// <summary>
+        /// テーマ
+        /// </summary>
+        Subject<ThemeObj> theme;
+
+        #endregion
+    }
+}

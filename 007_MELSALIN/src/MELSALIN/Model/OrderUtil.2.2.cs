@@ -1,0 +1,13 @@
+using MELSALIN.Common;
+
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Collections;
+using TACUI.Primitive;
+
+namespace MELSALIN.Model
+{
+    public static partial class OrderUtil
+    {
+     }
+}

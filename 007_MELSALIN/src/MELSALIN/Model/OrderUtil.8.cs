@@ -1,0 +1,385 @@
+using System;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+using MELSALIN.Common;
+using MELSALIN.Model.CommonType;
+using static MELSALIN.Model.BaseDef;
+using SetU = Setting.UserSetting;
+using SetM = Setting.ISettingMgr;
+using Log = MELSALIN.Common.Log;
+using CUtil = MELSALIN.Common.CommonUtil;
+
+namespace MELSALIN.Model {
+
+public static partial class OrderUtil {
+
+  public static MarginTerm mrgnTTBySide(MrgnTTSetV mrgnTTSetV, Side side) {
+    // MrgnTTSetV is assumed to be either Multi or Uni; any other case fails the cast below with
+    // InvalidCastException.
+    if (mrgnTTSetV is MrgnTTSetV.MultiGenMrgnTTSetV mrgnTTSetV0) {
+      return mrgnTTSetV0._mrgnTTSet.mrgnTTBySide(side);
+    }
+    var mrgnTTSetV1 = (MrgnTTSetV.UniGenMrgnTTSetV)mrgnTTSetV;
+    return mrgnTTSetV1._mrgnTTSet.mrgnTTBySide(side);
+  }
+  public static CUtil.Subject<Tuple<bool, bool>> toSellBuyEnableSub(MrgnTTSetV mrgnTTSetV) {
+    if (mrgnTTSetV is MrgnTTSetV.MultiGenMrgnTTSetV v0) {
+      return v0._mrgnTTSet._sellBuyEnableSub;
+    }
+    var v1 = (MrgnTTSetV.UniGenMrgnTTSetV)mrgnTTSetV;
+    return v1._mrgnTTSet._sellBuyEnableSub;
+  }
+  public static IDisposable bindOmitConfSetting(
+    CUtil.Subject<bool> omitConfSub, SetM setMgr) {
+    return CUtil.SubscribeWhileAlive<FSharpOption<SetU>>("oPanel:omitConfSetting"
+      , FSharpFunc<FSharpOption<SetU>, Unit>.FromConverter(uSetOpt => {
+        // Assumes the stream only emits Some; a None value throws on Value.
+        var omitConf = uSetOpt.Value.CLOrderSetting.NotOmitConfimation;
+        omitConfSub.OnNext(omitConf);
+        return null;
+      }), setMgr.UserSettingOptOb);
+  }
+
+  public static IDisposable bindMrgnTTSetting(MrgnTTSetV mrgnTTSetV, SetM setMgr) {
+    return CUtil.SubscribeWhileAlive<FSharpOption<SetU>>("oPanel:mrgnTTSetting"
+      , FSharpFunc<FSharpOption<SetU>, Unit>.FromConverter(uSetOpt => {
+        var mrgnTT = uSetOpt.Value.CLOrderSetting.MarginTradeType;
+        // If no selection action is attached yet, the setting update is dropped.
+        mrgnTTSetV.selMrgnTTAct?.Invoke(mrgnTT);
+        return null;
+      }), setMgr.UserSettingOptOb);
+  }
+
+  public static bool posSumFilter(Side side, FSharpOption<AccountType> accTOpt, FSharpOption<MarginTerm> mrgnTTOpt, PosSum ps) {
+      // A None option skips that criterion, so only the side must always match.
+      return 
+        (side == ps.side)
+        && (OptionModule.IsNone(accTOpt)
+          || ps.accountType == accTOpt.Value)
+          && (OptionModule.IsNone(mrgnTTOpt)
+            || ps.marginType == mrgnTTOpt.Value);
+    }
+
+  public static bool ordFilter(Side side, FSharpOption<AccountType> accTOpt, FSharpOption<MarginTerm> mrgnTTOpt, Ordering o) {
+      return
+            (side == o.side)
+            && (OptionModule.IsNone(accTOpt)
+              || o.accountType == accTOpt.Value)
+              && (OptionModule.IsNone(mrgnTTOpt)
+                || o.marginType == mrgnTTOpt.Value);
+    }
+
+  public static Tuple<FSharpOption<a>, FSharpOption<b>, FSharpOption<c>> filterPrm
+    <a, b, c>(Commodity com, a genAccT, a sinyouAccT, b sellMrgnTT, c buyMrgnTT) {
+    // Gen filters only by account type. Sin filters by account type and by both margin terms. Any
+    // other commodity applies no filter.
+    switch (com) {
+      case Commodity.Gen:
+        return Tuple.Create(
+          FSharpOption<a>.Some(genAccT)
+          , FSharpOption<b>.None
+          , FSharpOption<c>.None);
+      case Commodity.Sin:
+        return Tuple.Create(
+          FSharpOption<a>.Some(sinyouAccT)
+          , FSharpOption<b>.Some(sellMrgnTT)
+          , FSharpOption<c>.Some(buyMrgnTT));
+      default:
+        return Tuple.Create(
+          FSharpOption<a>.None
+          , FSharpOption<b>.None
+          , FSharpOption<c>.None);
+    }
+  }
+
+  public static Tuple<CUtil.Subject<Tuple<AccountType, AccountType>>, IDisposable> setMgrToAccTsSub(SetM setMgr) {
+    return CUtil.SubscribeSubject<Tuple<AccountType, AccountType>>("---"
+      , ObservableModule.Map(FSharpFunc<FSharpOption<SetU>
+      , Tuple<AccountType, AccountType>>.FromConverter(uSetOptOb => {
+        // Value throws if the settings stream emits None, unlike uSetOptObToAccTsSub, which
+        // handles that case.
+        var uSetOpt = uSetOptOb.Value;
+        var hensai = uSetOpt.CLOrderSetting.AccTypeWhenHensai;
+        var deliv = uSetOpt.CLOrderSetting.AccTypeWhenDeliv;
+        return Tuple.Create(hensai, deliv);
+      }), setMgr.UserSettingOptOb));
+  }
+
+  public static Tuple<CUtil.Subject<Tuple<AccTSrc, Tuple<AccountType, AccountType>>>, IDisposable>
+    uSetOptObToAccTsSub<a>(
+    IObservable<FSharpOption<SetU>> uSetOptOb
+    , FSharpOption<Tuple<AccountType, a>> hensaiPrmOpt) {
+    return CUtil.SubscribeSubject<Tuple<AccTSrc, Tuple<AccountType, AccountType>>>("", ObservableModule.Map(FSharpFunc<FSharpOption<SetU>
+      , Tuple<AccTSrc, Tuple<AccountType, AccountType>>>.FromConverter(
+      uSetOptv => {
+        // With no user setting yet, the repayment account from hensaiPrmOpt fills both slots. In
+        // that case hensaiPrmOpt must be Some or Value throws.
+        if(OptionModule.IsSome(uSetOptv)) {
+          var hensaiAccT = uSetOptv.Value.CLOrderSetting.AccTypeWhenHensai;
+          var delivAccT = uSetOptv.Value.CLOrderSetting.AccTypeWhenDeliv;
+          return Tuple.Create(AccTSrc.NewFromSetO(hensaiAccT, delivAccT), Tuple.Create(hensaiAccT, delivAccT));
+        } else {
+          var hensaiAccT = hensaiPrmOpt.Value.Item1;
+          return Tuple.Create(AccTSrc.NewFromUniF(hensaiAccT), Tuple.Create(hensaiAccT, hensaiAccT));
+        }
+      }), uSetOptOb));
+  }
+
+  public static Tuple<CUtil.Subject<Tuple<AccountType, AccountType>>, IDisposable> accTsSubToPosAccTsSub
+    (CUtil.Subject<Tuple<AccTSrc, Tuple<AccountType, AccountType>>> accTsSub) {
+    return CUtil.strongObToSub(
+      ObservableModule.Map(
+        FSharpFunc<Tuple<AccTSrc, Tuple<AccountType, AccountType>>, Tuple<AccountType, AccountType>>.FromConverter(
+                top => {
+                  // Settings-sourced pairs keep their repayment and delivery accounts as they are.
+                  // Any other source duplicates the second item into both positions.
+                  switch (top.Item1.Tag) {
+                    case AccTSrc.Tags.FromSetO:
+                      return Tuple.Create(top.Item2.Item1
+                        , top.Item2.Item2);
+                    default:
+                      return Tuple.Create(top.Item2.Item2
+                        , top.Item2.Item2);
+                  }
+                }), accTsSub.AsObservable()));
+  }
+
+  internal static FSharpOption<PosSum> SingleOrLogPosSum(PosSumSet @this, FSharpList<PosSum> ps) {
+    var @this1 = @this;
+    // A list with no tail is empty, so there is no position to return. Exactly one element,
+    // meaning head plus an empty tail, is the only case that yields Some.
+    if (ps.TailOrNull != null) {
+        var qqs = ps;
+      if (qqs.TailOrNull.TailOrNull == null) {
+        var c = qqs.HeadOrDefault;
+        return FSharpOption<PosSum>.Some(c);
+      } else {
+        var ue4 = ps;
+
+        // Two or more positions for the same key count as a duplicate. Each one is logged under
+        // the duplicate header, joined by newlines, and the error event fires before returning
+        // None.
+        var ps2strs = ListModule.Reduce(
+            FSharpFunc<string, FSharpFunc<string, string>>.FromConverter(
+              xs => FSharpFunc<string, string>.FromConverter(
+                ys => xs + "\n" + ys))
+            , ListModule.Map(FSharpFunc<PosSum, string>.FromConverter(
+              pss => "重複建枠があります。" + "\n" + pss.ch09()), ue4));
+        Log.logF.Invoke(Log.LogType.LTERR, ps2strs);
+        @this1._errEvt.Trigger(null);
+        return null;
+      }
+    } else {
+      return null;
+    }
+  }
+
+  internal static void LogOrdering(Ordering o) {
+    var ps2strs = $@"Side={o.side} MrgnTT={o.marginType} AccT={o.accountType} Price={o.orderPrice} Qty={o.orderQty}";
+    Log.logF.Invoke(Log.LogType.LTINFO, ps2strs);
+  }
+
+  public static KVOwner[] avCapsToKVItems(Tuple<string, string, string>[] avCaps) {
+    var map1 = FSharpFunc<Tuple<string, string, string>, KVOwner>.FromConverter(
+      roTriple => {
+        // Each key is prefixed with the embedded-CAP path and takes the triple's first item as its
+        // name.
+        return SqliteUtil.newKVItemF($@"埋め込みCAP/{roTriple.Item1}", true, roTriple.Item2, roTriple.Item3);
+      });
+    // A null array is rejected before the length is read. Element order is kept one-to-one in the
+    // result.
+    if (avCaps != null) { 
+    } else {
+      throw new ArgumentNullException("array");
+    }
+    KVOwner[] buf = new KVOwner[avCaps.Length];
+    for (int i = 0; i < buf.Length; i++) {
+      buf[i] = map1.Invoke(avCaps[i]);
+    }
+    return buf;
+  }
+  #region [OrderingControlV]
+    public static void xOrNariPHolder<a>(CUtil.Subject<string> xSub, a nariV, CUtil.Subject<a> ptSub, ModelCommonUtil.NumBoxVM nBox) {
+      nBox.SetNormalPlaceHolder(xSub.Value);
+
+      // Placeholder follows the text subject. When the price type changes it is re-applied from
+      // the current text, so a type switch refreshes the display.
+      xSub.Changed += (sndr, ob) => {
+        nBox.SetNormalPlaceHolder(ob);
+      };
+
+      ptSub.Changed += (sndr, ob) => {
+        nBox.SetNormalPlaceHolder(xSub.Value);
+      };
+    }
+
+    public static void xOrPHolder<a>(
+      CUtil.Subject<string> xSub
+      , FSharpList<Tuple<a, string, bool>> vps
+      , CUtil.Subject<a> ptSub
+      , ModelCommonUtil.NumBoxVM nBox) {
+      nBox.SetNormalPlaceHolder(xSub.Value);
+
+      xSub.Changed += (sndr, ob) => {
+        nBox.SetNormalPlaceHolder(ob);
+      };
+
+      ptSub.Changed += (sndr, ob) => {
+        nBox.SetNormalPlaceHolder(xSub.Value);
+      };
+    }
+
+    public static void numPHolder(decimal tUni, string unitS, ModelCommonUtil.NumBoxVM nBox) {
+      var val = tUni;
+      ModelCommonUtil.NumBoxVM b = nBox;
+      // Formats the tick unit with zero decimals, followed by the unit label and the "unit"
+      // suffix.
+      b.SetNormalPlaceHolder($"{ModelCommonUtil.priceStr(0, val)}{unitS}単位");
+    }
+    #endregion
+
+    #region [ivachkF]
+    public static CUtil.Check<decimal> check0m => Trading.Orders.OrderParserCache.PriceCheck;
+
+    public static CUtil.Check<a> optChk<a>
+      (FSharpOption<a> vOpt, a dummyErrV, string errS) {
+      return CUtil.Check<a>.NewCheck(FSharpFunc<a, Tuple<a, bool, string>>.FromConverter(v => {
+        // The checked input v is ignored. The result depends only on vOpt as captured when the
+        // check was built.
+        if (OptionModule.IsNone(vOpt)) {
+          return Tuple.Create(dummyErrV, true, errS);
+        }
+        else {
+          a r = vOpt.Value;
+          return Tuple.Create(r, false, "ok");
+        }
+      }));
+    }
+    public static CUtil.Check<decimal> priceChk(FSharpOption<decimal> nOpt, string errS) {
+      return CUtil.Check<decimal>.NewCheck(FSharpFunc<decimal, Tuple<decimal, bool, string>>.FromConverter(v => {
+        if (OptionModule.IsNone(nOpt)) {
+          return Tuple.Create(0m, true, errS);
+        }
+        else {
+          decimal r = nOpt.Value;
+          // Accepts 0.09 up to but not including 999999; 0.09 passes, 999999 fails. The flag is
+          // the error bit, so it is the negation of the range test.
+          var rg = 0.09m <= r && r < 999999m;
+          return Tuple.Create(r, rg == false, "ok");
+        }
+      }));
+    }
+    public static CUtil.Check<decimal> trailChk(FSharpOption<decimal> nOpt) {
+      return CUtil.Check<decimal>.NewCheck(FSharpFunc<decimal, Tuple<decimal, bool, string>>.FromConverter(v => {
+        if (OptionModule.IsNone(nOpt)) {
+          return Tuple.Create(0m, true, MessageMainColl.CM_90102);
+        }
+        else {
+          decimal r = nOpt.Value;
+          // Same range as priceChk, but a missing value reports CM_90102 instead of a
+          // caller-supplied message.
+          var rg = 0.09m <= r && r < 999999m;
+          return Tuple.Create(r, rg == false, "ok");
+        }
+      }));
+    }
+    public static CUtil.Check<a> optChkFatal<a>(FSharpOption<a> vOpt, string errVName) {
+      return CUtil.Check<a>.NewCheck(FSharpFunc<a, Tuple<a, bool, string>>.FromConverter(v => {
+        if (OptionModule.IsNone(vOpt)) {
+          // The null message and default value mark this failure as having no user text. Callers
+          // must not use the value when the flag is set.
+          return new Tuple<a, bool, string>(default(a), true, null);
+        } else {
+          return Tuple.Create(vOpt.Value, false, "ok");
+      }}));
+    }
+
+    public static CUtil.Check<PosSum> posChk<a>(bool isGenbutsu
+      , FSharpFunc<a, FSharpOption<PosSum>> posBySideF
+      , a side
+      , decimal qty) {
+      return CUtil.Check<PosSum>.NewCheck(FSharpFunc<PosSum, Tuple<PosSum, bool, string>>.FromConverter(v => {
+        var ps = posBySideF.Invoke(side);
+        // With no position on that side there is nothing to exceed, so the check passes and
+        // returns the input unchanged.
+        if(OptionModule.IsNone(ps)) {
+          return Tuple.Create(v, false, "ok");
+        } else {
+          var plusEtc = ps.Value.plusOrStayOrMinus(qty);
+          // For cash holdings, any result below 1 rejects the order. For margin, only MINUS
+          // rejects, so an order may match the position but not exceed it.
+          var r = isGenbutsu ? 
+            new Tuple<bool, string>((plusEtc < 1), "現物の場合は建玉数量を越えて発注できません。") : 
+            new Tuple<bool, string>((plusEtc == Pattern2.MINUS), "ポジションを越えて発注することはできません。");
+
+          return Tuple.Create(v, r.Item1, r.Item2);
+        }
+      }));
+    }
+    #endregion
+
+  public static CUtil.Check<AccountType> accTChk(Commodity com, CashMrgn cashM, Side side
+    , bool useSetAccTOnGenSellOrSinHensai
+    , SetU u, bool ordAsNISA) {
+    return CUtil.Check<AccountType>.NewCheck(FSharpFunc<AccountType, Tuple<AccountType, bool, string>>.FromConverter(v => {
+      if(com.Equals(Commodity.Gen)) {
+        // Any cash/margin value that AccTOrNot does not mark as "not" takes the settings or
+        // Tokutei path. Otherwise the account type is forced to NISA.
+        if(!AccTOrNot.IsNot(cashM)) {
+          // The configured repayment account is used only when the flag is set and the side is
+          // Sell or Hensai. Every other case falls back to Tokutei.
+          if(useSetAccTOnGenSellOrSinHensai 
+            && (Side.Sell.Equals(side) || Side.Hensai.Equals(side))) {
+            var accT = u.CLOrderSetting.AccTypeWhenHensai;
+            return Tuple.Create(accT, false, "ok");
+          } else {
+            return Tuple.Create(AccountType.Tokutei, false, "ok");
+          }
+        } else {
+          return Tuple.Create(AccountType.NISA, false, "ok");
+        }
+      } else {
+        // On non-Gen commodities, buys take NISA when requested, or otherwise the delivery account
+        // from settings. Every other side is Tokutei.
+        if(Side.IsBuy(side)){
+          var accT = ordAsNISA ? AccountType.NISA : u.CLOrderSetting.AccTypeWhenDeliv;
+          return Tuple.Create(accT, false, "ok");
+        } else{
+          return Tuple.Create(AccountType.Tokutei, false, "ok");
+        }
+      }
+    }));
+  }
+  public static CUtil.Check<Unit> closePosTChk(CashMrgn cashM, ClosePosT cPosT) {
+    return CUtil.Check<Unit>.NewCheck(FSharpFunc<Unit, Tuple<Unit, bool, string>>.FromConverter(v => {
+      // The closing choice is mandatory only for CloseO. For any other cash/margin type a closing
+      // choice counts as an error, with no message.
+      if(cashM.IsCloseO) {
+        return new Tuple<Unit, bool, string>(null, cPosT.IsNone, MessageMainColl.CM_90108);
+      } else {
+        // A null message here means the failure has no user-facing text.
+        return new Tuple<Unit, bool, string>(null, !cPosT.IsNone, null);
+      }
+    }));
+  }
+  public static CUtil.Check<Unit> omitConfirmPassChk(bool omitConfirm) 
+    => CUtil.Check<Unit>.NewCheck(FSharpFunc<Unit, Tuple<Unit, bool, string>>.FromConverter(
+      v => new Tuple<Unit, bool, string>(null, omitConfirm, null)));
+  public static CUtil.Check<AccountType> settingValChk<a>(Commodity com
+    , CashMrgn cashM
+    , Side side
+    , a accAttr
+    , bool omitConfirm
+    , bool useSetAccTOnGenSellOrSinHensai
+    , SetU u
+    , bool ordAsNISA) {
+    // Runs accTChk first, then keeps its account type. The result is marked failed whenever
+    // confirmation is not omitted, so a pass requires omitConfirm.
+    return CUtil.check.Bind(accTChk(com, cashM, side, useSetAccTOnGenSellOrSinHensai, u, ordAsNISA)
+      , FSharpFunc<AccountType, CUtil.Check<AccountType>>.FromConverter(fAccT =>
+        CUtil.Check<AccountType>.NewCheck(FSharpFunc<AccountType, Tuple<AccountType, bool, string>>.FromConverter(
+          v => new Tuple<AccountType, bool, string>(fAccT, !omitConfirm, null)))));
+  }
+}
+}

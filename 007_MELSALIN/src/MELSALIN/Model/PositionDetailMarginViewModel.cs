@@ -1,0 +1,637 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+
+using PL_ChartWrap;
+using PL_Trading.Chart;
+using PL_Merlyn.UI;
+using PL_Merlyn.UI.Primitive;
+
+namespace MELSALIN.Model
+{
+    /// <summary>
+    /// Margin detail screen for one position; ToOrderCmd builds navigation to order entry from the
+    /// symbol, exchange, side and commodity held here.
+    /// </summary>
+    [Serializable]
+    public class PositionDetailMarginViewModel : KVVM
+    {
+        internal Items.ObservableItems<ExpenesesItem> expensesDetail;
+
+        internal FSharpFunc<ViewMessage, Unit> postVMsg;
+
+        internal string symbol;
+
+        internal MELSALIN.Model.BaseDef.ExchangeCode exchange;
+
+        internal MELSALIN.Model.BaseDef.SecT secT;
+
+        internal MELSALIN.Model.BaseDef.Commodity cmdy;
+
+        internal int side;
+
+        internal Tuple<string, int>[] id;
+
+        internal FSharpOption<int> acType;
+
+        internal FSharpOption<int> marginTradeType;
+
+        public Items.ObservableItems<ExpenesesItem> ExpensesDetail {
+            get {
+                return expensesDetail;
+            }
+        }
+
+        /// <summary>
+        /// A new command is built on every read, so the side, commodity and symbol are captured at
+        /// the moment the binding fetches it.
+        /// </summary>
+        public System.Windows.Input.ICommand ToOrderCmd {
+            get {
+                MELSALIN.Model.BaseDef.Side side = default(MELSALIN.Model.BaseDef.Side);
+                // Side 1 maps to Sell and 2 to Buy; any other value falls back to Sell.
+                switch (this.side) {
+                    case (int)1:
+                        side = MELSALIN.Model.BaseDef.Side.Sell;
+                        break;
+                    case (int)2:
+                        side = MELSALIN.Model.BaseDef.Side.Buy;
+                        break;
+                    default:
+                        side = MELSALIN.Model.BaseDef.Side.Sell;
+                        break;
+                }
+                
+                MELSALIN.Model.BaseDef.CashMrgn cashMrgn = default(MELSALIN.Model.BaseDef.CashMrgn);
+                // Only Stk is treated as cash; every other commodity is sent as margin.
+                switch (cmdy) {
+                    case MELSALIN.Model.BaseDef.Commodity.Stk:
+                        cashMrgn = MELSALIN.Model.BaseDef.CashMrgn.Cash;
+                        break;
+                    default:
+                        cashMrgn = MELSALIN.Model.BaseDef.CashMrgn.Mrgn;
+                        break;
+                }
+                
+                Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>> account = default(Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>);
+                FSharpOption<int> _acType = acType;
+                FSharpOption<int> _marginTradeType = marginTradeType;
+                
+                // The account tuple is Some when either option is present, with None filling the
+                // missing part; it stays null when both are absent and is not used in the command
+                // below.
+                if (_acType != null) {
+                    
+                    if (_marginTradeType == null) {
+                        int act = _acType.Value;
+                        account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>((MELSALIN.Model.BaseDef.AccountType) act, MELSALIN.Model.BaseDef.MarginTerm.None));
+                    } else {
+                        account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>((MELSALIN.Model.BaseDef.AccountType) acType.Value, (MELSALIN.Model.BaseDef.MarginTerm) marginTradeType.Value));
+                    }
+                    
+                } else {
+                    
+                    if (_marginTradeType != null) {
+                        int prilenor = _marginTradeType.Value;
+                        account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>(MELSALIN.Model.BaseDef.AccountType.None, (MELSALIN.Model.BaseDef.MarginTerm) prilenor));
+                    }
+                    
+                }
+
+                MELSALIN.Model.BaseDef.SecT secT = default(MELSALIN.Model.BaseDef.SecT);
+                // Stk maps to SecT.Cash, Margin to SecT.Margin, and everything else to SecT.Jpn;
+                // this secT is what the ticket is built with.
+                switch (cmdy) {
+                    case MELSALIN.Model.BaseDef.Commodity.Stk:
+                        secT = MELSALIN.Model.BaseDef.SecT.Cash;
+                        break;
+                    case MELSALIN.Model.BaseDef.Commodity.Margin:
+                        secT = MELSALIN.Model.BaseDef.SecT.Margin;
+                        break;
+                    default:
+                        secT = MELSALIN.Model.BaseDef.SecT.Jpn;
+                        break;
+                }
+                
+                // The "clear" entry sets the target screen and order side and cash/margin kind;
+                // the "save" entry stores the ticket as a quoted JSON string under orderIdInput's
+                // key, so the quotes must stay.
+                return MELSALIN.Model.Core.VmUtil.toEverCmd(FSharpFunc<object, ChildViewModelAction_>.FromConverter(_ => new ChildViewModelAction_(true, MELSALIN.Model.Core.ViewModelBase.NavScreenActionSet(new Dictionary<string, string>() { { "clear", Json.toStr(new List<Tuple<string, string>>() { Tuple.Create("To", "trdOrderInput"), Tuple.Create("Sprt.side", JsonParseUtil.fromSide(side)), Tuple.Create("Sprt.cashMrgn", JsonParseUtil.fromCashMrgn(cashMrgn)) }) }, { "save", ModelCommonUtil.toDic(ViewAction_.NewSave(), ViewAction_.NewSaveDic(ViewAction_.NewSaveItem("orderInput/Sprt.ticket", "\""+ Ticket_.NewTicket(secT, symbol, exchange).ToString()+"\""))) } }))));
+            }
+        }
+    }
+
+    /// <summary>
+    /// One row in the position list: holds the check state and the quantity box for a single
+    /// position id.
+    /// </summary>
+    [Serializable]
+    public class PositionDetailListCellVM : MELSALIN.Model.Core.ViewModelBase
+    {
+        internal FSharpFunc<Unit, Unit> validF;
+
+        internal Items.ObservableItems<ExpenesesItem> expensesDetailList;
+
+        internal FSharpRef<IKVOwner> _kvOwner;
+
+        internal FSharpFunc<bool, Unit> setIsOrder;
+
+        internal FSharpRef<bool> _isOrder;
+
+        internal ModelCommonUtil.NumBoxVM _numNBox;
+
+        internal bool isOverNum;
+
+        internal string id;
+
+        internal MELSALIN.Common.CommonUtil.Subject<string> _hyokaTanka;
+
+        public System.Windows.Input.ICommand CheckCmd {
+            get {
+                // The setter calls validF only when the check state actually changes, so repeated
+                // sets with the same value do not re-run validation.
+                return MELSALIN.Model.Core.VmUtil.toEverCmd(FSharpFunc<object, ChildViewModelAction_>.FromConverter(_ => new ChildViewModelAction_(true, MELSALIN.Model.Core.ViewModelBase.ChildViewModelAction(new EveryVMAction(() => _isOrder.contents, delegate (bool v) {
+                    bool p = _isOrder.contents;
+                    _isOrder.contents = v;
+                    if (v != p) {
+                        validF.Invoke(null);
+                    }
+                    return null;
+                })))));
+            }
+        }
+
+        public void SetCheckCmd(bool chk)
+        {
+            setIsOrder.Invoke(chk);
+        }
+        
+        public Items.ObservableItems<ExpenesesItem> ExpensesDetailList {
+            get {
+                return expensesDetailList;
+            }
+        }
+        
+        public IKVOwner KVOwner {
+            get {
+                return _kvOwner.contents;
+            }
+        }
+        
+        public bool IsOrder {
+            get {
+                return _isOrder.contents;
+            }
+        }
+        
+        public ModelCommonUtil.NumBoxVM NumBoxVM {
+            get {
+                return _numNBox;
+            }
+        }
+        
+        public bool IsOverNum {
+            get {
+                return isOverNum;
+            }
+        }
+        
+        public string Id {
+            get {
+                return id;
+            }
+        }
+        
+        /// <summary>
+        /// Assumes the number box always holds a value; reading it while empty throws.
+        /// </summary>
+        public decimal InputNum {
+            get {
+                return NumBoxVM.NumOptSub.Value.Value;
+            }
+        }
+
+        public MELSALIN.Common.CommonUtil.Subject<string> HyokaTankaSub {
+            get {
+                return _hyokaTanka;
+            }
+        }
+    }
+    
+    /// <summary>
+    /// Shared base for position list screens: it requests positions for one symbol, side and
+    /// exchange and keeps the close-button flags in step with the selected rows.
+    /// </summary>
+    [Serializable]
+    public abstract class BasePositionDetailListViewModel : ListKVVM
+    {
+        public MELSALIN.Model.BaseDef.Commodity Commodity {
+            get {
+                return cmdy;
+            }
+        }
+        
+        public MELSALIN.Model.BaseDef.SecT SecT {
+            get {
+                return secT;
+            }
+        }
+        
+        public string Symbol {
+            get {
+                return _symbol.contents;
+            }
+        }
+        
+        public string SymbolForDisp {
+            get {
+                return _symbolForDisp.contents;
+            }
+        }
+        
+        public string SymbolName {
+            get {
+                return _symbolName.contents;
+            }
+        }
+        
+        public int Side {
+            get {
+                return _side.contents;
+            }
+        }
+        
+        public object ExchangeName {
+            get {
+                return _exchangeName.contents;
+            }
+        }
+        
+        public string ExchangeNameForDisp {
+            get {
+                return _exchangeNameForDisp.contents;
+            }
+        }
+        
+        public string AccountType {
+            get {
+                return _accountType.contents;
+            }
+        }
+        
+        public string AccountTypeForDisp {
+            get {
+                return _accountTypeForDisp.contents;
+            }
+        }
+        
+        public string MarginTradeTypeForDisp {
+            get {
+                return _marginTradeTypeForDisp.contents;
+            }
+        }
+        
+        public MELSALIN.Common.CommonUtil.Subject<string> MrgnTTSub {
+            get {
+                return _mrgnTTSub;
+            }
+        }
+        
+        public bool CanHensai {
+            get {
+                return _canHensai.contents;
+            }
+        }
+        
+        public bool CanShiteiHensai {
+            get {
+                return _canShiteiHensai.contents;
+            }
+        }
+        /// <summary>
+        /// Every activation discards current results and requests again.
+        /// </summary>
+        public override void OnActivate()
+        {
+            request();
+        }
+
+        public abstract void ConvF(Newtonsoft.Json.Linq.JToken posjt);
+        
+        public void RefreshRequest()
+        {
+            request();
+        }
+        
+        public ObservableCollection<Model.PositionDetailListCellVM> DetailList {
+            get {
+                return detailList;
+            }
+        }
+        
+        public JsonParseUtil.JsonParser<Microsoft.FSharp.Collections.FSharpMap<string, Items.ObservableItems<Model.ExpenesesItem>>> PositionListParser {
+            get {
+                return positionListParser;
+            }
+        }
+        
+        public Microsoft.FSharp.Core.FSharpFunc<Model.ViewMessage, Microsoft.FSharp.Core.Unit> PostVMsg {
+            get {
+                return postVMsg;
+            }
+        }
+        
+        public MELSALIN.Model.BaseDef.Ticket Ticket {
+            get {
+                return _ticket;
+            }
+        }
+
+        /// <summary>
+        /// Same mapping as PositionDetailMarginViewModel.ToOrderCmd; keep the two in step when
+        /// changing the side or commodity rules.
+        /// </summary>
+        public System.Windows.Input.ICommand ToOrderCmd {
+            get {
+                MELSALIN.Model.BaseDef.Side side = default(MELSALIN.Model.BaseDef.Side);
+                switch (this.side) {
+                    case (int)1:
+                        side = MELSALIN.Model.BaseDef.Side.Sell;
+                        break;
+                    case (int)2:
+                        side = MELSALIN.Model.BaseDef.Side.Buy;
+                        break;
+                    default:
+                        side = MELSALIN.Model.BaseDef.Side.Sell;
+                        break;
+                }
+                MELSALIN.Model.BaseDef.CashMrgn cashMrgn = default(MELSALIN.Model.BaseDef.CashMrgn);
+                switch (cmdy) {
+                    case MELSALIN.Model.BaseDef.Commodity.Stk:
+                        cashMrgn = MELSALIN.Model.BaseDef.CashMrgn.Cash;
+                        break;
+                    default:
+                        cashMrgn = MELSALIN.Model.BaseDef.CashMrgn.Mrgn;
+                        break;
+                }
+                Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>> account = default(Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>);
+                Microsoft.FSharp.Core.FSharpOption<int> _acType = acType;
+                Microsoft.FSharp.Core.FSharpOption<int> _marginTradeType = marginTradeType;
+                
+                if (_acType != null) {
+                    
+                    if (_marginTradeType == null) {
+                        int act = _acType.Value;
+                        account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>((MELSALIN.Model.BaseDef.AccountType) act, MELSALIN.Model.BaseDef.MarginTerm.None));
+                    } else {
+                        account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>((MELSALIN.Model.BaseDef.AccountType) acType.Value, (MELSALIN.Model.BaseDef.MarginTerm) marginTradeType.Value));
+                    }
+                    
+                } else {
+                    
+                    if (_marginTradeType != null) {
+                        int prilenor = _marginTradeType.Value;
+                        account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>(MELSALIN.Model.BaseDef.AccountType.None, (MELSALIN.Model.BaseDef.MarginTerm) prilenor));
+                    }
+                    
+                }
+
+                MELSALIN.Model.BaseDef.SecT secT = default(MELSALIN.Model.BaseDef.SecT);
+                switch (cmdy) {
+                    case MELSALIN.Model.BaseDef.Commodity.Stk:
+                        secT = MELSALIN.Model.BaseDef.SecT.Cash;
+                        break;
+                    case MELSALIN.Model.BaseDef.Commodity.Margin:
+                        secT = MELSALIN.Model.BaseDef.SecT.Margin;
+                        break;
+                    default:
+                        secT = MELSALIN.Model.BaseDef.SecT.Jpn;
+                        break;
+                }
+
+                
+                return MELSALIN.Model.Core.VmUtil.toEverCmd(FSharpFunc<object, ChildViewModelAction_>.FromConverter(_ => new ChildViewModelAction_(true, MELSALIN.Model.Core.ViewModelBase.NavScreenActionSet(new Dictionary<string, string>() { { "clear", Json.toStr(new List<Tuple<string, string>>() { Tuple.Create("To", "trdOrderInput"), Tuple.Create("Sprt.side", JsonParseUtil.fromSide(side)), Tuple.Create("Sprt.cashMrgn", JsonParseUtil.fromCashMrgn(cashMrgn)) }) }, { "save", ModelCommonUtil.toDic(ViewAction_.NewSave(), ViewAction_.NewSaveDic(ViewAction_.NewSaveItem("orderInput/Sprt.ticket", "\""+ Ticket_.NewTicket(secT, symbol, exchange).ToString()+"\""))) } }))));
+            }
+        }
+        
+        /// <summary>
+        /// The margin detail screen opens only when Commodity is "2"; a missing key or any other
+        /// failure is swallowed and nothing is shown.
+        /// </summary>
+        public void PositionDetailMarginView(IKVOwner kvOwner, Items.ObservableItems<ExpenesesItem> expensesDetailList)
+        {
+            try {
+                if (kvOwner.KeyValues["Commodity"] == "2") {
+                    postVMsg.Invoke(ViewMessage.NewVMShowAsNavPush(new PositionDetailMarginViewModel(kvOwner, expensesDetailList)));
+                }
+            } catch (Exception) {
+            }
+        }
+        
+        public Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> Validate {
+            get {
+                return Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>.FromConverter(delegate (Microsoft.FSharp.Core.Unit arg) {
+                    validate();
+                    return null;
+                });
+            }
+        }
+
+        /// <summary>
+        /// Builds the optional query tail; for example AccountType 4 and no margin type gives
+        /// "&amp;AccountType=4", and both absent give an empty string.
+        /// </summary>
+        internal string condition(Microsoft.FSharp.Core.FSharpOption<int> _accountType, Microsoft.FSharp.Core.FSharpOption<int> _marginTradeType)
+        {
+            string strAccountType;
+
+            if (_accountType != null) {
+                int v = _accountType.Value;
+                strAccountType = String.Format("&AccountType={0}", v);
+            } else {
+                strAccountType = "";
+            }
+            string strMarginTradeType;
+
+            if (_marginTradeType != null) {
+                int v_2 = _marginTradeType.Value;
+                strMarginTradeType = String.Format("&MarginTradeType={0}", v_2);
+            } else {
+                strMarginTradeType = "";
+            }
+            return strAccountType + strMarginTradeType;
+        }
+
+        /// <summary>
+        /// A row counts as selected only when it is checked and its box maximum is above zero.
+        /// </summary>
+        internal void validate()
+        {
+            Model.PositionDetailListCellVM[] selectOrders = Microsoft.FSharp.Collections.SeqModule.ToArray<Model.PositionDetailListCellVM>(Microsoft.FSharp.Collections.SeqModule.Filter<Model.PositionDetailListCellVM>(Microsoft.FSharp.Core.FSharpFunc<Model.PositionDetailListCellVM, bool>.FromConverter(delegate (Model.PositionDetailListCellVM p) {
+                return !(p.NumBoxVM.Maximum.Value <= 0m || !p.IsOrder);
+            }), detailList));
+            // Any selection enables repayment; specified repayment needs more than one selected
+            // row.
+            _setCanHensai.Invoke(!(selectOrders.Length == 0));
+            _setCanShiteiHensai.Invoke((selectOrders.Length > 1));
+        }
+
+        /// <summary>
+        /// ResultList is cleared before the request, so the list is empty until the response
+        /// arrives.
+        /// </summary>
+        internal void request()
+        { 
+            this.ResultList.Clear();
+            // For example Commodity "2", symbol "7203", side 1, exchange 1 and account type 4 give
+            // "Commodity=2&Symbol=7203&Side=1&Exchange=1&AccountType=4".
+            var url = String.Format("Commodity={0}&Symbol={1}&Side={2}&Exchange={3}{4}", (kvOwner.KeyValues["Commodity"]), (symbol), (side), ((int)exchange),
+                condition(acType, marginTradeType));
+            // Sent once without polling; ConvF receives the response body.
+            this.RequestWithUrl(RestUtil.QueryParam.NewQ(url), Microsoft.FSharp.Core.FSharpFunc<Tuple<string, Newtonsoft.Json.Linq.JToken>, Microsoft.FSharp.Core.Unit>.FromConverter(delegate (Tuple<string, Newtonsoft.Json.Linq.JToken> response) {
+                this.ConvF(response.Item2);
+                return null;
+            }), PollingMode.NoPolling, ModelCommonUtil.modReqByCom.Invoke(cmdy, "GetPosition"), null);
+        }
+
+        internal IKVOwner kvOwner;
+
+        internal string symbol;
+
+        internal MELSALIN.Model.BaseDef.ExchangeCode exchange;
+
+        internal MELSALIN.Model.BaseDef.SecT secT;
+
+        internal MELSALIN.Model.BaseDef.Commodity cmdy;
+
+        internal int side;
+
+        internal Microsoft.FSharp.Core.FSharpOption<int> acType;
+
+        internal Microsoft.FSharp.Core.FSharpOption<int> marginTradeType;
+
+        internal Microsoft.FSharp.Core.FSharpFunc<Model.ViewMessage, Microsoft.FSharp.Core.Unit> postVMsg;
+
+        internal ObservableCollection<Model.PositionDetailListCellVM> detailList;
+
+        internal JsonParseUtil.JsonParser<Microsoft.FSharp.Collections.FSharpMap<string, Items.ObservableItems<Model.ExpenesesItem>>> positionListParser;
+
+        internal MELSALIN.Model.BaseDef.Ticket _ticket;
+        
+        internal Microsoft.FSharp.Core.FSharpRef<string> _symbol;
+        
+        internal Microsoft.FSharp.Core.FSharpRef<string> _symbolForDisp;
+        
+        internal Microsoft.FSharp.Core.FSharpRef<string> _symbolName;
+        
+        internal Microsoft.FSharp.Core.FSharpRef<int> _side;
+        
+        internal Microsoft.FSharp.Core.FSharpRef<object> _exchangeName;
+        
+        internal Microsoft.FSharp.Core.FSharpRef<string> _exchangeNameForDisp;
+        
+        internal Microsoft.FSharp.Core.FSharpRef<string> _accountType;
+        
+        internal Microsoft.FSharp.Core.FSharpRef<string> _accountTypeForDisp;
+        
+        internal Microsoft.FSharp.Core.FSharpRef<string> _marginTradeTypeForDisp;
+        
+        internal Microsoft.FSharp.Core.FSharpFunc<bool, Microsoft.FSharp.Core.Unit> _setCanHensai;
+        
+        internal Microsoft.FSharp.Core.FSharpRef<bool> _canHensai;
+        
+        internal Microsoft.FSharp.Core.FSharpFunc<bool, Microsoft.FSharp.Core.Unit> _setCanShiteiHensai;
+        
+        internal Microsoft.FSharp.Core.FSharpRef<bool> _canShiteiHensai;
+        
+        internal MELSALIN.Common.CommonUtil.Subject<string> _mrgnTTSub;
+    }
+
+    // 読み込みレスポンス[GET /Position]
+    [Serializable]
+    public class PositionRepaymentSpecifiedViewModel : BasePositionDetailListViewModel
+    {
+        internal string[] orderIdArray;
+        
+        internal System.Collections.ObjectModel.ObservableCollection<PositionDetailListCellVM> detailList;
+        
+        internal JsonParseUtil.JsonParser<Microsoft.FSharp.Collections.FSharpMap<string, Items.ObservableItems<ExpenesesItem>>> positionListParser;
+
+        internal Microsoft.FSharp.Core.FSharpFunc<ViewMessage, Microsoft.FSharp.Core.Unit> postVMsg;
+        
+        internal Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> validate;
+
+        /// <summary>
+        /// Handles the position response in two stages: positions are stored first, then symbol
+        /// details are fetched and rows rebuilt in convSAF.
+        /// </summary>
+        public override void ConvF(Newtonsoft.Json.Linq.JToken posjt)
+        {
+            PositionRepaymentSpecifiedViewModel d = this;
+            // Snapshot each row's entered quantity by id before the rows are rebuilt; a duplicate
+            // id throws from Dictionary.Add, and an empty box throws on Value.
+            System.Collections.Generic.Dictionary<string, decimal> map = new System.Collections.Generic.Dictionary<string, decimal>();
+            Microsoft.FSharp.Collections.SeqModule.Iterate<Model.PositionDetailListCellVM>(Microsoft.FSharp.Core.FSharpFunc<Model.PositionDetailListCellVM, Microsoft.FSharp.Core.Unit>.FromConverter(delegate (Model.PositionDetailListCellVM p) {
+                map.Add(p.Id, p.NumBoxVM.NumOptSub.Value.Value);
+                return null;
+            }), detailList);
+
+            d.SetKVList(posjt, Microsoft.FSharp.Collections.SeqModule.Empty<Tuple<string, string>>(), null, Microsoft.FSharp.Collections.MapModule.Empty<string, System.Windows.Input.ICommand>(), true);
+            // Requests only Symbol, Exchange, SecurityType and CalculatedPrice for the current
+            // ticket.
+            var url = "Symbols=" + Ticket.ToString()+"&_select=Symbol,Exchange,SecurityType,CalculatedPrice";
+            RestUtil.reqSA(ModelCommonUtil.modReqBySecT.Invoke(Ticket.securityType, "SymbolDetailListAll"), url,
+                Microsoft.FSharp.Core.FSharpFunc<Tuple<string, Newtonsoft.Json.Linq.JToken>, Microsoft.FSharp.Core.Unit>.FromConverter(delegate (Tuple<string, Newtonsoft.Json.Linq.JToken> response) {
+                    convSAF(response.Item2, posjt, map);
+                    return null;
+                }), 
+                Microsoft.FSharp.Core.FSharpFunc<Tuple<RestUtil.RequestErrorType, string>, Microsoft.FSharp.Core.Unit>.FromConverter(delegate (Tuple<RestUtil.RequestErrorType, string> error) {
+                    // Request errors are ignored, so on failure the rows are left as they were.
+                    return null;
+                }));
+        }
+        
+        internal bool isCheck(string id)
+        {
+            // True when the id is found in orderIdArray.
+            return !(Array.IndexOf(orderIdArray, id) < 0);
+        }
+         
+        internal void convSAF(Newtonsoft.Json.Linq.JToken jt, Newtonsoft.Json.Linq.JToken posjt, System.Collections.Generic.Dictionary<string, decimal> d)
+        {
+            // Assumes ResultList is a JSON array; any other shape makes the cast throw.
+            var jsa = ((Newtonsoft.Json.Linq.JArray)(jt["ResultList"]));
+            var symbolList = jsa
+            .Select(item => new[] { 
+                Tuple.Create("Symbol", item.Value<string>("Symbol")),
+                Tuple.Create("Exchange", item.Value<string>("Exchange"))
+            });
+            // Merges Symbol and Exchange from the detail response into the stored PositionList
+            // entries, matched on those two keys.
+            this.UpdateKVLists<IEnumerable<Tuple<string, string>>>(symbolList, "PositionList", null, new[] { "Symbol", "Exchange" });
+                     
+            // Rows are cleared before they are rebuilt; the quantities saved in d let the factory
+            // restore entered values.
+            detailList.Clear();
+
+            var posList = JsonParseUtil.parse<Microsoft.FSharp.Collections.FSharpMap<string, Items.ObservableItems<ExpenesesItem>>>(positionListParser, posjt);
+            Trading.Orders.PositionCellFactory.AddRepaymentCells<Items.ObservableItems<ExpenesesItem>>(this, d, posList);
+
+            // If no rows remain after rebuilding, an alert says there are no valid positions for
+            // the symbol.
+            if (this.detailList.Count == 0) {
+                var p = ViewInteraction.showAlert("この銘柄の有効な建玉はありません。", "OK");
+                FSharpAsync.StartImmediate(p, null);
+           }                      
+        }
+    }
+}

@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Input;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+using MELSALIN.Common;
+
+namespace MELSALIN.Model
+{
+    [Serializable()]
+    public class RankingContainerViewModel: Core.ViewModelBase,IDisposable
+    {
+        #region private Field
+        internal CommonServices.ILoginMgr _loginMgr;
+        internal ForeignSetting.IForeignSettingMgr _foreignMgr;
+
+        internal ForeignSetting.ForeignReqHelper _freqHelper;
+
+        internal RankingViewModelBase[] _rankingVms;
+        internal int _currentIndex;
+        internal RankingViewModelBase[] _selectedVms;
+
+        internal CommonUtil.Subject<RankingViewModelBase> _currentVmSub;
+
+        internal FSharpFunc<bool, Unit> setCanChangeSecT;
+        internal FSharpRef<System.Boolean> _canChangeSecT;
+        internal ICommand _changeSecTCmd;
+        internal FSharpFunc<Unit, Unit> _canChangeSecTE;
+        internal IDisposable resources;
+        #endregion 
+        #region passive method
+        public override void OnActivate()
+        {
+            // Registers a callback so a change in foreign settings rebuilds the selectable models,
+            // then activates the current one.
+            _freqHelper.IfChangedF(FSharpFunc<IEnumerable<string>, Unit>.FromConverter((IEnumerable<string> changed) => { settingChanged(); return null; }));
+            _currentVmSub.Value.OnActivate();
+        }
+        #endregion
+        public void Reload()
+        {
+            _currentVmSub.Value.Reload();
+        }
+
+        
+        #region public method
+        public RankingViewModelBase[] RankingVms{
+            get{
+                return _rankingVms;
+            }
+        }
+
+        public CommonUtil.Subject<RankingViewModelBase> CurrentVmSub{
+            get{
+                return _currentVmSub;
+            }
+        }
+
+        /// <summary>
+        /// Cycles through the selected models and wraps from the last back to index 0. It does
+        /// nothing unless switching is allowed, which needs more than one usable model and an
+        /// account user.
+        /// </summary>
+        public void ChangeSecT()
+        {
+            if (_canChangeSecT.contents)
+            {
+                // Comparing against the array length keeps the index in range after the final
+                // model.
+                if (_currentIndex + 1 == _selectedVms.Length)
+                {
+                    _currentIndex = 0;
+                }
+                else
+                {
+                    _currentIndex = _currentIndex + 1;
+                }
+                
+                RankingViewModelBase value = _selectedVms[_currentIndex];
+                _currentVmSub.Value = value;
+                // The newly shown model is activated right away so its polling request starts.
+                _currentVmSub.Value.OnActivate();
+            }
+        }
+
+        public ICommand ChangeSecTCmd{
+            get{
+                return _changeSecTCmd;
+            }
+        }
+
+        void IDisposable.Dispose()
+        {
+            resources.Dispose();
+        }
+        #endregion
+        #region private method
+        internal RankingViewModelBase[] createSelectedVms()
+        {
+            // Keeps only the models whose security type the foreign settings allow, in the same
+            // order as _rankingVms.
+            return ArrayModule.Filter(FSharpFunc<RankingViewModelBase, bool>.FromConverter((RankingViewModelBase vm) => _foreignMgr.isUsable(vm.SecurityType)), _rankingVms);
+        }
+
+        internal bool checkCanChangeSecT()
+        {
+            // With one usable type or none there is nothing to switch to. With more than one, only
+            // an account user may switch.
+            if (_selectedVms.Length > 1)
+            {
+                return _loginMgr.CurrentUser is User.AccUser;
+            }
+            return false;
+        }
+
+        internal void settingChanged()
+        {
+            RankingContainerViewModel c = this;
+            _selectedVms = c.createSelectedVms();
+            _currentIndex = 0;
+            // SeqModule.Head throws if no security type is usable, so at least one must remain
+            // selected.
+            _currentVmSub.Value = SeqModule.Head(_selectedVms);
+            setCanChangeSecT.Invoke(c.checkCanChangeSecT());
+            // Signals listeners, such as the command's can-execute state, that switchability may
+            // have changed.
+            _canChangeSecTE.Invoke(null);
+        }
+        #endregion
+        internal void avoidOptimizeF()
+        {
+            resources.Dispose();
+        }
+    }
+}

@@ -1,0 +1,430 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Input;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Collections;
+using MELSALIN.Model.Core;
+using MELSALIN.Model;
+using JsonParseUtil;
+using MELSALIN.Common;
+using CommonServices;
+using Trading.Orders;
+
+namespace MELSALIN.Model
+{
+    [Serializable()]
+    public class FutureSymbolSearchVM : ViewModelBase
+    {
+        internal FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>> _onValidate;
+        internal System.Collections.ObjectModel.ObservableCollection<FutureSymbolSearchCellVM> _resultList;
+        internal FSharpFunc<bool, Unit> setVis;
+        internal FSharpRef<bool> VisibleFlag;
+        internal JsonParser<FutureSymbolSearchCellVM[]> futureParser;
+
+        public ObservableCollection<FutureSymbolSearchCellVM> ResultList { get { return this._resultList; } }
+
+        public IEnumerable<MELSALIN.Model.CommonType.RegisterItem> SelectedList
+        {
+            get
+            {
+                var resultList = this._resultList;
+                // Choose keeps only the cells that FutureCellSelectedItem turns into a register
+                // item, and the result is rebuilt on every read.
+                return Microsoft.FSharp.Collections.SeqModule.Choose(new SymbolSearchUtil.FutureCellSelectedItem(), resultList);
+            }
+        }
+
+        public IEvent<FSharpHandler<Tuple<bool, FSharpFunc<Unit, Unit>>>, Tuple<bool, FSharpFunc<Unit, Unit>>> OnValidate
+        {
+            get
+            {
+                return this._onValidate.Publish;
+            }
+        }
+
+        public override void OnActivate()
+        {
+            // Results are fetched only while the list is empty, so returning to this search keeps
+            // earlier results rather than reloading them.
+            if (this._resultList.Count == 0)
+            {
+                this.RequestResults();
+                return;
+            }
+            else
+            {
+                return;
+            }
+        }
+
+        public bool Visible { get { return this.VisibleFlag.contents; } }
+
+        internal void RequestResults()
+        {
+            // The appender factory holds this view model, so the results it builds are added to
+            // this instance's result list.
+            object doc = new SymbolSearchUtil.FutureResultsAppenderFactory(this);
+            FSharpAsync<Unit> action = Microsoft.FSharp.Core.ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new SymbolSearchUtil.FutureSymbolRequestAsync(this, doc));
+
+            // StartImmediate begins the request on the calling thread, typically the UI thread,
+            // and it runs up to its first asynchronous wait before returning. Nothing awaits it
+            // here, so RequestResults returns before the results arrive.
+            FSharpAsync.StartImmediate(action, null);
+        }
+    }
+
+    [Serializable()]
+    public class FXSymbolSearchVM : ViewModelBase
+    {
+        internal FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>> _onValidate;
+        internal System.Collections.ObjectModel.ObservableCollection<FXSymbolSearchCellVM> _resultList;
+        internal FSharpFunc<bool, Unit> setVis;
+        internal FSharpRef<bool> VisibleFlag;
+        internal JsonParser<FXSymbolSearchCellVM[]> parser;
+
+        public ObservableCollection<FXSymbolSearchCellVM> ResultList { get { return this._resultList; } }
+
+        public IEnumerable<MELSALIN.Model.CommonType.RegisterItem> SelectedList
+        {
+            get
+            {
+                var resultList = this._resultList;
+                return Microsoft.FSharp.Collections.SeqModule.Choose(new SymbolSearchUtil.FXCellSelectedItem(), resultList);
+            }
+        }
+
+        public IEvent<FSharpHandler<Tuple<bool, FSharpFunc<Unit, Unit>>>, Tuple<bool, FSharpFunc<Unit, Unit>>> OnValidate
+        {
+            get
+            {
+                return this._onValidate.Publish;
+            }
+        }
+
+        public bool Visible { get { return this.VisibleFlag.contents; } }
+
+        public override void OnActivate()
+        {
+            if (this._resultList.Count == 0)
+            {
+                this.RequestResults();
+                return;
+            }
+            else
+            {
+                return;
+            }
+        }
+
+        internal void RequestResults()
+        {
+            object doc = new SymbolSearchUtil.FXResultsAppenderFactory(this);
+            FSharpAsync<Unit> action = Microsoft.FSharp.Core.ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new SymbolSearchUtil.FXSymbolRequestAsync(this, doc));
+
+            FSharpAsync.StartImmediate(action, null);
+        }
+    }
+
+    [Serializable()]
+    public class CFDSymbolSearchVM : ViewModelBase
+    {
+        internal FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>> _onValidate;
+        internal System.Collections.ObjectModel.ObservableCollection<CFDSymbolSearchCellVM> _resultList;
+        internal FSharpFunc<bool, Unit> setVis;
+        internal FSharpRef<bool> VisibleFlag;
+        internal JsonParser<CFDSymbolSearchCellVM[]> parser;
+
+        public ObservableCollection<CFDSymbolSearchCellVM> ResultList { get { return this._resultList; } }
+
+        public IEnumerable<MELSALIN.Model.CommonType.RegisterItem> SelectedList
+        {
+            get
+            {
+                var resultList = this._resultList;
+                return Microsoft.FSharp.Collections.SeqModule.Choose(new SymbolSearchUtil.CFDCellSelectedItem(), resultList);
+            }
+        }
+
+        public IEvent<FSharpHandler<Tuple<bool, FSharpFunc<Unit, Unit>>>, Tuple<bool, FSharpFunc<Unit, Unit>>> OnValidate
+        {
+            get
+            {
+                return this._onValidate.Publish;
+            }
+        }
+
+        public bool Visible { get { return this.VisibleFlag.contents; } }
+
+        public override void OnActivate()
+        {
+            if (this._resultList.Count == 0)
+            {
+                this.RequestResults();
+                return;
+            }
+            else
+            {
+                return;
+            }
+        }
+
+        internal void RequestResults()
+        {
+            object doc = new SymbolSearchUtil.CFDResultsAppenderFactory(this);
+            FSharpAsync<Unit> action = Microsoft.FSharp.Core.ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new SymbolSearchUtil.CFDSymbolRequestAsync(this, doc));
+
+            FSharpAsync.StartImmediate(action, null);
+        }
+    }
+
+    [Serializable()]
+    public class OptionSymbolSearchVM : ViewModelBase
+    {
+        internal FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>> _onValidate;
+        internal System.Collections.ObjectModel.ObservableCollection<OptionSymbolSearchCellVM> _resultList;
+        internal FSharpList<Tuple<string, string>> _delivList;
+        internal FSharpRef<bool> _isMultiSecT;
+        internal FSharpFunc<bool, Unit> setIsVisible;
+        internal FSharpRef<bool> _isVisible;
+        internal FSharpList<ModelCommonUtil.OPTBtnVM> SubButtons;
+        internal CommonUtil.Subject<Tuple<string, string>> _deliverySub;
+        internal ModelCommonUtil.OPTBtnVM _delivVM;
+        internal CommonUtil.Subject<Tuple<BaseDef.ExchangeCode, string>> _exchangeType;
+        internal FSharpList<ModelCommonUtil.OPTBtnVM> Buttons;
+        internal FSharpRef<string> _symbolName;
+        internal JsonParser<Tuple<IEnumerable<string>, OptionSymbolSearchItem[]>> optionParser;
+
+        public ObservableCollection<OptionSymbolSearchCellVM> ResultList { get { return this._resultList; } }
+
+        public IEnumerable<MELSALIN.Model.CommonType.RegisterItem> SelectedList
+        {
+            get
+            {
+                var resultList = this._resultList;
+                // An option cell can give several register items, so each cell's items are
+                // flattened into one sequence instead of choosing one item per cell.
+                return Microsoft.FSharp.Collections.SeqModule.Concat<IEnumerable<MELSALIN.Model.CommonType.RegisterItem>, MELSALIN.Model.CommonType.RegisterItem>(Microsoft.FSharp.Collections.SeqModule.Map(new SymbolSearchUtil.OptionCellSelectedItems(), resultList));
+            }
+        }
+
+        /// <summary>
+        /// These indexers assume SubButtons holds at least two entries; a shorter list throws when
+        /// the view reads them.
+        /// </summary>
+        public ModelCommonUtil.OPTBtnVM NK225Btn { get { return this.SubButtons[0]; } }
+
+        public ModelCommonUtil.OPTBtnVM TOPIXBtn { get { return this.SubButtons[1]; } }
+
+        public Boolean IsMultiSecT { get { return this._isMultiSecT.contents; } }
+
+        public ModelCommonUtil.OPTBtnVM DeliveryButton { get { return this._delivVM; } }
+
+        /// <summary>
+        /// Buttons must hold at least three entries for FirstButton, SecondButton and ThirdButton
+        /// to bind.
+        /// </summary>
+        public ModelCommonUtil.OPTBtnVM FirstButton { get { return this.Buttons[0]; } }
+
+        public ModelCommonUtil.OPTBtnVM SecondButton { get { return this.Buttons[1]; } }
+
+        public ModelCommonUtil.OPTBtnVM ThirdButton { get { return this.Buttons[2]; } }
+
+        public string SymbolName { get { return this._symbolName.contents; } }
+
+        public IEvent<FSharpHandler<Tuple<bool, FSharpFunc<Unit, Unit>>>, Tuple<bool, FSharpFunc<Unit, Unit>>> OnValidate
+        {
+            get
+            {
+                return this._onValidate.Publish;
+            }
+        }
+
+        public override void OnActivate()
+        {
+            if (this._resultList.Count == 0)
+            {
+                // The first activation uses init=true with no security type, which gives an empty
+                // query string.
+                this.RequestResults(true, BaseDef.SecT.None);
+                return;
+            }
+            else
+            {
+                return;
+            }
+        }
+
+        public bool Visible { get { return this._isVisible.contents; } }
+
+        /// <summary>
+        /// The init flag and secT are handed on to the request along with the query, so the request
+        /// can tell a first load from a refilter.
+        /// </summary>
+        internal void RequestResults(bool init, BaseDef.SecT secT)
+        {
+            // On the first load the query is empty. Later loads filter by the delivery month from
+            // _deliverySub and sort by strike price. With several security types, a non-None secT
+            // adds a prefix. For example, secT with value 2 and month "202406" gives
+            // "SecurityType=2&YearMonth=202406&_orderby=StrikePrice asc".
+            string queryStr = (init ? string.Empty :
+                                (this._isMultiSecT.contents ?
+                                    Microsoft.FSharp.Core.PrintfModule.PrintFormatToStringThen(new Microsoft.FSharp.Core.PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("%sYearMonth=%s&_orderby=StrikePrice asc")).Invoke(
+                                        (secT == BaseDef.SecT.None ? "" : Microsoft.FSharp.Core.PrintfModule.PrintFormatToStringThen(new Microsoft.FSharp.Core.PrintfFormat<FSharpFunc<int, string>, Unit, string, string, int>("SecurityType=%d&")).Invoke((int)secT))
+                                    ).Invoke(this._deliverySub.Value.Item2) :
+                                    Microsoft.FSharp.Core.PrintfModule.PrintFormatToStringThen(new Microsoft.FSharp.Core.PrintfFormat<FSharpFunc<string, string>, Unit, string, string, string>("YearMonth=%s&_orderby=StrikePrice asc")).Invoke(this._deliverySub.Value.Item2)
+                                ));
+            FSharpAsync<Unit> action = Microsoft.FSharp.Core.ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new SymbolSearchUtil.OptionSymbolRequestAsync(this, init, secT, queryStr));
+
+            FSharpAsync.StartImmediate(action, null);
+        }
+    }
+
+    [Serializable()]
+    public class SymbolListItemAddVM : ViewModelBase
+    {
+        internal CommonServices.ILoginMgr _loginMgr;
+        internal SymbolList.SymbolListSheet _sheet;
+        internal CommonUtil.Subject<bool> _openAcVis;
+        internal SearchSymbolType currentType;
+        internal FSharpFunc<ViewModelBase, Unit> setCurrentVM;
+        internal FSharpRef<ViewModelBase> _currentVM;
+        internal bool _canRegExecute;
+        internal IEnumerable<Tuple<SearchSymbolType, ViewModelBase>> vmList;
+        internal CommonUtil.Subject<SearchSymbolType> _searchType;
+        internal FSharpList<ModelCommonUtil.OPTBtnVM> SearchButtons;
+        internal ICommand cancelCmd;
+        internal ICommand registerCmd;
+
+        /// <summary>
+        /// The prompt is refreshed before the current search is activated, so it is correct even
+        /// when the dialog reopens on a type other than the last one checked.
+        /// </summary>
+        public override void OnActivate()
+        {
+            this.setOpenAcVis();
+            this._currentVM.contents.OnActivate();
+            return;
+        }
+
+        /// <summary>
+        /// This reads the sheet's kvj value on every call, so the prompt follows any change to that
+        /// field.
+        /// </summary>
+        public String SheetNameInfo { get { return string.Concat("「", this._sheet.kvj, "」に登録する銘柄を選択してください。"); } }
+
+        public CommonUtil.Subject<SearchSymbolType> SearchType { get { return this._searchType; } }
+
+        /// <summary>
+        /// SearchButtons is indexed by position in the order stock, index, futures, option, FX and
+        /// CFD, so it must keep that order and hold six entries.
+        /// </summary>
+        public ModelCommonUtil.OPTBtnVM StockSearchButton { get { return this.SearchButtons[0]; } }
+
+        public ModelCommonUtil.OPTBtnVM IndexSearchButton { get { return this.SearchButtons[1]; } }
+
+        public ModelCommonUtil.OPTBtnVM FuturesSearchButton { get { return this.SearchButtons[2]; } }
+
+        public ModelCommonUtil.OPTBtnVM OptionSearchButton { get { return this.SearchButtons[3]; } }
+
+        public ModelCommonUtil.OPTBtnVM FxSearchButton { get { return this.SearchButtons[4]; } }
+
+        public ModelCommonUtil.OPTBtnVM CfdSearchButton { get { return this.SearchButtons[5]; } }
+
+        public ViewModelBase CurrentVM { get { return this._currentVM.contents; } }
+
+        public ICommand CancelCmd { get { return this.cancelCmd; } }
+
+        public ICommand RegisterCmd { get { return this.registerCmd; } }
+
+        /// <summary>
+        /// Exactly one of the three button-visibility flags is true for each cmdyMode value that is
+        /// tested here.
+        /// </summary>
+        public bool FullBtnVisible { get { return Environment.cmdyMode == Environment.CmdyMode.Full; } }
+
+        public bool StockBtnVisible { get { return Environment.cmdyMode == Environment.CmdyMode.Stock; } }
+
+        public bool DerivBtnVisible { get { return Environment.cmdyMode == Environment.CmdyMode.Deriv; } }
+
+        public CommonUtil.Subject<bool> OpenAcVisSub { get { return this._openAcVis; } }
+
+        internal bool isSakimonoKouza() { return ModelCommonUtil.isShisuuSakimonoKouza(this._loginMgr.CurrentUser); }
+
+        internal bool isFXKouza() { return ModelCommonUtil.isFXKouza(this._loginMgr.CurrentUser); }
+
+        internal bool isCFDKouza() { return ModelCommonUtil.isCFDKouza(this._loginMgr.CurrentUser); }
+
+        internal void setOpenAcVis()
+        {
+            // When useAcPrdType is off, the prompt flag is never written here and keeps whatever
+            // value it already had.
+            if (Environment.useAcPrdType)
+            {
+                switch (this._searchType.Value)
+                {
+                    // Index, futures and options searches share one account check, so all three
+                    // show the prompt when that account is missing.
+                    case SearchSymbolType.Index:
+                    case SearchSymbolType.Future:
+                    case SearchSymbolType.Option:
+                        this._openAcVis.Value = !this.isSakimonoKouza();
+                        return;
+                    case SearchSymbolType.FX:
+                        this._openAcVis.Value = !this.isFXKouza();
+                        return;
+                    case SearchSymbolType.CFD:
+                        this._openAcVis.Value = !this.isCFDKouza();
+                        return;
+                    // Stock searches and any other type never show the open-account prompt.
+                    default:
+                        this._openAcVis.Value = false;
+                        return;
+                }
+            }
+            else
+            {
+                return;
+            }
+        }
+
+        internal void searchTypeChanged()
+        {
+            // Switching only happens when the requested type differs from the stored one;
+            // reselecting the current type leaves the active view model and the account prompt
+            // untouched.
+            if (!this._searchType.Value.Equals(this.currentType))
+            {
+                // The outgoing view model is looked up before currentType is overwritten, so the
+                // matcher still sees the old type. Find throws if no entry in vmList matches, so
+                // vmList must hold one entry per SearchSymbolType that can be selected.
+                ViewModelBase current = Microsoft.FSharp.Collections.SeqModule.Find(new SymbolSearchUtil.SearchTypeMatcher(this), this.vmList).Item2;
+
+                current.OnDeactivate();
+                // This must run before the second lookup, which matches on the updated currentType
+                // to pick the incoming view model.
+                this.currentType = this._searchType.Value;
+                ViewModelBase active = Microsoft.FSharp.Collections.SeqModule.Find(new SymbolSearchUtil.CurrentSearchTypeMatcher(this), this.vmList).Item2;
+
+                // The incoming view model is activated before it is published through
+                // setCurrentVM, so its first request is already started when the view binds to it.
+                active.OnActivate();
+                this.setCurrentVM.Invoke(active);
+
+                // The account prompt depends on the search type, so it is recomputed after every
+                // switch.
+                this.setOpenAcVis();
+
+                return;
+            }
+            else
+            {
+                return;
+            }
+        }
+    }
+
+
+}

@@ -1,0 +1,85 @@
+using System;
+using System.Windows.Input;
+using Microsoft.FSharp.Control;
+using MELSALIN.Common;
+using MELSALIN.Model.Core;
+
+namespace MELSALIN.Model
+{
+    [Serializable]
+    public class SetJrNISAVM : ViewModelBase
+    {
+        internal CommonUtil.Subject<int> _curAccSub = new CommonUtil.Subject<int>();
+        internal CommonUtil.Subject<string> _typeNameSub = new CommonUtil.Subject<string>();
+        internal bool canExecute = false;
+        internal CommonUtil.Subject<string> _message = new CommonUtil.Subject<string>();
+        internal ICommand _closeCmd = null;
+        internal ModelCommonUtil.OPTBtnVM _changeBtnVM = null;
+
+        public CommonUtil.Subject<string> TypeNameSub
+        {
+            get { return _typeNameSub; }
+        }
+
+        public ModelCommonUtil.OPTBtnVM ChangeBtnVM
+        {
+            get { return _changeBtnVM; }
+        }
+
+        public CommonUtil.Subject<string> Message
+        {
+            get { return _message; }
+        }
+
+        public ICommand CloseCmd
+        {
+            get { return _closeCmd; }
+        }
+
+        /// <summary>
+        /// async void: exceptions are handled inside, since nothing can await this method.
+        /// </summary>
+        internal async void getCurType()
+        {
+            try
+            {
+                var noa = await FSharpAsync.StartAsTask(this.Server_GetNisaOpenAccount(), null, null);
+                string noaS = noa.Date.ToLongDateString();
+                string pre;
+                // -1 marks no eligible opening year; otherwise Account is compared with today's
+                // OLE date, so a value 120 days old still counts as the first category.
+                if (noa.Account == -1)
+                {
+                    pre = $"口座開設年資格なし（{noaS}）";
+                }
+                else if (noa.Account + 120 >= DateTime.Now.ToOADate())
+                {
+                    pre = $"一般NISA（{noaS}）";
+                }
+                else if (noa.Account + 121 >= DateTime.Now.ToOADate())
+                {
+                    pre = $"ジュニアNISA（{noaS}）";
+                }
+                else
+                {
+                    pre = $"課税（{noaS}）";
+                }
+                string typeNameStr = $"現在の口座区分　：　{pre}";
+                _typeNameSub.OnNext(typeNameStr);
+                canExecute = true;
+            }
+            catch (NullReferenceException e)
+            {
+                canExecute = false;
+                Log.logF.Invoke(Log.LogType.LTINFO, "口座開設年がnullのよう" + e.Message);
+            }
+            catch (Exception e)
+            {
+                string typeNameStr = "口座開設年取得通信失敗";
+                _typeNameSub.OnNext(typeNameStr);
+                canExecute = false;
+                Log.logF.Invoke(Log.LogType.LTERR, e.ToString());
+            }
+        }
+    }
+}

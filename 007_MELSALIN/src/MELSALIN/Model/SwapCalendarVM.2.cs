@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+
+using Newtonsoft.Json.Linq;
+using MELSALIN.Common;
+using MELSALIN.Model;
+using static MELSALIN.Model.JsonParseUtil;
+using static MELSALIN.Model.RestUtil;
+
+namespace MELSALIN.Model
+{
+	public partial class SwapCalendarVM : Pages
+	{
+		#region Subject
+
+		internal CommonUtil.Subject<Tuple<string, string>> _symbolPickSub = new CommonUtil.Subject<Tuple<string, string>>();
+		internal CommonUtil.Subject<Tuple<string, string>> _monthPickSub = new CommonUtil.Subject<Tuple<string, string>>();
+
+		#endregion Subject
+
+		private readonly Action<ViewMessage> postVMsg;
+
+		#region Constructor
+		
+		public SwapCalendarVM(ViewMessageHandler cb) : base(cb)
+		{
+			this.Title.Value = "Swap Calendar";
+			this.postVMsg = (ViewMessage vMsg) => GlobalDef.postVMsg<SwapCalendarVM, ViewMessage>(this, vMsg);
+			this._symbols = MList.Empty<Tuple<string, string>>();
+
+			#region Event prop
+
+			// Any symbol or month change re-requests the swap data.
+			this._symbolPickSub.Changed += (sender, tpl) => this.RequestSwapCalendar();
+			this._monthPickSub.Changed += (sender, tpl) => this.RequestSwapCalendar();
+
+			#endregion Event prop
+
+		}
+		
+		#endregion Constructor
+
+		#region PickSet
+
+		public Action<PickSet> pickFocus() {
+			return (PickSet x) => postVMsg(ViewMessage.NewVMSelect(x));
+		}
+
+
+		#endregion PickSet
+
+		#region Symbol
+		internal Microsoft.FSharp.Collections.FSharpList<Tuple<string, string>> _symbols = MList.Empty<Tuple<string, string>>();
+
+		public Func<FSharpList<Tuple<string, string>>> symbols()
+		{
+			return () => this._symbols;
+		}
+
+		public Func<int> symbolIndex()
+		{
+			return () => 0;
+		}
+
+		#endregion Symbol
+
+
+		#region Month
+		internal Microsoft.FSharp.Collections.FSharpList<Tuple<string, string>> _months = MList.Empty<Tuple<string, string>>();
+
+		public Func<FSharpList<Tuple<string, string>>> months()
+		{
+			return () => this._months;
+		}
+
+		public Func<int> monthIndex()
+        {
+			return () => 0;
+		}
+
+		public Action<PickSet> pickFocusMonth()
+        {
+			return (PickSet x) => postVMsg(ViewMessage.NewVMSelect(x));
+		}
+
+		/// <summary>
+		/// Builds diff+1 consecutive month labels starting at dtMin, e.g. diff 2 from 2024-01 gives
+		/// 2024年01月, 2024年02月, 2024年03月; a negative diff gives an empty sequence.
+		/// </summary>
+		internal static IEnumerable<Tuple<string, string>> monthLabels(DateTime dtMin, int diff)
+		{
+			return Enumerable.Range(0, diff < 0 ? 0 : diff + 1).Select(i => {
+				var dt = dtMin.AddMonths(i);
+				// First item is the display label and second is the yyyyMM key; both use the
+				// current culture's calendar.
+				return new Tuple<string, string>(dt.ToString("yyyy年MM月"), dt.ToString("yyyyMM"));
+			});
+		}
+
+
+		#endregion Month
+
+		#region To string methods
+
+		private static FSharpFunc<JToken, string> parseToStringArgs()
+        {
+			// Formattable tokens are rendered with the invariant culture so numbers do not change
+			// with the device locale; null becomes an empty string.
+			return FSharpFunc<JToken, string>.FromConverter((JToken value) => value == null ? "" : value is IFormattable ? ((IFormattable) value).ToString(null, CultureInfo.InvariantCulture) : (value).ToString());
+		}
+		#endregion
+
+
+		#region Load
+
+		/// <summary>
+		/// Reads each list element's "Symbol" twice, so both items of each tuple come from the same
+		/// field.
+		/// </summary>
+		public JsonParser<FSharpList<Tuple<string, string>>> slParser =>
+			jparser.Bind(
+				plist(
+					jparser.Bind(atAs<string>("Symbol", parseToStringArgs()),
+						FSharpFunc<string, JsonParser<Tuple<string, string>>>.FromConverter(sym =>
+							jparser.Bind(atAs<string>("Symbol", parseToStringArgs()),
+								FSharpFunc<string, JsonParser<Tuple<string, string>>>.FromConverter(name =>
+									jparser.Return(new Tuple<string, string>(sym, name))))))),
+				FSharpFunc<Tuple<string, string>[], JsonParser<FSharpList<Tuple<string, string>>>>.FromConverter(ps =>
+					jparser.Return(ArrayModule.ToList(ps))));
+
+		public FSharpFunc<FSharpList<Tuple<string, string>>, Unit> slParserF()
+		{
+			return FSharpFunc<FSharpList<Tuple<string, string>>, Unit>.FromConverter((lst) => {
+				this._symbols = lst;
+				// Setting the picked symbol raises Changed, which calls RequestSwapCalendar again.
+				// Head throws on an empty list.
+				this._symbolPickSub.Value = this._symbols.Head;
+				return null;
+			});
+		}
+
+		public Action<JToken> convHandler()
+		{
+			return (JToken jt) => this.convF(jt);
+		}
+
+		#endregion Load
+
+		#region Req
+
+		public void RequestSwapCalendar()
+		{
+			// Value must already be set before this runs, since Item1 is read from it directly.
+			var api = "models/v1/SwapApi/" + this._symbolPickSub.Value.Item1 + "/" + "/swappoint";
+			var compF = this.slParserF();
+			var onError = FSharpFunc<Unit, Unit>.FromConverter(_ => null);
+
+			// The response goes through slParser and then slParserF, which replaces _symbols;
+			// errors are ignored.
+			var work = reqOnceBase<FSharpList<Tuple<string, string>>>(api, "", this.slParser, compF, onError, false);
+			// Starts without a cancellation token, so a request cannot be stopped once started.
+			FSharpAsync.Start(work, FSharpOption<CancellationToken>.None);
+		}
+		#endregion Req
+	}
+}

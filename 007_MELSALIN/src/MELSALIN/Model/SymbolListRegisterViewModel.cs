@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+using MELSALIN.Model.Core;
+
+namespace MELSALIN.Model
+{
+    /// <summary>
+    /// Popup that lets the user pick a sheet to register the given symbols into.
+    /// </summary>
+    [Serializable]
+    public class SymbolListRegisterViewModel : ViewModelBase
+    {
+        internal IEnumerable<Tuple<string, string, string, string, string, string>> symbolList;
+        internal bool closeWithOwner;
+        internal FSharpFunc<ViewMessage, Unit> postVMsg;
+        internal SymbolList.ISymbolListMgr _slMgr;
+        internal MELSALIN.Common.CommonUtil.Subject<bool> _sheetNothing;
+        internal ObservableCollection<KVOwner> _symbolSheetListItem;
+
+        public SymbolListRegisterViewModel(
+            IEnumerable<Tuple<string, string, string, string, string, string>> symbolList,
+            bool closeWithOwner)
+        {
+            this.symbolList = symbolList;
+            this.closeWithOwner = closeWithOwner;
+            _slMgr = Global.getSymbolListMgr(null);
+            _sheetNothing = new MELSALIN.Common.CommonUtil.Subject<bool>();
+            _symbolSheetListItem = new ObservableCollection<KVOwner>();
+        }
+
+        public override void OnActivate()
+        {
+            FSharpList<KVOwner> keyValues =
+                makeKVList(ListModule.Filter(FuncConvert.FromFunc<SymbolList.SymbolListSheet, bool>(sh => sh.SymbolCount != 0),
+                                             _slMgr.GetSymbolListSheetList()));
+            // Each activation appends the items again without clearing first, so activating twice
+            // shows duplicates.
+            foreach (KVOwner kv in keyValues)
+            {
+                _symbolSheetListItem.Add(kv);
+            }
+            // When no sheet qualifies, a flag is raised so the view can show its empty state.
+            if (_symbolSheetListItem.Count == 0)
+            {
+                _sheetNothing.Value = true;
+                _symbolSheetListItem.Clear();
+            }
+        }
+
+        public void Cancel()
+        {
+            postVMsg.Invoke(ViewMessage.VMClosePopup);
+        }
+
+        public ObservableCollection<KVOwner> ResultList
+        {
+            get
+            {
+                return _symbolSheetListItem;
+            }
+        }
+
+        public MELSALIN.Common.CommonUtil.Subject<bool> SheetNothingSub
+        {
+            get
+            {
+                return _sheetNothing;
+            }
+        }
+
+        internal KVOwner makeKV(SymbolList.SymbolListSheet item)
+        {
+            // Tapping closes the popup first, then reports the chosen sheet together with the
+            // symbols as a non-buy register event.
+            ICommand cmd = VmUtil.toEverCmd(FuncConvert.FromAction(() =>
+                postVMsg.Invoke(ViewMessage.NewVMEventList(ListModule.OfArray(new ViewMessage[]
+                {
+                    ViewMessage.VMClosePopup,
+                    ViewMessage.NewEventOccurred(EventOccurred.NewClickedV(
+                        new SymbolRegisterMsgCmdParam(item.SheetIndex, item.SheetName, SymbolRegisterCmdParam.NewNotBuy(symbolList)),
+                        null))
+                })))));
+            KVOwner map = new KVOwner();
+            // The view binds to these keys: Index, SheetName, SymbolCount and MaxCount.
+            map.SetKV(new List<Tuple<string, string>>
+            {
+                new Tuple<string, string>("Index", item.SheetIndex.ToString()),
+                new Tuple<string, string>("SheetName", item.SheetName),
+                new Tuple<string, string>("SymbolCount", item.SymbolCount.ToString()),
+                new Tuple<string, string>("MaxCount", item.MaxCount.ToString())
+            });
+            map.SetCommand(cmd);
+            return map;
+        }
+
+        internal FSharpList<KVOwner> makeKVList<T>(FSharpList<T> list) where T : SymbolList.SymbolListSheet
+        {
+            return ListModule.Map(FuncConvert.FromFunc<T, KVOwner>(sheet => makeKV(sheet)), list);
+        }
+    }
+}

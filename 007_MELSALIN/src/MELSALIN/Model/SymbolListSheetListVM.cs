@@ -1,0 +1,249 @@
+using System;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Core;
+using Newtonsoft.Json.Linq;
+using MELSALIN.Model.Core;
+
+namespace MELSALIN.Model
+{
+    /// <summary>
+    /// View model for the list of watch-list sheets; it rebuilds one ViewContainerVM holding a
+    /// child view per sheet and tracks which sheet is selected by its sheet index.
+    /// </summary>
+    [Serializable]
+    public class SymbolListSheetListVM : ViewModelBase, IDisposable
+    {
+        internal FSharpFunc<Tuple<SymbolListSheetVM, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF;
+        internal bool _isActivate;
+        internal FSharpFunc<ViewMessage, Unit> postVMsg;
+        internal SymbolList.ISymbolListMgr _slMgr;
+        internal FSharpEvent<Unit> _onSheetNameChanged;
+        internal FSharpRef<bool> _canUse;
+        internal MELSALIN.Common.CommonUtil.Subject<ViewContainerVM> _contVMSub;
+        internal int _selectedShtIndex;
+        internal FSharpFunc<string, Unit> setSelectedShtName;
+        internal FSharpRef<string> _selectedShtName;
+        internal MELSALIN.Common.CommonUtil.Subject<bool> _canSelectorMenuSub;
+        internal IDisposable _d;
+        internal IDisposable _sMgrD;
+        internal CoachMark.CoachMarkNavigater coachMarkNavi;
+
+        public SymbolListSheetListVM(FSharpFunc<Tuple<SymbolListSheetVM, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF)
+        {
+            this.onTapF = onTapF;
+            _slMgr = Global.getSymbolListMgr(null);
+            _onSheetNameChanged = new FSharpEvent<Unit>();
+            // Captured once here; sheets added or removed later do not change CanUse.
+            _canUse = new FSharpRef<bool>(_slMgr.GetSymbolListSheetList().Length > 0);
+            _contVMSub = new MELSALIN.Common.CommonUtil.Subject<ViewContainerVM>();
+            _selectedShtName = new FSharpRef<string>("");
+            // Wrapped as an F# function so the container's selection handler and updateSheetName
+            // share one setter for the ref cell.
+            setSelectedShtName = FuncConvert.FromAction<string>(name => _selectedShtName.contents = name);
+            _canSelectorMenuSub = new MELSALIN.Common.CommonUtil.Subject<bool>();
+            coachMarkNavi = new CoachMark.CoachMarkNavigater(CoachMark.CoachMarkPageType.SheetList);
+
+            // ***  ライフサイクル : コンストラクタ後 *** //
+            buildSheetVMs(true);
+        }
+
+        // ***  UIからのイベントの処理 ： 通知的なもの *** //
+        public override void OnActivate()
+        {
+            _isActivate = true;
+            // Deactivate before activating so only the selected sheet's child view is active, even
+            // if another one was left active.
+            ifContVMNotNull(FuncConvert.FromAction<ViewContainerVM>(contVM =>
+            {
+                contVM.DeactivateChildView();
+                // Child views are keyed by the sheet index as a string, so this key has to match
+                // the key built in makeSheetVM.
+                contVM.ActivateChildView(_selectedShtIndex.ToString());
+            }));
+            coachMarkNavi.ShowIfNeedBe.Invoke(null);
+        }
+
+        public override void OnDeactivate()
+        {
+            _isActivate = false;
+            ifContVMNotNull(FuncConvert.FromAction<ViewContainerVM>(contVM => contVM.DeactivateChildView()));
+            coachMarkNavi.CloseIfNeedBe.Invoke(null);
+        }
+
+        public event FSharpHandler<Unit> OnSheetNameChanged
+        {
+            add
+            {
+                _onSheetNameChanged.Publish.AddHandler(value);
+            }
+            remove
+            {
+                _onSheetNameChanged.Publish.RemoveHandler(value);
+            }
+        }
+
+        public bool CanUse
+        {
+            get
+            {
+                return _canUse.contents;
+            }
+        }
+
+        public void ToShowSelectorMenu()
+        {
+            // postVMsg is never assigned in this class, so it has to be set from outside before
+            // any of the menu or popup actions run.
+            postVMsg.Invoke(ViewMessage.NewVMOverwrap(
+                new SymbolListSheetSelectorVM(FuncConvert.FromAction<string>(vmKey => selectVM(vmKey))),
+                new LeftOverwrapVM()));
+        }
+
+        public MELSALIN.Common.CommonUtil.Subject<bool> CanSelectorMenuSub
+        {
+            get
+            {
+                return _canSelectorMenuSub;
+            }
+        }
+
+        public void ToEditView()
+        {
+            postVMsg.Invoke(ViewMessage.NewVMShowAsPopup(
+                new SymbolListSheetEditVM(_selectedShtIndex,
+                                          FuncConvert.FromAction<Tuple<int, string>>(result => buildSheetVMs(false)))));
+        }
+
+        // 銘柄リスト画面サマリーリロード用
+        public void Reload()
+        {
+            ifContVMNotNull(FuncConvert.FromAction<ViewContainerVM>(contVM =>
+                contVM.ActivateChildView(_selectedShtIndex.ToString())));
+        }
+
+        public MELSALIN.Common.CommonUtil.Subject<ViewContainerVM> ContainerVMSub
+        {
+            get
+            {
+                return _contVMSub;
+            }
+        }
+
+        public string SelectedSheetName
+        {
+            get
+            {
+                return _selectedShtName.contents;
+            }
+        }
+
+        // ***  ライフサイクル : Dispose *** //
+        void IDisposable.Dispose()
+        {
+            // _d and _sMgrD are never assigned in this class; Dispose throws unless they are set
+            // from outside first.
+            _d.Dispose();
+            _sMgrD.Dispose();
+            disposeContVMIfNeedBe();
+        }
+
+        internal void updateSheetName()
+        {
+            // Reads the sheet at the selected index from the manager, so that index has to refer
+            // to a sheet the manager still holds.
+            setSelectedShtName.Invoke(_slMgr.GetSymbolListSheet(_selectedShtIndex).SheetName);
+            _onSheetNameChanged.Trigger(null);
+        }
+
+        /// <summary>
+        /// Builds the entry for one sheet: key is the sheet index, title is the sheet name, and the
+        /// sheet VM is only created when the factory is invoked.
+        /// </summary>
+        internal VMInfo makeSheetVM(SymbolList.SymbolListSheet sht)
+        {
+            int sheetIndex = sht.SheetIndex;
+            return new VMInfo(
+                sheetIndex.ToString(),
+                sht.SheetName.ToString(),
+                FuncConvert.FromFunc<Unit, ViewModelBase>(_ => new SymbolListSheetVM(sht.SheetIndex, onTapF)));
+        }
+
+        // ***  リソース解法 *** //
+        internal void disposeContVMIfNeedBe()
+        {
+            if (_contVMSub.Value != null)
+            {
+                ((IDisposable)_contVMSub.Value).Dispose();
+            }
+        }
+
+        internal void ifContVMNotNull(FSharpFunc<ViewContainerVM, Unit> f)
+        {
+            if (_contVMSub.Value != null)
+            {
+                f.Invoke(_contVMSub.Value);
+            }
+        }
+
+        /// <summary>
+        /// Disposes the old container and builds a new one from the current sheet list. On the
+        /// first build the selection is reset to the first sheet, otherwise the previous index is
+        /// kept.
+        /// </summary>
+        internal void buildSheetVMs(bool initial)
+        {
+            FSharpOption<SymbolList.SymbolListSheet> firstSheet =
+                ListModule.TryFind(FuncConvert.FromFunc<SymbolList.SymbolListSheet, bool>(sht => true),
+                                   _slMgr.GetSymbolListSheetList());
+            int sheet1stIndex = firstSheet == null ? 0 : firstSheet.Value.SheetIndex;
+
+            _selectedShtIndex = initial ? sheet1stIndex : _selectedShtIndex;
+
+            // The old container is disposed before it is replaced, so it never outlives the one
+            // that follows it.
+            disposeContVMIfNeedBe();
+            _contVMSub.Value =
+                new ViewContainerVM(
+                    "SymbolSheetList",
+                    ListModule.Map(FuncConvert.FromFunc<SymbolList.SymbolListSheet, VMInfo>(makeSheetVM),
+                                   _slMgr.GetSymbolListSheetList()),
+                    _selectedShtIndex.ToString(),
+                    true,
+                    FSharpList<Tuple<string, JToken>>.Empty,
+                    null,
+                    null);
+            updateSheetName();
+
+            // The handler is attached to each new container. Selections whose VM is not a
+            // SymbolListSheetVM leave the index unchanged.
+            _contVMSub.Value.SelectedContentChanged += (sender, selectedVM) =>
+            {
+                SymbolListSheetVM sheetVM = selectedVM as SymbolListSheetVM;
+                if (sheetVM != null)
+                {
+                    _selectedShtIndex = sheetVM.SheetIndex;
+                    updateSheetName();
+                }
+            };
+
+            // While inactive nothing is activated; OnActivate will later activate the selected
+            // child.
+            if (_isActivate)
+            {
+                ifContVMNotNull(FuncConvert.FromAction<ViewContainerVM>(contVM =>
+                    contVM.ActivateChildView(_selectedShtIndex.ToString())));
+            }
+        }
+
+        internal void avoidOptimizeF()
+        {
+            _d.Dispose();
+        }
+
+        internal void selectVM(string vmKey)
+        {
+            ifContVMNotNull(FuncConvert.FromAction<ViewContainerVM>(contVM => contVM.SelectVM(vmKey)));
+        }
+    }
+}

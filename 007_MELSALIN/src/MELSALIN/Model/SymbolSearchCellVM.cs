@@ -1,0 +1,80 @@
+using System;
+using System.Windows.Input;
+
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Core;
+
+namespace MELSALIN.Model
+{
+    [Serializable]
+    public partial class SymbolSearchCellVM : Core.ViewModelBase
+    {
+        internal Core.ViewModelBase sender;
+        internal FSharpFunc<Tuple<Core.ViewModelBase, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF;
+        internal FSharpList<string> keywordResult;
+        internal SearchResultItem item;
+
+        internal FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>> _onValidate = new FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>>();
+        internal FSharpFunc<bool, Unit> setSelected;
+        internal FSharpRef<bool> _selected = new FSharpRef<bool>(false);
+        internal ICommand doCmd;
+
+        /// <summary>
+        /// As in the selector cell, the negated state is only proposed; a handler must run the
+        /// continuation for the flag to change.
+        /// </summary>
+        internal void select()
+        {
+            _onValidate.Trigger(Tuple.Create(!_selected.Value, FuncConvert.FromAction(() => setSelected.Invoke(_selected.Value))));
+        }
+
+        internal void toView()
+        {
+            // The short name symbolNameS is passed, not symbolName, so the tap target gets the
+            // same name that GetSelected registers.
+            onTapF.Invoke(Tuple.Create(sender, item.securityType, item.id, item.symbolCode, item.exchange, item.symbolNameS));
+        }
+
+        public string Symbol => item.id;
+        public string SymbolCode => item.symbolCode;
+        public string SymbolName => item.symbolName;
+        public string SymbolNameS => item.symbolNameS;
+
+        public BaseDef.ExchangeCode Exchange => item.exchange;
+        public string ExchangeName => item.exName;
+
+        public string JsecCode => item.jsecCode;
+        public string JSecCodeName => item.jsecCodeName;
+
+        public bool Selected => _selected.Value;
+
+        public string Keyword => item.keyword;
+        public FSharpList<string> SearchResultKeyword => keywordResult;
+
+        /// <summary>
+        /// The security type is exposed as its integer value for binding.
+        /// </summary>
+        public int SecurityType => (int)item.securityType;
+
+        public ICommand DoCmd => doCmd;
+        public IEvent<FSharpHandler<Tuple<bool, FSharpFunc<Unit, Unit>>>, Tuple<bool, FSharpFunc<Unit, Unit>>> OnValidate => _onValidate.Publish;
+
+        /// <summary>
+        /// Returns null, meaning None, for an unselected cell, so callers can collect registrations
+        /// by choosing over all cells.
+        /// </summary>
+        public FSharpOption<CommonType.RegisterItem> GetSelected()
+        {
+            if (_selected.Value)
+            {
+                return FSharpOption<CommonType.RegisterItem>.Some(
+                    new CommonType.RegisterItem(item.securityType, this.Symbol, this.SymbolCode, this.SymbolNameS, this.Exchange, this.ExchangeName));
+            }
+            else
+            {
+                return null;
+            }
+        }
+    }
+}

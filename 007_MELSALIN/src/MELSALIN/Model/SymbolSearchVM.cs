@@ -1,0 +1,283 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using System.Resources;
+using System.Runtime.CompilerServices;
+using System.Collections.ObjectModel;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Control;
+using Newtonsoft.Json;
+using JsonParseUtil;
+using MELSALIN.Common;
+using MELSALIN.Model.Core;
+using MELSALIN.Model.BaseDef;
+using MELSALIN.Model.CommonType;
+using ModelCommonUtil;
+using WebAccessUtil;
+using CryptUtil;
+using TMUtil;
+using ZanUtil;
+using static MELSALIN.Common.CommonUtil;
+
+namespace MELSALIN.Model
+{
+    [Serializable]
+    public partial class SymbolSearchVMBase : ViewModelBase
+    {
+
+        #region ---- privateな値 ------
+        /// <summary>
+        /// Backs Selectable and is only read here, so it must be set before the view binds.
+        /// </summary>
+        bool selectable;
+        string sele;
+        string keyword;
+        bool dispAllEx;
+        string api;
+
+        #endregion
+
+        #region ---- イベント ------
+        //イベント
+        internal FSharpEvent<EnabledMessage> evtUpdateEnable;
+        /// <summary>
+        /// Handlers attach to the published F# event, so evtUpdateEnable must be created before any
+        /// subscriber adds one, or add and remove throw on null.
+        /// </summary>
+        public event FSharpHandler<EnabledMessage> UpdateEnableEvt
+        {
+            add { evtUpdateEnable.Publish.AddHandler(value); }
+            remove { evtUpdateEnable.Publish.RemoveHandler(value); }
+        }
+        #endregion
+
+        #region ---- イベント ------
+        /// <summary>
+        /// Each firing carries a flag and a continuation taking unit, which the handler may invoke
+        /// to go on.
+        /// </summary>
+        internal Microsoft.FSharp.Control.FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>> _onValidate = new Microsoft.FSharp.Control.FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>>();
+        public Microsoft.FSharp.Control.IEvent<FSharpHandler<Tuple<bool, FSharpFunc<Unit, Unit>>>, Tuple<bool, FSharpFunc<Unit, Unit>>> OnValidate => _onValidate.Publish;
+        #endregion
+
+        #region ---- Result ------
+
+        internal ObservableCollection<SymbolSearchCellVM> _resultList = new ObservableCollection<SymbolSearchCellVM>();
+        internal ObservableCollection<SymbolSearchCellVM> _allList = new ObservableCollection<SymbolSearchCellVM>();
+        internal FSharpFunc<int, Unit> setResultCount;
+        internal FSharpRef<int> _resultCount;
+        internal FSharpFunc<bool, Unit> setNothingVisible;
+        internal FSharpRef<bool> _nothingVisible;
+        internal FSharpFunc<string, Unit> setSearchWord;
+        internal FSharpRef<string> _searchWord;
+        internal FSharpFunc<bool, Unit> setCanRegister;
+        internal Subject<bool> _canSearchSub;
+
+        /// <summary>
+        /// Result:結果
+        /// </summary>
+        public bool Selectable => selectable; 
+        /// <summary>
+        /// ローディング
+        /// </summary>
+        public LoadingVM LoadingVM => _loadingVm;
+        /// <summary>
+        /// Result:リスト
+        /// </summary>
+        public ObservableCollection<SymbolSearchCellVM> ResultList => _resultList;
+        /// <summary>
+        /// Result:カウント
+        /// </summary>
+        public int ResultCount => _resultCount.contents;
+        /// <summary>
+        /// Result(ボタン):見えているか
+        /// </summary>
+        public bool NothingVisible => _nothingVisible.contents;
+        /// <summary>
+        /// 検索ワード
+        /// </summary>
+        public string SearchWord => _searchWord.contents;
+
+        /// <summary>
+        /// 選んでいるものたち
+        /// </summary>
+        public IEnumerable<RegisterItem> SelectedList
+        {
+            get
+            {
+                var vms = _resultList;
+                // Built lazily with Choose, so every enumeration re-reads _isSelected, and cells
+                // selected after the getter is called still show up. Unselected cells yield
+                // nothing, and an empty result list gives an empty sequence.
+                return Microsoft.FSharp.Collections.SeqModule.Choose(FSharpFunc<SymbolSearchCellVM, FSharpOption<RegisterItem>>.FromConverter(vm =>
+                {
+                    if (vm._isSelected.contents)
+                    { return FSharpOption<RegisterItem>.Some(new RegisterItem(vm._symbol, vm._nameS, vm.SecurityType)); }
+                    else
+                    { return FSharpOption<RegisterItem>.None; }
+                }), vms);
+            }
+        }
+        /// <summary>
+        /// このタブごと登録して次のページへのボタン
+        /// </summary>
+        public ICommand ToRegisterViewCmd
+        {
+            get
+            {
+                return registerCmd;
+            }
+        }
+
+        public ICommand ClearSearchWordCmd
+        {
+            get
+            {
+                // A new command object is made on each read of this property.
+                return VmUtil.toEverCmd(FuncConvert.FromAction(() =>
+                {
+                    // Resets every piece of result state together so the count, the "nothing"
+                    // notice, both lists and the search and register enablement never disagree
+                    // after clearing.
+                    setSearchWord.Invoke("");
+                    setResultCount.Invoke(0);
+                    setNothingVisible.Invoke(false);
+                    _resultList.Clear();
+                    _allList.Clear();
+                    _canSearchSub.OnNext(false);
+                    setCanRegister.Invoke(false);
+                }));
+            }
+        }
+
+        public void TransitionPage(SymbolSearchCellVM symbolSearchCellVM)
+        {
+            // The monitor is disposed before navigating so the search pipeline does not keep
+            // running against a page that has been left.
+            disposeCmd(monitor);
+            transitionPage(symbolSearchCellVM);
+        }
+
+        #endregion
+
+
+        #region ---- 検索 ------
+
+        public ICommand SearchCmd
+        {
+            get
+            {
+                // Reading this property disposes the monitor as a side effect, before the command
+                // is even executed.
+                disposeCmd(monitor);
+                return VmUtil.toEverCmd(FuncConvert.FromAction(() =>
+                {
+                    // The visible list and the nothing notice are cleared before loading, so stale
+                    // rows never show under the spinner.
+                    _resultList.Clear();
+                    setNothingVisible.Invoke(false);
+
+                    var loading = utiliseLoading(_loadingVm,_exec =>
+                        {
+                            var where = generateWhereQuery();
+                            var order = $"order_by={generateOrderQuery()}";
+                            var null_last = $"null_last={dispAllEx.ToString().ToLower()}";
+                            // With no where clause the query starts at order_by, so no empty
+                            // condition and no leading "&" is sent. For example, where "a" gives
+                            // "a&order_by=...&null_last=true".
+                            var query = where == "" ? order+"&"+null_last : $"{where}&{order}&{null_last}";
+                            var result = Task.Run(() => equitySymbolSearchParser.getResultReq(query ));
+
+                            // This blocks the loading callback until the request finishes, so the
+                            // count and lists below are filled only from a completed result.
+                            result.Wait();
+                            setResultCount.Invoke(result.Result.Item1);
+                            {
+                                // _allList is filled and flagged first, then copied into
+                                // _resultList, so the view only ever sees cells whose display
+                                // flags are already set.
+                                compF(result.Result.Item1, result.Result.Item2);
+                                _resultList.Clear();
+                                ObservableCollection<SymbolSearchCellVM> vm = _resultList;
+                                Microsoft.FSharp.Collections.SeqModule.Iterate(FuncConvert.FromAction<SymbolSearchCellVM>(x => vm.Add(x)), _allList);
+                                _canSearchSub.OnNext(false);
+                            }
+                            // This writes the ref directly, with no setter call, so no change
+                            // notification is raised for it here.
+                            _nothingVisible.contents = result.Result.Item1==0;
+                        // This returns an already-completed task because all the work above ran
+                        // synchronously.
+                        return Task.Factory.StartNew(() => { });
+                    });
+                }));
+            }
+        }
+
+        public Subject<bool> CanSearchSub => _canSearchSub;
+        internal bool fsaEnabled;
+        internal LoadingVM _loadingVm;
+        FSharpOption<IDisposable> _exec;
+        internal JsonParser<Tuple<int,SymbolSearchCellVM[]>> equitySymbolSearchParser;
+
+        /// <summary>
+        /// Replaces the contents of _allList with list. The count argument is not used.
+        /// </summary>
+        void compF<TCount, TCell>(TCount cnt, IEnumerable<TCell> list) where TCell : SymbolSearchCellVM
+        {
+            _allList.Clear();
+            ObservableCollection<SymbolSearchCellVM> vm = _allList;
+            Microsoft.FSharp.Collections.SeqModule.Iterate(FuncConvert.FromAction<TCell>(x => vm.Add(x)), list);
+            vm = _allList;
+            Microsoft.FSharp.Collections.SeqModule.Iterate(FuncConvert.FromAction<SymbolSearchCellVM>(vm2 =>
+            {
+                // Every cell copies dispAllEx. Cells are activated only when dispAllEx is set and
+                // the api path is the US symbol search.
+                vm2._disp.contents = dispAllEx;
+                vm2._activated.contents = dispAllEx && Equals(api, AnnaiJson.ApiPath.usSymbolSearch);
+            }), vm);
+        }
+
+        void transitionPage(SymbolSearchCellVM symbolSearchCellVM)
+        {
+            // Passes null as the command parameter, so DoCmd must not need one.
+            symbolSearchCellVM.DoCmd.Execute(null);
+        }
+
+        #endregion
+
+        #region ---- Gotchaview ------
+
+
+        internal ICommand registerCmd;
+        internal FSharpFunc<Unit, Unit> canRegE;
+
+        #endregion
+
+        /// <summary>
+        /// A single shared instance handed to disposeCmd from both search and page transition.
+        /// </summary>
+        internal object monitor = new object();
+    }
+
+
+    [Serializable]
+    public class SymbolKeywordSearchVM : SymbolSearchVMBase
+    {
+        internal CoachMark.CoachMarkNavigater coachMarkNavi;
+        public override void OnActivate()
+        {
+            base.OnActivate();
+            // The base activation runs first, then the coach mark shows if needed. Deactivation
+            // closes it the same way.
+            coachMarkNavi.ShowIfNeedBe.Invoke(null);
+        }
+
+        public override void OnDeactivate()
+        {
+            base.OnDeactivate();
+            coachMarkNavi.CloseIfNeedBe.Invoke(null);
+        }
+
+    }
+}

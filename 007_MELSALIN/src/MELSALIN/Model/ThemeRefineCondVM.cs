@@ -1,0 +1,194 @@
+namespace MELSALIN.Model
+{
+    using Microsoft.FSharp.Control;
+    using Microsoft.FSharp.Core;
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.Diagnostics;
+    using System.Runtime.CompilerServices;
+    using System.Windows.Input;
+    using MELSALIN.Common;
+    using MELSALIN.Model.Core;
+
+    [Serializable, CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class RefineExecMsg : IEquatable<RefineExecMsg>, IStructuralEquatable, IComparable<RefineExecMsg>, IComparable, IStructuralComparable
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal readonly Tuple<FSharpOption<int>, FSharpOption<int>> amountRange;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal readonly string sortText;
+
+        public RefineExecMsg(Tuple<FSharpOption<int>, FSharpOption<int>> amount, string sort)
+        {
+            this.amountRange = amount;
+            this.sortText = sort;
+        }
+
+        public int CompareTo(RefineExecMsg obj)
+        {
+            if (obj == null)
+            {
+                return 1;
+            }
+            IComparer comp = LanguagePrimitives.GenericComparer;
+            Tuple<FSharpOption<int>, FSharpOption<int>> mine = this.amountRange;
+            Tuple<FSharpOption<int>, FSharpOption<int>> theirs = obj.amountRange;
+            // Ordering is by lower bound, then upper bound, then sort text, so two messages with
+            // equal ranges are ordered only by their sort text.
+            int num = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<int>>(comp, mine.Item1, theirs.Item1);
+            int num2 = (num != 0) ? num : LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<int>>(comp, mine.Item2, theirs.Item2);
+            if (num2 != 0)
+            {
+                return num2;
+            }
+            // Ordinal comparison here ignores culture, so the same pair of strings orders the same
+            // way on every machine.
+            return string.CompareOrdinal(this.sortText, obj.sortText);
+        }
+
+        public int CompareTo(object obj) => 
+            this.CompareTo((RefineExecMsg) obj);
+
+        public int CompareTo(object obj, IComparer comp)
+        {
+            // A cast, not "as": an object of another type throws InvalidCastException, while null
+            // returns 1 and sorts this instance after it.
+            RefineExecMsg other = (RefineExecMsg) obj;
+            if (other == null)
+            {
+                return 1;
+            }
+            Tuple<FSharpOption<int>, FSharpOption<int>> mine = this.amountRange;
+            Tuple<FSharpOption<int>, FSharpOption<int>> theirs = other.amountRange;
+            int num = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<int>>(comp, mine.Item1, theirs.Item1);
+            int num2 = (num != 0) ? num : LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<int>>(comp, mine.Item2, theirs.Item2);
+            if (num2 != 0)
+            {
+                return num2;
+            }
+            return string.CompareOrdinal(this.sortText, other.sortText);
+        }
+
+        public int GetHashCode(IEqualityComparer comp)
+        {
+            int num = 0;
+            int sortHash = (this.sortText != null) ? this.sortText.GetHashCode() : 0;
+            // Starting from zero, this step reduces to -1640531527 plus the sort text's hash, and
+            // a null sort text hashes as 0.
+            num = -1640531527 + (sortHash + ((num << 6) + (num >> 2)));
+            Tuple<FSharpOption<int>, FSharpOption<int>> range = this.amountRange;
+            FSharpOption<int> item = range.Item1;
+            FSharpOption<int> local1 = range.Item2;
+            int itemHash = LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<int>>(comp, item);
+            // Both bounds of the range are folded in, with the lower bound's hash multiplied by 33
+            // before XOR with the upper bound's, so swapping the bounds usually changes the hash.
+            num = -1640531527 + ((((itemHash << 5) + itemHash) ^ LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<int>>(comp, local1)) + ((num << 6) + (num >> 2)));
+            return num;
+        }
+
+        public sealed override int GetHashCode() => 
+            this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+
+        public bool Equals(RefineExecMsg obj)
+        {
+            if (obj == null)
+            {
+                return false;
+            }
+            // Both the range and the sort text must match; the range uses F# structural equality,
+            // so two None bounds compare equal.
+            return (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<Tuple<FSharpOption<int>, FSharpOption<int>>>(this.amountRange, obj.amountRange) ? string.Equals(this.sortText, obj.sortText) : false);
+        }
+
+        public bool Equals(object obj, IEqualityComparer comp)
+        {
+            // Unlike the comparison overload, a non-matching type gives false instead of throwing.
+            RefineExecMsg other = obj as RefineExecMsg;
+            if (other == null)
+            {
+                return false;
+            }
+            Tuple<FSharpOption<int>, FSharpOption<int>> mine = this.amountRange;
+            Tuple<FSharpOption<int>, FSharpOption<int>> theirs = other.amountRange;
+            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<int>>(comp, mine.Item1, theirs.Item1) && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<int>>(comp, mine.Item2, theirs.Item2))
+            {
+                return string.Equals(this.sortText, other.sortText);
+            }
+            return false;
+        }
+
+        public sealed override bool Equals(object obj)
+        {
+            RefineExecMsg other = obj as RefineExecMsg;
+            return ((other != null) && this.Equals(other));
+        }
+
+        public override string ToString() => 
+            ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<RefineExecMsg, string>>(new PrintfFormat<FSharpFunc<RefineExecMsg, string>, Unit, string, string, RefineExecMsg>("%+A")).Invoke(this);
+
+        [CompilationMapping(SourceConstructFlags.Field, 0)]
+        public Tuple<FSharpOption<int>, FSharpOption<int>> amount => 
+            this.amountRange;
+
+        [CompilationMapping(SourceConstructFlags.Field, 1)]
+        public string sort => 
+            this.sortText;
+    }
+
+    [Serializable, CompilationMapping(SourceConstructFlags.ObjectType)]
+    public class ThemeRefineCondVM : ViewModelBase
+    {
+        internal FSharpEvent<RefineExecMsg> _evtRefineExec;
+        /// <summary>
+        /// Saved copies of the picker values, written by storeState and written back by
+        /// restoreState.
+        /// </summary>
+        internal Tuple<string, Tuple<FSharpOption<int>, FSharpOption<int>>> _storeAmount;
+        internal Tuple<string, string> _storeSort;
+        internal CommonUtil.Subject<Tuple<string, Tuple<FSharpOption<int>, FSharpOption<int>>>> _amountTypePickSub;
+        internal ModelCommonUtil.OPTBtnVM _amountTypePickBtn;
+        internal CommonUtil.Subject<Tuple<string, string>> _sortPickSub;
+        internal ModelCommonUtil.OPTBtnVM _sortPickBtn;
+        internal ICommand _refineExeCmd;
+        internal ICommand _refineCancelCmd;
+
+        public ModelCommonUtil.OPTBtnVM AmountPickBtn =>
+            this._amountTypePickBtn;
+
+        public ModelCommonUtil.OPTBtnVM SortPickBtn =>
+            this._sortPickBtn;
+
+        public IEvent<FSharpHandler<RefineExecMsg>, RefineExecMsg> RefineExecEvt =>
+            this._evtRefineExec.Publish;
+
+        public void OnRefineExecEvt()
+        {
+            // The message carries only the second part of each current pick, the range and the
+            // sort text; the first part of each pair is left out.
+            this._evtRefineExec.Trigger(new RefineExecMsg(this._amountTypePickSub.Value.Item2, this._sortPickSub.Value.Item2));
+        }
+
+        public ICommand RefineExecCmd =>
+            this._refineExeCmd;
+
+        public ICommand RefineCancelCmd =>
+            this._refineCancelCmd;
+
+        internal void storeState()
+        {
+            // Only references to the current pick tuples are kept; the tuples are immutable, so a
+            // later pick cannot change what was saved.
+            this._storeAmount = this._amountTypePickSub.Value;
+            this._storeSort = this._sortPickSub.Value;
+        }
+
+        internal void restoreState()
+        {
+            // If storeState has never run, both saved fields are still null and null is written
+            // back into the subjects.
+            this._amountTypePickSub.Value = this._storeAmount;
+            this._sortPickSub.Value = this._storeSort;
+        }
+    }
+}

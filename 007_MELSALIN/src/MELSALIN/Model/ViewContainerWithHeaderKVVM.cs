@@ -1,0 +1,70 @@
+using System;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Collections;
+
+namespace MELSALIN.Model
+{
+    [Serializable]
+    public class ViewContainerWithHeaderKVVM : KVVM
+    {
+        SymbolInfoVM symbolInfoVM;
+
+        ViewContainerVM contVM;
+        
+        /// <summary>
+        /// Returns true only when the value implements ISymbolInfoAcceptable, and as a side effect
+        /// copies its LayoutType into the header's LayoutSub, so a check also changes the header
+        /// layout.
+        /// </summary>
+        bool available<a>(a vm)
+        {
+            object o = vm;
+            if (o is ISymbolInfoAcceptable item)
+            {
+                ISymbolInfoAcceptable sia = item;
+                this.symbolInfoVM.LayoutSub.Value = sia.LayoutType;
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+        
+        FSharpEvent<bool> _headerVisiblityChanged = new FSharpEvent<bool>();
+
+        FSharpRef<bool> _headerVisiblity;
+        
+        public bool HeaderVisiblity => this._headerVisiblity.contents;
+
+        public SymbolInfoVM SymbolInfo => this.symbolInfoVM;
+
+        public ViewContainerVM ContentContainer => this.contVM;
+
+        /// <summary>
+        /// Unlike OnDeactivate, this does not call the base implementation; only the content
+        /// container is activated.
+        /// </summary>
+        public override void OnActivate()
+        {
+            this.contVM.OnActivate();
+        }
+
+        public override void OnDeactivate()
+        {
+            base.OnDeactivate();
+            this.contVM.OnDeactivate();
+        }
+        
+        /// <summary>
+        /// Handlers are attached to the F# event's published side, so they run when
+        /// _headerVisiblityChanged is triggered with the new visibility.
+        /// </summary>
+        public event FSharpHandler<bool> HeaderVisiblityChanged
+        {
+            add { ((IDelegateEvent<FSharpHandler<bool>>)this._headerVisiblityChanged.Publish).AddHandler(value); }
+            remove { ((IDelegateEvent<FSharpHandler<bool>>)this._headerVisiblityChanged.Publish).RemoveHandler(value); }
+        }
+    }
+}

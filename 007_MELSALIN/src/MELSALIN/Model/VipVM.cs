@@ -1,0 +1,76 @@
+using System;
+using System.Threading;
+using Microsoft.FSharp;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Control;
+using MELSALIN.Common.CommonUtil;
+using MELSALIN.Model.Core;
+using CloudUtilIF;
+using CommonServices;
+using CommloSy;
+using Newtonsoft.Json.Linq;
+using ModelCommonUtil;
+using CommonIF;
+using MELSALIN.Model.BaseDef;
+using QuoteRepo;
+using LoginUtil;
+using CommonLoginId;
+using Trading.Orders;
+
+namespace MELSALIN.Model
+{
+  [Serializable]
+  public class VipVM : ViewModelBase, IDisposable
+  {
+    internal JsonParseUtil.JsonParser<bool> isVipUserParser;
+    internal Subject<bool> _isVipSub;
+    internal ILoginMgr _loginMgr;
+    internal IDisposable _subscription;
+
+    public override void OnActivate()
+    {
+      this.RequestVipStatus();
+    }
+
+    public Subject<bool> IsVipSub
+    {
+      get
+      {
+        return this._isVipSub;
+      }
+    }
+
+    /// <summary>
+    /// This returns the same subject as IsVipSub, so the commission display follows VIP status
+    /// directly.
+    /// </summary>
+    public Subject<bool> ShowAccountCommissionCmd
+    {
+      get
+      {
+        return this._isVipSub;
+      }
+    }
+
+    void IDisposable.Dispose()
+    {
+      this._subscription.Dispose();
+    }
+
+    internal void avoidOptimizeF()
+    {
+      this._subscription.Dispose();
+    }
+
+    internal void RequestVipStatus()
+    {
+      // Only account users are queried; for any other user the status subject keeps its current
+      // value.
+      if (this._loginMgr.CurrentUser is User.AccUser)
+      {
+        FSharpAsync<Unit> reqCo = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new VipContinuations.RequestAccountInfo(this));
+        FSharpAsync.StartImmediate(reqCo, (FSharpOption<CancellationToken>) null);
+      }
+    }
+  }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ElnoRex.Views {
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class AccountAssetSummaryPageView : AppCommon.Views.PageViewBase {
+	}
+}

@@ -1,0 +1,13 @@
+namespace ElnoRex.Views
+{
+    using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
+    using MELSALIN.Common;
+    using AppCommon.Views;
+    using ElnoRex.Models;
+
+    [XamlCompilation( XamlCompilationOptions.Compile )]
+    public partial class ForexPageView : ForexPageViewBase
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace ElnoRex.Views
+{
+    using AppCommon.Controls;
+    using AppCommon.Views;
+    using PL_Merlyn.UI.Primitive;
+    using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
+
+    [XamlFilePath("Views/FutureListPageView.xaml")]
+    public partial class FutureListPageView : FutureListPageViewBase
+    {
+    }
+}

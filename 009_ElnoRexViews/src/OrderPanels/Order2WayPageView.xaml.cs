@@ -1,0 +1,28 @@
+using System.Reactive.Disposables;
+using FFImageLoading;
+
+using Merlyn.UI.Primitive;
+
+using PL.Trading.Chart;
+using _BaseTypes;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using AppCommon.Controls;
+using AppCommon.Views.OrderPanels;
+
+namespace ElnoRex.Views.OrderPanels
+{
+    public partial class Order2WayPageView : Order2WayPageViewBase
+    {
+        /// <summary>
+        /// Code-behind for the XAML page; shared order-page behaviour comes from
+        /// Order2WayPageViewBase.
+        /// </summary>
+        public Order2WayPageView ()
+        {
+           // Builds the XAML-declared tree; named elements are null until this call returns.
+           InitializeComponent ();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Reactive.Disposables;
+using FChartWrap;
+using FSChartUtil;
+using PL_Merlyn.UI.Primitive;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ElnoRex.Views.OrderPanels
+{
+    public partial class T0005View : ContentView
+    {
+        public T0005View()
+        {
+            // Loads the XAML; the number box binds to VM.NumBoxVM of the inherited BindingContext.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+
+using Xamarin.Forms;
+
+using FFImageLoading.Forms;
+using PL.Merlyn.UI.Primitive;
+using MELSALIN.Model;
+using MELSALIN.Model.Market;
+using MELSALIN.Model.Market.Order;
+using MELSALIN.Common;
+using MELSALIN.Common.Tcp;
+using AppCommon.Views;
+using AppCommon.ViewModels;
+using ElnoRex.FS;
+
+namespace ElnoRex.Views
+{
+	[Xamarin.Forms.Xaml.XamlFilePath("Views/PriceInfoView.xaml")]
+	public partial class PriceInfoView : PriceInfoViewBase
+	{
+		/// <summary>
+		/// Loads the layout from Views/PriceInfoView.xaml; the base class PriceInfoViewBase
+		/// supplies behaviour shared with other price panels.
+		/// </summary>
+		public PriceInfoView()
+		{
+			this.InitializeComponent();
+		}
+
+	}
+}

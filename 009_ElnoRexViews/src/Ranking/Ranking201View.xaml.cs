@@ -1,0 +1,72 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
+
+using Common;
+
+using AppCommon.Converters;
+
+using static ElnoRex.Helper.Helper;
+
+namespace ElnoRex.Views.Ranking {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Ranking201View : RankingViewBase {
+        public Ranking201View() {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Resources are registered before the templates because each template loader receives this
+        /// dictionary; rows use the default template at a fixed height of 65.
+        /// </summary>
+        private void InitializeComponent() {
+            var resources = new ResourceDictionary();
+            Resources = resources;
+
+            resources.Add("RankingConv", new RankingValueConverter());
+            resources.Add("PMColorConv", new PlusMinusColorConverter());
+            resources.Add("PriceConv", new PriceWithNumOfDecConverter { KVKey = "NumberOfDecimals", Signed = false });
+            resources.Add("PriceConvSigned", new PriceWithNumOfDecConverter { KVKey = "NumberOfDecimals", Signed = true });
+            resources.Add("UpDownConv", new ElnoRex.Converters.ArrowUpDownConverter { KVKey = "Price" });
+            resources.Add("PMColorConvd", new ElnoRex.Converters.PlusMinusColorConverter());
+
+            var defaultTemplate = new DataTemplate();
+            var defaultLoader = new jw {
+                parentValues = new object[] { defaultTemplate, resources, this },
+                root = this
+            };
+            ((IDataTemplate)defaultTemplate).LoadTemplate = defaultLoader.LoadDataTemplate;
+            resources.Add("defTemplate", defaultTemplate);
+
+            var upperTemplate = new DataTemplate();
+            var upperLoader = new jx {
+                parentValues = new object[] { upperTemplate, resources, this },
+                root = this
+            };
+            ((IDataTemplate)upperTemplate).LoadTemplate = upperLoader.LoadDataTemplate;
+            resources.Add("upperTemplate", upperTemplate);
+
+            var templateSelector = new RankingViewTemplateSelector {
+                DefaultTemplate = defaultTemplate,
+                UpperTemplate = upperTemplate
+            };
+            resources.Add("templateSelector", templateSelector);
+
+            var listView = new ListView(ListViewCachingStrategy.RecycleElement) {
+                ItemTemplate = defaultTemplate,
+                RowHeight = 65
+            };
+            listView.SetBinding(ListView.ItemsSourceProperty, "ResultList");
+
+            var grid = new Grid();
+            grid.Children.Add(listView);
+
+            Content = grid;
+        }
+
+        private sealed partial class jw {
+            internal object[] parentValues;
+            internal Ranking201View root;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Reactive.Disposables;
+
+using FFImageLoading.Forms;
+using FFImageLoading.Svg.Forms;
+using Merlyn;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using StyleKey = AppCommon.Styles.StyleResourceKeys.Base;
+
+using AppCommon;
+using AppCommon.Converters;
+using static ElnoRex.Ranking.Ranking301SummaryLinesConverter;
+using static ElnoRex.Ranking.FGenTradeViewHelper;
+using static Merlyn.Views.ViewHelper;
+
+namespace ElnoRex.Views.Ranking
+{
+  [XamlCompilation(XamlCompilationOptions.Compile)]
+  public partial class Ranking301View : RankingViewBase
+  {
+    /// <summary>
+    /// Built entirely by the XAML-compiled InitializeComponent; rows and styling come from markup,
+    /// so the constructor adds nothing beyond it.
+    /// </summary>
+    public Ranking301View()
+    {
+      InitializeComponent();
+    }
+  }
+}

@@ -1,0 +1,26 @@
+using System;
+using Xamarin.Forms;
+using MELSALIN.Model;
+
+namespace ElnoRex.Views.Ranking
+{
+    public class RankingViewBase:ContentView
+    {
+        public RankingViewBase()
+        {
+
+	}
+
+	protected void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            var vm = BindingContext as RankingViewModelBase;
+            // The tapped row's Grid carries the item as its BindingContext.
+            var igh = ((Grid)sender).BindingContext as KVOwner;
+            // Taps on rows whose item is not a KVOwner are ignored.
+            if (!(igh is null))
+            {
+                vm.OnTapF(igh);
+            }
+        }
+    }
+}

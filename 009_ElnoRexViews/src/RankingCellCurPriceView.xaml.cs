@@ -1,0 +1,16 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+
+namespace ElnoRex.Views
+{
+    [XamlFilePath ("Views/Ranking/RankingCellCurPriceView.xaml")]
+    public partial class RankingCellCurPriceView : ContentView
+    {
+        public RankingCellCurPriceView ()
+        {
+            // Loads the XAML, creating _grid, which price bindings pass to their converters.
+            InitializeComponent ();
+        }
+    }
+}

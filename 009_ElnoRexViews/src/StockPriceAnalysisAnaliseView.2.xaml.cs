@@ -1,0 +1,28 @@
+using ElnoRex.ViewModels;
+using PL_Merlyn.UI.Primitive;
+using ElnoRex.Models.Data;
+using ElnoRex.ViewModel;
+using ElnoRex.DataSources;
+using static ElnoRex.ViewModels.StockOverviewViewmodel;
+using static ElnoRex.Models.ModelEntryCondition;
+using static ElnoRex.Models.ModelPosition;
+using static ElnoRex.Models.ModelPositionCommand;
+using AppCommon.Views;
+using ElnoRex.Models;
+using ElnoRex.Models.Data.Timeframe;
+namespace ElnoRex.Views
+{
+    public partial class StockPriceAnalysisAnaliseView : global::Xamarin.Forms.ContentView, IOnClose {
+        /// <summary>
+        /// Loads the view's layout from its markup at run time and then binds the named grid
+        /// columns to fields; the lookups depend on the layout already being loaded.
+        /// </summary>
+        void __InitComponentRuntime () {
+            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml (this, typeof (global::ElnoRex.Views.StockPriceAnalysisAnaliseView));
+            // FindByName returns null when no element carries this name, so the markup's column
+            // names must match these strings exactly.
+            _buyPercentageWidth = this.FindByName<global::Xamarin.Forms.ColumnDefinition> ("_buyPercentageWidth");
+            _sellPercentageWidth = this.FindByName<global::Xamarin.Forms.ColumnDefinition> ("_sellPercentageWidth");
+        }
+    }
+}

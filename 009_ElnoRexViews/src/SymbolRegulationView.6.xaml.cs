@@ -1,0 +1,14 @@
+using MELSALIN.Model;
+using MELSALIN.Common;
+using AppCommon.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ElnoRex.Views
+{
+    [XamlFilePath("Views/SymbolRegulationView.xaml")]
+    public partial class SymbolRegulationView : SymbolRegulationViewBase
+    {
+
+    }
+}

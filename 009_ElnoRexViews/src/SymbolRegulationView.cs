@@ -1,0 +1,90 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
+using AppCommon;
+using AppCommon.Controls;
+using AppCommon.Converters;
+using AppCommon.Views;
+
+namespace ElnoRex.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SymbolRegulationView : SymbolRegulationViewBase
+    {
+        public SymbolRegulationView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Resources is assigned first so that the style lookups below can read this page's
+        /// entries.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            var resources = new ResourceDictionary();
+            Resources = resources;
+            resources.Add("boolConv", new BoolStrToBoolConverter());
+            resources.Add("Str2FmtDtConv", new StringToFormattedDateTimeConverter());
+            resources.Add("Str2FmtDecConv", new StringToFormattedDecimalConverter());
+
+            var labelStyle = new Style(typeof(Label));
+            labelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = FindStaticResource("MFont") });
+            labelStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = new DynamicResource("ContentMainColor") });
+            resources.Add(labelStyle);
+
+            var titleStyle = new Style(typeof(Label))
+            {
+                BasedOn = (Style)FindStaticResource("PriceInfoStyle_Label")
+            };
+            titleStyle.Setters.Add(new Setter { Property = Label.VerticalTextAlignmentProperty, Value = TextAlignment.Center });
+            resources.Add("CMPL_Title", titleStyle);
+
+            var reguTemplate = new DataTemplate(LoadReguTemplate);
+            resources.Add("reguTemplate", reguTemplate);
+            var sameDayPaymentTemplate = new DataTemplate(LoadSameDayPaymentTemplate);
+            resources.Add("sameDayPaymentTemplate", sameDayPaymentTemplate);
+            var marginRateTemplate = new DataTemplate(LoadMarginRateTemplate);
+            resources.Add("marginRateTemplate", marginRateTemplate);
+            var publishedDailyTemplate = new DataTemplate(LoadPublishedDailyTemplate);
+            resources.Add("publishedDailyTemplate", publishedDailyTemplate);
+
+            SetDynamicResource(BackgroundColorProperty, "ContentBgColor");
+
+            var reguList = new RepeaterView();
+            reguList.ItemTemplate = reguTemplate;
+            reguList.SetBinding(RepeaterView.ItemsSourceProperty, "ResultList");
+
+            var sameDayPaymentList = new ItemsView();
+            sameDayPaymentList.ItemTemplate = sameDayPaymentTemplate;
+            sameDayPaymentList.SetBinding(ItemsViewBase.SourceProperty, "SameDayPaymentList");
+
+            var marginRateList = new ItemsView();
+            marginRateList.ItemTemplate = marginRateTemplate;
+            marginRateList.SetBinding(ItemsViewBase.SourceProperty, "MarginRateForSymbolList");
+
+            var publishedDailyList = new ItemsView();
+            publishedDailyList.ItemTemplate = publishedDailyTemplate;
+            publishedDailyList.SetBinding(ItemsViewBase.SourceProperty, "PublishedDailyList");
+
+            var stack = new StackLayout();
+            stack.Children.Add(reguList);
+            stack.Children.Add(sameDayPaymentList);
+            stack.Children.Add(marginRateList);
+            stack.Children.Add(publishedDailyList);
+
+            Content = new ScrollView { Content = stack };
+        }
+
+        /// <summary>
+        /// Looks in this page's resources first, then the application's; a key found in neither
+        /// throws.
+        /// </summary>
+        private object FindStaticResource(string key)
+        {
+            if (Resources.TryGetValue(key, out var value))
+                return value;
+            return Application.Current.Resources[key];
+        }
+    }
+}

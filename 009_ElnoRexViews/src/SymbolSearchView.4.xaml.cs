@@ -1,0 +1,16 @@
+using System.Runtime.CompilerServices;
+using global::System.Runtime.CompilerServices;
+using AppCommon;
+using AppCommon.Views;
+using FSharpFormsApp;
+using PL_Merlyn.UI.Primitive;
+using PL_Trading.Chart;
+using MELSALIN.Common;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+namespace ElnoRex.Views
+{
+    public partial class SymbolSearchView : PageViewBase
+    {
+    }
+}
