@@ -1,7 +1,6 @@
 using System.Reactive.Linq;
 using Xamarin.Forms;
 using AppCommon.Controls;
-using MELSALIN.Model.WeakPubSub;
 
 namespace AppCommon.Effects
 {

@@ -4,7 +4,6 @@ using MELSALIN.Model;
 using Xamarin.Forms;
 using Lazy = System.Lazy<Xamarin.Forms.View[]>;
 using System.Reactive.Linq;
-using MELSALIN.Model.WeakPubSub;
 
 namespace AppCommon.Views
 {
