@@ -1,6 +1,5 @@
 namespace AppCommon
 {
-  using Models;
   using System;
   using System.IO;
   using System.Collections.Generic;
@@ -21,7 +20,6 @@ namespace AppCommon
   using Util;
   using AppCommon.Controls;
   using AppCommon.Views;
-  using AppCommon.Model;
   using Trading.Chart;
   using MELSALIN.Common;
   using MELSALIN.Model.Core;
@@ -32,17 +30,15 @@ namespace AppCommon
   using System.Diagnostics;
   using O2WayCashMrgnMode = MELSALIN.Model.O2WayCashMrgnMode;
   using Environment = MELSALIN.Model.Environment;
-  using PerfDef;
+  using static PerfDef;
   using Microsoft.FSharp.Control;
   using MELSALIN.Model.BaseDef;
   using AppCommon.Views.OrderPanels;
   using static MELSALIN.Services;
-  using AppCommon.Views.OrderingViews;
   using static MELSALIN.Model.Storage;
   using MELSALIN.Model.Services;
   using MELSALIN.Model.CommonServices;
   using static MELSALIN.Model.Setting;
-  using Plotting;
   using static MELSALIN.Model.OPanelUtil;
 
   public class OrderPanelPrm

@@ -11,7 +11,6 @@ using AppCommon.Util;
 using static MELSALIN.Model.JsonRenderUtil;
 using AppCommon.Utils;
 using System.Reflection;
-using AppCommon.Models;
 
 namespace AppCommon
 {

@@ -1,4 +1,3 @@
-using AppCommon.Services;
 using System;
 using System.Collections.Generic;
 using MELSALIN.Common;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using AppCommon.Controls;
-using AppCommon.Images;
 using AppCommon.Util;
 using MELSALIN.Common;
 using MELSALIN.Model;

@@ -8,13 +8,11 @@ using System.Reactive.Subjects;
 using MELSALIN.Model;
 using MELSALIN.Model.Core;
 using MELSALIN.Common;
-using AppCommon.Model;
 
 using Observable = System.Reactive.Linq.Observable;
 
 using Xamarin.Forms;
 using System.Runtime.CompilerServices;
-using AppCommon.Return;
 using AppCommon.Util;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
@@ -24,7 +22,6 @@ using MELSALIN.Model.Ordering;
 using MELSALIN.Model.Position;
 using Trading;
 using Trading.Chart;
-using MELSALIN.xModel;
 using Microsoft.FSharp.Collections;
 using FFImageLoading.Forms;
 

@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using MELSALIN.Model;
 using MELSALIN.Model.Core;
 using MELSALIN.Common;
-using AppCommon.Model;
 
 using Observable = System.Reactive.Linq.Observable;
 

@@ -150,5 +150,9 @@ namespace AppCommon.Views
 		/// This page supplies no menu content of its own.
 		/// </summary>
 		public View HMenuContent => null;
+
+		public void CloneHMenuContent(View otherMenu)
+		{
+		}
 	}
 }

@@ -5,7 +5,6 @@ using MELSALIN.Model.Core;
 
 using Xamarin.Forms;
 
-using AppCommon.ViewFactory;
 
 //FSharp
 using M = Microsoft.FSharp.Core;

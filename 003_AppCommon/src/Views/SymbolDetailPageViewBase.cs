@@ -5,7 +5,6 @@ using Xamarin.Forms;
 
 using MELSALIN.Model;
 using MELSALIN.Model.Core;
-using AppCommon.ViewFactory;
 using AppCommon.Util;
 
 //---for F#

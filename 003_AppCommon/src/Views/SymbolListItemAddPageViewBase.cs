@@ -4,7 +4,6 @@ using MELSALIN.Common;
 
 using Xamarin.Forms;
 
-using AppCommon.ViewFactory;
 
 
 

@@ -2,7 +2,6 @@ using System;
 using MELSALIN.Model;
 using Xamarin.Forms;
 
-using MerlinUIPrimitive;
 
 namespace AppCommon.Views
 {

@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using MELSALIN.Model;
 
-using MerlinUIPrimitive;
 using MELSALIN.Common;
 
 namespace AppCommon.Views

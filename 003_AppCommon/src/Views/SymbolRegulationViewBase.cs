@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using MELSALIN.Model;
 using MELSALIN.Common;
-using MerlinUIPrimitive;
 
 namespace AppCommon.Views
 {

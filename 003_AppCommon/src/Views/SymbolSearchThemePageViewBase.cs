@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using MELSALIN.Model;
 
 
-using MerlinUIPrimitive;
 
 namespace AppCommon.Views
 {

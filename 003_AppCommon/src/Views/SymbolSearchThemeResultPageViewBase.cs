@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using MELSALIN.Model;
 
-using MerlinUIPrimitive;
 using System.Reactive.Disposables;
 
 namespace AppCommon.Views

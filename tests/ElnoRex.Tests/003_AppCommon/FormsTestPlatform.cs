@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace ElnoRex.Tests.AppCommonTests {
+    /// <summary>
+    /// Forms.Init is not available on net10: this puts a plain Device.PlatformServices in place
+    /// (platform "Android", work runs on the calling thread, timers wait in Timers until run).
+    /// </summary>
+    public sealed class FormsTestPlatform : IPlatformServices {
+        public static readonly FormsTestPlatform Instance = new FormsTestPlatform();
+        public readonly List<Func<bool>> Timers = new List<Func<bool>>();
+
+        public static void Init() { Device.PlatformServices = Instance; }
+
+        public void RunTimers() {
+            var due = Timers.ToArray();
+            Timers.Clear();
+            foreach (var t in due) if (t()) Timers.Add(t);
+        }
+
+        public bool IsInvokeRequired => false;
+        public OSAppTheme RequestedTheme => OSAppTheme.Unspecified;
+        public string RuntimePlatform => Device.Android;
+        public void BeginInvokeOnMainThread(Action action) => action();
+        public Ticker CreateTicker() => throw new NotSupportedException();
+        public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+        public string GetHash(string input) => input;
+        public string GetMD5Hash(string input) => input;
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => 14;
+        public Color GetNamedColor(string name) => Color.Default;
+        public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
+        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public void OpenUriAction(Uri uri) { }
+        public void StartTimer(TimeSpan interval, Func<bool> callback) { lock (Timers) Timers.Add(callback); }
+        public void QuitApplication() { }
+        public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(0, 0));
+    }
+}
