@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows.Input;
 using MELSALIN.Common;
 using MELSALIN.Model.Core;
-using MELSALIN.Model.Items;
+using static MELSALIN.Model.Items;
 using Trading.Orders;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;

@@ -10,7 +10,7 @@ using Microsoft.FSharp.Collections;
 
 namespace MELSALIN.Model
 {
-    using MELSALIN.Common.CommonUtil;
+    using static MELSALIN.Common.CommonUtil;
     using MELSALIN.Model.Core;
 
     [Serializable]

@@ -6,7 +6,7 @@ using Microsoft.FSharp.Control;
 using static Microsoft.FSharp.Core.ExtraTopLevelOperators;
 using System.Windows.Input;
 using MELSALIN.Model.Core;
-using MELSALIN.Model.Items;
+using static MELSALIN.Model.Items;
 using Trading.Orders;
 
 namespace MELSALIN.Model

@@ -9,7 +9,7 @@ using LanguagePrimitives = Microsoft.FSharp.Core.LanguagePrimitives;
 
 namespace MELSALIN.Model
 {
-    using MELSALIN.Common.CommonUtil;
+    using static MELSALIN.Common.CommonUtil;
     using static MELSALIN.Common.Log;
     using MELSALIN.Model.BaseDef;
     using MELSALIN.Model.Core;

@@ -9,7 +9,7 @@ using Microsoft.FSharp.Control;
 
 namespace MELSALIN.Model
 {
-    using MELSALIN.Common.CommonUtil;
+    using static MELSALIN.Common.CommonUtil;
     using static MELSALIN.Common.Log;
     using MELSALIN.Model.Core;
     

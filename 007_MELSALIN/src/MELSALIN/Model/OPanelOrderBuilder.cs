@@ -2144,6 +2144,10 @@ namespace MELSALIN.Model
             internal NoopTriggerStep()
             {
             }
+            public override Check<Trigger> Invoke(decimal _arg1)
+            {
+                return MELSALIN.Common.CommonUtil.check.Return<Trigger>(OrderUtil.Trigger.NewTrgStopPx(_arg1));
+            }
         }
         /// <summary>
         /// Last step of genGyakusasiOrder. It holds the checked order price in _arg1, takes the
@@ -2270,6 +2274,10 @@ namespace MELSALIN.Model
             {
                 this.vm = vm;
                 this.order = order;
+            }
+            public override Check<Order> Invoke(decimal _arg1)
+            {
+                return MELSALIN.Common.CommonUtil.check.Bind<Trigger, OrderUtil.Order>(OPanelOrderBuilder.toOCOTrg(this.vm), new OPanelOrderBuilder.OcoTriggerOrderStep(this.order, _arg1));
             }
         }
         /// <summary>
@@ -2474,6 +2482,10 @@ namespace MELSALIN.Model
                 this.vm = vm;
                 this.order = order;
             }
+            public override Check<Order> Invoke(decimal _arg1)
+            {
+                return MELSALIN.Common.CommonUtil.check.Bind<Trigger, OrderUtil.Order>(OPanelOrderBuilder.toOCOTrg(this.vm), new OPanelOrderBuilder.WSasiTriggerStep(this.order, _arg1));
+            }
         }
         /// <summary>
         /// Currency regular order: order type 1, price type 2 for Sasi and 1 otherwise. The time in
@@ -2613,6 +2625,10 @@ namespace MELSALIN.Model
             {
                 this.vm = vm;
                 this.order = order;
+            }
+            public override Check<Order> Invoke(decimal _arg1)
+            {
+                return MELSALIN.Common.CommonUtil.check.Bind<Trigger, OrderUtil.Order>(OPanelOrderBuilder.toOCOTrg(this.vm), new OPanelOrderBuilder.FxWSasiTriggerStep(this.order, _arg1));
             }
         }
         /// <summary>

@@ -602,12 +602,18 @@ namespace MELSALIN.Model {
     internal sealed partial class DecimalSupplier : FSharpFunc<Unit, decimal> {
       internal DecimalSupplier() {
       }
+      public override decimal Invoke(Unit unitVar0) {
+        return 0m;
+      }
     }
 
     internal sealed partial class DecimalAdditionStart : FSharpFunc<decimal, decimal> {
       public decimal x;
       internal DecimalAdditionStart(decimal x) {
         this.x = x;
+      }
+      public override decimal Invoke(decimal y) {
+        return x + y;
       }
     }
 
@@ -623,6 +629,9 @@ namespace MELSALIN.Model {
 
     internal sealed partial class IdentityFunc<a> : FSharpFunc<a, a> {
       internal IdentityFunc() {
+      }
+      public override a Invoke(a x) {
+        return x;
       }
     }
 

@@ -7,7 +7,7 @@ using Microsoft.FSharp.Collections;
 using MELSALIN.Model.Core;
 using ModelCommonUtil;
 
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 
 
 namespace MELSALIN.Model {

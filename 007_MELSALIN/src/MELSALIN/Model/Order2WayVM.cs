@@ -290,7 +290,7 @@ namespace MELSALIN.Model
             var commodity = this.commodityType;
             var fxTickOpt = this._setMgr.UserSetting.lbx;
             var cfdTickOpt = this._setMgr.UserSetting.lby;
-            if (commodity == Commodity.FX && fxTickOpt != null)
+            if (commodity == Commodity.Tfx && fxTickOpt != null)
             {
                 var num = fxTickOpt.Value;
                 this._tickNumBox.NumOpt = FSharpOption<decimal>.Some(Convert.ToDecimal(num));
@@ -350,7 +350,7 @@ namespace MELSALIN.Model
             int args;
             switch (this.commodityType)
             {
-                case Commodity.FX:
+                case Commodity.Tfx:
                 case Commodity.CFD:
                 {
                     args = 1;

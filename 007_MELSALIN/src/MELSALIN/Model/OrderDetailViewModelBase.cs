@@ -183,7 +183,7 @@ namespace MELSALIN.Model
       // commodity shows "-".
       switch (accountType.Item1)
       {
-        case BaseDef.Commodity.TWSECOMMODITY:
+        case BaseDef.Commodity.Sinyou:
           accountTypeForDisp = CodeMapMgr.getWord("AccountType_ForStockMargin", accountType.Item2).ToString();
           break;
         default:
@@ -217,7 +217,7 @@ namespace MELSALIN.Model
       // query is "Commodity=2&ID=A1&SecurityType=5"; for other types it ends after the ID.
       switch (_secT)
       {
-        case BaseDef.SecT.TWSE:
+        case BaseDef.SecT.US_Kabushiki:
         {
           FSharpFunc<int, string> securityTypeFormat = PrintfModule.PrintFormatToStringThen<FSharpFunc<int, string>>(new PrintfFormat<FSharpFunc<int, string>, Unit, string, string, int>("&SecurityType=%i"));
           securityTypeParam = securityTypeFormat.Invoke(secT);

@@ -23,7 +23,7 @@ namespace MELSALIN.Model
             // here, or that product always gets an empty title.
             switch (com)
             {
-                case Commodity.Cash:
+                case Commodity.Genbutsu:
                     {
                         switch (side)
                         {
@@ -42,11 +42,11 @@ namespace MELSALIN.Model
                                 }
                         }
                     }
-                case Commodity.Margin:
+                case Commodity.Sinyou:
                     {
                         switch (cMrgn)
                         {
-                            case CashMrgn.Shinki:
+                            case CashMrgn.Sinki:
                                 {
                                     return "信用新規";
                                 }
@@ -60,7 +60,7 @@ namespace MELSALIN.Model
                                 }
                         }
                     }
-                case Commodity.Future:
+                case Commodity.Sakimono:
                     {
                         switch (cMrgn)
                         {
@@ -68,7 +68,7 @@ namespace MELSALIN.Model
                                 {
                                     return "先物返済";
                                 }
-                            case CashMrgn.Shinki:
+                            case CashMrgn.Sinki:
                                 {
                                     return "先物新規";
                                 }
@@ -82,7 +82,7 @@ namespace MELSALIN.Model
                     {
                         switch (cMrgn)
                         {
-                            case CashMrgn.Shinki:
+                            case CashMrgn.Sinki:
                                 {
                                     return "OP新規";
                                 }

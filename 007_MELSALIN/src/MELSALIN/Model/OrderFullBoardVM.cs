@@ -27,7 +27,7 @@ namespace MELSALIN.Model
         internal FSharpRef<BaseDef.Ticket> _ticketRef = new FSharpRef<BaseDef.Ticket>(default(BaseDef.Ticket));
 
         internal FSharpOption<OrderUtil.OrderSymbolInfo2> _osInfoOpt = null;
-        internal BaseDef.SecT _secT = BaseDef.SecT.Stk;
+        internal BaseDef.SecT _secT = BaseDef.SecT.Kabushiki;
         internal bool _cashSym;
         internal Tuple<string, BaseDef.ExchangeCode>[] _exInfos = {};
         internal Items.ObservableItems<KVOwner> _avCapInfos = new Items.ObservableItems<KVOwner>();
@@ -96,7 +96,7 @@ namespace MELSALIN.Model
             {
                 switch (Commodity)
                 {
-                case BaseDef.Commodity.Gen: return FBSubCtrlLayout.FBSCGen;
+                case BaseDef.Commodity.Genbutsu: return FBSubCtrlLayout.FBSCGen;
                 case BaseDef.Commodity.Sinyou: return FBSubCtrlLayout.FBSCSinyou;
                 default: return FBSubCtrlLayout.FBSCHasei;
                 }
@@ -257,8 +257,8 @@ namespace MELSALIN.Model
             {
                 switch (Commodity)
                 {
-                case BaseDef.Commodity.HaseiM:
-                case BaseDef.Commodity.HaseiD: return true;
+                case BaseDef.Commodity.Sakimono:
+                case BaseDef.Commodity.Option: return true;
                 default: return false;
                 }
             }
@@ -279,7 +279,7 @@ namespace MELSALIN.Model
         {
             switch (Commodity)
             {
-            case BaseDef.Commodity.Gen:
+            case BaseDef.Commodity.Genbutsu:
                 if (SelectedAccPair != null)
                 {
                     switch (side)
@@ -342,7 +342,7 @@ namespace MELSALIN.Model
             if (_rowsVM.Mode.Equals(BoardMode.Full)) zenYobine(BoardMode.Part);
             switch (Commodity)
             {
-            case BaseDef.Commodity.Gen: break;
+            case BaseDef.Commodity.Genbutsu: break;
             default: _cMrgnPickSub.Value = initialCMrgn; break;
             }
         }

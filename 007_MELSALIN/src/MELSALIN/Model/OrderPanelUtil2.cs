@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model;
 using MELSALIN.Model.BaseDef;
 

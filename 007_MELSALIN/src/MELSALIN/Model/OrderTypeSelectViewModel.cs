@@ -78,9 +78,9 @@ namespace MELSALIN.Model
                         return "先物取引";
                     case Commodity.Option:
                         return "オプション取引";
-                    case Commodity.OpFX:
+                    case Commodity.Tfx:
                         return "";
-                    case Commodity.OpCFD:
+                    case Commodity.CFD:
                         return "";
                     default:
                         return "信用取引";
@@ -195,9 +195,9 @@ namespace MELSALIN.Model
                             case Commodity.Sakimono:
                             case Commodity.Option:
                                 return _ae.optionOKouzaFlag;
-                            case Commodity.OpFX:
+                            case Commodity.Tfx:
                                 return _ae.tfxKouzaFlag;
-                            case Commodity.OpCFD:
+                            case Commodity.CFD:
                                 return _ae.cfdKouzaFlag;
                             default:
                                 return false;

@@ -9,8 +9,7 @@ using Microsoft.FSharp.Reflection;
 
 namespace MELSALIN.Model
 {
-  [CompilationMapping(SourceConstructFlags.Module)]
-  public static class OrderUtil
+  public static partial class OrderUtil
   {
     public sealed partial class ORSuccessValue : IEquatable<ORSuccessValue>, IStructuralEquatable, IComparable<ORSuccessValue>, IComparable, IStructuralComparable
     {

@@ -469,6 +469,9 @@ namespace MELSALIN.Model {
       [System.Diagnostics.DebuggerNonUserCodeAttribute]
       internal PairToTextFunc() {
       }
+      public override string Invoke(Tuple<string, string> tupledArg) {
+        return Environment.toPropVal(tupledArg.Item1, tupledArg.Item2);
+      }
     }
     
     [Serializable]

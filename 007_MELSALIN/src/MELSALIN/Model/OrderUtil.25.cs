@@ -526,6 +526,14 @@ namespace MELSALIN.Model
                 this.onSuccess = onSuccess;
                 this.postVMsg = postVMsg;
             }
+
+            public override FSharpAsync<Unit> Invoke(Unit unitVar)
+            {
+                Services.IRestRequester rReq = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Services.IRestRequester>(Services.resolveByType(typeof(Services.IRestRequester)));
+                FSharpAsync<MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, Tuple<Services.ReqErrType, string>>> computation = rReq.Request(System.Net.Http.HttpMethod.Post, ModelCommonUtil.modReqBySecT.Invoke(this.secT, this.req), "", this.bodyJ, false, null);
+                FSharpAsync<Unit> post = global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<Unit>(new BindReqResponse(computation, new HandleReqResponse(this.successS, this.onSuccess, this.postVMsg)));
+                return ExtraTopLevelOperators.DefaultAsyncBuilder.TryWith<Unit>(post, FSharpFunc<Exception, FSharpAsync<Unit>>.FromConverter(LogExceptionAndAlert));
+            }
         }
     }
 }

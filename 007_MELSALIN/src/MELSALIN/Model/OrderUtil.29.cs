@@ -3,7 +3,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using static Microsoft.FSharp.Core.ExtraTopLevelOperators;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 using static MELSALIN.Common.CommonUtil;
 
 namespace MELSALIN.Model

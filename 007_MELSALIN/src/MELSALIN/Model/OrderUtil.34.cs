@@ -4,7 +4,7 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json;
 using MELSALIN.Common;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 using DORes = MELSALIN.Model.OrderUtil.ExecResult<Microsoft.FSharp.Collections.FSharpList<MELSALIN.Model.OrderUtil.ConfirmRowVM>, MELSALIN.Model.OrderUtil.ORErrorValue>;
 
 namespace MELSALIN.Model

@@ -4,8 +4,8 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using static MELSALIN.Common.CommonUtil;
-using static MELSALIN.Model.BaseDef;
-using static MELSALIN.Model.CommonType;
+using MELSALIN.Model.BaseDef;
+using MELSALIN.Model.CommonType;
 
 namespace MELSALIN.Model
 {

@@ -1,7 +1,7 @@
 using System;
 using MELSALIN;
 using MELSALIN.Common;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.CommonType;
 using Microsoft.FSharp.Core;

@@ -7,7 +7,7 @@ using Microsoft.FSharp.Collections;
 using System.Net.Http;
 using Newtonsoft.Json;
 using MELSALIN.Common;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 
 namespace MELSALIN.Model
 {
@@ -96,14 +96,14 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
-        /// Some only for the two NK225 mini commodities; null otherwise.
+        /// Some only for Tfx and CFD; null otherwise.
         /// </summary>
         public static FSharpOption<Unit> CheckCommodityGroupOne(Commodity com)
         {
             switch (com)
             {
-                case Commodity.CmNK225MC:
-                case Commodity.CmNK225M:
+                case Commodity.Tfx:
+                case Commodity.CFD:
                     return FSharpOption<Unit>.Some(null);
                 default:
                     return null;
@@ -111,14 +111,14 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
-        /// Some only for CmFuture and CmOption; null otherwise.
+        /// Some only for Sakimono and Option; null otherwise.
         /// </summary>
         public static FSharpOption<Unit> CheckCommodityGroupTwo(Commodity com)
         {
             switch (com)
             {
-                case Commodity.CmFuture:
-                case Commodity.CmOption:
+                case Commodity.Sakimono:
+                case Commodity.Option:
                     return FSharpOption<Unit>.Some(null);
                 default:
                     return null;
@@ -148,47 +148,47 @@ namespace MELSALIN.Model
             string str2 = isConf ? Environment.N_OrdPanelOrdConf : Environment.N_OrdPanelOrd;
             switch (com)
             {
-                case Commodity.CmStock:
-                    if (cMrgn == CashMrgn.Cash)
+                case Commodity.Genbutsu:
+                    if (cMrgn == CashMrgn.Genbutsu)
                         return PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("現物%s%s")).Invoke(str1).Invoke(str2);
                     break;
-                case Commodity.CmMargin:
+                case Commodity.Sinyou:
                     switch (cMrgn)
                     {
-                        case CashMrgn.MrgnNew:
+                        case CashMrgn.Sinki:
                             return PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("新規%s%s")).Invoke(str1).Invoke(str2);
-                        case CashMrgn.MrgnClose:
+                        case CashMrgn.Hensai:
                             return PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("返済%s%s")).Invoke(str1).Invoke(str2);
                     }
                     break;
-                case Commodity.CmFuture:
+                case Commodity.Sakimono:
                     switch (cMrgn)
                     {
-                        case CashMrgn.MrgnNew:
+                        case CashMrgn.Sinki:
                             return PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("先物新規%s%s")).Invoke(str1).Invoke(str2);
-                        case CashMrgn.MrgnClose:
+                        case CashMrgn.Hensai:
                             return PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("先物返済%s%s")).Invoke(str1).Invoke(str2);
                     }
                     break;
-                case Commodity.CmOption:
+                case Commodity.Option:
                     switch (cMrgn)
                     {
-                        case CashMrgn.MrgnNew:
+                        case CashMrgn.Sinki:
                             return PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("OP新規%s%s")).Invoke(str1).Invoke(str2);
-                        case CashMrgn.MrgnClose:
+                        case CashMrgn.Hensai:
                             return PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("OP返済%s%s")).Invoke(str1).Invoke(str2);
                     }
                     break;
             }
             // Reached by combinations the switch did not return for. Group-one commodities get the
-            // plain prefix with no product marker. Example: CmNK225M, Buy, MrgnNew, isConf false
+            // plain prefix with no product marker. Example: CFD, Buy, Sinki, isConf false
             // gives "新規買" followed by N_OrdPanelOrd. Future and option cover both margin modes in
-            // the switch, so they reach this point only with Cash, which fails both checks.
-            if (cMrgn == CashMrgn.MrgnNew && CheckAnyCommodityGroup(com) != null)
+            // the switch, so they reach this point only with Genbutsu, which fails both checks.
+            if (cMrgn == CashMrgn.Sinki && CheckAnyCommodityGroup(com) != null)
                 return PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("新規%s%s")).Invoke(str1).Invoke(str2);
-            if (cMrgn == CashMrgn.MrgnClose && CheckAnyCommodityGroup(com) != null)
+            if (cMrgn == CashMrgn.Hensai && CheckAnyCommodityGroup(com) != null)
                 return PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("返済%s%s")).Invoke(str1).Invoke(str2);
-            // Unsupported pairs such as CmStock with a margin mode or CmMargin with Cash are
+            // Unsupported pairs such as Genbutsu with a margin mode or Sinyou with Genbutsu are
             // logged as errors rather than thrown, and the title falls back to "-".
             string msg = PrintfModule.PrintFormatToStringThen<FSharpFunc<Commodity, FSharpFunc<CashMrgn, string>>>(new PrintfFormat<FSharpFunc<Commodity, FSharpFunc<CashMrgn, string>>, Unit, string, string, Tuple<Commodity, CashMrgn>>("oPanelTitle-unknown com-cMrgn pair.com=%A cMrgn=%A")).Invoke(com).Invoke(cMrgn);
             Log.logF.Invoke(Log.LogType.LTERR, msg);
@@ -206,23 +206,23 @@ namespace MELSALIN.Model
             string str2 = Environment.N_OrdPanelOrd;
             switch (com)
             {
-                case Commodity.CmStock:
-                    if (cMrgn == CashMrgn.Cash)
+                case Commodity.Genbutsu:
+                    if (cMrgn == CashMrgn.Genbutsu)
                         return PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("現物%s%s")).Invoke(str1).Invoke(str2);
                     break;
-                case Commodity.CmMargin:
+                case Commodity.Sinyou:
                     switch (cMrgn)
                     {
-                        case CashMrgn.MrgnNew:
+                        case CashMrgn.Sinki:
                             return PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("新規%s%s")).Invoke(str1).Invoke(str2);
-                        case CashMrgn.MrgnClose:
+                        case CashMrgn.Hensai:
                             return PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("返済%s%s")).Invoke(str1).Invoke(str2);
                     }
                     break;
             }
-            if (cMrgn == CashMrgn.MrgnNew && CheckAnyCommodityGroup(com) != null)
+            if (cMrgn == CashMrgn.Sinki && CheckAnyCommodityGroup(com) != null)
                 return PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("新規%s%s")).Invoke(str1).Invoke(str2);
-            if (cMrgn == CashMrgn.MrgnClose && CheckAnyCommodityGroup(com) != null)
+            if (cMrgn == CashMrgn.Hensai && CheckAnyCommodityGroup(com) != null)
                 return PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("返済%s%s")).Invoke(str1).Invoke(str2);
             string msg = PrintfModule.PrintFormatToStringThen<FSharpFunc<Commodity, FSharpFunc<CashMrgn, string>>>(new PrintfFormat<FSharpFunc<Commodity, FSharpFunc<CashMrgn, string>>, Unit, string, string, Tuple<Commodity, CashMrgn>>("oPanelTitle-unknown com-cMrgn pair.com=%A cMrgn=%A")).Invoke(com).Invoke(cMrgn);
             Log.logF.Invoke(Log.LogType.LTERR, msg);

@@ -217,7 +217,7 @@ namespace MELSALIN.Model
             {
                 // For margin, new positions always need the setting; closes need it only when the
                 // flag is set.
-                if (cashM == BaseDef.CashMrgn.MrgnNew || (cashM == BaseDef.CashMrgn.MrgnClose && useSetAccTOnGenSellOrSinHensai))
+                if (cashM == BaseDef.CashMrgn.Sinki || (cashM == BaseDef.CashMrgn.Hensai && useSetAccTOnGenSellOrSinHensai))
                 {
                     return chkAccTSet(u.sinyouAccT, "信用口座区分");
                 }
@@ -231,7 +231,7 @@ namespace MELSALIN.Model
         /// </summary>
         public static CheckResult<Unit> chkClosePosT(BaseDef.CashMrgn cashM, BaseDef.ClosePosT cPosT)
         {
-            if (cashM == BaseDef.CashMrgn.MrgnClose && cPosT == BaseDef.ClosePosT.None)
+            if (cashM == BaseDef.CashMrgn.Hensai && cPosT == BaseDef.ClosePosT.None)
             {
                 return CheckResult<Unit>.NewChkErr(null, FSharpList<string>.Cons("決済指定", FSharpList<string>.Empty));
             }

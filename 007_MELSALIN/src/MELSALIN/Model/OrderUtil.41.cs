@@ -11,6 +11,8 @@ namespace MELSALIN.Model
     {
         internal sealed partial class AccountCheckThunk : FSharpFunc<Unit, CommonUtil.Check<AccountType>>
         {
+            public AccountType _arg1;
+
             internal AccountCheckThunk(AccountType accountType)
             {
                 this._arg1 = accountType;
@@ -72,6 +74,14 @@ namespace MELSALIN.Model
                 this.cashM = cashM;
                 this.omitConfirm = omitConfirm;
                 this.UserSetting = userSetting;
+            }
+
+            /// <summary>
+            /// The account type from accTChk passes on only after the confirmation check.
+            /// </summary>
+            public override CommonUtil.Check<AccountType> Invoke(AccountType accountType)
+            {
+                return new ConfirmThenAccountCheck(omitConfirm, accountType).Invoke(null);
             }
         }
 

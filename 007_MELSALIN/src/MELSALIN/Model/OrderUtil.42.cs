@@ -6,13 +6,13 @@ using MELSALIN.Common;
 namespace MELSALIN.Model {
     public static partial class OrderUtil
     {
-        internal sealed partial class AsyncChoiceHandler<a> : FSharpFunc<FSharpChoice<a, bool, Unit>, FSharpAsync<Unit>>
+        internal sealed partial class AsyncChoiceHandler<T> : FSharpFunc<FSharpChoice<T, bool, Unit>, FSharpAsync<Unit>>
         {
-            public override FSharpAsync<Unit> Invoke(FSharpChoice<a, bool, Unit> _arg1)
+            public override FSharpAsync<Unit> Invoke(FSharpChoice<T, bool, Unit> _arg1)
             {
                 // Choice2Of3 carries a flag: true pushes the settings screen, false finishes with
                 // nothing shown. Either way the success handler is never run on this branch.
-                if (_arg1 is FSharpChoice<a, bool, Unit>.Choice2Of3 needsSetting)
+                if (_arg1 is FSharpChoice<T, bool, Unit>.Choice2Of3 needsSetting)
                 {
                     if (needsSetting.Item)
                     {
@@ -20,7 +20,7 @@ namespace MELSALIN.Model {
                     }
                     return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
                 }
-                if (_arg1 is FSharpChoice<a, bool, Unit>.Choice3Of3)
+                if (_arg1 is FSharpChoice<T, bool, Unit>.Choice3Of3)
                 {
                     // The alert is awaited before the follow-up runs, so the async completes only
                     // after the user dismisses it.
@@ -30,7 +30,7 @@ namespace MELSALIN.Model {
                 }
                 // A Choice is always one of its three cases. Once cases two and three are ruled
                 // out, this cast cannot fail.
-                FSharpChoice<a, bool, Unit>.Choice1Of3 success = (FSharpChoice<a, bool, Unit>.Choice1Of3)_arg1;
+                FSharpChoice<T, bool, Unit>.Choice1Of3 success = (FSharpChoice<T, bool, Unit>.Choice1Of3)_arg1;
                 // Only this branch passes the checked value on. The success handler's async runs
                 // in full before the continuation completes.
                 FSharpAsync<Unit> work = SuccessHandler.Invoke(success.Item);

@@ -21,13 +21,13 @@ namespace MELSALIN.Model
                 case Commodity.Genbutsu:
                     return "現物板発注";
 
-                case Commodity.Shinyou:
+                case Commodity.Sinyou:
                     return "信用板発注";
 
-                case Commodity.Fut:
+                case Commodity.Sakimono:
                     return "先物板発注";
 
-                case Commodity.OP:
+                case Commodity.Option:
                     return "OP板発注";
 
                 // An unknown commodity is logged, and "-" is used as the title instead of
@@ -48,10 +48,10 @@ namespace MELSALIN.Model
                 case Commodity.Genbutsu:
                     return Environment.VN_Order2WayGenbutsu;
 
-                case Commodity.Shinyou:
+                case Commodity.Sinyou:
                     return Environment.VN_Order2WayShinyou;
 
-                case Commodity.Fut:
+                case Commodity.Sakimono:
                     return Environment.VN_Order2Way;
 
                 // Besides Genbutsu and Shinyou, only Fut and group-one commodities get the shared
@@ -255,10 +255,10 @@ namespace MELSALIN.Model
                     keys = ListModule.OfArray(new[] { "MarginTradeType", "TotalProfitLossValue" });
                     break;
 
-                case Commodity.Shinyou:
+                case Commodity.Sinyou:
                     // For Shinyou and Fut, a cMrgn other than Shinki or Hensai falls back to
                     // OtherKeys, not to an error of its own.
-                    if (cMrgn == CashMrgn.Shinki)
+                    if (cMrgn == CashMrgn.Sinki)
                         keys = ListModule.OfArray(new[] { "DeliveryValue", "TotalProfitLossValue" });
                     else if (cMrgn == CashMrgn.Hensai)
                         keys = ListModule.OfArray(new[] { "TotalProfitLossValue" });
@@ -266,8 +266,8 @@ namespace MELSALIN.Model
                         keys = OtherKeys();
                     break;
 
-                case Commodity.Fut:
-                    if (cMrgn == CashMrgn.Shinki)
+                case Commodity.Sakimono:
+                    if (cMrgn == CashMrgn.Sinki)
                         keys = ListModule.OfArray(new[] { "MarginTradeType", "DeliveryValue", "TotalProfitLossValue", "AccountType" });
                     else if (cMrgn == CashMrgn.Hensai)
                         keys = ListModule.OfArray(new[] { "MarginTradeType", "AccountType" });
@@ -275,7 +275,7 @@ namespace MELSALIN.Model
                         keys = OtherKeys();
                     break;
 
-                case Commodity.OP:
+                case Commodity.Option:
                     keys = ListModule.OfArray(new[] { "MarginTradeType", "TotalProfitLossValue", "AccountType" });
                     break;
 
@@ -386,7 +386,7 @@ namespace MELSALIN.Model
         /// </summary>
         public static FSharpAsync<Unit> postWithAlert(SecT secT, string req, string bodyJ, string successS, FSharpFunc<Unit, Unit> onSuccess, FSharpFunc<ViewMessage, Unit> postVMsg)
         {
-            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new DelayedOrderPostAsync(secT, req, bodyJ, successS, onSuccess, postVMsg));
+            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new PendingRequest(secT, req, bodyJ, successS, onSuccess, postVMsg));
         }
 
         /// <summary>

@@ -122,8 +122,8 @@ namespace MELSALIN.Model
         {
             switch (commodity)
             {
-                case BaseDef.Commodity.JpStock:
-                case BaseDef.Commodity.UsStock:
+                case BaseDef.Commodity.Genbutsu:
+                case BaseDef.Commodity.Sinyou:
                     return $"※お客様がこの銘柄に関するインサイダー取引に該当しないことを確認の上パスワードを入力し「{s}」ボタンをタップしてください。";
                 default:
                     return "";
@@ -138,8 +138,8 @@ namespace MELSALIN.Model
         {
             switch (commodity)
             {
-                case BaseDef.Commodity.JpStock:
-                case BaseDef.Commodity.UsStock:
+                case BaseDef.Commodity.Genbutsu:
+                case BaseDef.Commodity.Sinyou:
                     return true;
                 default:
                     return false;

@@ -4,7 +4,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using MELSALIN.Common;
 using MELSALIN.Model.CommonType;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 using SetU = Setting.UserSetting;
 using SetM = Setting.ISettingMgr;
 using Log = MELSALIN.Common.Log;
@@ -75,12 +75,12 @@ public static partial class OrderUtil {
     // Gen filters only by account type. Sin filters by account type and by both margin terms. Any
     // other commodity applies no filter.
     switch (com) {
-      case Commodity.Gen:
+      case Commodity.Genbutsu:
         return Tuple.Create(
           FSharpOption<a>.Some(genAccT)
           , FSharpOption<b>.None
           , FSharpOption<c>.None);
-      case Commodity.Sin:
+      case Commodity.Sinyou:
         return Tuple.Create(
           FSharpOption<a>.Some(sinyouAccT)
           , FSharpOption<b>.Some(sellMrgnTT)
@@ -244,128 +244,36 @@ public static partial class OrderUtil {
 
     public static CUtil.Check<a> optChk<a>
       (FSharpOption<a> vOpt, a dummyErrV, string errS) {
-      return CUtil.Check<a>.NewCheck(FSharpFunc<a, Tuple<a, bool, string>>.FromConverter(v => {
-        // The checked input v is ignored. The result depends only on vOpt as captured when the
-        // check was built.
-        if (OptionModule.IsNone(vOpt)) {
-          return Tuple.Create(dummyErrV, true, errS);
-        }
-        else {
-          a r = vOpt.Value;
-          return Tuple.Create(r, false, "ok");
-        }
-      }));
+      return CUtil.Check<a>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<a>>.FromConverter(_ => chkBySomeV(dummyErrV, vOpt, errS)));
     }
     public static CUtil.Check<decimal> priceChk(FSharpOption<decimal> nOpt, string errS) {
-      return CUtil.Check<decimal>.NewCheck(FSharpFunc<decimal, Tuple<decimal, bool, string>>.FromConverter(v => {
-        if (OptionModule.IsNone(nOpt)) {
-          return Tuple.Create(0m, true, errS);
-        }
-        else {
-          decimal r = nOpt.Value;
-          // Accepts 0.09 up to but not including 999999; 0.09 passes, 999999 fails. The flag is
-          // the error bit, so it is the negation of the range test.
-          var rg = 0.09m <= r && r < 999999m;
-          return Tuple.Create(r, rg == false, "ok");
-        }
-      }));
+      return CUtil.Check<decimal>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<decimal>>.FromConverter(_ => chkPriceBySomeV(nOpt, errS)));
     }
     public static CUtil.Check<decimal> trailChk(FSharpOption<decimal> nOpt) {
-      return CUtil.Check<decimal>.NewCheck(FSharpFunc<decimal, Tuple<decimal, bool, string>>.FromConverter(v => {
-        if (OptionModule.IsNone(nOpt)) {
-          return Tuple.Create(0m, true, MessageMainColl.CM_90102);
-        }
-        else {
-          decimal r = nOpt.Value;
-          // Same range as priceChk, but a missing value reports CM_90102 instead of a
-          // caller-supplied message.
-          var rg = 0.09m <= r && r < 999999m;
-          return Tuple.Create(r, rg == false, "ok");
-        }
-      }));
+      return CUtil.Check<decimal>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<decimal>>.FromConverter(_ => chkTrailWithSomeV(nOpt)));
     }
     public static CUtil.Check<a> optChkFatal<a>(FSharpOption<a> vOpt, string errVName) {
-      return CUtil.Check<a>.NewCheck(FSharpFunc<a, Tuple<a, bool, string>>.FromConverter(v => {
-        if (OptionModule.IsNone(vOpt)) {
-          // The null message and default value mark this failure as having no user text. Callers
-          // must not use the value when the flag is set.
-          return new Tuple<a, bool, string>(default(a), true, null);
-        } else {
-          return Tuple.Create(vOpt.Value, false, "ok");
-      }}));
+      return CUtil.Check<a>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<a>>.FromConverter(_ => chkByOptNone_Retry(vOpt, errVName)));
     }
 
     public static CUtil.Check<PosSum> posChk<a>(bool isGenbutsu
       , FSharpFunc<a, FSharpOption<PosSum>> posBySideF
       , a side
       , decimal qty) {
-      return CUtil.Check<PosSum>.NewCheck(FSharpFunc<PosSum, Tuple<PosSum, bool, string>>.FromConverter(v => {
-        var ps = posBySideF.Invoke(side);
-        // With no position on that side there is nothing to exceed, so the check passes and
-        // returns the input unchanged.
-        if(OptionModule.IsNone(ps)) {
-          return Tuple.Create(v, false, "ok");
-        } else {
-          var plusEtc = ps.Value.plusOrStayOrMinus(qty);
-          // For cash holdings, any result below 1 rejects the order. For margin, only MINUS
-          // rejects, so an order may match the position but not exceed it.
-          var r = isGenbutsu ? 
-            new Tuple<bool, string>((plusEtc < 1), "現物の場合は建玉数量を越えて発注できません。") : 
-            new Tuple<bool, string>((plusEtc == Pattern2.MINUS), "ポジションを越えて発注することはできません。");
-
-          return Tuple.Create(v, r.Item1, r.Item2);
-        }
-      }));
+      return CUtil.Check<PosSum>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<PosSum>>.FromConverter(_ => chkGSellDone(isGenbutsu, posBySideF, side, qty)));
     }
     #endregion
 
   public static CUtil.Check<AccountType> accTChk(Commodity com, CashMrgn cashM, Side side
     , bool useSetAccTOnGenSellOrSinHensai
     , SetU u, bool ordAsNISA) {
-    return CUtil.Check<AccountType>.NewCheck(FSharpFunc<AccountType, Tuple<AccountType, bool, string>>.FromConverter(v => {
-      if(com.Equals(Commodity.Gen)) {
-        // Any cash/margin value that AccTOrNot does not mark as "not" takes the settings or
-        // Tokutei path. Otherwise the account type is forced to NISA.
-        if(!AccTOrNot.IsNot(cashM)) {
-          // The configured repayment account is used only when the flag is set and the side is
-          // Sell or Hensai. Every other case falls back to Tokutei.
-          if(useSetAccTOnGenSellOrSinHensai 
-            && (Side.Sell.Equals(side) || Side.Hensai.Equals(side))) {
-            var accT = u.CLOrderSetting.AccTypeWhenHensai;
-            return Tuple.Create(accT, false, "ok");
-          } else {
-            return Tuple.Create(AccountType.Tokutei, false, "ok");
-          }
-        } else {
-          return Tuple.Create(AccountType.NISA, false, "ok");
-        }
-      } else {
-        // On non-Gen commodities, buys take NISA when requested, or otherwise the delivery account
-        // from settings. Every other side is Tokutei.
-        if(Side.IsBuy(side)){
-          var accT = ordAsNISA ? AccountType.NISA : u.CLOrderSetting.AccTypeWhenDeliv;
-          return Tuple.Create(accT, false, "ok");
-        } else{
-          return Tuple.Create(AccountType.Tokutei, false, "ok");
-        }
-      }
-    }));
+    return CUtil.Check<AccountType>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<AccountType>>.FromConverter(_ => chkOrdAccountType(com, cashM, side, useSetAccTOnGenSellOrSinHensai, u, ordAsNISA)));
   }
   public static CUtil.Check<Unit> closePosTChk(CashMrgn cashM, ClosePosT cPosT) {
-    return CUtil.Check<Unit>.NewCheck(FSharpFunc<Unit, Tuple<Unit, bool, string>>.FromConverter(v => {
-      // The closing choice is mandatory only for CloseO. For any other cash/margin type a closing
-      // choice counts as an error, with no message.
-      if(cashM.IsCloseO) {
-        return new Tuple<Unit, bool, string>(null, cPosT.IsNone, MessageMainColl.CM_90108);
-      } else {
-        // A null message here means the failure has no user-facing text.
-        return new Tuple<Unit, bool, string>(null, !cPosT.IsNone, null);
-      }
-    }));
+    return CUtil.Check<Unit>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<Unit>>.FromConverter(_ => chkClosePosT(cashM, cPosT)));
   }
   public static CUtil.Check<Unit> omitConfirmPassChk(bool omitConfirm) 
-    => CUtil.Check<Unit>.NewCheck(FSharpFunc<Unit, Tuple<Unit, bool, string>>.FromConverter(
-      v => new Tuple<Unit, bool, string>(null, omitConfirm, null)));
+    => CUtil.Check<Unit>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<Unit>>.FromConverter(_ => chkOmitConfirm(omitConfirm)));
   public static CUtil.Check<AccountType> settingValChk<a>(Commodity com
     , CashMrgn cashM
     , Side side
@@ -374,12 +282,9 @@ public static partial class OrderUtil {
     , bool useSetAccTOnGenSellOrSinHensai
     , SetU u
     , bool ordAsNISA) {
-    // Runs accTChk first, then keeps its account type. The result is marked failed whenever
-    // confirmation is not omitted, so a pass requires omitConfirm.
+    // Runs accTChk first; the confirmation check runs on its account type after it.
     return CUtil.check.Bind(accTChk(com, cashM, side, useSetAccTOnGenSellOrSinHensai, u, ordAsNISA)
-      , FSharpFunc<AccountType, CUtil.Check<AccountType>>.FromConverter(fAccT =>
-        CUtil.Check<AccountType>.NewCheck(FSharpFunc<AccountType, Tuple<AccountType, bool, string>>.FromConverter(
-          v => new Tuple<AccountType, bool, string>(fAccT, !omitConfirm, null)))));
+      , new OrderCaptures(com, cashM, omitConfirm, u));
   }
 }
 }

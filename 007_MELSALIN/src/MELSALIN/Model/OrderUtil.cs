@@ -237,11 +237,11 @@ namespace MELSALIN.Model
         {
             switch (commodity)
             {
-                case BaseDef.Commodity.Futures:
-                case BaseDef.Commodity.Options:
+                case BaseDef.Commodity.Sakimono:
+                case BaseDef.Commodity.Option:
                     // Futures and options count as hidosi only on OSE. Every other commodity is
                     // never hidosi.
-                    return ex == BaseDef.ExchangeCode.OSE;
+                    return ex == BaseDef.ExchangeCode.OsakaDerivative;
                 default:
                     return false;
             }
@@ -270,7 +270,7 @@ namespace MELSALIN.Model
             {
                 case BaseDef.AccountType.Ippan:
                     return "(一般)";
-                case BaseDef.AccountType.TokuteiKanri:
+                case BaseDef.AccountType.Tokutei:
                     return "(特定)";
                 default:
                     return "";
@@ -285,9 +285,9 @@ namespace MELSALIN.Model
         {
             switch (com)
             {
-                case BaseDef.Commodity.Stock:
+                case BaseDef.Commodity.Genbutsu:
                     return accTS(accT);
-                case BaseDef.Commodity.Margin:
+                case BaseDef.Commodity.Sinyou:
                     return accTS(accT);
                 default:
                     return "";
@@ -298,9 +298,9 @@ namespace MELSALIN.Model
         {
             switch (com)
             {
-                case BaseDef.Commodity.Stock:
+                case BaseDef.Commodity.Genbutsu:
                     return accTS(u.genAccT);
-                case BaseDef.Commodity.Margin:
+                case BaseDef.Commodity.Sinyou:
                     return accTS(u.sinyouAccT);
                 default:
                     return "";
@@ -313,7 +313,7 @@ namespace MELSALIN.Model
             {
                 // FX and CFD each have their own close-position setting. Every other commodity
                 // uses the general one.
-                case BaseDef.Commodity.FX:
+                case BaseDef.Commodity.Tfx:
                     return u.closePosTFX;
                 case BaseDef.Commodity.CFD:
                     return u.closePosTCFD;
@@ -337,7 +337,7 @@ namespace MELSALIN.Model
 
         public static bool asHensai(BaseDef.CashMrgn cashMrgn)
         {
-            return cashMrgn == BaseDef.CashMrgn.MarginIn;
+            return cashMrgn == BaseDef.CashMrgn.Hensai;
         }
 
         public static JsonParseUtil.JsonParser<OrderSymbolInfo2> oSymInfoParser

@@ -74,11 +74,11 @@ namespace MELSALIN.Model
                 MELSALIN.Model.BaseDef.CashMrgn cashMrgn = default(MELSALIN.Model.BaseDef.CashMrgn);
                 // Only Stk is treated as cash; every other commodity is sent as margin.
                 switch (cmdy) {
-                    case MELSALIN.Model.BaseDef.Commodity.Stk:
-                        cashMrgn = MELSALIN.Model.BaseDef.CashMrgn.Cash;
+                    case MELSALIN.Model.BaseDef.Commodity.Genbutsu:
+                        cashMrgn = MELSALIN.Model.BaseDef.CashMrgn.Genbutsu;
                         break;
                     default:
-                        cashMrgn = MELSALIN.Model.BaseDef.CashMrgn.Mrgn;
+                        cashMrgn = MELSALIN.Model.BaseDef.CashMrgn.Hensai;
                         break;
                 }
                 
@@ -108,17 +108,17 @@ namespace MELSALIN.Model
                 }
 
                 MELSALIN.Model.BaseDef.SecT secT = default(MELSALIN.Model.BaseDef.SecT);
-                // Stk maps to SecT.Cash, Margin to SecT.Margin, and everything else to SecT.Jpn;
+                // Stk maps to SecT.Kabushiki, Margin to SecT.Kabushiki, and everything else to SecT.Kabushiki;
                 // this secT is what the ticket is built with.
                 switch (cmdy) {
-                    case MELSALIN.Model.BaseDef.Commodity.Stk:
-                        secT = MELSALIN.Model.BaseDef.SecT.Cash;
+                    case MELSALIN.Model.BaseDef.Commodity.Genbutsu:
+                        secT = MELSALIN.Model.BaseDef.SecT.Kabushiki;
                         break;
-                    case MELSALIN.Model.BaseDef.Commodity.Margin:
-                        secT = MELSALIN.Model.BaseDef.SecT.Margin;
+                    case MELSALIN.Model.BaseDef.Commodity.Sinyou:
+                        secT = MELSALIN.Model.BaseDef.SecT.Kabushiki;
                         break;
                     default:
-                        secT = MELSALIN.Model.BaseDef.SecT.Jpn;
+                        secT = MELSALIN.Model.BaseDef.SecT.Kabushiki;
                         break;
                 }
                 
@@ -376,11 +376,11 @@ namespace MELSALIN.Model
                 }
                 MELSALIN.Model.BaseDef.CashMrgn cashMrgn = default(MELSALIN.Model.BaseDef.CashMrgn);
                 switch (cmdy) {
-                    case MELSALIN.Model.BaseDef.Commodity.Stk:
-                        cashMrgn = MELSALIN.Model.BaseDef.CashMrgn.Cash;
+                    case MELSALIN.Model.BaseDef.Commodity.Genbutsu:
+                        cashMrgn = MELSALIN.Model.BaseDef.CashMrgn.Genbutsu;
                         break;
                     default:
-                        cashMrgn = MELSALIN.Model.BaseDef.CashMrgn.Mrgn;
+                        cashMrgn = MELSALIN.Model.BaseDef.CashMrgn.Hensai;
                         break;
                 }
                 Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>> account = default(Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>);
@@ -407,14 +407,14 @@ namespace MELSALIN.Model
 
                 MELSALIN.Model.BaseDef.SecT secT = default(MELSALIN.Model.BaseDef.SecT);
                 switch (cmdy) {
-                    case MELSALIN.Model.BaseDef.Commodity.Stk:
-                        secT = MELSALIN.Model.BaseDef.SecT.Cash;
+                    case MELSALIN.Model.BaseDef.Commodity.Genbutsu:
+                        secT = MELSALIN.Model.BaseDef.SecT.Kabushiki;
                         break;
-                    case MELSALIN.Model.BaseDef.Commodity.Margin:
-                        secT = MELSALIN.Model.BaseDef.SecT.Margin;
+                    case MELSALIN.Model.BaseDef.Commodity.Sinyou:
+                        secT = MELSALIN.Model.BaseDef.SecT.Kabushiki;
                         break;
                     default:
-                        secT = MELSALIN.Model.BaseDef.SecT.Jpn;
+                        secT = MELSALIN.Model.BaseDef.SecT.Kabushiki;
                         break;
                 }
 

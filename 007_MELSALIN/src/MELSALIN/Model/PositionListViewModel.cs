@@ -11,7 +11,7 @@ using User;
 using CommonServices;
 using ForeignSetting;
 using CoachMark;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.Core;
 using MELSALIN.Model.CommonType;
@@ -553,11 +553,11 @@ namespace MELSALIN.Model
                 var cmdy = this._commodity.Value;
                 switch (cmdy)
                 {
-                    case BaseDef.Commodity.Future:
+                    case BaseDef.Commodity.Sakimono:
                     case BaseDef.Commodity.Option:
                         this._openAcVis.Value = !_.isSakimonoKouza();
                         break;
-                    case BaseDef.Commodity.FX:
+                    case BaseDef.Commodity.Tfx:
                         this._openAcVis.Value = !_.isFXKouza();
                         break;
                     case BaseDef.Commodity.CFD:
@@ -763,7 +763,7 @@ namespace MELSALIN.Model
             // with US stocks converted through the USD rate.
             switch (cmdy)
             {
-                case BaseDef.Commodity.FX:
+                case BaseDef.Commodity.Tfx:
                 case BaseDef.Commodity.CFD:
                     return _this.calcPLTFXCFD<decimal>(_this.tryIntParse(kv["Side"]), _this.tryDecimalParse(kv["Ask"]), _this.tryDecimalParse(kv["Bid"]), _this.tryDecimalParse(kv["Drv_TdySett"]), _this.tryDecimalParse(kv["PositionValue"]), _this.tryDecimalParse(kv["LeavesQty"]), _this.tryDecimalParse(kv["ControlUnit"]), _this.tryDecimalParse(kv["RateToJPY"]), hyokaTanka);
                 default:
@@ -858,13 +858,13 @@ namespace MELSALIN.Model
 
                         _ = new Tuple<FSharpOption<JToken>, FSharpOption<JToken>>(FSharpOption<JToken>.Some(jt["MarginTotalPol"]), FSharpOption<JToken>.Some(jt["MarginTotalPolPercent"]));
                         break;
-                    case BaseDef.Commodity.Future:
+                    case BaseDef.Commodity.Sakimono:
                         _ = new Tuple<FSharpOption<JToken>, FSharpOption<JToken>>(FSharpOption<JToken>.Some(jt["FutureTotalPol"]), FSharpOption<JToken>.Some(jt["FutureTotalPolPercent"]));
                         break;
                     case BaseDef.Commodity.Option:
                         _ = new Tuple<FSharpOption<JToken>, FSharpOption<JToken>>(FSharpOption<JToken>.Some(jt["OptionTotalPol"]), FSharpOption<JToken>.Some(jt["OptionTotalPolPercent"]));
                         break;
-                    case BaseDef.Commodity.FX:
+                    case BaseDef.Commodity.Tfx:
                         _ = new Tuple<FSharpOption<JToken>, FSharpOption<JToken>>(FSharpOption<JToken>.Some(jt["FXTotalPol"]), FSharpOption<JToken>.Some(jt["FXTotalPolPercent"]));
                         break;
                     case BaseDef.Commodity.CFD:
@@ -946,7 +946,7 @@ namespace MELSALIN.Model
             {
                 switch (cmdy.Value)
                 {
-                    case (int)BaseDef.Commodity.FX:
+                    case (int)BaseDef.Commodity.Tfx:
                     case (int)BaseDef.Commodity.CFD:
                         var sysDayTStr = _this.fromkvs(kvs, "SystemDay");
                         var refSysDayTStr = _this.fromkvs(kvs, "ReferenceSystemDay");
@@ -1145,10 +1145,10 @@ namespace MELSALIN.Model
                 // Account types map to the numeric codes the request expects; unknown types send
                 // no filter.
                 this._reqAccType =
-                    msg.accountType == AccountType.General ? "2" :
-                    msg.accountType == AccountType.Unified ? "4" :
-                    msg.accountType == AccountType.Specific ? "5" :
-                    msg.accountType == AccountType.Nippon ? "7" :
+                    msg.accountType == AccountType.Ippan ? "2" :
+                    msg.accountType == AccountType.Tokutei ? "4" :
+                    msg.accountType == AccountType.NISA ? "5" :
+                    msg.accountType == AccountType.NISA_GROWTH ? "7" :
                     "";
                 this._reqSide = msg.side;
                 _.updateRequestString();

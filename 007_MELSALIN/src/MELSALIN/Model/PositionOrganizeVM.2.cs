@@ -10,7 +10,7 @@ using MELSALIN.Common;
 using MELSALIN.Model;
 using Newtonsoft.Json.Linq;
 using static MELSALIN.Common.CommonUtil;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 using static MELSALIN.Model.JsonParseUtil;
 
 

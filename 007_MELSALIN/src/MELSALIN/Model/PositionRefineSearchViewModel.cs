@@ -9,7 +9,7 @@ using ModelCommonUtil;
 using MELSALIN.Common;
 using MELSALIN.Model.Core;
 using static MELSALIN.Common.CommonUtil;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 namespace MELSALIN.Model
 {
     /// <summary>
@@ -248,8 +248,8 @@ namespace MELSALIN.Model
                         FSharpList<Tuple<string, SortItem>>.Cons(new Tuple<string, SortItem>("評価損益率", SortItem.HyokaPaLPercent),
                         FSharpList<Tuple<string, SortItem>>.Cons(new Tuple<string, SortItem>("評価額", SortItem.HyokaValue),
                         FSharpList<Tuple<string, SortItem>>.Empty)))));
-                case Commodity.Future:
-                case Commodity.FOP:
+                case Commodity.Sakimono:
+                case Commodity.Option:
                     return FSharpList<Tuple<string, SortItem>>.Cons(new Tuple<string, SortItem>("指定なし", SortItem.None),
                         FSharpList<Tuple<string, SortItem>>.Cons(new Tuple<string, SortItem>("銘柄", SortItem.Symbol),
                         FSharpList<Tuple<string, SortItem>>.Cons(new Tuple<string, SortItem>("評価損益", SortItem.HyokaPaL),

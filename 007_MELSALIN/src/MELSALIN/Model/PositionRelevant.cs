@@ -199,8 +199,8 @@ namespace MELSALIN.Model
                 Commodity commodity3 = commodity;
                 switch (commodity3)
                 {
-                    case Commodity.FXFUT:
-                    case Commodity.FUT:
+                    case Commodity.Tfx:
+                    case Commodity.Sakimono:
                         {
                             return true;
                         }
@@ -220,7 +220,7 @@ namespace MELSALIN.Model
                 Commodity commodity3 = commodity;
                 switch (commodity3)
                 {
-                    case Commodity.FXOP:
+                    case Commodity.CFD:
                     case Commodity.Option:
                         {
                             return true;

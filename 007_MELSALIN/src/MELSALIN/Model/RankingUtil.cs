@@ -8,7 +8,7 @@ using Newtonsoft.Json.Linq;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using MELSALIN.Common;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using Trading.Orders;
 
 namespace MELSALIN.Model

@@ -4,7 +4,7 @@ namespace MELSALIN.Model
   using System.Collections.Generic;
   using System.Net.Http;
   using System.Threading;
-  using Services;
+  using static Services;
   using MELSALIN.Common;
     using Microsoft.FSharp.Core;
     using Newtonsoft.Json.Linq;

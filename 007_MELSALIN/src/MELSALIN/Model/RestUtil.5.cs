@@ -1,6 +1,6 @@
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
-using Microsoft.FSharp.Core.OptimizedClosures;
+using static Microsoft.FSharp.Core.OptimizedClosures;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections;
@@ -13,7 +13,7 @@ using MELSALIN.Common;
 
 namespace MELSALIN.Model
 {
-    using Services;
+    using static Services;
 
     public static partial class RestUtil
     {

@@ -6,7 +6,7 @@ namespace MELSALIN.Model
   using Microsoft.FSharp.Core;
   using Microsoft.FSharp.Control;
   using Newtonsoft.Json.Linq;
-  using Services;
+  using static Services;
 
   public static partial class RestUtil
   {

@@ -4,7 +4,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using MELSALIN.Common;
-using MELSALIN.Model.Setting;
+using static MELSALIN.Model.Setting;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.CommonType;
 
@@ -155,8 +155,8 @@ namespace MELSALIN.Model
         // For sources other than tag 1, Corporate is mapped to General on each side independently.
         // For example, (Corporate, Margin) becomes (General, Margin). Tag 1 keeps the pair exactly
         // as given.
-        AccountType first = firstAccT == AccountType.Corporate ? AccountType.General : firstAccT;
-        AccountType second = secondAccT == AccountType.Corporate ? AccountType.General : secondAccT;
+        AccountType first = firstAccT == AccountType.SougouKazei ? AccountType.Ippan : firstAccT;
+        AccountType second = secondAccT == AccountType.SougouKazei ? AccountType.Ippan : secondAccT;
         return new Tuple<AccountType, AccountType>(first, second);
       }
     }
