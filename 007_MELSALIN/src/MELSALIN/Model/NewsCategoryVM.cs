@@ -1,4 +1,4 @@
-using JsonParseUtil;
+using static MELSALIN.Model.JsonParseUtil;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 
 using MELSALIN.Model.Core;
-using ModelCommonUtil;
+using static MELSALIN.Model.ModelCommonUtil;
 
 using static MELSALIN.Common.CommonUtil;
 

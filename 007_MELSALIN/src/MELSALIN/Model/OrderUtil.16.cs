@@ -3,7 +3,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Entry = Microsoft.FSharp.Core.FSharpOption<System.Tuple<string, Microsoft.FSharp.Core.FSharpOption<string>>>;
 using EntriesResult = System.Tuple<string, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpOption<System.Tuple<string, Microsoft.FSharp.Core.FSharpOption<string>>>>>;
-using EntriesParser = JsonParseUtil.JsonParser<System.Tuple<string, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpOption<System.Tuple<string, Microsoft.FSharp.Core.FSharpOption<string>>>>>>;
+using EntriesParser = MELSALIN.Model.JsonParseUtil.JsonParser<System.Tuple<string, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpOption<System.Tuple<string, Microsoft.FSharp.Core.FSharpOption<string>>>>>>;
 
 namespace MELSALIN.Model
 {

@@ -3,7 +3,7 @@ using MELSALIN.Common;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Collections;
-using TACUI.Primitive;
+using MisaNo.UI.Primitive;
 
 namespace MELSALIN.Model
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using PL_ChartWrap;
-using PL_Merlyn.UI.Primitive;
+using Trading.Chart.Proto;
+using MisaNo.UI.Primitive;
 using MELSALIN.Common;
 
 namespace MELSALIN.Model {

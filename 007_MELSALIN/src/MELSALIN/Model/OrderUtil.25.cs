@@ -193,7 +193,7 @@ namespace MELSALIN.Model
             {
                 // The setting manager is resolved on every call rather than captured, so the save
                 // always goes to whichever manager is registered at that moment.
-                Setting.ISettingMgr iSettingMgr = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Setting.ISettingMgr>(MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr)));
+                Setting.ISettingMgr iSettingMgr = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Setting.ISettingMgr>(MELSALIN.Model.Services.resolveByType(typeof(Setting.ISettingMgr)));
                 // The current settings are read once here; every field except the saved password
                 // and the save mode is copied unchanged into the new UserSetting below.
                 Setting.UserSetting userSetting = iSettingMgr.UserSetting;

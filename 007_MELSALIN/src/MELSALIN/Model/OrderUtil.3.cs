@@ -6,8 +6,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using MELSALIN.Common;
-using static JsonParseUtil;
-using static JsonRenderUtil;
+using static MELSALIN.Model.JsonParseUtil;
+using static MELSALIN.Model.JsonRenderUtil;
 using static Microsoft.FSharp.Core.PrintfModule;
 using static Microsoft.FSharp.Collections.SeqModule;
 

@@ -6,7 +6,7 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Collections;
 
 using MELSALIN.Common;
-using TACUI.Primitive;
+using MisaNo.UI.Primitive;
 
 namespace MELSALIN.Model
 {

@@ -4,11 +4,8 @@ using Microsoft.FSharp.Core;
 using System;
 using System.Linq;
 using MELSALIN.Common;
-using MELSALIN.Common.Document;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.CommonType;
-using MELSALIN.Model.Preset;
-using MELSALIN.Model.Service;
 
 namespace MELSALIN.Model
 {

@@ -2,7 +2,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using static Microsoft.FSharp.Core.LanguagePrimitives;
-using Setting;
+using static MELSALIN.Model.Setting;
 using System;
 using System.Windows.Input;
 
@@ -77,7 +77,7 @@ namespace MELSALIN.Model
                 // value will then read matching side arrays through mrgnTTBySide.
                 _sellMTTs = sellMTTs;
                 _buyMTTs = buyMTTs;
-                ISettingMgr iSettingMgr = (ISettingMgr)MELSALIN.Services.resolveByType(typeof(ISettingMgr));
+                ISettingMgr iSettingMgr = (ISettingMgr)MELSALIN.Model.Services.resolveByType(typeof(ISettingMgr));
                 // This candidate pool may hold duplicates. That is harmless here, because it is
                 // only searched and its head taken.
                 BaseDef.MarginTerm[] mrgnTTs = ArrayModule.Append<BaseDef.MarginTerm>(sellMTTs, buyMTTs);

@@ -8,7 +8,7 @@ using MELSALIN.Common;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.Core;
 using static MELSALIN.Common.Log;
-using static MELSALIN.Services;
+using static MELSALIN.Model.Services;
 
 namespace MELSALIN.Model
 {

@@ -278,7 +278,7 @@ namespace MELSALIN.Model
         {
             // Throws an invalid cast if the service registered for this type does not implement
             // ISettingMgr.
-            Setting.ISettingMgr settingMgr = (Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr));
+            Setting.ISettingMgr settingMgr = (Setting.ISettingMgr)MELSALIN.Model.Services.resolveByType(typeof(Setting.ISettingMgr));
             bool omitConfirm = settingMgr.UserSetting.omitReplaceConfirm;
             OrderSrc ordSrc = OrderSrc.OSReplace;
             // A replace started here has no follow-up action after it succeeds.

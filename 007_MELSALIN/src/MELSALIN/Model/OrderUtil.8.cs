@@ -5,8 +5,8 @@ using Microsoft.FSharp.Control;
 using MELSALIN.Common;
 using MELSALIN.Model.CommonType;
 using MELSALIN.Model.BaseDef;
-using SetU = Setting.UserSetting;
-using SetM = Setting.ISettingMgr;
+using SetU = MELSALIN.Model.Setting.UserSetting;
+using SetM = MELSALIN.Model.Setting.ISettingMgr;
 using Log = MELSALIN.Common.Log;
 using CUtil = MELSALIN.Common.CommonUtil;
 
@@ -33,22 +33,12 @@ public static partial class OrderUtil {
   public static IDisposable bindOmitConfSetting(
     CUtil.Subject<bool> omitConfSub, SetM setMgr) {
     return CUtil.SubscribeWhileAlive<FSharpOption<SetU>>("oPanel:omitConfSetting"
-      , FSharpFunc<FSharpOption<SetU>, Unit>.FromConverter(uSetOpt => {
-        // Assumes the stream only emits Some; a None value throws on Value.
-        var omitConf = uSetOpt.Value.CLOrderSetting.NotOmitConfimation;
-        omitConfSub.OnNext(omitConf);
-        return null;
-      }), setMgr.UserSettingOptOb);
+      , new OmitConfUpdater(omitConfSub), setMgr.UserSettingOptOb);
   }
 
   public static IDisposable bindMrgnTTSetting(MrgnTTSetV mrgnTTSetV, SetM setMgr) {
     return CUtil.SubscribeWhileAlive<FSharpOption<SetU>>("oPanel:mrgnTTSetting"
-      , FSharpFunc<FSharpOption<SetU>, Unit>.FromConverter(uSetOpt => {
-        var mrgnTT = uSetOpt.Value.CLOrderSetting.MarginTradeType;
-        // If no selection action is attached yet, the setting update is dropped.
-        mrgnTTSetV.selMrgnTTAct?.Invoke(mrgnTT);
-        return null;
-      }), setMgr.UserSettingOptOb);
+      , new MrgnTTSetApplier(mrgnTTSetV), setMgr.UserSettingOptOb);
   }
 
   public static bool posSumFilter(Side side, FSharpOption<AccountType> accTOpt, FSharpOption<MarginTerm> mrgnTTOpt, PosSum ps) {
@@ -95,54 +85,20 @@ public static partial class OrderUtil {
 
   public static Tuple<CUtil.Subject<Tuple<AccountType, AccountType>>, IDisposable> setMgrToAccTsSub(SetM setMgr) {
     return CUtil.SubscribeSubject<Tuple<AccountType, AccountType>>("---"
-      , ObservableModule.Map(FSharpFunc<FSharpOption<SetU>
-      , Tuple<AccountType, AccountType>>.FromConverter(uSetOptOb => {
-        // Value throws if the settings stream emits None, unlike uSetOptObToAccTsSub, which
-        // handles that case.
-        var uSetOpt = uSetOptOb.Value;
-        var hensai = uSetOpt.CLOrderSetting.AccTypeWhenHensai;
-        var deliv = uSetOpt.CLOrderSetting.AccTypeWhenDeliv;
-        return Tuple.Create(hensai, deliv);
-      }), setMgr.UserSettingOptOb));
+      , ObservableModule.Map(new AccTPairProvider(), setMgr.UserSettingOptOb));
   }
 
   public static Tuple<CUtil.Subject<Tuple<AccTSrc, Tuple<AccountType, AccountType>>>, IDisposable>
     uSetOptObToAccTsSub<a>(
     IObservable<FSharpOption<SetU>> uSetOptOb
     , FSharpOption<Tuple<AccountType, a>> hensaiPrmOpt) {
-    return CUtil.SubscribeSubject<Tuple<AccTSrc, Tuple<AccountType, AccountType>>>("", ObservableModule.Map(FSharpFunc<FSharpOption<SetU>
-      , Tuple<AccTSrc, Tuple<AccountType, AccountType>>>.FromConverter(
-      uSetOptv => {
-        // With no user setting yet, the repayment account from hensaiPrmOpt fills both slots. In
-        // that case hensaiPrmOpt must be Some or Value throws.
-        if(OptionModule.IsSome(uSetOptv)) {
-          var hensaiAccT = uSetOptv.Value.CLOrderSetting.AccTypeWhenHensai;
-          var delivAccT = uSetOptv.Value.CLOrderSetting.AccTypeWhenDeliv;
-          return Tuple.Create(AccTSrc.NewFromSetO(hensaiAccT, delivAccT), Tuple.Create(hensaiAccT, delivAccT));
-        } else {
-          var hensaiAccT = hensaiPrmOpt.Value.Item1;
-          return Tuple.Create(AccTSrc.NewFromUniF(hensaiAccT), Tuple.Create(hensaiAccT, hensaiAccT));
-        }
-      }), uSetOptOb));
+    return CUtil.SubscribeSubject<Tuple<AccTSrc, Tuple<AccountType, AccountType>>>("", ObservableModule.Map(new HensaiPrmAccTSource<a>(hensaiPrmOpt), uSetOptOb));
   }
 
   public static Tuple<CUtil.Subject<Tuple<AccountType, AccountType>>, IDisposable> accTsSubToPosAccTsSub
     (CUtil.Subject<Tuple<AccTSrc, Tuple<AccountType, AccountType>>> accTsSub) {
     return CUtil.strongObToSub(
-      ObservableModule.Map(
-        FSharpFunc<Tuple<AccTSrc, Tuple<AccountType, AccountType>>, Tuple<AccountType, AccountType>>.FromConverter(
-                top => {
-                  // Settings-sourced pairs keep their repayment and delivery accounts as they are.
-                  // Any other source duplicates the second item into both positions.
-                  switch (top.Item1.Tag) {
-                    case AccTSrc.Tags.FromSetO:
-                      return Tuple.Create(top.Item2.Item1
-                        , top.Item2.Item2);
-                    default:
-                      return Tuple.Create(top.Item2.Item2
-                        , top.Item2.Item2);
-                  }
-                }), accTsSub.AsObservable()));
+      ObservableModule.Map(new AccTSrcNormalizer(), accTsSub.AsObservable()));
   }
 
   internal static FSharpOption<PosSum> SingleOrLogPosSum(PosSumSet @this, FSharpList<PosSum> ps) {

@@ -11,10 +11,10 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 
-using PL_ChartWrap;
-using PL_Trading.Chart;
-using PL_Merlyn.UI;
-using PL_Merlyn.UI.Primitive;
+using Trading.Chart.Proto;
+using Trading.Chart;
+using MisaNo.UI;
+using MisaNo.UI.Primitive;
 
 namespace MELSALIN.Model
 {

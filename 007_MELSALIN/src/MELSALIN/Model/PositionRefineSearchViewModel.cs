@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Collections;
 using System.Linq;
-using ModelCommonUtil;
+using static MELSALIN.Model.ModelCommonUtil;
 using MELSALIN.Common;
 using MELSALIN.Model.Core;
 using static MELSALIN.Common.CommonUtil;

@@ -11,7 +11,7 @@ using cc = MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, 
 
 public static partial class RestUtil
 {
-  internal sealed partial class PollingRequest<T> : FSharpFunc<Unit, FSharpAsync<Unit>>
+  internal sealed partial class PollingRequest<a> : FSharpFunc<Unit, FSharpAsync<Unit>>
   {
     /// <summary>
     /// stopRef is shared by reference, so a caller that flips it affects this polling request after
@@ -19,8 +19,8 @@ public static partial class RestUtil
     /// </summary>
     [DebuggerNonUserCode]
     internal PollingRequest(string req, string qP, 
-                jp.JsonParser<T> parser, 
-                FSharpFunc<T, Unit> onF, 
+                jp.JsonParser<a> parser, 
+                FSharpFunc<a, Unit> onF, 
                 int wait, bool fsa, 
                 FSharpRef<bool> stopRef
     )
@@ -52,6 +52,9 @@ public static partial class RestUtil
       this.computation = computation;
       this.binder = binder;
     }
+
+    public override AsyncReturn Invoke(AsyncActivation<Unit> ctxt) => 
+      AsyncPrimitives.Bind<Unit, Unit>(ctxt, computation, binder);
   }
 
   [Serializable]
@@ -167,7 +170,7 @@ public static partial class RestUtil
     { 
       // The requester is resolved on every invocation rather than captured, so each run uses
       // whatever IRestRequester is registered at that moment.
-      var requester = (Services.IRestRequester)MELSALIN.Services.resolveByType(typeof(Services.IRestRequester));
+      var requester = (Services.IRestRequester)MELSALIN.Model.Services.resolveByType(typeof(Services.IRestRequester));
       // Only GET is issued; the false argument and the SafeAsyncFlag option are passed through
       // unchanged to the requester.
       var request = requester.Request(HttpMethod.Get, req, QueryParams, false, FSharpOption<bool>.Some(SafeAsyncFlag));
@@ -439,7 +442,7 @@ public static partial class RestUtil
               .Invoke(this.url);
       MELSALIN.Common.Log.logF.Invoke(MELSALIN.Common.Log.LogType.LTDEBUG, a);
 
-      var x0 = MELSALIN.Services.resolveByType(typeof(Services.IRestRequester));
+      var x0 = MELSALIN.Model.Services.resolveByType(typeof(Services.IRestRequester));
       var x1 = (Services.IRestRequester)x0;
       // The last argument is always Some(true) here, unlike RequestStarter2, which passes its
       // SafeAsyncFlag.

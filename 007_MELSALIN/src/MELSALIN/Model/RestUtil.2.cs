@@ -200,6 +200,9 @@ namespace MELSALIN.Model {
     internal sealed class NoOpUnitFunc : global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Microsoft.FSharp.Core.Unit> {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute]internal NoOpUnitFunc() {
       }
+      public override global::Microsoft.FSharp.Core.Unit Invoke(global::Microsoft.FSharp.Core.Unit unitVar) {
+        return null;
+      }
     }
     [global::System.SerializableAttribute]
     internal sealed class ComposeStringFunc : global::Microsoft.FSharp.Core.FSharpFunc<string, string> {
@@ -282,7 +285,7 @@ namespace MELSALIN.Model {
     /// finish. req and qParam are used only in the log message.
     /// </summary>
     [global::System.SerializableAttribute]
-    internal sealed class ResultLogHandler : global::Microsoft.FSharp.Core.FSharpFunc<MELSALIN.Common.CommonUtil.ResultCommon<global::Newtonsoft.Json.Linq.JToken, global::System.Tuple<global::Services.ReqErrType, string>>, global::Microsoft.FSharp.Control.FSharpAsync<global::Microsoft.FSharp.Core.Unit>> {
+    internal sealed class ResultLogHandler : global::Microsoft.FSharp.Core.FSharpFunc<MELSALIN.Common.CommonUtil.ResultCommon<global::Newtonsoft.Json.Linq.JToken, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>>, global::Microsoft.FSharp.Control.FSharpAsync<global::Microsoft.FSharp.Core.Unit>> {
       public string req;
       public string qParam;
       public global::Microsoft.FSharp.Core.FSharpFunc<global::Newtonsoft.Json.Linq.JToken, global::Microsoft.FSharp.Control.FSharpAsync<global::Microsoft.FSharp.Core.Unit>> OnSuccess;
@@ -291,15 +294,15 @@ namespace MELSALIN.Model {
         this.qParam = qParam;
         this.OnSuccess = onSuccess;
       }
-      public override global::Microsoft.FSharp.Control.FSharpAsync<global::Microsoft.FSharp.Core.Unit> Invoke(MELSALIN.Common.CommonUtil.ResultCommon<global::Newtonsoft.Json.Linq.JToken, global::System.Tuple<global::Services.ReqErrType, string>> result) {
-        MELSALIN.Common.CommonUtil.ResultCommon<global::Newtonsoft.Json.Linq.JToken, global::System.Tuple<global::Services.ReqErrType, string>>.Error error;
+      public override global::Microsoft.FSharp.Control.FSharpAsync<global::Microsoft.FSharp.Core.Unit> Invoke(MELSALIN.Common.CommonUtil.ResultCommon<global::Newtonsoft.Json.Linq.JToken, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>> result) {
+        MELSALIN.Common.CommonUtil.ResultCommon<global::Newtonsoft.Json.Linq.JToken, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>>.Error error;
         string errorText;
         string message;
         global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpFunc<string, string>>> format;
         // Any result that is not Error is cast to Success below. This relies on ResultCommon
         // having only these two cases; any other case would make that cast throw.
-        if ((object) result is MELSALIN.Common.CommonUtil.ResultCommon<global::Newtonsoft.Json.Linq.JToken, global::System.Tuple<global::Services.ReqErrType, string>>.Error) {
-          error = (MELSALIN.Common.CommonUtil.ResultCommon<global::Newtonsoft.Json.Linq.JToken, global::System.Tuple<global::Services.ReqErrType, string>>.Error) result;
+        if ((object) result is MELSALIN.Common.CommonUtil.ResultCommon<global::Newtonsoft.Json.Linq.JToken, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>>.Error) {
+          error = (MELSALIN.Common.CommonUtil.ResultCommon<global::Newtonsoft.Json.Linq.JToken, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>>.Error) result;
           // Only the text part of the error tuple is logged. The ReqErrType part is ignored here.
           errorText = error.item.Item2;
           // All three placeholders take strings. %A formats the error text in F# structured style,
@@ -312,7 +315,7 @@ namespace MELSALIN.Model {
           // an exception, and a surrounding poll loop simply goes on to its next sleep.
           return global::Microsoft.FSharp.Core.ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
         } else {
-          MELSALIN.Common.CommonUtil.ResultCommon<global::Newtonsoft.Json.Linq.JToken, global::System.Tuple<global::Services.ReqErrType, string>>.Success success = (MELSALIN.Common.CommonUtil.ResultCommon<global::Newtonsoft.Json.Linq.JToken, global::System.Tuple<global::Services.ReqErrType, string>>.Success) result;
+          MELSALIN.Common.CommonUtil.ResultCommon<global::Newtonsoft.Json.Linq.JToken, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>>.Success success = (MELSALIN.Common.CommonUtil.ResultCommon<global::Newtonsoft.Json.Linq.JToken, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>>.Success) result;
           global::Newtonsoft.Json.Linq.JToken json = success.item;
           // OnSuccess runs on the parsed JSON. An exception it throws is not caught here; it goes
           // to whatever handler surrounds this async, such as the poll step's try/with.

@@ -4,7 +4,7 @@ namespace MELSALIN.Model
   using System.Collections.Generic;
   using System.Net.Http;
   using System.Threading;
-  using static Services;
+  using static MELSALIN.Model.Services;
   using MELSALIN.Common;
     using Microsoft.FSharp.Core;
     using Newtonsoft.Json.Linq;
@@ -13,7 +13,7 @@ namespace MELSALIN.Model
 
     using static Microsoft.FSharp.Core.ExtraTopLevelOperators;
 
-    using ReqResult = MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, System.Tuple<Services.ReqErrType, string>>;
+    using ReqResult = MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, System.Tuple<MELSALIN.Model.Services.ReqErrType, string>>;
 
    public static partial class RestUtil
     {
@@ -424,6 +424,34 @@ namespace MELSALIN.Model
         internal FSharpEvent<Tuple<string, string>> _onKVPairChanged;
 
         internal FSharpEvent<Unit> _onKVPairSummaryChanged;
+
+        public DumpKVOwner()
+        {
+            _onKVPairChanged = new FSharpEvent<Tuple<string, string>>();
+            _onKVPairSummaryChanged = new FSharpEvent<Unit>();
+        }
+
+        KVMapWrapper IKVOwner.KeyValues => new KVMapWrapper { map = MapModule.Empty<string, string>() };
+
+        FSharpMap<string, string> IKVOwner.PrevKV => MapModule.Empty<string, string>();
+
+        FSharpMap<string, string> IKVOwner.StoredKV => MapModule.Empty<string, string>();
+
+        void IKVOwner.SetStoredKV(string key, string value)
+        {
+        }
+
+        event FSharpHandler<Tuple<string, string>> IKVOwner.OnKVPairChanged
+        {
+            add { ((IDelegateEvent<FSharpHandler<Tuple<string, string>>>)_onKVPairChanged.Publish).AddHandler(value); }
+            remove { ((IDelegateEvent<FSharpHandler<Tuple<string, string>>>)_onKVPairChanged.Publish).RemoveHandler(value); }
+        }
+
+        event FSharpHandler<Unit> IKVOwner.OnKVPairSummaryChanged
+        {
+            add { ((IDelegateEvent<FSharpHandler<Unit>>)_onKVPairSummaryChanged.Publish).AddHandler(value); }
+            remove { ((IDelegateEvent<FSharpHandler<Unit>>)_onKVPairSummaryChanged.Publish).RemoveHandler(value); }
+        }
 
         void IKVOwner.SetKV(IEnumerable<Tuple<string, string>> kvs)
         {

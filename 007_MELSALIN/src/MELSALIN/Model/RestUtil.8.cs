@@ -6,8 +6,8 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
 
-using Services;
-using JsonParseUtil;
+using static MELSALIN.Model.Services;
+using static MELSALIN.Model.JsonParseUtil;
 
 namespace MELSALIN.Model
 {

@@ -1,4 +1,3 @@
-using HttpClientUtil;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;

@@ -106,6 +106,30 @@ namespace MELSALIN.Model
       {
       
       }
+
+      public override Tuple<AccountType, AccountType> Invoke(FSharpOption<UserSetting> uOpt)
+      {
+        return OrderUtil.uToGenSinyouAccT(uOpt);
+      }
+    }
+
+    /// <summary>
+    /// Where the pair of account types came from: the user setting (tag 0) or the repayment
+    /// parameter (tag 1).
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.SumType)]
+    public sealed class AccTSrc
+    {
+      public static readonly AccTSrc AccTSrcSet = new AccTSrc(0);
+      public static readonly AccTSrc AccTSrcHenPrm = new AccTSrc(1);
+
+      internal AccTSrc(int tag)
+      {
+        this.Tag = tag;
+      }
+
+      public int Tag { get; }
     }
 
     [Serializable]
