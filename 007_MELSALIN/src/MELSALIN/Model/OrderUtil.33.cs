@@ -6,6 +6,9 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Collections;
 
 using MELSALIN.Common;
+using MELSALIN.Model.BaseDef;
+using Newtonsoft.Json;
+using DORes = MELSALIN.Model.OrderUtil.ExecResult<Microsoft.FSharp.Collections.FSharpList<MELSALIN.Model.OrderUtil.ConfirmRowVM>, MELSALIN.Model.OrderUtil.ORErrorValue>;
 using MisaNo.UI.Primitive;
 
 namespace MELSALIN.Model
@@ -663,6 +666,46 @@ namespace MELSALIN.Model
                 this.cMrgn = cMrgn;
                 this.ordId = ordId;
                 this.execF = execF;
+            }
+
+            /// <summary>
+            /// After the check run: a success becomes the cancel confirmation view model, an error
+            /// its message text.
+            /// </summary>
+            public override FSharpAsync<FSharpChoice<FSharpOption<OrderConfirmVM>, string>> Invoke(ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue> x)
+            {
+                var builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
+                var c = this.Product;
+                if (x is DORes.ERSuccess t2)
+                {
+                    var confirmRows = t2.Item;
+                    var errSubject = new CommonUtil.Subject<String>("");
+                    // Each confirm row goes through CancelSideResolver; rows it maps to None
+                    // are dropped. The resolver receives errSubject, the same subject handed
+                    // to the view model.
+                    var sides = ListModule.Choose(new CancelSideResolver(c, cMrgn, errSubject), confirmRows);
+                    // Only the first resolved side is enabled. With no resolved side the
+                    // option is None, so no side is enabled.
+                    var enabledSide = sides.IsEmpty ? null : FSharpOption<Side>.Some(sides.Head);
+                    var ISO = new CommonUtil.Subject<FSharpOption<Side>>(enabledSide);
+    
+                    // The panel's inputs are serialized under the "CancelPanel" key. The view
+                    // model gets them wrapped in two Some layers.
+                    var osc = new CancelPanelSer(c, sName, secT, cMrgn, ordId, sCode);
+                    var json = JsonConvert.SerializeObject(osc, Formatting.Indented);
+                    var editValues = new Tuple<String, String>("CancelPanel", json);
+                    // The rows are already computed, so this async only hands them back.
+                    // Running it again does not resend the check request.
+                    var loadRows = builder.Delay(FSharpFunc<Unit, FSharpAsync<FSharpList<ConfirmRowVM>>>.FromConverter(__ => builder.Return(confirmRows)));
+    
+                    return builder.Return(FSharpChoice<FSharpOption<OrderConfirmVM>, String>.NewChoice1Of2(FSharpOption<OrderConfirmVM>.Some(new OrderConfirmVM(loadRows,
+                        ISO, null, execF, MakeVMsgMapper<ConfirmResult, Unit>(), errSubject, "取消", "", true, FSharpOption<FSharpOption<Tuple<String, String>>>.Some(FSharpOption<Tuple<String, String>>.Some(editValues))))));
+                }
+                else
+                {
+                    var errs = (DORes.ERError)x;
+                    return builder.Return(FSharpChoice<FSharpOption<OrderConfirmVM>, String>.NewChoice2Of2(errs.Item.messageText));
+                }
             }
         }
 

@@ -51,39 +51,7 @@ namespace MELSALIN.Model
         {
             var builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
             return builder.Delay(FSharpFunc<Unit, FSharpAsync<FSharpChoice<FSharpOption<OrderConfirmVM>, String>>>.FromConverter(_ =>
-                builder.Bind(ExecCancelPanelRows(c, sCode, sName, secT, cMrgn, ordId, "", ExecM.Check), FSharpFunc<DORes, FSharpAsync<FSharpChoice<FSharpOption<OrderConfirmVM>, String>>>.FromConverter(x =>
-                {
-                    if (x is DORes.ERSuccess t2)
-                    {
-                        var confirmRows = t2.Item;
-                        var errSubject = new CommonUtil.Subject<String>("");
-                        // Each confirm row goes through CancelSideResolver; rows it maps to None
-                        // are dropped. The resolver receives errSubject, the same subject handed
-                        // to the view model.
-                        var sides = ListModule.Choose(new CancelSideResolver(c, cMrgn, errSubject), confirmRows);
-                        // Only the first resolved side is enabled. With no resolved side the
-                        // option is None, so no side is enabled.
-                        var enabledSide = sides.IsEmpty ? null : FSharpOption<Side>.Some(sides.Head);
-                        var ISO = new CommonUtil.Subject<FSharpOption<Side>>(enabledSide);
-
-                        // The panel's inputs are serialized under the "CancelPanel" key. The view
-                        // model gets them wrapped in two Some layers.
-                        var osc = new CancelPanelSer(c, sName, secT, cMrgn, ordId, sCode);
-                        var json = JsonConvert.SerializeObject(osc, Formatting.Indented);
-                        var editValues = new Tuple<String, String>("CancelPanel", json);
-                        // The rows are already computed, so this async only hands them back.
-                        // Running it again does not resend the check request.
-                        var loadRows = builder.Delay(FSharpFunc<Unit, FSharpAsync<FSharpList<ConfirmRowVM>>>.FromConverter(__ => builder.Return(confirmRows)));
-
-                        return builder.Return(FSharpChoice<FSharpOption<OrderConfirmVM>, String>.NewChoice1Of2(FSharpOption<OrderConfirmVM>.Some(new OrderConfirmVM(loadRows,
-                            ISO, null, execF, MakeVMsgMapper<ConfirmResult, Unit>(), errSubject, "取消", "", true, FSharpOption<FSharpOption<Tuple<String, String>>>.Some(FSharpOption<Tuple<String, String>>.Some(editValues))))));
-                    }
-                    else
-                    {
-                        var errs = (DORes.ERError)x;
-                        return builder.Return(FSharpChoice<FSharpOption<OrderConfirmVM>, String>.NewChoice2Of2(errs.Item.messageText));
-                    }
-                }))));
+                builder.Bind(ExecCancelPanelRows(c, sCode, sName, secT, cMrgn, ordId, "", ExecM.Check), new CancelConfirmContinuation(c, sCode, sName, secT, cMrgn, ordId, execF))));
         }
     }
 

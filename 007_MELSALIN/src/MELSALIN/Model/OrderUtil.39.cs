@@ -426,6 +426,22 @@ namespace MELSALIN.Model
     {
       public T nariV;
       public ModelCommonUtil.NumBoxVM nBox;
+
+      /// <summary>
+      /// Greys out the price box with the market-order label while the value equals nariV.
+      /// </summary>
+      public override Unit Invoke(T v)
+      {
+        if (object.Equals(v, nariV))
+        {
+          nBox.SetDisableAs("成行");
+        }
+        else
+        {
+          nBox.CancelDisableAs();
+        }
+        return null;
+      }
     }
   }
 }

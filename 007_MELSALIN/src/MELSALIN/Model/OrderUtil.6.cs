@@ -375,20 +375,15 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
-        /// Delayed cancel execution that yields the confirmation rows, or an error.
+        /// Whatever the result, the panel's popup is closed through the message function.
         /// </summary>
-        internal static FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>> ExecCancelPanelRows(
-            BaseDef.Commodity c,
-            string sCode,
-            string sName,
-            BaseDef.SecT secT,
-            BaseDef.CashMrgn cMrgn,
-            string ordId,
-            string pass,
-            BaseDef.ExecM m)
+        [Serializable]
+        internal sealed class MessageDispatchFunc<TArg, TResult> : FSharpFunc<Tuple<TArg, FSharpFunc<ViewMessage, TResult>>, TResult>
         {
-            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>>(
-                new CancelOrderThunk(c, sCode, sName, secT, cMrgn, ordId, pass, m));
+            public override TResult Invoke(Tuple<TArg, FSharpFunc<ViewMessage, TResult>> tupledArg)
+            {
+                return tupledArg.Item2.Invoke(ViewMessage.VMClosePopup);
+            }
         }
 
         /// <summary>
@@ -405,8 +400,7 @@ namespace MELSALIN.Model
         {
             FSharpFunc<string, FSharpFunc<BaseDef.ExecM, FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>>>> execF =
                 new ConfirmRowsExecutor(c, sCode, sName, secT, cMrgn, ordId);
-            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<FSharpChoice<FSharpOption<OrderConfirmVM>, string>>(
-                new CancelCheckThunk(c, sCode, sName, secT, cMrgn, ordId, execF));
+            return renderCancelPanel(c, sCode, sName, secT, cMrgn, ordId, execF);
         }
 
         /// <summary>

@@ -869,6 +869,18 @@ namespace MELSALIN.Model
         this.sSub = sSub;
       }
       public MELSALIN.Common.CommonUtil.Subject<string> sSub;
+
+      public override Unit Invoke(Tuple<bool, FSharpOption<decimal>, FSharpOption<decimal>, FSharpOption<decimal>, FSharpOption<decimal>> values)
+      {
+        bool isNari = values.Item1;
+        // For a market order (isNari) the price and quantity are dropped, so the text
+        // is only the label with no amount.
+        FSharpOption<decimal> iP = isNari ? null : values.Item2;
+        FSharpOption<decimal> iN = isNari ? null : values.Item5;
+        string refPrice = OrderUtil.refPriceS(iP, values.Item3, iN);
+        sSub.OnNext(refPrice);
+        return null;
+      }
     }
   }
 }

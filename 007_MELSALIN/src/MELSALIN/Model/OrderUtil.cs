@@ -214,18 +214,7 @@ namespace MELSALIN.Model
             IObservable<FSharpOption<decimal>> numOptOb,
             CommonUtil.Subject<string> sSub)
         {
-            var onValues = FSharpFunc<Tuple<bool, FSharpOption<decimal>, FSharpOption<decimal>, FSharpOption<decimal>, FSharpOption<decimal>>, Unit>
-                .FromConverter(values =>
-                {
-                    bool isNari = values.Item1;
-                    // For a market order (isNari) the price and quantity are dropped, so the text
-                    // is only the label with no amount.
-                    FSharpOption<decimal> iP = isNari ? null : values.Item2;
-                    FSharpOption<decimal> iN = isNari ? null : values.Item5;
-                    string refPrice = refPriceS(iP, values.Item3, iN);
-                    sSub.OnNext(refPrice);
-                    return null;
-                });
+            var onValues = new AlertSubjectHandler(sSub);
             // The text is recomputed each time any of the five streams emits, once all five have
             // produced a value.
             CommonExtensions.SubscribeToObservable(

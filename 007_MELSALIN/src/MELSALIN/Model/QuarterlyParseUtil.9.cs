@@ -851,6 +851,16 @@ namespace MELSALIN.Model
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public string _arg4;
+
+            /// <summary>
+            /// A row holding only the Eps read before (_arg4) under the given period.
+            /// </summary>
+            public override JsonParser<KVOwner> Invoke(string _arg5)
+            {
+                KVOwner kvowner = new KVOwner();
+                kvowner.SetKV(FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("Period", _arg5), FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("Eps", _arg4), FSharpList<Tuple<string, string>>.Empty)));
+                return jparser.Return(kvowner);
+            }
         }
     }
 }
