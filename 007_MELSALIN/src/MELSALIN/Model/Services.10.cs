@@ -16,7 +16,6 @@ namespace MELSALIN.Model
     using static MELSALIN.Common.CommonUtil;
 
     [AutoOpen]
-    [CompilationMapping(SourceConstructFlags.Module)]
     public static partial class Services
     {
         [Serializable]

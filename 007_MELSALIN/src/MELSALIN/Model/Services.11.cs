@@ -11,7 +11,6 @@ namespace MELSALIN.Model {
   public static partial class Services {
     
     public abstract partial class RestMsg {
-      [global::System.Runtime.CompilerServices.SpecialName()]
       internal partial class LoginMsgView {
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.Field, 1, 2)]

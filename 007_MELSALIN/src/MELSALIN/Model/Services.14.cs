@@ -12,19 +12,19 @@ namespace MELSALIN.Model
 {
   public static partial class Services
   {
-    internal sealed partial class AuthenticatedRestCall<b> : FSharpFunc<Unit, FSharpAsync<b>>
+    internal sealed partial class AuthenticatedRestCall<TResult> : FSharpFunc<Unit, FSharpAsync<TResult>>
     {
-      public override FSharpAsync<b> Invoke(Unit unitVar)
+      public override FSharpAsync<TResult> Invoke(Unit unitVar)
       {
         // The rest loop is delayed so that each invocation starts a fresh run with the current
         // Data and login, rather than sharing one already started.
         FSharpAsync<Services.RestData> fsharpAsync = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Services.RestData>((FSharpFunc<Unit, FSharpAsync<Services.RestData>>) new Services.RestLoopDelay(this.unAuthEvtF, this.mbox, this.Data, this.login));
         // Converts the RestData produced by the loop into the caller's result type. It shares the
         // unauthorized callback and the mailbox with the loop.
-        FSharpFunc<Services.RestData, FSharpAsync<b>> fsharpFunc = (FSharpFunc<Services.RestData, FSharpAsync<b>>) new Services.RestDataToAsync<b>(this.unAuthEvtF, this.mbox);
+        FSharpFunc<Services.RestData, FSharpAsync<TResult>> fsharpFunc = (FSharpFunc<Services.RestData, FSharpAsync<TResult>>) new Services.RestDataToAsync<TResult>(this.unAuthEvtF, this.mbox);
         // Binds the loop to the converter. The converter runs only after the loop has produced its
         // RestData.
-        return AsyncPrimitives.MakeAsync<b>((FSharpFunc<AsyncActivation<b>, AsyncReturn>) new Services.BindAsyncResult<b>(fsharpAsync, fsharpFunc));
+        return AsyncPrimitives.MakeAsync<TResult>((FSharpFunc<AsyncActivation<TResult>, AsyncReturn>) new Services.BindAsyncResult<TResult>(fsharpAsync, fsharpFunc));
       }
     }
 

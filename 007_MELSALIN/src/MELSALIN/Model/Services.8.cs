@@ -15,7 +15,7 @@ using System.Net.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Net;
-using PL_Trading.Chart;
+using Trading.Chart;
 
 
 
@@ -41,10 +41,39 @@ namespace MELSALIN.Model {
     void INetIndiMgr.Dec() {
       this._actor.PostReq<Unit>(new DecrementCall(this));
     }
+    public NetIndiMgr() {
+      this._actor = new ActorUtil.ActorWrap(FSharpOption<string>.Some("NetIndiMgr"), null);
+      this._evt = new FSharpEvent<bool>();
+    }
+    // Busy while at least one network call runs; OnOffChanged fires only when that state flips.
+    internal void inc() {
+      this._cnt = this._cnt + 1;
+      this.setConnecting(this._cnt > 0);
+    }
+    internal void dec() {
+      this._cnt = this._cnt - 1;
+      this.setConnecting(this._cnt > 0);
+    }
+    internal void setConnecting(bool on) {
+      if (this._isConnecting != on) {
+        this._isConnecting = on;
+        this._evt.Trigger(on);
+      }
+    }
+    event FSharpHandler<bool> INetIndiMgr.OnOffChanged {
+      add { this._evt.Publish.AddHandler(value); }
+      remove { this._evt.Publish.RemoveHandler(value); }
+    }
+    bool INetIndiMgr.IsConnecting {
+      get { return this._isConnecting; }
+    }
   }
   [Serializable]
   internal sealed partial class IncrementCall : FSharpFunc<Unit, Unit> {
     public NetIndiMgr @this;
+    internal IncrementCall(NetIndiMgr @this) {
+      this.@this = @this;
+    }
     public override Unit Invoke(Unit unitArg) {
       @this.inc();
       return null;
@@ -53,6 +82,9 @@ namespace MELSALIN.Model {
   [Serializable]
   internal sealed partial class DecrementCall : FSharpFunc<Unit, Unit> {
     public NetIndiMgr @this;
+    internal DecrementCall(NetIndiMgr @this) {
+      this.@this = @this;
+    }
     public override Unit Invoke(Unit unitArg) {
       @this.dec();
       return null;

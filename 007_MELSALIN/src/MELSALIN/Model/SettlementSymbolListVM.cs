@@ -8,7 +8,7 @@ using Microsoft.FSharp.Collections;
 using MELSALIN.Model.Core;
 using SQLite;
 using MELSALIN.Model;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using Newtonsoft.Json.Linq;
 using MELSALIN.Model.BaseDef;
 using Trading.Orders;

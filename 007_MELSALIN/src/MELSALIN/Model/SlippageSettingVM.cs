@@ -3,7 +3,7 @@ using System.Windows.Input;
 using Microsoft.FSharp;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using ModelCommonUtil;
 using MELSALIN.Model.Core;
 using Trading.Orders;

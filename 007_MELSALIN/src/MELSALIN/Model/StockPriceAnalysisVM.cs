@@ -6,7 +6,7 @@ using CommonIF;
 using Newtonsoft.Json.Linq;
 using QuoteRepo;
 using CommonServices;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using CommonLoginId;
 
 using System.Windows.Input;

@@ -16,8 +16,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using MELSALIN.Common;
-using MELSALIN.Model.Storage;
-using MELSALIN.Model.Services;
+using static MELSALIN.Model.Storage;
+using static MELSALIN.Model.Services;
 
 using SuggestResponse = MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, System.Tuple<MELSALIN.Model.Services.ReqErrType, string>>;
 

@@ -8,7 +8,7 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Collections;
 
 using MELSALIN.Common;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.Core;
 

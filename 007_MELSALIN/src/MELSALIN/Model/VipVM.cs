@@ -3,7 +3,7 @@ using System.Threading;
 using Microsoft.FSharp;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model.Core;
 using CloudUtilIF;
 using CommonServices;

@@ -1,6 +1,6 @@
 using System;
 using MELSALIN.Model;
-using MELSALIN.Model.CoachMark;
+using static MELSALIN.Model.CoachMark;
 using System.Runtime.CompilerServices;
 using System.Diagnostics;
 using System.Linq.Expressions;

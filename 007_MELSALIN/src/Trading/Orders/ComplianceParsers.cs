@@ -4,7 +4,7 @@ using System.Globalization;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
 using MELSALIN.Model;
-using MELSALIN.Model.Items;
+using static MELSALIN.Model.Items;
 
 namespace Trading.Orders {
 internal static partial class ComplianceParsers {

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
-using MELSALIN.Model.Storage;
+using static MELSALIN.Model.Storage;
 
 namespace Trading.Orders
 {

@@ -7,7 +7,7 @@ using Microsoft.FSharp.Collections;
 using Newtonsoft.Json.Linq;
 using System.Globalization;
 using MELSALIN.Model;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 using static MELSALIN.Model.JsonParseUtil;
 using static MELSALIN.Model.Items;
 using static MELSALIN.Model.GlobalDef;

@@ -11,7 +11,7 @@ using MELSALIN.Common;
 using MELSALIN.Model;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.Core;
-using MELSALIN.Model.Items;
+using static MELSALIN.Model.Items;
 using Symboltype = MELSALIN.Model.BaseDef.ExchangeCode;
 using SecTtype = MELSALIN.Model.BaseDef.SecT;
 

@@ -6,7 +6,7 @@ using System.Net.Http;
 using MELSALIN.Model;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.CommonType;
-using MELSALIN.Model.Items;
+using static MELSALIN.Model.Items;
 using static MELSALIN.Model.OrderUtil;
 using MELSALIN.Model.RestJson;
 using static MELSALIN.Model.RestUtil;

@@ -2,7 +2,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 using System;
 using System.Diagnostics;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 using static MELSALIN.Model.JsonParseUtil;
 using static MELSALIN.Model.OrderUtil;
 using MC = MELSALIN.Model.ModelCommonUtil;

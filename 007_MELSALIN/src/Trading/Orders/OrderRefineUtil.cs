@@ -8,7 +8,7 @@ using System.Globalization;
 using System.Runtime.InteropServices;
 using Newtonsoft.Json.Linq;
 using MELSALIN.Model;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 using MELSALIN.Common;
 
 namespace Trading.Orders

@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Newtonsoft.Json.Linq;
 using MELSALIN.Model;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using SecT = MELSALIN.Model.BaseDef.SecT;
 
 namespace Trading.Orders

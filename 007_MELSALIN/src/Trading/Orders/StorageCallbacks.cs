@@ -2,7 +2,7 @@ using System;
 using Microsoft.FSharp.Core;
 using MELSALIN.Model;
 using static MELSALIN.Model.JsonParseUtil;
-using MELSALIN.Model.Setting;
+using static MELSALIN.Model.Setting;
 
 namespace Trading.Orders {
     /// <summary>

@@ -1,5 +1,5 @@
 using System.Diagnostics;
-using MELSALIN.Model.Suggest;
+using static MELSALIN.Model.Suggest;
 
 namespace Trading.Orders
 {

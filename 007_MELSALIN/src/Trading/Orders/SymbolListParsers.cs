@@ -14,7 +14,7 @@ using System.Collections.ObjectModel;
 using Newtonsoft.Json.Linq;
 
 using MELSALIN.Model;
-using MELSALIN.Model.SymbolList;
+using static MELSALIN.Model.SymbolList;
 using MELSALIN.Model.Core;
 using MELSALIN.Model.BaseDef;
 using static MELSALIN.Model.JsonParseUtil;

@@ -104,7 +104,7 @@ namespace Trading.Orders
 
 namespace MELSALIN.Model
 {
-    using static BaseDef;
+    using BaseDef;
 
     using Trading.Orders;
 

@@ -10,7 +10,7 @@ using Newtonsoft.Json.Linq;
 using MELSALIN.Common;
 using MELSALIN.Model;
 using MELSALIN.Model.Core;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 using static MELSALIN.Model.GlobalDef;
 
 namespace Trading.Orders

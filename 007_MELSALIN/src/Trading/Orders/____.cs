@@ -4,7 +4,7 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using MELSALIN.Common;
 using MELSALIN.Model;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 
 namespace Trading.Orders
 {

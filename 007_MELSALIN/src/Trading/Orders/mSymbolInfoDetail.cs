@@ -6,7 +6,7 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.CommonType;
-using MELSALIN.Model.JsonParseUtil;
+using static MELSALIN.Model.JsonParseUtil;
 using MELSALIN.Model;
 
 namespace Trading.Orders {
