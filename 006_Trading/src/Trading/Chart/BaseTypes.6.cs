@@ -6,7 +6,7 @@ using Microsoft.FSharp.Collections;
 using tUtil = MisaNo.Util.Util;
 using MisaNo;
 using MisaNo.SeriesData;
-using ProcessorBase;
+using static Trading.Chart.ProcessorBase;
 
 namespace Trading.Chart
 {

@@ -5,8 +5,8 @@ using Microsoft.FSharp.Collections;
 using MisaNo;
 using MisaNo.SeriesData;
 using MisaNo.UI.Primitive;
-using ProcessorBase;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.ProcessorBase;
+using static Trading.Chart.BaseTypes;
 using App.Charting;
 
 namespace Trading.Chart

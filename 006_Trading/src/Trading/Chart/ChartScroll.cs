@@ -1,5 +1,5 @@
 using System;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using MisaNo;
 using MisaNo.UI;
 using Microsoft.FSharp.Core;

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Trading.Chart.ProcessorBase;
+using static Trading.Chart.ProcessorBase;
 using MisaNo;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using MisaNo.UI;
 using MisaNo.UI.Primitive;
 using System.Diagnostics;

@@ -1,5 +1,5 @@
 using System.Diagnostics;
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 using MisaNo.UI;
 using MisaNo.UI.Primitive;
 using Microsoft.FSharp.Core;

@@ -1,6 +1,6 @@
 using Microsoft.FSharp.Core;
 using MisaNo.UI.Primitive;
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 using MisaNo.UI;
 
 namespace Trading.Chart

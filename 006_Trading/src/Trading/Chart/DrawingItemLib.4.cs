@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 using MisaNo.UI;
 using MisaNo.UI.Primitive;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using static MisaNo.Util.Util;
 
 namespace Trading.Chart

@@ -2,7 +2,7 @@ using System;
 
 using MisaNo.UI;
 using MisaNo.UI.Primitive;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Util = MisaNo.Util.Util;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;

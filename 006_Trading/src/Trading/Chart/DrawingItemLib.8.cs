@@ -9,7 +9,7 @@ using MerlynUI = MisaNo.UI;
 using MerlynUIPrimitive = MisaNo.UI.Primitive;
 using Id = MisaNo.Util.Util.Id;
 using System.Diagnostics;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 namespace Trading.Chart
 {
  public static partial class DrawingItemLib

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Collections;
 using MisaNo.UI.Primitive;
 using MisaNo.UI;
 using MisaNo.Util;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Util = MisaNo.Util.Util;
 using d = System.Double;
 

@@ -5,9 +5,9 @@ using System.Linq;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 using XTable;
-using MapperLib;
+using static Trading.Chart.MapperLib;
 
 namespace Trading.Chart
 {

@@ -11,8 +11,8 @@ using Trading.SeriesData;
 using App.Charting;
 
 namespace Trading.Chart {
-  using static BaseTypes;
-  using static ProcessorBase;
+  using static Trading.Chart.BaseTypes;
+  using static Trading.Chart.ProcessorBase;
   using static Processor;
 
   [ReflectedDefinition]

@@ -3,7 +3,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using MisaNo.SeriesData;
 using Trading.SeriesData;
-using static ProcessorBase;
+using static Trading.Chart.ProcessorBase;
 using System.Globalization;
 
 namespace Trading.Chart
