@@ -3,12 +3,11 @@ using Microsoft.FSharp.Core;
 using System.Net.Http;
 using Microsoft.FSharp.Control;
 using Newtonsoft.Json.Linq;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Common;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using FSAsync;
 using Newtonsoft.Json;
 
 namespace MELSALIN.Model
@@ -264,6 +263,32 @@ namespace MELSALIN.Model
 			}
 		}
 
+		public partial class HttpRestRequester
+		{
+			/// <summary>
+			/// One mailbox serialises every request, login and token change; its errors are only
+			/// logged.
+			/// </summary>
+			public HttpRestRequester(string baseUri, string sharedASPUri)
+			{
+				this.baseUri = baseUri;
+				_unAuthEvt = new FSharpEvent<Unit>();
+				actor = FSharpMailboxProcessor<RestMsg>.Start(new RestLoopStarter(sharedASPUri, new UnAuthEventTrigger(_unAuthEvt), baseUri), null);
+				IEvent<FSharpHandler<Exception>, Exception> errEvt = Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Exception>, Exception>(new ErrorSubscriber(actor), new ErrorUnsubscriber(actor), new ErrorHandlerFactory());
+				ObservableModule.Add<Exception>(new ActorErrorLogger(), errEvt);
+			}
+		}
+
+		/// <summary>
+		/// The loop starts signed out, with one client for the main API and one for the shared
+		/// API.
+		/// </summary>
+		internal static FSharpAsync<T> restLoop<T>(FSharpFunc<Unit, Unit> unAuthEvtF, string baseUri, string sharedASPUri, FSharpMailboxProcessor<RestMsg> mbox)
+		{
+			RestData d = new RestData(null, null, false, toClient(baseUri), null, toClient(sharedASPUri));
+			return DelayedRequestAsync<T>(unAuthEvtF, mbox, d);
+		}
+
 		[Serializable]
 		[CompilationMapping(SourceConstructFlags.ObjectType)]
 		public class MockRestRequester : IDisposable, IRestRequester
@@ -271,6 +296,16 @@ namespace MELSALIN.Model
 			internal HttpRestRequester hReq;
 
 			internal IRestRequester _hReq;
+
+			/// <summary>
+			/// Wraps a real requester for the same addresses; stored replies stand in for it only
+			/// where props.json says UseStubData.
+			/// </summary>
+			public MockRestRequester(string baseUri, string sharedASPUri)
+			{
+				hReq = new HttpRestRequester(baseUri, sharedASPUri);
+				_hReq = hReq;
+			}
 			/// <summary>
 			/// The shared-ASP flag given by the caller is not forwarded. Requests with and without
 			/// stubbing both go through findOrReq.
@@ -423,6 +458,17 @@ namespace MELSALIN.Model
 			public FSharpOption<string> bodyOpt;
 
 			public bool asPoll;
+
+			[DebuggerNonUserCode]
+			internal MockRequestComputation(MockRestRequester @this, HttpMethod method, string req, string qParam, FSharpOption<string> bodyOpt, bool asPoll)
+			{
+				this.@this = @this;
+				this.Method = method;
+				this.req = req;
+				this.qParam = qParam;
+				this.bodyOpt = bodyOpt;
+				this.asPoll = asPoll;
+			}
 
 			public override FSharpAsync<ResultCommon<JToken, Tuple<ReqErrType, string>>> Invoke(Unit unitVar)
 			{

@@ -273,7 +273,7 @@ namespace MELSALIN.Model
       }
     }
     [Serializable]
-    public class HttpRestRequester : IDisposable, IRestRequester
+    public partial class HttpRestRequester : IDisposable, IRestRequester
     {
       internal string baseUri;
       internal FSharpEvent<Unit> _unAuthEvt;

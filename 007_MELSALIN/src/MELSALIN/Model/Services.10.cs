@@ -649,7 +649,7 @@ namespace MELSALIN.Model
                 // InnerFunc is applied to the status code first; the wrapper is built around
                 // whatever function that returns.
                 FSharpFunc<string, string> clo = InnerFunc.Invoke(arg10);
-                return new StringFuncForwarderB(clo);
+                return new PartialStringFunc(clo);
             }
         }
     }

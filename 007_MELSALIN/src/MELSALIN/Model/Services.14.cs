@@ -169,7 +169,7 @@ namespace MELSALIN.Model
         // The URI is relative, so the HttpClient needs a BaseAddress to resolve it. The route and
         // query string are joined by toUri, and a malformed result throws here, inside the guarded
         // computation.
-        FSharpAsync<Tuple<HttpResponseMessage, HttpStatusCode, JToken>> request = FSharpFunc<HttpClient, FSharpList<Tuple<string, string>>>.InvokeFast<HttpMethod, Uri, FSharpOption<HttpContent>, FSharpAsync<Tuple<HttpResponseMessage, HttpStatusCode, JToken>>>(Services.reqAsJT, this.httpClient, this.headers, this.method, new Uri(Services.toUri(this.route, this.queryParams), UriKind.Relative), this.bodyOpt);
+        FSharpAsync<Tuple<HttpResponseMessage, HttpStatusCode, JToken>> request = FSharpFunc<HttpClient, FSharpList<Tuple<string, string>>>.InvokeFast<HttpMethod, Uri, FSharpOption<HttpContent>, FSharpAsync<Tuple<HttpResponseMessage, HttpStatusCode, JToken>>>(Services.RequestAsJsonToken, this.httpClient, this.headers, this.method, new Uri(Services.toUri(this.route, this.queryParams), UriKind.Relative), this.bodyOpt);
         // The response handler gets the same session token as the request headers, keeping the
         // token rotation tied to the session that produced it.
         FSharpFunc<Tuple<HttpResponseMessage, HttpStatusCode, JToken>, FSharpAsync<Unit>> handler = (FSharpFunc<Tuple<HttpResponseMessage, HttpStatusCode, JToken>, FSharpAsync<Unit>>) new Services.HandleNextTokenResponse(this.mbox, this.sessionToken, this.replyChannel);

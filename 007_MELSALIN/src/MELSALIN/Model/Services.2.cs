@@ -89,6 +89,83 @@ namespace MELSALIN.Model
         ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>>(
           new LoginDelayedAsync(client, fsa, headers));
     }
+    /// <summary>
+    /// Headers sent with every call: the app's User-Agent and a fresh request id naming the
+    /// account (or the open user).
+    /// </summary>
+    public static FSharpList<Tuple<string, string>> commonHeaders(FSharpOption<string> accOpt)
+    {
+      return FSharpList<Tuple<string, string>>.Cons(
+        new Tuple<string, string>("User-Agent", Model.Environment.userAgent),
+        FSharpList<Tuple<string, string>>.Cons(CreateRequestIdPair(accOpt), FSharpList<Tuple<string, string>>.Empty));
+    }
+
+    /// <summary>
+    /// Takes the account id out of an (account, password) pair.
+    /// </summary>
+    [Serializable]
+    internal sealed class AccountIdSelector : FSharpFunc<Tuple<string, string>, string>
+    {
+      public override string Invoke(Tuple<string, string> acc) => acc.Item1;
+    }
+
+    /// <summary>
+    /// The sign-in itself: POST "Token" with the headers built by tokenReq. A 2xx body is parsed
+    /// with logResParser; any other status is classified by toErrType; an exception goes to
+    /// ToLoginResultAsync.
+    /// </summary>
+    [Serializable]
+    internal sealed class LoginDelayedAsync : FSharpFunc<Unit, FSharpAsync<MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>>>
+    {
+      public HttpClient client;
+      public bool fsa;
+      public FSharpList<Tuple<string, string>> headers;
+
+      internal LoginDelayedAsync(HttpClient client, bool fsa, FSharpList<Tuple<string, string>> headers)
+      {
+        this.client = client;
+        this.fsa = fsa;
+        this.headers = headers;
+      }
+
+      public override FSharpAsync<MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>> Invoke(Unit unitVar)
+      {
+        var builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
+        var send = reqAsStr(client, headers, HttpMethod.Post, new Uri("Token", UriKind.Relative), null);
+        var handled = builder.Bind(send, FSharpFunc<Tuple<HttpResponseMessage, HttpStatusCode, string>, FSharpAsync<MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>>>.FromConverter(r =>
+        {
+          MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>> res;
+          if (!r.Item1.IsSuccessStatusCode)
+          {
+            res = MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>.NewError(toErrType(r.Item1, r.Item3));
+          }
+          else
+          {
+            var parsed = JsonParseUtil.runParser(logResParser(fsa), Newtonsoft.Json.JsonConvert.DeserializeObject<JToken>(r.Item3));
+            if (parsed is JsonParseUtil.JsonParseResult<MELSALIN.Common.CommonUtil.ResultCommon<LoginData, string>>.JParseSuccess ok)
+            {
+              if (ok.Item1 is MELSALIN.Common.CommonUtil.ResultCommon<LoginData, string>.Success suc)
+              {
+                res = MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>.NewSuccess(suc.item);
+              }
+              else
+              {
+                var err = (MELSALIN.Common.CommonUtil.ResultCommon<LoginData, string>.Error)ok.Item1;
+                res = MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>.NewError(new Tuple<ReqErrType, string>(ReqErrType.RETOther, err.item));
+              }
+            }
+            else
+            {
+              logF.Invoke(LogType.LTWARN, "login parse err j=" + r.Item3);
+              res = MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>.NewError(new Tuple<ReqErrType, string>(ReqErrType.RETOther, ErrorDef.errRetryOrOther));
+            }
+          }
+          return builder.Return(res);
+        }));
+        return builder.TryWith(handled, FSharpFunc<Exception, FSharpAsync<MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>>>.FromConverter(ToLoginResultAsync));
+      }
+    }
+
     public static HttpClient toClient(string uri
       )
     {

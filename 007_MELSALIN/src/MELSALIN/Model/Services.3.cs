@@ -22,7 +22,7 @@ namespace MELSALIN.Model
     /// </summary>
     internal static FSharpAsync<Unit> HandleRequestError(FSharpFunc<Unit, Unit> unAuthEvtF, FSharpMailboxProcessor<RestMsg> mbox, bool isAccUser, string t, HttpMethod m, string r, string qP, FSharpOption<string> bOpt, bool asPoll, FSharpAsyncReplyChannel<MELSALIN.Common.CommonUtil.ResultCommon<JToken, Tuple<ReqErrType, string>>> rep, bool fromSharedASP, Exception error)
     {
-      FSharpOption<WebException> webError = TryGetWebException(error);
+      FSharpOption<WebException> webError = FindWebException(error);
       // Only non-timeout web failures are reported as a lost connection. A timed-out WebException
       // does not take this branch and, being no ReqException, ends in the generic retry result
       // below.

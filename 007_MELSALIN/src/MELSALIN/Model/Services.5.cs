@@ -3,7 +3,7 @@ using System.Collections;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
-using static JsonParseUtil;
+using static MELSALIN.Model.JsonParseUtil;
 
 namespace MELSALIN.Model
 {

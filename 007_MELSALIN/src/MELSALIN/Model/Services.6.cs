@@ -1,7 +1,7 @@
 using Microsoft.FSharp.Core;
 using System;
 using System.Diagnostics;
-using static JsonParseUtil;
+using static MELSALIN.Model.JsonParseUtil;
 
 namespace MELSALIN.Model
 {

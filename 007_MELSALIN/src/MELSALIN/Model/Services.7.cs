@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
 using Newtonsoft.Json.Linq;
 using MELSALIN.Common;
 namespace MELSALIN.Model
@@ -12,6 +13,20 @@ namespace MELSALIN.Model
     /// or date token renders the same on every machine. A missing token gives an empty string
     /// rather than null.
     /// </summary>
+    /// <summary>
+    /// Stores the client settings sent with a login. The main login replaces them; the shared-API
+    /// login (fsa) adds its entries to those already held.
+    /// </summary>
+    internal static void setClSetting(Tuple<string, string>[] settings, bool fsa)
+    {
+      FSharpMap<string, string> map = fsa ? Environment.ClientSetting : MapModule.Empty<string, string>();
+      foreach (Tuple<string, string> kv in settings)
+      {
+        map = map.Add(kv.Item1, kv.Item2);
+      }
+      Environment.ClientSetting = map;
+    }
+
     private static string TokenToInvariantText(JToken value)
     {
       if (value == null)

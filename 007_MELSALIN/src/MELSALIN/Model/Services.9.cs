@@ -294,6 +294,32 @@ namespace MELSALIN.Model
             }
         }
 
+        /// <summary>
+        /// Builds one request message (headers in the given order, the body when there is one) and
+        /// returns the send as an async; procF turns the response into the value.
+        /// </summary>
+        internal static FSharpAsync<Tuple<HttpResponseMessage, HttpStatusCode, T>> httpInvoker<T>(
+            FSharpFunc<Uri, FSharpFunc<HttpResponseMessage, FSharpFunc<HttpStatusCode, FSharpAsync<T>>>> procF,
+            HttpClient client,
+            IEnumerable<Tuple<string, string>> headers,
+            HttpMethod m,
+            Uri uri,
+            FSharpOption<HttpContent> bodyOpt)
+        {
+            HttpRequestMessage req = new HttpRequestMessage(m, uri);
+            foreach (Tuple<string, string> h in headers)
+            {
+                req.Headers.Add(h.Item1, h.Item2);
+            }
+            OptionModule.Iterate<HttpContent>(new RequestContentSetter(req), bodyOpt);
+            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Tuple<HttpResponseMessage, HttpStatusCode, T>>(new ResolveAndSendRequest<T>(procF, client, uri, req));
+        }
+
+        internal static FSharpOption<string> tryFirstValue(IEnumerable<string> values)
+        {
+            return SeqModule.TryHead<string>(values);
+        }
+
         [Serializable]
         internal sealed class PartialStringFunc : FSharpFunc<string, string>
         {
@@ -388,6 +414,11 @@ namespace MELSALIN.Model
         {
             internal RequestAsStringFunc()
             {
+            }
+
+            public override FSharpAsync<string> Invoke(Uri uri, HttpResponseMessage resp, HttpStatusCode hCode)
+            {
+                return procRespAsStr(uri, resp, hCode);
             }
         }
 

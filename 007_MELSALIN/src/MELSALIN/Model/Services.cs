@@ -5,20 +5,20 @@ namespace MELSALIN.Model
   public static partial class Services
   {
     [global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.Value)]
-    public static global::JsonParseUtil.JsonParser<global::System.Tuple<string, string>> tokenParser
+    public static global::MELSALIN.Model.JsonParseUtil.JsonParser<global::System.Tuple<string, string>> tokenParser
     {
       get
       {
-        return global::AppSettings.ServiceRegistry.AccessTokenParser;
+        return global::Trading.Orders.ServiceRegistry.AccessTokenParser;
       }
     }
 
     [global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.Value)]
-    public static global::JsonParseUtil.JsonParser<global::System.Tuple<string, global::Microsoft.FSharp.Core.FSharpOption<string>>> errRespParser
+    public static global::MELSALIN.Model.JsonParseUtil.JsonParser<global::System.Tuple<string, global::Microsoft.FSharp.Core.FSharpOption<string>>> errRespParser
     {
       get
       {
-        return global::AppSettings.ServiceRegistry.ErrorParser;
+        return global::Trading.Orders.ServiceRegistry.ErrorParser;
       }
     }
 
@@ -370,38 +370,38 @@ namespace MELSALIN.Model
     }
 
     [global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.Value)]
-    public static global::JsonParseUtil.JsonParser<global::MELSALIN.Model.Services.AuthResult> authResParser
+    public static global::MELSALIN.Model.JsonParseUtil.JsonParser<global::MELSALIN.Model.Services.AuthResult> authResParser
     {
       get
       {
-        return global::AppSettings.ServiceRegistry.AuthResultParser;
+        return global::Trading.Orders.ServiceRegistry.AuthResultParser;
       }
     }
 
     [global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.Value)]
-    public static global::JsonParseUtil.JsonParser<global::MELSALIN.Model.Services.AccPrdTypes> accPrdTypeParser
+    public static global::MELSALIN.Model.JsonParseUtil.JsonParser<global::MELSALIN.Model.Services.AccPrdTypes> accPrdTypeParser
     {
       get
       {
-        return global::AppSettings.ServiceRegistry.AccPrdTypesParser;
+        return global::Trading.Orders.ServiceRegistry.AccPrdTypesParser;
       }
     }
 
     [global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.Value)]
-    public static global::JsonParseUtil.JsonParser<global::MELSALIN.Model.Services.AccMaster> accMasterParser
+    public static global::MELSALIN.Model.JsonParseUtil.JsonParser<global::MELSALIN.Model.Services.AccMaster> accMasterParser
     {
       get
       {
-        return global::AppSettings.ServiceRegistry.AccMasterParser;
+        return global::Trading.Orders.ServiceRegistry.AccMasterParser;
       }
     }
 
     [global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.Value)]
-    public static global::JsonParseUtil.JsonParser<global::System.Tuple<string, string>> clSettingParse
+    public static global::MELSALIN.Model.JsonParseUtil.JsonParser<global::System.Tuple<string, string>> clSettingParse
     {
       get
       {
-        return global::AppSettings.ServiceRegistry.KeyValueParser;
+        return global::Trading.Orders.ServiceRegistry.KeyValueParser;
       }
     }
 
@@ -409,9 +409,9 @@ namespace MELSALIN.Model
     /// Reads the "Result" field as a string first, then LoginResultBinder turns it into LoginData
     /// or an error message. The fsa flag is passed through to that binder.
     /// </summary>
-    public static global::JsonParseUtil.JsonParser<global::MELSALIN.Common.CommonUtil.ResultCommon<global::MELSALIN.Model.Services.LoginData, string>> logResParser(bool fsa)
+    public static global::MELSALIN.Model.JsonParseUtil.JsonParser<global::MELSALIN.Common.CommonUtil.ResultCommon<global::MELSALIN.Model.Services.LoginData, string>> logResParser(bool fsa)
     {
-      return global::JsonParseUtil.jparser.Bind<string, global::MELSALIN.Common.CommonUtil.ResultCommon<global::MELSALIN.Model.Services.LoginData, string>>(global::JsonParseUtil.atAs<string>("Result", new global::MELSALIN.Model.Services.ResultKeyProvider()), new global::MELSALIN.Model.Services.LoginResultBinder(fsa));
+      return global::MELSALIN.Model.JsonParseUtil.jparser.Bind<string, global::MELSALIN.Common.CommonUtil.ResultCommon<global::MELSALIN.Model.Services.LoginData, string>>(global::MELSALIN.Model.JsonParseUtil.atAs<string>("Result", new global::MELSALIN.Model.Services.ResultKeyProvider()), new global::MELSALIN.Model.Services.LoginResultBinder(fsa));
     }
 
     /// <summary>
@@ -465,7 +465,7 @@ namespace MELSALIN.Model
     {
       get
       {
-        return global::AppSettings.ServiceRegistry.HttpRequestSender;
+        return global::Trading.Orders.ServiceRegistry.HttpRequestSender;
       }
     }
 
@@ -474,7 +474,7 @@ namespace MELSALIN.Model
     {
       // Same pipeline as RequestAsJsonToken, except the body is returned as a raw string. That
       // suits endpoints whose reply is not JSON, or whose reply goes to toErrType.
-      return global::MELSALIN.Model.Services.lgn<string>(new global::MELSALIN.Model.Services.RequestAsStringFunc(), client, headers, m, uri, bodyOpt);
+      return global::MELSALIN.Model.Services.httpInvoker<string>(new global::MELSALIN.Model.Services.RequestAsStringFunc(), client, headers, m, uri, bodyOpt);
     }
 
     public static global::Microsoft.FSharp.Core.FSharpOption<string> toNextTokenOpt(global::System.Net.Http.HttpResponseMessage resp)
@@ -579,10 +579,10 @@ namespace MELSALIN.Model
             // The 400 body is parsed with errRespParser into an (error, optional description)
             // pair. Only "invalid_grant" and "invalid_account" are told apart. Both show the
             // server description through ErrorDef.descOr.
-            global::JsonParseUtil.JsonParseResult<global::System.Tuple<string, global::Microsoft.FSharp.Core.FSharpOption<string>>> jsonParseResult = global::MELSALIN.Model.Services.errRespParser.item.Invoke(global::Newtonsoft.Json.JsonConvert.DeserializeObject<global::Newtonsoft.Json.Linq.JToken>(j));
-            if (jsonParseResult is global::JsonParseUtil.JsonParseResult<global::System.Tuple<string, global::Microsoft.FSharp.Core.FSharpOption<string>>>.JParseSuccess)
+            global::MELSALIN.Model.JsonParseUtil.JsonParseResult<global::System.Tuple<string, global::Microsoft.FSharp.Core.FSharpOption<string>>> jsonParseResult = global::MELSALIN.Model.Services.errRespParser.item.Invoke(global::Newtonsoft.Json.JsonConvert.DeserializeObject<global::Newtonsoft.Json.Linq.JToken>(j));
+            if (jsonParseResult is global::MELSALIN.Model.JsonParseUtil.JsonParseResult<global::System.Tuple<string, global::Microsoft.FSharp.Core.FSharpOption<string>>>.JParseSuccess)
             {
-              global::JsonParseUtil.JsonParseResult<global::System.Tuple<string, global::Microsoft.FSharp.Core.FSharpOption<string>>>.JParseSuccess result = (global::JsonParseUtil.JsonParseResult<global::System.Tuple<string, global::Microsoft.FSharp.Core.FSharpOption<string>>>.JParseSuccess)(object)jsonParseResult;
+              global::MELSALIN.Model.JsonParseUtil.JsonParseResult<global::System.Tuple<string, global::Microsoft.FSharp.Core.FSharpOption<string>>>.JParseSuccess result = (global::MELSALIN.Model.JsonParseUtil.JsonParseResult<global::System.Tuple<string, global::Microsoft.FSharp.Core.FSharpOption<string>>>.JParseSuccess)(object)jsonParseResult;
               if (string.Equals(result.item1.Item1, "invalid_grant"))
               {
                 global::Microsoft.FSharp.Core.FSharpOption<string> item = result.item1.Item2;
@@ -656,7 +656,7 @@ namespace MELSALIN.Model
         // Any exception while classifying, such as Newtonsoft.Json throwing on a malformed body j,
         // is logged together with the body and turned into the generic retry error, so callers of
         // toErrType always get a result and never an exception.
-        string format = global::Microsoft.FSharp.Core.FSharpFunc<string, string>.InvokeFast<string>(new global::MELSALIN.Model.Services.ErrTypeLogFormatter(op_MinusMinusGreater), ((object)_arg1).ToString(), j);
+        string format = global::Microsoft.FSharp.Core.FSharpFunc<string, string>.InvokeFast<string>(new global::MELSALIN.Model.Services.CurriedStringFunc(op_MinusMinusGreater), ((object)_arg1).ToString(), j);
         global::MELSALIN.Common.Log.logF.Invoke(global::MELSALIN.Common.Log.LogType.LTERR, format);
         __builtinResult = new global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>(global::MELSALIN.Model.Services.ReqErrType.RETOther, global::MELSALIN.Model.ErrorDef.errRetryOrOther);
       }
@@ -723,11 +723,11 @@ namespace MELSALIN.Model
     {
       get
       {
-        return global::AppSettings.ServiceRegistry.IsPolling;
+        return global::Trading.Orders.ServiceRegistry.IsPolling;
       }
       set
       {
-        global::AppSettings.ServiceRegistry.IsPolling = value;
+        global::Trading.Orders.ServiceRegistry.IsPolling = value;
       }
     }
 
@@ -740,11 +740,11 @@ namespace MELSALIN.Model
     {
       get
       {
-        return global::AppSettings.ServiceRegistry.ContentEncoder;
+        return global::Trading.Orders.ServiceRegistry.ContentEncoder;
       }
       set
       {
-        global::AppSettings.ServiceRegistry.ContentEncoder = value;
+        global::Trading.Orders.ServiceRegistry.ContentEncoder = value;
       }
     }
 
@@ -759,7 +759,7 @@ namespace MELSALIN.Model
       string str;
       global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpFunc<string, string>> f = global::Microsoft.FSharp.Core.PrintfModule.PrintFormatToStringThen<global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpFunc<string, string>>>(new global::Microsoft.FSharp.Core.PrintfFormat<global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpFunc<string, string>>, global::Microsoft.FSharp.Core.Unit, string, string, global::System.Tuple<string, string>>("%s:%s"));
       global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Core.FSharpFunc<string, string>> f2 = f;
-      str = global::Microsoft.FSharp.Core.FSharpFunc<string, string>.InvokeFast<string>(new global::MELSALIN.Model.Services.EncryptPairFormatter(f2), acc, accPass);
+      str = global::Microsoft.FSharp.Core.FSharpFunc<string, string>.InvokeFast<string>(new global::MELSALIN.Model.Services.CurriedStringFunc(f2), acc, accPass);
       // encryptF must be set before this call. Its output length fully determines the result
       // length: n bytes give 2n characters.
       byte[] array = global::MELSALIN.Model.Services.encryptF.Invoke(str);
@@ -776,16 +776,35 @@ namespace MELSALIN.Model
       return text;
     }
 
+    /// <summary>
+    /// Completes at once with a login result fixed when it was built.
+    /// </summary>
+    [global::System.Serializable]
+    internal sealed class LoginResultReturn : global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Control.AsyncActivation<global::MELSALIN.Common.CommonUtil.ResultCommon<global::MELSALIN.Model.Services.LoginData, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>>>, global::Microsoft.FSharp.Control.AsyncReturn>
+    {
+      public global::MELSALIN.Common.CommonUtil.ResultCommon<global::MELSALIN.Model.Services.LoginData, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>> value;
+
+      internal LoginResultReturn(global::MELSALIN.Common.CommonUtil.ResultCommon<global::MELSALIN.Model.Services.LoginData, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>> value)
+      {
+        this.value = value;
+      }
+
+      public override global::Microsoft.FSharp.Control.AsyncReturn Invoke(global::Microsoft.FSharp.Control.AsyncActivation<global::MELSALIN.Common.CommonUtil.ResultCommon<global::MELSALIN.Model.Services.LoginData, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>>> ctxt)
+      {
+        return ctxt.OnSuccess(this.value);
+      }
+    }
+
     internal static global::Microsoft.FSharp.Control.FSharpAsync<global::MELSALIN.Common.CommonUtil.ResultCommon<global::MELSALIN.Model.Services.LoginData, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>>> ToLoginResultAsync(global::System.Exception _arg2)
     {
       // A WebException anywhere in the exception chain (as returned by lgq) decides the message.
       // Non-timeout web failures are reported as a lost internet connection. Timeouts, and
       // exceptions with no WebException, get the generic retry text.
-      global::Microsoft.FSharp.Core.FSharpOption<global::System.Net.WebException> fsharpOption = global::MELSALIN.Model.Services.lgq(_arg2);
+      global::Microsoft.FSharp.Core.FSharpOption<global::System.Net.WebException> fsharpOption = global::MELSALIN.Model.Services.FindWebException(_arg2);
       if (fsharpOption != null)
       {
         global::Microsoft.FSharp.Core.FSharpOption<global::System.Net.WebException> x = fsharpOption;
-        if (!(x.Value.Status == WebExceptiomStatus_Timeout))
+        if (!(x.Value.Status == global::System.Net.WebExceptionStatus.Timeout))
         {
           global::System.Net.WebException value = x.Value;
           string format = ((object)value).ToString();
@@ -793,7 +812,7 @@ namespace MELSALIN.Model
           // The message asks the user to check their connection because the internet cannot be
           // reached. The full WebException is logged before it is returned.
           global::MELSALIN.Common.CommonUtil.ResultCommon<global::MELSALIN.Model.Services.LoginData, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>> value2 = global::MELSALIN.Common.CommonUtil.ResultCommon<global::MELSALIN.Model.Services.LoginData, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>>.NewError(new global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>(global::MELSALIN.Model.Services.ReqErrType.RETOther, "インターネットに接続できません。接続環境をご確認ください。"));
-          return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::MELSALIN.Common.CommonUtil.ResultCommon<global::MELSALIN.Model.Services.LoginData, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>>>(new global::MELSALIN.Model.Services.LoginSuccessReturn(value2));
+          return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::MELSALIN.Common.CommonUtil.ResultCommon<global::MELSALIN.Model.Services.LoginData, global::System.Tuple<global::MELSALIN.Model.Services.ReqErrType, string>>>(new global::MELSALIN.Model.Services.LoginResultReturn(value2));
         }
       }
       {

@@ -53,7 +53,7 @@ namespace Trading.Orders
                 var we = e.Value;
                 // Timeouts skip the no-internet alert and fall through to the generic retry alert
                 // below. Both paths log the error first.
-                if (we.Status != Services.WebExceptiomStatus_Timeout)
+                if (we.Status != WebExceptionStatus.Timeout)
                 {
                     var errMsg = we.ToString();
                     Log.logF.Invoke(Log.LogType.LTERR, errMsg);
