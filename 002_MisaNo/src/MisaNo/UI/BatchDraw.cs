@@ -56,6 +56,14 @@ namespace MisaNo.UI {
     [DebuggerNonUserCode, DebuggerBrowsable(DebuggerBrowsableState.Never)]
     public bool IsBDFillPolygon { [DebuggerNonUserCode] get { return this.Tag == 5; } }
 
+    public static class Tags {
+      public const int DrawLines = 0;
+      public const int FillRectangles = 1;
+      public const int DrawRectangles = 2;
+      public const int FillEllipses = 3;
+      public const int DrawEllipses = 4;
+      public const int FillPolygon = 5;
+    }
     [DebuggerNonUserCode, DebuggerBrowsable(DebuggerBrowsableState.Never)]
     public int Tag { [DebuggerNonUserCode] get { return _tag; } }
     [SpecialName]

@@ -17,5 +17,6 @@ namespace MisaNo.UI
 	public abstract partial class Pen:IDisposable
 	{
 		public abstract DashStyle DashStyle{ get; set; }
+		public virtual void Dispose() { }
 	}
 }

@@ -38,6 +38,13 @@ namespace MisaNo.UI.Primitive
         public bool IsRTNone { get { return Tag == 2; } }
         public int Tag { get { return _tag; } }
 
+        public static class Tags
+        {
+            public const int MustRender = 0;
+            public const int ConditionalRender = 1;
+            public const int DontNeedRender = 2;
+        }
+
         internal object __DebugDisplay()
         {
             return Microsoft.FSharp.Core.ExtraTopLevelOperators.PrintFormatToString<Microsoft.FSharp.Core.FSharpFunc<RenderType, string>>(new Microsoft.FSharp.Core.PrintfFormat<Microsoft.FSharp.Core.FSharpFunc<RenderType, string>, Microsoft.FSharp.Core.Unit, string, string, string>("%+0.8A")).Invoke(this);

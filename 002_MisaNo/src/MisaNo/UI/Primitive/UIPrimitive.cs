@@ -158,7 +158,7 @@ namespace MisaNo.UI.Primitive
             {
               case MouseEventType.Move:
               case MouseEventType.Wheel:
-              case MouseEventType.DbClick:
+              case MouseEventType.DblClick:
                 // These kinds go straight to a fresh handler from the source without capture,
                 // since none of them can begin a drag.
                 return handlerSrc.Handler(me).OnMouseEvent(me, mCtx);
@@ -187,6 +187,16 @@ namespace MisaNo.UI.Primitive
     public void RegistHandlerSrcs(FSharpList<IMouseHandlerSource> list)
     { _handlerSrcSet._mHSrcList = list; }
 
+    /// <summary>
+    /// Delivers the event to the handler and takes the cursor from its result.
+    /// </summary>
+    internal MouseHandleResult handle(IMouseHandler handler, MouseEvent me, MouseHandleContext ctx)
+    {
+      var hr = handler.OnMouseEvent(me, ctx);
+      setCursorByHR(hr);
+      return hr;
+    }
+
     internal void setCursorByHR(MouseHandleResult hr)
     {
       // Only a handled result carries a cursor; for any other result the current cursor is kept.
@@ -200,7 +210,7 @@ namespace MisaNo.UI.Primitive
 
     internal void renderByRenderType(RenderType rt)
     {
-      switch (rt.Tag)
+      switch (rt?.Tag)
       {
         case RenderType.Tags.MustRender:
           // True forces a redraw; false lets the render function decide.
