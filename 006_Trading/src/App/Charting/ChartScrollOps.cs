@@ -5,7 +5,7 @@ using Microsoft.FSharp.Collections;
 using MisaNo.UI;
 using MisaNo.UI.Primitive;
 using Trading.Chart;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using static Trading.Chart.ChartScrollType;
 
 namespace App.Charting {

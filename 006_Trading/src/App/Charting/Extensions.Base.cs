@@ -1,6 +1,6 @@
 using Merlyn.UI.Drawing.Core;
 using System;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Trading.Chart.Utils;
 
 namespace App.Charting

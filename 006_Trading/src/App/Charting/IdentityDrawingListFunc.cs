@@ -1,6 +1,6 @@
 namespace App.Charting
 {
-    using Trading.Chart.BaseTypes;
+    using static Trading.Chart.BaseTypes;
     using Microsoft.FSharp.Collections;
     using Microsoft.FSharp.Core;
 

@@ -1,7 +1,7 @@
 namespace App.Charting
 {
     using Trading.Chart;
-    using Trading.Chart.BaseTypes;
+    using static Trading.Chart.BaseTypes;
     using Microsoft.FSharp.Core;
 
     internal static partial class PFViewHelpers

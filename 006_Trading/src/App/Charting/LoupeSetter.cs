@@ -1,7 +1,7 @@
 namespace App.Charting
 {
     using Trading.Chart;
-    using Trading.Chart.BaseTypes;
+    using static Trading.Chart.BaseTypes;
     using Trading.SeriesData;
     using Microsoft.FSharp.Core;
 

@@ -2,7 +2,7 @@ namespace App.Charting
 {
     using System;
     using Trading.Chart;
-    using Trading.Chart.BaseTypes;
+    using static Trading.Chart.BaseTypes;
     using Trading.SeriesData;
     using MisaNo.SeriesData;
     using Microsoft.FSharp.Collections;

@@ -2,8 +2,8 @@ namespace App.Charting
 {
     using System;
     using Trading.Chart;
-    using Trading.Chart.BaseTypes;
-    using Trading.Chart.Processor;
+    using static Trading.Chart.BaseTypes;
+    using static Trading.Chart.Processor;
     using Trading.SeriesData;
     using MisaNo.SeriesData;
     using Microsoft.FSharp.Collections;

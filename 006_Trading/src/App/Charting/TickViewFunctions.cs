@@ -7,7 +7,7 @@ using MisaNo.UI.Primitive;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Trading.Chart;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Trading.SeriesData;
 
 namespace App.Charting {

@@ -2,7 +2,7 @@ namespace App.Charting
 {
     using System;
     using Trading.Chart;
-    using Trading.Chart.BaseTypes;
+    using static Trading.Chart.BaseTypes;
     using Microsoft.FSharp.Core;
 
     internal static partial class PFViewHelpers

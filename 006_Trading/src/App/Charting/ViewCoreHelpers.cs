@@ -7,9 +7,9 @@ using MisaNo.SeriesData;
 using MisaNo.UI;
 using MisaNo.UI.Primitive;
 using Trading.Chart;
-using Trading.Chart.BaseTypes;
-using Trading.Chart.ProcessorBase;
-using Trading.Chart.Processor;
+using static Trading.Chart.BaseTypes;
+using static Trading.Chart.ProcessorBase;
+using static Trading.Chart.Processor;
 
 using CtorList = Microsoft.FSharp.Collections.FSharpList
     <System.Tuple<string, System.Tuple<object, Trading.Chart.TypeOfValue>>>;

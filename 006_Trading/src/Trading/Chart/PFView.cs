@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using MisaNo.Util;
 using MisaNo.SeriesData;
 using MisaNo.Xml;
-using ProcessorBase;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.ProcessorBase;
+using static Trading.Chart.BaseTypes;
 
 using Trading.SeriesData;
 

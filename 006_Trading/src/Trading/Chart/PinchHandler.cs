@@ -1,4 +1,4 @@
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using MisaNo;
 using MisaNo.UI;
 using Microsoft.FSharp.Core;

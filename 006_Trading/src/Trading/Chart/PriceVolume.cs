@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Microsoft.FSharp.Core;
 using MisaNo.UI.Primitive;
 
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 using MisaNo.UI;
 
 namespace Trading.Chart

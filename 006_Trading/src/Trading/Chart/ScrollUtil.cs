@@ -3,7 +3,7 @@ using Microsoft.FSharp.Core;
 
 namespace Trading.Chart
 {
-	using BaseTypes;
+	using static Trading.Chart.BaseTypes;
 
 	[CompilationMapping (SourceConstructFlags.Module)]
 	public static partial class ScrollUtil

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 using MisaNo;
 using MisaNo.UI;
 using MisaNo.UI.Primitive;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Color = MisaNo.UI.Primitive.Color;
 using RectangleF = MisaNo.UI.Primitive.RectangleF;
 using SizeF = MisaNo.UI.Primitive.SizeF;

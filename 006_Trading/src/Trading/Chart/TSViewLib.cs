@@ -5,7 +5,7 @@ using System.Linq;
 using Microsoft.FSharp.Core;
 using Op = Microsoft.FSharp.Core.Operators;
 using Microsoft.FSharp.Collections;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using MisaNo;
 using MisaNo.SeriesData;
 

@@ -1,4 +1,4 @@
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Mix;
 using Trading.SeriesData;
 using MisaNo;

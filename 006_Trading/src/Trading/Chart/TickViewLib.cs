@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 using MisaNo.UI;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;

@@ -1,7 +1,7 @@
 using System;
 using Microsoft.FSharp.Core;
 using MisaNo.UI;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Microsoft.FSharp.Collections;
 using MisaNo;
 using MisaNo.SeriesData;

@@ -4,13 +4,13 @@ namespace Trading.Chart {
   using MisaNo.UI;
   using Microsoft.FSharp.Core;
   using Microsoft.FSharp.Collections;
-  using ProcessorBase;
+  using static Trading.Chart.ProcessorBase;
   using Trading;
   using Trading.SeriesData;
   using System;
   using System.Linq;
-  using BaseTypes;
-  using DrawingItemLib;
+  using static Trading.Chart.BaseTypes;
+  using static Trading.Chart.DrawingItemLib;
 
   /// <summary>view core utility class</summary>
   public static partial class ViewCoreUtil {

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Collections;
 
 using Picker = DrawingItemLib.DItemFacade;
 
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 using MisaNo;
 using MisaNo.UI;
 using IGraphics = MisaNo.UI.IGraphics;

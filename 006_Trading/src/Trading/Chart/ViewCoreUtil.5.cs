@@ -7,7 +7,7 @@ using Unit = Microsoft.FSharp.Core.Unit;
 using Operators = Microsoft.FSharp.Core.Operators;
 using MisaNo.UI;
 using Trading.Chart;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 
 namespace Trading.Chart
 {

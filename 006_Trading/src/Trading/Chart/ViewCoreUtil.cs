@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using MisaNo.UI.Primitive;
 using MisaNo.UI;
 using MisaNo.Util.Util;

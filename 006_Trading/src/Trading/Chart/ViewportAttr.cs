@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 
 
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 
 using MisaNo;
 

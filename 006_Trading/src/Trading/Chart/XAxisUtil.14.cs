@@ -1,4 +1,4 @@
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using System;

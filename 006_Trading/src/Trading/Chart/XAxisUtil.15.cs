@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using DateText = Microsoft.FSharp.Core.FSharpFunc<System.DateTime, string>;

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using BaseTypes;
-using MapperLib;
+using static Trading.Chart.BaseTypes;
+using static Trading.Chart.MapperLib;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 

@@ -1,9 +1,9 @@
-using MapperLib;
+using static Trading.Chart.MapperLib;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using System;
 using System.Collections.Generic;
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 using System.Diagnostics;
 namespace Trading.Chart
 {

@@ -3,7 +3,7 @@ using Microsoft.FSharp.Collections;
 using System;
 using System.Diagnostics;
 using System.Collections.Generic;
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 
 namespace Trading.Chart
 {

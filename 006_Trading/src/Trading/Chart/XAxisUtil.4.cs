@@ -6,7 +6,7 @@ using Microsoft.FSharp.Collections;
 using System;
 using System.Collections.Generic;
 using Microsoft.FSharp;
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 
  public static partial class XAxisUtil {
 internal partial class AxisDateLabelBinder : FSharpFunc<FSharpFunc<DateTime,string>,FSharpFunc<Unit,Tuple<FSharpList<Tuple<DateTime,bool>>,FSharpList<DateTime>,FSharpFunc<DateTime,string>,FSharpFunc<DateTime,string>,FSharpFunc<DateTime,string>>>>{

@@ -2,7 +2,7 @@ using Microsoft.FSharp.Core;
 using System;
 using Microsoft.FSharp.Collections;
 using System.Collections.Generic;
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 
 namespace Trading.Chart
 {

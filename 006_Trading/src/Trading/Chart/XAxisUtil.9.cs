@@ -3,7 +3,7 @@ using Microsoft.FSharp.Collections;
 using System;
 using System.Collections.Generic;
 
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 using AxisInfoTuple = System.Tuple<Microsoft.FSharp.Collections.FSharpList<System.Tuple<System.DateTime, bool>>,
                                    Microsoft.FSharp.Collections.FSharpList<System.DateTime>,
                                    Microsoft.FSharp.Core.FSharpFunc<System.DateTime, string>,

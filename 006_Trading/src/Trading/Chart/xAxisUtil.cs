@@ -4,8 +4,8 @@ using System.Linq;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
-using BaseTypes;
-using MapperLib;
+using static Trading.Chart.BaseTypes;
+using static Trading.Chart.MapperLib;
 using MisaNo.UI.Primitive;
 using Tuple = System.Tuple;
 

@@ -1,5 +1,5 @@
 using System;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Trading.SeriesData;
 using MisaNo.SeriesData;
 using MisaNo.UI.Primitive;

@@ -12,7 +12,7 @@ using MisaNo.Util;
 using Trading;
 using Trading.SeriesData;
 using Trading.Chart;
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 using App.Charting;
 
 namespace Trading.Chart.Proto{

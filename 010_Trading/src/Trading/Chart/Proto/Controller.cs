@@ -8,7 +8,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 
-using BaseTypes;
+using static Trading.Chart.BaseTypes;
 using App.Charting;
 
 using MisaNo;

@@ -1,6 +1,6 @@
 namespace Trading.Chart.Proto
 {
-  using BaseTypes;
+  using static Trading.Chart.BaseTypes;
   using Microsoft.FSharp.Collections;
   using Microsoft.FSharp.Control;
   using Microsoft.FSharp.Core;
