@@ -67,6 +67,68 @@ namespace Trading
           else
             return false;
         }
+
+        // The record's fields, constructor and the rest of its equality and ordering. Fields are
+        // compared and hashed in declaration order; doubles compare as F# does (NaN equal to NaN
+        // under Equals, ordered through the generic comparer otherwise).
+        public double FirstValue { get; }
+        public double SecondValue { get; }
+        public double ThirdValue { get; }
+        internal readonly double bMargin;
+        internal readonly double rMarginPlus;
+        internal readonly double areaHeight;
+        internal readonly double areaWidth;
+        public LayoutBase(double firstValue, double secondValue, double thirdValue, double bMargin, double rMarginPlus, double areaHeight, double areaWidth)
+        {
+          FirstValue = firstValue; SecondValue = secondValue; ThirdValue = thirdValue;
+          this.bMargin = bMargin; this.rMarginPlus = rMarginPlus; this.areaHeight = areaHeight; this.areaWidth = areaWidth;
+        }
+        internal double[] Fields { get { return new double[] { FirstValue, SecondValue, ThirdValue, bMargin, rMarginPlus, areaHeight, areaWidth }; } }
+        // Equality of the fields after the first three, NaN equal to NaN.
+        static bool cqn(LayoutBase a, LayoutBase b, Unit unitVar)
+        {
+          double[] x = a.Fields, y = b.Fields;
+          for (int i = 3; i < x.Length; i++)
+            if (!(x[i] == y[i] || (double.IsNaN(x[i]) && double.IsNaN(y[i])))) return false;
+          return true;
+        }
+        public int CompareTo(LayoutBase obj)
+        {
+          return CompareTo(obj, LanguagePrimitives.GenericComparer);
+        }
+        public int CompareTo(object obj)
+        {
+          return CompareTo((LayoutBase)obj);
+        }
+        public int CompareTo(object obj, IComparer comp)
+        {
+          LayoutBase other = (LayoutBase)obj;
+          if (other == null) return 1;
+          double[] x = Fields, y = other.Fields;
+          for (int i = 0; i < x.Length; i++)
+          {
+            int c = x[i] < y[i] ? -1 : x[i] > y[i] ? 1 : x[i] == y[i] ? 0 : LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<double>(comp, x[i], y[i]);
+            if (c != 0) return c;
+          }
+          return 0;
+        }
+        public bool Equals(object obj, IEqualityComparer comp)
+        {
+          LayoutBase other = obj as LayoutBase;
+          if (other == null) return false;
+          double[] x = Fields, y = other.Fields;
+          for (int i = 0; i < x.Length; i++)
+            if (x[i] != y[i]) return false;
+          return true;
+        }
+        public int GetHashCode(IEqualityComparer comp)
+        {
+          return BaseTypes.LayoutBaseHashCode(comp, this, null);
+        }
+        public sealed override int GetHashCode()
+        {
+          return GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+        }
       }
 
       /// <summary>
@@ -698,9 +760,6 @@ namespace Trading
         [DebuggerTypeProxy(typeof(LoupeXDebugView))]
         public partial class LoupeX : BaseTypes. LoupeType
         {
-          [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-          internal readonly Tuple<double, double> item;
-
           [DebuggerNonUserCode]
           internal LoupeX(Tuple<double, double> item)
             : base()

@@ -616,6 +616,71 @@ namespace Trading.Chart
             {
                 return new BaseTypes.TypedValue.PFValue(_dt, _fromV, _toV);
             }
+            // The cases of TypedValue and the members of its interfaces; the orderings, hashes and
+            // equalities are the module's helpers in BaseTypes.cs.
+            public static BaseTypes.TypedValue NewDoubleValue(double _v)
+            {
+                return new BaseTypes.TypedValue.DoubleValue(_v);
+            }
+            public bool IsPFValue { get { return this.Tag == 2; } }
+            public bool IsDoubleValue { get { return this.Tag == 3; } }
+            public int Tag { get { return this._tag; } }
+            public class ChDatumValue : BaseTypes.TypedValue
+            {
+                internal readonly ChDatum datum;
+                internal ChDatumValue(ChDatum _v) : base(0) { this.datum = _v; }
+            }
+            public class TickDatumValue : BaseTypes.TypedValue
+            {
+                internal readonly TickDatum tickDatum;
+                internal TickDatumValue(TickDatum _v) : base(1) { this.tickDatum = _v; }
+            }
+            public class PFValue : BaseTypes.TypedValue
+            {
+                internal readonly DateTime timestamp;
+                internal readonly double _fromV;
+                internal readonly double toValue;
+                internal PFValue(DateTime _dt, double _fromV, double _toV) : base(2) { this.timestamp = _dt; this._fromV = _fromV; this.toValue = _toV; }
+            }
+            public class DoubleValue : BaseTypes.TypedValue
+            {
+                internal readonly double number;
+                internal DoubleValue(double _v) : base(3) { this.number = _v; }
+            }
+            public int CompareTo(BaseTypes.TypedValue obj)
+            {
+                return BaseTypes.CompareTypedValues(this, obj, null);
+            }
+            public int CompareTo(object obj)
+            {
+                return this.CompareTo((BaseTypes.TypedValue)obj);
+            }
+            public int CompareTo(object obj, IComparer comp)
+            {
+                return BaseTypes.CompareTypedValuesWithObject(comp, this, obj, (BaseTypes.TypedValue)obj, null);
+            }
+            public int GetHashCode(IEqualityComparer comp)
+            {
+                return BaseTypes.TypedValueHashCode(comp, this, null);
+            }
+            public sealed override int GetHashCode()
+            {
+                return this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+            }
+            public bool Equals(object obj, IEqualityComparer comp)
+            {
+                BaseTypes.TypedValue that = obj as BaseTypes.TypedValue;
+                return that != null && BaseTypes.TypedValueEqualsWith(this, that, comp, null);
+            }
+            public bool Equals(BaseTypes.TypedValue obj)
+            {
+                return obj != null && this._tag == obj._tag && BaseTypes.TypedValueEquals(this, obj, null);
+            }
+            public sealed override bool Equals(object obj)
+            {
+                BaseTypes.TypedValue that = obj as BaseTypes.TypedValue;
+                return that != null && this.Equals(that);
+            }
         }
     }
 }

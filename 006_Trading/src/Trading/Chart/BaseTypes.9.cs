@@ -464,6 +464,25 @@ namespace Trading.Chart
                     return this._tag == 1;
                 }
             }
+            // The third case, the tags and the union's equality and ordering: cases compare by tag.
+            [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
+            public static RendererPriority PostAll { get { return RendererPriority._unique_PostAll; } }
+            public bool IsPostAll { get { return this._tag == 2; } }
+            public int Tag { get { return this._tag; } }
+            public static class Tags
+            {
+                public const int PreNode = 0;
+                public const int PostNode = 1;
+                public const int PostAll = 2;
+            }
+            public int CompareTo(RendererPriority obj) { return obj == null ? 1 : this._tag - obj._tag; }
+            public int CompareTo(object obj) { return this.CompareTo((RendererPriority)obj); }
+            public int CompareTo(object obj, IComparer comp) { return this.CompareTo((RendererPriority)obj); }
+            public bool Equals(RendererPriority obj) { return obj != null && this._tag == obj._tag; }
+            public bool Equals(object obj, IEqualityComparer comp) { return this.Equals(obj as RendererPriority); }
+            public sealed override bool Equals(object obj) { return this.Equals(obj as RendererPriority); }
+            public int GetHashCode(IEqualityComparer comp) { return this._tag; }
+            public sealed override int GetHashCode() { return this._tag; }
         }
     }
 }

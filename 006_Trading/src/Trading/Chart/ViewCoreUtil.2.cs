@@ -220,10 +220,10 @@ namespace Trading.Chart {
         // Pre and Post are matched by tag; any other RendererPriority tag, including one added
         // later, falls into the third list rather than failing.
         switch (renPri.Tag) {
-          case RendererPriority.Tags.Pre: return Tuple.Create(
+          case RendererPriority.Tags.PreNode: return Tuple.Create(
             ListModule.Cons(nPattern, preNList),
             postNList, postAList);
-          case RendererPriority.Tags.Post: return Tuple.Create(
+          case RendererPriority.Tags.PostNode: return Tuple.Create(
             preNList,
             ListModule.Cons(nPattern, postNList), postAList);
           default: return Tuple.Create(
