@@ -3,7 +3,7 @@ namespace App.Charting
     using System;
     using Trading.Chart;
     using static Trading.Chart.BaseTypes;
-    using Trading.Chart.Processor;
+    using static Trading.Chart.Processor;
     using Trading.SeriesData;
     using MisaNo.SeriesData;
     using Microsoft.FSharp.Collections;
