@@ -683,5 +683,83 @@ namespace Trading.Chart
         set;
       }
     }
+
+    /// <summary>
+    /// What a view draws and handles besides its data: the renderers of the main and sub areas,
+    /// the renderers run over the whole view, the side areas, extra mouse handler sources, the
+    /// log scale switch and whether the X axis labels show T+ days.
+    /// </summary>
+    [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.RecordType)]
+    public sealed class ViewProperty
+    {
+      internal Microsoft.FSharp.Collections.FSharpList<System.Tuple<BaseTypes.Renderer, bool, BaseTypes.RendererPriority>> mainRenderers;
+      internal Microsoft.FSharp.Collections.FSharpList<System.Tuple<BaseTypes.Renderer, bool, BaseTypes.RendererPriority>> subRenderers;
+      internal Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<MisaNo.UI.IGraphics, Microsoft.FSharp.Core.Unit>> viewRenderFns;
+      internal Microsoft.FSharp.Collections.FSharpList<BaseTypes.SideAreaDef> sideAreaDefs;
+      internal Microsoft.FSharp.Collections.FSharpList<MisaNo.UI.Primitive.IMouseHandlerSource> cup;
+      internal bool useLog;
+      internal bool cur;
+      public Microsoft.FSharp.Collections.FSharpList<System.Tuple<BaseTypes.Renderer, bool, BaseTypes.RendererPriority>> MainRenderers { get { return mainRenderers; } }
+      public Microsoft.FSharp.Collections.FSharpList<System.Tuple<BaseTypes.Renderer, bool, BaseTypes.RendererPriority>> SubRenderers { get { return subRenderers; } }
+      public Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<MisaNo.UI.IGraphics, Microsoft.FSharp.Core.Unit>> ViewRenderFns { get { return viewRenderFns; } }
+      public Microsoft.FSharp.Collections.FSharpList<BaseTypes.SideAreaDef> SideAreaDefs { get { return sideAreaDefs; } }
+      public Microsoft.FSharp.Collections.FSharpList<MisaNo.UI.Primitive.IMouseHandlerSource> MouseHandlerSources { get { return cup; } }
+      public bool UseLog { get { return useLog; } }
+      public bool ShowTPlus { get { return cur; } }
+      public ViewProperty(Microsoft.FSharp.Collections.FSharpList<System.Tuple<BaseTypes.Renderer, bool, BaseTypes.RendererPriority>> mainRenderers, Microsoft.FSharp.Collections.FSharpList<System.Tuple<BaseTypes.Renderer, bool, BaseTypes.RendererPriority>> subRenderers, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<MisaNo.UI.IGraphics, Microsoft.FSharp.Core.Unit>> viewRenderFns, Microsoft.FSharp.Collections.FSharpList<BaseTypes.SideAreaDef> sideAreaDefs, Microsoft.FSharp.Collections.FSharpList<MisaNo.UI.Primitive.IMouseHandlerSource> mouseHandlerSources, bool useLog, bool showTPlus)
+      {
+        this.mainRenderers = mainRenderers;
+        this.subRenderers = subRenderers;
+        this.viewRenderFns = viewRenderFns;
+        this.sideAreaDefs = sideAreaDefs;
+        this.cup = mouseHandlerSources;
+        this.useLog = useLog;
+        this.cur = showTPlus;
+      }
+      /// <summary>Nothing to draw or handle, linear scale, no T+ labels.</summary>
+      public static ViewProperty Empty
+      {
+        get
+        {
+          return new ViewProperty(Microsoft.FSharp.Collections.FSharpList<System.Tuple<BaseTypes.Renderer, bool, BaseTypes.RendererPriority>>.Empty, Microsoft.FSharp.Collections.FSharpList<System.Tuple<BaseTypes.Renderer, bool, BaseTypes.RendererPriority>>.Empty, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<MisaNo.UI.IGraphics, Microsoft.FSharp.Core.Unit>>.Empty, Microsoft.FSharp.Collections.FSharpList<BaseTypes.SideAreaDef>.Empty, Microsoft.FSharp.Collections.FSharpList<MisaNo.UI.Primitive.IMouseHandlerSource>.Empty, false, false);
+        }
+      }
+    }
+
+    /// <summary>A side area: its renderers and its width ratio.</summary>
+    [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.RecordType)]
+    public sealed class SideAreaDef
+    {
+      internal Microsoft.FSharp.Collections.FSharpList<System.Tuple<BaseTypes.Renderer, bool, BaseTypes.RendererPriority>> rendererEntries;
+      internal double ratioValue;
+      public Microsoft.FSharp.Collections.FSharpList<System.Tuple<BaseTypes.Renderer, bool, BaseTypes.RendererPriority>> Renderers { get { return rendererEntries; } }
+      public double Ratio { get { return ratioValue; } }
+      public SideAreaDef(Microsoft.FSharp.Collections.FSharpList<System.Tuple<BaseTypes.Renderer, bool, BaseTypes.RendererPriority>> renderers, double ratio)
+      {
+        this.rendererEntries = renderers;
+        this.ratioValue = ratio;
+      }
+    }
+
+    /// <summary>Which scroll bar and mouse handlers of a view are on.</summary>
+    [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.RecordType)]
+    public sealed class ChartSetting
+    {
+      internal bool enableScrollBar;
+      internal bool enableSplitterMH;
+      internal bool enableMovePortMaxMH;
+      internal bool enableMoveYMinMaxPMH;
+      public bool EnableScrollBar { get { return enableScrollBar; } }
+      public bool EnableSplitterMH { get { return enableSplitterMH; } }
+      public bool EnableMovePortMaxMH { get { return enableMovePortMaxMH; } }
+      public bool EnableMoveYMinMaxPMH { get { return enableMoveYMinMaxPMH; } }
+      public ChartSetting(bool enableScrollBar, bool enableSplitterMH, bool enableMovePortMaxMH, bool enableMoveYMinMaxPMH)
+      {
+        this.enableScrollBar = enableScrollBar;
+        this.enableSplitterMH = enableSplitterMH;
+        this.enableMovePortMaxMH = enableMovePortMaxMH;
+        this.enableMoveYMinMaxPMH = enableMoveYMinMaxPMH;
+      }
+    }
   }
 }

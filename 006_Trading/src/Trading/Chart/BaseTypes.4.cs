@@ -881,6 +881,11 @@ namespace Trading.Chart
       internal DateKeySelector()
       {
       }
+
+      public override DateTime Invoke(global::System.Tuple<DateTime, Session[]> tpl)
+      {
+        return tpl.Item1;
+      }
     }
 
     [global::Microsoft.FSharp.Core.CompilationMapping(global::Microsoft.FSharp.Core.SourceConstructFlags.ObjectType)]

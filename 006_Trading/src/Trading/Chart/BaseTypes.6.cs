@@ -58,6 +58,21 @@ namespace Trading.Chart
                 // as it was.
                 _destSer._values._cnt = 0;
             }
+
+            // The source's newest item (read through its indexer, so the source shift count
+            // applies) is converted into the destination series.
+            public MDNodeSeries(Series<srcT> srcSer, FSharpFunc<srcT, destT> converter)
+            {
+                this.srcSer = srcSer;
+                this.converter = converter;
+                this._destSer = new Series<destT>();
+            }
+            public ISeries Series { get { return _destSer; } }
+            public void Reset() { reset(); }
+            public void AppendFromSrc() { _destSer.Append(converter.Invoke(srcSer[0])); }
+            public void UpdateFromSrc() { _destSer.SetLast(converter.Invoke(srcSer[0])); }
+            // Repeats the destination's last value, for a time the source has no item at.
+            public void AppendFromLast() { _destSer.Append(_destSer[0]); }
         }
 
         public sealed class MDNodeGroup

@@ -344,15 +344,6 @@ namespace Trading.Chart
         }
         
         /// <summary>
-        /// Returns a lazy sequence over the calculation node tree that starts at cNode. Work
-        /// happens only as it is enumerated.
-        /// </summary>
-        public static IEnumerable<CalcNode> flattenCNode(CalcNode cNode)
-        {
-            return new CalcNodeFlattener(cNode, null, null, null, null, null, 0, null);
-        }
-        
-        /// <summary>
         /// Orders two PF values by timestamp, then the from value, then the to value. Both
         /// arguments are cast to PFValue, so a caller must already know both are of that case.
         /// </summary>
