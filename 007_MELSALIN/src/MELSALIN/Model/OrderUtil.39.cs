@@ -1,7 +1,7 @@
 using System;
 using MELSALIN;
 using MELSALIN.Common;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.CommonType;
 using Microsoft.FSharp.Core;
@@ -426,6 +426,22 @@ namespace MELSALIN.Model
     {
       public T nariV;
       public ModelCommonUtil.NumBoxVM nBox;
+
+      /// <summary>
+      /// Greys out the price box with the market-order label while the value equals nariV.
+      /// </summary>
+      public override Unit Invoke(T v)
+      {
+        if (object.Equals(v, nariV))
+        {
+          nBox.SetDisableAs("成行");
+        }
+        else
+        {
+          nBox.CancelDisableAs();
+        }
+        return null;
+      }
     }
   }
 }

@@ -82,7 +82,7 @@ namespace MELSALIN.Model
 
         public static FSharpOption<string> orderPass()
         {
-            var sMgr = (Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr));
+            var sMgr = (Setting.ISettingMgr)MELSALIN.Model.Services.resolveByType(typeof(Setting.ISettingMgr));
             Setting.UserSetting uSet = sMgr.UserSetting;
             switch (uSet.passSaveMode)
             {
@@ -97,7 +97,7 @@ namespace MELSALIN.Model
 
         public static Tuple<FSharpOption<string>, bool, bool> passSaveSetting()
         {
-            var sMgr = (Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr));
+            var sMgr = (Setting.ISettingMgr)MELSALIN.Model.Services.resolveByType(typeof(Setting.ISettingMgr));
             Setting.UserSetting uSet = sMgr.UserSetting;
             PassSaveMode psm = uSet.passSaveMode;
             FSharpOption<string> myPagePassOpt = uSet.tradePassOpt;
@@ -155,7 +155,7 @@ namespace MELSALIN.Model
 
         public static CommonUtil.Subject<bool> omitConfirmSub(FSharpOption<bool> saveDataOpt)
         {
-            var sMgr = (Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr));
+            var sMgr = (Setting.ISettingMgr)MELSALIN.Model.Services.resolveByType(typeof(Setting.ISettingMgr));
             bool initial;
             // A saved order value takes priority over the user's default omit-confirm setting.
             if (saveDataOpt != null)
@@ -214,18 +214,7 @@ namespace MELSALIN.Model
             IObservable<FSharpOption<decimal>> numOptOb,
             CommonUtil.Subject<string> sSub)
         {
-            var onValues = FSharpFunc<Tuple<bool, FSharpOption<decimal>, FSharpOption<decimal>, FSharpOption<decimal>, FSharpOption<decimal>>, Unit>
-                .FromConverter(values =>
-                {
-                    bool isNari = values.Item1;
-                    // For a market order (isNari) the price and quantity are dropped, so the text
-                    // is only the label with no amount.
-                    FSharpOption<decimal> iP = isNari ? null : values.Item2;
-                    FSharpOption<decimal> iN = isNari ? null : values.Item5;
-                    string refPrice = refPriceS(iP, values.Item3, iN);
-                    sSub.OnNext(refPrice);
-                    return null;
-                });
+            var onValues = new AlertSubjectHandler(sSub);
             // The text is recomputed each time any of the five streams emits, once all five have
             // produced a value.
             CommonExtensions.SubscribeToObservable(
@@ -237,11 +226,11 @@ namespace MELSALIN.Model
         {
             switch (commodity)
             {
-                case BaseDef.Commodity.Futures:
-                case BaseDef.Commodity.Options:
+                case BaseDef.Commodity.Sakimono:
+                case BaseDef.Commodity.Option:
                     // Futures and options count as hidosi only on OSE. Every other commodity is
                     // never hidosi.
-                    return ex == BaseDef.ExchangeCode.OSE;
+                    return ex == BaseDef.ExchangeCode.OsakaDerivative;
                 default:
                     return false;
             }
@@ -270,7 +259,7 @@ namespace MELSALIN.Model
             {
                 case BaseDef.AccountType.Ippan:
                     return "(一般)";
-                case BaseDef.AccountType.TokuteiKanri:
+                case BaseDef.AccountType.Tokutei:
                     return "(特定)";
                 default:
                     return "";
@@ -285,9 +274,9 @@ namespace MELSALIN.Model
         {
             switch (com)
             {
-                case BaseDef.Commodity.Stock:
+                case BaseDef.Commodity.Genbutsu:
                     return accTS(accT);
-                case BaseDef.Commodity.Margin:
+                case BaseDef.Commodity.Sinyou:
                     return accTS(accT);
                 default:
                     return "";
@@ -298,13 +287,21 @@ namespace MELSALIN.Model
         {
             switch (com)
             {
-                case BaseDef.Commodity.Stock:
+                case BaseDef.Commodity.Genbutsu:
                     return accTS(u.genAccT);
-                case BaseDef.Commodity.Margin:
+                case BaseDef.Commodity.Sinyou:
                     return accTS(u.sinyouAccT);
                 default:
                     return "";
             }
+        }
+
+        /// <summary>
+        /// The user's stock and margin account types; the setting must be present.
+        /// </summary>
+        public static Tuple<BaseDef.AccountType, BaseDef.AccountType> uToGenSinyouAccT(FSharpOption<Setting.UserSetting> uOpt)
+        {
+            return new Tuple<BaseDef.AccountType, BaseDef.AccountType>(uOpt.Value.genAccT, uOpt.Value.sinyouAccT);
         }
 
         public static BaseDef.ClosePosT uToClosePos(BaseDef.Commodity com, Setting.UserSetting u)
@@ -313,7 +310,7 @@ namespace MELSALIN.Model
             {
                 // FX and CFD each have their own close-position setting. Every other commodity
                 // uses the general one.
-                case BaseDef.Commodity.FX:
+                case BaseDef.Commodity.Tfx:
                     return u.closePosTFX;
                 case BaseDef.Commodity.CFD:
                     return u.closePosTCFD;
@@ -337,7 +334,7 @@ namespace MELSALIN.Model
 
         public static bool asHensai(BaseDef.CashMrgn cashMrgn)
         {
-            return cashMrgn == BaseDef.CashMrgn.MarginIn;
+            return cashMrgn == BaseDef.CashMrgn.Hensai;
         }
 
         public static JsonParseUtil.JsonParser<OrderSymbolInfo2> oSymInfoParser
