@@ -15,52 +15,52 @@ namespace MELSALIN.Common
         /// </summary>
         public class CSharpFunc
         {
-            internal static FSharpFunc<Unit, Unit> ToFSharpFunc(Action action)
+            public static FSharpFunc<Unit, Unit> ToFSharpFunc(Action action)
             {
                 return new ActionClosure(action);
             }
 
-            internal static FSharpFunc<T1, Unit> ToFSharpFunc<T1>(Action<T1> action)
+            public static FSharpFunc<T1, Unit> ToFSharpFunc<T1>(Action<T1> action)
             {
                 return new ActionClosure<T1>(action);
             }
 
-            internal static FSharpFunc<T1, FSharpFunc<T2, Unit>> ToFSharpFunc<T1, T2>(Action<T1, T2> action)
+            public static FSharpFunc<T1, FSharpFunc<T2, Unit>> ToFSharpFunc<T1, T2>(Action<T1, T2> action)
             {
                 return new ActionClosure<T1, T2>(action);
             }
 
-            internal static FSharpFunc<T1, FSharpFunc<T2, FSharpFunc<T3, Unit>>> ToFSharpFunc<T1, T2, T3>(Action<T1, T2, T3> action)
+            public static FSharpFunc<T1, FSharpFunc<T2, FSharpFunc<T3, Unit>>> ToFSharpFunc<T1, T2, T3>(Action<T1, T2, T3> action)
             {
                 return new ActionClosure<T1, T2, T3>(action);
             }
 
-            internal static FSharpFunc<T1, FSharpFunc<T2, FSharpFunc<T3, FSharpFunc<T4, Unit>>>> ToFSharpFunc<T1, T2, T3, T4>(Action<T1, T2, T3, T4> action)
+            public static FSharpFunc<T1, FSharpFunc<T2, FSharpFunc<T3, FSharpFunc<T4, Unit>>>> ToFSharpFunc<T1, T2, T3, T4>(Action<T1, T2, T3, T4> action)
             {
                 return new ActionClosure<T1, T2, T3, T4>(action);
             }
 
-            internal static FSharpFunc<Unit, TResult> ToFSharpFunc<TResult>(Func<TResult> func)
+            public static FSharpFunc<Unit, TResult> ToFSharpFunc<TResult>(Func<TResult> func)
             {
                 return new FuncClosure<TResult>(func);
             }
 
-            internal static FSharpFunc<T1, TResult> ToFSharpFunc<T1, TResult>(Func<T1, TResult> func)
+            public static FSharpFunc<T1, TResult> ToFSharpFunc<T1, TResult>(Func<T1, TResult> func)
             {
                 return new FuncClosure<T1, TResult>(func);
             }
 
-            internal static FSharpFunc<T1, FSharpFunc<T2, TResult>> ToFSharpFunc<T1, T2, TResult>(Func<T1, T2, TResult> func)
+            public static FSharpFunc<T1, FSharpFunc<T2, TResult>> ToFSharpFunc<T1, T2, TResult>(Func<T1, T2, TResult> func)
             {
                 return new FuncClosure<T1, T2, TResult>(func);
             }
 
-            internal static FSharpFunc<T1, FSharpFunc<T2, FSharpFunc<T3, TResult>>> ToFSharpFunc<T1, T2, T3, TResult>(Func<T1, T2, T3, TResult> func)
+            public static FSharpFunc<T1, FSharpFunc<T2, FSharpFunc<T3, TResult>>> ToFSharpFunc<T1, T2, T3, TResult>(Func<T1, T2, T3, TResult> func)
             {
                 return new FuncClosure<T1, T2, T3, TResult>(func);
             }
 
-            internal static FSharpFunc<T1, FSharpFunc<T2, FSharpFunc<T3, FSharpFunc<T4, TResult>>>> ToFSharpFunc<T1, T2, T3, T4, TResult>(Func<T1, T2, T3, T4, TResult> func)
+            public static FSharpFunc<T1, FSharpFunc<T2, FSharpFunc<T3, FSharpFunc<T4, TResult>>>> ToFSharpFunc<T1, T2, T3, T4, TResult>(Func<T1, T2, T3, T4, TResult> func)
             {
                 return new FuncClosure<T1, T2, T3, T4, TResult>(func);
             }

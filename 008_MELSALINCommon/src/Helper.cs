@@ -44,6 +44,19 @@ namespace MELSALIN.Common
             return new DisposableAction(f);
         }
 
+        public static FSharpList<T> toFSharpList<T>(System.Collections.Generic.IEnumerable<T> xs)
+        {
+            return ListModule.OfSeq<T>(xs);
+        }
+
+        /// <summary>
+        /// The value as F# "%A" structured text, for log lines.
+        /// </summary>
+        public static string dump<T>(T o)
+        {
+            return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<T, string>>(new PrintfFormat<FSharpFunc<T, string>, Unit, string, string, T>("%A")).Invoke(o);
+        }
+
         /// <summary>
         /// Starts the workflow on the thread pool and returns straight away. The task is completed
         /// by SetResult on success or by SetException when the workflow throws.
@@ -66,6 +79,10 @@ namespace MELSALIN.Common
         {
             public Action f;
 
+            internal DisposableAction(Action f)
+            {
+                this.f = f;
+            }
 
             void IDisposable.Dispose()
             {

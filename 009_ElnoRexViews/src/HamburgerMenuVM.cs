@@ -378,8 +378,8 @@ namespace ElnoRex.Views {
                 Action<bool> leftAF = b => { if (b) CallPhone(number); };
                 Action<Exception> leftCF = e => { };
                 GlobalDef.postVMsg(this, ViewMessage.NewVMConfirm(number,
-                    "発信", "キャンセル", MELSALIN.Common.FSharpUtil.ToFSharpFunc(leftAF),
-                    MELSALIN.Common.FSharpUtil.ToFSharpFunc(leftCF)));
+                    "発信", "キャンセル", MELSALIN.Common.FSharpUtil.CSharpFunc.ToFSharpFunc(leftAF),
+                    MELSALIN.Common.FSharpUtil.CSharpFunc.ToFSharpFunc(leftCF)));
             }
         }
 

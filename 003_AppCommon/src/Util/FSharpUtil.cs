@@ -24,7 +24,7 @@ namespace AppCommon.Util
         /// Subscribes via the F# Observable module using an F#-wrapped callback.
         /// </summary>
         public static IDisposable Subscribe<T>(this Subject<T> sub, Action<T> f) => 
-            OL.Subscribe<T>(MELSALIN.Common.FSharpUtil.ToFSharpFunc<T>(f), sub.AsObservable());
+            OL.Subscribe<T>(MELSALIN.Common.FSharpUtil.CSharpFunc.ToFSharpFunc<T>(f), sub.AsObservable());
         public static Task<T> StartAsTask<T>(this FSharpAsync<T> fsAsync) => 
             Helper.startAsTask<T>(fsAsync);
     }

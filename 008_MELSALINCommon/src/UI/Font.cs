@@ -46,9 +46,9 @@ namespace MELSALIN.Common.UI
             {
                 if (obj != null)
                 {
-                    // The field-by-field ordering is delegated to FontComparison.Comparer; this
+                    // The field-by-field ordering is delegated to UiComparison.CompareFont; this
                     // method only settles the null cases, ranking a null below any instance.
-                    return FontComparison.Comparer.Compare(this, obj, null);
+                    return UiComparison.CompareFont(this, obj, null);
                 }
 
                 return 1;
@@ -76,7 +76,7 @@ namespace MELSALIN.Common.UI
             {
                 if ((Font)obj != null)
                 {
-                    return FontComparison.Comparer.CompareWith(comp, this, obj2, null);
+                    return UiComparison.CompareFontWith(comp, this, obj2, null);
                 }
 
                 return 1;

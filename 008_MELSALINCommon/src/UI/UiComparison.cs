@@ -48,23 +48,23 @@ namespace MELSALIN.Common.UI
         }
 
         /// <summary>
-        /// Orders by Y, then Z, then W; X is never compared, while EqualsRect does compare X, so
-        /// two rects that differ only in X compare as 0 yet are unequal.
+        /// Orders by Top, then Width, then Height; Left is never compared, while EqualsRect does compare
+        /// Left, so two rects that differ only in Left compare as 0 yet are unequal.
         /// </summary>
         internal static int CompareRect(Rect @this, Rect obj, Unit unitVar)
         {
             IComparer comp = LanguagePrimitives.GenericComparer;
-            int result = CompareFloats(comp, @this.Y, obj.Y);
+            int result = CompareFloats(comp, @this.Top, obj.Top);
             if (result < 0) return result;
             if (result > 0) return result;
 
             comp = LanguagePrimitives.GenericComparer;
-            int second = CompareFloats(comp, @this.Z, obj.Z);
+            int second = CompareFloats(comp, @this.Width, obj.Width);
             if (second < 0) return second;
             if (second > 0) return second;
 
             comp = LanguagePrimitives.GenericComparer;
-            return CompareFloats(comp, @this.W, obj.W);
+            return CompareFloats(comp, @this.Height, obj.Height);
         }
 
         /// <summary>
@@ -73,27 +73,27 @@ namespace MELSALIN.Common.UI
         /// </summary>
         internal static int CompareRectWith(IComparer comp, Rect @this, Rect objTemp, Unit unitVar)
         {
-            int result = CompareFloats(comp, @this.Y, objTemp.Y);
+            int result = CompareFloats(comp, @this.Top, objTemp.Top);
             if (result < 0) return result;
             if (result > 0) return result;
 
-            int second = CompareFloats(comp, @this.Z, objTemp.Z);
+            int second = CompareFloats(comp, @this.Width, objTemp.Width);
             if (second < 0) return second;
             if (second > 0) return second;
 
-            return CompareFloats(comp, @this.W, objTemp.W);
+            return CompareFloats(comp, @this.Height, objTemp.Height);
         }
 
         internal static bool EqualsRect(Rect @this, Rect obj, Unit unitVar)
         {
-            if (!FloatEquals(@this.X, obj.X)) return false;
-            if (!FloatEquals(@this.Y, obj.Y)) return false;
-            if (!FloatEquals(@this.Z, obj.Z)) return false;
-            return FloatEquals(@this.W, obj.W);
+            if (!FloatEquals(@this.Left, obj.Left)) return false;
+            if (!FloatEquals(@this.Top, obj.Top)) return false;
+            if (!FloatEquals(@this.Width, obj.Width)) return false;
+            return FloatEquals(@this.Height, obj.Height);
         }
 
         /// <summary>
-        /// Family, Alignment and Style are compared with ordinal string comparison, so case matters
+        /// Family, Style and Weight are compared with ordinal string comparison, so case matters
         /// and the order is by UTF-16 code unit, not by culture; Size breaks ties last.
         /// </summary>
         internal static int CompareFont(Font @this, Font obj, Unit unitVar)
@@ -104,12 +104,12 @@ namespace MELSALIN.Common.UI
             if (result > 0) return result;
 
             comp = LanguagePrimitives.GenericComparer;
-            int alignment = string.CompareOrdinal(@this.Alignment, obj.Alignment);
+            int alignment = string.CompareOrdinal(@this.Style, obj.Style);
             if (alignment < 0) return alignment;
             if (alignment > 0) return alignment;
 
             comp = LanguagePrimitives.GenericComparer;
-            int style = string.CompareOrdinal(@this.Style, obj.Style);
+            int style = string.CompareOrdinal(@this.Weight, obj.Weight);
             if (style < 0) return style;
             if (style > 0) return style;
 
@@ -123,11 +123,11 @@ namespace MELSALIN.Common.UI
             if (result < 0) return result;
             if (result > 0) return result;
 
-            int alignment = string.CompareOrdinal(@this.Alignment, objTemp.Alignment);
+            int alignment = string.CompareOrdinal(@this.Style, objTemp.Style);
             if (alignment < 0) return alignment;
             if (alignment > 0) return alignment;
 
-            int style = string.CompareOrdinal(@this.Style, objTemp.Style);
+            int style = string.CompareOrdinal(@this.Weight, objTemp.Weight);
             if (style < 0) return style;
             if (style > 0) return style;
 

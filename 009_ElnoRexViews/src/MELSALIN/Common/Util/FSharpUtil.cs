@@ -24,6 +24,6 @@ namespace MELSALIN.Common.Util
 
         //Fsharp util
         public static IDisposable Subscribe<T>(this CommonUtil.Subject<T> sub, Action<T> f) =>
-            ObservableModule.Subscribe(MELSALIN.Common.FSharpUtil.ToFSharpFunc(f), sub.AsObservable());
+            ObservableModule.Subscribe(MELSALIN.Common.FSharpUtil.CSharpFunc.ToFSharpFunc(f), sub.AsObservable());
     }
 }
