@@ -16,7 +16,6 @@ namespace MELSALIN.Model
     using static MELSALIN.Common.CommonUtil;
 
     [AutoOpen]
-    [CompilationMapping(SourceConstructFlags.Module)]
     public static partial class Services
     {
         [Serializable]
@@ -650,7 +649,7 @@ namespace MELSALIN.Model
                 // InnerFunc is applied to the status code first; the wrapper is built around
                 // whatever function that returns.
                 FSharpFunc<string, string> clo = InnerFunc.Invoke(arg10);
-                return new StringFuncForwarderB(clo);
+                return new PartialStringFunc(clo);
             }
         }
     }
