@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using MELSALIN.Infra;
-using Prism.Commands;
 using AppCommon.Views;
 using AppCommon.Controls;
-using MELSALIN.Module.Com;
 
 namespace ElnoRex.Views
 {

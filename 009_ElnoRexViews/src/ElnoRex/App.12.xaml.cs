@@ -3,11 +3,9 @@ using Xamarin.Forms;
 using AppCommon.Utils;
 using MELSALIN.Model;
 using AppCommon.Views;
-using AppCommon.Commands;
 using System.Reactive.Disposables;
 using MELSALIN.Common;
 using Xamarin.Forms.Xaml;
-using MELSALIN.Common.Items;
 using AppCommon.Controls;
 
 namespace ElnoRex  

@@ -6,13 +6,11 @@ using System.Reactive.Linq;
 using System.Reactive.Disposables;
 
 using static PortableSpice.LogUtil;
-using MELSALIN.Common.Compiled;
 using AppCommon;
 using AppCommon.Controls;
 
 namespace ElnoRex
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class App : AppBase
 	{
         static App()
@@ -24,6 +22,11 @@ namespace ElnoRex
             // Resources["LFont"] in the template builder, which would otherwise throw a
             // key-not-found error.
             InitializeComponent();
+
+            // Only the first App constructed becomes Instance; any later one leaves the shared
+            // reference pointing at the first.
+            if (Instance == null)
+                Instance = this;
             // A failure starting the background service is logged and swallowed, so the app still
             // constructs.
             try

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using AppCommon;
 using MELSALIN.Model;
-using MELSALIN.Model.WalkThroug;
+using static MELSALIN.Model.WalkThroug;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -8,8 +8,8 @@ using System.Threading.Tasks;
 using MELSALIN;
 using MELSALIN.Model;
 using MELSALIN.Model.Core;
-using MELSALIN.Model.Setting;
-using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.Setting;
+using static MELSALIN.Model.CommonServices;
 using AppCommon;
 using AppCommon.Utils;
 using AppCommon.Views;
@@ -18,9 +18,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ElnoRex.FS;
 using ElnoRex_FS;
-using MELSALIN.Model.SymbolList;
+using static MELSALIN.Model.SymbolList;
 using MELSALIN.Common;
-using static MELSALIN.Model.Setting.GlobalSettingHelper;
 using Microsoft.FSharp.Core;
 using System.Reactive.Disposables;
 using Environment = MELSALIN.Model.Environment;
@@ -88,7 +87,7 @@ namespace ElnoRex
                     // On Android the tab root page can itself navigate back to "homePage" through
                     // the callback passed here.
                     homePage = () => new CustomRootPage(false, true, () => Services.resolve<ViewMgr>().SwitchPage("homePage", true, null));
-                    kantanTabPage = () => new CustomRootPage(false, false);
+                    kantanTabPage = () => new CustomRootPage(false, false, null);
                     homePageAfterWt = () => new CustomSingleRootPage(vMgr.VMToViewWithBind(homeVMF()), true, true);
                     walkThroug = () => new CustomSingleRootPage(vMgr.VMToViewWithBind(new MELSALIN.Model.WalkThroug.WalkThrougVM(VMParamUtil.walkThrougKeyToNavF)), false, false);
                 }
@@ -97,14 +96,14 @@ namespace ElnoRex
                     homePage = () => new TabbedRootPage(false, true);
                     kantanTabPage = () => new TabbedRootPage(false, false);
                     homePageAfterWt = () => {
-                        var view = new WrapPage(vMgr.VMToViewWithBind(homeVMF()), showNavigationBar: true, showHamburgerIfNeedBe: false, showWalkThroughText: false);
+                        var view = new WrapPage(vMgr.VMToViewWithBind(homeVMF()), showHamburgerIfNeedBe: false, asPopup: false, asTopmost: false, showNavBar: true);
                         var page = new SingleRootPage(view, true, true);
                         // The wrap page needs a reference to its owning page, so the owner is set
                         // after both objects are created.
                         view.OwnerNavigationPage = page;
                         return page;
                     };
-                    walkThroug = () => new SingleRootPage(new WrapPage(vMgr.VMToViewWithBind(new MELSALIN.Model.WalkThroug.WalkThrougVM(VMParamUtil.walkThrougKeyToNavF)), showNavigationBar: false, showHamburgerIfNeedBe: false, showWalkThroughText: true), false, false);
+                    walkThroug = () => new SingleRootPage(new WrapPage(vMgr.VMToViewWithBind(new MELSALIN.Model.WalkThroug.WalkThrougVM(VMParamUtil.walkThrougKeyToNavF)), showHamburgerIfNeedBe: false, asPopup: false, asTopmost: false, showNavBar: false), false, false);
                 }
                 else
                     throw new Exception($"unknown platform={Device.OS}");

@@ -4,9 +4,8 @@ using AppCommon;
 using AppCommon.Controls;
 
 namespace ElnoRex {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class App : AppBase {
-        protected object LoadDataTemplate() {
+        protected object LoadPickerTemplate() {
             var arrow = new TintedImage { //Arrow
                 Source = "picker_dwnarrow.png",
                 VerticalOptions = LayoutOptions.Center,

@@ -16,7 +16,7 @@ namespace ElnoRex
         /// only resolves them when used inside a ControlTemplate whose templated parent's
         /// BindingContext has these members.
         /// </summary>
-        object LoadDataTemplate()
+        object LoadNumBoxTemplate()
         {
             var grid = new Grid
             {

@@ -3,35 +3,20 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ElnoRex.Views;
 using AppCommon;
-using static AppCommon.CommonModule;
 
 namespace ElnoRex
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class App : AppCommon.AppBase
     {
         public bool initialUpdate_=true;
-        //コンストラクタ
-        public App()
-        {
-            InitializeComponent();
-
-            // Only the first App constructed becomes Instance; any later one leaves the shared
-            // reference pointing at the first.
-            if (Instance == null)
-                Instance = this;
-
-        }
+        // The first App constructed (see the constructor in App.2.cs).
+        public static App Instance { get; private set; }
 
         protected override void OnStart()
         {
         }
 
         protected override void OnSleep()
-        {
-        }
-
-        protected override void OnResume()
         {
         }
 

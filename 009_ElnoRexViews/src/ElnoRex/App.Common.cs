@@ -6,28 +6,21 @@ using System.Threading.Tasks;
 using System.Reactive.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using MELSALIN.Model.Setting;
+using static MELSALIN.Model.Setting;
 using Symbol = MELSALIN.Model.SymbolList.Symbol;
-using ttl = MELSALIN.Model.Transfer.TransferLogin;
 using Microsoft.FSharp.Control;
-using Trading.Chart.ColorDef;
-using PLChartWrap.Util;
-using Merlyn.UIControls;
-using MELSALIN.Model.SymbolList;
+using static Trading.Chart.ColorDef;
+using static MELSALIN.Model.SymbolList;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
-using MELSALIN.Model.HomeTabInfo;
 using MELSALIN.Model.Core;
-using MELSALIN.Model.OPanelUtil;
-using MELSALIN.Model.CommonServices;
-using MELSALIN.Model.SideMenu;
+using static MELSALIN.Model.OPanelUtil;
+using static MELSALIN.Model.CommonServices;
 using AppCommon;
 using AppCommon.Views;
 using AppCommon.Utils;
 using MELSALIN.Common;
 using MELSALIN.Model;
-using MELSALIN.Model.RequestApp;
-using MELSALIN.Model.RequestApp.TORVATRA;
 using static MELSALIN.Model.Environment;
 using static MELSALIN.Services;
 
@@ -35,12 +28,6 @@ namespace ElnoRex
 {
     public partial class App
     {
-        /// <summary>
-        /// Tab keys for walkThrough and setting, handed to the home view model as the set excluded
-        /// when user tabs are opened.
-        /// </summary>
-        static public string[] DisableOnOpenUserTabKeys { get; } = new[] { ElnoRex.FS.TabKey.walkThrough.value, ElnoRex.FS.TabKey.setting.value };
-
         void setupColor()
         {
             var d = ColorPatternUtil.LoadColorPatternFromXml(typeof(App).GetTypeInfo().Assembly, "ElnoRex.ColorPatterns.xml", "Dark");
@@ -77,23 +64,23 @@ namespace ElnoRex
             switch (Device.OS) {
                 case TargetPlatform.Android:
                     CustomRootPageImpl.CreateCustomNavigationViewF = (lazyViews, showHamburgerIfNeedBe, asPopup, showNavBar) => new Views.CustomNavigationView(lazyViews, showHamburgerIfNeedBe, asPopup, showNavBar);
-                    tabPageF = () => new Views.CustomRootPage(showNavigationBarIfNeedBe: false, showHamburgerIfNeedBe: true, onClickTitle: () => resolve<ViewMgr>().SwitchPage("homePage"));
-                    kantanTabPageF = () => new Views.CustomRootPage(showNavigationBarIfNeedBe: false, showHamburgerIfNeedBe: false, onClickTitle: null);
-                    homePageF = () => new Views.CustomSingleRootPage(vMgr.VMToViewWithBind(homeVMF()), showNavigationBarIfNeedBe: true, showAsModal: true);
-                    walkThrougPageF = () => new Views.CustomSingleRootPage(vMgr.VMToViewWithBind(new MELSALIN.Model.WalkThroug.WalkThrougVM(ElnoRex.FS.VMParamUtil.walkThrougKeyToNavF)), showNavigationBarIfNeedBe: false, showAsModal: false);
+                    tabPageF = () => new Views.CustomRootPage(false, true, () => resolve<ViewMgr>().SwitchPage("homePage"));
+                    kantanTabPageF = () => new Views.CustomRootPage(false, false, null);
+                    homePageF = () => new Views.CustomSingleRootPage(vMgr.VMToViewWithBind(homeVMF()), true, true);
+                    walkThrougPageF = () => new Views.CustomSingleRootPage(vMgr.VMToViewWithBind(new MELSALIN.Model.WalkThroug.WalkThrougVM(ElnoRex.FS.VMParamUtil.walkThrougKeyToNavF)), false, false);
                     break;
                 case TargetPlatform.iOS:
                     tabPageF = () => new Views.TabbedRootPage(false, true);
                     kantanTabPageF = () => new Views.TabbedRootPage(false, false);
                     homePageF = () => {
-                        var page = new WrapPage(vMgr.VMToViewWithBind(homeVMF()), tabPageMode: true, showBack: false, showTitle: false);
+                        var page = new WrapPage(vMgr.VMToViewWithBind(homeVMF()), showHamburgerIfNeedBe: false, asPopup: false, asTopmost: false, showNavBar: true);
                         var np = new SingleRootPage(page, true, true);
                         // The wrapped page keeps a reference to its navigation page, which exists
                         // only once the wrapper has been built.
                         page.OwnerNavigationPage = np;
                         return np;
                     };
-                    walkThrougPageF = () => new SingleRootPage(new WrapPage(vMgr.VMToViewWithBind(new MELSALIN.Model.WalkThroug.WalkThrougVM(ElnoRex.FS.VMParamUtil.walkThrougKeyToNavF)), tabPageMode: false, showBack: false, showTitle: true, softwareKeyboardAdjust: false), false, false);
+                    walkThrougPageF = () => new SingleRootPage(new WrapPage(vMgr.VMToViewWithBind(new MELSALIN.Model.WalkThroug.WalkThrougVM(ElnoRex.FS.VMParamUtil.walkThrougKeyToNavF)), showHamburgerIfNeedBe: false, asPopup: false, asTopmost: false, showNavBar: false), false, false);
                     break;
                 default:
                     // Only Android and iOS have a page set; any other platform stops startup here.

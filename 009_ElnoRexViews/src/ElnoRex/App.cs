@@ -10,7 +10,7 @@ namespace ElnoRex
         /// Builds a fresh visual tree on every call; the template bindings resolve against the
         /// templated parent the tree is applied to.
         /// </summary>
-        object LoadDataTemplate()
+        object LoadSubPickerTemplate()
         {
             var RoundRectBg_SubEntry = new global::AppCommon.Controls.RoundRectView();
             var RoundRectBg_SubBtn = new global::AppCommon.Controls.RoundRectView();
