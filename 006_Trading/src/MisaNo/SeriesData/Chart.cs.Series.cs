@@ -56,6 +56,29 @@ public partial class AppendArray <a> {
 
   internal  a[] _data;
   internal int  _cnt; // current count of items
+
+  // The storage grows by doubling when an item is appended to a full array.
+  public AppendArray(){
+    this._data = new a[16];
+    this._cnt = 0;
+  }
+  internal void add(a v){
+    if(this._cnt == this._data.Length){
+      a[] newData = new a[Math.Max(1, this._data.Length * 2)];
+      this.copy(this._data, newData, this._cnt);
+      this._data = newData;
+    }
+    this._data[this._cnt] = v;
+    this._cnt = this._cnt + 1;
+  }
+  // Replaces the contents with a copy of values.
+  internal void copyFromArray(a[] values){
+    if(this._data.Length < values.Length){
+      this._data = new a[values.Length];
+    }
+    this.copy(values, this._data, values.Length);
+    this._cnt = values.Length;
+  }
 }//class AppendArray
 
 

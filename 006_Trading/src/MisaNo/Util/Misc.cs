@@ -73,6 +73,18 @@ namespace MisaNo.Util
         {
             internal int id;
 
+            public Id(int id)
+            {
+                this.id = id;
+            }
+
+            public int Value { get { return id; } }
+
+            public override int GetHashCode()
+            {
+                return id;
+            }
+
             public override bool Equals(object obj)
             {
                 Id other = obj as Id;

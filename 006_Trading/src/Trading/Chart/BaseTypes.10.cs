@@ -6,7 +6,7 @@ namespace Trading.Chart
 {
 public static partial class BaseTypes
 {
-  public abstract partial class AbsoluteX : System.IEquatable<AbsoluteX>
+  public abstract partial class AbsoluteX : System.IEquatable<AbsoluteX>, System.Collections.IStructuralEquatable, System.IComparable<AbsoluteX>, System.IComparable, System.Collections.IStructuralComparable
   {
     /// <summary>
     /// Structural equality over the two cases of the position type. Either the time-based fields or
@@ -78,6 +78,85 @@ public static partial class BaseTypes
     public sealed override bool Equals(object obj)
     {
       return Equals(obj as global::Trading.Chart.BaseTypes.AbsoluteX);
+    }
+
+    // The union's cases, tag, and the comparer-taking equality, hash and ordering: time-based
+    // positions (tag 0) sort before index positions (tag 1); within a case the fields compare in
+    // order through the comparer.
+    public static global::Trading.Chart.BaseTypes.AbsoluteX NewTSAbX(System.DateTime item1, double item2, global::Trading.Chart.BaseTypes.DataType item3, global::Trading.Chart.BaseTypes.Session[] item4)
+    {
+      return new TimeSeriesAbsoluteX(item1, item2, item3, item4);
+    }
+    public static global::Trading.Chart.BaseTypes.AbsoluteX NewIndAbX(double item1, int item2)
+    {
+      return new IndexAbsoluteX(item1, item2);
+    }
+    public int Tag { get { return this is IndexAbsoluteX ? 1 : 0; } }
+    public bool IsTSAbX { get { return this.Tag == 0; } }
+    public bool IsIndAbX { get { return this.Tag == 1; } }
+    public bool Equals(object obj, System.Collections.IEqualityComparer comp)
+    {
+      global::Trading.Chart.BaseTypes.AbsoluteX other = obj as global::Trading.Chart.BaseTypes.AbsoluteX;
+      if (other == null || other.Tag != this.Tag)
+        return false;
+      if (this is TimeSeriesAbsoluteX)
+      {
+        TimeSeriesAbsoluteX a = (TimeSeriesAbsoluteX)this, b = (TimeSeriesAbsoluteX)other;
+        return a.item1 == b.item1 && a.item2 == b.item2 && a.item3.Equals(b.item3, comp) && global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<global::Trading.Chart.BaseTypes.Session[]>(comp, a.item4, b.item4);
+      }
+      IndexAbsoluteX x = (IndexAbsoluteX)this, y = (IndexAbsoluteX)other;
+      return x.item1 == y.item1 && x.item2 == y.item2;
+    }
+    public int GetHashCode(System.Collections.IEqualityComparer comp)
+    {
+      int num = this.Tag;
+      if (this is TimeSeriesAbsoluteX)
+      {
+        TimeSeriesAbsoluteX a = (TimeSeriesAbsoluteX)this;
+        num = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<global::Trading.Chart.BaseTypes.Session[]>(comp, a.item4) + ((num << 6) + (num >> 2)));
+        num = -1640531527 + (a.item3.GetHashCode(comp) + ((num << 6) + (num >> 2)));
+        num = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<double>(comp, a.item2) + ((num << 6) + (num >> 2)));
+        return -1640531527 + (a.item1.GetHashCode() + ((num << 6) + (num >> 2)));
+      }
+      IndexAbsoluteX x = (IndexAbsoluteX)this;
+      num = -1640531527 + (x.item2 + ((num << 6) + (num >> 2)));
+      return -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<double>(comp, x.item1) + ((num << 6) + (num >> 2)));
+    }
+    public sealed override int GetHashCode()
+    {
+      return this.GetHashCode(global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+    }
+    public int CompareTo(object obj, System.Collections.IComparer comp)
+    {
+      global::Trading.Chart.BaseTypes.AbsoluteX other = (global::Trading.Chart.BaseTypes.AbsoluteX)obj;
+      if (other == null)
+        return 1;
+      if (this.Tag != other.Tag)
+        return this.Tag - other.Tag;
+      int c;
+      if (this is TimeSeriesAbsoluteX)
+      {
+        TimeSeriesAbsoluteX a = (TimeSeriesAbsoluteX)this, b = (TimeSeriesAbsoluteX)other;
+        c = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<System.DateTime>(comp, a.item1, b.item1);
+        if (c != 0) return c;
+        c = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<double>(comp, a.item2, b.item2);
+        if (c != 0) return c;
+        c = a.item3.CompareTo(b.item3, comp);
+        if (c != 0) return c;
+        return global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<global::Trading.Chart.BaseTypes.Session[]>(comp, a.item4, b.item4);
+      }
+      IndexAbsoluteX x = (IndexAbsoluteX)this, y = (IndexAbsoluteX)other;
+      c = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<double>(comp, x.item1, y.item1);
+      if (c != 0) return c;
+      return x.item2 < y.item2 ? -1 : x.item2 > y.item2 ? 1 : 0;
+    }
+    public int CompareTo(global::Trading.Chart.BaseTypes.AbsoluteX obj)
+    {
+      return this.CompareTo(obj, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer);
+    }
+    public int CompareTo(object obj)
+    {
+      return this.CompareTo((global::Trading.Chart.BaseTypes.AbsoluteX)obj);
     }
 
     [System.Runtime.CompilerServices.SpecialName]

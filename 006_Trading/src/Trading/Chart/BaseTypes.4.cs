@@ -909,7 +909,7 @@ namespace Trading.Chart
         {
           // This uses F# structural equality on DataType. Two null intervals compare equal, and
           // otherwise the comparison follows DataType.Equals.
-          return global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityER<DataType>(this.dType, sInfo.dType);
+          return global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<DataType>(this.dType, sInfo.dType);
         }
         return false;
       }

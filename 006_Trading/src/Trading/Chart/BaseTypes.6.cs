@@ -16,7 +16,7 @@ namespace Trading.Chart
         {
             public FSharpList<CalcNode> CalcNodeList
             {
-                get { return css; }
+                get { return calcNodes; }
             }
 
             public FSharpList<IDataEventProc> ProcList
@@ -38,7 +38,7 @@ namespace Trading.Chart
                 identifier = id;
                 symbolDetail = symbolInfo;
                 seriesPair = vSeries;
-                css = calcNodeList;
+                calcNodes = calcNodeList;
                 eventProcs = procList;
                 lastValueRef = relativeBaseOptRef;
             }

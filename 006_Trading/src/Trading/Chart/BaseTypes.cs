@@ -30,6 +30,45 @@ namespace Trading.Chart
         }
         
         /// <summary>
+        /// The rest of the viewport ordering after From and To: a positive result so far stands;
+        /// otherwise Min, Max, Margin, LeftMargin and DatumWidth decide in that order, NaN through
+        /// the comparer.
+        /// </summary>
+        internal static int CompareViewportTailWithComparer(System.Collections.IComparer comp, Viewport @this, Viewport obj, int num, Unit unitVar)
+        {
+            if (num > 0)
+                return num;
+            double[] x = { @this.viewMin, @this.viewMax, @this.viewMargin, @this.viewLeftMargin, @this.viewDatumWidth };
+            double[] y = { obj.viewMin, obj.viewMax, obj.viewMargin, obj.viewLeftMargin, obj.viewDatumWidth };
+            for (int i = 0; i < x.Length; i++)
+            {
+                int c = x[i] < y[i] ? -1 : x[i] > y[i] ? 1 : x[i] == y[i] ? 0 : global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<double>(comp, x[i], y[i]);
+                if (c != 0)
+                    return c;
+            }
+            return 0;
+        }
+
+        internal static int CompareViewportTail(Viewport @this, Viewport obj, int num, Unit unitVar)
+        {
+            return CompareViewportTailWithComparer(global::Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer, @this, obj, num, unitVar);
+        }
+
+        /// <summary>
+        /// The rest of viewport equality after From, To and Min: Max, Margin, LeftMargin and
+        /// DatumWidth, two NaN values counting as equal.
+        /// </summary>
+        internal static bool EqualsViewportTail(Viewport @this, Viewport obj, Unit unitVar)
+        {
+            double[] x = { @this.viewMax, @this.viewMargin, @this.viewLeftMargin, @this.viewDatumWidth };
+            double[] y = { obj.viewMax, obj.viewMargin, obj.viewLeftMargin, obj.viewDatumWidth };
+            for (int i = 0; i < x.Length; i++)
+                if (!(x[i] == y[i] || (x[i] != x[i] && y[i] != y[i])))
+                    return false;
+            return true;
+        }
+
+        /// <summary>
         /// Orders two bar intervals of the same kind by their count. obj is cast to the same case
         /// as this, so both must share a tag; mixing kinds, such as seconds against minutes, throws
         /// an InvalidCastException instead of ordering them.

@@ -78,7 +78,7 @@ namespace Trading.Chart
                 SymbolDataNode d, FSharpOption<ISeries> dSerOpt, double xInter, FSharpFunc<int, double> indToInter)
         {
             FSharpList<Tuple<CalcNode,SeriesPlotInfo,ValueSeries>> cNodeList =
-                SeqModule.ToList<Tuple<CalcNode,SeriesPlotInfo,ValueSeries>>(Utils.enumForValForX(d.css));
+                SeqModule.ToList<Tuple<CalcNode,SeriesPlotInfo,ValueSeries>>(Utils.enumForValForX(d.calcNodes));
             // Partition puts predicate-true entries (SameArea nodes) in Item1. Appending Item1
             // before Item2 therefore orders same-area nodes first.
             Tuple<FSharpList<Tuple<CalcNode,SeriesPlotInfo,ValueSeries>>,

@@ -203,6 +203,11 @@ namespace Microsoft.FSharp.Core
             {
                 this.func = func;
             }
+
+            public override b Invoke (Unit unitVar0)
+            {
+                return func.Invoke ();
+            }
         }
         
         internal partial class FuncWrapper1<a,b> : FSharpFunc<a, b>
@@ -211,6 +216,11 @@ namespace Microsoft.FSharp.Core
             internal FuncWrapper1 (Func<a, b> func)
             {
             	this.func = func;
+            }
+
+            public override b Invoke (a x)
+            {
+            	return func.Invoke (x);
             }
         }
         
@@ -221,6 +231,11 @@ namespace Microsoft.FSharp.Core
             {
             	this.func = func;
             }
+
+            public override c Invoke (a x, b y)
+            {
+            	return func.Invoke (x, y);
+            }
         }
         
         internal partial class FuncWrapper3<a,b,c,d> : OptimizedClosures.FSharpFunc<a, b, c, d>
@@ -230,6 +245,11 @@ namespace Microsoft.FSharp.Core
             {
             	this.func = func;
             }
+
+            public override d Invoke (a x, b y, c z)
+            {
+            	return func.Invoke (x, y, z);
+            }
         }
         
         internal partial class FuncWrapper4<a,b,c,d,e> : OptimizedClosures.FSharpFunc<a, b, c, d, e>
@@ -238,6 +258,11 @@ namespace Microsoft.FSharp.Core
             internal FuncWrapper4 (Func<a, b, c, d, e> func)
             {
             	this.func = func;
+            }
+
+            public override e Invoke (a x, b y, c z, d w)
+            {
+            	return func.Invoke (x, y, z, w);
             }
         }
         
@@ -253,6 +278,11 @@ namespace Microsoft.FSharp.Core
         	{
         		this.Inner = x;
         	}
+
+        	public override TResult Invoke (Unit unitVar0)
+        	{
+        		return Inner.Invoke (unitVar0);
+        	}
         }
         
         internal partial class FuncAdapter1<TArg,TResult,c> : FSharpFunc<TArg, TResult>
@@ -263,6 +293,11 @@ namespace Microsoft.FSharp.Core
         	{
         		this.Inner = x;
         	}
+
+        	public override TResult Invoke (TArg x)
+        	{
+        		return Inner.Invoke (x);
+        	}
         }
         
         internal partial class ActionAdapter1<TArg,c> : FSharpFunc<TArg, Unit>
@@ -272,6 +307,11 @@ namespace Microsoft.FSharp.Core
         	internal ActionAdapter1 (c x)
         	{
         		this.Inner = x;
+        	}
+
+        	public override Unit Invoke (TArg x)
+        	{
+        		return Inner.Invoke (x);
         	}
         }
     }
