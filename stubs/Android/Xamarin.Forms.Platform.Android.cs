@@ -1,0 +1,380 @@
+// Stand-in for Xamarin.Forms.Platform.Android (the Android half of Xamarin.Forms 5), which cannot be
+// had here: only the members that parts 001 and 005 use. Forms.Init puts a stand-in
+// Device.PlatformServices in place that reports the Android platform and runs main-thread work on the
+// main Looper; LoadApplication sets the app going. Renderers keep their element and native control;
+// nothing is drawn on a screen.
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Net.Http;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.Content;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+using AColor = Android.Graphics.Color;
+
+namespace Xamarin.Forms
+{
+	[AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+	public sealed class ExportRendererAttribute : HandlerAttribute
+	{
+		public ExportRendererAttribute(Type handler, Type target) : base(handler, target) { }
+	}
+
+	public static class Forms
+	{
+		[Obsolete("Context is obsolete as of version 2.5. Please use a local context instead.")]
+		public static Context Context { get; private set; }
+
+		public static bool IsInitialized { get; private set; }
+
+		public static void SetFlags(params string[] flags) => Device.SetFlags(flags);
+
+		public static void Init(Context activity, Bundle bundle)
+		{
+			Context = activity;
+			Looper.Prepare();
+			Device.PlatformServices = new AndroidPlatformServices(activity);
+			Device.Info = new AndroidDeviceInfo(activity);
+			Device.SetIdiom(TargetIdiom.Phone);
+			DependencyService.Register<ISystemResourcesProvider, ResourcesProvider>();
+			Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
+			IsInitialized = true;
+		}
+
+		sealed class ResourcesProvider : ISystemResourcesProvider
+		{
+			public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+		}
+
+		sealed class AndroidDeviceInfo : DeviceInfo
+		{
+			readonly Android.Content.Res.DisplayMetrics _metrics;
+
+			public AndroidDeviceInfo(Context context) { _metrics = context.Resources.DisplayMetrics; }
+
+			public override Size PixelScreenSize => new Size(_metrics.WidthPixels, _metrics.HeightPixels);
+			public override Size ScaledScreenSize => new Size(_metrics.WidthPixels / _metrics.Density, _metrics.HeightPixels / _metrics.Density);
+			public override double ScalingFactor => _metrics.Density;
+		}
+
+		sealed class AndroidTicker : Ticker
+		{
+			Timer _timer;
+
+			protected override void EnableTimer()
+			{
+				_timer = new Timer(_ => Looper.MainLooper.Post(() => SendSignals()), null, 16, 16);
+			}
+
+			protected override void DisableTimer()
+			{
+				_timer?.Dispose();
+				_timer = null;
+			}
+		}
+
+		sealed class AndroidPlatformServices : IPlatformServices
+		{
+			static readonly HttpClient Http = new HttpClient();
+			readonly Context _context;
+
+			public AndroidPlatformServices(Context context) { _context = context; }
+
+			public bool IsInvokeRequired => !Looper.MainLooper.IsCurrentThread;
+			public string RuntimePlatform => Device.Android;
+			public OSAppTheme RequestedTheme => OSAppTheme.Light;
+
+			public void BeginInvokeOnMainThread(Action action) => Looper.MainLooper.Post(action);
+
+			public Ticker CreateTicker() => new AndroidTicker();
+
+			public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+
+			public string GetHash(string input) => GetMD5Hash(input);
+
+			public string GetMD5Hash(string input)
+			{
+				using (var md5 = System.Security.Cryptography.MD5.Create())
+				{
+					return BitConverter.ToString(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(input))).Replace("-", "").ToLowerInvariant();
+				}
+			}
+
+			public Color GetNamedColor(string name) => Color.Default;
+
+			/// <summary>The sizes Android gives Forms' named font sizes.</summary>
+			public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
+			{
+				switch (size)
+				{
+					case NamedSize.Micro: return 10;
+					case NamedSize.Small: return 14;
+					case NamedSize.Medium: return 17;
+					case NamedSize.Large: return 22;
+					case NamedSize.Body: return 16;
+					case NamedSize.Caption: return 12;
+					case NamedSize.Header: return 96;
+					case NamedSize.Title: return 24;
+					case NamedSize.Subtitle: return 16;
+					default: return 14;
+				}
+			}
+
+			/// <summary>No native view measures anything here.</summary>
+			public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
+
+			public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => Http.GetStreamAsync(uri);
+
+			public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("The Android stand-in has no isolated storage.");
+
+			/// <summary>No browser is installed here.</summary>
+			public void OpenUriAction(Uri uri) { }
+
+			public void QuitApplication() => (_context as Android.App.Activity)?.Finish();
+
+			public void StartTimer(TimeSpan interval, Func<bool> callback)
+			{
+				Timer timer = null;
+				timer = new Timer(_ => Looper.MainLooper.Post(() =>
+				{
+					if (!callback()) timer.Dispose();
+				}), null, interval, interval);
+			}
+		}
+	}
+}
+
+namespace Xamarin.Forms.Platform.Android
+{
+	public class FormsAppCompatActivity : AndroidX.AppCompat.App.AppCompatActivity
+	{
+		Xamarin.Forms.Application _application;
+
+		public static int ToolbarResource { get; set; }
+		public static int TabLayoutResource { get; set; }
+
+		protected override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+		}
+
+		/// <summary>Makes the app current; its MainPage is what the activity shows.</summary>
+		protected void LoadApplication(Xamarin.Forms.Application application)
+		{
+			_application = application ?? throw new ArgumentNullException(nameof(application));
+			Xamarin.Forms.Application.Current = application;
+		}
+
+		/// <summary>The first start of the activity starts the app (Application.OnStart).</summary>
+		protected override void OnStart()
+		{
+			base.OnStart();
+			_application?.SendStart();
+		}
+	}
+
+	public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
+	{
+		public ElementChangedEventArgs(TElement oldElement, TElement newElement)
+		{
+			OldElement = oldElement;
+			NewElement = newElement;
+		}
+
+		public TElement OldElement { get; }
+		public TElement NewElement { get; }
+	}
+
+	public interface IVisualElementRenderer : IRegisterable, IDisposable
+	{
+		VisualElement Element { get; }
+		VisualElementTracker Tracker { get; }
+		ViewGroup ViewGroup { get; }
+		global::Android.Views.View View { get; }
+		void SetElement(VisualElement element);
+	}
+
+	/// <summary>Keeps the native view placed where the element's bounds put it, in pixels.</summary>
+	public class VisualElementTracker : IDisposable
+	{
+		readonly IVisualElementRenderer _renderer;
+
+		public VisualElementTracker(IVisualElementRenderer renderer) { _renderer = renderer; }
+
+		public void UpdateLayout()
+		{
+			var b = _renderer.Element.Bounds;
+			var d = _renderer.View.Context.Resources.DisplayMetrics.Density;
+			_renderer.View.Layout((int)(b.X * d), (int)(b.Y * d), (int)((b.X + b.Width) * d), (int)((b.Y + b.Height) * d));
+		}
+
+		public void Dispose() { }
+	}
+
+	public class VisualElementRenderer<TElement> : ViewGroup, IVisualElementRenderer where TElement : VisualElement
+	{
+		public VisualElementRenderer(Context context) : base(context) { }
+
+		public TElement Element { get; private set; }
+		public VisualElementTracker Tracker { get; private set; }
+		public ViewGroup ViewGroup => this;
+		public global::Android.Views.View View => this;
+		VisualElement IVisualElementRenderer.Element => Element;
+
+		void IVisualElementRenderer.SetElement(VisualElement element) => SetElement((TElement)element);
+
+		public void SetElement(TElement element)
+		{
+			var oldElement = Element;
+			if (oldElement != null) oldElement.PropertyChanged -= OnElementPropertyChanged;
+			Element = element;
+			if (element != null)
+			{
+				element.PropertyChanged += OnElementPropertyChanged;
+				if (Tracker == null) Tracker = new VisualElementTracker(this);
+			}
+			OnElementChanged(new ElementChangedEventArgs<TElement>(oldElement, element));
+		}
+
+		protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e) { }
+
+		protected virtual void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e) { }
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && Element != null) Element.PropertyChanged -= OnElementPropertyChanged;
+			base.Dispose(disposing);
+		}
+	}
+
+	public class ViewRenderer<TView, TNativeView> : VisualElementRenderer<TView>
+		where TView : Xamarin.Forms.View where TNativeView : global::Android.Views.View
+	{
+		public ViewRenderer(Context context) : base(context) { }
+
+		public TNativeView Control { get; private set; }
+
+		protected virtual TNativeView CreateNativeControl() => null;
+
+		protected void SetNativeControl(TNativeView control) { Control = control; }
+
+		/// <summary>The first element gets the native control.</summary>
+		protected override void OnElementChanged(ElementChangedEventArgs<TView> e)
+		{
+			if (e.NewElement != null && Control == null) SetNativeControl(CreateNativeControl());
+			base.OnElementChanged(e);
+		}
+	}
+
+	public class ViewRenderer : ViewRenderer<Xamarin.Forms.View, global::Android.Views.View>
+	{
+		public ViewRenderer(Context context) : base(context) { }
+	}
+
+	public class DefaultRenderer : VisualElementRenderer<Xamarin.Forms.View>
+	{
+		public DefaultRenderer(Context context) : base(context) { }
+	}
+
+	public class BoxRenderer : VisualElementRenderer<BoxView>
+	{
+		public BoxRenderer(Context context) : base(context) { }
+	}
+
+	public class FrameRenderer : VisualElementRenderer<Frame>
+	{
+		public FrameRenderer(Context context) : base(context) { }
+	}
+
+	public class LabelRenderer : ViewRenderer<Label, TextView>
+	{
+		public LabelRenderer(Context context) : base(context) { }
+
+		[Obsolete("This constructor is obsolete as of version 2.5. Please use LabelRenderer(Context) instead.")]
+		public LabelRenderer() : base(Forms.Context) { }
+
+		protected override TextView CreateNativeControl() => new TextView(Context);
+	}
+
+	public class DatePickerRenderer : ViewRenderer<DatePicker, EditText>
+	{
+		public DatePickerRenderer(Context context) : base(context) { }
+
+		protected override EditText CreateNativeControl() => new EditText(Context);
+	}
+
+	public class WebViewRenderer : ViewRenderer<Xamarin.Forms.WebView, global::Android.Webkit.WebView>
+	{
+		public WebViewRenderer(Context context) : base(context) { }
+
+		protected override global::Android.Webkit.WebView CreateNativeControl() => new global::Android.Webkit.WebView(Context);
+	}
+
+	public class SliderRenderer : ViewRenderer<Slider, SeekBar>
+	{
+		public SliderRenderer(Context context) : base(context) { }
+
+		protected override SeekBar CreateNativeControl() => new SeekBar(Context);
+	}
+
+	public class SwitchRenderer : ViewRenderer<Xamarin.Forms.Switch, global::Android.Widget.Switch>
+	{
+		public SwitchRenderer(Context context) : base(context) { }
+
+		protected override global::Android.Widget.Switch CreateNativeControl() => new global::Android.Widget.Switch(Context);
+	}
+
+	public abstract class PlatformEffect : PlatformEffect<ViewGroup, global::Android.Views.View>
+	{
+	}
+
+	public static class RendererFactory
+	{
+		/// <summary>Creates the renderer registered for the element's type (or a plain one) and binds it.</summary>
+		[Obsolete("GetRenderer is obsolete as of version 2.5. Please use Platform.CreateRendererWithContext instead.")]
+		public static IVisualElementRenderer GetRenderer(VisualElement element)
+		{
+			var renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, Forms.Context)
+				?? new DefaultRenderer(Forms.Context);
+			renderer.SetElement(element);
+			return renderer;
+		}
+	}
+
+	public static class ColorExtensions
+	{
+		public static AColor ToAndroid(this Color self) =>
+			AColor.Argb((byte)(byte.MaxValue * self.A), (byte)(byte.MaxValue * self.R), (byte)(byte.MaxValue * self.G), (byte)(byte.MaxValue * self.B));
+	}
+
+	public static class ContextExtensions
+	{
+		public static float ToPixels(this Context self, double dp) => (float)(dp * self.Resources.DisplayMetrics.Density);
+	}
+
+	public static class FormattedStringExtensions
+	{
+		/// <summary>The spans' text, one after another; styles are not kept here.</summary>
+		public static global::Android.Text.SpannableString ToAttributed(this FormattedString formattedString, Font defaultFont, Color defaultForegroundColor, TextView view)
+		{
+			var text = new System.Text.StringBuilder();
+			foreach (var span in formattedString.Spans) text.Append(span.Text);
+			return new global::Android.Text.SpannableString(text.ToString());
+		}
+	}
+}
+
+namespace FFImageLoading.Forms.Platform
+{
+	/// <summary>Stand-in for the Android part of FFImageLoading: Init registers nothing here.</summary>
+	public class CachedImageRenderer
+	{
+		public static void Init(bool? enableFastRenderer) { }
+	}
+}
