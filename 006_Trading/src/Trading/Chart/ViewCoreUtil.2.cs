@@ -4,13 +4,13 @@ namespace Trading.Chart {
   using MisaNo.UI;
   using Microsoft.FSharp.Core;
   using Microsoft.FSharp.Collections;
-  using ProcessorBase;
+  using static Trading.Chart.ProcessorBase;
   using Trading;
   using Trading.SeriesData;
   using System;
   using System.Linq;
-  using BaseTypes;
-  using DrawingItemLib;
+  using static Trading.Chart.BaseTypes;
+  using static Trading.Chart.DrawingItemLib;
 
   /// <summary>view core utility class</summary>
   public static partial class ViewCoreUtil {
@@ -220,10 +220,10 @@ namespace Trading.Chart {
         // Pre and Post are matched by tag; any other RendererPriority tag, including one added
         // later, falls into the third list rather than failing.
         switch (renPri.Tag) {
-          case RendererPriority.Tags.Pre: return Tuple.Create(
+          case RendererPriority.Tags.PreNode: return Tuple.Create(
             ListModule.Cons(nPattern, preNList),
             postNList, postAList);
-          case RendererPriority.Tags.Post: return Tuple.Create(
+          case RendererPriority.Tags.PostNode: return Tuple.Create(
             preNList,
             ListModule.Cons(nPattern, postNList), postAList);
           default: return Tuple.Create(
