@@ -67,18 +67,10 @@ namespace Android.OS
 
 		public void Post(Action action) => _queue.Add(action);
 
-		/// <summary>
-		/// Runs queued work on the calling (main) thread until nothing has come for quietPeriod or
-		/// until is met; returns whether until was met.
-		/// </summary>
-		public bool Loop(TimeSpan quietPeriod, Func<bool> until = null)
+		/// <summary>Runs queued work on the calling (main) thread until none has come for quietPeriod.</summary>
+		public void Loop(TimeSpan quietPeriod)
 		{
-			while (until == null || !until())
-			{
-				if (!_queue.TryTake(out var action, quietPeriod)) return until != null && until();
-				action();
-			}
-			return true;
+			while (_queue.TryTake(out var action, quietPeriod)) action();
 		}
 	}
 }

@@ -1,0 +1,79 @@
+// The start of the app on this machine. Android reads the app's manifest, finds the activity marked
+// MainLauncher (SplashActivity), creates it and runs its OnCreate, OnStart and OnResume on the main
+// thread, then keeps running the main thread's queue. This does the same through the Android
+// stand-in, and no more; once the main thread is idle it writes the app's first page as text.
+using System;
+using System.Linq;
+using System.Reflection;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Xamarin.Forms;
+
+static class Program
+{
+	static int Main()
+	{
+		Looper.Prepare();
+
+		var app = Assembly.Load("ElnoRex.Droid");
+		var launcherType = app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+		if (launcherType == null)
+		{
+			Console.Error.WriteLine("Stopped: ElnoRex.Droid has no MainLauncher activity in its build (SplashActivity does not compile yet).");
+			return 1;
+		}
+
+		try
+		{
+			var activity = Instrumentation.NewActivity(launcherType, new Intent(Android.App.Application.Context, launcherType));
+			Instrumentation.CallActivityOnCreate(activity, null);
+
+			var deadline = DateTime.UtcNow.AddSeconds(60);
+			do Looper.MainLooper.Loop(TimeSpan.FromSeconds(2));
+			while (Xamarin.Forms.Application.Current?.MainPage == null && DateTime.UtcNow < deadline);
+		}
+		catch (Exception ex)
+		{
+			Console.Error.WriteLine("Stopped: " + ex);
+			return 1;
+		}
+
+		var page = Xamarin.Forms.Application.Current?.MainPage;
+		if (page == null)
+		{
+			Console.Error.WriteLine("Stopped: the app set no MainPage.");
+			return 1;
+		}
+		Write(page, 0);
+		return 0;
+	}
+
+	/// <summary>Writes an element's title or text and then its children, one line each, indented.</summary>
+	static void Write(Element element, int depth)
+	{
+		var text = Describe(element);
+		if (text != null) Console.WriteLine(new string(' ', depth * 2) + text);
+		if (element is Page p)
+		{
+			foreach (var item in p.ToolbarItems) Console.WriteLine(new string(' ', depth * 2 + 2) + "[toolbar] " + item.Text);
+		}
+		foreach (var child in ((IElementController)element).LogicalChildren)
+		{
+			if (child is VisualElement v && !v.IsVisible) continue;
+			Write(child, text == null ? depth : depth + 1);
+		}
+	}
+
+	static string Describe(Element element)
+	{
+		switch (element)
+		{
+			case Page page: return $"[{page.GetType().Name}] {page.Title}".TrimEnd();
+			case Label label: return string.IsNullOrEmpty(label.Text) && label.FormattedText == null ? null : "[label] " + (label.Text ?? label.FormattedText.ToString());
+			case Button button: return "[button] " + button.Text;
+			case Entry entry: return $"[entry] {entry.Text ?? entry.Placeholder}";
+			default: return null;
+		}
+	}
+}
