@@ -5,9 +5,9 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 
 using MELSALIN.Model.Core;
-using ModelCommonUtil;
+using static MELSALIN.Model.ModelCommonUtil;
 
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 
 
 namespace MELSALIN.Model {
