@@ -3,7 +3,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using PLPrimitive = MisaNo.UI.Primitive;
-using Utils = MisaNo.Util.Utils;
+using Utils = Trading.Chart.Utils;
 
 namespace Trading
 {
@@ -21,6 +21,31 @@ namespace Trading
             internal FSharpFunc<Microsoft.FSharp.Core.Unit, PLPrimitive.RectangleF> getRect;
             internal FSharpOption<Tuple<double, double, double, double>> _lrtb;
             internal bool _reset;
+
+            // Built by the view with its loupe setter, reverse transform and area rectangle; no
+            // drag rectangle yet.
+            public LoupeXHandlerSrc(FSharpFunc<BaseTypes.LoupeType, Microsoft.FSharp.Core.Unit> setLoupe, FSharpFunc<Microsoft.FSharp.Core.Unit, BaseTypes.XYRevTransform> getRevTrans, FSharpFunc<Microsoft.FSharp.Core.Unit, PLPrimitive.RectangleF> getRect)
+            {
+                this.setLoupe = setLoupe;
+                this.getRevTrans = getRevTrans;
+                this.getRect = getRect;
+                this._lrtb = null;
+            }
+
+
+            /// <summary>
+            /// While the loupe mode is on, a press, move or release inside the area rectangle is
+            /// this handler's.
+            /// </summary>
+            PLPrimitive.MouseHandleResult PLPrimitive.IMouseHandlerSource.Match (PLPrimitive.MouseEvent me, PLPrimitive.MouseHandleContext ctx)
+            {
+                return PLPrimitive.MouseHandleUtil.ignoreNonDMU(me, FSharpFunc<Microsoft.FSharp.Core.Unit, PLPrimitive.MouseHandleResult>.FromConverter(_ => getRect.Invoke(null).Contains(new PLPrimitive.PointF(me.X, me.Y)) ? PLPrimitive.MouseHandleResult.NewMHRHandled(PLPrimitive.Cursor.CurCross) : PLPrimitive.MouseHandleResult.MHRNotHandled));
+            }
+
+
+            void PLPrimitive.IMouseHandlerSource.ClearMatchState (PLPrimitive.MouseHandleContext ctx)
+            {
+            }
 
 
             /// <summary>

@@ -3,7 +3,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using PLPrimitive = MisaNo.UI.Primitive;
-using Utils = MisaNo.Util.Utils;
+using Utils = Trading.Chart.Utils;
 
 namespace Trading
 {
@@ -32,6 +32,12 @@ namespace Trading
             [CompilationArgumentCounts(new int[]{1, 1})]                         PLPrimitive.MouseHandleResult PLPrimitive.IMouseHandlerSource.Match (PLPrimitive.MouseEvent me, PLPrimitive.MouseHandleContext ctx)
             {
                 return PLPrimitive.MouseHandleUtil.ignoreNonDMU(me, (FSharpFunc<Microsoft.FSharp.Core.Unit, PLPrimitive.MouseHandleResult>) new App.Charting.HandlerFactories.RelativeBaseHitTester<datum>(this, me));
+            }
+
+
+            // The hit test keeps no hover state, so there is nothing to clear.
+            void PLPrimitive.IMouseHandlerSource.ClearMatchState (PLPrimitive.MouseHandleContext ctx)
+            {
             }
 
 

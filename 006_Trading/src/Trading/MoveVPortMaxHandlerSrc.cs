@@ -3,7 +3,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using PLPrimitive = MisaNo.UI.Primitive;
-using Utils = MisaNo.Util.Utils;
+using Utils = Trading.Chart.Utils;
 
 namespace Trading
 {

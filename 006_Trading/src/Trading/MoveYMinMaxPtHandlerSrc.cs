@@ -4,7 +4,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using PLPrimitive = MisaNo.UI.Primitive;
-using Utils = MisaNo.Util.Utils;
+using Utils = Trading.Chart.Utils;
 
 namespace Trading
 {
@@ -25,6 +25,17 @@ namespace Trading
             [CompilationArgumentCounts(new int[]{1, 1})]                         PLPrimitive.MouseHandleResult PLPrimitive.IMouseHandlerSource.Match (PLPrimitive.MouseEvent me, PLPrimitive.MouseHandleContext ctx)
             {
                 return PLPrimitive.MouseHandleUtil.ignoreNonDMU(me, (FSharpFunc<Microsoft.FSharp.Core.Unit, PLPrimitive.MouseHandleResult>) new App.Charting.HandlerFactories.YMinMaxCursorQuery<datum>(this, me, ctx));
+            }
+
+
+            // Leaving the scale drops the hover info and redraws, like MoveVPortMaxHandlerSrc.
+            void PLPrimitive.IMouseHandlerSource.ClearMatchState (PLPrimitive.MouseHandleContext ctx)
+            {
+                if (_mOverInfo != null)
+                {
+                    _mOverInfo = null;
+                    ctx.SetNeedRender(true);
+                }
             }
 
 

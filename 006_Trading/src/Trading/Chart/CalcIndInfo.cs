@@ -1436,12 +1436,22 @@ namespace Trading.Chart
             internal UnitColorFactory48()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal partial class UnitColorFactory49 : FSharpFunc<Unit, Color>
         {
             internal UnitColorFactory49()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -1486,12 +1496,22 @@ namespace Trading.Chart
             internal UnitColorFactory53()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal partial class UnitColorFactory54 : FSharpFunc<Unit, Color>
         {
             internal UnitColorFactory54()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -1524,12 +1544,22 @@ namespace Trading.Chart
             internal UnitColorFactory57()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal partial class UnitColorFactory58 : FSharpFunc<Unit, Color>
         {
             internal UnitColorFactory58()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -1562,6 +1592,11 @@ namespace Trading.Chart
             internal UnitColorFactory61()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal class UnitColorFactory62 : FSharpFunc<Unit, Color>
@@ -1592,6 +1627,11 @@ namespace Trading.Chart
         {
             internal UnitColorFactory64()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -1624,12 +1664,22 @@ namespace Trading.Chart
             internal UnitColorFactory67()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal partial class UnitColorFactory68 : FSharpFunc<Unit, Color>
         {
             internal UnitColorFactory68()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -1638,6 +1688,11 @@ namespace Trading.Chart
             internal UnitColorFactory69()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal partial class UnitColorFactory70 : FSharpFunc<Unit, Color>
@@ -1645,12 +1700,22 @@ namespace Trading.Chart
             internal UnitColorFactory70()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal partial class UnitColorFactory71 : FSharpFunc<Unit, Color>
         {
             internal UnitColorFactory71()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -1671,12 +1736,22 @@ namespace Trading.Chart
             internal UnitColorFactory73()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal partial class UnitColorFactory74 : FSharpFunc<Unit, Color>
         {
             internal UnitColorFactory74()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -1685,12 +1760,22 @@ namespace Trading.Chart
             internal UnitColorFactory75()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal partial class UnitColorFactory76 : FSharpFunc<Unit, Color>
         {
             internal UnitColorFactory76()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -1711,12 +1796,22 @@ namespace Trading.Chart
             internal UnitColorFactory78()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal partial class UnitColorFactory79 : FSharpFunc<Unit, Color>
         {
             internal UnitColorFactory79()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -1725,12 +1820,22 @@ namespace Trading.Chart
             internal UnitColorFactory80()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal partial class UnitColorFactory81 : FSharpFunc<Unit, Color>
         {
             internal UnitColorFactory81()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -1750,6 +1855,11 @@ namespace Trading.Chart
         {
             internal UnitColorFactory83()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -1782,6 +1892,11 @@ namespace Trading.Chart
             internal UnitColorFactory86()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal class UnitColorFactory87 : FSharpFunc<Unit, Color>
@@ -1813,12 +1928,22 @@ namespace Trading.Chart
             internal UnitColorFactory89()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal partial class UnitColorFactory90 : FSharpFunc<Unit, Color>
         {
             internal UnitColorFactory90()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -1827,12 +1952,22 @@ namespace Trading.Chart
             internal UnitColorFactory91()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal partial class UnitColorFactory92 : FSharpFunc<Unit, Color>
         {
             internal UnitColorFactory92()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -1889,6 +2024,11 @@ namespace Trading.Chart
             internal UnitColorFactory97()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal class UnitColorFactory98 : FSharpFunc<Unit, Color>
@@ -1907,6 +2047,11 @@ namespace Trading.Chart
         {
             internal UnitColorFactory99()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -1975,6 +2120,11 @@ namespace Trading.Chart
             internal UnitColorFactory105()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal class UnitColorFactory106 : FSharpFunc<Unit, Color>
@@ -2006,6 +2156,11 @@ namespace Trading.Chart
             internal UnitColorFactory108()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal class UnitColorFactory109 : FSharpFunc<Unit, Color>
@@ -2024,6 +2179,11 @@ namespace Trading.Chart
         {
             internal UnitColorFactory110()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -2104,12 +2264,22 @@ namespace Trading.Chart
             internal UnitColorFactory117()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal partial class UnitColorFactory118 : FSharpFunc<Unit, Color>
         {
             internal UnitColorFactory118()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -2190,6 +2360,11 @@ namespace Trading.Chart
             internal UnitColorFactory125()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal class UnitColorFactory126 : FSharpFunc<Unit, Color>
@@ -2209,6 +2384,11 @@ namespace Trading.Chart
             internal UnitColorFactory127()
             {
             }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
+            }
         }
 
         internal class UnitColorFactory128 : FSharpFunc<Unit, Color>
@@ -2227,6 +2407,11 @@ namespace Trading.Chart
         {
             internal UnitColorFactory129()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 
@@ -2270,6 +2455,11 @@ namespace Trading.Chart
         {
             internal UnitColorFactory133()
             {
+            }
+
+            public override Color Invoke(Unit unit)
+            {
+                return new Color(0, 0, 0, 0);
             }
         }
 

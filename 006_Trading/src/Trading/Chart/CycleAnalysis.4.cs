@@ -2,7 +2,7 @@ using System.Diagnostics;
 using Microsoft.FSharp.Core;
 using MisaNo.UI.Primitive;
 using MisaNo.UI;
-using AreaInfo = Trading.BaseTypes.AreaInfo;
+using AreaInfo = Trading.Chart.BaseTypes.AreaInfo;
 
 namespace Trading.Chart
 {

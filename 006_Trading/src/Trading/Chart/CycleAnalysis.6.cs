@@ -1,7 +1,7 @@
 using Microsoft.FSharp.Core;
 using R = MisaNo.UI;
 using P = MisaNo.UI.Primitive;
-using S = BaseTypes;
+using S = Trading.Chart.BaseTypes;
 namespace Trading.Chart
 {
     public static partial class CycleAnalysis

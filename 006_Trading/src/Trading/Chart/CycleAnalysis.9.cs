@@ -8,9 +8,7 @@ using Microsoft.FSharp.Collections;
 using MisaNo.UI;
 using MisaNo.SeriesData;
 
-using PlotLib;
 
-using CycleAlgo;
 
 using Trading;
 using Trading.SeriesData;

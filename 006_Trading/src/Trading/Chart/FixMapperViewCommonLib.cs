@@ -6,7 +6,6 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 
 using static Trading.Chart.BaseTypes;
-using XTable;
 using static Trading.Chart.MapperLib;
 
 namespace Trading.Chart

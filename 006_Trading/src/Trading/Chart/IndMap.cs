@@ -1480,6 +1480,11 @@ namespace Trading.Chart
             internal DateToIntConverter()
             {
             }
+
+            public override Int32 Invoke(DateTime dt)
+            {
+                return IndMap.toDateInt(dt);
+            }
         }
     }
 }

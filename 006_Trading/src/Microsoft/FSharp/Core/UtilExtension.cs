@@ -329,6 +329,24 @@ namespace Trading.Chart
 			{
 				this.Mouse = me;
 			}
+
+			/// <summary>True when the event's point lies in the area.</summary>
+			public override bool Invoke (BaseTypes.AreaInfo aInfo)
+			{
+				return aInfo.Bounds.Contains (new PointF (Mouse.X, Mouse.Y));
+			}
+		}
+
+		/// <summary>
+		/// Claims a pan (left button down) or a wheel event that falls in one of the main and sub
+		/// areas, unless the chart shows all its data, where there is nothing to scroll.
+		/// </summary>
+		public static MouseHandleResult matchForPanWheel (bool isPan, FSharpFunc<Unit, bool> isShowAll, FSharpFunc<Unit, Microsoft.FSharp.Collections.FSharpList<BaseTypes.AreaInfo>> getMainSubAInfoList, MouseEvent me)
+		{
+			bool isItsEvent = isPan ? me.EventType == MouseEventType.Down && me.Button == MouseButtons.Left : me.EventType == MouseEventType.Wheel;
+			if (isItsEvent && !isShowAll.Invoke (null) && Microsoft.FSharp.Collections.ListModule.Exists (new MouseEventPredicate (me), getMainSubAInfoList.Invoke (null)))
+				return MouseHandleResult.NewMHRHandled (Cursor.CurDefault);
+			return MouseHandleResult.MHRNotHandled;
 		}
 	}
 }
