@@ -33,7 +33,7 @@ namespace App.Charting
                         if (option != null)
                         {
                             SymbolDataNode node = option.Value;
-                            this.@this._chValues = ((ISeries<ChDatum>) ProcessorBase.toChSeriesPair(node.seriesPair).cwu).Values;
+                            this.@this._chValues = ((ISeries<ChDatum>) ProcessorBase.toChSeriesPair(node.seriesPair).series).Values;
                             // Seeded with (+MaxValue, -MaxValue) so the first close replaces both.
                             // On an empty series the seed survives and the difference below is
                             // negative infinity.

@@ -144,7 +144,7 @@ namespace App.Charting {
                     // with no main data, or a different id, the call returns without touching the
                     // data state.
                     if (data.identifier.id == renderTargetIndex) {
-                        Series<TickDatum> ser = Trading.Chart.ProcessorBase.toTickSeriesPair(data.seriesPair).cwu;
+                        Series<TickDatum> ser = Trading.Chart.ProcessorBase.toTickSeriesPair(data.seriesPair).series;
                         Trading.Chart.Processor.ProcessType.ProcData procData = processType as Trading.Chart.Processor.ProcessType.ProcData;
                         if (procData != null) {
                             switch (procData.item.Tag) {

@@ -180,7 +180,7 @@ internal static partial class TsViewClosures {
 							ChDatum[] values=lazySer.Value._values.ToArray();
 							var times=new DateTime[values.Length];
 							for(int p=0;p<values.Length;p++) {
-								times[p]=values[p].can;
+								times[p]=values[p].datumTime;
 							}
 							// SetTimeAll replaces the node's times in one call; with an empty
 							// series it receives an empty array.
@@ -190,7 +190,7 @@ internal static partial class TsViewClosures {
 						case 2:
 							// Tag 2 reads item 0 and assumes the series has at least one value
 							// here.
-							this.@this._tsTMap.SetTime(nodeId,lazySer.Value.item(0).can);
+							this.@this._tsTMap.SetTime(nodeId,lazySer.Value.item(0).datumTime);
 							break;
 					}
 					// Any data change invalidates the cached main points, so MainDataPointsCache

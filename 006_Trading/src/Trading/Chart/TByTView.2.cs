@@ -152,7 +152,7 @@ namespace App.Charting
                 if (_mainData != null)
                 {
                     SymbolDataNode value = _mainData.Value;
-                    Series<TickDatum> series = ProcessorBase.toTickSeriesPair(value.seriesPair).cwu;
+                    Series<TickDatum> series = ProcessorBase.toTickSeriesPair(value.seriesPair).series;
                     FSharpFunc<int, FSharpFunc<TickDatum, Tuple<double, double>>> mapping = new IndexedCbaMapper();
                     return ArrayModule.MapIndexed<TickDatum, Tuple<double, double>>(mapping, series._values.ToArray());
                 }
@@ -359,7 +359,7 @@ namespace App.Charting
                 FSharpFunc<int, double> indToInter = new NodeIndToInterClosure(this.@this, d);
 
                 return new Tuple<SymbolDataNode, FSharpFunc<TickDatum, TypedValue>, Series<TickDatum>, FSharpFunc<int, double>>(d, toTypedValue,
-                    ProcessorBase.toTickSeriesPair(d.seriesPair).cwu, indToInter);
+                    ProcessorBase.toTickSeriesPair(d.seriesPair).series, indToInter);
             }
         }
 

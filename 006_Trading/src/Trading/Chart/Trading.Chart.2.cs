@@ -127,7 +127,7 @@ namespace Trading.Chart {
         // Unzip keeps only the calculation-node lists of each symbol pair, and collect
         // concatenates them in order; an empty pair list yields an empty node list.
         FSharpList<CalcNode> a = ListModule.Collect<FSharpList<CalcNode>, CalcNode>(new IdentityNodeList(), ListModule.Unzip<FSharpList<SymbolDataNode>, FSharpList<CalcNode>>(h.symbolCalcPairs).Item2);
-        Series<DateTime> b = h.datePair.cwu;
+        Series<DateTime> b = h.datePair.series;
         FSharpFunc<DateTime, double> c = param.timeToInterFn;
         // The interpolator maps a time index through this handler's date series, so positions
         // follow that handler's dates rather than any other's.
