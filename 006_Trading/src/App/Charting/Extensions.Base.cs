@@ -1,7 +1,7 @@
-using Merlyn.UI.Drawing.Core;
+using MisaNo.UI.Primitive;
 using System;
 using static Trading.Chart.BaseTypes;
-using Trading.Chart.Utils;
+using static Trading.Chart.Utils;
 
 namespace App.Charting
 {

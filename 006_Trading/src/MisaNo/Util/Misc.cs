@@ -15,6 +15,14 @@ namespace MisaNo.Util
     public static class Util
     {
         /// <summary>
+        /// An id source kept by the chart modules (areas, drawing items, settings); no caller
+        /// asks it for anything yet.
+        /// </summary>
+        public class IdGen
+        {
+        }
+
+        /// <summary>
         /// 缓存函数结果,相同参数只计算一次
         /// </summary>
         /// <param name="f"></param>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using MisaNo.Util;
 using MisaNo.SeriesData;
-using MisaNo.Xml;
 using static Trading.Chart.ProcessorBase;
 using static Trading.Chart.BaseTypes;
 
@@ -13,7 +12,7 @@ using Microsoft.FSharp.Collections;
 
 using MisaNo.UI.Primitive;
 using MisaNo.UI;
-using MisaNo.Primitive;
+using MisaNo.UI.Primitive;
 
 using App.Charting;
 

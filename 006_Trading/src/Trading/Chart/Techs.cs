@@ -6,7 +6,6 @@ namespace Trading.Chart
   using MisaNo.SeriesData;
   using Trading.SeriesData;
 
-  [CompilationMapping(SourceConstructFlags.Module)]
   public static partial class Techs
   {
     public static bool IsNaN(double v)

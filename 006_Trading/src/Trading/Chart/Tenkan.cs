@@ -1,8 +1,6 @@
 using static Trading.Chart.BaseTypes;
-using Mix;
 using Trading.SeriesData;
 using MisaNo;
-using Draw;
 using MisaNo.SeriesData;
 using MisaNo.UI;
 using MisaNo.UI.Primitive;

@@ -14,7 +14,7 @@ namespace Trading.Chart
   /// number, so two plots with equal contents are interchangeable as keys.
   /// </summary>
   [DebuggerDisplayAttribute("{__DebugDisplay(),nq}")]
-  [CompilationMapping(SourceConstructFlags.Union)]
+  [CompilationMapping(SourceConstructFlags.SumType)]
   [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
   public class TickDataPlot : IEquatable<TickDataPlot>, 
                                                      IStructuralEquatable,

@@ -3,18 +3,13 @@ using System;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 
-using Picker = DrawingItemLib.DItemFacade;
+using Picker = Trading.Chart.DrawingItemLib.DItemFacade;
 
 using static Trading.Chart.BaseTypes;
 using MisaNo;
 using MisaNo.UI;
 using IGraphics = MisaNo.UI.IGraphics;
-using DFuncF = System.Func<MisaNo.UI.TransformState, BaseTypes.INodeRenderer, double,
-        double>;
-using DrawTFuncF =
-        System.Func<MisaNo.UI.TransformState, Microsoft.FSharp.Collections.FSharpList<BaseTypes.INodeRenderer>, double>;
-using LoupeF = System.Func<BaseTypes.LoupeType>;
-using BaseTypes.Util;
+using LoupeF = System.Func<Trading.Chart.BaseTypes.LoupeType>;
 
 
 namespace Trading.Chart {

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Collections;
 using static Trading.Chart.BaseTypes;
 using MisaNo.UI.Primitive;
 using MisaNo.UI;
-using MisaNo.Util.Util;
+using static MisaNo.Util.Util;
 using Tuple = System.Tuple;
 using AreaRenderer = Microsoft.FSharp.Core.FSharpFunc<Trading.Chart.BaseTypes.AreaInfo, Microsoft.FSharp.Core.FSharpFunc<MisaNo.UI.IGraphics, Microsoft.FSharp.Core.Unit>>;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
-using PL_Merlyn.UI.Primitive;
+using MisaNo.UI.Primitive;
 using LabelFunc = Microsoft.FSharp.Core.FSharpFunc<System.DateTime, string>;
 using KeyFunc = Microsoft.FSharp.Core.FSharpFunc<System.DateTime, int>;
 using AxisResult = System.Tuple<Microsoft.FSharp.Collections.FSharpList<System.Tuple<System.DateTime, bool>>, Microsoft.FSharp.Collections.FSharpList<System.DateTime>, Microsoft.FSharp.Core.FSharpFunc<System.DateTime, string>, Microsoft.FSharp.Core.FSharpFunc<System.DateTime, string>, Microsoft.FSharp.Core.FSharpFunc<System.DateTime, string>>;

@@ -13,6 +13,25 @@ namespace Trading.Chart
 {
     public static partial class XAxisUtil
     {
+        /// <summary>
+        /// What an x axis draw gets: the sub area's transform, whether the labels are drawn (only
+        /// the lowest area shows them) and whether the grid lines below them are drawn.
+        /// </summary>
+        [CompilationMapping(SourceConstructFlags.RecordType)]
+        public sealed class DrawXPrm
+        {
+            internal FSharpFunc<AreaInfo, XYTransform> subXYTransF;
+            internal bool showLabels;
+            internal bool showGridLines;
+
+            public DrawXPrm(FSharpFunc<AreaInfo, XYTransform> subXYTransF, bool showLabels, bool showGridLines)
+            {
+                this.subXYTransF = subXYTransF;
+                this.showLabels = showLabels;
+                this.showGridLines = showGridLines;
+            }
+        }
+
         #region Util Function&Function Construct
 
         public static FSharpFunc<RectangleF, bool> notIntersectF()
