@@ -217,8 +217,8 @@ namespace Trading.Chart {
       }
     }
 
-    internal partial class LabelThunkBase<c>
-      : FSharpFunc<FSharpFunc<DT, string>, FSharpFunc<FSharpFunc<DT, string>, FSharpFunc<c, FSharpFunc<FSharpFunc<DT, string>, FSharpFunc<Unit, Tuple<FSharpList<Tuple<DT, bool>>, FSharpList<DT>, FSharpFunc<DT, string>, FSharpFunc<DT, string>, FSharpFunc<DT, string>>>>>>> where c : IEnumerable<DT> {
+    internal partial class LabelThunkBase<TDates>
+      : FSharpFunc<FSharpFunc<DT, string>, FSharpFunc<FSharpFunc<DT, string>, FSharpFunc<TDates, FSharpFunc<FSharpFunc<DT, string>, FSharpFunc<Unit, Tuple<FSharpList<Tuple<DT, bool>>, FSharpList<DT>, FSharpFunc<DT, string>, FSharpFunc<DT, string>, FSharpFunc<DT, string>>>>>>> where TDates : IEnumerable<DT> {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public FSharpFunc<FSharpFunc<DT, string>, FSharpFunc<FSharpFunc<DT, string>, FSharpFunc<IEnumerable<DT>, FSharpFunc<FSharpFunc<DT, string>, FSharpFunc<Unit, Tuple<FSharpList<Tuple<DT, bool>>, FSharpList<DT>, FSharpFunc<DT, string>, FSharpFunc<DT, string>, FSharpFunc<DT, string>>>>>>> Combiner;
 

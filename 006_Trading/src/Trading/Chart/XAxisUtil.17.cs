@@ -12,7 +12,7 @@ namespace Trading.Chart
     {
         #region Time
 
-        internal partial class MinuteAxisThunk<a> : FSharpFunc<Unit, 
+        internal partial class MinuteAxisThunk<TTimeToUI> : FSharpFunc<Unit, 
           Tuple<FSharpList<Tuple<DateTime, bool>>, 
           FSharpList<DateTime>, 
           FSharpFunc<DateTime, string>, 
@@ -32,7 +32,7 @@ namespace Trading.Chart
             // The int type argument matches toMainKey, which turns each main tick into an integer
             // key via toDateInt; the DateTime argument matches the element type of mainEnumList
             // and subEnum.
-            return XAxisUtil.toParam<int, DateTime, a>(
+            return XAxisUtil.toParam<int, DateTime, TTimeToUI>(
                 mainEnumList, toMainKey, mainFstFmt, mainFmt,
                 subEnum, subFmt,
                 timeToUI, uiIntera, style, b);

@@ -217,34 +217,34 @@ namespace Trading.Chart {
             }
         }
 
-        internal partial class AxisBuilder4<TTimeToUI, TInter, TDates> : FSharpFunc<Unit, AxisInfoThunk>
-            where TDates : IEnumerable<DateTime> {
+        internal partial class AxisBuilder4<a, b, c> : FSharpFunc<Unit, AxisInfoThunk>
+            where c : IEnumerable<DateTime> {
             /// <summary>
             /// All fields are captured at construction time and kept for the lifetime of the
             /// builder. The type is partial, so these fields are read by code outside this class
             /// body.
             /// </summary>
-            public TTimeToUI timeToUI;
-            public FSharpFunc<DateTime, TInter> timeToInter;
+            public a timeToUI;
+            public FSharpFunc<DateTime, b> timeToInter;
             /// <summary>
-            /// Curried as key function, then range, then date-to-TInter mapping, producing TDates.
+            /// Curried as key function, then range, then date-to-b mapping, producing c.
             /// Arguments must be supplied in that order.
             /// </summary>
-            public FSharpFunc<FSharpFunc<DateTime, int>, FSharpFunc<Tuple<TInter, TInter>, FSharpFunc<FSharpFunc<DateTime, TInter>, TDates>>> enumByKey;
+            public FSharpFunc<FSharpFunc<DateTime, int>, FSharpFunc<Tuple<b, b>, FSharpFunc<FSharpFunc<DateTime, b>, c>>> enumByKey;
             public ChartUIInteraction uiIntera;
             public IChartStyle style;
             /// <summary>
             /// The range bounds are used as given. This constructor does not check that the first
             /// bound comes before the second.
             /// </summary>
-            public Tuple<TInter, TInter> fromTo;
+            public Tuple<b, b> fromTo;
 
-            internal AxisBuilder4(TTimeToUI timeToUI,
-                                  FSharpFunc<DateTime, TInter> timeToInter,
-                                  FSharpFunc<FSharpFunc<DateTime, int>, FSharpFunc<Tuple<TInter, TInter>, FSharpFunc<FSharpFunc<DateTime, TInter>, TDates>>> enumByKey,
+            internal AxisBuilder4(a timeToUI,
+                                  FSharpFunc<DateTime, b> timeToInter,
+                                  FSharpFunc<FSharpFunc<DateTime, int>, FSharpFunc<Tuple<b, b>, FSharpFunc<FSharpFunc<DateTime, b>, c>>> enumByKey,
                                   ChartUIInteraction uiIntera,
                                   IChartStyle style,
-                                  Tuple<TInter, TInter> fromTo) {
+                                  Tuple<b, b> fromTo) {
                 this.timeToUI = timeToUI;
                 this.timeToInter = timeToInter;
                 this.enumByKey = enumByKey;
