@@ -4,9 +4,9 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using MELSALIN.Common;
 using MELSALIN.Model.CommonType;
-using static MELSALIN.Model.BaseDef;
-using SetU = Setting.UserSetting;
-using SetM = Setting.ISettingMgr;
+using MELSALIN.Model.BaseDef;
+using SetU = MELSALIN.Model.Setting.UserSetting;
+using SetM = MELSALIN.Model.Setting.ISettingMgr;
 using Log = MELSALIN.Common.Log;
 using CUtil = MELSALIN.Common.CommonUtil;
 
@@ -33,22 +33,12 @@ public static partial class OrderUtil {
   public static IDisposable bindOmitConfSetting(
     CUtil.Subject<bool> omitConfSub, SetM setMgr) {
     return CUtil.SubscribeWhileAlive<FSharpOption<SetU>>("oPanel:omitConfSetting"
-      , FSharpFunc<FSharpOption<SetU>, Unit>.FromConverter(uSetOpt => {
-        // Assumes the stream only emits Some; a None value throws on Value.
-        var omitConf = uSetOpt.Value.CLOrderSetting.NotOmitConfimation;
-        omitConfSub.OnNext(omitConf);
-        return null;
-      }), setMgr.UserSettingOptOb);
+      , new OmitConfUpdater(omitConfSub), setMgr.UserSettingOptOb);
   }
 
   public static IDisposable bindMrgnTTSetting(MrgnTTSetV mrgnTTSetV, SetM setMgr) {
     return CUtil.SubscribeWhileAlive<FSharpOption<SetU>>("oPanel:mrgnTTSetting"
-      , FSharpFunc<FSharpOption<SetU>, Unit>.FromConverter(uSetOpt => {
-        var mrgnTT = uSetOpt.Value.CLOrderSetting.MarginTradeType;
-        // If no selection action is attached yet, the setting update is dropped.
-        mrgnTTSetV.selMrgnTTAct?.Invoke(mrgnTT);
-        return null;
-      }), setMgr.UserSettingOptOb);
+      , new MrgnTTSetApplier(mrgnTTSetV), setMgr.UserSettingOptOb);
   }
 
   public static bool posSumFilter(Side side, FSharpOption<AccountType> accTOpt, FSharpOption<MarginTerm> mrgnTTOpt, PosSum ps) {
@@ -75,12 +65,12 @@ public static partial class OrderUtil {
     // Gen filters only by account type. Sin filters by account type and by both margin terms. Any
     // other commodity applies no filter.
     switch (com) {
-      case Commodity.Gen:
+      case Commodity.Genbutsu:
         return Tuple.Create(
           FSharpOption<a>.Some(genAccT)
           , FSharpOption<b>.None
           , FSharpOption<c>.None);
-      case Commodity.Sin:
+      case Commodity.Sinyou:
         return Tuple.Create(
           FSharpOption<a>.Some(sinyouAccT)
           , FSharpOption<b>.Some(sellMrgnTT)
@@ -95,54 +85,20 @@ public static partial class OrderUtil {
 
   public static Tuple<CUtil.Subject<Tuple<AccountType, AccountType>>, IDisposable> setMgrToAccTsSub(SetM setMgr) {
     return CUtil.SubscribeSubject<Tuple<AccountType, AccountType>>("---"
-      , ObservableModule.Map(FSharpFunc<FSharpOption<SetU>
-      , Tuple<AccountType, AccountType>>.FromConverter(uSetOptOb => {
-        // Value throws if the settings stream emits None, unlike uSetOptObToAccTsSub, which
-        // handles that case.
-        var uSetOpt = uSetOptOb.Value;
-        var hensai = uSetOpt.CLOrderSetting.AccTypeWhenHensai;
-        var deliv = uSetOpt.CLOrderSetting.AccTypeWhenDeliv;
-        return Tuple.Create(hensai, deliv);
-      }), setMgr.UserSettingOptOb));
+      , ObservableModule.Map(new AccTPairProvider(), setMgr.UserSettingOptOb));
   }
 
   public static Tuple<CUtil.Subject<Tuple<AccTSrc, Tuple<AccountType, AccountType>>>, IDisposable>
     uSetOptObToAccTsSub<a>(
     IObservable<FSharpOption<SetU>> uSetOptOb
     , FSharpOption<Tuple<AccountType, a>> hensaiPrmOpt) {
-    return CUtil.SubscribeSubject<Tuple<AccTSrc, Tuple<AccountType, AccountType>>>("", ObservableModule.Map(FSharpFunc<FSharpOption<SetU>
-      , Tuple<AccTSrc, Tuple<AccountType, AccountType>>>.FromConverter(
-      uSetOptv => {
-        // With no user setting yet, the repayment account from hensaiPrmOpt fills both slots. In
-        // that case hensaiPrmOpt must be Some or Value throws.
-        if(OptionModule.IsSome(uSetOptv)) {
-          var hensaiAccT = uSetOptv.Value.CLOrderSetting.AccTypeWhenHensai;
-          var delivAccT = uSetOptv.Value.CLOrderSetting.AccTypeWhenDeliv;
-          return Tuple.Create(AccTSrc.NewFromSetO(hensaiAccT, delivAccT), Tuple.Create(hensaiAccT, delivAccT));
-        } else {
-          var hensaiAccT = hensaiPrmOpt.Value.Item1;
-          return Tuple.Create(AccTSrc.NewFromUniF(hensaiAccT), Tuple.Create(hensaiAccT, hensaiAccT));
-        }
-      }), uSetOptOb));
+    return CUtil.SubscribeSubject<Tuple<AccTSrc, Tuple<AccountType, AccountType>>>("", ObservableModule.Map(new HensaiPrmAccTSource<a>(hensaiPrmOpt), uSetOptOb));
   }
 
   public static Tuple<CUtil.Subject<Tuple<AccountType, AccountType>>, IDisposable> accTsSubToPosAccTsSub
     (CUtil.Subject<Tuple<AccTSrc, Tuple<AccountType, AccountType>>> accTsSub) {
     return CUtil.strongObToSub(
-      ObservableModule.Map(
-        FSharpFunc<Tuple<AccTSrc, Tuple<AccountType, AccountType>>, Tuple<AccountType, AccountType>>.FromConverter(
-                top => {
-                  // Settings-sourced pairs keep their repayment and delivery accounts as they are.
-                  // Any other source duplicates the second item into both positions.
-                  switch (top.Item1.Tag) {
-                    case AccTSrc.Tags.FromSetO:
-                      return Tuple.Create(top.Item2.Item1
-                        , top.Item2.Item2);
-                    default:
-                      return Tuple.Create(top.Item2.Item2
-                        , top.Item2.Item2);
-                  }
-                }), accTsSub.AsObservable()));
+      ObservableModule.Map(new AccTSrcNormalizer(), accTsSub.AsObservable()));
   }
 
   internal static FSharpOption<PosSum> SingleOrLogPosSum(PosSumSet @this, FSharpList<PosSum> ps) {
@@ -244,128 +200,36 @@ public static partial class OrderUtil {
 
     public static CUtil.Check<a> optChk<a>
       (FSharpOption<a> vOpt, a dummyErrV, string errS) {
-      return CUtil.Check<a>.NewCheck(FSharpFunc<a, Tuple<a, bool, string>>.FromConverter(v => {
-        // The checked input v is ignored. The result depends only on vOpt as captured when the
-        // check was built.
-        if (OptionModule.IsNone(vOpt)) {
-          return Tuple.Create(dummyErrV, true, errS);
-        }
-        else {
-          a r = vOpt.Value;
-          return Tuple.Create(r, false, "ok");
-        }
-      }));
+      return CUtil.Check<a>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<a>>.FromConverter(_ => chkBySomeV(dummyErrV, vOpt, errS)));
     }
     public static CUtil.Check<decimal> priceChk(FSharpOption<decimal> nOpt, string errS) {
-      return CUtil.Check<decimal>.NewCheck(FSharpFunc<decimal, Tuple<decimal, bool, string>>.FromConverter(v => {
-        if (OptionModule.IsNone(nOpt)) {
-          return Tuple.Create(0m, true, errS);
-        }
-        else {
-          decimal r = nOpt.Value;
-          // Accepts 0.09 up to but not including 999999; 0.09 passes, 999999 fails. The flag is
-          // the error bit, so it is the negation of the range test.
-          var rg = 0.09m <= r && r < 999999m;
-          return Tuple.Create(r, rg == false, "ok");
-        }
-      }));
+      return CUtil.Check<decimal>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<decimal>>.FromConverter(_ => chkPriceBySomeV(nOpt, errS)));
     }
     public static CUtil.Check<decimal> trailChk(FSharpOption<decimal> nOpt) {
-      return CUtil.Check<decimal>.NewCheck(FSharpFunc<decimal, Tuple<decimal, bool, string>>.FromConverter(v => {
-        if (OptionModule.IsNone(nOpt)) {
-          return Tuple.Create(0m, true, MessageMainColl.CM_90102);
-        }
-        else {
-          decimal r = nOpt.Value;
-          // Same range as priceChk, but a missing value reports CM_90102 instead of a
-          // caller-supplied message.
-          var rg = 0.09m <= r && r < 999999m;
-          return Tuple.Create(r, rg == false, "ok");
-        }
-      }));
+      return CUtil.Check<decimal>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<decimal>>.FromConverter(_ => chkTrailWithSomeV(nOpt)));
     }
     public static CUtil.Check<a> optChkFatal<a>(FSharpOption<a> vOpt, string errVName) {
-      return CUtil.Check<a>.NewCheck(FSharpFunc<a, Tuple<a, bool, string>>.FromConverter(v => {
-        if (OptionModule.IsNone(vOpt)) {
-          // The null message and default value mark this failure as having no user text. Callers
-          // must not use the value when the flag is set.
-          return new Tuple<a, bool, string>(default(a), true, null);
-        } else {
-          return Tuple.Create(vOpt.Value, false, "ok");
-      }}));
+      return CUtil.Check<a>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<a>>.FromConverter(_ => chkByOptNone_Retry(vOpt, errVName)));
     }
 
     public static CUtil.Check<PosSum> posChk<a>(bool isGenbutsu
       , FSharpFunc<a, FSharpOption<PosSum>> posBySideF
       , a side
       , decimal qty) {
-      return CUtil.Check<PosSum>.NewCheck(FSharpFunc<PosSum, Tuple<PosSum, bool, string>>.FromConverter(v => {
-        var ps = posBySideF.Invoke(side);
-        // With no position on that side there is nothing to exceed, so the check passes and
-        // returns the input unchanged.
-        if(OptionModule.IsNone(ps)) {
-          return Tuple.Create(v, false, "ok");
-        } else {
-          var plusEtc = ps.Value.plusOrStayOrMinus(qty);
-          // For cash holdings, any result below 1 rejects the order. For margin, only MINUS
-          // rejects, so an order may match the position but not exceed it.
-          var r = isGenbutsu ? 
-            new Tuple<bool, string>((plusEtc < 1), "現物の場合は建玉数量を越えて発注できません。") : 
-            new Tuple<bool, string>((plusEtc == Pattern2.MINUS), "ポジションを越えて発注することはできません。");
-
-          return Tuple.Create(v, r.Item1, r.Item2);
-        }
-      }));
+      return CUtil.Check<PosSum>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<PosSum>>.FromConverter(_ => chkGSellDone(isGenbutsu, posBySideF, side, qty)));
     }
     #endregion
 
   public static CUtil.Check<AccountType> accTChk(Commodity com, CashMrgn cashM, Side side
     , bool useSetAccTOnGenSellOrSinHensai
     , SetU u, bool ordAsNISA) {
-    return CUtil.Check<AccountType>.NewCheck(FSharpFunc<AccountType, Tuple<AccountType, bool, string>>.FromConverter(v => {
-      if(com.Equals(Commodity.Gen)) {
-        // Any cash/margin value that AccTOrNot does not mark as "not" takes the settings or
-        // Tokutei path. Otherwise the account type is forced to NISA.
-        if(!AccTOrNot.IsNot(cashM)) {
-          // The configured repayment account is used only when the flag is set and the side is
-          // Sell or Hensai. Every other case falls back to Tokutei.
-          if(useSetAccTOnGenSellOrSinHensai 
-            && (Side.Sell.Equals(side) || Side.Hensai.Equals(side))) {
-            var accT = u.CLOrderSetting.AccTypeWhenHensai;
-            return Tuple.Create(accT, false, "ok");
-          } else {
-            return Tuple.Create(AccountType.Tokutei, false, "ok");
-          }
-        } else {
-          return Tuple.Create(AccountType.NISA, false, "ok");
-        }
-      } else {
-        // On non-Gen commodities, buys take NISA when requested, or otherwise the delivery account
-        // from settings. Every other side is Tokutei.
-        if(Side.IsBuy(side)){
-          var accT = ordAsNISA ? AccountType.NISA : u.CLOrderSetting.AccTypeWhenDeliv;
-          return Tuple.Create(accT, false, "ok");
-        } else{
-          return Tuple.Create(AccountType.Tokutei, false, "ok");
-        }
-      }
-    }));
+    return CUtil.Check<AccountType>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<AccountType>>.FromConverter(_ => chkOrdAccountType(com, cashM, side, useSetAccTOnGenSellOrSinHensai, u, ordAsNISA)));
   }
   public static CUtil.Check<Unit> closePosTChk(CashMrgn cashM, ClosePosT cPosT) {
-    return CUtil.Check<Unit>.NewCheck(FSharpFunc<Unit, Tuple<Unit, bool, string>>.FromConverter(v => {
-      // The closing choice is mandatory only for CloseO. For any other cash/margin type a closing
-      // choice counts as an error, with no message.
-      if(cashM.IsCloseO) {
-        return new Tuple<Unit, bool, string>(null, cPosT.IsNone, MessageMainColl.CM_90108);
-      } else {
-        // A null message here means the failure has no user-facing text.
-        return new Tuple<Unit, bool, string>(null, !cPosT.IsNone, null);
-      }
-    }));
+    return CUtil.Check<Unit>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<Unit>>.FromConverter(_ => chkClosePosT(cashM, cPosT)));
   }
   public static CUtil.Check<Unit> omitConfirmPassChk(bool omitConfirm) 
-    => CUtil.Check<Unit>.NewCheck(FSharpFunc<Unit, Tuple<Unit, bool, string>>.FromConverter(
-      v => new Tuple<Unit, bool, string>(null, omitConfirm, null)));
+    => CUtil.Check<Unit>.NewCheck(FSharpFunc<Unit, CUtil.CheckResult<Unit>>.FromConverter(_ => chkOmitConfirm(omitConfirm)));
   public static CUtil.Check<AccountType> settingValChk<a>(Commodity com
     , CashMrgn cashM
     , Side side
@@ -374,12 +238,9 @@ public static partial class OrderUtil {
     , bool useSetAccTOnGenSellOrSinHensai
     , SetU u
     , bool ordAsNISA) {
-    // Runs accTChk first, then keeps its account type. The result is marked failed whenever
-    // confirmation is not omitted, so a pass requires omitConfirm.
+    // Runs accTChk first; the confirmation check runs on its account type after it.
     return CUtil.check.Bind(accTChk(com, cashM, side, useSetAccTOnGenSellOrSinHensai, u, ordAsNISA)
-      , FSharpFunc<AccountType, CUtil.Check<AccountType>>.FromConverter(fAccT =>
-        CUtil.Check<AccountType>.NewCheck(FSharpFunc<AccountType, Tuple<AccountType, bool, string>>.FromConverter(
-          v => new Tuple<AccountType, bool, string>(fAccT, !omitConfirm, null)))));
+      , new OrderCaptures(com, cashM, omitConfirm, u));
   }
 }
 }
