@@ -477,6 +477,10 @@ namespace Trading.Chart
 		internal partial class ProcSeriesAppendDefault<a> : FSharpFunc<Unit, Unit>
 		{
 			public ProcessorBase.SeriesPair<a> @this;
+			internal ProcSeriesAppendDefault(ProcessorBase.SeriesPair<a> @this)
+			{
+				this.@this = @this;
+			}
 			public override Unit Invoke(Unit unitVar0)
 			{
 				if (this.@this.procSeries.count() > 0) {
@@ -493,6 +497,10 @@ namespace Trading.Chart
 		internal partial class ClearProcSeries<a> : FSharpFunc<Unit, Unit>
 		{
 			public ProcessorBase.SeriesPair<a> @this;
+			internal ClearProcSeries(ProcessorBase.SeriesPair<a> @this)
+			{
+				this.@this = @this;
+			}
 			public override Unit Invoke(Unit unitVar0)
 			{
 				// Resets the count to 0 and does not touch the stored elements, so the backing
@@ -509,6 +517,11 @@ namespace Trading.Chart
 		{
 			public ProcessorBase.SeriesPair<a> @this;
 			public a[] vals;
+			internal CopyAllToSeries(ProcessorBase.SeriesPair<a> @this, a[] vals)
+			{
+				this.@this = @this;
+				this.vals = vals;
+			}
 			public override Unit Invoke(Unit unitVar0)
 			{
 				MisaNo.SeriesData.Series<a> target;
@@ -522,6 +535,10 @@ namespace Trading.Chart
 		internal partial class SnapshotProcSeries<a> : FSharpFunc<Unit, FSharpFunc<Unit, Unit>>
 		{
 			public ProcessorBase.SeriesPair<a> @this;
+			internal SnapshotProcSeries(ProcessorBase.SeriesPair<a> @this)
+			{
+				this.@this = @this;
+			}
 			public override FSharpFunc<Unit, Unit> Invoke(Unit unitVar0)
 			{
 				// The snapshot is taken here, when the task list is built, not when the returned
@@ -539,6 +556,11 @@ namespace Trading.Chart
 		{
 			public ProcessorBase.SeriesPair<a> @this;
 			public a v;
+			internal SetSeriesLast(ProcessorBase.SeriesPair<a> @this, a v)
+			{
+				this.@this = @this;
+				this.v = v;
+			}
 			public override Unit Invoke(Unit unitVar0)
 			{
 				this.@this.series.setLast(this.v);
@@ -563,6 +585,10 @@ namespace Trading.Chart
 		internal partial class CopyUpdateFirst<a> : FSharpFunc<Unit, FSharpFunc<Unit, Unit>>
 		{
 			public ProcessorBase.SeriesPair<a> @this;
+			internal CopyUpdateFirst(ProcessorBase.SeriesPair<a> @this)
+			{
+				this.@this = @this;
+			}
 			public override FSharpFunc<Unit, Unit> Invoke(Unit unitVar0)
 			{
 				a v;
@@ -583,6 +609,11 @@ namespace Trading.Chart
 		{
 			public ProcessorBase.SeriesPair<a> @this;
 			public a v;
+			internal AppendToSeries(ProcessorBase.SeriesPair<a> @this, a v)
+			{
+				this.@this = @this;
+				this.v = v;
+			}
 			public override Unit Invoke(Unit unitVar0)
 			{
 				this.@this.series.append(this.v);
@@ -607,6 +638,10 @@ namespace Trading.Chart
 		internal partial class CopyAppendFirst<a> : FSharpFunc<Unit, FSharpFunc<Unit, Unit>>
 		{
 			public ProcessorBase.SeriesPair<a> @this;
+			internal CopyAppendFirst(ProcessorBase.SeriesPair<a> @this)
+			{
+				this.@this = @this;
+			}
 			public override FSharpFunc<Unit, Unit> Invoke(Unit unitVar0)
 			{
 				a v;
@@ -624,6 +659,10 @@ namespace Trading.Chart
 		internal partial class ProcSeriesCount<a> : FSharpFunc<Unit, int>
 		{
 			public ProcessorBase.SeriesPair<a> @this;
+			internal ProcSeriesCount(ProcessorBase.SeriesPair<a> @this)
+			{
+				this.@this = @this;
+			}
 			public override int Invoke(Unit unitVar0)
 			{
 				return this.@this.procSeries.count();
@@ -634,6 +673,10 @@ namespace Trading.Chart
 		internal partial class SetProcData<a> : FSharpFunc<a[], Unit>
 		{
 			public ProcessorBase.SeriesPair<a> @this;
+			internal SetProcData(ProcessorBase.SeriesPair<a> @this)
+			{
+				this.@this = @this;
+			}
 			public override Unit Invoke(a[] data)
 			{
 				MisaNo.SeriesData.Series<a> proc;
@@ -647,6 +690,10 @@ namespace Trading.Chart
 		internal partial class SetProcLast<a> : FSharpFunc<a, Unit>
 		{
 			public ProcessorBase.SeriesPair<a> @this;
+			internal SetProcLast(ProcessorBase.SeriesPair<a> @this)
+			{
+				this.@this = @this;
+			}
 			public override Unit Invoke(a datum)
 			{
 				this.@this.procSeries.setLast(datum);
@@ -658,6 +705,10 @@ namespace Trading.Chart
 		internal partial class AppendProc<a> : FSharpFunc<a, Unit>
 		{
 			public ProcessorBase.SeriesPair<a> @this;
+			internal AppendProc(ProcessorBase.SeriesPair<a> @this)
+			{
+				this.@this = @this;
+			}
 			public override Unit Invoke(a datum)
 			{
 				this.@this.procSeries.append(datum);
@@ -669,6 +720,10 @@ namespace Trading.Chart
 		internal partial class ToShrinkedProc<a> : OptimizedClosures.FSharpFunc<a, int, a[]>
 		{
 			public ProcessorBase.SeriesPair<a> @this;
+			internal ToShrinkedProc(ProcessorBase.SeriesPair<a> @this)
+			{
+				this.@this = @this;
+			}
 			public override a[] Invoke(a datum, int cnt)
 			{
 				a[] vals = this.@this.procSeries._values.ToArray();
