@@ -42,6 +42,11 @@ namespace MELSALIN.Model
             }
 
         }
+
+        void INewsRefineSaveControler.Set(IRefineSaveMgr iRefMng, string name, NewsRefineItemSetting setting)
+        {
+            iRefMng.Set<NewsRefineItemSetting>(name, setting);
+        }
     }
 
     [Serializable]

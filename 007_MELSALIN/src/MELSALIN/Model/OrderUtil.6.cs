@@ -213,6 +213,22 @@ namespace MELSALIN.Model
                 new CancelConfirmWorkflow<TOrgVM>(omitConfirm, seleC, secT, side, afterF, orgVM, vMsgF, sName, sCode, code, cmdy, msg));
         }
 
+        /// <summary>
+        /// The replace turned into a market order of type ordT.
+        /// </summary>
+        public static Replace repNari(BaseDef.OrderType ordT, Replace r)
+        {
+            return new Replace(r.ordId5, r.pass4, r.secT3, r.execM, FSharpOption<BaseDef.OrderType>.Some(ordT), null, FSharpOption<BaseDef.PriceT>.Some(BaseDef.PriceT.Nariyuki), r.qtyOpt, r.ordRoute4, r.triggerOpt);
+        }
+
+        /// <summary>
+        /// The replace turned into a limit order of type ordT at price.
+        /// </summary>
+        public static Replace repSasi(decimal price, BaseDef.OrderType ordT, Replace r)
+        {
+            return new Replace(r.ordId5, r.pass4, r.secT3, r.execM, FSharpOption<BaseDef.OrderType>.Some(ordT), FSharpOption<decimal>.Some(price), FSharpOption<BaseDef.PriceT>.Some(BaseDef.PriceT.Sasine), r.qtyOpt, r.ordRoute4, r.triggerOpt);
+        }
+
         public static FSharpAsync<bool> directRep(string ordId, Replace r, string pass, BaseDef.Commodity com, string code, OrderSrc ordSrc, FSharpFunc<ViewMessage, Unit> vMsgF)
         {
             // Rebuilds the request with the entered password and ExecM.Normal; every other field

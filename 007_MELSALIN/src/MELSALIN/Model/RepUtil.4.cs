@@ -455,6 +455,16 @@ namespace MELSALIN.Model
                 this.rInfo = rInfo;
                 this.ordT = ordT;
             } //ctor
+
+            /// <summary>
+            /// Carries the chosen order type into the replace when it differs from the current one.
+            /// </summary>
+            public override CommonUtil.Check<OrderUtil.Replace> Invoke(OrderUtil.Replace rep)
+            {
+                if (this.ordT == this.rInfo.OrderKind)
+                    return CommonUtil.check.Return<OrderUtil.Replace>(rep);
+                return CommonUtil.check.Return<OrderUtil.Replace>(new OrderUtil.Replace(rep.ordId5, rep.pass4, rep.secT3, rep.execM, FSharpOption<BaseDef.OrderType>.Some(this.ordT), rep.priceOpt, rep.priceTOpt, rep.qtyOpt, rep.ordRoute4, rep.triggerOpt));
+            }
         } //class GenPriceOrdTReplaceCheck
 
         [Serializable]

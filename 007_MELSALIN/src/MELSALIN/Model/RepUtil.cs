@@ -131,8 +131,8 @@ namespace MELSALIN.Model
         {
             vm.ptSub.Value = rInfo.PriceKind switch
             {
-                BaseDef.PriceT.成行 => FSharpChoice<Sasi, Nari>.NewChoice2Of2(Nari.Instance),
-                BaseDef.PriceT.指値 => FSharpChoice<Sasi, Nari>.NewChoice1Of2(Sasi.Instance),
+                BaseDef.PriceT.Nariyuki => FSharpChoice<Sasi, Nari>.NewChoice2Of2(Nari.Instance),
+                BaseDef.PriceT.Sasine => FSharpChoice<Sasi, Nari>.NewChoice1Of2(Sasi.Instance),
                 _ => PrintfModule.PrintFormatToStringThenFail<FSharpFunc<BaseDef.PriceT, FSharpChoice<Sasi, Nari>>, FSharpChoice<Sasi, Nari>>(
                     new PrintfFormat<FSharpFunc<BaseDef.PriceT, FSharpChoice<Sasi, Nari>>, Microsoft.FSharp.Core.Unit, string, FSharpChoice<Sasi, Nari>, BaseDef.PriceT>("unknown priceT=%A")).Invoke(rInfo.PriceKind)
             };
@@ -224,7 +224,7 @@ namespace MELSALIN.Model
                         var vm = new TriggerCondVM(prm.trgCondSubject, prm.postVMessage);
                         vm.ptSub.Value = rInfo.PriceKind switch
                         {
-                            BaseDef.PriceT.成行 => FSharpChoice<Nari, DouneTeisei>.NewChoice1Of2(Nari.Instance),
+                            BaseDef.PriceT.Nariyuki => FSharpChoice<Nari, DouneTeisei>.NewChoice1Of2(Nari.Instance),
                             _ => FSharpChoice<Nari, DouneTeisei>.NewChoice2Of2(DouneTeisei.Instance)
                         };
                         vm._trgElemSub.Value = rInfo.TriggerOrdCond.trgElem;
@@ -252,7 +252,7 @@ namespace MELSALIN.Model
                         setTrgNBox(rInfo, vm._trgNumBox);
                         vm.ptSub.Value = (rInfo.TriggerOrdCond.afterPriceT) switch
                         {
-                            BaseDef.PriceT.成行 => FSharpChoice<DouneTeisei, Nari>.NewChoice2Of2(Nari.Instance),
+                            BaseDef.PriceT.Nariyuki => FSharpChoice<DouneTeisei, Nari>.NewChoice2Of2(Nari.Instance),
                             _ => FSharpChoice<DouneTeisei, Nari>.NewChoice1Of2(DouneTeisei.Instance)
                         };
                         object vmObj = vm;
@@ -338,14 +338,14 @@ namespace MELSALIN.Model
 
         public static Check<OrderUtil.Replace> repNariSasiPrice(BaseDef.PriceT orgPT, OrderPrice orgP, BaseDef.PriceT newPT, FSharpOption<OrderPrice> pOpt, BaseDef.OrderType ordT, OrderUtil.Replace rep)
         {
-            if (orgPT == BaseDef.PriceT.成行 && newPT == BaseDef.PriceT.指値)
+            if (orgPT == BaseDef.PriceT.Nariyuki && newPT == BaseDef.PriceT.Sasine)
                 return CommonUtil.check.Bind<OrderPrice, OrderUtil.Replace>(OrderUtil.priceChk(pOpt, "指値"),
                     new LimitPriceReplaceCheck(ordT, rep));
-            if (orgPT == BaseDef.PriceT.指値)
+            if (orgPT == BaseDef.PriceT.Sasine)
             {
-                if (newPT == BaseDef.PriceT.成行)
+                if (newPT == BaseDef.PriceT.Nariyuki)
                     return CommonUtil.check.Return<OrderUtil.Replace>(OrderUtil.repNari(ordT, rep));
-                if (newPT == BaseDef.PriceT.指値 && pOpt != null && orgP != pOpt.Value)
+                if (newPT == BaseDef.PriceT.Sasine && pOpt != null && orgP != pOpt.Value)
                     return CommonUtil.check.Bind<OrderPrice, OrderUtil.Replace>(OrderUtil.priceChk(pOpt, "指値"),
                         new LimitPriceChangeCheck(ordT, rep));
             }
@@ -360,7 +360,7 @@ namespace MELSALIN.Model
 
         public static Check<OrderUtil.Replace> genPriceRep(RepPanelInfo rInfo, GenPriceRepVM vm, OrderUtil.Replace rep)
         {
-            BaseDef.PriceT priceT = vm.ptSub.Value.IsChoice2Of2 ? BaseDef.PriceT.成行 : BaseDef.PriceT.指値;
+            BaseDef.PriceT priceT = vm.ptSub.Value.IsChoice2Of2 ? BaseDef.PriceT.Nariyuki : BaseDef.PriceT.Sasine;
             FSharpOption<OrderPrice> numOpt = vm.nBox.NumOpt;
             return CommonUtil.check.Bind<OrderUtil.Replace, OrderUtil.Replace>(repNariSasiPrice(rInfo.PriceKind, rInfo.PriceValue, priceT, numOpt, rInfo.OrderKind, rep),
                 new GenPriceReplaceCheck());
