@@ -44,7 +44,7 @@ namespace AppCommon
   public class OrderPanelPrm
   {
     public Func<Commodity, OrderPanelVMPrm> ComToOPanelVMPrmF {get; set;}
-    public Func<ISJVM, View> SJVMToViewF {get; set;}
+    public Func<ISettableVM, View> SJVMToViewF {get; set;}
     public Action OtherActionF {get; set;}
   }
 

@@ -22,6 +22,15 @@ namespace AppCommon.Views {
     public event EditClosingEventHandler OnClosing;
 
     /// <summary>
+    /// Remembers each row's visibility for Cancel and wires OK and Cancel.
+    /// </summary>
+    public EditableListVM(List<EditableRowData> rows) : base(rows.ToArray()) {
+      rows.ForEach(StoreVisible);
+      OkCommand = new Command(ExecuteOk);
+      CancelCommand = new Command(ExecuteCancel);
+    }
+
+    /// <summary>
     /// Dictionary.Add throws if the same symbol is stored twice.
     /// </summary>
     private void StoreVisible(EditableRowData x) => storeCheck.Add(x.Symbol, x.VisibleSub.Value);

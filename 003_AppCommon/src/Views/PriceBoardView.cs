@@ -33,14 +33,14 @@ namespace AppCommon.Views
 	public abstract class OrderPanelPageViewBase : PageViewBase, IOnClose
     {
         #region Refer to Xamarin.Forms Element by name
-        Dictionary<Model.ISJVM, View> _sjVMToVDic = new Dictionary<Model.ISJVM, View>();
+        Dictionary<Model.ISettableVM, View> _sjVMToVDic = new Dictionary<Model.ISettableVM, View>();
         SwitchView tankaSwitchView => this.FindByName<SwitchView>("tankaSwitchView");
         SymbolInfoViewBase sInfoView => this.FindByName<SymbolInfoViewBase>("sInfoView");
         OverwrapView oWrapV => this.FindByName<OverwrapView>("oWrapV");
         Grid rootElement => this.FindByName<Grid>("rootElement");
         #endregion
 
-        public static Func<Model.ISJVM, View> SJVMToViewF { get; set; }
+        public static Func<Model.ISettableVM, View> SJVMToViewF { get; set; }
 
         IDisposable _sjDisp;
         IDisposable _titleDisp;
