@@ -203,6 +203,11 @@ namespace Microsoft.FSharp.Core
             {
                 this.func = func;
             }
+
+            public override b Invoke (Unit unitVar0)
+            {
+                return func.Invoke ();
+            }
         }
         
         internal partial class FuncWrapper1<a,b> : FSharpFunc<a, b>
@@ -211,6 +216,11 @@ namespace Microsoft.FSharp.Core
             internal FuncWrapper1 (Func<a, b> func)
             {
             	this.func = func;
+            }
+
+            public override b Invoke (a x)
+            {
+            	return func.Invoke (x);
             }
         }
         
@@ -221,6 +231,11 @@ namespace Microsoft.FSharp.Core
             {
             	this.func = func;
             }
+
+            public override c Invoke (a x, b y)
+            {
+            	return func.Invoke (x, y);
+            }
         }
         
         internal partial class FuncWrapper3<a,b,c,d> : OptimizedClosures.FSharpFunc<a, b, c, d>
@@ -230,6 +245,11 @@ namespace Microsoft.FSharp.Core
             {
             	this.func = func;
             }
+
+            public override d Invoke (a x, b y, c z)
+            {
+            	return func.Invoke (x, y, z);
+            }
         }
         
         internal partial class FuncWrapper4<a,b,c,d,e> : OptimizedClosures.FSharpFunc<a, b, c, d, e>
@@ -238,6 +258,11 @@ namespace Microsoft.FSharp.Core
             internal FuncWrapper4 (Func<a, b, c, d, e> func)
             {
             	this.func = func;
+            }
+
+            public override e Invoke (a x, b y, c z, d w)
+            {
+            	return func.Invoke (x, y, z, w);
             }
         }
         
@@ -253,6 +278,11 @@ namespace Microsoft.FSharp.Core
         	{
         		this.Inner = x;
         	}
+
+        	public override TResult Invoke (Unit unitVar0)
+        	{
+        		return Inner.Invoke (unitVar0);
+        	}
         }
         
         internal partial class FuncAdapter1<TArg,TResult,c> : FSharpFunc<TArg, TResult>
@@ -263,6 +293,11 @@ namespace Microsoft.FSharp.Core
         	{
         		this.Inner = x;
         	}
+
+        	public override TResult Invoke (TArg x)
+        	{
+        		return Inner.Invoke (x);
+        	}
         }
         
         internal partial class ActionAdapter1<TArg,c> : FSharpFunc<TArg, Unit>
@@ -272,6 +307,11 @@ namespace Microsoft.FSharp.Core
         	internal ActionAdapter1 (c x)
         	{
         		this.Inner = x;
+        	}
+
+        	public override Unit Invoke (TArg x)
+        	{
+        		return Inner.Invoke (x);
         	}
         }
     }
@@ -289,6 +329,24 @@ namespace Trading.Chart
 			{
 				this.Mouse = me;
 			}
+
+			/// <summary>True when the event's point lies in the area.</summary>
+			public override bool Invoke (BaseTypes.AreaInfo aInfo)
+			{
+				return aInfo.Bounds.Contains (new PointF (Mouse.X, Mouse.Y));
+			}
+		}
+
+		/// <summary>
+		/// Claims a pan (left button down) or a wheel event that falls in one of the main and sub
+		/// areas, unless the chart shows all its data, where there is nothing to scroll.
+		/// </summary>
+		public static MouseHandleResult matchForPanWheel (bool isPan, FSharpFunc<Unit, bool> isShowAll, FSharpFunc<Unit, Microsoft.FSharp.Collections.FSharpList<BaseTypes.AreaInfo>> getMainSubAInfoList, MouseEvent me)
+		{
+			bool isItsEvent = isPan ? me.EventType == MouseEventType.Down && me.Button == MouseButtons.Left : me.EventType == MouseEventType.Wheel;
+			if (isItsEvent && !isShowAll.Invoke (null) && Microsoft.FSharp.Collections.ListModule.Exists (new MouseEventPredicate (me), getMainSubAInfoList.Invoke (null)))
+				return MouseHandleResult.NewMHRHandled (Cursor.CurDefault);
+			return MouseHandleResult.MHRNotHandled;
 		}
 	}
 }
