@@ -1,0 +1,68 @@
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using ElnoRex.Converters;
+using ElnoRex.Tests.AppCommonTests;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xunit;
+
+namespace ElnoRex.Tests.ViewsTests {
+    public class ViewsTests {
+        static readonly System.Reflection.Assembly Asm = typeof(AnalysisValuationRatingConverter).Assembly;
+
+        static string Resource(string name) {
+            using (var s = Asm.GetManifestResourceStream(name))
+            using (var r = new StreamReader(s)) return r.ReadToEnd();
+        }
+
+        [Fact]
+        public void RatingConverterNamesRatingsIgnoringCaseAndFallsBack() {
+            var c = new AnalysisValuationRatingConverter();
+            Assert.Equal("強気", c.Convert("BUY", typeof(string), null, CultureInfo.InvariantCulture));
+            Assert.Equal("割安", c.Convert("UnderValue", typeof(string), null, CultureInfo.InvariantCulture));
+            Assert.Equal("計算対象外", c.Convert("strong", typeof(string), null, CultureInfo.InvariantCulture));
+            Assert.Equal("-", c.Convert(null, typeof(string), null, CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void RankingLoopColorCyclesByRank() {
+            var c = new RankingLoopColorConverter();
+            Assert.Equal(c.Colors[1], c.Convert("5", typeof(Color), null, CultureInfo.InvariantCulture));
+            Assert.Equal(c.Colors[0], c.Convert("x", typeof(Color), null, CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void SplashViewLoadsItsCompiledXaml() {
+            FormsTestPlatform.Init();
+            var v = new SndSplashView();
+            var img = Assert.IsType<Image>(v.Content);
+            Assert.Equal(Aspect.AspectFill, img.Aspect);
+            Assert.Equal("splash.png", ((FileImageSource)img.Source).File);
+        }
+
+        [Fact]
+        public void ColorPatternsGiveDarkAndLightTheSameKeys() {
+            // the shape ColorPatternUtil.LoadColorPatternFromXml reads: Pattern[@Key]/Color[@Key]
+            var root = XElement.Parse(Resource("ElnoRex.ColorPatterns.xml"));
+            var keys = root.Elements("Pattern").ToDictionary(p => p.Attribute("Key").Value,
+                p => p.Elements("Color").Select(c => c.Attribute("Key").Value).OrderBy(k => k).ToArray());
+            Assert.Equal(keys["Dark"], keys["Light"]);
+            Assert.Contains("NavBarTitleColor", keys["Dark"]);
+            Assert.Contains("NavBarTitleColorLight", keys["Dark"]);
+            var chart = XElement.Parse(Resource("ElnoRex.ChartColorPatterns.xml"));
+            var dark = chart.Elements("Pattern").Single(p => p.Attribute("Key").Value == "Dark");
+            Assert.Contains(dark.Element("IndKey2Colors").Elements("Color"), c => c.Attribute("Key").Value == "Ichimoku_Kumo2");
+        }
+
+        [Fact]
+        public void StartSettingsShipWithStubDataOff() {
+            var props = JObject.Parse(Resource("ElnoRex.settings.props.json"));
+            Assert.Equal("false", (string)props["UseStubData"]);
+            var inds = JArray.Parse(Resource("ElnoRex.settings.chartIndProps.json"));
+            Assert.Contains(inds, i => (string)i["IndKey"] == "Average3");
+            Assert.IsType<JArray>(JToken.Parse(Resource("ElnoRex.settings.coach.json")));
+        }
+    }
+}
