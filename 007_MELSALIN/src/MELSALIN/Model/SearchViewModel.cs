@@ -8,9 +8,9 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Collections;
 using MELSALIN.Model.Core;
 using MELSALIN.Model;
-using JsonParseUtil;
+using static MELSALIN.Model.JsonParseUtil;
 using MELSALIN.Common;
-using CommonServices;
+using static MELSALIN.Model.CommonServices;
 using Trading.Orders;
 
 namespace MELSALIN.Model

@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 
 namespace MELSALIN.Model
 {
-    using static JsonParseUtil;
+    using static MELSALIN.Model.JsonParseUtil;
 
     public static partial class SPAnalysisUtil
     {

@@ -13,7 +13,7 @@ namespace MELSALIN.Model
     [Serializable]
     [DebuggerDisplay("{__DebugDisplay(),nq}")]
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-    [CompilationMapping(SourceConstructFlags.UnionType)]
+    [CompilationMapping(SourceConstructFlags.SumType)]
     public sealed class SessionKind : IEquatable<SessionKind>, IStructuralEquatable, IComparable<SessionKind>, IComparable, IStructuralComparable
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

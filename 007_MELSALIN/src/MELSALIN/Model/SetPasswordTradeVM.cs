@@ -6,12 +6,9 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 
 using DateTime = System.DateTime;
-using static JsonRenderUtil;
-using MELSALIN.Service;
+using static MELSALIN.Model.JsonRenderUtil;
 using Newtonsoft.Json;
-using Torlavan;
-using static MessageUtil;
-using static ViewInteraction;
+using static MELSALIN.Model.ViewInteraction;
 
 using MELSALIN.Common;
 using  MELSALIN.Model.Core;

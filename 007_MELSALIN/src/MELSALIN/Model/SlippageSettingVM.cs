@@ -4,7 +4,7 @@ using Microsoft.FSharp;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 using static MELSALIN.Common.CommonUtil;
-using ModelCommonUtil;
+using static MELSALIN.Model.ModelCommonUtil;
 using MELSALIN.Model.Core;
 using Trading.Orders;
 

@@ -1,25 +1,16 @@
 using System;
 using System.Threading;
-using ModelCommonInternalUtil;
-using ModelCommonUtil;
-using CommonIF;
+using static MELSALIN.Model.ModelCommonUtil;
 using Newtonsoft.Json.Linq;
-using QuoteRepo;
-using CommonServices;
+using static MELSALIN.Model.CommonServices;
 using static MELSALIN.Common.CommonUtil;
-using CommonLoginId;
 
 using System.Windows.Input;
 using Microsoft.FSharp.Core;
-using LeftMenuOrderCtrl;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.Core;
-using TradeModel;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Collections;
-using CommloSy;
-using PubSubRepo;
-using MaterialModel;
 using Trading.Orders;
 
 

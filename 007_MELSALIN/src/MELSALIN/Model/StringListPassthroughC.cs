@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 
 namespace MELSALIN.Model
 {
-    using static JsonParseUtil;
+    using static MELSALIN.Model.JsonParseUtil;
 
     public static partial class SPAnalysisUtil
     {

@@ -936,6 +936,11 @@ namespace MELSALIN.Model
                 this.tupledArg0 = tupledArg0;
                 this.tupledArg1 = tupledArg1;
             }
+
+            public override FSharpOption<IEnumerable<SearchResult>> Invoke(SuggestSymbol s)
+            {
+                return s.Hit(tupledArg0, tupledArg1, input, allEx);
+            }
         }
 
         [Serializable]

@@ -10,11 +10,11 @@ namespace MELSALIN.Model{
   using Newtonsoft.Json.Linq;
   using Newtonsoft.Json;
   using static RestUtil;
-  using static ModelCommonUtil;
+  using static MELSALIN.Model.ModelCommonUtil;
   using MELSALIN.Common;
   using static MELSALIN.Common.CommonUtil;
-  using static CommonServices;
-  using static JsonParseUtil;
+  using static MELSALIN.Model.CommonServices;
+  using static MELSALIN.Model.JsonParseUtil;
   using Trading.Orders;
 
   using Commodity = MELSALIN.Model.BaseDef.Commodity;

@@ -8,7 +8,7 @@ using MELSALIN.Common;
 using MELSALIN.Model;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.Core;
-using CoachMark;
+using static MELSALIN.Model.CoachMark;
 
 namespace MELSALIN.Model
 {

@@ -9,7 +9,6 @@ using Newtonsoft.Json.Linq;
 using MELSALIN.Common;
 using static MELSALIN.Model.ModelCommonUtil;
 using static MELSALIN.Model.RestUtil;
-using static MELSALIN.Model.Core.TacturnStore;
 
 namespace MELSALIN.Model
 {

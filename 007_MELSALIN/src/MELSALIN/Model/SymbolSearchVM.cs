@@ -8,16 +8,12 @@ using System.Collections.ObjectModel;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 using Newtonsoft.Json;
-using JsonParseUtil;
+using static MELSALIN.Model.JsonParseUtil;
 using MELSALIN.Common;
 using MELSALIN.Model.Core;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.CommonType;
-using ModelCommonUtil;
-using WebAccessUtil;
-using CryptUtil;
-using TMUtil;
-using ZanUtil;
+using static MELSALIN.Model.ModelCommonUtil;
 using static MELSALIN.Common.CommonUtil;
 
 namespace MELSALIN.Model

@@ -5,7 +5,7 @@ namespace MELSALIN.Model
     using Newtonsoft.Json.Linq;
     using System;
     using System.Globalization;
-    using static JsonParseUtil;
+    using static MELSALIN.Model.JsonParseUtil;
 
     [CompilationMapping(SourceConstructFlags.Module)]
     public static class ThemeParseUtil

@@ -18,6 +18,17 @@ namespace MELSALIN.Model
             internal TokenToStringMapper()
             {
             }
+
+            // A null token gives ""; values are formatted with the invariant culture.
+            public override string Invoke(JToken value)
+            {
+                if (value == null)
+                {
+                    return "";
+                }
+                IFormattable formattable = value as IFormattable;
+                return formattable != null ? formattable.ToString(null, System.Globalization.CultureInfo.InvariantCulture) : value.ToString();
+            }
         }
     }
 }

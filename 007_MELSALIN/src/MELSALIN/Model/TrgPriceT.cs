@@ -14,7 +14,7 @@ namespace MELSALIN.Model
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
     [Serializable]
     [DebuggerDisplay("{__DebugDisplay(),nq}")]
-    [CompilationMapping(SourceConstructFlags.UnionType)]
+    [CompilationMapping(SourceConstructFlags.SumType)]
     public sealed class TrgPriceT : IEquatable<TrgPriceT>, IStructuralEquatable, IComparable<TrgPriceT>, IComparable, IStructuralComparable
     {
         /// <summary>

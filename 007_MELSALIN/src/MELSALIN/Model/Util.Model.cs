@@ -29,6 +29,12 @@ namespace MELSALIN.Model
       internal KeyToVmInfoMapper()
       {
       }
+
+      // The key must have been registered through VMInfoUtil.registVMInfos.
+      public override VMInfo Invoke(string key)
+      {
+        return VMInfoUtil._keyToVMInfoMap[key];
+      }
     }
   }
 }

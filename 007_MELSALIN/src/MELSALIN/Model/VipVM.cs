@@ -5,16 +5,11 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model.Core;
-using CloudUtilIF;
-using CommonServices;
-using CommloSy;
+using static MELSALIN.Model.CommonServices;
 using Newtonsoft.Json.Linq;
-using ModelCommonUtil;
-using CommonIF;
+using static MELSALIN.Model.ModelCommonUtil;
 using MELSALIN.Model.BaseDef;
-using QuoteRepo;
-using LoginUtil;
-using CommonLoginId;
+using static MELSALIN.Model.LoginUtil;
 using Trading.Orders;
 
 namespace MELSALIN.Model

@@ -8,7 +8,7 @@ using MELSALIN.Model;
 using MELSALIN.Model.Core;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
-using Storage;
+using static MELSALIN.Model.Storage;
 
 namespace MELSALIN.Model {
   [CompilationMapping(SourceConstructFlags.Module)]

@@ -6,10 +6,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Diagnostics;
 using MELSALIN.Common;
-using MELSALIN.Common.Models.MELSALINSocketMsg;
 using MELSALIN.Model;
-using MELSALIN.Model.Grid;
-using Util = MELSALIN.Common.Util;
 
 namespace Trading.Orders
 {

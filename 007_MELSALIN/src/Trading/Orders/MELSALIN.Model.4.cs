@@ -8,6 +8,7 @@ using Microsoft.FSharp.Reflection;
 using Microsoft.FSharp.Quotations;
 using MELSALIN.Common;
 using MELSALIN.Model;
+using BaseDef = MELSALIN.Model.BaseDef;
 
 namespace Trading.Orders {
   using Microsoft.FSharp.Core;

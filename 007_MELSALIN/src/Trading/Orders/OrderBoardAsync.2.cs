@@ -3,6 +3,7 @@ using MELSALIN.Model;
 using Microsoft.FSharp.Core;
 using FSharp.Control;
 using Microsoft.FSharp.Control;
+using BaseDef = MELSALIN.Model.BaseDef;
 
 namespace Trading.Orders
 {
@@ -485,6 +486,17 @@ namespace Trading.Orders
 
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public global::Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit>> binder;
+
+            internal BindStepAsync(global::Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> computation, global::Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit>> binder)
+            {
+                this.computation = computation;
+                this.binder = binder;
+            }
+
+            public override global::Microsoft.FSharp.Control.AsyncReturn Invoke(global::Microsoft.FSharp.Control.AsyncActivation<Microsoft.FSharp.Core.Unit> ctxt)
+            {
+                return global::Microsoft.FSharp.Control.AsyncPrimitives.Bind<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>(ctxt, this.computation, this.binder);
+            }
         }
     }
 }

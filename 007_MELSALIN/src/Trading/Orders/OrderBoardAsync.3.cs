@@ -1,3 +1,4 @@
+using BaseDef = MELSALIN.Model.BaseDef;
 namespace Trading.Orders
 {
     using System;

@@ -8,10 +8,8 @@ using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.CommonType;
 using static MELSALIN.Model.Items;
 using static MELSALIN.Model.OrderUtil;
-using MELSALIN.Model.RestJson;
 using static MELSALIN.Model.RestUtil;
 using Newtonsoft.Json.Linq;
-using Microsoft.FSharp.Data.UnitSystems.SI.UnitSymbols;
 using Microsoft.FSharp.Core.CompilerServices;
 using static Microsoft.FSharp.Core.ExtraTopLevelOperators;
 namespace Trading.Orders

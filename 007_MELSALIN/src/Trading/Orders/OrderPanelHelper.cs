@@ -8,6 +8,8 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using MELSALIN.Common;
 using MELSALIN.Model;
+using BaseDef = MELSALIN.Model.BaseDef;
+using CommonType = MELSALIN.Model.CommonType;
 namespace Trading.Orders
 {
   /// <summary>

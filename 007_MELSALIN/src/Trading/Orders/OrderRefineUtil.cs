@@ -10,6 +10,7 @@ using Newtonsoft.Json.Linq;
 using MELSALIN.Model;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Common;
+using BaseDef = MELSALIN.Model.BaseDef;
 
 namespace Trading.Orders
 {

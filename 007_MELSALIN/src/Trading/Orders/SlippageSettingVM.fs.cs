@@ -3,15 +3,11 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using PowerLanguage.Function;
 using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using MELSALIN.Common;
 using MELSALIN.Model;
-using MELSALIN.Model.Grid;
-using MELSALIN.Model.OverridedDef;
-using Util = MELSALIN.Common.Util;
 
 namespace Trading.Orders
 {

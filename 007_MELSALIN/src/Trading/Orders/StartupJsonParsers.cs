@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.FSharp.Core;
 using MELSALIN.Model;
+using CommonType = MELSALIN.Model.CommonType;
 
 namespace Trading.Orders
 {

@@ -3,6 +3,7 @@ using Microsoft.FSharp.Core;
 using MELSALIN.Model;
 using static MELSALIN.Model.JsonParseUtil;
 using static MELSALIN.Model.Setting;
+using BaseDef = MELSALIN.Model.BaseDef;
 
 namespace Trading.Orders {
     /// <summary>

@@ -10,11 +10,12 @@ using MELSALIN.Common;
 using MELSALIN.Model;
 
 using FSharpUnit = Microsoft.FSharp.Core.Unit;
+using BaseDef = MELSALIN.Model.BaseDef;
 
 
 namespace Trading.Orders
 {
-    using static BaseDef;
+    using MELSALIN.Model.BaseDef;
 
     internal static class SymbolCallbacks
     {

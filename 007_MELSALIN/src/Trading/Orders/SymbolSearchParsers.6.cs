@@ -10,6 +10,7 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
 using MELSALIN.Model;
+using BaseDef = MELSALIN.Model.BaseDef;
 
 namespace Trading.Orders
 {

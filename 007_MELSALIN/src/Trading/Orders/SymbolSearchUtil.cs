@@ -10,6 +10,8 @@ using MELSALIN.Common;
 using MELSALIN.Model;
 using MELSALIN.Model.Core;
 using ValidateArgs = System.Tuple<bool, Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>>;
+using BaseDef = MELSALIN.Model.BaseDef;
+using CommonType = MELSALIN.Model.CommonType;
 
 namespace Trading.Orders
 {

@@ -1,6 +1,7 @@
 using System;
 using Microsoft.FSharp.Core;
 using MELSALIN.Model;
+using BaseDef = MELSALIN.Model.BaseDef;
 
 namespace Trading.Orders
 {

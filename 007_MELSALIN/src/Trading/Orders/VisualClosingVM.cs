@@ -4,6 +4,7 @@ using System.Diagnostics;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using MELSALIN.Model;
+using BaseDef = MELSALIN.Model.BaseDef;
 
 namespace Trading.Orders
 {

@@ -63,11 +63,6 @@ namespace MELSALIN.Model
     using Microsoft.FSharp.Collections;
     using Microsoft.FSharp.Control;
     using Newtonsoft.Json.Linq;
-    using PLCRecive;
-    using PLCSendOrder;
-    using RawPrice;
-    using RawPriceBoard;
-    using RawReqReply;
     using System;
     using System.Collections;
     using System.Collections.Concurrent;
@@ -78,8 +73,6 @@ namespace MELSALIN.Model
     using System.Net.Http.Headers;
     using System.Runtime.CompilerServices;
     using System.Text.RegularExpressions;
-    using MELSALIN.Model.Klines;
-    using MELSALIN.Model.Orders;
 
     /// <summary>
     /// A set of KV converter registration utils.
