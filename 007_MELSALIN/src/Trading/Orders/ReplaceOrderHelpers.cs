@@ -15,7 +15,7 @@ using static MELSALIN.Model.JsonParseUtil;
 using static MELSALIN.Model.ModelCommonUtil;
 using static MELSALIN.Model.OrderUtil;
 using static MELSALIN.Model.RepUtil;
-using static MELSALIN.Model.SettingUtil;
+using static MELSALIN.Model.Setting;
 
 namespace Trading.Orders
 {
