@@ -33,14 +33,9 @@ using TypeReg = MELSALIN.Model.Common.TypeRegister;
 
 namespace ElnoRex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AccountAssetSummaryPageView : PageViewBase
     {
         #region Constructor
-        public AccountAssetSummaryPageView()
-        {
-            this.InitializeComponent();
-        }
         #endregion Constructor
 
         #region Item template

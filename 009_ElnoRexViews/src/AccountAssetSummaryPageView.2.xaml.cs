@@ -7,17 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AccountAssetSummaryPageView : AppCommon.Views.PageViewBase
 	{
-		/// <summary>
-		/// Everything is built here, so a missing resource key throws from the constructor.
-		/// </summary>
-		public AccountAssetSummaryPageView ()
-		{
-			InitializeComponent ();
-
-		}
 
 		/// <summary>
 		/// Builds the page in code. Converters, templates and the button style are added to

@@ -8,7 +8,6 @@ using AppCommon.Controls;
 
 namespace ElnoRex.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AccountAssetSummaryPageView : PageViewBase
 	{
 		private enum AASTParam

@@ -17,10 +17,6 @@ namespace ElnoRex.Views
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AccountPLDetailPageView : AccountPLDetailPageViewBase
 	{
-		public AccountPLDetailPageView()
-		{
-			InitializeComponent ();
-		}
 
 		private void InitializeComponent()
 		{

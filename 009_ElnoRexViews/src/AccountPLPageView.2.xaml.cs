@@ -10,10 +10,6 @@ namespace ElnoRex.Views
 {
     public partial class AccountPLPageView : AppCommon.Views.AccountPLPageViewBase
     {
-        public AccountPLPageView()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Reads the application-wide dictionary, so "MLabel" and "NumFontName" must exist there or

@@ -7,10 +7,6 @@ namespace ElnoRex.Views
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AccountPLPageView : AppCommon.Views.AccountPLPageViewBase
 	{
-		public AccountPLPageView ()
-		{
-			InitializeComponent ();
-		}
 
 		private object FindStaticResource (string key)
 		{

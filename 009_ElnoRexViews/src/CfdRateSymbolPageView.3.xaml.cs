@@ -9,7 +9,6 @@ namespace ElnoRex.Views
 	using dVal = MELSALIN.Model.DelaySwitchInfo;
 	using static MELSALIN.Model.GlobalDef;
 
-	[XamlFilePath("Views/CfdRateSymbolPageView.xaml")]
 	public partial class CfdRateSymbolPageView : AppCommon.Views.PageViewBase
 	{
 		/// <summary>

@@ -13,11 +13,5 @@ using AppCommon.Views;
 namespace ElnoRex.Views {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class CirclePositionListView : PageViewBase {
-		public CirclePositionListView ()
-		{
-			// Loads the XAML layout; the _showcase and _scaleChackGrid fields stay null until this
-			// call returns.
-			InitializeComponent ();
-		}
 	}
 }

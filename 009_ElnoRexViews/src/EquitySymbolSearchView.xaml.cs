@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using MELSALIN.Model;
 
 using AppCommon.Views;

@@ -17,10 +17,6 @@ namespace ElnoRex.Views
 {
 	public partial class ForexPageView : ForexPageViewBase
 	{
-		public ForexPageView()
-		{
-			InitializeComponent();
-		}
 
 		private void InitializeComponent()
 		{

@@ -13,7 +13,6 @@ using AppCommon.Common;
 
 namespace ElnoRex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomeKantanView : PageViewBase, ICompositeView
     {
         /// <summary>

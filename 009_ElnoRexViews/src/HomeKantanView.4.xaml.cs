@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 using AppCommon.Controls;
 
 namespace ElnoRex.Views {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomeKantanView : PageViewBase, ICompositeView {
 
         // Template for one row of the totals list: title, formatted value, unit and a separator line.

@@ -20,7 +20,6 @@ using TradingChartWrap;
 
 namespace ElnoRex.Views
 {
-	[Xamarin.Forms.Xaml.XamlCompilation (Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 	public partial class HomeKantanView : AppCommon.Views.PageViewBase, AppCommon.Views.ICompositeView
 	{
 

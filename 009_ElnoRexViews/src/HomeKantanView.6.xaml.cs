@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomeKantanView : PageViewBase, ICompositeView
     {
         private object LoadRankingTemplate()

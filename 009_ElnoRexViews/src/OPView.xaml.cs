@@ -6,10 +6,6 @@ namespace ElnoRex.Views
 {
     public partial class OPView : AppCommon.Views.OPViewBase
     {
-        public OPView()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// The bool passed to OnTapped marks the side: false for the call, true for the put, so

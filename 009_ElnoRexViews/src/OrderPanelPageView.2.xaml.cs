@@ -20,10 +20,6 @@ namespace ElnoRex.Views
         private AppCommon.Views.SwitchView tankaSwitchView;
         private AppCommon.Controls.OverwrapView oWrapV;
 
-        public OrderPanelPageView()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the whole page in code. Resources are added before the styles that read them,

@@ -2,7 +2,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Reactive.Threading.Tasks;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using AppCommon.Model;
@@ -16,7 +16,6 @@ using System;
 namespace ElnoRex.Views
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	[XamlFilePath("Views/QuadChartView.xaml")]
 	public partial class QuadChartView : ContentView
 	{
 		/// <summary>

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Views
 {
-    [XamlFilePath ("Views/Ranking/RankingCellCurPriceView.xaml")]
     public partial class RankingCellCurPriceView : ContentView
     {
         public RankingCellCurPriceView ()

@@ -9,7 +9,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using MELSALIN.Model;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 using AppCommon.Views;
 using AppCommon.ViewModels;
 using MELSALIN.Common;

@@ -15,14 +15,6 @@ namespace ElnoRex.Views
 {
 	public partial class SLTOUListPageView : SLTOUListPageViewBase
 	{
-		/// <summary>
-		/// Builds the whole view in code; InitializeComponent here is a local method, so the layout
-		/// and bindings all come from the method below.
-		/// </summary>
-		public SLTOUListPageView()
-		{
-			InitializeComponent();
-		}
 
 		private static object FindAppResource( string key )
 		{

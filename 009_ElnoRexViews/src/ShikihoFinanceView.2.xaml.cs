@@ -4,11 +4,7 @@ using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Views {
 	/** 業績 */
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ShikihoFinanceView : ContentView {
-		public ShikihoFinanceView() {
-			InitializeComponent();
-		}
 
 		/// <summary>
 		/// Page resources are checked before application resources; returns null when the key is

@@ -3,7 +3,6 @@ namespace ElnoRex.Views
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ShikihoFinanceView : ContentView 
 	{
         private DataTemplate CreateFinanceRowTemplate()

@@ -10,7 +10,6 @@ using FFImageLoading.Forms;
 
 namespace ElnoRex.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SimpleSymbolDetailView : ContentView
 	{
 		#region Bindable prop

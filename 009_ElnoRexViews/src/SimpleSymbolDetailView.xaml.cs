@@ -6,10 +6,6 @@ namespace ElnoRex.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SimpleSymbolDetailView : ContentView
     {
-        public SimpleSymbolDetailView()
-        {
-            InitializeComponent();
-        }
 
 		protected override void OnBindingContextChanged() {
 			base.OnBindingContextChanged();

@@ -14,7 +14,6 @@ using ElnoRex.Views.SymbolInfo;
 
 namespace ElnoRex.Views
 {
-    [XamlFilePath("Views/SymbolInfoView.xaml")]
     public partial class SymbolInfoView : AppCommon.Views.SymbolInfoViewBase, IDisposable
     {
         protected override TemplatedView View

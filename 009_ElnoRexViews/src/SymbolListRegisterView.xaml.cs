@@ -6,7 +6,6 @@ using System.Reactive.Linq;
 
 namespace ElnoRex.Views
 {
-    [XamlFilePath("Views/SymbolList/SymbolListRegisterView.xaml")]
     public partial class SymbolListRegisterView : AppCommon.Views.SymbolListRegisterViewBase
     {
         /// <summary>

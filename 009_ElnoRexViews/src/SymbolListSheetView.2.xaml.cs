@@ -7,7 +7,6 @@ using AppCommon.Converters;
 
 namespace ElnoRex.Views
 {
-    [XamlFilePath("Views/SymbolList/SymbolListSheetView.xaml")]
     public partial class SymbolListSheetView : AppCommon.Views.SymbolListSheetViewBase
     {
         /// <summary>

@@ -9,7 +9,6 @@ using FFImageLoading;
 
 namespace ElnoRex.Views
 {
-    [XamlFilePath("Views/SymbolRefineSearchPageView.xaml")]
     public partial class SymbolRefineSearchPageView : AppCommon.Views.SymbolRefineSearchPageViewBase
     {
         public SymbolRefineSearchPageView ()

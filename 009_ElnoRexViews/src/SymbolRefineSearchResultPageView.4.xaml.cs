@@ -7,7 +7,6 @@ namespace ElnoRex.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SymbolRefineSearchResultPageView : AppCommon.Views.SymbolRefineSearchResultPageViewBase
     {
-        public SymbolRefineSearchResultPageView() { }
 
         /// <summary>
         /// Looks in the page's own resources first and falls back to the application resources. A

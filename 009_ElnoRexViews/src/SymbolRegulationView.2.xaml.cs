@@ -2,7 +2,6 @@ namespace ElnoRex.Views {
     using Xamarin.Forms.Xaml;
     
     
-    [XamlFilePathAttribute("Views/SymbolRegulationView.xaml")]
     public partial class SymbolRegulationView : AppCommon.Views.SymbolRegulationViewBase {
         
         /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace ElnoRex.Views
 {
-    [XamlFilePath("Views/SymbolRegulationView.xaml")]
     public partial class SymbolRegulationView : AppCommon.Views.SymbolRegulationViewBase
     {
         private sealed partial class RegulationItemTemplate

@@ -8,13 +8,8 @@ using AppCommon.Views;
 
 namespace ElnoRex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SymbolRegulationView : SymbolRegulationViewBase
     {
-        public SymbolRegulationView()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Resources is assigned first so that the style lookups below can read this page's

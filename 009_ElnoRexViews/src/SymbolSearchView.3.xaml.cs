@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SymbolSearchView : AppCommon.Views.PageViewBase
     {
         /// <summary>

@@ -17,9 +17,5 @@ namespace ElnoRex.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TradeHistoryPageView : TradeHistoryPageViewBase
     {
-        public TradeHistoryPageView()
-        {
-            InitializeComponent();
-        }
     }
 }

@@ -20,7 +20,6 @@ using MELSALIN.Common.Util;
 
 namespace ElnoRex.Views
 {
-	[XamlFilePath("Views/TradeHistoryPageView.xaml")]
 	public partial class TradeHistoryPageView : TradeHistoryPageViewBase
 	{
 		Entry _input;

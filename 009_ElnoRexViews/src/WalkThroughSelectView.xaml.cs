@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 namespace ElnoRex.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views/WalkThrough/WalkThroughSelectView.xaml")]
     public partial class WalkThroughSelectView : WalkThroughViewBase
     {
         /// <summary>

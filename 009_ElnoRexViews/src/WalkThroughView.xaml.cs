@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 namespace ElnoRex.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views/WalkThrough/WalkThroughView.xaml")]
     public partial class WalkThroughView : WalkThroughViewBase
     {
         /// <summary>

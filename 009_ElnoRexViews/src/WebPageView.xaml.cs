@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Views
 {
-    [XamlFilePath("Views/WebPageView.xaml")]
     public partial class WebPageView : PageViewBase
     {
         IDisposable _titleDisp;

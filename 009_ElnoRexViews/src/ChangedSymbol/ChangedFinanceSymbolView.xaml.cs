@@ -4,7 +4,6 @@ namespace ElnoRex.Views.ChangedSymbol {
     using Xamarin.Forms.Xaml;
     
     
-    [XamlFilePath("Views/ChangedSymbol/ChangedFinanceSymbolView.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChangedFinanceSymbolView : ContentView {
         

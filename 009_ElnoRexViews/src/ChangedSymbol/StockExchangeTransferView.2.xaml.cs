@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Views.ChangedSymbol
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StockExchangeTransferView : ContentView
     {
         /// <summary>

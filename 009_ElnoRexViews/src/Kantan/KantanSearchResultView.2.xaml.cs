@@ -3,7 +3,7 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using AppCommon.Views;
 using AppCommon.Models;
-using AppCommon.Constants;
+using static AppCommon.Constants;
 using AppCommon.Controls;
 using AppCommon.Converters;
 using AppCommon;
@@ -13,7 +13,6 @@ using ElnoRex.ViewModels;
 
 namespace ElnoRex.Views.Kantan
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class KantanSearchResultView : PageViewBase
 	{
 		private Entry _input;
@@ -23,10 +22,6 @@ namespace ElnoRex.Views.Kantan
 		private Label _defaultLabel;
 		private NothingDataView _nothingView;
 
-		public KantanSearchResultView ()
-		{
-			InitializeComponent();
-		}
 
         protected override void OnBindingContextChanged()
         {

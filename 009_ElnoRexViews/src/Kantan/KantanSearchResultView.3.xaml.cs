@@ -9,11 +9,7 @@ using Xamarin.Forms.Xaml;
 using TO = MELSALIN.Model;
 
 namespace ElnoRex.Views.Kantan {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class KantanSearchResultView : PageViewBase {
-        public KantanSearchResultView() {
-            InitializeComponent();
-        }
 
         private ControlTemplate CreateIconButtonTemplate() {
             return new ControlTemplate(() => {

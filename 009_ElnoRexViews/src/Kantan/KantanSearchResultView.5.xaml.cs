@@ -14,7 +14,6 @@ using Xamarin.Forms.Xaml;
 using static AppCommon.Views.StatefulViewBase;
 
 namespace ElnoRex.Views.Kantan {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class KantanSearchResultView : PageViewBase {
 		private object LoadResultCell() {
 			var cell = new ViewCell();

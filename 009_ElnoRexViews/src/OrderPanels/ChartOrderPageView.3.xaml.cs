@@ -6,17 +6,12 @@ using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Views.OrderPanels
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChartOrderPageView : ChartOrderPageViewBase, IDisposable
     {
         #region  [ Field ]
         #endregion
 
         #region [ constructor ] 
-        public ChartOrderPageView()
-        {
-            this.InitializeComponent();
-        }
         #endregion
 
         #region [ Method ] 

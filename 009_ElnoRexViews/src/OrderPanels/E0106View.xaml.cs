@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Views.OrderPanels
 {
-    [XamlFilePath("Views/OrderPanels/E0106View.xaml")]
     public partial class E0106View : ContentView
     {
         /// <summary>

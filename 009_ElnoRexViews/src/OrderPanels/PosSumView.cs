@@ -8,7 +8,6 @@ using Utility;
 
 namespace ElnoRex.Views.OrderPanels
 {	
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PosSumView : ContentView
 	{
 		/// <summary>

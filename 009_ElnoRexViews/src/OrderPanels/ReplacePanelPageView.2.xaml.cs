@@ -4,9 +4,5 @@ using Xamarin.Forms.Xaml;
 namespace ElnoRex.Views.OrderPanels {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ReplacePanelPageView : AppCommon.Views.OrderPanels.ReplacePanelPageViewBase {
-        public ReplacePanelPageView() {
-            // Builds the XAML tree; named elements like sjSwitchView stay null until then.
-            InitializeComponent();
-        }
     }
 }

@@ -3,7 +3,6 @@ using AppCommon.Util;
 using AppCommon.Views;
 namespace ElnoRex.Views.OrderPanels
 {
-    [Xamarin.Forms.Xaml.XamlFilePath("Views/OrderPanels/ReplacePanelPageView.xaml")]
     public partial class ReplacePanelPageView : AppCommon.Views.OrderPanels.ReplacePanelPageViewBase
     {
         protected override SymbolInfoViewBase SInfoView => this.sInfoView;

@@ -2,7 +2,7 @@ using System.Net.Mime;
 using System.Reactive.Linq;
 using System.Reflection.Emit;
 using AppCommon;
-using AppCommon.Constants;
+using static AppCommon.Constants;
 using MELSALIN.Common;
 using AppCommon.Controls;
 using AppCommon.Models;

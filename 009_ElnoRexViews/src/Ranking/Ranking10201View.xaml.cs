@@ -11,10 +11,6 @@ namespace ElnoRex.Views.Ranking
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Ranking10201View : RankingViewBase
     {
-        public Ranking10201View()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the page in code; recycled rows must take all display state from their bound

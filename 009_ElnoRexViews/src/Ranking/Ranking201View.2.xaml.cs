@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Views.Ranking
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Ranking201View : RankingViewBase
 	{
 		/// <summary>

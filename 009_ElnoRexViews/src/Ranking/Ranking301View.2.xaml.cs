@@ -13,16 +13,8 @@ using AppCommon.Controls;
 
 namespace ElnoRex.Views.Ranking
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Ranking301View : RankingViewBase
 	{
-		/// <summary>
-		/// コンストラクタ
-		/// </summary>
-		public Ranking301View()
-		{
-			InitializeComponent();
-		}
 
 		/// <summary>
 		/// Defaults to false, so details stay hidden until the flag is switched on.

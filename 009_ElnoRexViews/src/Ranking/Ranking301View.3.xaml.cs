@@ -16,16 +16,7 @@ using static Merlyn.Views.ViewHelper;
 
 namespace ElnoRex.Views.Ranking
 {
-  [XamlCompilation(XamlCompilationOptions.Compile)]
   public partial class Ranking301View : RankingViewBase
   {
-    /// <summary>
-    /// Built entirely by the XAML-compiled InitializeComponent; rows and styling come from markup,
-    /// so the constructor adds nothing beyond it.
-    /// </summary>
-    public Ranking301View()
-    {
-      InitializeComponent();
-    }
   }
 }

@@ -9,7 +9,6 @@ using AppCommon.Views.Ranking;
 
 namespace ElnoRex.Views.Ranking
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Ranking501View : RankingViewBase
     {
         /// <summary>ランキング行のデータテンプレート作成</summary>

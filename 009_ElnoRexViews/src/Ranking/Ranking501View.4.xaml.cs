@@ -8,7 +8,6 @@ namespace ElnoRex.Views.Ranking
 	/// <summary>
 	/// ランキング501;
 	/// </summary>
-	[XamlCompilation( XamlCompilationOptions.Compile )]
 	public partial class Ranking501View : RankingViewBase
 	{
 		protected override DataTemplate LoadDataTemplate()

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Views.Ranking{
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Ranking601View : RankingViewBase{
 		/// <summary>
 		/// Resolves a resource the way a XAML StaticResource lookup would: nearest ancestor's

@@ -14,7 +14,6 @@ namespace ElnoRex.Views.Ranking
     /// <summary>
     /// Ranking701View.xaml の相互作用ロジック
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Ranking701View : RankingViewBase
     {
         /// <summary>

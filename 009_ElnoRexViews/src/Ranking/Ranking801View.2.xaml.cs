@@ -8,14 +8,9 @@ using ElnoRex;
 
 namespace ElnoRex.Views.Ranking
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Ranking801View : RankingViewBase
 	{
 
-		public Ranking801View()
-		{
-			InitializeComponent();
-		}
 
 		private DataTemplate CreateRankingItemTemplate()
 		{

@@ -8,7 +8,6 @@ using AppCommon.Views.Ranking;
 
 namespace ElnoRex.Views.Ranking
 {
-	[XamlFilePath("Views/Ranking/RankingViewB.xaml")]
 	public partial class RankingViewB : RankingViewBBase
 	{
 		public RankingViewB ()

@@ -4,7 +4,6 @@ namespace ElnoRex.Views.SymbolInfo {
     using AppCommon.Controls;
     
     
-    [Xamarin.Forms.Xaml.XamlFilePathAttribute("Views/SymbolInfo/SILEView.xaml")]
     [Xamarin.Forms.Xaml.XamlCompilationAttribute(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class SILEView : ContentView {
         /// <summary>
