@@ -8,6 +8,7 @@ using MisaNo.UI.Primitive;
 using static Trading.Chart.ProcessorBase;
 using static Trading.Chart.BaseTypes;
 using App.Charting;
+using ChartGlobals = App.Charting;
 
 namespace Trading.Chart
 {

@@ -122,7 +122,7 @@ namespace Trading.Chart
         internal DashStyle lineType;
         internal Color lineColor;
         internal FSharpFunc<Unit, Font> fontF;
-        internal Util.Id dItemId;
+        internal MisaNo.Util.Util.Id dItemId;
         internal BaseTypes.AbsolutePoint _pt1;
         internal BaseTypes.AbsolutePoint _pt2;
         internal Color _lineColor;
@@ -308,7 +308,7 @@ namespace Trading.Chart
         internal DashStyle lineType;
         internal Color lineColor;
         internal FSharpFunc<Unit, Font> fontF;
-        internal Util.Id dItemId;
+        internal MisaNo.Util.Util.Id dItemId;
         internal BaseTypes.AbsolutePoint _pt1;
         internal BaseTypes.AbsolutePoint _pt2;
         internal Color _lineColor;
@@ -406,9 +406,9 @@ namespace Trading.Chart
         BaseTypes.IDrawingItem BaseTypes.IDrawingItem.Clone() {
                 // The clone takes the current counter value as its id and advances the counter, so
                 // it gets a different id from the source. The points and style are copied over.
-                int freshId = Util.CurrentId;
-                Util.CurrentId = Util.CurrentId + 1;
-                return new DrawingItemLib.FiboFan(new Util.Id(freshId), this._pt1, this._pt2, this._lineType, this._lineColor, this._width, this.fontF, this._view);
+                int freshId = MisaNo.Util.Util.CurrentId;
+                MisaNo.Util.Util.CurrentId = MisaNo.Util.Util.CurrentId + 1;
+                return new DrawingItemLib.FiboFan(new MisaNo.Util.Util.Id(freshId), this._pt1, this._pt2, this._lineType, this._lineColor, this._width, this.fontF, this._view);
         }
         BaseTypes.IDrawingItem BaseTypes.IDrawingItem.ShrinkIndex(int shCnt) {
                 // Only the point indices are shifted by shCnt. The id stays the same, so the
@@ -416,7 +416,7 @@ namespace Trading.Chart
                 return new DrawingItemLib.FiboFan(this.dItemId, DrawingItemLib.shrinkIndex(shCnt, this._pt1), DrawingItemLib.shrinkIndex(shCnt, this._pt2), this._lineType, this._lineColor, this._width, this.fontF, this._view);
         }
         
-        Util.Id BaseTypes.IDrawingItem.Id {
+        MisaNo.Util.Util.Id BaseTypes.IDrawingItem.Id {
                 get {
                     return this.dItemId;
                 }

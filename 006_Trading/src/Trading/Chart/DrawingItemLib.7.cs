@@ -136,7 +136,7 @@ namespace Trading.Chart
             internal DashStyle lineType;
             internal Color lineColor;
             internal FSharpFunc<Unit, Font> fontF;
-            internal Util.Id dItemId;
+            internal MisaNo.Util.Util.Id dItemId;
             internal AbsolutePoint _pt1;
             internal AbsolutePoint _pt2;
             internal Color _lineColor;
@@ -340,7 +340,7 @@ namespace Trading.Chart
             internal double[] lines;
             internal DashStyle lineType;
             internal Color lineColor;
-            internal Util.Id dItemId;
+            internal MisaNo.Util.Util.Id dItemId;
             internal AbsolutePoint _pt1;
             internal AbsolutePoint _pt2;
             internal Color _lineColor;

@@ -1,6 +1,6 @@
 using System;
 using Microsoft.FSharp.Core;
-using Microsoft.FSharp.Core.OptimizedClosures;
+using static Microsoft.FSharp.Core.OptimizedClosures;
 using Microsoft.FSharp.Collections;
 using MisaNo.UI.Primitive;
 using MisaNo.UI;
@@ -35,9 +35,9 @@ namespace Trading.Chart
             public AbXYTransform xyTrans;
             public AbXYRevTransform revTrans;
             public AbsolutePoint revp;
-            public Util.Id newId;
+            public MisaNo.Util.Util.Id newId;
 
-            internal GannFanFactory(DashStyle lType, Color col, double width, double[] lines, bool[] sticks, IView view, AbXYTransform xyTrans, AbXYRevTransform revTrans, AbsolutePoint revp, Util.Id newId)
+            internal GannFanFactory(DashStyle lType, Color col, double width, double[] lines, bool[] sticks, IView view, AbXYTransform xyTrans, AbXYRevTransform revTrans, AbsolutePoint revp, MisaNo.Util.Util.Id newId)
             {
                 this.lType = lType;
                 this.col = col;
@@ -94,9 +94,9 @@ namespace Trading.Chart
             public AbXYTransform xyTrans;
             public AbXYRevTransform revTrans;
             public AbsolutePoint revp;
-            public Util.Id newId;
+            public MisaNo.Util.Util.Id newId;
 
-            internal GannGridFactory(DashStyle lType, Color col, double width, bool[] sticks, IView view, AbXYTransform xyTrans, AbXYRevTransform revTrans, AbsolutePoint revp, Util.Id newId)
+            internal GannGridFactory(DashStyle lType, Color col, double width, bool[] sticks, IView view, AbXYTransform xyTrans, AbXYRevTransform revTrans, AbsolutePoint revp, MisaNo.Util.Util.Id newId)
             {
                 this.lType = lType;
                 this.col = col;
@@ -146,7 +146,7 @@ namespace Trading.Chart
         [CompilationMapping(SourceConstructFlags.ObjectType)]
         public partial class InfiniteTrendLine : IDrawingItem
         {
-            internal Util.Id dItemId;
+            internal MisaNo.Util.Util.Id dItemId;
             internal double width;
             internal DashStyle lineType;
             internal AbsolutePoint pt1;
@@ -338,7 +338,7 @@ namespace Trading.Chart
         [CompilationMapping(SourceConstructFlags.ObjectType)]
         public partial class InfiniteHLine : IDrawingItem
         {
-            internal Util.Id dItemId;
+            internal MisaNo.Util.Util.Id dItemId;
             internal double width;
             internal DashStyle lineType;
             internal AbsolutePoint pt1;
@@ -557,7 +557,7 @@ namespace Trading.Chart
         [CompilationMapping(SourceConstructFlags.ObjectType)]
         public partial class ParallelLine : IDrawingItem
         {
-            internal Util.Id dItemId;
+            internal MisaNo.Util.Util.Id dItemId;
             internal double width;
             internal DashStyle lineType;
             internal AbsolutePoint pt1;

@@ -3,13 +3,11 @@ using System.Collections.Concurrent;
 using MisaNo;
 using MisaNo.UI;
 using MisaNo.UI.Primitive;
-using MisaNo.UI.CL;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 
 using Trading.SeriesData;
-using Trading.CL;
 using PointF = MisaNo.UI.Primitive.PointF;
 using RectangleF = MisaNo.UI.Primitive.RectangleF;
 
