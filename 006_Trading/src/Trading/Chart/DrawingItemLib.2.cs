@@ -167,6 +167,11 @@ namespace Trading.Chart
             {
                 this.item = item;
             }
+
+            public override bool Invoke(BaseTypes.IDrawingItem x)
+            {
+                return LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<BaseTypes.IDrawingItem>(x, item);
+            }
         }
 
         internal partial class OrgItemMatchPredicate : FSharpFunc<BaseTypes.IDrawingItem, bool>
@@ -176,6 +181,12 @@ namespace Trading.Chart
             internal OrgItemMatchPredicate(BaseTypes.IDrawingItem orgItem)
             {
                 this.orgItem = orgItem;
+            }
+
+            // A moved copy keeps the original's id, so the id finds the stored original.
+            public override bool Invoke(BaseTypes.IDrawingItem x)
+            {
+                return x.Id.Equals(orgItem.Id);
             }
         }
 

@@ -80,6 +80,7 @@ namespace Trading.Chart
             public AbXYTransform trans;
             public DItemHandler Handler;
             internal DrawItemAction(AreaInfo aInfo, IGraphics g, AbXYTransform trans, DItemHandler h) { this.aInfo = aInfo; this.Graphics = g; this.trans = trans; this.Handler = h; }
+            public override Unit Invoke(Unit unitVar0) { return FSharpFunc<AreaInfo, AbXYTransform>.InvokeFast(Handler.Render, aInfo, trans, Graphics); }
         }
         class ItemRenderThunk : FSharpFunc<Unit, Unit>
         {            
@@ -357,6 +358,9 @@ namespace Trading.Chart
 
             internal PickHandlableClosure(AbXYTransform trans, AbXYRevTransform revTransnot, bool asItem, PointF loc)
             { this.trans = trans; this.revTransnot = revTransnot; this.asItem = asItem; this.loc = loc; }
+            // The item's handler at loc, paired with the item.
+            public override FSharpOption<Tuple<IDrawingItem, DItemHandler>> Invoke(IDrawingItem item)
+            { return OptionModule.Map(new ItemHandlerTupler(item), item.ToHandler(trans, revTransnot, asItem, loc)); }
         }
 
         class CandleValueSelector : FSharpFunc<DNodeValFromX, FSharpOption<Tuple<TypedValue, FSharpOption<int>>>>

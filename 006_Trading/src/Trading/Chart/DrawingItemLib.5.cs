@@ -192,6 +192,12 @@ namespace Trading.Chart
             internal EmptyDrawTarget()
             {
             }
+
+            // Draws nothing.
+            public override Microsoft.FSharp.Core.Unit Invoke(BaseTypes.AreaInfo aInfo, BaseTypes.AbXYTransform trans, MisaNo.UI.IGraphics g)
+            {
+                return null;
+            }
         }
 
         internal class TrendLineValidator : global::Microsoft.FSharp.Core.FSharpFunc<BaseTypes.IDrawingItem, bool>
