@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using MisaNo.SeriesData;
 using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
 
 namespace Trading.Chart
 {
@@ -21,6 +22,14 @@ namespace Trading.Chart
             // Month is at most 12 and day at most 31, so month*100 + day never reaches 10000 and
             // cannot spill into the year digits.
             return dt.Year * 10000 + dt.Month * 100 + dt.Day;
+        }
+
+        /// <summary>
+        /// The date of a key made by toDateInt: 20240131 is 2024-01-31 at midnight.
+        /// </summary>
+        public static DateTime intToDateTime(int dInt)
+        {
+            return new DateTime(dInt / 10000, dInt / 100 % 100, dInt % 100);
         }
 
         /// <summary>
@@ -1209,6 +1218,34 @@ namespace Trading.Chart
             /// Only the upper bound is checked. Index count or above throws, while a negative index
             /// goes straight to getByI.
             /// </summary>
+            /// <summary>
+            /// Walks the candidate indexes newest first, each as (index, date key): the first one
+            /// the equality filter accepts is found; the first one below the target puts the target
+            /// between it and the index visited before (or after the newest: future); when none is
+            /// below, the target lies before the oldest (past). prevOpt is the index visited before.
+            /// </summary>
+            internal DTIResult find(FSharpOption<int> prevOpt, FSharpList<int> indexes, FSharpFunc<Tuple<int, int>, bool> belowF, FSharpFunc<Tuple<int, int>, bool> equalsF)
+            {
+                while (!indexes.IsEmpty)
+                {
+                    int i = indexes.Head;
+                    int dInt = this.IndexToDateInt(i);
+                    Tuple<int, int> t = new Tuple<int, int>(i, dInt);
+                    if (equalsF.Invoke(t))
+                        return DTIResult.NewDTIFound(intToDateTime(dInt), i);
+                    if (belowF.Invoke(t))
+                    {
+                        if (prevOpt == null)
+                            return DTIResult.NewDTIFuture(intToDateTime(dInt), i);
+                        return DTIResult.NewDTIBetween(intToDateTime(dInt), i, intToDateTime(this.IndexToDateInt(prevOpt.Value)), prevOpt.Value);
+                    }
+                    prevOpt = FSharpOption<int>.Some(i);
+                    indexes = indexes.Tail;
+                }
+                if (prevOpt == null)
+                    return DTIResult.DTINoDate;
+                return DTIResult.NewDTIPast(intToDateTime(this.IndexToDateInt(prevOpt.Value)), prevOpt.Value);
+            }
             internal int IndexToDateInt(int i)
             {
                 if (this._dIntList._cnt <= i)
@@ -1344,6 +1381,15 @@ namespace Trading.Chart
             public int state;
             [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
             public DateTime current;
+
+            internal DateSequenceEnumerator(DateIndexStore _this, int currentInt, System.Collections.Generic.IEnumerator<int> enumerator, int state, DateTime current)
+            {
+                this._this = _this;
+                this.currentInt = currentInt;
+                this.enumerator = enumerator;
+                this.state = state;
+                this.current = current;
+            }
             /// <summary>
             /// States: 0 not started, 1 source enumerator opened, 2 a date has just been yielded, 3
             /// finished. It returns 1 with current set when a date is produced, and 0 once the
