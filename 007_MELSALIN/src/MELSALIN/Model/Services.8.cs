@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
-using Utility 
-	= MELSALIN.Common.Utility;
 using Log 
 	= MELSALIN.Common.Log;
 using CommonUtil 

@@ -1,7 +1,7 @@
 using Microsoft.FSharp.Core;
 using System;
 using System.Diagnostics;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Trading.Orders;
 
 namespace MELSALIN.Model

@@ -14,8 +14,8 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Collections;
 
 using IWebViewParam = MELSALIN.Common.CommonUtil.IWebViewParam;
-using IHttpClientHandlerFactory = MELSALIN.Services.IHttpClientHandlerFactory;
-using ILoginMgr = CommonServices.ILoginMgr;
+using IHttpClientHandlerFactory = MELSALIN.Model.Services.IHttpClientHandlerFactory;
+using ILoginMgr = MELSALIN.Model.CommonServices.ILoginMgr;
 
 namespace MELSALIN.Model
 {

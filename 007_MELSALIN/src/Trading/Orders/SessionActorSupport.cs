@@ -2,7 +2,7 @@ using System;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using MELSALIN.Model;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Common;
