@@ -188,6 +188,51 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
+        /// Compares the UserSetting fields before seidoIppan (head) or after symbolListSyncOpt
+        /// (tail) in declaration order; the first difference decides.
+        /// </summary>
+        static int CompareUserSettingRange(IComparer c, UserSetting a, UserSetting b, bool head)
+        {
+            object[] x = head
+                ? new object[] { a.pollingInterval, a.quickMenu, a.tradePassOpt, a.passSaveMode, a.omitConfirm, a.genAccT, a.sinyouAccT }
+                : new object[] { a.closePosTFX, a.closePosTCFD, a.slippageFX, a.slippageCFD, a.defMarginTradeT, a.fstTLoginAfterVSChange, a.aFFirstSendNyukin, a.aFFirstSendYakujo };
+            object[] y = head
+                ? new object[] { b.pollingInterval, b.quickMenu, b.tradePassOpt, b.passSaveMode, b.omitConfirm, b.genAccT, b.sinyouAccT }
+                : new object[] { b.closePosTFX, b.closePosTCFD, b.slippageFX, b.slippageCFD, b.defMarginTradeT, b.fstTLoginAfterVSChange, b.aFFirstSendNyukin, b.aFFirstSendYakujo };
+            for (int i = 0; i < x.Length; i++)
+            {
+                int r = HashCompare.GenericComparisonWithComparerIntrinsic<object>(c, x[i], y[i]);
+                if (r != 0)
+                {
+                    return r;
+                }
+            }
+            return 0;
+        }
+
+        static int lao(UserSetting @this, UserSetting obj, Unit unitVar)
+        {
+            int r = CompareUserSettingRange(LanguagePrimitives.GenericComparer, @this, obj, true);
+            return r != 0 ? r : CompareUserSettingFields(@this, obj, null);
+        }
+
+        static int lal(UserSetting @this, UserSetting obj, Unit unitVar)
+        {
+            return CompareUserSettingRange(LanguagePrimitives.GenericComparer, @this, obj, false);
+        }
+
+        static int lat(IComparer comp, UserSetting @this, UserSetting obj, Unit unitVar)
+        {
+            int r = CompareUserSettingRange(comp, @this, obj, true);
+            return r != 0 ? r : CompareUserSettingWith(comp, @this, obj, null);
+        }
+
+        static int laq(IComparer comp, UserSetting @this, UserSetting obj, Unit unitVar)
+        {
+            return CompareUserSettingRange(comp, @this, obj, false);
+        }
+
+        /// <summary>
         /// Compares seidoIppan, delivTOpt, closePosT and symbolListSyncOpt in that order, then
         /// hands the remaining fields to lal. This version uses the generic comparer;
         /// CompareUserSettingWith takes the caller's.
@@ -512,6 +557,48 @@ namespace MELSALIN.Model
             Microsoft.FSharp.Collections.FSharpList<Tuple<string, JsonRenderUtil.JRVal>> jsonVals = Microsoft.FSharp.Collections.FSharpList<Tuple<string, JsonRenderUtil.JRVal>>.Cons(item2, sub17);
             Microsoft.FSharp.Collections.FSharpList<Tuple<string, JsonRenderUtil.JRVal>> jsonVals2 = Microsoft.FSharp.Collections.FSharpList<Tuple<string, JsonRenderUtil.JRVal>>.Cons(item, jsonVals);
             return JsonRenderUtil.JRVal.NewJRObj(jsonVals2);
+        }
+
+        /// <summary>
+        /// Writes the keys gSettingParser reads; None options become JSON null.
+        /// </summary>
+        public static JsonRenderUtil.JRVal gSettingToJson(GlobalSetting g)
+        {
+            return JsonRenderUtil.JRVal.NewJRObj(Microsoft.FSharp.Collections.ListModule.OfArray(new Tuple<string, JsonRenderUtil.JRVal>[]
+            {
+                new Tuple<string, JsonRenderUtil.JRVal>("AccNoOpt", JsonRenderUtil.JRVal.NewJROptNull(OptionModule.Map<string, JsonRenderUtil.JRVal>(new StringJRFactory(), g.AccNoOpt))),
+                new Tuple<string, JsonRenderUtil.JRVal>("PassOpt", JsonRenderUtil.JRVal.NewJROptNull(OptionModule.Map<string, JsonRenderUtil.JRVal>(new StringJRFactory(), g.PassOpt))),
+                new Tuple<string, JsonRenderUtil.JRVal>("AutoLogin", JsonRenderUtil.JRVal.NewJRBool(g.AutoLogin)),
+                new Tuple<string, JsonRenderUtil.JRVal>("StartViewKey", JsonRenderUtil.JRVal.NewJRStr(g.StartViewKey)),
+                new Tuple<string, JsonRenderUtil.JRVal>("ColorPatternKey", JsonRenderUtil.JRVal.NewJRStr(g.ColorPatternKey)),
+                new Tuple<string, JsonRenderUtil.JRVal>("DispMode", JsonRenderUtil.JRVal.NewJRInt(g.DispMode)),
+                new Tuple<string, JsonRenderUtil.JRVal>("AutoTheme", JsonRenderUtil.JRVal.NewJRBool(g.AutoTheme))
+            }));
+        }
+
+        /// <summary>
+        /// Reads the user's setting.json. Every field has a parse default, so a missing file (or
+        /// one that fails to parse, which is logged) gives the defaults.
+        /// </summary>
+        public static UserSetting readUSetting(Storage.IStorageMgr sMgr, User user)
+        {
+            FSharpOption<string> text = sMgr.ReadAsStringBy(user, "setting.json");
+            JToken jt = text != null ? JsonConvert.DeserializeObject<JToken>(text.Value) : new JObject();
+            JsonParseUtil.JsonParseResult<UserSetting> res = uSettingParser.item.Invoke(jt);
+            if (res is JsonParseUtil.JsonParseResult<UserSetting>.JParseError err)
+            {
+                MELSALIN.Common.Log.logF.Invoke(MELSALIN.Common.Log.LogType.LTERR, "failed to parse setting.\n" + err.item1);
+                res = uSettingParser.item.Invoke(new JObject());
+            }
+            return ((JsonParseUtil.JsonParseResult<UserSetting>.JParseSuccess)res).item1;
+        }
+
+        /// <summary>
+        /// Keeps v when the account allows it, otherwise the fallback.
+        /// </summary>
+        internal static T lbb<T>(T v, T[] allowed, T fallback)
+        {
+            return Microsoft.FSharp.Collections.ArrayModule.Contains<T>(v, allowed) ? v : fallback;
         }
 
         public static Setting.GlobalSetting readGSetting(Storage.IStorageMgr sMgr)
@@ -1284,6 +1371,22 @@ namespace MELSALIN.Model
             internal MELSALIN.Common.CommonUtil.Subject<FSharpOption<Setting.UserSetting>> _uSettingOptSub;
             internal FSharpOption<User> _curUserOpt;
             internal FSharpEvent<Unit> _curUserChanged;
+
+            /// <summary>
+            /// The global setting is read on first use; the user setting follows the logged-in
+            /// user.
+            /// </summary>
+            public SettingMgr(Storage.IStorageMgr sMgr, CommonServices.ILoginMgr loginMgr)
+            {
+                this.sMgr = sMgr;
+                globalChangedEvent = new FSharpEvent<Tuple<IEnumerable<string>, Setting.GlobalSetting>>();
+                userChangedEvent = new FSharpEvent<Tuple<IEnumerable<string>, Setting.UserSetting>>();
+                _gSettingSub = new Lazy<MELSALIN.Common.CommonUtil.Subject<Setting.GlobalSetting>>(() => new GlobalSettingSubjectFactory { owner = this }.Invoke(null));
+                _uSettingOptSub = new MELSALIN.Common.CommonUtil.Subject<FSharpOption<Setting.UserSetting>>(null);
+                _curUserOpt = null;
+                _curUserChanged = new FSharpEvent<Unit>();
+                ObservableModule.Add<User>(new CurrentUserSetter { owner = this }, loginMgr.CurrentUserOb);
+            }
 
             void ISettingMgr.UpdUserSetting(IEnumerable<string> keys, Setting.UserSetting u)
             {
