@@ -17,7 +17,7 @@ namespace MELSALIN.Model
                 return LeavesQty - HoldQty > 0;
             }
             // An unparseable value fails closed: it is logged and treated as not closable.
-            Common.Log.logF(Common.Log.LogType.LTERR, "LeavesQty or HoldQty is not decimal.");
+            Common.Log.logF.Invoke(Common.Log.LogType.LTERR, "LeavesQty or HoldQty is not decimal.");
             return false;
         }
     }

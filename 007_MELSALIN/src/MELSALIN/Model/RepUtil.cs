@@ -98,7 +98,7 @@ namespace MELSALIN.Model
                 return DiagnosticCode.CodeC0001;
 
             var msg = PrintfModule.PrintFormatToStringThen<FSharpFunc<String, String>>(new PrintfFormat<FSharpFunc<String, String>, Microsoft.FSharp.Core.Unit, String, String, String>("unknown SJ=%s")).Invoke(code);
-            Log.logF(Log.LogType.LTWARN, msg);
+            Log.logF.Invoke(Log.LogType.LTWARN, msg);
             return DiagnosticCode.CodeC0001;
         }
 
