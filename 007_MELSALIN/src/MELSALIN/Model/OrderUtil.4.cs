@@ -52,6 +52,30 @@ namespace MELSALIN.Model
             return ExecuteRequestAsync<ORSuccessValue>(HttpMethod.Post, ModelCommonUtil.modReqByCom.Invoke(com, "SendOrder"), json, oResParser(allowInsiderOnChk && order.execM == ExecM.Check, JsonParseUtil.parseAt<OResMsgsVal>("ResultMessage", resMsgParser(order.execM == ExecM.Check))));
         }
 
+        /// <summary>
+        /// Request body of a cancel: the order to cancel, the password, the mode and the route.
+        /// </summary>
+        public static JsonRenderUtil.JRVal cancelToJson(string ordId, Cancel c)
+        {
+            return JsonRenderUtil.JRVal.NewJRObj(ListModule.OfSeq(new[] {
+                Tuple.Create("CheckMode", JsonRenderUtil.JRVal.NewJRInt((int)c.execM)),
+                Tuple.Create("OrderId", JsonRenderUtil.JRVal.NewJRStr(ordId)),
+                Tuple.Create("TradePassword", JsonRenderUtil.JRVal.NewJRStr(c.pass3)),
+                Tuple.Create("SecurityType", JsonRenderUtil.JRVal.NewJRInt((int)c.secT2)),
+                Tuple.Create("OrderRoute", JsonRenderUtil.JRVal.NewJRInt((int)c.ordRoute3)) }));
+        }
+
+        /// <summary>
+        /// Sends the cancel of ordId the way doOrder sends an order; the reply is parsed with the
+        /// same result parser.
+        /// </summary>
+        public static FSharpAsync<ExecResult<ORSuccessValue, ORErrorValue>> doCancel(Commodity com, string ordId, Cancel cancel)
+        {
+            var json = JsonRenderUtil.renderJson(cancelToJson(ordId, cancel));
+            Log.logF.Invoke(Log.LogType.LTINFO, $"doCancel:{json}");
+            return ExecuteRequestAsync<ORSuccessValue>(HttpMethod.Post, ModelCommonUtil.modReqByCom.Invoke(com, "CancelOrder"), json, oResParser(false, JsonParseUtil.parseAt<OResMsgsVal>("ResultMessage", resMsgParser(cancel.execM == ExecM.Check))));
+        }
+
         public static FSharpAsync<Unit> afterOrdAction(Commodity com, string code, string s, OrderSrc oSrc, bool isDirect, FSharpFunc<ViewMessage, Unit> vMsgF)
         {
             // Label for the order-list choice, built from the order-list view name followed by

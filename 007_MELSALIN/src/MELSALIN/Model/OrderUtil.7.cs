@@ -154,6 +154,12 @@ public static partial class OrderUtil
 
 	public static FSharpMap<MarginTerm, Tuple<string, string>> mrgnTTToSMap {get; set;  } = CommonData.makeMrgnTTMap(); 
 
+	/// <summary>Short label of a margin term, from mrgnTTToSMap.</summary>
+	public static string mrgnTTToS(MarginTerm v) => mrgnTTToSMap[v].Item1;
+
+	/// <summary>Long label of a margin term (pick lists), from mrgnTTToSMap.</summary>
+	public static string mrgnTTToLongS(MarginTerm v) => mrgnTTToSMap[v].Item2;
+
 	public static FSharpMap<MarginTerm, int> mrgnTTOrdMap { get; set; } = CommonData.makeMrgnTTOrdMap();
 
 	public static IEnumerable<MarginTerm> sortMrgnTTs(IEnumerable<MarginTerm> vs)
