@@ -217,7 +217,11 @@ namespace Xamarin.Forms.Platform.Android
 		public void Dispose() { }
 	}
 
-	public class VisualElementRenderer<TElement> : ViewGroup, IVisualElementRenderer where TElement : VisualElement
+	/// <summary>
+	/// Binds an element: follows its property changes and attaches its platform effects to this view
+	/// (container) and its native control.
+	/// </summary>
+	public class VisualElementRenderer<TElement> : ViewGroup, IVisualElementRenderer, IEffectControlProvider where TElement : VisualElement
 	{
 		public VisualElementRenderer(Context context) : base(context) { }
 
@@ -240,6 +244,18 @@ namespace Xamarin.Forms.Platform.Android
 				if (Tracker == null) Tracker = new VisualElementTracker(this);
 			}
 			OnElementChanged(new ElementChangedEventArgs<TElement>(oldElement, element));
+			if (element != null) element.EffectControlProvider = this;
+		}
+
+		void IEffectControlProvider.RegisterEffect(Effect effect)
+		{
+			if (effect is PlatformEffect platformEffect) OnRegisterEffect(platformEffect);
+		}
+
+		protected virtual void OnRegisterEffect(PlatformEffect effect)
+		{
+			effect.SetContainer(this);
+			effect.SetControl(this);
 		}
 
 		protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e) { }
@@ -263,6 +279,12 @@ namespace Xamarin.Forms.Platform.Android
 		protected virtual TNativeView CreateNativeControl() => null;
 
 		protected void SetNativeControl(TNativeView control) { Control = control; }
+
+		protected override void OnRegisterEffect(PlatformEffect effect)
+		{
+			base.OnRegisterEffect(effect);
+			effect.SetControl(Control);
+		}
 
 		/// <summary>The first element gets the native control.</summary>
 		protected override void OnElementChanged(ElementChangedEventArgs<TView> e)

@@ -4,6 +4,7 @@ using Android.Graphics;
 using AppCommon.Views;
 using MisaNo.UI;
 using MisaNo.UI.Primitive;
+using PointF = MisaNo.UI.Primitive.PointF;
 
 namespace AppCommon.Droid
 {
