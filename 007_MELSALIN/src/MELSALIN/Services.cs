@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Concurrent;
+using Microsoft.FSharp.Core;
+
+namespace MELSALIN
+{
+    /// <summary>
+    /// The app's service registry (its callers name it MELSALIN.Services; it stands nowhere else):
+    /// one object per type, registered at start and looked up by type wherever it is needed.
+    /// </summary>
+    [CompilationMapping(SourceConstructFlags.Module)]
+    public static class Services
+    {
+        static readonly ConcurrentDictionary<Type, object> registry = new ConcurrentDictionary<Type, object>();
+
+        /// <summary>
+        /// A later registration for the same type replaces the earlier one.
+        /// </summary>
+        public static void regist<T>(T obj)
+        {
+            registry[typeof(T)] = obj;
+        }
+
+        /// <summary>
+        /// Throws when nothing is registered for t.
+        /// </summary>
+        public static object resolveByType(Type t)
+        {
+            object obj;
+            if (registry.TryGetValue(t, out obj))
+            {
+                return obj;
+            }
+            throw new InvalidOperationException("no service registered for " + t.FullName);
+        }
+
+        public static T resolve<T>()
+        {
+            return (T)resolveByType(typeof(T));
+        }
+    }
+}
