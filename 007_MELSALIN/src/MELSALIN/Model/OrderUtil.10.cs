@@ -110,6 +110,16 @@ namespace MELSALIN.Model
             }
 
         }
+        /// <summary>
+        /// The symbol info with its exchange (code and name) replaced.
+        /// </summary>
+        public static OrderUtil.OrderSymbolInfo2 replaceEx(OrderUtil.OrderSymbolInfo2 o, BaseDef.ExchangeCode ex, string exName)
+        {
+            CommonType.SymbolInfo si = o.symbolInfo;
+            CommonType.SymbolInfo si2 = new CommonType.SymbolInfo(si.securityKind, si.symbolText, si.displayName, ex, exName, si.decimals, si.orderDecimals, si.isCompliant, si.shortSellFlag, si.temporaryPostValue, si.exdvText, si.symbolCodeText, si.loansMarker, si.marginTermPair);
+            return new OrderUtil.OrderSymbolInfo2(si2, o.tradingUnit, o.tickSizeGroup, o.priceUnitName, o.qtyUnitName, o.controlUnit);
+        }
+
         [System.Serializable]
         internal sealed class JTokenValueString : FSharpFunc<Newtonsoft.Json.Linq.JToken, string>
         {

@@ -1,4 +1,5 @@
 using System;
+using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 
@@ -296,6 +297,14 @@ namespace MELSALIN.Model
             {
                 return AsyncPrimitives.Bind<Unit, Unit>(ctxt, this.computation, this.binder);
             }
+        }
+
+        /// <summary>
+        /// Writes the user setting after a change of the saved order password.
+        /// </summary>
+        internal static void SaveUserSetting(Setting.ISettingMgr setMgr, Setting.UserSetting u)
+        {
+            setMgr.UpdUserSetting(ListModule.OfArray(new string[] { "TradePassOpt", "PassSaveMode" }), u);
         }
 
         [global::System.Serializable]

@@ -11,6 +11,12 @@ namespace MELSALIN.Model
 {
     public static partial class OrderUtil
     {
+        /// <summary>Lower bound: x, but at least minN.</summary>
+        public static decimal knz(decimal minN, decimal x) => Math.Max(minN, x);
+
+        /// <summary>Upper bound: x, but at most maxN.</summary>
+        public static decimal koa(decimal maxN, decimal x) => Math.Min(maxN, x);
+
         //***------------------------------------------
         //   Order Cancel Panel VM Version
         //---------------------------------------------***

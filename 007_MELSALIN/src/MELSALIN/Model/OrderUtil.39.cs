@@ -314,6 +314,21 @@ namespace MELSALIN.Model
       }
     }
 
+    /// <summary>
+    /// One available-capacity row: its title, value and unit.
+    /// </summary>
+    public static FSharpList<Tuple<string, string>> avCapToKV(string title, string value, string unit)
+    {
+      return ListModule.OfArray(new[] { Tuple.Create("Title", title), Tuple.Create("Value", value), Tuple.Create("Unit", unit) });
+    }
+
+    public static KVOwner ToKVOwner(FSharpList<Tuple<string, string>> kvs)
+    {
+      var kv = new KVOwner();
+      kv.SetKV(kvs);
+      return kv;
+    }
+
     [Serializable]
     internal sealed class CapTupleToKVOwnerFunc : FSharpFunc<Tuple<string, string, string>, KVOwner>
     {

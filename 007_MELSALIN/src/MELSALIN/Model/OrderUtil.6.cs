@@ -214,6 +214,42 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
+        /// An empty replace for the security type and route; the fields to change are set by the
+        /// rep* helpers.
+        /// </summary>
+        public static Replace repBase(BaseDef.SecT secT, BaseDef.OrdRoute ordRoute)
+        {
+            Replace e = Replace.Empty;
+            return new Replace(e.ordId5, e.pass4, secT, e.execM, e.ordTOpt, e.priceOpt, e.priceTOpt, e.qtyOpt, ordRoute, e.triggerOpt);
+        }
+
+        /// <summary>
+        /// The quantity is sent only when it differs from the original one.
+        /// </summary>
+        public static Replace repNum(decimal orgNum, decimal num, Replace r)
+        {
+            if (orgNum == num)
+                return r;
+            return new Replace(r.ordId5, r.pass4, r.secT3, r.execM, r.ordTOpt, r.priceOpt, r.priceTOpt, FSharpOption<decimal>.Some(num), r.ordRoute4, r.triggerOpt);
+        }
+
+        /// <summary>
+        /// A new limit price (and order type) for an order that stays a limit order.
+        /// </summary>
+        public static Replace repPrice(decimal price, BaseDef.OrderType ordT, Replace r)
+        {
+            return new Replace(r.ordId5, r.pass4, r.secT3, r.execM, FSharpOption<BaseDef.OrderType>.Some(ordT), FSharpOption<decimal>.Some(price), r.priceTOpt, r.qtyOpt, r.ordRoute4, r.triggerOpt);
+        }
+
+        /// <summary>
+        /// A new stop trigger.
+        /// </summary>
+        public static Replace repGyakusasiTrg(Trigger trigger, Replace r)
+        {
+            return new Replace(r.ordId5, r.pass4, r.secT3, r.execM, r.ordTOpt, r.priceOpt, r.priceTOpt, r.qtyOpt, r.ordRoute4, FSharpOption<Trigger>.Some(trigger));
+        }
+
+        /// <summary>
         /// The replace turned into a market order of type ordT.
         /// </summary>
         public static Replace repNari(BaseDef.OrderType ordT, Replace r)
