@@ -1,4 +1,5 @@
-// The start of the app on this machine. Android reads the app's manifest, finds the activity marked
+// The start of the app on this machine. Android gives the app's process its private files folder
+// (which .NET reports as the Personal folder), reads the app's manifest, finds the activity marked
 // MainLauncher (SplashActivity), creates it and runs its OnCreate, OnStart and OnResume on the main
 // thread, then keeps running the main thread's queue. This does the same through the Android
 // stand-in, and no more; once the main thread is idle it writes the app's first page as text.
@@ -17,6 +18,10 @@ static class Program
 		Looper.Prepare();
 
 		var app = Assembly.Load("ElnoRex.Droid");
+		var files = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), app.GetName().Name, "files");
+		System.IO.Directory.CreateDirectory(files);
+		Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", files);
+
 		var launcherType = app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
 		if (launcherType == null)
 		{

@@ -19,6 +19,8 @@ using Com.Appsflyer;
 using Java.Lang;
 using ElnoRex.Views;
 
+[assembly: Dependency(typeof(ElnoRex.Droid.MainActivity.AppsFlyerEvent))]
+
 namespace ElnoRex.Droid
 {
 	[Activity (Label = "ElnoRex", Icon = "@drawable/icon", MainLauncher = false, ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation )]

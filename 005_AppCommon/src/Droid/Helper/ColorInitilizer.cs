@@ -1,5 +1,7 @@
 using AppCommon.Utils;
 
+[assembly: Xamarin.Forms.Dependency(typeof(AppCommon.Droid.Helper.ColorInitilizer))]
+
 namespace AppCommon.Droid.Helper
 {
     class ColorInitilizer : IColorSettingInitilizer
