@@ -324,6 +324,44 @@ namespace MELSALIN.Model
             }
             return MELSALIN.Common.CommonUtil.check.Return<OrderUtil.Order>(order);
         }
+        // Field-by-field comparison and equality of the saved panel records, in declaration
+        // order, with F# generic comparison (None before Some) and equality.
+        static object[] GenDataFields(OPanelOrderBuilder.GenData x) => new object[] { x.tuujouPt, x.tuujouNumOpt, x.tuujouOrdT, x.gyakusasiTrgNumOpt, x.gyakusasiTrgGl, x.gyakusasiOrdPt, x.gyakusasiOrdNumOpt, x.wSasiOrdNumOpt, x.wSasiTrgNumOpt, x.wSasiRepPt };
+        static object[] DerivDataFields(OPanelOrderBuilder.DerivData x) => new object[] { x.tuujouPt, x.tuujouPt2, x.tuujouNumOpt, x.gyakusasiTrgNumOpt, x.gyakusasiTrgGl, x.gyakusasiOrdPt, x.gyakusasiOrdNumOpt, x.wSasiOrdNumOpt, x.wSasiTrgNumOpt, x.wSasiRepPt };
+        static object[] OrderPanelSaveDataFields(OPanelOrderBuilder.OrderPanelSaveData x) => new object[] { x.seidoIppan, x.numOpt, x.sj, x.genOpt, x.derivOpt, x.eDayT, x.otherEDay, x.uTurn, x.uTurnNumOpt, x.omitConfirm };
+        static int CompareFields(IComparer comp, object[] a, object[] b)
+        {
+            for (int i = 0; i < a.Length; i++)
+            {
+                int num = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<object>(comp, a[i], b[i]);
+                if (num != 0)
+                {
+                    return num;
+                }
+            }
+            return 0;
+        }
+        static bool EqualFields(IEqualityComparer comp, object[] a, object[] b)
+        {
+            for (int i = 0; i < a.Length; i++)
+            {
+                if (!(comp == null ? LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<object>(a[i], b[i]) : LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<object>(comp, a[i], b[i])))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+        internal static int CompareGenData(OPanelOrderBuilder.GenData @this, OPanelOrderBuilder.GenData obj, Unit unitVar) => CompareFields(LanguagePrimitives.GenericComparer, GenDataFields(@this), GenDataFields(obj));
+        internal static int CompareGenDataWithComparer(IComparer comp, OPanelOrderBuilder.GenData @this, OPanelOrderBuilder.GenData obj, Unit unitVar) => CompareFields(comp, GenDataFields(@this), GenDataFields(obj));
+        internal static bool EqualsGenData(OPanelOrderBuilder.GenData @this, OPanelOrderBuilder.GenData obj, Unit unitVar) => EqualFields(null, GenDataFields(@this), GenDataFields(obj));
+        internal static bool EqualsGenDataWithComparer(OPanelOrderBuilder.GenData @this, OPanelOrderBuilder.GenData obj, IEqualityComparer comp, Unit unitVar) => EqualFields(comp, GenDataFields(@this), GenDataFields(obj));
+        internal static int CompareDerivData(OPanelOrderBuilder.DerivData @this, OPanelOrderBuilder.DerivData obj, Unit unitVar) => CompareFields(LanguagePrimitives.GenericComparer, DerivDataFields(@this), DerivDataFields(obj));
+        internal static int CompareDerivDataWithComparer(IComparer comp, OPanelOrderBuilder.DerivData @this, OPanelOrderBuilder.DerivData obj, Unit unitVar) => CompareFields(comp, DerivDataFields(@this), DerivDataFields(obj));
+        internal static bool EqualsDerivData(OPanelOrderBuilder.DerivData @this, OPanelOrderBuilder.DerivData obj, Unit unitVar) => EqualFields(null, DerivDataFields(@this), DerivDataFields(obj));
+        internal static bool EqualsDerivDataWithComparer(OPanelOrderBuilder.DerivData @this, OPanelOrderBuilder.DerivData obj, IEqualityComparer comp, Unit unitVar) => EqualFields(comp, DerivDataFields(@this), DerivDataFields(obj));
+        internal static int CompareOrderPanelSaveData(OPanelOrderBuilder.OrderPanelSaveData @this, OPanelOrderBuilder.OrderPanelSaveData obj, Unit unitVar) => CompareFields(LanguagePrimitives.GenericComparer, OrderPanelSaveDataFields(@this), OrderPanelSaveDataFields(obj));
+        internal static int CompareOrderPanelSaveDataWithComparer(IComparer comp, OPanelOrderBuilder.OrderPanelSaveData @this, OPanelOrderBuilder.OrderPanelSaveData obj, Unit unitVar) => CompareFields(comp, OrderPanelSaveDataFields(@this), OrderPanelSaveDataFields(obj));
         /// <summary>
         /// Compares OrderPanelPrm fields after commodity; CompareTo has already ordered by
         /// commodity. Order: ticket, side, cash/margin, repayment parameters, position ids. The

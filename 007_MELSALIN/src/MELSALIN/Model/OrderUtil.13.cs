@@ -839,6 +839,14 @@ namespace MELSALIN.Model
     }
 
     /// <summary>
+    /// One position to close: its id and the quantity taken from it.
+    /// </summary>
+    internal static JsonRenderUtil.JRVal ClosePosEntryToJson(string holdId, int qty)
+    {
+      return JsonRenderUtil.JRVal.NewJRObj(ListModule.OfArray(new[] { Tuple.Create("HoldID", JsonRenderUtil.JRVal.NewJRStr(holdId)), Tuple.Create("Qty", JsonRenderUtil.JRVal.NewJRInt(qty)) }));
+    }
+
+    /// <summary>
     /// Function object that turns (string, int) pairs into a JSON array, keeping the input order.
     /// Each element is rendered by ClosePosEntryToJson.
     /// </summary>

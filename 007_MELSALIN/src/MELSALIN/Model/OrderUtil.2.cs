@@ -155,6 +155,15 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
+        /// Equality through a comparer: the fields hold no floating-point values, so it is the
+        /// same test as OrderEquals.
+        /// </summary>
+        internal static bool EqualsOrderWithComparer(OrderUtil.Order _this, OrderUtil.Order obj, System.Collections.IEqualityComparer comp, Unit unitVar)
+        {
+            return OrderEquals(_this, obj, null);
+        }
+
+        /// <summary>
         /// Replace requests sort by pass4, secT3, execM and then ordTOpt, after which
         /// CompareReplaceRest decides. ordId5 takes no part in this stage.
         /// </summary>

@@ -11,6 +11,73 @@ namespace MELSALIN.Model
 
     public static partial class OrderUtil
     {
+
+        /// <summary>
+        /// F#'s string conversion of a JSON value: invariant culture for numbers and dates, ""
+        /// for a missing token.
+        /// </summary>
+        [Serializable]
+        internal abstract class JTokenInvariantStringFunc : FSharpFunc<Newtonsoft.Json.Linq.JToken, string>
+        {
+            public override string Invoke(Newtonsoft.Json.Linq.JToken value)
+            {
+                object obj = value;
+                if (obj != null)
+                {
+                    IFormattable formattable = obj as IFormattable;
+                    if (formattable != null)
+                    {
+                        return formattable.ToString(null, System.Globalization.CultureInfo.InvariantCulture);
+                    }
+                    return obj.ToString();
+                }
+                return "";
+            }
+        }
+        [Serializable]
+        internal sealed class JTokenFormatToString : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class JTokenScalarToString2 : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class JTokenValueToString2 : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class JTokenToStringRenderer : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class KndDateString : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class DelivDayKeyMapper : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class ExecutionDayKeyMapper : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class EstimateDeliveryValueKeyMapper : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class EstimateCommissionTotalKeyMapper : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class JTokenToInteger : FSharpFunc<Newtonsoft.Json.Linq.JToken, int>
+        {
+            public override int Invoke(Newtonsoft.Json.Linq.JToken value) => (int)value;
+        }
+        [Serializable]
+        internal sealed class JTokenDisplayToString : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class JTokenPlainToString : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class JTokenRawToString : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class JTokenToInvariantText : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class JTokenToInvariantString : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class JTokenToInt : FSharpFunc<Newtonsoft.Json.Linq.JToken, int>
+        {
+            public override int Invoke(Newtonsoft.Json.Linq.JToken value) => (int)value;
+        }
+        [Serializable]
+        internal sealed class JTokenToBool : FSharpFunc<Newtonsoft.Json.Linq.JToken, bool>
+        {
+            public override bool Invoke(Newtonsoft.Json.Linq.JToken value) => (bool)value;
+        }
+
         /// <summary>
         /// Last binder in the chain. It receives EstimateCommission_2 and reads
         /// EstimateCommissionTax_2. It hands all nine collected values plus that one to

@@ -10,6 +10,60 @@ namespace MELSALIN.Model {
     /// </summary>
     public static partial class QuarterlyParseUtil {
 
+        /// <summary>
+        /// F#'s string conversion of a JSON value: invariant culture for numbers and dates, ""
+        /// for a missing token.
+        /// </summary>
+        [Serializable]
+        internal abstract class JTokenTextConverterBase : FSharpFunc<Newtonsoft.Json.Linq.JToken, string>
+        {
+            public override string Invoke(Newtonsoft.Json.Linq.JToken value)
+            {
+                object obj = value;
+                if (obj != null)
+                {
+                    IFormattable formattable = obj as IFormattable;
+                    if (formattable != null)
+                    {
+                        return formattable.ToString(null, System.Globalization.CultureInfo.InvariantCulture);
+                    }
+                    return obj.ToString();
+                }
+                return "";
+            }
+        }
+        [Serializable]
+        internal sealed class JTokenTextConverter3 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter4 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter5 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter6 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter7 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter8 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter9 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter10 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter11 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter12 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter13 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter14 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter15 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter16 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter17 : JTokenTextConverterBase { }
+
+
         internal sealed partial class DpsAdjustMarkStep : FSharpFunc<string, JsonParseUtil.JsonParser<KVOwner>> {
             internal DpsAdjustMarkStep(string prior, string accountingPeriod, string noteMark, string adjustMark, string irregularMark,
                                        string estMark, string sales, string operatingProfit, string ordinaryProfit, string netProfit) {

@@ -15,6 +15,54 @@ namespace MELSALIN.Model
 {
     public static partial class RepUtil
     {
+
+        // Readers of the replace panel's JSON values.
+        [Serializable]
+        internal sealed class JTokenToRepSJ : FSharpFunc<JToken, DiagnosticCode>
+        {
+            public override DiagnosticCode Invoke(JToken value) => RepUtil.toSJ((string)value);
+        }
+        [Serializable]
+        internal sealed class JTokenToDecimalFirst : FSharpFunc<JToken, decimal>
+        {
+            public override decimal Invoke(JToken value) => (decimal)value;
+        }
+        [Serializable]
+        internal sealed class JTokenToDecimalSecond : FSharpFunc<JToken, decimal>
+        {
+            public override decimal Invoke(JToken value) => (decimal)value;
+        }
+        [Serializable]
+        internal sealed class JTokenToDecimalThird : FSharpFunc<JToken, decimal>
+        {
+            public override decimal Invoke(JToken value) => (decimal)value;
+        }
+        [Serializable]
+        internal sealed class JTokenToDecimalFourth : FSharpFunc<JToken, decimal>
+        {
+            public override decimal Invoke(JToken value) => (decimal)value;
+        }
+        [Serializable]
+        internal sealed class JTokenToCashMargin : FSharpFunc<JToken, BaseDef.CashMrgn>
+        {
+            public override BaseDef.CashMrgn Invoke(JToken value) => (BaseDef.CashMrgn)(int)value;
+        }
+        [Serializable]
+        internal sealed class JTokenToOrdType : FSharpFunc<JToken, BaseDef.OrderType>
+        {
+            public override BaseDef.OrderType Invoke(JToken value) => (BaseDef.OrderType)(int)value;
+        }
+        [Serializable]
+        internal sealed class JTokenToPriceType2 : FSharpFunc<JToken, BaseDef.PriceT>
+        {
+            public override BaseDef.PriceT Invoke(JToken value) => (BaseDef.PriceT)(int)value;
+        }
+        [Serializable]
+        internal sealed class JTokenToSecurityType : FSharpFunc<JToken, BaseDef.SecT>
+        {
+            public override BaseDef.SecT Invoke(JToken value) => (BaseDef.SecT)(int)value;
+        }
+
         public static FSharpSet<DiagnosticCode> cantChangeSJSet
         {
             get
