@@ -8,7 +8,7 @@ using Microsoft.FSharp.Collections;
 using CommonIF;
 using System.Collections.ObjectModel;
 using ModelCommonUtil;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using System.Windows.Input;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;

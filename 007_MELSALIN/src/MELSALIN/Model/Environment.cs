@@ -5,7 +5,7 @@ using MELSALIN.Common;
 
 using Newtonsoft.Json.Linq; //JObject型利用
 using Newtonsoft.Json;      //JsonConvert型利用
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Trading.Orders;

@@ -1,7 +1,7 @@
 using System;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model.BaseDef;
 using static MELSALIN.Model.ModelCommonUtil;
 using static Microsoft.FSharp.Core.ExtraTopLevelOperators;

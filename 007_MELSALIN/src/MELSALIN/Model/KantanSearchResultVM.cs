@@ -7,7 +7,7 @@ using System.Linq;
 using System.Windows.Input;
 using static MELSALIN.Model.ModelCommonUtil;
 using System.Collections.ObjectModel;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.Core;

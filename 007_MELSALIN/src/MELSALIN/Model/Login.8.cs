@@ -5,7 +5,7 @@ using Services;
 using System;
 using System.Diagnostics;
 using MELSALIN.Common;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 
 namespace MELSALIN.Model
 {

@@ -3,7 +3,7 @@ using Microsoft.FSharp.Core;
 using System.Net.Http;
 using Microsoft.FSharp.Control;
 using Newtonsoft.Json.Linq;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Common;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;

@@ -5,6 +5,8 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using MELSALIN.Model;
 using HashCompare = Microsoft.FSharp.Core.LanguagePrimitives.HashCompare;
+using BaseDef = MELSALIN.Model.BaseDef;
+using CommonType = MELSALIN.Model.CommonType;
 
 namespace Trading.Orders
 {

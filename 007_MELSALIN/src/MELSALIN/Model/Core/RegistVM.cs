@@ -1,6 +1,6 @@
 namespace MELSALIN.Model.Core {
 
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using MELSALIN.Model.BaseDef;
