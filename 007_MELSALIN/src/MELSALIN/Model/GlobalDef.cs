@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using MELSALIN.Common;
-using MELSALIN.Common.ActorUtil;
+using static MELSALIN.Common.ActorUtil;
 
 namespace MELSALIN.Model
 {
@@ -51,6 +51,13 @@ namespace MELSALIN.Model
             FSharpFunc<Log.LogType, string>.InvokeFast(Log.logF, Log.LogType.LTERR, s);
             // Swallows the exception after logging, so the message is dropped and the actor keeps
             // running.
+            return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
+        }
+
+        // postVMsg: a message that failed or timed out is logged and dropped.
+        internal static FSharpAsync<Unit> LogPostVMsgException(Exception ex)
+        {
+            FSharpFunc<Log.LogType, string>.InvokeFast(Log.logF, Log.LogType.LTERR, "postVMsg:ex=" + ex.ToString());
             return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
         }
 

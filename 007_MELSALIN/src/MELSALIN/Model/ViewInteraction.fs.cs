@@ -543,6 +543,9 @@ namespace MELSALIN.Model
       {
         this.viewMsgF = viewMsgF;
       }
+
+      // showOKAlertThenClose: after the alert, close the popup.
+      public override Unit Invoke(Unit unitVar) => this.viewMsgF.Invoke(ViewMessage.VMClosePopup);
     }
   }
 }

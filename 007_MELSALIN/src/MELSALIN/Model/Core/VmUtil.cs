@@ -102,6 +102,11 @@ namespace MELSALIN.Model.Core
         public static ICommand toEverAsyncCmd(FSharpFunc<object, FSharpAsync<Unit>> asyncF) => toAsyncEverCmd(FuncConvert.FromFunc<object, FSharpAsync<Unit>>((p) => asyncF.Invoke(p)));
 
 
+        // Body of the default showErrRetryOrOther (until the app sets its own): shows nothing.
+        internal sealed class ZeroAsyncCommandBody : FSharpFunc<Unit, FSharpAsync<Unit>> {
+            public override FSharpAsync<Unit> Invoke(Unit unitVar) => ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
+        }
+
         internal sealed class DelegateCommand : ICommand {
             private readonly FSharpFunc<object, bool> canExecute;
             private readonly FSharpFunc<object, Unit> action;
