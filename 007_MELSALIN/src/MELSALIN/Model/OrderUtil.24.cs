@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using PL_ChartWrap;
-using PL_Merlyn.UI.Primitive;
+using Trading.Chart.Proto;
+using MisaNo.UI.Primitive;
 using MELSALIN.Common;
 
 namespace MELSALIN.Model {
@@ -468,6 +468,9 @@ namespace MELSALIN.Model {
     internal sealed class PairToTextFunc : Microsoft.FSharp.Core.FSharpFunc<Tuple<string, string>, string> {
       [System.Diagnostics.DebuggerNonUserCodeAttribute]
       internal PairToTextFunc() {
+      }
+      public override string Invoke(Tuple<string, string> tupledArg) {
+        return Environment.toPropVal(tupledArg.Item1, tupledArg.Item2);
       }
     }
     

@@ -8,7 +8,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading;
 using MELSALIN.Common;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model;
 using Unit = Microsoft.FSharp.Core.Unit;
 
@@ -53,7 +53,7 @@ namespace Trading.Orders
                 var we = e.Value;
                 // Timeouts skip the no-internet alert and fall through to the generic retry alert
                 // below. Both paths log the error first.
-                if (we.Status != Services.WebExceptiomStatus_Timeout)
+                if (we.Status != WebExceptionStatus.Timeout)
                 {
                     var errMsg = we.ToString();
                     Log.logF.Invoke(Log.LogType.LTERR, errMsg);
