@@ -34,9 +34,8 @@ static class Program
 			var activity = Instrumentation.NewActivity(launcherType, new Intent(Android.App.Application.Context, launcherType));
 			Instrumentation.CallActivityOnCreate(activity, null);
 
-			var deadline = DateTime.UtcNow.AddSeconds(60);
-			do Looper.MainLooper.Loop(TimeSpan.FromSeconds(2));
-			while (Xamarin.Forms.Application.Current?.MainPage == null && DateTime.UtcNow < deadline);
+			// The first page is written once the main thread has been idle for 2 s (or after 30 s).
+			Looper.MainLooper.Loop(TimeSpan.FromSeconds(2), TimeSpan.FromSeconds(30));
 		}
 		catch (Exception ex)
 		{
@@ -51,6 +50,8 @@ static class Program
 			return 1;
 		}
 		Write(page, 0);
+		// Background work the app left running (timers, connections) ends with the process.
+		Environment.Exit(0);
 		return 0;
 	}
 

@@ -67,10 +67,14 @@ namespace Android.OS
 
 		public void Post(Action action) => _queue.Add(action);
 
-		/// <summary>Runs queued work on the calling (main) thread until none has come for quietPeriod.</summary>
-		public void Loop(TimeSpan quietPeriod)
+		/// <summary>
+		/// Runs queued work on the calling (main) thread until none has come for quietPeriod or
+		/// limit has passed.
+		/// </summary>
+		public void Loop(TimeSpan quietPeriod, TimeSpan limit)
 		{
-			while (_queue.TryTake(out var action, quietPeriod)) action();
+			var end = DateTime.UtcNow + limit;
+			while (DateTime.UtcNow < end && _queue.TryTake(out var action, quietPeriod)) action();
 		}
 	}
 }
