@@ -39,6 +39,15 @@ namespace Trading.Chart
 
         internal sealed partial class ItemStoreEnumerator : GeneratedSequenceBase<Tuple<DItemKey, Microsoft.FSharp.Collections.FSharpList<BaseTypes.IDrawingItem>>>
         {
+            internal ItemStoreEnumerator(ItemStore @this, KeyValuePair<DItemKey, Microsoft.FSharp.Collections.FSharpList<BaseTypes.IDrawingItem>> CurrentPair, IEnumerator<KeyValuePair<DItemKey, Microsoft.FSharp.Collections.FSharpList<BaseTypes.IDrawingItem>>> @enum, int StateIndex, Tuple<DItemKey, Microsoft.FSharp.Collections.FSharpList<BaseTypes.IDrawingItem>> current)
+            {
+                this.@this = @this;
+                this.CurrentPair = CurrentPair;
+                this.@enum = @enum;
+                this.StateIndex = StateIndex;
+                this.current = current;
+            }
+
           public ItemStore @this;
           public KeyValuePair<DItemKey, Microsoft.FSharp.Collections.FSharpList<BaseTypes.IDrawingItem>> CurrentPair;
           [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -192,6 +201,11 @@ namespace Trading.Chart
 
         internal partial class ClearKeyAction : FSharpFunc<System.Collections.Generic.KeyValuePair<DItemKey, FSharpList<BaseTypes.IDrawingItem>>, Unit>
         {
+            internal ClearKeyAction(ItemStore @this)
+            {
+                this.@this = @this;
+            }
+
           [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
           public ItemStore @this;
 

@@ -144,6 +144,15 @@ namespace Trading.Chart {
 
     [global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.ObjectType)]
     public class DIOpInsMHandler : global::MisaNo.UI.Primitive.IMouseHandler {
+        internal DIOpInsMHandler(global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DrawingItemLib.DItemHandle> getDIHandle, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.DrawingItemLib.DItemHandle, global::Microsoft.FSharp.Core.Unit> setDIHandle, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbsolutePoint, global::System.Tuple<global::Trading.Chart.BaseTypes.IDrawingItem, global::Trading.Chart.BaseTypes.DItemHandler>> beginF, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.BaseTypes.AbXYRevTransform> abUIRevTrans, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DItemKey> toKey)
+        {
+            this.toKey = toKey;
+            this.setDIHandle = setDIHandle;
+            this.getDIHandle = getDIHandle;
+            this.beginF = beginF;
+            this.abUIRevTrans = abUIRevTrans;
+        }
+
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DItemKey> toKey;
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.DrawingItemLib.DItemHandle, global::Microsoft.FSharp.Core.Unit> setDIHandle;
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DrawingItemLib.DItemHandle> getDIHandle;
@@ -206,6 +215,14 @@ namespace Trading.Chart {
 
     [global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.ObjectType)]
     public class DIOpDelMHandler : global::MisaNo.UI.Primitive.IMouseHandler {
+        internal DIOpDelMHandler(global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.BaseTypes.AbXYTransform> abUITrans, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.BaseTypes.AbXYRevTransform> abUIRevTrans, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYTransform, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYRevTransform, global::Microsoft.FSharp.Core.FSharpFunc<bool, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.PointF, global::Microsoft.FSharp.Core.FSharpOption<global::System.Tuple<global::Trading.Chart.BaseTypes.IDrawingItem, global::Trading.Chart.BaseTypes.DItemHandler>>>>>> pickHandlable, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DItemKey> toKey)
+        {
+            this.toKey = toKey;
+            this.pickHandlable = pickHandlable;
+            this.abUITrans = abUITrans;
+            this.abUIRevTrans = abUIRevTrans;
+        }
+
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DItemKey> toKey;
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYTransform, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYRevTransform, global::Microsoft.FSharp.Core.FSharpFunc<bool, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.PointF, global::Microsoft.FSharp.Core.FSharpOption<global::System.Tuple<global::Trading.Chart.BaseTypes.IDrawingItem, global::Trading.Chart.BaseTypes.DItemHandler>>>>>> pickHandlable;
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.BaseTypes.AbXYTransform> abUITrans;
@@ -241,6 +258,17 @@ namespace Trading.Chart {
 
     [global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.ObjectType)]
     public class DIOpMovMHandler : global::MisaNo.UI.Primitive.IMouseHandler {
+        internal DIOpMovMHandler(global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DrawingItemLib.DItemHandle> getDIHandle, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.DrawingItemLib.DItemHandle, global::Microsoft.FSharp.Core.Unit> setDIHandle, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.BaseTypes.AbXYTransform> abUITrans, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.BaseTypes.AbXYRevTransform> abUIRevTrans, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYTransform, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYRevTransform, global::Microsoft.FSharp.Core.FSharpFunc<bool, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.PointF, global::Microsoft.FSharp.Core.FSharpOption<global::System.Tuple<global::Trading.Chart.BaseTypes.IDrawingItem, global::Trading.Chart.BaseTypes.DItemHandler>>>>>> pickHandlable, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DItemKey> toKey, bool asCopy)
+        {
+            this.toKey = toKey;
+            this.setDIHandle = setDIHandle;
+            this.pickHandlable = pickHandlable;
+            this.getDIHandle = getDIHandle;
+            this.asCopy = asCopy;
+            this.abUITrans = abUITrans;
+            this.abUIRevTrans = abUIRevTrans;
+        }
+
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DItemKey> toKey;
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.DrawingItemLib.DItemHandle, global::Microsoft.FSharp.Core.Unit> setDIHandle;
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYTransform, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYRevTransform, global::Microsoft.FSharp.Core.FSharpFunc<bool, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.PointF, global::Microsoft.FSharp.Core.FSharpOption<global::System.Tuple<global::Trading.Chart.BaseTypes.IDrawingItem, global::Trading.Chart.BaseTypes.DItemHandler>>>>>> pickHandlable;
@@ -379,6 +407,13 @@ namespace Trading.Chart {
         }
         else {
           return global::MisaNo.UI.Primitive.MouseHandleResult.MHRNotHandled;
+        }
+      }
+      // Leaving the items drops the handler under the cursor and redraws its marks away.
+      void global::MisaNo.UI.Primitive.IMouseHandlerSource.ClearMatchState(global::MisaNo.UI.Primitive.MouseHandleContext ctx) {
+        if (this._mOverHandler != null) {
+          this._mOverHandler = null;
+          ctx.SetNeedRender(true);
         }
       }
       /// <summary>

@@ -143,6 +143,12 @@ namespace Trading.Chart
         /// </summary>
         class HandleRenderer : FSharpFunc<IGraphics, Unit>
         {
+            internal HandleRenderer(DItemFacade @this, AreaInfo aInfo)
+            {
+                this.@this = @this;
+                this.aInfo = aInfo;
+            }
+
             public DItemFacade @this;
             public AreaInfo aInfo;
 
@@ -199,6 +205,11 @@ namespace Trading.Chart
 
         class HandleGetter : FSharpFunc<Unit, DItemHandle>
         {
+    internal HandleGetter(DItemFacade @this)
+    {
+        this.@this = @this;
+    }
+
             public DItemFacade @this;
 
             public override DItemHandle Invoke(Unit unitVar0)
@@ -209,6 +220,11 @@ namespace Trading.Chart
 
         class HandleSetter : FSharpFunc<DItemHandle, Unit>
         {
+    internal HandleSetter(DItemFacade @this)
+    {
+        this.@this = @this;
+    }
+
             public DItemFacade @this;
 
             public override Unit Invoke(DItemHandle dIHandle)
@@ -220,6 +236,11 @@ namespace Trading.Chart
 
         class KeyGetter : FSharpFunc<Unit, DItemKey>
         {
+    internal KeyGetter(DItemFacade @this)
+    {
+        this.@this = @this;
+    }
+
             public DItemFacade @this;
 
             public override DItemKey Invoke(Unit a)
@@ -230,6 +251,11 @@ namespace Trading.Chart
 
         class HandleReader : FSharpFunc<Unit, DItemHandle>
         {
+    internal HandleReader(DItemFacade @this)
+    {
+        this.@this = @this;
+    }
+
             public DItemFacade @this;
             public override DItemHandle Invoke(Unit unitVar0)
             {
@@ -239,6 +265,11 @@ namespace Trading.Chart
 
         class HandleWriter : FSharpFunc<DItemHandle, Unit>
         {
+    internal HandleWriter(DItemFacade @this)
+    {
+        this.@this = @this;
+    }
+
             public DItemFacade @this;
 
             public override Unit Invoke(DItemHandle dIHandle)
@@ -254,6 +285,7 @@ namespace Trading.Chart
             >
         {
             public DItemFacade @this;
+            internal PickHandlableInvoker(DItemFacade @this) { this.@this = @this; }
             public override FSharpOption<Tuple<IDrawingItem, DItemHandler>>
                 Invoke(AbXYTransform trans, AbXYRevTransform revTransnot, bool asItem, PointF loc)
             { return this.@this.pickHandlable(trans, revTransnot, asItem, loc); }
@@ -261,6 +293,11 @@ namespace Trading.Chart
 
         class KeyProvider : FSharpFunc<Unit, DItemKey>
         {
+    internal KeyProvider(DItemFacade @this)
+    {
+        this.@this = @this;
+    }
+
             public DItemFacade @this;
 
             public override DItemKey Invoke(Unit a)
@@ -275,6 +312,7 @@ namespace Trading.Chart
             >
         {
             public DItemFacade @this;
+            internal PickHandlableForwarder(DItemFacade @this) { this.@this = @this; }
 
             public override FSharpOption<Tuple<IDrawingItem, DItemHandler>>
                 Invoke(AbXYTransform trans, AbXYRevTransform revTransnot, bool asItem, PointF loc)
@@ -282,6 +320,11 @@ namespace Trading.Chart
         }
         class KeyResolver : FSharpFunc<Unit, DItemKey>
         {
+            internal KeyResolver(DItemFacade @this)
+            {
+                this.@this = @this;
+            }
+
             public DItemFacade @this;
 
             public override DItemKey Invoke(Unit a)
@@ -292,6 +335,11 @@ namespace Trading.Chart
 
         partial class UnregisterAction : FSharpFunc<Tuple<DItemKey, IDisposable>, Unit>
         {
+    internal UnregisterAction(DItemFacade @this)
+    {
+        this.@this = @this;
+    }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public DItemFacade @this;
 
@@ -312,6 +360,12 @@ namespace Trading.Chart
 
         partial class ItemsUpdateHandler : FSharpFunc<Tuple<DItemKey, FSharpList<IDrawingItem>>, Unit>
         {
+    internal ItemsUpdateHandler(DItemFacade @this, DItemKey key)
+    {
+        this.@this = @this;
+        this.key = key;
+    }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public DItemFacade @this;
             public DItemKey key;
@@ -525,6 +579,13 @@ namespace Trading.Chart
         /// </summary>
         class TrendLineMoveHandler : FSharpFunc<AbsolutePoint, IDrawingItem>
         {
+            internal TrendLineMoveHandler(TrendLine @this, FSharpRef<TrendLine> hItem, FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF)
+            {
+                this.@this = @this;
+                this.newPTF = newPTF;
+                this.hItem = hItem;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TrendLine @this;
             public FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF;

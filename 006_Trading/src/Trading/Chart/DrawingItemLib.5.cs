@@ -35,6 +35,11 @@ namespace Trading.Chart
 
         internal class TrendLineEndMover : global::Microsoft.FSharp.Core.FSharpFunc<BaseTypes.AbsolutePoint, Tuple<BaseTypes.AbsolutePoint, global::Trading.Chart.BaseTypes.AbsolutePoint>>
         {
+            internal TrendLineEndMover(DrawingItemLib.TrendLine @this)
+            {
+                this.@this = @this;
+            }
+
             public DrawingItemLib.TrendLine @this;
 
             public override Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint> Invoke(BaseTypes.AbsolutePoint abPt)
@@ -48,6 +53,11 @@ namespace Trading.Chart
 
         internal class TrendLineStartMover : global::Microsoft.FSharp.Core.FSharpFunc<BaseTypes.AbsolutePoint, Tuple<BaseTypes.AbsolutePoint, global::Trading.Chart.BaseTypes.AbsolutePoint>>
         {
+            internal TrendLineStartMover(DrawingItemLib.TrendLine @this)
+            {
+                this.@this = @this;
+            }
+
             public DrawingItemLib.TrendLine @this;
 
             public override Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint> Invoke(BaseTypes.AbsolutePoint abPt)
@@ -231,7 +241,7 @@ namespace Trading.Chart
         }
 
         [global::Microsoft.FSharp.Core.CompilationMapping(global::Microsoft.FSharp.Core.SourceConstructFlags.ObjectType)]
-        public class FiboReTracement : BaseTypes.IDrawingItem
+        public partial class FiboReTracement : BaseTypes.IDrawingItem
         {
             internal double width;
 
@@ -385,6 +395,13 @@ namespace Trading.Chart
 
         internal class FiboPointUpdater : global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbsolutePoint, BaseTypes.IDrawingItem>
         {
+            internal FiboPointUpdater(DrawingItemLib.FiboReTracement @this, global::Microsoft.FSharp.Core.FSharpRef<DrawingItemLib.FiboReTracement> hItem, FSharpFunc<BaseTypes.AbsolutePoint, Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint>> newPTF)
+            {
+                this.@this = @this;
+                this.hItem = hItem;
+                this.newPTF = newPTF;
+            }
+
             [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public DrawingItemLib.FiboReTracement @this;
 
@@ -459,6 +476,11 @@ namespace Trading.Chart
 
         internal class FiboStartMover : global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbsolutePoint, Tuple<BaseTypes.AbsolutePoint, global::Trading.Chart.BaseTypes.AbsolutePoint>>
         {
+            internal FiboStartMover(DrawingItemLib.FiboReTracement @this)
+            {
+                this.@this = @this;
+            }
+
             public DrawingItemLib.FiboReTracement @this;
 
             public override Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint> Invoke(BaseTypes.AbsolutePoint abPt)
@@ -471,6 +493,11 @@ namespace Trading.Chart
 
         internal class FiboEndMover : global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbsolutePoint, Tuple<BaseTypes.AbsolutePoint, global::Trading.Chart.BaseTypes.AbsolutePoint>>
         {
+            internal FiboEndMover(DrawingItemLib.FiboReTracement @this)
+            {
+                this.@this = @this;
+            }
+
             public DrawingItemLib.FiboReTracement @this;
 
             public override Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint> Invoke(BaseTypes.AbsolutePoint abPt)
@@ -510,7 +537,7 @@ namespace Trading.Chart
         }
 
         [global::Microsoft.FSharp.Core.CompilationMapping(global::Microsoft.FSharp.Core.SourceConstructFlags.ObjectType)]
-        public class FiboTimeZone : BaseTypes.IDrawingItem
+        public partial class FiboTimeZone : BaseTypes.IDrawingItem
         {
             internal double width;
 

@@ -24,6 +24,13 @@ namespace Trading.Chart
         /// and writes the new item into the shared ref cell before returning it.
         /// </summary>
         internal class FiboTimeZoneMoveHandler : FSharpFunc<BaseTypes.AbsolutePoint, BaseTypes.IDrawingItem> {
+            internal FiboTimeZoneMoveHandler(DrawingItemLib.FiboTimeZone @this, FSharpRef<DrawingItemLib.FiboTimeZone> hItem, FSharpFunc<BaseTypes.AbsolutePoint, Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint>> newPTF)
+            {
+                this.@this = @this;
+                this.hItem = hItem;
+                this.newPTF = newPTF;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public DrawingItemLib.FiboTimeZone @this;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -77,6 +84,11 @@ namespace Trading.Chart
         /// the handler was built on.
         /// </summary>
         internal class PairWithSecondPoint : FSharpFunc<BaseTypes.AbsolutePoint, Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint>> {
+            internal PairWithSecondPoint(DrawingItemLib.FiboTimeZone @this)
+            {
+                this.@this = @this;
+            }
+
             public DrawingItemLib.FiboTimeZone @this;
 
             public override Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint> Invoke(BaseTypes.AbsolutePoint abPt) {
@@ -84,6 +96,11 @@ namespace Trading.Chart
             }
         }
         internal class PairWithFirstPoint : FSharpFunc<BaseTypes.AbsolutePoint, Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint>> {
+            internal PairWithFirstPoint(DrawingItemLib.FiboTimeZone @this)
+            {
+                this.@this = @this;
+            }
+
             public DrawingItemLib.FiboTimeZone @this;
             public override Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint> Invoke(BaseTypes.AbsolutePoint abPt) {
                     return Tuple.Create<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint>(this.@this._pt1, abPt);
@@ -206,6 +223,13 @@ namespace Trading.Chart
         /// so the getters and the mark renderer see it on the next draw.
         /// </summary>
         internal class ExpansionRebuilder : FSharpFunc<BaseTypes.AbsolutePoint, BaseTypes.IDrawingItem> {
+            internal ExpansionRebuilder(DrawingItemLib.FiboExpansion @this, FSharpRef<DrawingItemLib.FiboExpansion> hItem, FSharpFunc<BaseTypes.AbsolutePoint, Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint>> newPTF)
+            {
+                this.@this = @this;
+                this.hItem = hItem;
+                this.newPTF = newPTF;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public DrawingItemLib.FiboExpansion @this;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -259,6 +283,11 @@ namespace Trading.Chart
         /// item as it was when the handler was made stays put.
         /// </summary>
         internal class ExpansionPairWithSecondPoint : FSharpFunc<BaseTypes.AbsolutePoint, Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint>> {
+            internal ExpansionPairWithSecondPoint(DrawingItemLib.FiboExpansion @this)
+            {
+                this.@this = @this;
+            }
+
             public DrawingItemLib.FiboExpansion @this;
             public override Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint> Invoke(BaseTypes.AbsolutePoint abPt) {
                 return Tuple.Create<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint>(abPt, this.@this._pt2);
@@ -269,6 +298,11 @@ namespace Trading.Chart
         /// was made stays put.
         /// </summary>
         internal class ExpansionPairWithFirstPoint : FSharpFunc<BaseTypes.AbsolutePoint, Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint>> {
+            internal ExpansionPairWithFirstPoint(DrawingItemLib.FiboExpansion @this)
+            {
+                this.@this = @this;
+            }
+
             public DrawingItemLib.FiboExpansion @this;
             public override Tuple<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint> Invoke(BaseTypes.AbsolutePoint abPt) {
                     return Tuple.Create<BaseTypes.AbsolutePoint, BaseTypes.AbsolutePoint>(this.@this._pt1, abPt);

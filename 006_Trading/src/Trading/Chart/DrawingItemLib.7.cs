@@ -13,6 +13,13 @@ namespace Trading.Chart
     {
         internal partial class FiboFanMoveHandler : FSharpFunc<AbsolutePoint, IDrawingItem>
         {
+            internal FiboFanMoveHandler(FiboFan @this, FSharpRef<FiboFan> hItem, FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF)
+            {
+                this.@this = @this;
+                this.hItem = hItem;
+                this.newPTF = newPTF;
+            }
+
             public FiboFan @this;
             public FSharpRef<FiboFan> hItem;
             public FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF;
@@ -77,6 +84,11 @@ namespace Trading.Chart
 
         internal partial class FanPairWithSecondPoint : FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>>
         {
+            internal FanPairWithSecondPoint(FiboFan @this)
+            {
+                this.@this = @this;
+            }
+
             public FiboFan @this;
 
             public override Tuple<AbsolutePoint, AbsolutePoint> Invoke(AbsolutePoint abPt)
@@ -89,6 +101,11 @@ namespace Trading.Chart
 
         internal partial class FanPairWithFirstPoint : FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>>
         {
+            internal FanPairWithFirstPoint(FiboFan @this)
+            {
+                this.@this = @this;
+            }
+
             public FiboFan @this;
 
             public override Tuple<AbsolutePoint, AbsolutePoint> Invoke(AbsolutePoint abPt)
@@ -225,6 +242,13 @@ namespace Trading.Chart
 
         internal partial class FiboArcMoveHandler : FSharpFunc<AbsolutePoint, IDrawingItem>
         {
+            internal FiboArcMoveHandler(FiboArc @this, FSharpRef<FiboArc> hItem, FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF)
+            {
+                this.@this = @this;
+                this.hItem = hItem;
+                this.newPTF = newPTF;
+            }
+
             public FiboArc @this;
             public FSharpRef<FiboArc> hItem;
             public FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF;
@@ -287,6 +311,11 @@ namespace Trading.Chart
 
         internal partial class FiboArcFirstPointPair : FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>>
         {
+            internal FiboArcFirstPointPair(FiboArc @this)
+            {
+                this.@this = @this;
+            }
+
             public FiboArc @this;
 
             public override Tuple<AbsolutePoint, AbsolutePoint> Invoke(AbsolutePoint abPt)
@@ -297,6 +326,11 @@ namespace Trading.Chart
 
         internal partial class FiboArcSecondPointPair : FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>>
         {
+            internal FiboArcSecondPointPair(FiboArc @this)
+            {
+                this.@this = @this;
+            }
+
             public FiboArc @this;
 
             public override Tuple<AbsolutePoint, AbsolutePoint> Invoke(AbsolutePoint abPt)
@@ -420,6 +454,13 @@ namespace Trading.Chart
 
         internal partial class GannFanMoveHandler : FSharpFunc<AbsolutePoint, IDrawingItem>
         {
+            internal GannFanMoveHandler(GannFan @this, FSharpRef<GannFan> hItem, FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF)
+            {
+                this.@this = @this;
+                this.hItem = hItem;
+                this.newPTF = newPTF;
+            }
+
             public GannFan @this;
             public FSharpRef<GannFan> hItem;
             public FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF;

@@ -43,6 +43,11 @@ namespace Trading.Chart
   /// </summary>
   internal class GannFanEndPairer : FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>>
   {
+      internal GannFanEndPairer(GannFan @this)
+      {
+          this.@this = @this;
+      }
+
    public GannFan @this;
    public override Tuple<AbsolutePoint, AbsolutePoint> Invoke(AbsolutePoint abPt)
    {
@@ -55,6 +60,11 @@ namespace Trading.Chart
   /// </summary>
   internal class GannFanStartPairer : FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>>
   {
+      internal GannFanStartPairer(GannFan @this)
+      {
+          this.@this = @this;
+      }
+
    public GannFan @this;
    public override Tuple<AbsolutePoint, AbsolutePoint> Invoke(AbsolutePoint abPt)
    {
@@ -194,6 +204,13 @@ namespace Trading.Chart
 
   internal class GannGridMoveHandler : FSharpFunc<AbsolutePoint, IDrawingItem>
   {
+      internal GannGridMoveHandler(GannGrid @this, FSharpRef<GannGrid> hItem, FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF)
+      {
+          this.@this = @this;
+          this.hItem = hItem;
+          this.newPTF = newPTF;
+      }
+
    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
    public GannGrid @this;
 
@@ -266,6 +283,11 @@ namespace Trading.Chart
 
   internal class GannGridEndPairer : FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>>
   {
+      internal GannGridEndPairer(GannGrid @this)
+      {
+          this.@this = @this;
+      }
+
    /// <summary>
    /// This field holds the grid captured at hit time, so the fixed end point stays at its position
    /// from the start of the drag even after hItem has been replaced.
@@ -279,6 +301,11 @@ namespace Trading.Chart
 
   internal class GannGridStartPairer : FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>>
   {
+      internal GannGridStartPairer(GannGrid @this)
+      {
+          this.@this = @this;
+      }
+
    /// <summary>
    /// This is the same capture as in the end pairer: the start point stays fixed at its hit-time
    /// value.

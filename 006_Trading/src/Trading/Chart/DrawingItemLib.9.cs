@@ -271,6 +271,13 @@ namespace Trading.Chart
 
         internal class InfiniteTrendLineDragger : FSharpFunc<AbsolutePoint, IDrawingItem>
         {
+            internal InfiniteTrendLineDragger(InfiniteTrendLine @this, FSharpRef<InfiniteTrendLine> hItem, FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF)
+            {
+                this.@this = @this;
+                this.hItem = hItem;
+                this.newPTF = newPTF;
+            }
+
             public InfiniteTrendLine @this;
             public FSharpRef<InfiniteTrendLine> hItem;
             public FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF;
@@ -401,6 +408,13 @@ namespace Trading.Chart
 
         internal class HLineMoveHandler : FSharpFunc<AbsolutePoint, IDrawingItem>
         {
+            internal HLineMoveHandler(InfiniteHLine @this, FSharpRef<InfiniteHLine> hItem, FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF)
+            {
+                this.@this = @this;
+                this.hItem = hItem;
+                this.newPTF = newPTF;
+            }
+
             public InfiniteHLine @this;
             public FSharpRef<InfiniteHLine> hItem;
             public FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF;
@@ -461,6 +475,12 @@ namespace Trading.Chart
 
         internal class InfiniteTrendLineSelector : FSharpFunc<AreaInfo, AbXYTransform, IGraphics, Unit>
         {
+            internal InfiniteTrendLineSelector(InfiniteTrendLine @this, FSharpList<Tuple<FSharpFunc<Unit, AbsolutePoint>, bool>> ptList)
+            {
+                this.@this = @this;
+                this.ptList = ptList;
+            }
+
             public InfiniteTrendLine @this;
             public FSharpList<Tuple<FSharpFunc<Unit, AbsolutePoint>, bool>> ptList;
 
@@ -523,6 +543,12 @@ namespace Trading.Chart
 
         internal class HLineRenderer : FSharpFunc<AreaInfo, AbXYTransform, IGraphics, Unit>
         {
+            internal HLineRenderer(InfiniteHLine @this, FSharpList<Tuple<FSharpFunc<Unit, AbsolutePoint>, bool>> ptList)
+            {
+                this.@this = @this;
+                this.ptList = ptList;
+            }
+
             public InfiniteHLine @this;
             public FSharpList<Tuple<FSharpFunc<Unit, AbsolutePoint>, bool>> ptList;
 
