@@ -161,7 +161,7 @@ namespace Trading.Chart {
       [global::Microsoft.FSharp.Core.CompilationArgumentCountsAttribute(new int[] { 1, 1 })]
       global::MisaNo.UI.Primitive.MouseHandleResult global::MisaNo.UI.Primitive.IMouseHandler.OnMouseEvent(global::MisaNo.UI.Primitive.MouseEvent me, global::MisaNo.UI.Primitive.MouseHandleContext ctx) {
         switch (me.EventType) {
-          case global::MisaNo.UI.Primitive.MouseEventType.MEMove: {
+          case global::MisaNo.UI.Primitive.MouseEventType.Move: {
             global::Trading.Chart.DrawingItemLib.DItemHandle handle = this.getDIHandle.Invoke(null);
             global::Trading.Chart.DrawingItemLib.DItemHandle.DIHCreate creating = handle as global::Trading.Chart.DrawingItemLib.DItemHandle.DIHCreate;
             if (creating != null) {
@@ -181,7 +181,7 @@ namespace Trading.Chart {
             global::MisaNo.Log.logF.Invoke(string.Concat("[Warn]", "_dIHandle must be DIHCreate"));
             return global::MisaNo.UI.Primitive.MouseHandleResult.MHRNotHandled;
           }
-          case global::MisaNo.UI.Primitive.MouseEventType.MEDown: {
+          case global::MisaNo.UI.Primitive.MouseEventType.Down: {
             global::Trading.Chart.BaseTypes.AbsolutePoint point = global::Trading.Chart.BaseTypes.AbsolutePoint.FromPointF(this.abUIRevTrans.Invoke(null), new global::MisaNo.UI.Primitive.PointF(@me.X, @me.Y));
             global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.DrawingItemLib.DItemHandle, global::Microsoft.FSharp.Core.Unit> setHandle = this.setDIHandle;
             // beginF gives both the first state of the new item and the handler that builds the
@@ -191,7 +191,7 @@ namespace Trading.Chart {
             ctx.SetNeedRender(true);
             return global::MisaNo.UI.Primitive.MouseHandleResult.NewMHRHandled(global::MisaNo.UI.Primitive.Cursor.CurDefault);
           }
-          case global::MisaNo.UI.Primitive.MouseEventType.MEUp: {
+          case global::MisaNo.UI.Primitive.MouseEventType.Up: {
             global::Trading.Chart.DrawingItemLib.DItemHandle handle = this.getDIHandle.Invoke(null);
             global::Trading.Chart.DrawingItemLib.DItemHandle.DIHCreate creating = handle as global::Trading.Chart.DrawingItemLib.DItemHandle.DIHCreate;
             if (creating != null) {
@@ -230,11 +230,11 @@ namespace Trading.Chart {
       [global::Microsoft.FSharp.Core.CompilationArgumentCountsAttribute(new int[] { 1, 1 })]
       global::MisaNo.UI.Primitive.MouseHandleResult global::MisaNo.UI.Primitive.IMouseHandler.OnMouseEvent(global::MisaNo.UI.Primitive.MouseEvent me, global::MisaNo.UI.Primitive.MouseHandleContext ctx) {
         switch (me.EventType) {
-          case global::MisaNo.UI.Primitive.MouseEventType.MEMove:
+          case global::MisaNo.UI.Primitive.MouseEventType.Move:
             // Move and release events are claimed with the default cursor even though nothing
             // changes, so they are not passed on while the delete operation is active.
             return global::MisaNo.UI.Primitive.MouseHandleResult.NewMHRHandled(global::MisaNo.UI.Primitive.Cursor.CurDefault);
-          case global::MisaNo.UI.Primitive.MouseEventType.MEDown: {
+          case global::MisaNo.UI.Primitive.MouseEventType.Down: {
             global::Trading.Chart.BaseTypes.AbXYTransform trans = this.abUITrans.Invoke(null);
             global::Trading.Chart.BaseTypes.AbXYRevTransform revTrans = this.abUIRevTrans.Invoke(null);
             // The flag passed to pickHandlable is always true here.
@@ -248,7 +248,7 @@ namespace Trading.Chart {
             }
             return global::MisaNo.UI.Primitive.MouseHandleResult.NewMHRHandled(global::MisaNo.UI.Primitive.Cursor.CurDefault);
           }
-          case global::MisaNo.UI.Primitive.MouseEventType.MEUp:
+          case global::MisaNo.UI.Primitive.MouseEventType.Up:
             return global::MisaNo.UI.Primitive.MouseHandleResult.NewMHRHandled(global::MisaNo.UI.Primitive.Cursor.CurDefault);
           default:
             return global::MisaNo.UI.Primitive.MouseHandleResult.MHRNotHandled;
@@ -281,7 +281,7 @@ namespace Trading.Chart {
         // The UI context is read on every event but only the press branch passes it on.
         global::MisaNo.UI.IUIContext uiContext = global::Trading.Chart.Environment._uiContext.contents;
         switch (me.EventType) {
-          case global::MisaNo.UI.Primitive.MouseEventType.MEMove: {
+          case global::MisaNo.UI.Primitive.MouseEventType.Move: {
             global::Trading.Chart.DrawingItemLib.DItemHandle handle = this.getDIHandle.Invoke(null);
             global::Trading.Chart.DrawingItemLib.DItemHandle.DIHMove moving = handle as global::Trading.Chart.DrawingItemLib.DItemHandle.DIHMove;
             if (moving != null) {
@@ -296,7 +296,7 @@ namespace Trading.Chart {
             global::MisaNo.Log.logF.Invoke(string.Concat("[Warn]", "_dIHandle must be DIHMove"));
             return global::MisaNo.UI.Primitive.MouseHandleResult.MHRNotHandled;
           }
-          case global::MisaNo.UI.Primitive.MouseEventType.MEDown: {
+          case global::MisaNo.UI.Primitive.MouseEventType.Down: {
             global::Trading.Chart.BaseTypes.AbXYTransform trans = this.abUITrans.Invoke(null);
             global::Trading.Chart.BaseTypes.AbXYRevTransform revTrans = this.abUIRevTrans.Invoke(null);
             // asCopy goes to pickHandlable as its flag argument, while the delete handler always
@@ -322,7 +322,7 @@ namespace Trading.Chart {
             global::MisaNo.Log.logF.Invoke(string.Concat("[Warn]", "pickHandlable should return Some"));
             return global::MisaNo.UI.Primitive.MouseHandleResult.MHRNotHandled;
           }
-          case global::MisaNo.UI.Primitive.MouseEventType.MEUp: {
+          case global::MisaNo.UI.Primitive.MouseEventType.Up: {
             global::Trading.Chart.DrawingItemLib.DItemHandle handle = this.getDIHandle.Invoke(null);
             global::Trading.Chart.DrawingItemLib.DItemHandle.DIHMove moving = handle as global::Trading.Chart.DrawingItemLib.DItemHandle.DIHMove;
             if (moving != null) {

@@ -671,3 +671,238 @@ namespace Trading.Chart
         }
     }
 }
+
+namespace Trading.Chart
+{
+    public static partial class DrawingItemLib
+    {
+        // The store: the items of each key (a chart's symbol and time frame); every change is
+        // published with the key and its new list.
+        public partial class ItemStore
+        {
+            public ItemStore()
+            {
+                this._keyToItems = MapModule.Empty<DItemKey, FSharpList<IDrawingItem>>();
+                this._itemChangedEvent = new Microsoft.FSharp.Control.FSharpEvent<Tuple<DItemKey, FSharpList<IDrawingItem>>>();
+            }
+
+            public FSharpList<IDrawingItem> Items(DItemKey key)
+            {
+                FSharpOption<FSharpList<IDrawingItem>> items = MapModule.TryFind(key, this._keyToItems);
+                return items == null ? FSharpList<IDrawingItem>.Empty : items.Value;
+            }
+
+            internal void upd_trig(DItemKey key, FSharpList<IDrawingItem> items)
+            {
+                this._keyToItems = this._keyToItems.Add(key, items);
+                this._itemChangedEvent.Trigger(new Tuple<DItemKey, FSharpList<IDrawingItem>>(key, items));
+            }
+
+            public void Add(DItemKey key, IDrawingItem item)
+            {
+                upd_trig(key, ListModule.Append(Items(key), FSharpList<IDrawingItem>.Cons(item, FSharpList<IDrawingItem>.Empty)));
+            }
+
+            public void Remove(DItemKey key, IDrawingItem item)
+            {
+                FSharpFunc<IDrawingItem, bool> isItem = new ItemEqualsPredicate(item);
+                upd_trig(key, ListModule.Filter(FSharpFunc<IDrawingItem, bool>.FromConverter(x => !isItem.Invoke(x)), Items(key)));
+            }
+
+            /// <summary>The stored original of a moved copy (same id) is replaced by the copy.</summary>
+            public void Replace(DItemKey key, IDrawingItem originalItem, IDrawingItem movedItem)
+            {
+                FSharpFunc<IDrawingItem, bool> isOrg = new OrgItemMatchPredicate(originalItem);
+                upd_trig(key, ListModule.Map(FSharpFunc<IDrawingItem, IDrawingItem>.FromConverter(x => isOrg.Invoke(x) ? movedItem : x), Items(key)));
+            }
+        }
+
+        public partial class DItemFacade
+        {
+            /// <summary>The registered key; only asked for while one is registered.</summary>
+            internal DItemKey toKey()
+            {
+                return this._registedKey.Value.Item1;
+            }
+        }
+    }
+}
+
+namespace Trading.Chart
+{
+    public static partial class DrawingItemLib
+    {
+        public partial class InfiniteTrendLine
+        {
+            /// <summary>
+            /// (x, y) lies within the margins of the infinite line through the two points (a single
+            /// point when they coincide); each axis is scaled by its margin.
+            /// </summary>
+            internal bool isOnItem(double marginX, double marginY, double x1, double y1, double x2, double y2, double x, double y)
+            {
+                double mx = marginX > 0 ? marginX : 1e-9, my = marginY > 0 ? marginY : 1e-9;
+                double dx = (x2 - x1) / mx, dy = (y2 - y1) / my, px = (x - x1) / mx, py = (y - y1) / my;
+                double len = Math.Sqrt(dx * dx + dy * dy);
+                if (len == 0)
+                    return px * px + py * py <= 1.0;
+                return Math.Abs(px * dy - py * dx) / len <= 1.0;
+            }
+
+            /// <summary>The selected line's outline between two screen points.</summary>
+            internal void drawInfiniteLineMark(IGraphics g, PointF p1, PointF p2)
+            {
+                g.DrawLine(createPen(new Color(96, 0, 120, 215), _width + 2.0, DashStyle.Solid), p1.X, p1.Y, p2.X, p2.Y);
+            }
+        }
+
+        public partial class InfiniteHLine
+        {
+            /// <summary>A horizontal line is hit by vertical distance only.</summary>
+            internal bool isOnHLine<a, b>(double margin, a x1, double y1, b x, double y)
+            {
+                return Math.Abs(y - y1) <= margin;
+            }
+
+            internal void drawHLineItemMark(IGraphics g, PointF p1, PointF p2)
+            {
+                g.DrawLine(createPen(new Color(96, 0, 120, 215), _width + 2.0, DashStyle.Solid), p1.X, p1.Y, p2.X, p2.Y);
+            }
+
+            internal void drawHLinePtMark(IGraphics g, bool hilited, PointF p)
+            {
+                Color col = new Color(255, 0, 120, 215);
+                if (hilited)
+                    g.FillRectangle(Environment._uiContext.contents.CreateSolidBrush(col), p.X - markSize / 2, p.Y - markSize / 2, markSize, markSize);
+                else
+                    g.DrawRectangle(createPen(col, 1.0, DashStyle.Solid), p.X - markSize / 2, p.Y - markSize / 2, markSize, markSize);
+            }
+        }
+
+        /// <summary>Snaps a pointed chart point to the nearest candle, as the creators do.</summary>
+        internal static AbsolutePoint snapToCandle(bool[] sticks, IView view, AbXYTransform trans, AbXYRevTransform revTrans, AbsolutePoint pt)
+        {
+            PointF candlePt = getNearCandlePoint(sticks, view, trans, pt, false);
+            return iToAbPt(revTrans, revTrans.xUiToInterFn.Invoke(candlePt.X), revTrans.yUiToInterFn.Invoke(candlePt.Y));
+        }
+
+        /// <summary>While an infinite line is created, its second point follows the pointer.</summary>
+        internal class InfiniteTrendLinePointUpdater : FSharpFunc<AbsolutePoint, IDrawingItem>
+        {
+            public DashStyle lType;
+            public FSharpFunc<Unit, Color> col;
+            public double width;
+            public bool[] sticks;
+            public IView view;
+            public MisaNo.Util.Util.Id newId;
+            public AbXYTransform xyTrans;
+            public AbXYRevTransform revTrans;
+            public AbsolutePoint revp;
+
+            internal InfiniteTrendLinePointUpdater(DashStyle lType, FSharpFunc<Unit, Color> col, double width, bool[] sticks, IView view, MisaNo.Util.Util.Id newId, AbXYTransform xyTrans, AbXYRevTransform revTrans, AbsolutePoint revp)
+            {
+                this.lType = lType; this.col = col; this.width = width; this.sticks = sticks; this.view = view;
+                this.newId = newId; this.xyTrans = xyTrans; this.revTrans = revTrans; this.revp = revp;
+            }
+
+            public override IDrawingItem Invoke(AbsolutePoint pt2)
+            {
+                return new InfiniteTrendLine(newId, revp, snapToCandle(sticks, view, xyTrans, revTrans, pt2), lType, col, width, view);
+            }
+        }
+
+        /// <summary>While a horizontal line is created, it follows the pointer's value.</summary>
+        internal class HorizontalLineFactory : FSharpFunc<AbsolutePoint, IDrawingItem>
+        {
+            public DashStyle lType;
+            public FSharpFunc<Unit, Color> col;
+            public double width;
+            public bool[] sticks;
+            public IView view;
+            public MisaNo.Util.Util.Id newId;
+            public AbXYTransform xyTrans;
+            public AbXYRevTransform revTrans;
+            public AbsolutePoint revp;
+
+            internal HorizontalLineFactory(DashStyle lType, FSharpFunc<Unit, Color> col, double width, bool[] sticks, IView view, MisaNo.Util.Util.Id newId, AbXYTransform xyTrans, AbXYRevTransform revTrans, AbsolutePoint revp)
+            {
+                this.lType = lType; this.col = col; this.width = width; this.sticks = sticks; this.view = view;
+                this.newId = newId; this.xyTrans = xyTrans; this.revTrans = revTrans; this.revp = revp;
+            }
+
+            public override IDrawingItem Invoke(AbsolutePoint pt2)
+            {
+                AbsolutePoint p = snapToCandle(sticks, view, xyTrans, revTrans, pt2);
+                return new InfiniteHLine(newId, p, p, lType, col, width, view);
+            }
+        }
+
+        /// <summary>Nothing extra is drawn while a line is being created.</summary>
+        internal class InfiniteTrendLineEventSink : OptimizedClosures.FSharpFunc<AreaInfo, AbXYTransform, IGraphics, Unit>
+        {
+            public override Unit Invoke(AreaInfo aInfo, AbXYTransform trans, IGraphics g) { return null; }
+        }
+
+        internal class InfiniteHLineEventSink : OptimizedClosures.FSharpFunc<AreaInfo, AbXYTransform, IGraphics, Unit>
+        {
+            public override Unit Invoke(AreaInfo aInfo, AbXYTransform trans, IGraphics g) { return null; }
+        }
+
+        /// <summary>
+        /// Builds the moved parallel line (same id and offset) for each pointer position and keeps
+        /// it in the shared cell, so the marks follow it.
+        /// </summary>
+        internal class ParallelLineDragger : FSharpFunc<AbsolutePoint, IDrawingItem>
+        {
+            public ParallelLine @this;
+            public FSharpRef<ParallelLine> hItem;
+            public FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF;
+
+            internal ParallelLineDragger(ParallelLine @this, FSharpRef<ParallelLine> hItem, FSharpFunc<AbsolutePoint, Tuple<AbsolutePoint, AbsolutePoint>> newPTF)
+            {
+                this.@this = @this; this.hItem = hItem; this.newPTF = newPTF;
+            }
+
+            public override IDrawingItem Invoke(AbsolutePoint abPt)
+            {
+                Tuple<AbsolutePoint, AbsolutePoint> pts = newPTF.Invoke(abPt);
+                ParallelLine moved = new ParallelLine(@this.dItemId, pts.Item1, pts.Item2, @this._dValue, @this._lineType, @this._colF, @this._width, @this._view);
+                hItem.contents = moved;
+                return moved;
+            }
+        }
+
+        /// <summary>The held parallel line's outline, then its point marks.</summary>
+        internal class DrawItemMarksAction : OptimizedClosures.FSharpFunc<AreaInfo, AbXYTransform, IGraphics, Unit>
+        {
+            public FSharpRef<ParallelLine> hItem;
+            public FSharpList<Tuple<FSharpFunc<Unit, AbsolutePoint>, bool>> ptList;
+
+            internal DrawItemMarksAction(FSharpRef<ParallelLine> hItem, FSharpList<Tuple<FSharpFunc<Unit, AbsolutePoint>, bool>> ptList)
+            {
+                this.hItem = hItem; this.ptList = ptList;
+            }
+
+            public override Unit Invoke(AreaInfo aInfo, AbXYTransform trans, IGraphics g)
+            {
+                drawItemMark(g, trans, hItem.contents.FirstPoint, hItem.contents.SecondPoint);
+                drawItemMark(g, trans, hItem.contents._pt3, hItem.contents._pt4);
+                foreach (Tuple<FSharpFunc<Unit, AbsolutePoint>, bool> p in ptList)
+                    drawPtMark(g, trans, p.Item2, p.Item1.Invoke(null));
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Starts a parallel line at the pointed point: both ends there, its copy dValue away; the
+        /// second end then follows the pointer.
+        /// </summary>
+        public static Tuple<IDrawingItem, DItemHandler> createParallelLine(DashStyle lType, FSharpFunc<Unit, Color> col, double width, double dValue, IView view, AbsolutePoint abPt)
+        {
+            MisaNo.Util.Util.Id id = nextId();
+            ParallelLine item = new ParallelLine(id, abPt, abPt, dValue, lType, col, width, view);
+            return new Tuple<IDrawingItem, DItemHandler>(item, new DItemHandler(
+                FSharpFunc<AbsolutePoint, IDrawingItem>.FromConverter(pt2 => new ParallelLine(id, abPt, pt2, dValue, lType, col, width, view)),
+                new InfiniteTrendLineEventSink()));
+        }
+    }
+}

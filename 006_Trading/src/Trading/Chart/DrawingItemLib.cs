@@ -46,7 +46,7 @@ namespace Trading.Chart
     {
       // Copy mode is on when Ctrl is held or the handler was already marked as a copy. Copying
       // clones the item so the original stays in place and the handler drives the clone.
-      bool asCopy = (uiC.ModifierKeys & ModifierKey.Control) == ModifierKey.Control || @this.asCopy;
+      bool asCopy = (uiC.ModifierKeys & Keys.Control) == Keys.Control || @this.asCopy;
       if (asCopy)
       {
         BaseTypes.IDrawingItem dItem = item.Clone();
