@@ -4,28 +4,14 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using MELSALIN.Model;
-using MELSALIN.Model.Chart;
-using MELSALIN.Model.Collections;
+using static MELSALIN.Model.Chart;
 using MELSALIN.Common;
-using MELSALIN.Common.Adaption;
-using MELSALIN.Common.CD;
-using MELSALIN.Common.UIObjBase;
-using MELSALIN.Common.UIObjBase.BasicAccountViewModels;
-using MELSALIN.Common.UIObjBase.Chart;
-using MELSALIN.Common.UIObjBase.UpdateConfiguration;
 
 using AppCommon;
-using AppCommon.Controllers;
-using AppCommon.Models.WS;
-using AppCommon.Services;
 using AppCommon.Views;
 using AppCommon.Controls;
 using AppCommon.Utils;
-using AppCommon.ViewModels;
 
-using ElnoRex.Controllers;
-using ElnoRex.ViewModels;
-using ElnoRex.ViewModels.TS;
 
 using FFImageLoading.Forms;
 

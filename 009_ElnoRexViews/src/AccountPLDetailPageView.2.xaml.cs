@@ -2,7 +2,6 @@ using FSharp.Control.Reactive;
 using AppCommon.Utils;
 using AppCommon.Views;
 using AppCommon.Converters;
-using MELSALIN.Model.AccountPL;
 using MELSALIN.Model;
 
 using Xamarin.Forms;

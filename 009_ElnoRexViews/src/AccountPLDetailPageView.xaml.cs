@@ -1,8 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using AppCommon.Models.PL.AccountPL;
-using AppCommon.Extensions;
-using AppCommon.Apis;
 using AppCommon.Views;
 
 namespace ElnoRex.Views

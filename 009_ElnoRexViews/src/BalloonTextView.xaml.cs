@@ -3,7 +3,7 @@ using System;
 using System.ComponentModel;
 
 using MELSALIN.Common;
-using MELSALIN.Model.ModelCommonUtil;
+using static MELSALIN.Model.ModelCommonUtil;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml;
 using Microsoft.FSharp.Control;
 
 using MELSALIN.Model;
-using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.CommonServices;
 using static MELSALIN.Services;
 using MELSALIN.Common;
 using AppCommon;

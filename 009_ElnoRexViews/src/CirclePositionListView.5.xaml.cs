@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using MELSALIN.Model;
-using APP.Models;
 using AppCommon.Views;
 
 namespace ElnoRex.Views

@@ -1,8 +1,7 @@
 using System;
-using AppCommon.ViewModels;
 using AppCommon.Views;
 using MELSALIN.Common;
-using MELSALIN.Model.CoachMark;
+using static MELSALIN.Model.CoachMark;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using AppCommon.Views;
 using AppCommon.Utils;
-using MELSALIN.Services;
+using static MELSALIN.Services;
 using AppCommon.Controls;
 
 namespace ElnoRex.Views

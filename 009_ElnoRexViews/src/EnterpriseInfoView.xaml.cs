@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using AppCommon.Logic;
 using AppCommon.Converters;
 
 namespace ElnoRex.Views

@@ -1,4 +1,3 @@
-using AppCommon.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -11,7 +11,6 @@ using Xamarin.Forms.PlatformConfiguration;
 
 using AppCommon;
 using MELSALIN;
-using CAppCommon;
 using ElnoRex.Converters;
 
 namespace ElnoRex.Views

@@ -6,7 +6,6 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 using AppCommon.Controls;
-using AppCommon.Events;
 using AppCommon.Views;
 
 namespace ElnoRex.Views

@@ -14,7 +14,6 @@ using MELSALIN.Model;
 
 using AppCommon.Views;
 using AppCommon.Util;
-using AppCommon.Util.Ext;
 using ElnoRex.FS;
 
 

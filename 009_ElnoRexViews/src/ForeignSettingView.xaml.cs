@@ -3,8 +3,7 @@ using MELSALIN.Model;
 
 using Xamarin.Forms.Xaml;
 using AppCommon.Views;
-using MELSALIN.Common.Model;
-using MELSALIN.Model.ForeignSetting;
+using static MELSALIN.Model.ForeignSetting;
 
 namespace ElnoRex.Views
 {

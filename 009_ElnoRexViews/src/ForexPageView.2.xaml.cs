@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 using AppCommon.Controls;
 using AppCommon.Converters;
-using AppCommon.ViewModels;
 using AppCommon.Views;
 
 using ElnoRex.Converters;

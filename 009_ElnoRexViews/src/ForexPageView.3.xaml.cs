@@ -4,7 +4,6 @@ namespace ElnoRex.Views
     using Xamarin.Forms.Xaml;
     using MELSALIN.Common;
     using AppCommon.Views;
-    using ElnoRex.Models;
 
     [XamlCompilation( XamlCompilationOptions.Compile )]
     public partial class ForexPageView : ForexPageViewBase

@@ -1,6 +1,4 @@
-using AppCommon.ViewModels;
 using MELSALIN.Model;
-using MELSALIN.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using AppCommon.Views;

@@ -2,7 +2,7 @@ namespace ElnoRex.Views
 {
     using AppCommon.Controls;
     using AppCommon.Views;
-    using PL_Merlyn.UI.Primitive;
+    using MisaNo.UI.Primitive;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 

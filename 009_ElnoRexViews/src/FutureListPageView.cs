@@ -1,10 +1,8 @@
-using MELSALIN.Model.Client;
 using System.Reactive.Linq;
 using Xamarin.Forms;
 using MELSALIN.Common;
 using FFImageLoading.Forms;
 using MELSALIN.Model;
-using MELSALIN.Model.Posting;
 using AppCommon.Views;
 using AppCommon;
 

@@ -1,7 +1,6 @@
 using System;
 using AppCommon;
 using AppCommon.Controls;
-using AppCommon.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Reactive;

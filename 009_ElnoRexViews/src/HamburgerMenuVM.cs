@@ -9,7 +9,7 @@ using AppCommon;
 using AppCommon.Util;
 using AppCommon.Views;
 using MELSALIN.Model;
-using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.CommonServices;
 using MELSALIN.Model.Core;
 using Xamarin.Forms;
 using static ElnoRex.FS.SettingUtil;

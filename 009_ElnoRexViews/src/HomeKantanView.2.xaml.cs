@@ -8,8 +8,6 @@ using AppCommon.Controls;
 using ElnoRex.Views;
 using ElnoRex.Converters;
 using AppCommon;
-using MELSALIN.Model.Trade;
-using AppCommon.Common;
 
 namespace ElnoRex.Views
 {

@@ -1,7 +1,3 @@
-using ElnoRex.FS.ViewModelボタン;
-using AppCommon.ViewModels;
-using AppCommon.ViewModels.チャート;
-using AppCommon.ViewModels.テーブル;
 using AppCommon.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -4,19 +4,11 @@ using Xamarin.Forms;
 using System.Reactive.Linq;
 using System.Reactive.Disposables;
 
-using UIToolkit;
 using AppCommon.Views;
 using AppCommon.Controls;
-using AppCommon.UIToolkit;
-using ModelCore.Livet;
 
-using ElnoRex.Models;
-using ElnoRex.ViewModels;
-using MELSALIN.Model.StageNews;
-using MELSALIN.Model.EconomicIndicator;
-using PL.Merlyn.UI.Primitive;
-using PL.Trading.Chart;
-using TradingChartWrap;
+using MisaNo.UI.Primitive;
+using Trading.Chart;
 
 namespace ElnoRex.Views
 {

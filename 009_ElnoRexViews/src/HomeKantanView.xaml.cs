@@ -2,25 +2,14 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using FSharpx.Reactive;
 using FSharp.Control.Reactive;
 using System.Runtime.CompilerServices;
-using Utility;
-using PropertyChanged;
-using AppCommon.Extensions;
 using AppCommon;
-using AppCommon.FS;
-using AppCommon.Models;
-using AppCommon.ViewModels;
 using AppCommon.Views;
 using Microsoft.FSharp.Core;
-using Reactive.Bindings;
-using Reactive.Bindings.Disposables;
-using Reactive.Bindings.Extensions;
 using MELSALIN.Common;
 using MELSALIN.Model;
 using ElnoRex.FS.Model;
-using PL_Trading.PositionList;
 using System.Reactive.Linq;
 
 namespace ElnoRex.Views

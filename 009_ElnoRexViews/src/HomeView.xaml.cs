@@ -7,7 +7,6 @@ namespace ElnoRex.Views {
     using System.Diagnostics;
     using AppCommon;
     using MELSALIN.Model;
-    using MELSALIN.Model.Util;
     using MELSALIN.Common;
     using System.Reactive.Linq;
     using FSharp.Control.Reactive;

@@ -1,5 +1,4 @@
 using System.Reactive.Linq;
-using AppCommon.Model;
 using AppCommon.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using AppCommon.Views.ValueConverters;
 using System.Reactive.Linq;
 using MELSALIN.Model;
 

@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using AppCommon.Controls;
-using AppCommon.Pages;
 
 namespace ElnoRex.Views
 {

@@ -4,7 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using AppCommon.Util;
-using MELSALIN.Model.ModelCommonUtil;
+using static MELSALIN.Model.ModelCommonUtil;
 
 namespace ElnoRex.Views
 {

@@ -1,14 +1,9 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Merlyn.Trading.Chart;
-using PLChart3;
-using Pulsar;
-using Pulsar.CFormat;
-using Pulsar.Color;
+using Trading.Chart;
 
 using AppCommon.Controls;
-using ExtUtilityForms;
 
 namespace ElnoRex.Views {
     public partial class OrderDetailPageView : AppCommon.Views.OrderDetailPageViewBase {

@@ -1,7 +1,4 @@
 using AppCommon.Views;
-using ElnoRex.ViewModels;
-using ElnoRex.Models;
-using ElnoRex.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ElnoRex.Controls;

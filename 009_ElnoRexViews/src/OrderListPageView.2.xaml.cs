@@ -1,9 +1,7 @@
 using System;
 using System.Reactive.Linq;
 
-using AppCommon.ViewModels;
 
-using PL.Lib;
 
 namespace ElnoRex.Views
 {

@@ -4,11 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Reactive.Linq;
 using AppCommon;
-using AppCommon.Common;
-using AppCommon.Datasources;
 using AppCommon.Utils;
-using AppCommon.ViewModels;
-using AppCommon.ViewModels.TradeVMs;
 
 namespace ElnoRex.Views
 {

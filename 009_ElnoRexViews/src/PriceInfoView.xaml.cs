@@ -4,14 +4,10 @@ using System.Reactive.Subjects;
 using Xamarin.Forms;
 
 using FFImageLoading.Forms;
-using PL.Merlyn.UI.Primitive;
+using MisaNo.UI.Primitive;
 using MELSALIN.Model;
-using MELSALIN.Model.Market;
-using MELSALIN.Model.Market.Order;
 using MELSALIN.Common;
-using MELSALIN.Common.Tcp;
 using AppCommon.Views;
-using AppCommon.ViewModels;
 using ElnoRex.FS;
 
 namespace ElnoRex.Views

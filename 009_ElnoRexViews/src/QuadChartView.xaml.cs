@@ -5,12 +5,9 @@ using System.Reactive.Threading.Tasks;
 using static Trading.Chart.BaseTypes;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using AppCommon.Model;
-using AppCommon.ViewModels;
 using MELSALIN.Model;
-using PL.Merlyn.UI.Primitive;
+using MisaNo.UI.Primitive;
 using ElnoRex.FS;
-using AppCommon.Messages;
 using System;
 
 namespace ElnoRex.Views

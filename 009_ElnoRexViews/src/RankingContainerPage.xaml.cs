@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 using MELSALIN.Model;
 using MELSALIN.Model.BaseDef;
 using AppCommon.Views;
-using AppCommon.ViewModels;
 using MELSALIN.Common;
 
 namespace ElnoRex.Views

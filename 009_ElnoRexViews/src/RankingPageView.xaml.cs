@@ -3,8 +3,7 @@ using System;
 using Xamarin.Forms;
 
 using MELSALIN.Model;
-using MELSALIN.Model.Subject;
-using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.CommonServices;
 using AppCommon;
 using AppCommon.Views;
 using System.Reactive.Linq;

@@ -4,9 +4,7 @@ using Xamarin.Forms.Xaml;
 using AppCommon.Controls;
 using AppCommon;
 using AppCommon.Views;
-using AppCommon.Presenter;
 using AppCommon.Utils;
-using AppCommon.Pages;
 using System.Collections.Generic;
 
 namespace ElnoRex.Views

@@ -4,14 +4,13 @@ using System;
 using System.Collections.Generic;
 using System.Reactive.Linq;
 
-using MELSALIN.Model.ModelCommonUtil;
+using static MELSALIN.Model.ModelCommonUtil;
 using MELSALIN.Model;
 using Xamarin.Forms.Xaml;
 using MELSALIN.Common;
 using Xamarin.Forms;
 using AppCommon;
 using AppCommon.Converters;
-using TE;
 using Xamarin.Forms.Internals;
 
 namespace ElnoRex.Views

@@ -5,11 +5,9 @@ using AppCommon.Views;
 using System.Reactive;
 using AppCommon;
 using System.Reactive.Linq;
-using AppCommon.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using AppCommon.Measures;
-using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.CommonServices;
 
 namespace ElnoRex.Views
 {

@@ -5,7 +5,6 @@ using AppCommon.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ElnoRex.FS;
-using MELSALIN.LabelSource;
 using MELSALIN.Model;
 using System.Reactive.Linq;
 using System.Reactive;

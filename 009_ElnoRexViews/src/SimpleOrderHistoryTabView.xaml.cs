@@ -11,24 +11,17 @@ using ElnoRex.Controls;
 using ElnoRex.Views.Kantan;
 
 
-using Reactive.Bindings;
 
-using MELSALIN.DataSource;
-using MELSALIN.Services;
+using static MELSALIN.Services;
 using MELSALIN.Model;
-using MELSALIN.Model.Events;
-using MELSALIN.Model.Commands;
-using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.CommonServices;
 
-using PLTrading;
-using PLTrading.Chart;
 
 using AppCommon;
 using AppCommon.Util;
 using AppCommon.Views;
 using AppCommon.Controls;
 
-using Instant.Forms;
 
 namespace ElnoRex.Views
 {

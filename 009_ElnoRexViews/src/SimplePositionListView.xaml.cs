@@ -5,7 +5,7 @@ namespace ElnoRex.Views
     using AppCommon;
     using AppCommon.Views;
     using ElnoRex.FS;
-    using MELSALIN.Model.CommonServices;
+    using static MELSALIN.Model.CommonServices;
     using System;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]

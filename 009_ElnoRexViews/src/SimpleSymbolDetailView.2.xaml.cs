@@ -2,10 +2,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.ColorUtility;
 
-using TradeCore.Common;
-using AppCommon.Common;
 
-using AppCommon.Models;
 using FFImageLoading.Forms;
 
 namespace ElnoRex.Views

@@ -8,7 +8,7 @@ namespace ElnoRex.Views
     using FFImageLoading.Forms;
 
     using MELSALIN.Model;
-    using MELSALIN.Model.ModelCommonUtil;
+    using static MELSALIN.Model.ModelCommonUtil;
 
     [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class SpecialBenefitConditionPageView : AppCommon.Views.SpecialBenefitConditionPageViewBase

@@ -1,15 +1,9 @@
-using ElnoRex.ViewModels;
-using PL_Merlyn.UI.Primitive;
-using ElnoRex.Models.Data;
-using ElnoRex.ViewModel;
-using ElnoRex.DataSources;
+using MisaNo.UI.Primitive;
 using static ElnoRex.ViewModels.StockOverviewViewmodel;
 using static ElnoRex.Models.ModelEntryCondition;
 using static ElnoRex.Models.ModelPosition;
 using static ElnoRex.Models.ModelPositionCommand;
 using AppCommon.Views;
-using ElnoRex.Models;
-using ElnoRex.Models.Data.Timeframe;
 namespace ElnoRex.Views
 {
     public partial class StockPriceAnalysisAnaliseView : global::Xamarin.Forms.ContentView, IOnClose {

@@ -6,8 +6,6 @@ using Xamarin.Forms.Xaml;
 using MELSALIN.Model;
 
 using XForms = Xamarin.Forms;
-using MELSALIN.Model.Lib.Notif;
-using PL_Merlyn.UI.IUX.Primitive;
 using AppCommon.Views;
 using System.Reactive.Linq;
 using AppCommon;

@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 
 using MELSALIN;
 using MELSALIN.Model;
-using PL.Trading;
+using Trading;
 using AppCommon.Views;
 using AppCommon;
 

@@ -1,11 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using PL_Trading.Chart.Core;
-using PL_ChartWrap.Core;
 using AppCommon;
-using MELSALINViewModel;
 using System.Reactive.Linq;
-using ElnoRex.Core.ViewModel;
 using Microsoft.FSharp.Core;
 namespace ElnoRex.Views
 {	

@@ -10,7 +10,6 @@ using AppCommon.Effects;
 using AppCommon.Views;
 
 using ElnoRex.Converters;
-using ElnoRex.ViewModels;
 
 namespace ElnoRex.Views
 {

@@ -8,17 +8,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FFImageLoading.Forms;
 
-using MELSALIN.Model.Contents.Symbol;
 
 using AppCommon.Views;
-using ChartWrapper;
-using ChartWrapper.Common;
-using PLMerlyn.UI.Primitive;
+using MisaNo.UI.Primitive;
 using Trading.Chart;
 using MELSALIN.Common;
-using AppCommon.Common;
-using AppCommon.Views.Container;
-using AppCommon.Views.Action;
 using AppCommon.Controls;
 using AppCommon.Converters;
 using ElnoRex.Converters;

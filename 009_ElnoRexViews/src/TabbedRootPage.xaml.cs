@@ -1,12 +1,10 @@
 using AppCommon.Views;
-using AppCommon.Models;
-using AppCommon.ViewModels;
 using Xamarin.Forms;
 using System.Reactive.Subjects;
 using System.Reactive.Disposables;
 using MELSALIN.Model;
 using MELSALIN.Common;
-using PL_Trading.Chart;
+using Trading.Chart;
 
 namespace ElnoRex.Views
 {

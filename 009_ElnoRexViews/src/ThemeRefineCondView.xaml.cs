@@ -8,9 +8,7 @@ using Xamarin.Forms.Xaml;
 using System.Reactive.Linq;
 
 using AppCommon;
-using AppCommon.ViewHelper;
 using AppCommon.Controls;
-using AppCommon.Models.Themes;
 
 
 namespace ElnoRex.Views

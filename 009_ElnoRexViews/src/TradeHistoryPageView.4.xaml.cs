@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using AppCommon.Views;
-using AppCommon.Modules;
 using AppCommon.Controls;
 
 namespace ElnoRex.Views

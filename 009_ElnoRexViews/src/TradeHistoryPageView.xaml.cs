@@ -8,12 +8,9 @@ using FFImageLoading.Work;
 
 using MELSALIN.Model;
 
-using ElnoRex.Utils;
 
 using AppCommon.Controls;
 using AppCommon.Utils;
-using AppCommon.Resources;
-using AppCommon.Models;
 using AppCommon.Views;
 
 using MELSALIN.Common.Util;

@@ -5,7 +5,7 @@ namespace ElnoRex.Views
 
     using AppCommon;
     using AppCommon.Views;
-    using PL_Merlyn.UI.Primitive;
+    using MisaNo.UI.Primitive;
 
     [XamlCompilation (XamlCompilationOptions.Compile)]
     public partial class ViewContainerPageView : ViewContainerPageViewBase

@@ -2,8 +2,6 @@ using AppCommon.Controls;
 using AppCommon.Views;
 using MELSALIN.Model.Core;
 using MELSALIN.Model;
-using MELSALIN.Model.Helper;
-using MELSALIN.Model.TabModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ElnoRex;

@@ -1,5 +1,4 @@
 using AppCommon.Converters;
-using AppCommon.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

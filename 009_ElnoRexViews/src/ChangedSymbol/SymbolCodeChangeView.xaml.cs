@@ -1,4 +1,3 @@
-using AppCommon.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

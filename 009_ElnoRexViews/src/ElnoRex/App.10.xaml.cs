@@ -1,13 +1,11 @@
 using AppCommon;
 using AppCommon.Effects;
-using AppCommon.Gestures;
 using AppCommon.Utils;
 
 using FFImageLoading.Transformations;
 using FFImageLoading.Forms;
 
-using PL.Trading;
-using PL.Trading.Chart.ChartWrap;
+using Trading;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -83,7 +83,7 @@ namespace ElnoRex
                 // exception.
                 if (Device.OS == TargetPlatform.Android)
                 {
-                    AppCommon.Views.CustomRootPageImpl.CreateCustomNavigationViewF = (lazyViews, showHamburgerIfNeedBe, asPopup, showNavBar) => new CustomNavigationView(lazyViews, showHamburgerIfNeedBe, asPopup, showNavBar);
+                    AppCommon.Views.CustomRootPageImpl.CreateCustomNavigationViewF = (lazyViews, showHamburgerIfNeedBe, asPopup, showNavBar) => new Views.CustomNavigationView(lazyViews, showHamburgerIfNeedBe, asPopup, showNavBar);
                     // On Android the tab root page can itself navigate back to "homePage" through
                     // the callback passed here.
                     homePage = () => new CustomRootPage(false, true, () => Services.resolve<ViewMgr>().SwitchPage("homePage", true, null));
@@ -93,8 +93,8 @@ namespace ElnoRex
                 }
                 else if (Device.OS == TargetPlatform.iOS)
                 {
-                    homePage = () => new TabbedRootPage(false, true);
-                    kantanTabPage = () => new TabbedRootPage(false, false);
+                    homePage = () => new Views.TabbedRootPage(false, true);
+                    kantanTabPage = () => new Views.TabbedRootPage(false, false);
                     homePageAfterWt = () => {
                         var view = new WrapPage(vMgr.VMToViewWithBind(homeVMF()), showHamburgerIfNeedBe: false, asPopup: false, asTopmost: false, showNavBar: true);
                         var page = new SingleRootPage(view, true, true);

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using AppCommon;
 using AppCommon.Controls;
 using ElnoRex.Views;
-using ElnoRex.Views.SubAssyChecker;
 
 using MELSALIN.Model;
 using Xamarin.Forms.Internals;

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 using AppCommon;
 using AppCommon.Controls;
-using AppCommon.DataModel;
 
 namespace ElnoRex
 {

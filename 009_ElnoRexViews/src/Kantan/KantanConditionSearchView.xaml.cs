@@ -8,7 +8,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ElnoRex.Converters;
 using MELSALIN.Model;
-using MELSALIN.Model.ModelCommonUtil;
+using static MELSALIN.Model.ModelCommonUtil;
 
 namespace ElnoRex.Views.Kantan {
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -2,13 +2,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using AppCommon.Views;
-using AppCommon.Models;
 using static AppCommon.Constants;
 using AppCommon.Controls;
 using AppCommon.Converters;
 using AppCommon;
 using ElnoRex.Converters;
-using ElnoRex.ViewModels;
 
 
 namespace ElnoRex.Views.Kantan

@@ -1,12 +1,5 @@
 using AppCommon.Controls;
-using AppCommon.Models;
-using AppCommon.Models.CommonModel;
-using AppCommon.Services;
 using AppCommon.Views;
-using CryptoApp.Model.ScanResultModels;
-using CryptoApp.Model.Settings;
-using ElnoRex.Log.LogParams;
-using ElnoRex.ViewModels.KantanSearch;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using Xamarin.Forms;

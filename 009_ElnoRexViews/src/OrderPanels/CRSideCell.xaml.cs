@@ -1,5 +1,4 @@
 using AppCommon;
-using MELSALIN.Model.OrderUtil.ConfirmRowVM;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -4,14 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Reactive.Disposables;
 
-using PL_ChartWrap.Form;
 
-using ElnoRex.ViewModels;
-using ElnoRex.ViewModels.VisualChart;
-using ElnoRex.ViewModels.OrderPanels;
-using ElnoRex.Models.ViewModelSupport;
-using ElnoRex.Models.MaterialSupport;
-using ElnoRex.Models.ModelSupports;
 
 
 namespace ElnoRex.Views.OrderPanels

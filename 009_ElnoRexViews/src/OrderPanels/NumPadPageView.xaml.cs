@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using MELSALIN.Model.ModelCommonUtil.Command;
 
 using AppCommon;
 using Xamarin.Forms;

@@ -1,10 +1,9 @@
 using System.Reactive.Disposables;
 using FFImageLoading;
 
-using Merlyn.UI.Primitive;
+using MisaNo.UI.Primitive;
 
-using PL.Trading.Chart;
-using _BaseTypes;
+using Trading.Chart;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -8,7 +8,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using MELSALIN.Model;
-using PL_ChartWrap;
 
 namespace ElnoRex.Views.OrderPanels
 {

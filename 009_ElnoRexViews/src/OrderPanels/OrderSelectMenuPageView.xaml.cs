@@ -1,4 +1,3 @@
-using ElnoRex.ViewModels.OrderPanels;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

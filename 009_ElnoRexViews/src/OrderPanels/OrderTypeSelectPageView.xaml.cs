@@ -1,6 +1,6 @@
 using System;
 using AppCommon.Views;
-using MELSALIN.Model.CoachMark;
+using static MELSALIN.Model.CoachMark;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Models = ElnoRex.Models;
-using Utility;
 
 namespace ElnoRex.Views.OrderPanels
 {	

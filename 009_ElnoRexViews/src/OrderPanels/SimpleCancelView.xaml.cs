@@ -3,7 +3,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using PL_ChartWrap;
 
 namespace ElnoRex.Views.OrderPanels
 {

@@ -1,7 +1,5 @@
 using System.Reactive.Disposables;
-using FChartWrap;
-using FSChartUtil;
-using PL_Merlyn.UI.Primitive;
+using MisaNo.UI.Primitive;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -5,12 +5,7 @@ using AppCommon;
 using static AppCommon.Constants;
 using MELSALIN.Common;
 using AppCommon.Controls;
-using AppCommon.Models;
 using AppCommon.Views;
-using PL_ChartWrap.Charts;
-using PL_ChartWrap.Models;
-using PL_Trading.Chart.Xamarin;
-using PL_Trading.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,8 +1,5 @@
 using Xamarin.Forms;
-using AppCommon.MVVM;
-using AppCommon.KeyValues;
 using Xamarin.Forms.Xaml;
-using ElnoRex.Navigation;
 using AppCommon.Converters;
 using ElnoRex.Converters;
 

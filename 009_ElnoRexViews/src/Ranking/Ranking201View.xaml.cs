@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
-using Common;
 
 using AppCommon.Converters;
 

@@ -3,12 +3,8 @@ using System.Reactive.Subjects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using PlChartWrap;
-using PL_Merlyn.UI.Primitive.Primitive;
 using MELSALIN.Common;
-using MELSALIN.Common.XF;
 
-using AppCommon.Common;
 using AppCommon.Controls;
 
 namespace ElnoRex.Views.Ranking

@@ -2,7 +2,6 @@ using System.Reactive.Disposables;
 
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
-using Merlyn;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
 using AppCommon.Controls;
-using PortfolioCommon;
 using ElnoRex.Views;
 using ElnoRex.FS;
 

@@ -1,9 +1,6 @@
 using AppCommon.Converters;
-using AppCommon.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ElnoRex.Models;
-using AppCommon.Common;
 using AppCommon.Controls;
 using AppCommon.Views.Ranking;
 

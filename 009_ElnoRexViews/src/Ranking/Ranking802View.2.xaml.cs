@@ -1,8 +1,5 @@
 using System.Reactive;
 using System.Runtime.CompilerServices;
-using ElnoRex._FS.Subsystems.Views;
-using ElnoRex._FS.ViewModels;
-using ElnoRex.ViewModels.Ranking;
 using AppCommon.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -5,7 +5,7 @@ using System.Reactive.Linq;
 using MELSALIN.Common;
 using static MELSALIN.Common.AppLog;
 
-using PL.Merlyn.UI.Primitive;
+using MisaNo.UI.Primitive;
 
 using ElnoRex;
 

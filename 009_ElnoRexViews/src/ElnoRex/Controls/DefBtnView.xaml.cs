@@ -3,7 +3,7 @@ using AppCommon;
 using AppCommon.Views;
 using FFImageLoading.Forms;
 using System;
-using MELSALIN.Model.ModelCommonUtil;
+using static MELSALIN.Model.ModelCommonUtil;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -53,13 +53,13 @@ namespace ElnoRex.Controls {
 
         string AppCommon.Effects.IAdjustLabel.Text { get => base.Text; set { base.Text = value; } }
         FormattedString AppCommon.Effects.IAdjustLabel.FormattedText { get => base.FormattedText; set { base.FormattedText = value; } }
-        double AppCommon.Effects.IAdjustLabel.FontSize { set => this.FontSize = value; }
+        double AppCommon.Effects.IAdjustLabel.FontSize { get => this.FontSize; set => this.FontSize = value; }
 
-        Color AppCommon.Effects.IAdjustLabel.BackgroundColor { set => this.BackgroundColor = value; }
+        Color AppCommon.Effects.IAdjustLabel.BackgroundColor { get => this.BackgroundColor; set => this.BackgroundColor = value; }
 
-        FontAttributes AppCommon.Effects.IAdjustLabel.FontAttributes { set => this.FontAttributes = value; }
+        FontAttributes AppCommon.Effects.IAdjustLabel.FontAttributes { get => this.FontAttributes; set => this.FontAttributes = value; }
 
-        string AppCommon.Effects.IAdjustLabel.FontFamily { set => this.FontFamily = value; }
+        string AppCommon.Effects.IAdjustLabel.FontFamily { get => this.FontFamily; set => this.FontFamily = value; }
 
         public FixAdjustLabel() : base() {
             // The effect is attached in the constructor, so every instance gets it before any text

@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 using Microsoft.FSharp.Core;
 
 using MELSALIN.Model;
-using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.CommonServices;
 using AppCommon.Util;
 
 namespace ElnoRex.Controls

@@ -11,7 +11,7 @@ using AppCommon.Views;
 using MELSALIN.Model;
 using AppCommon.Converters;
 using FFImageLoading.Forms;
-using MELSALIN.Model.ModelCommonUtil;
+using static MELSALIN.Model.ModelCommonUtil;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class SymbolListToggleButton : ContentView

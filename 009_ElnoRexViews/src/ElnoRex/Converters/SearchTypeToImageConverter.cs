@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using AppCommon;
-using AppCommon.Messaging;
 using Xamarin.Forms;
 
 namespace ElnoRex.Converters
