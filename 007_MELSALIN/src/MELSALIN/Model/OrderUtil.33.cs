@@ -461,6 +461,19 @@ namespace MELSALIN.Model
 
         internal sealed partial class CancelOrderContinuation : FSharpFunc<ExecResult<ORSuccessValue, ORErrorValue>, FSharpAsync<bool>>
         {
+            public BaseDef.Commodity com;
+            public string symbol;
+            public OrderSrc oSrc;
+            public FSharpFunc<ViewMessage, Unit> vMsgF;
+
+            internal CancelOrderContinuation(BaseDef.Commodity com, string symbol, OrderSrc oSrc, FSharpFunc<ViewMessage, Unit> vMsgF)
+            {
+                this.com = com;
+                this.symbol = symbol;
+                this.oSrc = oSrc;
+                this.vMsgF = vMsgF;
+            }
+
             /// <summary>
             /// Runs after the cancel request completes. On success the usual post-order actions run
             /// with the label 取消 before the result is turned into a bool. On failure the error is
@@ -493,6 +506,64 @@ namespace MELSALIN.Model
 
                     return AsyncPrimitives.MakeAsync<bool>(new ErrorBindActivation(computation, binder));
                 }
+            }
+        }
+
+        /// <summary>The cancel was accepted: the workflow ends with true.</summary>
+        [Serializable]
+        internal sealed class CancelSuccessBinder : FSharpFunc<Unit, FSharpAsync<bool>>
+        {
+            public override FSharpAsync<bool> Invoke(Unit unitVar)
+            {
+                return AsyncPrimitives.MakeAsync<bool>(new ReturnTrueContinuation());
+            }
+        }
+
+        /// <summary>The cancel failed and its error was shown: the workflow ends with false.</summary>
+        [Serializable]
+        internal sealed class CancelErrorBinder : FSharpFunc<Unit, FSharpAsync<bool>>
+        {
+            public override FSharpAsync<bool> Invoke(Unit unitVar)
+            {
+                return AsyncPrimitives.MakeAsync<bool>(new ReturnFalseContinuation());
+            }
+        }
+
+        /// <summary>Runs the after-order step, then the binder that gives the result.</summary>
+        [Serializable]
+        internal sealed class UnitBindActivation : FSharpFunc<AsyncActivation<bool>, AsyncReturn>
+        {
+            public FSharpAsync<Unit> computation;
+            public FSharpFunc<Unit, FSharpAsync<bool>> binder;
+
+            internal UnitBindActivation(FSharpAsync<Unit> computation, FSharpFunc<Unit, FSharpAsync<bool>> binder)
+            {
+                this.computation = computation;
+                this.binder = binder;
+            }
+
+            public override AsyncReturn Invoke(AsyncActivation<bool> ctxt)
+            {
+                return AsyncPrimitives.Bind<bool, Unit>(ctxt, this.computation, this.binder);
+            }
+        }
+
+        /// <summary>Runs the error alert, then the binder that gives the result.</summary>
+        [Serializable]
+        internal sealed class ErrorBindActivation : FSharpFunc<AsyncActivation<bool>, AsyncReturn>
+        {
+            public FSharpAsync<Unit> computation;
+            public FSharpFunc<Unit, FSharpAsync<bool>> binder;
+
+            internal ErrorBindActivation(FSharpAsync<Unit> computation, FSharpFunc<Unit, FSharpAsync<bool>> binder)
+            {
+                this.computation = computation;
+                this.binder = binder;
+            }
+
+            public override AsyncReturn Invoke(AsyncActivation<bool> ctxt)
+            {
+                return AsyncPrimitives.Bind<bool, Unit>(ctxt, this.computation, this.binder);
             }
         }
 
