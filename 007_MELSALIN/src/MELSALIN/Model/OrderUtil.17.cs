@@ -11,6 +11,57 @@ namespace MELSALIN.Model
 
     public static partial class OrderUtil
     {
+        [Serializable]
+        internal sealed class CurriedStringWrapperAlt4 : FSharpFunc<string, FSharpFunc<string, FSharpFunc<string, FSharpFunc<string, string>>>>
+        {
+            public FSharpFunc<string, FSharpFunc<string, FSharpFunc<string, FSharpFunc<string, string>>>> Inner;
+
+            internal CurriedStringWrapperAlt4(FSharpFunc<string, FSharpFunc<string, FSharpFunc<string, FSharpFunc<string, string>>>> inner)
+            {
+                this.Inner = inner;
+            }
+
+            public override FSharpFunc<string, FSharpFunc<string, FSharpFunc<string, string>>> Invoke(string text) => Inner.Invoke(text);
+        }
+
+        [Serializable]
+        internal sealed class CurriedStringWrapperAltOne : FSharpFunc<string, FSharpFunc<string, string>>
+        {
+            public FSharpFunc<string, FSharpFunc<string, string>> Inner;
+
+            internal CurriedStringWrapperAltOne(FSharpFunc<string, FSharpFunc<string, string>> inner)
+            {
+                this.Inner = inner;
+            }
+
+            public override FSharpFunc<string, string> Invoke(string text) => Inner.Invoke(text);
+        }
+
+        /// <summary>
+        /// Appends the value unit to the values of the listed keys; other entries pass unchanged.
+        /// </summary>
+        [Serializable]
+        internal sealed class UnitNameMapper : FSharpFunc<Tuple<string, FSharpOption<string>>, Tuple<string, FSharpOption<string>>>
+        {
+            public string vUnit;
+            public string[] unitKeys;
+
+            internal UnitNameMapper(string vUnit, string[] unitKeys)
+            {
+                this.vUnit = vUnit;
+                this.unitKeys = unitKeys;
+            }
+
+            public override Tuple<string, FSharpOption<string>> Invoke(Tuple<string, FSharpOption<string>> kv)
+            {
+                if (kv.Item2 != null && Array.IndexOf(this.unitKeys, kv.Item1) >= 0)
+                {
+                    return new Tuple<string, FSharpOption<string>>(kv.Item1, FSharpOption<string>.Some(kv.Item2.Value + this.vUnit));
+                }
+                return kv;
+            }
+        }
+
         /// <summary>
         /// Lifts addUnit over an optional entry: None stays None, and Some has addUnit applied to
         /// its tuple.

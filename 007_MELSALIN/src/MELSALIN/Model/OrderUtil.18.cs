@@ -5,6 +5,13 @@ using Microsoft.FSharp.Core;
 
 namespace MELSALIN.Model {
     public static partial class OrderUtil {
+        [Serializable]
+        internal sealed class ConversionRateConverter : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class ConversionRate2Converter : JTokenInvariantStringFunc { }
+        [Serializable]
+        internal sealed class ConversionRateNameConverter : JTokenInvariantStringFunc { }
+
         /// <summary>
         /// Last of the three chained steps. It reads CurrencyConversionRate_2 and then hands every
         /// value collected so far, plus that rate, to CurrencyRateParser.

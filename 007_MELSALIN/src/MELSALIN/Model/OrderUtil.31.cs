@@ -12,6 +12,25 @@ namespace MELSALIN.Model
 {
   public static partial class OrderUtil
   {
+    /// <summary>
+    /// Last step of the selected-cancel reply: the pair (order count, executed count).
+    /// </summary>
+    [Serializable]
+    internal sealed class SuccessPairParserFactory : FSharpFunc<int, JsonParseUtil.JsonParser<ExecResult<Tuple<int, int>, ORErrorValue>>>
+    {
+      public int orderCount;
+
+      internal SuccessPairParserFactory(int orderCount)
+      {
+        this.orderCount = orderCount;
+      }
+
+      public override JsonParseUtil.JsonParser<ExecResult<Tuple<int, int>, ORErrorValue>> Invoke(int executedCount)
+      {
+        return JsonParseUtil.jparser.Return<ExecResult<Tuple<int, int>, ORErrorValue>>(ExecResult<Tuple<int, int>, ORErrorValue>.NewERSuccess(new Tuple<int, int>(this.orderCount, executedCount)));
+      }
+    }
+
     internal sealed class ExecutedCountParser : FSharpFunc<int, JsonParseUtil.JsonParser<ExecResult<Tuple<int, int>, ORErrorValue>>>
     {
       internal ExecutedCountParser()

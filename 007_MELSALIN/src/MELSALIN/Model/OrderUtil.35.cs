@@ -11,6 +11,19 @@ namespace MELSALIN.Model
 {
     public static partial class OrderUtil
     {
+        [Serializable]
+        internal sealed class OrderConfirmReturn : FSharpFunc<AsyncActivation<OrderConfirmVM>, AsyncReturn>
+        {
+            public OrderConfirmVM r;
+
+            internal OrderConfirmReturn(OrderConfirmVM r)
+            {
+                this.r = r;
+            }
+
+            public override AsyncReturn Invoke(AsyncActivation<OrderConfirmVM> ctxt) => ctxt.OnSuccess(this.r);
+        }
+
         /// <summary>Lower bound: x, but at least minN.</summary>
         public static decimal knz(decimal minN, decimal x) => Math.Max(minN, x);
 

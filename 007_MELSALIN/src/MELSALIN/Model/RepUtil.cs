@@ -16,6 +16,27 @@ namespace MELSALIN.Model
     public static partial class RepUtil
     {
 
+        /// <summary>True for any price choice other than a limit (Sasi).</summary>
+        [Serializable]
+        internal sealed class NonSasiChoiceFilter<TChoice> : FSharpFunc<FSharpChoice<Sasi, TChoice>, bool>
+        {
+            public override bool Invoke(FSharpChoice<Sasi, TChoice> choice) => !choice.IsChoice1Of2;
+        }
+
+        /// <summary>The order's current price from the panel info.</summary>
+        [Serializable]
+        internal sealed class PanelPriceGetter : FSharpFunc<Microsoft.FSharp.Core.Unit, decimal>
+        {
+            public RepPanelInfo rInfo;
+
+            internal PanelPriceGetter(RepPanelInfo rInfo)
+            {
+                this.rInfo = rInfo;
+            }
+
+            public override decimal Invoke(Microsoft.FSharp.Core.Unit unitVar) => this.rInfo.PriceValue;
+        }
+
         // Readers of the replace panel's JSON values.
         [Serializable]
         internal sealed class JTokenToRepSJ : FSharpFunc<JToken, DiagnosticCode>
