@@ -582,6 +582,30 @@ namespace Trading.Chart
         this.cciSPair = cciSPair;
         this.cnt = cnt;
       }
+
+      /// <summary>
+      /// Typical price (high + low + close) / 3, its cnt-bar average, and the commodity channel
+      /// index (tp - average) / (0.015 * mean deviation) once cnt typical prices exist.
+      /// </summary>
+      public override Unit Invoke(bool _arg1)
+      {
+        if (src.Count == 0) return null;
+        ChDatum d = src[0];
+        tpSPair.procSeries.setLast((d.high + d.low + d.close) / 3.0);
+        Series<double> tps = tpSPair.procSeries;
+        if (cnt > 0 && tps.Count >= cnt)
+        {
+          double sum = 0.0;
+          for (int i = 0; i < cnt; i++) sum += tps[i];
+          double ma = sum / cnt;
+          double dev = 0.0;
+          for (int i = 0; i < cnt; i++) dev += Math.Abs(tps[i] - ma);
+          dev /= cnt;
+          tpmaSPair.procSeries.setLast(ma);
+          cciSPair.procSeries.setLast((tps[0] - ma) / (0.015 * dev));
+        }
+        return null;
+      }
     }
 
     /// <summary>

@@ -370,6 +370,15 @@ namespace Trading.Chart {
       internal ForwardFoldAccumulator(MisaNo.SeriesData.ISeries<Trading.SeriesData.ChDatum> src) {
         this.src = src;
       }
+
+      /// <summary>
+      /// Ratio B terms of bar i against the close before it: [Σ(high - prev close); Σ(prev close
+      /// - low)].
+      /// </summary>
+      public override FSharpList<double> Invoke(FSharpList<double> acc, int i) {
+        double prevClose = src[i + 1].close;
+        return FSharpList<double>.Cons(acc[0] + (src[i].high - prevClose), FSharpList<double>.Cons(acc[1] + (prevClose - src[i].low), FSharpList<double>.Empty));
+      }
     }
 
     internal partial class BackwardFoldAccumulator : OptimizedClosures.FSharpFunc<FSharpList<double>, int, FSharpList<double>> {
@@ -377,6 +386,12 @@ namespace Trading.Chart {
 
       internal BackwardFoldAccumulator(MisaNo.SeriesData.ISeries<Trading.SeriesData.ChDatum> src) {
         this.src = src;
+      }
+
+      /// <summary>Ratio A terms of bar i against its own open: [Σ(high - open); Σ(open - low)].</summary>
+      public override FSharpList<double> Invoke(FSharpList<double> acc, int i) {
+        double open = src[i].open;
+        return FSharpList<double>.Cons(acc[0] + (src[i].high - open), FSharpList<double>.Cons(acc[1] + (open - src[i].low), FSharpList<double>.Empty));
       }
     }
 
@@ -472,11 +487,17 @@ namespace Trading.Chart {
     internal partial class ValueSelectorOne : FSharpFunc<Trading.SeriesData.ChDatum, double> {
       internal ValueSelectorOne() {
       }
+
+      public override double Invoke(Trading.SeriesData.ChDatum v)
+      { return v.high; }
     }
 
     internal partial class ValueSelectorTwo : FSharpFunc<Trading.SeriesData.ChDatum, double> {
       internal ValueSelectorTwo() {
       }
+
+      public override double Invoke(Trading.SeriesData.ChDatum v)
+      { return v.low; }
     }
 
     internal class StochasticUpdater2 : FSharpFunc<bool, Unit> {
@@ -549,11 +570,17 @@ namespace Trading.Chart {
     internal partial class ValueSelectorThree : FSharpFunc<Trading.SeriesData.ChDatum, double> {
       internal ValueSelectorThree() {
       }
+
+      public override double Invoke(Trading.SeriesData.ChDatum v)
+      { return v.high; }
     }
 
     internal partial class ValueSelectorFour : FSharpFunc<Trading.SeriesData.ChDatum, double> {
       internal ValueSelectorFour() {
       }
+
+      public override double Invoke(Trading.SeriesData.ChDatum v)
+      { return v.low; }
     }
 
     internal partial class SeriesReader : FSharpFunc<int, double> {

@@ -305,6 +305,12 @@ namespace Trading.Chart
 			internal WeightedSeqBuilder()
 			{
 			}
+
+			/// <summary>Gives every (index, value) pair of the sequence the average as its value.</summary>
+			public override System.Collections.Generic.IEnumerable<Tuple<int, double>> Invoke(Tuple<double, System.Collections.Generic.IEnumerable<Tuple<Tuple<int, double>, double>>> tupledArg)
+			{
+				return SeqModule.Map<Tuple<Tuple<int, double>, double>, Tuple<int, double>>(new PairWithAverage(tupledArg.Item1), tupledArg.Item2);
+			}
 		}
 
 		/// <summary>
@@ -364,6 +370,12 @@ namespace Trading.Chart
 			internal AroonUpAggregator()
 			{
 			}
+
+			/// <summary>True when v beats the best so far (a higher high; ties keep the newer bar).</summary>
+			public override bool Invoke(double v, double best)
+			{
+				return v > best;
+			}
 		}
 
 		internal class AroonDownSelector : FSharpFunc<ChDatum, double>
@@ -382,6 +394,12 @@ namespace Trading.Chart
 		{
 			internal AroonDownAggregator()
 			{
+			}
+
+			/// <summary>True when v beats the best so far (a lower low; ties keep the newer bar).</summary>
+			public override bool Invoke(double v, double best)
+			{
+				return v < best;
 			}
 		}
 
@@ -429,6 +447,12 @@ namespace Trading.Chart
 				this.setIndSCntF = setIndSCntF;
 				this.valSers = valSers;
 				this.calcWhole = calcWhole;
+			}
+
+			/// <summary>A calc set for new parameters over the same value series and source.</summary>
+			public override ProcessorBase.CalcSetInner Invoke(FSharpList<Tuple<string, Tuple<object, TypeOfValue>>> prms)
+			{
+				return new ProcessorBase.CalcSetInner(prms, valSers, toCalc.Invoke(prms), SourceCountFunc, setIndSCntF, calcWhole);
 			}
 		}
 

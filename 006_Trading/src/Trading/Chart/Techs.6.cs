@@ -159,11 +159,19 @@ namespace Trading.Chart
             internal PlaceholderPriceSelector()
             {
             }
+            public override double Invoke(ChDatum v)
+            {
+                return v.close;
+            }
         }
         internal partial class PlaceholderPriceSelectorB : FSharpFunc<ChDatum, double>
         {
             internal PlaceholderPriceSelectorB()
             {
+            }
+            public override double Invoke(ChDatum v)
+            {
+                return v.close;
             }
         }
         internal class SeriesItemAccessor : FSharpFunc<int, double>

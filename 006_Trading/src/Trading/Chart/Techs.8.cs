@@ -483,6 +483,27 @@ namespace Trading.Chart
                 this.Period = period;
                 this.sigmas = sigmas;
             }
+            /// <summary>
+            /// Like the Bollinger bands, but the deviation is the population one,
+            /// sqrt(Σx²/N - avg²), over the newest Period values.
+            /// </summary>
+            public override Unit Invoke(bool _arg2)
+            {
+                if (src.Count >= Period)
+                {
+                    double avg = average(src, Period);
+                    FSharpFunc<int, double> projection = new SquaredChartSampler(src);
+                    double sq = 0.0;
+                    for (int i = 0; i < Period; i++)
+                    {
+                        sq += projection.Invoke(i);
+                    }
+                    double std = Math.Sqrt(Math.Max(0.0, sq / Period - avg * avg));
+                    avgSPair.procSeries.setLast(avg);
+                    ListModule.Iterate<Tuple<ProcessorBase.SeriesPair<double>, int, double>>(new BandLevelSetter(sigmas, avg, std), sPairs);
+                }
+                return null;
+            }
         }
 
         internal class BandParamBinder : FSharpFunc<FSharpList<Tuple<string, Tuple<object, TypeOfValue>>>, FSharpFunc<bool, Unit>>
@@ -559,12 +580,20 @@ namespace Trading.Chart
             internal ChDatumToDoubleA()
             {
             }
+            public override double Invoke(ChDatum v)
+            {
+                return v.high;
+            }
         }
 
         internal partial class ChDatumToDoubleB : FSharpFunc<ChDatum, double>
         {
             internal ChDatumToDoubleB()
             {
+            }
+            public override double Invoke(ChDatum v)
+            {
+                return v.low;
             }
         }
 

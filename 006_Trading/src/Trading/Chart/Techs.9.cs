@@ -362,6 +362,20 @@ sProcSer.setLast(Techs.FindFirstValue(src, new LowValueSelector2()));
         this.kikan = kikan;
         this.vProcSer = vProcSer;
       }
+      /// <summary>
+      /// Psychological line: the share, in percent, of the last kikan bars that closed above the
+      /// bar before them; needs kikan + 1 values.
+      /// </summary>
+      public override Unit Invoke(bool _arg1) {
+        if (kikan > 0 && src.Count > kikan) {
+          int up = 0;
+          for (int i = 0; i < kikan; i++) {
+            if (src[i] > src[i + 1]) up++;
+          }
+          vProcSer.setLast((double)up * 100.0 / (double)kikan);
+        }
+        return null;
+      }
     }
 
     internal class KikanSeriesUpdaterFactory : FSharpFunc<FSharpList<Tuple<string, Tuple<object, TypeOfValue>>>, FSharpFunc<bool, Unit>> {
