@@ -799,6 +799,10 @@ namespace Trading.Chart
       internal SessionRangeStartKey()
       {
       }
+      public override DateTime Invoke(MapperLib.SessionRange r)
+      {
+        return r.startTime;
+      }
     }
     internal class SessionMerger : OptimizedClosures.FSharpFunc<FSharpList<BaseTypes.Session>, BaseTypes.Session, FSharpList<BaseTypes.Session>>
     {
@@ -815,6 +819,11 @@ namespace Trading.Chart
       internal SessionStartKey()
       {
       }
+      public override int Invoke(BaseTypes.Session s)
+      {
+        // Minutes since midnight.
+        return s.hour * 60 + s.minute;
+      }
     }
     internal partial class DayStepForward : FSharpFunc<DateTime, DateTime>
     {
@@ -824,6 +833,10 @@ namespace Trading.Chart
       {
         this.foward = foward;
       }
+      public override DateTime Invoke(DateTime dt)
+      {
+        return MapperLibInner.adjustDayOfWeek(this.foward, dt.AddDays(1.0));
+      }
     }
     internal partial class DayStepBackward : FSharpFunc<DateTime, DateTime>
     {
@@ -832,6 +845,10 @@ namespace Trading.Chart
       internal DayStepBackward(bool foward)
       {
         this.foward = foward;
+      }
+      public override DateTime Invoke(DateTime dt)
+      {
+        return MapperLibInner.adjustDayOfWeek(this.foward, dt.AddDays(-1.0));
       }
     }
   }

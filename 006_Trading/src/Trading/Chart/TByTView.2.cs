@@ -77,6 +77,12 @@ namespace Trading.Chart
             internal TickToTupleMapper()
             {
             }
+
+            /// <summary>A tick's single price is both its min and its max.</summary>
+            public override Tuple<double, double> Invoke(TickDatum d)
+            {
+                return new Tuple<double, double>(d.price, d.price);
+            }
         }
 
         internal partial class RenderTickClosure : FSharpFunc<IGraphics, Unit>
@@ -587,7 +593,7 @@ namespace App.Charting
                     return l;
                 }
                 string text = XAxisUtil.ToHourMinuteText(realTime);
-                SizeF size = @this.uiIntera.cwe.Invoke(new Tuple<string, Font>(text,
+                SizeF size = @this.uiIntera.strToSizeFn.Invoke(new Tuple<string, Font>(text,
                     this.@this.LazyCoreView.Value._style.XMainFont));
                 double halfWidth = size.Width / 2.0;
                 // Clamps the label centre so a label near the left edge is not cut off: with a

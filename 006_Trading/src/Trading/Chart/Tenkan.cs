@@ -208,11 +208,21 @@ namespace Trading.Chart
             internal PricePredicateFirst()
             {
             }
+            /// <summary>True when the price reaches the high so far.</summary>
+            public override bool Invoke(double v, double high)
+            {
+                return v >= high;
+            }
         }
         internal partial class PricePredicateSecond : OptimizedClosures.FSharpFunc<double, double, bool>
         {
             internal PricePredicateSecond()
             {
+            }
+            /// <summary>True when the price reaches the low so far.</summary>
+            public override bool Invoke(double v, double low)
+            {
+                return v <= low;
             }
         }
 
@@ -577,7 +587,7 @@ namespace Trading.Chart
 
             public override Series<ChDatum> Invoke(SymbolDataNode sNode)
             {
-                return ProcessorBase.toChSeriesPair(sNode.seriesPair).cwt;
+                return ProcessorBase.toChSeriesPair(sNode.seriesPair).procSeries;
             }
         }
         internal class ChHighSelector : FSharpFunc<ChDatum, double>
@@ -607,6 +617,10 @@ namespace Trading.Chart
             internal ChTimeSelector()
             {
             }
+            public override DateTime Invoke(ChDatum d)
+            {
+                return d.datumTime;
+            }
         }
         internal class TickSeriesSelector : FSharpFunc<SymbolDataNode, Series<TickDatum>>
         {
@@ -616,7 +630,7 @@ namespace Trading.Chart
 
             public override Series<TickDatum> Invoke(SymbolDataNode sNode)
             {
-                return ProcessorBase.toTickSeriesPair(sNode.seriesPair).cwt;
+                return ProcessorBase.toTickSeriesPair(sNode.seriesPair).procSeries;
             }
         }
         internal class TickHighSelector : FSharpFunc<TickDatum, double>
@@ -648,6 +662,10 @@ namespace Trading.Chart
         {
             internal TickTimeSelector()
             {
+            }
+            public override DateTime Invoke(TickDatum d)
+            {
+                return d.datumTime;
             }
         }
         /// <summary>

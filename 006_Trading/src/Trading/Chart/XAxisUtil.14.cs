@@ -249,6 +249,12 @@ namespace Trading.Chart
             {
                 this.PartialFactory = partialFactory;
             }
+
+            /// <summary>Takes the first label formatter and hands on the link that takes the second.</summary>
+            public override FSharpFunc<FSharpFunc<DateTime, string>, FSharpFunc<TDates, LabelStage>> Invoke(FSharpFunc<DateTime, string> arg20)
+            {
+                return new XAxisUtil.DeferredFormatClosure<TDates>(PartialFactory.Invoke(arg20));
+            }
         }
     }
 }

@@ -150,6 +150,12 @@ namespace Trading.Chart
             internal SessionTimeSelector()
             {
             }
+
+            /// <summary>A session range's start time.</summary>
+            public override DateTime Invoke(MapperLib.SessionRange sr)
+            {
+                return sr.startTime;
+            }
         }
 
         [Serializable]
@@ -430,6 +436,12 @@ namespace Trading.Chart
             [DebuggerNonUserCode]
             internal MainKeySelector()
             {
+            }
+
+            /// <summary>The day key (toDateInt) that main grid lines are grouped by.</summary>
+            public override int Invoke(DateTime t)
+            {
+                return XAxisUtil.toDateInt(t);
             }
         }
 

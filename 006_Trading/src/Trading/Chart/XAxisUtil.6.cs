@@ -286,6 +286,13 @@ internal class AlternateYearLabelConverter : FSharpFunc<DateTime, string>
     {
       this.LabelFactory = LabelFactory;
     }
+
+    /// <summary>Binds the first label function; the rest is re-typed to take c.</summary>
+    public override FSharpFunc<FSharpFunc<DateTime, string>, FSharpFunc<c, FSharpFunc<FSharpFunc<DateTime, string>, FSharpFunc<Unit, Tuple<FSharpList<Tuple<DateTime, bool>>, FSharpList<DateTime>, FSharpFunc<DateTime, string>, FSharpFunc<DateTime, string>, FSharpFunc<DateTime, string>>>>>>
+      Invoke(FSharpFunc<DateTime, string> arg20)
+    {
+      return new XAxisUtil.SeriesAxisPartial<c>(this.LabelFactory.Invoke(arg20));
+    }
   }
 }
 }
