@@ -59,5 +59,14 @@ namespace Trading.Chart
 				}
 			}
 		}
+		/// <summary>
+		/// The pinch is over: the start state is dropped, so a stray Move does nothing, and the
+		/// viewport is no longer marked as changing.
+		/// </summary>
+		void IPinchHandler.End()
+		{
+			this.startValOpt = null;
+			setChangingVPortF.Invoke(false);
+		}
 	}
 }

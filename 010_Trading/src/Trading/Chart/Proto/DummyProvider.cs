@@ -329,6 +329,12 @@ namespace Trading.Chart.Proto
       internal EmptyStepFunc()
       {
       }
+
+      /// <summary>A step that leaves the price where it is.</summary>
+      public override double Invoke(Unit a)
+      {
+        return 0.0;
+      }
     }
 
     internal class AppendChClosure : OptimizedClosures.FSharpFunc<ChDatum, int, FSharpAsync<Unit>>
@@ -525,6 +531,12 @@ namespace Trading.Chart.Proto
       internal EmptyStepFuncB()
       {
       }
+
+      /// <summary>A step that leaves the price where it is.</summary>
+      public override double Invoke(Unit a)
+      {
+        return 0.0;
+      }
     }
 
     internal class ZeroCenteredNoiseC : FSharpFunc<Unit, double>
@@ -616,6 +628,28 @@ namespace Trading.Chart.Proto
 
       internal double startPrice;
 
+      /// <summary>A feed that moves every interval milliseconds, starting from startPrice.</summary>
+      public DummyProv(int interval, double startPrice)
+      {
+        this.interval = interval;
+        this.startPrice = startPrice;
+      }
+
+      internal readonly System.Collections.Generic.Dictionary<SymbolInfo, IDataHandler<ChDatum>> _chHandlers = new System.Collections.Generic.Dictionary<SymbolInfo, IDataHandler<ChDatum>>(HashIdentity.Reference<SymbolInfo>());
+
+      /// <summary>Takes the symbol's handler off the shared list, so shared updates no longer reach it.</summary>
+      void ISeriesDataProvider<SymbolInfo>.UnRegistCh(SymbolInfo sInfo)
+      {
+        IDataHandler<ChDatum> h;
+        if (!_chHandlers.TryGetValue(sInfo, out h)) return;
+        _chHandlers.Remove(sInfo);
+        DummyProvider.handlerListRef.contents = ListModule.Filter<IDataHandler<ChDatum>>(FSharpFunc<IDataHandler<ChDatum>, bool>.FromConverter(x => !object.ReferenceEquals(x, h)), DummyProvider.handlerListRef.contents);
+      }
+
+      void ISeriesDataProvider<SymbolInfo>.UnRegistTick(SymbolInfo sInfo)
+      {
+      }
+
       /// <summary>
       /// The handler is added to the shared list before the feed starts, and this happens again on
       /// every call, so registering the same handler twice lists it twice.
@@ -623,6 +657,7 @@ namespace Trading.Chart.Proto
       void ISeriesDataProvider<SymbolInfo>.RegistCh(SymbolInfo sInfo, IDataHandler<ChDatum> dHandler)
       {
         DummyProvider.handlerListRef.contents = FSharpList<IDataHandler<ChDatum>>.Cons(dHandler, DummyProvider.handlerListRef.contents);
+        _chHandlers[sInfo] = dHandler;
         FSharpFunc<Unit, FSharpAsync<Unit>> arg = new DummyProvider.ChDelayedStart(this, sInfo, dHandler);
         FSharpAsync<Unit> gen_startDummyProv_1 = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(arg);
         // StartImmediate starts on the calling thread; the 5 ms sleep lets the registration call
@@ -646,6 +681,13 @@ namespace Trading.Chart.Proto
 
       public IDataHandler<ChDatum> dHandler;
 
+      internal ChDummyStart(DummyProvider.DummyProv @this, SymbolInfo sInfo, IDataHandler<ChDatum> dHandler)
+      {
+        this.@this = @this;
+        this.sInfo = sInfo;
+        this.dHandler = dHandler;
+      }
+
       public override FSharpAsync<Unit> Invoke(Unit _arg1)
       {
         // The IDisposable returned here is not kept, so the feed started here cannot be stopped
@@ -663,6 +705,13 @@ namespace Trading.Chart.Proto
 
       public IDataHandler<ChDatum> dHandler;
 
+      internal ChDelayedStart(DummyProvider.DummyProv @this, SymbolInfo sInfo, IDataHandler<ChDatum> dHandler)
+      {
+        this.@this = @this;
+        this.sInfo = sInfo;
+        this.dHandler = dHandler;
+      }
+
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
         // This short wait comes before the feed starts so that RegistCh returns first.
@@ -678,6 +727,12 @@ namespace Trading.Chart.Proto
 
       public IDataHandler<TickDatum> dHandler;
 
+      internal TickDummyStart(DummyProvider.DummyProv @this, IDataHandler<TickDatum> dHandler)
+      {
+        this.@this = @this;
+        this.dHandler = dHandler;
+      }
+
       public override FSharpAsync<Unit> Invoke(Unit _arg2)
       {
         IDisposable dummyProv = DummyProvider.startTickDummyProv(this.@this.interval, DummyProvider.initCnt.contents, dHandler);
@@ -690,6 +745,12 @@ namespace Trading.Chart.Proto
       public DummyProvider.DummyProv @this;
 
       public IDataHandler<TickDatum> dHandler;
+
+      internal TickDelayedStart(DummyProvider.DummyProv @this, IDataHandler<TickDatum> dHandler)
+      {
+        this.@this = @this;
+        this.dHandler = dHandler;
+      }
 
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
