@@ -25,7 +25,7 @@ namespace Trading.Chart {
       var baseI = tupledArg2.Item2;
       // Folds over points from index 2 on, since the first two seeded the opening column. The
       // state pairs the open column with finished columns, newest first.
-      var tupledArg3 = ListModule.Fold<SeriesData.ChDatum, Tuple<Tuple<bool, DateTime, decimal, decimal, int>, FSharpList<Tuple<bool, DateTime, decimal, decimal, int>>>>(new PFStepFactory(box, compRNum), new Tuple<Tuple<bool, DateTime, decimal, decimal, int>, FSharpList<Tuple<bool, DateTime, decimal, decimal, int>>>(new Tuple<bool, DateTime, decimal, decimal, int>(trend, data[0].time, baseV, box, baseI), FSharpList<Tuple<bool, DateTime, decimal, decimal, int>>.Empty), ListModule.Map<int, SeriesData.ChDatum>(new DatumLookup(data), SeqModule.ToList<int>(Operators.CreateSequence<int>(Operators.OperatorIntrinsics.RangeInt32(2, 1, data.Length - 1)))));
+      var tupledArg3 = ListModule.Fold<SeriesData.ChDatum, Tuple<Tuple<bool, DateTime, decimal, decimal, int>, FSharpList<Tuple<bool, DateTime, decimal, decimal, int>>>>(new PFStepFactory(box, compRNum), new Tuple<Tuple<bool, DateTime, decimal, decimal, int>, FSharpList<Tuple<bool, DateTime, decimal, decimal, int>>>(new Tuple<bool, DateTime, decimal, decimal, int>(trend, data[0].datumTime, baseV, box, baseI), FSharpList<Tuple<bool, DateTime, decimal, decimal, int>>.Empty), ListModule.Map<int, SeriesData.ChDatum>(new DatumLookup(data), SeqModule.ToList<int>(Operators.CreateSequence<int>(Operators.OperatorIntrinsics.RangeInt32(2, 1, data.Length - 1)))));
       var pfList = tupledArg3.Item2;
       var last = tupledArg3.Item1;
       // The open column is still held apart from the list, so it is added before reversing into
@@ -65,6 +65,43 @@ namespace Trading.Chart {
         this.UpPen = upPen;
         this.downPen = downPen;
       }
+      /// <summary>
+      /// Column i: a rising column is a stack of X marks, a falling one a stack of O marks, one
+      /// per box from its low to its high.
+      /// </summary>
+      public override Unit Invoke(int i, Tuple<bool, DateTime, decimal, decimal, int> col) {
+        double x = this.trans.XInterToUI.Invoke((double)i);
+        Tuple<double, double> mm = PFViewLib.pfToMinMax<DateTime>(col.Item1, col.Item2, col.Item3, col.Item4, col.Item5);
+        double box = (double)col.Item4;
+        double half = this.ColumnWidth * 0.4;
+        for (double lo = mm.Item1; lo < mm.Item2 - box / 2.0; lo += box) {
+          double y1 = this.ToUiY.Invoke(lo), y2 = this.ToUiY.Invoke(lo + box);
+          double top = Math.Min(y1, y2), h = Math.Abs(y1 - y2);
+          if (col.Item1) {
+            this.Graphics.DrawLine(this.UpPen, x - half, top, x + half, top + h);
+            this.Graphics.DrawLine(this.UpPen, x - half, top + h, x + half, top);
+          } else {
+            this.Graphics.DrawEllipse(this.downPen, x - half, top, half * 2.0, h);
+          }
+        }
+        return null;
+      }
+    }
+
+    /// <summary>A column's value range: from its base up (rising) or down (falling) by its boxes.</summary>
+    internal static Tuple<double, double> pfToMinMax<a>(bool isUp, a dt, decimal baseV, decimal box, int cnt) {
+      double b = (double)baseV, span = (double)(box * cnt);
+      return isUp ? new Tuple<double, double>(b, b + span) : new Tuple<double, double>(b - span, b);
+    }
+
+    /// <summary>Draws every column with the plot's up and down colours and width.</summary>
+    internal static void renderPF(MisaNo.UI.IGraphics g, Tuple<bool, DateTime, decimal, decimal, int>[] cols, PFPlot plot, BaseTypes.XYTransform trans) {
+      MisaNo.UI.IUIContext ui = Environment._uiContext.contents;
+      MisaNo.UI.Pen up = ui.CreatePen(plot.upColorSource.Invoke(null), plot.plotWidth);
+      MisaNo.UI.Pen down = ui.CreatePen(plot.downColorSource.Invoke(null), plot.plotWidth);
+      FSharpFunc<double, double> toUiY = new FunctionComposer(trans.ValToInter, trans.YInterToUI);
+      OptimizedClosures.FSharpFunc<int, Tuple<bool, DateTime, decimal, decimal, int>, Unit> draw = new PFColumnDrawer(g, trans, toUiY, trans.XInterRangeToUIRange.Invoke(1.0), up, down);
+      for (int i = 0; i < cols.Length; i++) draw.Invoke(i, cols[i]);
     }
     internal class DatumLookup : FSharpFunc<int, SeriesData.ChDatum> {
       public SeriesData.ChDatum[] data;
@@ -111,7 +148,7 @@ namespace Trading.Chart {
             // Ceiling keeps the new bottom at or above price, so only whole boxes count; e.g. top
             // 30, box 5, price 12 gives base 25, bottom 15, count 2.
             var newBottom = this.box * System.Math.Ceiling(price / this.box);
-            return Tuple.Create(Tuple.Create(false, datum.time, newBase, this.box, (int)(System.Math.Abs(newBase - newBottom) / this.box)), FSharpList<Tuple<bool, DateTime, decimal, decimal, int>>.Cons(this.last, this.pfList));
+            return Tuple.Create(Tuple.Create(false, datum.datumTime, newBase, this.box, (int)(System.Math.Abs(newBase - newBottom) / this.box)), FSharpList<Tuple<bool, DateTime, decimal, decimal, int>>.Cons(this.last, this.pfList));
           }
           // Moves smaller than these thresholds leave the state unchanged.
           return Tuple.Create(this.last, this.pfList);
@@ -127,7 +164,7 @@ namespace Trading.Chart {
         if (bottom + this.box * this.compRNum < price) {
           var newBase = bottom + this.box;
           var newTop = this.box * System.Math.Floor(price / this.box);
-          return Tuple.Create(Tuple.Create(true, datum.time, newBase, this.box, (int)(System.Math.Abs(newBase - newTop) / this.box)), FSharpList<Tuple<bool, DateTime, decimal, decimal, int>>.Cons(this.last, this.pfList));
+          return Tuple.Create(Tuple.Create(true, datum.datumTime, newBase, this.box, (int)(System.Math.Abs(newBase - newTop) / this.box)), FSharpList<Tuple<bool, DateTime, decimal, decimal, int>>.Cons(this.last, this.pfList));
         }
         return Tuple.Create(this.last, this.pfList);
       }

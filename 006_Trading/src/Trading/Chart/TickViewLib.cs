@@ -394,6 +394,42 @@ namespace Trading.Chart
             public TickDataRenderer @this;
             public XYTransform trans;
             public FSharpFunc<Unit, Tuple<double, double>> fromToF;
+
+            internal RenderClosure(TickDataRenderer @this, XYTransform trans, FSharpFunc<Unit, Tuple<double, double>> fromToF)
+            {
+                this.@this = @this;
+                this.trans = trans;
+                this.fromToF = fromToF;
+            }
+
+            /// <summary>
+            /// Each price level of each bar in [from, to] is drawn as a dot of the plot's size, in
+            /// the plot's colour for the bar group's key (or its first colour).
+            /// </summary>
+            public override Unit Invoke(IGraphics g)
+            {
+                Tuple<double, double> fromTo = fromToF.Invoke(null);
+                TickDataPlot plot = @this.plotF.Invoke(null);
+                IUIContext ui = Environment._uiContext.contents;
+                double d = plot.item2;
+                foreach (KeyValuePair<int, FSharpMap<double, Tuple<OHLC, FSharpSet<double>>>> grp in @this.dataF.Invoke(null))
+                {
+                    FSharpOption<MisaNo.UI.Primitive.Color> cOpt = plot.item1.TryFind(grp.Key);
+                    if (cOpt == null && plot.item1.IsEmpty) continue;
+                    SolidBrush brush = ui.CreateSolidBrush(cOpt != null ? cOpt.Value : SeqModule.Head(plot.item1).Value);
+                    foreach (KeyValuePair<double, Tuple<OHLC, FSharpSet<double>>> bar in grp.Value)
+                    {
+                        if (bar.Key < fromTo.Item1 || bar.Key > fromTo.Item2) continue;
+                        double x = trans.XInterToUI.Invoke(bar.Key);
+                        foreach (double level in bar.Value.Item2)
+                        {
+                            double y = trans.YInterToUI.Invoke(trans.ValToInter.Invoke(level));
+                            g.FillEllipse(brush, x - d / 2.0, y - d / 2.0, d, d);
+                        }
+                    }
+                }
+                return null;
+            }
         }
     }
 }

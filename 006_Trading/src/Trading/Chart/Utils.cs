@@ -374,5 +374,75 @@ namespace Trading.Chart
                 }
             }
         }
+        /// <summary>
+        /// Draws the visible bars of a datum series with the plot: candles (wick from high to low,
+        /// body from open to close, filled in the up or down colour), a close line, a stepped
+        /// close line, or a close line with the area below it filled (by a fixed colour, or by
+        /// colours that depend on whether the close is above the previous close).
+        /// </summary>
+        public static void renderChData(MisaNo.UI.IGraphics g, Series<ChDatum> ser, FSharpFunc<int, double> indToInter, XYTransform trans, FSharpFunc<Unit, Tuple<double, double>> fromToF, ChDataPlot plot)
+        {
+            int n = ser.count();
+            if (n == 0) return;
+            Tuple<double, double> fromTo = fromToF.Invoke(null);
+            FSharpOption<Tuple<int, int>> rng = findSerIRange(fromTo.Item1, fromTo.Item2, indToInter, 0, n - 1);
+            if (rng == null) return;
+            int st = Math.Max(0, rng.Value.Item1 - 1), en = Math.Min(n - 1, rng.Value.Item2 + 1);
+            MisaNo.UI.IUIContext ui = Environment._uiContext.contents;
+            Func<int, double> x = i => trans.XInterToUI.Invoke(indToInter.Invoke(i));
+            Func<double, double> y = v => trans.YInterToUI.Invoke(trans.ValToInter.Invoke(v));
+            if (plot is ChDataPlot.ChCandle) {
+                CandleColor cc = ((ChDataPlot.ChCandle)plot).item;
+                double w = Math.Max(1.0, trans.XInterRangeToUIRange.Invoke(1.0) * 0.7);
+                for (int i = st; i <= en; i++) {
+                    ChDatum d = ser.item(i);
+                    bool up = d.close >= d.open;
+                    MisaNo.UI.Pen frame = ui.CreatePen((up ? cc.upFrameColor : cc.downFrameColor).Invoke(null), 1.0);
+                    MisaNo.UI.SolidBrush area = ui.CreateSolidBrush((up ? cc.upAreaColor : cc.downAreaColor).Invoke(null));
+                    double cx = x(i), top = y(Math.Max(d.open, d.close)), bottom = y(Math.Min(d.open, d.close));
+                    g.DrawLine(frame, cx, y(d.high), cx, y(d.low));
+                    g.FillRectangle(area, cx - w / 2.0, top, w, Math.Max(1.0, bottom - top));
+                    g.DrawRectangle(frame, cx - w / 2.0, top, w, Math.Max(1.0, bottom - top));
+                }
+                return;
+            }
+            List<PointF> pts = new List<PointF>();
+            for (int i = en; i >= st; i--) {
+                ChDatum d = ser.item(i);
+                if (plot is ChDataPlot.ChStepLine && pts.Count > 0) pts.Add(new PointF(x(i), pts[pts.Count - 1].Y));
+                pts.Add(new PointF(x(i), y(d.close)));
+            }
+            if (plot is ChDataPlot.ChLine) {
+                ChDataPlot.ChLine p = (ChDataPlot.ChLine)plot;
+                if (pts.Count > 1) g.DrawLines(ui.CreatePen(p._colorF.Invoke(null), p.item2), pts.ToArray());
+            }
+            else if (plot is ChDataPlot.ChStepLine) {
+                ChDataPlot.ChStepLine p = (ChDataPlot.ChStepLine)plot;
+                if (pts.Count > 1) g.DrawLines(ui.CreatePen(p._colorF.Invoke(null), p.item2), pts.ToArray());
+            }
+            else if (plot is ChDataPlot.ChLineFill) {
+                ChDataPlot.ChLineFill p = (ChDataPlot.ChLineFill)plot;
+                fillBelow(g, ui.CreateSolidBrush(p._fillTopColorF.Invoke(null)), pts, trans.Rect.Top + trans.Rect.Height);
+                if (pts.Count > 1) g.DrawLines(ui.CreatePen(p._lineColorF.Invoke(null), p.item2), pts.ToArray());
+            }
+            else if (plot is ChDataPlot.ChLineFillByPrevClose) {
+                ChDataPlot.ChLineFillByPrevClose p = (ChDataPlot.ChLineFillByPrevClose)plot;
+                double prev = p._prevCloseF.Invoke(null);
+                double last = ser.item(0).close;
+                double baseY = y(prev);
+                fillBelow(g, ui.CreateSolidBrush((last >= prev ? p._fillTopColorF : p._fillBottomColorF).Invoke(last)), pts, baseY);
+                if (pts.Count > 1) g.DrawLines(ui.CreatePen(p._lineColorF.Invoke(last), p._width), pts.ToArray());
+            }
+        }
+
+        /// <summary>Fills the area between a line and the level baseY.</summary>
+        internal static void fillBelow(MisaNo.UI.IGraphics g, MisaNo.UI.SolidBrush brush, List<PointF> pts, double baseY)
+        {
+            if (pts.Count < 2) return;
+            List<PointF> poly = new List<PointF>(pts);
+            poly.Add(new PointF(pts[pts.Count - 1].X, baseY));
+            poly.Add(new PointF(pts[0].X, baseY));
+            g.FillPolygon(brush, poly.ToArray());
+        }
     }
 }

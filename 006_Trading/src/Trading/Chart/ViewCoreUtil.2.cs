@@ -2,6 +2,7 @@ namespace Trading.Chart {
   using MisaNo;
   using MisaNo.SeriesData;
   using MisaNo.UI;
+  using MisaNo.UI.Primitive;
   using Microsoft.FSharp.Core;
   using Microsoft.FSharp.Collections;
   using static Trading.Chart.ProcessorBase;
@@ -175,6 +176,15 @@ namespace Trading.Chart {
       internal DataNodeValueFunc(SymbolDataNode dNode) {
         this.dNode = dNode;
       }
+      /// <summary>Maps a relative value back to a price (the reverse of RelativeValueMapper).</summary>
+      public override double Invoke(double rV) {
+        return ViewCoreUtil.relativeVToV(dNode, rV);
+      }
+    }
+
+    /// <summary>One renderer per calc node, drawing the plots the filter lets through.</summary>
+    internal static FSharpList<INodeRenderer> toIndiRendererList<a>(ViewCoreBaseParam<a> param, FSharpFunc<int, double> indToInter, FSharpFunc<SeriesPlot, bool> filter, FSharpList<CalcNode> calcNodes) {
+      return ListModule.Map<CalcNode, INodeRenderer>(new RendererFactory(indToInter, filter, param.partitionRangesFn.Invoke(null)), calcNodes);
     }
 
     internal partial class RendererFactory : FSharpFunc<CalcNode, INodeRenderer> {
@@ -188,6 +198,136 @@ namespace Trading.Chart {
         this.indToInter = indToInter;
         this.filter = filter;
         this.ranges = ranges;
+      }
+      /// <summary>The renderer of one calc node's plots that the filter lets through.</summary>
+      public override INodeRenderer Invoke(CalcNode cNode) {
+        return new IndicatorRenderer(cNode, indToInter, filter);
+      }
+    }
+
+    /// <summary>
+    /// Draws the enabled series plots of one calc node over the visible range: lines, bars from
+    /// zero, circles, or a cloud filled between two series. Its y range is that of the values in
+    /// view.
+    /// </summary>
+    internal class IndicatorRenderer : INodeRenderer {
+      internal CalcNode cNode;
+      internal FSharpFunc<int, double> indToInter;
+      internal FSharpFunc<SeriesPlot, bool> filter;
+      internal IndicatorRenderer(CalcNode cNode, FSharpFunc<int, double> indToInter, FSharpFunc<SeriesPlot, bool> filter) {
+        this.cNode = cNode;
+        this.indToInter = indToInter;
+        this.filter = filter;
+      }
+
+      internal System.Collections.Generic.IEnumerable<Tuple<SeriesPlotInfo, Series<double>>> plots() {
+        foreach (Tuple<CalcNode, SeriesPlotInfo, ValueSeries> t in Utils.enumForValForX(FSharpList<CalcNode>.Cons(cNode, FSharpList<CalcNode>.Empty))) {
+          if (t.Item1 != cNode || !filter.Invoke(t.Item2.Plot) || t.Item3.SeriesPair.Tag != 0) continue;
+          yield return new Tuple<SeriesPlotInfo, Series<double>>(t.Item2, toDoubleSerPair(t.Item3.SeriesPair).series);
+        }
+      }
+
+      internal Series<double> boundSeries(string key) {
+        foreach (ValueSeries vs in cNode.nodeCalculateSet.ValSeriesList)
+          if (vs.Key == key && vs.SeriesPair.Tag == 0) return toDoubleSerPair(vs.SeriesPair).series;
+        return null;
+      }
+
+      Tuple<double, double> INodeRenderer.CalcMinMax(Tuple<double, double> fromTo) {
+        Tuple<double, double> acc = Utils.defaultMinMax;
+        foreach (Tuple<SeriesPlotInfo, Series<double>> p in plots()) {
+          Tuple<double, double> mm = Utils.calcMinMax<double, double>(p.Item2, fromTo.Item1, fromTo.Item2, new ValuePair(), indToInter);
+          acc = Utils.mergeMinMax(acc.Item1, acc.Item2, mm.Item1, mm.Item2);
+          if (p.Item1.Plot is SeriesPlot.CloudPlot && p.Item1.BindSeriesKeys.Length > 1) {
+            Series<double> s2 = boundSeries(p.Item1.BindSeriesKeys[1]);
+            if (s2 != null) {
+              mm = Utils.calcMinMax<double, double>(s2, fromTo.Item1, fromTo.Item2, new ValuePair(), indToInter);
+              acc = Utils.mergeMinMax(acc.Item1, acc.Item2, mm.Item1, mm.Item2);
+            }
+          }
+        }
+        return acc;
+      }
+
+      FSharpFunc<IGraphics, Unit> INodeRenderer.ToRender(XYTransform trans, FSharpFunc<Unit, Tuple<double, double>> fromToF) {
+        return new IndicatorRender(this, trans, fromToF);
+      }
+    }
+
+    internal class ValuePair : FSharpFunc<double, Tuple<double, double>> {
+      public override Tuple<double, double> Invoke(double v) { return new Tuple<double, double>(v, v); }
+    }
+
+    internal class IndicatorRender : FSharpFunc<IGraphics, Unit> {
+      internal IndicatorRenderer r;
+      internal XYTransform trans;
+      internal FSharpFunc<Unit, Tuple<double, double>> fromToF;
+      internal IndicatorRender(IndicatorRenderer r, XYTransform trans, FSharpFunc<Unit, Tuple<double, double>> fromToF) {
+        this.r = r;
+        this.trans = trans;
+        this.fromToF = fromToF;
+      }
+
+      internal PointF point(Series<double> s, int i) {
+        return new PointF(trans.XInterToUI.Invoke(r.indToInter.Invoke(i)), trans.YInterToUI.Invoke(trans.ValToInter.Invoke(s[i])));
+      }
+
+      public override Unit Invoke(IGraphics g) {
+        Tuple<double, double> fromTo = fromToF.Invoke(null);
+        IUIContext ui = Environment._uiContext.contents;
+        foreach (Tuple<SeriesPlotInfo, Series<double>> p in r.plots()) {
+          Series<double> s = p.Item2;
+          if (s.Count == 0) continue;
+          FSharpOption<Tuple<int, int>> rng = Utils.findSerIRange(fromTo.Item1, fromTo.Item2, r.indToInter, 0, s.Count - 1);
+          if (rng == null) continue;
+          // one bar either side, so lines run to the edges
+          int st = Math.Max(0, rng.Value.Item1 - 1), en = Math.Min(s.Count - 1, rng.Value.Item2 + 1);
+          SeriesPlot plot = p.Item1.Plot;
+          if (plot is SeriesPlot.LinePlot) {
+            SeriesPlot.LinePlot lp = (SeriesPlot.LinePlot)plot;
+            Pen pen = ui.CreatePen(lp._colorF.Invoke(null), lp.item3);
+            System.Collections.Generic.List<PointF> pts = new System.Collections.Generic.List<PointF>();
+            for (int i = st; i <= en; i++) {
+              if (double.IsNaN(s[i])) { if (pts.Count > 1) g.DrawLines(pen, pts.ToArray()); pts.Clear(); continue; }
+              pts.Add(point(s, i));
+            }
+            if (pts.Count > 1) g.DrawLines(pen, pts.ToArray());
+          }
+          else if (plot is SeriesPlot.BarPlot) {
+            SeriesPlot.BarPlot bp = (SeriesPlot.BarPlot)plot;
+            SolidBrush brush = ui.CreateSolidBrush(bp._colorF.Invoke(null));
+            double zero = trans.YInterToUI.Invoke(trans.ValToInter.Invoke(0.0));
+            double w = Math.Max(1.0, trans.XInterRangeToUIRange.Invoke(1.0) * 0.6);
+            for (int i = st; i <= en; i++) {
+              if (double.IsNaN(s[i])) continue;
+              PointF pt = point(s, i);
+              g.FillRectangle(brush, pt.X - w / 2.0, Math.Min(pt.Y, zero), w, Math.Abs(zero - pt.Y));
+            }
+          }
+          else if (plot is SeriesPlot.CirclePlot) {
+            SeriesPlot.CirclePlot cp = (SeriesPlot.CirclePlot)plot;
+            SolidBrush brush = ui.CreateSolidBrush(cp._colorF.Invoke(null));
+            double d = cp.item3;
+            for (int i = st; i <= en; i++) {
+              if (double.IsNaN(s[i])) continue;
+              PointF pt = point(s, i);
+              g.FillEllipse(brush, pt.X - d / 2.0, pt.Y - d / 2.0, d, d);
+            }
+          }
+          else if (plot is SeriesPlot.CloudPlot && p.Item1.BindSeriesKeys.Length > 1) {
+            SeriesPlot.CloudPlot kp = (SeriesPlot.CloudPlot)plot;
+            Series<double> s2 = r.boundSeries(p.Item1.BindSeriesKeys[1]);
+            if (s2 == null) continue;
+            SolidBrush above = ui.CreateSolidBrush(kp._aboveCF.Invoke(null));
+            SolidBrush below = ui.CreateSolidBrush(kp._belowCF.Invoke(null));
+            for (int i = st; i < en && i + 1 < s2.Count; i++) {
+              if (double.IsNaN(s[i]) || double.IsNaN(s[i + 1]) || double.IsNaN(s2[i]) || double.IsNaN(s2[i + 1])) continue;
+              PointF a0 = point(s, i), a1 = point(s, i + 1), b0 = point(s2, i), b1 = point(s2, i + 1);
+              g.FillPolygon(s[i] >= s2[i] ? above : below, new PointF[] { a0, a1, b1, b0 });
+            }
+          }
+        }
+        return null;
       }
     }
 

@@ -74,6 +74,14 @@ public static partial class ViewCoreUtil{
         {
             this.wRefs = wRefs;
         }
+
+        /// <summary>The summed label widths of the axes already laid out.</summary>
+        public override double Invoke(Unit unitVar0)
+        {
+            double sum = 0.0;
+            foreach (FSharpRef<double> w in wRefs) sum += w.contents;
+            return sum;
+        }
     }
 
     /// <summary>

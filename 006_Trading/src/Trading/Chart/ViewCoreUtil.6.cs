@@ -104,6 +104,29 @@ namespace  Trading.Chart
                 this.yTransP = yTransP;
                 this.minMaxRef = minMaxRef;
             }
+            /// <summary>
+            /// Values go to inter values through the pair; the current min/max of inter values
+            /// spans the area from its bottom (min) to its top (max).
+            /// </summary>
+            public override Trading.Chart.BaseTypes.YTransform Invoke(Trading.Chart.BaseTypes.AreaInfo aInfo)
+            {
+                mx minMax = minMaxRef.contents;
+                return new Trading.Chart.BaseTypes.YTransform(yTransP.Forward, new YInterToUIMapper(minMax.InterMin, minMax.InterMax, aInfo.Bounds), minMax);
+            }
+        }
+
+        internal class YInterToUIMapper : FSharpFunc<double, double>
+        {
+            internal double min, max;
+            internal MisaNo.UI.Primitive.RectangleF rect;
+            internal YInterToUIMapper(double min, double max, MisaNo.UI.Primitive.RectangleF rect)
+            {
+                this.min = min; this.max = max; this.rect = rect;
+            }
+            public override double Invoke(double y)
+            {
+                return rect.Top + rect.Height - (y - min) / (max - min) * rect.Height;
+            }
         }
         /// <summary>
         /// Applies CreateYTransform to the pair and ref first, then applies the resulting function

@@ -225,6 +225,11 @@ namespace Trading.Chart
             {
                 this.newNode = newNode;
             }
+            /// <summary>True for the node with the new node's id.</summary>
+            public override bool Invoke(SymbolDataNode d)
+            {
+                return d.identifier.Equals(newNode.identifier);
+            }
         }
 
         internal class DataNodeScaler : FSharpFunc<double, double>
@@ -234,12 +239,21 @@ namespace Trading.Chart
             {
                 this.dNode = dNode;
             }
+            /// <summary>A price as a value relative to the node's last value.</summary>
+            public override double Invoke(double v)
+            {
+                return ViewCoreUtil.vToRelativeV(dNode, v);
+            }
         }
 
         internal class IdentityScaler : FSharpFunc<double, double>
         {
             internal IdentityScaler()
             {
+            }
+            public override double Invoke(double v)
+            {
+                return v;
             }
         }
 
