@@ -303,7 +303,7 @@ namespace Trading.Chart
             {
                 // Reads element 0 of the processed series, so the series must not be empty when
                 // this is called. The value is read on each call rather than captured.
-                return this.serPair.procSeries.item(0).time;
+                return this.serPair.procSeries.item(0).datumTime;
             }
         }
 

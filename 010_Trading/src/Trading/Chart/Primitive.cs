@@ -575,6 +575,33 @@ namespace Trading.Chart {
     internal FSharpMap<uint, PEInner> _pIdToEMap;
     internal double _tapMargin;
 
+    public PointerEventManager() {
+      _hoverE = new FSharpEvent<PointerValue>();
+      _pointerE = new FSharpEvent<PointerEvent>();
+      _multi2E = new FSharpEvent<Multi2PointerEvent>();
+      tapSource = new FSharpEvent<TapPointerValue>();
+      _pIdToEMap = MapModule.Empty<uint, PEInner>();
+    }
+
+    double IPointerEventSet.TapMargin { set { _tapMargin = value; } }
+    IEvent<FSharpHandler<PointerValue>, PointerValue> IPointerEventSet.Hover { get { return _hoverE.Publish; } }
+    IEvent<FSharpHandler<PointerEvent>, PointerEvent> IPointerEventSet.PointerEvent { get { return _pointerE.Publish; } }
+    IEvent<FSharpHandler<Multi2PointerEvent>, Multi2PointerEvent> IPointerEventSet.Multi2Event { get { return _multi2E.Publish; } }
+    IEvent<FSharpHandler<TapPointerValue>, TapPointerValue> IPointerEventSet.Tap { get { return tapSource.Publish; } }
+
+    /// <summary>
+    /// The tracking entry of a pointer that has just gone down at pv: still within the tap
+    /// margin, with new events for its moves, release, cancel and barrel press.
+    /// </summary>
+    internal PEInner my(PointerDeviceType dType, PointerValue pv, Unit unitVar) {
+      return new PEInner(dType, pv.originPosition, true, pv, DateTime.UtcNow, new FSharpEvent<PointerValue>(), new FSharpEvent<PointerValue>(), new FSharpEvent<Unit>(), new FSharpEvent<Unit>());
+    }
+
+    /// <summary>The public gesture of a tracked pointer.</summary>
+    internal PointerEvent mz(PEInner inner) {
+      return new PointerEvent(inner.pointerDevice, inner.lastPoint, inner.moveEvent.Publish, inner.releaseEvent.Publish, inner.cancelEvent.Publish, inner.barrelPressEvent.Publish);
+    }
+
     /// <summary>
     /// Handles a pointer going down. The id is the map key, so a press for an id that is still
     /// tracked replaces its entry without cancelling it.

@@ -286,4 +286,21 @@ namespace Trading.Chart.Proto
             return false;
         }
     }
+
+    /// <summary>The figure a drawing operation puts on the chart (ChartWrap.DrawFigure).</summary>
+    public enum FigureDrawType
+    {
+        Line = 0,
+        HLine = 1,
+        GannFan = 2,
+        GannGrid = 3,
+        FiboReTracement = 4,
+        FiboExpansion = 5,
+        FiboTimeZone = 6,
+        InfiniteLine = 7,
+        InfiniteHLine = 8,
+        ParallelLine = 9,
+        FiboFan = 10,
+        FiboArc = 11,
+    }
 }

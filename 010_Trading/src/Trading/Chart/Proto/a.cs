@@ -549,6 +549,47 @@ namespace Trading.Chart.Proto
 		internal bool drawBorder;
 		internal FSharpFunc<string, Color> colorF;
 		internal IUIContext uiContext;
+
+		public ChartStyle(FSharpRef<BaseTypes.ChartSetting> settingRef, FSharpFunc<string, Color> colorF, Tuple<bool, bool> xAxEnable, bool yAxEnable, bool drawBorder, bool drawXGrid, bool drawYGrid, double margin, double rMarginPlus, double yLblWMin, Font xMFont, Font xSFont, Font yLFont, Font yUFont, double xAxH)
+		{
+			this.settingRef = settingRef;
+			this.colorF = colorF;
+			this.xAxEnable = xAxEnable;
+			this.yAxEnable = yAxEnable;
+			this.drawBorder = drawBorder;
+			this.drawXGrid = drawXGrid;
+			this.drawYGrid = drawYGrid;
+			this.margin = margin;
+			this.rMarginPlus = rMarginPlus;
+			this.yLblWMin = yLblWMin;
+			this.xMFont = xMFont;
+			this.xSFont = xSFont;
+			this.yLFont = yLFont;
+			this.yUFont = yUFont;
+			this.xAxH = xAxH;
+			this.uiContext = Environment._uiContext.contents;
+		}
+
+		/// <summary>The whole chart's background, in the "AreaFill" colour.</summary>
+		void BaseTypes.IChartStyle.FillBack(RectangleF rect, IGraphics g)
+		{
+			g.FillRectangleR(this.uiContext.CreateSolidBrush(this.colorF.Invoke("AreaFill")), rect);
+		}
+
+		/// <summary>An area's background, in the "AreaFill" colour.</summary>
+		void BaseTypes.IChartStyle.FillArea(BaseTypes.AreaInfo aInfo, IGraphics g)
+		{
+			g.FillRectangleR(this.uiContext.CreateSolidBrush(this.colorF.Invoke("AreaFill")), aInfo.Bounds);
+		}
+
+		/// <summary>An area's border, in the "AreaDraw" colour, when borders are on.</summary>
+		void BaseTypes.IChartStyle.DrawArea(BaseTypes.AreaInfo aInfo, IGraphics g)
+		{
+			if (this.drawBorder)
+			{
+				g.DrawRectangleR(this.uiContext.CreatePen(this.colorF.Invoke("AreaDraw"), 1.0), aInfo.Bounds);
+			}
+		}
 		Color BaseTypes.IChartStyle.ToColor(string key)
 		{
 			// Keys used in this class are "Label" and "Grid"; colorF must handle both.
