@@ -100,6 +100,12 @@ namespace Trading.Chart
 		/// throws ArgumentNullException and an empty array throws ArgumentException. The unit
 		/// argument is not used.
 		/// </summary>
+		/// <summary>A double series pair published under key, with its copy and count tasks.</summary>
+		public static ProcessorBase.ValueSeries toDblVSer(string key, ProcessorBase.SeriesPair<double> sPair)
+		{
+			return new ProcessorBase.ValueSeries(key, ProcessorBase.TypedSeriesPair.NewDoubleSerPair(sPair), sPair.DataF);
+		}
+		
 		public static int multiSerCntF(MisaNo.SeriesData.ISeries[] sers, Unit unitVar0)
 		{
 			if (sers == null) {

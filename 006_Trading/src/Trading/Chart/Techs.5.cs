@@ -372,7 +372,7 @@ namespace Trading.Chart
 			}
 
 			/// <summary>True when v beats the best so far (a higher high; ties keep the newer bar).</summary>
-			public override bool Invoke(double v, double best)
+			public override bool Invoke(double best, double v)
 			{
 				return v > best;
 			}
@@ -397,7 +397,7 @@ namespace Trading.Chart
 			}
 
 			/// <summary>True when v beats the best so far (a lower low; ties keep the newer bar).</summary>
-			public override bool Invoke(double v, double best)
+			public override bool Invoke(double best, double v)
 			{
 				return v < best;
 			}

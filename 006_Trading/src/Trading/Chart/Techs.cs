@@ -110,23 +110,12 @@ namespace Trading.Chart
     #region aroon
 
     /// <summary>
-    /// Aroon over the newest n + 1 bars: 100 * (n - bars since the best value) / n, where better
-    /// v best tells whether v beats the best so far (scanning from the newest bar back, so of
-    /// equal values the newest counts).
+    /// Aroon over the newest n + 1 bars: 100 * (n - bars since the best value) / n, the best
+    /// value being found by FindNthBy with better (best, v) telling whether v beats it.
     /// </summary>
     public static double aroon<T, U>(ISeries<T> src, int n, FSharpFunc<T, U> sel, FSharpFunc<U, FSharpFunc<U, bool>> better)
     {
-      int since = 0;
-      U best = sel.Invoke(src[0]);
-      for (int i = 1; i <= n; i++)
-      {
-        U v = sel.Invoke(src[i]);
-        if (FSharpFunc<U, U>.InvokeFast<bool>(better, v, best))
-        {
-          best = v;
-          since = i;
-        }
-      }
+      int since = Techs.FindNthBy<T, U>(src, n, sel, better).Item1;
       return 100.0 * (double)(n - since) / (double)n;
     }
 
