@@ -898,6 +898,16 @@ namespace Trading.Chart
       internal global::Microsoft.FSharp.Core.FSharpOption<int> decimalOpt;
       internal DataType dType;
 
+      public SymbolInfo(string symbolKey, string name, DataType dType, SessionInfo sessionInfo, global::Microsoft.FSharp.Core.FSharpOption<int> decimalOpt, global::Microsoft.FSharp.Core.FSharpOption<int> maxDataCntOpt)
+      {
+        this.symbolKey = symbolKey;
+        this.name = name;
+        this.dType = dType;
+        this.sessionInfo = sessionInfo;
+        this.decimalOpt = decimalOpt;
+        this.maxDataCntOpt = maxDataCntOpt;
+      }
+
       /// <summary>
       /// Two symbols match when both their key and their bar interval are equal. Name, sessions and
       /// options are ignored. A null sInfo throws on the field access.
