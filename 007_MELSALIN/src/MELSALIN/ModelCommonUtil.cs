@@ -4,7 +4,7 @@ namespace MELSALIN {
         using System.Threading.Tasks;
         using CommonType;
         using BaseDef;
-        using Setting;
+        using static MELSALIN.Model.Setting;
         using static Common.Log;
         using static JsonParseUtil;
         using Newtonsoft.Json;

@@ -5,21 +5,14 @@ using Microsoft.FSharp;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Collections;
-using CommonIF;
 using System.Collections.ObjectModel;
-using ModelCommonUtil;
+using static MELSALIN.Model.ModelCommonUtil;
 using static MELSALIN.Common.CommonUtil;
 using System.Windows.Input;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;
-using LeftMenuOrderCtrl;
-using WatchItem;
 using MELSALIN.Model.Core;
-using TradeModel;
-using CommonLoginId;
-using CommonServices;
-using PubSubRepo;
-using MaterialModel;
+using static MELSALIN.Model.CommonServices;
 using Trading.Orders;
 
 namespace MELSALIN.Model

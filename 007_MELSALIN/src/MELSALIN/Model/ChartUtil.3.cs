@@ -7,11 +7,11 @@ using MisaNo.UI.Primitive;
 using MisaNo.SeriesData;
 using MisaNo.UI;
 using Trading.Chart;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using System.IO;
 using MELSALIN.Common;
-using Trading.Chart.ProcessorBase;
-using Trading.Chart.Tenkan;
+using static Trading.Chart.ProcessorBase;
+using static Trading.Chart.Tenkan;
 
 using ChDatum = Trading.SeriesData.ChDatum;
 using TickDatum = Trading.SeriesData.TickDatum;

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 
 namespace MELSALIN.Model
 {

@@ -2,7 +2,7 @@ using System;
 using MisaNo.SeriesData;
 using MisaNo.UI;
 using Microsoft.FSharp.Core;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Trading.SeriesData;
 using static Trading.Chart.Tenkan;
 

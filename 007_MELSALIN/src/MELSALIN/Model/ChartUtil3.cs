@@ -3,7 +3,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Trading;
 using Trading.SeriesData;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using MELSALIN.Common;
 
 

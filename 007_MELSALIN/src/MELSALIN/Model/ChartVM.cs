@@ -14,7 +14,7 @@ namespace MELSALIN.Model
     using Trading.SeriesData;
     using Trading.Chart.Proto;
     using Trading.Chart.Proto.Controller;
-    using Trading.Chart.BaseTypes;
+    using static Trading.Chart.BaseTypes;
     using MELSALIN.Common;
     using MELSALIN.Model.CommonType;
     // ViewModel

@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.Globalization;
 using Newtonsoft.Json.Linq;
 using MELSALIN.Model;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 using static MELSALIN.Model.JsonParseUtil;
 using Microsoft.FSharp.Core;
 

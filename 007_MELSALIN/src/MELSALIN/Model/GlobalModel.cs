@@ -6,23 +6,20 @@ namespace MELSALIN.Model
     using System;
     using System.Collections;
     using System.Runtime.CompilerServices;
-    using ModelCommonUtil;
-    using Setting;
+    using static MELSALIN.Model.ModelCommonUtil;
+    using static MELSALIN.Model.Setting;
     using MELSALIN.Common;
     using MELSALIN.Common.Connection;
     using MELSALIN.Model.Core;
-    using CommonServices;
+    using static MELSALIN.Model.CommonServices;
     using System.Collections.Generic;
-    using MarginModel;
     using Newtonsoft.Json;
-    using MoneyRemittance;
     using MELSALIN.Common.MyChart;
     using BaseDef;
     using System.Windows;
     using ModelCommonUtil.PopupCommand;
     using System.Windows.Input;
     using IdealTrader.Chart;
-    using ModelMessage;
 
     #region 海外株式取引用
 

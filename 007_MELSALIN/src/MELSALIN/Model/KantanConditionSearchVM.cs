@@ -10,18 +10,13 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Newtonsoft.Json;
 
-using FSharpX;
-using WebAccessUtil;
-using JsonParseUtil;
-using CryptUtil;
-using ZanUtil;
-using TMUtil;
+using static MELSALIN.Model.JsonParseUtil;
 
 using MELSALIN.Model.Core;
 using MELSALIN.Model.CommonType;
 using MELSALIN.Common;
-using MELSALIN.Model.Items;
-using ModelCommonUtil;
+using static MELSALIN.Model.Items;
+using static MELSALIN.Model.ModelCommonUtil;
 using static MELSALIN.Common.CommonUtil;
 
 using AnnaiJson = MELSALIN.Model.AnnaiJson;

@@ -4,15 +4,11 @@ using System.Runtime.CompilerServices;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 using Newtonsoft.Json;
-using JsonParseUtil;
+using static MELSALIN.Model.JsonParseUtil;
 using MELSALIN.Common;
 using MELSALIN.Model.Core;
 using MELSALIN.Model.BaseDef;
-using ModelCommonUtil;
-using WebAccessUtil;
-using CryptUtil;
-using TMUtil;
-using ZanUtil;
+using static MELSALIN.Model.ModelCommonUtil;
 using static MELSALIN.Common.CommonUtil;
 
 namespace MELSALIN.Model

@@ -1,7 +1,7 @@
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
-using MELSALIN.Model.Services;
+using static MELSALIN.Model.Services;
 using System;
 using System.Net.Http;
 using MELSALIN.Common;

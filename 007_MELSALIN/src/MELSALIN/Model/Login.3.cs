@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
-using MELSALIN.Model.Services;
+using static MELSALIN.Model.Services;
 
 namespace MELSALIN.Model
 {

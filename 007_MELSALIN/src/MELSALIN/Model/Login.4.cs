@@ -4,7 +4,7 @@ using Microsoft.FSharp.Control;
 using MELSALIN.Common;
 using Microsoft.FSharp.Core;
 using MELSALIN.Model.BaseDef;
-using MELSALIN.Model.Services;
+using static MELSALIN.Model.Services;
 namespace MELSALIN.Model
 {
   public static partial class Login

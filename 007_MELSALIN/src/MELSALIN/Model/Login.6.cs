@@ -3,7 +3,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Services;
+using static MELSALIN.Model.Services;
 using System;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;

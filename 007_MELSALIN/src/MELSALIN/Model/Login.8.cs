@@ -1,7 +1,7 @@
-using CommonServices;
+using static MELSALIN.Model.CommonServices;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
-using Services;
+using static MELSALIN.Model.Services;
 using System;
 using System.Diagnostics;
 using MELSALIN.Common;

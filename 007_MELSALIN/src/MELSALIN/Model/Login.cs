@@ -7,7 +7,7 @@ using Microsoft.FSharp.Collections ;
 using Microsoft.FSharp.Control ;
 
 using MELSALIN.Common ;
-using MELSALIN.Model.Services ;
+using static MELSALIN.Model.Services;
 using MELSALIN.Model.CommonType ;
 using MELSALIN.Model.BaseDef ;
 

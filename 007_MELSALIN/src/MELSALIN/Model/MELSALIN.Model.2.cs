@@ -9,7 +9,7 @@ using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
 using Trading.Orders;
 using static MELSALIN.Common.CommonUtil;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 using static MELSALIN.Model.RestUtil;
 
 namespace MELSALIN.Model

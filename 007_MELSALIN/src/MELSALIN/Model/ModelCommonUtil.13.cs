@@ -14,14 +14,14 @@ namespace MELSALIN.Model
 {
     public static partial class ModelCommonUtil
     {
-        internal sealed partial class PickSetState<a> : FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpAsync<Microsoft.FSharp.Core.Unit>>
+        internal sealed partial class PickSetState<T> : FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpAsync<Microsoft.FSharp.Core.Unit>>
         {
             public override FSharpAsync<Microsoft.FSharp.Core.Unit> Invoke(Microsoft.FSharp.Core.Unit unitVar)
             {
                 // Runs the item pick first; the completion below only starts after the pick's
                 // async finishes, so the closure yields unit once the user has picked or
                 // dismissed.
-                FSharpAsync<Microsoft.FSharp.Core.Unit> pickAsync = ModelCommonUtil.pickWithSub<a, FSharpFunc<object, object>>(pickSub, nameVsF.Invoke(null), new ModelCommonUtil.IdentityFunction()).Invoke(pickMsgF);
+                FSharpAsync<Microsoft.FSharp.Core.Unit> pickAsync = ModelCommonUtil.pickWithSub<T, FSharpFunc<object, object>>(pickSub, nameVsF.Invoke(null), new ModelCommonUtil.IdentityFunction()).Invoke(pickMsgF);
                 FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpAsync<Microsoft.FSharp.Core.Unit>> continuation = new ModelCommonUtil.AsyncUnitFactory();
                 // Binding the pick to a continuation that returns unit gives the caller an async
                 // that completes exactly once, after the pick, whatever value was chosen.

@@ -17,7 +17,6 @@ namespace MELSALIN.Model
 {
     public static partial class ModelCommonUtil
     {
-        [Serializable]
         internal sealed partial class MarginTradeTypeSumParser : FSharpFunc<BaseDef.Side, JsonParseUtil.JsonParser<CommonType.PosSum>>
         {
             public override JsonParseUtil.JsonParser<CommonType.PosSum> Invoke(BaseDef.Side side)

@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 using Microsoft.FSharp.Core;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.CommonType;
-using static JsonParseUtil;
+using static MELSALIN.Model.JsonParseUtil;
 namespace MELSALIN.Model
 {
   public static partial class ModelCommonUtil

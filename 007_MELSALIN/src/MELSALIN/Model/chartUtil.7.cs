@@ -7,7 +7,7 @@ using Microsoft.FSharp.Collections;
 
 
 using Trading.Chart.Common;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Trading.Chart.DataModel;
 using Trading.Chart.ChartModel;
 using Trading.Chart.Proto;
@@ -20,7 +20,7 @@ using Newtonsoft.Json.Linq;
 
 using MELSALIN.Common;
 using MELSALIN.Model;
-using Storage;
+using static MELSALIN.Model.Storage;
 
 namespace MELSALIN.Model
 {

@@ -5,7 +5,7 @@ using MisaNo.UI;
 using MisaNo.UI.Primitive;
 using Microsoft.FSharp.Collections;
 using Trading.Chart;
-using Trading.Chart.BaseTypes;
+using static Trading.Chart.BaseTypes;
 using Trading.SeriesData;
 using MELSALIN.Common;
 using MisaNo.SeriesData;
