@@ -531,6 +531,13 @@ namespace MELSALIN.Model
 			internal string Name;
 
 			internal bool Available;
+
+			public AccPrdTypes(int kind, string name, bool available)
+			{
+				Kind = kind;
+				Name = name;
+				Available = available;
+			}
 		}
 
 		[CompilationMapping(SourceConstructFlags.ObjectType)]

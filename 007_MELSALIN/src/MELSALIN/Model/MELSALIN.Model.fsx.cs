@@ -44,11 +44,11 @@ namespace MELSALIN.Model
         // Both the primary and the shared token are stored only when both sign-ins succeed.
         // isAccUser2 records whether an account pair was supplied.
         var updated = new RestData(
-          FSharpOption<string>.Some(loginData.lib),
+          FSharpOption<string>.Some(loginData.sessionId),
           OptionModule.Map(new FirstItemSelector(), accOpt),
           accOpt != null,
           restData.cli,
-          FSharpOption<string>.Some(sharedLogin.lib),
+          FSharpOption<string>.Some(sharedLogin.sessionId),
           restData.sharedASPCli);
         return AsyncPrimitives.MakeAsync(new ReturnRestDataFinal(updated));
       }
@@ -148,7 +148,7 @@ namespace MELSALIN.Model
         // Without a shared sign-in the shared token carries over from the previous state, and only
         // the primary token and the account fields are refreshed.
         var updated = new RestData(
-          FSharpOption<string>.Some(loginData.lib),
+          FSharpOption<string>.Some(loginData.sessionId),
           OptionModule.Map(new TupleFirstSelector(), accOpt),
           accOpt != null,
           restData.cli,

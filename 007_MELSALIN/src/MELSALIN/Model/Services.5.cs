@@ -28,7 +28,7 @@ namespace MELSALIN.Model
                 return ResultCode == obj.ResultCode
                     && string.Equals(UserId, obj.UserId)
                     && string.Equals(Password, obj.Password)
-                    && string.Equals(lib, obj.lib)
+                    && string.Equals(sessionId, obj.sessionId)
                     && string.Equals(SessionToken, obj.SessionToken)
                     && string.Equals(ClientCode, obj.ClientCode)
                     && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(AuthOutcome, obj.AuthOutcome)
