@@ -986,6 +986,12 @@ public static b kvValue<a, b>(KeyValuePair<a, b> kv) {
     internal bool cmdyVisible;
     internal FSharpList<Tuple<int, FSharpList<CapacityVMParamDetail>>> apiParam;
 
+    public CapacityVMParam(FSharpList<Tuple<int, FSharpList<CapacityVMParamDetail>>> apiParam, int initCmdy, bool cmdyVisible) {
+      this.apiParam = apiParam;
+      this.initCmdy = initCmdy;
+      this.cmdyVisible = cmdyVisible;
+    }
+
     /// <summary>
     /// Looks up the entry whose first item equals cmdy; with no match the map is empty. Each detail
     /// gives a key "WalletList." plus its apiName, always mapped to an empty sequence; e.g. apiName
@@ -1009,10 +1015,20 @@ public static b kvValue<a, b>(KeyValuePair<a, b> kv) {
     internal string title;
     internal bool shortage;
     internal string apiName;
+
+    public CapacityVMParamDetail(string apiName, string title, bool shortage) {
+      this.apiName = apiName;
+      this.title = title;
+      this.shortage = shortage;
+    }
   }
 
   public class CoachMarkVMParam {
     internal FSharpFunc<string, string> keyConverter;
+
+    public CoachMarkVMParam(FSharpFunc<string, string> keyConverter) {
+      this.keyConverter = keyConverter;
+    }
   }
 
   public interface IWebViewParam {
@@ -1034,10 +1050,19 @@ public static b kvValue<a, b>(KeyValuePair<a, b> kv) {
   public class RankingVMParam {
     internal FSharpList<Tuple<string, string, string, string, string>> valueNameUnit;
     internal FSharpList<Tuple<string, string, string>> ranks;
+
+    public RankingVMParam(FSharpList<Tuple<string, string, string>> ranks, FSharpList<Tuple<string, string, string, string, string>> valueNameUnit) {
+      this.ranks = ranks;
+      this.valueNameUnit = valueNameUnit;
+    }
   }
 
   public class SymbolListMgrParam {
     internal FSharpFunc<Unit, bool> isLocalStoreF;
+
+    public SymbolListMgrParam(FSharpFunc<Unit, bool> isLocalStoreF) {
+      this.isLocalStoreF = isLocalStoreF;
+    }
   }
   }
 }
