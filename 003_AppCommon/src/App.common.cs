@@ -36,8 +36,8 @@ namespace AppCommon
   using AppCommon.Views.OrderPanels;
   using static MELSALIN.Services;
   using static MELSALIN.Model.Storage;
-  using MELSALIN.Model.Services;
-  using MELSALIN.Model.CommonServices;
+  using static MELSALIN.Model.Services;
+  using static MELSALIN.Model.CommonServices;
   using static MELSALIN.Model.Setting;
   using static MELSALIN.Model.OPanelUtil;
 

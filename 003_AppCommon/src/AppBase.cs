@@ -3,7 +3,7 @@ using Xamarin.Forms;
 using System.Threading.Tasks;
 using System.Threading;
 using Microsoft.FSharp.Core;
-using MELSALIN.Model.LoginUtil;
+using static MELSALIN.Model.LoginUtil;
 using AppCommon.Views;
 using System.IO;
 using System.Linq;

@@ -1,6 +1,6 @@
 using System.Net.Http;
 
-using MELSALIN.Model.Services;
+using static MELSALIN.Model.Services;
 
 namespace AppCommon
 {

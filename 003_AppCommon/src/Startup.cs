@@ -5,8 +5,8 @@ using System.Threading.Tasks;
 
 using MELSALIN;
 using MELSALIN.Model;
-using MELSALIN.Model.SymbolList;
-using MELSALIN.Model.Suggest;
+using static MELSALIN.Model.SymbolList;
+using static MELSALIN.Model.Suggest;
 using AppCommon.Util;
 
 using Model = MELSALIN.Model;

@@ -11,10 +11,10 @@ using Xamarin.Forms;
 
 using MELSALIN.Common;
 using MELSALIN.Model;
-using MELSALIN.Model.CoachMark;
-using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.CoachMark;
+using static MELSALIN.Model.CommonServices;
 using MELSALIN.Model.Core;
-using MELSALIN.Model.Setting;
+using static MELSALIN.Model.Setting;
 
 using AppCommon.Views;
 using AppCommon.Util;

@@ -1,6 +1,6 @@
 using AppCommon.Converters;
 using System;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using Xamarin.Forms;
 
 namespace AppCommon.Controls

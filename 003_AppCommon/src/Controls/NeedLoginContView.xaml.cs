@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using MELSALIN.Common;
 using MELSALIN.Model;
-using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.CommonServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -8,8 +8,6 @@ using Xamarin.Forms.Xaml;
 using Microsoft.FSharp.Core;
 using MELSALIN.Model;
 using MELSALIN.Model.BaseDef;
-using MELSALIN.Model.Order;
-using MELSALIN.Model.Trading;
 using MELSALIN.Common;
 using AppCommon.Util;
 

@@ -4,7 +4,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using MELSALIN.Common;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using Xamarin.Forms;
 
 namespace AppCommon.Util

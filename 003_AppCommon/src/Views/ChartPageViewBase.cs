@@ -5,7 +5,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using MELSALIN.Model;
 using Trading.Chart;
-using Trading.Chart.Proto.Controller;
+using static Trading.Chart.Proto.Controller;
 using Xamarin.Forms;
 using static AppCommon.Util.LinqExt;
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Threading;
 using Trading.Chart;
-using Trading.Chart.Proto.Controller;
+using static Trading.Chart.Proto.Controller;
 using Xamarin.Forms;
 
 namespace AppCommon.Views

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using Trading.Chart.Proto;
-using Trading.Chart.Proto.Controller;
+using static Trading.Chart.Proto.Controller;
 using Xamarin.Forms;
 
 #region Pen

@@ -1,5 +1,5 @@
 using Xamarin.Forms;
-using MELSALIN.Model.CoachMark;
+using static MELSALIN.Model.CoachMark;
 
 namespace AppCommon.Views
 {

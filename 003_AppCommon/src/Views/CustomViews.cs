@@ -18,8 +18,6 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using MELSALIN.Model.Ordering;
-using MELSALIN.Model.Position;
 using Trading;
 using Trading.Chart;
 using Microsoft.FSharp.Collections;

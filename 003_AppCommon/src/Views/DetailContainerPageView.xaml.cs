@@ -7,7 +7,7 @@ using System.Reactive.Linq;
 
 
 using AppCommon.Controls;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 #pragma warning disable 0168, 0219
 namespace AppCommon.Views {
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -1,7 +1,7 @@
 using System;
 using System.Reactive.Linq;
 using Microsoft.FSharp.Core;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using Xamarin.Forms;
 
 namespace AppCommon.Views

@@ -3,7 +3,7 @@ using Microsoft.FSharp.Core;
 using Xamarin.Forms;
 
 using MELSALIN.Common;
-using MELSALIN.Model.Items;
+using static MELSALIN.Model.Items;
 
 namespace AppCommon.Views {
 

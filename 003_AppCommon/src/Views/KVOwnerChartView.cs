@@ -6,7 +6,7 @@ using MELSALIN.Common;
 using MELSALIN.Model;
 using Trading.Chart;
 using Trading.SeriesData;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 using static MELSALIN.Model.ChartUtil;
 
 namespace AppCommon.Views

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using MELSALIN.Common;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using System.Windows.Input;
 using MELSALIN.Model;
-using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.CommonServices;
 using FFImageLoading.Forms;
 
 using System.ComponentModel;

@@ -1,6 +1,5 @@
 using System;
-using MELSALIN.Common.BoundIdSource;
-using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.CommonServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Application = Xamarin.Forms.Application;

@@ -1,7 +1,5 @@
 using System.Collections.Concurrent;
 using MELSALIN.Common;
-using MELSALIN.Common.MessageService;
-using MELSALIN.Common.MessageService.Messages;
 using System.Reactive.Subjects;
 using System.Reactive.Linq;
 using System.Reactive.Concurrency;

@@ -2,7 +2,7 @@ using System;
 namespace AppCommon.Views {
 	using Xamarin.Forms;
 	using MELSALIN.Model;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 	public abstract class OrderListPageViewBase : PageViewBase, ICommandable {
 
         #region UI関連

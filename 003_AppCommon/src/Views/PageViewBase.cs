@@ -1,6 +1,6 @@
 using System;
 using Xamarin.Forms;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model.Core;
 using Xamarin.Forms.PlatformConfiguration;
 using System.Windows.Input;

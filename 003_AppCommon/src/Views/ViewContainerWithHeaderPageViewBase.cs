@@ -1,7 +1,5 @@
 using Xamarin.Forms;
 using MELSALIN.Common;
-using MELSALIN.Common.MessageService;
-using MELSALIN.Common.MessageService.Messages;
 using System.Collections.Concurrent;
 using System.Reactive.Subjects;
 using System.Reactive.Linq;

@@ -2,7 +2,7 @@ using System;
 using Xamarin.Forms;
 using MELSALIN.Model;
 using Microsoft.FSharp.Control;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using System.Runtime.CompilerServices;
 using System.Reactive.Linq;
 

@@ -4,7 +4,7 @@ using MELSALIN.Model.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Microsoft.FSharp.Core;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model;
 
 namespace AppCommon.Views

@@ -6,7 +6,7 @@ using AppCommon.Util;
 
 using MELSALIN.Model;
 using Trading.Chart.Proto;
-using Trading.Chart.Proto.Controller;
+using static Trading.Chart.Proto.Controller;
 using Microsoft.FSharp.Core;
 
 namespace AppCommon.Views.OrderPanels

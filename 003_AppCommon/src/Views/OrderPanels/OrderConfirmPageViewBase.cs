@@ -3,7 +3,7 @@ using Xamarin.Forms;
 using AppCommon.Util;
 using MELSALIN.Model;
 using Microsoft.FSharp.Core;
-using MELSALIN.Model.OrderUtil;
+using static MELSALIN.Model.OrderUtil;
 using MELSALIN.Model.BaseDef;
 
 namespace AppCommon.Views.OrderPanels

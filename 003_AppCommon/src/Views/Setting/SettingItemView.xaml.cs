@@ -3,7 +3,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using MELSALIN.Model.SettingUtil;
+using static MELSALIN.Model.SettingUtil;
 namespace AppCommon.Views.Setting
 {
     public class SettingItemTemplateSelector : DataTemplateSelector
