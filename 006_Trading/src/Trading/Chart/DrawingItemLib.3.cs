@@ -144,6 +144,15 @@ namespace Trading.Chart {
 
     [global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.ObjectType)]
     public class DIOpInsMHandler : global::MisaNo.UI.Primitive.IMouseHandler {
+        internal DIOpInsMHandler(global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DrawingItemLib.DItemHandle> getDIHandle, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.DrawingItemLib.DItemHandle, global::Microsoft.FSharp.Core.Unit> setDIHandle, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbsolutePoint, global::System.Tuple<global::Trading.Chart.BaseTypes.IDrawingItem, global::Trading.Chart.BaseTypes.DItemHandler>> beginF, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.BaseTypes.AbXYRevTransform> abUIRevTrans, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DItemKey> toKey)
+        {
+            this.toKey = toKey;
+            this.setDIHandle = setDIHandle;
+            this.getDIHandle = getDIHandle;
+            this.beginF = beginF;
+            this.abUIRevTrans = abUIRevTrans;
+        }
+
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DItemKey> toKey;
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.DrawingItemLib.DItemHandle, global::Microsoft.FSharp.Core.Unit> setDIHandle;
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DrawingItemLib.DItemHandle> getDIHandle;
@@ -152,7 +161,7 @@ namespace Trading.Chart {
       [global::Microsoft.FSharp.Core.CompilationArgumentCountsAttribute(new int[] { 1, 1 })]
       global::MisaNo.UI.Primitive.MouseHandleResult global::MisaNo.UI.Primitive.IMouseHandler.OnMouseEvent(global::MisaNo.UI.Primitive.MouseEvent me, global::MisaNo.UI.Primitive.MouseHandleContext ctx) {
         switch (me.EventType) {
-          case global::MisaNo.UI.Primitive.MouseEventType.MEMove: {
+          case global::MisaNo.UI.Primitive.MouseEventType.Move: {
             global::Trading.Chart.DrawingItemLib.DItemHandle handle = this.getDIHandle.Invoke(null);
             global::Trading.Chart.DrawingItemLib.DItemHandle.DIHCreate creating = handle as global::Trading.Chart.DrawingItemLib.DItemHandle.DIHCreate;
             if (creating != null) {
@@ -172,7 +181,7 @@ namespace Trading.Chart {
             global::MisaNo.Log.logF.Invoke(string.Concat("[Warn]", "_dIHandle must be DIHCreate"));
             return global::MisaNo.UI.Primitive.MouseHandleResult.MHRNotHandled;
           }
-          case global::MisaNo.UI.Primitive.MouseEventType.MEDown: {
+          case global::MisaNo.UI.Primitive.MouseEventType.Down: {
             global::Trading.Chart.BaseTypes.AbsolutePoint point = global::Trading.Chart.BaseTypes.AbsolutePoint.FromPointF(this.abUIRevTrans.Invoke(null), new global::MisaNo.UI.Primitive.PointF(@me.X, @me.Y));
             global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.DrawingItemLib.DItemHandle, global::Microsoft.FSharp.Core.Unit> setHandle = this.setDIHandle;
             // beginF gives both the first state of the new item and the handler that builds the
@@ -182,7 +191,7 @@ namespace Trading.Chart {
             ctx.SetNeedRender(true);
             return global::MisaNo.UI.Primitive.MouseHandleResult.NewMHRHandled(global::MisaNo.UI.Primitive.Cursor.CurDefault);
           }
-          case global::MisaNo.UI.Primitive.MouseEventType.MEUp: {
+          case global::MisaNo.UI.Primitive.MouseEventType.Up: {
             global::Trading.Chart.DrawingItemLib.DItemHandle handle = this.getDIHandle.Invoke(null);
             global::Trading.Chart.DrawingItemLib.DItemHandle.DIHCreate creating = handle as global::Trading.Chart.DrawingItemLib.DItemHandle.DIHCreate;
             if (creating != null) {
@@ -206,6 +215,14 @@ namespace Trading.Chart {
 
     [global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.ObjectType)]
     public class DIOpDelMHandler : global::MisaNo.UI.Primitive.IMouseHandler {
+        internal DIOpDelMHandler(global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.BaseTypes.AbXYTransform> abUITrans, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.BaseTypes.AbXYRevTransform> abUIRevTrans, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYTransform, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYRevTransform, global::Microsoft.FSharp.Core.FSharpFunc<bool, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.PointF, global::Microsoft.FSharp.Core.FSharpOption<global::System.Tuple<global::Trading.Chart.BaseTypes.IDrawingItem, global::Trading.Chart.BaseTypes.DItemHandler>>>>>> pickHandlable, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DItemKey> toKey)
+        {
+            this.toKey = toKey;
+            this.pickHandlable = pickHandlable;
+            this.abUITrans = abUITrans;
+            this.abUIRevTrans = abUIRevTrans;
+        }
+
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DItemKey> toKey;
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYTransform, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYRevTransform, global::Microsoft.FSharp.Core.FSharpFunc<bool, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.PointF, global::Microsoft.FSharp.Core.FSharpOption<global::System.Tuple<global::Trading.Chart.BaseTypes.IDrawingItem, global::Trading.Chart.BaseTypes.DItemHandler>>>>>> pickHandlable;
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.BaseTypes.AbXYTransform> abUITrans;
@@ -213,11 +230,11 @@ namespace Trading.Chart {
       [global::Microsoft.FSharp.Core.CompilationArgumentCountsAttribute(new int[] { 1, 1 })]
       global::MisaNo.UI.Primitive.MouseHandleResult global::MisaNo.UI.Primitive.IMouseHandler.OnMouseEvent(global::MisaNo.UI.Primitive.MouseEvent me, global::MisaNo.UI.Primitive.MouseHandleContext ctx) {
         switch (me.EventType) {
-          case global::MisaNo.UI.Primitive.MouseEventType.MEMove:
+          case global::MisaNo.UI.Primitive.MouseEventType.Move:
             // Move and release events are claimed with the default cursor even though nothing
             // changes, so they are not passed on while the delete operation is active.
             return global::MisaNo.UI.Primitive.MouseHandleResult.NewMHRHandled(global::MisaNo.UI.Primitive.Cursor.CurDefault);
-          case global::MisaNo.UI.Primitive.MouseEventType.MEDown: {
+          case global::MisaNo.UI.Primitive.MouseEventType.Down: {
             global::Trading.Chart.BaseTypes.AbXYTransform trans = this.abUITrans.Invoke(null);
             global::Trading.Chart.BaseTypes.AbXYRevTransform revTrans = this.abUIRevTrans.Invoke(null);
             // The flag passed to pickHandlable is always true here.
@@ -231,7 +248,7 @@ namespace Trading.Chart {
             }
             return global::MisaNo.UI.Primitive.MouseHandleResult.NewMHRHandled(global::MisaNo.UI.Primitive.Cursor.CurDefault);
           }
-          case global::MisaNo.UI.Primitive.MouseEventType.MEUp:
+          case global::MisaNo.UI.Primitive.MouseEventType.Up:
             return global::MisaNo.UI.Primitive.MouseHandleResult.NewMHRHandled(global::MisaNo.UI.Primitive.Cursor.CurDefault);
           default:
             return global::MisaNo.UI.Primitive.MouseHandleResult.MHRNotHandled;
@@ -241,6 +258,17 @@ namespace Trading.Chart {
 
     [global::Microsoft.FSharp.Core.CompilationMappingAttribute(global::Microsoft.FSharp.Core.SourceConstructFlags.ObjectType)]
     public class DIOpMovMHandler : global::MisaNo.UI.Primitive.IMouseHandler {
+        internal DIOpMovMHandler(global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DrawingItemLib.DItemHandle> getDIHandle, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.DrawingItemLib.DItemHandle, global::Microsoft.FSharp.Core.Unit> setDIHandle, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.BaseTypes.AbXYTransform> abUITrans, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.BaseTypes.AbXYRevTransform> abUIRevTrans, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYTransform, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYRevTransform, global::Microsoft.FSharp.Core.FSharpFunc<bool, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.PointF, global::Microsoft.FSharp.Core.FSharpOption<global::System.Tuple<global::Trading.Chart.BaseTypes.IDrawingItem, global::Trading.Chart.BaseTypes.DItemHandler>>>>>> pickHandlable, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DItemKey> toKey, bool asCopy)
+        {
+            this.toKey = toKey;
+            this.setDIHandle = setDIHandle;
+            this.pickHandlable = pickHandlable;
+            this.getDIHandle = getDIHandle;
+            this.asCopy = asCopy;
+            this.abUITrans = abUITrans;
+            this.abUIRevTrans = abUIRevTrans;
+        }
+
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Trading.Chart.DItemKey> toKey;
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.DrawingItemLib.DItemHandle, global::Microsoft.FSharp.Core.Unit> setDIHandle;
       internal global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYTransform, global::Microsoft.FSharp.Core.FSharpFunc<global::Trading.Chart.BaseTypes.AbXYRevTransform, global::Microsoft.FSharp.Core.FSharpFunc<bool, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.PointF, global::Microsoft.FSharp.Core.FSharpOption<global::System.Tuple<global::Trading.Chart.BaseTypes.IDrawingItem, global::Trading.Chart.BaseTypes.DItemHandler>>>>>> pickHandlable;
@@ -253,7 +281,7 @@ namespace Trading.Chart {
         // The UI context is read on every event but only the press branch passes it on.
         global::MisaNo.UI.IUIContext uiContext = global::Trading.Chart.Environment._uiContext.contents;
         switch (me.EventType) {
-          case global::MisaNo.UI.Primitive.MouseEventType.MEMove: {
+          case global::MisaNo.UI.Primitive.MouseEventType.Move: {
             global::Trading.Chart.DrawingItemLib.DItemHandle handle = this.getDIHandle.Invoke(null);
             global::Trading.Chart.DrawingItemLib.DItemHandle.DIHMove moving = handle as global::Trading.Chart.DrawingItemLib.DItemHandle.DIHMove;
             if (moving != null) {
@@ -268,7 +296,7 @@ namespace Trading.Chart {
             global::MisaNo.Log.logF.Invoke(string.Concat("[Warn]", "_dIHandle must be DIHMove"));
             return global::MisaNo.UI.Primitive.MouseHandleResult.MHRNotHandled;
           }
-          case global::MisaNo.UI.Primitive.MouseEventType.MEDown: {
+          case global::MisaNo.UI.Primitive.MouseEventType.Down: {
             global::Trading.Chart.BaseTypes.AbXYTransform trans = this.abUITrans.Invoke(null);
             global::Trading.Chart.BaseTypes.AbXYRevTransform revTrans = this.abUIRevTrans.Invoke(null);
             // asCopy goes to pickHandlable as its flag argument, while the delete handler always
@@ -294,7 +322,7 @@ namespace Trading.Chart {
             global::MisaNo.Log.logF.Invoke(string.Concat("[Warn]", "pickHandlable should return Some"));
             return global::MisaNo.UI.Primitive.MouseHandleResult.MHRNotHandled;
           }
-          case global::MisaNo.UI.Primitive.MouseEventType.MEUp: {
+          case global::MisaNo.UI.Primitive.MouseEventType.Up: {
             global::Trading.Chart.DrawingItemLib.DItemHandle handle = this.getDIHandle.Invoke(null);
             global::Trading.Chart.DrawingItemLib.DItemHandle.DIHMove moving = handle as global::Trading.Chart.DrawingItemLib.DItemHandle.DIHMove;
             if (moving != null) {
@@ -379,6 +407,13 @@ namespace Trading.Chart {
         }
         else {
           return global::MisaNo.UI.Primitive.MouseHandleResult.MHRNotHandled;
+        }
+      }
+      // Leaving the items drops the handler under the cursor and redraws its marks away.
+      void global::MisaNo.UI.Primitive.IMouseHandlerSource.ClearMatchState(global::MisaNo.UI.Primitive.MouseHandleContext ctx) {
+        if (this._mOverHandler != null) {
+          this._mOverHandler = null;
+          ctx.SetNeedRender(true);
         }
       }
       /// <summary>
