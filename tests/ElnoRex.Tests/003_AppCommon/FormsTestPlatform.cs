@@ -16,7 +16,18 @@ namespace ElnoRex.Tests.AppCommonTests {
         public static readonly FormsTestPlatform Instance = new FormsTestPlatform();
         public readonly List<Func<bool>> Timers = new List<Func<bool>>();
 
-        public static void Init() { Device.PlatformServices = Instance; }
+        /// <summary>Also makes an Application current, holding the given resources.</summary>
+        public static void Init(params (string key, object value)[] resources) {
+            Device.PlatformServices = Instance;
+            DependencyService.Register<ISystemResourcesProvider, NoSystemResources>();
+            var app = new Application();
+            foreach (var (key, value) in resources) app.Resources[key] = value;
+            Application.Current = app;
+        }
+
+        public sealed class NoSystemResources : ISystemResourcesProvider {
+            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+        }
 
         public void RunTimers() {
             var due = Timers.ToArray();

@@ -1,6 +1,6 @@
 using Xamarin.Forms;
 
-using FSharpUtil;
+using static AppCommon.Util.FSharpUtil;
 using MELSALIN.Model;
 namespace AppCommon.Views.Setting
 {
