@@ -225,6 +225,11 @@ namespace Trading.Chart
             {
                 this.newNode = newNode;
             }
+            /// <summary>True for the node with the new node's id.</summary>
+            public override bool Invoke(SymbolDataNode d)
+            {
+                return d.identifier.Equals(newNode.identifier);
+            }
         }
 
         internal class DataNodeScaler : FSharpFunc<double, double>
@@ -234,12 +239,21 @@ namespace Trading.Chart
             {
                 this.dNode = dNode;
             }
+            /// <summary>A price as a value relative to the node's last value.</summary>
+            public override double Invoke(double v)
+            {
+                return ViewCoreUtil.vToRelativeV(dNode, v);
+            }
         }
 
         internal class IdentityScaler : FSharpFunc<double, double>
         {
             internal IdentityScaler()
             {
+            }
+            public override double Invoke(double v)
+            {
+                return v;
             }
         }
 
@@ -289,7 +303,7 @@ namespace Trading.Chart
             {
                 // Reads element 0 of the processed series, so the series must not be empty when
                 // this is called. The value is read on each call rather than captured.
-                return this.serPair.procSeries.item(0).time;
+                return this.serPair.procSeries.item(0).datumTime;
             }
         }
 
