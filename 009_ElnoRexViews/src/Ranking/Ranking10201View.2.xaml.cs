@@ -13,7 +13,7 @@ namespace ElnoRex.Views.Ranking
 			InitializeComponent ();
 		}
 
-		protected override DataTemplate LoadDataTemplate()
+		protected DataTemplate LoadDataTemplate()
 		{
 			// The factory runs for each realized cell, so every row gets its own view tree and
 			// gesture recognizer.

@@ -9,7 +9,7 @@ namespace ElnoRex.Views.Ranking
     public partial class Ranking501View : RankingViewBase
     {
         /// <summary>ランキング行のデータテンプレート作成</summary>
-        public override void CreateDataTemplate()
+        public void CreateDataTemplate()
         {
             // The factory runs once per realized cell, so every row gets its own controls,
             // bindings and tap handler; nothing built here is shared between rows.

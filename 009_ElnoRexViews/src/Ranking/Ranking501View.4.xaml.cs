@@ -10,7 +10,7 @@ namespace ElnoRex.Views.Ranking
 	/// </summary>
 	public partial class Ranking501View : RankingViewBase
 	{
-		protected override DataTemplate LoadDataTemplate()
+		protected DataTemplate LoadDataTemplate()
 		{
 			// Each row is built in code by CreateRowView rather than from XAML, so every binding
 			// path below is resolved against the row's item.
