@@ -11,7 +11,6 @@ using System.Windows.Input;
 using MELSALIN.Common;
 using static MELSALIN.Model.RestUtil;
 using static MELSALIN.Model.JsonParseUtil;
-using MELSALIN.Common.Objs;
 using static MELSALIN.Model.ModelCommonUtil;
 using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model.BaseDef;

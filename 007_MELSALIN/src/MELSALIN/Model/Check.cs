@@ -99,7 +99,7 @@ namespace MELSALIN.Model
 
         /// <summary>异常处理</summary>
         [Serializable]
-        [CompilationMapping(SourceConstructFlags.ExceptionDeclaration)]
+        [CompilationMapping(SourceConstructFlags.Exception)]
         public class CheckerException : Exception, IStructuralEquatable
         {
             internal string data0;

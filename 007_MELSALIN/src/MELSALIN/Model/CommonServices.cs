@@ -2,7 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Data;
 using System.Runtime.CompilerServices;
-using Merlyn.UI.Primitives;
+using MisaNo.UI.Primitive;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 using SQLite;

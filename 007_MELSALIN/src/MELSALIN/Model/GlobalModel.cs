@@ -9,17 +9,13 @@ namespace MELSALIN.Model
     using static MELSALIN.Model.ModelCommonUtil;
     using static MELSALIN.Model.Setting;
     using MELSALIN.Common;
-    using MELSALIN.Common.Connection;
     using MELSALIN.Model.Core;
     using static MELSALIN.Model.CommonServices;
     using System.Collections.Generic;
     using Newtonsoft.Json;
-    using MELSALIN.Common.MyChart;
     using BaseDef;
     using System.Windows;
-    using ModelCommonUtil.PopupCommand;
     using System.Windows.Input;
-    using IdealTrader.Chart;
 
     #region 海外株式取引用
 

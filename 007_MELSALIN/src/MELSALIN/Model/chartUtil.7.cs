@@ -6,13 +6,8 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 
 
-using Trading.Chart.Common;
 using static Trading.Chart.BaseTypes;
-using Trading.Chart.DataModel;
-using Trading.Chart.ChartModel;
 using Trading.Chart.Proto;
-using Trading.Chart.Data.Sqlite;
-using Trading.Chart.JsonConverter;
 
 
 using Newtonsoft.Json;
