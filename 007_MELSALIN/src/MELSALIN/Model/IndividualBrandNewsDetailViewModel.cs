@@ -2,7 +2,7 @@ using Microsoft.FSharp.Core;
 
 namespace MELSALIN.Model
 {
-    class IndividualBrandNewsDetailViewModel
+    partial class IndividualBrandNewsDetailViewModel
     {
         public FSharpFunc<ViewMessage, Unit> postVMsg
         {

@@ -168,11 +168,10 @@ namespace MELSALIN.Model {
 
   ///<summary>銘柄ニュース</summary>
   [Serializable]
-  public class IndividualBrandNewsDetailViewModel : NewsListViewModel, ISymbolInfoAcceptable, IDisplayRegisterAndOrderAction {
+  public partial class IndividualBrandNewsDetailViewModel : NewsListViewModel, ISymbolInfoAcceptable, IDisplayRegisterAndOrderAction {
     internal FSharpRef<BaseDef.Ticket> ticket;
     internal SymbolInfoExVM symbolInfoVM;
     internal MELSALIN.Common.CommonUtil.Subject<bool> enable2WaySub;
-    internal FSharpFunc<ViewMessage, Unit> postVMsg;
     public override void Convert(JToken jt) {
       IndividualBrandNewsDetailViewModel self = this;
       self.updSymbolInfo(jt);
@@ -203,9 +202,8 @@ namespace MELSALIN.Model {
 
   ///<summary>特別売却 確認</summary>
   [Serializable]
-  public class SLTOUConfirmVM : ViewModelBase {
+  public partial class SLTOUConfirmVM : ViewModelBase {
     internal KVOwner kv;
-    internal FSharpFunc<ViewMessage, Unit> postVMsg;
     internal string _sName;
     internal string _sCode;
     internal string accountType;
