@@ -109,6 +109,16 @@ namespace Trading.Chart
 
     #region aroon
 
+    /// <summary>
+    /// Aroon over the newest n + 1 bars: 100 * (n - bars since the best value) / n, the best
+    /// value being found by FindNthBy with better (best, v) telling whether v beats it.
+    /// </summary>
+    public static double aroon<T, U>(ISeries<T> src, int n, FSharpFunc<T, U> sel, FSharpFunc<U, FSharpFunc<U, bool>> better)
+    {
+      int since = Techs.FindNthBy<T, U>(src, n, sel, better).Item1;
+      return 100.0 * (double)(n - since) / (double)n;
+    }
+
     public static double aroonUp(ISeries<ChDatum> src, int n)
     {
       return Techs.aroon<ChDatum, double>(src, n, new AroonUpSelector(), new AroonUpAggregator());
