@@ -904,11 +904,44 @@ namespace App.Charting {
                 this.Left = left;
                 this.rect = rect;
             }
+
+            /// <summary>The thumb: the shown part of the range, a translucent label-coloured box from Left.</summary>
+            public override Unit Invoke(IGraphics g) {
+                Color c = this.toC.Invoke("Label");
+                g.FillRectangle(this.uiC.CreateSolidBrush(Color.FromArgb(60, c)), this.Left, this.rect.Top, this.rect.Width, this.rect.Height);
+                g.DrawRectangle(this.uiC.CreatePen(c, 1.0), this.Left, this.rect.Top, this.rect.Width, this.rect.Height);
+                return null;
+            }
         }
 
         internal partial class ScrollRenderer : FSharpFunc<IGraphics, Unit> {
             public ChartScroll @this;
             public FSharpFunc<string, Color> toC;
+
+            internal ScrollRenderer(ChartScroll @this, FSharpFunc<string, Color> toC) {
+                this.@this = @this;
+                this.toC = toC;
+            }
+
+            /// <summary>
+            /// The scrollbar: its background, the main data as a line over the whole range (one
+            /// point per pixel column, scaled to the data's own min and max) and the thumb over
+            /// the shown part.
+            /// </summary>
+            public override Unit Invoke(IGraphics g) {
+                IUIContext uiC = Trading.Chart.Environment._uiContext.contents;
+                RectangleF rect = this.@this._rect;
+                Viewport vp = this.@this.getVPort.Invoke(null);
+                g.FillRectangleR(uiC.CreateSolidBrush(this.toC.Invoke("AreaFill")), rect);
+                Tuple<double, double>[] mdPts = this.@this._mainDataPtsF.Invoke(null);
+                var folded = BuildPointsFold(this.@this, vp, null, 0.0, 0.0, 0.0, mdPts);
+                if (folded.Item1.Length > 1 && folded.Item3 > folded.Item2) {
+                    PointF[] pts = ListModule.ToArray(ListModule.Map<Tuple<double, double>, PointF>(new PointMapper { @this = this.@this, vMin = folded.Item2, vMax = folded.Item3 }, ListModule.Reverse(folded.Item1)));
+                    g.DrawLines(uiC.CreatePen(this.toC.Invoke("Grid"), 1.0), pts);
+                }
+                Tuple<double, double> thumb = this.@this.adjustFromUIX(this.@this.toUIX(vp, vp.viewFrom), this.@this.toUIX(vp, vp.viewTo));
+                return new RenderClosure(this.toC, uiC, thumb.Item1, new RectangleF(thumb.Item1, rect.Top, thumb.Item2 - thumb.Item1, rect.Height)).Invoke(g);
+            }
         }
 
         internal class ViewportLeftAdjuster : FSharpFunc<Viewport, Unit> {

@@ -46,6 +46,20 @@ namespace Trading.Chart
             }
         }
         /// <summary>
+        /// The series a plot holds until it is bound to its value series: an empty one.
+        /// </summary>
+        public static Series<double> nullV
+        {
+            get { return new Series<double>(); }
+        }
+
+        /// <summary>A period parameter (an int, no decimals, shown) under key, labelled name.</summary>
+        public static IndicatorParamInfo toPInfo(string key, string name)
+        {
+            return new IndicatorParamInfo(key, name, TypeOfValue.INT, 0, false);
+        }
+
+        /// <summary>
         /// Indicator settings by indicator key. This is the first lookup in keyToCalcIndiInfo.
         /// </summary>
         public static Dictionary<string, IndicatorInfo> indDic

@@ -201,8 +201,8 @@ namespace Trading.Chart {
 		internal SymbolDataNode toNode(SymbolInfo sInfo) {
 			// Takes the current shared id, then advances the counter so each node built here gets
 			// a distinct id.
-			int _iid = Util.CurrentId; Util.CurrentId = Util.CurrentId + 1; 
-			return new SymbolDataNode(new Util.Id(_iid), sInfo, 
+			int _iid = MisaNo.Util.Util.CurrentId; MisaNo.Util.Util.CurrentId = MisaNo.Util.Util.CurrentId + 1; 
+			return new SymbolDataNode(new MisaNo.Util.Util.Id(_iid), sInfo, 
 				TypedSeriesPair.NewChDatumSerPair(
 					new SeriesPair<ChDatum>(new Series<ChDatum>(), new Series<ChDatum>())), ListModule.Empty<CalcNode>(), ListModule.Empty<IDataEventProc>(), 
 					new FSharpRef<FSharpOption<double>>(null));

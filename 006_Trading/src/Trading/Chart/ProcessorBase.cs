@@ -770,6 +770,15 @@ namespace Trading.Chart
 			}
 			
 			[Microsoft.FSharp.Core.CompilationMappingAttribute(Microsoft.FSharp.Core.SourceConstructFlags.UnionCase, 0)]
+			/// <summary>The case tags: double, ChDatum, TickDatum and DateTime series pairs.</summary>
+			public static class Tags
+			{
+				public const int DoubleSerPair = 0;
+				public const int ChDatumSerPair = 1;
+				public const int TickDatumSerPair = 2;
+				public const int DateTimeSerPair = 3;
+			}
+			
 			public static ProcessorBase.TypedSeriesPair NewDoubleSerPair(ProcessorBase.SeriesPair<double> item)
 			{
 				return new ProcessorBase.TypedSeriesPair.DoubleSerPair(item);

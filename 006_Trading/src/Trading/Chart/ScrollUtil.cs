@@ -54,6 +54,60 @@ namespace Trading.Chart
 			return vp;
 		}
 		
+		/// <summary>The viewport re-centred on center with width w.</summary>
+		internal static Viewport adjust (Viewport vp, double center, double w)
+		{
+			return new Viewport (center - w / 2d, center + w / 2d, vp.viewMin, vp.viewMax, vp.viewMargin, vp.viewLeftMargin, vp.viewDatumWidth);
+		}
+
+		/// <summary>The viewport moved by d, keeping its width.</summary>
+		public static Viewport slide (Viewport vp, double d)
+		{
+			return new Viewport (vp.viewFrom + d, vp.viewTo + d, vp.viewMin, vp.viewMax, vp.viewMargin, vp.viewLeftMargin, vp.viewDatumWidth);
+		}
+
+		/// <summary>Moves the viewport right, keeping its width, when it starts left of viewMin - viewLeftMargin.</summary>
+		public static Viewport adjustLeft (Viewport vp)
+		{
+			double left = vp.viewMin - vp.viewLeftMargin;
+			return vp.viewFrom < left ? slide (vp, left - vp.viewFrom) : vp;
+		}
+
+		/// <summary>Moves the viewport left, keeping its width, when it ends right of viewMax + viewMargin.</summary>
+		public static Viewport adjustRight (Viewport vp)
+		{
+			double right = vp.viewMax + vp.viewMargin;
+			return vp.viewTo > right ? slide (vp, right - vp.viewTo) : vp;
+		}
+
+		/// <summary>A negative right margin counts as none.</summary>
+		public static Viewport chkMargin (Viewport vp)
+		{
+			return vp.viewMargin < 0d ? new Viewport (vp.viewFrom, vp.viewTo, vp.viewMin, vp.viewMax, 0d, vp.viewLeftMargin, vp.viewDatumWidth) : vp;
+		}
+
+		/// <summary>From and to swapped when they come in the wrong order.</summary>
+		public static Viewport chkFromTo (Viewport vp)
+		{
+			return vp.viewFrom > vp.viewTo ? new Viewport (vp.viewTo, vp.viewFrom, vp.viewMin, vp.viewMax, vp.viewMargin, vp.viewLeftMargin, vp.viewDatumWidth) : vp;
+		}
+
+		/// <summary>
+		/// Viewport units per pixel of a scrollbar width wide showing the whole range, from the lower
+		/// of viewFrom and viewMin - viewLeftMargin up to viewMax + viewMargin.
+		/// </summary>
+		public static double uiToVPortR (double width, Viewport vp)
+		{
+			double start = Math.Min (vp.viewFrom, vp.viewMin - vp.viewLeftMargin);
+			return (vp.viewMax + vp.viewMargin - start) / width;
+		}
+
+		/// <summary>The datum width (pixels per unit) of the viewport shown over width pixels.</summary>
+		public static Viewport updDatumWidth (double width, Viewport vp)
+		{
+			return new Viewport (vp.viewFrom, vp.viewTo, vp.viewMin, vp.viewMax, vp.viewMargin, vp.viewLeftMargin, width / (vp.viewTo - vp.viewFrom));
+		}
+
 		internal class MarginClamp : FSharpFunc < double, double >
 		{
 			internal MarginClamp ()

@@ -192,13 +192,13 @@ namespace Trading.Chart {
       return ((double)(((d.seriesPair.SerCount - 1) - ind)));
     }
     internal SymbolDataNode toNode(SymbolInfo sInfo) {
-      // Reads and then advances the shared Util.CurrentId counter, so every node made here gets a
+      // Reads and then advances the shared MisaNo.Util.Util.CurrentId counter, so every node made here gets a
       // new id; the read and the increment are separate steps, not one atomic operation.
-      int id = Util.CurrentId;
-      Util.CurrentId = Util.CurrentId + 1;
+      int id = MisaNo.Util.Util.CurrentId;
+      MisaNo.Util.Util.CurrentId = MisaNo.Util.Util.CurrentId + 1;
       // The node starts with an empty pair of tick series, no indicators, no event processors and
       // an empty option reference; data is filled in after it is passed to CoreView.setData.
-      return new SymbolDataNode(new Util.Id(id), sInfo, TypedSeriesPair.NewTickDatumSerPair(new SeriesPair<TickDatum>(new Series<TickDatum>(),
+      return new SymbolDataNode(new MisaNo.Util.Util.Id(id), sInfo, TypedSeriesPair.NewTickDatumSerPair(new SeriesPair<TickDatum>(new Series<TickDatum>(),
         new Series<TickDatum>())), FSharpList<CalcNode>.Empty, FSharpList<IDataEventProc>.Empty, new FSharpRef<FSharpOption<double>>(null));
     }
     internal ViewCore<TickDatum> _vCore() {

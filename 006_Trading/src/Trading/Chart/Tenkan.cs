@@ -118,12 +118,12 @@ namespace Trading.Chart
                     // cannot spill outside it.
                     RenderUtil.clip(g, new TenkanClipRenderer<a>(ser, indToInter, timeF, renderF, trans, dispTs, dispInds), aInfo.Bounds);
                     if (Environment.dumpViewCoreRenderer)
-                        Log.logF.Invoke("tenkan-renCli took " + sw.ElapsedMilliseconds);
+                        MisaNo.Log.logF.Invoke("tenkan-renCli took " + sw.ElapsedMilliseconds);
                 }
             }
             if (!Environment.dumpViewCoreRenderer)
                 return;
-            Log.logF.Invoke("tenkan-render took" + sw.ElapsedMilliseconds);
+            MisaNo.Log.logF.Invoke("tenkan-render took" + sw.ElapsedMilliseconds);
         }
 
         internal class HighLowStep<a> : FSharpFunc<int, Tuple<Tuple<int, double>, Tuple<int, double>>>
@@ -819,7 +819,7 @@ namespace Trading.Chart
                 }
 
                 var str = "tenkan:failed to find " + t.datumTime;
-                return Environment.dumpViewCoreRenderer ? Log.logF.Invoke(str) : null;
+                return Environment.dumpViewCoreRenderer ? MisaNo.Log.logF.Invoke(str) : null;
             }
         }
         internal class TenkanClipRenderer<a> : FSharpFunc<IGraphics, Unit>

@@ -244,11 +244,11 @@ namespace Trading.Chart {
       internal SymbolDataNode toNode(SymbolInfo sInfo) {
         // Each node takes the current global id and moves the counter on, so ids from this method
         // are distinct while the counter only grows.
-        var i = Util.CurrentId;
-        Util.CurrentId = Util.CurrentId + 1;
+        var i = MisaNo.Util.Util.CurrentId;
+        MisaNo.Util.Util.CurrentId = MisaNo.Util.Util.CurrentId + 1;
         // A new node starts with empty tick series, no indicators, no procs and an empty ref
         // value.
-        return new SymbolDataNode(new Util.Id(i), sInfo, ProcessorBase.TypedSeriesPair.NewTickDatumSerPair(new SeriesPair<TickDatum>(new Series<TickDatum>{}, new Series<TickDatum>{})), ListModule.Empty<CalcNode>(), ListModule.Empty<IDataEventProc>(), new FSharpRef<FSharpOption<double>>(null));
+        return new SymbolDataNode(new MisaNo.Util.Util.Id(i), sInfo, ProcessorBase.TypedSeriesPair.NewTickDatumSerPair(new SeriesPair<TickDatum>(new Series<TickDatum>{}, new Series<TickDatum>{})), ListModule.Empty<CalcNode>(), ListModule.Empty<IDataEventProc>(), new FSharpRef<FSharpOption<double>>(null));
       }
       /// <summary>
       /// Returns 0 for a time that the mapper cannot place.

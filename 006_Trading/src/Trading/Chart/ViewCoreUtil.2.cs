@@ -361,14 +361,14 @@ namespace Trading.Chart {
         // later, falls into the third list rather than failing.
         switch (renPri.Tag) {
           case RendererPriority.Tags.PreNode: return Tuple.Create(
-            ListModule.Cons(nPattern, preNList),
+            FSharpList<FSharpFunc<AreaInfo, FSharpFunc<IGraphics, Unit>>>.Cons(nPattern, preNList),
             postNList, postAList);
           case RendererPriority.Tags.PostNode: return Tuple.Create(
             preNList,
-            ListModule.Cons(nPattern, postNList), postAList);
+            FSharpList<FSharpFunc<AreaInfo, FSharpFunc<IGraphics, Unit>>>.Cons(nPattern, postNList), postAList);
           default: return Tuple.Create(
             preNList, postNList,
-            ListModule.Cons(nPattern, postAList));
+            FSharpList<FSharpFunc<AreaInfo, FSharpFunc<IGraphics, Unit>>>.Cons(nPattern, postAList));
         }
       }
     }

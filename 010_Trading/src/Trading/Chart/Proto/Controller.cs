@@ -286,7 +286,7 @@ namespace Trading.Chart.Proto
 			// The lambdas below share this local and reassign it with immutable map operations.
 			// Every closure therefore sees the latest map, and adding, removing and updating
 			// indicators must go through them.
-			var key_cNodeMap=FSharpMap<string, CalcNode>.Empty;
+			var key_cNodeMap=MapModule.Empty<string, CalcNode>();
 			var controller=new ChartController(
 							FuncConvert.FromFunc
 							<Tuple<string,
@@ -311,7 +311,7 @@ namespace Trading.Chart.Proto
 					divisorOpt=arg.Item5;
 					// Loading a new symbol forgets every indicator key. Adding one of the same
 					// keys again is then allowed, and removing or updating an old key throws.
-					key_cNodeMap=FSharpMap<string, CalcNode>.Empty;
+					key_cNodeMap=MapModule.Empty<string, CalcNode>();
 
 					var sessionInfo =
 						new SessionInfo(
@@ -344,7 +344,7 @@ namespace Trading.Chart.Proto
 					opens=arg.Item4;
 					divisorOpt=arg.Item5;
 					sessionDivideTicks=arg.Item6;
-					key_cNodeMap=FSharpMap<string, CalcNode>.Empty;
+					key_cNodeMap=MapModule.Empty<string, CalcNode>();
 
 					var sessionInfo =
 						new SessionInfo(
@@ -596,7 +596,7 @@ namespace Trading.Chart.Proto
 				 	chartWrap.setView(vType);
 					// Changing the view also clears the key map, so indicators added before
 					// setView can no longer be removed or updated through this controller.
-					key_cNodeMap=FSharpMap<string, CalcNode>.Empty;
+					key_cNodeMap=MapModule.Empty<string, CalcNode>();
 					return null;
 			 	}),
 
