@@ -791,6 +791,11 @@ namespace App.Charting {
             public ChartScroll @this;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public double uiToVPortR;
+            internal ScrollTypeFromXFunc(ChartScroll @this, double uiToVPortR)
+            {
+                this.@this = @this;
+                this.uiToVPortR = uiToVPortR;
+            }
 
             public override ChartScrollType Invoke(double lx) {
                 return this.@this.toScrollType(this.uiToVPortR, lx);
@@ -802,6 +807,11 @@ namespace App.Charting {
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public FSharpFunc<double, ChartScrollType> ScrollTypeConverter;
+            internal ScrollHandleResultFunc(ChartScroll @this, FSharpFunc<double, ChartScrollType> ScrollTypeConverter)
+            {
+                this.@this = @this;
+                this.ScrollTypeConverter = ScrollTypeConverter;
+            }
 
             public override MouseHandleResult Invoke(double x) {
                 return this.@this.scrollTypeToHResult(true, this.ScrollTypeConverter.Invoke(x));
@@ -824,6 +834,16 @@ namespace App.Charting {
             public double maxV;
 
             public double lastX;
+            internal FoldPointStep(ChartScroll @this, Viewport vp, int len, FSharpList<Tuple<double, double>> pts, double minV, double maxV, double lastX)
+            {
+                this.@this = @this;
+                this.vp = vp;
+                this.len = len;
+                this.pts = pts;
+                this.minV = minV;
+                this.maxV = maxV;
+                this.lastX = lastX;
+            }
 
             public override Tuple<FSharpList<Tuple<double, double>>, double, double, double> Invoke(Tuple<int, Tuple<double, double>> tupledArg) {
                 int index = tupledArg.Item1;
@@ -859,6 +879,12 @@ namespace App.Charting {
             public Viewport vp;
 
             public int len;
+            internal FoldStepFactory(ChartScroll @this, Viewport vp, int len)
+            {
+                this.@this = @this;
+                this.vp = vp;
+                this.len = len;
+            }
 
             public override FSharpFunc<Tuple<int, Tuple<double, double>>, Tuple<FSharpList<Tuple<double, double>>, double,
                        double, double>> Invoke(
@@ -974,6 +1000,14 @@ namespace App.Charting {
             public double width;
             public PointF startPt;
             public PointF pt;
+            internal PanMoveHandler(PanHandlerSrc @this, Viewport startVp, double width, PointF startPt, PointF pt)
+            {
+                this.@this = @this;
+                this.startVp = startVp;
+                this.width = width;
+                this.startPt = startPt;
+                this.pt = pt;
+            }
 
             public override Unit Invoke(MouseHandleContext ctx) {
                 // The offset is always taken from the drag's starting point, not from the previous
@@ -1010,6 +1044,12 @@ namespace App.Charting {
             public PanHandlerSrc @this;
             public Viewport startVp;
             public double width;
+            internal PanStartHandlerFactory(PanHandlerSrc @this, Viewport startVp, double width)
+            {
+                this.@this = @this;
+                this.startVp = startVp;
+                this.width = width;
+            }
 
             /// <summary>
             /// Each move event builds a fresh handler from the fixed start state together with the
@@ -1028,6 +1068,10 @@ namespace App.Charting {
 
         internal class PanEndHandler : OptimizedClosures.FSharpFunc<Tuple<PointF, PointF>, MouseHandleContext, Unit> {
             public PanHandlerSrc @this;
+            internal PanEndHandler(PanHandlerSrc @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Ending the pan clears the viewport-changing flag. SetNeedRender(false) means the end

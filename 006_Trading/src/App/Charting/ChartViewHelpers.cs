@@ -44,6 +44,10 @@ namespace App.Charting
         internal class RaiseRenderCallback : FSharpFunc<bool, Unit>
         {
             public Trading.Chart.Chart @this;
+            internal RaiseRenderCallback(Trading.Chart.Chart @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(bool force)
             {

@@ -8,6 +8,10 @@ namespace App.Charting
         internal class DataItemKeyFactory : FSharpFunc<string, DItemKey>
         {
             public PFView @this;
+            internal DataItemKeyFactory(PFView @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Keys are scoped by the "PFView" tag and the view's current data type.

@@ -10,6 +10,10 @@ namespace App.Charting
         internal class DrawXInvoker : OptimizedClosures.FSharpFunc<XAxisUtil.DrawXPrm, AreaInfo, IGraphics, Unit>
         {
             public PFView @this;
+            internal DrawXInvoker(PFView @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Forwards to drawXImpl; returns null as F# Unit.

@@ -82,6 +82,12 @@ namespace App.Charting
 			public global::Trading.Chart.MoveVPortMaxHandlerSrc<datum> @this;
 			public global::MisaNo.UI.Primitive.MouseEvent me;
 			public double Anchor;
+			internal MaxHitTester(global::Trading.Chart.MoveVPortMaxHandlerSrc<datum> @this, global::MisaNo.UI.Primitive.MouseEvent me, double Anchor)
+			{
+			    this.@this = @this;
+			    this.me = me;
+			    this.Anchor = Anchor;
+			}
 			public override bool Invoke(global::System.Tuple<global::Trading.Chart.BaseTypes.AreaInfo, global::Trading.Chart.BaseTypes.TransferSet> tupledArg)
 			{
 				global::Trading.Chart.BaseTypes.AreaInfo areaInfo;
@@ -106,6 +112,11 @@ namespace App.Charting
 		{
 			public global::Trading.Chart.MoveVPortMaxHandlerSrc<datum> @this;
 			public global::MisaNo.UI.Primitive.MouseEvent me;
+			internal MaxCursorQuery(global::Trading.Chart.MoveVPortMaxHandlerSrc<datum> @this, global::MisaNo.UI.Primitive.MouseEvent me)
+			{
+			    this.@this = @this;
+			    this.me = me;
+			}
 			public override global::MisaNo.UI.Primitive.MouseHandleResult Invoke(global::Microsoft.FSharp.Core.Unit unitVar0)
 			{
 				double pointerInter;
@@ -147,6 +158,16 @@ namespace App.Charting
 			public double EndBound;
 			public global::MisaNo.UI.Primitive.RectangleF rect;
 			public global::MisaNo.UI.Primitive.PointF pt;
+			internal MaxZoomDrag(global::Trading.Chart.MoveVPortMaxHandlerSrc<datum> @this, global::Trading.Chart.BaseTypes.Viewport vPort, double StartMargin, double StartBound, double EndBound, global::MisaNo.UI.Primitive.RectangleF rect, global::MisaNo.UI.Primitive.PointF pt)
+			{
+			    this.@this = @this;
+			    this.vPort = vPort;
+			    this.StartMargin = StartMargin;
+			    this.StartBound = StartBound;
+			    this.EndBound = EndBound;
+			    this.rect = rect;
+			    this.pt = pt;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				double newM;
@@ -174,6 +195,15 @@ namespace App.Charting
 			[global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 			public double EndBound;
 			public global::MisaNo.UI.Primitive.RectangleF rect;
+			internal MaxZoomStartFactory(global::Trading.Chart.MoveVPortMaxHandlerSrc<datum> @this, global::Trading.Chart.BaseTypes.Viewport vPort, double StartMargin, double StartBound, double EndBound, global::MisaNo.UI.Primitive.RectangleF rect)
+			{
+			    this.@this = @this;
+			    this.vPort = vPort;
+			    this.StartMargin = StartMargin;
+			    this.StartBound = StartBound;
+			    this.EndBound = EndBound;
+			    this.rect = rect;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF> tupledArg)
 			{
 				global::MisaNo.UI.Primitive.PointF tPt;
@@ -227,6 +257,15 @@ namespace App.Charting
 			[global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 			public double EndBound;
 			public double DeltaX;
+			internal MaxPanDrag(global::Trading.Chart.MoveVPortMaxHandlerSrc<datum> @this, global::Trading.Chart.BaseTypes.Viewport vPort, double StartMargin, double StartBound, double EndBound, double DeltaX)
+			{
+			    this.@this = @this;
+			    this.vPort = vPort;
+			    this.StartMargin = StartMargin;
+			    this.StartBound = StartBound;
+			    this.EndBound = EndBound;
+			    this.DeltaX = DeltaX;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				double dm;
@@ -260,6 +299,14 @@ namespace App.Charting
 			public double StartBound;
 			[global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 			public double EndBound;
+			internal MaxPanStartFactory(global::Trading.Chart.MoveVPortMaxHandlerSrc<datum> @this, global::Trading.Chart.BaseTypes.Viewport vPort, double StartMargin, double StartBound, double EndBound)
+			{
+			    this.@this = @this;
+			    this.vPort = vPort;
+			    this.StartMargin = StartMargin;
+			    this.StartBound = StartBound;
+			    this.EndBound = EndBound;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::MisaNo.UI.Primitive.PointF startPt, global::System.Tuple<double, double> tupledArg)
 			{
 				double dx;
@@ -271,6 +318,10 @@ namespace App.Charting
 		internal class MaxPanEndHandler<datum> : global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>
 		{
 			public global::Trading.Chart.MoveVPortMaxHandlerSrc<datum> @this;
+			internal MaxPanEndHandler(global::Trading.Chart.MoveVPortMaxHandlerSrc<datum> @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				// The flag is cleared on release, and a render request follows so the drag
@@ -283,6 +334,10 @@ namespace App.Charting
 		internal class MaxPanEndFactory<datum> : global::Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<global::MisaNo.UI.Primitive.PointF, global::System.Tuple<double, double>, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>>
 		{
 			public global::Trading.Chart.MoveVPortMaxHandlerSrc<datum> @this;
+			internal MaxPanEndFactory(global::Trading.Chart.MoveVPortMaxHandlerSrc<datum> @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::MisaNo.UI.Primitive.PointF endPt, global::System.Tuple<double, double> tupledArg)
 			{
 				return new HandlerFactories.MaxPanEndHandler<datum>(@this);
@@ -320,6 +375,12 @@ namespace App.Charting
 			public global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this;
 			public global::MisaNo.UI.Primitive.MouseEvent me;
 			public global::MisaNo.UI.Primitive.MouseHandleContext ctx;
+			internal YMinMaxHitTester(global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this, global::MisaNo.UI.Primitive.MouseEvent me, global::MisaNo.UI.Primitive.MouseHandleContext ctx)
+			{
+			    this.@this = @this;
+			    this.me = me;
+			    this.ctx = ctx;
+			}
 			public override bool Invoke(global::System.Tuple<global::Trading.Chart.BaseTypes.AreaInfo, global::Trading.Chart.BaseTypes.TransferSet> tupledArg)
 			{
 				global::Trading.Chart.BaseTypes.AreaInfo areaInfo;
@@ -368,6 +429,12 @@ namespace App.Charting
 			public global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this;
 			public global::MisaNo.UI.Primitive.MouseEvent me;
 			public global::MisaNo.UI.Primitive.MouseHandleContext ctx;
+			internal YMinMaxCursorQuery(global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this, global::MisaNo.UI.Primitive.MouseEvent me, global::MisaNo.UI.Primitive.MouseHandleContext ctx)
+			{
+			    this.@this = @this;
+			    this.me = me;
+			    this.ctx = ctx;
+			}
 			public override global::MisaNo.UI.Primitive.MouseHandleResult Invoke(global::Microsoft.FSharp.Core.Unit unitVar0)
 			{
 				global::Trading.Chart.BaseTypes.LoupeType loupe;
@@ -424,6 +491,17 @@ namespace App.Charting
 			public double yMaxP;
 			public double margin;
 			public double DeltaY;
+			internal YMinDragHandler(global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this, global::Trading.Chart.BaseTypes.TransferSet tSet, global::Trading.Chart.BaseTypes.AreaInfo aInfo, global::MisaNo.UI.Primitive.RectangleF AreaRect, double yMinP, double yMaxP, double margin, double DeltaY)
+			{
+			    this.@this = @this;
+			    this.tSet = tSet;
+			    this.aInfo = aInfo;
+			    this.AreaRect = AreaRect;
+			    this.yMinP = yMinP;
+			    this.yMaxP = yMaxP;
+			    this.margin = margin;
+			    this.DeltaY = DeltaY;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				global::Microsoft.FSharp.Core.FSharpRef<global::System.Tuple<double, double>> yRef;
@@ -457,6 +535,16 @@ namespace App.Charting
 			public double yMinP;
 			public double yMaxP;
 			public double margin;
+			internal YMinDragStartFactory(global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this, global::Trading.Chart.BaseTypes.TransferSet tSet, global::Trading.Chart.BaseTypes.AreaInfo aInfo, global::MisaNo.UI.Primitive.RectangleF AreaRect, double yMinP, double yMaxP, double margin)
+			{
+			    this.@this = @this;
+			    this.tSet = tSet;
+			    this.aInfo = aInfo;
+			    this.AreaRect = AreaRect;
+			    this.yMinP = yMinP;
+			    this.yMaxP = yMaxP;
+			    this.margin = margin;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::MisaNo.UI.Primitive.PointF startPt, global::System.Tuple<double, double> tupledArg)
 			{
 				double dy;
@@ -468,6 +556,10 @@ namespace App.Charting
 		internal class YMinDragEndHandler<datum> : global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>
 		{
 			public global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this;
+			internal YMinDragEndHandler(global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				// Clearing the moving info lets GetActiveInfo fall back to the hover info or None.
@@ -479,6 +571,10 @@ namespace App.Charting
 		internal class YMinDragEndFactory<datum> : global::Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<global::MisaNo.UI.Primitive.PointF, global::System.Tuple<double, double>, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>>
 		{
 			public global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this;
+			internal YMinDragEndFactory(global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::MisaNo.UI.Primitive.PointF endPt, global::System.Tuple<double, double> tupledArg)
 			{
 				return new HandlerFactories.YMinDragEndHandler<datum>(@this);
@@ -504,6 +600,17 @@ namespace App.Charting
 			public double yMaxP;
 			public double margin;
 			public double DeltaY;
+			internal YMaxDragHandler(global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this, global::Trading.Chart.BaseTypes.TransferSet tSet, global::Trading.Chart.BaseTypes.AreaInfo aInfo, global::MisaNo.UI.Primitive.RectangleF AreaRect, double yMinP, double yMaxP, double margin, double DeltaY)
+			{
+			    this.@this = @this;
+			    this.tSet = tSet;
+			    this.aInfo = aInfo;
+			    this.AreaRect = AreaRect;
+			    this.yMinP = yMinP;
+			    this.yMaxP = yMaxP;
+			    this.margin = margin;
+			    this.DeltaY = DeltaY;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				global::Microsoft.FSharp.Core.FSharpRef<global::System.Tuple<double, double>> yRef;
@@ -531,6 +638,16 @@ namespace App.Charting
 			public double yMinP;
 			public double yMaxP;
 			public double margin;
+			internal YMaxDragStartFactory(global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this, global::Trading.Chart.BaseTypes.TransferSet tSet, global::Trading.Chart.BaseTypes.AreaInfo aInfo, global::MisaNo.UI.Primitive.RectangleF AreaRect, double yMinP, double yMaxP, double margin)
+			{
+			    this.@this = @this;
+			    this.tSet = tSet;
+			    this.aInfo = aInfo;
+			    this.AreaRect = AreaRect;
+			    this.yMinP = yMinP;
+			    this.yMaxP = yMaxP;
+			    this.margin = margin;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::MisaNo.UI.Primitive.PointF startPt, global::System.Tuple<double, double> tupledArg)
 			{
 				double dy;
@@ -541,6 +658,10 @@ namespace App.Charting
 		internal class YMaxDragEndHandler<datum> : global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>
 		{
 			public global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this;
+			internal YMaxDragEndHandler(global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				@this._movingInfo = null;
@@ -551,6 +672,10 @@ namespace App.Charting
 		internal class YMaxDragEndFactory<datum> : global::Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<global::MisaNo.UI.Primitive.PointF, global::System.Tuple<double, double>, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>>
 		{
 			public global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this;
+			internal YMaxDragEndFactory(global::Trading.Chart.MoveYMinMaxPtHandlerSrc<datum> @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::MisaNo.UI.Primitive.PointF endPt, global::System.Tuple<double, double> tupledArg)
 			{
 				return new HandlerFactories.YMaxDragEndHandler<datum>(@this);
@@ -585,6 +710,12 @@ namespace App.Charting
 			public global::Trading.Chart.LoupeHandlerSrc @this;
 			public global::MisaNo.UI.Primitive.PointF fPt;
 			public global::MisaNo.UI.Primitive.PointF tPt;
+			internal LoupeRectSetter(global::Trading.Chart.LoupeHandlerSrc @this, global::MisaNo.UI.Primitive.PointF fPt, global::MisaNo.UI.Primitive.PointF tPt)
+			{
+			    this.@this = @this;
+			    this.fPt = fPt;
+			    this.tPt = tPt;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				@this._lrtb = global::Microsoft.FSharp.Core.FSharpOption<global::System.Tuple<double, double, double, double>>.Some(HandlerFactories.ComputeLoupeBounds(@this, fPt, tPt));
@@ -597,6 +728,10 @@ namespace App.Charting
 		internal class LoupeRectStartFactory : global::Microsoft.FSharp.Core.FSharpFunc<global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF>, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>>
 		{
 			public global::Trading.Chart.LoupeHandlerSrc @this;
+			internal LoupeRectStartFactory(global::Trading.Chart.LoupeHandlerSrc @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF> tupledArg)
 			{
 				global::MisaNo.UI.Primitive.PointF fPt;
@@ -611,6 +746,12 @@ namespace App.Charting
 			public global::Trading.Chart.LoupeHandlerSrc @this;
 			public global::MisaNo.UI.Primitive.PointF fPt;
 			public global::MisaNo.UI.Primitive.PointF tPt;
+			internal LoupeRectEndHandler(global::Trading.Chart.LoupeHandlerSrc @this, global::MisaNo.UI.Primitive.PointF fPt, global::MisaNo.UI.Primitive.PointF tPt)
+			{
+			    this.@this = @this;
+			    this.fPt = fPt;
+			    this.tPt = tPt;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				// A drag under 4 px on both axes counts as a click. It clears the loupe instead of
@@ -661,6 +802,10 @@ namespace App.Charting
 		internal class LoupeRectEndFactory : global::Microsoft.FSharp.Core.FSharpFunc<global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF>, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>>
 		{
 			public global::Trading.Chart.LoupeHandlerSrc @this;
+			internal LoupeRectEndFactory(global::Trading.Chart.LoupeHandlerSrc @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF> tupledArg)
 			{
 				global::MisaNo.UI.Primitive.PointF fPt;
@@ -685,6 +830,12 @@ namespace App.Charting
 			public global::Trading.Chart.LoupeXHandlerSrc @this;
 			public global::MisaNo.UI.Primitive.PointF fPt;
 			public global::MisaNo.UI.Primitive.PointF tPt;
+			internal LoupeXRectSetter(global::Trading.Chart.LoupeXHandlerSrc @this, global::MisaNo.UI.Primitive.PointF fPt, global::MisaNo.UI.Primitive.PointF tPt)
+			{
+			    this.@this = @this;
+			    this.fPt = fPt;
+			    this.tPt = tPt;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				@this._lrtb = global::Microsoft.FSharp.Core.FSharpOption<global::System.Tuple<double, double, double, double>>.Some(HandlerFactories.ComputeLoupeXBounds(@this, fPt, tPt));
@@ -702,6 +853,10 @@ namespace App.Charting
 		internal class LoupeXRectStartFactory : global::Microsoft.FSharp.Core.FSharpFunc<global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF>, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>>
 		{
 			public global::Trading.Chart.LoupeXHandlerSrc @this;
+			internal LoupeXRectStartFactory(global::Trading.Chart.LoupeXHandlerSrc @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF> tupledArg)
 			{
 				global::MisaNo.UI.Primitive.PointF fPt;
@@ -716,6 +871,12 @@ namespace App.Charting
 			public global::Trading.Chart.LoupeXHandlerSrc @this;
 			public global::MisaNo.UI.Primitive.PointF fPt;
 			public global::MisaNo.UI.Primitive.PointF tPt;
+			internal LoupeXRectEndHandler(global::Trading.Chart.LoupeXHandlerSrc @this, global::MisaNo.UI.Primitive.PointF fPt, global::MisaNo.UI.Primitive.PointF tPt)
+			{
+			    this.@this = @this;
+			    this.fPt = fPt;
+			    this.tPt = tPt;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				// Releasing after a leftward drag, or after a click under 4 px, cancels the time
@@ -755,6 +916,10 @@ namespace App.Charting
 		internal class LoupeXRectEndFactory : global::Microsoft.FSharp.Core.FSharpFunc<global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF>, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>>
 		{
 			public global::Trading.Chart.LoupeXHandlerSrc @this;
+			internal LoupeXRectEndFactory(global::Trading.Chart.LoupeXHandlerSrc @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF> tupledArg)
 			{
 				global::MisaNo.UI.Primitive.PointF fPt;
@@ -778,6 +943,11 @@ namespace App.Charting
 		{
 			public global::Trading.Chart.SplitterHandlerSrc @this;
 			public global::MisaNo.UI.Primitive.PointF tPt;
+			internal SplitterSetYHandler(global::Trading.Chart.SplitterHandlerSrc @this, global::MisaNo.UI.Primitive.PointF tPt)
+			{
+			    this.@this = @this;
+			    this.tPt = tPt;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				// The splitter follows the current pointer Y unchanged. Any limits belong to setY.
@@ -789,6 +959,10 @@ namespace App.Charting
 		internal class SplitterSetYFactory : global::Microsoft.FSharp.Core.FSharpFunc<global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF>, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>>
 		{
 			public global::Trading.Chart.SplitterHandlerSrc @this;
+			internal SplitterSetYFactory(global::Trading.Chart.SplitterHandlerSrc @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF> tupledArg)
 			{
 				global::MisaNo.UI.Primitive.PointF tPt;
@@ -799,6 +973,10 @@ namespace App.Charting
 		internal class SplitterEndHandler : global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>
 		{
 			public global::Trading.Chart.SplitterHandlerSrc @this;
+			internal SplitterEndHandler(global::Trading.Chart.SplitterHandlerSrc @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				// Clearing _isMoving ends the drag state, and the render request repaints the
@@ -811,6 +989,10 @@ namespace App.Charting
 		internal class SplitterEndFactory : global::Microsoft.FSharp.Core.FSharpFunc<global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF>, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>>
 		{
 			public global::Trading.Chart.SplitterHandlerSrc @this;
+			internal SplitterEndFactory(global::Trading.Chart.SplitterHandlerSrc @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF> tupledArg)
 			{
 				return new HandlerFactories.SplitterEndHandler(@this);
@@ -860,6 +1042,11 @@ namespace App.Charting
 		{
 			public global::Trading.Chart.MoveRelativeBaseHandlerSrc<datum> @this;
 			public global::MisaNo.UI.Primitive.MouseEvent me;
+			internal RelativeBaseHitTester(global::Trading.Chart.MoveRelativeBaseHandlerSrc<datum> @this, global::MisaNo.UI.Primitive.MouseEvent me)
+			{
+			    this.@this = @this;
+			    this.me = me;
+			}
 			public override global::MisaNo.UI.Primitive.MouseHandleResult Invoke(global::Microsoft.FSharp.Core.Unit unitVar0)
 			{
 				double pointerInter;
@@ -945,6 +1132,11 @@ namespace App.Charting
 		{
 			public global::Trading.Chart.MoveRelativeBaseHandlerSrc<datum> @this;
 			public global::MisaNo.UI.Primitive.PointF pt;
+			internal RelativeBaseMoveHandler(global::Trading.Chart.MoveRelativeBaseHandlerSrc<datum> @this, global::MisaNo.UI.Primitive.PointF pt)
+			{
+			    this.@this = @this;
+			    this.pt = pt;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				// The drop point is converted from pixels to x units before it is stored. This
@@ -957,6 +1149,10 @@ namespace App.Charting
 		internal class RelativeBaseMoveFactory<datum> : global::Microsoft.FSharp.Core.FSharpFunc<global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF>, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>>
 		{
 			public global::Trading.Chart.MoveRelativeBaseHandlerSrc<datum> @this;
+			internal RelativeBaseMoveFactory(global::Trading.Chart.MoveRelativeBaseHandlerSrc<datum> @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF> tupledArg)
 			{
 				global::MisaNo.UI.Primitive.PointF tPt;
@@ -967,6 +1163,10 @@ namespace App.Charting
 		internal class RelativeBaseEndHandler<datum> : global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>
 		{
 			public global::Trading.Chart.MoveRelativeBaseHandlerSrc<datum> @this;
+			internal RelativeBaseEndHandler(global::Trading.Chart.MoveRelativeBaseHandlerSrc<datum> @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.Unit Invoke(global::MisaNo.UI.Primitive.MouseHandleContext ctx)
 			{
 				// Ending the move only calls onEndMoveRBase. No render request is made here.
@@ -976,6 +1176,10 @@ namespace App.Charting
 		internal class RelativeBaseEndFactory<datum> : global::Microsoft.FSharp.Core.FSharpFunc<global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF>, global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit>>
 		{
 			public global::Trading.Chart.MoveRelativeBaseHandlerSrc<datum> @this;
+			internal RelativeBaseEndFactory(global::Trading.Chart.MoveRelativeBaseHandlerSrc<datum> @this)
+			{
+			    this.@this = @this;
+			}
 			public override global::Microsoft.FSharp.Core.FSharpFunc<global::MisaNo.UI.Primitive.MouseHandleContext, global::Microsoft.FSharp.Core.Unit> Invoke(global::System.Tuple<global::MisaNo.UI.Primitive.PointF, global::MisaNo.UI.Primitive.PointF> tupledArg)
 			{
 				return new HandlerFactories.RelativeBaseEndHandler<datum>(@this);

@@ -13,6 +13,11 @@ namespace App.Charting
             /// </summary>
             public PFView @this;
             public FSharpFunc<double, bool> rangePredicate;
+            internal IndexInRangeFilter(PFView @this, FSharpFunc<double, bool> rangePredicate)
+            {
+                this.@this = @this;
+                this.rangePredicate = rangePredicate;
+            }
 
             public override bool Invoke(int x)
             {

@@ -9,6 +9,10 @@ namespace App.Charting
         internal class IndexToInterFunc : OptimizedClosures.FSharpFunc<SymbolDataNode, int, double>
         {
             public PFView @this;
+            internal IndexToInterFunc(PFView @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Ignores the node; the position depends only on the index.

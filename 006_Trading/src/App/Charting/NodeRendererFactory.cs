@@ -9,6 +9,10 @@ namespace App.Charting
         internal class NodeRendererFactory : OptimizedClosures.FSharpFunc<SymbolDataNode, bool, INodeRenderer>
         {
             public PFView @this;
+            internal NodeRendererFactory(PFView @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Ignores the node and asMain flag; every node gets the same renderer, which reads

@@ -14,6 +14,11 @@ namespace App.Charting
         {
             public PFView @this;
             public double x;
+            internal NodeValueFromX(PFView @this, double x)
+            {
+                this.@this = @this;
+                this.x = x;
+            }
 
             /// <summary>
             /// Finds the first value whose inter position lies within half a unit of the cursor.

@@ -8,6 +8,10 @@ namespace App.Charting
         internal partial class PlotProvider : FSharpFunc<Unit, PFPlot>
         {
             public PFView @this;
+            internal PlotProvider(PFView @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Reads _plot lazily so the renderer sees the current plot.

@@ -15,6 +15,10 @@ namespace App.Charting
         internal class RendererChainBuilder : FSharpFunc<IGraphics, Unit>
         {
             public PFView @this;
+            internal RendererChainBuilder(PFView @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// A fresh list is built on every render call, so handler fields are read at draw time.

@@ -124,6 +124,10 @@ namespace App.Charting {
         internal partial class SetDatumFolder : OptimizedClosures.FSharpFunc<FSharpMap<int, FSharpMap<double, Tuple<TickViewLib.OHLC, FSharpSet<double>>>>, TickDatum, FSharpMap<int, FSharpMap<double, Tuple<TickViewLib.OHLC, FSharpSet<double>>>>> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TickView @this;
+            internal SetDatumFolder(TickView @this)
+            {
+                this.@this = @this;
+            }
             public override FSharpMap<int, FSharpMap<double, Tuple<TickViewLib.OHLC, FSharpSet<double>>>> Invoke(FSharpMap<int, FSharpMap<double, Tuple<TickViewLib.OHLC, FSharpSet<double>>>> map, TickDatum d) {
                 // Lets setDatum be used as a fold step, taking the map built so far and the next
                 // tick.
@@ -248,6 +252,10 @@ namespace App.Charting {
 
         internal class RendererComposer : FSharpFunc<IGraphics, Unit> {
             public TickView @this;
+            internal RendererComposer(TickView @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(IGraphics g) {
                 // The x-axis label parameters are refreshed before any drawing, so the grid labels
                 // use the current state.
@@ -302,6 +310,10 @@ namespace App.Charting {
         internal partial class ValueDicGetter : FSharpFunc<Unit, FSharpMap<int, FSharpMap<double, Tuple<TickViewLib.OHLC, FSharpSet<double>>>>> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TickView @this;
+            internal ValueDicGetter(TickView @this)
+            {
+                this.@this = @this;
+            }
             public override FSharpMap<int, FSharpMap<double, Tuple<TickViewLib.OHLC, FSharpSet<double>>>> Invoke(Unit unitVar0) {
                 return @this._valueDic;
             }
@@ -311,6 +323,11 @@ namespace App.Charting {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TickView @this;
             public SymbolDataNode node;
+            internal NodeIndexToInterMapper(TickView @this, SymbolDataNode node)
+            {
+                this.@this = @this;
+                this.node = node;
+            }
             public override double Invoke(int ind) {
                 return @this.nodeToIndToInter(node, ind);
             }
@@ -319,6 +336,10 @@ namespace App.Charting {
         internal partial class PlotGetter : FSharpFunc<Unit, TickDataPlot> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TickView @this;
+            internal PlotGetter(TickView @this)
+            {
+                this.@this = @this;
+            }
             public override TickDataPlot Invoke(Unit unitVar0) {
                 return @this._plot;
             }
@@ -327,6 +348,10 @@ namespace App.Charting {
         internal class TickDataRendererFactory : OptimizedClosures.FSharpFunc<SymbolDataNode, bool, INodeRenderer> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TickView @this;
+            internal TickDataRendererFactory(TickView @this)
+            {
+                this.@this = @this;
+            }
             public override INodeRenderer Invoke(SymbolDataNode node, bool asMain) {
                 // The renderer is handed getters, not values, so it always sees the view's current
                 // value map, plot and position mapping; asMain does not affect the result.
@@ -337,6 +362,10 @@ namespace App.Charting {
         internal class NodeToInterConverter : OptimizedClosures.FSharpFunc<SymbolDataNode, int, double> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TickView @this;
+            internal NodeToInterConverter(TickView @this)
+            {
+                this.@this = @this;
+            }
             public override double Invoke(SymbolDataNode d, int ind) {
                 return this.@this.nodeToIndToInter(d, ind);
             }
@@ -368,6 +397,10 @@ namespace App.Charting {
         internal class ViewportGetter : FSharpFunc<Unit, Viewport> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TickView @this;
+            internal ViewportGetter(TickView @this)
+            {
+                this.@this = @this;
+            }
             public override Viewport Invoke(Unit unitVar0) {
                 return this.@this._vPort;
             }
@@ -398,6 +431,10 @@ namespace App.Charting {
         internal class DrawXRenderer : OptimizedClosures.FSharpFunc<XAxisUtil.DrawXPrm, AreaInfo, IGraphics, Unit> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TickView @this;
+            internal DrawXRenderer(TickView @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(XAxisUtil.DrawXPrm drawXPrm, AreaInfo aInfo, IGraphics g) {
                 this.@this.drawXImpl(drawXPrm, aInfo, g);
                 return null;
@@ -407,6 +444,10 @@ namespace App.Charting {
         internal class RangeListGetter : FSharpFunc<Unit, FSharpList<Tuple<double, double>>> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TickView @this;
+            internal RangeListGetter(TickView @this)
+            {
+                this.@this = @this;
+            }
             public override FSharpList<Tuple<double, double>> Invoke(Unit unitVar0) {
                 // Returns the mapper's range list as it stands on each call, not a stored copy.
                 return this.@this._mapper.RangeListRev;
@@ -426,6 +467,10 @@ namespace App.Charting {
         internal class DrawingItemFilter : FSharpFunc<FSharpList<IDrawingItem>, FSharpList<IDrawingItem>> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TickView @this;
+            internal DrawingItemFilter(TickView @this)
+            {
+                this.@this = @this;
+            }
             public override FSharpList<IDrawingItem> Invoke(FSharpList<IDrawingItem> dItemList) {
                 return @this.dItemFilter(dItemList);
             }
@@ -435,6 +480,11 @@ namespace App.Charting {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TickView @this;
             public SymbolDataNode node;
+            internal NodeIndexConverter(TickView @this, SymbolDataNode node)
+            {
+                this.@this = @this;
+                this.node = node;
+            }
             public override double Invoke(int ind) {
                 return @this.nodeToIndToInter(node, ind);
             }
@@ -443,6 +493,10 @@ namespace App.Charting {
         internal partial class TimeToInterConverter : FSharpFunc<DateTime, double> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TickView @this;
+            internal TimeToInterConverter(TickView @this)
+            {
+                this.@this = @this;
+            }
             public override double Invoke(DateTime t) {
                 return @this.toInter(t);
             }
@@ -454,6 +508,13 @@ namespace App.Charting {
             public XAxisUtil.DrawXPrm drawXPrm;
             public AreaInfo aInfo;
             public IGraphics g;
+            internal XGridLabelRenderer(TickView @this, XAxisUtil.DrawXPrm drawXPrm, AreaInfo aInfo, IGraphics g)
+            {
+                this.@this = @this;
+                this.drawXPrm = drawXPrm;
+                this.aInfo = aInfo;
+                this.g = g;
+            }
             public override Unit Invoke(SymbolDataNode node) {
                 // Index-to-position conversion is bound to this node, while time-to-position goes
                 // through the view itself.
@@ -487,6 +548,10 @@ namespace App.Charting {
         internal class TimeToInterMapper : FSharpFunc<DateTime, double> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TickView @this;
+            internal TimeToInterMapper(TickView @this)
+            {
+                this.@this = @this;
+            }
             public override double Invoke(DateTime t) {
                 return @this.toInter(t);
             }
@@ -556,6 +621,11 @@ namespace App.Charting {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TickView @this;
             public SymbolDataNode d;
+            internal NodeLevelToInterConverter(TickView @this, SymbolDataNode d)
+            {
+                this.@this = @this;
+                this.d = d;
+            }
             public override double Invoke(int ind) {
                 return @this.nodeToIndToInter(d, ind);
             }

@@ -250,6 +250,10 @@ internal static partial class TsViewClosures {
 	}
 	internal class NodeIndexToInterFunc : OptimizedClosures.FSharpFunc<BaseTypes.SymbolDataNode,int,double> {
 		public TSView @this;
+		internal NodeIndexToInterFunc(TSView @this)
+		{
+		    this.@this = @this;
+		}
 		public override double Invoke(BaseTypes.SymbolDataNode d,int ind) {
 			return this.@this.nodeToIndToInter(d,ind);
 		}
@@ -269,6 +273,10 @@ internal static partial class TsViewClosures {
 	}
 	internal class RendererInvoker : FSharpFunc<IGraphics,Unit> {
 		public TSView @this;
+		internal RendererInvoker(TSView @this)
+		{
+		    this.@this = @this;
+		}
 		public override Unit Invoke(IGraphics g) {
 			// The core renderer receives the common pre-render and post-render lists together with
 			// the graphics object, in a single fast invoke.
@@ -285,12 +293,21 @@ internal static partial class TsViewClosures {
 	internal partial class NodeIndexToInterClosure : FSharpFunc<int,double> {
 		public TSView @this;
 		public BaseTypes.SymbolDataNode Node;
+		internal NodeIndexToInterClosure(TSView @this, BaseTypes.SymbolDataNode Node)
+		{
+		    this.@this = @this;
+		    this.Node = Node;
+		}
 		public override double Invoke(int ind) {
 			return this.@this.nodeToIndToInter(Node,ind);
 		}
 	}
 	internal class NodeTupleMapper : FSharpFunc<BaseTypes.SymbolDataNode,System.Tuple<BaseTypes.SymbolDataNode,FSharpFunc<ChDatum,BaseTypes.TypedValue>,MisaNo.SeriesData.Series<ChDatum>,FSharpFunc<int,double>>> {
 		public TSView @this;
+		internal NodeTupleMapper(TSView @this)
+		{
+		    this.@this = @this;
+		}
 		public override System.Tuple<BaseTypes.SymbolDataNode,FSharpFunc<ChDatum,BaseTypes.TypedValue>,MisaNo.SeriesData.Series<ChDatum>,FSharpFunc<int,double>> Invoke(BaseTypes.SymbolDataNode d) {
 			return new System.Tuple<BaseTypes.SymbolDataNode,FSharpFunc<ChDatum,BaseTypes.TypedValue>,MisaNo.SeriesData.Series<ChDatum>,FSharpFunc<int,double>>(
 				d,new ChDatumToTypedValue(),ProcessorBase.toChSeriesPair(d.seriesPair).series,new NodeIndexToInterClosure(this.@this,d));
@@ -331,6 +348,10 @@ internal static partial class TsViewClosures {
 	}
 	internal class MdnHandlersMapper : FSharpFunc<BaseTypes.MDNHandler,FSharpList<System.Tuple<FSharpList<BaseTypes.SymbolDataNode>,FSharpList<BaseTypes.CalcNode>,FSharpFunc<int,double>,BaseTypes.MDNCalcReadValueStyle>>> {
 		public TSView @this;
+		internal MdnHandlersMapper(TSView @this)
+		{
+		    this.@this = @this;
+		}
 		public override FSharpList<System.Tuple<FSharpList<BaseTypes.SymbolDataNode>,FSharpList<BaseTypes.CalcNode>,FSharpFunc<int,double>,BaseTypes.MDNCalcReadValueStyle>> Invoke(BaseTypes.MDNHandler handler) {
 			MisaNo.SeriesData.Series<DateTime> dtSer=handler.datePair.series;
 			FSharpFunc<DateTime,double> timeToInter=new TimeMapperForMdn(this.@this._tsTMap);
@@ -346,6 +367,11 @@ internal static partial class TsViewClosures {
 	internal partial class NodeIndexToInterInvoker : FSharpFunc<int,double> {
 		public TSView @this;
 		public BaseTypes.SymbolDataNode node;
+		internal NodeIndexToInterInvoker(TSView @this, BaseTypes.SymbolDataNode node)
+		{
+		    this.@this = @this;
+		    this.node = node;
+		}
 		/// <summary>
 		/// This maps a series index of this node to its inter x position.
 		/// </summary>
@@ -357,6 +383,12 @@ internal static partial class TsViewClosures {
 		public TSView @this;
 		public BaseTypes.SymbolDataNode node;
 		public bool asMain;
+		internal SubPlotGetter(TSView @this, BaseTypes.SymbolDataNode node, bool asMain)
+		{
+		    this.@this = @this;
+		    this.node = node;
+		    this.asMain = asMain;
+		}
 		/// <summary>
 		/// When asMain is set, the main plot is used whatever the node is; otherwise the plot is
 		/// looked up by the node's id.
@@ -370,6 +402,10 @@ internal static partial class TsViewClosures {
 	}
 	internal class NodeRendererFactory : OptimizedClosures.FSharpFunc<BaseTypes.SymbolDataNode,bool,BaseTypes.INodeRenderer> {
 		public TSView @this;
+		internal NodeRendererFactory(TSView @this)
+		{
+		    this.@this = @this;
+		}
 		public override BaseTypes.INodeRenderer Invoke(BaseTypes.SymbolDataNode node,bool asMain) {
 			// Each renderer captures this view and node, so the plot is fetched at render time
 			// rather than when the renderer is built.
@@ -378,36 +414,60 @@ internal static partial class TsViewClosures {
 	}
 	internal class NodeIndexToInterPair : OptimizedClosures.FSharpFunc<BaseTypes.SymbolDataNode,int,double> {
 		public TSView @this;
+		internal NodeIndexToInterPair(TSView @this)
+		{
+		    this.@this = @this;
+		}
 		public override double Invoke(BaseTypes.SymbolDataNode d,int ind) {
 			return this.@this.nodeToIndToInter(d,ind);
 		}
 	}
 	internal class TimeToInterFunc : FSharpFunc<DateTime,double> {
 		public TSView @this;
+		internal TimeToInterFunc(TSView @this)
+		{
+		    this.@this = @this;
+		}
 		public override double Invoke(DateTime time) {
 			return this.@this._tsTMap.ToInter(time);
 		}
 	}
 	internal class InterToTimeFunc : FSharpFunc<double,System.Tuple<DateTime,double>> {
 		public TSView @this;
+		internal InterToTimeFunc(TSView @this)
+		{
+		    this.@this = @this;
+		}
 		public override System.Tuple<DateTime,double> Invoke(double i) {
 			return this.@this._tsTMap.ToTimeN(i);
 		}
 	}
 	internal class ViewportGetter : FSharpFunc<Unit,BaseTypes.Viewport> {
 		public TSView @this;
+		internal ViewportGetter(TSView @this)
+		{
+		    this.@this = @this;
+		}
 		public override BaseTypes.Viewport Invoke(Unit unitVar) {
 			return this.@this._vpSet.curViewport();
 		}
 	}
 	internal class AbsoluteToInterFunc : FSharpFunc<BaseTypes.AbsoluteX,double> {
 		public TSView @this;
+		internal AbsoluteToInterFunc(TSView @this)
+		{
+		    this.@this = @this;
+		}
 		public override double Invoke(BaseTypes.AbsoluteX x) {
 			return this.@this._abIMap.AbToInter(x);
 		}
 	}
 	internal class InterToAbsoluteFunc : FSharpFunc<double,BaseTypes.AbsoluteX> {
 		public TSView @this;
+		internal InterToAbsoluteFunc(TSView @this)
+		{
+		    this.@this = @this;
+		}
 		public override BaseTypes.AbsoluteX Invoke(double x) {
 			return this.@this._abIMap.InterToAb(x);
 		}
@@ -415,6 +475,10 @@ internal static partial class TsViewClosures {
 	// called by view changed fun //
 	internal class DrawXAxisAction : OptimizedClosures.FSharpFunc<XAxisUtil.DrawXPrm,BaseTypes.AreaInfo,IGraphics,Unit> {
 		public TSView @this;
+		internal DrawXAxisAction(TSView @this)
+		{
+		    this.@this = @this;
+		}
 		public override Unit Invoke(XAxisUtil.DrawXPrm drawXPrm,BaseTypes.AreaInfo aInfo,IGraphics g) {
 			this.@this.drawXImpl(drawXPrm,aInfo,g);
 			return null;
@@ -445,6 +509,11 @@ internal static partial class TsViewClosures {
 	internal class NodeIndexToInterLinked : FSharpFunc<int,double> {
 		public TSView @this;
 		public BaseTypes.SymbolDataNode Node;
+		internal NodeIndexToInterLinked(TSView @this, BaseTypes.SymbolDataNode Node)
+		{
+		    this.@this = @this;
+		    this.Node = Node;
+		}
 		public override double Invoke(int ind) {
 			return this.@this.nodeToIndToInter(Node,ind);
 		}
@@ -452,12 +521,21 @@ internal static partial class TsViewClosures {
 	internal partial class NodeIndexToInterBound : FSharpFunc<int,double> {
 		public TSView @this;
 		public BaseTypes.SymbolDataNode dNode;
+		internal NodeIndexToInterBound(TSView @this, BaseTypes.SymbolDataNode dNode)
+		{
+		    this.@this = @this;
+		    this.dNode = dNode;
+		}
 		public override double Invoke(int ind) {
 			return this.@this.nodeToIndToInter(dNode,ind);
 		}
 	}
 	internal class NodeWithInterTupler : FSharpFunc<BaseTypes.SymbolDataNode,System.Tuple<BaseTypes.SymbolDataNode,FSharpFunc<int,double>>> {
 		public TSView @this;
+		internal NodeWithInterTupler(TSView @this)
+		{
+		    this.@this = @this;
+		}
 		public override System.Tuple<BaseTypes.SymbolDataNode,FSharpFunc<int,double>> Invoke(BaseTypes.SymbolDataNode dNode) {
 			return new System.Tuple<BaseTypes.SymbolDataNode,FSharpFunc<int,double>>(dNode,new NodeIndexToInterBound(this.@this,dNode));
 		}
@@ -510,6 +588,10 @@ internal static partial class TsViewClosures {
 	}
 	internal class TimeMapRemover : FSharpFunc<BaseTypes.SymbolDataNode,Unit> {
 		public TSView @this;
+		internal TimeMapRemover(TSView @this)
+		{
+		    this.@this = @this;
+		}
 		public override Unit Invoke(BaseTypes.SymbolDataNode dNode) {
 			// This drops the node's entry from the time map by its id, so later mapping no longer
 			// includes its times.

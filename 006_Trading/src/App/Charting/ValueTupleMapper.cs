@@ -11,6 +11,11 @@ namespace App.Charting
         {
             public PFView @this;
             public SymbolDataNode d;
+            internal ValueTupleMapper(PFView @this, SymbolDataNode d)
+            {
+                this.@this = @this;
+                this.d = d;
+            }
 
             /// <summary>
             /// Turns a stored point-and-figure entry into a typed value. Item1 picks direction,

@@ -9,6 +9,10 @@ namespace App.Charting
         internal partial class ValuesProvider : FSharpFunc<Unit, Tuple<bool, DateTime, decimal, decimal, int>[]>
         {
             public PFView @this;
+            internal ValuesProvider(PFView @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Returns the live array, not a copy; the renderer sees later reassignments of

@@ -190,6 +190,13 @@ namespace App.Charting
             public FSharpFunc<CtorList, FSharpFunc<ISeries[], CalcSetPair>> calcSetInnerF;
             public IndicatorInfo indInfo;
             public FSharpFunc<MisaNo.Util.Util.Id, FSharpFunc<string, FSharpFunc<FSharpList<SeriesPlotInfo>, FSharpList<SeriesPlotInfo>>>> updSerPInfoF;
+            internal MdnIndicatorAdder(ViewCore<datum> @this, FSharpFunc<CtorList, FSharpFunc<ISeries[], CalcSetPair>> calcSetInnerF, IndicatorInfo indInfo, FSharpFunc<MisaNo.Util.Util.Id, FSharpFunc<string, FSharpFunc<FSharpList<SeriesPlotInfo>, FSharpList<SeriesPlotInfo>>>> updSerPInfoF)
+            {
+                this.@this = @this;
+                this.calcSetInnerF = calcSetInnerF;
+                this.indInfo = indInfo;
+                this.updSerPInfoF = updSerPInfoF;
+            }
             public override MDNHandlerSrc Invoke(MDNCalcReadValueStyle rvStyle)
             {
                 return this.@this.addMDNIndicator(calcSetInnerF, indInfo, updSerPInfoF, rvStyle);
@@ -199,6 +206,10 @@ namespace App.Charting
         internal class RenderDelegate<datum> : OptimizedClosures.FSharpFunc<FSharpList<GraphicsAction>, FSharpList<GraphicsAction>, IGraphics, Unit>
         {
             public ViewCore<datum> @this;
+            internal RenderDelegate(ViewCore<datum> @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(FSharpList<GraphicsAction> preAInfo, FSharpList<GraphicsAction> postAInfo, IGraphics g)
             {
                 this.@this.render(preAInfo, postAInfo, g);
@@ -218,6 +229,10 @@ namespace App.Charting
         internal class FromToGetter<datum> : FSharpFunc<Unit, Tuple<double, double>>
         {
             public ViewCore<datum> @this;
+            internal FromToGetter(ViewCore<datum> @this)
+            {
+                this.@this = @this;
+            }
             public override Tuple<double, double> Invoke(Unit unit)
             {
                 return this.@this.fromTo();
@@ -227,6 +242,10 @@ namespace App.Charting
         internal class LoupeGetter<datum> : FSharpFunc<Unit, LoupeType>
         {
             public ViewCore<datum> @this;
+            internal LoupeGetter(ViewCore<datum> @this)
+            {
+                this.@this = @this;
+            }
             public override LoupeType Invoke(Unit unit)
             {
                 return this.@this._loupe;
@@ -236,6 +255,10 @@ namespace App.Charting
         internal class DataStateGetter<datum> : FSharpFunc<Unit, ViewDataState>
         {
             public ViewCore<datum> @this;
+            internal DataStateGetter(ViewCore<datum> @this)
+            {
+                this.@this = @this;
+            }
             public override ViewDataState Invoke(Unit unit)
             {
                 return this.@this._dataState;
@@ -245,6 +268,10 @@ namespace App.Charting
         internal class MainSubXAxisGetter<datum> : FSharpFunc<int, Tuple<bool, bool>>
         {
             public ViewCore<datum> @this;
+            internal MainSubXAxisGetter(ViewCore<datum> @this)
+            {
+                this.@this = @this;
+            }
             public override Tuple<bool, bool> Invoke(int subNum)
             {
                 return this.@this.mainSubXAx(subNum);
@@ -311,6 +338,15 @@ namespace App.Charting
             public double mainH;
             public FSharpList<AreaWeight> list;
             public double left;
+            internal AreaLayoutStep(ViewCore<datum> @this, double sideAd, double Top, double mainH, FSharpList<AreaWeight> list, double left)
+            {
+                this.@this = @this;
+                this.sideAd = sideAd;
+                this.Top = Top;
+                this.mainH = mainH;
+                this.list = list;
+                this.left = left;
+            }
             public override Tuple<FSharpList<AreaWeight>, double> Invoke(AreaWeight pair)
             {
                 AreaInfo info = pair.Item1;
@@ -413,6 +449,10 @@ namespace App.Charting
         internal class NodeGroupPairer<datum> : FSharpFunc<SymbolDataNode, Tuple<MDNodeGroup, Tuple<SymbolDataNode, ISeries>>>
         {
             public ViewCore<datum> @this;
+            internal NodeGroupPairer(ViewCore<datum> @this)
+            {
+                this.@this = @this;
+            }
             public override Tuple<MDNodeGroup, Tuple<SymbolDataNode, ISeries>> Invoke(SymbolDataNode d)
             {
                 // The main node group and its series come from the view. The series is paired with
@@ -472,6 +512,10 @@ namespace App.Charting
         internal class HandlerSourceAdder<datum> : FSharpFunc<MDNHandlerSrc, Unit>
         {
             public ViewCore<datum> @this;
+            internal HandlerSourceAdder(ViewCore<datum> @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(MDNHandlerSrc src)
             {
                 this.@this.addMDNHandlerFromSrc(src);

@@ -17,6 +17,11 @@ namespace App.Charting
         {
             public ViewportSet @this;
             public FSharpFunc<string, MisaNo.UI.Primitive.Color> ColorLookup;
+            internal GraphicsRenderer(ViewportSet @this, FSharpFunc<string, MisaNo.UI.Primitive.Color> ColorLookup)
+            {
+                this.@this = @this;
+                this.ColorLookup = ColorLookup;
+            }
 
             public override Unit Invoke(MisaNo.UI.IGraphics g)
             {
@@ -65,6 +70,10 @@ namespace App.Charting
         internal class CurrentViewportGetter : FSharpFunc<Unit, Trading.Chart.BaseTypes.Viewport>
         {
             public ViewportSet @this;
+            internal CurrentViewportGetter(ViewportSet @this)
+            {
+                this.@this = @this;
+            }
 
             public override Trading.Chart.BaseTypes.Viewport Invoke(Unit unitVar0) => 
                 this.@this.curViewport();
@@ -73,6 +82,10 @@ namespace App.Charting
         internal class ViewportGetter : FSharpFunc<Unit, Trading.Chart.BaseTypes.Viewport>
         {
             public ViewportSet @this;
+            internal ViewportGetter(ViewportSet @this)
+            {
+                this.@this = @this;
+            }
 
             public override Trading.Chart.BaseTypes.Viewport Invoke(Unit unitVar0) => 
                 this.@this._vPort;
@@ -81,6 +94,10 @@ namespace App.Charting
         internal class ViewportSetter : FSharpFunc<Trading.Chart.BaseTypes.Viewport, Unit>
         {
             public ViewportSet @this;
+            internal ViewportSetter(ViewportSet @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(Trading.Chart.BaseTypes.Viewport vp)
             {

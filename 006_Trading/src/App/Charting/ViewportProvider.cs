@@ -9,6 +9,10 @@ namespace App.Charting
         internal class ViewportProvider : FSharpFunc<Unit, Viewport>
         {
             public PFView @this;
+            internal ViewportProvider(PFView @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Reads _vPort at call time so viewport updates are seen.

@@ -186,6 +186,11 @@ namespace Trading.Chart {
     public class PFDataRenderer : BaseTypes.INodeRenderer {
       internal FSharpFunc<Unit, PFPlot> plotF;
       internal FSharpFunc<Unit, Tuple<bool, DateTime, decimal, decimal, int>[]> dataF;
+      internal PFDataRenderer(FSharpFunc<Unit, PFPlot> plotF, FSharpFunc<Unit, Tuple<bool, DateTime, decimal, decimal, int>[]> dataF)
+      {
+          this.plotF = plotF;
+          this.dataF = dataF;
+      }
       Tuple<double, double> BaseTypes.INodeRenderer.CalcMinMax(Tuple<double, double> fromTo) {
         var datD = this.dataF.Invoke(null);
         // Value range for scaling comes from each column's own min and max via pfToMinMax, limited
@@ -208,6 +213,11 @@ namespace Trading.Chart {
     internal partial class PFRenderClosure : FSharpFunc<MisaNo.UI.IGraphics, Unit> {
       public PFDataRenderer @this;
       public BaseTypes.XYTransform trans;
+      internal PFRenderClosure(PFDataRenderer @this, BaseTypes.XYTransform trans)
+      {
+          this.@this = @this;
+          this.trans = trans;
+      }
       public override Unit Invoke(MisaNo.UI.IGraphics g) {
         PFViewLib.renderPF(g, this.@this.dataF.Invoke(null), this.@this.plotF.Invoke(null), this.trans);
         return null;

@@ -59,6 +59,12 @@ namespace Trading.Chart
             internal FSharpFunc<int, double> indToInter;
 
             internal Series<TickDatum> SeriesSource;
+            internal TickDataRenderer(FSharpFunc<Unit, TByTPlot> plotF, FSharpFunc<int, double> indToInter, Series<TickDatum> SeriesSource)
+            {
+                this.plotF = plotF;
+                this.indToInter = indToInter;
+                this.SeriesSource = SeriesSource;
+            }
 
             Tuple<double, double> BaseTypes.INodeRenderer.CalcMinMax(Tuple<double, double> fromTo)
             {
@@ -92,6 +98,12 @@ namespace Trading.Chart
             public XYTransform trans;
 
             public FSharpFunc<Unit, Tuple<double, double>> fromToF;
+            internal RenderTickClosure(TickDataRenderer @this, XYTransform trans, FSharpFunc<Unit, Tuple<double, double>> fromToF)
+            {
+                this.@this = @this;
+                this.trans = trans;
+                this.fromToF = fromToF;
+            }
 
             public override Unit Invoke(IGraphics g)
             {
@@ -310,6 +322,10 @@ namespace App.Charting
         internal class NodeIndexToInterMapper : OptimizedClosures.FSharpFunc<SymbolDataNode, int, double>
         {
             public TByTView @this;
+            internal NodeIndexToInterMapper(TByTView @this)
+            {
+                this.@this = @this;
+            }
 
             public override double Invoke(SymbolDataNode d, int ind)
             {
@@ -320,6 +336,10 @@ namespace App.Charting
         internal class RenderPipeline : FSharpFunc<IGraphics, Unit>
         {
             public TByTView @this;
+            internal RenderPipeline(TByTView @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(IGraphics g)
             {
@@ -348,6 +368,11 @@ namespace App.Charting
             public TByTView @this;
 
             public SymbolDataNode Node;
+            internal NodeIndToInterClosure(TByTView @this, SymbolDataNode Node)
+            {
+                this.@this = @this;
+                this.Node = Node;
+            }
 
             public override double Invoke(int ind)
             {
@@ -358,6 +383,10 @@ namespace App.Charting
         internal class NodeToSeriesTuple : FSharpFunc<SymbolDataNode, Tuple<SymbolDataNode, FSharpFunc<TickDatum, TypedValue>, Series<TickDatum>, FSharpFunc<int, double>>>
         {
             public TByTView @this;
+            internal NodeToSeriesTuple(TByTView @this)
+            {
+                this.@this = @this;
+            }
 
             public override Tuple<SymbolDataNode, FSharpFunc<TickDatum, TypedValue>, Series<TickDatum>, FSharpFunc<int, double>> Invoke(SymbolDataNode d)
             {
@@ -398,6 +427,11 @@ namespace App.Charting
             public TByTView @this;
 
             public SymbolDataNode node;
+            internal NodeIndexInterpolator(TByTView @this, SymbolDataNode node)
+            {
+                this.@this = @this;
+                this.node = node;
+            }
 
             public override double Invoke(int ind)
             {
@@ -409,6 +443,10 @@ namespace App.Charting
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TByTView @this;
+            internal PlotProvider(TByTView @this)
+            {
+                this.@this = @this;
+            }
 
             public override TByTPlot Invoke(Unit unitVar0)
             {
@@ -420,6 +458,10 @@ namespace App.Charting
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TByTView @this;
+            internal TickRendererFactory(TByTView @this)
+            {
+                this.@this = @this;
+            }
 
             public override INodeRenderer Invoke(SymbolDataNode node, bool asMain)
             {
@@ -433,6 +475,10 @@ namespace App.Charting
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TByTView @this;
+            internal NodeInterpolator(TByTView @this)
+            {
+                this.@this = @this;
+            }
 
             public override double Invoke(SymbolDataNode d, int ind)
             {
@@ -472,6 +518,10 @@ namespace App.Charting
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TByTView @this;
+            internal ViewportProvider(TByTView @this)
+            {
+                this.@this = @this;
+            }
 
             public override Viewport Invoke(Unit unitVar0)
             {
@@ -509,6 +559,10 @@ namespace App.Charting
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TByTView @this;
+            internal DrawXAdapter(TByTView @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(XAxisUtil.DrawXPrm drawXPrm, AreaInfo aInfo, IGraphics g)
             {
@@ -547,6 +601,10 @@ namespace App.Charting
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TByTView @this;
+            internal DrawingItemFilter(TByTView @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpList<IDrawingItem> Invoke(FSharpList<IDrawingItem> dItemList)
             {

@@ -528,6 +528,10 @@ namespace Trading.Chart
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public TenkanProc<a> @this;
+            internal TenkanIndexFold(TenkanProc<a> @this)
+            {
+                this.@this = @this;
+            }
             /// <summary>
             /// Applies the calc only when the shifted series holds more than kikanF() bars. Shorter
             /// prefixes leave the list unchanged, because the look-back period cannot be filled.
@@ -547,6 +551,11 @@ namespace Trading.Chart
             public TenkanProc<a> @this;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public FSharpList<TenkanVal> tenkans;
+            internal UiTaskOnAll(TenkanProc<a> @this, FSharpList<TenkanVal> tenkans)
+            {
+                this.@this = @this;
+                this.tenkans = tenkans;
+            }
             public override Unit Invoke(Unit unitVar0)
             {
                 @this.uiTask(tenkans, unitVar0);
@@ -560,6 +569,11 @@ namespace Trading.Chart
             public TenkanProc<a> @this;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public FSharpList<TenkanVal> tenkans;
+            internal UiTaskOnUpdate(TenkanProc<a> @this, FSharpList<TenkanVal> tenkans)
+            {
+                this.@this = @this;
+                this.tenkans = tenkans;
+            }
             public override Unit Invoke(Unit unitVar0)
             {
                 @this.uiTask(tenkans, unitVar0);
@@ -573,6 +587,11 @@ namespace Trading.Chart
             public TenkanProc<a> @this;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public FSharpList<TenkanVal> tenkans;
+            internal UiTaskOnAppend(TenkanProc<a> @this, FSharpList<TenkanVal> tenkans)
+            {
+                this.@this = @this;
+                this.tenkans = tenkans;
+            }
             public override Unit Invoke(Unit unitVar0)
             {
                 @this.uiTask(tenkans, unitVar0);

@@ -396,6 +396,10 @@ namespace App.Charting
     internal class TrendLineColorF1 : FSharpFunc<Unit, Color>
     {
       public ChartWrap @this;
+      internal TrendLineColorF1(ChartWrap @this)
+      {
+          this.@this = @this;
+      }
 
       public override Color Invoke(Unit _arg5)
       {
@@ -427,6 +431,10 @@ namespace App.Charting
     internal class TrendLineColorF2 : FSharpFunc<Unit, Color>
     {
       public ChartWrap @this;
+      internal TrendLineColorF2(ChartWrap @this)
+      {
+          this.@this = @this;
+      }
 
       public override Color Invoke(Unit _arg6)
       {
@@ -466,6 +474,10 @@ namespace App.Charting
     internal class TrendLineColorF3 : FSharpFunc<Unit, Color>
     {
       public ChartWrap @this;
+      internal TrendLineColorF3(ChartWrap @this)
+      {
+          this.@this = @this;
+      }
 
       public override Color Invoke(Unit _arg7)
       {
@@ -652,6 +664,10 @@ namespace App.Charting
     internal class TrendLineColorF4 : FSharpFunc<Unit, Color>
     {
       public ChartWrap @this;
+      internal TrendLineColorF4(ChartWrap @this)
+      {
+          this.@this = @this;
+      }
 
       public override Color Invoke(Unit _arg8)
       {
@@ -687,6 +703,10 @@ namespace App.Charting
     internal class TrendLineColorF5 : FSharpFunc<Unit, Color>
     {
       public ChartWrap @this;
+      internal TrendLineColorF5(ChartWrap @this)
+      {
+          this.@this = @this;
+      }
 
       public override Color Invoke(Unit _arg9)
       {
@@ -722,6 +742,10 @@ namespace App.Charting
     internal class TrendLineColorF6 : FSharpFunc<Unit, Color>
     {
       public ChartWrap @this;
+      internal TrendLineColorF6(ChartWrap @this)
+      {
+          this.@this = @this;
+      }
 
       public override Color Invoke(Unit _arg10)
       {
@@ -830,6 +854,10 @@ namespace App.Charting
     internal class ColorByKeyFunc : OptimizedClosures.FSharpFunc<string, Unit, Color>
     {
       public ChartWrap @this;
+      internal ColorByKeyFunc(ChartWrap @this)
+      {
+          this.@this = @this;
+      }
 
       public override Color Invoke(string key, Unit unitVar0)
       {
@@ -841,6 +869,11 @@ namespace App.Charting
     {
       public ChartWrap @this;
       public string indK;
+      internal SetSeriesPlotsFunc(ChartWrap @this, string indK)
+      {
+          this.@this = @this;
+          this.indK = indK;
+      }
 
       /// <summary>
       /// Applies one (series key, line type) pair to the indicator indK through SetSeriesPlots.
@@ -857,6 +890,10 @@ namespace App.Charting
     internal class SetSeriesPlotsListFunc : FSharpFunc<Tuple<string, FSharpList<Tuple<string, double>>>, FSharpList<Unit>>
     {
       public ChartWrap @this;
+      internal SetSeriesPlotsListFunc(ChartWrap @this)
+      {
+          this.@this = @this;
+      }
 
       /// <summary>
       /// Runs SetSeriesPlots for each pair in order. The result is a list of units, one per pair,
@@ -1076,6 +1113,10 @@ namespace App.Charting
     internal partial class DrawRequestCheck : FSharpFunc<Unit, FSharpAsync<Unit>>
     {
       public ChartWrap @this;
+      internal DrawRequestCheck(ChartWrap @this)
+      {
+          this.@this = @this;
+      }
 
       /// <summary>
       /// Runs after the wait in DrawLoopAsync. The request flag is cleared before the event fires,
@@ -1098,6 +1139,10 @@ namespace App.Charting
     internal class DrawLoopAsync : FSharpFunc<Unit, FSharpAsync<Unit>>
     {
       public ChartWrap @this;
+      internal DrawLoopAsync(ChartWrap @this)
+      {
+          this.@this = @this;
+      }
 
       /// <summary>
       /// This throttles redraws. With drawInterval above 0 it waits that many milliseconds first.
@@ -1128,6 +1173,10 @@ namespace App.Charting
     internal class ColorLookupFunc : FSharpFunc<string, Color>
     {
       public ChartWrap @this;
+      internal ColorLookupFunc(ChartWrap @this)
+      {
+          this.@this = @this;
+      }
 
       public override Color Invoke(string key)
       {
@@ -1139,6 +1188,11 @@ namespace App.Charting
     {
       public string ColorKey;
       public ChartWrap @this;
+      internal ColorKeyFunc(string ColorKey, ChartWrap @this)
+      {
+          this.ColorKey = ColorKey;
+          this.@this = @this;
+      }
       public override Color Invoke(Unit unitVar0)
       {
         return this.@this._colorF.Invoke(this.ColorKey);
@@ -1148,6 +1202,10 @@ namespace App.Charting
     internal class ColorLookupFast : OptimizedClosures.FSharpFunc<string, Unit, Color>
     {
       public ChartWrap @this;
+      internal ColorLookupFast(ChartWrap @this)
+      {
+          this.@this = @this;
+      }
 
       /// <summary>
       /// This builds a new colour thunk on every call and invokes it at once. The result is the
@@ -1164,6 +1222,12 @@ namespace App.Charting
       public ChartWrap @this;
       public string kPair_0;
       public string kPair_1;
+      internal IndColorThunk(ChartWrap @this, string kPair_0, string kPair_1)
+      {
+          this.@this = @this;
+          this.kPair_0 = kPair_0;
+          this.kPair_1 = kPair_1;
+      }
 
       /// <summary>
       /// The pair is rebuilt and looked up at call time, so the colour follows the current
@@ -1179,6 +1243,10 @@ namespace App.Charting
     internal class IndColorPairFunc : FSharpFunc<Tuple<string, string>, FSharpFunc<Unit, Color>>
     {
       public ChartWrap @this;
+      internal IndColorPairFunc(ChartWrap @this)
+      {
+          this.@this = @this;
+      }
 
       public override FSharpFunc<Unit, Color> Invoke(Tuple<string, string> tupledArg)
       {
@@ -1193,6 +1261,12 @@ namespace App.Charting
       public FSharpFunc<Tuple<string, string>, FSharpFunc<Unit, Color>> indColorF;
       public string indKey;
       public ChartWrap @this;
+      internal UpdateSerColorFunc(FSharpFunc<Tuple<string, string>, FSharpFunc<Unit, Color>> indColorF, string indKey, ChartWrap @this)
+      {
+          this.indColorF = indColorF;
+          this.indKey = indKey;
+          this.@this = @this;
+      }
 
       /// <summary>
       /// Only the plot's styling is replaced. Keys, enable flag and name are copied from serP.
@@ -1209,6 +1283,13 @@ namespace App.Charting
       public string kPair_1;
       public int IdValue;
       public ChartWrap @this;
+      internal MdnColorThunk(string kPair_0, string kPair_1, int IdValue, ChartWrap @this)
+      {
+          this.kPair_0 = kPair_0;
+          this.kPair_1 = kPair_1;
+          this.IdValue = IdValue;
+          this.@this = @this;
+      }
 
       /// <summary>
       /// The lookup goes through _mdnIndColorF with the captured IdValue as its first argument.
@@ -1225,6 +1306,11 @@ namespace App.Charting
     {
       public int IdValue;
       public ChartWrap @this;
+      internal MdnColorPairFunc(int IdValue, ChartWrap @this)
+      {
+          this.IdValue = IdValue;
+          this.@this = @this;
+      }
 
       public override FSharpFunc<Unit, Color> Invoke(Tuple<string, string> tupledArg)
       {
@@ -1239,6 +1325,12 @@ namespace App.Charting
       public ChartWrap @this;
       public Id nId;
       public string indKey;
+      internal UpdateSerColorByIdFunc(ChartWrap @this, Id nId, string indKey)
+      {
+          this.@this = @this;
+          this.nId = nId;
+          this.indKey = indKey;
+      }
 
       public override SeriesPlotInfo Invoke(SeriesPlotInfo serP)
       {
@@ -1250,6 +1342,10 @@ namespace App.Charting
     internal class MapSerPlotsFunc : OptimizedClosures.FSharpFunc<Id, string, FSharpList<SeriesPlotInfo>, FSharpList<SeriesPlotInfo>>
     {
       public ChartWrap @this;
+      internal MapSerPlotsFunc(ChartWrap @this)
+      {
+          this.@this = @this;
+      }
 
       public override FSharpList<SeriesPlotInfo> Invoke(Id nId, string indKey, FSharpList<SeriesPlotInfo> serPlots)
       {
