@@ -29,4 +29,45 @@ namespace App.Charting
 
         internal static int Counter = 0;
     }
+
+    internal sealed class IdentityMapper : Microsoft.FSharp.Core.FSharpFunc<double, double>
+    {
+        public override double Invoke(double v) { return v; }
+    }
+
+    internal sealed class IdentityMapperB : Microsoft.FSharp.Core.FSharpFunc<double, double>
+    {
+        public override double Invoke(double v) { return v; }
+    }
+
+    internal sealed class Log10Scale : Microsoft.FSharp.Core.FSharpFunc<double, double>
+    {
+        public override double Invoke(double v) { return Math.Log10(v); }
+    }
+
+    internal sealed class PowerTenScale : Microsoft.FSharp.Core.FSharpFunc<double, double>
+    {
+        public override double Invoke(double v) { return Math.Pow(10.0, v); }
+    }
+
+    /// <summary>The default candle colours: red for rising bars, green for falling ones.</summary>
+    internal sealed class RedLightColor : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Color>
+    {
+        public override Color Invoke(Microsoft.FSharp.Core.Unit u) { return Color.FromArgb(255, 255, 100, 100); }
+    }
+
+    internal sealed class RedDarkColor : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Color>
+    {
+        public override Color Invoke(Microsoft.FSharp.Core.Unit u) { return Color.FromArgb(255, 200, 0, 0); }
+    }
+
+    internal sealed class GreenLightColor : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Color>
+    {
+        public override Color Invoke(Microsoft.FSharp.Core.Unit u) { return Color.FromArgb(255, 100, 200, 100); }
+    }
+
+    internal sealed class GreenDarkColor : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Color>
+    {
+        public override Color Invoke(Microsoft.FSharp.Core.Unit u) { return Color.FromArgb(255, 0, 140, 0); }
+    }
 }

@@ -470,7 +470,7 @@ namespace Trading.Chart
                     if (r.Top + r.Height > y && y > r.Top)
                     {
                         string ySlashStr = sLine.label.contents;
-                        var s = g.MeasureString(yUnitFont, ySlashStr);
+                        var s = g.MeasureString(ySlashStr, yUnitFont);
                         // The label sits just above its line, with its bottom edge at y; width and
                         // height are rounded to whole pixels and the height gets one extra pixel.
                         RectangleF ar = new RectangleF(r.Left, y - s.Height, Math.Floor(s.Width + 0.5), 1.0 + Math.Floor(s.Height + 0.5));

@@ -59,11 +59,11 @@ namespace Trading.Chart
             internal FSharpFunc<int, double> indToInter;
 
             internal Series<TickDatum> SeriesSource;
-            internal TickDataRenderer(FSharpFunc<Unit, TByTPlot> plotF, FSharpFunc<int, double> indToInter, Series<TickDatum> SeriesSource)
+            internal TickDataRenderer(SymbolDataNode node, FSharpFunc<int, double> indToInter, FSharpFunc<Unit, TByTPlot> plotF)
             {
                 this.plotF = plotF;
                 this.indToInter = indToInter;
-                this.SeriesSource = SeriesSource;
+                this.SeriesSource = ProcessorBase.toTickSeriesPair(node.seriesPair).series;
             }
 
             Tuple<double, double> BaseTypes.INodeRenderer.CalcMinMax(Tuple<double, double> fromTo)

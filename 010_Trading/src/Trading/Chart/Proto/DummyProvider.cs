@@ -36,7 +36,7 @@ namespace Trading.Chart.Proto
       while (sessions.TailOrNull != null)
       {
         Session session = sessions.HeadOrDefault;
-        DateTime start = dtFrom(dt, session.H, session.M, 0);
+        DateTime start = dtFrom(dt, session.Hour, session.Minute, 0);
         DateTime end = start.AddMinutes((double)session.TotalM);
         // Uses the day number to tell a same-day session from one that runs past midnight. For
         // example, a 22:00 start with TotalM 180 ends at 01:00 the next day, so the two days
@@ -75,7 +75,7 @@ namespace Trading.Chart.Proto
       // time, and the time becomes the first session's start.
       DateTime nextDay = dt.AddDays(1.0);
       Session first = orgSessions[0];
-      return dtFrom(nextDay, first.H, first.M, 0);
+      return dtFrom(nextDay, first.Hour, first.Minute, 0);
     }
 
     /// <summary>
@@ -147,6 +147,73 @@ namespace Trading.Chart.Proto
       FSharpList<TickDatum> dList = tuple.Item1;
       TickDatum lastDatum = tuple.Item2;
       return new Tuple<FSharpList<TickDatum>, TickDatum>(ListModule.Reverse<TickDatum>(dList), lastDatum);
+    }
+
+    /// <summary>A time moved into the sessions (ResolveSessionTime over the whole list); with no sessions, unchanged.</summary>
+    internal static DateTime adjustToSessionTime(FSharpList<Session> sessions, DateTime dt)
+    {
+      return sessions.IsEmpty ? dt : ResolveSessionTime(sessions, dt, sessions);
+    }
+
+    /// <summary>
+    /// The bar after one closing at lastP at lastDt: it opens at lastP, closes nextChF() away
+    /// (a step of -0.5 to 0.5 per 100 drawn), and its high and low lie a hundredth of pNextChF()
+    /// beyond the body, which also gives its volume.
+    /// </summary>
+    internal static ChDatum nextAppCh(FSharpList<Session> sessions, DataType dType, FSharpFunc<Unit, double> nextChF, FSharpFunc<Unit, double> pNextChF, DateTime lastDt, double lastP)
+    {
+      DateTime t = toNextTime(sessions, dType, lastDt);
+      double open = lastP, close = Math.Max(0.01, lastP + nextChF.Invoke(null) / 100.0);
+      double p = pNextChF.Invoke(null);
+      return new ChDatum(t, t, DatumType.Real, open, Math.Max(open, close) + p / 100.0, Math.Max(0.01, Math.Min(open, close) - p / 100.0), close, p * 10.0, (open + close) / 2.0, 0.0, 0.0);
+    }
+
+    /// <summary>The newest bar moved on within its period: a new close, high and low widened to it, more volume.</summary>
+    internal static ChDatum nextUpdCh(FSharpFunc<Unit, double> nextChF, FSharpFunc<Unit, double> pNextChF, ChDatum lastD)
+    {
+      double close = Math.Max(0.01, lastD.close + nextChF.Invoke(null) / 100.0);
+      return new ChDatum(lastD.datumTime, DateTime.Now, DatumType.Real, lastD.open, Math.Max(lastD.high, close), Math.Min(lastD.low, close), close, lastD.volume + pNextChF.Invoke(null), lastD.vwap, lastD.marginBuying, lastD.marginSelling);
+    }
+
+    /// <summary>The tick after one at lastP at lastDt (29 seconds on), its price nextChF() / 100 away.</summary>
+    internal static TickDatum nextAppTick(FSharpList<Session> sessions, FSharpFunc<Unit, double> nextChF, FSharpFunc<Unit, double> pNextChF, DateTime lastDt, double lastP)
+    {
+      DateTime t = toNextTime(sessions, DataType.Tick, lastDt);
+      double price = Math.Max(0.01, lastP + nextChF.Invoke(null) / 100.0);
+      return new TickDatum(t, t, DatumType.Real, price, pNextChF.Invoke(null), price);
+    }
+
+    /// <summary>Stops a feed's loop when disposed.</summary>
+    internal sealed class FeedStopper : IDisposable
+    {
+      internal readonly System.Threading.CancellationTokenSource cts = new System.Threading.CancellationTokenSource();
+      void IDisposable.Dispose() { cts.Cancel(); }
+    }
+
+    /// <summary>
+    /// Starts a bar feed: cnt bars ending now, from startP, go to the handler at once, then the
+    /// bar loop runs every interval milliseconds until the result is disposed.
+    /// </summary>
+    internal static IDisposable startDummyProv2(DataType dType, SessionInfo sessionInfo, int interval, int cnt, double startP, IDataHandler<ChDatum> handler)
+    {
+      FSharpList<Session> sessions = sessionInfo == null ? FSharpList<Session>.Empty : ListModule.OfArray(sessionInfo.ToSession(DateTime.Today));
+      DateTime startDt = DateTime.Today.AddDays(-cnt);
+      Tuple<FSharpList<ChDatum>, ChDatum> init = initialCh(sessions, dType, new DummyProvider.ZeroCenteredNoise(), new DummyProvider.Offset100Noise(), startDt, startP, cnt);
+      handler.OnInitial(ArrayModule.OfList(init.Item1));
+      DummyProvider.FeedStopper stopper = new DummyProvider.FeedStopper();
+      FSharpAsync.Start(RunChAsync(dType, interval, handler, sessions, init.Item2, 0), FSharpOption<System.Threading.CancellationToken>.Some(stopper.cts.Token));
+      return stopper;
+    }
+
+    /// <summary>Starts a tick feed like startDummyProv2, from price 100.</summary>
+    internal static IDisposable startTickDummyProv(int interval, int cnt, IDataHandler<TickDatum> handler)
+    {
+      FSharpList<Session> sessions = FSharpList<Session>.Empty;
+      Tuple<FSharpList<TickDatum>, TickDatum> init = initialTick(sessions, new DummyProvider.ZeroCenteredNoise(), new DummyProvider.Offset100Noise(), DateTime.Now.AddSeconds(-29.0 * cnt), 100.0, cnt);
+      handler.OnInitial(ArrayModule.OfList(init.Item1));
+      DummyProvider.FeedStopper stopper = new DummyProvider.FeedStopper();
+      FSharpAsync.Start(RunTickAsync(interval, handler, sessions, init.Item2, 0), FSharpOption<System.Threading.CancellationToken>.Some(stopper.cts.Token));
+      return stopper;
     }
 
     /// <summary>
@@ -692,7 +759,7 @@ namespace Trading.Chart.Proto
       {
         // The IDisposable returned here is not kept, so the feed started here cannot be stopped
         // through it.
-        IDisposable dummyProv = DummyProvider.startDummyProv2(sInfo.DataType, sInfo.SessionsInfo, this.@this.interval, DummyProvider.initCnt.contents, this.@this.startPrice, dHandler);
+        IDisposable dummyProv = DummyProvider.startDummyProv2(sInfo.dType, sInfo.sessionInfo, this.@this.interval, DummyProvider.initCnt.contents, this.@this.startPrice, dHandler);
         return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
       }
     }
