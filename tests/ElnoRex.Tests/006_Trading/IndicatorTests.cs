@@ -122,6 +122,31 @@ namespace ElnoRex.Tests.TradingChart {
             Assert.Null(prov.Handler);
         }
 
+        [Fact]
+        public void DummyFeedGivesChainedDailyBarsThatTheHubFeedsIntoANode() {
+            var prov = new Trading.Chart.Proto.DummyProvider.DummyProv(1000000, 500.0);
+            var hub = new Processor.ProcessHub(prov);
+            var pair = TypedSeriesPairOf(ProcessorBase.SeriesPair<ChDatum>.New());
+            var info = new SymbolInfo("DUMMY", "dummy", DataType.NewBarDay(1), null, null, null);
+            var node = new SymbolDataNode(new global::MisaNo.Util.Util.Id(7), info, pair, FSharpList<CalcNode>.Empty, FSharpList<IDataEventProc>.Empty, new FSharpRef<FSharpOption<double>>(null));
+            var loaded = new System.Threading.ManualResetEventSlim();
+            hub.ProcessedEvt.AddHandler((s, e) => {
+                var pd = e.Item2 as Processor.ProcessType.ProcData;
+                if (pd != null && pd.Item.Tag == 0) loaded.Set();
+            });
+            hub.addDNode(node);
+            Assert.True(loaded.Wait(5000));
+
+            var bars = ProcessorBase.toChSeriesPair(pair).Series.Values;
+            // the first generated bar only seeds the chain
+            Assert.Equal(Trading.Chart.Proto.DummyProvider.initCnt.contents - 1, bars.Length);
+            for (int i = 1; i < bars.Length; i++) {
+                Assert.Equal(bars[i - 1].Close, bars[i].Open);
+                Assert.Equal(bars[i - 1].DatumTime.AddDays(1), bars[i].DatumTime);
+                Assert.True(bars[i].High >= Math.Max(bars[i].Open, bars[i].Close) && bars[i].Low <= Math.Min(bars[i].Open, bars[i].Close));
+            }
+        }
+
         static ProcessorBase.TypedSeriesPair TypedSeriesPairOf(ProcessorBase.SeriesPair<ChDatum> p) => ProcessorBase.TypedSeriesPair.NewChDatumSerPair(p);
     }
 }
