@@ -33,6 +33,107 @@ namespace MELSALIN.Model {
             }
         }
         [Serializable]
+        internal sealed class JTokenTextConverter1 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenTextConverter2 : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenInvariantTextConverter : JTokenTextConverterBase { }
+        [Serializable]
+        internal sealed class JTokenValueText : JTokenTextConverterBase { }
+
+        // Steps of the block parsers that QuarterlyParsers assembles.
+        [Serializable]
+        internal sealed class ToKVItemsStep : FSharpFunc<KVOwner[], JsonParseUtil.JsonParser<Items.ObservableItems<KVOwner>>>
+        {
+            public override JsonParseUtil.JsonParser<Items.ObservableItems<KVOwner>> Invoke(KVOwner[] items) => JsonParseUtil.jparser.Return(toKVItems(items));
+        }
+        [Serializable]
+        internal sealed class KVArrayPassthrough : FSharpFunc<KVOwner[], JsonParseUtil.JsonParser<KVOwner[]>>
+        {
+            public override JsonParseUtil.JsonParser<KVOwner[]> Invoke(KVOwner[] items) => JsonParseUtil.jparser.Return(items);
+        }
+        [Serializable]
+        internal sealed class KVArrayPassThrough : FSharpFunc<KVOwner[], JsonParseUtil.JsonParser<KVOwner[]>>
+        {
+            public override JsonParseUtil.JsonParser<KVOwner[]> Invoke(KVOwner[] items) => JsonParseUtil.jparser.Return(items);
+        }
+        [Serializable]
+        internal sealed class JoinStringsStep : FSharpFunc<string[], JsonParseUtil.JsonParser<string>>
+        {
+            public override JsonParseUtil.JsonParser<string> Invoke(string[] values) => JsonParseUtil.jparser.Return(string.Join(",", values));
+        }
+        [Serializable]
+        internal sealed class SecurityCodeStep : FSharpFunc<string, JsonParseUtil.JsonParser<string>>
+        {
+            public override JsonParseUtil.JsonParser<string> Invoke(string code) => JsonParseUtil.jparser.Return(code);
+        }
+        /// <summary>Pairs the yearly records with the monthly ones read next.</summary>
+        [Serializable]
+        internal sealed class MonthRecordsStep : FSharpFunc<Items.ObservableItems<KVOwner>, JsonParseUtil.JsonParser<Tuple<Items.ObservableItems<KVOwner>, Items.ObservableItems<KVOwner>>>>
+        {
+            public override JsonParseUtil.JsonParser<Tuple<Items.ObservableItems<KVOwner>, Items.ObservableItems<KVOwner>>> Invoke(Items.ObservableItems<KVOwner> years) =>
+                JsonParseUtil.jparser.Bind(JsonParseUtil.parseAt("StockPriceMonthRecords", ItemListParserD),
+                    FSharpFunc<Items.ObservableItems<KVOwner>, JsonParseUtil.JsonParser<Tuple<Items.ObservableItems<KVOwner>, Items.ObservableItems<KVOwner>>>>.FromConverter(months => JsonParseUtil.jparser.Return(Tuple.Create(years, months))));
+        }
+        /// <summary>Block E: the corporate actions, then the yearly and monthly stock prices.</summary>
+        [Serializable]
+        internal sealed class StockPricesStep : FSharpFunc<Items.ObservableItems<KVOwner>, JsonParseUtil.JsonParser<BlockE>>
+        {
+            public override JsonParseUtil.JsonParser<BlockE> Invoke(Items.ObservableItems<KVOwner> corpActs) =>
+                JsonParseUtil.jparser.Bind(PairItemListParserB,
+                    FSharpFunc<Tuple<Items.ObservableItems<KVOwner>, Items.ObservableItems<KVOwner>>, JsonParseUtil.JsonParser<BlockE>>.FromConverter(prices => JsonParseUtil.jparser.Return(new BlockE(corpActs, prices.Item1, prices.Item2))));
+        }
+        [Serializable]
+        internal sealed class EstDividendYieldParser : FSharpFunc<KVOwner[], JsonParseUtil.JsonParser<BlockH>>
+        {
+            public override JsonParseUtil.JsonParser<BlockH> Invoke(KVOwner[] dividends) => JsonParseUtil.jparser.Return(new BlockH(toKVItems(dividends)));
+        }
+        [Serializable]
+        internal sealed class Bps1Parser : FSharpFunc<KVOwner[], JsonParseUtil.JsonParser<BlockH>>
+        {
+            public override JsonParseUtil.JsonParser<BlockH> Invoke(KVOwner[] dividends) => JsonParseUtil.jparser.Return(new BlockH(toKVItems(dividends)));
+        }
+        [Serializable]
+        internal sealed class TupleIdentityEight : FSharpFunc<Tuple<BlockA, BlockB, BlockC, BlockD, BlockE, BlockF, BlockG, Tuple<BlockH>>, JsonParseUtil.JsonParser<Tuple<BlockA, BlockB, BlockC, BlockD, BlockE, BlockF, BlockG, Tuple<BlockH>>>>
+        {
+            public override JsonParseUtil.JsonParser<Tuple<BlockA, BlockB, BlockC, BlockD, BlockE, BlockF, BlockG, Tuple<BlockH>>> Invoke(Tuple<BlockA, BlockB, BlockC, BlockD, BlockE, BlockF, BlockG, Tuple<BlockH>> t) => JsonParseUtil.jparser.Return(t);
+        }
+        [Serializable]
+        internal sealed class TupleIdentityThree : FSharpFunc<Tuple<BlockF, BlockG, BlockH>, JsonParseUtil.JsonParser<Tuple<BlockF, BlockG, BlockH>>>
+        {
+            public override JsonParseUtil.JsonParser<Tuple<BlockF, BlockG, BlockH>> Invoke(Tuple<BlockF, BlockG, BlockH> t) => JsonParseUtil.jparser.Return(t);
+        }
+        /// <summary>After block A, the blocks B to H, each under its own key.</summary>
+        [Serializable]
+        internal sealed class BlockAStart : FSharpFunc<BlockA, JsonParseUtil.JsonParser<Tuple<BlockA, BlockB, BlockC, BlockD, BlockE, BlockF, BlockG, Tuple<BlockH>>>>
+        {
+            public override JsonParseUtil.JsonParser<Tuple<BlockA, BlockB, BlockC, BlockD, BlockE, BlockF, BlockG, Tuple<BlockH>>> Invoke(BlockA a)
+            {
+                var p = JsonParseUtil.jparser;
+                return p.Bind(JsonParseUtil.parseAt("BlockB", blockBParser), FSharpFunc<BlockB, JsonParseUtil.JsonParser<Tuple<BlockA, BlockB, BlockC, BlockD, BlockE, BlockF, BlockG, Tuple<BlockH>>>>.FromConverter(b =>
+                    p.Bind(JsonParseUtil.parseAt("BlockC", blockCParser), FSharpFunc<BlockC, JsonParseUtil.JsonParser<Tuple<BlockA, BlockB, BlockC, BlockD, BlockE, BlockF, BlockG, Tuple<BlockH>>>>.FromConverter(c =>
+                    p.Bind(JsonParseUtil.parseAt("BlockD", blockDParser), FSharpFunc<BlockD, JsonParseUtil.JsonParser<Tuple<BlockA, BlockB, BlockC, BlockD, BlockE, BlockF, BlockG, Tuple<BlockH>>>>.FromConverter(d =>
+                    p.Bind(JsonParseUtil.parseAt("BlockE", blockEParser), FSharpFunc<BlockE, JsonParseUtil.JsonParser<Tuple<BlockA, BlockB, BlockC, BlockD, BlockE, BlockF, BlockG, Tuple<BlockH>>>>.FromConverter(e =>
+                    p.Bind(JsonParseUtil.parseAt("BlockF", blockFParser), FSharpFunc<BlockF, JsonParseUtil.JsonParser<Tuple<BlockA, BlockB, BlockC, BlockD, BlockE, BlockF, BlockG, Tuple<BlockH>>>>.FromConverter(f =>
+                    p.Bind(JsonParseUtil.parseAt("BlockG", blockGParser(false)), FSharpFunc<BlockG, JsonParseUtil.JsonParser<Tuple<BlockA, BlockB, BlockC, BlockD, BlockE, BlockF, BlockG, Tuple<BlockH>>>>.FromConverter(g =>
+                    p.Bind(JsonParseUtil.parseAt("BlockH", blockHParser), FSharpFunc<BlockH, JsonParseUtil.JsonParser<Tuple<BlockA, BlockB, BlockC, BlockD, BlockE, BlockF, BlockG, Tuple<BlockH>>>>.FromConverter(h =>
+                    p.Return(new Tuple<BlockA, BlockB, BlockC, BlockD, BlockE, BlockF, BlockG, Tuple<BlockH>>(a, b, c, d, e, f, g, new Tuple<BlockH>(h)))))))))))))))));
+            }
+        }
+        /// <summary>After the US block F, the blocks G and H.</summary>
+        [Serializable]
+        internal sealed class BlockGStepAfterFStart : FSharpFunc<BlockF, JsonParseUtil.JsonParser<Tuple<BlockF, BlockG, BlockH>>>
+        {
+            public override JsonParseUtil.JsonParser<Tuple<BlockF, BlockG, BlockH>> Invoke(BlockF f)
+            {
+                var p = JsonParseUtil.jparser;
+                return p.Bind(JsonParseUtil.parseAt("BlockG", blockGParser(true)), FSharpFunc<BlockG, JsonParseUtil.JsonParser<Tuple<BlockF, BlockG, BlockH>>>.FromConverter(g =>
+                    p.Bind(JsonParseUtil.parseAt("BlockH", usBlockHParser), FSharpFunc<BlockH, JsonParseUtil.JsonParser<Tuple<BlockF, BlockG, BlockH>>>.FromConverter(h =>
+                    p.Return(Tuple.Create(f, g, h))))));
+            }
+        }
+
+        [Serializable]
         internal sealed class JTokenTextConverter3 : JTokenTextConverterBase { }
         [Serializable]
         internal sealed class JTokenTextConverter4 : JTokenTextConverterBase { }
