@@ -16,13 +16,18 @@ namespace ElnoRex.Tests.AppCommonTests {
         public static readonly FormsTestPlatform Instance = new FormsTestPlatform();
         public readonly List<Func<bool>> Timers = new List<Func<bool>>();
 
-        /// <summary>Also makes an Application current, holding the given resources.</summary>
+        static readonly object Gate = new object();
+
+        /// <summary>Also makes one Application current (for all tests) and adds the given resources to it.</summary>
         public static void Init(params (string key, object value)[] resources) {
-            Device.PlatformServices = Instance;
-            DependencyService.Register<ISystemResourcesProvider, NoSystemResources>();
-            var app = new Application();
-            foreach (var (key, value) in resources) app.Resources[key] = value;
-            Application.Current = app;
+            lock (Gate) {
+                Device.PlatformServices = Instance;
+                if (Application.Current == null) {
+                    DependencyService.Register<ISystemResourcesProvider, NoSystemResources>();
+                    Application.Current = new Application();
+                }
+                foreach (var (key, value) in resources) Application.Current.Resources[key] = value;
+            }
         }
 
         public sealed class NoSystemResources : ISystemResourcesProvider {
