@@ -906,3 +906,51 @@ namespace Trading.Chart
         }
     }
 }
+
+namespace Trading.Chart
+{
+    public static partial class DrawingItemLib
+    {
+        public partial class ItemStore
+        {
+            /// <summary>Every key's items are cleared (each key gets an empty list).</summary>
+            public void ClearAll()
+            {
+                clearAll();
+            }
+        }
+
+        public partial class DItemFacade
+        {
+            /// <summary>
+            /// A facade over the main area: no key registered, no items, moving items as its
+            /// operation, no drag under way.
+            /// </summary>
+            public DItemFacade(FSharpFunc<bool, Unit> raiseRender, FSharpFunc<Unit, AreaInfo> mainArea, FSharpFunc<FSharpList<IDrawingItem>, FSharpList<IDrawingItem>> dropOld, FSharpFunc<Unit, AbXYTransform> abUITrans, FSharpFunc<Unit, AbXYRevTransform> abUIRevTrans)
+            {
+                this.raiseRender = raiseRender;
+                this.mainArea = mainArea;
+                this.dropOld = dropOld;
+                this.abUITrans = abUITrans;
+                this.abUIRevTrans = abUIRevTrans;
+                this._items = FSharpList<IDrawingItem>.Empty;
+                this._registedKey = null;
+                this._op = DrawingItemOperation.NewDIOpMove(false);
+                this._dIHandle = DItemHandle.DIHNone;
+                this._mOverHandler = null;
+                this._shrinking = false;
+            }
+        }
+
+        /// <summary>
+        /// Starts a trend line at the pointed point, unsnapped: both ends there, the second one
+        /// then follows the pointer (kept at the same value with asHorizontal).
+        /// </summary>
+        public static Tuple<IDrawingItem, DItemHandler> createTrendLine(DashStyle lType, FSharpFunc<Unit, Color> col, double width, bool asHorizontal, AbsolutePoint abPt)
+        {
+            MisaNo.Util.Util.Id id = nextId();
+            TrendLine item = new TrendLine(id, abPt, abPt, lType, col, width, asHorizontal);
+            return new Tuple<IDrawingItem, DItemHandler>(item, new DItemHandler(new TrendLineFromPointCreator(lType, col, width, asHorizontal, abPt, id), new EmptyItemDrawer()));
+        }
+    }
+}
