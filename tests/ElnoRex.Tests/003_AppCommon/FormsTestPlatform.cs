@@ -16,7 +16,23 @@ namespace ElnoRex.Tests.AppCommonTests {
         public static readonly FormsTestPlatform Instance = new FormsTestPlatform();
         public readonly List<Func<bool>> Timers = new List<Func<bool>>();
 
-        public static void Init() { Device.PlatformServices = Instance; }
+        static readonly object Gate = new object();
+
+        /// <summary>Also makes one Application current (for all tests) and adds the given resources to it.</summary>
+        public static void Init(params (string key, object value)[] resources) {
+            lock (Gate) {
+                Device.PlatformServices = Instance;
+                if (Application.Current == null) {
+                    DependencyService.Register<ISystemResourcesProvider, NoSystemResources>();
+                    Application.Current = new Application();
+                }
+                foreach (var (key, value) in resources) Application.Current.Resources[key] = value;
+            }
+        }
+
+        public sealed class NoSystemResources : ISystemResourcesProvider {
+            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+        }
 
         public void RunTimers() {
             var due = Timers.ToArray();
