@@ -34,6 +34,15 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
+        public void SearchTypeIconFollowsResultType() {
+            FormsTestPlatform.Init();
+            var c = new SearchTypeToImageConverter();
+            Assert.Equal("symbol.png", ((FileImageSource)c.Convert(2, typeof(ImageSource), null, CultureInfo.InvariantCulture)).File);
+            Assert.Equal("thema.png", ((FileImageSource)c.Convert("5", typeof(ImageSource), null, CultureInfo.InvariantCulture)).File);
+            Assert.Null(c.Convert("x", typeof(ImageSource), null, CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
         public void SplashViewLoadsItsCompiledXaml() {
             FormsTestPlatform.Init();
             var v = new SndSplashView();
