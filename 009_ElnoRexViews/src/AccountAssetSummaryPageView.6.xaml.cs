@@ -156,23 +156,5 @@ namespace ElnoRex.Views
 			return separator;
 		}
 
-		/// <summary>
-		/// Page resources take precedence over application resources. A missing key throws here, so
-		/// a misspelled style or converter fails when the view is built instead of later at a cast
-		/// or a binding.
-		/// </summary>
-		private object FindStaticResource(string key)
-		{
-			object value;
-			if (Resources != null && Resources.TryGetValue(key, out value))
-			{
-				return value;
-			}
-			if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-			{
-				return value;
-			}
-			throw new KeyNotFoundException(key);
-		}
 	}
 }

@@ -18,6 +18,7 @@ namespace ElnoRex.Views
 		public CfdRateSymbolPageView()
 		{
 			InitializeComponent();
+			_titleSub.Value = "CFD";
 
 			App.Log.func(() =>
 			{

@@ -14,11 +14,6 @@ namespace ElnoRex.Views
         List<EditableRowData> dispList = null;
         EditableListVM editableListVM;
 
-        public CfdRateSymbolPageView()
-        {
-            InitializeComponent();
-            _titleSub.Value = "CFD";
-        }
 
         void OnLoaded(object sender, DisplaySymbol[] symbols)
         {

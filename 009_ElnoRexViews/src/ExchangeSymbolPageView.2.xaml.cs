@@ -31,6 +31,7 @@ namespace ElnoRex.Views
             // This must run first, because it assigns the list field that the next lines
             // dereference.
             this.InitializeComponent();
+            this._titleSub.Value = "為替";
 
             // This replaces the name scope set up in InitializeComponent with the field's own
             // scope, which holds no registered names.

@@ -13,10 +13,6 @@ namespace ElnoRex.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExchangeSymbolPageView : PageViewBase, IDisposable
     {
-        public ExchangeSymbolPageView() : base()
-        {
-            InitializeComponent();
-        }
 
         // Row of the symbol list: flags, code, change, bid/ask with arrows, high and low
         private ViewCell CreateSymbolCell()
@@ -47,7 +43,7 @@ namespace ElnoRex.Views
             {
                 ColumnSpacing = 0,
                 RowSpacing = 0,
-                Style = (Style)FindStaticResource("ListViewRowPadding"),
+                Style = (Style)FindStaticResourceOrNull("ListViewRowPadding"),
             };
             // Three content rows in a 2:1:2 ratio: flags and prices on top, code in the middle,
             // change and high/low at the bottom.
@@ -81,7 +77,7 @@ namespace ElnoRex.Views
             // Both flags bind the same symbol; the converter parameter "0" or "1" selects which
             // side of the pair to show.
             firstFlag.SetBinding(Image.SourceProperty,
-                new Binding("KV.[Symbol]", converter: (IValueConverter)FindStaticResource("FlagConv"), converterParameter: "0"));
+                new Binding("KV.[Symbol]", converter: (IValueConverter)FindStaticResourceOrNull("FlagConv"), converterParameter: "0"));
             flagGrid.Children.Add(firstFlag);
 
             var secondFlag = new Image
@@ -93,7 +89,7 @@ namespace ElnoRex.Views
             Grid.SetColumn(secondFlag, 1);
             Grid.SetColumnSpan(secondFlag, 2);
             secondFlag.SetBinding(Image.SourceProperty,
-                new Binding("KV.[Symbol]", converter: (IValueConverter)FindStaticResource("FlagConv"), converterParameter: "1"));
+                new Binding("KV.[Symbol]", converter: (IValueConverter)FindStaticResourceOrNull("FlagConv"), converterParameter: "1"));
             flagGrid.Children.Add(secondFlag);
             rowGrid.Children.Add(flagGrid);
 
@@ -103,7 +99,7 @@ namespace ElnoRex.Views
                 Margin = new Thickness(4, 0, 0, 0),
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Center,
-                Style = (Style)FindStaticResource("Grid_Data_SymbolCode"),
+                Style = (Style)FindStaticResourceOrNull("Grid_Data_SymbolCode"),
             };
             Grid.SetRow(symbolLabel, 1);
             Grid.SetColumn(symbolLabel, 0);
@@ -118,7 +114,7 @@ namespace ElnoRex.Views
             var changeCaption = new AdjustLabel
             {
                 HorizontalTextAlignment = TextAlignment.End,
-                Style = (Style)FindStaticResource("FX_val"),
+                Style = (Style)FindStaticResourceOrNull("FX_val"),
                 Text = "前日比：",
                 VerticalTextAlignment = TextAlignment.End,
             };
@@ -128,15 +124,15 @@ namespace ElnoRex.Views
             var changeValue = new AdjustLabel
             {
                 HorizontalTextAlignment = TextAlignment.Start,
-                Style = (Style)FindStaticResource("FX_val"),
+                Style = (Style)FindStaticResourceOrNull("FX_val"),
                 VerticalTextAlignment = TextAlignment.End,
             };
             // The outer grid is passed as converter parameter, as it is for the price, arrow and
             // high/low bindings.
             changeValue.SetBinding(Label.TextProperty,
-                new Binding("KV.[ChangedPrice]", converter: (IValueConverter)FindStaticResource("PriceConvSigned"), converterParameter: grid));
+                new Binding("KV.[ChangedPrice]", converter: (IValueConverter)FindStaticResourceOrNull("PriceConvSigned"), converterParameter: grid));
             changeValue.SetBinding(Label.TextColorProperty,
-                new Binding("KV.[ChangedPrice]", converter: (IValueConverter)FindStaticResource("PMColorConv")));
+                new Binding("KV.[ChangedPrice]", converter: (IValueConverter)FindStaticResourceOrNull("PMColorConv")));
             changeStack.Children.Add(changeValue);
             rowGrid.Children.Add(changeStack);
 
@@ -191,12 +187,12 @@ namespace ElnoRex.Views
         /// </summary>
         private AdjustLabel CreatePriceLabel(Grid grid, string path, string converterKey, string styleKey, int column)
         {
-            var label = new AdjustLabel { Style = (Style)FindStaticResource(styleKey) };
+            var label = new AdjustLabel { Style = (Style)FindStaticResourceOrNull(styleKey) };
             Grid.SetRow(label, 0);
             Grid.SetRowSpan(label, 2);
             Grid.SetColumn(label, column);
             label.SetBinding(BlinkLabel.BlinkFormattedTextProperty,
-                new Binding(path, converter: (IValueConverter)FindStaticResource(converterKey), converterParameter: grid));
+                new Binding(path, converter: (IValueConverter)FindStaticResourceOrNull(converterKey), converterParameter: grid));
             return label;
         }
 
@@ -210,7 +206,7 @@ namespace ElnoRex.Views
             Grid.SetRowSpan(arrow, 2);
             Grid.SetColumn(arrow, column);
             arrow.SetBinding(UpDownArrow.UpDownProperty,
-                new Binding(path, converter: (IValueConverter)FindStaticResource(converterKey), converterParameter: grid));
+                new Binding(path, converter: (IValueConverter)FindStaticResourceOrNull(converterKey), converterParameter: grid));
             return arrow;
         }
 
@@ -223,14 +219,14 @@ namespace ElnoRex.Views
             var label = new AdjustLabel
             {
                 HorizontalTextAlignment = TextAlignment.Center,
-                Style = (Style)FindStaticResource("FX_val"),
+                Style = (Style)FindStaticResourceOrNull("FX_val"),
                 VerticalTextAlignment = TextAlignment.End,
             };
             Grid.SetRow(label, 2);
             Grid.SetColumn(label, column);
             Grid.SetColumnSpan(label, 2);
             label.SetBinding(BlinkLabel.BlinkFormattedTextProperty,
-                new Binding(path, converter: (IValueConverter)FindStaticResource("PriceConv"), converterParameter: grid, stringFormat: stringFormat));
+                new Binding(path, converter: (IValueConverter)FindStaticResourceOrNull("PriceConv"), converterParameter: grid, stringFormat: stringFormat));
             label.SetDynamicResource(Label.TextColorProperty, "TextColor2");
             return label;
         }
@@ -239,7 +235,7 @@ namespace ElnoRex.Views
         /// Looks up the page's own resources first, then the application's; returns null when
         /// neither has the key, so the cast callers get a null style or converter.
         /// </summary>
-        private object FindStaticResource(string key)
+        private object FindStaticResourceOrNull(string key)
         {
             object value;
             if (Resources != null && Resources.TryGetValue(key, out value))

@@ -31,14 +31,6 @@ namespace ElnoRex.Views
         const string fxAplText = "TORVATRA FXアプリ案内ボタン";
         const string fxKouzaText = "TORVATRA FX口座開設案内ボタン";
 
-        /// <summary>
-        /// Initializes a new instance of the <see cref="ExchangeSymbolPageView"/> class.
-        /// </summary>
-        public ExchangeSymbolPageView()
-        {
-            InitializeComponent();
-            this._titleSub.Value = "為替";
-        }
 
 
         System.IDisposable _d = null;

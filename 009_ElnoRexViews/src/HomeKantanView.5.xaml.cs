@@ -239,26 +239,6 @@ namespace ElnoRex.Views
             });
         }
 
-        /// <summary>
-        /// Looks a resource up in the page first, then in the application.
-        /// </summary>
-        object FindTemplateResource(string key)
-        {
-            object value;
-            // A page resource overrides an application resource that has the same key.
-            if (this.Resources != null && this.Resources.TryGetValue(key, out value))
-            {
-                return value;
-            }
-            if (Application.Current != null && Application.Current.Resources != null
-                && Application.Current.Resources.TryGetValue(key, out value))
-            {
-                return value;
-            }
-            // Returns null when the key is missing from both dictionaries, so the casts in the
-            // template receive null rather than throwing.
-            return null;
-        }
 
         #endregion
     }

@@ -59,17 +59,6 @@ namespace ElnoRex.Views
             return cellView;
         }
 
-        private object FindStaticResource(string key)
-        {
-            object value;
-            if (Resources != null && Resources.TryGetValue(key, out value))
-            {
-                return value;
-            }
-            // Fallback to the application-wide dictionary; a key present in neither throws
-            // KeyNotFoundException rather than returning null.
-            return Application.Current.Resources[key];
-        }
     }
 
     /// <summary>

@@ -46,24 +46,6 @@ namespace ElnoRex.Views
             });
         }
 
-        /// <summary>
-        /// View resources take precedence over application resources. The cast throws if the key
-        /// maps to something other than a Style.
-        /// </summary>
-        private Style FindStyle(string key)
-        {
-            object value;
-            if (Resources != null && Resources.TryGetValue(key, out value))
-            {
-                return (Style)value;
-            }
-            if (Application.Current != null && Application.Current.Resources != null
-                && Application.Current.Resources.TryGetValue(key, out value))
-            {
-                return (Style)value;
-            }
-            return null;
-        }
 	}
     public class IndexFinConverter : IValueConverter
     {
