@@ -10,6 +10,122 @@ namespace MELSALIN.Model
 {
     public static partial class OrderUtil
     {
+        /// <summary>Ends a step with unit once the alert before it is done.</summary>
+        [Serializable]
+        internal sealed class UnitAsyncFactory2 : FSharpFunc<Unit, FSharpAsync<Unit>>
+        {
+            public override FSharpAsync<Unit> Invoke(Unit unitVar) => ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
+        }
+
+        /// <summary>Ends a step with unit once the alert before it is done.</summary>
+        [Serializable]
+        internal sealed class UnitAsyncCompletionFactory : FSharpFunc<Unit, FSharpAsync<Unit>>
+        {
+            public override FSharpAsync<Unit> Invoke(Unit unitVar) => ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
+        }
+
+        /// <summary>
+        /// Shows msg and, once it is dismissed, switches to the position list of the symbol.
+        /// </summary>
+        [Serializable]
+        internal sealed class ShowOrderAlert : FSharpFunc<Unit, FSharpAsync<Unit>>
+        {
+            public BaseDef.Commodity com;
+            public string code;
+            public string msg;
+            public FSharpFunc<ViewMessage, Unit> vMsgF;
+
+            internal ShowOrderAlert(BaseDef.Commodity com, string code, string msg, FSharpFunc<ViewMessage, Unit> vMsgF)
+            {
+                this.com = com;
+                this.code = code;
+                this.msg = msg;
+                this.vMsgF = vMsgF;
+            }
+
+            public override FSharpAsync<Unit> Invoke(Unit unitVar)
+            {
+                var builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
+                return builder.Bind<Unit, Unit>(ViewInteraction.showAlert(this.msg, "OK"), FSharpFunc<Unit, FSharpAsync<Unit>>.FromConverter(_ =>
+                {
+                    switchPageTheNnavToPosList<Unit>(this.com, this.code, this.vMsgF);
+                    return builder.Zero();
+                }));
+            }
+        }
+
+        /// <summary>
+        /// Runs the order step with the password and mode and turns a success into the rows of the
+        /// confirmation panel; an error passes through.
+        /// </summary>
+        [Serializable]
+        internal sealed class ExecuteWithPass : FSharpFunc<Unit, FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>>>
+        {
+            public BaseDef.Commodity com;
+            public BaseDef.SecT secT;
+            public string sCode;
+            public string sName;
+            public FSharpFunc<string, FSharpFunc<BaseDef.ExecM, FSharpAsync<ExecResult<ORSuccessValue, ORErrorValue>>>> doX;
+            public FSharpFunc<bool, FSharpList<string>> rowKeysF;
+            public string pass;
+            public BaseDef.ExecM m;
+
+            internal ExecuteWithPass(BaseDef.Commodity com, BaseDef.SecT secT, string sCode, string sName, FSharpFunc<string, FSharpFunc<BaseDef.ExecM, FSharpAsync<ExecResult<ORSuccessValue, ORErrorValue>>>> doX, FSharpFunc<bool, FSharpList<string>> rowKeysF, string pass, BaseDef.ExecM m)
+            {
+                this.com = com;
+                this.secT = secT;
+                this.sCode = sCode;
+                this.sName = sName;
+                this.doX = doX;
+                this.rowKeysF = rowKeysF;
+                this.pass = pass;
+                this.m = m;
+            }
+
+            public override FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>> Invoke(Unit unitVar)
+            {
+                var builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
+                FSharpAsync<ExecResult<ORSuccessValue, ORErrorValue>> run = FSharpFunc<string, BaseDef.ExecM>.InvokeFast<FSharpAsync<ExecResult<ORSuccessValue, ORErrorValue>>>(this.doX, this.pass, this.m);
+                return builder.Bind(run, FSharpFunc<ExecResult<ORSuccessValue, ORErrorValue>, FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>>>.FromConverter(x =>
+                {
+                    if (x is ExecResult<ORSuccessValue, ORErrorValue>.ERSuccess ok)
+                    {
+                        OResMsgsVal msgs = ok.item.Messages;
+                        FSharpList<ConfirmRowVM> rows = toConfirmRowVMs(this.sCode, this.sName, this.com, this.secT, this.rowKeysF.Invoke(msgs.ifDoneFlag), mapMsgList.Invoke(msgs.msgList));
+                        return builder.Return(ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>.NewERSuccess(rows));
+                    }
+                    return builder.Return(ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>.NewERError(((ExecResult<ORSuccessValue, ORErrorValue>.ERError)x).item));
+                }));
+            }
+        }
+
+        /// <summary>The execution step of a confirmation panel: password, then mode.</summary>
+        [Serializable]
+        internal sealed class ExecuteOrderWithPass : OptimizedClosures.FSharpFunc<string, BaseDef.ExecM, FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>>>
+        {
+            public BaseDef.Commodity com;
+            public BaseDef.SecT secT;
+            public string sCode;
+            public string sName;
+            public FSharpFunc<string, FSharpFunc<BaseDef.ExecM, FSharpAsync<ExecResult<ORSuccessValue, ORErrorValue>>>> doX;
+            public FSharpFunc<bool, FSharpList<string>> rowKeysF;
+
+            internal ExecuteOrderWithPass(BaseDef.Commodity com, BaseDef.SecT secT, string sCode, string sName, FSharpFunc<string, FSharpFunc<BaseDef.ExecM, FSharpAsync<ExecResult<ORSuccessValue, ORErrorValue>>>> doX, FSharpFunc<bool, FSharpList<string>> rowKeysF)
+            {
+                this.com = com;
+                this.secT = secT;
+                this.sCode = sCode;
+                this.sName = sName;
+                this.doX = doX;
+                this.rowKeysF = rowKeysF;
+            }
+
+            public override FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>> Invoke(string pass, BaseDef.ExecM m)
+            {
+                return ExecConfirmRows(this.com, this.secT, this.sCode, this.sName, this.doX, this.rowKeysF, pass, m);
+            }
+        }
+
         /// <summary>
         /// Starts the alert at once on the calling thread without a cancellation token, and returns
         /// before the alert completes.
