@@ -54,9 +54,9 @@ namespace MELSALIN.Model
 
                         FSharpAsync<Tuple<ConfirmResult, FSharpFunc<ViewMessage, Unit>>> confirmComputation =
                             gurdedFromContinuations<Tuple<ConfirmResult, FSharpFunc<ViewMessage, Unit>>, object>(
-                                new ShowConfirmView(sideOptSub, chkInsiderSubOpt, titleS, btnS, alertS, vMsgF, execF, chkRows, checkTrade));
+                                orderVM(sideOptSub, chkInsiderSubOpt, titleS, btnS, alertS, vMsgF, rowKeysF, execF, chkRows, checkTrade));
 
-                        return DefaultAsyncBuilder.Bind(confirmComputation, new ConfirmResultHandler(com, code, s, ocType, checkTrade));
+                        return DefaultAsyncBuilder.Bind(confirmComputation, ConfirmResultHandler(com, code, s, ocType, checkTrade));
 
                     }
                     else

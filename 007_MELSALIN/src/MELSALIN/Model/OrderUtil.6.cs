@@ -55,78 +55,6 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
-        /// Runs the order step with the password and mode and turns a success into the rows of the
-        /// confirmation panel; an error passes through.
-        /// </summary>
-        [Serializable]
-        internal sealed class ExecuteWithPass : FSharpFunc<Unit, FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>>>
-        {
-            public BaseDef.Commodity com;
-            public BaseDef.SecT secT;
-            public string sCode;
-            public string sName;
-            public FSharpFunc<string, FSharpFunc<BaseDef.ExecM, FSharpAsync<ExecResult<ORSuccessValue, ORErrorValue>>>> doX;
-            public FSharpFunc<bool, FSharpList<string>> rowKeysF;
-            public string pass;
-            public BaseDef.ExecM m;
-
-            internal ExecuteWithPass(BaseDef.Commodity com, BaseDef.SecT secT, string sCode, string sName, FSharpFunc<string, FSharpFunc<BaseDef.ExecM, FSharpAsync<ExecResult<ORSuccessValue, ORErrorValue>>>> doX, FSharpFunc<bool, FSharpList<string>> rowKeysF, string pass, BaseDef.ExecM m)
-            {
-                this.com = com;
-                this.secT = secT;
-                this.sCode = sCode;
-                this.sName = sName;
-                this.doX = doX;
-                this.rowKeysF = rowKeysF;
-                this.pass = pass;
-                this.m = m;
-            }
-
-            public override FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>> Invoke(Unit unitVar)
-            {
-                var builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
-                FSharpAsync<ExecResult<ORSuccessValue, ORErrorValue>> run = FSharpFunc<string, BaseDef.ExecM>.InvokeFast<FSharpAsync<ExecResult<ORSuccessValue, ORErrorValue>>>(this.doX, this.pass, this.m);
-                return builder.Bind(run, FSharpFunc<ExecResult<ORSuccessValue, ORErrorValue>, FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>>>.FromConverter(x =>
-                {
-                    if (x is ExecResult<ORSuccessValue, ORErrorValue>.ERSuccess ok)
-                    {
-                        OResMsgsVal msgs = ok.item.Messages;
-                        FSharpList<ConfirmRowVM> rows = toConfirmRowVMs(this.sCode, this.sName, this.com, this.secT, this.rowKeysF.Invoke(msgs.ifDoneFlag), mapMsgList.Invoke(msgs.msgList));
-                        return builder.Return(ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>.NewERSuccess(rows));
-                    }
-                    return builder.Return(ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>.NewERError(((ExecResult<ORSuccessValue, ORErrorValue>.ERError)x).item));
-                }));
-            }
-        }
-
-        /// <summary>The execution step of a confirmation panel: password, then mode.</summary>
-        [Serializable]
-        internal sealed class ExecuteOrderWithPass : OptimizedClosures.FSharpFunc<string, BaseDef.ExecM, FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>>>
-        {
-            public BaseDef.Commodity com;
-            public BaseDef.SecT secT;
-            public string sCode;
-            public string sName;
-            public FSharpFunc<string, FSharpFunc<BaseDef.ExecM, FSharpAsync<ExecResult<ORSuccessValue, ORErrorValue>>>> doX;
-            public FSharpFunc<bool, FSharpList<string>> rowKeysF;
-
-            internal ExecuteOrderWithPass(BaseDef.Commodity com, BaseDef.SecT secT, string sCode, string sName, FSharpFunc<string, FSharpFunc<BaseDef.ExecM, FSharpAsync<ExecResult<ORSuccessValue, ORErrorValue>>>> doX, FSharpFunc<bool, FSharpList<string>> rowKeysF)
-            {
-                this.com = com;
-                this.secT = secT;
-                this.sCode = sCode;
-                this.sName = sName;
-                this.doX = doX;
-                this.rowKeysF = rowKeysF;
-            }
-
-            public override FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>> Invoke(string pass, BaseDef.ExecM m)
-            {
-                return ExecConfirmRows(this.com, this.secT, this.sCode, this.sName, this.doX, this.rowKeysF, pass, m);
-            }
-        }
-
-        /// <summary>
         /// Starts the alert at once on the calling thread without a cancellation token, and returns
         /// before the alert completes.
         /// </summary>
@@ -176,8 +104,7 @@ namespace MELSALIN.Model
             string pass,
             BaseDef.ExecM m)
         {
-            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>>(
-                new ExecuteWithPass(com, secT, sCode, sName, doX, rowKeysF, pass, m));
+            return doOX(com, secT, sCode, sName, doX, rowKeysF, pass, m);
         }
 
         /// <summary>
@@ -205,9 +132,8 @@ namespace MELSALIN.Model
             FSharpFunc<ViewMessage, Unit> vMsgF)
         {
             FSharpFunc<string, FSharpFunc<BaseDef.ExecM, FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>>>> execF =
-                new ExecuteOrderWithPass(com, secT, sCode, sName, doX, rowKeysF);
-            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(
-                new DelayedPreCheck(com, secT, code, sCode, sName, sideOptSub, chkInsiderSubOpt, titleS, s, btnS, doX, rowKeysF, alertS, ocType, vMsgF, execF));
+                bindPasswordD(com, secT, sCode, sName, doX, rowKeysF);
+            return execCtrl(com, secT, code, sCode, sName, sideOptSub, chkInsiderSubOpt, titleS, s, btnS, doX, rowKeysF, alertS, ocType, vMsgF, execF);
         }
 
         /// <summary>
@@ -227,7 +153,7 @@ namespace MELSALIN.Model
         /// </summary>
         public static FSharpAsync<Unit> execIfPassOK(FSharpFunc<string, FSharpAsync<bool>> f, FSharpFunc<Unit, Unit> afterF)
         {
-            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new DelayedPassCheck(f, afterF));
+            return confirmForbreak(f, afterF);
         }
 
         /// <summary>
