@@ -63,7 +63,7 @@ namespace MELSALIN.Model
         /// never resets selection or registration state.
         /// </summary>
         public ICommand CancelCmd => Core.VmUtil.toEverCmd(FuncConvert.FromAction(() =>
-            postVMsg.Invoke(ViewMessage.RemovePopup)
+            postVMsg.Invoke(ViewMessage.VMClosePopup)
         ));
 
         internal ObservableCollection<SearchResultSelectorCellVM> _resultList = new ObservableCollection<SearchResultSelectorCellVM>();

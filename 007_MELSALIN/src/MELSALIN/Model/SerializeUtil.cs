@@ -446,6 +446,23 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
+        /// One view entry as vInfoParser reads it back: "VInfoKey" and the view's saved JSON,
+        /// embedded as JSON rather than as a string.
+        /// </summary>
+        internal static JsonRenderUtil.JRVal VInfoToJRVal(string vInfoKey, string json)
+        {
+            return JsonRenderUtil.JRVal.NewJRObj(FSharpList<Tuple<string, JsonRenderUtil.JRVal>>.Cons(new Tuple<string, JsonRenderUtil.JRVal>("VInfoKey", JsonRenderUtil.JRVal.NewJRStr(vInfoKey)), FSharpList<Tuple<string, JsonRenderUtil.JRVal>>.Cons(new Tuple<string, JsonRenderUtil.JRVal>("Json", JsonRenderUtil.JRVal.NewJRJStr(json)), FSharpList<Tuple<string, JsonRenderUtil.JRVal>>.Empty)));
+        }
+
+        /// <summary>
+        /// One tab as tabInfoParser reads it back: "TabKey" and its "VInfos".
+        /// </summary>
+        internal static JsonRenderUtil.JRVal TabInfoToJRVal(string tabKey, Tuple<string, string>[] vInfos)
+        {
+            return JsonRenderUtil.JRVal.NewJRObj(FSharpList<Tuple<string, JsonRenderUtil.JRVal>>.Cons(new Tuple<string, JsonRenderUtil.JRVal>("TabKey", JsonRenderUtil.JRVal.NewJRStr(tabKey)), FSharpList<Tuple<string, JsonRenderUtil.JRVal>>.Cons(new Tuple<string, JsonRenderUtil.JRVal>("VInfos", PairsToJRVal(vInfos)), FSharpList<Tuple<string, JsonRenderUtil.JRVal>>.Empty)));
+        }
+
+        /// <summary>
         /// Renders one list of key/payload pairs as a JSON array, in the same order. This serves
         /// one popup's entries. A null list throws ArgumentNullException.
         /// </summary>

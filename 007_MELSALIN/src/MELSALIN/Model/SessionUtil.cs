@@ -38,6 +38,26 @@ namespace MELSALIN.Model
 			}
 		}
 
+		/// <summary>
+		/// A session from its start and end given as HHmm (900 is 09:00); an end at or before the
+		/// start runs past midnight.
+		/// </summary>
+		internal static Session toSession(int start, int end)
+		{
+			int startM = start / 100 * 60 + start % 100;
+			int endM = end / 100 * 60 + end % 100;
+			return new Session(start / 100, start % 100, endM > startM ? endM - startM : endM + 24 * 60 - startM);
+		}
+
+		/// <summary>
+		/// A date given as yyyyMMdd (20240131 is 2024-01-31).
+		/// </summary>
+		internal static DateTime toDt(decimal d)
+		{
+			int v = (int)d;
+			return new DateTime(v / 10000, v / 100 % 100, v % 100);
+		}
+
 		[Serializable]
 		internal sealed class SessionBuilder : FSharpFunc<int, JsonParseUtil.JsonParser<Session>>
 		{
