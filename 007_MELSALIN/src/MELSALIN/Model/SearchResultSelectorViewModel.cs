@@ -62,7 +62,7 @@ namespace MELSALIN.Model
         /// A new command is built on every read; it only asks the host to remove the popup and
         /// never resets selection or registration state.
         /// </summary>
-        public ICommand CancelCmd => Core.VmUtil.toEverCmd(FuncConvert.FromAction(() =>
+        public ICommand CancelCmd => Core.VmUtil.toEverCmd(FuncConvert.FromAction((object _) =>
             postVMsg.Invoke(ViewMessage.VMClosePopup)
         ));
 
