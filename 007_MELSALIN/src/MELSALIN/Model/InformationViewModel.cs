@@ -203,9 +203,8 @@ namespace MELSALIN.Model {
 
   ///<summary>特別売却 確認</summary>
   [Serializable]
-  public class SLTOUConfirmVM : ViewModelBase {
+  public partial class SLTOUConfirmVM : ViewModelBase {
     internal KVOwner kv;
-    internal FSharpFunc<ViewMessage, Unit> postVMsg;
     internal string _sName;
     internal string _sCode;
     internal string accountType;
@@ -261,9 +260,8 @@ namespace MELSALIN.Model {
 
   ///<summary>特別売却</summary>
   [Serializable]
-  public class SLTOUListVM : ListKVVM {
+  public partial class SLTOUListVM : ListKVVM {
     internal FSharpRef<SLTOUListVM> @this;
-    internal FSharpFunc<ViewMessage, Unit> postVMsg;
     internal MELSALIN.Common.CommonUtil.Subject<bool> _nothingVisSub;
     public override void OnActivate() {
       this.RequestList();

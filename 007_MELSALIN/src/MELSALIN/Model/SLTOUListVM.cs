@@ -2,7 +2,7 @@ using Microsoft.FSharp.Core;
 
 namespace MELSALIN.Model
 {
-    class SLTOUListVM
+    partial class SLTOUListVM
     {
         public FSharpFunc<ViewMessage, Unit> postVMsg
         {
