@@ -9,6 +9,7 @@ using Xamarin.Forms;
 using Xunit;
 
 namespace ElnoRex.Tests.ViewsTests {
+    [Collection("Forms")] // FormsTestPlatform.Init replaces Application.Current, shared with UpDownArrowTests
     public class ViewsTests {
         static readonly System.Reflection.Assembly Asm = typeof(AnalysisValuationRatingConverter).Assembly;
 
