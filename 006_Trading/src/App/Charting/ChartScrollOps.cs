@@ -791,6 +791,11 @@ namespace App.Charting {
             public ChartScroll @this;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public double uiToVPortR;
+            internal ScrollTypeFromXFunc(ChartScroll @this, double uiToVPortR)
+            {
+                this.@this = @this;
+                this.uiToVPortR = uiToVPortR;
+            }
 
             public override ChartScrollType Invoke(double lx) {
                 return this.@this.toScrollType(this.uiToVPortR, lx);
@@ -802,6 +807,11 @@ namespace App.Charting {
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public FSharpFunc<double, ChartScrollType> ScrollTypeConverter;
+            internal ScrollHandleResultFunc(ChartScroll @this, FSharpFunc<double, ChartScrollType> ScrollTypeConverter)
+            {
+                this.@this = @this;
+                this.ScrollTypeConverter = ScrollTypeConverter;
+            }
 
             public override MouseHandleResult Invoke(double x) {
                 return this.@this.scrollTypeToHResult(true, this.ScrollTypeConverter.Invoke(x));
@@ -824,6 +834,16 @@ namespace App.Charting {
             public double maxV;
 
             public double lastX;
+            internal FoldPointStep(ChartScroll @this, Viewport vp, int len, FSharpList<Tuple<double, double>> pts, double minV, double maxV, double lastX)
+            {
+                this.@this = @this;
+                this.vp = vp;
+                this.len = len;
+                this.pts = pts;
+                this.minV = minV;
+                this.maxV = maxV;
+                this.lastX = lastX;
+            }
 
             public override Tuple<FSharpList<Tuple<double, double>>, double, double, double> Invoke(Tuple<int, Tuple<double, double>> tupledArg) {
                 int index = tupledArg.Item1;
@@ -859,6 +879,12 @@ namespace App.Charting {
             public Viewport vp;
 
             public int len;
+            internal FoldStepFactory(ChartScroll @this, Viewport vp, int len)
+            {
+                this.@this = @this;
+                this.vp = vp;
+                this.len = len;
+            }
 
             public override FSharpFunc<Tuple<int, Tuple<double, double>>, Tuple<FSharpList<Tuple<double, double>>, double,
                        double, double>> Invoke(
@@ -904,11 +930,44 @@ namespace App.Charting {
                 this.Left = left;
                 this.rect = rect;
             }
+
+            /// <summary>The thumb: the shown part of the range, a translucent label-coloured box from Left.</summary>
+            public override Unit Invoke(IGraphics g) {
+                Color c = this.toC.Invoke("Label");
+                g.FillRectangle(this.uiC.CreateSolidBrush(Color.FromArgb(60, c)), this.Left, this.rect.Top, this.rect.Width, this.rect.Height);
+                g.DrawRectangle(this.uiC.CreatePen(c, 1.0), this.Left, this.rect.Top, this.rect.Width, this.rect.Height);
+                return null;
+            }
         }
 
         internal partial class ScrollRenderer : FSharpFunc<IGraphics, Unit> {
             public ChartScroll @this;
             public FSharpFunc<string, Color> toC;
+
+            internal ScrollRenderer(ChartScroll @this, FSharpFunc<string, Color> toC) {
+                this.@this = @this;
+                this.toC = toC;
+            }
+
+            /// <summary>
+            /// The scrollbar: its background, the main data as a line over the whole range (one
+            /// point per pixel column, scaled to the data's own min and max) and the thumb over
+            /// the shown part.
+            /// </summary>
+            public override Unit Invoke(IGraphics g) {
+                IUIContext uiC = Trading.Chart.Environment._uiContext.contents;
+                RectangleF rect = this.@this._rect;
+                Viewport vp = this.@this.getVPort.Invoke(null);
+                g.FillRectangleR(uiC.CreateSolidBrush(this.toC.Invoke("AreaFill")), rect);
+                Tuple<double, double>[] mdPts = this.@this._mainDataPtsF.Invoke(null);
+                var folded = BuildPointsFold(this.@this, vp, null, 0.0, 0.0, 0.0, mdPts);
+                if (folded.Item1.Length > 1 && folded.Item3 > folded.Item2) {
+                    PointF[] pts = ListModule.ToArray(ListModule.Map<Tuple<double, double>, PointF>(new PointMapper { @this = this.@this, vMin = folded.Item2, vMax = folded.Item3 }, ListModule.Reverse(folded.Item1)));
+                    g.DrawLines(uiC.CreatePen(this.toC.Invoke("Grid"), 1.0), pts);
+                }
+                Tuple<double, double> thumb = this.@this.adjustFromUIX(this.@this.toUIX(vp, vp.viewFrom), this.@this.toUIX(vp, vp.viewTo));
+                return new RenderClosure(this.toC, uiC, thumb.Item1, new RectangleF(thumb.Item1, rect.Top, thumb.Item2 - thumb.Item1, rect.Height)).Invoke(g);
+            }
         }
 
         internal class ViewportLeftAdjuster : FSharpFunc<Viewport, Unit> {
@@ -941,6 +1000,14 @@ namespace App.Charting {
             public double width;
             public PointF startPt;
             public PointF pt;
+            internal PanMoveHandler(PanHandlerSrc @this, Viewport startVp, double width, PointF startPt, PointF pt)
+            {
+                this.@this = @this;
+                this.startVp = startVp;
+                this.width = width;
+                this.startPt = startPt;
+                this.pt = pt;
+            }
 
             public override Unit Invoke(MouseHandleContext ctx) {
                 // The offset is always taken from the drag's starting point, not from the previous
@@ -977,6 +1044,12 @@ namespace App.Charting {
             public PanHandlerSrc @this;
             public Viewport startVp;
             public double width;
+            internal PanStartHandlerFactory(PanHandlerSrc @this, Viewport startVp, double width)
+            {
+                this.@this = @this;
+                this.startVp = startVp;
+                this.width = width;
+            }
 
             /// <summary>
             /// Each move event builds a fresh handler from the fixed start state together with the
@@ -995,6 +1068,10 @@ namespace App.Charting {
 
         internal class PanEndHandler : OptimizedClosures.FSharpFunc<Tuple<PointF, PointF>, MouseHandleContext, Unit> {
             public PanHandlerSrc @this;
+            internal PanEndHandler(PanHandlerSrc @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Ending the pan clears the viewport-changing flag. SetNeedRender(false) means the end
