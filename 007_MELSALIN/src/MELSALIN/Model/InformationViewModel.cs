@@ -168,11 +168,10 @@ namespace MELSALIN.Model {
 
   ///<summary>銘柄ニュース</summary>
   [Serializable]
-  public class IndividualBrandNewsDetailViewModel : NewsListViewModel, ISymbolInfoAcceptable, IDisplayRegisterAndOrderAction {
+  public partial class IndividualBrandNewsDetailViewModel : NewsListViewModel, ISymbolInfoAcceptable, IDisplayRegisterAndOrderAction {
     internal FSharpRef<BaseDef.Ticket> ticket;
     internal SymbolInfoExVM symbolInfoVM;
     internal MELSALIN.Common.CommonUtil.Subject<bool> enable2WaySub;
-    internal FSharpFunc<ViewMessage, Unit> postVMsg;
     public override void Convert(JToken jt) {
       IndividualBrandNewsDetailViewModel self = this;
       self.updSymbolInfo(jt);
