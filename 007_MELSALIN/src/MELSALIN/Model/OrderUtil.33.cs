@@ -585,6 +585,46 @@ namespace MELSALIN.Model
             }
         }
 
+        /// <summary>
+        /// Sends a replace without confirmation; on success the usual post-order actions run with
+        /// the label 訂正 and the result is true, on failure the error is shown and it is false.
+        /// </summary>
+        [Serializable]
+        internal sealed class ReplaceThenConfirmAsync : FSharpFunc<Unit, FSharpAsync<bool>>
+        {
+            public string ordId;
+            public BaseDef.Commodity com;
+            public string code;
+            public OrderSrc oSrc;
+            public FSharpFunc<ViewMessage, Unit> vMsgF;
+            public Replace replace;
+
+            internal ReplaceThenConfirmAsync(string ordId, BaseDef.Commodity com, string code, OrderSrc oSrc, FSharpFunc<ViewMessage, Unit> vMsgF, Replace replace)
+            {
+                this.ordId = ordId;
+                this.com = com;
+                this.code = code;
+                this.oSrc = oSrc;
+                this.vMsgF = vMsgF;
+                this.replace = replace;
+            }
+
+            public override FSharpAsync<bool> Invoke(Unit unitVar)
+            {
+                Log.logF.Invoke(Log.LogType.LTINFO, "replacing----");
+                var builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
+                return builder.Bind(doRep(this.com, this.ordId, this.replace), FSharpFunc<ExecResult<ORSuccessValue, ORErrorValue>, FSharpAsync<bool>>.FromConverter(result =>
+                {
+                    if (result is ExecResult<ORSuccessValue, ORErrorValue>.ERSuccess)
+                    {
+                        return AsyncPrimitives.MakeAsync<bool>(new UnitBindActivation(afterOrdAction(this.com, this.code, "訂正", this.oSrc, true, this.vMsgF), new CancelSuccessBinder()));
+                    }
+                    ORErrorValue err = ((ExecResult<ORSuccessValue, ORErrorValue>.ERError)result).item;
+                    return AsyncPrimitives.MakeAsync<bool>(new ErrorBindActivation(handleOrdErr(err), new CancelErrorBinder()));
+                }));
+            }
+        }
+
         [Serializable]
         internal sealed class CancelOrderAsync : FSharpFunc<Unit, FSharpAsync<bool>>
         {

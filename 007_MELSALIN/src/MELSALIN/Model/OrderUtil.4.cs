@@ -76,6 +76,36 @@ namespace MELSALIN.Model
             return ExecuteRequestAsync<ORSuccessValue>(HttpMethod.Post, ModelCommonUtil.modReqByCom.Invoke(com, "CancelOrder"), json, oResParser(false, JsonParseUtil.parseAt<OResMsgsVal>("ResultMessage", resMsgParser(cancel.execM == ExecM.Check))));
         }
 
+        /// <summary>
+        /// Request body of a replace: the order to change and only the fields being changed
+        /// (the others go as null), plus the trigger fields when a trigger is set.
+        /// </summary>
+        public static JsonRenderUtil.JRVal repToJson(string ordId, Replace r)
+        {
+            FSharpList<Tuple<string, JsonRenderUtil.JRVal>> fields = ListModule.OfSeq(new[] {
+                Tuple.Create("CheckMode", JsonRenderUtil.JRVal.NewJRInt((int)r.execM)),
+                Tuple.Create("OrderId", JsonRenderUtil.JRVal.NewJRStr(ordId)),
+                Tuple.Create("TradePassword", JsonRenderUtil.JRVal.NewJRStr(r.pass4)),
+                Tuple.Create("SecurityType", JsonRenderUtil.JRVal.NewJRInt((int)r.secT3)),
+                Tuple.Create("OrdType", JsonRenderUtil.JRVal.NewJROptNull(OptionModule.Map(FSharpFunc<OrderType, JsonRenderUtil.JRVal>.FromConverter(t => JsonRenderUtil.JRVal.NewJRInt((int)t)), r.ordTOpt))),
+                Tuple.Create("PriceType", JsonRenderUtil.JRVal.NewJROptNull(OptionModule.Map(FSharpFunc<PriceT, JsonRenderUtil.JRVal>.FromConverter(t => JsonRenderUtil.JRVal.NewJRInt((int)t)), r.priceTOpt))),
+                Tuple.Create("Price", JsonRenderUtil.asDecOptNull(r.priceOpt)),
+                Tuple.Create("Qty", JsonRenderUtil.asDecOptNull(r.qtyOpt)),
+                Tuple.Create("OrderRoute", JsonRenderUtil.JRVal.NewJRInt((int)r.ordRoute4)) });
+            return JsonRenderUtil.JRVal.NewJRObj(ListModule.Append(fields, trgToJson(r.triggerOpt)));
+        }
+
+        /// <summary>
+        /// Sends the replace of ordId the way doOrder sends an order; the reply is parsed with the
+        /// same result parser.
+        /// </summary>
+        public static FSharpAsync<ExecResult<ORSuccessValue, ORErrorValue>> doRep(Commodity com, string ordId, Replace r)
+        {
+            var json = JsonRenderUtil.renderJson(repToJson(ordId, r));
+            Log.logF.Invoke(Log.LogType.LTINFO, $"doRep:{json}");
+            return ExecuteRequestAsync<ORSuccessValue>(HttpMethod.Post, ModelCommonUtil.modReqByCom.Invoke(com, "ReplaceOrder"), json, oResParser(false, JsonParseUtil.parseAt<OResMsgsVal>("ResultMessage", resMsgParser(r.execM == ExecM.Check))));
+        }
+
         public static FSharpAsync<Unit> afterOrdAction(Commodity com, string code, string s, OrderSrc oSrc, bool isDirect, FSharpFunc<ViewMessage, Unit> vMsgF)
         {
             // Label for the order-list choice, built from the order-list view name followed by
