@@ -128,6 +128,36 @@ namespace MELSALIN.Model
         }
     }
 
+    /// <summary>
+    /// One CFD symbol in the search results (SymbolSearchUtil builds it from "SymbolNameS",
+    /// "Exchange" and "SecurityType"); a selected cell registers as its symbol.
+    /// </summary>
+    [Serializable()]
+    public class CFDSymbolSearchCellVM : SymbolSearchCellVMBase
+    {
+        internal string symbol;
+        internal string symbolName;
+        internal MELSALIN.Model.BaseDef.ExchangeCode ex;
+        internal MELSALIN.Model.BaseDef.SecT secT;
+
+        public CFDSymbolSearchCellVM(string symbol, string symbolName, MELSALIN.Model.BaseDef.ExchangeCode ex, MELSALIN.Model.BaseDef.SecT secT)
+        {
+            this.symbol = symbol;
+            this.symbolName = symbolName;
+            this.ex = ex;
+            this.secT = secT;
+        }
+
+        public string Symbol { get { return this.symbol; } }
+
+        public string SymbolName { get { return this.symbolName; } }
+
+        public override FSharpOption<MELSALIN.Model.CommonType.RegisterItem> GetSelected()
+        {
+            return this._selected.contents ? FSharpOption<MELSALIN.Model.CommonType.RegisterItem>.Some(new MELSALIN.Model.CommonType.RegisterItem(this.secT, this.symbol, this.symbol, this.symbolName, this.ex, "")) : null;
+        }
+    }
+
     [Serializable()]
     public class CFDSymbolSearchVM : ViewModelBase
     {

@@ -16,6 +16,16 @@ namespace MELSALIN.Model {
 		internal Microsoft.FSharp.Core.FSharpFunc<bool,Microsoft.FSharp.Core.Unit> setSelected;
 		internal Microsoft.FSharp.Core.FSharpRef<bool> _selected;
 
+		/// <summary>
+		/// A cell starts unselected; Selected is notified through setSelected.
+		/// </summary>
+		protected SymbolSearchCellVMBase() {
+			_onValidate = new Microsoft.FSharp.Control.FSharpEvent<System.Tuple<bool,Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit,Microsoft.FSharp.Core.Unit>>>();
+			System.Tuple<Microsoft.FSharp.Core.FSharpRef<bool>,Microsoft.FSharp.Core.FSharpFunc<bool,Microsoft.FSharp.Core.Unit>> selected = toProp<bool>(false, "Selected");
+			_selected = selected.Item1;
+			setSelected = selected.Item2;
+		}
+
 		public abstract Microsoft.FSharp.Core.FSharpOption<MELSALIN.Model.CommonType.RegisterItem> GetSelected();
 
 		public bool Selected {
