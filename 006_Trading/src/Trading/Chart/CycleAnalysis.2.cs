@@ -203,6 +203,12 @@ namespace Trading.Chart {
     }
 
     internal class CycleAnaContext : OptimizedClosures.FSharpFunc<AreaInfo, CycleAnaVal, CycleAnaVal, double, double, FSharpFunc<Font, FSharpFunc<Brush, FSharpFunc<Pen, FSharpFunc<Brush, Unit>>>>> {
+        internal CycleAnaContext(IGraphics Graphics, CycleAnaProc Owner)
+        {
+            this.Graphics = Graphics;
+            this.Owner = Owner;
+        }
+
       public IGraphics Graphics;
       public CycleAnaProc Owner;
 

@@ -14,6 +14,18 @@ namespace Trading.Chart
         /// </summary>
         internal class CycleRectClosure : OptimizedClosures.FSharpFunc<Font, Brush, Pen, Brush, Unit>
         {
+            internal CycleRectClosure(IGraphics Graphics, CycleAnaProc @this, CycleAnaContext Context, AreaInfo aInfo, CycleAnaVal StartCycle, CycleAnaVal EndCycle, double y, double h)
+            {
+                this.Graphics = Graphics;
+                this.@this = @this;
+                this.Context = Context;
+                this.aInfo = aInfo;
+                this.StartCycle = StartCycle;
+                this.EndCycle = EndCycle;
+                this.y = y;
+                this.h = h;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public IGraphics Graphics;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -40,7 +52,7 @@ namespace Trading.Chart
                 var num2 = this.h;
                 // Argument order must match renderCycleRect: graphics, area, start, end, y, h,
                 // then font, text brush, pen, background brush.
-                aInfo1.@this.renderCycleRect(aInfo1.Graphics, aInfo2, cycleAnaVal1, cycleAnaVal2, num1, num2, font, col, pen, bkB);
+                aInfo1.Owner.renderCycleRect(aInfo1.Graphics, aInfo2, cycleAnaVal1, cycleAnaVal2, num1, num2, font, col, pen, bkB);
                 // F# represents unit as null in compiled code, so null is the only value to return
                 // here.
                 return null;
@@ -250,6 +262,11 @@ namespace Trading.Chart
         /// </summary>
         internal class GraphicsChainFactory : FSharpFunc<IGraphics, FSharpFunc<AreaInfo, FSharpFunc<CycleAnaVal, FSharpFunc<CycleAnaVal, FSharpFunc<double, FSharpFunc<double, FSharpFunc<Font, FSharpFunc<SolidBrush, FSharpFunc<Pen, FSharpFunc<SolidBrush, Unit>>>>>>>>>>
         {
+            internal GraphicsChainFactory(CycleAnaProc @this)
+            {
+                this.@this = @this;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public CycleAnaProc @this;
 
@@ -268,6 +285,12 @@ namespace Trading.Chart
         /// </summary>
         internal class CycleRectBuilder : OptimizedClosures.FSharpFunc<AreaInfo, CycleAnaVal, CycleAnaVal, double, double, FSharpFunc<Font, FSharpFunc<Brush, FSharpFunc<Pen, FSharpFunc<Brush, Unit>>>>>
         {
+            internal CycleRectBuilder(IGraphics Graphics, CycleAnaProc @this)
+            {
+                this.Graphics = Graphics;
+                this.@this = @this;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public IGraphics Graphics;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]

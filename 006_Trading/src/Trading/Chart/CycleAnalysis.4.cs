@@ -14,6 +14,18 @@ namespace Trading.Chart
 		/// stages.
 		/// </summary>
 		internal class CycleRectInvoker : OptimizedClosures.FSharpFunc<Font, Brush, Pen, Brush, Microsoft.FSharp.Core.Unit> {
+		    internal CycleRectInvoker(IGraphics Graphics, CycleAnaProc @this, CycleRectBuilder Context, AreaInfo aInfo, CycleAnaVal StartValue, CycleAnaVal EndValue, double Top, double Height)
+		    {
+		        this.Graphics = Graphics;
+		        this.@this = @this;
+		        this.Context = Context;
+		        this.aInfo = aInfo;
+		        this.StartValue = StartValue;
+		        this.EndValue = EndValue;
+		        this.Top = Top;
+		        this.Height = Height;
+		    }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public IGraphics Graphics;
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -208,6 +220,11 @@ namespace Trading.Chart
 		/// order: area, two cycle values, top, height, font, text brush, pen and background brush.
 		/// </summary>
 		internal class GraphicsStage : FSharpFunc<IGraphics, FSharpFunc<AreaInfo, FSharpFunc<CycleAnaVal, FSharpFunc<CycleAnaVal, FSharpFunc<double, FSharpFunc<double, FSharpFunc<Font, FSharpFunc<SolidBrush, FSharpFunc<Pen, FSharpFunc<SolidBrush, Microsoft.FSharp.Core.Unit>>>>>>>>>> {
+		    internal GraphicsStage(CycleAnaProc @this)
+		    {
+		        this.@this = @this;
+		    }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public CycleAnaProc @this;
 
@@ -225,6 +242,12 @@ namespace Trading.Chart
 		/// brush.
 		/// </summary>
 		internal class AllLabelDrawer : OptimizedClosures.FSharpFunc<AreaInfo, CycleAnaVal, CycleAnaVal, double, double, FSharpFunc<Font, FSharpFunc<Brush, FSharpFunc<Pen, FSharpFunc<Brush, Microsoft.FSharp.Core.Unit>>>>> {
+		    internal AllLabelDrawer(IGraphics Graphics, CycleAnaProc @this)
+		    {
+		        this.Graphics = Graphics;
+		        this.@this = @this;
+		    }
+
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public IGraphics Graphics;
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]

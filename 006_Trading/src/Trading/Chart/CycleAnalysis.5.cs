@@ -17,6 +17,18 @@ namespace Trading.Chart
         /// </summary>
         internal class CycleRectPainter : OptimizedClosures.FSharpFunc<Font, Brush, Pen, Brush, Unit>
         {
+            internal CycleRectPainter(IGraphics Graphics, CycleAnaProc @this, AllLabelDrawer RenderContext, BaseTypes.AreaInfo aInfo, CycleAnaVal FirstValue, CycleAnaVal SecondValue, double Top, double Height)
+            {
+                this.Graphics = Graphics;
+                this.@this = @this;
+                this.RenderContext = RenderContext;
+                this.aInfo = aInfo;
+                this.FirstValue = FirstValue;
+                this.SecondValue = SecondValue;
+                this.Top = Top;
+                this.Height = Height;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public IGraphics Graphics;
 
@@ -235,6 +247,11 @@ namespace Trading.Chart
         /// </summary>
         internal class CycleEndRenderer : FSharpFunc<IGraphics, FSharpFunc<BaseTypes.AreaInfo, FSharpFunc<CycleAnalysis.CycleAnaVal, FSharpFunc<CycleAnalysis.CycleAnaVal, FSharpFunc<double, FSharpFunc<double, FSharpFunc<Font, FSharpFunc<SolidBrush, FSharpFunc<Pen, FSharpFunc<SolidBrush, Unit>>>>>>>>>>
         {
+            internal CycleEndRenderer(CycleAnalysis.CycleAnaProc @this)
+            {
+                this.@this = @this;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public CycleAnalysis.CycleAnaProc @this;
             public override FSharpFunc<BaseTypes.AreaInfo, FSharpFunc<CycleAnalysis.CycleAnaVal, FSharpFunc<CycleAnalysis.CycleAnaVal, FSharpFunc<double, FSharpFunc<double, FSharpFunc<Font, FSharpFunc<SolidBrush, FSharpFunc<Pen, FSharpFunc<SolidBrush, Unit>>>>>>>>> Invoke(IGraphics arg00)
@@ -252,6 +269,12 @@ namespace Trading.Chart
         /// </summary>
         internal class CycleRectPartial : OptimizedClosures.FSharpFunc<BaseTypes.AreaInfo, CycleAnalysis.CycleAnaVal, CycleAnalysis.CycleAnaVal, double, double, FSharpFunc<Font, FSharpFunc<Brush, FSharpFunc<Pen, FSharpFunc<Brush, Unit>>>>>
         {
+            internal CycleRectPartial(IGraphics Graphics, CycleAnalysis.CycleAnaProc @this)
+            {
+                this.Graphics = Graphics;
+                this.@this = @this;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public IGraphics Graphics;
 

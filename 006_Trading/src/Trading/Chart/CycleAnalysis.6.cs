@@ -9,6 +9,18 @@ namespace Trading.Chart
        [global::System.Diagnostics.DebuggerNonUserCode]
        internal class CycleRectClosure2 : OptimizedClosures.FSharpFunc<R.Primitive.Font,R.Brush,R.Pen,R.Brush,Microsoft.FSharp.Core.Unit>
        {
+           internal CycleRectClosure2(R.IGraphics Graphics, CycleAnaProc @this, CycleRectPartial Context, S.AreaInfo aInfo, CycleAnaVal FirstValue, CycleAnaVal SecondValue, double Top, double Height)
+           {
+               this.Graphics = Graphics;
+               this.@this = @this;
+               this.Context = Context;
+               this.aInfo = aInfo;
+               this.FirstValue = FirstValue;
+               this.SecondValue = SecondValue;
+               this.Top = Top;
+               this.Height = Height;
+           }
+
          [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
          public R.IGraphics Graphics;
          [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -186,6 +198,11 @@ namespace Trading.Chart
        [global::System.Diagnostics.DebuggerNonUserCode]
        internal class GraphicsStepClosure : FSharpFunc<R.IGraphics,FSharpFunc<S.AreaInfo,FSharpFunc<CycleAnaVal,FSharpFunc<CycleAnaVal,FSharpFunc<double,FSharpFunc<double,FSharpFunc<P.Font,FSharpFunc<R.SolidBrush,FSharpFunc<R.Pen,FSharpFunc<R.SolidBrush,Microsoft.FSharp.Core.Unit>>>>>>>>>>
        {
+           internal GraphicsStepClosure(CycleAnaProc @this)
+           {
+               this.@this = @this;
+           }
+
          [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
          public CycleAnaProc @this;
          public override FSharpFunc<S.AreaInfo,FSharpFunc<CycleAnaVal,FSharpFunc<CycleAnaVal,FSharpFunc<double,FSharpFunc<double,FSharpFunc<P.Font,FSharpFunc<R.SolidBrush,FSharpFunc<R.Pen,FSharpFunc<R.SolidBrush,Microsoft.FSharp.Core.Unit>>>>>>>>> Invoke(R.IGraphics g)
@@ -199,6 +216,12 @@ namespace Trading.Chart
        [global::System.Diagnostics.DebuggerNonUserCode]
        internal class CycleDrawContext : OptimizedClosures.FSharpFunc<S.AreaInfo,CycleAnaVal,CycleAnaVal,double,double,FSharpFunc<P.Font,FSharpFunc<R.Brush,FSharpFunc<R.Pen,FSharpFunc<R.Brush,Microsoft.FSharp.Core.Unit>>>>>
        {
+           internal CycleDrawContext(R.IGraphics Graphics, CycleAnaProc @this)
+           {
+               this.Graphics = Graphics;
+               this.@this = @this;
+           }
+
          [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
          public R.IGraphics Graphics;
          [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]

@@ -13,6 +13,18 @@ namespace Trading.Chart
     /// </summary>
     internal class CycleRectRenderer : OptimizedClosures.FSharpFunc<Font, Brush, Pen, Brush, Unit>
     {
+        internal CycleRectRenderer(IGraphics Graphics, CycleAnaProc @this, CycleDrawContext Context, AreaInfo aInfo, CycleAnaVal obj1, CycleAnaVal obj2, double y, double h)
+        {
+            this.Graphics = Graphics;
+            this.@this = @this;
+            this.Context = Context;
+            this.aInfo = aInfo;
+            this.obj1 = obj1;
+            this.obj2 = obj2;
+            this.y = y;
+            this.h = h;
+        }
+
       public IGraphics Graphics;
       public CycleAnaProc @this;
       public CycleDrawContext Context;
@@ -185,6 +197,11 @@ namespace Trading.Chart
     /// </summary>
     internal class GraphicsClosure : FSharpFunc<IGraphics, FSharpFunc<AreaInfo, FSharpFunc<CycleAnaVal, FSharpFunc<CycleAnaVal, FSharpFunc<double, FSharpFunc<double, FSharpFunc<Font, FSharpFunc<SolidBrush, FSharpFunc<Pen, FSharpFunc<SolidBrush, Unit>>>>>>>>>>
     {
+        internal GraphicsClosure(CycleAnaProc @this)
+        {
+            this.@this = @this;
+        }
+
       public CycleAnaProc @this;
       public override FSharpFunc<AreaInfo, FSharpFunc<CycleAnaVal, FSharpFunc<CycleAnaVal, FSharpFunc<double, FSharpFunc<double, FSharpFunc<Font, FSharpFunc<SolidBrush, FSharpFunc<Pen, FSharpFunc<SolidBrush, Unit>>>>>>>>> Invoke(IGraphics graphics)
       {
@@ -200,6 +217,12 @@ namespace Trading.Chart
     /// </summary>
     internal class AllCycleDrawer : OptimizedClosures.FSharpFunc<AreaInfo, CycleAnaVal, CycleAnaVal, double, double, FSharpFunc<Font, FSharpFunc<Brush, FSharpFunc<Pen, FSharpFunc<Brush, Unit>>>>>
     {
+        internal AllCycleDrawer(IGraphics Graphics, CycleAnaProc @this)
+        {
+            this.Graphics = Graphics;
+            this.@this = @this;
+        }
+
       public IGraphics Graphics;
       public CycleAnaProc @this;
       public override FSharpFunc<Font, FSharpFunc<Brush, FSharpFunc<Pen, FSharpFunc<Brush, Unit>>>> Invoke(AreaInfo aInfo, CycleAnaVal obj1, CycleAnaVal obj2, double y, double h)

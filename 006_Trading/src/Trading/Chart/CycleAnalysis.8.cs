@@ -17,6 +17,18 @@ namespace Trading.Chart
         /// </summary>
         internal class CycleRectClosure3: OptimizedClosures.FSharpFunc<Font, Brush, Pen, Brush, Unit>
         {
+            internal CycleRectClosure3(MisaNo.UI.IGraphics Graphics, CycleAnalysis.CycleAnaProc @this, CycleAnalysis.AllCycleDrawer Context, BaseTypes.AreaInfo aInfo, CycleAnalysis.CycleAnaVal FirstValue, CycleAnalysis.CycleAnaVal SecondValue, double Top, double Height)
+            {
+                this.Graphics = Graphics;
+                this.@this = @this;
+                this.Context = Context;
+                this.aInfo = aInfo;
+                this.FirstValue = FirstValue;
+                this.SecondValue = SecondValue;
+                this.Top = Top;
+                this.Height = Height;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public MisaNo.UI.IGraphics Graphics;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -209,6 +221,11 @@ namespace Trading.Chart
         /// </summary>
         internal class AllCycleTailRenderer: FSharpFunc<IGraphics, FSharpFunc<BaseTypes.AreaInfo, FSharpFunc<CycleAnalysis.CycleAnaVal, FSharpFunc<CycleAnalysis.CycleAnaVal, FSharpFunc<double, FSharpFunc<double, FSharpFunc<Font, FSharpFunc<SolidBrush, FSharpFunc<Pen, FSharpFunc<SolidBrush, Unit>>>>>>>>>>
         {
+            internal AllCycleTailRenderer(CycleAnalysis.CycleAnaProc @this)
+            {
+                this.@this = @this;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public CycleAnalysis.CycleAnaProc @this;
             public override FSharpFunc<BaseTypes.AreaInfo, FSharpFunc<CycleAnalysis.CycleAnaVal, FSharpFunc<CycleAnalysis.CycleAnaVal, FSharpFunc<double, FSharpFunc<double, FSharpFunc<Font, FSharpFunc<SolidBrush, FSharpFunc<Pen, FSharpFunc<SolidBrush, Unit>>>>>>>>> Invoke(MisaNo.UI.IGraphics arg00) {
