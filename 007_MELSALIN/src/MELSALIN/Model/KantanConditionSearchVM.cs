@@ -19,7 +19,6 @@ using static MELSALIN.Model.Items;
 using static MELSALIN.Model.ModelCommonUtil;
 using static MELSALIN.Common.CommonUtil;
 
-using AnnaiJson = MELSALIN.Model.AnnaiJson;
 
 namespace MELSALIN.Model
 {

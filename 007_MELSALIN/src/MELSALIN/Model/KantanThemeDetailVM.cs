@@ -15,7 +15,6 @@ using MELSALIN.Common;
 using static MELSALIN.Model.Items;
 using static MELSALIN.Common.CommonUtil;
 
-using AnnaiJson = MELSALIN.Model.AnnaiJson;
 
 namespace MELSALIN.Model
 {
