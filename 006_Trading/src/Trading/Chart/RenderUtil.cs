@@ -15,7 +15,7 @@ namespace Trading.Chart
         /// </summary>
         public static double ChartPadding
         {
-            get { return ChartGlobals.MathConstants.Sqrt3; }
+            get { return App.Charting.MathConstants.Sqrt3; }
         }
 
         /// <summary>
@@ -464,24 +464,24 @@ namespace Trading.Chart
                 foreach (BaseTypes.ScaleLine sLine in ListModule.Filter<BaseTypes.ScaleLine>(new ScaleLineVisibleChecker(), sLines))
                 {
                     double value = sLine.value;
-                    double y = trans.YToUI(value);
+                    double y = trans.YInterToUI.Invoke(trans.ValToInter.Invoke(value));
                     RectangleF r = aInfo.Bounds;
                     // Like grid lines, a scale line exactly on the area edge is skipped.
                     if (r.Top + r.Height > y && y > r.Top)
                     {
-                        string ySlashStr = sLine.label.contents;
+                        string ySlashStr = sLine.value.ToString();
                         var s = g.MeasureString(ySlashStr, yUnitFont);
                         // The label sits just above its line, with its bottom edge at y; width and
                         // height are rounded to whole pixels and the height gets one extra pixel.
                         RectangleF ar = new RectangleF(r.Left, y - s.Height, Math.Floor(s.Width + 0.5), 1.0 + Math.Floor(s.Height + 0.5));
-                        var labelB = sLine.color.brush;
+                        var labelB = Environment._uiContext.contents.CreateSolidBrush(sLine.colorFunc.Invoke(null));
                         if (iCheckF.Invoke(ar))
                         {
                             updateLabelWidth(yLabelWidthRef, ar); // 目盛幅
                             // The same text is drawn twice at the same spot, first with the label
                             // font in the label colour and then with the unit font in the line's
                             // own colour.
-                            g.DrawString(ySlashStr, yLabelFont, labelColor.brush, ar.Left, ar.Top);
+                            g.DrawString(ySlashStr, yLabelFont, Environment._uiContext.contents.CreateSolidBrush(labelColor), ar.Left, ar.Top);
                             g.DrawString(ySlashStr, yUnitFont, labelB, ar.Left, ar.Top);
                         }
                     }

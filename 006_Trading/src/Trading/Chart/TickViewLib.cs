@@ -230,6 +230,37 @@ namespace Trading.Chart
             }
         }
 
+        /// <summary>OHLC order: time, real time, open, high, low, close; a null one first.</summary>
+        internal static int CompareOHLC(OHLC a, OHLC b, Unit unitVar)
+        {
+            if (b == null) return 1;
+            int c = a.BarTime.CompareTo(b.BarTime);
+            if (c == 0) c = a.BarRealTime.CompareTo(b.BarRealTime);
+            if (c == 0) c = a.BarOpen.CompareTo(b.BarOpen);
+            if (c == 0) c = a.BarHigh.CompareTo(b.BarHigh);
+            if (c == 0) c = a.BarLow.CompareTo(b.BarLow);
+            if (c == 0) c = a.BarClose.CompareTo(b.BarClose);
+            return c;
+        }
+
+        /// <summary>The four prices equal (ER semantics: NaN equals NaN).</summary>
+        internal static bool EqualsOHLCValues(OHLC a, OHLC b, Unit unitVar)
+        {
+            return a.BarOpen.Equals(b.BarOpen) && a.BarHigh.Equals(b.BarHigh) && a.BarLow.Equals(b.BarLow) && a.BarClose.Equals(b.BarClose);
+        }
+
+        internal static int CompareOHLCWithComparer(System.Collections.IComparer comp, OHLC a, object obj, OHLC b, Unit unitVar)
+        {
+            if (b == null) return 1;
+            int c = comp.Compare(a.BarTime, b.BarTime);
+            if (c == 0) c = comp.Compare(a.BarRealTime, b.BarRealTime);
+            if (c == 0) c = comp.Compare(a.BarOpen, b.BarOpen);
+            if (c == 0) c = comp.Compare(a.BarHigh, b.BarHigh);
+            if (c == 0) c = comp.Compare(a.BarLow, b.BarLow);
+            if (c == 0) c = comp.Compare(a.BarClose, b.BarClose);
+            return c;
+        }
+
         public class TickDataRenderer : INodeRenderer
         {
             internal Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, TickDataPlot> plotF;
