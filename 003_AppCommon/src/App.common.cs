@@ -24,8 +24,7 @@ namespace AppCommon
   using MELSALIN.Common;
   using MELSALIN.Model.Core;
   using ViewType = MELSALIN.Model.ViewType;
-  using MrgnTT = MELSALIN.Model.BaseDef.MrgnTT;
-  using TACOI = MELSALIN.Model.OpenInterface;
+  using MrgnTT = MELSALIN.Model.BaseDef.MarginTerm;
   using MELSALIN.Model;
   using System.Diagnostics;
   using O2WayCashMrgnMode = MELSALIN.Model.O2WayCashMrgnMode;

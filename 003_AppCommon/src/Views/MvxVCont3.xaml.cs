@@ -10,7 +10,6 @@ using MELSALIN.Model.Core;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Microsoft.FSharp.Core;
-using MenuHeaderStyle = MELSALIN.Model.MenuHeaderStyle;
 
 
 namespace AppCommon.Views

@@ -9,7 +9,6 @@ using MELSALIN.Model;
 using MELSALIN.Model.Core;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Microsoft.FSharp.Core;
-using MenuHeaderStyle = MELSALIN.Model.MenuHeaderStyle;
 using AppCommon;
 
 namespace AppCommon.Views
