@@ -54,6 +54,11 @@ namespace AppCommon.Converters
         }
     }
 
+    /// <summary>The same rule under the name App's resources use (OpaqueConv).</summary>
+    public class TrueFalseOpaqueConv : BoolToOpaqueConverter
+    {
+    }
+
     /// <summary>Visible (true) when the value's text is not empty.</summary>
     public class StringToVisibleConverter : IValueConverter
     {
@@ -91,6 +96,22 @@ namespace AppCommon.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             return this.Aggregate(value, (v, c) => c.Convert(v, targetType, parameter, culture));
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+
+    /// <summary>An exchange rate after its label, e.g. Prefix "TTB : " and 150.25 give "TTB : 150.25".</summary>
+    public class ExRateStrConverter : IValueConverter
+    {
+        public string Prefix { get; set; }
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return Prefix + System.Convert.ToString(value, culture);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
