@@ -62,8 +62,8 @@ namespace MELSALIN.Model
         /// A new command is built on every read; it only asks the host to remove the popup and
         /// never resets selection or registration state.
         /// </summary>
-        public ICommand CancelCmd => Core.VmUtil.toEverCmd(FuncConvert.FromAction(() =>
-            postVMsg.Invoke(ViewMessage.RemovePopup)
+        public ICommand CancelCmd => Core.VmUtil.toEverCmd(FuncConvert.FromAction((object _) =>
+            postVMsg.Invoke(ViewMessage.VMClosePopup)
         ));
 
         internal ObservableCollection<SearchResultSelectorCellVM> _resultList = new ObservableCollection<SearchResultSelectorCellVM>();
