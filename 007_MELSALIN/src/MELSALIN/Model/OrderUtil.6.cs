@@ -10,6 +10,50 @@ namespace MELSALIN.Model
 {
     public static partial class OrderUtil
     {
+        /// <summary>Ends a step with unit once the alert before it is done.</summary>
+        [Serializable]
+        internal sealed class UnitAsyncFactory2 : FSharpFunc<Unit, FSharpAsync<Unit>>
+        {
+            public override FSharpAsync<Unit> Invoke(Unit unitVar) => ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
+        }
+
+        /// <summary>Ends a step with unit once the alert before it is done.</summary>
+        [Serializable]
+        internal sealed class UnitAsyncCompletionFactory : FSharpFunc<Unit, FSharpAsync<Unit>>
+        {
+            public override FSharpAsync<Unit> Invoke(Unit unitVar) => ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
+        }
+
+        /// <summary>
+        /// Shows msg and, once it is dismissed, switches to the position list of the symbol.
+        /// </summary>
+        [Serializable]
+        internal sealed class ShowOrderAlert : FSharpFunc<Unit, FSharpAsync<Unit>>
+        {
+            public BaseDef.Commodity com;
+            public string code;
+            public string msg;
+            public FSharpFunc<ViewMessage, Unit> vMsgF;
+
+            internal ShowOrderAlert(BaseDef.Commodity com, string code, string msg, FSharpFunc<ViewMessage, Unit> vMsgF)
+            {
+                this.com = com;
+                this.code = code;
+                this.msg = msg;
+                this.vMsgF = vMsgF;
+            }
+
+            public override FSharpAsync<Unit> Invoke(Unit unitVar)
+            {
+                var builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
+                return builder.Bind<Unit, Unit>(ViewInteraction.showAlert(this.msg, "OK"), FSharpFunc<Unit, FSharpAsync<Unit>>.FromConverter(_ =>
+                {
+                    switchPageTheNnavToPosList<Unit>(this.com, this.code, this.vMsgF);
+                    return builder.Zero();
+                }));
+            }
+        }
+
         /// <summary>
         /// Starts the alert at once on the calling thread without a cancellation token, and returns
         /// before the alert completes.
@@ -60,8 +104,7 @@ namespace MELSALIN.Model
             string pass,
             BaseDef.ExecM m)
         {
-            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>>(
-                new ExecuteWithPass(com, secT, sCode, sName, doX, rowKeysF, pass, m));
+            return doOX(com, secT, sCode, sName, doX, rowKeysF, pass, m);
         }
 
         /// <summary>
@@ -89,9 +132,8 @@ namespace MELSALIN.Model
             FSharpFunc<ViewMessage, Unit> vMsgF)
         {
             FSharpFunc<string, FSharpFunc<BaseDef.ExecM, FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>>>> execF =
-                new ExecuteOrderWithPass(com, secT, sCode, sName, doX, rowKeysF);
-            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(
-                new DelayedPreCheck(com, secT, code, sCode, sName, sideOptSub, chkInsiderSubOpt, titleS, s, btnS, doX, rowKeysF, alertS, ocType, vMsgF, execF));
+                bindPasswordD(com, secT, sCode, sName, doX, rowKeysF);
+            return execCtrl(com, secT, code, sCode, sName, sideOptSub, chkInsiderSubOpt, titleS, s, btnS, doX, rowKeysF, alertS, ocType, vMsgF, execF);
         }
 
         /// <summary>
@@ -111,7 +153,7 @@ namespace MELSALIN.Model
         /// </summary>
         public static FSharpAsync<Unit> execIfPassOK(FSharpFunc<string, FSharpAsync<bool>> f, FSharpFunc<Unit, Unit> afterF)
         {
-            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new DelayedPassCheck(f, afterF));
+            return confirmForbreak(f, afterF);
         }
 
         /// <summary>
