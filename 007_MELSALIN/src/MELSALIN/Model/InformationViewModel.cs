@@ -259,9 +259,8 @@ namespace MELSALIN.Model {
 
   ///<summary>特別売却</summary>
   [Serializable]
-  public class SLTOUListVM : ListKVVM {
+  public partial class SLTOUListVM : ListKVVM {
     internal FSharpRef<SLTOUListVM> @this;
-    internal FSharpFunc<ViewMessage, Unit> postVMsg;
     internal MELSALIN.Common.CommonUtil.Subject<bool> _nothingVisSub;
     public override void OnActivate() {
       this.RequestList();
