@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using MELSALIN.Model;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.Core;
-using webViewUtil;
+using static ElnoRex_FS.webViewUtil;
 using App.OrderFlow;
 
 namespace ElnoRex_FS
@@ -291,9 +291,9 @@ namespace ElnoRex_FS
         /// same order, to the order-type selection helper, so the tuple's element order must match
         /// that helper's parameters.
         /// </summary>
-        internal sealed class OrderTypeSelectionAction : FSharpFunc<Tuple<ViewModelBase, SecT, string, string, Exchange, string>, Unit>
+        internal sealed class OrderTypeSelectionAction : FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit>
         {
-            public override Unit Invoke(Tuple<ViewModelBase, SecT, string, string, Exchange, string> tuple)
+            public override Unit Invoke(Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string> tuple)
             {
                 MELSALIN.Model.OrderTypeSeleUtil.overwrapOrdTypeSele<ViewModelBase>(tuple.Item1, tuple.Item2, tuple.Item3, tuple.Item4, tuple.Item5, tuple.Item6);
                 // F# sees Unit as null at runtime, so returning null is how an action typed to
@@ -373,9 +373,9 @@ namespace ElnoRex_FS
         /// navigation helper, so a search result opens the symbol's detail screen rather than
         /// order-type selection.
         /// </summary>
-        internal sealed class NavToDetailAction : FSharpFunc<Tuple<ViewModelBase, SecT, string, string, Exchange, string>, Unit>
+        internal sealed class NavToDetailAction : FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit>
         {
-            public override Unit Invoke(Tuple<ViewModelBase, SecT, string, string, Exchange, string> tuple)
+            public override Unit Invoke(Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string> tuple)
             {
                 ModelCommonUtil.navToDetail<ViewModelBase>
                                           (
@@ -406,9 +406,9 @@ namespace ElnoRex_FS
         /// Typed to the theme result view model rather than ViewModelBase, so the theme search can
         /// hand over its own result without a cast; otherwise identical to NavToDetailAction.
         /// </summary>
-        internal sealed class NavToSymbolSearchThemeDetailAction : FSharpFunc<Tuple<SymbolSearchThemeResultVM, SecT, string, string, Exchange, string>, Unit>
+        internal sealed class NavToSymbolSearchThemeDetailAction : FSharpFunc<Tuple<SymbolSearchThemeResultVM, SecT, string, string, ExchangeCode, string>, Unit>
         {
-            public override Unit Invoke(Tuple<SymbolSearchThemeResultVM, SecT, string, string, Exchange, string> tupledArg)
+            public override Unit Invoke(Tuple<SymbolSearchThemeResultVM, SecT, string, string, ExchangeCode, string> tupledArg)
             {
                 ModelCommonUtil.navToDetail<SymbolSearchThemeResultVM>
                                           (

@@ -13,7 +13,7 @@ using System.Net.Http;
 using System.Runtime.CompilerServices;
 using MELSALIN.Common;
 using MELSALIN.Model;
-using MELSALIN.Model.ForeignSetting;
+using static MELSALIN.Model.ForeignSetting;
 using static MELSALIN.Model.JsonRenderUtil;
 using static MELSALIN.Model.Services;
 
@@ -98,13 +98,13 @@ namespace App.OrderFlow
         /// the theme search result.
         /// </summary>
         [Serializable]
-        internal sealed class NavigateToDetail : FSharpFunc<Tuple<SymbolSearchThemeResultVM, MELSALIN.Model.BaseDef.SecT, string, string, MELSALIN.Model.BaseDef.Exchange, string>, Unit>
+        internal sealed class NavigateToDetail : FSharpFunc<Tuple<SymbolSearchThemeResultVM, MELSALIN.Model.BaseDef.SecT, string, string, MELSALIN.Model.BaseDef.ExchangeCode, string>, Unit>
         {
             [DebuggerHidden, DebuggerNonUserCode]
             internal NavigateToDetail() { }
 
             public override Unit
-                Invoke(Tuple<SymbolSearchThemeResultVM, MELSALIN.Model.BaseDef.SecT, string, string, MELSALIN.Model.BaseDef.Exchange, string> _arg6)
+                Invoke(Tuple<SymbolSearchThemeResultVM, MELSALIN.Model.BaseDef.SecT, string, string, MELSALIN.Model.BaseDef.ExchangeCode, string> _arg6)
             {
                 var vm = _arg6.Item1;
                 var secT = _arg6.Item2;

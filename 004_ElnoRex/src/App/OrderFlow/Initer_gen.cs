@@ -261,19 +261,19 @@ namespace App.OrderFlow
 			}
 		}
 		[Serializable]
-		internal sealed class OrderTypeSelectInvoker : FSharpFunc<Tuple<SymbolSearchThemeResultVM, MELSALIN.Model.BaseDef.SecT, string, string, MELSALIN.Model.BaseDef.Exchange, string>, Unit>
+		internal sealed class OrderTypeSelectInvoker : FSharpFunc<Tuple<SymbolSearchThemeResultVM, MELSALIN.Model.BaseDef.SecT, string, string, MELSALIN.Model.BaseDef.ExchangeCode, string>, Unit>
 		{
 			[DebuggerNonUserCode]
 			internal OrderTypeSelectInvoker()
 			{
 			}
-			public override Unit Invoke(Tuple<SymbolSearchThemeResultVM, MELSALIN.Model.BaseDef.SecT, string, string, MELSALIN.Model.BaseDef.Exchange, string> tupledArg)
+			public override Unit Invoke(Tuple<SymbolSearchThemeResultVM, MELSALIN.Model.BaseDef.SecT, string, string, MELSALIN.Model.BaseDef.ExchangeCode, string> tupledArg)
 			{
 				SymbolSearchThemeResultVM resultVM = tupledArg.Item1;
 				MELSALIN.Model.BaseDef.SecT secType = tupledArg.Item2;
 				string item3 = tupledArg.Item3;
 				string item4 = tupledArg.Item4;
-				MELSALIN.Model.BaseDef.Exchange exchange = tupledArg.Item5;
+				MELSALIN.Model.BaseDef.ExchangeCode exchange = tupledArg.Item5;
 				string item6 = tupledArg.Item6;
 				// The six tuple items are passed through in order. The three strings have no names
 				// here and must keep their positions to match the callee's parameters.

@@ -443,29 +443,29 @@ namespace App.OrderFlow {
     internal sealed class SubscribeChangedHandler : FSharpFunc<global::
         Microsoft.FSharp.Control.FSharpHandler<global::
         System.Tuple<string, global::
-        MELSALIN.Model.BaseDef.Exchange>>, Unit> {
+        MELSALIN.Model.BaseDef.ExchangeCode>>, Unit> {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public global::
           MELSALIN.Common.CommonUtil.Subject<global::
           System.Tuple<string, global::
-          MELSALIN.Model.BaseDef.Exchange>> eventTarget;
+          MELSALIN.Model.BaseDef.ExchangeCode>> eventTarget;
 
       [DebuggerNonUserCode]
       internal SubscribeChangedHandler(global::
           MELSALIN.Common.CommonUtil.Subject<global::
           System.Tuple<string, global::
-          MELSALIN.Model.BaseDef.Exchange>> eventTarget) {
+          MELSALIN.Model.BaseDef.ExchangeCode>> eventTarget) {
         this.eventTarget = eventTarget;
       }
 
       public override Unit Invoke(global::
           Microsoft.FSharp.Control.FSharpHandler<global::
           System.Tuple<string, global::
-          MELSALIN.Model.BaseDef.Exchange>> eventDelegate) {
+          MELSALIN.Model.BaseDef.ExchangeCode>> eventDelegate) {
         global::
         MELSALIN.Common.CommonUtil.Subject<global::
         System.Tuple<string, global::
-        MELSALIN.Model.BaseDef.Exchange>> eventTarget = this.eventTarget;
+        MELSALIN.Model.BaseDef.ExchangeCode>> eventTarget = this.eventTarget;
         // Adds the given handler to Changed on the captured subject. Pairing it with
         // UnsubscribeChangedHandler on the same subject and handler removes it again.
         eventTarget.Changed += eventDelegate;
@@ -478,29 +478,29 @@ namespace App.OrderFlow {
     internal sealed class UnsubscribeChangedHandler : FSharpFunc<global::
         Microsoft.FSharp.Control.FSharpHandler<global::
         System.Tuple<string, global::
-        MELSALIN.Model.BaseDef.Exchange>>, Unit> {
+        MELSALIN.Model.BaseDef.ExchangeCode>>, Unit> {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public global::
           MELSALIN.Common.CommonUtil.Subject<global::
           System.Tuple<string, global::
-          MELSALIN.Model.BaseDef.Exchange>> eventTarget;
+          MELSALIN.Model.BaseDef.ExchangeCode>> eventTarget;
 
       [DebuggerNonUserCode]
       internal UnsubscribeChangedHandler(global::
           MELSALIN.Common.CommonUtil.Subject<global::
           System.Tuple<string, global::
-          MELSALIN.Model.BaseDef.Exchange>> eventTarget) {
+          MELSALIN.Model.BaseDef.ExchangeCode>> eventTarget) {
         this.eventTarget = eventTarget;
       }
 
       public override Unit Invoke(global::
           Microsoft.FSharp.Control.FSharpHandler<global::
           System.Tuple<string, global::
-          MELSALIN.Model.BaseDef.Exchange>> eventDelegate) {
+          MELSALIN.Model.BaseDef.ExchangeCode>> eventDelegate) {
         global::
         MELSALIN.Common.CommonUtil.Subject<global::
         System.Tuple<string, global::
-        MELSALIN.Model.BaseDef.Exchange>> eventTarget = this.eventTarget;
+        MELSALIN.Model.BaseDef.ExchangeCode>> eventTarget = this.eventTarget;
         // Removal only matches the same delegate instance that was added.
         eventTarget.Changed -= eventDelegate;
         return null;
@@ -513,11 +513,11 @@ namespace App.OrderFlow {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public FSharpFunc<object, FSharpFunc<global::
           System.Tuple<string, global::
-          MELSALIN.Model.BaseDef.Exchange>, Unit>> callback;
+          MELSALIN.Model.BaseDef.ExchangeCode>, Unit>> callback;
 
       public CallbackDelegateInvoker(FSharpFunc<object, FSharpFunc<global::
           System.Tuple<string, global::
-          MELSALIN.Model.BaseDef.Exchange>, Unit>> callback) {
+          MELSALIN.Model.BaseDef.ExchangeCode>, Unit>> callback) {
         this.callback = callback;
       }
 
@@ -526,22 +526,22 @@ namespace App.OrderFlow {
       /// </summary>
       internal void Invoke(object delegateArg0, global::
           System.Tuple<string, global::
-          MELSALIN.Model.BaseDef.Exchange> delegateArg1) {
+          MELSALIN.Model.BaseDef.ExchangeCode> delegateArg1) {
         // InvokeFast applies both arguments in one call, avoiding an intermediate function for the
         // partial application.
         FSharpFunc<object, global::
         System.Tuple<string, global::
-        MELSALIN.Model.BaseDef.Exchange>>.InvokeFast(this.callback, delegateArg0, delegateArg1);
+        MELSALIN.Model.BaseDef.ExchangeCode>>.InvokeFast(this.callback, delegateArg0, delegateArg1);
       }
     }
 
     [Serializable]
     internal sealed class HandlerFactory : FSharpFunc<FSharpFunc<object, FSharpFunc<global::
         System.Tuple<string, global::
-        MELSALIN.Model.BaseDef.Exchange>, Unit>>, global::
+        MELSALIN.Model.BaseDef.ExchangeCode>, Unit>>, global::
         Microsoft.FSharp.Control.FSharpHandler<global::
         System.Tuple<string, global::
-        MELSALIN.Model.BaseDef.Exchange>>> {
+        MELSALIN.Model.BaseDef.ExchangeCode>>> {
       [DebuggerNonUserCode]
       internal HandlerFactory() {
       }
@@ -549,16 +549,16 @@ namespace App.OrderFlow {
       public override global::
           Microsoft.FSharp.Control.FSharpHandler<global::
           System.Tuple<string, global::
-          MELSALIN.Model.BaseDef.Exchange>> Invoke(FSharpFunc<object, FSharpFunc<global::
+          MELSALIN.Model.BaseDef.ExchangeCode>> Invoke(FSharpFunc<object, FSharpFunc<global::
           System.Tuple<string, global::
-          MELSALIN.Model.BaseDef.Exchange>, Unit>> callback) {
+          MELSALIN.Model.BaseDef.ExchangeCode>, Unit>> callback) {
         // A new invoker is made per callback. Unsubscribing needs the returned handler instance,
         // not a fresh one built from the same callback.
         var del = new CallbackDelegateInvoker(callback);
         return new global::
             Microsoft.FSharp.Control.FSharpHandler<global::
             System.Tuple<string, global::
-            MELSALIN.Model.BaseDef.Exchange>>(del.Invoke);
+            MELSALIN.Model.BaseDef.ExchangeCode>>(del.Invoke);
       }
     }
 

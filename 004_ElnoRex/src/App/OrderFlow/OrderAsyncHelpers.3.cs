@@ -8,7 +8,7 @@ using Microsoft.FSharp.Collections;
 using MELSALIN.Model;
 using MELSALIN.Model.BaseDef;
 using MELSALIN.Model.CommonType;
-using MELSALIN.Model.Setting;
+using static MELSALIN.Model.Setting;
 using static MELSALIN.Model.OrderUtil;
 using static MELSALIN.Common.CommonUtil;
 
@@ -23,22 +23,22 @@ namespace App.OrderFlow
             public ElnoRex.FS.SimpleOrderVM @this;
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpChoice<Unit, Unit, Tuple<string, Exchange>> _arg4;
+            public FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>> _arg4;
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
-                FSharpChoice<Unit, Unit, Tuple<string, Exchange>> arg4 = this._arg4;
-                FSharpChoice<Unit, Unit, Tuple<string, Exchange>> choice = arg4;
-                FSharpChoice<Unit, Unit, Tuple<string, Exchange>> choice2 = arg4;
+                FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>> arg4 = this._arg4;
+                FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>> choice = arg4;
+                FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>> choice2 = arg4;
                 // Choice2Of3 is the close event, and it ends the flow without waiting again.
-                if (choice is FSharpChoice<Unit, Unit, Tuple<string, Exchange>>.Choice2Of3)
+                if (choice is FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>>.Choice2Of3)
                 {
                     this.@this.close();
                     return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
                 }
                 // Choice3Of3 is an exchange pick; the whole flow restarts so the screen reflects
                 // the new exchange.
-                if (choice2 is FSharpChoice<Unit, Unit, Tuple<string, Exchange>>.Choice3Of3)
+                if (choice2 is FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>>.Choice3Of3)
                 {
                     return this.@this.start();
                 }
@@ -86,12 +86,12 @@ namespace App.OrderFlow
         }
 
         [Serializable]
-        internal sealed partial class ResultBinder : FSharpFunc<FSharpChoice<Unit, Unit, Tuple<string, Exchange>>, FSharpAsync<Unit>>
+        internal sealed partial class ResultBinder : FSharpFunc<FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>>, FSharpAsync<Unit>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ElnoRex.FS.SimpleOrderVM @this;
 
-            public override FSharpAsync<Unit> Invoke(FSharpChoice<Unit, Unit, Tuple<string, Exchange>> choice)
+            public override FSharpAsync<Unit> Invoke(FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>> choice)
             {
                 // The step is delayed, so it is built when the flow runs rather than when the
                 // choice is bound, and the try-with below can catch its exceptions.
@@ -104,13 +104,13 @@ namespace App.OrderFlow
         internal sealed class BindActivation : FSharpFunc<AsyncActivation<Unit>, AsyncReturn>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpAsync<FSharpChoice<Unit, Unit, Tuple<string, Exchange>>> computation;
+            public FSharpAsync<FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>>> computation;
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<FSharpChoice<Unit, Unit, Tuple<string, Exchange>>, FSharpAsync<Unit>> binder;
+            public FSharpFunc<FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>>, FSharpAsync<Unit>> binder;
 
             [DebuggerNonUserCode]
-            internal BindActivation(FSharpAsync<FSharpChoice<Unit, Unit, Tuple<string, Exchange>>> computation, FSharpFunc<FSharpChoice<Unit, Unit, Tuple<string, Exchange>>, FSharpAsync<Unit>> binder)
+            internal BindActivation(FSharpAsync<FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>>> computation, FSharpFunc<FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>>, FSharpAsync<Unit>> binder)
             {
                 this.computation = computation;
                 this.binder = binder;
@@ -118,7 +118,7 @@ namespace App.OrderFlow
 
             public override AsyncReturn Invoke(AsyncActivation<Unit> ctxt)
             {
-                return AsyncPrimitives.Bind<Unit, FSharpChoice<Unit, Unit, Tuple<string, Exchange>>>(ctxt, this.computation, this.binder);
+                return AsyncPrimitives.Bind<Unit, FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>>>(ctxt, this.computation, this.binder);
             }
         }
 
@@ -136,18 +136,18 @@ namespace App.OrderFlow
 
                 IEvent<FSharpHandler<Unit>, Unit> orderEvent = this.@this._orderEvt.Publish;
                 IEvent<FSharpHandler<Unit>, Unit> publish = this.@this._closeEvt.Publish;
-                Subject<Tuple<string, Exchange>> _exPickSub = this.@this._exPickSub;
+                Subject<Tuple<string, ExchangeCode>> _exPickSub = this.@this._exPickSub;
                 // The pick subject is wrapped as an event, so it can be awaited in the same way as
                 // the other two events.
-                IEvent<FSharpHandler<Tuple<string, Exchange>>, Tuple<string, Exchange>> pick =
-                    RuntimeHelpers.CreateEvent<FSharpHandler<Tuple<string, Exchange>>, Tuple<string, Exchange>>(
+                IEvent<FSharpHandler<Tuple<string, ExchangeCode>>, Tuple<string, ExchangeCode>> pick =
+                    RuntimeHelpers.CreateEvent<FSharpHandler<Tuple<string, ExchangeCode>>, Tuple<string, ExchangeCode>>(
                         new SubscribeChangedHandler(_exPickSub),
                         new UnsubscribeChangedHandler(_exPickSub),
                         new HandlerFactory());
-                FSharpAsync<FSharpChoice<Unit, Unit, Tuple<string, Exchange>>> computation;
+                FSharpAsync<FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>>> computation;
                 // Waits for the first of three sources: order, close or exchange pick. The choice
                 // order (1 order, 2 close, 3 pick) must match the matching in SubmitOrderStep.
-                computation = FSharp.Control.ObservableExtensions.__n69f177fa51220e9d0228e862<Unit, Unit, Tuple<string, Exchange>>(orderEvent, publish, pick);
+                computation = FSharp.Control.ObservableExtensions.__n69f177fa51220e9d0228e862<Unit, Unit, Tuple<string, ExchangeCode>>(orderEvent, publish, pick);
 
                 BindActivation bindActivation;
                 bindActivation = new BindActivation(computation, new ResultBinder(this.@this));

@@ -12,7 +12,7 @@ using static Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions;
 using static ElnoRex.FS.SimpleOrderUtil;
 using static MELSALIN.Common.CommonUtil;
 using static MELSALIN.Common.Log;
-using static MELSALIN.Model.BaseDef;
+using MELSALIN.Model.BaseDef;
 using static MELSALIN.Model.Core.VmUtil;
 using static MELSALIN.Model.JsonParseUtil;
 using static MELSALIN.Model.ModelCommonUtil;
@@ -254,7 +254,7 @@ namespace App.OrderFlow
         FSharpAsync<Unit> step;
         switch (obj)
         {
-          case ReqParseRes<Tuple<Tuple<OrderSymbolInfo2, Tuple<string, Exchange>[], decimal>, Tuple<string, int, bool>[]>>.RPRSuccess success:
+          case ReqParseRes<Tuple<Tuple<OrderSymbolInfo2, Tuple<string, ExchangeCode>[], decimal>, Tuple<string, int, bool>[]>>.RPRSuccess success:
             decimal stdP = success.Item.Item1.Item3;
             OrderSymbolInfo2 Orderinfo = success.Item.Item1.Item1;
             var tplx = success.Item.Item2;
@@ -279,7 +279,7 @@ namespace App.OrderFlow
             @this._isOneExSub.Value = @this._exList.Length == 1;
             // The initial pick is the symbol's own exchange, not the first item of the exchange
             // list.
-            @this._exPickSub.Value = new Tuple<string, Exchange>(Orderinfo.SymbolInfo.ExchangeName, Orderinfo.SymbolInfo.Exchange);
+            @this._exPickSub.Value = new Tuple<string, ExchangeCode>(Orderinfo.SymbolInfo.ExchangeName, Orderinfo.SymbolInfo.Exchange);
             @this._nameSub.Value = Orderinfo.SymbolInfo.Name;
             @this._tickSizeGrp = Orderinfo.TickSizeGroup;
             @this._tradingUnitSub.Value = Orderinfo.TradingUnit;
@@ -289,7 +289,7 @@ namespace App.OrderFlow
             @this._decsNum = Orderinfo.SymbolInfo.DecsNum;
             // The price request asks only for the symbol, exchange, security type and calculated
             // price of this one ticket.
-            var restReqAllParamStr = "Symbols=" + new Ticket(@this.secT, @this.symbol, @this.ex) + "&_select=Symbol,Exchange,SecurityType,CalculatedPrice";
+            var restReqAllParamStr = "Symbols=" + new Ticket(@this.secT, @this.symbol, @this.ex) + "&_select=Symbol,ExchangeCode,SecurityType,CalculatedPrice";
             var restReqAllOpCodeStr = modReqBySecT.Invoke(@this.secT, "SymbolDetailListAll");
             // The requester is resolved from the service locator on every call rather than held by
             // the view-model.

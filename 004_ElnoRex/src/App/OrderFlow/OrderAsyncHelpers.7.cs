@@ -6,7 +6,7 @@ using System;
 using System.Diagnostics;
 using System.Net.Http;
 using MELSALIN.Model;
-using MELSALIN.Model.Services;
+using static MELSALIN.Model.Services;
 
 namespace App.OrderFlow
 {

@@ -3,7 +3,7 @@ using ElnoRex.FS;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using MELSALIN.Common;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model;
 using OrderResult = MELSALIN.Common.CommonUtil.ResultCommon<Microsoft.FSharp.Core.Unit, string>;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
-using MELSALIN.Common.CommonUtil;
-using MELSALIN.Model.Setting;
+using static MELSALIN.Common.CommonUtil;
+using static MELSALIN.Model.Setting;
 
 namespace App.OrderFlow {
 /// <summary>

@@ -4,7 +4,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using MELSALIN.Model;
 using MELSALIN.Model.BaseDef;
-using MELSALIN.Model.Setting;
+using static MELSALIN.Model.Setting;
 using ElnoRex.FS;
 namespace App.OrderFlow{
 /// <summary>
@@ -26,7 +26,7 @@ internal static class SymbolListFunctions{
   /// Converts a list row and its key-value owner into the six arguments navToDetail takes, in the
   /// order it takes them.
   /// </summary>
-  internal static Tuple<GeneralSymbolListVMBase,SecT,string,string,Exchange,string> ToDetailParams(GeneralSymbolListVMBase tupledArg0,KVOwner tupledArg1)=>ModelCommonUtil.kvToPrms<GeneralSymbolListVMBase>(tupledArg0,tupledArg1);
+  internal static Tuple<GeneralSymbolListVMBase,SecT,string,string,ExchangeCode,string> ToDetailParams(GeneralSymbolListVMBase tupledArg0,KVOwner tupledArg1)=>ModelCommonUtil.kvToPrms<GeneralSymbolListVMBase>(tupledArg0,tupledArg1);
  [global::System.Serializable] internal sealed class JTokenToInt : FSharpFunc<Newtonsoft.Json.Linq.JToken,int>{
   [global::System.Diagnostics.DebuggerNonUserCode] internal JTokenToInt(){}
   /// <summary>
@@ -73,8 +73,8 @@ internal static class SymbolListFunctions{
 namespace App.OrderFlow{
 internal static class SettingMenuData{
  [global::System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)] internal static readonly FSharpOption<FSharpFunc<UserSetting,FSharpFunc<AccAttr,UserSetting>>> UserSettingTransform;
- [global::System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)] internal static readonly FSharpList<MarginTradeType> MarginTooltips;
- [global::System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)] internal static readonly Func<SettingUtil.SettingMenuPrm,SettingUtil.SectionVM[]> SectionBuilder;
+ [global::System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)] internal static readonly FSharpList<MarginTerm> MarginTooltips;
+ [global::System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)] internal static readonly Func<MELSALIN.Model.SettingUtil.SettingMenuPrm,MELSALIN.Model.SettingUtil.SectionVM[]> SectionBuilder;
  /// <summary>
  /// Static state shared across the app, set up once during initialization.
  /// </summary>

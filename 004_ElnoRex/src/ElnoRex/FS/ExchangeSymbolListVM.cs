@@ -10,8 +10,8 @@ using Newtonsoft.Json.Linq;
 using MELSALIN.Common;
 using MELSALIN.Model;
 using MELSALIN.Model.Core;
-using MELSALIN.Common.CommonUtil;
-using MELSALIN.Model.RestUtil;
+using static MELSALIN.Common.CommonUtil;
+using static MELSALIN.Model.RestUtil;
 using static MELSALIN.Model.JsonParseUtil;
 
 

@@ -5,14 +5,13 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using MELSALIN.Common;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using static MELSALIN.Common.Log;
 using MELSALIN.Model;
 using MELSALIN.Model.Core;
-using MELSALIN.Model.RestUtil;
+using static MELSALIN.Model.RestUtil;
 
-using MELSALIN.Model.ModelCommonUtil;
-using MELSALIN.Model.ModelConfigure;
+using static MELSALIN.Model.ModelCommonUtil;
 
 namespace ElnoRex.FS {
     [Serializable]

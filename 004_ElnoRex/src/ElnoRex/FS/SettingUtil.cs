@@ -5,6 +5,7 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Collections;
 using MELSALIN.Common;
 using MELSALIN.Model;
+using BaseDef = MELSALIN.Model.BaseDef;
 using static MELSALIN.Model.SettingUtil;
 using static MELSALIN.Model.Setting;
 using App.OrderFlow;
@@ -45,7 +46,7 @@ namespace ElnoRex.FS
             return new MenuItem("メール通知", MenuItemType.NewSMView(action));
         }
 
-        public static FSharpList<BaseDef.MarginTradeType> defMarginTTs {
+        public static FSharpList<BaseDef.MarginTerm> defMarginTTs {
             get {
                 return SettingMenuData.MarginTooltips;
             }

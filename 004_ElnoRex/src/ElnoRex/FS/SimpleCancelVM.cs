@@ -11,9 +11,10 @@ using Newtonsoft.Json.Linq;
 
 using MELSALIN.Common;
 using MELSALIN.Model;
+using BaseDef = MELSALIN.Model.BaseDef;
 using MELSALIN.Model.Core;
-using MELSALIN.Common.CommonUtil;
-using MELSALIN.Model.RestUtil;
+using static MELSALIN.Common.CommonUtil;
+using static MELSALIN.Model.RestUtil;
 
 
 namespace ElnoRex.FS {

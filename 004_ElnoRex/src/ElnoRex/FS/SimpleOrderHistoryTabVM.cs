@@ -3,11 +3,11 @@ using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using MELSALIN.Model;
 using MELSALIN.Model.Core;
-using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.CommonServices;
 using static MELSALIN.Model.ModelCommonUtil;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using App.OrderFlow;
 
 namespace ElnoRex.FS

@@ -11,8 +11,8 @@ using Newtonsoft.Json.Linq;
 using MELSALIN.Common;
 using MELSALIN.Model;
 using MELSALIN.Model.Core;
-using MELSALIN.Common.CommonUtil;
-using MELSALIN.Model.RestUtil;
+using static MELSALIN.Common.CommonUtil;
+using static MELSALIN.Model.RestUtil;
 
 using Microsoft.FSharp.Control;
 using System.Runtime.CompilerServices;

@@ -11,11 +11,11 @@ using Newtonsoft.Json.Linq;
 using MELSALIN.Common;
 using MELSALIN.Model;
 using MELSALIN.Model.Core;
-using MELSALIN.Common.CommonUtil;
-using MELSALIN.Model.RestUtil;
+using static MELSALIN.Common.CommonUtil;
+using static MELSALIN.Model.RestUtil;
 
 using System.Collections.ObjectModel;
-using MELSALIN.Model.ModelCommonUtil;
+using static MELSALIN.Model.ModelCommonUtil;
 
 namespace ElnoRex.FS {
     [Serializable]

@@ -21,7 +21,7 @@ namespace ElnoRex.FS
         internal string symbol;
         internal MELSALIN.Model.BaseDef.SecT secT;
         internal SimpleOrdMode mode;
-        internal MELSALIN.Model.BaseDef.Exchange ex;
+        internal MELSALIN.Model.BaseDef.ExchangeCode ex;
         internal FSharpFunc<MELSALIN.Model.ViewMessage, Unit> postVMsg;
         internal MELSALIN.Common.CommonUtil.Subject<string> _nameSub;
         internal string _tickSizeGrp;
@@ -59,9 +59,9 @@ namespace ElnoRex.FS
         internal MELSALIN.Common.CommonUtil.Subject<string> _complProfitSSub;
         internal MELSALIN.Common.CommonUtil.Subject<string> _complOrSSub;
         internal MELSALIN.Common.CommonUtil.Subject<string> _complLossSSub;
-        internal FSharpList<Tuple<string, MELSALIN.Model.BaseDef.Exchange>> _exList;
+        internal FSharpList<Tuple<string, MELSALIN.Model.BaseDef.ExchangeCode>> _exList;
         internal MELSALIN.Common.CommonUtil.Subject<bool> _isOneExSub;
-        internal MELSALIN.Common.CommonUtil.Subject<Tuple<string, MELSALIN.Model.BaseDef.Exchange>> _exPickSub;
+        internal MELSALIN.Common.CommonUtil.Subject<Tuple<string, MELSALIN.Model.BaseDef.ExchangeCode>> _exPickSub;
         internal MELSALIN.Model.ModelCommonUtil.OPTBtnVM _exPickBtn;
         internal MELSALIN.Model.ModelCommonUtil.NumBoxVM _numNBox;
         internal FSharpFunc<Unit, Unit> updPassSaveSetting;

@@ -21,7 +21,7 @@ namespace ElnoRex.FS
     internal FSharpRef<SimpleSpecialBenefitDetailVM> @this;
     internal FSharpFunc<bool, Unit> setNothingVisible;
     internal FSharpRef<bool> _nothingVisible;
-    internal MELSALIN.Model.Items.Items<KVOwner> _items;
+    internal MELSALIN.Model.Items.ObservableItems<KVOwner> _items;
     internal int initLevel;
 
     public void Request(string symbol)
@@ -31,7 +31,7 @@ namespace ElnoRex.FS
       this.RequestBenefit(symbol);
     }
 
-    public MELSALIN.Model.Items.Items<KVOwner> Items
+    public MELSALIN.Model.Items.ObservableItems<KVOwner> Items
     {
       get
       {
@@ -65,7 +65,7 @@ namespace ElnoRex.FS
         JArray jarray = (JArray) jt["ResultList"];
         // An empty ResultList turns NothingVisible on.
         setNothingVisible.Invoke(CheckThis<SimpleSpecialBenefitDetailVM>(this.@this.contents).ResultList.Count == 0);
-        MELSALIN.Model.Items.Items<KVOwner> items = this._items;
+        MELSALIN.Model.Items.ObservableItems<KVOwner> items = this._items;
         ObservableCollection<KVOwner> resultList = CheckThis<SimpleSpecialBenefitDetailVM>(this.@this.contents).ResultList;
         // Items gets a copy of ResultList as an array, so later changes to ResultList are not seen
         // until the next conversion.

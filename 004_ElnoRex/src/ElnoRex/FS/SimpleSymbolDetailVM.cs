@@ -21,7 +21,7 @@ namespace ElnoRex.FS
     internal string symbolCode;
     internal string symbol;
     internal MELSALIN.Model.BaseDef.SecT secT;
-    internal MELSALIN.Model.BaseDef.Exchange ex;
+    internal MELSALIN.Model.BaseDef.ExchangeCode ex;
     internal FSharpFunc<ViewMessage, Unit> postVMsg;
     internal ModelCommonUtil.NeedLoginDelay _needLoginDelay;
     internal ISettingMgr _settingMgr;
@@ -146,7 +146,7 @@ namespace ElnoRex.FS
       }
     }
 
-    public MELSALIN.Model.Items.Items<KVOwner> SpBenefitItems
+    public MELSALIN.Model.Items.ObservableItems<KVOwner> SpBenefitItems
     {
       get
       {

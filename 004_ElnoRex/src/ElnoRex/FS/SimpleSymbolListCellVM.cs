@@ -9,9 +9,9 @@ using System.Windows.Input;
 using MELSALIN.Model.Core;
 using MELSALIN.Common;
 using MELSALIN.Model;
-using MELSALIN.Common.CommonUtil;
+using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model.BaseDef;
-using MELSALIN.Model.SymbolList;
+using static MELSALIN.Model.SymbolList;
 using App.OrderFlow;
 
 namespace ElnoRex.FS

@@ -7,7 +7,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using MELSALIN.Model;
 using MELSALIN.Model.Core;
-using MELSALIN.Model.SymbolList;
+using static MELSALIN.Model.SymbolList;
 using Newtonsoft.Json.Linq;
 using static Microsoft.FSharp.Core.LanguagePrimitives;
 using static MELSALIN.Model.JsonParseUtil;
@@ -189,7 +189,7 @@ namespace ElnoRex.FS
       FSharpList<Ticket> tickets1 = this._slMgr.GetSymbolListSheet(0).Tickets;
       // Symbols are de-duplicated before joining, so a ticket listed twice in the sheet is
       // requested only once; the selected fields are the ones the search-result parser reads back.
-      string pars = string.Concat("Symbols=", string.Join<Ticket>(",", Microsoft.FSharp.Collections.SeqModule.Distinct<Ticket>((IEnumerable<Ticket>)tickets1)), "&_select=Symbol,Exchange,SecurityType,EzTradableValue,HaitouRimawari");
+      string pars = string.Concat("Symbols=", string.Join<Ticket>(",", Microsoft.FSharp.Collections.SeqModule.Distinct<Ticket>((IEnumerable<Ticket>)tickets1)), "&_select=Symbol,ExchangeCode,SecurityType,EzTradableValue,HaitouRimawari");
       RestUtil.reqSA(text, pars, (FSharpFunc<JToken, Unit>)new SymbolListHelpers.SheetAsyncConverter(this, sheet), (FSharpFunc<Unit, Unit>)new SymbolListHelpers.NoOpUnitHandler());
     }
 

@@ -6,9 +6,9 @@ using System.Windows.Input;
 using System.Linq;
 using MELSALIN.Model;
 using MELSALIN.Model.BaseDef;
-using MELSALIN.Model.Items;
+using static MELSALIN.Model.Items;
 using MELSALIN.Model.Core;
-using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.CommonServices;
 using App.OrderFlow;
 using static MELSALIN.Model.ForeignSetting;
 
@@ -156,7 +156,7 @@ namespace ElnoRex.FS.Model
             }
         }
 
-        public Items<HomeRankingContainerVM> RankingVmContainers
+        public ObservableItems<HomeRankingContainerVM> RankingVmContainers
         {
             get
             {
@@ -217,7 +217,7 @@ namespace ElnoRex.FS.Model
         internal FSharpRef<bool> _rankingVisible;
         internal FSharpFunc<bool, Unit> setPosCellListVisible;
         internal FSharpRef<bool> _posCellListVisible;
-        internal Items<HomeRankingContainerVM> _rankingVmCons;
+        internal ObservableItems<HomeRankingContainerVM> _rankingVmCons;
         internal HomeKantanThemeSearchVM _allThemeVm;
         internal HomeKantanThemeSearchVM _popThemeVm;
         /// <summary>

@@ -10,9 +10,9 @@ using System.Linq;
 using MELSALIN;
 using MELSALIN.Model;
 using MELSALIN.Model.BaseDef;
-using MELSALIN.Model.Items;
+using static MELSALIN.Model.Items;
 using MELSALIN.Model.Core;
-using MELSALIN.Model.CommonServices;
+using static MELSALIN.Model.CommonServices;
 using App.OrderFlow;
 using static MELSALIN.Model.ModelCommonUtil;
 
@@ -55,7 +55,7 @@ namespace ElnoRex.FS.Model
         internal FSharpRef<HomeRankingKantanVM> @this;
         internal FSharpFunc<bool, Unit> setNothingVisible;
         internal FSharpRef<bool> _nothingVisible;
-        internal Items<KVOwner> _items;
+        internal ObservableItems<KVOwner> _items;
         public int SecurityType
         {
             get
@@ -70,7 +70,7 @@ namespace ElnoRex.FS.Model
                 return secTName;
             }
         }
-        public Items<KVOwner> Items
+        public ObservableItems<KVOwner> Items
         {
             get
             {
