@@ -126,6 +126,8 @@ public static partial class ChartUtil3
 	internal sealed partial class IdentityArrayMapper<T> : FSharpFunc<T[], T[]> {
 		internal IdentityArrayMapper() {
 		}
+
+		public override T[] Invoke(T[] arr) => arr;
 	}
 }
 }

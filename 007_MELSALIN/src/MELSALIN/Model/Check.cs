@@ -298,6 +298,8 @@ namespace MELSALIN.Model
             {
                 this.Value = x;
             }
+
+            public override CheckResult<c> Invoke(Unit unitVar) => CheckResult<c>.NewChkSuc(this.Value);
         }
 
         [Serializable]

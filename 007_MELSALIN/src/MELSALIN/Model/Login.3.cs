@@ -21,6 +21,8 @@ namespace MELSALIN.Model
                 this.computation = computation;
                 this.binder = binder;
             }
+
+            public override AsyncReturn Invoke(AsyncActivation<bool> ctxt) => AsyncPrimitives.Bind(ctxt, this.computation, this.binder);
         }
 
         internal sealed class IgnoreIntAsync : FSharpFunc<int, FSharpAsync<Unit>>

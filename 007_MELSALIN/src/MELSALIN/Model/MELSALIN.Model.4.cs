@@ -302,6 +302,9 @@ namespace MELSALIN.Model
             {
                 this.vInfo = vInfo;
             }
+
+            // Same flow as DelayedRetryAsync.
+            public override FSharpAsync<bool> Invoke(Unit unitVar) => new DelayedRetryAsync<TInfo>(this.vInfo).Invoke(unitVar);
         }
 
         [Serializable]
@@ -315,6 +318,8 @@ namespace MELSALIN.Model
                 this.computation = computation;
                 this.binder = binder;
             }
+
+            public override AsyncReturn Invoke(AsyncActivation<bool> ctxt) => AsyncPrimitives.Bind(ctxt, this.computation, this.binder);
         }
 
         [Serializable]
@@ -544,6 +549,9 @@ namespace MELSALIN.Model
             {
                 this.req = req;
             }
+
+            // Same flow as PqInfoSetFlow.
+            public override FSharpAsync<bool> Invoke(Unit unitVar) => new PqInfoSetFlow(this.req).Invoke(unitVar);
         }
     }
 }

@@ -321,6 +321,8 @@ namespace MELSALIN.Model
             internal ItemToTicket()
             {
             }
+
+            public override MELSALIN.Model.BaseDef.Ticket Invoke(SymbolList.SymbolListItem item) => item.Ticket;
         }
         #endregion
         #region 項目のパーサ
