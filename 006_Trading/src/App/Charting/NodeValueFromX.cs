@@ -28,7 +28,7 @@ namespace App.Charting
                 ViewCore<ChDatum> core = this.@this.core;
                 // Converts the cursor x from UI to inter coordinates through the current main area
                 // transform.
-                double num = core._mATransSetF.Invoke(core._mAInfo).cve.Invoke((Unit) null).xUIToInterFunc.Invoke(this.x);
+                double num = core._mATransSetF.Invoke(core._mAInfo).xyRevTransformFactory.Invoke((Unit) null).xUIToInterFunc.Invoke(this.x);
                 SymbolDataNode node = d;
                 ValueTupleMapper mappingArg = new ValueTupleMapper(this.@this, d);
                 // A window of width 1 centred on the cursor, e.g. x inter 7.3 matches position

@@ -18,7 +18,7 @@ namespace App.Charting
             public override XYRevTransform Invoke(Unit unitVar0)
             {
                 ViewCore<ChDatum> core = this.@this.core;
-                return core._mATransSetF.Invoke(core._mAInfo).cve.Invoke(null);
+                return core._mATransSetF.Invoke(core._mAInfo).xyRevTransformFactory.Invoke(null);
             }
         }
     }

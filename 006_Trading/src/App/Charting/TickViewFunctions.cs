@@ -104,7 +104,7 @@ namespace App.Charting {
                 ViewCore<TickDatum> self = this.@this.core;
                 // The transform is rebuilt from the current main area info on every call instead
                 // of being cached.
-                return self._mATransSetF.Invoke(self._mAInfo).cve.Invoke(null);
+                return self._mATransSetF.Invoke(self._mAInfo).xyRevTransformFactory.Invoke(null);
             }
         }
 

@@ -27,7 +27,7 @@ namespace App.Charting
             {
                 // Drawing happens only when the cvl setting is on; otherwise nothing is drawn and
                 // Unit is returned.
-                if (this.@this._setting.cvl)
+                if (this.@this._setting.enableScrollBar)
                 {
                     return this.@this.chartScroll.Renderer(this.ColorLookup).Invoke(g);
                 }

@@ -17,7 +17,7 @@ namespace Trading.Chart
 		internal IMouseHandler handler;
 		MouseHandleResult IMouseHandlerSource.Match(MouseEvent me2, MouseHandleContext ctx2)
 		{
-			if(me2.EventType == MouseEventType.ScrollWheel && !isShowAll.Invoke(null))
+			if(me2.EventType == MouseEventType.Wheel && !isShowAll.Invoke(null))
 			{
 				return MouseHandleResult.NewMHRHandled(Cursor.CurDefault);
 			}

@@ -23,7 +23,7 @@ namespace Trading.Chart
 		{
 			switch (me2.EventType)
 			{
-				case MouseEventType.ScrollWheel:
+				case MouseEventType.Wheel:
 					var vp2 = getVPort.Invoke(null);
 					var rectA = ListModule.Head(getMainSubAInfoList.Invoke(null)).Bounds;
 					// The x position is clamped to the area's right edge so the pivot stays inside

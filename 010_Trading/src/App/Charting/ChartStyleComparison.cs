@@ -413,7 +413,7 @@ namespace App.Charting
         /// </summary>
         static ChartStyleComparison()
         {
-            ChartStyleComparison.DefaultDashStyle = global::MisaNo.UI.DashStyle.DASHSTYLE_SOLID;
+            ChartStyleComparison.DefaultDashStyle = global::MisaNo.UI.DashStyle.Solid;
             ChartStyleComparison.DefaultLineWidth = 1.0;
         }
     }

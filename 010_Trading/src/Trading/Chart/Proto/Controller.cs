@@ -524,21 +524,21 @@ namespace Trading.Chart.Proto
 					// The device type and pointer id in the tuple are ignored. Every pointer is
 					// sent as a left-button event with no modifier keys.
 					double x=arg.Item3, y=arg.Item4;
-					return ProcessMouseEvent(chartWrap, new MouseEvent(x, y, 0, MouseEventType.MouseDown, MouseButtons.Left, false, false, false));
+					return ProcessMouseEvent(chartWrap, new MouseEvent(x, y, 0, MouseEventType.Down, MouseButtons.Left, false, false, false));
 			 	}),
 
 				FuncConvert.FromFunc
 				<Tuple<Primitive.PointerDeviceType, uint, double, double>, MouseHandleResult>
 				 ((arg)=>{
 					double x=arg.Item3, y=arg.Item4;
-					return ProcessMouseEvent(chartWrap, new MouseEvent(x, y, 0, MouseEventType.MouseMove, MouseButtons.Left, false, false, false));
+					return ProcessMouseEvent(chartWrap, new MouseEvent(x, y, 0, MouseEventType.Move, MouseButtons.Left, false, false, false));
 			 	}),
 
 				FuncConvert.FromFunc
 				<Tuple<Primitive.PointerDeviceType, uint, double, double>, MouseHandleResult>
 				 ((arg)=>{
 					double x=arg.Item3, y=arg.Item4;
-					return ProcessMouseEvent(chartWrap, new MouseEvent(x, y, 0, MouseEventType.MouseUp, MouseButtons.Left, false, false, false));
+					return ProcessMouseEvent(chartWrap, new MouseEvent(x, y, 0, MouseEventType.Up, MouseButtons.Left, false, false, false));
 			 	}),
 			 	
 			 	FuncConvert.FromFunc
