@@ -27,4 +27,23 @@ namespace ElnoRex.Tests.AppCommonTests {
             Assert.Equal("N/A", view.PriceFlag.Text);
         }
     }
+
+    [Collection("Forms")]
+    public class BlinkLabelTests {
+        [Fact]
+        public void ANewValueShowsAndFlashesOnceTheFirstHasShown() {
+            FormsTestPlatform.Init();
+            var label = new BlinkLabel { BlinkColor = Color.Orange };
+            label.BlinkText = "100";
+            Assert.Equal("100", label.Text);
+            Assert.True(Brush.IsNullOrEmpty(label.Background));
+
+            label.BlinkText = "101";
+            Assert.Equal("101", label.Text);
+            Assert.Equal(Color.Orange, ((SolidColorBrush)label.Background).Color);
+
+            FormsTestPlatform.Instance.RunTimers();
+            Assert.True(Brush.IsNullOrEmpty(label.Background));
+        }
+    }
 }
