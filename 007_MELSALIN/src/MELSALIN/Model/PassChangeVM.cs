@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Torlavan;
 using Microsoft.FSharp.Core;
 using static MELSALIN.Model.JsonRenderUtil;
-using MELSALIN.Service;
-using static MessageUtil;
 using static MELSALIN.Model.ViewInteraction;
 using MELSALIN.Common;
 using MELSALIN.Model.Core;

@@ -8,7 +8,6 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Chart;
 
 namespace MELSALIN.Model {
     public static partial class QuarterlyParseUtil {
