@@ -15,12 +15,12 @@ using static MELSALIN.Model.RestUtil;
 
 namespace MELSALIN.Model
 {
-	public partial class SwapCalendarVM : Pages
+	public partial class SwapCalendarVM
 	{
 		#region Subject
 
-		internal CommonUtil.Subject<Tuple<string, string>> _symbolPickSub = new CommonUtil.Subject<Tuple<string, string>>();
-		internal CommonUtil.Subject<Tuple<string, string>> _monthPickSub = new CommonUtil.Subject<Tuple<string, string>>();
+		internal CommonUtil.Subject<Tuple<string, string>> _symbolPickSub = new CommonUtil.Subject<Tuple<string, string>>(new Tuple<string, string>("", ""));
+		internal CommonUtil.Subject<Tuple<string, string>> _monthPickSub = new CommonUtil.Subject<Tuple<string, string>>(new Tuple<string, string>("", ""));
 
 		#endregion Subject
 
@@ -28,11 +28,15 @@ namespace MELSALIN.Model
 
 		#region Constructor
 		
-		public SwapCalendarVM(ViewMessageHandler cb) : base(cb)
+		public SwapCalendarVM(BaseDef.Commodity commodity, string title)
 		{
-			this.Title.Value = "Swap Calendar";
+			this.title = title;
+			this.selectedCommodity = commodity;
+			this.@this = new FSharpRef<SwapCalendarVM>(this);
+			this._loginMgr = MELSALIN.Services.resolve<CommonServices.ILoginMgr>();
+			this._openAcVis = new CommonUtil.Subject<bool>(false);
 			this.postVMsg = (ViewMessage vMsg) => GlobalDef.postVMsg<SwapCalendarVM, ViewMessage>(this, vMsg);
-			this._symbols = MList.Empty<Tuple<string, string>>();
+			this._symbols = ListModule.Empty<Tuple<string, string>>();
 
 			#region Event prop
 
@@ -56,7 +60,7 @@ namespace MELSALIN.Model
 		#endregion PickSet
 
 		#region Symbol
-		internal Microsoft.FSharp.Collections.FSharpList<Tuple<string, string>> _symbols = MList.Empty<Tuple<string, string>>();
+		internal Microsoft.FSharp.Collections.FSharpList<Tuple<string, string>> _symbols = ListModule.Empty<Tuple<string, string>>();
 
 		public Func<FSharpList<Tuple<string, string>>> symbols()
 		{
@@ -72,7 +76,7 @@ namespace MELSALIN.Model
 
 
 		#region Month
-		internal Microsoft.FSharp.Collections.FSharpList<Tuple<string, string>> _months = MList.Empty<Tuple<string, string>>();
+		internal Microsoft.FSharp.Collections.FSharpList<Tuple<string, string>> _months = ListModule.Empty<Tuple<string, string>>();
 
 		public Func<FSharpList<Tuple<string, string>>> months()
 		{
@@ -88,21 +92,6 @@ namespace MELSALIN.Model
         {
 			return (PickSet x) => postVMsg(ViewMessage.NewVMSelect(x));
 		}
-
-		/// <summary>
-		/// Builds diff+1 consecutive month labels starting at dtMin, e.g. diff 2 from 2024-01 gives
-		/// 2024年01月, 2024年02月, 2024年03月; a negative diff gives an empty sequence.
-		/// </summary>
-		internal static IEnumerable<Tuple<string, string>> monthLabels(DateTime dtMin, int diff)
-		{
-			return Enumerable.Range(0, diff < 0 ? 0 : diff + 1).Select(i => {
-				var dt = dtMin.AddMonths(i);
-				// First item is the display label and second is the yyyyMM key; both use the
-				// current culture's calendar.
-				return new Tuple<string, string>(dt.ToString("yyyy年MM月"), dt.ToString("yyyyMM"));
-			});
-		}
-
 
 		#endregion Month
 
@@ -125,7 +114,7 @@ namespace MELSALIN.Model
 		/// </summary>
 		public JsonParser<FSharpList<Tuple<string, string>>> slParser =>
 			jparser.Bind(
-				plist(
+				arrayAs<Tuple<string, string>>(
 					jparser.Bind(atAs<string>("Symbol", parseToStringArgs()),
 						FSharpFunc<string, JsonParser<Tuple<string, string>>>.FromConverter(sym =>
 							jparser.Bind(atAs<string>("Symbol", parseToStringArgs()),
@@ -152,21 +141,5 @@ namespace MELSALIN.Model
 
 		#endregion Load
 
-		#region Req
-
-		public void RequestSwapCalendar()
-		{
-			// Value must already be set before this runs, since Item1 is read from it directly.
-			var api = "models/v1/SwapApi/" + this._symbolPickSub.Value.Item1 + "/" + "/swappoint";
-			var compF = this.slParserF();
-			var onError = FSharpFunc<Unit, Unit>.FromConverter(_ => null);
-
-			// The response goes through slParser and then slParserF, which replaces _symbols;
-			// errors are ignored.
-			var work = reqOnceBase<FSharpList<Tuple<string, string>>>(api, "", this.slParser, compF, onError, false);
-			// Starts without a cancellation token, so a request cannot be stopped once started.
-			FSharpAsync.Start(work, FSharpOption<CancellationToken>.None);
-		}
-		#endregion Req
 	}
 }

@@ -23,22 +23,17 @@ namespace MELSALIN.Model{
   /// スワップカレンダー画面用 VM
   /// </summary>
   [Serializable]
-  public class SwapCalendarVM : ListKVVM {
+  public partial class SwapCalendarVM : ListKVVM {
 
     internal string title; //タイトル
     internal Commodity selectedCommodity; //商
     internal FSharpRef<SwapCalendarVM> @this;
 
     internal ILoginMgr _loginMgr;
-    internal FSharpList<Tuple<String,String>> _symbols;
-    internal FSharpList<Tuple<String,String>> _months;
     internal OPTBtnVM _symbolPickVM;
-    internal Subject<Tuple<String,String>> _symbolPickSub;
     internal OPTBtnVM _monthPickVM;
-    internal Subject<Tuple<String,String>> _monthPickSub;
 
     internal Subject<Boolean> _openAcVis;
-    internal JsonParser<FSharpList<Tuple<String,String>>> slParser;
 
     public override void OnActivate() {
       setOpenAcVis();
@@ -182,8 +177,7 @@ namespace MELSALIN.Model{
           _monthPickVM.Init(_months.First(t => t.Item2 == DateTime.Now.ToString("yyyyMM")), _months);
           this.RequestSwapCalendar(); //リクエスト投げる
           return null; });
-      FSharpAsync<Unit> task = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(//一覧を取得
-        new SwapCalendarFunctions.ReqOnceAsync(this, symbListKey, func));
+      FSharpAsync<Unit> task = RestUtil.reqOnceBase<FSharpList<Tuple<String,String>>>(symbListKey, "", this.slParser, func, FSharpFunc<Unit, Unit>.FromConverter(_ => null), false); //一覧を取得
       FSharpAsync.StartImmediate(task, null);
     }
 
