@@ -35,7 +35,7 @@ namespace Trading.Chart
                         double t_ = matchValue.Value.Item2;
                         // The interpolated position from the mapper is passed through the view's
                         // current transform to get the value on the main axis.
-                        return _vCore._mATransSetF.Invoke(_vCore._mAInfo).cvd.Invoke(null).ctm.Invoke(t_);
+                        return _vCore._mATransSetF.Invoke(_vCore._mAInfo).xyTransformFactory.Invoke(null).ctm.Invoke(t_);
                     }
                     // Times the mapper cannot place go to 0.0 rather than failing, so they land at
                     // the start of the axis.
@@ -63,7 +63,7 @@ namespace Trading.Chart
                 // pixel width; e.g. a 120 bar span of 60 second bars on a 1200 pixel chart is 120
                 // minutes, about 60 minutes per 600 pixels.
                 int minsPer600pix = 
-                    (int)XAxisUtil.minutesOn600Pix(m.Item1, m.Item2, FSharpFunc<double, double>.FromConverter(delegate(double arg00) { return arg00 * _mapper._barSecs / 60.0; }), _vCore._mAInfo.cuf.Width);
+                    (int)XAxisUtil.minutesOn600Pix(m.Item1, m.Item2, FSharpFunc<double, double>.FromConverter(delegate(double arg00) { return arg00 * _mapper._barSecs / 60.0; }), _vCore._mAInfo.Bounds.Width);
                 // The candidate with the most detail that still suits the minutes per 600 pixels
                 // is taken; the other candidates are never built.
                 Tuple<int, FSharpFunc<Unit, FSharpFunc<Unit, Tuple<FSharpList<Tuple<DateTime, bool>>, FSharpList<DateTime>, FSharpFunc<DateTime, string>, FSharpFunc<DateTime, string>, FSharpFunc<DateTime, string>>>>>

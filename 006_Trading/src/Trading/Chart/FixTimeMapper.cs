@@ -180,13 +180,13 @@ namespace Trading.Chart
             this._rDaySRangesList = FSharpList<Tuple<int, FSharpList<SessionRange>>>.Empty;
             this._dtToSessions =
                         MisaNo.Util.Util.memoize<DateTime, BaseTypes.Session[]>(
-                        FSharpFunc<DateTime, BaseTypes.Session[]>.FromConverter(dt => sessionInfo.getSessionAry(dt)));
+                        FSharpFunc<DateTime, BaseTypes.Session[]>.FromConverter(dt => sessionInfo.ToSession(dt)));
 
             // This uses its own session lookup without memoization and writes the grown list back
             // to the field, so looking up a time may extend the stored ranges as a side effect.
             FSharpFunc<DateTime, FSharpOption<Tuple<int, double>>> toInterImpl = FSharpFunc<DateTime, FSharpOption<Tuple<int, double>>>.FromConverter(dt =>
             {
-                var dtToSessions = FSharpFunc<DateTime, BaseTypes.Session[]>.FromConverter(dt1 => sessionInfo.getSessionAry(dt1));
+                var dtToSessions = FSharpFunc<DateTime, BaseTypes.Session[]>.FromConverter(dt1 => sessionInfo.ToSession(dt1));
                 var pair = FixTimeMapperLib.appendNewSRangesIfNeedBe(marginCnt, this._barSecs, barType, dtToSessions, this._rDaySRangesList, dt);
                 this._rDaySRangesList = pair.Item2;
 
@@ -208,7 +208,7 @@ namespace Trading.Chart
             FSharpFunc<Tuple<int, FSharpList<SessionRange>>, FSharpList<SessionRange>> ssrngLst = FSharpFunc<Tuple<int, FSharpList<SessionRange>>, FSharpList<SessionRange>>.FromConverter(x => x.Item2);
 
             var count = Math.Min(n, this._rDaySRangesList.Length);
-            var ssranges = ListModule.Collect<Tuple<int, FSharpList<SessionRange>>, SessionRange>(ssrngLst, MisaNo.Util.List.take(count, this._rDaySRangesList));
+            var ssranges = ListModule.Collect<Tuple<int, FSharpList<SessionRange>>, SessionRange>(ssrngLst, ListModule.Take(count, this._rDaySRangesList));
 
             // Covers an empty list and also a list with a single range, giving the default span 0
             // to 10.
