@@ -1,4 +1,5 @@
 using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Globalization;
@@ -102,6 +103,38 @@ namespace MELSALIN.Model {
         internal sealed class TupleIdentityThree : FSharpFunc<Tuple<BlockF, BlockG, BlockH>, JsonParseUtil.JsonParser<Tuple<BlockF, BlockG, BlockH>>>
         {
             public override JsonParseUtil.JsonParser<Tuple<BlockF, BlockG, BlockH>> Invoke(Tuple<BlockF, BlockG, BlockH> t) => JsonParseUtil.jparser.Return(t);
+        }
+        [Serializable]
+        internal sealed class KVArrayToItemList : FSharpFunc<KVOwner[], JsonParseUtil.JsonParser<Items.ObservableItems<KVOwner>>>
+        {
+            public override JsonParseUtil.JsonParser<Items.ObservableItems<KVOwner>> Invoke(KVOwner[] items) => JsonParseUtil.jparser.Return(toKVItems(items));
+        }
+        /// <summary>One additional financial item: its title, then its value.</summary>
+        [Serializable]
+        internal sealed class AdditionalValueBinder : FSharpFunc<string, JsonParseUtil.JsonParser<KVOwner>>
+        {
+            public override JsonParseUtil.JsonParser<KVOwner> Invoke(string title) =>
+                JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<string>("FinancialAdditionalValue", new AdditionalValueTextConverter()), FSharpFunc<string, JsonParseUtil.JsonParser<KVOwner>>.FromConverter(value =>
+                {
+                    KVOwner kv = new KVOwner();
+                    kv.SetKV(FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("Title", title), FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("Value", value), FSharpList<Tuple<string, string>>.Empty)));
+                    return JsonParseUtil.jparser.Return(kv);
+                }));
+        }
+        /// <summary>US layout of block G: no shares line.</summary>
+        [Serializable]
+        internal sealed class UntitledBlockBuilder : FSharpFunc<Items.ObservableItems<KVOwner>, JsonParseUtil.JsonParser<BlockG>>
+        {
+            public override JsonParseUtil.JsonParser<BlockG> Invoke(Items.ObservableItems<KVOwner> financials) => JsonParseUtil.jparser.Return(new BlockG("", financials));
+        }
+        /// <summary>Domestic block G: the shares line read first, then the financials.</summary>
+        [Serializable]
+        internal sealed class FinancialsBlockBinder : FSharpFunc<string, JsonParseUtil.JsonParser<BlockG>>
+        {
+            public JsonParseUtil.JsonParser<Items.ObservableItems<KVOwner>> financialsParser;
+            internal FinancialsBlockBinder(JsonParseUtil.JsonParser<Items.ObservableItems<KVOwner>> financialsParser) { this.financialsParser = financialsParser; }
+            public override JsonParseUtil.JsonParser<BlockG> Invoke(string shares) =>
+                JsonParseUtil.jparser.Bind(JsonParseUtil.parseAt("Financials", this.financialsParser), FSharpFunc<Items.ObservableItems<KVOwner>, JsonParseUtil.JsonParser<BlockG>>.FromConverter(fin => JsonParseUtil.jparser.Return(new BlockG(shares, fin))));
         }
         /// <summary>After block A, the blocks B to H, each under its own key.</summary>
         [Serializable]

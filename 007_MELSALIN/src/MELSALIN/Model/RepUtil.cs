@@ -16,6 +16,38 @@ namespace MELSALIN.Model
     public static partial class RepUtil
     {
 
+        // Builders handed to vmForKaigaiKabuRefPrice: the view model from the limit subject, then
+        // its general price part.
+        [Serializable]
+        internal sealed class E0002VmFactory : FSharpFunc<Subject<string>, GenPriceRepHostVM>
+        {
+            public RepVMCrePrm prm;
+            internal E0002VmFactory(RepVMCrePrm prm) { this.prm = prm; }
+            public override GenPriceRepHostVM Invoke(Subject<string> limitSub) => new GenPriceRepHostVM(limitSub, this.prm.postVMessage);
+        }
+        [Serializable]
+        internal sealed class E0002GenPriceFactory : FSharpFunc<GenPriceRepHostVM, GenPriceRepVM>
+        {
+            public override GenPriceRepVM Invoke(GenPriceRepHostVM vm) => vm.GenPriceRepViewModel;
+        }
+        [Serializable]
+        internal sealed class E0009VmFactory : FSharpFunc<Subject<string>, PriceConditionAltVM>
+        {
+            public RepVMCrePrm prm;
+            internal E0009VmFactory(RepVMCrePrm prm) { this.prm = prm; }
+            public override PriceConditionAltVM Invoke(Subject<string> limitSub) => new PriceConditionAltVM(limitSub, this.prm.postVMessage);
+        }
+        [Serializable]
+        internal sealed class E0009GenPriceFactory : FSharpFunc<PriceConditionAltVM, GenPriceRepVM>
+        {
+            public override GenPriceRepVM Invoke(PriceConditionAltVM vm) => vm.GenPriceRepViewModel;
+        }
+        [Serializable]
+        internal sealed class E0102GenPriceFactory : FSharpFunc<OrderTypeVM, GenPriceRepVM>
+        {
+            public override GenPriceRepVM Invoke(OrderTypeVM vm) => vm.vm;
+        }
+
         /// <summary>True for any price choice other than a limit (Sasi).</summary>
         [Serializable]
         internal sealed class NonSasiChoiceFilter<TChoice> : FSharpFunc<FSharpChoice<Sasi, TChoice>, bool>
