@@ -147,6 +147,16 @@ namespace ElnoRex.Tests.TradingChart {
             }
         }
 
+        [Fact]
+        public void YLabelsFallOnTheLargestStepThatStillFitsAndStayOffTheEdges() {
+            // 0..100 on 100 px with 10 px labels and 10 px spacing: at most 5 labels, so the step
+            // is 20; 100 lies within half a label of the top edge and is left out.
+            var r = Trading.Chart.Util.LabelPositions(100, 10, 10, 5, 0, 100, null, false, false);
+            Assert.Equal(1.0, r.Item2);
+            Assert.Equal(new[] { 20.0, 40.0, 60.0, 80.0 }, r.Item1.Select(t => t.Item2).ToArray());
+            Assert.All(r.Item1, t => Assert.True(t.Item1));
+        }
+
         static ProcessorBase.TypedSeriesPair TypedSeriesPairOf(ProcessorBase.SeriesPair<ChDatum> p) => ProcessorBase.TypedSeriesPair.NewChDatumSerPair(p);
     }
 }
