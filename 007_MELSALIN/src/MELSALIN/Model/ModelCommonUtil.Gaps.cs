@@ -34,5 +34,22 @@ namespace MELSALIN.Model
         {
             public override bool Invoke(CommonType.TickSizeInfo t) => ModelCommonUtil.fit(this.Price, t);
         }
+        internal sealed partial class SymbolHistoryToJson
+        {
+            /// <summary>
+            /// One saved history entry, in the keys the history parser reads back (SymbolCode,
+            /// Name, SecT and Ex as their integers).
+            /// </summary>
+            public override JsonRenderUtil.JRVal Invoke(ModelCommonUtil.SymbolHistory h)
+            {
+                return JsonRenderUtil.JRVal.NewJRObj(ListModule.OfArray(new[] {
+                    new Tuple<string, JsonRenderUtil.JRVal>("Symbol", JsonRenderUtil.JRVal.NewJRStr(h.Symbol)),
+                    new Tuple<string, JsonRenderUtil.JRVal>("SymbolCode", JsonRenderUtil.JRVal.NewJRStr(h.SymbolCode)),
+                    new Tuple<string, JsonRenderUtil.JRVal>("Name", JsonRenderUtil.JRVal.NewJRStr(h.Name)),
+                    new Tuple<string, JsonRenderUtil.JRVal>("SecT", JsonRenderUtil.JRVal.NewJRInt((int)h.SecT)),
+                    new Tuple<string, JsonRenderUtil.JRVal>("Ex", JsonRenderUtil.JRVal.NewJRInt((int)h.Ex))
+                }));
+            }
+        }
     }
 }
