@@ -10,6 +10,22 @@ namespace Trading.Chart
 {
     public static partial class XAxisUtil
     {
+        /// <summary>Takes the tick sequence as TSeq and hands it on as IEnumerable&lt;DateTime&gt;.</summary>
+        internal class EnumClosureFour<TSeq> : FSharpFunc<TSeq, FSharpFunc<DateText, FSharpFunc<Unit, AxisLines>>> where TSeq : IEnumerable<DateTime>
+        {
+            public FSharpFunc<IEnumerable<DateTime>, FSharpFunc<DateText, FSharpFunc<Unit, AxisLines>>> next;
+
+            internal EnumClosureFour(FSharpFunc<IEnumerable<DateTime>, FSharpFunc<DateText, FSharpFunc<Unit, AxisLines>>> next)
+            {
+                this.next = next;
+            }
+
+            public override FSharpFunc<DateText, FSharpFunc<Unit, AxisLines>> Invoke(TSeq seq)
+            {
+                return next.Invoke(seq);
+            }
+        }
+
         internal class ThirdStageWrapper<TSeq> : FSharpFunc<DateText, FSharpFunc<TSeq, FSharpFunc<DateText, FSharpFunc<Unit, AxisLines>>>>
             where TSeq : IEnumerable<DateTime>
         {

@@ -14,6 +14,22 @@ namespace Trading.Chart
         /// Fourth stage of the chain: binds the sub label format, here the month name.
         /// SeriesAxisFactory then takes the sub dates.
         /// </summary>
+        /// <summary>Takes the dates as TDates and hands them on as IEnumerable&lt;DateTime&gt;.</summary>
+        internal class SeriesAxisFactory<TDates> : FSharpFunc<TDates, FSharpFunc<FSharpFunc<DateTime, string>, FSharpFunc<Unit, TOD_price>>> where TDates : IEnumerable<DateTime>
+        {
+            public FSharpFunc<IEnumerable<DateTime>, FSharpFunc<FSharpFunc<DateTime, string>, FSharpFunc<Unit, TOD_price>>> bound;
+
+            internal SeriesAxisFactory(FSharpFunc<IEnumerable<DateTime>, FSharpFunc<FSharpFunc<DateTime, string>, FSharpFunc<Unit, TOD_price>>> bound)
+            {
+                this.bound = bound;
+            }
+
+            public override FSharpFunc<FSharpFunc<DateTime, string>, FSharpFunc<Unit, TOD_price>> Invoke(TDates dates)
+            {
+                return bound.Invoke(dates);
+            }
+        }
+
         internal class PartialBinderWithLabel<TDates>
             : FSharpFunc<FSharpFunc<DateTime, string>, FSharpFunc<TDates, FSharpFunc<FSharpFunc<DateTime, string>, FSharpFunc<Unit, Tuple<FSharpList<Tuple<DateTime, bool>>, FSharpList<DateTime>, FSharpFunc<DateTime, string>, FSharpFunc<DateTime, string>, FSharpFunc<DateTime, string>>>>>>
             where TDates : IEnumerable<DateTime>
