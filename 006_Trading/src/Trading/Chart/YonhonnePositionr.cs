@@ -1,6 +1,7 @@
 namespace Trading.Chart
 {
     using App.Charting;
+    using ChartGlobals = App.Charting;
     using Microsoft.FSharp.Core;
     using System;
     using System.Collections;
