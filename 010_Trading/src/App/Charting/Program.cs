@@ -1283,7 +1283,7 @@ namespace App.Charting
       public string kPair_1;
       public int IdValue;
       public ChartWrap @this;
-      internal MdnColorThunk(string kPair_0, string kPair_1, int IdValue, ChartWrap @this)
+      internal MdnColorThunk(int IdValue, ChartWrap @this, string kPair_0, string kPair_1)
       {
           this.kPair_0 = kPair_0;
           this.kPair_1 = kPair_1;
