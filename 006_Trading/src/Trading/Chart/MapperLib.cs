@@ -555,7 +555,7 @@ namespace Trading.Chart
       }
     }
     [CompilationMapping(SourceConstructFlags.RecordType)]
-    public sealed class SessionRange : IEquatable<MapperLib.SessionRange>, System.Collections.IStructuralEquatable, IComparable<MapperLib.SessionRange>, IComparable, System.Collections.IStructuralComparable
+    public sealed partial class SessionRange : IEquatable<MapperLib.SessionRange>, System.Collections.IStructuralEquatable, IComparable<MapperLib.SessionRange>, IComparable, System.Collections.IStructuralComparable
     {
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
       internal readonly DateTime fromTime;

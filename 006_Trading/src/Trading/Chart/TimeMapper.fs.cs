@@ -27,7 +27,7 @@ namespace Trading.Chart
     }
 
     [CompilationMapping(SourceConstructFlags.Module)]
-    public static class FixTimeMapperLib
+    public static partial class FixTimeMapperLib
     {
         /// <summary>
         /// Position at which the range after sRange starts: this range's start, plus the margin,
