@@ -351,11 +351,11 @@ namespace App.Charting
             {
                 AreaInfo info = pair.Item1;
                 double weight = pair.Item2;
-                // The width is cvv * weight * sideAd. For example, cvv 1000, weight 0.25 and
+                // The width is areaWidth * weight * sideAd. For example, areaWidth 1000, weight 0.25 and
                 // sideAd 0.9 give 225, and the next area starts at left + 225. Top and height are
                 // shared by every area in the row.
                 AreaInfo placed = new AreaInfo(info.RendererFuncs, info.CalcMinMaxSets,
-                    new RectangleF(left, Top, this.@this._layoutB.cvv * weight * sideAd, mainH),
+                    new RectangleF(left, Top, this.@this._layoutB.areaWidth * weight * sideAd, mainH),
                     info.YMaxMinRef, info.PropertyValue, info.AreaId);
                 // Placed areas are pushed onto the front of the list, so after a fold the list is
                 // in reverse placement order.

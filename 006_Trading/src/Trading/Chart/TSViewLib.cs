@@ -44,7 +44,7 @@ namespace Trading.Chart
         {
             // Post-transform that maps an inter value to a screen coordinate for the main area; it
             // is applied after the time-to-inter mapping.
-            var gg=vCore._mATransSetF.Invoke(vCore._mAInfo).cvd.Invoke(null).ctm;
+            var gg=vCore._mATransSetF.Invoke(vCore._mAInfo).xyTransformFactory.Invoke(null).ctm;
                 
             // Maps a time to its inter position and then to a screen coordinate through the area
             // transform.

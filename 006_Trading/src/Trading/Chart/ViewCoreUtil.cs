@@ -168,15 +168,15 @@ namespace Trading.Chart
         }
 
         /// <summary>
-        /// If any scale line in csb passes the existence check, only those lines are drawn.
+        /// If any scale line in scaleLineList passes the existence check, only those lines are drawn.
         /// Otherwise the cse terms are labelled like a normal y axis.
         /// </summary>
         internal static AreaRenderer BuildSubLabelRenderer(IChartStyle style, FSharpList<FSharpRef<double>> yLblWRefs, FSharpRef<MinMax> minMaxRef, FSharpFunc<AreaInfo, YTransform> aInfoToYTrans, CalcNode c, Unit unitVar0)
         {
             FSharpList<ScaleLine> _scaleLines;
-            if (ListModule.Exists<ScaleLine>(new ScaleLineExists(), c.nodeIndicatorInfo.csb))
+            if (ListModule.Exists<ScaleLine>(new ScaleLineExists(), c.nodeIndicatorInfo.scaleLineList))
             {
-                _scaleLines = c.nodeIndicatorInfo.csb;
+                _scaleLines = c.nodeIndicatorInfo.scaleLineList;
                 // Head throws on an empty list, so at least one label width reference is required.
                 var _yLblWRef = yLblWRefs.Head;
                 return new ScaleLineRenderer(style, aInfoToYTrans, _scaleLines, _yLblWRef);
