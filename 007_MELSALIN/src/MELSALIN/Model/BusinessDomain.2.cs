@@ -436,6 +436,11 @@ namespace MELSALIN.Model
     public partial class FXTrailVM : ISettableVM
     {
         internal ModelCommonUtil.NumBoxVM _nBox;
+
+        // Same as FxRegularViewModel: the trail width box is the only state to reset or hand on.
+        void ISettableVM.Clear() { _nBox.NumOpt = null; }
+
+        void ISettableVM.SetVM(SetVMPrm prm) { prm.setOrdNBox.Invoke(_nBox); }
     }
 
     [Serializable]
@@ -472,6 +477,11 @@ namespace MELSALIN.Model
         internal ExchangeCode ex;
 
         internal int marginLotCount;
+
+        public override FSharpOption<CommonType.RegisterItem> GetSelected()
+        {
+            return this._selected.contents ? FSharpOption<CommonType.RegisterItem>.Some(new CommonType.RegisterItem(this.secT, this.symbol, this.symbol, this.symbolName, this.ex, "")) : null;
+        }
     }
 
     [Serializable]
@@ -484,6 +494,11 @@ namespace MELSALIN.Model
         internal ExchangeCode exchange;
 
         internal int indexLotCount;
+
+        public override FSharpOption<CommonType.RegisterItem> GetSelected()
+        {
+            return this._selected.contents ? FSharpOption<CommonType.RegisterItem>.Some(new CommonType.RegisterItem(SecT.Index, this.symbol, this.symbol, this.symbolName, this.exchange, "")) : null;
+        }
     }
 
     [Serializable]
@@ -496,6 +511,12 @@ namespace MELSALIN.Model
         internal SecT secT;
 
         internal int futureLotCount;
+
+        // Index futures trade on the Osaka exchange, the only one this cell can stand for.
+        public override FSharpOption<CommonType.RegisterItem> GetSelected()
+        {
+            return this._selected.contents ? FSharpOption<CommonType.RegisterItem>.Some(new CommonType.RegisterItem(this.secT, this.symbol, this.symbol, this.symbolName, ExchangeCode.OSK, "")) : null;
+        }
     }
 
     [Serializable]
