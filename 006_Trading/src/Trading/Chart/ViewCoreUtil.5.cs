@@ -187,8 +187,8 @@ namespace Trading.Chart
       }
       public override FSharpFunc<double, double> Invoke(AreaInfo aInfo) {
         XYTransform transform = ViewCoreUtil.ToXYTransform(fromToF, _loupeF, yTransP, minMaxR, aInfo);
-        FSharpFunc<double, double> valToInter = transform.valToInterFunc;
-        FSharpFunc<double, double> interToUI = transform.interToYUIFunc;
+        FSharpFunc<double, double> valToInter = transform.cto;
+        FSharpFunc<double, double> interToUI = transform.ctp;
         // Value goes to the intermediate space and then to screen Y. The XYTransform is rebuilt
         // each time an area is supplied, so the current range and magnifier state are read at that
         // point.

@@ -186,7 +186,7 @@ namespace Trading.Chart
                 var _renderYScale = style.YAxisEnable;
                 var _yLblWRef = yLblWRefs.Head;
 
-                var _subTerms = c.nodeIndicatorInfo.cse;
+                var _subTerms = c.nodeIndicatorInfo.decimalNumValue;
                 double _yLblH = Environment._subLabelSpace.contents;
                 // Sub panels use no horizontal offset, unlike the main axis, which takes addXF
                 // from its caller.

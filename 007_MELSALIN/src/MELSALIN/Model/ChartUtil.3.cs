@@ -219,7 +219,7 @@ namespace MELSALIN.Model
       // main data. In every other case the view's processor list is cleared, so tProc is never
       // left registered without its renderer.
       if (useTenkan) {
-        var tnkVal = ProtoUtil.__nab24595791c346f31d57f978( view, mainData);
+        var tnkVal = ProtoUtil.FindNodeIndexFunc( view, mainData);
         if (tnkVal != null) {
           var ccc = tnkVal.Value.Item1;
           SymbolDataNode symbDatNode = tnkVal.Value.Item2;
