@@ -111,7 +111,7 @@ namespace MELSALIN.Model {
           loginData = success.item;
           // accUser is built before afterLogin runs but is published to _userSub only later, in
           // AfterLoginContinuation, after the setup reports success.
-          accUser = User.NewAccUser(uId, pass, Login.accMasterToAttr(loginData.AccountMaster, loginData.lib, loginData.Message5));
+          accUser = User.NewAccUser(uId, pass, Login.accMasterToAttr(loginData.AccountMaster, loginData.sessionId, loginData.Message5));
           afterLoginAsync = Login.afterLogin(this.@this.req, accUser, loginData);
           continuation = new Login.AfterLoginContinuation(this.@this, accUser);
           return AsyncPrimitives.MakeAsync<FSharpOption<FSharpFunc<Unit, Unit>>>(new Login.BindAfterLogin(afterLoginAsync, continuation));

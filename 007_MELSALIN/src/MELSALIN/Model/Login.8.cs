@@ -392,7 +392,7 @@ namespace MELSALIN.Model
         Log.logF.Invoke(Log.LogType.LTINFO, "AutoLogin suc=========");
         // The user is built from the stored id and password, not from anything in the response, so
         // the response only supplies the account attributes.
-        User accUser = User.NewAccUser(this.uId, this.pass, Login.accMasterToAttr(loginData.AccountMaster, loginData.lib, loginData.Message5));
+        User accUser = User.NewAccUser(this.uId, this.pass, Login.accMasterToAttr(loginData.AccountMaster, loginData.sessionId, loginData.Message5));
         Log.logF.Invoke(Log.LogType.LTINFO, "afterLogin...");
         // afterLogin runs with the new user before that user is set on _userSub; the user becomes
         // current only once the checks report success.
