@@ -34,6 +34,23 @@ namespace ElnoRex.Tests.TradingChart {
         }
 
         [Fact]
+        public void InTheDayMapperNumbersBarsAcrossMidnightWithoutTheGapsBetweenSessions() {
+            var mapper = new InTheDayTimeMapper();
+            var sessions = new SessionInfo(ListModule.OfArray(new[] { Tuple.Create(new DateTime(2000, 1, 1), DayAndNight) }));
+            ITSTimeMapper m = mapper;
+            m.Init(0, DataType.NewBarMin(1), sessions);
+            m.SetTime(0, new DateTime(2011, 5, 2, 15, 0, 0));
+            m.SetTime(0, new DateTime(2011, 5, 2, 23, 0, 0));
+
+            // The night session starts one slot after the day session's last bar (15:15).
+            Assert.Equal(m.ToInter(new DateTime(2011, 5, 2, 15, 15, 0)) + 1, m.ToInter(new DateTime(2011, 5, 2, 17, 0, 0)));
+            var afterMidnight = new DateTime(2011, 5, 3, 1, 0, 0);
+            var x = m.ToInter(afterMidnight);
+            Assert.Equal(m.ToInter(new DateTime(2011, 5, 2, 17, 0, 0)) + 8 * 60, x);
+            Assert.Equal(Tuple.Create(afterMidnight, 0.0), m.ToTimeN(x));
+        }
+
+        [Fact]
         public void MergeSessionsJoinsOverlapsAndCutsAt24Hours() {
             var merged = MapperLib.mergeSessions(ListModule.OfArray(new[] {
                 new Session(20, 0, 900), new Session(9, 0, 150), new Session(10, 0, 140) }));

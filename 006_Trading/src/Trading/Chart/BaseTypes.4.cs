@@ -863,6 +863,11 @@ namespace Trading.Chart
     {
       internal global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<DateTime, Session[]>> sessionTpls;
 
+      public SessionInfo(global::Microsoft.FSharp.Collections.FSharpList<global::System.Tuple<DateTime, Session[]>> sessionTpls)
+      {
+        this.sessionTpls = sessionTpls;
+      }
+
       /// <summary>
       /// The tuples are sorted ascending by date and then reversed, so the lookup sees the newest
       /// effective date first. The list itself is left unchanged.
