@@ -26,6 +26,22 @@ namespace Trading
             internal PLPrimitive.HandlerRoot _handlerRoot;
             internal Dictionary<object, BaseTypes.IndicatorInfo> _cNodeToIndInfoDic;
 
+            /// <summary>
+            /// Starts with the placeholder view at an empty size. Mouse capture and the cursor go
+            /// through uiIntera; a render asked by a handler raises RenderEvt.
+            /// </summary>
+            public Chart (Processor.ProcessHub processor, BaseTypes.ChartUIInteraction uiIntera)
+            {
+                uiWorker = new MisaNo.Util.Util.Worker(100);
+                _processor = processor;
+                _view = new UnknownView();
+                _size = PLPrimitive.SizeF.Empty;
+                _renderEvent = new FSharpEvent<bool>();
+                _handlerRoot = new PLPrimitive.HandlerRoot(new PLPrimitive.MouseUIInteraction(uiIntera.captureFn, uiIntera.releaseCaptureFn, uiIntera.setCursorFn, new App.Charting.ChartViewHelpers.RaiseRenderHandler { @this = this }));
+                _cNodeToIndInfoDic = new Dictionary<object, BaseTypes.IndicatorInfo>();
+                _handlerRoot.RegistHandlerSrcs(FSharpList<PLPrimitive.IMouseHandlerSource>.Cons((PLPrimitive.IMouseHandlerSource) _view, FSharpList<PLPrimitive.IMouseHandlerSource>.Empty));
+            }
+
 
             public void AddAllTimeHandler (PLPrimitive.IMouseHandler mHandler)
             {

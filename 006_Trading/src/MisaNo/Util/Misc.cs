@@ -115,6 +115,16 @@ namespace MisaNo.Util
             internal bool _stop;
             internal FSharpEvent<Unit> execEvt;
 
+            /// <summary>Starts the loop at once; it runs a round every interval ms until stopped.</summary>
+            public Worker(int interval)
+            {
+                this.interval = interval;
+                _fList = FSharpList<FSharpFunc<Unit, Unit>>.Empty;
+                _stop = false;
+                execEvt = new FSharpEvent<Unit>();
+                FSharpAsync.Start(RunLoop(), null);
+            }
+
             internal FSharpAsync<Unit> RunLoop()
             {
                 FSharpAsyncBuilder builder = ExtraTopLevelOperators.DefaultAsyncBuilder;

@@ -50,6 +50,23 @@ namespace Trading.Chart
 		internal FSharpFunc<Viewport, Unit> ViewportSetter;
 		internal double _barWidthMin;
 
+		/// <summary>
+		/// getCurVPort reads the viewport shown now, getVPort the stored one, and setVPort stores a
+		/// new one. No drag is under way at the start and no main-data points are drawn until
+		/// MainDataPtsF is set. Ends of the thumb within 5 px are grabbed; the thumb is never
+		/// narrower than 10 px.
+		/// </summary>
+		public ChartScroll(FSharpFunc<Unit, Viewport> getCurVPort, FSharpFunc<Unit, Viewport> getVPort, FSharpFunc<Viewport, Unit> setVPort)
+		{
+			this.getCurVPort = getCurVPort;
+			this.getVPort = getVPort;
+			this.ViewportSetter = setVPort;
+			this._scType = ChartScrollType.CSTNone;
+			this._mainDataPtsF = FSharpFunc<Unit, Tuple<double, double>[]>.FromConverter(_ => new Tuple<double, double>[0]);
+			this._margin = 5.0;
+			this._barWidthMin = 10.0;
+		}
+
 		MouseHandleResult IMouseHandler.OnMouseEvent(MouseEvent me, MouseHandleContext ctx)
 		{
 			// The viewport is read once per event, so every branch below computes from the same

@@ -103,6 +103,44 @@ namespace Trading.Chart.Proto{
         #endregion
 
         /// <summary>
+        /// A chart over prov's data, showing a TSView. Colours come from the app's colour pattern
+        /// (Util.setColorPattern) when one is set; until then the colour functions log an error
+        /// and give red. Text is measured with Graphics, which must be set before the first draw.
+        /// A render of the chart asks for a draw while DrawOnChartRender is on.
+        /// </summary>
+        public ChartWrap(ISeriesDataProvider<SymbolInfo> prov) {
+            this.prov = prov;
+            UseDefaultStyle = false;
+            _chDHandler = null;
+            _tDHandler = null;
+            _useSimpleDraw = false;
+            _settingRef = new FSharpRef<ChartSetting>(new ChartSetting(true, true, true, true));
+            _hookIndInfoF = new ChartFunctions.IdentityIndicatorFunc();
+            _colorF = new ChartFunctions.MissingColorFallback();
+            _indColorF = new ChartFunctions.MissingIndColorFallback();
+            _mdnIndColorF = new ChartFunctions.MissingMdnColorFallback();
+            _uiIntera = new ChartUIInteraction(new ChartFunctions.MeasureStringFunc { @this = this }, new ChartFunctions.NullCalcNodeHandler(),
+                new ChartFunctions.NoOpUnitFuncA(), new ChartFunctions.NoOpUnitFuncB(), new ChartFunctions.NoOpCursorHandler());
+            _chart = new Chart(new Processor.ProcessHub(prov), _uiIntera);
+            _viewChanged = new FSharpEvent<Unit>();
+            _renderClear = new FSharpEvent<Unit>();
+            drawOnChartRender = true;
+            _kvMap = MapModule.Empty<string, bool>();
+            _kvMapChanged = new FSharpEvent<Unit>();
+            drawInterval = 100;
+            _needREvt = new FSharpEvent<Unit>();
+            drawReq = new FSharpRef<bool>(false);
+            drawing = new FSharpRef<bool>(false);
+            _drawingStartDt = DateTime.MinValue;
+            _viewPropF = new ChartFunctions.DefaultViewPropFactory();
+            CommonExtensions.AddToObservable<bool>((IObservable<bool>)Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<bool>, bool>(
+                new ChartFunctions.AddRenderHandler(_chart), new ChartFunctions.RemoveRenderHandler(_chart), new ChartFunctions.HandlerFactory()),
+                new ChartFunctions.RenderOnChangeHandler { @this = this });
+            setView(ViewType.TSView);
+            if (Util.colorPattern != null) SetColor(Util.colorPattern);
+        }
+
+        /// <summary>
         /// hook function to create special indicatorInfo.
         /// this function returned indInfo will override functions like seriesPlot.  
         /// SeriesPlot will updated by ChartWrap in addIndicator method. See updateSerColor.

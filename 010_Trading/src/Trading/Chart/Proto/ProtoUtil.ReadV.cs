@@ -11,10 +11,12 @@ namespace Trading.Chart.Proto
     public static partial class Util
     {
         /// <summary>
-        /// Reads the chart's values under the cursor: a touch or a drag puts a cross cursor at the
-        /// pointer, and the values of every series at that x are drawn in a box and sent to
-        /// sendInfoF as (indicator, value, series, cursor x, cursor y, colour). The getters read
-        /// the chart at each call, so a view change is seen at once.
+        /// Reads the chart's values under the cursor: while the kv switch "useCrossCursor" or
+        /// "useReadValue" is on, a touch or a drag puts the cursor at the pointer. "useCrossCursor"
+        /// draws the cross lines; "useReadValue" reads the values of every series at that x, draws
+        /// them in a box and sends them to sendInfoF as (indicator, value, series, cursor x,
+        /// cursor y, colour). The getters read the chart at each call, so a view change is seen at
+        /// once.
         /// </summary>
         public sealed class ReadVHandler : IMouseHandlerSource, IMouseHandler
         {
@@ -58,7 +60,7 @@ namespace Trading.Chart.Proto
             /// <summary>Reads the values again at the cursor, e.g. after new data came in.</summary>
             public void setValByCurrent()
             {
-                if (_pos == null) return;
+                if (_pos == null || !asBool<string>(kvMapF.Invoke(null), "useReadValue")) return;
                 PointF p = _pos.Value;
                 IView view = viewF.Invoke(null);
                 if (view == null) return;
@@ -90,12 +92,16 @@ namespace Trading.Chart.Proto
                 if (_pos == null) return;
                 PointF p = _pos.Value;
                 SizeF size = sizeF.Invoke(null);
-                Pen pen = Environment._uiContext.contents.CreatePen(colorF.Invoke("ｸﾛｽｶｰｿﾙ_ｸﾛｽｶｰｿﾙ"), 1.0);
-                g.DrawLine(pen, p.X, 0.0, p.X, size.Height);
-                g.DrawLine(pen, 0.0, p.Y, size.Width, p.Y);
-                if (DrawTriOnX)
-                    g.FillPolygon(Environment._uiContext.contents.CreateSolidBrush(colorF.Invoke("ｸﾛｽｶｰｿﾙ_ｸﾛｽｶｰｿﾙ")), new[] { new PointF(p.X, size.Height - 6.0), new PointF(p.X - 4.0, size.Height), new PointF(p.X + 4.0, size.Height) });
-                if (_vals.IsEmpty) return;
+                FSharpMap<string, bool> kvMap = kvMapF.Invoke(null);
+                if (asBool<string>(kvMap, "useCrossCursor"))
+                {
+                    Pen pen = Environment._uiContext.contents.CreatePen(colorF.Invoke("ｸﾛｽｶｰｿﾙ_ｸﾛｽｶｰｿﾙ"), 1.0);
+                    g.DrawLine(pen, p.X, 0.0, p.X, size.Height);
+                    g.DrawLine(pen, 0.0, p.Y, size.Width, p.Y);
+                    if (DrawTriOnX)
+                        g.FillPolygon(Environment._uiContext.contents.CreateSolidBrush(colorF.Invoke("ｸﾛｽｶｰｿﾙ_ｸﾛｽｶｰｿﾙ")), new[] { new PointF(p.X, size.Height - 6.0), new PointF(p.X - 4.0, size.Height), new PointF(p.X + 4.0, size.Height) });
+                }
+                if (_vals.IsEmpty || !asBool<string>(kvMap, "useReadValue")) return;
                 var pos = InfoPosType as RVHInfoPosType.LeftOrRight;
                 double boxW = pos != null ? pos.Item1 : 50.0, edge = pos != null ? pos.Item2 : 5.0, top = pos != null ? pos.Item3 : 15.0;
                 double lineH = Math.Max(ReadVTitleFont.Size, ReadVNumFont.Size) + 4.0;
@@ -117,6 +123,9 @@ namespace Trading.Chart.Proto
 
             MouseHandleResult IMouseHandlerSource.Match(MouseEvent e, MouseHandleContext c)
             {
+                FSharpMap<string, bool> kvMap = kvMapF.Invoke(null);
+                if (!asBool<string>(kvMap, "useCrossCursor") && !asBool<string>(kvMap, "useReadValue"))
+                    return MouseHandleResult.MHRNotHandled;
                 if (e.EventType == MouseEventType.Down || (e.EventType == MouseEventType.Move && e.Button != MouseButtons.None))
                     return MouseHandleResult.NewMHRHandled(Cursor.CurDefault);
                 return MouseHandleResult.MHRNotHandled;
