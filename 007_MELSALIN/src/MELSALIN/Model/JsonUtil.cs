@@ -25,7 +25,7 @@ namespace MELSALIN.Model
             {
                 // Formatting happens only when the setting reads exactly "true"; any other or
                 // missing value returns the input.
-                if (string.Equals("true", Environment.toPropVal2("props.json", "FmtJson")))
+                if (string.Equals("true", Environment.toPropVal2.Invoke(new System.Tuple<string, string>("props.json", "FmtJson"))))
                     return ToFormattedJson(s);
                 else
                     return s;
@@ -33,7 +33,7 @@ namespace MELSALIN.Model
             catch (System.Exception ex)
             {
                 // Failures here are logged, then swallowed.
-                MELSALIN.Common.Log.logF(MELSALIN.Common.Log.LogType.LTERR, string.Format("fmtJOr raised ex.ex={0}", ex.ToString()));
+                MELSALIN.Common.Log.logF.Invoke(MELSALIN.Common.Log.LogType.LTERR, string.Format("fmtJOr raised ex.ex={0}", ex.ToString()));
                 return s;
             }
         }
