@@ -44,6 +44,15 @@ namespace MELSALIN.Model
             return new Tuple<string, ChPrmInfo>(p.Key, new ChPrmInfo(p.Min, p.Max, p.Step, value, defValue));
         }
 
+        internal sealed partial class ChIndPropCompleter
+        {
+            /// <summary>The final flag completes the six-part result; nothing more is read.</summary>
+            public override JsonParseUtil.JsonParser<Tuple<FSharpOption<string>, FSharpOption<string>, Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[], BaseTypes.DataType, ReqType, bool>> Invoke(bool _arg6)
+            {
+                return JsonParseUtil.jparser.Return(new Tuple<FSharpOption<string>, FSharpOption<string>, Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[], BaseTypes.DataType, ReqType, bool>(this._arg1, this._arg2, this._arg3, this._arg4, this._arg5, _arg6));
+            }
+        }
+
         internal sealed partial class PlotColorSelector
         {
             /// <summary>

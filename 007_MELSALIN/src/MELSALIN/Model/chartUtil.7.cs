@@ -295,6 +295,8 @@ namespace MELSALIN.Model
                 this.dType = dType;
                 this.savedPrms = savedPrms;
             }
+
+            public override Tuple<string, FSharpList<Tuple<string, ChartUtil.ChPrmInfo>>> Invoke(string indKey) => new Tuple<string, FSharpList<Tuple<string, ChartUtil.ChPrmInfo>>>(indKey, ChartUtil.ToPrmInfoList(indKey, this.dType, this.savedPrms));
         }
         [Serializable]
        internal sealed class InvertedParamFilter : FSharpFunc<Tuple<ChartUtil.ChPrmProp, double, double>, bool>
