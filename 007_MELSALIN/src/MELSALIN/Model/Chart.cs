@@ -387,6 +387,22 @@ namespace MELSALIN.Model
                     this._curBridge.RegistCh(h);
                 }
             }
+
+            [CompilationArgumentCounts(new[] { 1, 1 })]
+            internal void regBridge(string hKey, DataHandlerBridge bridge)
+            {
+                // The bridge registered last replaces the one before it (see regCh).
+                this._curHKey = hKey;
+                this._curBridge = bridge;
+            }
+
+            // Bars only come through the bridge: this provider serves no ticks, and a handler
+            // whose key was replaced is already ignored by regCh, so there is nothing to undo.
+            void Trading.SeriesData.ISeriesDataProvider<SymbolInfo>.RegistTick(SymbolInfo sInfo, Trading.SeriesData.IDataHandler<Trading.SeriesData.TickDatum> h) { }
+
+            void Trading.SeriesData.ISeriesDataProvider<SymbolInfo>.UnRegistCh(SymbolInfo sInfo) { }
+
+            void Trading.SeriesData.ISeriesDataProvider<SymbolInfo>.UnRegistTick(SymbolInfo sInfo) { }
         }
 
         [Serializable]

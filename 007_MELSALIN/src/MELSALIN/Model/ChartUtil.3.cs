@@ -188,7 +188,7 @@ namespace MELSALIN.Model
     public static ViewProperty viewPropF(
                                         FSharpOption<ProtoUtil.ReadVHandler> readVHOpt,
                                         IDataEventProc tProc,
-                                        Chart chart,
+                                        Trading.Chart.Chart chart,
                                         FSharpMap<string, bool> kvMap,
                                         ChartUIInteraction uiIntera,
                                         FSharpFunc<string, Color> colorF
