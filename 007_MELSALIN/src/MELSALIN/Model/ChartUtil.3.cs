@@ -60,22 +60,6 @@ namespace MELSALIN.Model
                                   indInfo.DecimalNum);
     }
 
-    /// <summary>
-    /// Returns None when no plot matches serKey, or when the matching plot yields no colour through
-    /// PlotColorSelector.
-    /// </summary>
-    public static FSharpOption<FSharpFunc<Unit,Color>> toColorOpt( FSharpList<SeriesPlotInfo> serPlots, String serKey) {
-      FSharpOption<SeriesPlotInfo> pO =
-        ListModule.TryFind<SeriesPlotInfo>(
-          new SeriesKeyMatcher(serKey),
-          serPlots);
-      FSharpOption<FSharpFunc<Unit, Color>> retO =
-        OptionModule.Bind<SeriesPlotInfo, FSharpFunc<Unit, Color>>(
-            new PlotColorSelector(),
-            pO);
-      return retO;
-    }
-
     internal static string FormatPlaceholderValue( string fmt, int i, int decScale, FSharpOption<FSharpKv> matchValue, Unit unitVar)  {
         // The caller must pass Some; Value is read without a check, so a None here throws.
         FSharpOption<FSharpKv> optVal_ = matchValue;
@@ -107,20 +91,6 @@ namespace MELSALIN.Model
       // with an empty string after logging.
       return fmt.Replace("#N" + i.ToString(CultureInfo.InvariantCulture), resS); 
     }
-
-    /// <summary>
-    /// Each parameter key is paired with its position in the list, and the format string is
-    /// threaded through the fold, so each step replaces one numbered placeholder in the result of
-    /// the previous step.
-    /// </summary>
-    public static string fmtToS( string fmt, FSharpList<Tuple<string, int>> prmKeys, FSharpList<FSharpKv> prms) =>
-        ListModule.Fold<Tuple<int, Tuple<string, int>>, string>(
-          new ParamFormatter(prms),
-          fmt,
-          ListModule.MapIndexed<Tuple<string, int>, Tuple<int, Tuple<string, int>>>(
-            new FormatArgsPacker(),
-            prmKeys)); 
-
 
     /// <summary>
     /// Titles are defined per calculation key, not per indicator key; an indicator without an entry
