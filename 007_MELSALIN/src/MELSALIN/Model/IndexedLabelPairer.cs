@@ -25,6 +25,12 @@ namespace MELSALIN.Model
             {
                 this.index = index;
             }
+
+            /// <summary>Pairs the column's label with its text at index (see StringAt).</summary>
+            public override Tuple<string, string> Invoke(Tuple<string, IEnumerable<JToken>> column)
+            {
+                return new Tuple<string, string>(column.Item1, SPAnalysisUtil.StringAt(this.index, column.Item2));
+            }
         }
     }
 }
