@@ -16,23 +16,7 @@ namespace MELSALIN.Model {
         /// for a missing token.
         /// </summary>
         [Serializable]
-        internal abstract class JTokenTextConverterBase : FSharpFunc<Newtonsoft.Json.Linq.JToken, string>
-        {
-            public override string Invoke(Newtonsoft.Json.Linq.JToken value)
-            {
-                object obj = value;
-                if (obj != null)
-                {
-                    IFormattable formattable = obj as IFormattable;
-                    if (formattable != null)
-                    {
-                        return formattable.ToString(null, System.Globalization.CultureInfo.InvariantCulture);
-                    }
-                    return obj.ToString();
-                }
-                return "";
-            }
-        }
+        internal abstract class JTokenTextConverterBase : OrderUtil.JTokenInvariantStringFunc { }
         [Serializable]
         internal sealed class JTokenTextConverter1 : JTokenTextConverterBase { }
         [Serializable]
