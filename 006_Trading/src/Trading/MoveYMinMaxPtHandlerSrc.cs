@@ -21,6 +21,13 @@ namespace Trading
             internal FSharpOption<Tuple<BaseTypes.AreaInfo, BaseTypes.TransferSet, double>> _mOverInfo;
             internal FSharpOption<Tuple<BaseTypes.AreaInfo, BaseTypes.TransferSet, double>> _movingInfo;
 
+            /// <summary>Drags the y min/max of vCore's areas; onMove runs after each move.</summary>
+            public MoveYMinMaxPtHandlerSrc(ViewCore<datum> vCore, FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> onMove)
+            {
+                this.vCore = vCore;
+                this.onMove = onMove;
+            }
+
 
             [CompilationArgumentCounts(new int[]{1, 1})]                         PLPrimitive.MouseHandleResult PLPrimitive.IMouseHandlerSource.Match (PLPrimitive.MouseEvent me, PLPrimitive.MouseHandleContext ctx)
             {

@@ -47,6 +47,31 @@ namespace Trading.Chart {
 		internal FSharpList<IMouseHandlerSource> _normalMHs, _dItemMHs;
 		internal IDisposable unSubP;
 		/// <summary>
+		/// A point-and-figure view over processor's data. The core is built lazily from this view's
+		/// closures; processed data rebuilds the columns, and a y-label width change relays out.
+		/// </summary>
+		public PFView(Processor.ProcessHub processor, ISeriesDataProvider<SymbolInfo> prov, ChartUIInteraction uiIntera) {
+			this.processor = processor;
+			this.uiIntera = uiIntera;
+			_reverseNum = 3;
+			_box = 1.0;
+			_values = new Tuple<bool, DateTime, decimal, decimal, int>[0];
+			_chValues = new ChDatum[0];
+			_vPort = new Viewport(-1.0, 1.0, 0.0, 1.0, 0.0, 0.0, 0.0);
+			lazyCore = new Lazy<ViewCore<ChDatum>>(() => new PFViewHelpers.ViewCoreProvider { @this = this }.Invoke(null));
+			core = lazyCore.Value;
+			_vOp = ViewOperation.VOpNone;
+			_handlerSrcSet = new HandlerSourceSet();
+			_moveYMinMaxPMH = new MoveYMinMaxPtHandlerSrc<ChDatum>(core, new PFViewHelpers.ViewportRenderAction { @this = this });
+			_loupeMH = new LoupeHandlerSrc(new PFViewHelpers.LoupeSetter { @this = this }, new PFViewHelpers.RevTransformProvider { @this = this }, new PFViewHelpers.AreaRectProvider { @this = this });
+			_loupeXMH = new LoupeXHandlerSrc(new PFViewHelpers.LoupeUpdater { @this = this }, new PFViewHelpers.TransformProvider { @this = this }, new PFViewHelpers.InfoRectProvider { @this = this });
+			_normalMHs = ListModule.OfArray(new IMouseHandlerSource[]{_moveYMinMaxPMH});
+			_dItemMHs = ListModule.OfArray(new IMouseHandlerSource[]{_moveYMinMaxPMH, core._dItemFacade});
+			core.YLabelWidthChanged.AddHandler(new Microsoft.FSharp.Control.FSharpHandler<Unit>((s, u) => new PFViewHelpers.ReLayoutHandler { @this = this }.Invoke(null)));
+			unSubP = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable(processor.ProcessedEvt, new PFViewHelpers.ProcessDataHandler { @this = this });
+			setHandlerSrc();
+		}
+		/// <summary>
 		/// Item1 is the reversal count and Item2 is the box size. Setting it rebuilds the columns
 		/// first, because setVPort reads _values and _box. Min and max are then flagged for
 		/// recalculation before the viewport is fitted and the view is redrawn.

@@ -28,6 +28,23 @@ namespace Trading.Chart
         internal ChartScroll chartScroll;
         internal IMouseHandler _emptyMHandler;
 
+        /// <summary>
+        /// Starts at vPort with no pixel width yet, in VPMNone mode (views switch modes through
+        /// ViewportMode). The scroll bar drives this set through its getters and setter.
+        /// </summary>
+        public ViewportSet(Viewport vPort, ViewportAttr attr, ChartSetting setting, double keepDatumWidthMinViewWidth)
+        {
+            _vPort = vPort; _vPMode = ViewportMode.VPMNone; _setting = setting; _attr = attr; _widthOpt = null;
+            _keepDatumWidthMinViewWidth = keepDatumWidthMinViewWidth; _changed = new FSharpEvent<Unit>();
+            chartScroll = _scroll(); _emptyMHandler = new EmptyMouseHandler();
+        }
+
+        /// <summary>Handler used while the scroll bar is off: handles nothing.</summary>
+        internal sealed class EmptyMouseHandler : IMouseHandler
+        {
+            MouseHandleResult IMouseHandler.OnMouseEvent(MouseEvent me, MouseHandleContext ctx) { return MouseHandleResult.MHRNotHandled; }
+        }
+
         public void SetViewportWithEvent(bool updDatumWidthIfNeedBe, Viewport vp)
         {
             ViewportSet _this = this;
