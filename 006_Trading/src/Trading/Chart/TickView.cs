@@ -41,6 +41,33 @@ namespace Trading.Chart {
       internal FSharpList<IMouseHandlerSource> _dItemMHs;
       internal IDisposable unSubP;
       internal IDisposable unSubPW;
+
+      /// <summary>
+      /// A tick view over processor's data on a fixed time mapper, which also maps absolute x. The
+      /// core is built lazily from this view's closures; processed data and a y-label width change
+      /// are followed through unSubP and unSubPW.
+      /// </summary>
+      public TickView(Processor.ProcessHub processor, ISeriesDataProvider<SymbolInfo> prov, ChartUIInteraction uiIntera) {
+        this.processor = processor;
+        this.uiIntera = uiIntera;
+        _mapper = new FixTimeMapper();
+        _abMapper = _mapper;
+        _viewNum = 10;
+        _vPort = new Viewport(0.0, 1.0, 0.0, 1.0, 0.0, 0.0, 0.0);
+        _valueDic = MapModule.Empty<int, FSharpMap<double, Tuple<OHLC, FSharpSet<double>>>>();
+        _optionalMHSrcs = FSharpList<IMouseHandlerSource>.Empty;
+        lazyCore = new Lazy<ViewCore<TickDatum>>(() => new TickViewFunctions.ViewCoreGetter { @this = this }.Invoke(null));
+        core = lazyCore.Value;
+        _vOp = ViewOperation.VOpNone;
+        _handlerSrcSet = new HandlerSourceSet();
+        _moveYMinMaxPMH = new MoveYMinMaxPtHandlerSrc<TickDatum>(core, new TickViewFunctions.NoOpAction());
+        _loupeMH = new LoupeHandlerSrc(new TickViewFunctions.LoupeSetter { @this = this }, new TickViewFunctions.MainTransformGetter { @this = this }, new TickViewFunctions.MainAreaRectGetter { @this = this });
+        _normalMHs = FSharpList<IMouseHandlerSource>.Cons(_moveYMinMaxPMH, FSharpList<IMouseHandlerSource>.Empty);
+        _dItemMHs = FSharpList<IMouseHandlerSource>.Cons(_moveYMinMaxPMH, FSharpList<IMouseHandlerSource>.Cons(core._dItemFacade, FSharpList<IMouseHandlerSource>.Empty));
+        unSubP = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable(processor.ProcessedEvt, new TickViewFunctions.ProcessDataHandler { @this = this });
+        unSubPW = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable(core.YLabelWidthChanged, new TickViewFunctions.ReLayoutHandler { @this = this });
+        setHandlerSrc();
+      }
     #endregion
 
     #region Interface Implemetation
