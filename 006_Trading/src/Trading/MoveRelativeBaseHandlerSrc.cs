@@ -28,6 +28,13 @@ namespace Trading
             internal FSharpFunc<Microsoft.FSharp.Core.Unit, string> dtStrByRBase;
             internal double hMargin;
 
+            public MoveRelativeBaseHandlerSrc(FSharpFunc<double, double> xUIToInter, FSharpFunc<double, double> xUIRangeToInter, ViewCore<datum> vCore, BaseTypes.ChartUIInteraction uiIntera, FSharpFunc<double, Microsoft.FSharp.Core.Unit> setRBaseInter, FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> onEndMoveRBase, FSharpFunc<Microsoft.FSharp.Core.Unit, bool> isShowAll, FSharpFunc<Microsoft.FSharp.Core.Unit, bool> isEnableF, FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpOption<double>> getRBaseInterOpt, FSharpFunc<Microsoft.FSharp.Core.Unit, string> dtStrByRBase, double hMargin)
+            {
+                this.xUIToInter = xUIToInter; this.xUIRangeToInter = xUIRangeToInter; this.vCore = vCore; this.uiIntera = uiIntera;
+                this.setRBaseInter = setRBaseInter; this.onEndMoveRBase = onEndMoveRBase; this.isShowAll = isShowAll; this.isEnableF = isEnableF;
+                this.getRBaseInterOpt = getRBaseInterOpt; this.dtStrByRBase = dtStrByRBase; this.hMargin = hMargin;
+            }
+
 
             [CompilationArgumentCounts(new int[]{1, 1})]                         PLPrimitive.MouseHandleResult PLPrimitive.IMouseHandlerSource.Match (PLPrimitive.MouseEvent me, PLPrimitive.MouseHandleContext ctx)
             {

@@ -27,6 +27,12 @@ namespace Trading
             internal bool _movingInfo;
             internal FSharpFunc<BaseTypes.Viewport, Microsoft.FSharp.Core.Unit> ViewportChangedHandler;
 
+            public MoveVPortMaxHandlerSrc(FSharpFunc<double, double> xUIToInter, FSharpFunc<double, double> xUIRangeToInter, ViewCore<datum> vCore, FSharpFunc<Microsoft.FSharp.Core.Unit, PLPrimitive.RectangleF> rectF, FSharpFunc<Microsoft.FSharp.Core.Unit, bool> isShowAll, FSharpFunc<Microsoft.FSharp.Core.Unit, BaseTypes.Viewport> getVPort, FSharpFunc<BaseTypes.Viewport, Microsoft.FSharp.Core.Unit> viewportChangedHandler)
+            {
+                this.xUIToInter = xUIToInter; this.xUIRangeToInter = xUIRangeToInter; this.vCore = vCore; this.rectF = rectF;
+                this.isShowAll = isShowAll; this.getVPort = getVPort; ViewportChangedHandler = viewportChangedHandler;
+            }
+
 
             [CompilationArgumentCounts(new int[]{1, 1})]                         PLPrimitive.MouseHandleResult PLPrimitive.IMouseHandlerSource.Match (PLPrimitive.MouseEvent me, PLPrimitive.MouseHandleContext ctx)
             {

@@ -28,6 +28,10 @@ namespace Trading.Chart
 		}
 		void IMouseHandlerSource.ClearMatchState(MouseHandleContext ctx5){}
 		internal FSharpFunc<Viewport, Unit> ViewportApplier;
+		public PanHandlerSrc(FSharpFunc<bool, Unit> setChangingVPortF, FSharpFunc<Unit, bool> isShowAll, FSharpFunc<Unit, Viewport> getVPort, FSharpFunc<Unit, FSharpList<AreaInfo>> getMainSubAInfoList, FSharpFunc<Viewport, Unit> viewportApplier)
+		{
+			this.setChangingVPortF = setChangingVPortF; this.isShowAll = isShowAll; this.getVPort = getVPort; this.getMainSubAInfoList = getMainSubAInfoList; ViewportApplier = viewportApplier;
+		}
 		IMouseHandler IMouseHandlerSource.Handler(MouseEvent me5)
 		{
 			var vp = getVPort.Invoke(null);

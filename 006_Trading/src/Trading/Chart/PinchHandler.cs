@@ -23,6 +23,10 @@ namespace Trading.Chart
 		internal FSharpFunc<Unit, FSharpList<AreaInfo>> getMainSubAInfoList;
 		// PinchStartでセットする
 		internal FSharpOption<Tuple<RectangleF, Viewport, double, double>> startValOpt;
+		public PinchHandler(FSharpFunc<Viewport, Unit> setVPort, FSharpFunc<bool, Unit> setChangingVPortF, FSharpFunc<Unit, Viewport> getVPort, FSharpFunc<Unit, FSharpList<AreaInfo>> getMainSubAInfoList)
+		{
+			this.setVPort = setVPort; this.setChangingVPortF = setChangingVPortF; this.getVPort = getVPort; this.getMainSubAInfoList = getMainSubAInfoList;
+		}
 		void IPinchHandler.Start(PointF center, double dist)
 		{
 			var rect = ListModule.Head(getMainSubAInfoList.Invoke(null)).Bounds;

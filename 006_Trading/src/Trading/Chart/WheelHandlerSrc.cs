@@ -15,6 +15,11 @@ namespace Trading.Chart
 		internal FSharpFunc<Unit, bool> isShowAll;
 		// コンストラクタ代わり
 		internal IMouseHandler handler;
+		public WheelHandlerSrc(FSharpFunc<Unit, bool> isShowAll, FSharpFunc<Viewport, Unit> setVPort, FSharpFunc<Unit, Viewport> getVPort, FSharpFunc<Unit, Microsoft.FSharp.Collections.FSharpList<AreaInfo>> getMainSubAInfoList)
+		{
+			this.isShowAll = isShowAll;
+			handler = new WheelMouseHandler(setVPort, getVPort, getMainSubAInfoList);
+		}
 		MouseHandleResult IMouseHandlerSource.Match(MouseEvent me2, MouseHandleContext ctx2)
 		{
 			if(me2.EventType == MouseEventType.Wheel && !isShowAll.Invoke(null))

@@ -19,6 +19,10 @@ namespace Trading.Chart
 		internal FSharpFunc<Viewport, Unit> setVPort;
 		internal FSharpFunc<Unit, Viewport> getVPort;
 		internal FSharpFunc<Unit, FSharpList<AreaInfo>> getMainSubAInfoList;
+		public WheelMouseHandler(FSharpFunc<Viewport, Unit> setVPort, FSharpFunc<Unit, Viewport> getVPort, FSharpFunc<Unit, FSharpList<AreaInfo>> getMainSubAInfoList)
+		{
+			this.setVPort = setVPort; this.getVPort = getVPort; this.getMainSubAInfoList = getMainSubAInfoList;
+		}
 		MouseHandleResult IMouseHandler.OnMouseEvent(MouseEvent me2, MouseHandleContext ctx2)
 		{
 			switch (me2.EventType)
