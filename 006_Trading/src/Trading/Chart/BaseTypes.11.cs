@@ -540,6 +540,13 @@ namespace Trading.Chart
                     return this._tag;
                 }
             }
+            public static class Tags
+            {
+                public const int VOpLoupe = 0;
+                public const int VOpLoupeX = 1;
+                public const int VOpDItem = 2;
+                public const int VOpNone = 3;
+            }
             /// <summary>
             /// Same %A debugger formatting as for drawing-item operations.
             /// </summary>

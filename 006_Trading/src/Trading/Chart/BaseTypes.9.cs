@@ -234,6 +234,12 @@ namespace Trading.Chart
                     return _tag;
                 }
             }
+            public static class Tags
+            {
+                public const int XYTransRenderer = 0;
+                public const int XTransRenderer = 1;
+                public const int YTransRenderer = 2;
+            }
             [SpecialName]
             internal object __DebugDisplay()
             {

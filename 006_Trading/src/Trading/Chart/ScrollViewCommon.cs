@@ -64,7 +64,7 @@ namespace Trading.Chart{
           var b   = _vpSet._attr.cbh;
           switch(vOp.Tag){
             case ViewOperation.Tags.VOpDItem:
-            case ViewOperation.Tags.VOpNormal:
+            case ViewOperation.Tags.VOpNone:
               // Returning null yields None for an F# option, so callers see no pinch handler.
               if(b) return null;
               return FSharpOption<IPinchHandler>.Some(_pinchHandler);
@@ -216,10 +216,10 @@ namespace Trading.Chart{
       internal void setHandlerSrc(){
         var tmp = this;
         switch(_vOp.Tag){
-          case ViewOperation.Tags.VOpNormal:
+          case ViewOperation.Tags.VOpNone:
             ApplyHandlerSources(this, tmp._normalMHs());
             break;
-          case ViewOperation.Tags.VOpLoupeXY:
+          case ViewOperation.Tags.VOpLoupeX:
             ApplyHandlerSources(this, tmp._loupeXMHs());
             break;
           case ViewOperation.Tags.VOpDItem:

@@ -289,19 +289,19 @@ namespace Trading.Chart {
         return core._mAInfo.Bounds;
       }
       /// <summary>
-      /// Default mode registers only the loupe tool, drawing-item mode registers the drawing-item
-      /// handlers, and panning registers the normal handlers. Any other tag leaves the current
+      /// Loupe mode registers only the loupe tool, drawing-item mode registers the drawing-item
+      /// handlers, and VOpNone registers the normal handlers. Any other tag leaves the current
       /// registration unchanged.
       /// </summary>
       internal void setHandlerSrc() {
         switch (_vOp.Tag) {
-          case ViewOperation.Tags.VOpDefault:
+          case ViewOperation.Tags.VOpLoupe:
             TickViewFunctions.RegisterHandlerSources(this, FSharpList<IMouseHandlerSource>.Cons((IMouseHandlerSource)_loupeMH, FSharpList<IMouseHandlerSource>.Empty));
             break;
           case ViewOperation.Tags.VOpDItem:
             TickViewFunctions.RegisterHandlerSources(this, _dItemMHs);
             break;
-          case ViewOperation.Tags.VOpPanning:
+          case ViewOperation.Tags.VOpNone:
             TickViewFunctions.RegisterHandlerSources(this, _normalMHs);
             break;
         }

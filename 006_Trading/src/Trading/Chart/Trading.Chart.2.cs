@@ -157,8 +157,8 @@ namespace Trading.Chart {
       }
       override public Unit Invoke(AreaInfo aInfo, IGraphics g) {
         // The data state is read again on every render rather than captured once, so a change in
-        // state takes effect on the next draw; any state other than Showing draws nothing.
-        if (_dataStateF.Invoke(null).Tag == ViewDataState.Tags.Showing) {
+        // state takes effect on the next draw; any state other than HasData draws nothing.
+        if (_dataStateF.Invoke(null).Tag == ViewDataState.Tags.HasData) {
           return FSharpFunc<AreaInfo, IGraphics>.InvokeFast<Unit>(RenderFunc, aInfo, g);
         } else {
           return null;

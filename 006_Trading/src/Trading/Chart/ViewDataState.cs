@@ -101,6 +101,12 @@ namespace Trading.Chart
                 return this._tag;
             }
         }
+        public static class Tags
+        {
+            public const int NoData = 0;
+            public const int Has0Data = 1;
+            public const int HasData = 2;
+        }
 
         [DebuggerNonUserCode, CompilerGenerated]
         internal object __DebugDisplay()

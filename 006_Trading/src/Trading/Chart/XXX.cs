@@ -305,6 +305,12 @@ namespace Trading.Chart
                 return _tag;
             }
         }
+        public static class Tags
+        {
+            public const int SameDType = 0;
+            public const int DiffDType = 1;
+            public const int Empty = 2;
+        }
 
         [SpecialName]
         [DebuggerNonUserCode]
