@@ -16,6 +16,22 @@ namespace Trading.Chart
 	{
 		internal partial class SubAxisRenderer : FSharpFunc<Tuple_3, Unit>
 		{
+			public IGraphics g;
+			public BaseTypes.AreaInfo aInfo;
+			public Pen subPen;
+			public Pen belowPen;
+			public SolidBrush MainBrush;
+			public DrawXPrm drawXPrm;
+			public BaseTypes.ChartUIInteraction uiIntera;
+			public BaseTypes.IChartStyle _style;
+			public FSharpFunc<RectangleF, bool> notIntersect;
+			// The label area: the string's size centred on x, 3 pixels below the area.
+			static RectangleF cjd(BaseTypes.AreaInfo aInfo, BaseTypes.ChartUIInteraction uiIntera, string str, Font font, double x)
+			{
+				var size = uiIntera.strToSizeFn.Invoke(new Tuple_6(str, font));
+				var r = aInfo.Bounds;
+				return new RectangleF(x - size.Width / 2d, r.Top + r.Height + 3, size.Width, size.Height);
+			}
 			public override Unit Invoke(Tuple_3 tupledArg)
 			{
 				var i = tupledArg.Item1;
