@@ -36,6 +36,42 @@ namespace Trading.Chart{
       internal WheelHandlerSrc _wheelMH;
       internal PinchHandler _pinchHandler;
       internal MoveRelativeBaseHandlerSrc<datum> _moveRBaseHandlerMove;
+
+      /// <summary>
+      /// Shared scroll-view state over vpSet and vCore. The mouse handler sources read the current
+      /// viewport and main-area transform when they run; a viewport they set goes through vpSet
+      /// and the view recomputes min/max and redraws. The relative-base handler takes its state
+      /// from the view through the last five functions.
+      /// </summary>
+      public ScrollViewCommon(ViewportSet vpSet, ViewCore<datum> vCore, ChartUIInteraction uiIntera, FSharpFunc<double, Unit> setRBaseInter, FSharpFunc<Unit, Unit> onEndMoveRBase, FSharpFunc<Unit, bool> isEnableF, FSharpFunc<Unit, FSharpOption<double>> getRBaseInterOpt, FSharpFunc<Unit, string> dtStrByRBase){
+        _vpSet = vpSet;
+        _vCore = vCore;
+        _vOp = ViewOperation.VOpNone;
+        _setting = vpSet._setting;
+        _changingVPort = false;
+        _handlerSrcSet = new HandlerSourceSet();
+        _optionalMHSrcs = FSharpList<IMouseHandlerSource>.Empty;
+        _scrollMH = vpSet;
+        var revTrans = FSharpFunc<Unit, XYRevTransform>.FromConverter(u => _vCore._mATransSetF.Invoke(_vCore._mAInfo).xyRevTransformFactory.Invoke(null));
+        var xUIToInter = FSharpFunc<double, double>.FromConverter(x => revTrans.Invoke(null).XUIToInter.Invoke(x));
+        var xUIRangeToInter = FSharpFunc<double, double>.FromConverter(x => revTrans.Invoke(null).XUIRangeToInterRange.Invoke(x));
+        var rectF = FSharpFunc<Unit, RectangleF>.FromConverter(u => mainAreaRect());
+        var isShowAll = FSharpFunc<Unit, bool>.FromConverter(u => _vpSet._attr.ShowAllValue);
+        var getVPort = FSharpFunc<Unit, Viewport>.FromConverter(u => _vpSet.CurrentViewport);
+        var setVPort = FSharpFunc<Viewport, Unit>.FromConverter(vp => { _vpSet.SetViewportWithEvent(false, vp); _vCore._needCalcMinMax = true; _vCore.raiseRender(false); return null; });
+        var setChanging = FSharpFunc<bool, Unit>.FromConverter(b => { _changingVPort = b; return null; });
+        var mainSub = FSharpFunc<Unit, FSharpList<AreaInfo>>.FromConverter(u => _vCore.mainSubAInfoList());
+        var setLoupe = FSharpFunc<LoupeType, Unit>.FromConverter(l => { _vCore._loupe = l; _vCore.resetThenRender(); relayout(); return null; });
+        _movePortMaxMH = new MoveVPortMaxHandlerSrc<datum>(xUIToInter, xUIRangeToInter, vCore, rectF, isShowAll, getVPort, setVPort);
+        _moveYMinMaxPMH = new MoveYMinMaxPtHandlerSrc<datum>(vCore, FSharpFunc<Unit, Unit>.FromConverter(u => { _vCore.raiseRender(false); return null; }));
+        _loupeMH = new LoupeHandlerSrc(setLoupe, revTrans, rectF);
+        _loupeXMH = new LoupeXHandlerSrc(setLoupe, revTrans, rectF);
+        _splitterMH = new SplitterHandlerSrc(FSharpFunc<double, Unit>.FromConverter(y => { _vCore.SplitterY = FSharpOption<double>.Some(y); relayout(); return null; }), FSharpFunc<Unit, FSharpOption<double>>.FromConverter(u => _vCore.SplitterY));
+        _panMH = new PanHandlerSrc(setChanging, isShowAll, getVPort, mainSub, setVPort);
+        _wheelMH = new WheelHandlerSrc(isShowAll, setVPort, getVPort, mainSub);
+        _pinchHandler = new PinchHandler(setVPort, setChanging, getVPort, mainSub);
+        _moveRBaseHandlerMove = new MoveRelativeBaseHandlerSrc<datum>(xUIToInter, xUIRangeToInter, vCore, uiIntera, setRBaseInter, onEndMoveRBase, isShowAll, isEnableF, getRBaseInterOpt, dtStrByRBase, 0.0);
+      }
       
       public FSharpList<IMouseHandlerSource> OptionalMHSrcs{
         set => setOptionalMHSrcs(value);
