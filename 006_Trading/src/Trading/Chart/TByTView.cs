@@ -30,6 +30,26 @@ namespace Trading.Chart {
     internal bool _onAppend;
     internal IDisposable unSubP;
     internal IDisposable unSubPW;
+    /// <summary>
+    /// A tick-by-tick view over processor's data: x is the tick's index. The viewport follows
+    /// processed data (initial, append, shrink); each processed event then recomputes min/max and
+    /// redraws, and a y-label width change relays out.
+    /// </summary>
+    public TByTView(ProcessHub processor, ISeriesDataProvider<SymbolInfo> prov, ChartUIInteraction uiIntera) {
+      this.processor = processor;
+      this.uiIntera = uiIntera;
+      _gridInterval = 1;
+      _vpSet = new ViewportSet(new Viewport(0.0, 1.0, 0.0, 1.0, 0.0, 0.0, 0.0), new ViewportAttr(false, true, false), new ChartSetting(true, true, true, true), 0.0);
+      LazyCoreView = new Lazy<ViewCore<TickDatum>>(() => new TByTClosureFactory.ViewCoreProvider { @this = this }.Invoke(null));
+      CoreView = LazyCoreView.Value;
+      _sVCommon = new ScrollViewCommonLib.ScrollViewCommon<TickDatum>(_vpSet, CoreView, uiIntera, new TByTClosureFactory.DoubleSink(), new TByTClosureFactory.UnitNoOp(), new TByTClosureFactory.FalseProvider(), new TByTClosureFactory.EmptyOptionalDoubleProvider(), new TByTClosureFactory.EmptyStringProvider());
+      _vpSet.MainDataPtsF = new TByTClosureFactory.MainDataPointsProvider { @this = this };
+      var onProcessed = new TByTClosureFactory.ProcessEventHandler { @this = this };
+      var onRender = new TByTClosureFactory.AppendRenderHandler { @this = this };
+      unSubP = CommonExtensions.SubscribeToObservable(processor.ProcessedEvt, FSharpFunc<Tuple<int, ProcessType>, Unit>.FromConverter(t => { onProcessed.Invoke(t); return onRender.Invoke(null); }));
+      unSubPW = CommonExtensions.SubscribeToObservable(CoreView.YLabelWidthChanged, FSharpFunc<Unit, Unit>.FromConverter(u => { _sVCommon.relayout(); return null; }));
+      _sVCommon.setHandlerSrc();
+    }
     public FSharpList<IMouseHandlerSource> OptionalMHSrcs { set {
       _sVCommon.setOptionalMHSrcs (value);
     }
