@@ -24,6 +24,37 @@ namespace Trading.Chart
         internal global::System.IDisposable unSubP;
         internal global::System.IDisposable unSubPW;
 
+        /// <summary>
+        /// A time-series view over processor's data, starting on an in-the-day time mapper (setData
+        /// picks the mapper for the data type) with sub data drawn as lines. Processed data updates
+        /// the maps and viewport and is passed on through ProcessedEvt; a viewport change recomputes
+        /// min/max, and a y-label width change relays out.
+        /// </summary>
+        public TSView(Processor.ProcessHub processor, global::Trading.SeriesData.ISeriesDataProvider<BaseTypes.SymbolInfo> prov, BaseTypes.ChartUIInteraction chartInteraction)
+        {
+            this.processor = processor;
+            this.chartInteraction = chartInteraction;
+            InTheDayTimeMapper mapper = new InTheDayTimeMapper();
+            _tsTMap = mapper;
+            _abIMap = mapper;
+            _nodeToSubPlotF = new global::App.Charting.TsViewClosures.LinePlotFactory();
+            _mainPlot = _nodeToSubPlotF.Invoke(0);
+            _subPlotMap = global::Microsoft.FSharp.Collections.MapModule.Empty<int, BaseTypes.ChDataPlot>();
+            _rBaseInterOpt = null;
+            _lastRBaseDtOpt = null;
+            _proccessed = new global::Microsoft.FSharp.Control.FSharpEvent<global::System.Tuple<int, Processor.ProcessType>>();
+            _vpSet = new ViewportSet(new BaseTypes.Viewport(0.0, 1.0, 0.0, 1.0, 0.0, 0.0, 0.0), new ViewportAttr(false, true, false), new BaseTypes.ChartSetting(true, true, true, true), 0.0);
+            lazyCore = new global::System.Lazy<ViewCore<global::Trading.SeriesData.ChDatum>>(() => new global::App.Charting.TsViewClosures.ViewCoreGetter { @this = this }.Invoke(null));
+            core = lazyCore.Value;
+            _sVCommon = new ScrollViewCommonLib.ScrollViewCommon<global::Trading.SeriesData.ChDatum>(_vpSet, core, chartInteraction, new global::App.Charting.TsViewClosures.RBaseInterSetter { @this = this }, new global::App.Charting.TsViewClosures.ResetMdnHandlerAction { @this = this }, new global::App.Charting.TsViewClosures.MultiDataPolicyCheck { @this = this }, new global::App.Charting.TsViewClosures.RBaseInterGetter { @this = this }, new global::App.Charting.TsViewClosures.DtStrByRBaseGetter { @this = this });
+            _vpSet.MainDataPtsF = new global::App.Charting.TsViewClosures.MainDataPointsCache { @this = this };
+            var onScroll = new global::App.Charting.TsViewClosures.NeedCalcMinMaxAction { @this = this };
+            _vpSet.ScrollChanged.AddHandler(new global::Microsoft.FSharp.Control.FSharpHandler<global::Microsoft.FSharp.Core.Unit>((s, u) => onScroll.Invoke(null)));
+            unSubP = global::Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable(processor.ProcessedEvt, new global::App.Charting.TsViewClosures.ProcessedEventHandler { @this = this });
+            unSubPW = global::Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable(core.YLabelWidthChanged, global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Microsoft.FSharp.Core.Unit>.FromConverter(u => { _sVCommon.relayout(); return null; }));
+            _sVCommon.setHandlerSrc();
+        }
+
         public global::Microsoft.FSharp.Control.IEvent<global::Microsoft.FSharp.Control.FSharpHandler<global::System.Tuple<int, Processor.ProcessType>>, global::System.Tuple<int, Processor.ProcessType>> ProcessedEvt
         {
             get
