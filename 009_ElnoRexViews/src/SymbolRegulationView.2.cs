@@ -11,8 +11,6 @@ namespace ElnoRex.Views
 
 	using MELSALIN.Common;
 
-	using RuleModel = MELSALIN.Model.RuleModel;
-	using SymbolModel = MELSALIN.Model.SymbolModel;
 
 	using MisaNo.UI.Primitive;
 

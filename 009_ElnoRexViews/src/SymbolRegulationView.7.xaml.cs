@@ -7,7 +7,7 @@ namespace ElnoRex.Views
 {
     public partial class SymbolRegulationView : AppCommon.Views.SymbolRegulationViewBase
     {
-        private object LoadDataTemplate()
+        private object LoadMarginRateTemplate()
         {
             // Content sits in the even Auto rows, and each odd 1-pixel row holds a separator line.
             // The outer 1-pixel columns keep the cells off the frame's stroke, and the 1* and 2*
@@ -42,7 +42,7 @@ namespace ElnoRex.Views
             var titleIcon = new TintedImage()
             {
                 Source = new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString("warning.png") as ImageSource,
-                TintColor = FindResource<Color>("ComplBtnColor")
+                TintColor = FindTreeResource<Color>("ComplBtnColor")
             };
             var titleLabel = new Label()
             {
@@ -62,7 +62,7 @@ namespace ElnoRex.Views
             // is added before the separators so the lines are drawn on top of it.
             detailGrid.Children.Add(new Grid()
             {
-                BackgroundColor = FindResource<Color>("HeaderBgColor")
+                BackgroundColor = FindTreeResource<Color>("HeaderBgColor")
             }, 1, 2, 1, 12);
 
             detailGrid.Children.Add(CreateTitleLabel("市場"), 1, 2);
@@ -73,17 +73,17 @@ namespace ElnoRex.Views
 
             detailGrid.Children.Add(CreateTitleLabel("適用開始日"), 1, 6);
             // The parameter holds the source pattern before '@' and the display pattern after it.
-            detailGrid.Children.Add(CreateValueLabel(new Binding("KV.[ApplyDayFrom]", converter: FindResource<IValueConverter>("Str2FmtDtConv"), converterParameter: "yyyyMMdd@yyyy/MM/dd")), 2, 6);
+            detailGrid.Children.Add(CreateValueLabel(new Binding("KV.[ApplyDayFrom]", converter: FindTreeResource<IValueConverter>("Str2FmtDtConv"), converterParameter: "yyyyMMdd@yyyy/MM/dd")), 2, 6);
 
             detailGrid.Children.Add(CreateTitleLabel("適用終了日"), 1, 8);
-            detailGrid.Children.Add(CreateValueLabel(new Binding("KV.[ApplyDayTo]", converter: FindResource<IValueConverter>("Str2FmtDtConv"), converterParameter: "yyyyMMdd@yyyy/MM/dd")), 2, 8);
+            detailGrid.Children.Add(CreateValueLabel(new Binding("KV.[ApplyDayTo]", converter: FindTreeResource<IValueConverter>("Str2FmtDtConv"), converterParameter: "yyyyMMdd@yyyy/MM/dd")), 2, 8);
 
             detailGrid.Children.Add(CreateTitleLabel("保証金率"), 1, 10);
             // With "{0:#,0.##}%", 1234.5 shows as "1,234.5%" and 3 shows as "3%".
-            detailGrid.Children.Add(CreateValueLabel(new Binding("KV.[MarginRate]", converter: FindResource<IValueConverter>("Str2FmtDecConv"), converterParameter: "{0:#,0.##}%")), 2, 10);
+            detailGrid.Children.Add(CreateValueLabel(new Binding("KV.[MarginRate]", converter: FindTreeResource<IValueConverter>("Str2FmtDecConv"), converterParameter: "{0:#,0.##}%")), 2, 10);
 
             detailGrid.Children.Add(CreateTitleLabel("現金率"), 1, 12);
-            detailGrid.Children.Add(CreateValueLabel(new Binding("KV.[MarginRateCash]", converter: FindResource<IValueConverter>("Str2FmtDecConv"), converterParameter: "{0:#,0.##}%")), 2, 12);
+            detailGrid.Children.Add(CreateValueLabel(new Binding("KV.[MarginRateCash]", converter: FindTreeResource<IValueConverter>("Str2FmtDecConv"), converterParameter: "{0:#,0.##}%")), 2, 12);
 
             // Separators go in rows 1, 3, … 13, above and below every content row, and span all
             // four columns.
@@ -92,7 +92,7 @@ namespace ElnoRex.Views
                 // The 8-pixel left margin leaves a gap between each separator and the frame edge.
                 detailGrid.Children.Add(new BoxView()
                 {
-                    Style = FindResource<Style>("CellSeparateLine"),
+                    Style = FindTreeResource<Style>("CellSeparateLine"),
                     Margin = new Thickness(8, 0, 0, 0)
                 }, 0, 4, row, row + 1);
             }
@@ -123,7 +123,7 @@ namespace ElnoRex.Views
         {
             return new Label()
             {
-                Style = FindResource<Style>("CMPL_Title"),
+                Style = FindTreeResource<Style>("CMPL_Title"),
                 Text = text
             };
         }
@@ -144,7 +144,7 @@ namespace ElnoRex.Views
         /// Looks up the key from this view up through its parents, then in the application
         /// resources. The nearest match wins.
         /// </summary>
-        private T FindResource<T>(string key)
+        private T FindTreeResource<T>(string key)
         {
             for (Element element = this; element != null; element = element.Parent)
             {

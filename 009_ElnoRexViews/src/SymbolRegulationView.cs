@@ -50,15 +50,15 @@ namespace ElnoRex.Views
             reguList.ItemTemplate = reguTemplate;
             reguList.SetBinding(RepeaterView.ItemsSourceProperty, "ResultList");
 
-            var sameDayPaymentList = new ItemsView();
+            var sameDayPaymentList = new AppCommon.Views.ItemsView();
             sameDayPaymentList.ItemTemplate = sameDayPaymentTemplate;
             sameDayPaymentList.SetBinding(ItemsViewBase.SourceProperty, "SameDayPaymentList");
 
-            var marginRateList = new ItemsView();
+            var marginRateList = new AppCommon.Views.ItemsView();
             marginRateList.ItemTemplate = marginRateTemplate;
             marginRateList.SetBinding(ItemsViewBase.SourceProperty, "MarginRateForSymbolList");
 
-            var publishedDailyList = new ItemsView();
+            var publishedDailyList = new AppCommon.Views.ItemsView();
             publishedDailyList.ItemTemplate = publishedDailyTemplate;
             publishedDailyList.SetBinding(ItemsViewBase.SourceProperty, "PublishedDailyList");
 
@@ -69,6 +69,24 @@ namespace ElnoRex.Views
             stack.Children.Add(publishedDailyList);
 
             Content = new ScrollView { Content = stack };
+        }
+
+        // The four card templates: the regulation cell (SymbolRegulationView.3), the same-day cash
+        // deposit card (hy, .5), the margin-rate card (.7) and the published-daily card (.8).
+        private object LoadReguTemplate() => CreateRegulationCell();
+
+        private object LoadSameDayPaymentTemplate() => new hy { parentValues = new object[] { this } }.LoadDataTemplate();
+
+        private object LoadPublishedDailyTemplate() => new RegulationItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
+
+        private sealed partial class hy
+        {
+            internal object[] parentValues;
+        }
+
+        private sealed partial class RegulationItemTemplate
+        {
+            internal object[] parentValues;
         }
 
         /// <summary>

@@ -189,6 +189,18 @@ namespace ElnoRex.FS
         internal Subject<string> _haitouRimawariSub;
         internal SymbolListItem _item;
 
+        /// <summary>A cell for one sheet item, with the name, values and colour the search returned for it.</summary>
+        internal SimpleSymbolListCellVM(FSharpFunc<ViewMessage, Unit> vMsgF, SymbolListItem item, SymbolListItemEx ex)
+        {
+            this.vMsgF = vMsgF;
+            symbolName = ex.SymbolName;
+            securityType = (int)item.SecT;
+            color = ex.Color;
+            _ezTradableValueSub = new Subject<string>(ex.EzTradableValue);
+            _haitouRimawariSub = new Subject<string>(ex.HaitouRimawari);
+            _item = item;
+        }
+
         public int No => _item.No;
 
         public string SymbolName => symbolName;
