@@ -55,6 +55,17 @@ namespace Trading
             {
                 return (PLPrimitive.IMouseHandler) new PLPrimitive.MouseHandlerBaseByPt((FSharpFunc<Tuple<PLPrimitive.PointF, PLPrimitive.PointF>, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>) new App.Charting.HandlerFactories.LoupeRectStartFactory(this), (FSharpFunc<Tuple<PLPrimitive.PointF, PLPrimitive.PointF>, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>) new App.Charting.HandlerFactories.LoupeRectEndFactory(this), (FSharpFunc<PLPrimitive.MouseEvent, PLPrimitive.Cursor>) new App.Charting.HandlerFactories.DefaultCursorQuery());
             }
+
+            /// <summary>Draws the rectangle being dragged, if any.</summary>
+            public void Render(MisaNo.UI.IGraphics g)
+            {
+                if (_lrtb == null) return;
+                Tuple<double, double, double, double> lrtb = _lrtb.Value;
+                MisaNo.UI.IUIContext ui = Environment._uiContext.contents;
+                PLPrimitive.RectangleF r = new PLPrimitive.RectangleF(lrtb.Item1, lrtb.Item3, lrtb.Item2 - lrtb.Item1, lrtb.Item4 - lrtb.Item3);
+                g.FillRectangleR(ui.CreateSolidBrush(PLPrimitive.Color.FromArgb(60, 128, 128, 128)), r);
+                g.DrawRectangleR(ui.CreatePen(PLPrimitive.Color.FromArgb(160, 128, 128, 128), 1.0), r);
+            }
         }
     }
 }

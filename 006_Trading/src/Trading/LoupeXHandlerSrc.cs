@@ -56,6 +56,20 @@ namespace Trading
             {
                 return (PLPrimitive.IMouseHandler) new PLPrimitive.MouseHandlerBaseByPt((FSharpFunc<Tuple<PLPrimitive.PointF, PLPrimitive.PointF>, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>) new App.Charting.HandlerFactories.LoupeXRectStartFactory(this), (FSharpFunc<Tuple<PLPrimitive.PointF, PLPrimitive.PointF>, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>) new App.Charting.HandlerFactories.LoupeXRectEndFactory(this), (FSharpFunc<PLPrimitive.MouseEvent, PLPrimitive.Cursor>) new App.Charting.HandlerFactories.DefaultCursorPicker());
             }
+
+            /// <summary>Draws the x range being dragged over the area's full height; a leftward
+            /// drag (a reset) is drawn as an outline only.</summary>
+            public void Render(MisaNo.UI.IGraphics g)
+            {
+                if (_lrtb == null) return;
+                Tuple<double, double, double, double> lrtb = _lrtb.Value;
+                PLPrimitive.RectangleF area = getRect.Invoke(null);
+                MisaNo.UI.IUIContext ui = Environment._uiContext.contents;
+                PLPrimitive.RectangleF r = new PLPrimitive.RectangleF(lrtb.Item1, area.Top, lrtb.Item2 - lrtb.Item1, area.Height);
+                if (!_reset)
+                    g.FillRectangleR(ui.CreateSolidBrush(PLPrimitive.Color.FromArgb(60, 128, 128, 128)), r);
+                g.DrawRectangleR(ui.CreatePen(PLPrimitive.Color.FromArgb(160, 128, 128, 128), 1.0), r);
+            }
         }
     }
 }

@@ -88,6 +88,24 @@ namespace Trading
                 // starts at x-25.
                 return new Tuple<string, PLPrimitive.SizeF, PLPrimitive.SizeF, double, PLPrimitive.RectangleF, PLPrimitive.RectangleF>(dtStr, textSize, boxSize, x, new PLPrimitive.RectangleF(x - boxSize.Width / 2d - 4d / 2d, bounds.Top + bounds.Height - self.hMargin - boxSize.Height, boxSize.Width + 4d, boxSize.Height - 4d), bounds);
             }
+
+            /// <summary>Draws the relative base as a line with its date label at the area's
+            /// bottom; nothing when no base is set or the feature is off.</summary>
+            public void Render(MisaNo.UI.IGraphics g)
+            {
+                FSharpOption<double> rb = getRBaseInterOpt.Invoke(null);
+                if (rb == null || !isEnableF.Invoke(null) || isShowAll.Invoke(null)) return;
+                Tuple<string, PLPrimitive.SizeF, PLPrimitive.SizeF, double, PLPrimitive.RectangleF, PLPrimitive.RectangleF> info = rBInfo(rb.Value);
+                MisaNo.UI.IUIContext ui = Environment._uiContext.contents;
+                new App.Charting.HandlerFactories.RelativeBaseRenderer<datum>
+                {
+                    @this = this, Graphics = g, uiC = ui,
+                    drawB = ui.CreateSolidBrush(vCore._style.ToColor("数値読み取り_数値")),
+                    fillB = ui.CreateSolidBrush(vCore._style.ToColor("数値読み取り_背景")),
+                    pen = ui.CreatePen(vCore._style.ToColor("ｸﾛｽｶｰｿﾙ_ｸﾛｽｶｰｿﾙ"), 1.0),
+                    XPosition = info.Item4, sz = info.Item2, rSz = info.Item3, r = info.Item5, dtS = info.Item1, aR = info.Item6
+                }.Invoke(g);
+            }
         }
     }
 }

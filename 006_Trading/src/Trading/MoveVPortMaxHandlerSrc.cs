@@ -83,7 +83,7 @@ namespace Trading
                     rangeEnd = vport.viewTo;
                     // Normal branch: the end factory runs on mouse up, which lets the moving state
                     // be reset there.
-                    return (PLPrimitive.IMouseHandler) new PLPrimitive.MouseHandlerBaseMoveUp((FSharpFunc<PLPrimitive.PointF, FSharpFunc<PLPrimitive.PointF, FSharpFunc<PLPrimitive.PointF, FSharpFunc<PLPrimitive.PointF, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>>>>) new App.Charting.HandlerFactories.MaxPanStartFactory<datum>(this, vport, margin, rangeStart, rangeEnd), (FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>) new App.Charting.HandlerFactories.MaxPanEndFactory<datum>(this), (FSharpFunc<PLPrimitive.MouseEvent, PLPrimitive.Cursor>) new App.Charting.HandlerFactories.VSplitCursorPicker());
+                    return (PLPrimitive.IMouseHandler) new PLPrimitive.MouseHandlerBaseMoveUp((FSharpFunc<PLPrimitive.PointF, FSharpFunc<Tuple<double, double>, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>>) new App.Charting.HandlerFactories.MaxPanStartFactory<datum>(this, vport, margin, rangeStart, rangeEnd), (FSharpFunc<PLPrimitive.PointF, FSharpFunc<Tuple<double, double>, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>>) new App.Charting.HandlerFactories.MaxPanEndFactory<datum>(this), (FSharpFunc<PLPrimitive.MouseEvent, PLPrimitive.Cursor>) new App.Charting.HandlerFactories.VSplitCursorPicker());
                 }
 
             }
@@ -104,6 +104,16 @@ namespace Trading
                 // transfer set, so a search through this list tries the main area before any sub
                 // area.
                 return FSharpList<Tuple<BaseTypes.AreaInfo, BaseTypes.TransferSet>>.Cons(new Tuple<BaseTypes.AreaInfo, BaseTypes.TransferSet>(mainArea, core._mATransSetF.Invoke(core._mAInfo)), ListModule.Map<Tuple<BaseTypes.AreaInfo, FSharpFunc<BaseTypes.AreaInfo, BaseTypes.TransferSet>>, Tuple<BaseTypes.AreaInfo, BaseTypes.TransferSet>>((FSharpFunc<Tuple<BaseTypes.AreaInfo, FSharpFunc<BaseTypes.AreaInfo, BaseTypes.TransferSet>>, Tuple<BaseTypes.AreaInfo, BaseTypes.TransferSet>>) new App.Charting.HandlerFactories.AreaTransferApplier(), vCore._subA_TSetFList));
+            }
+
+
+            /// <summary>Draws the viewport's right end as a line in every area while it is hovered
+            /// or dragged.</summary>
+            public void Render(MisaNo.UI.IGraphics g)
+            {
+                if (!(_mOverInfo || _movingInfo)) return;
+                MisaNo.UI.Pen pen = Environment._uiContext.contents.CreatePen(vCore._style.ToColor("ｸﾛｽｶｰｿﾙ_ｸﾛｽｶｰｿﾙ"), 1.0);
+                ListModule.Iterate(new App.Charting.HandlerFactories.MaxLineDrawer<datum> { @this = this, Graphics = g, pen = pen }, a_TSetList());
             }
 
         }

@@ -72,11 +72,11 @@ namespace Trading
                     if (choice is FSharpChoice<double, double, Microsoft.FSharp.Core.Unit>.Choice3Of3)
                         throw new Exception("invalid state");
 
-                     return (PLPrimitive.IMouseHandler) new PLPrimitive.MouseHandlerBaseMoveUp((FSharpFunc<PLPrimitive.PointF, FSharpFunc<PLPrimitive.PointF, FSharpFunc<PLPrimitive.PointF, FSharpFunc<PLPrimitive.PointF, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>>>>) new App.Charting.HandlerFactories.YMinDragStartFactory<datum>(this, tSet, area, bounds, yMin, yMax, ptMargin), (FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>) new App.Charting.HandlerFactories.YMinDragEndFactory<datum>(this), (FSharpFunc<PLPrimitive.MouseEvent, PLPrimitive.Cursor>) new App.Charting.HandlerFactories.HSplitCursorQuery());
+                     return (PLPrimitive.IMouseHandler) new PLPrimitive.MouseHandlerBaseMoveUp((FSharpFunc<PLPrimitive.PointF, FSharpFunc<Tuple<double, double>, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>>) new App.Charting.HandlerFactories.YMinDragStartFactory<datum>(this, tSet, area, bounds, yMin, yMax, ptMargin), (FSharpFunc<PLPrimitive.PointF, FSharpFunc<Tuple<double, double>, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>>) new App.Charting.HandlerFactories.YMinDragEndFactory<datum>(this), (FSharpFunc<PLPrimitive.MouseEvent, PLPrimitive.Cursor>) new App.Charting.HandlerFactories.HSplitCursorQuery());
                 }
                 else
                 {
-                    return (PLPrimitive.IMouseHandler) new PLPrimitive.MouseHandlerBaseMoveUp((FSharpFunc<PLPrimitive.PointF, FSharpFunc<PLPrimitive.PointF, FSharpFunc<PLPrimitive.PointF, FSharpFunc<PLPrimitive.PointF, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>>>>) new App.Charting.HandlerFactories.YMaxDragStartFactory<datum>(this, tSet, area, bounds, yMin, yMax, ptMargin), (FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>) new App.Charting.HandlerFactories.YMaxDragEndFactory<datum>(this), (FSharpFunc<PLPrimitive.MouseEvent, PLPrimitive.Cursor>) new App.Charting.HandlerFactories.HSplitCursorPicker());
+                    return (PLPrimitive.IMouseHandler) new PLPrimitive.MouseHandlerBaseMoveUp((FSharpFunc<PLPrimitive.PointF, FSharpFunc<Tuple<double, double>, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>>) new App.Charting.HandlerFactories.YMaxDragStartFactory<datum>(this, tSet, area, bounds, yMin, yMax, ptMargin), (FSharpFunc<PLPrimitive.PointF, FSharpFunc<Tuple<double, double>, FSharpFunc<PLPrimitive.MouseHandleContext, Microsoft.FSharp.Core.Unit>>>) new App.Charting.HandlerFactories.YMaxDragEndFactory<datum>(this), (FSharpFunc<PLPrimitive.MouseEvent, PLPrimitive.Cursor>) new App.Charting.HandlerFactories.HSplitCursorPicker());
                 }
             }
 
@@ -94,6 +94,18 @@ namespace Trading
                 BaseTypes.AreaInfo mainArea = vCore._mAInfo;
                 ViewCore<datum> core = vCore;
                 return FSharpList<Tuple<BaseTypes.AreaInfo, BaseTypes.TransferSet>>.Cons(new Tuple<BaseTypes.AreaInfo, BaseTypes.TransferSet>(mainArea, core._mATransSetF.Invoke(core._mAInfo)), ListModule.Map<Tuple<BaseTypes.AreaInfo, FSharpFunc<BaseTypes.AreaInfo, BaseTypes.TransferSet>>, Tuple<BaseTypes.AreaInfo, BaseTypes.TransferSet>>((FSharpFunc<Tuple<BaseTypes.AreaInfo, FSharpFunc<BaseTypes.AreaInfo, BaseTypes.TransferSet>>, Tuple<BaseTypes.AreaInfo, BaseTypes.TransferSet>>) new App.Charting.HandlerFactories.AreaTransferCurryPairer(), vCore._subA_TSetFList));
+            }
+
+
+            /// <summary>Draws the hovered or dragged end of an area's y range as a line across
+            /// the area.</summary>
+            public void Render(MisaNo.UI.IGraphics g)
+            {
+                FSharpOption<Tuple<BaseTypes.AreaInfo, BaseTypes.TransferSet, double>> info = App.Charting.HandlerFactories.GetActiveInfo(this, null);
+                if (info == null) return;
+                PLPrimitive.RectangleF r = info.Value.Item1.Bounds;
+                double y = info.Value.Item3;
+                g.DrawLine(Environment._uiContext.contents.CreatePen(vCore._style.ToColor("ｸﾛｽｶｰｿﾙ_ｸﾛｽｶｰｿﾙ"), 1.0), r.Left, y, r.Left + r.Width, y);
             }
 
         }

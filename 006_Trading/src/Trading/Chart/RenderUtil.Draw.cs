@@ -115,5 +115,31 @@ namespace Trading.Chart
             double bottom = r.Top + r.Height;
             fillTriangle(g, x, bottom - s, x - s / 2.0, bottom, x + s / 2.0, bottom);
         }
+
+        /// <summary>
+        /// Draws the y grid lines and labels of one area (gap: GridLabelRenderer calls it, no part
+        /// held it). Tick values come from labelPositions over the label range; their unit value,
+        /// when 1000 or more, becomes the ratio the labels are divided by, named once by the unit
+        /// label at the top. Ticks outside the label range are dropped unless
+        /// drawYAxisBeyondMinMax.
+        /// </summary>
+        internal static void drawYGridLabels<T>(bool drawLabel, bool drawGridLine, bool drawYAxisBeyondMinMax, FSharpRef<double> yLabelWidthRef, FSharpOption<int> decimalNum, double labelSpace, FSharpFunc<Unit, double> addXF, FSharpFunc<double, T> lblVToYInter, BaseTypes.AreaInfo aInfo, Color labelColor, Color gridColor, Font yLabelFont, Font yUnitFont, RectangleF rect, FSharpFunc<T, double> yInterToUIY, IGraphics g, double yMinLbl, double yMaxLbl, Unit unitVar)
+        {
+            IUIContext ui = Environment._uiContext.contents;
+            Tuple<double[], double> lbls = labelPositions(rect, Math.Min(yMinLbl, yMaxLbl), Math.Max(yMinLbl, yMaxLbl), labelSpace, decimalNum, drawYAxisBeyondMinMax);
+            double toValRatio = lbls.Item2;
+            SolidBrush labelB = ui.CreateSolidBrush(labelColor);
+            Pen gridP = ui.CreatePen(gridColor, 1.0);
+            FSharpFunc<RectangleF, bool> iCheckF = rectChecker().Item1;
+            FSharpOption<int> fmt = drawLabel && toValRatio >= 1000.0
+                ? DrawUnitLabel(yLabelWidthRef, decimalNum, addXF, yUnitFont, rect, g, toValRatio, labelB, iCheckF, null)
+                : decimalNum;
+            YRangeChecker inRange = new YRangeChecker(drawYAxisBeyondMinMax, Math.Min(yMinLbl, yMaxLbl), Math.Max(yMinLbl, yMaxLbl));
+            YGridLineRenderer<T> line = new YGridLineRenderer<T>(drawLabel, drawGridLine, yLabelWidthRef, addXF, lblVToYInter, aInfo, yLabelFont, rect, yInterToUIY, g, toValRatio, labelB, gridP, iCheckF, fmt);
+            foreach (double v in lbls.Item1)
+            {
+                if (inRange.Invoke(v)) line.Invoke(v);
+            }
+        }
     }
 }

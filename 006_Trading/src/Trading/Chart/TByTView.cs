@@ -162,7 +162,7 @@ namespace Trading.Chart {
     Tuple<FSharpList<DNodeValFromX>, FSharpList<MDNodeValFromX>> IView.ValueFromX(double x) {
       // Converts the screen x into the main area's data coordinate with the main area's reverse
       // transform; the lookup below takes the raw x together with the node list.
-      var x_ = ((CoreView._mATransSetF.Invoke(CoreView._mAInfo)).xyRevTransformFactory.Invoke(null)).XRevTransform.Invoke(x);
+      var x_ = ((CoreView._mATransSetF.Invoke(CoreView._mAInfo)).xyRevTransformFactory.Invoke(null)).xUIToInterFunc.Invoke(x);
       var dataList = ListModule.Map<SymbolDataNode, Tuple<SymbolDataNode, FSharpFunc<TickDatum, TypedValue>, Series<TickDatum>, FSharpFunc<int, double>>>
       (new TByTClosureFactory.NodeToSeriesTuple(this), CoreView.allDataNodeList());
       return new Tuple<FSharpList<DNodeValFromX>, FSharpList<MDNodeValFromX>>
@@ -204,7 +204,7 @@ namespace Trading.Chart {
       // The current system day is read once per call and shared by every item tested, so the whole
       // list is filtered against one day.
       int sDay = Environment._systemDayF.contents.Invoke(null);
-      return DrawingItemLib.filterByPt((FSharpFunc<IDrawingItem, bool>)new TByTClosureFactory.SameDayPointFilter(sDay), dItemList);
+      return DrawingItemLib.filterByPt((FSharpFunc<AbsolutePoint, bool>)new TByTClosureFactory.SameDayPointFilter(sDay), dItemList);
     }
     internal double nodeToIndToInter(SymbolDataNode d, int ind) {
       // Maps a series index to an inter-position counted back from the newest datum: with SerCount
@@ -239,6 +239,39 @@ namespace Trading.Chart {
     }
     internal RectangleF mainAreaRect() {
       return CoreView._mAInfo.Bounds;
+    }
+    /// <summary>
+    /// Draws the x grid of the tick-by-tick view (gap: DrawXAdapter calls it, nothing defined it).
+    /// Values are laid out by inter position (0 = newest tick). A line is drawn where the day
+    /// changes when the day grid is on, and every gridInterval-th visible tick gets an hour:minute
+    /// label, placed right to left so labels never overlap.
+    /// </summary>
+    internal void drawXImpl(XAxisUtil.DrawXPrm drawXPrm, AreaInfo aInfo, IGraphics g) {
+      var core = LazyCoreView.Value;
+      if (g.AsSimpleDraw || core._mainData == null) return;
+      Series<TickDatum> ser = ProcessorBase.toTickSeriesPair(core._mainData.Value.seriesPair).series;
+      int n = ser.Count;
+      if (n == 0) return;
+      var values = new TickDatum[n];
+      for (int k = 0; k < n; k++) values[k] = ser[n - 1 - k];
+      XYTransform trans = drawXPrm.subXYTransF.Invoke(aInfo);
+      Tuple<double, double> fromTo = core.fromTo();
+      int first = Math.Max(0, (int)Math.Floor(Math.Min(fromTo.Item1, fromTo.Item2)));
+      int last = Math.Min(n - 1, (int)Math.Ceiling(Math.Max(fromTo.Item1, fromTo.Item2)));
+      if (first > last) return;
+      IUIContext ui = Environment._uiContext.contents;
+      IChartStyle style = core._style;
+      Pen pen = ui.CreatePen(style.XGridColor, 1.0);
+      var dayGrid = new TByTClosureFactory.DayGridClosure { @this = this, aInfo = aInfo, g = g, values = values, Transform = trans, from = first, t = last, dPen = pen };
+      int dInt = XAxisUtil.toDateInt(values[first].realTime);
+      for (int i = first; i <= last; i++) dInt = dayGrid.Invoke(dInt, i);
+      var label = new TByTClosureFactory.XLabelClosure { @this = this, drawXPrm = drawXPrm, aInfo = aInfo, g = g, values = values, Transform = trans, belowPen = pen, pen = pen, brush = ui.CreateSolidBrush(style.XLabelColor) };
+      int step = Math.Max(1, _gridInterval);
+      var idx = new System.Collections.Generic.List<int>();
+      for (int i = first; i <= last; i++) if (i % step == 0) idx.Add(i);
+      idx.Sort((a, b) => trans.ctm.Invoke(b).CompareTo(trans.ctm.Invoke(a)));
+      double l = aInfo.Bounds.Left + aInfo.Bounds.Width;
+      foreach (int i in idx) l = label.Invoke(l, i);
     }
     internal double xMax() {
       // Folds over every data node starting from 0.0, so with no nodes the result is 0.0.

@@ -469,7 +469,7 @@ namespace Trading.Chart {
         if (mainData != null) {
           var d = mainData.Value;
           var me = core;
-          double abcsc = me._mATransSetF.Invoke(me._mAInfo).xyRevTransformFactory.Invoke(null).revTransX.Invoke(x);
+          double abcsc = me._mATransSetF.Invoke(me._mAInfo).xyRevTransformFactory.Invoke(null).xUIToInterFunc.Invoke(x);
           var valueSelector = new TickViewFunctions.ChDatumValueSelector(d);
           var rangeFilter = new TickViewFunctions.XInterRangeFilter(abcsc);
           var valueDic = _valueDic;

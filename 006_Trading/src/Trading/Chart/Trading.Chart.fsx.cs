@@ -395,7 +395,7 @@ namespace Trading.Chart
             double inter;
             {
                 ViewCore<global::Trading.SeriesData.ChDatum> viewCore = core;
-                inter = viewCore._mATransSetF.Invoke(viewCore._mAInfo).xyRevTransformFactory.Invoke(null).ctz.Invoke(x);
+                inter = viewCore._mATransSetF.Invoke(viewCore._mAInfo).xyRevTransformFactory.Invoke(null).xUIToInterFunc.Invoke(x);
             }
 
             global::Microsoft.FSharp.Collections.FSharpList<BaseTypes.DNodeValFromX> dNodeValues = ValFromXUtil.dNodeValFromX<global::Trading.SeriesData.ChDatum>(inter, nodeTuples, core._multiDataPolicy);

@@ -616,6 +616,17 @@ namespace Trading.Chart.Proto
 			internal readonly uint touchId;
 			internal readonly double touchX;
 			internal readonly double touchY;
+			// Record ordering: id, then X, then Y (generic comparison, or comp when given).
+			static int CompareTouch(Touch a, Touch b, IComparer comp) {
+				int c = a.touchId.CompareTo(b.touchId);
+				if (c != 0) return c;
+				c = comp == null ? LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<double>(LanguagePrimitives.GenericComparer, a.touchX, b.touchX) : LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<double>(comp, a.touchX, b.touchX);
+				if (c != 0) return c;
+				return comp == null ? LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<double>(LanguagePrimitives.GenericComparer, a.touchY, b.touchY) : LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<double>(comp, a.touchY, b.touchY);
+			}
+			static int CompareTouchWith(IComparer comp, Touch a, Touch b, object unused) {
+				return CompareTouch(a, b, comp);
+			}
 
 			public uint Id {get{ return touchId;} }
 			public double X {get{ return touchX;} }
@@ -807,7 +818,7 @@ namespace Trading.Chart.Proto
 
 			[DebuggerNonUserCode]
 			internal object __DebugDisplay(){
-				return PrintfModule.PrintFormatToString
+				return ExtraTopLevelOperators.PrintFormatToString
 						<FSharpFunc<TMgrState, string> >(new PrintfFormat
 						<FSharpFunc<TMgrState, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
 			}
