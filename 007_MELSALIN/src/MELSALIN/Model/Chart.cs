@@ -1,6 +1,7 @@
 namespace MELSALIN.Model
 {
     using System;
+    using System.Diagnostics;
     using Microsoft.FSharp.Core;
     using Microsoft.FSharp.Collections;
     using Microsoft.FSharp.Control;
@@ -177,6 +178,11 @@ namespace MELSALIN.Model
         {
             public DataHandlerBridge @this;
             public ChDatum[] data;
+            [DebuggerNonUserCode]
+            internal ProcDataRequest(DataHandlerBridge @this, ChDatum[] data)
+            {
+                this.@this = @this; this.data = data;
+            }
             public override Unit Invoke(Unit unitVar0)
             {
                 this.@this.procData(data);
@@ -336,6 +342,11 @@ namespace MELSALIN.Model
         {
             public DataHandlerBridge @this;
             public IDataHandler h;
+            [DebuggerNonUserCode]
+            internal DispatchDataHandler(DataHandlerBridge @this, IDataHandler<ChDatum> h)
+            {
+                this.@this = @this; this.h = h;
+            }
             public override Unit Invoke(ChDatum[] data)
             {
                 // After the initial load, every batch goes through the append or update fold.
@@ -411,6 +422,11 @@ namespace MELSALIN.Model
             public BridgeProvider @this;
             public string hKey;
             public DataHandlerBridge bridge;
+            [DebuggerNonUserCode]
+            internal RegistBridgeRequest(BridgeProvider @this, string hKey, DataHandlerBridge bridge)
+            {
+                this.@this = @this; this.hKey = hKey; this.bridge = bridge;
+            }
             public override Unit Invoke(Unit unitVar0)
             {
                 this.@this.regBridge(hKey, bridge);
@@ -487,6 +503,11 @@ namespace MELSALIN.Model
         {
             public ChDataRequester @this;
             public ChartUtil.ChartInfo info;
+            [DebuggerNonUserCode]
+            internal SessionsReceiver(ChDataRequester @this, ChartInfo info)
+            {
+                this.@this = @this; this.info = info;
+            }
             public override FSharpAsync<Unit> Invoke(Tuple<DateTime, Session[]>[] sessions)
             {
                 // The info is stored before the controller is set up, so it is already there when
@@ -522,6 +543,11 @@ namespace MELSALIN.Model
         {
             public ChDataRequester @this;
             public ChartUtil.ChartInfo info;
+            [DebuggerNonUserCode]
+            internal SessionFetchAsync(ChDataRequester @this, ChartInfo info)
+            {
+                this.@this = @this; this.info = info;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // Sessions are fetched per security type and the symbol's iyw value.
@@ -576,6 +602,11 @@ namespace MELSALIN.Model
         {
             public ChDataRequester @this;
             public JToken jObj;
+            [DebuggerNonUserCode]
+            internal TriggerJObjEvent(ChDataRequester @this, JToken jObj)
+            {
+                this.@this = @this; this.jObj = jObj;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // Responses that arrive after dispose are dropped without raising the event.
@@ -731,6 +762,11 @@ namespace MELSALIN.Model
         internal sealed partial class ProcessParsedDataHandler : FSharpFunc<ChDatum[], FSharpAsync<Unit>>
         {
             public ChDataRequester @this;
+            [DebuggerNonUserCode]
+            internal ProcessParsedDataHandler(ChDataRequester @this)
+            {
+                this.@this = @this;
+            }
             public override FSharpAsync<Unit> Invoke(ChDatum[] data)
             {
                 string a = PrintfModule.PrintFormatToStringThen<FSharpFunc<int, string>>(
@@ -768,6 +804,11 @@ namespace MELSALIN.Model
         {
             public JToken jObj;
             public ChDataRequester @this;
+            [DebuggerNonUserCode]
+            internal HandleDataStepAsync(JToken jObj, ChDataRequester @this)
+            {
+                this.jObj = jObj; this.@this = @this;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 Log.logF.Invoke(Log.LogType.LTDEBUG, "    handleData->");
@@ -895,6 +936,11 @@ namespace MELSALIN.Model
         internal sealed partial class BuildReqQueryString : FSharpFunc<Unit, string>
         {
             public ChDataRequester @this;
+            [DebuggerNonUserCode]
+            internal BuildReqQueryString(ChDataRequester @this)
+            {
+                this.@this = @this;
+            }
             public override string Invoke(Unit unitVar0)
             {
                 FSharpFunc<string, FSharpFunc<string, FSharpFunc<int, FSharpFunc<string, FSharpFunc<string, string>>>>> clo1 = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, FSharpFunc<int, FSharpFunc<string, FSharpFunc<string, string>>>>>>(
@@ -939,6 +985,11 @@ namespace MELSALIN.Model
         {
             public ChDataRequester @this;
             public CommonServices.ILoginMgr lMgr;
+            [DebuggerNonUserCode]
+            internal HasAccountUserAndDate(ChDataRequester @this, ILoginMgr lMgr)
+            {
+                this.@this = @this; this.lMgr = lMgr;
+            }
             public override bool Invoke(Unit unitVar0)
             {
                 User user = this.lMgr.CurrentUser;
@@ -961,6 +1012,11 @@ namespace MELSALIN.Model
         internal sealed partial class JObjHandlerAdapter : OptimizedClosures.FSharpFunc<bool, JToken, FSharpAsync<Unit>>
         {
             public ChDataRequester @this;
+            [DebuggerNonUserCode]
+            internal JObjHandlerAdapter(ChDataRequester @this)
+            {
+                this.@this = @this;
+            }
             public override FSharpAsync<Unit> Invoke(bool arg, JToken jObj)
             {
                 return this.@this.jObjF<bool>(arg, jObj);
@@ -1920,6 +1976,11 @@ namespace MELSALIN.Model
         internal sealed partial class TLineModeSetter : FSharpFunc<TLineMode, Unit>
         {
             public ChartSet @this;
+            [DebuggerNonUserCode]
+            internal TLineModeSetter(ChartSet @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(TLineMode mode)
             {
                 this.@this.setTLMode(mode);
@@ -1933,6 +1994,11 @@ namespace MELSALIN.Model
             public Tuple<string, Tuple<DataType, Tuple<string, double>[]>[]>[] savedPrms;
             public CommonUtil.Subject<FSharpOption<CalcNode>> cnOptSub;
             public ChartSet @this;
+            [DebuggerNonUserCode]
+            internal AddCNodeForKey(Tuple<string, Tuple<DataType, Tuple<string, double>[]>[]>[] savedPrms, Subject<FSharpOption<CalcNode>> cnOptSub, ChartSet @this)
+            {
+                this.savedPrms = savedPrms; this.cnOptSub = cnOptSub; this.@this = @this;
+            }
             public override Unit Invoke(string iKey)
             {
                 this.@this.addCNode(cnOptSub, iKey, this.@this.toCurDTypePrms(iKey, savedPrms));
@@ -1957,6 +2023,11 @@ namespace MELSALIN.Model
         internal sealed partial class DisposeRequestAction : FSharpFunc<ChDataRequester, Unit>
         {
             public ChartSet @this;
+            [DebuggerNonUserCode]
+            internal DisposeRequestAction(ChartSet @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(ChDataRequester req)
             {
                 // The set's reference is cleared as well, so StartReq creates a new requester
@@ -1972,6 +2043,11 @@ namespace MELSALIN.Model
         {
             public ChartSet @this;
             public string guidS;
+            [DebuggerNonUserCode]
+            internal SetDataNodeAction(ChartSet @this, string guidS)
+            {
+                this.@this = @this; this.guidS = guidS;
+            }
             public override Unit Invoke(int decNum, Tuple<DateTime, Session[]>[] sessions)
             {
                 this.@this.setDataNodeToController(guidS, decNum, sessions);

@@ -983,6 +983,11 @@ namespace MELSALIN.Model
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolList.SymbolListApiService @this;
+            [DebuggerNonUserCode]
+            internal ApiItemToJson(SymbolListApiService @this)
+            {
+                this.@this = @this;
+            }
             public override JsonRenderUtil.JRVal Invoke(TItem item)
             {
                 return this.@this.sheetListItemToJson((SymbolList.SymbolListItem)((object)item));
@@ -1053,6 +1058,11 @@ namespace MELSALIN.Model
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolList.SymbolListApiService @this;
             public FSharpFunc<FSharpList<SymbolList.SymbolListSheet>, Unit> onF;
+            [DebuggerNonUserCode]
+            internal ApiSyncSheetListBody(SymbolListApiService @this, FSharpFunc<FSharpList<SymbolListSheet>, Unit> onF)
+            {
+                this.@this = @this; this.onF = onF;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 FSharpAsync<Unit> request = RestUtil.reqOnceBase<FSharpList<SymbolList.SymbolListSheet>>("SymbolSheetList",
@@ -1131,6 +1141,11 @@ namespace MELSALIN.Model
             public SymbolList.SymbolListApiService @this;
             public int sheetNo;
             public FSharpFunc<SymbolList.SymbolListItem[], Unit> onF;
+            [DebuggerNonUserCode]
+            internal ApiSyncSheetBody(SymbolListApiService @this, int sheetNo, FSharpFunc<SymbolListItem[], Unit> onF)
+            {
+                this.@this = @this; this.sheetNo = sheetNo; this.onF = onF;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // The sheet number is sent as the query "SheetNo=<n>", for example "SheetNo=3".
@@ -1210,6 +1225,11 @@ namespace MELSALIN.Model
             public FSharpList<TItem> symbolList;
             public FSharpFunc<Unit, Unit> onSucF;
             public FSharpFunc<string, Unit> onErrF;
+            [DebuggerNonUserCode]
+            internal ApiEditSheetBody(SymbolListApiService @this, int no, string name, FSharpList<TItem> symbolList, FSharpFunc<Unit, Unit> onSucF, FSharpFunc<string, Unit> onErrF)
+            {
+                this.@this = @this; this.no = no; this.name = name; this.symbolList = symbolList; this.onSucF = onSucF; this.onErrF = onErrF;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // The sheet is rendered when the async starts, not when it is created, so the
@@ -1449,6 +1469,11 @@ namespace MELSALIN.Model
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolList.SymbolListLocalService @this;
+            [DebuggerNonUserCode]
+            internal LocalItemToJson(SymbolListLocalService @this)
+            {
+                this.@this = @this;
+            }
             public override JsonRenderUtil.JRVal Invoke(TItem item)
             {
                 return this.@this.sheetListItemToJson((SymbolList.SymbolListItem)((object)item));
@@ -1461,6 +1486,11 @@ namespace MELSALIN.Model
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolList.SymbolListLocalService @this;
             public FSharpFunc<FSharpList<SymbolList.SymbolListSheet>, Unit> onF;
+            [DebuggerNonUserCode]
+            internal LocalSyncSheetListBody(SymbolListLocalService @this, FSharpFunc<FSharpList<SymbolListSheet>, Unit> onF)
+            {
+                this.@this = @this; this.onF = onF;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // The local store always reports a list with exactly one sheet.
@@ -1475,6 +1505,11 @@ namespace MELSALIN.Model
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolList.SymbolListLocalService @this;
             public FSharpFunc<SymbolList.SymbolListItem[], Unit> onF;
+            [DebuggerNonUserCode]
+            internal LocalSyncSheetBody(SymbolListLocalService @this, FSharpFunc<SymbolListItem[], Unit> onF)
+            {
+                this.@this = @this; this.onF = onF;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 SymbolList.SymbolListSheet sheet = this.@this.readSymboListSheet();
@@ -1506,6 +1541,11 @@ namespace MELSALIN.Model
             public string name;
             public FSharpList<SymbolList.SymbolListItem> symbolList;
             public FSharpFunc<Unit, Unit> onSucF;
+            [DebuggerNonUserCode]
+            internal LocalEditSheetBody(SymbolListLocalService @this, int no, string name, FSharpList<SymbolListItem> symbolList, FSharpFunc<Unit, Unit> onSucF)
+            {
+                this.@this = @this; this.no = no; this.name = name; this.symbolList = symbolList; this.onSucF = onSucF;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // Items are renumbered from 0 in place before being written. This modifies the
@@ -2125,6 +2165,11 @@ namespace MELSALIN.Model
             public SymbolList.SymbolListMgr @this;
             public User user;
             public FSharpList<SymbolList.SymbolListSheet> overrideSheet;
+            [DebuggerNonUserCode]
+            internal BuildSheet(SymbolListMgr @this, User user, FSharpList<SymbolListSheet> overrideSheet)
+            {
+                this.@this = @this; this.user = user; this.overrideSheet = overrideSheet;
+            }
             public override FSharpMap<int, SymbolList.SymbolListSheet> Invoke(FSharpMap<int, SymbolList.SymbolListSheet> acc, int ind)
             {
                 FSharpOption<SymbolList.SymbolListSheet> found = ListModule.TryFind<SymbolList.SymbolListSheet>(new SymbolList.SheetNoMatches(ind), this.overrideSheet);
@@ -2152,6 +2197,11 @@ namespace MELSALIN.Model
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolList.SymbolListMgr @this;
             public bool isWithItems;
+            [DebuggerNonUserCode]
+            internal ApplySyncedSheet(SymbolListMgr @this, bool isWithItems)
+            {
+                this.@this = @this; this.isWithItems = isWithItems;
+            }
             /// <summary>
             /// A sheet number of -1 is stored under key 1, matching OnSheetNo's parse, which also
             /// maps -1 to 1.
@@ -2198,6 +2248,11 @@ namespace MELSALIN.Model
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolList.SymbolListMgr @this;
             public bool isWithItems;
+            [DebuggerNonUserCode]
+            internal OnSheetListSynced(SymbolListMgr @this, bool isWithItems)
+            {
+                this.@this = @this; this.isWithItems = isWithItems;
+            }
             public override Unit Invoke(FSharpList<SymbolList.SymbolListSheet> newList)
             {
                 ListModule.Iterate<SymbolList.SymbolListSheet>(new SymbolList.ApplySyncedSheet(this.@this, this.isWithItems), newList);
@@ -2259,6 +2314,11 @@ namespace MELSALIN.Model
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolList.SymbolListMgr @this;
             public bool isWithItems;
+            [DebuggerNonUserCode]
+            internal SyncSheetListBody(SymbolListMgr @this, bool isWithItems)
+            {
+                this.@this = @this; this.isWithItems = isWithItems;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 FSharpFunc<FSharpList<SymbolList.SymbolListSheet>, Unit> onSynced = new SymbolList.OnSheetListSynced(this.@this, this.isWithItems);
@@ -2273,6 +2333,11 @@ namespace MELSALIN.Model
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolList.SymbolListMgr @this;
+            [DebuggerNonUserCode]
+            internal NotifyRemoved(SymbolListMgr @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(SymbolList.SymbolListItem x)
             {
                 this.@this._symbolChanged.Trigger(new Tuple<SymbolList.SymbolListItem, bool>(x, false));
@@ -2285,6 +2350,11 @@ namespace MELSALIN.Model
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolList.SymbolListMgr @this;
+            [DebuggerNonUserCode]
+            internal NotifyAdded(SymbolListMgr @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(SymbolList.SymbolListItem x)
             {
                 this.@this._symbolChanged.Trigger(new Tuple<SymbolList.SymbolListItem, bool>(x, true));
@@ -2301,6 +2371,11 @@ namespace MELSALIN.Model
             public FSharpList<SymbolList.SymbolListItem> symbolList;
             public FSharpFunc<Unit, Unit> onF;
             public string updName;
+            [DebuggerNonUserCode]
+            internal UpdateSheetLocal(SymbolListMgr @this, int no, FSharpList<SymbolListItem> symbolList, FSharpFunc<Unit, Unit> onF, string updName)
+            {
+                this.@this = @this; this.no = no; this.symbolList = symbolList; this.onF = onF; this.updName = updName;
+            }
             public override Unit Invoke(Unit unit)
             {
                 SymbolList.appendAndUpdate(this.@this, this.symbolList, this.onF, this.no, this.updName, unit);
@@ -2376,6 +2451,11 @@ namespace MELSALIN.Model
             public FSharpList<SymbolList.SymbolListItem> symbolList;
             public string updName;
             public FSharpFunc<Unit, Unit> sucF;
+            [DebuggerNonUserCode]
+            internal UpdateSheetBody(SymbolListMgr @this, int no, FSharpList<SymbolListItem> symbolList, string updName, FSharpFunc<Unit, Unit> sucF)
+            {
+                this.@this = @this; this.no = no; this.symbolList = symbolList; this.updName = updName; this.sucF = sucF;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 FSharpAsync<Unit> request = this.@this._dataService.EditSymbolSheet(no, updName, symbolList, sucF, new SymbolList.ShowUpdateError());
@@ -2393,6 +2473,11 @@ namespace MELSALIN.Model
             public FSharpList<SymbolList.SymbolListItem> symbolList;
             public FSharpFunc<Unit, Unit> onF;
             public string updName;
+            [DebuggerNonUserCode]
+            internal UpdatePartialLocal(SymbolListMgr @this, int no, FSharpList<SymbolListItem> symbolList, FSharpFunc<Unit, Unit> onF, string updName)
+            {
+                this.@this = @this; this.no = no; this.symbolList = symbolList; this.onF = onF; this.updName = updName;
+            }
             public override Unit Invoke(Unit unit)
             {
                 SymbolList.appendAndUpdatePartial(this.@this, this.symbolList, this.onF, this.no, this.updName, unit);
@@ -2468,6 +2553,11 @@ namespace MELSALIN.Model
             public FSharpList<SymbolList.SymbolListItem> symbolList;
             public string updName;
             public FSharpFunc<Unit, Unit> sucF;
+            [DebuggerNonUserCode]
+            internal PartialEditBody(SymbolListMgr @this, int no, FSharpList<SymbolListItem> symbolList, string updName, FSharpFunc<Unit, Unit> sucF)
+            {
+                this.@this = @this; this.no = no; this.symbolList = symbolList; this.updName = updName; this.sucF = sucF;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // The body sent to the service is the refreshed sheet plus the new items. The
@@ -2488,6 +2578,11 @@ namespace MELSALIN.Model
             public FSharpFunc<Unit, Unit> onF;
             public string updName;
             public FSharpFunc<Unit, Unit> sucF;
+            [DebuggerNonUserCode]
+            internal OnPartialSheetSynced(SymbolListMgr @this, int no, FSharpList<SymbolListItem> symbolList, FSharpFunc<Unit, Unit> onF, string updName, FSharpFunc<Unit, Unit> sucF)
+            {
+                this.@this = @this; this.no = no; this.symbolList = symbolList; this.onF = onF; this.updName = updName; this.sucF = sucF;
+            }
             public override Unit Invoke(SymbolList.SymbolListItem[] sl)
             {
                 // The reloaded items replace the container's list before anything is appended, so
@@ -2556,6 +2651,11 @@ namespace MELSALIN.Model
             public SymbolList.SymbolListMgr @this;
             public int no;
             public FSharpFunc<SymbolList.SymbolListItem[], Unit> onF;
+            [DebuggerNonUserCode]
+            internal PartialSyncBody(SymbolListMgr @this, int no, FSharpFunc<SymbolListItem[], Unit> onF)
+            {
+                this.@this = @this; this.no = no; this.onF = onF;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 FSharpAsync<Unit> request = this.@this._dataService.SyncSymbolSheet(no, onF);

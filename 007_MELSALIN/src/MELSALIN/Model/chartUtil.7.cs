@@ -448,6 +448,9 @@ namespace MELSALIN.Model
             internal PlaceholderDoubleSource()
             {
             }
+
+            /// <summary>Gives NaN, the value this chart data stands in with where there is none.</summary>
+            public override double Invoke(Unit a) => Double.NaN;
         }
         [Serializable]
         internal sealed class StringListEquals : FSharpFunc<FSharpList<string>, bool>

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Collections.Generic;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
@@ -108,6 +109,11 @@ internal static class BoardClosures {
     internal sealed class JumpToCurrentHandler : FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> {
       [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
       public MELSALIN.Model.BoardVM @this;
+      [DebuggerNonUserCode]
+      internal JumpToCurrentHandler(BoardVM @this)
+      {
+          this.@this = @this;
+      }
       public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar0) {
         // Scrolls the rows to the current price; the false argument is passed through unchanged.
         this.@this._rowsVM.JumpToCurrent(false);
@@ -120,6 +126,11 @@ internal static class BoardClosures {
       [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
       public MELSALIN.Model.BoardVM @this;
       public bool asPoll;
+      [DebuggerNonUserCode]
+      internal ConvertSafHandler(BoardVM @this, bool asPoll)
+      {
+          this.@this = @this; this.asPoll = asPoll;
+      }
       public override Microsoft.FSharp.Core.Unit Invoke(Newtonsoft.Json.Linq.JToken jt) {
         // Passes the reply and the polling flag captured when the closure was made, not the state
         // at the time of the call.
@@ -146,6 +157,11 @@ internal static class BoardClosures {
       public MELSALIN.Model.BoardVM @this;
       public bool asPoll;
       public Newtonsoft.Json.Linq.JToken jObj;
+      [DebuggerNonUserCode]
+      internal RefreshAsync(BoardVM @this, bool asPoll, JToken jObj)
+      {
+          this.@this = @this; this.asPoll = asPoll; this.jObj = jObj;
+      }
       public override Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Invoke(Microsoft.FSharp.Core.Unit unitVar) {
         // Ends the pull-to-refresh indicator before parsing, so it is cleared whichever branch
         // runs.
@@ -203,6 +219,11 @@ internal static class BoardClosures {
     internal sealed class AsPollingQuery : FSharpFunc<Microsoft.FSharp.Core.Unit, bool> {
       [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
       public MELSALIN.Model.BoardVM @this;
+      [DebuggerNonUserCode]
+      internal AsPollingQuery(BoardVM @this)
+      {
+          this.@this = @this;
+      }
       /// <summary>
       /// Reports whether the board is in polling mode by asking the view model each time.
       /// </summary>
@@ -215,6 +236,11 @@ internal static class BoardClosures {
     internal sealed class JObjectHandlerInvoker : Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<bool, Newtonsoft.Json.Linq.JToken, Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit>> {
       [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
       public MELSALIN.Model.BoardVM @this;
+      [DebuggerNonUserCode]
+      internal JObjectHandlerInvoker(BoardVM @this)
+      {
+          this.@this = @this;
+      }
       /// <summary>
       /// Lets the view model's reply handler be passed as a two-argument F# function, taking the
       /// polling flag before the reply.
@@ -226,6 +252,11 @@ internal static class BoardClosures {
     internal sealed class RestartRequestInvoker : FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> {
       [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
       public MELSALIN.Model.BoardVM @this;
+      [DebuggerNonUserCode]
+      internal RestartRequestInvoker(BoardVM @this)
+      {
+          this.@this = @this;
+      }
       /// <summary>
       /// Restarts the board request; the unit argument is ignored.
       /// </summary>

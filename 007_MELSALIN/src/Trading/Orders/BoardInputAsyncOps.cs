@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 using MELSALIN.Common;
@@ -231,6 +232,11 @@ namespace Trading.Orders
 		internal sealed class PollThenNormal<T> : FSharpFunc<Unit, FSharpAsync<T>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
+			[DebuggerNonUserCode]
+			internal PollThenNormal(BoardInputVM @this)
+			{
+				this.@this = @this;
+			}
 
 			public override FSharpAsync<T> Invoke(Unit unitVar)
 			{
@@ -299,6 +305,11 @@ namespace Trading.Orders
 			public bool asPoll;
 			
 			public JToken jObj;
+			[DebuggerNonUserCode]
+			internal ProcessPriceUpdate(BoardInputVM @this, bool asPoll, JToken jObj)
+			{
+				this.@this = @this; this.asPoll = asPoll; this.jObj = jObj;
+			}
 
 			public override FSharpAsync<Unit> Invoke(Unit unitVar)
 			{
@@ -346,6 +357,11 @@ namespace Trading.Orders
 		internal sealed class IsPollingFunc : FSharpFunc<Unit, bool>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
+			[DebuggerNonUserCode]
+			internal IsPollingFunc(BoardInputVM @this)
+			{
+				this.@this = @this;
+			}
 
 			public override bool Invoke(Unit a)
 			{
@@ -360,6 +376,11 @@ namespace Trading.Orders
 		internal sealed class PriceJsonHandler : OptimizedClosures.FSharpFunc<bool, JToken, FSharpAsync<Unit>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
+			[DebuggerNonUserCode]
+			internal PriceJsonHandler(BoardInputVM @this)
+			{
+				this.@this = @this;
+			}
 
 			public override FSharpAsync<Unit> Invoke(bool asPoll, JToken jObj)
 			{

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
@@ -871,6 +872,11 @@ namespace Trading.Orders
         {
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public ChartVM @this;
+            [DebuggerNonUserCode]
+            internal ApplySymbolInfoFunc(ChartVM @this)
+            {
+                this.@this = @this;
+            }
             /// <summary>
             /// Takes the symbol info from the new chart data, but keeps the compliance flag from
             /// the info already shown. Every other field comes from the new data. When nothing is
@@ -898,6 +904,11 @@ namespace Trading.Orders
         {
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public ChartVM @this;
+            [DebuggerNonUserCode]
+            internal ApplyEnable2WayFunc(ChartVM @this)
+            {
+                this.@this = @this;
+            }
             /// <summary>
             /// Reads both the two-way flag and the OHLC price from the "Symbol" node of the same
             /// response. If parsing fails for a missing node, it fails before any state is written.
@@ -917,6 +928,11 @@ namespace Trading.Orders
         {
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public ChartVM @this;
+            [DebuggerNonUserCode]
+            internal ShowErrorAlertFunc(ChartVM @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(string err)
             {
                 // Starts the alert on the current thread and does not wait. The alert closes the
@@ -959,6 +975,11 @@ namespace Trading.Orders
         {
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public ChartVM @this;
+            [DebuggerNonUserCode]
+            internal IndSettingVMFactory(ChartVM @this)
+            {
+                this.@this = @this;
+            }
             /// <summary>
             /// Opens the settings for the main or the sub indicator with its current key. The
             /// parameter list is built for the current bar interval, so the offered settings depend
@@ -1108,6 +1129,11 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public ChartVM @this;
             public Tuple<string, DataType>[] dtPairs;
+            [DebuggerNonUserCode]
+            internal PickDTypeComputation(ChartVM @this, Tuple<string, DataType>[] dtPairs)
+            {
+                this.@this = @this; this.dtPairs = dtPairs;
+            }
             /// <summary>
             /// Offers the interval picker with the current interval preselected. FindIndex throws
             /// if the current interval is not in dtPairs, so the list must contain every interval
@@ -1214,6 +1240,11 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public ChartVM @this;
             public Tuple<string, ChartUtil.ReqType>[] pairs;
+            [DebuggerNonUserCode]
+            internal PickReqTypeComputation(ChartVM @this, Tuple<string, ReqType>[] pairs)
+            {
+                this.@this = @this; this.pairs = pairs;
+            }
             /// <summary>
             /// Same flow as the interval picker, but for bid/ask/last. The current mode must be in
             /// pairs, or FindIndex throws.
@@ -1233,6 +1264,11 @@ namespace Trading.Orders
         {
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public ChartVM @this;
+            [DebuggerNonUserCode]
+            internal ApplyChartSetSettingsFunc(ChartVM @this)
+            {
+                this.@this = @this;
+            }
             /// <summary>
             /// Copies the view model's settings into a chart set and rebuilds its request. Only the
             /// uni chart takes the bar interval and the sub indicator, because each mini chart
@@ -1283,6 +1319,11 @@ namespace Trading.Orders
         {
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public ChartVM @this;
+            [DebuggerNonUserCode]
+            internal RestartReqFunc(ChartVM @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(Unit unitVar)
             {
                 this.@this.restartReq();
@@ -1351,6 +1392,11 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public ChartVM @this;
             public ChartVM sourceVM;
+            [DebuggerNonUserCode]
+            internal ApplyChPrmFunc(ChartVM @this, ChartVM sourceVM)
+            {
+                this.@this = @this; this.sourceVM = sourceVM;
+            }
             /// <summary>
             /// Copies another chart view model's parameters into this one, including its data. The
             /// sub indicator subject is written only when this view uses one, but the uni chart set

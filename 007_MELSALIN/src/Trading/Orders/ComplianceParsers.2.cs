@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Collections.Generic;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
@@ -86,6 +87,11 @@ internal static partial class ComplianceParsers {
   [Serializable]
   internal sealed class ApplySymbolRegulationFields : FSharpFunc<JToken, Unit> {
     public SymbolRegulationVM @this;
+    [DebuggerNonUserCode]
+    internal ApplySymbolRegulationFields(SymbolRegulationVM @this)
+    {
+        this.@this = @this;
+    }
 
     /// <summary>
     /// Null is returned as F# unit. The work is all in convF.

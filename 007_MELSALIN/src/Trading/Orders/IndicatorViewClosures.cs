@@ -400,6 +400,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public IndicatorViewModel @this;
+            [DebuggerNonUserCode]
+            internal JsonConvertHandler(IndicatorViewModel @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(JToken jt)
             {

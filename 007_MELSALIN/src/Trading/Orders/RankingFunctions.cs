@@ -596,6 +596,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public RankingViewModelBase @this;
+            [DebuggerNonUserCode]
+            internal KeyToCtmKeyValues(RankingViewModelBase @this)
+            {
+                this.@this = @this;
+            }
             public override IEnumerable<Tuple<string, string>> Invoke(Tuple<string, JObject> tupledArg)
             {
                 string value = tupledArg.Item1;

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
@@ -609,6 +610,11 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.ChangedSymbolVMBase @this;
             public MELSALIN.Model.BaseDef.SecT secT;
+            [DebuggerNonUserCode]
+            internal ListedDivisionsParser(ChangedSymbolVMBase @this, SecT secT)
+            {
+                this.@this = @this; this.secT = secT;
+            }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(Tuple<string,string>[] exchangeDivisions)
             {
                 MELSALIN.Model.JsonParseUtil.JsonParserBuilder builder = MELSALIN.Model.JsonParseUtil.jparser;
@@ -660,6 +666,11 @@ namespace Trading.Orders
         {
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.ChangedSymbolVMBase @this;
+            [DebuggerNonUserCode]
+            internal ChangedSymbolObjectParser(ChangedSymbolVMBase @this)
+            {
+                this.@this = @this;
+            }
             public override IEnumerable<Tuple<string,string>> Invoke(Tuple<string,Newtonsoft.Json.Linq.JObject> tupledArg)
             {
                 string key = tupledArg.Item1;
@@ -695,6 +706,11 @@ namespace Trading.Orders
         {
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.ChangedSymbolVMBase @this;
+            [DebuggerNonUserCode]
+            internal ConvFForwarder(ChangedSymbolVMBase @this)
+            {
+                this.@this = @this;
+            }
             public override Microsoft.FSharp.Core.Unit Invoke(Newtonsoft.Json.Linq.JToken jt)
             {
                 this.@this.convF(jt);

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Microsoft.FSharp.Core;
@@ -39,6 +40,11 @@ namespace Trading.Orders
         internal sealed class SymbolDetailRequester : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>
         {
             public MELSALIN.Model.SymbolDetailVMBase @this;
+            [DebuggerNonUserCode]
+            internal SymbolDetailRequester(SymbolDetailVMBase @this)
+            {
+                this.@this = @this;
+            }
 
 
             public override Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unit)

@@ -1,6 +1,7 @@
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using System;
+using System.Diagnostics;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -290,6 +291,11 @@ namespace Trading.Orders
         internal sealed class SymbolDisplayFilter : Microsoft.FSharp.Core.FSharpFunc<global::System.Collections.Generic.IEnumerable<global::System.Tuple<string, string>>, bool> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
+            [DebuggerNonUserCode]
+            internal SymbolDisplayFilter(GeneralSymbolListVMBase @this)
+            {
+                this.@this = @this;
+            }
             public override bool Invoke(global::System.Collections.Generic.IEnumerable<global::System.Tuple<string, string>> item) {
                 string symbol = SymbolListHelpers.GetSymbolValue(item);
                 // Rows without a "Symbol" entry come back from GetSymbolValue as "" and are
@@ -327,6 +333,11 @@ namespace Trading.Orders
         internal sealed class DisplayFilterAdapter : Microsoft.FSharp.Core.FSharpFunc<string, bool> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
+            [DebuggerNonUserCode]
+            internal DisplayFilterAdapter(GeneralSymbolListVMBase @this)
+            {
+                this.@this = @this;
+            }
             public override bool Invoke(string symbol) {
                 return this.@this.displayFilter(symbol);
             }
@@ -354,6 +365,11 @@ namespace Trading.Orders
         internal sealed class ConvSAFHandler : Microsoft.FSharp.Core.FSharpFunc<Newtonsoft.Json.Linq.JToken, Microsoft.FSharp.Core.Unit> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
+            [DebuggerNonUserCode]
+            internal ConvSAFHandler(GeneralSymbolListVMBase @this)
+            {
+                this.@this = @this;
+            }
             public override Microsoft.FSharp.Core.Unit Invoke(Newtonsoft.Json.Linq.JToken jt) {
                 // Passes each JSON token to convSAF and returns unit.
                 this.@this.convSAF(jt);
@@ -436,6 +452,11 @@ namespace Trading.Orders
         internal sealed class TicketListDescriptionA : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, string> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
+            [DebuggerNonUserCode]
+            internal TicketListDescriptionA(GeneralSymbolListVMBase @this)
+            {
+                this.@this = @this;
+            }
             public override string Invoke(Microsoft.FSharp.Core.Unit unit) {
                 // Builds a description of the distinct tickets, using the Ticket's ToString and
                 // joining them with commas, for example "Ticket=t1,t2". Duplicates are removed in
@@ -448,6 +469,11 @@ namespace Trading.Orders
         internal sealed class ConvpFHandlerA : Microsoft.FSharp.Core.FSharpFunc<Newtonsoft.Json.Linq.JToken, Microsoft.FSharp.Core.Unit> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
+            [DebuggerNonUserCode]
+            internal ConvpFHandlerA(GeneralSymbolListVMBase @this)
+            {
+                this.@this = @this;
+            }
             public override Microsoft.FSharp.Core.Unit Invoke(Newtonsoft.Json.Linq.JToken jt) {
                 this.@this.convpF(jt);
                 return null;
@@ -457,6 +483,11 @@ namespace Trading.Orders
         internal sealed class TicketListDescriptionB : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, string> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
+            [DebuggerNonUserCode]
+            internal TicketListDescriptionB(GeneralSymbolListVMBase @this)
+            {
+                this.@this = @this;
+            }
             public override string Invoke(Microsoft.FSharp.Core.Unit unit) {
                 // Same text as TicketListDescriptionA: the distinct tickets, comma-joined, with a
                 // "Ticket=" prefix.
@@ -468,6 +499,11 @@ namespace Trading.Orders
         internal sealed class ConvpFHandlerB : Microsoft.FSharp.Core.FSharpFunc<Newtonsoft.Json.Linq.JToken, Microsoft.FSharp.Core.Unit> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
+            [DebuggerNonUserCode]
+            internal ConvpFHandlerB(GeneralSymbolListVMBase @this)
+            {
+                this.@this = @this;
+            }
             public override Microsoft.FSharp.Core.Unit Invoke(Newtonsoft.Json.Linq.JToken jt) {
                 this.@this.convpF(jt);
                 return null;
@@ -477,6 +513,11 @@ namespace Trading.Orders
         internal sealed class ConvFHandler : Microsoft.FSharp.Core.FSharpFunc<Newtonsoft.Json.Linq.JToken, Microsoft.FSharp.Core.Unit> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
+            [DebuggerNonUserCode]
+            internal ConvFHandler(GeneralSymbolListVMBase @this)
+            {
+                this.@this = @this;
+            }
             public override Microsoft.FSharp.Core.Unit Invoke(Newtonsoft.Json.Linq.JToken jt) {
                 this.@this.convF(jt);
                 return null;

@@ -196,6 +196,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public KantanSearchResultVM @this;
+            [DebuggerNonUserCode]
+            internal ThemeSymbolLoadAsync(KantanSearchResultVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
@@ -318,6 +323,11 @@ namespace Trading.Orders
         internal class ResultRefreshHandler : FSharpFunc<object, Unit>
         {
             public KantanConditionSearchVMSearch @this;
+            [DebuggerNonUserCode]
+            internal ResultRefreshHandler(KantanConditionSearchVMSearch @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(object _arg28)
             {

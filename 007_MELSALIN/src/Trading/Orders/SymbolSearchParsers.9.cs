@@ -394,6 +394,11 @@ namespace Trading.Orders {
   [System.Serializable()]
   internal sealed class ThemeDetailNavigator : Microsoft.FSharp.Core.FSharpFunc<object, Microsoft.FSharp.Core.Unit> {
     public MELSALIN.Model.KantanSearchResultVM @this;
+    [System.Diagnostics.DebuggerNonUserCode]
+    internal ThemeDetailNavigator(KantanSearchResultVM @this)
+    {
+        this.@this = @this;
+    }
 
     public override Microsoft.FSharp.Core.Unit Invoke(object parameter) {
       // The detail view model is built from _theme at tap time, so it reflects the current theme
@@ -405,6 +410,11 @@ namespace Trading.Orders {
   [System.Serializable()]
   internal sealed class ConditionCloseHandler : Microsoft.FSharp.Core.FSharpFunc<string, Microsoft.FSharp.Core.Unit> {
     public MELSALIN.Model.KantanSearchResultVM @this;
+    [System.Diagnostics.DebuggerNonUserCode]
+    internal ConditionCloseHandler(KantanSearchResultVM @this)
+    {
+        this.@this = @this;
+    }
 
     public override Microsoft.FSharp.Core.Unit Invoke(string cond) {
       // Passes the condition string through to onCondCloseF unchanged, with no null or empty
@@ -418,6 +428,11 @@ namespace Trading.Orders {
   internal sealed class OverwrapNavigator : Microsoft.FSharp.Core.FSharpFunc<object, Microsoft.FSharp.Core.Unit> {
     public MELSALIN.Model.KantanSearchResultVM @this;
     public MELSALIN.Model.KantanConditionSearchVM vm;
+    [System.Diagnostics.DebuggerNonUserCode]
+    internal OverwrapNavigator(KantanSearchResultVM @this, KantanConditionSearchVM vm)
+    {
+        this.@this = @this; this.vm = vm;
+    }
 
     public override Microsoft.FSharp.Core.Unit Invoke(object parameter) {
       // The condition view model is captured when this closure is created, so every open shows
@@ -430,6 +445,11 @@ namespace Trading.Orders {
   internal sealed class SymbolPairAdder : Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<int, System.Tuple<MELSALIN.Model.KantanSymbolSearchCellVM, MELSALIN.Model.KantanSymbolSearchCellVM>, Microsoft.FSharp.Core.Unit> {
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public MELSALIN.Model.KantanSearchResultVM @this;
+    [System.Diagnostics.DebuggerNonUserCode]
+    internal SymbolPairAdder(KantanSearchResultVM @this)
+    {
+        this.@this = @this;
+    }
 
     public override Microsoft.FSharp.Core.Unit Invoke(int i, System.Tuple<MELSALIN.Model.KantanSymbolSearchCellVM, MELSALIN.Model.KantanSymbolSearchCellVM> t) {
       // Odd indices add nothing. With an odd number of pairs, the last one is still added, because

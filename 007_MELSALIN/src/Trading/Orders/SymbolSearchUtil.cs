@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
@@ -144,6 +145,11 @@ namespace Trading.Orders
 		#region セル共通
 		internal sealed class SelectCellHandler : FSharpFunc<object, Unit> {
 			public SymbolSearchCellVMBase owner;
+			[DebuggerNonUserCode]
+			internal SelectCellHandler(SymbolSearchCellVMBase owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(object _) {
 				owner.select();
 				return null;
@@ -152,6 +158,11 @@ namespace Trading.Orders
 
 		internal sealed class ToggleSelectedHandler : FSharpFunc<Unit, Unit> {
 			public SymbolSearchCellVMBase owner;
+			[DebuggerNonUserCode]
+			internal ToggleSelectedHandler(SymbolSearchCellVMBase owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(Unit _) {
 				// Flips the current selected state through the owner's setter, so any logic in the
 				// setter runs on the toggle.
@@ -185,6 +196,11 @@ namespace Trading.Orders
 		#region オプションセル
 		internal sealed class OptionToRegisterItem : FSharpFunc<CommonUtil.Subject<Tuple<OptionSymbolSearchItem, bool>>, CommonType.RegisterItem> {
 			public OptionSymbolSearchCellVM owner;
+			[DebuggerNonUserCode]
+			internal OptionToRegisterItem(OptionSymbolSearchCellVM owner)
+			{
+				this.owner = owner;
+			}
 			public override CommonType.RegisterItem Invoke(CommonUtil.Subject<Tuple<OptionSymbolSearchItem, bool>> x) {
 				OptionSymbolSearchItem item = x.Value.Item1;
 				// The symbol text is passed as both the symbol and the symbol code. The security
@@ -217,6 +233,11 @@ namespace Trading.Orders
 
 		internal sealed class TogglePutSelected : FSharpFunc<Unit, Unit> {
 			public OptionSymbolSearchCellVM owner;
+			[DebuggerNonUserCode]
+			internal TogglePutSelected(OptionSymbolSearchCellVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(Unit _) {
 				// Flips the put side independently of the call side.
 				return owner._setPutSelected.Invoke(!owner._putSelected.contents);
@@ -225,6 +246,11 @@ namespace Trading.Orders
 
 		internal sealed class ToggleCallSelected : FSharpFunc<Unit, Unit> {
 			public OptionSymbolSearchCellVM owner;
+			[DebuggerNonUserCode]
+			internal ToggleCallSelected(OptionSymbolSearchCellVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(Unit _) {
 				// Flips the call side independently of the put side.
 				return owner._setCallSelected.Invoke(!owner._callSelected.contents);
@@ -234,6 +260,11 @@ namespace Trading.Orders
 		internal sealed class SelectOptionSide : FSharpFunc<object, Unit> {
 			public OptionSymbolSearchCellVM owner;
 			public bool isPut;
+			[DebuggerNonUserCode]
+			internal SelectOptionSide(OptionSymbolSearchCellVM owner, bool isPut)
+			{
+				this.owner = owner; this.isPut = isPut;
+			}
 			public override Unit Invoke(object _) {
 				// `isPut` selects which side of the pair row the select applies to.
 				owner.select(isPut);
@@ -333,6 +364,11 @@ namespace Trading.Orders
 
 		internal sealed class IndexResultsAppenderFactory : IndexResultsAppenderBase {
 			public IndexSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal IndexResultsAppenderFactory(IndexSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			internal override FSharpFunc<IEnumerable<T>, Unit> DirectInvoke<T>() {
 				return new IndexResultsAppender<T>(owner);
 			}
@@ -379,6 +415,11 @@ namespace Trading.Orders
 		internal sealed class IndexSymbolRequestAsync : FSharpFunc<Unit, FSharpAsync<Unit>> {
 			public IndexSymbolSearchVM owner;
 			public object compF;
+			[DebuggerNonUserCode]
+			internal IndexSymbolRequestAsync(IndexSymbolSearchVM owner, object compF)
+			{
+				this.owner = owner; this.compF = compF;
+			}
 			public override FSharpAsync<Unit> Invoke(Unit _) {
 				// The `_select` parameter limits the response to the three fields the index parser
 				// reads. The empty handler passed for the failure or completion path does nothing.
@@ -506,6 +547,11 @@ namespace Trading.Orders
 
 		internal sealed class FutureResultsAppenderFactory : FutureResultsAppenderBase {
 			public FutureSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal FutureResultsAppenderFactory(FutureSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			internal override FSharpFunc<IEnumerable<T>, Unit> DirectInvoke<T>() {
 				return new FutureResultsAppender<T>(owner);
 			}
@@ -552,6 +598,11 @@ namespace Trading.Orders
 		internal sealed class FutureSymbolRequestAsync : FSharpFunc<Unit, FSharpAsync<Unit>> {
 			public FutureSymbolSearchVM owner;
 			public object compF;
+			[DebuggerNonUserCode]
+			internal FutureSymbolRequestAsync(FutureSymbolSearchVM owner, object compF)
+			{
+				this.owner = owner; this.compF = compF;
+			}
 			public override FSharpAsync<Unit> Invoke(Unit _) {
 				FSharpAsync<Unit> request = RestUtil.reqOnceBase("FutureSymbolList", "", owner.futureParser, new FutureResultsArrayHandler(owner), new FutureNoOpUnit(), false);
 				return AsyncPrimitives.MakeAsync(new FutureAsyncUnitBind(request, new FutureAsyncUnitStart()));
@@ -690,6 +741,11 @@ namespace Trading.Orders
 
 		internal sealed class FXResultsAppenderFactory : FXResultsAppenderBase {
 			public FXSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal FXResultsAppenderFactory(FXSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			internal override FSharpFunc<IEnumerable<T>, Unit> DirectInvoke<T>() {
 				return new FXResultsAppender<T>(owner);
 			}
@@ -736,6 +792,11 @@ namespace Trading.Orders
 		internal sealed class FXSymbolRequestAsync : FSharpFunc<Unit, FSharpAsync<Unit>> {
 			public FXSymbolSearchVM owner;
 			public object compF;
+			[DebuggerNonUserCode]
+			internal FXSymbolRequestAsync(FXSymbolSearchVM owner, object compF)
+			{
+				this.owner = owner; this.compF = compF;
+			}
 			public override FSharpAsync<Unit> Invoke(Unit _) {
 				FSharpAsync<Unit> request = RestUtil.reqOnceBase("ForexSymbolList", "", owner.parser, new FXResultsArrayHandler(owner), new FXNoOpUnit(), false);
 				return AsyncPrimitives.MakeAsync(new FXAsyncUnitBind(request, new FXAsyncUnitStart()));
@@ -875,6 +936,11 @@ namespace Trading.Orders
 
 		internal sealed class CFDResultsAppenderFactory : CFDResultsAppenderBase {
 			public CFDSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal CFDResultsAppenderFactory(CFDSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			internal override FSharpFunc<IEnumerable<T>, Unit> DirectInvoke<T>() {
 				return new CFDResultsAppender<T>(owner);
 			}
@@ -921,6 +987,11 @@ namespace Trading.Orders
 		internal sealed class CFDSymbolRequestAsync : FSharpFunc<Unit, FSharpAsync<Unit>> {
 			public CFDSymbolSearchVM owner;
 			public object compF;
+			[DebuggerNonUserCode]
+			internal CFDSymbolRequestAsync(CFDSymbolSearchVM owner, object compF)
+			{
+				this.owner = owner; this.compF = compF;
+			}
 			public override FSharpAsync<Unit> Invoke(Unit _) {
 				FSharpAsync<Unit> request = RestUtil.reqOnceBase("CFDSymbolList", "", owner.parser, new CFDResultsArrayHandler(owner), new CFDNoOpUnit(), false);
 				return AsyncPrimitives.MakeAsync(new CFDAsyncUnitBind(request, new CFDAsyncUnitStart()));
@@ -1365,6 +1436,11 @@ namespace Trading.Orders
 			public bool init;
 			public BaseDef.SecT secT;
 			public string qp;
+			[DebuggerNonUserCode]
+			internal OptionSymbolRequestAsync(OptionSymbolSearchVM owner, bool init, SecT secT, string qp)
+			{
+				this.owner = owner; this.init = init; this.secT = secT; this.qp = qp;
+			}
 			public override FSharpAsync<Unit> Invoke(Unit _) {
 				// The query string `qp` is passed through unchanged. The parsed pair goes to
 				// `LoadOptionResults` along with the `init` and `secT` values captured here.
@@ -1674,6 +1750,11 @@ namespace Trading.Orders
 
 		internal sealed class SearchTypeMatcher : FSharpFunc<Tuple<SearchSymbolType, ViewModelBase>, bool> {
 			public SymbolListItemAddVM owner;
+			[DebuggerNonUserCode]
+			internal SearchTypeMatcher(SymbolListItemAddVM owner)
+			{
+				this.owner = owner;
+			}
 			public override bool Invoke(Tuple<SearchSymbolType, ViewModelBase> x) {
 				// True for the entry whose search type is the one currently shown.
 				return x.Item1 == owner.currentType;
@@ -1682,6 +1763,11 @@ namespace Trading.Orders
 
 		internal sealed class CurrentSearchTypeMatcher : FSharpFunc<Tuple<SearchSymbolType, ViewModelBase>, bool> {
 			public SymbolListItemAddVM owner;
+			[DebuggerNonUserCode]
+			internal CurrentSearchTypeMatcher(SymbolListItemAddVM owner)
+			{
+				this.owner = owner;
+			}
 			public override bool Invoke(Tuple<SearchSymbolType, ViewModelBase> x) {
 				return x.Item1 == owner.currentType;
 			}

@@ -269,6 +269,11 @@ namespace Trading.Orders
         internal sealed class RelatedCloseMessage : FSharpFunc<object, Unit>
         {
             public RelatedThemeListVM @this;
+            [DebuggerNonUserCode]
+            internal RelatedCloseMessage(RelatedThemeListVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(object _arg4)
             {
@@ -282,6 +287,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public RelatedThemeListVM @this;
             public ThemeRelationObj themeObj;
+            [DebuggerNonUserCode]
+            internal RelatedToSymbolThenClose(RelatedThemeListVM @this, ThemeRelationObj themeObj)
+            {
+                this.@this = @this; this.themeObj = themeObj;
+            }
 
             /// <summary>
             /// The symbol list is triggered before the overlay closes, so subscribers receive the
