@@ -116,7 +116,7 @@ namespace MELSALIN.Model
                                    IGraphics g) {
       // Title text is skipped entirely for simple-draw graphics; only full rendering gets titles.
       if (! g.AsSimpleDraw) {
-        IUIContext uICon =  Environment._uiContext.contents;
+        IUIContext uICon =  Trading.Chart.Environment._uiContext.contents;
         FSharpOption<IndicatorInfo> iInfoO;
 
         var areaPro = aInfo.AreaProperty;
@@ -166,11 +166,11 @@ namespace MELSALIN.Model
       var fontI = new Font( _titleFont, 10.0, FontType.FTBold);
       // Both brushes use the "AreaFill" colour; alpha 100 gives the fainter border brush passed to
       // the tenkan drawer, and alpha 160 the stronger fill for the area renderer.
-      SolidBrush borderSolidBrush =  Environment._uiContext.contents.CreateSolidBrush(
+      SolidBrush borderSolidBrush =  Trading.Chart.Environment._uiContext.contents.CreateSolidBrush(
                                      Color.FromArgb( 
                                                     (byte) 100,
                                                     colorF.Invoke("AreaFill")));
-      SolidBrush fodSolidBrush = Environment._uiContext.contents.CreateSolidBrush(
+      SolidBrush fodSolidBrush = Trading.Chart.Environment._uiContext.contents.CreateSolidBrush(
                                   Color.FromArgb(
                                                 (byte) 160,
                                                 colorF.Invoke("AreaFill"))); 
@@ -195,9 +195,9 @@ namespace MELSALIN.Model
           SymbolDataNode symbDatNode = tnkVal.Value.Item2;
           // tProc becomes the view's only data event processor while the overlay is drawn.
           chart.View.UpdateProcList( FSharpList<IDataEventProc>.Cons( tProc, FSharpList<IDataEventProc>.Empty));
-          SolidBrush areaDivSkin = Environment._uiContext.contents.CreateSolidBrush(colorF.Invoke("TenkanTxt"));
+          SolidBrush areaDivSkin = Trading.Chart.Environment._uiContext.contents.CreateSolidBrush(colorF.Invoke("TenkanTxt"));
           Font fontTB = new Font(_numFont, 10.0, FontType.FTRegular);
-          SolidBrush solidBrush_fodColor = Environment._uiContext.contents.CreateSolidBrush(colorF.Invoke("TenkanBorder"));
+          SolidBrush solidBrush_fodColor = Trading.Chart.Environment._uiContext.contents.CreateSolidBrush(colorF.Invoke("TenkanBorder"));
           var symbInfo = symbDatNode.SymbolInfo;
           var tenkanDrawer = new TenkanDrawer(uiIntera, borderSolidBrush, areaDivSkin, fontTB, solidBrush_fodColor, symbInfo);
 

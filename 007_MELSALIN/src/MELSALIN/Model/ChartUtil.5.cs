@@ -158,7 +158,7 @@ namespace MELSALIN.Model {
             }
 
             public override string ToString() {
-                return PrintfModule.PrintFormatToString<FSharpFunc<ChPrmProp, string>>(new PrintfFormat<FSharpFunc<ChPrmProp, string>, Unit, string, string, ChPrmProp>("%+A")).Invoke(this);
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<ChPrmProp, string>>(new PrintfFormat<FSharpFunc<ChPrmProp, string>, Unit, string, string, ChPrmProp>("%+A")).Invoke(this);
             }
 
             public int CompareTo(object obj) {
@@ -352,7 +352,7 @@ namespace MELSALIN.Model {
             }
 
             public override string ToString() {
-                return PrintfModule.PrintFormatToString<FSharpFunc<ChIndProp, string>>(new PrintfFormat<FSharpFunc<ChIndProp, string>, Unit, string, string>("%+A")).Invoke(this);
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<ChIndProp, string>>(new PrintfFormat<FSharpFunc<ChIndProp, string>, Unit, string, string>("%+A")).Invoke(this);
             }
 
             public int CompareTo(object obj) {

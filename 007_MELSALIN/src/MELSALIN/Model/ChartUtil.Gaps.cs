@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
 using MisaNo.UI.Primitive;
 using Trading.Chart;
 
@@ -65,6 +67,125 @@ namespace MELSALIN.Model
                 if (serP.Plot.IsBarPlot)
                     return FSharpOption<FSharpFunc<Unit, Color>>.Some(((BaseTypes.SeriesPlot.BarPlot)serP.Plot).colorF);
                 return null;
+            }
+        }
+
+        /// <summary>The weight of seconds in the packed date (yyyyMMddHHmmss) that From sends.</summary>
+        public static decimal ss
+        {
+            get { return 1M; }
+        }
+
+        /// <summary>
+        /// Unpacks a date packed as lastDTOptToQS packs one (the weights of ChartUtil), e.g.
+        /// 20240131093000 is 2024-01-31 09:30:00.
+        /// </summary>
+        internal static DateTime toDt(decimal n)
+        {
+            decimal v = decimal.Truncate(n);
+            return new DateTime((int)(v / YearWeight), (int)(v / MonthWeight % 100M), (int)(v / DayWeight % 100M),
+                (int)(v / HourWeight % 100M), (int)(v / MinuteWeight % 100M), (int)(v / ss % 100M));
+        }
+
+        /// <summary>
+        /// The rest of CompareChartParameters: the maxBound result (non-negative) decides when
+        /// nonzero, then stepSize, valueType and isHidden in field order.
+        /// </summary>
+        internal static int CompareRemainingChartParameters(ChPrmProp @this, ChPrmProp obj, int maxCompared, Unit unitVar)
+        {
+            if (maxCompared > 0)
+                return maxCompared;
+            int c = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic(LanguagePrimitives.GenericComparer, @this.stepSize, obj.stepSize);
+            if (c != 0)
+                return c;
+            c = @this.valueType.CompareTo(obj.valueType);
+            if (c != 0)
+                return c;
+            return @this.isHidden.CompareTo(obj.isHidden);
+        }
+
+        /// <summary>
+        /// The rest of CompareChartParametersWithComparer: maxBound, stepSize, valueType and
+        /// isHidden in field order, through the given comparer.
+        /// </summary>
+        internal static int CompareRemainingChartParametersWithComparer(IComparer comp, ChPrmProp @this, ChPrmProp obj, Unit unitVar)
+        {
+            int c = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic(comp, @this.maxBound, obj.maxBound);
+            if (c != 0)
+                return c;
+            c = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic(comp, @this.stepSize, obj.stepSize);
+            if (c != 0)
+                return c;
+            c = @this.valueType.CompareTo(obj.valueType, comp);
+            if (c != 0)
+                return c;
+            return @this.isHidden.CompareTo(obj.isHidden);
+        }
+
+        /// <summary>
+        /// The rest of ChPrmProp.Equals once key and name match: the bounds and step (NaN equal to
+        /// itself, as Equals has it), valueType and isHidden.
+        /// </summary>
+        internal static bool EqualsChartParameters(ChPrmProp @this, ChPrmProp obj, Unit unitVar)
+        {
+            return @this.minBound.Equals(obj.minBound) && @this.maxBound.Equals(obj.maxBound) && @this.stepSize.Equals(obj.stepSize)
+                && @this.valueType.Equals(obj.valueType) && @this.isHidden == obj.isHidden;
+        }
+
+        /// <summary>
+        /// One parameter as a chart takes it: its key and the value typed by the parameter's
+        /// valueType (defValue is not needed once the value is chosen).
+        /// </summary>
+        internal static Tuple<string, Tuple<object, TypeOfValue>> ToIndPrmValue(ChPrmProp p, double value, double defValue)
+        {
+            return new Tuple<string, Tuple<object, TypeOfValue>>(p.Key, toPrmV(value, p.TypeOfVal));
+        }
+
+        /// <summary>
+        /// A parameter to save: its key and the adjusted value, the first of the (adjusted,
+        /// initial) pair that the settings screen hands over.
+        /// </summary>
+        internal static Tuple<string, double> ToSavedPrm(string prmKey, Tuple<double, double> adjustedAndInitial)
+        {
+            return new Tuple<string, double>(prmKey, adjustedAndInitial.Item1);
+        }
+
+        /// <summary>"Main" of the saved setting: the indicator key as a JSON string.</summary>
+        [Serializable]
+        internal sealed class MainOptToJr : FSharpFunc<string, JsonRenderUtil.JRVal>
+        {
+            public override JsonRenderUtil.JRVal Invoke(string key) => JsonRenderUtil.JRVal.NewJRStr(key);
+        }
+
+        /// <summary>"Sub" of the saved setting: the indicator key as a JSON string.</summary>
+        [Serializable]
+        internal sealed class KeyToJsonValue : FSharpFunc<string, JsonRenderUtil.JRVal>
+        {
+            public override JsonRenderUtil.JRVal Invoke(string key) => JsonRenderUtil.JRVal.NewJRStr(key);
+        }
+
+        /// <summary>
+        /// One "IndPrms" entry in the shape IndicatorDataParser reads back:
+        /// {"IndKey", "DTypeToPrmVals": [{"DType", "PrmVals": [{"PrmKey", "Value"}]}]}.
+        /// </summary>
+        [Serializable]
+        internal sealed class IndPrmToJr : FSharpFunc<Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>, JsonRenderUtil.JRVal>
+        {
+            public override JsonRenderUtil.JRVal Invoke(Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]> indPrm)
+            {
+                var dTypes = ListModule.OfSeq(System.Linq.Enumerable.Select(indPrm.Item2, dp =>
+                    JsonRenderUtil.JRVal.NewJRObj(ListModule.OfArray(new[] {
+                        new Tuple<string, JsonRenderUtil.JRVal>("DType", JsonRenderUtil.JRVal.NewJRStr(dTypeToS(dp.Item1))),
+                        new Tuple<string, JsonRenderUtil.JRVal>("PrmVals", JsonRenderUtil.JRVal.NewJRArr(ListModule.OfSeq(System.Linq.Enumerable.Select(dp.Item2, kv =>
+                            JsonRenderUtil.JRVal.NewJRObj(ListModule.OfArray(new[] {
+                                new Tuple<string, JsonRenderUtil.JRVal>("PrmKey", JsonRenderUtil.JRVal.NewJRStr(kv.Item1)),
+                                new Tuple<string, JsonRenderUtil.JRVal>("Value", JsonRenderUtil.JRVal.NewJRDec(Convert.ToDecimal(kv.Item2)))
+                            }))))))
+                    }))));
+                return JsonRenderUtil.JRVal.NewJRObj(ListModule.OfArray(new[] {
+                    new Tuple<string, JsonRenderUtil.JRVal>("IndKey", JsonRenderUtil.JRVal.NewJRStr(indPrm.Item1)),
+                    new Tuple<string, JsonRenderUtil.JRVal>("DTypeToPrmVals", JsonRenderUtil.JRVal.NewJRArr(dTypes))
+                }));
             }
         }
     }

@@ -144,7 +144,7 @@ namespace MELSALIN.Model
                 }
                 else
                 {
-                    c = DatumType.VirtualData;
+                    c = DatumType.Virtual;
                 }
                 result = new ChDatum(
                   a, b, c

@@ -10,6 +10,23 @@ namespace MELSALIN.Model
     public static partial class JsonParseUtil
     {
         /// <summary>
+        /// Runs the parser on the token and unwraps the result (getParsingResult throws
+        /// JsonParserException on a parse error).
+        /// </summary>
+        public static T parse<T>(JsonParseUtil.JsonParser<T> parser, JToken jt)
+        {
+            return JsonParseUtil.getParsingResult<T>(JsonParseUtil.runParser<T>(parser, jt));
+        }
+
+        /// <summary>
+        /// A JSON null gives None without calling f; any other token gives Some of f's value.
+        /// </summary>
+        public static FSharpOption<T> nullOr<T>(FSharpFunc<JToken, T> f, JToken jt)
+        {
+            return jt.Type == JTokenType.Null ? null : FSharpOption<T>.Some(f.Invoke(jt));
+        }
+
+        /// <summary>
         /// Error for a required key that the object lacks, pointing at the object.
         /// </summary>
         public static JsonParseUtil.JsonParseResult<T> errNoVal<T>(string key, JObject jo)

@@ -357,7 +357,7 @@ namespace MELSALIN.Model
                 Tuple<string, double>[] tuple1Array = new Tuple<string, double>[array2.Length];
                 string tuple1i1 = x;
                 for (int index = 0; index < tuple1Array.Length; ++index)
-                    tuple1Array[index] = ChartUtil.jzh(array2[index].Item1, array2[index].Item2);
+                    tuple1Array[index] = ChartUtil.ToSavedPrm(array2[index].Item1, array2[index].Item2);
                 return new Tuple<string, Tuple<string, double>[]>(tuple1i1, tuple1Array);
             }
         }
