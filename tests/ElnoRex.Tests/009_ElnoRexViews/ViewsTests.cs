@@ -52,6 +52,36 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.Equal("splash.png", ((FileImageSource)img.Source).File);
         }
 
+        static void WithAppResources() {
+            FormsTestPlatform.Init();
+            var merged = Application.Current.Resources.MergedDictionaries;
+            if (!merged.Any(d => d is AppResources)) merged.Add(new AppResources());
+        }
+
+        [Fact]
+        public void ChangedSymbolListLoadsWithTheAppStyles() {
+            WithAppResources();
+            var v = new ElnoRex.Views.ChangedSymbol.ChangedCapitalSymbolView();
+            var list = Assert.IsType<ListView>(v.Content);
+            var row = (Grid)((ViewCell)list.ItemTemplate.CreateContent()).View;
+            var sep = row.Children.OfType<AppCommon.Controls.SeparaterView>().First();
+            Assert.Same(Application.Current.Resources["HSep"], sep.Style);
+            // the page's Title_Label is based on the app's MLabel (MFont)
+            var title = row.Children.OfType<Label>().First(l => l.Text == "内容");
+            Assert.Equal(14, title.FontSize);
+        }
+
+        [Fact]
+        public void SideMarkerShowsOnlyForItsOwnSide() {
+            WithAppResources();
+            var strComp = (IValueConverter)Application.Current.Resources["strComp"];
+            Assert.Equal(true, strComp.Convert("1", typeof(bool), "1", CultureInfo.InvariantCulture));
+            Assert.Equal(false, strComp.Convert("2", typeof(bool), "1", CultureInfo.InvariantCulture));
+            Assert.Equal(false, strComp.Convert(null, typeof(bool), "1", CultureInfo.InvariantCulture));
+            var inverter = (IValueConverter)Application.Current.Resources["inverter"];
+            Assert.Equal(false, inverter.Convert(true, typeof(bool), null, CultureInfo.InvariantCulture));
+        }
+
         [Fact]
         public void ColorPatternsGiveDarkAndLightTheSameKeys() {
             // the shape ColorPatternUtil.LoadColorPatternFromXml reads: Pattern[@Key]/Color[@Key]
