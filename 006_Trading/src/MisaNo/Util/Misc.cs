@@ -15,11 +15,13 @@ namespace MisaNo.Util
     public static class Util
     {
         /// <summary>
-        /// An id source kept by the chart modules (areas, drawing items, settings); no caller
-        /// asks it for anything yet.
+        /// An id source kept by the chart modules (areas, drawing items, settings): each Next()
+        /// gives the following id, starting at 1.
         /// </summary>
         public class IdGen
         {
+            int last;
+            public Id Next() { return new Id(System.Threading.Interlocked.Increment(ref last)); }
         }
 
         /// <summary>

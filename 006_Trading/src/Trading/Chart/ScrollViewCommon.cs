@@ -97,7 +97,7 @@ namespace Trading.Chart{
           var vOp = _vOp;
           // While this flag is set, pinch zoom is disabled even in the normal and data item
           // operations.
-          var b   = _vpSet._attr.cbh;
+          var b   = _vpSet._attr.ShowAllValue;
           switch(vOp.Tag){
             case ViewOperation.Tags.VOpDItem:
             case ViewOperation.Tags.VOpNone:

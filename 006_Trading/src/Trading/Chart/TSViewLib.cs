@@ -27,6 +27,15 @@ namespace Trading.Chart
 
             internal ProcessorBase.SeriesPair<Trading.SeriesData.ChDatum> sPair;
 
+            /// <summary>Draws a node's bar series; the axis info is not kept (the renderer reads
+            /// only its series, positions and plot).</summary>
+            internal ChDataRenderer(BaseTypes.SymbolDataNode node, FSharpFunc<int, double> indToInter, BaseTypes.TSAxisInfo axisInfo, FSharpFunc<Unit, BaseTypes.ChDataPlot> chPlotF)
+            {
+                this.indToInter = indToInter;
+                this.chPlotF = chPlotF;
+                this.sPair = ProcessorBase.toChSeriesPair(node.seriesPair);
+            }
+
             Tuple<double, double> INodeRenderer.CalcMinMax(Tuple<double, double> fromTo)
             {
                 // The price range comes from the low and high of each bar within the given span,

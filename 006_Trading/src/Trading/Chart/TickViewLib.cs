@@ -266,6 +266,14 @@ namespace Trading.Chart
             internal Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, TickDataPlot> plotF;
             internal Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpMap<int, FSharpMap<double, Tuple<OHLC, FSharpSet<double>>>>> dataF;
 
+            /// <summary>Draws the view's value map with its plot; the position mapping is not
+            /// kept (the map is keyed by position already).</summary>
+            internal TickDataRenderer(Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpMap<int, FSharpMap<double, Tuple<OHLC, FSharpSet<double>>>>> dataF, Microsoft.FSharp.Core.FSharpFunc<int, double> indToInter, Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, TickDataPlot> plotF)
+            {
+                this.dataF = dataF;
+                this.plotF = plotF;
+            }
+
             Tuple<double, double> INodeRenderer.CalcMinMax(Tuple<double, double> fromTo)
             {
                 double toX = fromTo.Item2;

@@ -82,7 +82,7 @@ namespace Trading.Chart {
       internal CalcNodeSplitPredicate() {
       }
       override public bool Invoke(CalcNode c) {
-        IndicatorArea a = c.nodeIndicatorInfo.csc;
+        IndicatorArea a = c.nodeIndicatorInfo.areaValue;
         IndicatorArea b = IndicatorArea.SameArea;
         return a.Equals(b, LanguagePrimitives.GenericEqualityComparer);
       }

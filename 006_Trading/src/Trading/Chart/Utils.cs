@@ -71,26 +71,27 @@ namespace Trading.Chart
         }
 
         /// <summary>
-        /// For a predicate that is false over the start of the array and true from some element
-        /// on, gives that first element for which it holds, or None when it holds for none.
+        /// For a predicate that holds over the start of the array and fails from some element on,
+        /// gives the last element for which it holds with its index, or None when it holds for
+        /// none (its one caller picks the last bar at or before a position).
         /// </summary>
-        public static FSharpFunc<T[], FSharpOption<T>> lessBSearch<T>(FSharpFunc<T, bool> pred)
+        public static FSharpFunc<T[], FSharpOption<Tuple<T, int>>> lessBSearch<T>(FSharpFunc<T, bool> pred)
         {
             return new LessBSearch<T>(pred);
         }
 
-        internal sealed class LessBSearch<T> : FSharpFunc<T[], FSharpOption<T>>
+        internal sealed class LessBSearch<T> : FSharpFunc<T[], FSharpOption<Tuple<T, int>>>
         {
             internal FSharpFunc<T, bool> pred;
             internal LessBSearch(FSharpFunc<T, bool> pred) { this.pred = pred; }
-            public override FSharpOption<T> Invoke(T[] arr)
+            public override FSharpOption<Tuple<T, int>> Invoke(T[] arr)
             {
                 int lo = 0, hi = arr.Length;
                 while (lo < hi) {
                     int mid = lo + (hi - lo) / 2;
-                    if (pred.Invoke(arr[mid])) hi = mid; else lo = mid + 1;
+                    if (pred.Invoke(arr[mid])) lo = mid + 1; else hi = mid;
                 }
-                return lo < arr.Length ? FSharpOption<T>.Some(arr[lo]) : null;
+                return lo > 0 ? FSharpOption<Tuple<T, int>>.Some(new Tuple<T, int>(arr[lo - 1], lo - 1)) : null;
             }
         }
 

@@ -220,7 +220,7 @@ namespace Trading.Chart
 
             public override FSharpFunc<double, double> Invoke(BaseTypes.AreaInfo aInfo)
             {
-                return cfp(_loupeF, mainYTransP, minMaxRef, aInfo).ctt;
+                return cfp(_loupeF, mainYTransP, minMaxRef, aInfo).yInterToUIFunc;
             }
         }
 

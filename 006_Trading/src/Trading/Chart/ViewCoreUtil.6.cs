@@ -111,7 +111,7 @@ namespace  Trading.Chart
             public override Trading.Chart.BaseTypes.YTransform Invoke(Trading.Chart.BaseTypes.AreaInfo aInfo)
             {
                 mx minMax = minMaxRef.contents;
-                return new Trading.Chart.BaseTypes.YTransform(yTransP.Forward, new YInterToUIMapper(minMax.InterMin, minMax.InterMax, aInfo.Bounds), minMax);
+                return new Trading.Chart.BaseTypes.YTransform(yTransP.Forward, new YInterToUIMapper(minMax.InterMin, minMax.InterMax, toTransRect(aInfo)), minMax);
             }
         }
 
