@@ -14,6 +14,24 @@ namespace AppCommon.Views {
 
         CustomNavigationViewBase _navView;
 
+        /// <summary>
+        /// One navigation stack rooted at view; popups and the rest go through CustomRootPageImpl
+        /// over the XAML's rootGrid and overwrapGrid.
+        /// </summary>
+        public CustomSingleRootPageBase(View view, bool useHamburgerMenu, bool showNavBar = true) {
+            _useHMenu = useHamburgerMenu;
+            _navView = CustomRootPageImpl.CreateCustomNavigationViewF(new Lazy<View[]>(() => new[] { view }), useHamburgerMenu, false, showNavBar);
+            _navView.InitViewsList();
+            _pageImpl = new CustomRootPageImpl {
+                OwnerPage = this,
+                RootGridF = () => this.FindByName<Grid>("rootGrid"),
+                OverWrapGridF = () => this.FindByName<Grid>("overwrapGrid"),
+                AnimateEx = (name, callback, start, end, length, easing, finished) =>
+                    this.Animate(name, callback, start, end, 16, length, easing, (v, c) => finished()),
+                ActiveNavViewF = () => _navView,
+            };
+        }
+
         public void Initialize() {
             // Requires the XAML to define a Grid named rootGrid, and _navView to be set before
             // this runs.

@@ -1,0 +1,32 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+using MELSALIN.Model;
+
+namespace AppCommon.Converters
+{
+    /// <summary>
+    /// A ranking's value (KV "v1" of a row) as text, named by ElnoRex's ranking views, which pass
+    /// the row's grid as the parameter; the part did not ship it. A number gets thousands separators
+    /// and, when the row's KV holds "NumberOfDecimals", that many decimals (as PriceConv does);
+    /// otherwise it keeps its own decimals. No value gives "-"; other text is shown as it is.
+    /// </summary>
+    public class RankingValueConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value == null) return "-";
+            var s = value.ToString();
+            if (!decimal.TryParse(s, out var d)) return s;
+            var row = (parameter as View)?.BindingContext as KVOwner;
+            if (row != null && row.KV.Map.ContainsKey("NumberOfDecimals"))
+                return d.ToString("N" + row.KV["NumberOfDecimals"]);
+            return d.ToString("#,0.############");
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

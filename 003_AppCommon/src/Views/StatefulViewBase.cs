@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace AppCommon.Views
+{
+    /// <summary>
+    /// Named by ElnoRex's Kantan search result view (<c>using static AppCommon.Views.StatefulViewBase</c>),
+    /// which uses none of its members; the part did not ship it.
+    /// </summary>
+    public abstract class StatefulViewBase : ContentView
+    {
+    }
+}
