@@ -585,6 +585,12 @@ namespace MELSALIN.Model
             public OnceExecHistory.OnceExecHistoryMgr owner;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public bool finWalkThrough;
+
+            internal CoachMarksParserFactory(OnceExecHistoryMgr owner, bool finWalkThrough)
+            {
+                this.owner = owner;
+                this.finWalkThrough = finWalkThrough;
+            }
             public override JsonParseUtil.JsonParser<OnceExecHistory.OnceExecRecord> Invoke(bool finDerivTab)
             {
                 // Uses the key stored on the owner, so parse and render share the same name.

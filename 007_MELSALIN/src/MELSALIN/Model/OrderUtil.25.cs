@@ -16,6 +16,11 @@ namespace MELSALIN.Model
         {
             public MELSALIN.Model.Core.ViewModelBase @this;
 
+            internal ToPropFBinder(Core.ViewModelBase @this)
+            {
+                this.@this = @this;
+            }
+
             public override FSharpFunc<string, Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>>> Invoke(bool arg00, FSharpFunc<bool, Unit> arg10)
             {
                 return this.@this.ToPropF<bool>(arg00, arg10);
@@ -67,6 +72,11 @@ namespace MELSALIN.Model
         internal sealed class ToPropFWrapper : OptimizedClosures.FSharpFunc<bool, FSharpFunc<bool, Unit>, FSharpFunc<string, Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>>>>
         {
             public MELSALIN.Model.Core.ViewModelBase @this;
+
+            internal ToPropFWrapper(Core.ViewModelBase @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpFunc<string, Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>>> Invoke(bool arg00, FSharpFunc<bool, Unit> arg10)
             {

@@ -382,6 +382,11 @@ namespace MELSALIN.Model
         {
             public OrderConfirmVM vm;
 
+            internal RefreshRowsFunc(OrderConfirmVM vm)
+            {
+                this.vm = vm;
+            }
+
             /// <summary>
             /// Appends the new rows after any already present; nothing is cleared first, so running
             /// this twice shows duplicate rows.
@@ -547,6 +552,11 @@ namespace MELSALIN.Model
         internal sealed partial class PostViewMessageFunc : FSharpFunc<ViewMessage, Unit>
         {
             public OrderConfirmVM vm;
+
+            internal PostViewMessageFunc(OrderConfirmVM vm)
+            {
+                this.vm = vm;
+            }
 
             public override Unit Invoke(ViewMessage vMsg)
             {

@@ -70,6 +70,11 @@ namespace MELSALIN.Model
             /// </summary>
             public OrderConfirmVM @this;
 
+            internal PostViewMessage(OrderConfirmVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(ViewMessage vMsg)
             {
                 @this.postVMsg<ViewMessage>(vMsg);
@@ -129,6 +134,11 @@ namespace MELSALIN.Model
         {
             public OrderConfirmVM @this;
 
+            internal PostViewMessageOnError(OrderConfirmVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(ViewMessage vMsg)
             {
                 @this.postVMsg<ViewMessage>(vMsg);
@@ -140,6 +150,11 @@ namespace MELSALIN.Model
         internal sealed partial class HandleConfirmResult : FSharpFunc<ConfirmExecResult, FSharpAsync<Unit>>
         {
             public OrderConfirmVM @this;
+
+            internal HandleConfirmResult(OrderConfirmVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpAsync<Unit> Invoke(ConfirmExecResult _arg2)
             {
@@ -200,6 +215,11 @@ namespace MELSALIN.Model
         {
             public OrderConfirmVM @this;
 
+            internal ExecuteOrderAsync(OrderConfirmVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // The order runs with the entered trading password in normal execution mode; the
@@ -213,6 +233,11 @@ namespace MELSALIN.Model
         internal sealed partial class HandleOrderException : FSharpFunc<Exception, FSharpOption<FSharpAsync<Unit>>>
         {
             public OrderConfirmVM @this;
+
+            internal HandleOrderException(OrderConfirmVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpOption<FSharpAsync<Unit>> Invoke(Exception edi)
             {
@@ -228,6 +253,12 @@ namespace MELSALIN.Model
             public OrderConfirmVM @this;
             public FSharpAsync<Unit> computation;
 
+            internal TryOrderAsync(OrderConfirmVM @this, FSharpAsync<Unit> computation)
+            {
+                this.@this = @this;
+                this.computation = computation;
+            }
+
             public override AsyncReturn Invoke(AsyncActivation<Unit> ctxt)
             {
                 // Wraps the delayed order body so exceptions thrown while sending go to the
@@ -240,6 +271,11 @@ namespace MELSALIN.Model
         internal sealed partial class BeginExecutionAsync : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
             public OrderConfirmVM @this;
+
+            internal BeginExecutionAsync(OrderConfirmVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
@@ -258,6 +294,11 @@ namespace MELSALIN.Model
         internal sealed partial class EndExecution : FSharpFunc<Unit, Unit>
         {
             public OrderConfirmVM @this;
+
+            internal EndExecution(OrderConfirmVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(Unit unitVar)
             {
@@ -295,6 +336,11 @@ namespace MELSALIN.Model
         internal sealed partial class ConfirmOrderAsync : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
             public OrderConfirmVM @this;
+
+            internal ConfirmOrderAsync(OrderConfirmVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
@@ -363,6 +409,11 @@ namespace MELSALIN.Model
         internal sealed partial class SyncTailHeight : FSharpFunc<ConfirmRowVM, Unit>
         {
             public OrderConfirmVM @this;
+
+            internal SyncTailHeight(OrderConfirmVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(ConfirmRowVM _arg6)
             {

@@ -193,6 +193,11 @@ namespace MELSALIN.Model
         {
             public MultiGenMrgnTTSet @this;
 
+            internal SelectedPRILENORSetter(MultiGenMrgnTTSet @this)
+            {
+                this.@this = @this;
+            }
+
             /// <summary>
             /// The display string is ignored. Only the term is stored, so two items with equal
             /// labels still set different terms.

@@ -56,6 +56,12 @@ namespace Trading.Orders {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public InnerVM @this;
       public FSharpFunc<int, Unit> _setTitle;
+
+      internal IncrementTitleStep(InnerVM @this, FSharpFunc<int, Unit> _setTitle)
+      {
+          this.@this = @this;
+          this._setTitle = _setTitle;
+      }
       public override FSharpAsync<Unit> Invoke(Unit unitVar) {
         this._setTitle.Invoke(this.@this._title.contents + 1);
         FSharpAsync<Unit> arg00 = FSharpAsync.Sleep(1000);
@@ -147,6 +153,11 @@ namespace Trading.Orders {
     [Serializable]
     internal sealed class PostMessageAsync : FSharpFunc<ViewMessage, FSharpAsync<Unit>> {
       public MvxVCont1VM @this;
+
+      internal PostMessageAsync(MvxVCont1VM @this)
+      {
+          this.@this = @this;
+      }
       public override FSharpAsync<Unit> Invoke(ViewMessage _arg2) {
         // Posting is synchronous. Zero then completes the workflow with unit.
         this.@this.postVMsg.Invoke(_arg2);

@@ -75,6 +75,11 @@ namespace Trading.Orders
 		{
 			public MELSALIN.Model.BoardInputVM @this;
 
+			internal CellEventHandler(MELSALIN.Model.BoardInputVM @this)
+			{
+			    this.@this = @this;
+			}
+
 			public override FSharpAsync<Unit> Invoke(MELSALIN.Model.CellEvent _arg1)
 			{
 				MELSALIN.Model.BoardRowVM vm;
@@ -130,6 +135,11 @@ namespace Trading.Orders
 		{
 			public MELSALIN.Model.BoardInputVM @this;
 
+			internal ObserveCellEvents(MELSALIN.Model.BoardInputVM @this)
+			{
+			    this.@this = @this;
+			}
+
 			public override FSharpAsync<Unit> Invoke(Unit unitVar)
 			{
 				// Awaits a single event from _cellE, so one observation handles one tap only.
@@ -174,6 +184,11 @@ namespace Trading.Orders
 		internal sealed partial class NormalAsyncThunk<T> : FSharpFunc<Unit, FSharpAsync<T>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
+
+			internal NormalAsyncThunk(MELSALIN.Model.BoardInputVM @this)
+			{
+			    this.@this = @this;
+			}
 
 			public override FSharpAsync<T> Invoke(Unit unitVar)
 			{
@@ -248,6 +263,11 @@ namespace Trading.Orders
 		internal sealed partial class SetPollingFlag : FSharpFunc<Unit, FSharpAsync<Unit>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
+
+			internal SetPollingFlag(MELSALIN.Model.BoardInputVM @this)
+			{
+			    this.@this = @this;
+			}
 
 			public override FSharpAsync<Unit> Invoke(Unit unitVar)
 			{

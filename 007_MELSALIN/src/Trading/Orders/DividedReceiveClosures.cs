@@ -310,6 +310,11 @@ namespace Trading.Orders {
         internal sealed class ReceiveTypeResponseHandler : FSharpFunc<ResultCommon<JToken, Tuple<ReqErrType, string>>, Microsoft.FSharp.Control.FSharpAsync<Unit>> {
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.DividedReceiveSettingVM @this;
+
+            internal ReceiveTypeResponseHandler(MELSALIN.Model.DividedReceiveSettingVM @this)
+            {
+                this.@this = @this;
+            }
             public override Microsoft.FSharp.Control.FSharpAsync<Unit> Invoke(ResultCommon<JToken, Tuple<ReqErrType, string>> result) {
                 // Transport or HTTP failures are wrapped as an RPRHttpErr so that the shared
                 // rprErrToS produces the user-facing text. Each outcome ends in an empty async, so

@@ -805,6 +805,11 @@ namespace Trading.Orders
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public MELSALIN.Model.LoginVM @this;
 
+            internal CallAppsFlyerApi(MELSALIN.Model.LoginVM @this)
+            {
+                this.@this = @this;
+            }
+
             /// <summary>
             /// Fires CallAPI synchronously and returns an empty async; the async does not wait for
             /// any work CallAPI starts.
@@ -856,6 +861,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public MELSALIN.Model.LoginVM @this;
+
+            internal ApplyLoginCloseAsync(MELSALIN.Model.LoginVM @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Runs after the login attempt. On Some, it closes the login view, runs the success
@@ -922,6 +932,11 @@ namespace Trading.Orders
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public MELSALIN.Model.LoginVM @this;
 
+            internal SaveSettingsAndLogin(MELSALIN.Model.LoginVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // Marks a login as in progress. IsNotTryingLogin reads this flag and reports false
@@ -955,6 +970,11 @@ namespace Trading.Orders
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public MELSALIN.Model.LoginVM @this;
 
+            internal ResetTryingLogin(MELSALIN.Model.LoginVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(Unit unitVar)
             {
                 @this._tryingLoginSub.Value = false;
@@ -986,6 +1006,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public MELSALIN.Model.LoginVM @this;
+
+            internal LoginWithFinally(MELSALIN.Model.LoginVM @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Wraps SaveSettingsAndLogin in try-finally so the in-progress flag is always reset.

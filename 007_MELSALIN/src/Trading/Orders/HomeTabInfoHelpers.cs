@@ -190,6 +190,11 @@ internal static partial class HomeTabInfoHelpers
     {
         public HomeViewModel @this;
 
+        internal OpenAccountRegistration(HomeViewModel @this)
+        {
+            this.@this = @this;
+        }
+
         /// <summary>
         /// When the user cancels, nothing happens and an empty async is returned.
         /// </summary>
@@ -249,6 +254,11 @@ internal static partial class HomeTabInfoHelpers
     internal sealed partial class ShowAccountOpenConfirm : FSharpFunc<Unit, FSharpAsync<Unit>>
     {
         public HomeViewModel @this;
+
+        internal ShowAccountOpenConfirm(HomeViewModel @this)
+        {
+            this.@this = @this;
+        }
 
         public override FSharpAsync<Unit> Invoke(Unit unitVar)
         {
@@ -331,6 +341,11 @@ internal static partial class HomeTabInfoHelpers
     internal sealed partial class UpdateTabCanNavigate : OptimizedClosures.FSharpFunc<string, HomeTabVM, Unit>
     {
         public HomeViewModel @this;
+
+        internal UpdateTabCanNavigate(HomeViewModel @this)
+        {
+            this.@this = @this;
+        }
 
         public override Unit Invoke(string tabKey, HomeTabVM vm)
         {

@@ -387,6 +387,12 @@ namespace Trading.Orders
 
             public FSharpOption<bool> isIndiOpt;
 
+            internal ReadNotifyResultHandler(InformationViewModel @this, FSharpOption<bool> isIndiOpt)
+            {
+                this.@this = @this;
+                this.isIndiOpt = isIndiOpt;
+            }
+
             public override FSharpAsync<Unit> Invoke(ResultCommon<JToken, Tuple<ReqErrType, string>> _arg1)
             {
                 ReqParseRes<Tuple<string, string>> reqParseRes = Services.parseReqRes<Tuple<string, string>, JToken>(ModelCommonUtil.resultParser, _arg1);

@@ -148,6 +148,15 @@ namespace Trading.Orders
       /// </summary>
       public bool ReceivedFlag;
       public JToken x;
+
+      internal ReceiveAsyncStep(Requester @this, FSharpFunc<JToken, Unit> convnF, FSharpFunc<JToken, Unit> convpF, bool ReceivedFlag, JToken x)
+      {
+          this.@this = @this;
+          this.convnF = convnF;
+          this.convpF = convpF;
+          this.ReceivedFlag = ReceivedFlag;
+          this.x = x;
+      }
       /// <summary>
       /// This is one receive step. Until the first reply has been marked, convnF handles the token.
       /// After that, convpF handles every later token.
@@ -258,6 +267,13 @@ namespace Trading.Orders
       public KVCompareContainer @this;
       public int newIndex;
       public KVOwner x;
+
+      internal KVOwnerReorderer(KVCompareContainer @this, int newIndex, KVOwner x)
+      {
+          this.@this = @this;
+          this.newIndex = newIndex;
+          this.x = x;
+      }
       /// <summary>
       /// oldIndex is the position of the existing row that matches x. Its values are overwritten
       /// with x's values first, and then the row is moved to newIndex.
@@ -287,6 +303,12 @@ namespace Trading.Orders
     {
       public KVCompareContainer @this;
       public KVOwner x;
+
+      internal KVOwnerMatcher(KVCompareContainer @this, KVOwner x)
+      {
+          this.@this = @this;
+          this.x = x;
+      }
       public override bool Invoke(KVOwner y)
       {
         // Equality comes from the container's _compare, not reference identity, so a freshly built
@@ -665,6 +687,13 @@ namespace Trading.Orders
       public ListKVVM @this;
       public IEnumerable<string> targetKeys;
       public IEnumerable<Tuple<string, string>> kvs;
+
+      internal KVOwnerEqualityFilter(ListKVVM @this, IEnumerable<string> targetKeys, IEnumerable<Tuple<string, string>> kvs)
+      {
+          this.@this = @this;
+          this.targetKeys = targetKeys;
+          this.kvs = kvs;
+      }
       public override bool Invoke(KVOwner owner)
       {
         return this.@this.equals(owner, this.kvs, this.targetKeys);
@@ -762,6 +791,13 @@ namespace Trading.Orders
       public ListKVVM @this;
       public IEnumerable<string> targetKeys;
       public IEnumerable<Tuple<string, string>> kvs;
+
+      internal KVOwnerEqualityFilterAlt(ListKVVM @this, IEnumerable<string> targetKeys, IEnumerable<Tuple<string, string>> kvs)
+      {
+          this.@this = @this;
+          this.targetKeys = targetKeys;
+          this.kvs = kvs;
+      }
       public override bool Invoke(KVOwner owner)
       {
         return this.@this.equals(owner, this.kvs, this.targetKeys);

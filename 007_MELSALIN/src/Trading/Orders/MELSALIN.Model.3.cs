@@ -323,6 +323,11 @@ namespace Trading.Orders
         {
             public ChPrmVM @this;
 
+            internal IncreaseAdjustVAction(ChPrmVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(Unit unit)
             {
                 // The step is added to the current value and then passed through adjust, so
@@ -348,6 +353,11 @@ namespace Trading.Orders
         internal sealed partial class DecreaseAdjustVAction : FSharpFunc<Unit, Unit>
         {
             public ChPrmVM @this;
+
+            internal DecreaseAdjustVAction(ChPrmVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(Unit unit)
             {
@@ -535,6 +545,11 @@ namespace Trading.Orders
         {
             public ChartIndSettingVM @this;
 
+            internal InitVSetter(ChartIndSettingVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(string iKey)
             {
                 // An unknown key finds nothing and leaves every parameter unchanged.
@@ -675,6 +690,11 @@ namespace Trading.Orders
         {
             public ChartIndSettingVM @this;
 
+            internal SeleIndOptSetter(ChartIndSettingVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(Tuple<string, FSharpOption<string>> v)
             {
                 this.@this._seleIndOptSub.Value = v.Item2;
@@ -685,6 +705,11 @@ namespace Trading.Orders
         internal sealed partial class SeleIndAsyncBinder : FSharpFunc<FSharpOption<Tuple<string, FSharpOption<string>>>, FSharpAsync<Unit>>
         {
             public ChartIndSettingVM @this;
+
+            internal SeleIndAsyncBinder(ChartIndSettingVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpAsync<Unit> Invoke(FSharpOption<Tuple<string, FSharpOption<string>>> picked)
             {

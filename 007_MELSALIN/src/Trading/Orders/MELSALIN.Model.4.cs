@@ -168,6 +168,11 @@ namespace Trading.Orders {
     [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
     public OrderFullBoardVM @this;
 
+    internal JumpToCurrentAsync(OrderFullBoardVM @this)
+    {
+        this.@this = @this;
+    }
+
     public override FSharpAsync<Unit> Invoke(Unit _arg10) {
       this.@this._rowsVM.JumpToCurrent(false);
       // JumpToCurrent(false) runs synchronously when the binder is invoked. Zero only ends the
@@ -249,6 +254,14 @@ namespace Trading.Orders {
     public BaseDef.Side side;
     public GroupedOrds orders;
 
+    internal ReplacePriceConfirmed(OrderFullBoardVM @this, RowPrice newPrice, BaseDef.Side side, GroupedOrds orders)
+    {
+        this.@this = @this;
+        this.newPrice = newPrice;
+        this.side = side;
+        this.orders = orders;
+    }
+
     /// <summary>
     /// Continuation run with the answer from the confirm dialog. It is true without asking when the
     /// dialog is skipped.
@@ -329,6 +342,14 @@ namespace Trading.Orders {
     public RowPrice newPrice;
     public BaseDef.Side side;
     public GroupedOrds orders;
+
+    internal ConfirmPriceCorrection(OrderFullBoardVM @this, RowPrice newPrice, BaseDef.Side side, GroupedOrds orders)
+    {
+        this.@this = @this;
+        this.newPrice = newPrice;
+        this.side = side;
+        this.orders = orders;
+    }
 
     public override FSharpAsync<Unit> Invoke(Unit unitVar) {
       FSharpAsync<bool> arg007;

@@ -200,6 +200,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public StockPriceAnalysisVM @this;
 
+            internal ConpFSubHandler(StockPriceAnalysisVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(Tuple<Tuple<KVOwner, FSharpList<string>, string, int>, string> tupledArg)
             {
                 Tuple<KVOwner, FSharpList<string>, string, int> currSymMetaDic = tupledArg.Item1;

@@ -266,6 +266,12 @@ public override FSharpAsync<Unit> Invoke(Unit unitVar){
 internal sealed partial class TryWithErrorHandler:FSharpFunc<Exception, FSharpOption<FSharpAsync<Unit>>>{
 public MELSALIN.Model.MailSettingVM _this;
 public FSharpFunc<Unit, Unit> onErrF;
+
+internal TryWithErrorHandler(MailSettingVM _this, FSharpFunc<Unit, Unit> onErrF)
+{
+    this._this = _this;
+    this.onErrF = onErrF;
+}
 public override FSharpOption<FSharpAsync<Unit>> Invoke(Exception edi){ 
                     return FSharpOption<FSharpAsync<Unit>>.Some(MailSettingHelpers.HandleLoginInformError(_this, onErrF, edi));}
                 }
@@ -274,6 +280,13 @@ internal sealed partial class TryWithAsyncBuilder:FSharpFunc<AsyncActivation<Uni
 public MELSALIN.Model.MailSettingVM _this;
 public FSharpFunc<Unit, Unit> onErrF;
 public FSharpAsync<Unit> computation;
+
+internal TryWithAsyncBuilder(MailSettingVM _this, FSharpFunc<Unit, Unit> onErrF, FSharpAsync<Unit> computation)
+{
+    this._this = _this;
+    this.onErrF = onErrF;
+    this.computation = computation;
+}
 public override AsyncReturn Invoke(AsyncActivation<Unit> ctxt){ 
                return AsyncPrimitives.TryWith(ctxt, computation, new TryWithErrorHandler(_this, onErrF));}
             }
@@ -378,6 +391,12 @@ public override AsyncReturn Invoke(AsyncActivation<Unit> ctxt){
 internal sealed partial class LoginInformLoader:FSharpFunc<Unit, FSharpAsync<Unit>>{
 public MELSALIN.Model.MailSettingVM _this;
 public FSharpFunc<FSharpList<Tuple<string, bool>>, Unit> compFncFromLoginInform;
+
+internal LoginInformLoader(MailSettingVM _this, FSharpFunc<FSharpList<Tuple<string, bool>>, Unit> compFncFromLoginInform)
+{
+    this._this = _this;
+    this.compFncFromLoginInform = compFncFromLoginInform;
+}
 public override FSharpAsync<Unit> Invoke(Unit unit){ 
                     // An empty NoOpUnitContinuation is passed as the error callback, so a failed
                     // login-inform load leaves only the log entry from HandleLoginInformError.
@@ -475,6 +494,12 @@ public override Tuple<string, MELSALIN.Model.JsonRenderUtil.JRVal> Invoke(MELSAL
 internal sealed partial class SendResultHandler:FSharpFunc<CommonUtil.ResultCommon<JToken, Tuple<ReqErrType, string>>, FSharpAsync<Unit>>{
 public MELSALIN.Model.MailSettingVM _this;
 public CommonUtil.ResultCommon<JToken, Tuple<ReqErrType, string>> mailResult;
+
+internal SendResultHandler(MailSettingVM _this, CommonUtil.ResultCommon<JToken, Tuple<ReqErrType, string>> mailResult)
+{
+    this._this = _this;
+    this.mailResult = mailResult;
+}
 public override FSharpAsync<Unit> Invoke(CommonUtil.ResultCommon<JToken, Tuple<ReqErrType, string>> loginResult){ 
                     {
         // The mail error is checked before the login error, so at most one alert appears. If both
@@ -520,6 +545,12 @@ public override AsyncReturn Invoke(AsyncActivation<Unit> ctxt){
 internal sealed partial class SetLoginInformHandler:FSharpFunc<CommonUtil.ResultCommon<JToken, Tuple<ReqErrType, string>>, FSharpAsync<Unit>>{
 public MELSALIN.Model.MailSettingVM _this;
 public string body2;
+
+internal SetLoginInformHandler(MailSettingVM _this, string body2)
+{
+    this._this = _this;
+    this.body2 = body2;
+}
 public override FSharpAsync<Unit> Invoke(CommonUtil.ResultCommon<JToken, Tuple<ReqErrType, string>> mailResult){ 
                     // When no login-inform load was started, only the SetMailInfo result decides
                     // the outcome. It raises an alert on error and otherwise closes the popup.

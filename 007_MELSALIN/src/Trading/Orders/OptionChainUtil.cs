@@ -775,6 +775,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OPViewListVM @this;
 
+            internal HandleDeliveryList(OPViewListVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(IEnumerable<string> delivList)
             {
                 @this.ShowDeliveries(delivList);

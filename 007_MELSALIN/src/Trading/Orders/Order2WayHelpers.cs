@@ -1030,6 +1030,12 @@ namespace Trading.Orders
 
             public JToken jObj;
 
+            internal ConvertSafJson(MELSALIN.Model.Order2WayVM @this, JToken jObj)
+            {
+                this.@this = @this;
+                this.jObj = jObj;
+            }
+
             public override Unit Invoke(JToken jt)
             {
                 this.@this.convSAF(jt, jObj);
@@ -1077,6 +1083,12 @@ namespace Trading.Orders
             public MELSALIN.Model.Order2WayVM @this;
 
             public Tuple<string, string, string>[] avCaps;
+
+            internal LoadAvCaps(MELSALIN.Model.Order2WayVM @this, Tuple<string, string, string>[] avCaps)
+            {
+                this.@this = @this;
+                this.avCaps = avCaps;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unit)
             {
@@ -1145,6 +1157,12 @@ namespace Trading.Orders
 
             public JToken jObj;
 
+            internal FetchSymbolInfo(MELSALIN.Model.Order2WayVM @this, JToken jObj)
+            {
+                this.@this = @this;
+                this.jObj = jObj;
+            }
+
             /// <summary>
             /// Flattens the Symbol object into key/value rows. Buttons are re-evaluated before the
             /// layout event fires, so the relayout sees the current enablement.
@@ -1208,6 +1226,13 @@ namespace Trading.Orders
             public bool asPolling;
 
             public JToken jObj;
+
+            internal ProcessJsonResponse(MELSALIN.Model.Order2WayVM @this, bool asPolling, JToken jObj)
+            {
+                this.@this = @this;
+                this.asPolling = asPolling;
+                this.jObj = jObj;
+            }
 
             /// <summary>
             /// Handles one response. A polling response wraps the data in ResultList and only its
@@ -1318,6 +1343,13 @@ namespace Trading.Orders
 
             public JToken jObj;
 
+            internal ProcessInitialOrderInfo(MELSALIN.Model.Order2WayVM @this, bool asPolling, JToken jObj)
+            {
+                this.@this = @this;
+                this.asPolling = asPolling;
+                this.jObj = jObj;
+            }
+
             /// <summary>
             /// Clears the pull-to-refresh flag as soon as any response arrives. The one-time setup
             /// runs only while no order info is stored, that is on the first response or after
@@ -1398,6 +1430,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public MELSALIN.Model.Order2WayVM @this;
 
+            internal TicketText(MELSALIN.Model.Order2WayVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override string Invoke(Unit unit)
             {
                 MELSALIN.Model.BaseDef.Ticket ticket = this.@this._ticketRef.contents;
@@ -1411,6 +1448,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public MELSALIN.Model.Order2WayVM @this;
 
+            internal IsPollingFlag(MELSALIN.Model.Order2WayVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override bool Invoke(Unit unit)
             {
                 return this.@this.asPolling();
@@ -1423,6 +1465,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public MELSALIN.Model.Order2WayVM @this;
+
+            internal JObjFuncHandler(MELSALIN.Model.Order2WayVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpAsync<Unit> Invoke(bool asPolling, JToken jObj)
             {
@@ -1443,6 +1490,14 @@ namespace Trading.Orders
             public FSharpOption<int> RetryCount;
 
             public string Url;
+
+            internal RequestStart(MELSALIN.Model.Order2WayVM @this, string Symbol, FSharpOption<int> RetryCount, string Url)
+            {
+                this.@this = @this;
+                this.Symbol = Symbol;
+                this.RetryCount = RetryCount;
+                this.Url = Url;
+            }
 
             /// <summary>
             /// Starts the request and keeps its handle in _reqDOpt, so it can be disposed later.
@@ -1475,6 +1530,12 @@ namespace Trading.Orders
             public MELSALIN.Model.Order2WayVM @this;
 
             public MELSALIN.Model.BaseDef.Side side;
+
+            internal ResetOrderingFlag(MELSALIN.Model.Order2WayVM @this, MELSALIN.Model.BaseDef.Side side)
+            {
+                this.@this = @this;
+                this.side = side;
+            }
 
             /// <summary>
             /// Any side other than Buy clears the selling flag.
@@ -1524,6 +1585,12 @@ namespace Trading.Orders
 
             public MELSALIN.Model.BaseDef.Side side;
 
+            internal DelayedOrder(MELSALIN.Model.Order2WayVM @this, MELSALIN.Model.BaseDef.Side side)
+            {
+                this.@this = @this;
+                this.side = side;
+            }
+
             /// <summary>
             /// Keeps the side's busy flag set for 1000 ms after an order before clearing it.
             /// Together with notOrdering, this blocks a second quick tap from sending a duplicate
@@ -1549,6 +1616,14 @@ namespace Trading.Orders
 
             public bool useSetAccTOnGenSellOrSinHensai;
 
+            internal AccAttrCheck(MELSALIN.Model.Order2WayVM @this, MELSALIN.Model.BaseDef.Side side, MELSALIN.Model.BaseDef.CashMrgn cashMrgn, bool useSetAccTOnGenSellOrSinHensai)
+            {
+                this.@this = @this;
+                this.side = side;
+                this.cashMrgn = cashMrgn;
+                this.useSetAccTOnGenSellOrSinHensai = useSetAccTOnGenSellOrSinHensai;
+            }
+
             public override MELSALIN.Common.CommonUtil.Check<MELSALIN.Model.BaseDef.AccountType> Invoke(MELSALIN.Model.BaseDef.AccAttr accAttr)
             {
                 // Checks the account attribute against commodity, cash/margin, side, the
@@ -1563,6 +1638,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public MELSALIN.Model.Order2WayVM @this;
+
+            internal AfterOrder(MELSALIN.Model.Order2WayVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(Unit unit)
             {
@@ -1630,6 +1710,12 @@ namespace Trading.Orders
             public MELSALIN.Model.Order2WayVM @this;
 
             public MELSALIN.Model.OrderUtil.Order order;
+
+            internal ExecuteOrder(MELSALIN.Model.Order2WayVM @this, MELSALIN.Model.OrderUtil.Order order)
+            {
+                this.@this = @this;
+                this.order = order;
+            }
 
             /// <summary>
             /// Puts up the overwrap for the whole confirm-and-send step. CancelOnOverwrap takes it
@@ -1710,6 +1796,14 @@ namespace Trading.Orders
 
             public CancellationTokenSource cts;
 
+            internal ConfirmWithRestoreTimer(MELSALIN.Model.Order2WayVM @this, MELSALIN.Model.BaseDef.Side side, MELSALIN.Model.OrderUtil.Order order, CancellationTokenSource cts)
+            {
+                this.@this = @this;
+                this.side = side;
+                this.order = order;
+                this.cts = cts;
+            }
+
             /// <summary>
             /// When confirmation is skipped, the restore timer starts before the order is sent, so
             /// the screen can recover even if the order never reports back. With a confirm dialog
@@ -1739,6 +1833,12 @@ namespace Trading.Orders
             public MELSALIN.Model.Order2WayVM @this;
 
             public CancellationTokenSource cts;
+
+            internal CancelOnOverwrap(MELSALIN.Model.Order2WayVM @this, CancellationTokenSource cts)
+            {
+                this.@this = @this;
+                this.cts = cts;
+            }
 
             /// <summary>
             /// Runs in the finally block after the order flow. The timer token is cancelled only in
@@ -1791,6 +1891,13 @@ namespace Trading.Orders
 
             public MELSALIN.Model.OrderUtil.Order order;
 
+            internal OrderWithCancel(MELSALIN.Model.Order2WayVM @this, MELSALIN.Model.BaseDef.Side side, MELSALIN.Model.OrderUtil.Order order)
+            {
+                this.@this = @this;
+                this.side = side;
+                this.order = order;
+            }
+
             /// <summary>
             /// Each order attempt gets its own CancellationTokenSource, shared between the restore
             /// timer and the cleanup. A later attempt therefore cannot cancel an earlier one's
@@ -1812,6 +1919,12 @@ namespace Trading.Orders
             public MELSALIN.Model.Order2WayVM @this;
 
             public MELSALIN.Model.BaseDef.Side side;
+
+            internal DelayedOrderCall(MELSALIN.Model.Order2WayVM @this, MELSALIN.Model.BaseDef.Side side)
+            {
+                this.@this = @this;
+                this.side = side;
+            }
 
             public override FSharpAsync<Unit> Invoke(MELSALIN.Model.OrderUtil.Order order)
             {
@@ -1913,6 +2026,16 @@ namespace Trading.Orders
 
             public MELSALIN.Model.BaseDef.CashMrgn cashMrgn;
 
+            internal NavToOrderSetter(MELSALIN.Model.Order2WayVM @this, MELSALIN.Model.BaseDef.Side side, MELSALIN.Model.O2WayInfo oInfo, decimal qty, decimal Qty, MELSALIN.Model.BaseDef.CashMrgn cashMrgn)
+            {
+                this.@this = @this;
+                this.side = side;
+                this.oInfo = oInfo;
+                this.qty = qty;
+                this.Qty = Qty;
+                this.cashMrgn = cashMrgn;
+            }
+
             /// <summary>
             /// Builds the order once the account type is known. Genbutsu and any unlisted commodity
             /// use IOC with Tuujou. Sakimono and Option use Zaraba with FAK. The base order is then
@@ -1964,6 +2087,12 @@ namespace Trading.Orders
             public MELSALIN.Model.Order2WayVM @this;
 
             public MELSALIN.Model.BaseDef.Side side;
+
+            internal OrderPreconditions(MELSALIN.Model.Order2WayVM @this, MELSALIN.Model.BaseDef.Side side)
+            {
+                this.@this = @this;
+                this.side = side;
+            }
 
             /// <summary>
             /// The account type is used as set only when there is no account margin option.
@@ -2049,6 +2178,13 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public MELSALIN.Model.O2WayInfo orderInfo;
 
+            internal TickedQtyCheck(MELSALIN.Model.Order2WayVM @this, MELSALIN.Model.BaseDef.Side side, MELSALIN.Model.O2WayInfo orderInfo)
+            {
+                this.@this = @this;
+                this.side = side;
+                this.orderInfo = orderInfo;
+            }
+
             /// <summary>
             /// Builds the checked tuple (info, qty, price, cashMrgn) for one side. The price is the
             /// quoted price moved by the tick box count: down for Sell and up for Buy.
@@ -2112,6 +2248,12 @@ namespace Trading.Orders
             public MELSALIN.Model.Order2WayVM @this;
 
             public MELSALIN.Model.BaseDef.Side side;
+
+            internal OrderQtyCheck(MELSALIN.Model.Order2WayVM @this, MELSALIN.Model.BaseDef.Side side)
+            {
+                this.@this = @this;
+                this.side = side;
+            }
 
             public override MELSALIN.Common.CommonUtil.Check<Tuple<MELSALIN.Model.O2WayInfo, decimal, decimal, MELSALIN.Model.BaseDef.CashMrgn>> Invoke(MELSALIN.Model.O2WayInfo info)
             {
@@ -2182,6 +2324,13 @@ namespace Trading.Orders
             public MELSALIN.Model.BaseDef.Side side;
 
             public MELSALIN.Common.CommonUtil.Subject<bool> orderingSub;
+
+            internal OrderingAsync(MELSALIN.Model.Order2WayVM @this, MELSALIN.Model.BaseDef.Side side, MELSALIN.Common.CommonUtil.Subject<bool> orderingSub)
+            {
+                this.@this = @this;
+                this.side = side;
+                this.orderingSub = orderingSub;
+            }
 
             /// <summary>
             /// Sets this side's busy flag first, then checks the order info, quantity and price in
@@ -2256,6 +2405,13 @@ namespace Trading.Orders
             public MELSALIN.Model.BaseDef.Side side;
 
             public MELSALIN.Common.CommonUtil.Subject<bool> orderingSub;
+
+            internal OrderingFlow(MELSALIN.Model.Order2WayVM @this, MELSALIN.Model.BaseDef.Side side, MELSALIN.Common.CommonUtil.Subject<bool> orderingSub)
+            {
+                this.@this = @this;
+                this.side = side;
+                this.orderingSub = orderingSub;
+            }
 
             /// <summary>
             /// Wraps the ordering steps in try/finally so the busy flag is cleared even when a

@@ -21,6 +21,12 @@ namespace Trading.Orders
 
             public global::Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Computation;
 
+            internal DisableNormalThenRun(OrderFullBoardVM @this, FSharpAsync<Unit> Computation)
+            {
+                this.@this = @this;
+                this.Computation = Computation;
+            }
+
             public override global::Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Invoke(Unit unitVar)
             {
                 // IsNormal is cleared before the correction computation is bound, so the whole
@@ -42,6 +48,11 @@ namespace Trading.Orders
         {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public OrderFullBoardVM @this;
+
+            internal RestoreNormalState(OrderFullBoardVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override global::Microsoft.FSharp.Core.Unit Invoke(Unit unitVar)
             {
@@ -90,6 +101,12 @@ namespace Trading.Orders
             public OrderFullBoardVM @this;
 
             public global::Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Computation;
+
+            internal GuardedNormalRun(OrderFullBoardVM @this, FSharpAsync<Unit> Computation)
+            {
+                this.@this = @this;
+                this.Computation = Computation;
+            }
 
             public override global::Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Invoke(Unit unitVar)
             {
@@ -228,6 +245,16 @@ namespace Trading.Orders
 
             public BoardRowVM row;
 
+            internal RouteCellOrModeEvent(OrderFullBoardVM @this, FSharpFunc<BoardRowVM, Unit> PreAction, FSharpFunc<CellEvent, FSharpFunc<BoardRowVM, FSharpAsync<Unit>>> TapAction, FSharpFunc<BoardRowVM, Unit> postF, BaseDef.Side side, BoardRowVM row)
+            {
+                this.@this = @this;
+                this.PreAction = PreAction;
+                this.TapAction = TapAction;
+                this.postF = postF;
+                this.side = side;
+                this.row = row;
+            }
+
             public override global::Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Invoke(global::Microsoft.FSharp.Core.FSharpChoice<CellEvent, BoardMode> _arg13)
             {
                 // A mode change does not run TapAction; it re-enters the wait on the row now
@@ -309,6 +336,16 @@ namespace Trading.Orders
 
             public BoardRowVM row;
 
+            internal WaitForCellOrModeAsync(OrderFullBoardVM @this, FSharpFunc<BoardRowVM, Unit> PreAction, FSharpFunc<CellEvent, FSharpFunc<BoardRowVM, FSharpAsync<Unit>>> TapAction, FSharpFunc<BoardRowVM, Unit> postF, BaseDef.Side side, BoardRowVM row)
+            {
+                this.@this = @this;
+                this.PreAction = PreAction;
+                this.TapAction = TapAction;
+                this.postF = postF;
+                this.side = side;
+                this.row = row;
+            }
+
             public override global::Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Invoke(Unit unitVar)
             {
                 // PreAction runs on every entry, including each re-entry after a mode change, so
@@ -389,6 +426,16 @@ namespace Trading.Orders
             public BaseDef.Side side;
 
             public BoardRowVM row;
+
+            internal RowWaitWorkflow(OrderFullBoardVM @this, FSharpFunc<BoardRowVM, Unit> PreAction, FSharpFunc<CellEvent, FSharpFunc<BoardRowVM, FSharpAsync<Unit>>> TapAction, FSharpFunc<BoardRowVM, Unit> postF, BaseDef.Side side, BoardRowVM row)
+            {
+                this.@this = @this;
+                this.PreAction = PreAction;
+                this.TapAction = TapAction;
+                this.postF = postF;
+                this.side = side;
+                this.row = row;
+            }
 
             public override global::Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Invoke(Unit unitVar)
             {

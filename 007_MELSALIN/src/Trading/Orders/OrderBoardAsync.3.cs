@@ -123,6 +123,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderFullBoardVM @this;
 
+            internal CellEventHandler(OrderFullBoardVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override FSharpAsync<Unit> Invoke(CellEvent _arg15)
             {
                 switch (_arg15.Tag)
@@ -307,6 +312,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderFullBoardVM @this;
+
+            internal CellEventSubscription(OrderFullBoardVM @this)
+            {
+                this.@this = @this;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // Awaits a single CellEvent from the board's cell event stream and then hands it
@@ -359,6 +369,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderFullBoardVM @this;
+
+            internal NormalAsyncFactory(OrderFullBoardVM @this)
+            {
+                this.@this = @this;
+            }
             public override FSharpAsync<T> Invoke(Unit unitVar)
             {
                 return @this.normal<T>();
@@ -410,6 +425,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderFullBoardVM @this;
+
+            internal DelayedBoardAsync(OrderFullBoardVM @this)
+            {
+                this.@this = @this;
+            }
             public override FSharpAsync<T> Invoke(Unit unitVar)
             {
                 var computation1 = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(
@@ -494,6 +514,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderFullBoardVM @this;
+
+            internal SetBkForSide(OrderFullBoardVM @this)
+            {
+                this.@this = @this;
+            }
             public override FSharpFunc<BoardRowVM, Unit> Invoke(BaseDef.Side side)
             {
                 // This partially applies setBk: the returned function applies the side's

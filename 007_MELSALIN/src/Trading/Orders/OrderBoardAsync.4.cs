@@ -59,6 +59,14 @@ namespace Trading.Orders {
             public GroupedOrds Orders;
             public BaseDef.Side TargetSide;
             public BoardRowVM Row;
+
+            internal ValidateAndRepriceAsync(OrderFullBoardVM @this, GroupedOrds Orders, BaseDef.Side TargetSide, BoardRowVM Row)
+            {
+                this.@this = @this;
+                this.Orders = Orders;
+                this.TargetSide = TargetSide;
+                this.Row = Row;
+            }
             /// <summary>
             /// Runs after the 1 ms sleep, once the tapped row is highlighted. A tap on a different
             /// price corrects the order and a tap on the same price cancels it. Each refusal shows
@@ -143,6 +151,15 @@ namespace Trading.Orders {
             public GroupedOrds Orders;
             public BaseDef.Side TargetSide;
             public BoardRowVM Row;
+
+            internal DelayedSideOrderAsync(OrderFullBoardVM @this, BaseDef.Side side, GroupedOrds Orders, BaseDef.Side TargetSide, BoardRowVM Row)
+            {
+                this.@this = @this;
+                this.side = side;
+                this.Orders = Orders;
+                this.TargetSide = TargetSide;
+                this.Row = Row;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar) {
                 // The tapped row is highlighted before the sleep, so the highlight can show before
                 // any alert or order request starts.
@@ -158,6 +175,12 @@ namespace Trading.Orders {
         internal sealed class ClearBoardRowUnit : FSharpFunc<Unit, Unit> {
             public OrderFullBoardVM @this;
             public BoardRowVM Row;
+
+            internal ClearBoardRowUnit(OrderFullBoardVM @this, BoardRowVM Row)
+            {
+                this.@this = @this;
+                this.Row = Row;
+            }
             public override Unit Invoke(Unit unitVar) {
                 return this.@this.setBkNone.Invoke(this.Row);
             }
@@ -180,6 +203,14 @@ namespace Trading.Orders {
             public BaseDef.Side side;
             public GroupedOrds Orders;
             public CellEvent cellE;
+
+            internal HandleSideOrderTapAsync(OrderFullBoardVM @this, BaseDef.Side side, GroupedOrds Orders, CellEvent cellE)
+            {
+                this.@this = @this;
+                this.side = side;
+                this.Orders = Orders;
+                this.cellE = cellE;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar) {
                 // Only a SideOrderTap (Tag 1) on the same side as the board's working orders
                 // starts a correction or cancel. Every other cell event, or a tap on the other
@@ -205,6 +236,13 @@ namespace Trading.Orders {
             public OrderFullBoardVM @this;
             public BaseDef.Side side;
             public GroupedOrds Orders;
+
+            internal SideOrderTapHandler(OrderFullBoardVM @this, BaseDef.Side side, GroupedOrds Orders)
+            {
+                this.@this = @this;
+                this.side = side;
+                this.Orders = Orders;
+            }
             public override FSharpAsync<Unit> Invoke(CellEvent cellE, BoardRowVM row) {
                 // Delay defers building the flow until it is started, so the tap event is checked
                 // only when the flow actually runs.
@@ -241,6 +279,14 @@ namespace Trading.Orders {
             public BaseDef.Side side;
             public BoardRowVM row;
             public GroupedOrds Orders;
+
+            internal BeginCorrectionAsync(OrderFullBoardVM @this, BaseDef.Side side, BoardRowVM row, GroupedOrds Orders)
+            {
+                this.@this = @this;
+                this.side = side;
+                this.row = row;
+                this.Orders = Orders;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar) {
                 this.@this._naviTitleSub.Value = "訂正注文";
                 this.@this._naviContentSub.Value = "別の価格をタップすると注文を訂正します。\n同じ価格をタップすると注文を取消します。";
@@ -258,6 +304,11 @@ namespace Trading.Orders {
         [Serializable]
         internal sealed class EndCorrectionUnit : FSharpFunc<Unit, Unit> {
             public OrderFullBoardVM @this;
+
+            internal EndCorrectionUnit(OrderFullBoardVM @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(Unit unitVar) {
                 this.@this._correctNaviVisibleSub.Value = false;
                 this.@this._mrgnTTPickBtnVM.EnableSub.Value = true;

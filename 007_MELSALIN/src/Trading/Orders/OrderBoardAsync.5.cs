@@ -53,6 +53,11 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public OrderFullBoardVM @this;
 
+            internal JumpToCurrentClosure(OrderFullBoardVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(Unit unitVar0)
             {
                 this.@this._rowsVM.JumpToCurrent(false);
@@ -69,6 +74,13 @@ namespace Trading.Orders
             public JToken jObj;
 
             public bool first;
+
+            internal ConvertSafClosure(OrderFullBoardVM @this, JToken jObj, bool first)
+            {
+                this.@this = @this;
+                this.jObj = jObj;
+                this.first = first;
+            }
 
             public override Unit Invoke(JToken jt)
             {
@@ -112,6 +124,12 @@ namespace Trading.Orders
             public OrderFullBoardVM @this;
 
             public JToken jObj;
+
+            internal SetKvAsync(OrderFullBoardVM @this, JToken jObj)
+            {
+                this.@this = @this;
+                this.jObj = jObj;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
@@ -173,6 +191,14 @@ namespace Trading.Orders
             public JToken jObj;
 
             public bool first;
+
+            internal ProcessOrderUpdate(OrderFullBoardVM @this, bool asPoll, JToken jObj, bool first)
+            {
+                this.@this = @this;
+                this.asPoll = asPoll;
+                this.jObj = jObj;
+                this.first = first;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
@@ -267,6 +293,13 @@ namespace Trading.Orders
 
             public JToken jObj;
 
+            internal PollRefreshAsync(OrderFullBoardVM @this, bool asPoll, JToken jObj)
+            {
+                this.@this = @this;
+                this.asPoll = asPoll;
+                this.jObj = jObj;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // The pull-to-refresh indicator is cleared before any parsing, so it stops even if
@@ -299,6 +332,11 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public OrderFullBoardVM @this;
 
+            internal TicketQueryString(OrderFullBoardVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override string Invoke(Unit unitVar0)
             {
                 Ticket tkt = this.@this._ticketRef.contents;
@@ -316,6 +354,11 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public OrderFullBoardVM @this;
 
+            internal IsPollingFlag(OrderFullBoardVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override bool Invoke(Unit a)
             {
                 return this.@this.asPolling();
@@ -327,6 +370,11 @@ namespace Trading.Orders
         {
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public OrderFullBoardVM @this;
+
+            internal JObjHandler(OrderFullBoardVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpAsync<Unit> Invoke(bool asPoll, JToken jObj)
             {
@@ -347,6 +395,13 @@ namespace Trading.Orders
 
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public FSharpOption<int> Limit;
+
+            internal OrderBookRequestStarter(OrderFullBoardVM @this, string QueryId, FSharpOption<int> Limit)
+            {
+                this.@this = @this;
+                this.QueryId = QueryId;
+                this.Limit = Limit;
+            }
 
             public override Unit Invoke(string uId)
             {

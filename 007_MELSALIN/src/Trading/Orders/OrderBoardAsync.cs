@@ -329,6 +329,11 @@ namespace Trading.Orders
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public OrderFullBoardVM @this;
 
+			internal RestartEventAsync(OrderFullBoardVM @this)
+			{
+			    this.@this = @this;
+			}
+
 			/// <summary>
 			/// Fires the restart event a second time and completes at once with an empty async.
 			/// </summary>
@@ -371,6 +376,11 @@ namespace Trading.Orders
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public OrderFullBoardVM @this;
 
+			internal RestartThenSleepAsync(OrderFullBoardVM @this)
+			{
+			    this.@this = @this;
+			}
+
 			/// <summary>
 			/// Fires the restart event at once, waits 1000 ms, then fires it again through
 			/// RestartEventAsync. With the await, the second trigger never comes before the delay
@@ -400,6 +410,13 @@ namespace Trading.Orders
 			public Side side;
 
 			public bool useSetAccTOnGenSellOrSinHensai;
+
+			internal AccountCheckFunc(OrderFullBoardVM @this, Side side, bool useSetAccTOnGenSellOrSinHensai)
+			{
+			    this.@this = @this;
+			    this.side = side;
+			    this.useSetAccTOnGenSellOrSinHensai = useSetAccTOnGenSellOrSinHensai;
+			}
 
 			public override CU.Check<AccountType> Invoke(AccAttr accAttr)
 			{

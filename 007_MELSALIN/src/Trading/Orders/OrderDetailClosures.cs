@@ -554,6 +554,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderDetailViewModelBase @this;
 
+            internal RestartReqEventHandler(OrderDetailViewModelBase @this)
+            {
+                this.@this = @this;
+            }
+
             /// <summary>
             /// Second trigger of the restart event, run after the sleep completes.
             /// </summary>
@@ -597,6 +602,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderDetailViewModelBase @this;
 
+            internal RestartAfterDelayAsync(OrderDetailViewModelBase @this)
+            {
+                this.@this = @this;
+            }
+
             /// <summary>
             /// Fires the restart event twice, once right away and once after a 1000 ms sleep. Only
             /// the first trigger happens when the function is called; the rest runs when the async
@@ -615,6 +625,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderDetailViewModelBase @this;
+
+            internal AfterFHandler(OrderDetailViewModelBase @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(Unit a)
             {
@@ -689,6 +704,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderDetailViewModelBase @this;
 
+            internal ConfirmOrderAsync(OrderDetailViewModelBase @this)
+            {
+                this.@this = @this;
+            }
+
             /// <summary>
             /// Builds the confirm-or-cancel flow from the view model's current state. Values are
             /// read on each invocation, so a later call sees the latest order fields.
@@ -712,6 +732,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderDetailViewModelBase @this;
+
+            internal ExecutionListTupleParser(OrderDetailViewModelBase @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Supplies extra key/value pairs for one keyed JSON block; only the
@@ -939,6 +964,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderDetailViewModelBase @this;
+
+            internal ConvFHandler(OrderDetailViewModelBase @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(JToken jt)
             {

@@ -1172,6 +1172,11 @@ namespace Trading.Orders
     internal sealed class DerivSetValueHandler : OptimizedClosures.FSharpFunc<int, int, FSharpOption<decimal>, Unit>
     {
       public DerivTuujouVM @this;
+
+      internal DerivSetValueHandler(DerivTuujouVM @this)
+      {
+          this.@this = @this;
+      }
       
       public override Unit Invoke(int pt, int pt2, FSharpOption<decimal> numOpt)
       {

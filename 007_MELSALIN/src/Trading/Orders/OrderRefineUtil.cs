@@ -1420,6 +1420,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderSelectMenuViewModel @this;
+
+            internal OverwrapThenViewMsgBinder(OrderSelectMenuViewModel @this)
+            {
+                this.@this = @this;
+            }
             public override FSharpAsync<Unit> Invoke(ViewMessage vMsg)
             {
                 this.@this.postVMsg.Invoke(ViewMessage.NewVMCloseOverwrapFromContentThen(vMsg));
@@ -1463,6 +1468,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderSelectMenuViewModel @this;
+
+            internal CancelPanelAsyncBuilder(OrderSelectMenuViewModel @this)
+            {
+                this.@this = @this;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 FSharpAsync<MELSALIN.Model.ViewMessage> computation = MELSALIN.Model.OrderUtil.cancelPanelVMVMsg(
@@ -2212,6 +2222,11 @@ namespace Trading.Orders
         internal sealed class OrderListClearAction : FSharpFunc<Unit, Unit>
         {
             public OrderListViewModel @this;
+
+            internal OrderListClearAction(OrderListViewModel @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(Unit unitVar0)
             {
                 this.@this.clearRequestString();
@@ -2226,6 +2241,11 @@ namespace Trading.Orders
         internal sealed class RefineViewShowAction : FSharpFunc<object, Unit>
         {
             public OrderListViewModel @this;
+
+            internal RefineViewShowAction(OrderListViewModel @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(object parameter)
             {
                 this.@this._refineViewShow();
@@ -2237,6 +2257,11 @@ namespace Trading.Orders
         internal sealed class RefineExecuteResultRelay : FSharpFunc<OrderRefineExecuteResultMessage, Unit>
         {
             public OrderListViewModel @this;
+
+            internal RefineExecuteResultRelay(OrderListViewModel @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(OrderRefineExecuteResultMessage msg)
             {
                 this.@this._evtRefineExecuteResult(msg);
@@ -2248,6 +2273,11 @@ namespace Trading.Orders
         internal sealed class ExRateOverwrapOpener : FSharpFunc<object, Unit>
         {
             public OrderListViewModel @this;
+
+            internal ExRateOverwrapOpener(OrderListViewModel @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(object parameter)
             {
                 return this.@this.postVMsg.Invoke(ViewMessage.NewVMOverwrap(
@@ -2339,6 +2369,12 @@ namespace Trading.Orders
             public OrderListViewModel @this;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderRefineUtil.OrderListViewModelSpecializer specializer;
+
+            internal TupleParseInvoker(OrderListViewModel @this, OrderListViewModelSpecializer specializer)
+            {
+                this.@this = @this;
+                this.specializer = specializer;
+            }
             public override IEnumerable<Tuple<string, string>>
                Invoke(Tuple<TEntity, Newtonsoft.Json.Linq.JToken> tupledArg)
             {
@@ -2357,6 +2393,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderListViewModel @this;
+
+            internal SymbolObjectTupleMapper(OrderListViewModel @this)
+            {
+                this.@this = @this;
+            }
             public override IEnumerable<Tuple<string, string>>
                Invoke(Tuple<string, Newtonsoft.Json.Linq.JObject> tupledArg)
             {
@@ -2391,6 +2432,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderListViewModel @this;
+
+            internal SafConverter(OrderListViewModel @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(Newtonsoft.Json.Linq.JToken jt)
             {
                 this.@this.convSAF(jt);
@@ -2534,6 +2580,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderListViewModel @this;
+
+            internal OrderListConvFMapper(OrderListViewModel @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(Newtonsoft.Json.Linq.JToken jt)
             {
                 this.@this.convF(jt);
@@ -2551,6 +2602,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderListViewModel @this;
+
+            internal TicketListStringBuilder(OrderListViewModel @this)
+            {
+                this.@this = @this;
+            }
             public override string Invoke(Unit unitVar0)
             {
                 return "Ticket=" +
@@ -2564,6 +2620,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderListViewModel @this;
+
+            internal OrderListConvPFMapper(OrderListViewModel @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(Newtonsoft.Json.Linq.JToken jt)
             {
                 this.@this.convpF(jt);

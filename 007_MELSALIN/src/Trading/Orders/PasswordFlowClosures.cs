@@ -510,6 +510,11 @@ namespace Trading.Orders {
         internal sealed partial class SetPasswordResultHandler : FSharpFunc<RequestResult, FSharpAsync<Unit>> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SetPasswordTradeVM @this;
+
+            internal SetPasswordResultHandler(SetPasswordTradeVM @this)
+            {
+                this.@this = @this;
+            }
             /// <summary>
             /// On error only an alert is shown. The popup stays open and tSrc is left unset, so
             /// anyone awaiting it keeps waiting until a later attempt succeeds.

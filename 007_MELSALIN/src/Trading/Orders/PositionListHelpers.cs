@@ -1010,6 +1010,17 @@ namespace Trading.Orders {
 			public string exchange;
 			public string exchangeName;
 			public FSharpOption<int> accountType;
+
+			internal PosStockParseBinder(PositionListViewModel @this, int commodityCode, string symbol, string symbolCode, string exchange, string exchangeName, FSharpOption<int> accountType)
+			{
+			    this.@this = @this;
+			    this.commodityCode = commodityCode;
+			    this.symbol = symbol;
+			    this.symbolCode = symbolCode;
+			    this.exchange = exchange;
+			    this.exchangeName = exchangeName;
+			    this.accountType = accountType;
+			}
 			/// <summary>
 			/// The last step of the symbol parse chain. It turns the fund-type list into a display
 			/// string and packs all the fields captured earlier into the result tuple.
@@ -1029,6 +1040,17 @@ namespace Trading.Orders {
 			public string exchange;
 			public string exchangeName;
 			public FSharpOption<int> accountType;
+
+			internal LeavesQtyBinder(PositionListViewModel @this, int commodityCode, string symbol, string symbolCode, string exchange, string exchangeName, FSharpOption<int> accountType)
+			{
+			    this.@this = @this;
+			    this.commodityCode = commodityCode;
+			    this.symbol = symbol;
+			    this.symbolCode = symbolCode;
+			    this.exchange = exchange;
+			    this.exchangeName = exchangeName;
+			    this.accountType = accountType;
+			}
 			/// <summary>
 			/// PositionStockList falls back to an empty array when it cannot be parsed, so the
 			/// display fund type is still produced.
@@ -1048,6 +1070,16 @@ namespace Trading.Orders {
 			public string symbolCode;
 			public string exchange;
 			public string exchangeName;
+
+			internal AccountTypeBinder(PositionListViewModel @this, int commodityCode, string symbol, string symbolCode, string exchange, string exchangeName)
+			{
+			    this.@this = @this;
+			    this.commodityCode = commodityCode;
+			    this.symbol = symbol;
+			    this.symbolCode = symbolCode;
+			    this.exchange = exchange;
+			    this.exchangeName = exchangeName;
+			}
 			public override JsonParseUtil.JsonParser<SymbolParseResult> Invoke (FSharpOption<int> accountType) =>
 				JsonParseUtil.jparser.Bind (
 					JsonParseUtil.atAs<FSharpOption<decimal>> ("LeavesQty", new NullableDecimalParser (new JTokenToDecimal ())),
@@ -1060,6 +1092,15 @@ namespace Trading.Orders {
 			public string symbol;
 			public string symbolCode;
 			public string exchange;
+
+			internal ExchangeNameBinder(PositionListViewModel @this, int commodityCode, string symbol, string symbolCode, string exchange)
+			{
+			    this.@this = @this;
+			    this.commodityCode = commodityCode;
+			    this.symbol = symbol;
+			    this.symbolCode = symbolCode;
+			    this.exchange = exchange;
+			}
 			/// <summary>
 			/// AccountType is optional, and a JSON null becomes None.
 			/// </summary>
@@ -1074,6 +1115,14 @@ namespace Trading.Orders {
 			public int commodityCode;
 			public string symbol;
 			public string symbolCode;
+
+			internal ExchangeBinder(PositionListViewModel @this, int commodityCode, string symbol, string symbolCode)
+			{
+			    this.@this = @this;
+			    this.commodityCode = commodityCode;
+			    this.symbol = symbol;
+			    this.symbolCode = symbolCode;
+			}
 			public override JsonParseUtil.JsonParser<SymbolParseResult> Invoke (string exchange) =>
 				JsonParseUtil.jparser.Bind (
 					JsonParseUtil.atAs<string> ("ExchangeName", new JTokenToStringF ()),
@@ -1084,6 +1133,13 @@ namespace Trading.Orders {
 			public PositionListViewModel @this;
 			public int commodityCode;
 			public string symbol;
+
+			internal SymbolCodeBinder(PositionListViewModel @this, int commodityCode, string symbol)
+			{
+			    this.@this = @this;
+			    this.commodityCode = commodityCode;
+			    this.symbol = symbol;
+			}
 			public override JsonParseUtil.JsonParser<SymbolParseResult> Invoke (string symbolCode) =>
 				JsonParseUtil.jparser.Bind (
 					JsonParseUtil.atAs<string> ("Exchange", new JTokenToStringE ()),
@@ -1093,6 +1149,12 @@ namespace Trading.Orders {
 		internal sealed partial class SymbolBinder : FSharpFunc<string, JsonParseUtil.JsonParser<SymbolParseResult>> {
 			public PositionListViewModel @this;
 			public int commodityCode;
+
+			internal SymbolBinder(PositionListViewModel @this, int commodityCode)
+			{
+			    this.@this = @this;
+			    this.commodityCode = commodityCode;
+			}
 			/// <summary>
 			/// SymbolCode falls back to the Symbol just parsed when it is absent.
 			/// </summary>
@@ -1246,6 +1308,14 @@ namespace Trading.Orders {
 			public string jpTotalPol;
 			public string jpTotalPolPercent;
 			public string usTotalPol;
+
+			internal ForeignTotalsParser(PositionListViewModel @this, string jpTotalPol, string jpTotalPolPercent, string usTotalPol)
+			{
+			    this.@this = @this;
+			    this.jpTotalPol = jpTotalPol;
+			    this.jpTotalPolPercent = jpTotalPolPercent;
+			    this.usTotalPol = usTotalPol;
+			}
 			/// <summary>
 			/// Builds one row for each configured foreign item, in the same order as
 			/// foreignMgr.Items.
@@ -1262,6 +1332,13 @@ namespace Trading.Orders {
 			public PositionListViewModel @this;
 			public string jpTotalPol;
 			public string jpTotalPolPercent;
+
+			internal USStockParser(PositionListViewModel @this, string jpTotalPol, string jpTotalPolPercent)
+			{
+			    this.@this = @this;
+			    this.jpTotalPol = jpTotalPol;
+			    this.jpTotalPolPercent = jpTotalPolPercent;
+			}
 			public override JsonParseUtil.JsonParser<KVOwner[]> Invoke (string usTotalPol) =>
 				JsonParseUtil.jparser.Bind (
 					OrDefault (JsonParseUtil.atAs<string> ("USStockTotalPolPercent", new JTokenToStringJ ()), ""),
@@ -1271,6 +1348,12 @@ namespace Trading.Orders {
 		internal sealed partial class JPStockParser : FSharpFunc<string, JsonParseUtil.JsonParser<KVOwner[]>> {
 			public PositionListViewModel @this;
 			public string jpTotalPol;
+
+			internal JPStockParser(PositionListViewModel @this, string jpTotalPol)
+			{
+			    this.@this = @this;
+			    this.jpTotalPol = jpTotalPol;
+			}
 			public override JsonParseUtil.JsonParser<KVOwner[]> Invoke (string jpTotalPolPercent) =>
 				JsonParseUtil.jparser.Bind (
 					OrDefault (JsonParseUtil.atAs<string> ("USStockTotalPol", new JTokenToStringI ()), "-"),
@@ -1505,6 +1588,12 @@ namespace Trading.Orders {
 		internal sealed partial class SpecializedRowsParser<T> : FSharpFunc<Tuple<T, JToken>, IEnumerable<StringPair>> {
 			public PositionListViewModel @this;
 			public SpecializeFactory factory;
+
+			internal SpecializedRowsParser(PositionListViewModel @this, SpecializeFactory factory)
+			{
+			    this.@this = @this;
+			    this.factory = factory;
+			}
 			public override IEnumerable<StringPair> Invoke (Tuple<T, JToken> tupledArg) =>
 				BuildPositionRows (factory.@this, tupledArg);
 		}
@@ -1594,6 +1683,12 @@ namespace Trading.Orders {
 		internal sealed partial class SpecializedForeignParser<T> : FSharpFunc<Tuple<T, IKVOwner, IEnumerable<StringPair>>, IEnumerable<StringPair>> {
 			public PositionListViewModel @this;
 			public SpecializeFactoryB factory;
+
+			internal SpecializedForeignParser(PositionListViewModel @this, SpecializeFactoryB factory)
+			{
+			    this.@this = @this;
+			    this.factory = factory;
+			}
 			public override IEnumerable<StringPair> Invoke (Tuple<T, IKVOwner, IEnumerable<StringPair>> tupledArg) =>
 				BuildCalcPolRows (factory.@this, tupledArg);
 		}
@@ -1910,6 +2005,11 @@ namespace Trading.Orders {
 			/// an empty screen.
 			/// </summary>
 			public HomePositionListViewModel @this;
+
+			internal ResetHomeList(HomePositionListViewModel @this)
+			{
+			    this.@this = @this;
+			}
 			public override Unit Invoke (Unit unitVar0) {
 				@this.setListVisible.Invoke (false);
 				@this.setNothingVisible.Invoke (false);

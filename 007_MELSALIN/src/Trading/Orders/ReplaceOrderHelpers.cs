@@ -1258,6 +1258,11 @@ namespace Trading.Orders
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public ReplacePanelVM @this;
+
+			internal ComplianceNavigator(ReplacePanelVM @this)
+			{
+			    this.@this = @this;
+			}
 		}
 
 		[Serializable]
@@ -1285,6 +1290,11 @@ namespace Trading.Orders
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public ReplacePanelVM @this;
+
+			internal OmitConfirmCheck(ReplacePanelVM @this)
+			{
+			    this.@this = @this;
+			}
 		}
 
 		[Serializable]
@@ -1314,6 +1324,11 @@ namespace Trading.Orders
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public ReplacePanelVM @this;
+
+			internal ConfirmOrReplaceAsync(ReplacePanelVM @this)
+			{
+			    this.@this = @this;
+			}
 		}
 
 		[Serializable]
@@ -1862,6 +1877,11 @@ namespace Trading.Orders
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public ReplacePanelVM @this;
+
+			internal BuildReplaceWithSj(ReplacePanelVM @this)
+			{
+			    this.@this = @this;
+			}
 		}
 
 		[Serializable]
@@ -1877,6 +1897,11 @@ namespace Trading.Orders
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public ReplacePanelVM @this;
+
+			internal ReplaceFlowAsync(ReplacePanelVM @this)
+			{
+			    this.@this = @this;
+			}
 		}
 
 		[Serializable]
@@ -1949,6 +1974,11 @@ namespace Trading.Orders
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public ReplacePanelVM @this;
+
+			internal OrderingNavAsync(ReplacePanelVM @this)
+			{
+			    this.@this = @this;
+			}
 		}
 
 		[Serializable]
@@ -1962,6 +1992,11 @@ namespace Trading.Orders
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public ReplacePanelVM @this;
+
+			internal OrderingFlagReset(ReplacePanelVM @this)
+			{
+			    this.@this = @this;
+			}
 		}
 
 		[Serializable]
@@ -2005,6 +2040,11 @@ namespace Trading.Orders
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public ReplacePanelVM @this;
+
+			internal OrderingAsyncWorkflow(ReplacePanelVM @this)
+			{
+			    this.@this = @this;
+			}
 		}
 
 		[Serializable]
@@ -2040,6 +2080,12 @@ namespace Trading.Orders
 			public ReplacePanelVM @this;
 
 			public RepPanelInfo rInfo;
+
+			internal ConvertSafHandler(ReplacePanelVM @this, RepPanelInfo rInfo)
+			{
+			    this.@this = @this;
+			    this.rInfo = rInfo;
+			}
 		}
 
 		[Serializable]
@@ -2170,6 +2216,11 @@ namespace Trading.Orders
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public ReplacePanelVM @this;
+
+			internal TtRateOptSetter(ReplacePanelVM @this)
+			{
+			    this.@this = @this;
+			}
 		}
 
 		[Serializable]
@@ -2315,6 +2366,12 @@ namespace Trading.Orders
 			public ReplacePanelVM @this;
 
 			public JToken jObj;
+
+			internal RepInfoLoadAsync(ReplacePanelVM @this, JToken jObj)
+			{
+			    this.@this = @this;
+			    this.jObj = jObj;
+			}
 		}
 
 		[Serializable]
@@ -2363,6 +2420,11 @@ namespace Trading.Orders
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public ReplacePanelVM @this;
+
+			internal AsPollingQuery(ReplacePanelVM @this)
+			{
+			    this.@this = @this;
+			}
 		}
 
 		[Serializable]
@@ -2375,6 +2437,11 @@ namespace Trading.Orders
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public ReplacePanelVM @this;
+
+			internal JObjFetcher(ReplacePanelVM @this)
+			{
+			    this.@this = @this;
+			}
 		}
 	}
 }

@@ -204,6 +204,12 @@ namespace Trading.Orders
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, Tuple<MELSALIN.Model.Services.ReqErrType, string>> response;
 
+      internal SetTypeResultHandler(MELSALIN.Model.SetJrNISAVM @this, MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, Tuple<MELSALIN.Model.Services.ReqErrType, string>> response)
+      {
+          this.@this = @this;
+          this.response = response;
+      }
+
       public override FSharpAsync<Unit> Invoke(Unit unit)
       {
         // The wait message and the disabled state are undone before the response is parsed, so
@@ -278,6 +284,11 @@ namespace Trading.Orders
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public MELSALIN.Model.SetJrNISAVM @this;
 
+      internal SwitchingMessageHandler(MELSALIN.Model.SetJrNISAVM @this)
+      {
+          this.@this = @this;
+      }
+
       public override FSharpAsync<Unit> Invoke(MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, Tuple<MELSALIN.Model.Services.ReqErrType, string>> response)
       {
         this.@this._message.Value = "口座切替中です。しばらくお待ち下さい。";
@@ -320,6 +331,11 @@ namespace Trading.Orders
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public MELSALIN.Model.SetJrNISAVM @this;
+
+      internal SetAccountTypeRequest(MELSALIN.Model.SetJrNISAVM @this)
+      {
+          this.@this = @this;
+      }
 
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
@@ -473,6 +489,11 @@ namespace Trading.Orders
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public MELSALIN.Model.SetJrNISAVM @this;
+
+      internal JrNisaStatusHandler(MELSALIN.Model.SetJrNISAVM @this)
+      {
+          this.@this = @this;
+      }
 
       public override FSharpAsync<Unit> Invoke(MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, Tuple<MELSALIN.Model.Services.ReqErrType, string>> response)
       {

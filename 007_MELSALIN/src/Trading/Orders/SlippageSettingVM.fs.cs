@@ -135,6 +135,11 @@ namespace Trading.Orders
     {
       public SlippageSettingVM @this;
 
+      internal SelectNoHandler(SlippageSettingVM @this)
+      {
+          this.@this = @this;
+      }
+
       public override Unit Invoke(object _arg1)
       {
         // The event argument is ignored and only the selection state changes.
@@ -147,6 +152,11 @@ namespace Trading.Orders
     internal sealed class SelectValHandler : FSharpFunc<object, Unit>
     {
       public SlippageSettingVM @this;
+
+      internal SelectValHandler(SlippageSettingVM @this)
+      {
+          this.@this = @this;
+      }
 
       public override Unit Invoke(object _arg2)
       {

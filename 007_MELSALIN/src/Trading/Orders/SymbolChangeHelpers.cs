@@ -451,6 +451,17 @@ namespace Trading.Orders
             public decimal upperPrice;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public string newBuName;
+
+            internal PriceRangeTupleParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string, string>[] exchangeDivisions, Tuple<string, string>[] listedDivisions, decimal lowerPrice, decimal upperPrice, string newBuName)
+            {
+                this.@this = @this;
+                this.secT = secT;
+                this.exchangeDivisions = exchangeDivisions;
+                this.listedDivisions = listedDivisions;
+                this.lowerPrice = lowerPrice;
+                this.upperPrice = upperPrice;
+                this.newBuName = newBuName;
+            }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(string newExchangeName)
             {
                 // Both division lists go through getExStr. When a field is missing, an empty array
@@ -529,6 +540,16 @@ namespace Trading.Orders
             public decimal lowerPrice;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public decimal upperPrice;
+
+            internal NewExchangeNameParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string, string>[] exchangeDivisions, Tuple<string, string>[] listedDivisions, decimal lowerPrice, decimal upperPrice)
+            {
+                this.@this = @this;
+                this.secT = secT;
+                this.exchangeDivisions = exchangeDivisions;
+                this.listedDivisions = listedDivisions;
+                this.lowerPrice = lowerPrice;
+                this.upperPrice = upperPrice;
+            }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(string newBuName)
             {
                 MELSALIN.Model.JsonParseUtil.JsonParserBuilder builder = MELSALIN.Model.JsonParseUtil.jparser;
@@ -552,6 +573,15 @@ namespace Trading.Orders
             public Tuple<string,string>[] listedDivisions;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public decimal lowerPrice;
+
+            internal NewBuNameParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string, string>[] exchangeDivisions, Tuple<string, string>[] listedDivisions, decimal lowerPrice)
+            {
+                this.@this = @this;
+                this.secT = secT;
+                this.exchangeDivisions = exchangeDivisions;
+                this.listedDivisions = listedDivisions;
+                this.lowerPrice = lowerPrice;
+            }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(decimal upperPrice)
             {
                 MELSALIN.Model.JsonParseUtil.JsonParserBuilder builder = MELSALIN.Model.JsonParseUtil.jparser;
@@ -572,6 +602,14 @@ namespace Trading.Orders
             public Tuple<string,string>[] exchangeDivisions;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Tuple<string,string>[] listedDivisions;
+
+            internal UpperPriceParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string, string>[] exchangeDivisions, Tuple<string, string>[] listedDivisions)
+            {
+                this.@this = @this;
+                this.secT = secT;
+                this.exchangeDivisions = exchangeDivisions;
+                this.listedDivisions = listedDivisions;
+            }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(decimal lowerPrice)
             {
                 MELSALIN.Model.JsonParseUtil.JsonParserBuilder builder = MELSALIN.Model.JsonParseUtil.jparser;
@@ -591,6 +629,13 @@ namespace Trading.Orders
             public MELSALIN.Model.BaseDef.SecT secT;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Tuple<string,string>[] exchangeDivisions;
+
+            internal LowerPriceParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string, string>[] exchangeDivisions)
+            {
+                this.@this = @this;
+                this.secT = secT;
+                this.exchangeDivisions = exchangeDivisions;
+            }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(Tuple<string,string>[] listedDivisions)
             {
                 MELSALIN.Model.JsonParseUtil.JsonParserBuilder builder = MELSALIN.Model.JsonParseUtil.jparser;
@@ -645,6 +690,12 @@ namespace Trading.Orders
             public MELSALIN.Model.ChangedSymbolVMBase @this;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public SymbolChangeHelpers.ParseChangedSymbolSpecializer Specializer;
+
+            internal ChangedSymbolTupleParser(MELSALIN.Model.ChangedSymbolVMBase @this, ParseChangedSymbolSpecializer Specializer)
+            {
+                this.@this = @this;
+                this.Specializer = Specializer;
+            }
             public override IEnumerable<Tuple<string,string>> Invoke(Tuple<T,Newtonsoft.Json.Linq.JToken> tupledArg)
             {
                 SymbolChangeHelpers.ParseChangedSymbolSpecializer specializer = Specializer;

@@ -763,6 +763,11 @@ namespace Trading.Orders
         internal sealed class IndexMatchesCurrentPredicate : Microsoft.FSharp.Core.FSharpFunc<global::System.Tuple<int, string>, bool> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.SymbolContainerVM @this;
+
+            internal IndexMatchesCurrentPredicate(MELSALIN.Model.SymbolContainerVM @this)
+            {
+                this.@this = @this;
+            }
             public override bool Invoke(global::System.Tuple<int, string> args) {
                 int index = args.Item1;
                 string key = args.Item2;
@@ -962,6 +967,11 @@ namespace Trading.Orders
         internal sealed class KvToSearchResultMapper : Microsoft.FSharp.Core.FSharpFunc<MELSALIN.Model.KVOwner, MELSALIN.Model.SymbolSearchResultObject> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.SettlementSymbolListVM @this;
+
+            internal KvToSearchResultMapper(MELSALIN.Model.SettlementSymbolListVM @this)
+            {
+                this.@this = @this;
+            }
             public override MELSALIN.Model.SymbolSearchResultObject Invoke(MELSALIN.Model.KVOwner kv) {
                 return this.@this.kvToSSRO(kv);
             }
@@ -1513,6 +1523,11 @@ namespace Trading.Orders
         internal sealed class SettlementReloadHandler : Microsoft.FSharp.Core.FSharpFunc<global::System.Tuple<int, bool>, Microsoft.FSharp.Core.Unit> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.SettlementSymbolListVM @this;
+
+            internal SettlementReloadHandler(MELSALIN.Model.SettlementSymbolListVM @this)
+            {
+                this.@this = @this;
+            }
             public override Microsoft.FSharp.Core.Unit Invoke(global::System.Tuple<int, bool> change) {
                 // The change value is not used. Any change to the subject causes a full Reload.
                 MELSALIN.Model.KVVM kvvm = Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.CheckThis<MELSALIN.Model.SettlementSymbolListVM>(this.@this.@this.contents);

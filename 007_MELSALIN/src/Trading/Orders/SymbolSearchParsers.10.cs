@@ -115,6 +115,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public KantanSearchResultVM @this;
 
+            internal SymbolListUpdater(KantanSearchResultVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(KantanSymbolSearchCellVM[] arg00)
             {
                 this.@this.compFToPairList(arg00);
@@ -392,6 +397,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public KantanSearchVM @this;
+
+            internal IsCurrentIndexPredicate(KantanSearchVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override bool Invoke(Tuple<int, ViewModelBase> x)
             {

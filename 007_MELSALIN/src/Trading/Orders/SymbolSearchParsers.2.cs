@@ -906,6 +906,14 @@ namespace Trading.Orders
             public FSharpRef<SymbolSearchVMBase> selfRef;
             public FSharpList<string> keywordResult;
 
+            internal SearchResultCellFactory(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> onTapF, FSharpRef<SymbolSearchVMBase> selfRef, FSharpList<string> keywordResult)
+            {
+                this.@this = @this;
+                this.onTapF = onTapF;
+                this.selfRef = selfRef;
+                this.keywordResult = keywordResult;
+            }
+
             /// <summary>
             /// Builds one cell per result item. The owner is read from selfRef when each cell is
             /// created, not when this factory is created, so the ref must be filled before the

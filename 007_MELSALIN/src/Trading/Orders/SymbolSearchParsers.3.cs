@@ -72,6 +72,26 @@ namespace Trading.Orders
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg17;
 
+      internal SearchResultsBuilder(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14, string _arg15, string _arg16, string _arg17)
+      {
+          this.@this = @this;
+          this.OnTap = OnTap;
+          this.this0 = this0;
+          this._arg3 = _arg3;
+          this._arg4 = _arg4;
+          this._arg5 = _arg5;
+          this._arg8 = _arg8;
+          this._arg9 = _arg9;
+          this._arg10 = _arg10;
+          this._arg11 = _arg11;
+          this._arg12 = _arg12;
+          this._arg13 = _arg13;
+          this._arg14 = _arg14;
+          this._arg15 = _arg15;
+          this._arg16 = _arg16;
+          this._arg17 = _arg17;
+      }
+
       /// <summary>
       /// _arg18 receives the matched-keyword tokens; an empty sequence is valid and gives cells
       /// with an empty tag list.
@@ -159,6 +179,25 @@ namespace Trading.Orders
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg16;
 
+      internal KeywordResultsParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14, string _arg15, string _arg16)
+      {
+          this.@this = @this;
+          this.OnTap = OnTap;
+          this.this0 = this0;
+          this._arg3 = _arg3;
+          this._arg4 = _arg4;
+          this._arg5 = _arg5;
+          this._arg8 = _arg8;
+          this._arg9 = _arg9;
+          this._arg10 = _arg10;
+          this._arg11 = _arg11;
+          this._arg12 = _arg12;
+          this._arg13 = _arg13;
+          this._arg14 = _arg14;
+          this._arg15 = _arg15;
+          this._arg16 = _arg16;
+      }
+
       /// <summary>
       /// _arg17 receives the keyword string produced by KeywordParser.
       /// </summary>
@@ -214,6 +253,24 @@ namespace Trading.Orders
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg15;
 
+      internal KeywordParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14, string _arg15)
+      {
+          this.@this = @this;
+          this.OnTap = OnTap;
+          this.this0 = this0;
+          this._arg3 = _arg3;
+          this._arg4 = _arg4;
+          this._arg5 = _arg5;
+          this._arg8 = _arg8;
+          this._arg9 = _arg9;
+          this._arg10 = _arg10;
+          this._arg11 = _arg11;
+          this._arg12 = _arg12;
+          this._arg13 = _arg13;
+          this._arg14 = _arg14;
+          this._arg15 = _arg15;
+      }
+
       /// <summary>
       /// _arg16 receives the security name produced by SecCodeNameParser.
       /// </summary>
@@ -264,6 +321,23 @@ namespace Trading.Orders
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg14;
 
+      internal SecCodeNameParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14)
+      {
+          this.@this = @this;
+          this.OnTap = OnTap;
+          this.this0 = this0;
+          this._arg3 = _arg3;
+          this._arg4 = _arg4;
+          this._arg5 = _arg5;
+          this._arg8 = _arg8;
+          this._arg9 = _arg9;
+          this._arg10 = _arg10;
+          this._arg11 = _arg11;
+          this._arg12 = _arg12;
+          this._arg13 = _arg13;
+          this._arg14 = _arg14;
+      }
+
       /// <summary>
       /// _arg15 receives the price text produced by PriceParser.
       /// </summary>
@@ -312,6 +386,22 @@ namespace Trading.Orders
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg13;
 
+      internal PriceParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13)
+      {
+          this.@this = @this;
+          this.OnTap = OnTap;
+          this.this0 = this0;
+          this._arg3 = _arg3;
+          this._arg4 = _arg4;
+          this._arg5 = _arg5;
+          this._arg8 = _arg8;
+          this._arg9 = _arg9;
+          this._arg10 = _arg10;
+          this._arg11 = _arg11;
+          this._arg12 = _arg12;
+          this._arg13 = _arg13;
+      }
+
       /// <summary>
       /// _arg14 receives the decimals value produced by DecimalsParser.
       /// </summary>
@@ -357,6 +447,21 @@ namespace Trading.Orders
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg12;
 
+      internal DecimalsParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<JToken> _arg9, string _arg10, string _arg11, string _arg12)
+      {
+          this.@this = @this;
+          this.OnTap = OnTap;
+          this.this0 = this0;
+          this._arg3 = _arg3;
+          this._arg4 = _arg4;
+          this._arg5 = _arg5;
+          this._arg8 = _arg8;
+          this._arg9 = _arg9;
+          this._arg10 = _arg10;
+          this._arg11 = _arg11;
+          this._arg12 = _arg12;
+      }
+
       /// <summary>
       /// _arg13 receives the exchange-code value produced by ExchangeCodeParser.
       /// </summary>
@@ -398,6 +503,20 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg11;
+
+      internal ExchangeCodeParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<JToken> _arg9, string _arg10, string _arg11)
+      {
+          this.@this = @this;
+          this.OnTap = OnTap;
+          this.this0 = this0;
+          this._arg3 = _arg3;
+          this._arg4 = _arg4;
+          this._arg5 = _arg5;
+          this._arg8 = _arg8;
+          this._arg9 = _arg9;
+          this._arg10 = _arg10;
+          this._arg11 = _arg11;
+      }
 
       /// <summary>
       /// Entry point of the per-hit chain. The order of Binds here fixes the order the fields are

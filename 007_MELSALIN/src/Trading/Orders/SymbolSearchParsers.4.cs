@@ -40,6 +40,19 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public string _arg10;
 
+            internal MainExchangeParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<Newtonsoft.Json.Linq.JToken> _arg9, string _arg10)
+            {
+                this.@this = @this;
+                this.OnTap = OnTap;
+                this.this0 = this0;
+                this._arg3 = _arg3;
+                this._arg4 = _arg4;
+                this._arg5 = _arg5;
+                this._arg8 = _arg8;
+                this._arg9 = _arg9;
+                this._arg10 = _arg10;
+            }
+
             public override JsonParser<SymbolSearchCellVM[]> Invoke(string symbolNameS)
             {
                 // This is the last link of the per-hit chain: it reads "MainExchange" and hands
@@ -66,6 +79,18 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public System.Collections.Generic.IEnumerable<Newtonsoft.Json.Linq.JToken> _arg9;
 
+            internal SymbolNameSParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<Newtonsoft.Json.Linq.JToken> _arg9)
+            {
+                this.@this = @this;
+                this.OnTap = OnTap;
+                this.this0 = this0;
+                this._arg3 = _arg3;
+                this._arg4 = _arg4;
+                this._arg5 = _arg5;
+                this._arg8 = _arg8;
+                this._arg9 = _arg9;
+            }
+
             public override JsonParser<SymbolSearchCellVM[]> Invoke(string symbolName)
             {
                 // Reads "SymbolNameS" and passes it forward together with the plain symbol name
@@ -90,6 +115,17 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Tuple<ExchangeCode, string>[] _arg8;
 
+            internal SymbolNameParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8)
+            {
+                this.@this = @this;
+                this.OnTap = OnTap;
+                this.this0 = this0;
+                this._arg3 = _arg3;
+                this._arg4 = _arg4;
+                this._arg5 = _arg5;
+                this._arg8 = _arg8;
+            }
+
             public override JsonParser<SymbolSearchCellVM[]> Invoke(System.Collections.Generic.IEnumerable<Newtonsoft.Json.Linq.JToken> division)
             {
                 // The "Division" children are carried along unparsed, as a token sequence, to the
@@ -111,6 +147,16 @@ namespace Trading.Orders
             public string _arg4;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public SecT _arg5;
+
+            internal DivisionParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5)
+            {
+                this.@this = @this;
+                this.OnTap = OnTap;
+                this.this0 = this0;
+                this._arg3 = _arg3;
+                this._arg4 = _arg4;
+                this._arg5 = _arg5;
+            }
 
             public override JsonParser<SymbolSearchCellVM[]> Invoke(Tuple<ExchangeCode, string>[] exchangeDivisions)
             {
@@ -138,6 +184,17 @@ namespace Trading.Orders
             public string _arg4;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public SecT _arg5;
+
+            internal ExchangeDivisionsParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, JsonParser<Tuple<ExchangeCode, string>> exDivParser, string _arg3, string _arg4, SecT _arg5)
+            {
+                this.@this = @this;
+                this.OnTap = OnTap;
+                this.this0 = this0;
+                this.exDivParser = exDivParser;
+                this._arg3 = _arg3;
+                this._arg4 = _arg4;
+                this._arg5 = _arg5;
+            }
 
             public override JsonParser<SymbolSearchCellVM[]> Invoke(string exchangeName)
             {
@@ -167,6 +224,17 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public SecT _arg5;
 
+            internal ExchangeNameParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, JsonParser<Tuple<ExchangeCode, string>> exDivParser, string _arg3, string _arg4, SecT _arg5)
+            {
+                this.@this = @this;
+                this.OnTap = OnTap;
+                this.this0 = this0;
+                this.exDivParser = exDivParser;
+                this._arg3 = _arg3;
+                this._arg4 = _arg4;
+                this._arg5 = _arg5;
+            }
+
             public override JsonParser<SymbolSearchCellVM[]> Invoke(ExchangeCode exchange)
             {
                 var builder = jparser;
@@ -190,6 +258,16 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public string _arg4;
 
+            internal ExchangeParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, JsonParser<Tuple<ExchangeCode, string>> exDivParser, string _arg3, string _arg4)
+            {
+                this.@this = @this;
+                this.OnTap = OnTap;
+                this.this0 = this0;
+                this.exDivParser = exDivParser;
+                this._arg3 = _arg3;
+                this._arg4 = _arg4;
+            }
+
             public override JsonParser<SymbolSearchCellVM[]> Invoke(SecT securityType)
             {
                 // Each step binds one field and captures the values read before it, so the field
@@ -209,6 +287,15 @@ namespace Trading.Orders
             public JsonParser<Tuple<ExchangeCode, string>> exDivParser;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public string _arg3;
+
+            internal SecurityTypeParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, JsonParser<Tuple<ExchangeCode, string>> exDivParser, string _arg3)
+            {
+                this.@this = @this;
+                this.OnTap = OnTap;
+                this.this0 = this0;
+                this.exDivParser = exDivParser;
+                this._arg3 = _arg3;
+            }
 
             public override JsonParser<SymbolSearchCellVM[]> Invoke(string symbolCode)
             {
@@ -452,6 +539,11 @@ namespace Trading.Orders
         internal sealed partial class ComposeResultsAction : Microsoft.FSharp.Core.FSharpFunc<Tuple<int, MELSALIN.Model.SymbolSearchCellVM[]>, Microsoft.FSharp.Core.Unit>
         {
             public SymbolSearchVMBase @this;
+
+            internal ComposeResultsAction(SymbolSearchVMBase @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Passes the total count and the cells to the view model's compose function; the count

@@ -80,6 +80,11 @@ namespace Trading.Orders
         {
             public SymbolSearchVMBase @this;
 
+            internal SearchResultsCallback(SymbolSearchVMBase @this)
+            {
+                this.@this = @this;
+            }
+
             /// <summary>
             /// Unpacks the parser's (count, cells) tuple and forwards both to compF.
             /// </summary>
@@ -158,6 +163,12 @@ namespace Trading.Orders
         {
             public SymbolSearchVMBase @this;
             public string searchWord;
+
+            internal SymbolSearchRequest(SymbolSearchVMBase @this, string searchWord)
+            {
+                this.@this = @this;
+                this.searchWord = searchWord;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unused)
             {
@@ -286,6 +297,12 @@ namespace Trading.Orders
             public SymbolSearchVMBase @this;
             public bool canAutoTransition;
 
+            internal ApplyResultState(SymbolSearchVMBase @this, bool canAutoTransition)
+            {
+                this.@this = @this;
+                this.canAutoTransition = canAutoTransition;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unused)
             {
                 // Every flag below derives from this one count; with 0 results the "nothing" label
@@ -351,6 +368,12 @@ namespace Trading.Orders
             public SymbolSearchVMBase @this;
             public bool canAutoTransition;
 
+            internal RefreshResultList(SymbolSearchVMBase @this, bool canAutoTransition)
+            {
+                this.@this = @this;
+                this.canAutoTransition = canAutoTransition;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unused)
             {
                 // The visible list is cleared and rebuilt from _allList on every refresh, so it
@@ -403,6 +426,13 @@ namespace Trading.Orders
             public SymbolSearchVMBase @this;
             public SynchronizationContext uiCtx;
             public bool canAutoTransition;
+
+            internal SwitchToUiContextAndRefresh(SymbolSearchVMBase @this, SynchronizationContext uiCtx, bool canAutoTransition)
+            {
+                this.@this = @this;
+                this.uiCtx = uiCtx;
+                this.canAutoTransition = canAutoTransition;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unused)
             {

@@ -78,6 +78,11 @@ namespace Trading.Orders
         {
             public CancellationTokenSource TokenSource;
 
+            internal CancellationHandle(CancellationTokenSource TokenSource)
+            {
+                this.TokenSource = TokenSource;
+            }
+
             /// <summary>
             /// Cancel comes before Dispose because calling Cancel on a disposed
             /// CancellationTokenSource throws ObjectDisposedException.
@@ -148,6 +153,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolSearchVMBase @this;
+
+            internal ValidateTrigger(SymbolSearchVMBase @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// The flag and the continuation are passed on unchanged in a new tuple.

@@ -321,6 +321,11 @@ namespace Trading.Orders
 
 		internal sealed partial class IndexResultsAppender<T> : FSharpFunc<IEnumerable<T>, Unit> where T : IndexSymbolSearchCellVM {
 			public IndexSymbolSearchVM owner;
+
+			internal IndexResultsAppender(IndexSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(IEnumerable<T> lst) {
 				ReplaceIndexResults(owner, lst);
 				return null;
@@ -340,6 +345,11 @@ namespace Trading.Orders
 
 		internal sealed partial class IndexResultsArrayHandler : FSharpFunc<IndexSymbolSearchCellVM[], Unit> {
 			public IndexSymbolSearchVM owner;
+
+			internal IndexResultsArrayHandler(IndexSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(IndexSymbolSearchCellVM[] cells) {
 				ReplaceIndexResults(owner, cells);
 				return null;
@@ -402,6 +412,11 @@ namespace Trading.Orders
 
 		internal sealed partial class IndexValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public IndexSymbolSearchVM owner;
+
+			internal IndexValidateTrigger(IndexSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				// The event is re-raised with a new tuple built from the same flag and
 				// continuation, so the owner's subscribers decide whether to call `next`.
@@ -412,6 +427,11 @@ namespace Trading.Orders
 
 		internal sealed partial class IndexValidateSubscriber : FSharpFunc<IndexSymbolSearchCellVM, Unit> {
 			public IndexSymbolSearchVM owner;
+
+			internal IndexValidateSubscriber(IndexSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(IndexSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(((SymbolSearchCellVMBase)vm).OnValidate, new IndexValidateTrigger(owner));
 				return null;
@@ -494,6 +514,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FutureResultsAppender<T> : FSharpFunc<IEnumerable<T>, Unit> where T : FutureSymbolSearchCellVM {
 			public FutureSymbolSearchVM owner;
+
+			internal FutureResultsAppender(FutureSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(IEnumerable<T> lst) {
 				ReplaceFutureResults(owner, lst);
 				return null;
@@ -513,6 +538,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FutureResultsArrayHandler : FSharpFunc<FutureSymbolSearchCellVM[], Unit> {
 			public FutureSymbolSearchVM owner;
+
+			internal FutureResultsArrayHandler(FutureSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(FutureSymbolSearchCellVM[] cells) {
 				ReplaceFutureResults(owner, cells);
 				return null;
@@ -571,6 +601,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FutureValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public FutureSymbolSearchVM owner;
+
+			internal FutureValidateTrigger(FutureSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				owner._onValidate.Trigger(new ValidateArgs(args.Item1, args.Item2));
 				return null;
@@ -579,6 +614,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FutureValidateSubscriber : FSharpFunc<FutureSymbolSearchCellVM, Unit> {
 			public FutureSymbolSearchVM owner;
+
+			internal FutureValidateSubscriber(FutureSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(FutureSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(((SymbolSearchCellVMBase)vm).OnValidate, new FutureValidateTrigger(owner));
 				return null;
@@ -678,6 +718,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FXResultsAppender<T> : FSharpFunc<IEnumerable<T>, Unit> where T : FXSymbolSearchCellVM {
 			public FXSymbolSearchVM owner;
+
+			internal FXResultsAppender(FXSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(IEnumerable<T> lst) {
 				ReplaceFXResults(owner, lst);
 				return null;
@@ -697,6 +742,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FXResultsArrayHandler : FSharpFunc<FXSymbolSearchCellVM[], Unit> {
 			public FXSymbolSearchVM owner;
+
+			internal FXResultsArrayHandler(FXSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(FXSymbolSearchCellVM[] cells) {
 				ReplaceFXResults(owner, cells);
 				return null;
@@ -755,6 +805,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FXValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public FXSymbolSearchVM owner;
+
+			internal FXValidateTrigger(FXSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				owner._onValidate.Trigger(new ValidateArgs(args.Item1, args.Item2));
 				return null;
@@ -763,6 +818,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FXValidateSubscriber : FSharpFunc<FXSymbolSearchCellVM, Unit> {
 			public FXSymbolSearchVM owner;
+
+			internal FXValidateSubscriber(FXSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(FXSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(((SymbolSearchCellVMBase)vm).OnValidate, new FXValidateTrigger(owner));
 				return null;
@@ -863,6 +923,11 @@ namespace Trading.Orders
 
 		internal sealed partial class CFDResultsAppender<T> : FSharpFunc<IEnumerable<T>, Unit> where T : CFDSymbolSearchCellVM {
 			public CFDSymbolSearchVM owner;
+
+			internal CFDResultsAppender(CFDSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(IEnumerable<T> lst) {
 				ReplaceCFDResults(owner, lst);
 				return null;
@@ -882,6 +947,11 @@ namespace Trading.Orders
 
 		internal sealed partial class CFDResultsArrayHandler : FSharpFunc<CFDSymbolSearchCellVM[], Unit> {
 			public CFDSymbolSearchVM owner;
+
+			internal CFDResultsArrayHandler(CFDSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(CFDSymbolSearchCellVM[] cells) {
 				ReplaceCFDResults(owner, cells);
 				return null;
@@ -940,6 +1010,11 @@ namespace Trading.Orders
 
 		internal sealed partial class CFDValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public CFDSymbolSearchVM owner;
+
+			internal CFDValidateTrigger(CFDSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				owner._onValidate.Trigger(new ValidateArgs(args.Item1, args.Item2));
 				return null;
@@ -948,6 +1023,11 @@ namespace Trading.Orders
 
 		internal sealed partial class CFDValidateSubscriber : FSharpFunc<CFDSymbolSearchCellVM, Unit> {
 			public CFDSymbolSearchVM owner;
+
+			internal CFDValidateSubscriber(CFDSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(CFDSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(((SymbolSearchCellVMBase)vm).OnValidate, new CFDValidateTrigger(owner));
 				return null;
@@ -1324,6 +1404,13 @@ namespace Trading.Orders
 			public OptionSymbolSearchVM owner;
 			public bool init;
 			public BaseDef.SecT secT;
+
+			internal OptionLoadCallback(OptionSymbolSearchVM owner, bool init, BaseDef.SecT secT)
+			{
+			    this.owner = owner;
+			    this.init = init;
+			    this.secT = secT;
+			}
 			public override Unit Invoke(Tuple<IEnumerable<string>, OptionSymbolSearchItem[]> result) {
 				LoadOptionResults(owner, secT, init, result.Item1, result.Item2);
 				return null;
@@ -1409,6 +1496,13 @@ namespace Trading.Orders
 			public BaseDef.SecT secT;
 			public OptionSymbolSearchVM owner;
 			public Tuple<BaseDef.ExchangeCode, string> exTN;
+
+			internal OptionCellAdder(BaseDef.SecT secT, OptionSymbolSearchVM owner, Tuple<BaseDef.ExchangeCode, string> exTN)
+			{
+			    this.secT = secT;
+			    this.owner = owner;
+			    this.exTN = exTN;
+			}
 			public override Unit Invoke(OptionSymbolSearchItem c, OptionSymbolSearchItem p) {
 				// Each row takes the call from the first list and the put from the second, plus
 				// the exchange code and name captured for the whole load.
@@ -1419,6 +1513,11 @@ namespace Trading.Orders
 
 		internal sealed partial class OptionValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public OptionSymbolSearchVM owner;
+
+			internal OptionValidateTrigger(OptionSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				owner._onValidate.Trigger(new ValidateArgs(args.Item1, args.Item2));
 				return null;
@@ -1427,6 +1526,11 @@ namespace Trading.Orders
 
 		internal sealed partial class OptionValidateSubscriber : FSharpFunc<OptionSymbolSearchCellVM, Unit> {
 			public OptionSymbolSearchVM owner;
+
+			internal OptionValidateSubscriber(OptionSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(OptionSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(vm.OnValidate, new OptionValidateTrigger(owner));
 				return null;
@@ -1556,6 +1660,20 @@ namespace Trading.Orders
 			public FXSymbolSearchVM _fxVM;
 			public CFDSymbolSearchVM _cfdVM;
 			public FSharpFunc<Unit, Unit> canRegE;
+
+			internal RegisterLimitCheck(SymbolListItemAddVM owner, int symbolCount, FSharpFunc<ViewMessage, Unit> postVMsg, SymbolSearchVMBase _stockVM, IndexSymbolSearchVM _indexVM, FutureSymbolSearchVM _futureVM, OptionSymbolSearchVM _optionVM, FXSymbolSearchVM _fxVM, CFDSymbolSearchVM _cfdVM, FSharpFunc<Unit, Unit> canRegE)
+			{
+			    this.owner = owner;
+			    this.symbolCount = symbolCount;
+			    this.postVMsg = postVMsg;
+			    this._stockVM = _stockVM;
+			    this._indexVM = _indexVM;
+			    this._futureVM = _futureVM;
+			    this._optionVM = _optionVM;
+			    this._fxVM = _fxVM;
+			    this._cfdVM = _cfdVM;
+			    this.canRegE = canRegE;
+			}
 			/// <summary>
 			/// Runs before a cell's selection changes. `Item2` is the continuation that applies the
 			/// change, and it is called only when the sheet limit allows it.

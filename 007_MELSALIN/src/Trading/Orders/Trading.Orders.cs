@@ -30,6 +30,14 @@ namespace Trading.Orders {
    public global::MELSALIN.Model.BaseDef.Side side;
    public global::MELSALIN.Model.CellEvent cellE;
    public global::MELSALIN.Model.BoardRowVM row;
+
+   internal TapOrderStep(MELSALIN.Model.OrderFullBoardVM @this, MELSALIN.Model.BaseDef.Side side, MELSALIN.Model.CellEvent cellE, MELSALIN.Model.BoardRowVM row)
+   {
+       this.@this = @this;
+       this.side = side;
+       this.cellE = cellE;
+       this.row = row;
+   }
    public override global::Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Invoke(Microsoft.FSharp.Core.Unit unitVar) {
     global::Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> orderStep = null;
     bool ordered = false;
@@ -74,6 +82,12 @@ namespace Trading.Orders {
    [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
    public global::MELSALIN.Model.OrderFullBoardVM @this;
    public global::MELSALIN.Model.BaseDef.Side side;
+
+   internal TapOrderHandler(MELSALIN.Model.OrderFullBoardVM @this, MELSALIN.Model.BaseDef.Side side)
+   {
+       this.@this = @this;
+       this.side = side;
+   }
    public override global::Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Invoke(global::MELSALIN.Model.CellEvent cellE, global::MELSALIN.Model.BoardRowVM row) {
     // Delay defers TapOrderStep until the async is started. The tap check therefore runs at that
     // point and not when the handler is called.
@@ -128,6 +142,13 @@ namespace Trading.Orders {
    public global::MELSALIN.Model.OrderFullBoardVM @this;
    public global::MELSALIN.Model.BoardRowVM row;
    public global::MELSALIN.Model.BaseDef.Side side;
+
+   internal ShowOrderNaviStep(MELSALIN.Model.OrderFullBoardVM @this, MELSALIN.Model.BoardRowVM row, MELSALIN.Model.BaseDef.Side side)
+   {
+       this.@this = @this;
+       this.row = row;
+       this.side = side;
+   }
    public override global::Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Invoke(Microsoft.FSharp.Core.Unit unitVar) {
     // The title reflects the margin value read at this moment. A later change to the margin is not
     // picked up by the prompt that is already showing.
@@ -155,6 +176,11 @@ namespace Trading.Orders {
   internal sealed class HideOrderNaviStep : global::Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> {
    [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
    public global::MELSALIN.Model.OrderFullBoardVM @this;
+
+   internal HideOrderNaviStep(MELSALIN.Model.OrderFullBoardVM @this)
+   {
+       this.@this = @this;
+   }
    public override global::Microsoft.FSharp.Core.Unit Invoke(Microsoft.FSharp.Core.Unit unitVar) {
     // This reverses what ShowOrderNaviStep set up. It must stay the cleanup of the try/finally so
     // that every exit path restores the picker.
@@ -189,6 +215,13 @@ namespace Trading.Orders {
    public global::MELSALIN.Model.OrderFullBoardVM @this;
    public global::MELSALIN.Model.BoardRowVM row;
    public global::MELSALIN.Model.BaseDef.Side side;
+
+   internal ShowOrderNaviWithCleanup(MELSALIN.Model.OrderFullBoardVM @this, MELSALIN.Model.BoardRowVM row, MELSALIN.Model.BaseDef.Side side)
+   {
+       this.@this = @this;
+       this.row = row;
+       this.side = side;
+   }
    public override global::Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Invoke(Microsoft.FSharp.Core.Unit unitVar) {
     // TryFinally guarantees that HideOrderNaviStep runs whether the wait finishes normally,
     // throws, or is cancelled. Without it, the picker could stay disabled and the prompt could
@@ -205,6 +238,11 @@ namespace Trading.Orders {
   internal sealed class SetOrderBookCurried : global::Microsoft.FSharp.Core.FSharpFunc<global::MELSALIN.Model.BaseDef.Side, global::Microsoft.FSharp.Core.FSharpFunc<global::MELSALIN.Model.BoardRowVM, global::Microsoft.FSharp.Core.Unit>> {
    [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
    public global::MELSALIN.Model.OrderFullBoardVM @this;
+
+   internal SetOrderBookCurried(MELSALIN.Model.OrderFullBoardVM @this)
+   {
+       this.@this = @this;
+   }
    /// <summary>
    /// Curried form. It takes a side and returns the row setter from setOrdBk for that side.
    /// </summary>

@@ -102,6 +102,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public VipVM @this;
 
+            internal ApplyVipResult(VipVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override FSharpAsync<Unit> Invoke(ResultCommon<JToken, Tuple<ReqErrType, string>> _arg1)
             {
                 ReqParseRes<bool> rpr = Services.parseReqRes(@this.isVipUserParser, _arg1);

@@ -171,6 +171,11 @@ namespace Trading.Orders
         {
             public WebViewVM @this;
 
+            internal ClosePopupAction(WebViewVM @this)
+            {
+                this.@this = @this;
+            }
+
             internal void Invoke()
             {
                 @this.postVMsg.Invoke(ViewMessage.VMClosePopup);
@@ -183,6 +188,13 @@ namespace Trading.Orders
             public WebViewVM @this;
             public string url;
             public OpenUrlOption option;
+
+            internal OpenUrlConfirmHandler(WebViewVM @this, string url, OpenUrlOption option)
+            {
+                this.@this = @this;
+                this.url = url;
+                this.option = option;
+            }
 
             public override Unit Invoke(bool b)
             {
@@ -204,6 +216,11 @@ namespace Trading.Orders
         {
             public WebViewVM @this;
 
+            internal ClosePopupOnError(WebViewVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(Exception e)
             {
                 // If the confirm fails, the exception is ignored and the popup is simply closed.
@@ -219,6 +236,15 @@ namespace Trading.Orders
             public string content;
             public bool isRedirect;
             public string url;
+
+            internal RaiseRequestAsync(WebViewVM @this, WebReqParam param, string content, bool isRedirect, string url)
+            {
+                this.@this = @this;
+                this.param = param;
+                this.content = content;
+                this.isRedirect = isRedirect;
+                this.url = url;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit _arg2)
             {
@@ -263,6 +289,14 @@ namespace Trading.Orders
             public WebReqParam param;
             public string baseURL;
             public SynchronizationContext uiCtx;
+
+            internal ResponseHandler(WebViewVM @this, WebReqParam param, string baseURL, SynchronizationContext uiCtx)
+            {
+                this.@this = @this;
+                this.param = param;
+                this.baseURL = baseURL;
+                this.uiCtx = uiCtx;
+            }
 
             public override FSharpAsync<Unit> Invoke(Tuple<HttpResponseMessage, HttpStatusCode, string> _arg1)
             {
@@ -313,6 +347,16 @@ namespace Trading.Orders
             public string resource;
             public string baseURL;
             public SynchronizationContext uiCtx;
+
+            internal PostRequestAsync(WebViewVM @this, WebReqParam param, HttpClient client, string resource, string baseURL, SynchronizationContext uiCtx)
+            {
+                this.@this = @this;
+                this.param = param;
+                this.client = client;
+                this.resource = resource;
+                this.baseURL = baseURL;
+                this.uiCtx = uiCtx;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {

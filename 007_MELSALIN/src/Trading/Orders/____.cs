@@ -112,6 +112,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolListKBSyncVM @this;
 
+            internal KbConfirmContinuation(SymbolListKBSyncVM @this)
+            {
+                this.@this = @this;
+            }
+
             /// <summary>
             /// The bool is the answer from the confirmation dialog; only true runs the sync, and
             /// both branches still return an empty async so the caller's workflow completes either
@@ -251,6 +256,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolListKSSyncSelectorVM @this;
 
+            internal KsCompareHandlerC(SymbolListKSSyncSelectorVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(Unit a)
             {
                 @this.compWithSetF();
@@ -263,6 +273,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolListKSSyncSelectorVM @this;
+
+            internal KsSyncFromContinuation(SymbolListKSSyncSelectorVM @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Same confirm-then-act shape as KbConfirmContinuation, but the sync goes through the

@@ -41,6 +41,11 @@ namespace Trading.Orders
         {
             public SymbolListSheetEditVM viewModel;
 
+            internal ClearUpdatingFlagAfterInvalidName(SymbolListSheetEditVM viewModel)
+            {
+                this.viewModel = viewModel;
+            }
+
             public override Unit Invoke(Unit ignored)
             {
                 viewModel._updatingSub.Value = false;
@@ -51,6 +56,11 @@ namespace Trading.Orders
         internal sealed partial class ClearUpdatingFlagAfterLengthAlert : FSharpFunc<Unit, Unit>
         {
             public SymbolListSheetEditVM viewModel;
+
+            internal ClearUpdatingFlagAfterLengthAlert(SymbolListSheetEditVM viewModel)
+            {
+                this.viewModel = viewModel;
+            }
 
             public override Unit Invoke(Unit ignored)
             {
@@ -63,6 +73,11 @@ namespace Trading.Orders
         {
             public SymbolListSheetEditVM viewModel;
 
+            internal ClearUpdatingFlagAfterEmptyAlert(SymbolListSheetEditVM viewModel)
+            {
+                this.viewModel = viewModel;
+            }
+
             public override Unit Invoke(Unit ignored)
             {
                 viewModel._updatingSub.Value = false;
@@ -74,6 +89,12 @@ namespace Trading.Orders
         {
             public SymbolListSheetEditVM viewModel;
             public FSharpFunc<Unit, Unit> compF;
+
+            internal CloseAfterConfirm(SymbolListSheetEditVM viewModel, FSharpFunc<Unit, Unit> compF)
+            {
+                this.viewModel = viewModel;
+                this.compF = compF;
+            }
 
             public override Unit Invoke(Unit unitVar0)
             {
@@ -152,6 +173,11 @@ namespace Trading.Orders
         internal sealed partial class RegisterListHandler : FSharpFunc<IEnumerable<SymbolList.SymbolListItem>, Unit>
         {
             public SymbolListSheetEditVM viewModel;
+
+            internal RegisterListHandler(SymbolListSheetEditVM viewModel)
+            {
+                this.viewModel = viewModel;
+            }
 
             public override Unit Invoke(IEnumerable<SymbolList.SymbolListItem> lst)
             {
@@ -267,6 +293,11 @@ namespace Trading.Orders
         internal sealed partial class AddItemRegistrationHandler : FSharpFunc<IEnumerable<SymbolList.SymbolListItem>, Unit>
         {
             public SymbolListSheetEditVM viewModel;
+
+            internal AddItemRegistrationHandler(SymbolListSheetEditVM viewModel)
+            {
+                this.viewModel = viewModel;
+            }
 
             public override Unit Invoke(IEnumerable<SymbolList.SymbolListItem> lst)
             {

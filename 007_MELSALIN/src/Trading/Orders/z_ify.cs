@@ -544,6 +544,11 @@ namespace Trading.Orders
     /// Invoke runs.
     /// </summary>
     public  MELSALIN.Model.KVBindingsSet @this;
+
+    internal PairChangedForwarder(MELSALIN.Model.KVBindingsSet @this)
+    {
+        this.@this = @this;
+    }
     public override Unit Invoke( Tuple<string,string> tupledArg)
     {
         {
@@ -559,6 +564,11 @@ namespace Trading.Orders
   internal sealed class KVPairForwarder : FSharpFunc<KeyValuePair<string,string>,Unit>
   {
     public  MELSALIN.Model.KVBindingsSet @this;
+
+    internal KVPairForwarder(MELSALIN.Model.KVBindingsSet @this)
+    {
+        this.@this = @this;
+    }
     public override Unit Invoke( KeyValuePair<string,string> x)
     {
         {
