@@ -324,7 +324,7 @@ namespace MELSALIN.Model
             if (this._oInfoOpt is FSharpOption<O2WayInfo> fOInfo)
             {
                 var oInfo = fOInfo.Value;
-                return ModelCommonUtil.priceByTick(false, ModelCommonUtil.tsInfosByGrp(oInfo.symbolInfo.kon), price, tick);
+                return ModelCommonUtil.priceByTick(false, ModelCommonUtil.tsInfosByGrp(oInfo.symbolInfo.TickSizeGroup), price, tick);
             }
 
             // Reaching this line means `_oInfoOpt` is still None, because the initial order info

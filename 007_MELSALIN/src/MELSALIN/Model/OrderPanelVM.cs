@@ -514,7 +514,7 @@ namespace MELSALIN.Model
             if (oInfoOpt != null)
             {
                 OPanelInfo oInfo = oInfoOpt.Value;
-                return new Tuple<string, string, int, Tuple<decimal, decimal>, string>(oInfo.info.kol.iyv, !ModelCommonUtil.isDerivFXCFD(this.SelectedCommodity)? oInfo.info.kol.iyu : "", oInfo.info.kol.iyz, oInfo.priceLimit, oInfo.info.kon);
+                return new Tuple<string, string, int, Tuple<decimal, decimal>, string>(oInfo.info.SymbolInfo.Name, !ModelCommonUtil.isDerivFXCFD(this.SelectedCommodity)? oInfo.info.SymbolInfo.Symbol : "", oInfo.info.SymbolInfo.OrdDecsNum, oInfo.priceLimit, oInfo.info.TickSizeGroup);
             }
             else {throw new System.Exception("_oInfoOpt is None");}
         }
@@ -525,15 +525,15 @@ namespace MELSALIN.Model
         /// </summary>
         internal Tuple<FSharpFunc<TBox1, Unit>, FSharpFunc<TBox2, Unit>> toSetNBoxF<TSide, TBox1, TBox2>(OPanelInfo oInfo, TSide side) where TBox1 : NumBoxVM where TBox2 : NumBoxVM
         {
-            string s = oInfo.info.kon;
+            string s = oInfo.info.TickSizeGroup;
             FSharpFunc<Unit, decimal> liF = new OrderPanelHelpers.InitPriceProvider(this, oInfo);
-            int dgt = oInfo.info.kol.iyz;
-            string upp = oInfo.info.koo;
-            int dgt_1 = oInfo.info.kol.iyz;
+            int dgt = oInfo.info.SymbolInfo.OrdDecsNum;
+            string upp = oInfo.info.PriceUnitName;
+            int dgt_1 = oInfo.info.SymbolInfo.OrdDecsNum;
             FSharpFunc<TBox1, Unit> setF = new OrderPanelHelpers.PriceNBoxInitializer<TBox1>(s, liF, dgt, upp, dgt_1);
             liF = new OrderPanelHelpers.OPanelPriceProvider(this, oInfo);
-            string unitUpp = oInfo.info.koo;
-            int unitDgt = oInfo.info.kol.iyz;
+            string unitUpp = oInfo.info.PriceUnitName;
+            int unitDgt = oInfo.info.SymbolInfo.OrdDecsNum;
             FSharpFunc<TBox2, Unit> setF_1 = new OrderPanelHelpers.UnitPriceNBoxInitializer<TBox2>(s, liF, unitUpp, unitDgt);
             return new Tuple<FSharpFunc<TBox1, Unit>, FSharpFunc<TBox2, Unit>>(setF, setF_1);
         }
@@ -740,7 +740,7 @@ namespace MELSALIN.Model
             FSharpMap<OrderKind, ISettableVM> _sjToVMMap2 = this._sjToVMMap;
             this.setSJVMPrm(vmPrm, SeqModule.Map<System.Collections.Generic.KeyValuePair<OrderKind, ISettableVM>, ISettableVM>(new OrderPanelHelpers.KeyValueSJVMSelector(), _sjToVMMap2));
             this._uTurnVM.SetVM(vmPrm);
-            this._uTurnVM.SetTitle_PHolder(oInfo.info.koo);
+            this._uTurnVM.SetTitle_PHolder(oInfo.info.PriceUnitName);
         }
         internal bool asPolling()
         {
@@ -838,7 +838,7 @@ namespace MELSALIN.Model
             FSharpOption<decimal> lp = parsed.Item3;
             this._sInfoVM.UpdSInfoSA(true, i);
             Tuple<decimal, decimal> priceLimit = this._oInfoOpt.Value.priceLimit;
-            this._limitSub.Value = OrderUtil.limitS(this._oInfoOpt.Value.info.kol.iyz, priceLimit.Item1, priceLimit.Item2, this._oInfoOpt.Value.info.koo);
+            this._limitSub.Value = OrderUtil.limitS(this._oInfoOpt.Value.info.SymbolInfo.OrdDecsNum, priceLimit.Item1, priceLimit.Item2, this._oInfoOpt.Value.info.PriceUnitName);
             this._sInfoVM.UpdPrice(p);
             this._pInfoOpt = FSharpOption<SymbolInfoPrice>.Some(p);
             // For US stocks the last price falls back to the calculated price when no current

@@ -10,10 +10,75 @@ namespace MELSALIN.Model
 {
     public static partial class OrderUtil
     {
-        public partial class OCType
+        /// <summary>
+        /// What a confirmation is for: a new order (with its source), a replace, a replace opened
+        /// from a list (with its source), a cancel, a cancel of selected orders (with its source),
+        /// an IPO application or its replace.
+        /// </summary>
+        public abstract partial class OCType
         {
-            public partial class OCTReplaceNav
+            public static class Tags
             {
+                public const int OCTOrder = 0;
+                public const int OCTReplace = 1;
+                public const int OCTReplaceNav = 2;
+                public const int OCTCancel = 3;
+                public const int OCTSelectCancel = 4;
+                public const int ORIPO = 5;
+                public const int ORIPORep = 6;
+            }
+
+            internal readonly int _tag;
+            internal OCType(int tag) { _tag = tag; }
+            public int Tag { get { return _tag; } }
+
+            internal sealed class OCTCase : OCType { internal OCTCase(int tag) : base(tag) { } }
+
+            internal static readonly OCType _unique_OCTReplace = new OCTCase(Tags.OCTReplace);
+            internal static readonly OCType _unique_OCTCancel = new OCTCase(Tags.OCTCancel);
+            internal static readonly OCType _unique_ORIPO = new OCTCase(Tags.ORIPO);
+            internal static readonly OCType _unique_ORIPORep = new OCTCase(Tags.ORIPORep);
+
+            public static OCType NewOCTOrder(OrderSrc ordSrc) { return new OCTOrder(ordSrc); }
+            public static OCType OCTReplace { get { return _unique_OCTReplace; } }
+            public static OCType NewOCTReplaceNav(OrderSrc ordSrc) { return new OCTReplaceNav(ordSrc); }
+            public static OCType OCTCancel { get { return _unique_OCTCancel; } }
+            public static OCType NewOCTSelectCancel(OrderSrc ordSrc) { return new OCTSelectCancel(ordSrc); }
+            public static OCType ORIPO { get { return _unique_ORIPO; } }
+            public static OCType ORIPORep { get { return _unique_ORIPORep; } }
+
+            public bool IsOCTOrder { get { return Tag == Tags.OCTOrder; } }
+            public bool IsOCTReplace { get { return Tag == Tags.OCTReplace; } }
+            public bool IsOCTReplaceNav { get { return Tag == Tags.OCTReplaceNav; } }
+            public bool IsOCTCancel { get { return Tag == Tags.OCTCancel; } }
+            public bool IsOCTSelectCancel { get { return Tag == Tags.OCTSelectCancel; } }
+            public bool IsORIPO { get { return Tag == Tags.ORIPO; } }
+            public bool IsORIPORep { get { return Tag == Tags.ORIPORep; } }
+
+            public class OCTOrder : OCType
+            {
+                internal readonly OrderSrc _ordSrc;
+
+                internal OCTOrder(OrderSrc ordSrc) : base(Tags.OCTOrder)
+                {
+                    _ordSrc = ordSrc;
+                }
+
+                public OrderSrc ordSrc
+                {
+                    get { return _ordSrc; }
+                }
+            }
+
+            public partial class OCTReplaceNav : OCType
+            {
+                internal readonly OrderSrc _ordSrc;
+
+                internal OCTReplaceNav(OrderSrc ordSrc) : base(Tags.OCTReplaceNav)
+                {
+                    _ordSrc = ordSrc;
+                }
+
                 /// <summary>
                 /// Read-only view of the order source held by this case.
                 /// </summary>

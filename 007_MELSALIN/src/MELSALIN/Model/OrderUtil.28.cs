@@ -34,7 +34,7 @@ namespace MELSALIN.Model
                                 com, 
                                 code, 
                                 "", 
-                                OrderSrc.OStdTPanel, 
+                                OrderSrc.OSOPanel, 
                                 false, 
                                 vMsgF);
                         }));

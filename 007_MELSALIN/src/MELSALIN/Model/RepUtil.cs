@@ -207,9 +207,9 @@ namespace MELSALIN.Model
         {
             FSharpFunc<Microsoft.FSharp.Core.Unit, OrderPrice> oldPF = new PanelPriceGetter(rInfo);
 
-            String label = rInfo.SymbolInfo.Name;
+            String label = rInfo.SymbolInfo.SymbolInfo.Name;
             String unit = rInfo.TriggerOrdCond.trgPriceUnit;
-            int maxDigits = rInfo.SymbolInfo.PriceRule.Digits;
+            int maxDigits = rInfo.SymbolInfo.SymbolInfo.OrdDecsNum;
 
             OrderUtil.setPriceNBoxF(oldPF, label, "価格入力", 0xA, maxDigits, unit, maxDigits, nBox);
 

@@ -190,7 +190,7 @@ namespace MELSALIN.Model
             Tuple<SymbolInfoSA, SymbolInfoPrice> tuple = JsonParseUtil.parse<Tuple<SymbolInfoSA, SymbolInfoPrice>>(sInfoParserSA, jObj);
             SymbolInfoSA item = tuple.Item1;
             SymbolInfoPrice item2 = tuple.Item2;
-            this._sInfoVM.UpdSInfo(true, true, rInfo.SymbolInfo.kol);
+            this._sInfoVM.UpdSInfo(true, true, rInfo.SymbolInfo.SymbolInfo);
             this._sInfoVM.UpdSInfoSA(true, item);
             this._sInfoVM.UpdPrice(item2);
             this._pInfoOptSub.Value = FSharpOption<SymbolInfoPrice>.Some(item2);
@@ -206,8 +206,8 @@ namespace MELSALIN.Model
             this.setSJ(this._rInfoOpt.Value);
             // Tick sizes come from the symbol's kon group. Later price steps go through this
             // calculator, as tick count then base price.
-            this._priceByTick = new ReplaceOrderHelpers.PriceByTickCalculator(tsInfosByGrp(rInfo.SymbolInfo.kon));
-            this._limitSub.Value = OrderUtil.limitS(rInfo.SymbolInfo.kol.iyz, rInfo.PriceRange.Item1, rInfo.PriceRange.Item2, "円");
+            this._priceByTick = new ReplaceOrderHelpers.PriceByTickCalculator(tsInfosByGrp(rInfo.SymbolInfo.TickSizeGroup));
+            this._limitSub.Value = OrderUtil.limitS(rInfo.SymbolInfo.SymbolInfo.OrdDecsNum, rInfo.PriceRange.Item1, rInfo.PriceRange.Item2, "円");
             this._rpEvt.Trigger(MELSALIN.Model.RPEvt.RPEInit);
             // The original condition can be changed only when its pattern is outside
             // cantChangeSJSet. The same flag sets both the enable state and the default choice,
@@ -232,7 +232,7 @@ namespace MELSALIN.Model
 
         internal void reqSA(RepPanelInfo rInfo)
         {
-            Ticket ticket = new Ticket(rInfo.SecurityKind, rInfo.SymbolInfo.kol.iyu, rInfo.SymbolInfo.kol.iyw);
+            Ticket ticket = new Ticket(rInfo.SecurityKind, rInfo.SymbolInfo.SymbolInfo.Symbol, rInfo.SymbolInfo.SymbolInfo.iyw);
             // Only the fields the panel reads are selected, and CalculatedPrice is the fallback
             // used for US stock prices.
             string qPrm = $"Symbols={ticket.ToString()}" +

@@ -25,7 +25,7 @@ namespace Trading.Orders {
         FSharpFunc<string, FSharpFunc<decimal, FSharpFunc<string, string>>> arg0012 = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<decimal, FSharpFunc<string, string>>>>(arg0011);
         // The message lists the row price, the summed quantity and the unit name. _osInfoOpt must
         // hold a value here, because someValue is called on it twice.
-        arg007 = ViewInteraction.showConfirm(FSharpFunc<string, decimal>.InvokeFast<string, string>(new OrderBoardAsync.StringToDecimalFunction(arg0012), BoardCommonUtil.confirmRowPriceStr(CommonUtil.someValue<OrderUtil.OrderSymbolInfo2>(this.@this._osInfoOpt).symbolInfo.iyz, Orders.priceValue), Orders.qtySumValue, CommonUtil.someValue<OrderUtil.OrderSymbolInfo2>(this.@this._osInfoOpt).qtyUnitName), "取消", "キャンセル");
+        arg007 = ViewInteraction.showConfirm(FSharpFunc<string, decimal>.InvokeFast<string, string>(new OrderBoardAsync.StringToDecimalFunction(arg0012), BoardCommonUtil.confirmRowPriceStr(CommonUtil.someValue<OrderUtil.OrderSymbolInfo2>(this.@this._osInfoOpt).symbolInfo.OrdDecsNum, Orders.priceValue), Orders.qtySumValue, CommonUtil.someValue<OrderUtil.OrderSymbolInfo2>(this.@this._osInfoOpt).qtyUnitName), "取消", "キャンセル");
       }
       else {
         // Delay keeps the result lazy, so the constant true is produced only when the bind runs.
@@ -293,7 +293,7 @@ namespace Trading.Orders {
             // confirmOrRep gets _omitConfirmSub.Value too, so whether it prompts follows the same
             // flag as the dialog before it. doWithOverWrap wraps the whole request with
             // _overWrapSub.
-            FSharpAsync<Unit> arg006 = OrderUtil.doWithOverWrap(this.@this._overWrapSub, OrderUtil.confirmOrRep<OrderFullBoardVM>(this.@this._omitConfirmSub.Value, hoHeadOrDefault.orderId, replace1, this.@this.Commodity, osii.symbolInfo.iyu, osii.symbolInfo.ize, osii.symbolInfo.iyv, side, hoHeadOrDefault.cashMargin, OrderUtil.OrderSrc.NewOSBoard(side), OrderUtil.OCType.NewOCTReplaceNav(OrderUtil.OrderSrc.NewOSBoard(side)), new OrderBoardAsync.UnitIdentity(), LanguagePrimitives.IntrinsicFunctions.CheckThis<OrderFullBoardVM>(this.@this.@this.contents), this.@this.postVMsg));
+            FSharpAsync<Unit> arg006 = OrderUtil.doWithOverWrap(this.@this._overWrapSub, OrderUtil.confirmOrRep<OrderFullBoardVM>(this.@this._omitConfirmSub.Value, hoHeadOrDefault.orderId, replace1, this.@this.Commodity, osii.symbolInfo.Symbol, osii.symbolInfo.SymbolCode, osii.symbolInfo.Name, side, hoHeadOrDefault.cashMargin, OrderUtil.OrderSrc.NewOSBoard(side), OrderUtil.OCType.NewOCTReplaceNav(OrderUtil.OrderSrc.NewOSBoard(side)), new OrderBoardAsync.UnitIdentity(), LanguagePrimitives.IntrinsicFunctions.CheckThis<OrderFullBoardVM>(this.@this.@this.contents), this.@this.postVMsg));
             FSharpFunc<Unit, FSharpAsync<Unit>> arg007 = new OrderBoardAsync.JumpToCurrentAsync(this.@this);
             // The board jumps to the current row only after the replace computation completes. If
             // that computation faults, the jump is skipped.
@@ -360,7 +360,7 @@ namespace Trading.Orders {
 
         // Old and new prices are formatted by the same helper and symbol info, so both read alike
         // in "old→new". _osInfoOpt must hold a value.
-        string arg0013 = FSharpFunc<string, string>.InvokeFast<string>(new OrderBoardAsync.CurriedStringMapper(arg0012), BoardCommonUtil.confirmRowPriceStr(CommonUtil.someValue<OrderUtil.OrderSymbolInfo2>(this.@this._osInfoOpt).symbolInfo.iyz, orders.priceValue), BoardCommonUtil.confirmRowPriceStr(CommonUtil.someValue<OrderUtil.OrderSymbolInfo2>(this.@this._osInfoOpt).symbolInfo.iyz, newPrice));
+        string arg0013 = FSharpFunc<string, string>.InvokeFast<string>(new OrderBoardAsync.CurriedStringMapper(arg0012), BoardCommonUtil.confirmRowPriceStr(CommonUtil.someValue<OrderUtil.OrderSymbolInfo2>(this.@this._osInfoOpt).symbolInfo.OrdDecsNum, orders.priceValue), BoardCommonUtil.confirmRowPriceStr(CommonUtil.someValue<OrderUtil.OrderSymbolInfo2>(this.@this._osInfoOpt).symbolInfo.OrdDecsNum, newPrice));
 
         arg007 = ViewInteraction.showConfirm(arg0013, "訂正", "キャンセル");
       }

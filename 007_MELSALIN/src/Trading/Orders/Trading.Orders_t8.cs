@@ -108,7 +108,7 @@ namespace Trading.Orders
                 // The result is ANDed with the button's current Enable, so this can only turn a
                 // button off, never re-enable one that is already disabled. The true argument is
                 // the only difference from SetOptBtnEnableFlagOff.
-                x.Enable = viewModel.btnEnable(BaseDef.Commodity.Genbutsu, viewModel.ticket.ixs, true) && x.Enable;
+                x.Enable = viewModel.btnEnable(BaseDef.Commodity.Genbutsu, viewModel.ticket.SecT, true) && x.Enable;
                 return null;
             }
         }
@@ -122,7 +122,7 @@ namespace Trading.Orders
             {
                 // Same as SetOptBtnEnableFlagOn but passes false to btnEnable; like it, this can
                 // only clear Enable, never set it.
-                x.Enable = viewModel.btnEnable(BaseDef.Commodity.Genbutsu, viewModel.ticket.ixs, false) && x.Enable;
+                x.Enable = viewModel.btnEnable(BaseDef.Commodity.Genbutsu, viewModel.ticket.SecT, false) && x.Enable;
                 return null;
             }
         }
@@ -234,7 +234,7 @@ namespace Trading.Orders
             {
                 // Uses the margin commodity rather than Genbutsu, with false as the flag; ANDing
                 // with x.Enable means a button disabled elsewhere stays disabled.
-                x.Enable = viewModel.btnEnable(viewModel._marginCmdy, viewModel.ticket.ixs, false) && x.Enable;
+                x.Enable = viewModel.btnEnable(viewModel._marginCmdy, viewModel.ticket.SecT, false) && x.Enable;
                 return null;
             }
         }
