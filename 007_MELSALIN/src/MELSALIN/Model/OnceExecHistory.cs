@@ -444,7 +444,7 @@ namespace MELSALIN.Model
             /// </summary>
             internal OnceExecHistory.OnceExecRecord read()
             {
-                FSharpOption<string> text = ((Storage.IStorageMgr)MELSALIN.Model.Services.resolveByType(typeof(Storage.IStorageMgr))).ReadAsString(this._fileName);
+                FSharpOption<string> text = ((Storage.IStorageMgr)MELSALIN.Services.resolveByType(typeof(Storage.IStorageMgr))).ReadAsString(this._fileName);
                 // ReadAsString returns an F# option. In the compiled form None is null, so this
                 // checks whether the file exists.
                 bool flag = text != null;
@@ -490,7 +490,7 @@ namespace MELSALIN.Model
                 this._data = data;
                 string json = JsonRenderUtil.renderJson(onceExecHistoryMgr.toJson(data));
                 string fileName = this._fileName;
-                Storage.IStorageMgr storageMgr = (Storage.IStorageMgr)MELSALIN.Model.Services.resolveByType(typeof(Storage.IStorageMgr));
+                Storage.IStorageMgr storageMgr = (Storage.IStorageMgr)MELSALIN.Services.resolveByType(typeof(Storage.IStorageMgr));
                 storageMgr.WriteAsString(fileName, json);
             }
         }

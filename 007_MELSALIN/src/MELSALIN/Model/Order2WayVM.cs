@@ -288,8 +288,8 @@ namespace MELSALIN.Model
         {
             this._oNumBox.NumOpt = default(FSharpOption<decimal>);
             var commodity = this.commodityType;
-            var fxTickOpt = this._setMgr.UserSetting.lbx;
-            var cfdTickOpt = this._setMgr.UserSetting.lby;
+            var fxTickOpt = this._setMgr.UserSetting.SlippageFX;
+            var cfdTickOpt = this._setMgr.UserSetting.SlippageCFD;
             if (commodity == Commodity.Tfx && fxTickOpt != null)
             {
                 var num = fxTickOpt.Value;

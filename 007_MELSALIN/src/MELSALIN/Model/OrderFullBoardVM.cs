@@ -285,7 +285,7 @@ namespace MELSALIN.Model
                     switch (side)
                     {
                     case BaseDef.Side.Buy:
-                        if (SelectedAccPair.Value.Item1 != _setMgr.UserSetting.lbp) return true;
+                        if (SelectedAccPair.Value.Item1 != _setMgr.UserSetting.GenAccT) return true;
                         break;
 
                     }

@@ -204,7 +204,7 @@ namespace MELSALIN.Model
             {
                 // The setting manager is resolved on every call rather than captured, so the save
                 // always goes to whichever manager is registered at that moment.
-                Setting.ISettingMgr iSettingMgr = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Setting.ISettingMgr>(MELSALIN.Model.Services.resolveByType(typeof(Setting.ISettingMgr)));
+                Setting.ISettingMgr iSettingMgr = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Setting.ISettingMgr>(MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr)));
                 // The current settings are read once here; every field except the saved password
                 // and the save mode is copied unchanged into the new UserSetting below.
                 Setting.UserSetting userSetting = iSettingMgr.UserSetting;
@@ -548,7 +548,7 @@ namespace MELSALIN.Model
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
-                Services.IRestRequester rReq = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Services.IRestRequester>(Services.resolveByType(typeof(Services.IRestRequester)));
+                Services.IRestRequester rReq = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Services.IRestRequester>(MELSALIN.Services.resolveByType(typeof(Services.IRestRequester)));
                 FSharpAsync<MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, Tuple<Services.ReqErrType, string>>> computation = rReq.Request(System.Net.Http.HttpMethod.Post, ModelCommonUtil.modReqBySecT.Invoke(this.secT, this.req), "", this.bodyJ, false, null);
                 FSharpAsync<Unit> post = global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<Unit>(new BindReqResponse(computation, new HandleReqResponse(this.successS, this.onSuccess, this.postVMsg)));
                 return ExtraTopLevelOperators.DefaultAsyncBuilder.TryWith<Unit>(post, FSharpFunc<Exception, FSharpAsync<Unit>>.FromConverter(LogExceptionAndAlert));

@@ -313,9 +313,9 @@ namespace MELSALIN.Model
             /// </summary>
             internal void setDefault()
             {
-                Setting.ISettingMgr settingMgr = (Setting.ISettingMgr)MELSALIN.Model.Services.resolveByType(typeof(Setting.ISettingMgr));
+                Setting.ISettingMgr settingMgr = (Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr));
                 // Any preference that is not Ippan is treated as Seido by the else branch.
-                SeidoIppan preferred = settingMgr.UserSetting.lbr;
+                SeidoIppan preferred = settingMgr.UserSetting.SeidoIppan;
                 Tuple<bool, bool> enable = _seidoIppanEnableSub.Value;
                 if (preferred.IsIppan)
                 {

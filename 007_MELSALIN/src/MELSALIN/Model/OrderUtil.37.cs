@@ -77,17 +77,17 @@ namespace MELSALIN.Model
                 // value will then read matching side arrays through mrgnTTBySide.
                 _sellMTTs = sellMTTs;
                 _buyMTTs = buyMTTs;
-                ISettingMgr iSettingMgr = (ISettingMgr)MELSALIN.Model.Services.resolveByType(typeof(ISettingMgr));
+                ISettingMgr iSettingMgr = (ISettingMgr)MELSALIN.Services.resolveByType(typeof(ISettingMgr));
                 // This candidate pool may hold duplicates. That is harmless here, because it is
                 // only searched and its head taken.
                 BaseDef.MarginTerm[] mrgnTTs = ArrayModule.Append<BaseDef.MarginTerm>(sellMTTs, buyMTTs);
                 MELSALIN.Common.CommonUtil.Subject<BaseDef.MarginTerm> selectedPRILENORSub = _selectedPRILENORSub;
                 // The user's preferred term from settings wins whenever either side allows it.
-                BaseDef.MarginTerm seidoIppanMrg = iSettingMgr.UserSetting.lbz;
+                BaseDef.MarginTerm seidoIppanMrg = iSettingMgr.UserSetting.DefMarginTradeT;
                 BaseDef.MarginTerm mrgnTT;
                 if (ArrayModule.Exists<BaseDef.MarginTerm>(new MrgnTTEqualityPredicate(seidoIppanMrg), mrgnTTs))
                 {
-                    mrgnTT = iSettingMgr.UserSetting.lbz;
+                    mrgnTT = iSettingMgr.UserSetting.DefMarginTradeT;
                 }
                 else if (mrgnTTs != null && mrgnTTs.Length == 0)
                 {

@@ -30,7 +30,7 @@ namespace MELSALIN.Model
         {
             // The requester is resolved from Services on every call, so registration only has to
             // happen before the first order.
-            Services.IRestRequester rReq = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Services.IRestRequester>(Services.resolveByType(typeof(Services.IRestRequester)));
+            Services.IRestRequester rReq = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Services.IRestRequester>(MELSALIN.Services.resolveByType(typeof(Services.IRestRequester)));
             // Wrapped in Delay, so the HTTP call starts only when the async is run, and again on
             // each run.
             return DefaultAsyncBuilder.Delay<ExecResult<a, ORErrorValue>>(new RequestAsync<a>(m, req, bodyJ, parser, rReq));

@@ -78,7 +78,7 @@ namespace MELSALIN.Model
         {
             // Only an account user is passed on to f; any other user state closes the window after
             // an OK alert.
-            var user = ((CommonServices.ILoginMgr) resolveByType(typeof(CommonServices.ILoginMgr))).CurrentUser;
+            var user = ((CommonServices.ILoginMgr) MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr))).CurrentUser;
             if (user is User.AccUser)
             {
                 var au = (User.AccUser)user;
@@ -99,7 +99,7 @@ namespace MELSALIN.Model
         /// </summary>
         public static IDisposable closeOnUnAuth(String panels, FSharpFunc<ViewMessage, Unit> vMsgF)
         {
-            var loginMgr = (CommonServices.ILoginMgr) resolveByType(typeof(CommonServices.ILoginMgr));
+            var loginMgr = (CommonServices.ILoginMgr) MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr));
             // Changes to the current user are watched on the main thread, because the popup closer
             // touches the view.
             var rx = Observable.invoke<User>(new MainThreadDispatcher(), loginMgr.CurrentUserOb);
@@ -312,7 +312,7 @@ namespace MELSALIN.Model
                 // instead.
                 try
                 {
-                    code = FindValue(values, "Symbol");
+                    code = MapModule.Find("Symbol", values);
                 }
                 catch (Exception)
                 {
@@ -377,7 +377,7 @@ namespace MELSALIN.Model
         internal static FSharpAsync<Unit> LogExceptionAndAlert(Exception ex)
         {
             var alert = ViewInteraction.exLogAlert("\n      postWithAlert.exec", ex);
-            return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(alert, new UnitAsyncFactory());
+            return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(alert, new Trading.Orders.AsyncClosures.UnitAsyncFactory());
         }
 
         /// <summary>

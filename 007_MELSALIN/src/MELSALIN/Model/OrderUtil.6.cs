@@ -372,11 +372,11 @@ namespace MELSALIN.Model
         {
             // Throws an invalid cast if the service registered for this type does not implement
             // ISettingMgr.
-            Setting.ISettingMgr settingMgr = (Setting.ISettingMgr)MELSALIN.Model.Services.resolveByType(typeof(Setting.ISettingMgr));
-            bool omitConfirm = settingMgr.UserSetting.omitReplaceConfirm;
+            Setting.ISettingMgr settingMgr = (Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr));
+            bool omitConfirm = settingMgr.UserSetting.OmitConfirm;
             OrderSrc ordSrc = OrderSrc.OSReplace;
             // A replace started here has no follow-up action after it succeeds.
-            FSharpFunc<Unit, Unit> afterF = new NoOpUnitFunc();
+            FSharpFunc<Unit, Unit> afterF = new Trading.Orders.OrderParserCache.NoOpUnitFunc();
             return new ConfirmOrRepClosure<TVMsg>(c, code, sCode, name, side, cMrgn, ordId, vMsgF, ocType, rep, omitConfirm, ordSrc, afterF);
         }
 

@@ -152,7 +152,7 @@ public static partial class OrderUtil
 
 	public static bool useMultiGenMrgnTT { get; set; } = false; // 腐ることは無い
 
-	public static FSharpMap<MarginTerm, Tuple<string, string>> mrgnTTToSMap {get; set;  } = CommonData.makeMrgnTTMap(); 
+	public static FSharpMap<MarginTerm, Tuple<string, string>> mrgnTTToSMap {get; set;  } = Trading.Orders.OrderParserCache.MarginTypeNames; 
 
 	/// <summary>Short label of a margin term, from mrgnTTToSMap.</summary>
 	public static string mrgnTTToS(MarginTerm v) => mrgnTTToSMap[v].Item1;
@@ -160,7 +160,7 @@ public static partial class OrderUtil
 	/// <summary>Long label of a margin term (pick lists), from mrgnTTToSMap.</summary>
 	public static string mrgnTTToLongS(MarginTerm v) => mrgnTTToSMap[v].Item2;
 
-	public static FSharpMap<MarginTerm, int> mrgnTTOrdMap { get; set; } = CommonData.makeMrgnTTOrdMap();
+	public static FSharpMap<MarginTerm, int> mrgnTTOrdMap { get; set; } = Trading.Orders.OrderParserCache.MarginTypeCounts;
 
 	public static IEnumerable<MarginTerm> sortMrgnTTs(IEnumerable<MarginTerm> vs)
 	{
@@ -269,7 +269,7 @@ public static partial class OrderUtil
 	{
 		// Only the MultiGen variant is supported; the UniGen variant throws
 		// NotImplementedException. Both sides of the pair get the same selected margin type.
-		return MrgnTTSetV.MultiGenMrgnTTSetV.IsMultiGenMrgnTTSetV(mrgnTTSetV)
+		return mrgnTTSetV.IsMultiGenMrgnTTSetV
 			 ? CommonUtil.SubscribeSubject<Tuple<MarginTerm, MarginTerm>>("---"
 			, ObservableModule.Map(FuncConvert.FromFunc<MarginTerm, Tuple<MarginTerm, MarginTerm>>(prileNor => new Tuple<MarginTerm, MarginTerm>(prileNor, prileNor))
 														 , ((MrgnTTSetV.MultiGenMrgnTTSetV)mrgnTTSetV)._mrgnTTSet._selectedPRILENORSub.AsObservable()))

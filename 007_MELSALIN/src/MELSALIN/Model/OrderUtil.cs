@@ -82,7 +82,7 @@ namespace MELSALIN.Model
 
         public static FSharpOption<string> orderPass()
         {
-            var sMgr = (Setting.ISettingMgr)MELSALIN.Model.Services.resolveByType(typeof(Setting.ISettingMgr));
+            var sMgr = (Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr));
             Setting.UserSetting uSet = sMgr.UserSetting;
             switch (uSet.passSaveMode)
             {
@@ -97,7 +97,7 @@ namespace MELSALIN.Model
 
         public static Tuple<FSharpOption<string>, bool, bool> passSaveSetting()
         {
-            var sMgr = (Setting.ISettingMgr)MELSALIN.Model.Services.resolveByType(typeof(Setting.ISettingMgr));
+            var sMgr = (Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr));
             Setting.UserSetting uSet = sMgr.UserSetting;
             PassSaveMode psm = uSet.passSaveMode;
             FSharpOption<string> myPagePassOpt = uSet.tradePassOpt;
@@ -155,7 +155,7 @@ namespace MELSALIN.Model
 
         public static CommonUtil.Subject<bool> omitConfirmSub(FSharpOption<bool> saveDataOpt)
         {
-            var sMgr = (Setting.ISettingMgr)MELSALIN.Model.Services.resolveByType(typeof(Setting.ISettingMgr));
+            var sMgr = (Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr));
             bool initial;
             // A saved order value takes priority over the user's default omit-confirm setting.
             if (saveDataOpt != null)

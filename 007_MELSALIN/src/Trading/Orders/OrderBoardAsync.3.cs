@@ -166,9 +166,9 @@ namespace Trading.Orders
                                 }
                                 else
                                 {
-                                    // The account-type check is skipped entirely when the login
-                                    // branch page setting is Free.
-                                    if (@this._setMgr.UserSetting.lbp != LoginBranchPage.Free && @this.isHensaiGenBuyDiffAcc(side))
+                                    // The account-type check is skipped entirely when the
+                                    // cash account type setting is None.
+                                    if (@this._setMgr.UserSetting.GenAccT != BaseDef.AccountType.None && @this.isHensaiGenBuyDiffAcc(side))
                                     {
                                         var computation_3 = ViewInteraction.showAlert("システム設定の口座区分と異なります。", "OK");
                                         FSharpFunc<Unit, FSharpAsync<Unit>> binder = new CompleteWorkflowFactory();

@@ -719,7 +719,7 @@ namespace Trading.Orders
                 CashMrgn cashMargin = (CashMrgn)this.@this.cashMargin;
                 // The lbo user setting is read from the service locator on each call, not cached,
                 // so changes made in settings apply to the next confirm.
-                bool lbo = ((ISettingMgr)MELSALIN.Services.resolveByType(typeof(ISettingMgr))).UserSetting.lbo;
+                bool lbo = ((ISettingMgr)MELSALIN.Services.resolveByType(typeof(ISettingMgr))).UserSetting.OmitConfirm;
                 // doWithOverWrap receives the view model's overlay subject, and the action is
                 // tagged as coming from the order list route and the detail screen.
                 FSharpAsync<Unit> confirm = OrderUtil.doWithOverWrap(this.@this._overWrapSub, OrderUtil.confirmOrCancel(lbo, this.@this._cmdy, this.@this.symbol, this.@this.sCode, this.@this.sName, this.@this._secT, cashMargin, this.@this.orderID, OrdRoute.OrdList, OrderSrc.OSDetail, new AfterFHandler(this.@this), this.@this.postVMsg));

@@ -381,7 +381,7 @@ namespace Trading.Orders
             // visibility, then OrderUnitQty.
             return Microsoft.FSharp.Core.Operators.CreateSequence<System.Tuple<System.String, System.String>>(
                 FSharpList<System.Tuple<System.String, System.String>>.Cons(new System.Tuple<System.String, System.String>("SymbolForDisp", symbolForDisp),
-                FSharpList<System.Tuple<System.String, System.String>>.Cons(new System.Tuple<System.String, System.String>("IsValidFlickSetting", owner._settingMgr.UserSetting.lbl.ToString()),
+                FSharpList<System.Tuple<System.String, System.String>>.Cons(new System.Tuple<System.String, System.String>("IsValidFlickSetting", owner._settingMgr.UserSetting.QuickMenu.ToString()),
                 FSharpList<System.Tuple<System.String, System.String>>.Cons(new System.Tuple<System.String, System.String>("NoteVisible", noteVisible.ToString()),
                 FSharpList<System.Tuple<System.String, System.String>>.Cons(new System.Tuple<System.String, System.String>("AccountTypeOrCashMargin", code),
                 FSharpList<System.Tuple<System.String, System.String>>.Cons(new System.Tuple<System.String, System.String>("AccountTypeOrCashMarginVisible", codeVisible.ToString()),
