@@ -339,7 +339,7 @@ namespace MELSALIN.Model
     }
 
     [Serializable]
-    public class KVMapWrapper
+    public partial class KVMapWrapper
     {
         /// <summary>
         /// This wraps an immutable F# map, so updating it means assigning a new map to the field.
@@ -515,7 +515,7 @@ namespace MELSALIN.Model
         // Index futures trade on the Osaka exchange, the only one this cell can stand for.
         public override FSharpOption<CommonType.RegisterItem> GetSelected()
         {
-            return this._selected.contents ? FSharpOption<CommonType.RegisterItem>.Some(new CommonType.RegisterItem(this.secT, this.symbol, this.symbol, this.symbolName, ExchangeCode.OSK, "")) : null;
+            return this._selected.contents ? FSharpOption<CommonType.RegisterItem>.Some(new CommonType.RegisterItem(this.secT, this.symbol, this.symbol, this.symbolName, ExchangeCode.OsakaDerivative, "")) : null;
         }
     }
 

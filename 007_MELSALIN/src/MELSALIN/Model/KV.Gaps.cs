@@ -19,6 +19,72 @@ namespace MELSALIN.Model
 
 namespace MELSALIN.Model
 {
+    public partial class KVOwner
+    {
+        /// <summary>
+        /// An owner starts with no values, no stored values and no command.
+        /// </summary>
+        public KVOwner()
+        {
+            @this = new Microsoft.FSharp.Core.FSharpRef<KVOwner>(null);
+            @this.contents = this;
+            propChanged = new Microsoft.FSharp.Control.FSharpEvent<System.ComponentModel.PropertyChangedEventHandler, System.ComponentModel.PropertyChangedEventArgs>();
+            _kvMap = new KVMapWrapper { map = Microsoft.FSharp.Collections.MapModule.Empty<string, string>() };
+            _prevKvMap = Microsoft.FSharp.Collections.MapModule.Empty<string, string>();
+            _storedMap = Microsoft.FSharp.Collections.MapModule.Empty<string, string>();
+            _onKVPairChanged = new Microsoft.FSharp.Control.FSharpEvent<System.Tuple<string, string>>();
+            _onKVPairSummaryChanged = new Microsoft.FSharp.Control.FSharpEvent<Microsoft.FSharp.Core.Unit>();
+            cmd = null;
+            initStage = 1;
+        }
+
+        /// <summary>
+        /// The values under the name the views bind to ("KV.[Name]"); the same wrapper as KeyValues.
+        /// </summary>
+        public KVMapWrapper KV => KeyValues;
+
+        /// <summary>
+        /// The pairs are laid over the current values (a repeated key keeps its last value) and the
+        /// values before the call become PrevKV. Each pair whose value is new or changed is raised
+        /// through OnKVPairChanged, then the summary event and the view's "KV" change follow.
+        /// </summary>
+        void IKVOwner.SetKV(System.Collections.Generic.IEnumerable<System.Tuple<string, string>> newKV)
+        {
+            if (initStage < 1)
+                Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.FailInit();
+            Microsoft.FSharp.Collections.FSharpMap<string, string> prev = _kvMap.map;
+            Microsoft.FSharp.Collections.FSharpMap<string, string> next = prev;
+            foreach (System.Tuple<string, string> kv in newKV)
+            {
+                next = next.Add(kv.Item1, kv.Item2);
+            }
+            _prevKvMap = prev;
+            _kvMap.map = next;
+            foreach (System.Collections.Generic.KeyValuePair<string, string> kv in next)
+            {
+                Microsoft.FSharp.Core.FSharpOption<string> old = prev.TryFind(kv.Key);
+                if (old == null || !string.Equals(old.Value, kv.Value))
+                {
+                    _onKVPairChanged.Trigger(System.Tuple.Create(kv.Key, kv.Value));
+                }
+            }
+            _onKVPairSummaryChanged.Trigger(null);
+            raisePropChanged("KV");
+            raisePropChanged("KeyValues");
+        }
+    }
+
+    public partial class KVMapWrapper
+    {
+        /// <summary>
+        /// The value under key; a missing key throws KeyNotFoundException, which a view's binding
+        /// takes as no value.
+        /// </summary>
+        public string this[string key] => map[key];
+
+        public Microsoft.FSharp.Collections.FSharpMap<string, string> Map => map;
+    }
+
     public partial class KVOwnerComparer
     {
         /// <summary>

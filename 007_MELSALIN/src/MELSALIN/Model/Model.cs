@@ -27,11 +27,30 @@ namespace MELSALIN.Model
     public class ListKVVM : KVVM
     {
 
-        FSharpMap<string, IEnumerable<string>> _keyIDs;
+        internal FSharpMap<string, IEnumerable<string>> _keyIDs;
 
-        FSharpMap<string, ObservableCollection<KVOwner>> _resultLists;
+        internal FSharpMap<string, ObservableCollection<KVOwner>> _resultLists;
 
-        FSharpMap<string, KVCompareContainer> _containers;
+        internal FSharpMap<string, KVCompareContainer> _containers;
+
+        internal FSharpRef<ListKVVM> @this;
+
+        /// <summary>
+        /// keyIDs names, per list key, the value keys whose values make an item's KVID.
+        /// </summary>
+        public ListKVVM(string url, FSharpMap<string, IEnumerable<string>> keyIDs) : base(url)
+        {
+            @this = new FSharpRef<ListKVVM>(null);
+            @this.contents = this;
+            UpdateKeyIDs(keyIDs);
+        }
+
+        /// <summary>
+        /// One list under the key "", whose items are told apart by their position in the reply.
+        /// </summary>
+        public ListKVVM() : this(null, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("", SeqModule.Empty<string>()) }))
+        {
+        }
 
         /// <summary>
         /// merge is passed through to the containers, which decide whether new items join or
@@ -93,12 +112,12 @@ namespace MELSALIN.Model
             }
             else
             {
-                // With ID keys, the ID is the selected values joined with no separator in key
-                // order; keys "a","b" selecting "12" and "3" give "123", the same as "1" and "23".
+                // With ID keys, the ID is the selected values in key order, each after an "@";
+                // keys "a","b" selecting "12" and "3" give "@12@3".
                 return new Tuple<string, string>(
                 "KVID",
                 SeqModule.Fold(
-                    FuncConvert.FromFunc<string, string, string>((__, ___) => __ + this.KVStringVMs[___].SelectValue(jo.ToString())),
+                    new Trading.Orders.ListSyncHelpers.JObjectValueJoiner(jo),
                     "",
                     _keyIDs[key])
                 );
@@ -115,7 +134,7 @@ namespace MELSALIN.Model
                 return new Tuple<string, string>(
                 "KVID",
                 SeqModule.Fold(
-                    FuncConvert.FromFunc<string, string, string>((__, ___) => __ + this.KVStringVMs[___].SelectValue(jo).GetValueOrDefault()),
+                    new Trading.Orders.ListSyncHelpers.TupleValueJoiner(jo),
                     "",
                     _keyIDs[key])
                 );
@@ -136,9 +155,9 @@ namespace MELSALIN.Model
                 : this.Merge(kvs, key2ctmKVFOpt.Value.Invoke(new Tuple<string, JObject>(key, jo)))
             );
 
-            // The command is added only when key2Cmd has an entry for this list key; lists without
-            // one get no "_CMD_" entry.
-            OptionModule.Iterate(FuncConvert.FromAction<ICommand>(cmd => kvOwner.CommandKV.Add("_CMD_", cmd)), key2Cmd.TryFind(key));
+            // The command is set only when key2Cmd has an entry for this list key; lists without
+            // one get no command.
+            OptionModule.Iterate(FuncConvert.FromAction<ICommand>(cmd => kvOwner.SetCommand(cmd)), key2Cmd.TryFind(key));
             return kvOwner;
         }
 
@@ -196,9 +215,7 @@ namespace MELSALIN.Model
         {
             // Matches only when every target key has an equal value; with no target keys every
             // entry matches.
-            return SeqModule.ForAll(FuncConvert.FromFunc<string, bool>(key =>
-            kvOwner.FindKV(key).Equals(kvs.FindValue(key))
-            ), targetKey);
+            return SeqModule.ForAll(new Trading.Orders.ListSyncHelpers.KVMatchChecker(kvOwner, kvs), targetKey);
         }
 
         //update

@@ -9,6 +9,19 @@ namespace MELSALIN.Model {
     internal global::Microsoft.FSharp.Core.FSharpOption<global::System.Tuple<global::MELSALIN.Model.RestUtil.QueryParam, global::Microsoft.FSharp.Core.FSharpFunc<global::Newtonsoft.Json.Linq.JToken, global::Microsoft.FSharp.Core.Unit>, global::MELSALIN.Model.PollingMode, bool>> _lastReqParam;
     internal string _url;
     internal global::Microsoft.FSharp.Control.FSharpEvent<global::Microsoft.FSharp.Core.Unit> _onRecv;
+    /// <summary>
+    /// url names the request that Request sends (RequestWithUrl replaces it); requests go out for
+    /// the user that the registered login manager holds.
+    /// </summary>
+    public Requester(string url) {
+      _loginMgr = global::MELSALIN.Services.resolve<CommonServices.ILoginMgr>();
+      _requester = null;
+      _sharedAsp = false;
+      _isDisposed = false;
+      _lastReqParam = null;
+      _url = url;
+      _onRecv = new global::Microsoft.FSharp.Control.FSharpEvent<global::Microsoft.FSharp.Core.Unit>();
+    }
     [global::System.Runtime.CompilerServices.SpecialName]
     public void get_SetURL(string v) {
       _url = v;
@@ -126,6 +139,22 @@ namespace MELSALIN.Model {
     internal global::MELSALIN.Model.ModelCommonUtil.LoadingVM _loadingVM;
     internal global::MELSALIN.Model.KVOwner _resultObj;
     internal int initState;
+    /// <summary>
+    /// A reply ends the loading indicator and the pull-to-refresh state; pulling to refresh sends
+    /// the last request again.
+    /// </summary>
+    public KVVM(string url) {
+      _requester = new global::MELSALIN.Model.Requester(url);
+      _ptrVM = new global::MELSALIN.Model.ModelCommonUtil.PullToRefVM(new global::Trading.Orders.ListSyncHelpers.KVVMReloader(this));
+      _loadingVM = new global::MELSALIN.Model.ModelCommonUtil.LoadingVM();
+      _resultObj = new global::MELSALIN.Model.KVOwner();
+      initState = 1;
+      _requester.OnReceive.AddHandler(new global::Microsoft.FSharp.Control.FSharpHandler<global::Microsoft.FSharp.Core.Unit>((sender, args) => new global::Trading.Orders.ListSyncHelpers.ReceiveLoadingAndPointer(this).Invoke(args)));
+    }
+
+    public KVVM() : this(null) {
+    }
+
     public void Request(global::MELSALIN.Model.RestUtil.QueryParam prm, global::Microsoft.FSharp.Core.FSharpFunc<global::Newtonsoft.Json.Linq.JToken, global::Microsoft.FSharp.Core.Unit> convF, global::MELSALIN.Model.PollingMode repT, [global::Microsoft.FSharp.Core.OptionalArgumentAttribute] global::Microsoft.FSharp.Core.FSharpOption<bool> fromSharedASP) {
       // initState below 1 means construction has not finished. Every public member fails in that
       // case rather than touching fields that are not set yet.
@@ -237,6 +266,26 @@ namespace MELSALIN.Model {
   public class KVCompareContainer {
     internal global::System.Collections.ObjectModel.ObservableCollection<global::MELSALIN.Model.KVOwner> _list;
     internal global::System.Collections.Generic.IEqualityComparer<global::MELSALIN.Model.KVOwner> _compare;
+    /// <summary>
+    /// Items of the list are told apart by their KVID value.
+    /// </summary>
+    public KVCompareContainer(global::System.Collections.ObjectModel.ObservableCollection<global::MELSALIN.Model.KVOwner> list) {
+      _list = list;
+      _compare = new global::MELSALIN.Model.KVOwnerComparer();
+    }
+
+    /// <summary>
+    /// Every item of the list whose values equal kvs on each of targetKeys is given the values
+    /// that toKVs makes for it; no item is added when none matches.
+    /// </summary>
+    public void ApplyTarget(global::System.Collections.Generic.IEnumerable<global::System.Tuple<string, string>> kvs, global::System.Func<global::MELSALIN.Model.KVOwner, global::System.Collections.Generic.IEnumerable<global::System.Tuple<string, string>>> toKVs, global::System.Collections.Generic.IEnumerable<string> targetKeys) {
+      foreach (global::MELSALIN.Model.KVOwner owner in global::System.Linq.Enumerable.ToList(_list)) {
+        if (global::Microsoft.FSharp.Collections.SeqModule.ForAll<string>(new global::Trading.Orders.ListSyncHelpers.KVMatchChecker(owner, kvs), targetKeys)) {
+          owner.SetKV(toKVs(owner));
+        }
+      }
+    }
+
     /// <summary>
     /// With merge, items missing from newList are removed first, then new items are added, then
     /// positions are set from newList. Without merge, newList is only appended and nothing is

@@ -36,6 +36,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class RequestInvoker : FSharpFunc<Tuple<RestUtil.QueryParam, FSharpFunc<JToken, Unit>, PollingMode, bool>, Unit>
     {
+      internal RequestInvoker(Requester @this)
+      {
+        this.@this = @this;
+      }
       public Requester @this;
       /// <summary>
       /// Unpacks the tupled F# argument and forwards it. Returning null is Unit.
@@ -76,6 +80,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class AsPReaderA : FSharpFunc<Unit, bool>
     {
+      internal AsPReaderA(Requester @this)
+      {
+        this.@this = @this;
+      }
       public Requester @this;
       public override bool Invoke(Unit unitVar0)
       {
@@ -85,6 +93,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class AsPReaderB : FSharpFunc<Unit, bool>
     {
+      internal AsPReaderB(Requester @this)
+      {
+        this.@this = @this;
+      }
       public Requester @this;
       public override bool Invoke(Unit unitVar0)
       {
@@ -94,6 +106,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class AsPReaderC : FSharpFunc<Unit, bool>
     {
+      internal AsPReaderC(Requester @this)
+      {
+        this.@this = @this;
+      }
       public Requester @this;
       public override bool Invoke(Unit unitVar0)
       {
@@ -103,6 +119,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class AsPReaderD : FSharpFunc<Unit, bool>
     {
+      internal AsPReaderD(Requester @this)
+      {
+        this.@this = @this;
+      }
       public Requester @this;
       public override bool Invoke(Unit unitVar0)
       {
@@ -112,6 +132,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class AsPReaderE : FSharpFunc<Unit, bool>
     {
+      internal AsPReaderE(Requester @this)
+      {
+        this.@this = @this;
+      }
       public Requester @this;
       public override bool Invoke(Unit unitVar0)
       {
@@ -139,6 +163,14 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed partial class ReceiveAsyncStep : FSharpFunc<Unit, FSharpAsync<Unit>>
     {
+      internal ReceiveAsyncStep(Requester @this, FSharpFunc<JToken, Unit> convnF, FSharpFunc<JToken, Unit> convpF, bool ReceivedFlag, JToken x)
+      {
+        this.@this = @this;
+        this.convnF = convnF;
+        this.convpF = convpF;
+        this.ReceivedFlag = ReceivedFlag;
+        this.x = x;
+      }
       public Requester @this;
       public FSharpFunc<JToken, Unit> convnF;
       public FSharpFunc<JToken, Unit> convpF;
@@ -180,6 +212,12 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class ReceiveAsyncFactory : OptimizedClosures.FSharpFunc<bool, JToken, FSharpAsync<Unit>>
     {
+      internal ReceiveAsyncFactory(Requester @this, FSharpFunc<JToken, Unit> convnF, FSharpFunc<JToken, Unit> convpF)
+      {
+        this.@this = @this;
+        this.convnF = convnF;
+        this.convpF = convpF;
+      }
       public Requester @this;
       public FSharpFunc<JToken, Unit> convnF;
       public FSharpFunc<JToken, Unit> convpF;
@@ -210,6 +248,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class ReceiveLoadingAndPointer : FSharpFunc<Unit, Unit>
     {
+      internal ReceiveLoadingAndPointer(KVVM @this)
+      {
+        this.@this = @this;
+      }
       public KVVM @this;
       public override Unit Invoke(Unit _arg1)
       {
@@ -233,6 +275,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class KVListRemover : FSharpFunc<KVOwner, Unit>
     {
+      internal KVListRemover(KVCompareContainer @this)
+      {
+        this.@this = @this;
+      }
       public KVCompareContainer @this;
       public override Unit Invoke(KVOwner x)
       {
@@ -245,6 +291,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class KVListAdder : FSharpFunc<KVOwner, Unit>
     {
+      internal KVListAdder(KVCompareContainer @this)
+      {
+        this.@this = @this;
+      }
       public KVCompareContainer @this;
       public override Unit Invoke(KVOwner x)
       {
@@ -255,6 +305,12 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed partial class KVOwnerReorderer : FSharpFunc<int, Unit>
     {
+      internal KVOwnerReorderer(KVCompareContainer @this, int newIndex, KVOwner x)
+      {
+        this.@this = @this;
+        this.newIndex = newIndex;
+        this.x = x;
+      }
       public KVCompareContainer @this;
       public int newIndex;
       public KVOwner x;
@@ -285,6 +341,11 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed partial class KVOwnerMatcher : FSharpFunc<KVOwner, bool>
     {
+      internal KVOwnerMatcher(KVCompareContainer @this, KVOwner x)
+      {
+        this.@this = @this;
+        this.x = x;
+      }
       public KVCompareContainer @this;
       public KVOwner x;
       public override bool Invoke(KVOwner y)
@@ -297,6 +358,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class KVOwnerInserter : OptimizedClosures.FSharpFunc<int, KVOwner, Unit>
     {
+      internal KVOwnerInserter(KVCompareContainer @this)
+      {
+        this.@this = @this;
+      }
       public KVCompareContainer @this;
       /// <summary>
       /// Finds the first existing row that _compare treats as equal to x, then updates that row and
@@ -316,6 +381,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class KVListAppender : FSharpFunc<KVOwner, Unit>
     {
+      internal KVListAppender(KVCompareContainer @this)
+      {
+        this.@this = @this;
+      }
       public KVCompareContainer @this;
       public override Unit Invoke(KVOwner x)
       {
@@ -335,6 +404,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class ContainerFromResultLists : OptimizedClosures.FSharpFunc<string, IEnumerable<string>, KVCompareContainer>
     {
+      internal ContainerFromResultLists(ListKVVM @this)
+      {
+        this.@this = @this;
+      }
       public ListKVVM @this;
       public override KVCompareContainer Invoke(string k, IEnumerable<string> v)
       {
@@ -365,6 +438,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class ContainerFromResultListsAlt : OptimizedClosures.FSharpFunc<string, IEnumerable<string>, KVCompareContainer>
     {
+      internal ContainerFromResultListsAlt(ListKVVM @this)
+      {
+        this.@this = @this;
+      }
       public ListKVVM @this;
       public override KVCompareContainer Invoke(string k, IEnumerable<string> v)
       {
@@ -463,6 +540,13 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class KVOwnerFactory<TJson, TKVs> : FSharpFunc<Tuple<TJson, TKVs>, KVOwner> where TJson : JObject where TKVs : IEnumerable<Tuple<string, string>>
     {
+      internal KVOwnerFactory(ListKVVM @this, string key, FSharpOption<FSharpFunc<Tuple<string, JObject>, IEnumerable<Tuple<string, string>>>> key2ctmKVFOpt, FSharpMap<string, ICommand> key2Cmd)
+      {
+        this.@this = @this;
+        this.key = key;
+        this.key2ctmKVFOpt = key2ctmKVFOpt;
+        this.key2Cmd = key2Cmd;
+      }
       public ListKVVM @this;
       public string key;
       public FSharpOption<FSharpFunc<Tuple<string, JObject>, IEnumerable<Tuple<string, string>>>> key2ctmKVFOpt;
@@ -479,6 +563,13 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class ListApplier : FSharpFunc<Tuple<string, IEnumerable<Tuple<JObject, IEnumerable<Tuple<string, string>>>>>, Unit>
     {
+      internal ListApplier(ListKVVM @this, FSharpOption<FSharpFunc<Tuple<string, JObject>, IEnumerable<Tuple<string, string>>>> key2ctmKVFOpt, FSharpMap<string, ICommand> key2Cmd, bool merge)
+      {
+        this.@this = @this;
+        this.key2ctmKVFOpt = key2ctmKVFOpt;
+        this.key2Cmd = key2Cmd;
+        this.merge = merge;
+      }
       public ListKVVM @this;
       public FSharpOption<FSharpFunc<Tuple<string, JObject>, IEnumerable<Tuple<string, string>>>> key2ctmKVFOpt;
       public FSharpMap<string, ICommand> key2Cmd;
@@ -496,6 +587,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class IdTupleSelector : FSharpFunc<Tuple<int, string, JObject>, Tuple<string, string>>
     {
+      internal IdTupleSelector(ListKVVM @this)
+      {
+        this.@this = @this;
+      }
       public ListKVVM @this;
       public override Tuple<string, string> Invoke(Tuple<int, string, JObject> tupledArg)
       {
@@ -521,6 +616,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class IdTupleSelectorAlt : FSharpFunc<Tuple<int, string, JObject>, Tuple<string, string>>
     {
+      internal IdTupleSelectorAlt(ListKVVM @this)
+      {
+        this.@this = @this;
+      }
       public ListKVVM @this;
       public override Tuple<string, string> Invoke(Tuple<int, string, JObject> tupledArg)
       {
@@ -533,6 +632,12 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class ListApplierNoOptions : FSharpFunc<Tuple<string, IEnumerable<Tuple<JObject, IEnumerable<Tuple<string, string>>>>>, Unit>
     {
+      internal ListApplierNoOptions(ListKVVM @this, FSharpMap<string, ICommand> key2Cmd, bool merge)
+      {
+        this.@this = @this;
+        this.key2Cmd = key2Cmd;
+        this.merge = merge;
+      }
       public ListKVVM @this;
       public FSharpMap<string, ICommand> key2Cmd;
       public bool merge;
@@ -549,6 +654,11 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class IndexedTupleAppender : OptimizedClosures.FSharpFunc<int, IEnumerable<Tuple<string, string>>, Tuple<JObject, IEnumerable<Tuple<string, string>>>>
     {
+      internal IndexedTupleAppender(ListKVVM @this, string key)
+      {
+        this.@this = @this;
+        this.key = key;
+      }
       public ListKVVM @this;
       public string key;
       /// <summary>
@@ -627,6 +737,14 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed partial class KVOwnerMerger<TKVs> : FSharpFunc<KVOwner, Unit> where TKVs : IEnumerable<Tuple<string, string>>
     {
+      internal KVOwnerMerger(ListKVVM @this, string listKey, FSharpOption<FSharpFunc<Tuple<string, KVOwner, JObject>, TKVs>> key2ctmKVFOpt, JObject jo, IEnumerable<Tuple<string, string>> kvs)
+      {
+        this.@this = @this;
+        this.listKey = listKey;
+        this.key2ctmKVFOpt = key2ctmKVFOpt;
+        this.jo = jo;
+        this.kvs = kvs;
+      }
       public ListKVVM @this;
       public string listKey;
       public FSharpOption<FSharpFunc<Tuple<string, KVOwner, JObject>, TKVs>> key2ctmKVFOpt;
@@ -662,6 +780,12 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed partial class KVOwnerEqualityFilter : FSharpFunc<KVOwner, bool>
     {
+      internal KVOwnerEqualityFilter(ListKVVM @this, IEnumerable<string> targetKeys, IEnumerable<Tuple<string, string>> kvs)
+      {
+        this.@this = @this;
+        this.targetKeys = targetKeys;
+        this.kvs = kvs;
+      }
       public ListKVVM @this;
       public IEnumerable<string> targetKeys;
       public IEnumerable<Tuple<string, string>> kvs;
@@ -673,6 +797,13 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class ListKeyIterator<TKVs> : FSharpFunc<Tuple<JObject, IEnumerable<Tuple<string, string>>>, Unit> where TKVs : IEnumerable<Tuple<string, string>>
     {
+      internal ListKeyIterator(ListKVVM @this, string listKey, FSharpOption<FSharpFunc<Tuple<string, KVOwner, JObject>, TKVs>> key2ctmKVFOpt, IEnumerable<string> targetKeys)
+      {
+        this.@this = @this;
+        this.listKey = listKey;
+        this.key2ctmKVFOpt = key2ctmKVFOpt;
+        this.targetKeys = targetKeys;
+      }
       public ListKVVM @this;
       public string listKey;
       public FSharpOption<FSharpFunc<Tuple<string, KVOwner, JObject>, TKVs>> key2ctmKVFOpt;
@@ -716,6 +847,10 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class IdTupleSelectorThird : FSharpFunc<Tuple<int, string, JObject>, Tuple<string, string>>
     {
+      internal IdTupleSelectorThird(ListKVVM @this)
+      {
+        this.@this = @this;
+      }
       public ListKVVM @this;
       public override Tuple<string, string> Invoke(Tuple<int, string, JObject> tupledArg)
       {
@@ -728,6 +863,13 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed partial class KVOwnerMergerAlt<TKVs> : FSharpFunc<KVOwner, Unit> where TKVs : IEnumerable<Tuple<string, string>>
     {
+      internal KVOwnerMergerAlt(ListKVVM @this, string listKey, FSharpOption<FSharpFunc<Tuple<string, KVOwner, IEnumerable<Tuple<string, string>>>, TKVs>> key2ctmKVFOpt, IEnumerable<Tuple<string, string>> kvs)
+      {
+        this.@this = @this;
+        this.listKey = listKey;
+        this.key2ctmKVFOpt = key2ctmKVFOpt;
+        this.kvs = kvs;
+      }
       public ListKVVM @this;
       public string listKey;
       public FSharpOption<FSharpFunc<Tuple<string, KVOwner, IEnumerable<Tuple<string, string>>>, TKVs>> key2ctmKVFOpt;
@@ -759,6 +901,12 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed partial class KVOwnerEqualityFilterAlt : FSharpFunc<KVOwner, bool>
     {
+      internal KVOwnerEqualityFilterAlt(ListKVVM @this, IEnumerable<string> targetKeys, IEnumerable<Tuple<string, string>> kvs)
+      {
+        this.@this = @this;
+        this.targetKeys = targetKeys;
+        this.kvs = kvs;
+      }
       public ListKVVM @this;
       public IEnumerable<string> targetKeys;
       public IEnumerable<Tuple<string, string>> kvs;
@@ -770,6 +918,13 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed class KVListIterator<TKVs> : FSharpFunc<IEnumerable<Tuple<string, string>>, Unit> where TKVs : IEnumerable<Tuple<string, string>>
     {
+      internal KVListIterator(ListKVVM @this, string listKey, FSharpOption<FSharpFunc<Tuple<string, KVOwner, IEnumerable<Tuple<string, string>>>, TKVs>> key2ctmKVFOpt, IEnumerable<string> targetKeys)
+      {
+        this.@this = @this;
+        this.listKey = listKey;
+        this.key2ctmKVFOpt = key2ctmKVFOpt;
+        this.targetKeys = targetKeys;
+      }
       public ListKVVM @this;
       public string listKey;
       public FSharpOption<FSharpFunc<Tuple<string, KVOwner, IEnumerable<Tuple<string, string>>>, TKVs>> key2ctmKVFOpt;
