@@ -85,15 +85,15 @@ namespace AppCommon
 		}
 		public void Diagnostic(string s)
 		{
-			AddLog(Log.LogType.Diagnostic, "", s);
+			AddLog(Log.LogType.LTDEBUG, "", s);
 		}
 		public void Warning(string s)
 		{
-			AddLog(Log.LogType.Warning, "", s);
+			AddLog(Log.LogType.LTWARN, "", s);
 		}
 		public void Error(string s)
 		{
-			AddLog(Log.LogType.Error, "", s);
+			AddLog(Log.LogType.LTERR, "", s);
 		}
 		public static void LogS(string s)
 		{

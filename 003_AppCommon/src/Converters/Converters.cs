@@ -505,7 +505,7 @@ namespace AppCommon.Converters
             // The binding must supply an FSharpOption of decimal. None, which is null at runtime,
             // shows NoneS.
             var v = (FSharpOption<decimal>)value;
-            return FSharpUtil.IsSome(v) ? ModelCommonUtil.priceStr(DecNum, v.Value) : NoneS;
+            return Util.FSharpUtil.IsSome(v) ? ModelCommonUtil.priceStr(DecNum, v.Value) : NoneS;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
@@ -703,8 +703,8 @@ namespace AppCommon.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Values that are neither a string nor a SecT stay UnknownSec and give false.
-            var secT = SecT.UnknownSec;
+            // Values that are neither a string nor a SecT stay None and give false.
+            var secT = SecT.None;
             if ((value is string))
             {
                 // A string that is not a SecT name gives false instead of throwing.
@@ -716,11 +716,12 @@ namespace AppCommon.Converters
             }
             switch (secT)
             {
-                case SecT.Fx10kSec:
-                case SecT.FxSmall10kSec:
-                case SecT.FxSpot10kSec:
-                case SecT.FxSpotSmall10kSec:
-                case SecT.Fx10kSec2:
+                // The large (L) contracts.
+                case SecT.TFX_USL_JPY:
+                case SecT.TFX_EUL_JPY:
+                case SecT.TFX_GBL_JPY:
+                case SecT.TFX_AUL_JPY:
+                case SecT.TFX_EUL_USL:
                     return true;
                 default:
                     return false;
