@@ -15,7 +15,6 @@ using AppCommon.Utils;
 
 using FFImageLoading.Forms;
 
-using TypeReg = MELSALIN.Model.Common.TypeRegister;
 
 namespace ElnoRex.Views
 {

@@ -204,5 +204,13 @@ namespace ElnoRex.Views
 				return value;
 			throw new KeyNotFoundException("StaticResource not found for key " + key);
 		}
+
+		// The three row templates: a plain row (AccountAssetSummary.xaml.cs), a row coloured by its
+		// ID (.5) and the shortage card (.6).
+		private object LoadRowTemplate() => CreateAssetSummaryItem();
+
+		private object LoadColoredRowTemplate() => LoadDataTemplate();
+
+		private object LoadShortageTemplate() => CreateAssetSummaryTemplate();
 	}
 }

@@ -2,8 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using MELSALIN.Common;
-using DM = MELSALIN.Model.DataModel.Model;
-using PL = PL_Trading.Data.DataDefine;
 using TACC = MELSALIN.Common;
 
 using MCNV = ElnoRex.Converters;

@@ -320,5 +320,54 @@ namespace ElnoRex.Views
                 return value;
             throw new KeyNotFoundException("StaticResource not found for key " + key);
         }
+
+        // The loaders of the page's templates: each builds one template's content with the page's
+        // own builders (button faces in HomeKantanView.3, total rows in .4 and .5, cells in .6).
+        private abstract class TemplateLoader
+        {
+            internal HomeKantanView root;
+            internal object[] parentValues;
+            internal abstract object LoadDataTemplate();
+        }
+
+        private sealed class OshiraseBtnTmplLoader : TemplateLoader
+        {
+            internal override object LoadDataTemplate() => root.CreateOutlinedPillContent();
+        }
+
+        private sealed class MottomiruBtnTmplLoader : TemplateLoader
+        {
+            internal override object LoadDataTemplate() => root.CreateFilledPillContent();
+        }
+
+        private sealed class SecTChangeBtnFaceLoader : TemplateLoader
+        {
+            internal override object LoadDataTemplate() => root.CreateIconPillContent();
+        }
+
+        private sealed class TotalTemplateLoader : TemplateLoader
+        {
+            internal override object LoadDataTemplate() => root.CreateTotalItemTemplate().CreateContent();
+        }
+
+        private sealed class UpDownTemplateLoader : TemplateLoader
+        {
+            internal override object LoadDataTemplate() => root.CreateUpDownItemTemplate().CreateContent();
+        }
+
+        private sealed class RankingItemLoader : TemplateLoader
+        {
+            internal override object LoadDataTemplate() => root.LoadRankingTemplate();
+        }
+
+        private sealed class ThemeTemplateLoader : TemplateLoader
+        {
+            internal override object LoadDataTemplate() => root.LoadThemeTemplate();
+        }
+
+        private sealed class PosTemplateLoader : TemplateLoader
+        {
+            internal override object LoadDataTemplate() => root.LoadPositionCellTemplate();
+        }
     }
 }

@@ -174,7 +174,7 @@ namespace ElnoRex.Views
         /// <summary>
         /// Item layout for a total: name, signed value and unit, followed by a separator line.
         /// </summary>
-        DataTemplate CreateTotalItemTemplate()
+        DataTemplate CreateUpDownItemTemplate()
         {
             return new DataTemplate(() =>
             {

@@ -30,7 +30,7 @@ namespace ElnoRex.Views {
 			}
 		}
 
-		void ItemsViewBinding (ItemsView itemsView, Func<MELSALIN.Model.BlockD, MELSALIN.Model.Items.Items<MELSALIN.Model.KVOwner>> getProp) {
+		void ItemsViewBinding (AppCommon.Views.ItemsView itemsView, Func<MELSALIN.Model.BlockD, MELSALIN.Model.Items.ObservableItems<MELSALIN.Model.KVOwner>> getProp) {
 			// A non-null Source marks the list as already bound, so the repeated layout and scroll
 			// events subscribe each list at most once.
 			if (itemsView.Source != null) return;

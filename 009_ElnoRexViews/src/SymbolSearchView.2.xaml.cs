@@ -49,6 +49,17 @@ namespace ElnoRex.Views
 			throw new KeyNotFoundException("StaticResource not found for key " + key);
 		}
 
+		// The two result-row templates: the plain row (SymbolSearchView.3) and the row with a
+		// selection mark (ij, .5).
+		private object LoadListItemTemplate() => LoadDataTemplate();
+
+		private object LoadSelectableListItemTemplate() => new ij { parentValues = new object[] { Resources, this } }.LoadDataTemplate();
+
+		private sealed partial class ij
+		{
+			internal object[] parentValues;
+		}
+
 		/// <summary>
 		/// Resources are replaced and filled before any FindStaticResource call, so page keys like
 		/// "CodeConv" resolve.

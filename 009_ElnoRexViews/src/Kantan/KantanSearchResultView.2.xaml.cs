@@ -21,10 +21,9 @@ namespace ElnoRex.Views.Kantan
 		private NothingDataView _nothingView;
 
 
-        protected override void OnBindingContextChanged()
+        // Runs from OnBindingContextChanged (KantanSearchResultView.xaml.cs).
+        private void SetListContextFromDataView()
         {
-            base.OnBindingContextChanged();
-
             // ContextがセットされたらDataView.Contextにセットし直す
             if (BindingContext != null && BindingContext is DataView)
             {

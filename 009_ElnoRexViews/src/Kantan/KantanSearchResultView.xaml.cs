@@ -22,6 +22,7 @@ namespace ElnoRex.Views.Kantan
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
+            SetListContextFromDataView();
 		
             var vm = BindingContext as KantanSearchResultVM;
 			// Without this view model the buttons keep their previous command and enabled state.
