@@ -406,6 +406,10 @@ namespace MELSALIN
 		    internal sealed class SetFormatInvoker : OptimizedClosures.FSharpFunc<FSharpFunc<Unit, decimal>, FSharpFunc<decimal, decimal>, FSharpFunc<decimal, decimal>, FSharpFunc<decimal, decimal>, Tuple<string, int, int>, FSharpFunc<int, Unit>>
 		    {
 		        public NumBoxVM @this;
+		        internal SetFormatInvoker(NumBoxVM @this)
+		        {
+		            this.@this = @this;
+		        }
 		        public override FSharpFunc<int, Unit> Invoke(FSharpFunc<Unit, decimal> inF, FSharpFunc<decimal, decimal> pF, FSharpFunc<decimal, decimal> mF, FSharpFunc<decimal, decimal> rF, Tuple<string, int, int> tupledArg)
 		        {
 		            string a = tupledArg.Item1;

@@ -83,7 +83,7 @@ namespace MELSALIN {
             /// </summary>
             public static string toExName(ExchangeCode ex, string div) {
                 switch(ex) {
-                    case ExchangeCode.TKY:
+                    case ExchangeCode.Tse:
                         // The same div code gives different labels per exchange. For example,
                         // "0114" gives 東G for TKY, 名N for NGY and 福Q for FKO, so these branches
                         // cannot be shared.
@@ -105,9 +105,9 @@ namespace MELSALIN {
                         else {
                             return "東証";
                         }
-                    case ExchangeCode.OSK:
+                    case ExchangeCode.Osaka:
                         return "大証";
-                    case ExchangeCode.NGY:
+                    case ExchangeCode.Nagoya:
                         if (div == "0111") {
                             return "名P";
                         }
@@ -120,23 +120,23 @@ namespace MELSALIN {
                         else {
                             return "名証";
                         }
-                    case ExchangeCode.FKO:
+                    case ExchangeCode.Fukuoka:
                         if (div == "0114") {
                             return "福Q";
                         }
                         else {
                             return "福証";
                         }
-                    case ExchangeCode.SPR:
+                    case ExchangeCode.Sapporo:
                         if (div == "0114") {
                             return "札ア";
                         }
                         else {
                             return "札証";
                         }
-                    case ExchangeCode.NYS:
+                    case ExchangeCode.UnitedStates:
                         return "米国";
-                    case ExchangeCode.Fin:
+                    case ExchangeCode.TFX:
                         return "金融取";
                     // An unmapped exchange is logged as an error and shown as "-" instead of
                     // throwing, so display code keeps working.
@@ -198,7 +198,7 @@ namespace MELSALIN {
             /// </summary>
             public static bool isShinyouKouza(User _arg1) {
                 if (_arg1.IsAccUser) {
-                    return ((User.AccUser)_arg1)._accAttr.shinyouBool;
+                    return ((User.AccUser)_arg1)._accAttr.shinyouKouzaFlag;
                 }
                 else {
                     return false;
@@ -206,7 +206,7 @@ namespace MELSALIN {
             }
             public static bool isOptionKouza(User _arg1) {
                 if (_arg1.IsAccUser) {
-                    return ((User.AccUser)_arg1)._accAttr.optionKouza;
+                    return ((User.AccUser)_arg1)._accAttr.optionOKouzaFlag;
                 }
                 else {
                     return false;
@@ -214,7 +214,7 @@ namespace MELSALIN {
             }
             public static bool isShisuuSakimonoKouza(User _arg1) {
                 if (_arg1.IsAccUser) {
-                    return ((User.AccUser)_arg1)._accAttr.shisuuSakimonoKouza;
+                    return ((User.AccUser)_arg1)._accAttr.shisuuSakimonoKouzaFlag;
                 }
                 else {
                     return false;
@@ -222,7 +222,7 @@ namespace MELSALIN {
             }
             public static bool isFXKouza(User _arg1) {
                 if (_arg1.IsAccUser) {
-                    return ((User.AccUser)_arg1)._accAttr.fxKouza;
+                    return ((User.AccUser)_arg1)._accAttr.tfxKouzaFlag;
                 }
                 else {
                     return false;
@@ -230,7 +230,7 @@ namespace MELSALIN {
             }
             public static bool isCFDKouza(User _arg1) {
                 if (_arg1.IsAccUser) {
-                    return ((User.AccUser)_arg1)._accAttr.cfdKouza;
+                    return ((User.AccUser)_arg1)._accAttr.cfdKouzaFlag;
                 }
                 else {
                     return false;
@@ -292,7 +292,7 @@ namespace MELSALIN {
             }
             public static bool isGen(Commodity com) {
                 switch(com) {
-                    case Commodity.Gen:
+                    case Commodity.Genbutsu:
                         return true;
                     default:
                         return false;
@@ -300,9 +300,9 @@ namespace MELSALIN {
             }
             public static bool isDeriv(Commodity com) {
                 switch(com) {
-                    case Commodity.DerivOP:
+                    case Commodity.Option:
                         return true;
-                    case Commodity.DerivSF:
+                    case Commodity.Sakimono:
                         return true;
                     default:
                         return false;
@@ -310,9 +310,9 @@ namespace MELSALIN {
             }
             public static bool isTFXCFD(Commodity com) {
                 switch(com) {
-                    case Commodity.TFX:
+                    case Commodity.Tfx:
                         return true;
-                    case Commodity.TCFD:
+                    case Commodity.CFD:
                         return true;
                     default:
                         return false;
@@ -324,10 +324,10 @@ namespace MELSALIN {
             /// </summary>
             public static bool isDerivFXCFD(Commodity com) {
                 switch(com) {
-                    case Commodity.DerivOP:
-                    case Commodity.DerivSF:
-                    case Commodity.TFX:
-                    case Commodity.TCFD:
+                    case Commodity.Option:
+                    case Commodity.Sakimono:
+                    case Commodity.Tfx:
+                    case Commodity.CFD:
                         return true;
                     default:
                         return false;

@@ -544,6 +544,13 @@ namespace MELSALIN.Model
         public System.IDisposable SecondDisposable;
         
         public System.IDisposable ThirdDisposable;
+
+        internal DisposableBag(List<System.IDisposable> disList, System.IDisposable firstDisposable, System.IDisposable secondDisposable, System.IDisposable thirdDisposable) {
+          this.disList = disList;
+          this.FirstDisposable = firstDisposable;
+          this.SecondDisposable = secondDisposable;
+          this.ThirdDisposable = thirdDisposable;
+        }
         
         /// <summary>
         /// Disposes the tracked items first and clears the list, then disposes the three

@@ -547,6 +547,46 @@ namespace MELSALIN.Model
             /// </summary>
             internal int initCounter;
 
+            /// <summary>
+            /// A button named by nameSub that runs asyncF when pressed; while a run is in flight
+            /// (and DisableOnExecuting holds) further presses are dropped and the button shows as
+            /// disabled. Colours follow enable, on and the custom colour keys.
+            /// </summary>
+            public OPTBtnVM(Subject<string> nameSub, FSharpAsync<Unit> asyncF)
+            {
+                this.nameSub = nameSub;
+                this._customTxtCSub = new Subject<FSharpOption<string>>(null);
+                this._customBkCSub = new Subject<FSharpOption<string>>(null);
+                this._onSub = new Subject<bool>(false);
+                this._visSub = new Subject<bool>(true);
+                this._enableSub = new Subject<bool>(true);
+                this._executingSub = new Subject<bool>(false);
+                this._kvOwner = new KVOwner();
+                this._disableOnExecuting = true;
+                Tuple<ICommand, FSharpFunc<Unit, Unit>> cmdCanE = MELSALIN.Model.Core.VmUtil.toCmd(new ModelCommonUtil.EnableCheckFunc(this), new ModelCommonUtil.StartAsyncOnEvent(this, asyncF));
+                this._cmd = cmdCanE.Item1;
+                FSharpFunc<Unit, Unit> canE = cmdCanE.Item2;
+                CommonExtensions.AddToObservable<bool>(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<bool>, bool>(new ModelCommonUtil.AddChangedListener(this._enableSub), new ModelCommonUtil.RemoveChangedListener(this._enableSub), new ModelCommonUtil.CallbackToHandler()), new ModelCommonUtil.CanExecuteAdapter(canE));
+                CommonExtensions.AddToObservable<bool>(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<bool>, bool>(new ModelCommonUtil.AddChangedHandler(this._executingSub), new ModelCommonUtil.RemoveChangedHandler(this._executingSub), new ModelCommonUtil.CallbackToHandlerConverter()), new ModelCommonUtil.CanExecuteBoolAdapter(canE));
+                FSharpFunc<Unit, ModelCommonUtil.BtnTxtColor> txtC = new ModelCommonUtil.TextColorProvider(this);
+                FSharpFunc<Unit, ModelCommonUtil.BtnBkColor> bkC = new ModelCommonUtil.BackgroundColorProvider(this);
+                this._txtCSub = new Subject<ModelCommonUtil.BtnTxtColor>(txtC.Invoke(null));
+                this._bkCSub = new Subject<ModelCommonUtil.BtnBkColor>(bkC.Invoke(null));
+                IObservable<Unit> enableOb = ObservableModule.Map<bool, Unit>(FuncConvert.FromAction<bool>(_ => { }), this._enableSub.AsObservable());
+                IObservable<Unit> onOb = ObservableModule.Map<bool, Unit>(FuncConvert.FromAction<bool>(_ => { }), this._onSub.AsObservable());
+                IObservable<Unit> txtOb = ObservableModule.Map<FSharpOption<string>, Unit>(FuncConvert.FromAction<FSharpOption<string>>(_ => { }), this._customTxtCSub.AsObservable());
+                IObservable<Unit> bkOb = ObservableModule.Map<FSharpOption<string>, Unit>(FuncConvert.FromAction<FSharpOption<string>>(_ => { }), this._customBkCSub.AsObservable());
+                OptimizedClosures.FSharpFunc<IObservable<Unit>, IObservable<Unit>, IObservable<Unit>> merge = new ModelCommonUtil.ObservableMerger();
+                ObservableModule.Add<Unit>(FuncConvert.FromAction<Unit>(_ => this._txtCSub.Value = txtC.Invoke(null)), merge.Invoke(enableOb, txtOb));
+                ObservableModule.Add<Unit>(FuncConvert.FromAction<Unit>(_ => this._bkCSub.Value = bkC.Invoke(null)), merge.Invoke(merge.Invoke(enableOb, onOb), bkOb));
+                this.initCounter = 1;
+            }
+
+            public OPTBtnVM(Subject<string> nameSub, FSharpFunc<Unit, Unit> f)
+                : this(nameSub, ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new ModelCommonUtil.UnitAsyncAction(f)))
+            {
+            }
+
             public Subject<bool> OnSub
             {
                 get
@@ -744,6 +784,10 @@ namespace MELSALIN.Model
         [Serializable]
         internal sealed class EnableCheckFunc : FSharpFunc<object, bool>
         {
+            internal EnableCheckFunc(ModelCommonUtil.OPTBtnVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
             /// <summary>

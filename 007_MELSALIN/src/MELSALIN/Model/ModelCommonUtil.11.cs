@@ -46,6 +46,11 @@ namespace MELSALIN.Model
         [Serializable]
         internal sealed class ExecuteIfIdle : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
+            internal ExecuteIfIdle(ModelCommonUtil.OPTBtnVM @this, FSharpAsync<Unit> asyncF)
+            {
+                this.@this = @this;
+                this.asyncF = asyncF;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
             public FSharpAsync<Unit> asyncF;
@@ -73,6 +78,10 @@ namespace MELSALIN.Model
         [Serializable]
         internal sealed class ClearExecutingFlag : FSharpFunc<Unit, Unit>
         {
+            internal ClearExecutingFlag(ModelCommonUtil.OPTBtnVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
 
@@ -114,6 +123,11 @@ namespace MELSALIN.Model
         [Serializable]
         internal sealed class GuardedAsyncBody : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
+            internal GuardedAsyncBody(ModelCommonUtil.OPTBtnVM @this, FSharpAsync<Unit> asyncF)
+            {
+                this.@this = @this;
+                this.asyncF = asyncF;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
             public FSharpAsync<Unit> asyncF;
@@ -134,6 +148,11 @@ namespace MELSALIN.Model
         [Serializable]
         internal sealed class StartAsyncOnEvent : FSharpFunc<object, Unit>
         {
+            internal StartAsyncOnEvent(ModelCommonUtil.OPTBtnVM @this, FSharpAsync<Unit> asyncF)
+            {
+                this.@this = @this;
+                this.asyncF = asyncF;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
             public FSharpAsync<Unit> asyncF;
@@ -344,6 +363,10 @@ namespace MELSALIN.Model
         [Serializable]
         internal sealed class TextColorProvider : FSharpFunc<Unit, ModelCommonUtil.BtnTxtColor>
         {
+            internal TextColorProvider(ModelCommonUtil.OPTBtnVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
 
@@ -360,6 +383,10 @@ namespace MELSALIN.Model
         [Serializable]
         internal sealed class BackgroundColorProvider : FSharpFunc<Unit, ModelCommonUtil.BtnBkColor>
         {
+            internal BackgroundColorProvider(ModelCommonUtil.OPTBtnVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
 
@@ -425,6 +452,31 @@ namespace MELSALIN.Model
             internal ICommand _okCmd;
             internal ICommand _cancelCmd;
             internal int initState;
+
+            /// <summary>
+            /// The number pad named name, starting at initS; OK hands the typed number to contOpt
+            /// (Cancel hands None) and closes the pad.
+            /// </summary>
+            public NumPadVM(string initS, string name, int maxLen, int decScale, bool isRotatable, FSharpOption<FSharpFunc<FSharpOption<decimal>, Unit>> contOpt)
+            {
+                this.@this = new FSharpRef<ModelCommonUtil.NumPadVM>(null);
+                this.@this.contents = this;
+                this.name = name;
+                this.maxLen = maxLen;
+                this.isRotatable = isRotatable;
+                this.decScale = decScale;
+                FSharpFunc<FSharpOption<decimal>, Unit> cont = contOpt != null ? contOpt.Value : new ModelCommonUtil.NoOpDecimalOptionHandler();
+                this._numSub = new CommonUtil.Subject<string>(initS);
+                this._numSSub = CommonUtil.strongObToSub<string>(ObservableModule.Map<string, string>(new ModelCommonUtil.PriceFormatter { @this = this }, this._numSub.AsObservable())).Item1;
+                this._backCmd = VmUtil.toEverCmd(new ModelCommonUtil.BackspaceHandler { @this = this });
+                this._acCmd = VmUtil.toEverCmd(new ModelCommonUtil.ResetHandler { @this = this });
+                this._dotBtnVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>("."), new ModelCommonUtil.AddDotHandler { @this = this });
+                this._okCmd = VmUtil.toEverCmd(new ModelCommonUtil.ConfirmDecimalHandler { @this = this, cont = cont });
+                this._cancelCmd = VmUtil.toEverCmd(new ModelCommonUtil.CancelDecimalHandler { @this = this, cont = cont });
+                this.initState = 1;
+                this._dotBtnVM.Enable = this.dotEnable();
+                ObservableModule.Add<string>(new ModelCommonUtil.UpdateDotEnableHandler { @this = this }, this._numSub.AsObservable());
+            }
 
             public bool IsRotatable
             {

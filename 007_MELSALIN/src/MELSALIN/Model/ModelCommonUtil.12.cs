@@ -146,6 +146,11 @@ namespace MELSALIN.Model
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.NumPadVM @this;
             public string Text2;
+            internal AddStringHandler(ModelCommonUtil.NumPadVM @this, string text2)
+            {
+                this.@this = @this;
+                this.Text2 = text2;
+            }
             public override Unit Invoke(object _arg8)
             {
                 this.@this.addS(this.Text2);

@@ -259,7 +259,7 @@ namespace MELSALIN.Model {
       switch (secT)
       {
         case BaseDef.SecT.Index:
-        case BaseDef.SecT.Kawase:
+        case BaseDef.SecT.Forex:
           {
         createMsgAndDo = new Tuple<FSharpFunc<Core.ViewModelBase, ViewMessage>, FSharpOption<FSharpFunc<Unit, Unit>>>(new ModelCommonUtil.PopupMessageFactory(), null);
           }

@@ -130,6 +130,20 @@ namespace MELSALIN.Model
             internal MELSALIN.Common.CommonUtil.Subject<bool> _cellRVisibleSub;
 
             internal int InitLevel;
+
+            public PairCellVM(T cellL, T cellR)
+            {
+                this.LeftCell = cellL;
+                this.RightCell = cellR;
+                this._cellRVisibleSub = new MELSALIN.Common.CommonUtil.Subject<bool>(true);
+                this.InitLevel = 1;
+            }
+
+            public T CellL => this.LeftCell;
+
+            public T CellR => this.RightCell;
+
+            public MELSALIN.Common.CommonUtil.Subject<bool> CellRVisibleSub => this._cellRVisibleSub;
         }
     }
 }

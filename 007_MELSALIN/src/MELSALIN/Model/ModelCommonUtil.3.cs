@@ -42,7 +42,7 @@ namespace MELSALIN.Model
                 // A price of exactly zero marks a market order; any nonzero price, including a
                 // negative one, becomes a limit order carrying that price. For example 0m gives
                 // Market with price 0, and 1520.5m gives Limit with price 1520.5.
-                var priceType = price == 0m ? BaseDef.PriceT.Market : BaseDef.PriceT.Limit;
+                var priceType = price == 0m ? BaseDef.PriceT.Nariyuki : BaseDef.PriceT.Sasine;
                 return JsonParseUtil.jparser.Return(new CommonType.Ordering(id, accountType, cashMargin, marginTerm, side, priceType, price, leavesQty, isActive));
             }
         }

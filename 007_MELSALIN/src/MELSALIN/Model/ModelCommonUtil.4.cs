@@ -26,7 +26,7 @@ namespace MELSALIN.Model
                 // quantity is read.
                 return JsonParseUtil.jparser.Bind<BaseDef.MarginTerm, CommonType.PosSum>(
                     JsonParseUtil.atAs<BaseDef.MarginTerm>("MarginTradeType", new MarginTradeTypeConverter()),
-                    new PosLeavesQtyStep(_arg1, side));
+                    new PosLeavesQtyStep(accountType, side));
             }
         }
 
@@ -556,7 +556,7 @@ namespace MELSALIN.Model
                 // than a parse failure, and the default then applies in
                 // MarginTradeTypesDefaultParser.
                 return JsonParseUtil.jparser.Bind<FSharpOption<BaseDef.MarginTerm[]>, Tuple<BaseDef.MarginTerm[], BaseDef.MarginTerm[]>>(
-                    JsonParseUtil.parseAtOpt<BaseDef.MarginTerm[]>("MarginBuyTradeTypes", JsonParseUtil.arrayAs<BaseDef.MarginTerm>(ModelCommonUtil.lvd)),
+                    JsonParseUtil.parseAtOpt<BaseDef.MarginTerm[]>("MarginBuyTradeTypes", JsonParseUtil.arrayAs<BaseDef.MarginTerm>(ModelCommonUtil.MrgnTTItemParser)),
                     new MarginTradeTypesDefaultParser(firstTypes));
             }
         }

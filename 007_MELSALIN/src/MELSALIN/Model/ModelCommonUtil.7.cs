@@ -29,7 +29,7 @@ namespace MELSALIN.Model
             // The <|> fallback with a null option means a missing "ChangedRatio" key yields None
             // rather than failing the whole parse; null is how FSharpOption represents None.
             return jparser.Bind<Microsoft.FSharp.Core.FSharpOption<decimal>,MELSALIN.Model.CommonType.SymbolInfoPrice>(FSharpFunc<JsonParseUtil.JsonParser<Microsoft.FSharp.Core.FSharpOption<decimal>>,Microsoft.FSharp.Core.FSharpOption<decimal>>.InvokeFast<JsonParseUtil.JsonParser<Microsoft.FSharp.Core.FSharpOption<decimal>>>(
-              JsonParseUtil.op_LessBarGreater<Microsoft.FSharp.Core.FSharpOption<decimal>>(), j, (FSharpOption<decimal>) null), new PriceStatusBinder(this._arg1, this._arg2, _arg3));
+              JsonParseUtil.op_LessBarGreater<Microsoft.FSharp.Core.FSharpOption<decimal>>(), j, (FSharpOption<decimal>) null), new PriceStatusBinder(this.price, this.priceTime, _arg3));
           }
         }
 

@@ -31,7 +31,7 @@ namespace MELSALIN.Model
         /// <summary>
         /// Shared default option passed by openURLByBrowser; built once and reused for every call.
         /// </summary>
-        public static CommonUtil.OpenUrlOption openUrlOptionEmpty { get; } = new CommonUtil.OpenUrlOption(null);
+        public static CommonUtil.OpenUrlOption openUrlOptionEmpty { get; } = new CommonUtil.OpenUrlOption(null, false);
 
         public static Action<string, CommonUtil.OpenUrlOption> openURLByBrowserWithOption { get; set; } =
             (url, option) =>
