@@ -42,16 +42,6 @@ namespace MELSALIN.Model
             return JsonParseUtil.ParseArrayItems<T, JToken>(parser, jarr, FSharpList<T>.Empty, ListModule.OfSeq<JToken>(jarr));
         }
 
-        /// <summary>
-        /// None for a JSON null (or no token), else Some of the converted token.
-        /// </summary>
-        public static FSharpOption<T> nullOr<T>(FSharpFunc<JToken, T> f, JToken jt)
-        {
-            if (jt == null || jt.Type == JTokenType.Null)
-                return null;
-            return FSharpOption<T>.Some(f.Invoke(jt));
-        }
-
         internal sealed partial class ConstantParser<T>
         {
             /// <summary>Return: ignores the input and always succeeds with x.</summary>
