@@ -554,6 +554,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderDetailViewModelBase @this;
 
+            internal RestartReqEventHandler(OrderDetailViewModelBase @this)
+            {
+                this.@this = @this;
+            }
+
             /// <summary>
             /// Second trigger of the restart event, run after the sleep completes.
             /// </summary>
@@ -597,6 +602,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderDetailViewModelBase @this;
 
+            internal RestartAfterDelayAsync(OrderDetailViewModelBase @this)
+            {
+                this.@this = @this;
+            }
+
             /// <summary>
             /// Fires the restart event twice, once right away and once after a 1000 ms sleep. Only
             /// the first trigger happens when the function is called; the rest runs when the async
@@ -615,6 +625,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderDetailViewModelBase @this;
+
+            internal AfterFHandler(OrderDetailViewModelBase @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(Unit a)
             {
@@ -689,6 +704,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderDetailViewModelBase @this;
 
+            internal ConfirmOrderAsync(OrderDetailViewModelBase @this)
+            {
+                this.@this = @this;
+            }
+
             /// <summary>
             /// Builds the confirm-or-cancel flow from the view model's current state. Values are
             /// read on each invocation, so a later call sees the latest order fields.
@@ -699,7 +719,7 @@ namespace Trading.Orders
                 CashMrgn cashMargin = (CashMrgn)this.@this.cashMargin;
                 // The lbo user setting is read from the service locator on each call, not cached,
                 // so changes made in settings apply to the next confirm.
-                bool lbo = ((ISettingMgr)MELSALIN.Services.resolveByType(typeof(ISettingMgr))).UserSetting.lbo;
+                bool lbo = ((ISettingMgr)MELSALIN.Services.resolveByType(typeof(ISettingMgr))).UserSetting.OmitConfirm;
                 // doWithOverWrap receives the view model's overlay subject, and the action is
                 // tagged as coming from the order list route and the detail screen.
                 FSharpAsync<Unit> confirm = OrderUtil.doWithOverWrap(this.@this._overWrapSub, OrderUtil.confirmOrCancel(lbo, this.@this._cmdy, this.@this.symbol, this.@this.sCode, this.@this.sName, this.@this._secT, cashMargin, this.@this.orderID, OrdRoute.OrdList, OrderSrc.OSDetail, new AfterFHandler(this.@this), this.@this.postVMsg));
@@ -712,6 +732,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderDetailViewModelBase @this;
+
+            internal ExecutionListTupleParser(OrderDetailViewModelBase @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Supplies extra key/value pairs for one keyed JSON block; only the
@@ -939,6 +964,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OrderDetailViewModelBase @this;
+
+            internal ConvFHandler(OrderDetailViewModelBase @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(JToken jt)
             {
