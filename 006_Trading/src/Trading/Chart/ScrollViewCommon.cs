@@ -47,6 +47,7 @@ namespace Trading.Chart{
         _vpSet = vpSet;
         _vCore = vCore;
         _vOp = ViewOperation.VOpNone;
+        _size = SizeF.Empty;
         _setting = vpSet._setting;
         _changingVPort = false;
         _handlerSrcSet = new HandlerSourceSet();

@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.FSharp.Core;
+using MisaNo.SeriesData;
+using MisaNo.UI;
+using MisaNo.UI.Primitive;
+using Trading.Chart;
+using Trading.Chart.Proto;
+using Trading.SeriesData;
+using Xunit;
+using static Trading.Chart.BaseTypes;
+
+namespace ElnoRex.Tests.TradingChart {
+    // The chart screens' job: a ChartWrap fed with bars lays its areas out in its size and
+    // draws them through IGraphics.
+    public class ChartWrapTests {
+        class P : Pen { public Color C; public override DashStyle DashStyle { get; set; } }
+        class B : SolidBrush { public Color C; }
+        class Path : GraphicsPath { public override void AddArc(RectangleF r, double s, double d) { } public override void CloseFigure() { } }
+        class Rgn : Region { }
+        class UI : IUIContext {
+            public GraphicsPath CreateGraphicsPath() { return new Path(); }
+            public LinearGradientBrush CreateLinearGradientBrush(RectangleF r, double[] v1, Color[] colors, double angle) { return null; }
+            public Pen CreatePen(Color c, double w) { return new P { C = c }; }
+            public Region CreateRegion(RectangleF r) { return new Rgn(); }
+            public SolidBrush CreateSolidBrush(Color c) { return new B { C = c }; }
+            public Keys ModifierKeys { get { return Keys.None; } }
+        }
+        // Records what is drawn: rectangles filled (candle bodies among them) and strings.
+        class G : IGraphics {
+            public List<RectangleF> Filled = new List<RectangleF>();
+            public List<string> Strings = new List<string>();
+            public int Lines;
+            public bool AsSimpleDraw { get; set; }
+            public void DrawLine(Pen pen, double x1, double y1, double x2, double y2) { Lines++; }
+            public void DrawLine2(Pen pen, PointF pt1, PointF pt2) { Lines++; }
+            public void DrawLines(Pen pen, PointF[] pts) { Lines++; }
+            public void DrawRectangle(Pen pen, double l, double t, double w, double h) { }
+            public void DrawRectangleR(Pen pen, RectangleF rect) { }
+            public void DrawEllipse(Pen value, double l, double t, double w, double h) { }
+            public void DrawArc(Pen value1, double value2, double value3, double value4, double value5, double value6) { }
+            public void DrawString(string value, Font font, Brush brush, double x, double y) { Strings.Add(value); }
+            public SizeF MeasureString(string value, Font font) { return new SizeF(value.Length * 6, 10); }
+            public void FillRectangle(Brush brush, double l, double t, double w, double h) { Filled.Add(new RectangleF(l, t, w, h)); }
+            public void FillRectangleR(Brush brush, RectangleF rect) { Filled.Add(rect); }
+            public void FillEllipse(Brush value, double l, double t, double w, double h) { }
+            public void FillPath(Brush value, GraphicsPath path) { }
+            public void FillPolygon(Brush b, PointF[] pts) { }
+            public void BatchDraw(IEnumerable<BatchDraw> batches) { }
+            public void BeginClip(Region rgn) { }
+            public void EndClip() { }
+        }
+        class Prov : ISeriesDataProvider<SymbolInfo> {
+            public IDataHandler<ChDatum> Handler;
+            public void RegistCh(SymbolInfo s, IDataHandler<ChDatum> h) { Handler = h; }
+            public void RegistTick(SymbolInfo s, IDataHandler<TickDatum> h) { }
+            public void UnRegistCh(SymbolInfo s) { Handler = null; }
+            public void UnRegistTick(SymbolInfo s) { }
+        }
+
+        [Fact]
+        public void FedBarsAreLaidOutAndDrawnInsideTheChartSize() {
+            var ui = Trading.Chart.Environment._uiContext.contents;
+            Trading.Chart.Environment._uiContext.contents = new UI();
+            try {
+                var prov = new Prov();
+                var cw = new ChartWrap(prov);
+                var g = new G();
+                cw.Graphics = g;
+                var f = new Font("", 10, FontType.FTRegular);
+                cw.SetStyle(new ChartWrapStyle(new Tuple<bool, bool>(true, true), true, true, true, true, 5, 0, 40, f, f, f, f, 15, 0.7, true));
+                cw.Size = new SizeF(600, 400);
+                cw.SetSymbol("K", "name", DataType.NewBarDay(1), null, FSharpOption<int>.Some(0));
+                var bars = Enumerable.Range(0, 60).Select(i => {
+                    var t = new DateTime(2020, 1, 1).AddDays(i);
+                    double c = 100 + i;
+                    return new ChDatum(t, t, DatumType.Real, c - 1, c + 2, c - 2, c, 0, 0, 0, 0);
+                }).ToArray();
+                prov.Handler.OnInitial(bars);
+                cw.Draw();
+                // candle bodies (the narrow fills), left to right: the newest bars are drawn at
+                // the right, and as the closes rise their tops rise on screen
+                var bodies = g.Filled.Where(r => r.Width < 100).OrderBy(r => r.Left).ToList();
+                Assert.True(bodies.Count >= 10, bodies.Count.ToString());
+                for (int i = 1; i < bodies.Count; i++) Assert.True(bodies[i].Top < bodies[i - 1].Top);
+                Assert.True(bodies.Last().Left + bodies.Last().Width <= 600);
+                Assert.All(bodies, r => Assert.True(r.Top >= 0 && r.Top + r.Height <= 400));
+                // y labels on the price range shown, x labels on the dates shown
+                Assert.Contains("155", g.Strings);
+                Assert.Contains("2/18", g.Strings);
+            } finally {
+                Trading.Chart.Environment._uiContext.contents = ui;
+            }
+        }
+    }
+}
