@@ -349,7 +349,7 @@ namespace MELSALIN.Model
 	/// </summary>
 	[Serializable()]
 	[CompilationMapping(SourceConstructFlags.ObjectType)]
-	public class CommissionCourceRowVM
+	public partial class CommissionCourceRowVM
 	{
 		internal int tradeType;
 
@@ -378,7 +378,7 @@ namespace MELSALIN.Model
 	/// </summary>
 	[Serializable()]
 	[CompilationMapping(SourceConstructFlags.ObjectType)]
-	public class AccountCommissionSettingVM : Core.ViewModelBase
+	public partial class AccountCommissionSettingVM : Core.ViewModelBase
 	{
 		internal FSharpFunc<ViewMessage, Unit> postVMsg;
 

@@ -25,6 +25,10 @@ namespace MELSALIN.Model
                 _items = items;
             }
 
+            public ObservableItems() : this(new T[0])
+            {
+            }
+
             /// <summary>
             /// The typed and untyped events share one underlying event, so handlers on either one
             /// see every change.
