@@ -288,8 +288,8 @@ namespace MELSALIN.Model
         {
             this._oNumBox.NumOpt = default(FSharpOption<decimal>);
             var commodity = this.commodityType;
-            var fxTickOpt = this._setMgr.UserSetting.lbx;
-            var cfdTickOpt = this._setMgr.UserSetting.lby;
+            var fxTickOpt = this._setMgr.UserSetting.SlippageFX;
+            var cfdTickOpt = this._setMgr.UserSetting.SlippageCFD;
             if (commodity == Commodity.Tfx && fxTickOpt != null)
             {
                 var num = fxTickOpt.Value;
@@ -324,7 +324,7 @@ namespace MELSALIN.Model
             if (this._oInfoOpt is FSharpOption<O2WayInfo> fOInfo)
             {
                 var oInfo = fOInfo.Value;
-                return ModelCommonUtil.priceByTick(false, ModelCommonUtil.tsInfosByGrp(oInfo.symbolInfo.kon), price, tick);
+                return ModelCommonUtil.priceByTick(false, ModelCommonUtil.tsInfosByGrp(oInfo.symbolInfo.TickSizeGroup), price, tick);
             }
 
             // Reaching this line means `_oInfoOpt` is still None, because the initial order info

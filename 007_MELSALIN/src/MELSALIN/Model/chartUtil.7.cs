@@ -357,7 +357,7 @@ namespace MELSALIN.Model
                 Tuple<string, double>[] tuple1Array = new Tuple<string, double>[array2.Length];
                 string tuple1i1 = x;
                 for (int index = 0; index < tuple1Array.Length; ++index)
-                    tuple1Array[index] = ChartUtil.jzh(array2[index].Item1, array2[index].Item2);
+                    tuple1Array[index] = ChartUtil.ToSavedPrm(array2[index].Item1, array2[index].Item2);
                 return new Tuple<string, Tuple<string, double>[]>(tuple1i1, tuple1Array);
             }
         }
@@ -448,6 +448,9 @@ namespace MELSALIN.Model
             internal PlaceholderDoubleSource()
             {
             }
+
+            /// <summary>Gives NaN, the value this chart data stands in with where there is none.</summary>
+            public override double Invoke(Unit a) => Double.NaN;
         }
         [Serializable]
         internal sealed class StringListEquals : FSharpFunc<FSharpList<string>, bool>

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 using MELSALIN.Common;
@@ -75,6 +76,11 @@ namespace Trading.Orders
 		{
 			public MELSALIN.Model.BoardInputVM @this;
 
+			internal CellEventHandler(MELSALIN.Model.BoardInputVM @this)
+			{
+			    this.@this = @this;
+			}
+
 			public override FSharpAsync<Unit> Invoke(MELSALIN.Model.CellEvent _arg1)
 			{
 				MELSALIN.Model.BoardRowVM vm;
@@ -130,6 +136,11 @@ namespace Trading.Orders
 		{
 			public MELSALIN.Model.BoardInputVM @this;
 
+			internal ObserveCellEvents(MELSALIN.Model.BoardInputVM @this)
+			{
+			    this.@this = @this;
+			}
+
 			public override FSharpAsync<Unit> Invoke(Unit unitVar)
 			{
 				// Awaits a single event from _cellE, so one observation handles one tap only.
@@ -174,6 +185,11 @@ namespace Trading.Orders
 		internal sealed partial class NormalAsyncThunk<T> : FSharpFunc<Unit, FSharpAsync<T>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
+
+			internal NormalAsyncThunk(MELSALIN.Model.BoardInputVM @this)
+			{
+			    this.@this = @this;
+			}
 
 			public override FSharpAsync<T> Invoke(Unit unitVar)
 			{
@@ -231,6 +247,11 @@ namespace Trading.Orders
 		internal sealed class PollThenNormal<T> : FSharpFunc<Unit, FSharpAsync<T>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
+			[DebuggerNonUserCode]
+			internal PollThenNormal(BoardInputVM @this)
+			{
+				this.@this = @this;
+			}
 
 			public override FSharpAsync<T> Invoke(Unit unitVar)
 			{
@@ -248,6 +269,11 @@ namespace Trading.Orders
 		internal sealed partial class SetPollingFlag : FSharpFunc<Unit, FSharpAsync<Unit>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
+
+			internal SetPollingFlag(MELSALIN.Model.BoardInputVM @this)
+			{
+			    this.@this = @this;
+			}
 
 			public override FSharpAsync<Unit> Invoke(Unit unitVar)
 			{
@@ -299,6 +325,11 @@ namespace Trading.Orders
 			public bool asPoll;
 			
 			public JToken jObj;
+			[DebuggerNonUserCode]
+			internal ProcessPriceUpdate(BoardInputVM @this, bool asPoll, JToken jObj)
+			{
+				this.@this = @this; this.asPoll = asPoll; this.jObj = jObj;
+			}
 
 			public override FSharpAsync<Unit> Invoke(Unit unitVar)
 			{
@@ -346,6 +377,11 @@ namespace Trading.Orders
 		internal sealed class IsPollingFunc : FSharpFunc<Unit, bool>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
+			[DebuggerNonUserCode]
+			internal IsPollingFunc(BoardInputVM @this)
+			{
+				this.@this = @this;
+			}
 
 			public override bool Invoke(Unit a)
 			{
@@ -360,6 +396,11 @@ namespace Trading.Orders
 		internal sealed class PriceJsonHandler : OptimizedClosures.FSharpFunc<bool, JToken, FSharpAsync<Unit>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
+			[DebuggerNonUserCode]
+			internal PriceJsonHandler(BoardInputVM @this)
+			{
+				this.@this = @this;
+			}
 
 			public override FSharpAsync<Unit> Invoke(bool asPoll, JToken jObj)
 			{

@@ -115,6 +115,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public KantanSearchResultVM @this;
 
+            internal SymbolListUpdater(KantanSearchResultVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(KantanSymbolSearchCellVM[] arg00)
             {
                 this.@this.compFToPairList(arg00);
@@ -196,6 +201,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public KantanSearchResultVM @this;
+            [DebuggerNonUserCode]
+            internal ThemeSymbolLoadAsync(KantanSearchResultVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
@@ -318,6 +328,11 @@ namespace Trading.Orders
         internal class ResultRefreshHandler : FSharpFunc<object, Unit>
         {
             public KantanConditionSearchVMSearch @this;
+            [DebuggerNonUserCode]
+            internal ResultRefreshHandler(KantanConditionSearchVMSearch @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(object _arg28)
             {
@@ -392,6 +407,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public KantanSearchVM @this;
+
+            internal IsCurrentIndexPredicate(KantanSearchVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override bool Invoke(Tuple<int, ViewModelBase> x)
             {

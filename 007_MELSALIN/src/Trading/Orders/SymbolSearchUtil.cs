@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
@@ -144,6 +145,11 @@ namespace Trading.Orders
 		#region セル共通
 		internal sealed class SelectCellHandler : FSharpFunc<object, Unit> {
 			public SymbolSearchCellVMBase owner;
+			[DebuggerNonUserCode]
+			internal SelectCellHandler(SymbolSearchCellVMBase owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(object _) {
 				owner.select();
 				return null;
@@ -152,6 +158,11 @@ namespace Trading.Orders
 
 		internal sealed class ToggleSelectedHandler : FSharpFunc<Unit, Unit> {
 			public SymbolSearchCellVMBase owner;
+			[DebuggerNonUserCode]
+			internal ToggleSelectedHandler(SymbolSearchCellVMBase owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(Unit _) {
 				// Flips the current selected state through the owner's setter, so any logic in the
 				// setter runs on the toggle.
@@ -185,6 +196,11 @@ namespace Trading.Orders
 		#region オプションセル
 		internal sealed class OptionToRegisterItem : FSharpFunc<CommonUtil.Subject<Tuple<OptionSymbolSearchItem, bool>>, CommonType.RegisterItem> {
 			public OptionSymbolSearchCellVM owner;
+			[DebuggerNonUserCode]
+			internal OptionToRegisterItem(OptionSymbolSearchCellVM owner)
+			{
+				this.owner = owner;
+			}
 			public override CommonType.RegisterItem Invoke(CommonUtil.Subject<Tuple<OptionSymbolSearchItem, bool>> x) {
 				OptionSymbolSearchItem item = x.Value.Item1;
 				// The symbol text is passed as both the symbol and the symbol code. The security
@@ -217,6 +233,11 @@ namespace Trading.Orders
 
 		internal sealed class TogglePutSelected : FSharpFunc<Unit, Unit> {
 			public OptionSymbolSearchCellVM owner;
+			[DebuggerNonUserCode]
+			internal TogglePutSelected(OptionSymbolSearchCellVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(Unit _) {
 				// Flips the put side independently of the call side.
 				return owner._setPutSelected.Invoke(!owner._putSelected.contents);
@@ -225,6 +246,11 @@ namespace Trading.Orders
 
 		internal sealed class ToggleCallSelected : FSharpFunc<Unit, Unit> {
 			public OptionSymbolSearchCellVM owner;
+			[DebuggerNonUserCode]
+			internal ToggleCallSelected(OptionSymbolSearchCellVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(Unit _) {
 				// Flips the call side independently of the put side.
 				return owner._setCallSelected.Invoke(!owner._callSelected.contents);
@@ -234,6 +260,11 @@ namespace Trading.Orders
 		internal sealed class SelectOptionSide : FSharpFunc<object, Unit> {
 			public OptionSymbolSearchCellVM owner;
 			public bool isPut;
+			[DebuggerNonUserCode]
+			internal SelectOptionSide(OptionSymbolSearchCellVM owner, bool isPut)
+			{
+				this.owner = owner; this.isPut = isPut;
+			}
 			public override Unit Invoke(object _) {
 				// `isPut` selects which side of the pair row the select applies to.
 				owner.select(isPut);
@@ -321,6 +352,11 @@ namespace Trading.Orders
 
 		internal sealed partial class IndexResultsAppender<T> : FSharpFunc<IEnumerable<T>, Unit> where T : IndexSymbolSearchCellVM {
 			public IndexSymbolSearchVM owner;
+
+			internal IndexResultsAppender(IndexSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(IEnumerable<T> lst) {
 				ReplaceIndexResults(owner, lst);
 				return null;
@@ -333,6 +369,11 @@ namespace Trading.Orders
 
 		internal sealed class IndexResultsAppenderFactory : IndexResultsAppenderBase {
 			public IndexSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal IndexResultsAppenderFactory(IndexSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			internal override FSharpFunc<IEnumerable<T>, Unit> DirectInvoke<T>() {
 				return new IndexResultsAppender<T>(owner);
 			}
@@ -340,6 +381,11 @@ namespace Trading.Orders
 
 		internal sealed partial class IndexResultsArrayHandler : FSharpFunc<IndexSymbolSearchCellVM[], Unit> {
 			public IndexSymbolSearchVM owner;
+
+			internal IndexResultsArrayHandler(IndexSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(IndexSymbolSearchCellVM[] cells) {
 				ReplaceIndexResults(owner, cells);
 				return null;
@@ -379,6 +425,11 @@ namespace Trading.Orders
 		internal sealed class IndexSymbolRequestAsync : FSharpFunc<Unit, FSharpAsync<Unit>> {
 			public IndexSymbolSearchVM owner;
 			public object compF;
+			[DebuggerNonUserCode]
+			internal IndexSymbolRequestAsync(IndexSymbolSearchVM owner, object compF)
+			{
+				this.owner = owner; this.compF = compF;
+			}
 			public override FSharpAsync<Unit> Invoke(Unit _) {
 				// The `_select` parameter limits the response to the three fields the index parser
 				// reads. The empty handler passed for the failure or completion path does nothing.
@@ -402,6 +453,11 @@ namespace Trading.Orders
 
 		internal sealed partial class IndexValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public IndexSymbolSearchVM owner;
+
+			internal IndexValidateTrigger(IndexSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				// The event is re-raised with a new tuple built from the same flag and
 				// continuation, so the owner's subscribers decide whether to call `next`.
@@ -412,6 +468,11 @@ namespace Trading.Orders
 
 		internal sealed partial class IndexValidateSubscriber : FSharpFunc<IndexSymbolSearchCellVM, Unit> {
 			public IndexSymbolSearchVM owner;
+
+			internal IndexValidateSubscriber(IndexSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(IndexSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(((SymbolSearchCellVMBase)vm).OnValidate, new IndexValidateTrigger(owner));
 				return null;
@@ -494,6 +555,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FutureResultsAppender<T> : FSharpFunc<IEnumerable<T>, Unit> where T : FutureSymbolSearchCellVM {
 			public FutureSymbolSearchVM owner;
+
+			internal FutureResultsAppender(FutureSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(IEnumerable<T> lst) {
 				ReplaceFutureResults(owner, lst);
 				return null;
@@ -506,6 +572,11 @@ namespace Trading.Orders
 
 		internal sealed class FutureResultsAppenderFactory : FutureResultsAppenderBase {
 			public FutureSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal FutureResultsAppenderFactory(FutureSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			internal override FSharpFunc<IEnumerable<T>, Unit> DirectInvoke<T>() {
 				return new FutureResultsAppender<T>(owner);
 			}
@@ -513,6 +584,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FutureResultsArrayHandler : FSharpFunc<FutureSymbolSearchCellVM[], Unit> {
 			public FutureSymbolSearchVM owner;
+
+			internal FutureResultsArrayHandler(FutureSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(FutureSymbolSearchCellVM[] cells) {
 				ReplaceFutureResults(owner, cells);
 				return null;
@@ -552,6 +628,11 @@ namespace Trading.Orders
 		internal sealed class FutureSymbolRequestAsync : FSharpFunc<Unit, FSharpAsync<Unit>> {
 			public FutureSymbolSearchVM owner;
 			public object compF;
+			[DebuggerNonUserCode]
+			internal FutureSymbolRequestAsync(FutureSymbolSearchVM owner, object compF)
+			{
+				this.owner = owner; this.compF = compF;
+			}
 			public override FSharpAsync<Unit> Invoke(Unit _) {
 				FSharpAsync<Unit> request = RestUtil.reqOnceBase("FutureSymbolList", "", owner.futureParser, new FutureResultsArrayHandler(owner), new FutureNoOpUnit(), false);
 				return AsyncPrimitives.MakeAsync(new FutureAsyncUnitBind(request, new FutureAsyncUnitStart()));
@@ -571,6 +652,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FutureValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public FutureSymbolSearchVM owner;
+
+			internal FutureValidateTrigger(FutureSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				owner._onValidate.Trigger(new ValidateArgs(args.Item1, args.Item2));
 				return null;
@@ -579,6 +665,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FutureValidateSubscriber : FSharpFunc<FutureSymbolSearchCellVM, Unit> {
 			public FutureSymbolSearchVM owner;
+
+			internal FutureValidateSubscriber(FutureSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(FutureSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(((SymbolSearchCellVMBase)vm).OnValidate, new FutureValidateTrigger(owner));
 				return null;
@@ -678,6 +769,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FXResultsAppender<T> : FSharpFunc<IEnumerable<T>, Unit> where T : FXSymbolSearchCellVM {
 			public FXSymbolSearchVM owner;
+
+			internal FXResultsAppender(FXSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(IEnumerable<T> lst) {
 				ReplaceFXResults(owner, lst);
 				return null;
@@ -690,6 +786,11 @@ namespace Trading.Orders
 
 		internal sealed class FXResultsAppenderFactory : FXResultsAppenderBase {
 			public FXSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal FXResultsAppenderFactory(FXSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			internal override FSharpFunc<IEnumerable<T>, Unit> DirectInvoke<T>() {
 				return new FXResultsAppender<T>(owner);
 			}
@@ -697,6 +798,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FXResultsArrayHandler : FSharpFunc<FXSymbolSearchCellVM[], Unit> {
 			public FXSymbolSearchVM owner;
+
+			internal FXResultsArrayHandler(FXSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(FXSymbolSearchCellVM[] cells) {
 				ReplaceFXResults(owner, cells);
 				return null;
@@ -736,6 +842,11 @@ namespace Trading.Orders
 		internal sealed class FXSymbolRequestAsync : FSharpFunc<Unit, FSharpAsync<Unit>> {
 			public FXSymbolSearchVM owner;
 			public object compF;
+			[DebuggerNonUserCode]
+			internal FXSymbolRequestAsync(FXSymbolSearchVM owner, object compF)
+			{
+				this.owner = owner; this.compF = compF;
+			}
 			public override FSharpAsync<Unit> Invoke(Unit _) {
 				FSharpAsync<Unit> request = RestUtil.reqOnceBase("ForexSymbolList", "", owner.parser, new FXResultsArrayHandler(owner), new FXNoOpUnit(), false);
 				return AsyncPrimitives.MakeAsync(new FXAsyncUnitBind(request, new FXAsyncUnitStart()));
@@ -755,6 +866,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FXValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public FXSymbolSearchVM owner;
+
+			internal FXValidateTrigger(FXSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				owner._onValidate.Trigger(new ValidateArgs(args.Item1, args.Item2));
 				return null;
@@ -763,6 +879,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FXValidateSubscriber : FSharpFunc<FXSymbolSearchCellVM, Unit> {
 			public FXSymbolSearchVM owner;
+
+			internal FXValidateSubscriber(FXSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(FXSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(((SymbolSearchCellVMBase)vm).OnValidate, new FXValidateTrigger(owner));
 				return null;
@@ -863,6 +984,11 @@ namespace Trading.Orders
 
 		internal sealed partial class CFDResultsAppender<T> : FSharpFunc<IEnumerable<T>, Unit> where T : CFDSymbolSearchCellVM {
 			public CFDSymbolSearchVM owner;
+
+			internal CFDResultsAppender(CFDSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(IEnumerable<T> lst) {
 				ReplaceCFDResults(owner, lst);
 				return null;
@@ -875,6 +1001,11 @@ namespace Trading.Orders
 
 		internal sealed class CFDResultsAppenderFactory : CFDResultsAppenderBase {
 			public CFDSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal CFDResultsAppenderFactory(CFDSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			internal override FSharpFunc<IEnumerable<T>, Unit> DirectInvoke<T>() {
 				return new CFDResultsAppender<T>(owner);
 			}
@@ -882,6 +1013,11 @@ namespace Trading.Orders
 
 		internal sealed partial class CFDResultsArrayHandler : FSharpFunc<CFDSymbolSearchCellVM[], Unit> {
 			public CFDSymbolSearchVM owner;
+
+			internal CFDResultsArrayHandler(CFDSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(CFDSymbolSearchCellVM[] cells) {
 				ReplaceCFDResults(owner, cells);
 				return null;
@@ -921,6 +1057,11 @@ namespace Trading.Orders
 		internal sealed class CFDSymbolRequestAsync : FSharpFunc<Unit, FSharpAsync<Unit>> {
 			public CFDSymbolSearchVM owner;
 			public object compF;
+			[DebuggerNonUserCode]
+			internal CFDSymbolRequestAsync(CFDSymbolSearchVM owner, object compF)
+			{
+				this.owner = owner; this.compF = compF;
+			}
 			public override FSharpAsync<Unit> Invoke(Unit _) {
 				FSharpAsync<Unit> request = RestUtil.reqOnceBase("CFDSymbolList", "", owner.parser, new CFDResultsArrayHandler(owner), new CFDNoOpUnit(), false);
 				return AsyncPrimitives.MakeAsync(new CFDAsyncUnitBind(request, new CFDAsyncUnitStart()));
@@ -940,6 +1081,11 @@ namespace Trading.Orders
 
 		internal sealed partial class CFDValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public CFDSymbolSearchVM owner;
+
+			internal CFDValidateTrigger(CFDSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				owner._onValidate.Trigger(new ValidateArgs(args.Item1, args.Item2));
 				return null;
@@ -948,6 +1094,11 @@ namespace Trading.Orders
 
 		internal sealed partial class CFDValidateSubscriber : FSharpFunc<CFDSymbolSearchCellVM, Unit> {
 			public CFDSymbolSearchVM owner;
+
+			internal CFDValidateSubscriber(CFDSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(CFDSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(((SymbolSearchCellVMBase)vm).OnValidate, new CFDValidateTrigger(owner));
 				return null;
@@ -1324,6 +1475,13 @@ namespace Trading.Orders
 			public OptionSymbolSearchVM owner;
 			public bool init;
 			public BaseDef.SecT secT;
+
+			internal OptionLoadCallback(OptionSymbolSearchVM owner, bool init, BaseDef.SecT secT)
+			{
+			    this.owner = owner;
+			    this.init = init;
+			    this.secT = secT;
+			}
 			public override Unit Invoke(Tuple<IEnumerable<string>, OptionSymbolSearchItem[]> result) {
 				LoadOptionResults(owner, secT, init, result.Item1, result.Item2);
 				return null;
@@ -1365,6 +1523,11 @@ namespace Trading.Orders
 			public bool init;
 			public BaseDef.SecT secT;
 			public string qp;
+			[DebuggerNonUserCode]
+			internal OptionSymbolRequestAsync(OptionSymbolSearchVM owner, bool init, SecT secT, string qp)
+			{
+				this.owner = owner; this.init = init; this.secT = secT; this.qp = qp;
+			}
 			public override FSharpAsync<Unit> Invoke(Unit _) {
 				// The query string `qp` is passed through unchanged. The parsed pair goes to
 				// `LoadOptionResults` along with the `init` and `secT` values captured here.
@@ -1409,6 +1572,13 @@ namespace Trading.Orders
 			public BaseDef.SecT secT;
 			public OptionSymbolSearchVM owner;
 			public Tuple<BaseDef.ExchangeCode, string> exTN;
+
+			internal OptionCellAdder(BaseDef.SecT secT, OptionSymbolSearchVM owner, Tuple<BaseDef.ExchangeCode, string> exTN)
+			{
+			    this.secT = secT;
+			    this.owner = owner;
+			    this.exTN = exTN;
+			}
 			public override Unit Invoke(OptionSymbolSearchItem c, OptionSymbolSearchItem p) {
 				// Each row takes the call from the first list and the put from the second, plus
 				// the exchange code and name captured for the whole load.
@@ -1419,6 +1589,11 @@ namespace Trading.Orders
 
 		internal sealed partial class OptionValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public OptionSymbolSearchVM owner;
+
+			internal OptionValidateTrigger(OptionSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				owner._onValidate.Trigger(new ValidateArgs(args.Item1, args.Item2));
 				return null;
@@ -1427,6 +1602,11 @@ namespace Trading.Orders
 
 		internal sealed partial class OptionValidateSubscriber : FSharpFunc<OptionSymbolSearchCellVM, Unit> {
 			public OptionSymbolSearchVM owner;
+
+			internal OptionValidateSubscriber(OptionSymbolSearchVM owner)
+			{
+			    this.owner = owner;
+			}
 			public override Unit Invoke(OptionSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(vm.OnValidate, new OptionValidateTrigger(owner));
 				return null;
@@ -1556,6 +1736,20 @@ namespace Trading.Orders
 			public FXSymbolSearchVM _fxVM;
 			public CFDSymbolSearchVM _cfdVM;
 			public FSharpFunc<Unit, Unit> canRegE;
+
+			internal RegisterLimitCheck(SymbolListItemAddVM owner, int symbolCount, FSharpFunc<ViewMessage, Unit> postVMsg, SymbolSearchVMBase _stockVM, IndexSymbolSearchVM _indexVM, FutureSymbolSearchVM _futureVM, OptionSymbolSearchVM _optionVM, FXSymbolSearchVM _fxVM, CFDSymbolSearchVM _cfdVM, FSharpFunc<Unit, Unit> canRegE)
+			{
+			    this.owner = owner;
+			    this.symbolCount = symbolCount;
+			    this.postVMsg = postVMsg;
+			    this._stockVM = _stockVM;
+			    this._indexVM = _indexVM;
+			    this._futureVM = _futureVM;
+			    this._optionVM = _optionVM;
+			    this._fxVM = _fxVM;
+			    this._cfdVM = _cfdVM;
+			    this.canRegE = canRegE;
+			}
 			/// <summary>
 			/// Runs before a cell's selection changes. `Item2` is the continuation that applies the
 			/// change, and it is called only when the sheet limit allows it.
@@ -1674,6 +1868,11 @@ namespace Trading.Orders
 
 		internal sealed class SearchTypeMatcher : FSharpFunc<Tuple<SearchSymbolType, ViewModelBase>, bool> {
 			public SymbolListItemAddVM owner;
+			[DebuggerNonUserCode]
+			internal SearchTypeMatcher(SymbolListItemAddVM owner)
+			{
+				this.owner = owner;
+			}
 			public override bool Invoke(Tuple<SearchSymbolType, ViewModelBase> x) {
 				// True for the entry whose search type is the one currently shown.
 				return x.Item1 == owner.currentType;
@@ -1682,6 +1881,11 @@ namespace Trading.Orders
 
 		internal sealed class CurrentSearchTypeMatcher : FSharpFunc<Tuple<SearchSymbolType, ViewModelBase>, bool> {
 			public SymbolListItemAddVM owner;
+			[DebuggerNonUserCode]
+			internal CurrentSearchTypeMatcher(SymbolListItemAddVM owner)
+			{
+				this.owner = owner;
+			}
 			public override bool Invoke(Tuple<SearchSymbolType, ViewModelBase> x) {
 				return x.Item1 == owner.currentType;
 			}
