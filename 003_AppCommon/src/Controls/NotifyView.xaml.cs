@@ -64,7 +64,7 @@ namespace AppCommon.Controls
             if (nType.IsNTSide)
             {
                 var c = (NotifyType.NTSide)nType;
-                if (c.side == BaseDef.Side.Buy)
+                if (c.side == MELSALIN.Model.BaseDef.Side.Buy)
                     return "NotifyBuyTitleColor".ToColor();
                 else
                     return "NotifySellTitleColor".ToColor();
