@@ -5,6 +5,7 @@ using System.Reactive;
 using System.Windows.Input;
 using MELSALIN.Model;
 using MELSALIN.Model.Core;
+using BaseDef = MELSALIN.Model.BaseDef;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -95,7 +96,7 @@ namespace ElnoRex.Views
                 string ex = _kvo.KV["Exchange"];
                 // An empty or missing exchange code maps to enum value 0; a non-numeric value
                 // throws FormatException when the command runs.
-                var exi = (BaseDef.Ex)(string.IsNullOrEmpty(ex) ? 0 : int.Parse(ex));
+                var exi = (BaseDef.ExchangeCode)(string.IsNullOrEmpty(ex) ? 0 : int.Parse(ex));
                 GlobalDef.postVMsg(_owner, ViewMessage.NewVMShowAsPopup2(new FS.SimpleSymbolDetailVM(KVtoSecT(_kvo), _kvo.KV["Symbol"], _kvo.KV["SymbolCode"], exi, _kvo.KV["Name"]), false, true));
             });
         }
@@ -112,13 +113,13 @@ namespace ElnoRex.Views
                     return (BaseDef.SecT)secT;
                 }
             }
-            return BaseDef.SecT.Stock;
+            return BaseDef.SecT.Kabushiki;
         }
 
         private void ShowSymbolDetail()
         {
             string ex = _kvo.KV["Exchange"];
-            var exi = (BaseDef.Ex)(string.IsNullOrEmpty(ex) ? 0 : int.Parse(ex));
+            var exi = (BaseDef.ExchangeCode)(string.IsNullOrEmpty(ex) ? 0 : int.Parse(ex));
             GlobalDef.postVMsg(_owner, ViewMessage.NewVMShowAsPopup2(new FS.SimpleSymbolDetailVM(KVtoSecT(_kvo), _kvo.KV["Symbol"], _kvo.KV["SymbolCode"], exi, _kvo.KV["Name"]), false, true));
         }
     }

@@ -1,4 +1,5 @@
 using MELSALIN.Model;
+using BaseDef = MELSALIN.Model.BaseDef;
 using Xamarin.Forms;
 using AppCommon.Views;
 
@@ -22,7 +23,7 @@ namespace ElnoRex.Views
 
                 // Every side other than S_BUY gets the sell accent colour, and the colour is read
                 // only when the binding context changes.
-                Resources["DoneOnBtnColor"] = vm.SideOptSub.Value.Value == BaseDef.Side.S_BUY ?
+                Resources["DoneOnBtnColor"] = vm.SideOptSub.Value.Value == BaseDef.Side.Buy ?
                     AppCommon.UIUtil.ToColor("OrdBuyAccentColor") : AppCommon.UIUtil.ToColor("OrdSellAccentColor");
             }
         }

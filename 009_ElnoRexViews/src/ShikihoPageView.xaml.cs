@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using MELSALIN.Model;
+using BaseDef = MELSALIN.Model.BaseDef;
 using AppCommon.Views;
 using System.Reactive;
 using AppCommon;
@@ -61,7 +62,7 @@ namespace ElnoRex.Views
 
             // US securities replace the tab views with a single view and hide the tab buttons, so
             // CategorySub is not subscribed and _ctgrDisp stays null.
-            if (vm.SecTSub.Value == BaseDef.SecT.US)
+            if (vm.SecTSub.Value == BaseDef.SecT.US_Kabushiki)
             {
                 _contentView.Content = new ShikihoUSView();
                 _tabBtnGrid.IsVisible = false;

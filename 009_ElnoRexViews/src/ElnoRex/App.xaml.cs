@@ -190,8 +190,8 @@ namespace ElnoRex
                 },
                 ForeignInfos = new[]
                 {
-                    Tuple.Create (SecT.JP, "日本株"),
-                    Tuple.Create (SecT.US, "米国株"),
+                    Tuple.Create (SecT.Kabushiki, "日本株"),
+                    Tuple.Create (SecT.US_Kabushiki, "米国株"),
                 },
                 UseRequestReview = true,
                 NewsRefineKeyName = new Dictionary<string, string>
@@ -286,7 +286,7 @@ namespace ElnoRex
             return "Equity:" + req;
         }
         /// <summary>
-        /// Prefixes a request name by security type. Example: SecT.JP with "Quote" gives
+        /// Prefixes a request name by security type. Example: SecT.Kabushiki with "Quote" gives
         /// "Equity:Quote"; a derivative type gives "Derivative:Quote"; any other type passes
         /// through unchanged.
         /// </summary>
@@ -297,8 +297,8 @@ namespace ElnoRex
             switch (secT)
             {
                 case SecT.GPO:
-                case SecT.JP:
-                case SecT.US:
+                case SecT.Kabushiki:
+                case SecT.US_Kabushiki:
                 case SecT.DMMCFD:
                     return AsEquityReq (req);
             }

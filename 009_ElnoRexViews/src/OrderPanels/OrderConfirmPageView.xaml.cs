@@ -1,6 +1,7 @@
 using System;
 using AppCommon;
 using MELSALIN.Model;
+using BaseDef = MELSALIN.Model.BaseDef;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

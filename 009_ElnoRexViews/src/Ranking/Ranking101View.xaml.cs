@@ -31,7 +31,7 @@ namespace ElnoRex.Views.Ranking
       resources.Add("PMColorConvd", new ElnoRex.Converters.PlusMinusColorConverter());
 
       var defTemplate = new DataTemplate();
-      var defLoader = new jo { parentValues = new object[] { defTemplate, resources, this }, root = this };
+      var defLoader = new RankingRowTemplate { parentValues = new object[] { defTemplate, resources, this }, root = this };
       ((IDataTemplate)defTemplate).LoadTemplate = defLoader.LoadDataTemplate;
       resources.Add("defTemplate", defTemplate);
 
@@ -60,7 +60,15 @@ namespace ElnoRex.Views.Ranking
       Content = grid;
     }
 
-    private sealed partial class jo
+    // The upper rows (ranks 1 to 3) are built like the other rows.
+    private sealed class jp
+    {
+      internal object[] parentValues;
+      internal Ranking101View root;
+      internal object LoadDataTemplate() => new RankingRowTemplate { parentValues = parentValues, root = root }.LoadDataTemplate();
+    }
+
+    private sealed partial class RankingRowTemplate
     {
       /// <summary>
       /// Holds the template, resource dictionary and view the template loader works with.

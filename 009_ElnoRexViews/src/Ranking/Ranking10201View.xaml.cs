@@ -13,6 +13,11 @@ namespace ElnoRex.Views.Ranking
         /// Builds the page in code; recycled rows must take all display state from their bound
         /// item.
         /// </summary>
+        // The rows of Ranking10201View.2; the upper rows (ranks 1 to 3) are built like the others.
+        private object CreateDefaultCell() => LoadDataTemplate().CreateContent();
+
+        private object CreateUpperCell() => LoadDataTemplate().CreateContent();
+
         private void InitializeComponent()
         {
             var resources = new ResourceDictionary();

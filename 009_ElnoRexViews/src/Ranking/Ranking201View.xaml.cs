@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 
 using AppCommon.Converters;
 
-using static ElnoRex.Helper.Helper;
+using static MELSALIN.Common.Helper;
 
 namespace ElnoRex.Views.Ranking {
     [XamlCompilation(XamlCompilationOptions.Compile)]
@@ -66,6 +66,15 @@ namespace ElnoRex.Views.Ranking {
         private sealed partial class jw {
             internal object[] parentValues;
             internal Ranking201View root;
+            // The row of Ranking201View.2.
+            internal object LoadDataTemplate() => root.CreateRowTemplate().CreateContent();
+        }
+
+        // The upper rows (ranks 1 to 3) are built like the other rows.
+        private sealed class jx {
+            internal object[] parentValues;
+            internal Ranking201View root;
+            internal object LoadDataTemplate() => root.CreateRowTemplate().CreateContent();
         }
     }
 }

@@ -80,6 +80,17 @@ namespace ElnoRex.Views.Ranking
 			public jy()
 			{
 			}
+
+			// The row of Ranking301View.2.
+			internal object LoadDataTemplate() => root.CreateRankingRowCell();
+		}
+
+		// The upper rows (ranks 1 to 3) are built like the other rows.
+		private sealed class jz
+		{
+			internal object[] parentValues;
+			internal Ranking301View root;
+			internal object LoadDataTemplate() => root.CreateRankingRowCell();
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace ElnoRex.Views.Ranking
 {
     public partial class Ranking401View : RankingViewBase
     {
-        private sealed partial class RowTemplateLoader
+        private sealed partial class UpperTemplateLoader
         {
             object FindResource(string key)
             {

@@ -13,6 +13,18 @@ namespace ElnoRex.Views.Ranking
 			InitializeComponent ();
         }
 
+		// The rows: that of Ranking501View.4, and for the upper rows (ranks 1 to 3) that of .2.
+		private object CreateDefaultTemplate () => LoadDataTemplate ().CreateContent ();
+
+		private object CreateUpperTemplate ()
+		{
+			CreateDataTemplate ();
+			return DataTemplate.CreateContent ();
+		}
+
+		// The template CreateDataTemplate (Ranking501View.2) builds.
+		private DataTemplate DataTemplate { get; set; }
+
 		private void InitializeComponent ()
 		{
 			var resources = new ResourceDictionary ();

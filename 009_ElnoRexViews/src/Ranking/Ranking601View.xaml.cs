@@ -74,6 +74,22 @@ namespace ElnoRex.Views.Ranking
     {
       internal object[] parentValues;
       internal Ranking601View root;
+      // The row of ke (Ranking601View.xaml.cs.cs).
+      internal object LoadDataTemplate() => new ke { parentValues = parentValues, root = root }.LoadDataTemplate();
+    }
+
+    // The upper rows (ranks 1 to 3): the taller row of Ranking601View.3.
+    private sealed class UpperTemplateLoader
+    {
+      internal object[] parentValues;
+      internal Ranking601View root;
+      internal object LoadDataTemplate() => root.LoadDataTemplate();
+    }
+
+    private sealed partial class ke
+    {
+      internal object[] parentValues;
+      internal Ranking601View root;
     }
   }
 }

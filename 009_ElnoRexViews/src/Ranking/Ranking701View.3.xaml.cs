@@ -1,7 +1,7 @@
 using System.Runtime;
 using System.Reactive.Linq;
 using System.Reactive;
-using System.Reactive.Concurrent;
+using System.Reactive.Concurrency;
 using System.Reactive.Disposables;
 using System.Reactive.Subjects;
 using System.Reactive.Threading.Tasks;

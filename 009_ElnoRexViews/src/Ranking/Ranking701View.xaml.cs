@@ -72,6 +72,16 @@ namespace ElnoRex.Views.Ranking
 		{
 			internal object[] parentValues;
 			internal Ranking701View root;
+			// The row of Ranking701View.2.
+			internal object LoadDataTemplate() => root.LoadDataTemplate();
+		}
+
+		// The upper rows (ranks 1 to 3) are built like the other rows.
+		private sealed class kh
+		{
+			internal object[] parentValues;
+			internal Ranking701View root;
+			internal object LoadDataTemplate() => root.LoadDataTemplate();
 		}
 	}
 }

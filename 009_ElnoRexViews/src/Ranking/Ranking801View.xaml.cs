@@ -1,3 +1,4 @@
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Views.Ranking
@@ -11,6 +12,15 @@ namespace ElnoRex.Views.Ranking
         public Ranking801View()
         {
             InitializeComponent();
+            // The XAML's two templates get their rows here: that of Ranking801View.2, and for the
+            // upper rows (ranks 1 to 3) that of Ranking801View.4.
+            ((IDataTemplate)Resources["defTemplate"]).LoadTemplate = () => CreateRankingItemTemplate().CreateContent();
+            ((IDataTemplate)Resources["upperTemplate"]).LoadTemplate = new DataTemplateLoader { root = this }.LoadDataTemplate;
+        }
+
+        private sealed partial class DataTemplateLoader
+        {
+            internal Ranking801View root;
         }
     }
 }

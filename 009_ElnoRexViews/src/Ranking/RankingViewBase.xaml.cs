@@ -11,6 +11,12 @@ namespace ElnoRex.Views.Ranking
 
 	}
 
+        // A ranking view made for a view model shows it.
+        public RankingViewBase(object vm)
+        {
+            BindingContext = vm;
+        }
+
 	protected void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
             var vm = BindingContext as RankingViewModelBase;

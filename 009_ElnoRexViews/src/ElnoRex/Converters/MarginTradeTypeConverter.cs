@@ -102,8 +102,8 @@ namespace ElnoRex.Converters
         {
             if (SecTConverterUtil.ObjecToSecT(value, out var secT)) {
                 switch (secT) {
-                    case MELSALIN.Model.BaseDef.SecT.US: return "USD";
-                    case MELSALIN.Model.BaseDef.SecT.JP:
+                    case MELSALIN.Model.BaseDef.SecT.US_Kabushiki: return "USD";
+                    case MELSALIN.Model.BaseDef.SecT.Kabushiki:
                         return ExceptJp? "" : "円";
                 }
             }
@@ -186,8 +186,8 @@ namespace ElnoRex.Converters
             if (SecTConverterUtil.ObjecToSecT(value, out var secT)) {
                 switch (secT) {
                     // When simple naming is on, US gives "US_Simple.png", otherwise "US.png".
-                    case MELSALIN.Model.BaseDef.SecT.US: return ToFlagPath($"US{_simpleName}.png");
-                    case MELSALIN.Model.BaseDef.SecT.JP: return ExceptJp? null: ToFlagPath($"JPN{_simpleName}.png");
+                    case MELSALIN.Model.BaseDef.SecT.US_Kabushiki: return ToFlagPath($"US{_simpleName}.png");
+                    case MELSALIN.Model.BaseDef.SecT.Kabushiki: return ExceptJp? null: ToFlagPath($"JPN{_simpleName}.png");
                 }
             }
             return null;
@@ -213,8 +213,8 @@ namespace ElnoRex.Converters
         {
             if (SecTConverterUtil.ObjecToSecT(value, out var secT)) {
                 switch (secT) {
-                    case MELSALIN.Model.BaseDef.SecT.US: return $"US_img.jpeg";
-                    case MELSALIN.Model.BaseDef.SecT.JP: return $"JP_img.jpeg";
+                    case MELSALIN.Model.BaseDef.SecT.US_Kabushiki: return $"US_img.jpeg";
+                    case MELSALIN.Model.BaseDef.SecT.Kabushiki: return $"JP_img.jpeg";
                 }
             }
             return null;
