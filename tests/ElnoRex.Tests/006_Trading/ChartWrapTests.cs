@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using MisaNo.SeriesData;
 using MisaNo.UI;
@@ -32,10 +33,11 @@ namespace ElnoRex.Tests.TradingChart {
             public List<RectangleF> Filled = new List<RectangleF>();
             public List<string> Strings = new List<string>();
             public int Lines;
+            public List<PointF[]> Polylines = new List<PointF[]>();
             public bool AsSimpleDraw { get; set; }
             public void DrawLine(Pen pen, double x1, double y1, double x2, double y2) { Lines++; }
             public void DrawLine2(Pen pen, PointF pt1, PointF pt2) { Lines++; }
-            public void DrawLines(Pen pen, PointF[] pts) { Lines++; }
+            public void DrawLines(Pen pen, PointF[] pts) { Lines++; Polylines.Add(pts); }
             public void DrawRectangle(Pen pen, double l, double t, double w, double h) { }
             public void DrawRectangleR(Pen pen, RectangleF rect) { }
             public void DrawEllipse(Pen value, double l, double t, double w, double h) { }
@@ -59,8 +61,8 @@ namespace ElnoRex.Tests.TradingChart {
             public void UnRegistTick(SymbolInfo s) { }
         }
 
-        [Fact]
-        public void FedBarsAreLaidOutAndDrawnInsideTheChartSize() {
+        // A chart of 60 daily bars whose closes rise by 1 a day from 100, drawn on a 600x400 view.
+        static void WithChart(Action<ChartWrap, G> body) {
             var ui = Trading.Chart.Environment._uiContext.contents;
             Trading.Chart.Environment._uiContext.contents = new UI();
             try {
@@ -78,6 +80,33 @@ namespace ElnoRex.Tests.TradingChart {
                     return new ChDatum(t, t, DatumType.Real, c - 1, c + 2, c - 2, c, 0, 0, 0, 0);
                 }).ToArray();
                 prov.Handler.OnInitial(bars);
+                body(cw, g);
+            } finally {
+                Trading.Chart.Environment._uiContext.contents = ui;
+            }
+        }
+
+        [Fact]
+        public void AnOscillatorGetsASubAreaBelowTheMainAreaByTheMainRatio() {
+            WithChart((cw, g) => {
+                cw.AddIndicator("RSI", ListModule.OfArray(new[] { Tuple.Create("Kikan", Tuple.Create((object)14, TypeOfValue.INT)) }), FSharpList<Tuple<string, bool>>.Empty, FSharpList<double>.Empty);
+                cw.Draw();
+                var areas = cw.Chart.View.AllAreaInfos;
+                var main = areas.Item1.Rectangle;
+                var sub = Assert.Single(areas.Item2).Rectangle;
+                Assert.True(sub.Top >= main.Top + main.Height);
+                Assert.Equal(main.Left, sub.Left);
+                Assert.Equal(main.Width, sub.Width);
+                Assert.Equal(0.7, main.Height / (main.Height + sub.Height), 3);
+                Assert.True(sub.Top + sub.Height <= 400);
+                // the RSI line is drawn in the sub area
+                Assert.Contains(g.Polylines, pts => pts.Length > 5 && pts.All(p => p.Y >= sub.Top - 0.5 && p.Y <= sub.Top + sub.Height + 0.5));
+            });
+        }
+
+        [Fact]
+        public void FedBarsAreLaidOutAndDrawnInsideTheChartSize() {
+            WithChart((cw, g) => {
                 cw.Draw();
                 // candle bodies (the narrow fills), left to right: the newest bars are drawn at
                 // the right, and as the closes rise their tops rise on screen
@@ -89,9 +118,7 @@ namespace ElnoRex.Tests.TradingChart {
                 // y labels on the price range shown, x labels on the dates shown
                 Assert.Contains("155", g.Strings);
                 Assert.Contains("2/18", g.Strings);
-            } finally {
-                Trading.Chart.Environment._uiContext.contents = ui;
-            }
+            });
         }
     }
 }

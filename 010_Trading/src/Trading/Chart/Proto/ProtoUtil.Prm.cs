@@ -10,18 +10,17 @@ namespace Trading.Chart.Proto
     public static partial class Util
     {
         /// <summary>
-        /// The indicator info with the caller's settings applied: each parameter named in prms takes
-        /// the given value, each series named in serIsOn is switched on or off, and the i-th scale
-        /// line takes the i-th value of scaleLineVs. What the lists do not name stays as it was, so
-        /// empty lists change nothing.
+        /// The indicator info with the caller's settings applied: the parameters in prms, with the
+        /// info's own for keys prms leaves out; each series named in serIsOn is switched on or off,
+        /// and the i-th scale line takes the i-th value of scaleLineVs. What the lists do not name
+        /// stays as it was, so empty lists change nothing.
         /// </summary>
         public static IndicatorInfo applyPrmToIndiInfo(FSharpList<Tuple<string, Tuple<object, TypeOfValue>>> prms, FSharpList<Tuple<string, bool>> serIsOn, FSharpList<double> scaleLineVs, IndicatorInfo ii)
         {
-            var newPrms = ListModule.Map(FSharpFunc<Tuple<string, Tuple<object, TypeOfValue>>, Tuple<string, Tuple<object, TypeOfValue>>>.FromConverter(p =>
-            {
-                var given = ListModule.TryFind(FSharpFunc<Tuple<string, Tuple<object, TypeOfValue>>, bool>.FromConverter(q => q.Item1 == p.Item1), prms);
-                return given != null ? given.Value : p;
-            }), ii.Params);
+            // The caller's parameters, then the info's own for any key the caller left out (the
+            // catalogue's infos carry none, so the calculation reads the caller's).
+            var newPrms = ListModule.Append(prms, ListModule.Filter(FSharpFunc<Tuple<string, Tuple<object, TypeOfValue>>, bool>.FromConverter(p =>
+                !ListModule.Exists(FSharpFunc<Tuple<string, Tuple<object, TypeOfValue>>, bool>.FromConverter(q => q.Item1 == p.Item1), prms)), ii.Params));
             var newPlots = ListModule.Map(FSharpFunc<SeriesPlotInfo, SeriesPlotInfo>.FromConverter(sp =>
             {
                 var given = ListModule.TryFind(FSharpFunc<Tuple<string, bool>, bool>.FromConverter(s => s.Item1 == sp.Name), serIsOn);
