@@ -477,11 +477,11 @@ namespace MELSALIN.Model
                 // leavesQty minus holdQty must be above zero. With leaves 300 and hold 100, 200 is
                 // free, so the result is Hensai. With leaves 100 and hold 100, nothing is free, so
                 // it falls through to Sinki.
-                if (modeAndPos.Item1.IsAuto && psOpt != null && (psOpt.Value.leavesQty - psOpt.Value.holdQty) > new decimal(0, 0, 0, false, 0))
+                if (modeAndPos.Item1.IsO2CMAuto && psOpt != null && (psOpt.Value.leavesQty - psOpt.Value.holdQty) > new decimal(0, 0, 0, false, 0))
                 {
                     res = CashMrgn.Hensai;
                 }
-                else if (modeAndPos.Item1.IsAuto)
+                else if (modeAndPos.Item1.IsO2CMAuto)
                 {
                     res = CashMrgn.Sinki;
                 }

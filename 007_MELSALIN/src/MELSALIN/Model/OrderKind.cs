@@ -182,6 +182,20 @@ namespace MELSALIN.Model {
     
     [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
     internal readonly int _tag;
+
+    /// <summary>The case indexes, as switches over Tag name them (kind, then product).</summary>
+    public static class Tags {
+      public const int TuujouGen = 0;
+      public const int GyakusasiGen = 1;
+      public const int WSasiGen = 2;
+      public const int TuujouDeriv = 3;
+      public const int GyakusasiDeriv = 4;
+      public const int WSasiDeriv = 5;
+      public const int TuujouFX = 6;
+      public const int GyakusasiFX = 7;
+      public const int WSasiFX = 8;
+      public const int TrailFX = 9;
+    }
     
     /// <summary>
     /// The constructor is internal, so these ten instances are the only values of this type that

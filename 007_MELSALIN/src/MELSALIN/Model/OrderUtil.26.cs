@@ -147,6 +147,67 @@ namespace MELSALIN.Model
             internal IDisposable logD;
             internal int initState;
 
+            /// <summary>
+            /// Shows the rows rowVMsF gives, with the password and its two save options set from
+            /// the user setting; execF runs the order with the entered password and cont gets the
+            /// one result (execute or cancel). serialized, when given, is what Serialize returns.
+            /// </summary>
+            public OrderConfirmVM(
+                FSharpAsync<FSharpList<ConfirmRowVM>> rowVMsF,
+                CommonUtil.Subject<FSharpOption<BaseDef.Side>> sideOptSub,
+                FSharpOption<CommonUtil.Subject<bool>> chkInsiderSubOpt,
+                FSharpFunc<string, FSharpFunc<BaseDef.ExecM, FSharpAsync<ExecResult<FSharpList<ConfirmRowVM>, ORErrorValue>>>> execF,
+                FSharpFunc<Tuple<ConfirmResult, FSharpFunc<ViewMessage, Unit>>, Unit> cont,
+                CommonUtil.Subject<string> titleSub,
+                string btnS,
+                string alertStr,
+                bool asPopup,
+                FSharpOption<FSharpOption<Tuple<string, string>>> serialized)
+            {
+                self = new FSharpRef<OrderConfirmVM>(null);
+                self.contents = this;
+                this.titleSub = titleSub;
+                this.sideOptSub = sideOptSub;
+                this.execF = execF;
+                this.cont = cont;
+                this.chkInsiderSubOpt = chkInsiderSubOpt;
+                this.btnS = btnS;
+                this.asPopup = asPopup;
+                this.alertStr = alertStr;
+                serializedPair = serialized == null ? null : serialized.Value;
+                _didCont = false;
+                _overWrapSub = new CommonUtil.Subject<bool>(false);
+                _tailHeightSub = new CommonUtil.Subject<double>(0.0);
+                _chkInsiderSub = chkInsiderSubOpt != null ? chkInsiderSubOpt.Value : new CommonUtil.Subject<bool>(false);
+                // (saved password, kept until the app closes, kept in the settings)
+                Tuple<FSharpOption<string>, bool, bool> passSet = passSaveSetting();
+                // Turning one save option on turns the other off; the handler of the first is
+                // read through a cell because the second's setter does not exist yet.
+                var onSaveToMem = new FSharpRef<FSharpFunc<bool, Unit>>(new ForwardBoolAction(FuncConvert.FromFunc<bool, Unit>(b => null)));
+                var toSetting = FSharpFunc<bool, FSharpFunc<bool, Unit>>.InvokeFast(new ToPropFBinder(this), passSet.Item3, new SaveToMemInvoker(onSaveToMem)).Invoke("SaveToSetting");
+                _saveToSetting = toSetting.Item1;
+                _setSaveToSetting = toSetting.Item2;
+                var toMem = FSharpFunc<bool, FSharpFunc<bool, Unit>>.InvokeFast(new ToPropFWrapper(this), passSet.Item2, new ResetSaveToSetting(_setSaveToSetting)).Invoke("SaveToMem");
+                _saveToMem = toMem.Item1;
+                _setSaveToMem = toMem.Item2;
+                onSaveToMem.contents = new ResetSaveToMem(_setSaveToMem);
+                var pass = ToProp<string>(passSet.Item1 == null ? "" : passSet.Item1.Value).Invoke("Pass");
+                _pass = pass.Item1;
+                _setPass = pass.Item2;
+                updPassSaveSetting = new ApplySaveModeSettings(_pass, _saveToMem, _saveToSetting);
+                _executing = false;
+                var cmd = Core.VmUtil.toCmd(new NotExecutingPredicate { vm = this }, new ExecuteTrigger { vm = this });
+                _execCmd = cmd.Item1;
+                execPassAction = cmd.Item2;
+                _settingCmd = Core.VmUtil.toEverCmd(new ShowSettingNavFunc { vm = this });
+                _vmCol = new ObservableCollection<ConfirmRowVM>();
+                IEvent<FSharpHandler<double>, double> tailHeightChanged = Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<double>, double>(
+                    new SubscribeChangedFunc(_tailHeightSub), new UnsubscribeChangedFunc(_tailHeightSub), new HandlerFactory());
+                logD = ObservableModule.Subscribe(new TailHeightChangedHandler { vm = this }, tailHeightChanged);
+                initState = 1;
+                FSharpAsync.StartImmediate(ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new MakeRowsAsync { vm = this, rowVMsF = rowVMsF }), null);
+            }
+
             public ICommand SettingCmd
             {
                 get

@@ -57,7 +57,7 @@ namespace MELSALIN.Model
             return new Tuple<string, string>(first, second == null ? "-" : second.Value);
         }
 
-        private static 
+        internal static
             IEnumerable<Tuple<string, string>>
             MapPairsToStrings(
                 FSharpList<Tuple<string, FSharpOption<string>>> source)

@@ -284,11 +284,11 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
-        /// A new stop trigger.
+        /// The stop trigger to send: a new trigger, or None when the trigger does not change.
         /// </summary>
-        public static Replace repGyakusasiTrg(Trigger trigger, Replace r)
+        public static Replace repGyakusasiTrg(FSharpOption<Trigger> triggerOpt, Replace r)
         {
-            return new Replace(r.ordId5, r.pass4, r.secT3, r.execM, r.ordTOpt, r.priceOpt, r.priceTOpt, r.qtyOpt, r.ordRoute4, FSharpOption<Trigger>.Some(trigger));
+            return new Replace(r.ordId5, r.pass4, r.secT3, r.execM, r.ordTOpt, r.priceOpt, r.priceTOpt, r.qtyOpt, r.ordRoute4, triggerOpt);
         }
 
         /// <summary>

@@ -121,7 +121,7 @@ public static partial class OrderUtil {
               xs => FSharpFunc<string, string>.FromConverter(
                 ys => xs + "\n" + ys))
             , ListModule.Map(FSharpFunc<PosSum, string>.FromConverter(
-              pss => "重複建枠があります。" + "\n" + pss.ch09()), ue4));
+              pss => "重複建枠があります。" + "\n" + pss.ToString()), ue4));
         Log.logF.Invoke(Log.LogType.LTERR, ps2strs);
         @this1._errEvt.Trigger(null);
         return null;

@@ -878,7 +878,7 @@ namespace MELSALIN.Model
         FSharpOption<decimal> iP = isNari ? null : values.Item2;
         FSharpOption<decimal> iN = isNari ? null : values.Item5;
         string refPrice = OrderUtil.refPriceS(iP, values.Item3, iN);
-        sSub.OnNext(refPrice);
+        sSub.Value = refPrice;
         return null;
       }
     }

@@ -5,6 +5,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using MELSALIN.Common;
+using Newtonsoft.Json.Linq;
 using JRVal = MELSALIN.Model.JsonRenderUtil.JRVal;
 using HashCompare = Microsoft.FSharp.Core.LanguagePrimitives.HashCompare;
 
@@ -260,6 +261,85 @@ namespace MELSALIN.Model
             {
                 return confirmOrRep<TVMsg>(omitConfirm, ordId, rep, c, code, sCode, name, side, cMrgn, ordSrc, ocType, afterF, vMsgF, vMsg);
             }
+        }
+
+
+        // Steps of the module's parsers (kept in Trading.Orders.OrderParserCache) that stand in
+        // none of the pieces.
+
+        /// <summary>
+        /// After the symbol info: reads the trading unit, the tick-size group, the price and
+        /// quantity unit names and the control unit into an OrderSymbolInfo2.
+        /// </summary>
+        [Serializable]
+        internal sealed class TradingUnitStep : FSharpFunc<CommonType.SymbolInfo, JsonParseUtil.JsonParser<OrderSymbolInfo2>>
+        {
+            public override JsonParseUtil.JsonParser<OrderSymbolInfo2> Invoke(CommonType.SymbolInfo si)
+            {
+                var p = JsonParseUtil.jparser;
+                return p.Bind(JsonParseUtil.atAs<decimal>("TradingUnit", new JTokenToDecimal()), FuncConvert.FromFunc<decimal, JsonParseUtil.JsonParser<OrderSymbolInfo2>>(tradingUnit =>
+                    p.Bind(JsonParseUtil.atAs<string>("TickSizeGroup", new JTokenInvariantText()), FuncConvert.FromFunc<string, JsonParseUtil.JsonParser<OrderSymbolInfo2>>(tsGrp =>
+                    p.Bind(JsonParseUtil.atAs<string>("OrderPriceUnit", new JTokenInvariantText()), FuncConvert.FromFunc<string, JsonParseUtil.JsonParser<OrderSymbolInfo2>>(priceUnit =>
+                    p.Bind(JsonParseUtil.atAs<string>("QtyUnitName", new JTokenInvariantText()), FuncConvert.FromFunc<string, JsonParseUtil.JsonParser<OrderSymbolInfo2>>(qtyUnit =>
+                    p.Bind(JsonParseUtil.atAs<decimal>("ControlUnit", new JTokenToDecimal()), FuncConvert.FromFunc<decimal, JsonParseUtil.JsonParser<OrderSymbolInfo2>>(controlUnit =>
+                    p.Return(new OrderSymbolInfo2(si, tradingUnit, tsGrp, priceUnit, qtyUnit, controlUnit))))))))))));
+            }
+        }
+
+        /// <summary>A token as invariant text (the expiry's caption).</summary>
+        [Serializable]
+        internal sealed class TokenToStringConverter : FSharpFunc<JToken, string>
+        {
+            public override string Invoke(JToken value) => new JTokenInvariantText().Invoke(value);
+        }
+
+        /// <summary>After the caption: the expiry day and whether it is the default choice.</summary>
+        [Serializable]
+        internal sealed class ExpireDayStep : FSharpFunc<string, JsonParseUtil.JsonParser<Tuple<string, int, bool>>>
+        {
+            public override JsonParseUtil.JsonParser<Tuple<string, int, bool>> Invoke(string caption)
+            {
+                var p = JsonParseUtil.jparser;
+                return p.Bind(JsonParseUtil.atAs<int>("ExpireDay", FuncConvert.FromFunc<JToken, int>(t => (int)t)), FuncConvert.FromFunc<int, JsonParseUtil.JsonParser<Tuple<string, int, bool>>>(day =>
+                    p.Bind(JsonParseUtil.atAs<bool>("IsDefault", FuncConvert.FromFunc<JToken, bool>(t => (bool)t)), FuncConvert.FromFunc<bool, JsonParseUtil.JsonParser<Tuple<string, int, bool>>>(isDefault =>
+                    p.Return(Tuple.Create(caption, day, isDefault))))));
+            }
+        }
+
+        /// <summary>After the symbol info: the exchange code and name the order goes to.</summary>
+        [Serializable]
+        internal sealed class ExParseStep : FSharpFunc<OrderSymbolInfo2, JsonParseUtil.JsonParser<OrderSymbolInfo2>>
+        {
+            public override JsonParseUtil.JsonParser<OrderSymbolInfo2> Invoke(OrderSymbolInfo2 info)
+            {
+                var p = JsonParseUtil.jparser;
+                return p.Bind(JsonParseUtil.atAs<int>("Exchange", FuncConvert.FromFunc<JToken, int>(t => (int)t)), FuncConvert.FromFunc<int, JsonParseUtil.JsonParser<OrderSymbolInfo2>>(ex =>
+                    p.Bind(JsonParseUtil.atAs<string>("ExchangeName", new JTokenInvariantText()), FuncConvert.FromFunc<string, JsonParseUtil.JsonParser<OrderSymbolInfo2>>(exName =>
+                    p.Return(replaceEx(info, (BaseDef.ExchangeCode)ex, exName))))));
+            }
+        }
+
+        /// <summary>
+        /// After the Symbol row of OrderConditionWithTrigger: the Exchange, CashMargin and
+        /// MarginTradeType rows, then on through SideParser (the rows in ColumnLabels' order).
+        /// </summary>
+        [Serializable]
+        internal sealed class ExchangeBinder : FSharpFunc<FSharpOption<Tuple<string, FSharpOption<string>>>, JsonParseUtil.JsonParser<Tuple<string, FSharpList<FSharpOption<Tuple<string, FSharpOption<string>>>>>>>
+        {
+            public override JsonParseUtil.JsonParser<Tuple<string, FSharpList<FSharpOption<Tuple<string, FSharpOption<string>>>>>> Invoke(FSharpOption<Tuple<string, FSharpOption<string>>> symbolEntry)
+            {
+                var p = JsonParseUtil.jparser;
+                return p.Bind(asKVPOpt<string>(new JTokenFormattedValue(), "Exchange"), FuncConvert.FromFunc<FSharpOption<Tuple<string, FSharpOption<string>>>, JsonParseUtil.JsonParser<Tuple<string, FSharpList<FSharpOption<Tuple<string, FSharpOption<string>>>>>>>(exEntry =>
+                    p.Bind(asKVPOpt<string>(new JTokenFormattedValue(), "CashMargin"), FuncConvert.FromFunc<FSharpOption<Tuple<string, FSharpOption<string>>>, JsonParseUtil.JsonParser<Tuple<string, FSharpList<FSharpOption<Tuple<string, FSharpOption<string>>>>>>>(cmEntry =>
+                    p.Bind(asKVPOpt<string>(new JTokenFormattedValue(), "MarginTradeType"), new SideParser(symbolEntry, exEntry, cmEntry))))));
+            }
+        }
+
+        /// <summary>The result code as text.</summary>
+        [Serializable]
+        internal sealed class JTokenToString2 : FSharpFunc<JToken, string>
+        {
+            public override string Invoke(JToken value) => new JTokenInvariantText().Invoke(value);
         }
 
         /// <summary>

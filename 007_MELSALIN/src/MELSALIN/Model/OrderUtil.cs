@@ -86,9 +86,9 @@ namespace MELSALIN.Model
             Setting.UserSetting uSet = sMgr.UserSetting;
             switch (uSet.passSaveMode)
             {
-                case PassSaveMode.myPage:
+                case PassSaveMode.PSEver:
                     return uSet.tradePassOpt;
-                case PassSaveMode.tradePassOfThisApp:
+                case PassSaveMode.PSUntilAppClose:
                     return Environment.tradePassOpt;
                 default:
                     return FSharpOption<string>.None;
@@ -104,12 +104,12 @@ namespace MELSALIN.Model
             FSharpOption<string> tradePassOpt = Environment.tradePassOpt;
             switch (psm)
             {
-                case PassSaveMode.myPage:
+                case PassSaveMode.PSEver:
                     // The tuple holds the password, then whether it comes from this app's store,
                     // then whether it comes from the My Page setting. Any other mode returns no
                     // password and both flags false.
                     return new Tuple<FSharpOption<string>, bool, bool>(myPagePassOpt, false, true);
-                case PassSaveMode.tradePassOfThisApp:
+                case PassSaveMode.PSUntilAppClose:
                     return new Tuple<FSharpOption<string>, bool, bool>(tradePassOpt, true, false);
                 default:
                     return new Tuple<FSharpOption<string>, bool, bool>(FSharpOption<string>.None, false, false);
@@ -143,8 +143,7 @@ namespace MELSALIN.Model
                 if (bOld != bNew && bNew && _showAlertMsg)
                 {
                     _showAlertMsg = false;
-                    var d = CommonUtil.getMsgBox(sAlertOmitConfirm());
-                    d.ShowDialog();
+                    FSharpAsync.StartImmediate(ViewInteraction.showAlert(sAlertOmitConfirm(), "OK"), null);
                 }
                 return null;
             });
@@ -325,7 +324,7 @@ namespace MELSALIN.Model
             {
                 // A None setting leaves the last title in place instead of clearing it.
                 if (usrSetOpt != null)
-                    accTTitleSub.OnNext(uToAccTS(com, usrSetOpt.Value));
+                    accTTitleSub.Value = uToAccTS(com, usrSetOpt.Value);
                 return null;
             });
             // The subscription is registered under this key and returned as a disposable.

@@ -508,7 +508,7 @@ namespace MELSALIN.Model
                 // The trigger is set only when the stored trigger price parses and differs from
                 // the new price. If the text fails to parse, or the price is unchanged, the option
                 // stays None.
-                bool changed = decimal.TryParse(rInfo.TriggerOrdCond.TriggerPrice, out current) && current != price;
+                bool changed = decimal.TryParse(rInfo.TriggerOrdCond.TrgPrice, out current) && current != price;
                 // A null FSharpOption is F#'s None, so repGyakusasiTrg receives "no trigger
                 // change" rather than a trigger.
                 FSharpOption<OrderUtil.Trigger> trigger = changed
@@ -577,7 +577,7 @@ namespace MELSALIN.Model
                 // Unparsable trigger text is treated as 0. For example, stored text "abc" with
                 // price 500 counts as a change, so a trigger is always produced. With price 0 it
                 // counts as unchanged.
-                decimal current = decimal.TryParse(rInfo.TriggerOrdCond.TriggerPrice, out parsed) ? parsed : 0m;
+                decimal current = decimal.TryParse(rInfo.TriggerOrdCond.TrgPrice, out parsed) ? parsed : 0m;
 
                 FSharpFunc<decimal, OrderUtil.Trigger> makeTrigger;
                 bool needTrigger;
@@ -589,13 +589,13 @@ namespace MELSALIN.Model
                     // A trigger is sent when the existing kind already matches, even at an
                     // unchanged price, or when the price moved. Only a kind mismatch with an equal
                     // price leaves the trigger as None.
-                    needTrigger = rInfo.TriggerOrdCond.TriggerKind == TriggerType.StopLossLimit || current != price;
+                    needTrigger = rInfo.TriggerOrdCond.TrgType == OrderUtil.sLossL || current != price;
                 }
                 else
                 {
                     makeTrigger = new StopLossMarketTriggerFunc();
                     // This mirrors the limit branch for the market kind.
-                    needTrigger = rInfo.TriggerOrdCond.TriggerKind == TriggerType.StopLossMarket || current != price;
+                    needTrigger = rInfo.TriggerOrdCond.TrgType == OrderUtil.sLossM || current != price;
                 }
 
                 FSharpOption<OrderUtil.Trigger> trigger = needTrigger

@@ -103,8 +103,8 @@ namespace Trading.Orders
             // change it in both lists.
             DeliveryDayKeys = FSharpList<string>.Cons("TradingDay", FSharpList<string>.Cons("ExecutionDay", FSharpList<string>.Cons("DelivDay", FSharpList<string>.Cons("CConvRate", FSharpList<string>.Empty))));
             SymbolOptionParser = JsonParseUtil.jparser.Bind<FSharpOption<Tuple<string, FSharpOption<string>>>, Tuple<string, FSharpList<FSharpOption<Tuple<string, FSharpOption<string>>>>>>(OrderUtil.asKVPOpt<string>(new OrderUtil.JTokenInvariantText(), "Symbol"), new OrderUtil.ExchangeBinder());
-            PairToTupleMapper = new OrderUtil.DefaultDashMapper();
-            ListFlattener = new OrderUtil.MapPairsToStrings();
+            PairToTupleMapper = FuncConvert.FromFunc<Tuple<string, FSharpOption<string>>, Tuple<string, string>>(OrderUtil.DefaultDashMapper);
+            ListFlattener = FuncConvert.FromFunc<FSharpList<Tuple<string, FSharpOption<string>>>, IEnumerable<Tuple<string, string>>>(OrderUtil.MapPairsToStrings);
             ExecResultParser = JsonParseUtil.jparser.Bind<string, OrderUtil.ExecResult<Tuple<int, int>, OrderUtil.ORErrorValue>>(JsonParseUtil.atAs<string>("Result", new OrderUtil.JTokenToString2()), new OrderUtil.OrderCodeDispatcher());
             // Built once and shared; each run of this async shows the failed-cancel alert with a
             // single OK button.
