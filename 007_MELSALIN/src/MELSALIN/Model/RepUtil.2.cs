@@ -193,7 +193,7 @@ namespace MELSALIN.Model
             public override JsonParseUtil.JsonParser<RepPanelInfo> Invoke(DiagnosticCode replacePattern)
             {
                 JsonParseUtil.JsonParserBuilder builder = JsonParseUtil.jparser;
-                JsonParseUtil.JsonParser<int> sellingShortParser = JsonParseUtil.atAs<int>("SellingShort", new JTokenToInt());
+                JsonParseUtil.JsonParser<int> sellingShortParser = JsonParseUtil.atAs<int>("SellingShort", new RepUtil.JTokenToIntConverter());
                 // A missing or unreadable "SellingShort" falls back to 0 instead of failing the
                 // whole parse, so older saved panels without this key still load.
                 JsonParseUtil.JsonParser<int> withDefault = FSharpFunc<JsonParseUtil.JsonParser<int>, int>.InvokeFast<JsonParseUtil.JsonParser<int>>(JsonParseUtil.op_LessBarGreater<int>(), sellingShortParser, 0);

@@ -174,7 +174,7 @@ namespace MELSALIN.Model
 
       public override JsonParseUtil.JsonParser<RepPanelInfo> Invoke(BaseDef.SecT secType)
       {
-        return JsonParseUtil.jparser.Bind<string, RepPanelInfo>(JsonParseUtil.atAs<string>("OrderConditionText", new RepUtil.JTokenToStringInvariant()), new RepUtil.TrgOrdCondStep(symbolInfo, expireDayCaption, standardPrice, conversionRate, limitPrices, side, secType));
+        return JsonParseUtil.jparser.Bind<string, RepPanelInfo>(JsonParseUtil.atAs<string>("OrderConditionText", new RepUtil.JTokenToStringConverter()), new RepUtil.TrgOrdCondStep(symbolInfo, expireDayCaption, standardPrice, conversionRate, limitPrices, side, secType));
       }
     }
 
@@ -319,7 +319,7 @@ namespace MELSALIN.Model
 
       public override JsonParseUtil.JsonParser<RepPanelInfo> Invoke(OrderUtil.OrderSymbolInfo2 symbolInfo)
       {
-        return JsonParseUtil.jparser.Bind<string, RepPanelInfo>(JsonParseUtil.atAs<string>("ExpireDayCaption", new RepUtil.JTokenToInvariantString()), new RepUtil.StandardPriceStep(symbolInfo));
+        return JsonParseUtil.jparser.Bind<string, RepPanelInfo>(JsonParseUtil.atAs<string>("ExpireDayCaption", new RepUtil.JTokenToStringConverter()), new RepUtil.StandardPriceStep(symbolInfo));
       }
     }
 

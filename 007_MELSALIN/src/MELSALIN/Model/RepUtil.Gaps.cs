@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
+using Newtonsoft.Json.Linq;
 using HashCompare = Microsoft.FSharp.Core.LanguagePrimitives.HashCompare;
 
 namespace MELSALIN.Model
@@ -16,6 +18,84 @@ namespace MELSALIN.Model
             if (orgPrice == price)
                 return rep;
             return OrderUtil.repPrice(price, ordT, rep);
+        }
+
+        /// <summary>
+        /// The order price box of a replace: steps by the symbol's tick sizes, starts from the
+        /// order's price, and shows that price when the order is a limit order.
+        /// </summary>
+        public static void setOrdNBox(RepPanelInfo rInfo, MELSALIN.Common.CommonUtil.Subject<FSharpOption<CommonType.SymbolInfoPrice>> pInfoOptSub, ModelCommonUtil.NumBoxVM nBox)
+        {
+            FSharpFunc<Unit, decimal> oldPF = new PanelPriceGetter(rInfo);
+            int maxDigits = rInfo.SymbolInfo.SymbolInfo.OrdDecsNum;
+            OrderUtil.setPriceNBoxF(oldPF, rInfo.SymbolInfo.TickSizeGroup, "価格入力", 0xA, maxDigits, rInfo.SymbolInfo.PriceUnitName, maxDigits, nBox);
+            nBox.NumOpt = rInfo.PriceKind == BaseDef.PriceT.Sasine ? FSharpOption<decimal>.Some(rInfo.PriceValue) : null;
+        }
+
+        /// <summary>E0004 (element/sign condition): the stop trigger, then the price (see GyakusasiPriceReplaceCheck).</summary>
+        public static MELSALIN.Common.CommonUtil.Check<OrderUtil.Replace> e0004rep(RepPanelInfo rInfo, ElementSignConditionVM vm, OrderUtil.Replace rep)
+        {
+            return gyakusasiPriceRep(rInfo, vm, rep);
+        }
+
+        /// <summary>E0102 (order type): the price, then the order type chosen on the panel.</summary>
+        public static MELSALIN.Common.CommonUtil.Check<OrderUtil.Replace> BuildReplaceCheck(RepPanelInfo rInfo, OrderTypeVM vm, OrderUtil.Replace rep)
+        {
+            var choice = vm.ptOrdTSub.Value;
+            BaseDef.OrderType ordT;
+            if (choice is FSharpChoice<BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType>.Choice1Of4 c1) ordT = c1.Item;
+            else if (choice is FSharpChoice<BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType>.Choice2Of4 c2) ordT = c2.Item;
+            else if (choice is FSharpChoice<BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType>.Choice3Of4 c3) ordT = c3.Item;
+            else ordT = ((FSharpChoice<BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType>.Choice4Of4)choice).Item;
+            return genPriceOrdTRep(rInfo, vm.vm, ordT, rep);
+        }
+
+        /// <summary>E0106 (trigger order condition): the price, then the OCO trigger.</summary>
+        public static MELSALIN.Common.CommonUtil.Check<OrderUtil.Replace> e0106rep(RepPanelInfo rInfo, TriggerOrderCondVM vm, OrderUtil.Replace rep)
+        {
+            return MELSALIN.Common.CommonUtil.check.Bind<OrderUtil.Replace, OrderUtil.Replace>(genPriceRep(rInfo, vm.vm, rep),
+                FuncConvert.FromFunc<OrderUtil.Replace, MELSALIN.Common.CommonUtil.Check<OrderUtil.Replace>>(r => ocoTrgPriceRep(rInfo, vm, r)));
+        }
+
+        /// <summary>A side given as its number.</summary>
+        [Serializable]
+        internal sealed class JTokenToSide : FSharpFunc<JToken, BaseDef.Side>
+        {
+            public override BaseDef.Side Invoke(JToken value) => (BaseDef.Side)(int)value;
+        }
+
+        /// <summary>
+        /// After the OrdCondition text: the order's and the trigger's parts of a trigger order
+        /// condition (each text empty when missing) into a RepTrgOrdCond.
+        /// </summary>
+        [Serializable]
+        internal sealed class OrdTypeParser : FSharpFunc<string, JsonParseUtil.JsonParser<RepTrgOrdCond>>
+        {
+            private static JsonParseUtil.JsonParser<string> text(string key)
+            {
+                return FSharpFunc<JsonParseUtil.JsonParser<string>, string>.InvokeFast(JsonParseUtil.op_LessBarGreater<string>(), JsonParseUtil.atAs<string>(key, new JTokenToStringConverter()), "");
+            }
+
+            public override JsonParseUtil.JsonParser<RepTrgOrdCond> Invoke(string ordCondS)
+            {
+                var p = JsonParseUtil.jparser;
+                var keys = new[] { "OrdType", "OrdPrice", "OrdPriceUnit", "OrdSession", "TrgType", "TrgElem", "TrgPrice", "TrgPriceUnit", "TrgSign", "AfterOrdCondition" };
+                JsonParseUtil.JsonParser<FSharpList<string>> texts = p.Return(FSharpList<string>.Empty);
+                for (int i = keys.Length - 1; i >= 0; i--)
+                {
+                    var rest = texts;
+                    var key = keys[i];
+                    texts = p.Bind(text(key), FuncConvert.FromFunc<string, JsonParseUtil.JsonParser<FSharpList<string>>>(v =>
+                        p.Bind(rest, FuncConvert.FromFunc<FSharpList<string>, JsonParseUtil.JsonParser<FSharpList<string>>>(vs => p.Return(FSharpList<string>.Cons(v, vs))))));
+                }
+                var afterPT = FSharpFunc<JsonParseUtil.JsonParser<BaseDef.PriceT>, BaseDef.PriceT>.InvokeFast(JsonParseUtil.op_LessBarGreater<BaseDef.PriceT>(), JsonParseUtil.atAs<BaseDef.PriceT>("AfterPriceType", new JTokenToPriceType2()), BaseDef.PriceT.Sasine);
+                return p.Bind(texts, FuncConvert.FromFunc<FSharpList<string>, JsonParseUtil.JsonParser<RepTrgOrdCond>>(vs =>
+                    p.Bind(afterPT, FuncConvert.FromFunc<BaseDef.PriceT, JsonParseUtil.JsonParser<RepTrgOrdCond>>(pt =>
+                    {
+                        var v = ListModule.ToArray(vs);
+                        return p.Return(new RepTrgOrdCond(ordCondS, v[0], v[1], v[2], v[3], v[4], v[5], v[6], v[7], v[8], v[9], pt));
+                    }))));
+            }
         }
 
         private static int CmpRest(IComparer comp, ReplacePanelSaveData a, ReplacePanelSaveData b)

@@ -207,11 +207,11 @@ namespace MELSALIN.Model
         {
             FSharpFunc<Microsoft.FSharp.Core.Unit, OrderPrice> oldPF = new PanelPriceGetter(rInfo);
 
-            String label = rInfo.SymbolInfo.SymbolInfo.Name;
+            String tsGrp = rInfo.SymbolInfo.TickSizeGroup;
             String unit = rInfo.TriggerOrdCond.trgPriceUnit;
             int maxDigits = rInfo.SymbolInfo.SymbolInfo.OrdDecsNum;
 
-            OrderUtil.setPriceNBoxF(oldPF, label, "価格入力", 0xA, maxDigits, unit, maxDigits, nBox);
+            OrderUtil.setPriceNBoxF(oldPF, tsGrp, "価格入力", 0xA, maxDigits, unit, maxDigits, nBox);
 
             OrderPrice out2;
             nBox.NumOpt = decimal.TryParse(rInfo.TriggerOrdCond.trgPrice, out out2) ?

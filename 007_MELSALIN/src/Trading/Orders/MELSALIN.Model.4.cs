@@ -15,6 +15,16 @@ namespace Trading.Orders {
   using System;
   internal static partial class OrderBoardAsync {
   internal sealed partial class CancelConfirmFlow : FSharpFunc<Unit, FSharpAsync<Unit>> {
+    public OrderFullBoardVM @this;
+    public BaseDef.Side side;
+    public GroupedOrds Orders;
+
+    internal CancelConfirmFlow(OrderFullBoardVM @this, BaseDef.Side side, GroupedOrds Orders) {
+      this.@this = @this;
+      this.side = side;
+      this.Orders = Orders;
+    }
+
     public override FSharpAsync<Unit> Invoke(Unit unitVar) {
       FSharpAsync<bool> arg007;
       // The dialog is shown only while _omitConfirmSub.Value is true. Otherwise the flow continues

@@ -614,7 +614,7 @@ namespace Trading.Orders
 			// Set form of RepUtil.CantChangeNumList.
 			LutSjSet = new FSharpSet<DiagnosticCode>(RepUtil.CantChangeNumList);
 			JsonParserBuilder builder = JsonParseUtil.jparser;
-			JsonParser<string> ordCondition = JsonParseUtil.atAs<string>("OrdCondition", new RepUtil.JTokenInvariantText());
+			JsonParser<string> ordCondition = JsonParseUtil.atAs<string>("OrdCondition", new RepUtil.JTokenToStringConverter());
 			// Reads OrdCondition as invariant text, with an empty string when it is missing, then
 			// parses it into a trigger order condition.
 			OrdConditionParser = builder.Bind<string, RepTrgOrdCond>(FSharpFunc<JsonParser<string>, string>.InvokeFast<JsonParser<string>>(JsonParseUtil.op_LessBarGreater<string>(), ordCondition, ""), new RepUtil.OrdTypeParser());
