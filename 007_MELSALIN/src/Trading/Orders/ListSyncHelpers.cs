@@ -163,14 +163,6 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed partial class ReceiveAsyncStep : FSharpFunc<Unit, FSharpAsync<Unit>>
     {
-      internal ReceiveAsyncStep(Requester @this, FSharpFunc<JToken, Unit> convnF, FSharpFunc<JToken, Unit> convpF, bool ReceivedFlag, JToken x)
-      {
-        this.@this = @this;
-        this.convnF = convnF;
-        this.convpF = convpF;
-        this.ReceivedFlag = ReceivedFlag;
-        this.x = x;
-      }
       public Requester @this;
       public FSharpFunc<JToken, Unit> convnF;
       public FSharpFunc<JToken, Unit> convpF;
@@ -314,12 +306,6 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed partial class KVOwnerReorderer : FSharpFunc<int, Unit>
     {
-      internal KVOwnerReorderer(KVCompareContainer @this, int newIndex, KVOwner x)
-      {
-        this.@this = @this;
-        this.newIndex = newIndex;
-        this.x = x;
-      }
       public KVCompareContainer @this;
       public int newIndex;
       public KVOwner x;
@@ -357,11 +343,6 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed partial class KVOwnerMatcher : FSharpFunc<KVOwner, bool>
     {
-      internal KVOwnerMatcher(KVCompareContainer @this, KVOwner x)
-      {
-        this.@this = @this;
-        this.x = x;
-      }
       public KVCompareContainer @this;
       public KVOwner x;
 
@@ -802,12 +783,6 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed partial class KVOwnerEqualityFilter : FSharpFunc<KVOwner, bool>
     {
-      internal KVOwnerEqualityFilter(ListKVVM @this, IEnumerable<string> targetKeys, IEnumerable<Tuple<string, string>> kvs)
-      {
-        this.@this = @this;
-        this.targetKeys = targetKeys;
-        this.kvs = kvs;
-      }
       public ListKVVM @this;
       public IEnumerable<string> targetKeys;
       public IEnumerable<Tuple<string, string>> kvs;
@@ -930,12 +905,6 @@ namespace Trading.Orders
     [global::System.Serializable]
     internal sealed partial class KVOwnerEqualityFilterAlt : FSharpFunc<KVOwner, bool>
     {
-      internal KVOwnerEqualityFilterAlt(ListKVVM @this, IEnumerable<string> targetKeys, IEnumerable<Tuple<string, string>> kvs)
-      {
-        this.@this = @this;
-        this.targetKeys = targetKeys;
-        this.kvs = kvs;
-      }
       public ListKVVM @this;
       public IEnumerable<string> targetKeys;
       public IEnumerable<Tuple<string, string>> kvs;
