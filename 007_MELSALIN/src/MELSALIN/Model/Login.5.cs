@@ -32,6 +32,10 @@ namespace MELSALIN.Model
 
         internal sealed partial class LogoutAsyncStep : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
+            internal LogoutAsyncStep(LoginMgr @this)
+            {
+                this.@this = @this;
+            }
             public LoginMgr @this;
 
             public override FSharpAsync<Unit> Invoke(Unit unit)
@@ -64,6 +68,11 @@ namespace MELSALIN.Model
 
         internal sealed partial class ShowExpiredAlertStep : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
+            internal ShowExpiredAlertStep(LoginMgr @this, FSharpRef<bool> _raisingUnAuth)
+            {
+                this.@this = @this;
+                this._raisingUnAuth = _raisingUnAuth;
+            }
             public LoginMgr @this;
             public FSharpRef<bool> _raisingUnAuth;
 
@@ -120,6 +129,11 @@ namespace MELSALIN.Model
 
         internal sealed partial class ExpiredAlertWorkflow : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
+            internal ExpiredAlertWorkflow(LoginMgr @this, FSharpRef<bool> _raisingUnAuth)
+            {
+                this.@this = @this;
+                this._raisingUnAuth = _raisingUnAuth;
+            }
             public LoginMgr @this;
             public FSharpRef<bool> _raisingUnAuth;
 
@@ -180,6 +194,10 @@ namespace MELSALIN.Model
 
         internal sealed partial class LogoutUnitWorkflow : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
+            internal LogoutUnitWorkflow(LoginMgr @this)
+            {
+                this.@this = @this;
+            }
             public LoginMgr @this;
 
             public override FSharpAsync<Unit> Invoke(Unit unit)
@@ -192,6 +210,11 @@ namespace MELSALIN.Model
 
         internal sealed partial class UnAuthEventHandler
         {
+            internal UnAuthEventHandler(LoginMgr @this, FSharpRef<bool> _raisingUnAuth)
+            {
+                this.@this = @this;
+                this._raisingUnAuth = _raisingUnAuth;
+            }
             public LoginMgr @this;
             public FSharpRef<bool> _raisingUnAuth;
 
@@ -305,6 +328,10 @@ namespace MELSALIN.Model
 
         internal sealed partial class AfterLoginHandler : FSharpFunc<AfterLoginResult, FSharpAsync<AfterLoginResult>>
         {
+            internal AfterLoginHandler(LoginMgr @this)
+            {
+                this.@this = @this;
+            }
             public LoginMgr @this;
 
             /// <summary>

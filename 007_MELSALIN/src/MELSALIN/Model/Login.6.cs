@@ -50,6 +50,10 @@ namespace MELSALIN.Model
     [Serializable]
     internal sealed class OpenOrNotLoginWorkflow : FSharpFunc<Unit, FSharpAsync<Login.AfterLoginResult>>
     {
+        internal OpenOrNotLoginWorkflow(Login.LoginMgr @this)
+        {
+            this.@this = @this;
+        }
       [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
       public Login.LoginMgr @this;
 
@@ -100,6 +104,10 @@ namespace MELSALIN.Model
     [Serializable]
     internal sealed class ResetOpenOrNotLoginFlag : FSharpFunc<Unit, Unit>
     {
+        internal ResetOpenOrNotLoginFlag(Login.LoginMgr @this)
+        {
+            this.@this = @this;
+        }
       [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
       public Login.LoginMgr @this;
 
@@ -139,6 +147,10 @@ namespace MELSALIN.Model
     [Serializable]
     internal sealed class ToOpenOrNotLoginGuarded : FSharpFunc<Unit, FSharpAsync<Login.AfterLoginResult>>
     {
+        internal ToOpenOrNotLoginGuarded(Login.LoginMgr @this)
+        {
+            this.@this = @this;
+        }
       [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
       public Login.LoginMgr @this;
 
@@ -233,6 +245,10 @@ namespace MELSALIN.Model
     [Serializable]
     internal sealed class LogoutWorkflow : FSharpFunc<Unit, FSharpAsync<Unit>>
     {
+        internal LogoutWorkflow(Login.LoginMgr @this)
+        {
+            this.@this = @this;
+        }
       [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
       public Login.LoginMgr @this;
 
@@ -269,6 +285,12 @@ namespace MELSALIN.Model
     [Serializable]
     internal sealed class LoginRequestClosure : FSharpFunc<Unit, FSharpAsync<FSharpOption<FSharpFunc<Unit, Unit>>>>
     {
+        internal LoginRequestClosure(Login.LoginMgr @this, string uId, string pass)
+        {
+            this.@this = @this;
+            this.uId = uId;
+            this.pass = pass;
+        }
       [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
       public Login.LoginMgr @this;
       public string uId;

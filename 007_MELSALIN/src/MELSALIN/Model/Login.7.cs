@@ -7,6 +7,11 @@ namespace MELSALIN.Model {
   public static partial class Login {
     [global::System.Serializable]
     internal sealed partial class AfterLoginContinuation : FSharpFunc<Login.AfterLoginResult, FSharpAsync<FSharpOption<FSharpFunc<Unit, Unit>>>> {
+        internal AfterLoginContinuation(Login.LoginMgr @this, User accUser)
+        {
+            this.@this = @this;
+            this.accUser = accUser;
+        }
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public Login.LoginMgr @this;
       public User accUser;
@@ -92,6 +97,12 @@ namespace MELSALIN.Model {
     }
     [global::System.Serializable]
     internal sealed partial class LoginResultHandler : FSharpFunc<CommonUtil.ResultCommon<Services.LoginData, Tuple<Services.ReqErrType, string>>, FSharpAsync<FSharpOption<FSharpFunc<Unit, Unit>>>> {
+        internal LoginResultHandler(Login.LoginMgr @this, string uId, string pass)
+        {
+            this.@this = @this;
+            this.uId = uId;
+            this.pass = pass;
+        }
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public Login.LoginMgr @this;
       public string uId;
@@ -141,6 +152,12 @@ namespace MELSALIN.Model {
     }
     [global::System.Serializable]
     internal sealed partial class LoginWorkflow : FSharpFunc<Unit, FSharpAsync<FSharpOption<FSharpFunc<Unit, Unit>>>> {
+        internal LoginWorkflow(Login.LoginMgr @this, string uId, string pass)
+        {
+            this.@this = @this;
+            this.uId = uId;
+            this.pass = pass;
+        }
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public Login.LoginMgr @this;
       public string uId;
@@ -202,6 +219,12 @@ namespace MELSALIN.Model {
     }
     [global::System.Serializable]
     internal sealed partial class DelayedLogin : FSharpFunc<Unit, FSharpAsync<FSharpOption<FSharpFunc<Unit, Unit>>>> {
+        internal DelayedLogin(Login.LoginMgr @this, string uId, string pass)
+        {
+            this.@this = @this;
+            this.uId = uId;
+            this.pass = pass;
+        }
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public Login.LoginMgr @this;
       public string uId;

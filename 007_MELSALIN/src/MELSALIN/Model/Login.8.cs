@@ -172,6 +172,10 @@ namespace MELSALIN.Model
     [Serializable]
     internal sealed class ToOpenOrNotLoginStartup : FSharpFunc<Unit, FSharpAsync<StartupLoginResult>>
     {
+        internal ToOpenOrNotLoginStartup(LoginMgr @this)
+        {
+            this.@this = @this;
+        }
       [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
       public LoginMgr @this;
 
@@ -298,6 +302,13 @@ namespace MELSALIN.Model
     [Serializable]
     internal sealed class HandleAfterLogin : FSharpFunc<AfterLoginResult, FSharpAsync<StartupLoginResult>>
     {
+        internal HandleAfterLogin(LoginMgr @this, FSharpAsync<StartupLoginResult> asOpenOrNotLogin, string uId, User accUser)
+        {
+            this.@this = @this;
+            this.asOpenOrNotLogin = asOpenOrNotLogin;
+            this.uId = uId;
+            this.accUser = accUser;
+        }
       [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
       public LoginMgr @this;
       public FSharpAsync<StartupLoginResult> asOpenOrNotLogin;
@@ -366,6 +377,13 @@ namespace MELSALIN.Model
     [Serializable]
     internal sealed class HandleAutoLoginResult : FSharpFunc<ResultCommon<LoginData, Tuple<ReqErrType, string>>, FSharpAsync<StartupLoginResult>>
     {
+        internal HandleAutoLoginResult(LoginMgr @this, FSharpAsync<StartupLoginResult> asOpenOrNotLogin, string uId, string pass)
+        {
+            this.@this = @this;
+            this.asOpenOrNotLogin = asOpenOrNotLogin;
+            this.uId = uId;
+            this.pass = pass;
+        }
       [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
       public LoginMgr @this;
       public FSharpAsync<StartupLoginResult> asOpenOrNotLogin;
@@ -430,6 +448,11 @@ namespace MELSALIN.Model
     [Serializable]
     internal sealed partial class StartupContext : FSharpFunc<Unit, FSharpAsync<StartupLoginResult>>
     {
+        internal StartupContext(LoginMgr @this, FSharpAsync<StartupLoginResult> asOpenOrNotLogin)
+        {
+            this.@this = @this;
+            this.asOpenOrNotLogin = asOpenOrNotLogin;
+        }
       /// <summary>
       /// Manager that owns the requester and the user subject used in the startup flow.
       /// </summary>

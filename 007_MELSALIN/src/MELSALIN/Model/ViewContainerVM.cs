@@ -41,6 +41,43 @@ namespace MELSALIN.Model
         internal Microsoft.FSharp.Control.FSharpEvent<string> _vmWillSelect;
         internal System.IDisposable activeDisposable;
 
+        /// <summary>
+        /// vmKey names the container; the views are built lazily from vmInfos, each with the
+        /// saved JSON state that keyStates holds under its key; the view under curKey (the first
+        /// when no entry has it) starts current. Paging loops when canPageLoop is Some true.
+        /// selectOnOpenUser, when given, is the user stream on which the container selects curKey
+        /// again once the open (not logged in) user arrives.
+        /// </summary>
+        public ViewContainerVM(string vmKey, Microsoft.FSharp.Collections.FSharpList<VMInfo> vmInfos, string curKey, bool asRoot, IEnumerable<Tuple<string, Newtonsoft.Json.Linq.JToken>> keyStates, FSharpOption<bool> canPageLoop, FSharpOption<IObservable<User>> selectOnOpenUser)
+        {
+            this.vmInfos = vmInfos;
+            this.asRoot = asRoot;
+            this._vmInfos = Microsoft.FSharp.Collections.ListModule.ToArray<VMInfo>(vmInfos);
+            this._keyStateMap = Microsoft.FSharp.Collections.MapModule.OfSeq<string, Newtonsoft.Json.Linq.JToken>(keyStates);
+            this._indVMMap = Microsoft.FSharp.Collections.MapModule.Empty<int, MELSALIN.Model.Core.ViewModelBase>();
+            this._canPageLoop = canPageLoop != null && canPageLoop.Value;
+            this._onVMChanged = new Microsoft.FSharp.Control.FSharpEvent<MELSALIN.Model.Core.ViewModelBase>();
+            this._vmWillSelect = new Microsoft.FSharp.Control.FSharpEvent<string>();
+            FSharpOption<int> curO = Microsoft.FSharp.Collections.ListModule.TryFindIndex<VMInfo>(new Trading.Orders.ContainerClosures.MatchesCurrentKey(curKey), vmInfos);
+            int cur = curO != null ? curO.Value : 0;
+            int n = this._vmInfos.Length;
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> curName = this.ToProp<string>(n > 0 ? this._vmInfos[cur].name : "").Invoke("CurrentName");
+            this._curName = curName.Item1; this._setCurName = curName.Item2;
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> leftName = this.ToProp<string>(n > 0 ? this._vmInfos[this.leftInd(cur)].name : "").Invoke("LeftName");
+            this._leftName = leftName.Item1; this._setLeftName = leftName.Item2;
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> rightName = this.ToProp<string>(n > 0 ? this._vmInfos[this.rightInd(cur)].name : "").Invoke("RightName");
+            this._rightName = rightName.Item1; this._setRightName = rightName.Item2;
+            Tuple<FSharpRef<int>, FSharpFunc<int, Unit>> curInd = this.ToProp<int>(cur).Invoke("CurrentIndex");
+            this._curInd = curInd.Item1; this._setCurInd = curInd.Item2;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> canL = this.ToProp<bool>(n > 1 && (this._canPageLoop || cur > 0)).Invoke("CanMoveToL");
+            this._canMoveToL = canL.Item1; this._setCanMoveToL = canL.Item2;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> canR = this.ToProp<bool>(n > 1 && (this._canPageLoop || cur < n - 1)).Invoke("CanMoveToR");
+            this._canMoveToR = canR.Item1; this._setCanMoveToR = canR.Item2;
+            this.activeDisposable = selectOnOpenUser != null
+                ? Microsoft.FSharp.Control.ObservableModule.Subscribe<User>(new Trading.Orders.ContainerClosures.UserSelectionHandler(this, curKey), selectOnOpenUser.Value)
+                : System.Reactive.Disposables.Disposable.Empty;
+        }
+
         #region methods
         public MELSALIN.Model.Core.ViewModelBase CurrentVM()
         {
@@ -213,18 +250,17 @@ namespace MELSALIN.Model
             // through toVM and would otherwise rebuild it.
             this.deactivate();
             Microsoft.FSharp.Collections.FSharpMap<int,MELSALIN.Model.Core.ViewModelBase> indVMMapNative = this._indVMMap;
-            Microsoft.FSharp.Collections.SeqModule.Iterate<System.Collections.Generic.KeyValuePair<int,MELSALIN.Model.Core.ViewModelBase>>(new ServiceRegistry.ContainerClosures.DisposeEntry(), indVMMapNative);
+            Microsoft.FSharp.Collections.SeqModule.Iterate<System.Collections.Generic.KeyValuePair<int,MELSALIN.Model.Core.ViewModelBase>>(new Trading.Orders.ContainerClosures.DisposeViewModel(), indVMMapNative);
             this._indVMMap = Microsoft.FSharp.Collections.MapModule.Empty<int, MELSALIN.Model.Core.ViewModelBase>();
             this.activeDisposable.Dispose();
         }
 
         internal MELSALIN.Model.Core.ViewModelBase toVM(int i)
         {
-            // An out-of-range index is only logged; the array access below will still throw for
-            // it.
+            // An out-of-range index throws with the message (failwithf).
             if (i < 0 || i >= this._vmInfos.Length)
             {
-                Microsoft.FSharp.Core.FSharpFunc<string,int>.InvokeFast<int,Microsoft.FSharp.Core.Unit>(new ServiceRegistry.ContainerClosures.InvalidIndexLogger(), "ind is invalid.i=%d vmInfos.len=%d", i, this._vmInfos.Length);
+                Microsoft.FSharp.Core.FSharpFunc<string,int>.InvokeFast<int,Microsoft.FSharp.Core.Unit>(new Trading.Orders.ContainerClosures.ThrowErrorFunc(), "ind is invalid.i=%d vmInfos.len=%d", i, this._vmInfos.Length);
             }
             
             Microsoft.FSharp.Core.FSharpOption<MELSALIN.Model.Core.ViewModelBase> vmO = Microsoft.FSharp.Collections.MapModule.TryFind<int,MELSALIN.Model.Core.ViewModelBase>(i, this._indVMMap);
@@ -292,7 +328,7 @@ namespace MELSALIN.Model
         
         internal void changeTo(string key)
         {
-            Microsoft.FSharp.Core.FSharpOption<int> indO = Microsoft.FSharp.Collections.ListModule.TryFindIndex<VMInfo>(new ServiceRegistry.ContainerClosures.KeyMatchPredicate(key), this.vmInfos);
+            Microsoft.FSharp.Core.FSharpOption<int> indO = Microsoft.FSharp.Collections.ListModule.TryFindIndex<VMInfo>(new Trading.Orders.ContainerClosures.MatchesKey(key), this.vmInfos);
             if (indO != null)
             {
                 this.setCur(indO.Value);
@@ -313,14 +349,14 @@ namespace MELSALIN.Model
             else
             {
                 Microsoft.FSharp.Core.FSharpFunc<int,Microsoft.FSharp.Core.FSharpFunc<int,string>> formatF = Microsoft.FSharp.Core.PrintfModule.PrintFormatToStringThen<Microsoft.FSharp.Core.FSharpFunc<int,Microsoft.FSharp.Core.FSharpFunc<int,string>>>(new Microsoft.FSharp.Core.PrintfFormat<Microsoft.FSharp.Core.FSharpFunc<int,Microsoft.FSharp.Core.FSharpFunc<int,string>>,Microsoft.FSharp.Core.Unit,string,string,System.Tuple<int,int>>("changeToByInd failed.invalid ind=[%d] vmInfos.Len=[%d]"));
-                string msg = Microsoft.FSharp.Core.FSharpFunc<int,int>.InvokeFast<string>(new ServiceRegistry.ContainerClosures.IndexErrorFormatter(formatF), ind, this.vmInfos.Length);
+                string msg = Microsoft.FSharp.Core.FSharpFunc<int,int>.InvokeFast<string>(new Trading.Orders.ContainerClosures.CurriedStringFunc(formatF), ind, this.vmInfos.Length);
                 MELSALIN.Common.Log.logF.Invoke(MELSALIN.Common.Log.LogType.LTERR, msg);
             }
         }
 
         internal int indByKey(string key)
         {
-            Microsoft.FSharp.Core.FSharpOption<int> indO = Microsoft.FSharp.Collections.ListModule.TryFindIndex<VMInfo>(new ServiceRegistry.ContainerClosures.KeyNotFoundPredicate(key), this.vmInfos);
+            Microsoft.FSharp.Core.FSharpOption<int> indO = Microsoft.FSharp.Collections.ListModule.TryFindIndex<VMInfo>(new Trading.Orders.ContainerClosures.MatchesVmKey(key), this.vmInfos);
             if (indO != null)
             {
                 return indO.Value;

@@ -17,7 +17,7 @@ namespace MELSALIN.Model
         /// copies its LayoutType into the header's LayoutSub, so a check also changes the header
         /// layout.
         /// </summary>
-        bool available<a>(a vm)
+        internal bool available<a>(a vm)
         {
             object o = vm;
             if (o is ISymbolInfoAcceptable item)
@@ -32,9 +32,22 @@ namespace MELSALIN.Model
             }
         }
         
-        FSharpEvent<bool> _headerVisiblityChanged = new FSharpEvent<bool>();
+        internal FSharpEvent<bool> _headerVisiblityChanged = new FSharpEvent<bool>();
 
-        FSharpRef<bool> _headerVisiblity;
+        internal FSharpRef<bool> _headerVisiblity;
+
+        /// <summary>
+        /// The header (symbolInfoVM) shows while the current view of contVM accepts symbol info,
+        /// and takes that view's layout.
+        /// </summary>
+        public ViewContainerWithHeaderKVVM(ViewContainerVM contVM, SymbolInfoVM symbolInfoVM)
+        {
+            this.contVM = contVM;
+            this.symbolInfoVM = symbolInfoVM;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> vis = this.ToProp<bool>(this.available<MELSALIN.Model.Core.ViewModelBase>(contVM.CurrentVM())).Invoke("HeaderVisiblity");
+            this._headerVisiblity = vis.Item1;
+            contVM.OnVMChanged += new FSharpHandler<MELSALIN.Model.Core.ViewModelBase>((sender, vm) => new Trading.Orders.ContainerClosures.KvHeaderVisibilityUpdater(this, vis.Item2).Invoke(vm));
+        }
         
         public bool HeaderVisiblity => this._headerVisiblity.contents;
 

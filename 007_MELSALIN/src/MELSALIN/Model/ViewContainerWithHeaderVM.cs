@@ -13,6 +13,29 @@ namespace MELSALIN.Model
         internal Microsoft.FSharp.Control.FSharpEvent<bool> _headerVisiblityChanged;
         internal Microsoft.FSharp.Core.FSharpRef<bool> _headerVisiblity;
 
+        /// <summary>
+        /// The header (symbolInfoVM) shows while the current view of contVM accepts symbol info,
+        /// and takes that view's layout.
+        /// </summary>
+        public ViewContainerWithHeaderVM(ViewContainerVM contVM, SymbolInfoVM symbolInfoVM)
+        {
+            this.contVM = contVM;
+            this.symbolInfoVM = symbolInfoVM;
+            this._headerVisiblityChanged = new Microsoft.FSharp.Control.FSharpEvent<bool>();
+            Tuple<Microsoft.FSharp.Core.FSharpRef<bool>, Microsoft.FSharp.Core.FSharpFunc<bool, Microsoft.FSharp.Core.Unit>> vis = this.ToProp<bool>(this.available<MELSALIN.Model.Core.ViewModelBase>(contVM.CurrentVM())).Invoke("HeaderVisiblity");
+            this._headerVisiblity = vis.Item1;
+            contVM.OnVMChanged += new Microsoft.FSharp.Control.FSharpHandler<MELSALIN.Model.Core.ViewModelBase>((sender, vm) => new Trading.Orders.ContainerClosures.HeaderVisibilityUpdater(this, vis.Item2).Invoke(vm));
+        }
+
+        /// <summary>
+        /// A placeholder with no container and no header, its header hidden.
+        /// </summary>
+        public ViewContainerWithHeaderVM()
+        {
+            this._headerVisiblityChanged = new Microsoft.FSharp.Control.FSharpEvent<bool>();
+            this._headerVisiblity = new Microsoft.FSharp.Core.FSharpRef<bool>(false);
+        }
+
         #region methods
         public bool HeaderVisiblity
         {

@@ -359,6 +359,10 @@ internal static partial class ComplianceParsers {
 
   [Serializable]
   internal sealed class ApplyComplianceLists : FSharpFunc<Tuple<KVOwner[], KVOwner[]>, Unit> {
+      internal ApplyComplianceLists(ComplianceVM @this)
+      {
+          this.@this = @this;
+      }
     public ComplianceVM @this;
 
     public override Unit Invoke(Tuple<KVOwner[], KVOwner[]> lists) {

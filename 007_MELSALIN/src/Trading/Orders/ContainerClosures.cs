@@ -49,6 +49,11 @@ namespace Trading.Orders
 
       public string curKey;
 
+      internal UserSelectionHandler(ViewContainerVM @this, string curKey)
+      {
+        this.@this = @this;
+        this.curKey = curKey;
+      }
 
       /// <summary>
       /// Only the OpenUser value triggers vmWillSelect with the stored curKey; every other user is
@@ -59,9 +64,7 @@ namespace Trading.Orders
         User a = User.OpenUser;
         if (user.Equals(a, LanguagePrimitives.GenericEqualityComparer))
         {
-          // @this must be set before Invoke runs; the class has no constructor that assigns it or
-          // curKey.
-          OneTrigger<string> vmWillSelect = @this._vmWillSelect;
+          FSharpEvent<string> vmWillSelect = @this._vmWillSelect;
           vmWillSelect.Trigger(this.curKey);
           return null;
         }
@@ -312,6 +315,12 @@ namespace Trading.Orders
 
       public FSharpFunc<bool, Unit> _setHeaderVisiblity;
 
+      internal HeaderVisibilityUpdater(ViewContainerWithHeaderVM @this, FSharpFunc<bool, Unit> _setHeaderVisiblity)
+      {
+        this.@this = @this;
+        this._setHeaderVisiblity = _setHeaderVisiblity;
+      }
+
 
       public override Unit Invoke(ViewModelBase vm)
       {
@@ -412,6 +421,12 @@ namespace Trading.Orders
       public ViewContainerWithHeaderKVVM @this;
 
       public FSharpFunc<bool, Unit> _setHeaderVisiblity;
+
+      internal KvHeaderVisibilityUpdater(ViewContainerWithHeaderKVVM @this, FSharpFunc<bool, Unit> _setHeaderVisiblity)
+      {
+        this.@this = @this;
+        this._setHeaderVisiblity = _setHeaderVisiblity;
+      }
 
 
       /// <summary>

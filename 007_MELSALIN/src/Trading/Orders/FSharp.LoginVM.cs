@@ -1064,6 +1064,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class LoginAsyncWorkflow : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
+            internal LoginAsyncWorkflow(MELSALIN.Model.LoginVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public MELSALIN.Model.LoginVM @this;
 
