@@ -527,7 +527,7 @@ namespace MELSALIN.Model
 
         [Serializable]
         [CompilationMapping(SourceConstructFlags.ObjectType)]
-        public class OPTBtnVM : MELSALIN.Model.Core.ViewModelBase
+        public partial class OPTBtnVM : MELSALIN.Model.Core.ViewModelBase
         {
             internal Subject<string> nameSub;
             internal Subject<FSharpOption<string>> _customTxtCSub;
@@ -744,6 +744,11 @@ namespace MELSALIN.Model
         [Serializable]
         internal sealed class EnableCheckFunc : FSharpFunc<object, bool>
         {
+            internal EnableCheckFunc(ModelCommonUtil.OPTBtnVM @this)
+            {
+                this.@this = @this;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
             /// <summary>

@@ -46,6 +46,12 @@ namespace MELSALIN.Model
         [Serializable]
         internal sealed class ExecuteIfIdle : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
+            internal ExecuteIfIdle(ModelCommonUtil.OPTBtnVM @this, FSharpAsync<Unit> asyncF)
+            {
+                this.@this = @this;
+                this.asyncF = asyncF;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
             public FSharpAsync<Unit> asyncF;
@@ -73,6 +79,11 @@ namespace MELSALIN.Model
         [Serializable]
         internal sealed class ClearExecutingFlag : FSharpFunc<Unit, Unit>
         {
+            internal ClearExecutingFlag(ModelCommonUtil.OPTBtnVM @this)
+            {
+                this.@this = @this;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
 
@@ -114,6 +125,12 @@ namespace MELSALIN.Model
         [Serializable]
         internal sealed class GuardedAsyncBody : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
+            internal GuardedAsyncBody(ModelCommonUtil.OPTBtnVM @this, FSharpAsync<Unit> asyncF)
+            {
+                this.@this = @this;
+                this.asyncF = asyncF;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
             public FSharpAsync<Unit> asyncF;
@@ -134,6 +151,12 @@ namespace MELSALIN.Model
         [Serializable]
         internal sealed class StartAsyncOnEvent : FSharpFunc<object, Unit>
         {
+            internal StartAsyncOnEvent(ModelCommonUtil.OPTBtnVM @this, FSharpAsync<Unit> asyncF)
+            {
+                this.@this = @this;
+                this.asyncF = asyncF;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
             public FSharpAsync<Unit> asyncF;
@@ -344,6 +367,11 @@ namespace MELSALIN.Model
         [Serializable]
         internal sealed class TextColorProvider : FSharpFunc<Unit, ModelCommonUtil.BtnTxtColor>
         {
+            internal TextColorProvider(ModelCommonUtil.OPTBtnVM @this)
+            {
+                this.@this = @this;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
 
@@ -360,6 +388,11 @@ namespace MELSALIN.Model
         [Serializable]
         internal sealed class BackgroundColorProvider : FSharpFunc<Unit, ModelCommonUtil.BtnBkColor>
         {
+            internal BackgroundColorProvider(ModelCommonUtil.OPTBtnVM @this)
+            {
+                this.@this = @this;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
 

@@ -37,18 +37,13 @@ namespace MELSALIN.Model
         internal FSharpRef<bool> _headerVisiblity;
 
         /// <summary>
-        /// The header (symbolInfoVM) shows while the current view of contVM accepts symbol info,
-        /// and takes that view's layout.
+        /// The deriving view model sets contVM and symbolInfoVM; the header starts hidden.
         /// </summary>
-        public ViewContainerWithHeaderKVVM(ViewContainerVM contVM, SymbolInfoVM symbolInfoVM)
+        public ViewContainerWithHeaderKVVM()
         {
-            this.contVM = contVM;
-            this.symbolInfoVM = symbolInfoVM;
-            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> vis = this.ToProp<bool>(this.available<MELSALIN.Model.Core.ViewModelBase>(contVM.CurrentVM())).Invoke("HeaderVisiblity");
-            this._headerVisiblity = vis.Item1;
-            contVM.OnVMChanged += new FSharpHandler<MELSALIN.Model.Core.ViewModelBase>((sender, vm) => new Trading.Orders.ContainerClosures.KvHeaderVisibilityUpdater(this, vis.Item2).Invoke(vm));
+            this._headerVisiblity = new FSharpRef<bool>(false);
         }
-        
+
         public bool HeaderVisiblity => this._headerVisiblity.contents;
 
         public SymbolInfoVM SymbolInfo => this.symbolInfoVM;
