@@ -51,7 +51,6 @@ namespace MELSALIN.Model
                 this.@this = @this;
                 this.asyncF = asyncF;
             }
-
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
             public FSharpAsync<Unit> asyncF;
@@ -83,7 +82,6 @@ namespace MELSALIN.Model
             {
                 this.@this = @this;
             }
-
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
 
@@ -130,7 +128,6 @@ namespace MELSALIN.Model
                 this.@this = @this;
                 this.asyncF = asyncF;
             }
-
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
             public FSharpAsync<Unit> asyncF;
@@ -156,7 +153,6 @@ namespace MELSALIN.Model
                 this.@this = @this;
                 this.asyncF = asyncF;
             }
-
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
             public FSharpAsync<Unit> asyncF;
@@ -371,7 +367,6 @@ namespace MELSALIN.Model
             {
                 this.@this = @this;
             }
-
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
 
@@ -392,7 +387,6 @@ namespace MELSALIN.Model
             {
                 this.@this = @this;
             }
-
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ModelCommonUtil.OPTBtnVM @this;
 
@@ -458,6 +452,31 @@ namespace MELSALIN.Model
             internal ICommand _okCmd;
             internal ICommand _cancelCmd;
             internal int initState;
+
+            /// <summary>
+            /// The number pad named name, starting at initS; OK hands the typed number to contOpt
+            /// (Cancel hands None) and closes the pad.
+            /// </summary>
+            public NumPadVM(string initS, string name, int maxLen, int decScale, bool isRotatable, FSharpOption<FSharpFunc<FSharpOption<decimal>, Unit>> contOpt)
+            {
+                this.@this = new FSharpRef<ModelCommonUtil.NumPadVM>(null);
+                this.@this.contents = this;
+                this.name = name;
+                this.maxLen = maxLen;
+                this.isRotatable = isRotatable;
+                this.decScale = decScale;
+                FSharpFunc<FSharpOption<decimal>, Unit> cont = contOpt != null ? contOpt.Value : new ModelCommonUtil.NoOpDecimalOptionHandler();
+                this._numSub = new CommonUtil.Subject<string>(initS);
+                this._numSSub = CommonUtil.strongObToSub<string>(ObservableModule.Map<string, string>(new ModelCommonUtil.PriceFormatter { @this = this }, this._numSub.AsObservable())).Item1;
+                this._backCmd = VmUtil.toEverCmd(new ModelCommonUtil.BackspaceHandler { @this = this });
+                this._acCmd = VmUtil.toEverCmd(new ModelCommonUtil.ResetHandler { @this = this });
+                this._dotBtnVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>("."), new ModelCommonUtil.AddDotHandler { @this = this });
+                this._okCmd = VmUtil.toEverCmd(new ModelCommonUtil.ConfirmDecimalHandler { @this = this, cont = cont });
+                this._cancelCmd = VmUtil.toEverCmd(new ModelCommonUtil.CancelDecimalHandler { @this = this, cont = cont });
+                this.initState = 1;
+                this._dotBtnVM.Enable = this.dotEnable();
+                ObservableModule.Add<string>(new ModelCommonUtil.UpdateDotEnableHandler { @this = this }, this._numSub.AsObservable());
+            }
 
             public bool IsRotatable
             {
