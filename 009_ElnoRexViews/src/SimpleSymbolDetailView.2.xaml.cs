@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.Forms.ColorUtility;
 
 
 using FFImageLoading.Forms;

@@ -1,8 +1,4 @@
 using MisaNo.UI.Primitive;
-using static ElnoRex.ViewModels.StockOverviewViewmodel;
-using static ElnoRex.Models.ModelEntryCondition;
-using static ElnoRex.Models.ModelPosition;
-using static ElnoRex.Models.ModelPositionCommand;
 using AppCommon.Views;
 namespace ElnoRex.Views
 {

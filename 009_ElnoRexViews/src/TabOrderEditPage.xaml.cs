@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 using AppCommon.Views;
 
-using static TACUIUtility.StaticPropertyUtil;
 
 namespace ElnoRex.Views
 {

@@ -3,7 +3,6 @@ using System.Reactive.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Models = ElnoRex.Models;
 
 namespace ElnoRex.Views.OrderPanels
 {	

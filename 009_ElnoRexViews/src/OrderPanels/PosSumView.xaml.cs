@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Ord = MELSALIN.Model.Order;
-using PosDt = MELSALIN.Model.PosDt;
 using MELSALIN.Common;
 using MELSALIN.Model;
 

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 using System.Reactive.Linq;
 
 using MELSALIN.Common;
-using static MELSALIN.Common.AppLog;
 
 using MisaNo.UI.Primitive;
 

@@ -2,7 +2,6 @@ namespace ElnoRex.Views.SymbolInfo
 {
     using AppCommon.Controls;
     using global::ElnoRex.Converters;
-    using global::ElnoRex.ViewModels;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
