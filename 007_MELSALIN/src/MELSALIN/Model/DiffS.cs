@@ -33,7 +33,7 @@ namespace MELSALIN.Model
                     // scale comes from _decScale.
                     string diffText = string.Concat(InSub > 0m ? "+" : "", MU.priceStr(_decScale, InSub));
                     FSharpFunc<string, FSharpFunc<string, string>> func = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("%s%s%%"));
-                    var adapter = new ClosureAdapters.StringCurryAdapter(func);
+                    var adapter = new Services.StringCurryAdapter(func);
                     // The sign comes from the value itself, so zero gets no "+" and negatives keep
                     // the minus that ToString gives; F2 always shows two decimal places, e.g. 1.5
                     // becomes "+1.50%".

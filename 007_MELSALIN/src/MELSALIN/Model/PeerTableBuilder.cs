@@ -91,5 +91,18 @@ namespace MELSALIN.Model
                 return jparser.Return(new Tuple<KVOwner, KVOwner, KVOwner, KVOwner>(ret11, ret12, ret13, finalRes));
             }
         }
+
+        /// <summary>
+        /// One metric row of the valuation table: its label and unit, and entry i of each column
+        /// under the column's name.
+        /// </summary>
+        internal static KVOwner ValuationRow(int i, string name, string unit, FSharpList<Tuple<string, IEnumerable<JToken>>> kVs)
+        {
+            FSharpList<Tuple<string, string>> cells = ListModule.Map<Tuple<string, IEnumerable<JToken>>, Tuple<string, string>>(
+                FSharpFunc<Tuple<string, IEnumerable<JToken>>, Tuple<string, string>>.FromConverter(kv => new Tuple<string, string>(kv.Item1, ModelCommonUtil.JTokenText(SeqModule.Item<JToken>(i, kv.Item2)))), kVs);
+            KVOwner row = new KVOwner();
+            row.SetKV(FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("Name", name), FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("Unit", unit), cells)));
+            return row;
+        }
     }
 }

@@ -7,6 +7,8 @@ namespace MELSALIN.Model
     {
         internal sealed partial class StringFuncForwarder : FSharpFunc<string, string>
         {
+            public FSharpFunc<string, string> Inner;
+
             /// <summary>
             /// This wraps an already applied printf function so it can be returned as the second
             /// stage of a curried call.
