@@ -12,7 +12,7 @@ namespace MELSALIN.Model {
         FSharpFunc<Unit, Unit> onErrF)
       {
         this.url = url;
-        this.qp = qp;
+        this.QueryParams = qp;
         this.convF = convF;
         this.onErrF = onErrF;
       }
@@ -23,7 +23,7 @@ namespace MELSALIN.Model {
       /// </summary>
       public override FSharpAsync<Unit> Invoke(Unit unitVar) {
         var body = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(
-          new RestRequestBody(url, qp, convF, onErrF));
+          new RestRequestBody(url, QueryParams, convF, onErrF));
         return AsyncPrimitives.MakeAsync<Unit>(new AsyncActivationAdapter(body));
       }
     }

@@ -366,7 +366,7 @@ namespace MELSALIN.Model
         /// so it can stand in as a request handler that does nothing.
         /// </summary>
         [Serializable]
-        internal sealed class NoopAsyncFactory : FSharpFunc<bool, JToken, FSharpAsync<Unit>>
+        internal sealed class NoopAsyncFactory : OptimizedClosures.FSharpFunc<bool, JToken, FSharpAsync<Unit>>
         {
 
             [DebuggerNonUserCode]

@@ -238,7 +238,7 @@ namespace MELSALIN.Model
         }
 
         // Disposing the handle raises the stop flag of a polling loop.
-        internal sealed class StopSignal : IDisposable
+        internal sealed partial class StopSignal : IDisposable
         {
             public FSharpRef<bool> stopRef;
 
