@@ -35,6 +35,10 @@ public static partial class CommonUtil {
       @this.contents = this;
       initStage = 1;
     }
+
+    /// <summary>A subject holding the type's default value (null, false, 0) until a value is set.</summary>
+    public Subject() : this(default(a)) {
+    }
   }
 }
 }

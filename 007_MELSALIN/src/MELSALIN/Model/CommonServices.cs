@@ -76,6 +76,15 @@ namespace MELSALIN.Model {
       /// Tag must match the UnionCase numbers: AutoLogin 0, OpenOrNoLogin 1, StopApp 2. Anything
       /// that is neither singleton type counts as 0.
       /// </summary>
+      /// <summary>
+      /// The Tag values of the cases, for comparing with Tag.
+      /// </summary>
+      public static class Tags {
+        public const int SLRAutoLogin = 0;
+        public const int SLROpenOrNoLogin = 1;
+        public const int SLRStopApp = 2;
+      }
+
       public int Tag {
         get {
           return this is StartupLoginResult._SLRStopApp

@@ -132,7 +132,7 @@ namespace MELSALIN.Model
             private void setCanSelect(bool v)
             {
                 canSelect = v;
-                OnPropertyChanged(nameof(CanSelect));
+                RaisePropertyChanged(nameof(CanSelect));
             }
 
             public int SecT
@@ -155,7 +155,7 @@ namespace MELSALIN.Model
                     if (canSelect && value != _selectedSub.Value)
                     {
                         _selectedSub.Value = value;
-                        OnPropertyChanged(nameof(Selected));
+                        RaisePropertyChanged(nameof(Selected));
                     }
                 }
             }
@@ -226,6 +226,22 @@ namespace MELSALIN.Model
                 {
                     lab(item);
                 }
+            }
+
+            /// <summary>
+            /// With zero or several items selected, every item may be selected or cleared again.
+            /// </summary>
+            internal void lab(ForeignSettingItem item)
+            {
+                item.CanSelect = true;
+            }
+
+            /// <summary>
+            /// A failed write is logged and the user is told to retry.
+            /// </summary>
+            internal FSharpAsync<Unit> lac(Exception ex)
+            {
+                return ViewInteraction.exLogAlert("ForeignSetting save failed", ex);
             }
 
             internal void save()

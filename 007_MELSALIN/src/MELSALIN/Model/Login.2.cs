@@ -409,7 +409,7 @@ namespace MELSALIN.Model
           ReqErrType reqErrType = error.item.Item1;
           // Authorization failures get an "OK" button and every other error type gets "再試行"
           // (retry). In both cases the flow retries after dismissal.
-          FSharpAsync<Unit> alert = ViewInteraction.showAlert(errorMessageFromFailReq, reqErrType.Tag == ReqErrType.Tags.Authorize ? "OK" : "再試行");
+          FSharpAsync<Unit> alert = ViewInteraction.showAlert(errorMessageFromFailReq, reqErrType.Tag == ReqErrType.Tags.RETUnAuth ? "OK" : "再試行");
           FSharpFunc<Unit, FSharpAsync<Login.AfterLoginResult>> fsharpFunc = (FSharpFunc<Unit, FSharpAsync<Login.AfterLoginResult>>) new Login.LoginAsOpenUser(this.req);
           return AsyncPrimitives.MakeAsync<Login.AfterLoginResult>((FSharpFunc<AsyncActivation<Login.AfterLoginResult>, AsyncReturn>) new Login.BindAlertRetry(alert, fsharpFunc));
         }
@@ -464,7 +464,7 @@ namespace MELSALIN.Model
       /// </summary>
       public override FSharpAsync<Login.AfterLoginResult> Invoke(Unit unitVar)
       {
-        FSharpAsync<CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>> computation = this.req.SetToken((string) null);
+        FSharpAsync<CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>> computation = this.req.SetToken((FSharpOption<Tuple<string, string>>) null);
         FSharpFunc<CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>, FSharpAsync<Login.AfterLoginResult>> fsharpFunc = (FSharpFunc<CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>, FSharpAsync<Login.AfterLoginResult>>) new Login.HandleOpenLoginResult(this.req);
         return AsyncPrimitives.MakeAsync<Login.AfterLoginResult>((FSharpFunc<AsyncActivation<Login.AfterLoginResult>, AsyncReturn>) new Login.BindOpenLoginResult(computation, fsharpFunc));
       }

@@ -415,8 +415,8 @@ namespace MELSALIN.Model
         // afterLogin runs with the new user before that user is set on _userSub; the user becomes
         // current only once the checks report success.
         FSharpAsync<AfterLoginResult> orStart = Login.afterLogin(this.@this.req, accUser, loginData);
-        FSharpFunc<AfterLoginResult, FSharpAsync<StartupLoginResult>> binder = new Login.HandleAfterLogin(this.@this, this.asOpenOrNotLogin, this.uId, accUser);
-        return AsyncPrimitives.MakeAsync<StartupLoginResult>((FSharpFunc<AsyncActivation<StartupLoginResult>, AsyncReturn>) new Login.BindAfterLoginResult(orStart, binder));
+        FSharpFunc<AfterLoginResult, FSharpAsync<StartupLoginResult>> afterBinder = new Login.HandleAfterLogin(this.@this, this.asOpenOrNotLogin, this.uId, accUser);
+        return AsyncPrimitives.MakeAsync<StartupLoginResult>((FSharpFunc<AsyncActivation<StartupLoginResult>, AsyncReturn>) new Login.BindAfterLoginResult(orStart, afterBinder));
       }
     }
 

@@ -9,8 +9,8 @@ namespace MELSALIN.Model
     {
         internal static LoginVM toLoginVM(bool asPopup) =>
             new LoginVM(
-                (CommonServices.ILoginMgr)Services.resolveByType(typeof(CommonServices.ILoginMgr))
-                , (Setting.ISettingMgr)Services.resolveByType(typeof(Setting.ISettingMgr))
+                (CommonServices.ILoginMgr)MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr))
+                , (Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr))
                 , asPopup
             );
         /// <summary>
@@ -62,7 +62,7 @@ namespace MELSALIN.Model
                 user =>
                 {
                     String str = PrintfModule.PrintFormatToStringThen(new PrintfFormat<FSharpFunc<User, string>, Unit, String, String, User>("ForceLogMgr:user=%A")).Invoke(user);
-                    Log.logF(Log.LogType.LTDEBUG, str);
+                    Log.logF.Invoke(Log.LogType.LTDEBUG, str);
 
                     // An account user completes the startup signal before onUserF runs, so a
                     // caller blocked on the task is released even when no popup was ever shown.
@@ -79,9 +79,9 @@ namespace MELSALIN.Model
                         // the user is then dropped without calling onUserF.
                         if (!GlobalDef.isLoginViewShown() && !Startup.ignoreStartup)
                         {
-                            Log.logF(Log.LogType.LTDEBUG, "ForceLogMgr:opening login");
+                            Log.logF.Invoke(Log.LogType.LTDEBUG, "ForceLogMgr:opening login");
                             LoginVM loginVM = toLoginVM(false);
-                            Log.logF(Log.LogType.LTDEBUG, "ForceLogMgr:new LoginVM");
+                            Log.logF.Invoke(Log.LogType.LTDEBUG, "ForceLogMgr:new LoginVM");
                             loginVM.OnCloseF = onClose;
 
                             FSharpFunc<Unit, Unit> onAccept = FSharpFunc<Unit, Unit>.FromConverter(_ =>

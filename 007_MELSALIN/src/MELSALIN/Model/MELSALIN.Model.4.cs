@@ -234,6 +234,23 @@ namespace MELSALIN.Model
             }
         }
 
+        /// <summary>
+        /// A failure of the version check is logged and shown, and the check then runs again.
+        /// </summary>
+        internal static FSharpAsync<bool> kwj<TInfo>(TInfo vInfo, Exception edi)
+        {
+            return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(ViewInteraction.exLogAlert("chkVer", edi), new RetryAsyncState<TInfo>(vInfo));
+        }
+
+        /// <summary>
+        /// A failure of the price-range request is logged and shown, and the request then runs
+        /// again.
+        /// </summary>
+        internal static FSharpAsync<bool> kwk(Services.IRestRequester req, Exception edi)
+        {
+            return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(ViewInteraction.exLogAlert("setPQInfo", edi), new RequestPriceRangeGroupState(req));
+        }
+
         [Serializable]
         internal sealed class ExceptionRecoveryHandler<TInfo> : FSharpFunc<Exception, FSharpOption<FSharpAsync<bool>>>
         {
@@ -398,7 +415,7 @@ namespace MELSALIN.Model
 
             /// <summary>
             /// Handles the GetPriceRangeGroup response. Success stores the group map and returns
-            /// true. An HRERetry1 HTTP error returns false with no alert. Any other HTTP error or a
+            /// true. An RETUnAuth HTTP error returns false with no alert. Any other HTTP error or a
             /// parse error is logged, an alert is shown, and the whole setPQInfo runs again once
             /// the alert is closed.
             /// </summary>
@@ -410,7 +427,7 @@ namespace MELSALIN.Model
                 {
                     // Only this error tag ends the flow with false; every other HTTP error goes to
                     // the alert-and-retry path below.
-                    if (httpErr.Item.Item1.Tag == Services.ReqErrType.Tags.HRERetry1)
+                    if (httpErr.Item.Item1.Tag == Services.ReqErrType.Tags.RETUnAuth)
                     {
                         return AsyncPrimitives.MakeAsync(new AsyncFalseContinuation());
                     }

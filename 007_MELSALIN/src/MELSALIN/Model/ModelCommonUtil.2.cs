@@ -321,6 +321,15 @@ namespace MELSALIN.Model {
       return;
     }
 
+    /// <summary>
+    /// Counts one more login in the stored counts; the other stored values stay as they are.
+    /// </summary>
+    public static void incrementLoginCnt()
+    {
+      Tuple<int, bool, int, int> counts = readLoginCnt();
+      writeLoginCnt(counts.Item1 + 1, counts.Item2, counts.Item3, counts.Item4);
+    }
+
     public static FSharpAsync<Unit> requestReview()
     {
       return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new ModelCommonUtil.DelayedAsyncWorkflow());

@@ -87,7 +87,7 @@ namespace MELSALIN.Model
             // finishing; outside init the stored setting is left untouched.
             if (fromInit)
             {
-                Task<SymbolList.ISymbolListMgr> symbolListMgr = (Task<SymbolList.ISymbolListMgr>)Services.resolveByType(typeof(Task<SymbolList.ISymbolListMgr>));
+                Task<SymbolList.ISymbolListMgr> symbolListMgr = (Task<SymbolList.ISymbolListMgr>)MELSALIN.Services.resolveByType(typeof(Task<SymbolList.ISymbolListMgr>));
                 // Blocks on the resolved manager task; calling this before that task completes
                 // stalls the calling thread.
                 SymbolList.ISymbolListMgr result = symbolListMgr.Result;
@@ -212,7 +212,7 @@ namespace MELSALIN.Model
         {
             // Unlike the KB view model, this always marks sync as on, whether or not it came from
             // initialisation, before running the completion callback.
-            Task<SymbolList.ISymbolListMgr> symbolListMgr = (Task<SymbolList.ISymbolListMgr>)Services.resolveByType(typeof(Task<SymbolList.ISymbolListMgr>));
+            Task<SymbolList.ISymbolListMgr> symbolListMgr = (Task<SymbolList.ISymbolListMgr>)MELSALIN.Services.resolveByType(typeof(Task<SymbolList.ISymbolListMgr>));
             SymbolList.ISymbolListMgr result = symbolListMgr.Result;
             result.UpdateSyncSet(true);
             FSharpFunc<Unit, Unit> onComplete = compF;

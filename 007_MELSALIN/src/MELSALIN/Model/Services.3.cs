@@ -437,6 +437,17 @@ this.contentValue = content;
       {
         this._tag = _tag;
       }
+      /// <summary>
+      /// The Tag values of the cases, for comparing with Tag.
+      /// </summary>
+      public static class Tags
+      {
+        public const int RETInvalidAcc = 0;
+        public const int RETWebErr = 1;
+        public const int RETUnAuth = 2;
+        public const int RETNotLogin = 3;
+        public const int RETOther = 4;
+      }
       [DebuggerNonUserCode]
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public static ReqErrType RETInvalidAcc

@@ -275,9 +275,7 @@ namespace MELSALIN.Model
                 {
                     try
                     {
-                        // The write task is not awaited, so the catch only sees exceptions thrown
-                        // synchronously before the task is returned.
-                        _sMgr.WriteAsStringAsync(name, JsonConvert.SerializeObject(value));
+                        _sMgr.WriteAsString(name, JsonConvert.SerializeObject(value));
                     }
                     catch (System.Exception e)
                     {

@@ -464,6 +464,39 @@ namespace MELSALIN.Model
             return false;
         }
 
+        /// <summary>
+        /// The fields after closePosT, for EqualUserSettingWith.
+        /// </summary>
+        static bool lav(UserSetting @this, UserSetting that, IEqualityComparer comp, Unit unitVar1)
+        {
+            return HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.symbolListSyncOpt, that.symbolListSyncOpt)
+                && @this.closePosTFX == that.closePosTFX
+                && @this.closePosTCFD == that.closePosTCFD
+                && HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.slippageFX, that.slippageFX)
+                && HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.slippageCFD, that.slippageCFD)
+                && @this.defMarginTradeT == that.defMarginTradeT
+                && @this.fstTLoginAfterVSChange == that.fstTLoginAfterVSChange
+                && @this.aFFirstSendNyukin == that.aFFirstSendNyukin
+                && @this.aFFirstSendYakujo == that.aFFirstSendYakujo;
+        }
+
+        /// <summary>
+        /// closePosT and the fields after it, for EqualUserSettingFields.
+        /// </summary>
+        static bool lax(UserSetting @this, UserSetting obj, Unit unitVar1)
+        {
+            return @this.closePosT == obj.closePosT
+                && HashCompare.GenericEqualityERIntrinsic(@this.symbolListSyncOpt, obj.symbolListSyncOpt)
+                && @this.closePosTFX == obj.closePosTFX
+                && @this.closePosTCFD == obj.closePosTCFD
+                && HashCompare.GenericEqualityERIntrinsic(@this.slippageFX, obj.slippageFX)
+                && HashCompare.GenericEqualityERIntrinsic(@this.slippageCFD, obj.slippageCFD)
+                && @this.defMarginTradeT == obj.defMarginTradeT
+                && @this.fstTLoginAfterVSChange == obj.fstTLoginAfterVSChange
+                && @this.aFFirstSendNyukin == obj.aFFirstSendNyukin
+                && @this.aFFirstSendYakujo == obj.aFFirstSendYakujo;
+        }
+
         public static JsonParseUtil.JsonParser<UserSetting> uSettingParser
         {
             get { return StorageCallbacks.UserSettingParser; }
@@ -680,13 +713,13 @@ namespace MELSALIN.Model
             bool quickMenu = newUSet.QuickMenu;
             FSharpOption<string> tradePassOpt = newUSet.TradePassOpt;
             PassSaveMode passSaveMode = newUSet.PassSaveMode;
-            // A stored PSOptOn is never carried over. It becomes PSOff, and other modes pass
+            // A stored PSUntilAppClose is never carried over. It becomes PSOff, and other modes pass
             // through unchanged.
-            PassSaveMode passSaveMode2 = passSaveMode == PassSaveMode.PSOptOn ? PassSaveMode.PSOff : passSaveMode;
+            PassSaveMode passSaveMode2 = passSaveMode == PassSaveMode.PSUntilAppClose ? PassSaveMode.PSOff : passSaveMode;
             bool omitConfirm;
-            // OmitConfirm is kept only when the incoming mode is PSOn. Under any other mode it is
-            // forced to false, including PSOptOn, which was just mapped to PSOff.
-            if (newUSet.PassSaveMode == PassSaveMode.PSOn)
+            // OmitConfirm is kept only when the incoming mode is PSEver. Under any other mode it is
+            // forced to false, including PSUntilAppClose, which was just mapped to PSOff.
+            if (newUSet.PassSaveMode == PassSaveMode.PSEver)
             {
                 omitConfirm = newUSet.OmitConfirm;
             }

@@ -61,6 +61,16 @@ namespace MELSALIN.Model {
         [Serializable]
         public class StorageMgr : IStorageMgr {
             internal CommonUtil.Subject<User> _curUser;
+
+            /// <summary>
+            /// Reads and writes of the current user's files follow the user that loginMgr holds;
+            /// that user's folder is made ready before it becomes current.
+            /// </summary>
+            public StorageMgr(CommonServices.ILoginMgr loginMgr) {
+                _curUser = new CommonUtil.Subject<User>(loginMgr.CurrentUser);
+                _createUserDirIfNotExistF(loginMgr.CurrentUser);
+                Microsoft.FSharp.Control.ObservableModule.Add<User>(new CurrentUserSetter { owner = this }, loginMgr.CurrentUserOb);
+            }
             IObservable<User> IStorageMgr.CurrentUserOb => _curUser.AsObservable();
             string IStorageMgr.ToUserFilePath(User user, string path) => _toUserFilePathF(user, path);
             FSharpOption<string> IStorageMgr.ReadAsStringCurrent(string path) {

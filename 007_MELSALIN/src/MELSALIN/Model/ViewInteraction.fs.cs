@@ -22,6 +22,14 @@ namespace MELSALIN.Model
       // async posts nothing.
       return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new ViewInteraction.AlertAsync(message, btnS));
     }
+
+    /// <summary>
+    /// Posts the alert at once on the calling thread and returns without waiting for it to close.
+    /// </summary>
+    public static void showAlertImmediate(string message, string btnS)
+    {
+      FSharpAsync.StartImmediate(showAlert(message, btnS), null);
+    }
     
     [CompilationMapping(SourceConstructFlags.Value)]
     public static Tuple<string, string> okCancelS

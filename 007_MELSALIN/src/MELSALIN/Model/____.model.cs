@@ -47,9 +47,9 @@ namespace MELSALIN.Model {
         if(side == P.Side.Buy)
           return check.Return(new Order(r.execM, r.ordId4, r.chkInsider, r.symbol2, r.exchange, r.securityType, r.side2, r.cashMargin, r.marginTradeType,
         r.orderType, r.priceType, r.price2, r.quantity, r.closePositionOpt, r.triggerOpt, r.timeTriggerOpt, r.uTurnOpt, r.timeInForce, r.expireDay, r.closePositionIdsOpt, accT, r.orderRoute));
-      } else if (com == P.Commodity.Shinyou) {
+      } else if (com == P.Commodity.Sinyou) {
         // Only a new margin order carries the caller's margin term mrgnTT.
-        if(cashM == P.CashMrgn.Shinki)
+        if(cashM == P.CashMrgn.Sinki)
           return check.Return(new Order(r.execM, r.ordId4, r.chkInsider, r.symbol2, r.exchange, r.securityType, r.side2, r.cashMargin, mrgnTT,
           r.orderType, r.priceType, r.price2, r.quantity, r.closePositionOpt, r.triggerOpt, r.timeTriggerOpt, r.uTurnOpt, r.timeInForce, r.expireDay, r.closePositionIdsOpt, accT, r.orderRoute));
         // A margin close is checked against the opposite-side position for qty. Shinyou with any
@@ -61,7 +61,7 @@ namespace MELSALIN.Model {
       // For other commodity groups, the account type is always forced to SougouKazei and the
       // caller's accT is ignored.
       if (CheckAnyCommodityGroup(com) != null) {
-        if(cashM == P.CashMrgn.Shinki)
+        if(cashM == P.CashMrgn.Sinki)
           return check.Return(new Order(r.execM, r.ordId4, r.chkInsider, r.symbol2, r.exchange, r.securityType, r.side2, r.cashMargin, r.marginTradeType,
           r.orderType, r.priceType, r.price2, r.quantity, r.closePositionOpt, r.triggerOpt, r.timeTriggerOpt, r.uTurnOpt, r.timeInForce, r.expireDay, r.closePositionIdsOpt, P.AccountType.SougouKazei, r.orderRoute));
         if(cashM == P.CashMrgn.Hensai)
