@@ -105,6 +105,21 @@ namespace ElnoRex.Tests.TradingChart {
         }
 
         [Fact]
+        public void AOneFingerDragRightScrollsTheChartBackInTime() {
+            WithChart((cw, g) => {
+                cw.Draw();
+                var controller = Controller.createController(cw);
+                var touches = new Controller.TouchMgr(controller);
+                var before = ((IHasViewport)cw.Chart.View).CurrentViewport.From;
+                touches.TouchStart(ListModule.OfArray(new[] { new Controller.Touch(1, 200, 150) }));
+                touches.TouchMove(ListModule.OfArray(new[] { new Controller.Touch(1, 300, 150) }));
+                touches.TouchEnd(FSharpList<Controller.Touch>.Empty);
+                var after = ((IHasViewport)cw.Chart.View).CurrentViewport.From;
+                Assert.True(after < before, before + " -> " + after);
+            });
+        }
+
+        [Fact]
         public void FedBarsAreLaidOutAndDrawnInsideTheChartSize() {
             WithChart((cw, g) => {
                 cw.Draw();

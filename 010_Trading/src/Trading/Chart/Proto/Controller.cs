@@ -965,6 +965,19 @@ namespace Trading.Chart.Proto
 		[CompilationMapping(SourceConstructFlags.ObjectType)]
 		public class TouchMgr{
 			/// <summary>
+			/// Touches of a chart view go to controller: one finger presses, drags and releases
+			/// through its pointer functions, two fingers pinch (gap: the screens hold a TouchMgr,
+			/// nothing built one). No gesture is under way at first.
+			/// </summary>
+			public TouchMgr(ChartController controller){
+				pointerEventMgr=new Primitive.PointerEventManager();
+				touchMap=MapModule.Empty<uint, Touch>();
+				state=TMgrState.TMNone;
+				Primitive.IPointerEventSet pes=pointerEventMgr;
+				CommonExtensions.AddToObservable<Primitive.PointerEvent>(pes.PointerEvent, new TouchPointerDownObserver{ touchMgr=this, controller=controller });
+				CommonExtensions.AddToObservable<Primitive.Multi2PointerEvent>(pes.Multi2Event, new Multi2PointerEventHandler{ touchMgr=this, controller=controller });
+			}
+			/// <summary>
 			/// Touches are handled in list order. If the list holds one id twice, the first sends a
 			/// press and the second a move.
 			/// </summary>
