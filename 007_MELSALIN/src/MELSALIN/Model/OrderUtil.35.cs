@@ -395,7 +395,7 @@ namespace MELSALIN.Model
                 var r = p / TickSize;
                 // On the Choice2Of2 branch, Item1 is used as the whole-tick part of r. Stepping up
                 // then lands on the next grid price: (202 + 1) * 0.5 = 101.5, not 101.8.
-                if (ModelCommonUtil.kxa(r) is FSharpChoice<decimal, Tuple<decimal, decimal>>.Choice2Of2 kxa1ef1)
+                if (ModelCommonUtil.SplitIntegerFraction(r) is FSharpChoice<decimal, Tuple<decimal, decimal>>.Choice2Of2 kxa1ef1)
                 {
                     decimal m = kxa1ef1.Item.Item1;
                     return (m + 1M) * TickSize;
@@ -424,7 +424,7 @@ namespace MELSALIN.Model
                 var r = p / TickSize;
                 // For an off-grid price, Item1 * TickSize is taken as the grid price just below p.
                 // It is not reduced by a further tick, so 101.3 with a tick of 0.5 becomes 101.0.
-                if (ModelCommonUtil.kxa(r) is FSharpChoice<decimal, Tuple<decimal, decimal>>.Choice2Of2 kxa1ef1)
+                if (ModelCommonUtil.SplitIntegerFraction(r) is FSharpChoice<decimal, Tuple<decimal, decimal>>.Choice2Of2 kxa1ef1)
                 {
                     decimal m = kxa1ef1.Item.Item1;
                     return m * TickSize;
