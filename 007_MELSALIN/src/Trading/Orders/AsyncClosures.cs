@@ -187,6 +187,14 @@ namespace Trading.Orders {
       public MELSALIN.Model.BaseDef.CashMrgn CashMargin;
       public string ordId;
       public string sCode;
+      internal CancelOrderPanelAsync(MvxVCont1VM @this, MELSALIN.Model.BaseDef.Commodity Commodity, MELSALIN.Model.BaseDef.SecT secT, MELSALIN.Model.BaseDef.CashMrgn CashMargin, string ordId, string sCode) {
+        this.@this = @this;
+        this.Commodity = Commodity;
+        this.secT = secT;
+        this.CashMargin = CashMargin;
+        this.ordId = ordId;
+        this.sCode = sCode;
+      }
       public override FSharpAsync<Unit> Invoke(Unit unitVar) {
         // The literal "mvxHoge" is passed through as the panel argument.
         FSharpAsync<ViewMessage> arg00 = OrderUtil.cancelPanelVMVMsg(this.Commodity, this.sCode, "mvxHoge", this.secT, this.CashMargin, this.ordId);

@@ -185,6 +185,10 @@ namespace Trading.Orders {
         }
         [global::System.Serializable]
         internal sealed class SetReqInvoker : FSharpFunc<object, Unit> {
+            internal SetReqInvoker(MELSALIN.Model.DividedReceiveSettingVM @this)
+            {
+                this.@this = @this;
+            }
             public MELSALIN.Model.DividedReceiveSettingVM @this;
             /// <summary>
             /// The sender argument is ignored, and any event source triggers setReq.
@@ -209,6 +213,10 @@ namespace Trading.Orders {
         }
         [global::System.Serializable]
         internal sealed class ReceiveTypeResultHandler : FSharpFunc<Tuple<string, string, int, string>, Unit> {
+            internal ReceiveTypeResultHandler(MELSALIN.Model.DividedReceiveSettingVM @this)
+            {
+                this.@this = @this;
+            }
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.DividedReceiveSettingVM @this;
             public override Unit Invoke(Tuple<string, string, int, string> tupledArg) {
@@ -292,6 +300,11 @@ namespace Trading.Orders {
         }
         [global::System.Serializable]
         internal sealed class GetReceiveTypeAsync : FSharpFunc<Unit, Microsoft.FSharp.Control.FSharpAsync<Unit>> {
+            internal GetReceiveTypeAsync(MELSALIN.Model.DividedReceiveSettingVM @this, FSharpFunc<Tuple<string, string, int, string>, Unit> OnFailure)
+            {
+                this.@this = @this;
+                this.OnFailure = OnFailure;
+            }
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.DividedReceiveSettingVM @this;
             public FSharpFunc<Tuple<string, string, int, string>, Unit> OnFailure;
@@ -356,6 +369,10 @@ namespace Trading.Orders {
         }
         [global::System.Serializable]
         internal sealed class SetReceiveTypeAsync : FSharpFunc<Unit, Microsoft.FSharp.Control.FSharpAsync<Unit>> {
+            internal SetReceiveTypeAsync(MELSALIN.Model.DividedReceiveSettingVM @this)
+            {
+                this.@this = @this;
+            }
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.DividedReceiveSettingVM @this;
             public override Microsoft.FSharp.Control.FSharpAsync<Unit> Invoke(Unit unitVar) {

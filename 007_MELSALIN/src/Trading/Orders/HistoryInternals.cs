@@ -70,6 +70,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class NotInListPredicate<T> : FSharpFunc<T, bool> where T : ReadStatus, new()
         {
+            internal NotInListPredicate(HistoryMgr<T> owner)
+            {
+                this.owner = owner;
+            }
             public HistoryMgr<T> owner;
             public override bool Invoke(T x)
             {

@@ -71,6 +71,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class DetailRequest : FSharpFunc<Unit, Unit>
         {
+            internal DetailRequest(OPViewDetailViewModel @this)
+            {
+                this.@this = @this;
+            }
             public OPViewDetailViewModel @this;
 
             public override Unit Invoke(Unit a)
@@ -83,6 +87,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class DetailConvertFirst : FSharpFunc<JToken, Unit>
         {
+            internal DetailConvertFirst(OPViewDetailViewModel @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OPViewDetailViewModel @this;
 
@@ -96,6 +104,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class DetailConvertPrevious : FSharpFunc<JToken, Unit>
         {
+            internal DetailConvertPrevious(OPViewDetailViewModel @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OPViewDetailViewModel @this;
 
@@ -166,6 +178,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class ExchangeSelected : FSharpFunc<Tuple<string, Symboltype>, Unit>
         {
+            internal ExchangeSelected(OPViewViewModel @this)
+            {
+                this.@this = @this;
+            }
             public OPViewViewModel @this;
 
             public override Unit Invoke(Tuple<string, Symboltype> tupledArg)
@@ -183,6 +199,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class IsAtmFilter : FSharpFunc<KVOwner, bool>
         {
+            internal IsAtmFilter(OPViewViewModel @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OPViewViewModel @this;
 
@@ -480,6 +500,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OPViewViewModel @this;
 
+            internal BuildStrikeRows(OPViewViewModel @this)
+            {
+                this.@this = @this;
+            }
+
             public override IEnumerable<Tuple<string, string>> Invoke(IEnumerable<Tuple<string, string>> jo)
             {
                 string text;
@@ -584,6 +609,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class ViewConvertFirst : FSharpFunc<JToken, Unit>
         {
+            internal ViewConvertFirst(OPViewViewModel @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OPViewViewModel @this;
 
@@ -597,6 +626,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class ViewConvertPrevious : FSharpFunc<JToken, Unit>
         {
+            internal ViewConvertPrevious(OPViewViewModel @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OPViewViewModel @this;
 
@@ -610,6 +643,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class EqualsStoreKV : FSharpFunc<KVOwner, bool>
         {
+            internal EqualsStoreKV(OPViewViewModel @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OPViewViewModel @this;
 
@@ -731,6 +768,11 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class CreateOPViewModel : FSharpFunc<FSharpOption<JToken>, ViewModelBase>
         {
+            internal CreateOPViewModel(OPViewListVM @this, string deliv)
+            {
+                this.@this = @this;
+                this.deliv = deliv;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OPViewListVM @this;
 
@@ -747,6 +789,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class MakeOPViewModelInfo : FSharpFunc<string, VMInfo>
         {
+            internal MakeOPViewModelInfo(OPViewListVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OPViewListVM @this;
 
@@ -759,6 +805,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class IsDispYearMonth : FSharpFunc<string, bool>
         {
+            internal IsDispYearMonth(OPViewListVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OPViewListVM @this;
 
@@ -856,6 +906,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class RequestOptionSymbols : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
+            internal RequestOptionSymbols(OPViewListVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OPViewListVM @this;
 

@@ -83,6 +83,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class KbCompareWithSetFHandler : FSharpFunc<Unit, Unit>
         {
+            internal KbCompareWithSetFHandler(SymbolListKBSyncVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolListKBSyncVM @this;
 
@@ -96,6 +100,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class KbCompareWithSetFAltHandler : FSharpFunc<Unit, Unit>
         {
+            internal KbCompareWithSetFAltHandler(SymbolListKBSyncVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolListKBSyncVM @this;
 
@@ -167,6 +175,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class KbConfirmAsyncStarter : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
+            internal KbConfirmAsyncStarter(SymbolListKBSyncVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolListKBSyncVM @this;
 
@@ -227,6 +239,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class KsCompareHandlerA : FSharpFunc<Unit, Unit>
         {
+            internal KsCompareHandlerA(SymbolListKSSyncSelectorVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolListKSSyncSelectorVM @this;
 
@@ -240,6 +256,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class KsCompareHandlerB : FSharpFunc<Unit, Unit>
         {
+            internal KsCompareHandlerB(SymbolListKSSyncSelectorVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolListKSSyncSelectorVM @this;
 
@@ -324,6 +344,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class KsSyncConfirmStarter : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
+            internal KsSyncConfirmStarter(SymbolListKSSyncSelectorVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolListKSSyncSelectorVM @this;
 

@@ -24,8 +24,8 @@ namespace MELSALIN.Model.Core
         string label;
         #endregion
 
-        FSharpRef<MvxVCont1VM> @this;
-        FSharpFunc<ViewMessage, Unit> postVMsg;
+        internal FSharpRef<MvxVCont1VM> @this;
+        internal FSharpFunc<ViewMessage, Unit> postVMsg;
 
         #region VM郡
         InnerVM _inner;
@@ -37,6 +37,21 @@ namespace MELSALIN.Model.Core
         #region このVMに与える銘柄
         Ticket ticket;
         #endregion
+
+        /// <summary>
+        /// A sample container page: label is the state it was built from; its messages go to the
+        /// view through GlobalDef.postVMsg, for the sample ticket 8703 (Tse).
+        /// </summary>
+        public MvxVCont1VM(string label)
+        {
+            this.@this = new FSharpRef<MvxVCont1VM>(null);
+            this.@this.contents = this;
+            this.label = label;
+            this.postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg<MvxVCont1VM, ViewMessage>(this, vMsg));
+            this._inner = new InnerVM();
+            this._toCashOrderVMs = new ModelCommonUtil.OPTBtnVM[0];
+            this.ticket = new Ticket(SecT.Kabushiki, "8703", ExchangeCode.Tse);
+        }
 
 
         public ModelCommonUtil.OPTBtnVM[] BtnVMs
@@ -169,8 +184,8 @@ namespace MELSALIN.Model.Core
                 "hoge",
                 "OkS",
                 "CancelS",
-                new Action(() => { }),
-                new Action(() => { })));
+                FuncConvert.FromAction<bool>(_ => { }),
+                FuncConvert.FromAction<Exception>(_ => { })));
         }
 
         public void
@@ -180,7 +195,7 @@ namespace MELSALIN.Model.Core
             ViewMessage.NewVMAlert(
                 "hoge",
                 "OkS",
-                new Action(() => { })));
+                FuncConvert.FromAction<Unit>(_ => { })));
         }
 
 
@@ -196,8 +211,7 @@ namespace MELSALIN.Model.Core
             // cancellation token is passed.
             FSharpAsync.StartImmediate(
                 ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(
-                    FSharpFunc<Unit, FSharpAsync<Unit>>.FromConverter(
-                        _ => CancelOrderPanelAsync(c, secT, t, ordId, sCode))),
+                    new Trading.Orders.AsyncClosures.CancelOrderPanelAsync(this, c, secT, t, ordId, sCode)),
                 null);
         }
 

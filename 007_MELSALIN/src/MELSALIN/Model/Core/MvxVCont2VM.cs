@@ -14,6 +14,20 @@ namespace MELSALIN.Model.Core
     public class MvxVCont2VM : ViewModelBase
     {
         string label;
+
+        public MvxVCont2VM(string label)
+        {
+            this.label = label;
+        }
+
+        /// <summary>
+        /// Builds the page from its saved state; with none the label is "-".
+        /// </summary>
+        public static ViewModelBase New(FSharpOption<JToken> jtOpt)
+        {
+            var s = jtOpt != null ? jtOpt.Value.ToString() : "-";
+            return new MvxVCont2VM(s);
+        }
         #region コンテンツ切り替え時のシリアライズ・デシリアライズ
         /// <summary>
         /// Key "MvxVCont2" with JSON holding the local time; new hides the base method, so a

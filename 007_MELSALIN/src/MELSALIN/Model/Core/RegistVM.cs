@@ -50,9 +50,9 @@ public static class RegistVM {
     var symbolInfoExVM = new SymbolInfoExVM((BaseDefUtil.isDerivSecT(st) || BaseDefUtil.isTFXCFDSecT(st)), SymbolInfoLayout.SILA);
     var noParams = FSharpList<System.Tuple<string, Newtonsoft.Json.Linq.JToken>>.Empty;
 
-    // Only T_Kabushiki and US_Kabushiki fall through to the stock layout below. Every other type
+    // Only Kabushiki and US_Kabushiki fall through to the stock layout below. Every other type
     // must match one of the four branches, or the ternary chain throws.
-    if (st != SecT.T_Kabushiki && st != SecT.US_Kabushiki) {
+    if (st != SecT.Kabushiki && st != SecT.US_Kabushiki) {
       // Each branch differs only in the factory that fills the third tab. An unmatched type ends
       // in an exception whose message names the type, symbol and exchange.
       var container =
