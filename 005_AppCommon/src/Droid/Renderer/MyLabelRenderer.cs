@@ -1,6 +1,5 @@
 using System;
 using static MELSALIN.Common.Helper;
-using static MELSALIN.Common.ViewHelper;
 using Android.Content;
 using Android.Media;
 using Android.Runtime;

@@ -12,13 +12,6 @@ using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using MELSALIN.Model;
 using MELSALIN.Common;
-using MELSALIN.Common.CMessage;
-using MELSALIN.Common.CMessage.Service;
-using MELSALIN.Common.CMessage.Factory;
-using MELSALIN.Common.CMessage.Factory.Message;
-using Message = MELSALIN.Common.CMessage.Message;
-using static MELSALIN.Model.PersistLang;
-using TradingContract = global::Trading.Chart.Proto.Model.Quote.TradingHour.Contract;
 
 
 namespace AppCommon.Droid.Views
@@ -102,7 +95,7 @@ namespace AppCommon.Droid.Views
       /// </summary>
       private Microsoft.FSharp.Collections.FSharpList<Trading.Chart.Proto.Controller.Touch> ToTouches(Android.Views.MotionEvent e)
       {
-         return Helper.toFSharpList(Enumerable.Range(0, e.PointerCount)
+         return MELSALIN.Common.Helper.toFSharpList(Enumerable.Range(0, e.PointerCount)
             .Select(i => { return new Trading.Chart.Proto.Controller.Touch((uint)e.GetPointerId(i), e.GetX(i) * (float)Element.Width / _nativeSize.Width, e.GetY(i) * (float)Element.Height / _nativeSize.Height); }));
       }
 
