@@ -17,7 +17,7 @@ namespace MELSALIN.Model
         /// copies its LayoutType into the header's LayoutSub, so a check also changes the header
         /// layout.
         /// </summary>
-        bool available<a>(a vm)
+        internal bool available<a>(a vm)
         {
             object o = vm;
             if (o is ISymbolInfoAcceptable item)
@@ -32,10 +32,18 @@ namespace MELSALIN.Model
             }
         }
         
-        FSharpEvent<bool> _headerVisiblityChanged = new FSharpEvent<bool>();
+        internal FSharpEvent<bool> _headerVisiblityChanged = new FSharpEvent<bool>();
 
-        FSharpRef<bool> _headerVisiblity;
-        
+        internal FSharpRef<bool> _headerVisiblity;
+
+        /// <summary>
+        /// The deriving view model sets contVM and symbolInfoVM; the header starts hidden.
+        /// </summary>
+        public ViewContainerWithHeaderKVVM()
+        {
+            this._headerVisiblity = new FSharpRef<bool>(false);
+        }
+
         public bool HeaderVisiblity => this._headerVisiblity.contents;
 
         public SymbolInfoVM SymbolInfo => this.symbolInfoVM;
