@@ -15,6 +15,21 @@ namespace MELSALIN.Model
         internal Common.CommonUtil.Subject<ModelCommonUtil.AttrStr> _ratioSSub;
         internal Common.CommonUtil.Subject<ModelCommonUtil.AttrStr> _diffRatioSSub;
 
+        public DiffS()
+        {
+            _diffSSub = new Common.CommonUtil.Subject<ModelCommonUtil.AttrStr>(ModelCommonUtil.AttrStr.Empty);
+            _ratioSSub = new Common.CommonUtil.Subject<ModelCommonUtil.AttrStr>(ModelCommonUtil.AttrStr.Empty);
+            _diffRatioSSub = new Common.CommonUtil.Subject<ModelCommonUtil.AttrStr>(ModelCommonUtil.AttrStr.Empty);
+        }
+
+        /// <summary>Empties the three texts, as before the first price update.</summary>
+        internal void clear()
+        {
+            _diffSSub.Value = ModelCommonUtil.AttrStr.Empty;
+            _ratioSSub.Value = ModelCommonUtil.AttrStr.Empty;
+            _diffRatioSSub.Value = ModelCommonUtil.AttrStr.Empty;
+        }
+
         /// <summary>
         /// Each call overwrites all three subjects, so subscribers always see the diff, ratio and
         /// combined text from the same price update.

@@ -131,5 +131,32 @@ namespace MELSALIN.Model
         {
             internal StopSignal(FSharpRef<bool> stopRef) { this.stopRef = stopRef; }
         }
+
+        /// <summary>
+        /// For each dotted key, the array found under it in jo, each object flattened with the id
+        /// pair getID (index, key, object) builds.
+        /// </summary>
+        public static IEnumerable<Tuple<string, IEnumerable<Tuple<JObject, IEnumerable<Tuple<string, string>>>>>> joToKVs(FSharpFunc<int, FSharpFunc<string, FSharpFunc<JObject, Tuple<string, string>>>> getID, JObject jo, IEnumerable<string> keys)
+        {
+            FSharpFunc<Tuple<int, string, JObject>, Tuple<string, string>> idSelector = FSharpFunc<Tuple<int, string, JObject>, Tuple<string, string>>.FromConverter(t => FSharpFunc<int, string>.InvokeFast<JObject, Tuple<string, string>>(getID, t.Item1, t.Item2, t.Item3));
+            return SeqModule.Map<string, Tuple<string, IEnumerable<Tuple<JObject, IEnumerable<Tuple<string, string>>>>>>(new DottedKeyArrayLookup(idSelector, jo), keys);
+        }
+
+        /// <summary>
+        /// Starts a request of url that goes on polling every interval ms while asPollF says so
+        /// (through pollPrm's endpoint when given); each reply goes to onReqF. Disposing the handle
+        /// cancels it and resets its state.
+        /// </summary>
+        public static IDisposable startReq(HttpMethod m, string url, QueryParam prm, FSharpOption<FSharpFunc<Unit, string>> bodyFOpt, FSharpOption<QueryParam> pollPrm, FSharpFunc<Unit, bool> asPollF, FSharpOption<int> interval, FSharpFunc<bool, FSharpFunc<JToken, FSharpAsync<Unit>>> onReqF, bool cacheCheck, ModeFlags flags)
+        {
+            var rReq = (IRestRequester)Services.resolveByType(typeof(IRestRequester));
+            var cts = new CancellationTokenSource();
+            var qPrm = new FSharpRef<QueryParam>(prm);
+            var asPollRef = new FSharpRef<FSharpFunc<Unit, bool>>(asPollF);
+            var onReqRef = new FSharpRef<FSharpFunc<bool, FSharpFunc<JToken, FSharpAsync<Unit>>>>(onReqF);
+            FSharpAsync<Unit> run = ExecuteReq(url, m, bodyFOpt, pollPrm, interval, cacheCheck, flags, rReq, cts, qPrm, asPollRef, onReqRef, new FSharpRef<FSharpOption<string>>(null), new FSharpRef<bool>(true), null);
+            FSharpAsync.StartImmediate(run, FSharpOption<CancellationToken>.Some(cts.Token));
+            return new PollState { CancelSource = cts, QueryParam = qPrm, asPollF = asPollRef, onReqF = onReqRef };
+        }
     }
 }

@@ -184,6 +184,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class RequestHandler : FSharpFunc<Unit, Unit>
         {
+            internal RequestHandler(StockPriceAnalysisVM @this)
+            {
+                this.@this = @this;
+            }
             public StockPriceAnalysisVM @this;
 
             public override Unit Invoke(Unit a)
@@ -291,6 +295,12 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class SymbolRequestAsync : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
+            internal SymbolRequestAsync(StockPriceAnalysisVM @this, string symbol, int index)
+            {
+                this.@this = @this;
+                this.Symbol = symbol;
+                this.Index = index;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public StockPriceAnalysisVM @this;
 
@@ -305,7 +315,7 @@ namespace Trading.Orders
                 string reqM = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, string>>(new PrintfFormat<FSharpFunc<string, string>, Unit, string, string, string>("Symbol=%s")).Invoke(Symbol);
                 // The request method is picked by security type; here it is fixed to Kabushiki
                 // whatever symbolInfoVM says.
-                string reqM2 = ModelCommonUtil.modReqBySecT.Invoke(BaseDef.SecT.Kabushiki, "GetStockPriceAnalysis");
+                string reqM2 = ModelCommonUtil.modReqBySecT.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, "GetStockPriceAnalysis");
                 // The parser gets Index and the current SecTSub value, both read when Invoke runs
                 // rather than when the closure is built. That means a SecTSub change before the
                 // async starts affects the parse. Successful results go to conpFSub and failures
@@ -319,6 +329,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class RequestSubWithIndex : OptimizedClosures.FSharpFunc<int, string, Unit>
         {
+            internal RequestSubWithIndex(StockPriceAnalysisVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public StockPriceAnalysisVM @this;
 
@@ -335,6 +349,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class ConvertJTokenHandler : FSharpFunc<JToken, Unit>
         {
+            internal ConvertJTokenHandler(StockPriceAnalysisVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public StockPriceAnalysisVM @this;
 
@@ -348,6 +366,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class HikakuPairToggle : FSharpFunc<object, Unit>
         {
+            internal HikakuPairToggle(StockPriceAnalysisVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public StockPriceAnalysisVM @this;
 
@@ -375,6 +397,10 @@ namespace Trading.Orders
         [Serializable]
         internal sealed class RatingTablePairToggle : FSharpFunc<object, Unit>
         {
+            internal RatingTablePairToggle(StockPriceAnalysisVM @this)
+            {
+                this.@this = @this;
+            }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public StockPriceAnalysisVM @this;
 
