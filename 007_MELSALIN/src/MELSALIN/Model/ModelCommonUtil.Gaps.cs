@@ -139,6 +139,16 @@ namespace MELSALIN.Model
             public override JsonParseUtil.JsonParser<Tuple<A, B>> Invoke(A a) => JsonParseUtil.jparser.Bind<B, Tuple<A, B>>(this.next, new PairReturn<A, B>(a));
         }
 
+        /// <summary>jparser { let! c = next in return (a, b, c) } for the pair read before.</summary>
+        [Serializable]
+        internal sealed class TripleWithNext<A, B, C> : FSharpFunc<Tuple<A, B>, JsonParseUtil.JsonParser<Tuple<A, B, C>>>
+        {
+            public JsonParseUtil.JsonParser<C> next;
+            internal TripleWithNext(JsonParseUtil.JsonParser<C> next) { this.next = next; }
+            public override JsonParseUtil.JsonParser<Tuple<A, B, C>> Invoke(Tuple<A, B> ab)
+                => JsonParseUtil.jparser.Bind<C, Tuple<A, B, C>>(this.next, FSharpFunc<C, JsonParseUtil.JsonParser<Tuple<A, B, C>>>.FromConverter(c => JsonParseUtil.jparser.Return<Tuple<A, B, C>>(new Tuple<A, B, C>(ab.Item1, ab.Item2, c))));
+        }
+
         [Serializable]
         internal sealed class PairReturn<A, B> : FSharpFunc<B, JsonParseUtil.JsonParser<Tuple<A, B>>>
         {

@@ -67,7 +67,9 @@ namespace Trading.Orders
             DecimalParser = JsonParseUtil.atAs<decimal>("CalcPrice", new MCU.DecimalConverter2());
             BoolParser = JsonParseUtil.atAs<bool>("Enable2Way", new MCU.JTokenToBool());
             SaPriceTupleParser = jp.Bind(SymbolInfoSAParser, new MCU.PairWithNext<CommonType.SymbolInfoSA, CommonType.SymbolInfoPrice>(SymbolInfoPriceParser));
-            SymbolInfoBundleParser = jp.Bind(SymbolInfoParser, new SymbolDetailUtil.SymbolDetailInfoBinder());
+            // The symbol, its price, then the exchanges it trades on (as OrderUtil.exListParser reads them).
+            SymbolInfoBundleParser = jp.Bind(jp.Bind(SymbolInfoParser, new MCU.PairWithNext<CommonType.SymbolInfo, CommonType.SymbolInfoPrice>(SymbolInfoPriceParser)),
+                new MCU.TripleWithNext<CommonType.SymbolInfo, CommonType.SymbolInfoPrice, Tuple<string, BaseDef.ExchangeCode>[]>(JsonParseUtil.parseAt<Tuple<string, BaseDef.ExchangeCode>[]>("ExchangeDivisions", JsonParseUtil.arrayAs<Tuple<string, BaseDef.ExchangeCode>>(SymbolExParser))));
             // ("Result" code, "Message"); a reply without a message gives "".
             StringPairParser = jp.Bind(JsonParseUtil.atAs<string>("Result", new MCU.JTokenToInvariantText()), new MCU.PairWithNext<string, string>(Or(JsonParseUtil.atAs<string>("Message", new MCU.JTokenToInvariantText()), "")));
             FlagParser = JsonParseUtil.atAs<bool>("AsDelay", new MCU.JTokenToBool());
