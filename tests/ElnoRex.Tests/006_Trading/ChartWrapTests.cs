@@ -105,6 +105,54 @@ namespace ElnoRex.Tests.TradingChart {
         }
 
         [Fact]
+        public void MinuteBarsInASessionGetTimeLabels() {
+            var ui = Trading.Chart.Environment._uiContext.contents;
+            Trading.Chart.Environment._uiContext.contents = new UI();
+            try {
+                var prov = new Prov();
+                var cw = new ChartWrap(prov);
+                var g = new G();
+                cw.Graphics = g;
+                var f = new Font("", 10, FontType.FTRegular);
+                cw.SetStyle(new ChartWrapStyle(new Tuple<bool, bool>(true, true), true, true, true, true, 5, 0, 40, f, f, f, f, 15, 0.7, true));
+                cw.Size = new SizeF(600, 400);
+                var day = new DateTime(2020, 1, 6);
+                var sess = new SessionInfo(ListModule.OfArray(new[] { Tuple.Create(day, new[] { new Session(9, 0, 150), new Session(12, 30, 150) }) }));
+                cw.SetSymbol("K", "name", DataType.NewBarMin(1), sess, FSharpOption<int>.Some(0));
+                var bars = Enumerable.Range(0, 120).Select(i => {
+                    var t = day.AddHours(9).AddMinutes(i);
+                    double c = 100 + i * 0.1;
+                    return new ChDatum(t, t, DatumType.Real, c - 0.1, c + 0.2, c - 0.2, c, 0, 0, 0, 0);
+                }).ToArray();
+                prov.Handler.OnInitial(bars);
+                cw.Draw();
+                // 1-minute bars 9:00-10:59 in a 9:00-11:30 session: the newest bars are shown,
+                // with lines every 5 minutes labelled by time
+                Assert.Contains("10:50", g.Strings);
+                Assert.Contains("10:55", g.Strings);
+            } finally {
+                Trading.Chart.Environment._uiContext.contents = ui;
+            }
+        }
+
+        [Fact]
+        public void TheMainAreaTransformsRoundTripAndPutHigherPricesHigher() {
+            WithChart((cw, g) => {
+                cw.Draw();
+                var main = cw.Chart.View.AllAreaInfos.Item1;
+                var ts = cw.Chart.View.AreaIntoToTransferSet(main).Value;
+                var fwd = ts.XYTransform.Invoke(null);
+                var rev = ts.XYRevTransform.Invoke(null);
+                double y150 = fwd.YInterToUI.Invoke(fwd.ValToInter.Invoke(150.0));
+                Assert.Equal(150.0, rev.InterToVal.Invoke(rev.YUIToInter.Invoke(y150)), 6);
+                Assert.Equal(150.0, cw.GetValueOnY(y150), 6);
+                Assert.Equal(55.0, rev.XUIToInter.Invoke(fwd.XInterToUI.Invoke(55.0)), 6);
+                Assert.True(fwd.YInterToUI.Invoke(fwd.ValToInter.Invoke(155.0)) < y150);
+                Assert.InRange(y150, main.Rectangle.Top, main.Rectangle.Top + main.Rectangle.Height);
+            });
+        }
+
+        [Fact]
         public void AOneFingerDragRightScrollsTheChartBackInTime() {
             WithChart((cw, g) => {
                 cw.Draw();

@@ -146,7 +146,8 @@ namespace Trading.Chart
     /// <summary>
     /// Sessions (start, end in seconds, sorted by start) to ((start, end, from, to), matches): each
     /// session's window runs from the previous window's end to the next session's start; the first
-    /// window starts at firstFrom and the last ends at lastTo + 24 h. Matches are the window's
+    /// window starts at firstFrom and the last ends at lastTo (+ 24 h when lastTo is not past
+    /// firstFrom, i.e. the wrap point of a day with a session past midnight). Matches are the window's
     /// parts on the clock of one day, with the day offset of a part past midnight (-1).
     /// </summary>
     internal static FSharpList<Tuple<Tuple<int, int, int, int>, FSharpList<Tuple<int, int, int, int>>>> BuildMatchBaseList(int lastTo, int firstFrom, Unit unitVar, FSharpList<Tuple<int, int>> sessions)
@@ -156,7 +157,9 @@ namespace Trading.Chart
       for (FSharpList<Tuple<int, int>> xs = sessions; xs.TailOrNull != null; xs = xs.TailOrNull)
       {
         Tuple<int, int> se = xs.HeadOrDefault;
-        int to = xs.TailOrNull.TailOrNull != null ? xs.TailOrNull.HeadOrDefault.Item1 : lastTo + 24 * 60 * 60;
+        // The last window ends at lastTo, on the next day when lastTo is the day's wrap point
+        // (at or before firstFrom, as with a session past midnight).
+        int to = xs.TailOrNull.TailOrNull != null ? xs.TailOrNull.HeadOrDefault.Item1 : (lastTo <= firstFrom ? lastTo + 24 * 60 * 60 : lastTo);
         FSharpList<Tuple<int, int, int, int>> matches;
         if (to > 24 * 60 * 60)
           matches = FSharpList<Tuple<int, int, int, int>>.Cons(new Tuple<int, int, int, int>(from, 24 * 60 * 60, 0, 0), FSharpList<Tuple<int, int, int, int>>.Cons(new Tuple<int, int, int, int>(0, to - 24 * 60 * 60, -1, -1), FSharpList<Tuple<int, int, int, int>>.Empty));

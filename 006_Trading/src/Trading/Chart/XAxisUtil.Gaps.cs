@@ -33,9 +33,9 @@ namespace Trading.Chart
         /// The x axis label schemes for a visible range, as lists of (minutes per 600 pixels the
         /// scheme still suits, scheme), coarsest first, for mostDetail to pick from. The first list
         /// holds the date schemes (main lines where a 20-, 10- or 5-year span, a year or a month
-        /// begins, with finer lines between), over the dates enumByKey gives; the second, when the
-        /// mapper has sessions, the intraday schemes (main lines where a day begins, lines every
-        /// 3 hours down to every minute inside the sessions). A scheme is built only when picked.
+        /// begins, with finer lines between), over the dates enumByKey gives; the second the
+        /// intraday schemes (main lines where a day begins, lines every 3 hours down to every
+        /// minute inside the sessions given). A scheme is built only when picked.
         /// </summary>
         public static Tuple<FSharpList<Tuple<int, FSharpFunc<Unit, FSharpFunc<Unit, AxisTickSet>>>>, FSharpList<Tuple<int, FSharpFunc<Unit, FSharpFunc<Unit, AxisTickSet>>>>>
             toEnum<TUI, TInter, TSeq>(TUI timeToUI, FSharpFunc<DateTime, TInter> timeToInter, FSharpFunc<FSharpFunc<DateTime, int>, FSharpFunc<Tuple<TInter, TInter>, FSharpFunc<FSharpFunc<DateTime, TInter>, TSeq>>> enumByKey, TInter from, TInter to, FSharpList<MapperLib.SessionRange> sRangeList, ChartUIInteraction uiIntera, IChartStyle style)
@@ -59,11 +59,8 @@ namespace Trading.Chart
                 entry(MinsPerYear * 2, scheme(toYearInt, ToYearMonthText, ToYearMonthText, () => ek(key(toMonthInt)), ToMonthText)),
                 entry(MinsPerMonth * 6, scheme(toMonthInt, ToYearMonthText, ToMonthText, () => ek(key(t => toDateInt(ToWeekStart(t)))), ToDayText)),
                 entry(MinsPerDay * 20, new AxisPipelineClosure<TUI, TInter, TSeq>(timeToUI, timeToInter, enumByKey, uiIntera, style, fromTo)) });
-            FSharpList<Tuple<int, FSharpFunc<Unit, FSharpFunc<Unit, AxisTickSet>>>> timeSchemes = FSharpList<Tuple<int, FSharpFunc<Unit, FSharpFunc<Unit, AxisTickSet>>>>.Empty;
-            if (!sRangeList.IsEmpty)
-            {
-                Func<int, Func<IEnumerable<DateTime>>> rounds = r => () => enumRoundTime(sRangeList, from, to, timeToInter, r);
-                timeSchemes = ListModule.OfArray(new[] {
+            Func<int, Func<IEnumerable<DateTime>>> rounds = r => () => enumRoundTime(sRangeList, from, to, timeToInter, r);
+            FSharpList<Tuple<int, FSharpFunc<Unit, FSharpFunc<Unit, AxisTickSet>>>> timeSchemes = ListModule.OfArray(new[] {
                     entry(MinsPerDay * 6, scheme(toDateInt, ToMonthDayText, ToMonthDayText, rounds(180), ToHourMinuteText)),
                     entry(MinsPerDay * 3, scheme(toDateInt, ToMonthDayText, ToMonthDayText, rounds(60), ToHourMinuteText)),
                     entry(MinsPerDay, scheme(toDateInt, ToMonthDayText, ToMonthDayText, rounds(30), ToHourMinuteText)),
@@ -71,7 +68,6 @@ namespace Trading.Chart
                     entry(120, scheme(toDateInt, ToMonthDayText, ToMonthDayText, rounds(10), ToHourMinuteText)),
                     entry(60, scheme(toDateInt, ToMonthDayText, ToMonthDayText, rounds(5), ToHourMinuteText)),
                     entry(0, scheme(toDateInt, ToMonthDayText, ToMonthDayText, rounds(1), ToHourMinuteText)) });
-            }
             return new Tuple<FSharpList<Tuple<int, FSharpFunc<Unit, FSharpFunc<Unit, AxisTickSet>>>>, FSharpList<Tuple<int, FSharpFunc<Unit, FSharpFunc<Unit, AxisTickSet>>>>>(dateSchemes, timeSchemes);
         }
 
