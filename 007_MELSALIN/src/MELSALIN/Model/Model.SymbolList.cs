@@ -70,6 +70,26 @@ namespace MELSALIN.Model
             onF.Invoke((Unit)null);
         }
 
+        /// <summary>
+        /// Puts symbolList in place as the sheet's whole list, renumbered from 1, which raises the
+        /// per-symbol change events before onF runs (appendAndUpdatePartial appends to the
+        /// current list instead).
+        /// </summary>
+        internal static void appendAndUpdate(SymbolList.SymbolListMgr mgr, FSharpList<SymbolList.SymbolListItem> symbolList, FSharpFunc<Unit, Unit> onF, int no, string updName, Unit unit)
+        {
+            FSharpList<SymbolList.SymbolListItem> slsl = mgr.reIndexSymbolList(no, symbolList);
+            mgr.onUpdateList(no, updName, slsl);
+            onF.Invoke((Unit)null);
+        }
+
+        /// <summary>Two items are the same symbol when their tickets are equal.</summary>
+        [Serializable]
+        internal sealed class SymbolListItemComparer : System.Collections.Generic.IEqualityComparer<SymbolList.SymbolListItem>
+        {
+            public bool Equals(SymbolList.SymbolListItem x, SymbolList.SymbolListItem y) => x.Ticket.Equals(y.Ticket);
+            public int GetHashCode(SymbolList.SymbolListItem obj) => obj.Ticket.GetHashCode();
+        }
+
         #region 銘柄一覧の項目
         [Serializable]
         public partial class SymbolListItem : MELSALIN.Model.Core.ViewModelBase
@@ -90,6 +110,34 @@ namespace MELSALIN.Model
             internal System.Windows.Input.ICommand _inversionCmd;
             internal int index;
             internal int initCount;
+
+            public SymbolListItem(int no, int index, MELSALIN.Model.BaseDef.SecT secT, string symbol, string symbolCode, string symbolName, string exchange, string exchangeName, string memo)
+            {
+                this.no = no; this.index = index; this.secT = secT; this.symbol = symbol; this.symbolCode = symbolCode;
+                this.symbolName = symbolName; this.exchange = exchange; this.exchangeName = exchangeName; this.memo = memo;
+                // The code and the exchange name are what the sheet row shows; the flag image binds
+                // the security type as an int.
+                this._symbolForDispSub = new MELSALIN.Common.CommonUtil.Subject<string>(symbolCode);
+                this._exNameDispSub = new MELSALIN.Common.CommonUtil.Subject<string>(exchangeName);
+                this._secTIntSub = new MELSALIN.Common.CommonUtil.Subject<int>((int)secT);
+                Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> enabledProp = this.ToProp<bool>(true).Invoke("Enabled");
+                this._enabled = enabledProp.Item1;
+                this.setEnabled = enabledProp.Item2;
+                this._inversionCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(new SymbolList.EnabledToggler { @this = this });
+                this.initCount = 1;
+            }
+
+            /// <summary>An item from a search result: sequence 0 and no memo.</summary>
+            public SymbolListItem(int no, MELSALIN.Model.BaseDef.SecT secT, string symbol, string symbolCode, string symbolName, string exchange, string exchangeName)
+                : this(no, 0, secT, symbol, symbolCode, symbolName, exchange, exchangeName, "")
+            {
+            }
+
+            /// <summary>An item registered by its ticket alone: no name, exchange name or memo yet.</summary>
+            public SymbolListItem(int no, MELSALIN.Model.BaseDef.SecT secT, string symbol, string symbolCode, string exchange)
+                : this(no, 0, secT, symbol, symbolCode, "", exchange, "", "")
+            {
+            }
 
             public int No
             {
@@ -268,6 +316,11 @@ namespace MELSALIN.Model
             internal bool lastSelected;
             internal int registeredCount;
             internal FSharpList<SymbolList.SymbolListItem> symbols;
+
+            public SymbolListSheet(int no, string name, int registeredCount, int maxCount, FSharpList<SymbolList.SymbolListItem> symbols)
+            {
+                this.no = no; this.name = name; this.registeredCount = registeredCount; this.maxCount = maxCount; this.symbols = symbols;
+            }
 
             public int No
             {
@@ -1612,6 +1665,11 @@ namespace MELSALIN.Model
             internal FSharpMap<int, SymbolList.SymbolListSheet> _container;
             internal IDisposable _d;
             internal int initCount;
+
+            internal void initialize(User user)
+            {
+                SymbolList.initializeCore(this, user, null);
+            }
 
             #region IF member
             void SymbolList.ISymbolListMgr.Initialize(User user)

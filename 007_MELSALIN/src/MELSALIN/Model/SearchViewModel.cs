@@ -343,7 +343,7 @@ namespace MELSALIN.Model
         /// This reads the sheet's kvj value on every call, so the prompt follows any change to that
         /// field.
         /// </summary>
-        public String SheetNameInfo { get { return string.Concat("「", this._sheet.kvj, "」に登録する銘柄を選択してください。"); } }
+        public String SheetNameInfo { get { return string.Concat("「", this._sheet.name, "」に登録する銘柄を選択してください。"); } }
 
         public CommonUtil.Subject<SearchSymbolType> SearchType { get { return this._searchType; } }
 

@@ -35,7 +35,7 @@ namespace MELSALIN.Model
         public override void OnActivate()
         {
             FSharpList<KVOwner> keyValues =
-                makeKVList(ListModule.Filter(FuncConvert.FromFunc<SymbolList.SymbolListSheet, bool>(sh => sh.SymbolCount != 0),
+                makeKVList(ListModule.Filter(FuncConvert.FromFunc<SymbolList.SymbolListSheet, bool>(sh => sh.RegisteredCount != 0),
                                              _slMgr.GetSymbolListSheetList()));
             // Each activation appends the items again without clearing first, so activating twice
             // shows duplicates.
@@ -81,16 +81,16 @@ namespace MELSALIN.Model
                 {
                     ViewMessage.VMClosePopup,
                     ViewMessage.NewEventOccurred(EventOccurred.NewClickedV(
-                        new SymbolRegisterMsgCmdParam(item.SheetIndex, item.SheetName, SymbolRegisterCmdParam.NewNotBuy(symbolList)),
+                        new SymbolRegisterMsgCmdParam(item.No, item.Name, SymbolRegisterCmdParam.NewNotBuy(symbolList)),
                         null))
                 })))));
             KVOwner map = new KVOwner();
             // The view binds to these keys: Index, SheetName, SymbolCount and MaxCount.
             map.SetKV(new List<Tuple<string, string>>
             {
-                new Tuple<string, string>("Index", item.SheetIndex.ToString()),
-                new Tuple<string, string>("SheetName", item.SheetName),
-                new Tuple<string, string>("SymbolCount", item.SymbolCount.ToString()),
+                new Tuple<string, string>("Index", item.No.ToString()),
+                new Tuple<string, string>("SheetName", item.Name),
+                new Tuple<string, string>("SymbolCount", item.RegisteredCount.ToString()),
                 new Tuple<string, string>("MaxCount", item.MaxCount.ToString())
             });
             map.SetCommand(cmd);

@@ -152,7 +152,7 @@ namespace MELSALIN.Model
         {
             // Reads the sheet at the selected index from the manager, so that index has to refer
             // to a sheet the manager still holds.
-            setSelectedShtName.Invoke(_slMgr.GetSymbolListSheet(_selectedShtIndex).SheetName);
+            setSelectedShtName.Invoke(_slMgr.GetSymbolListSheet(_selectedShtIndex).Name);
             _onSheetNameChanged.Trigger(null);
         }
 
@@ -162,11 +162,11 @@ namespace MELSALIN.Model
         /// </summary>
         internal VMInfo makeSheetVM(SymbolList.SymbolListSheet sht)
         {
-            int sheetIndex = sht.SheetIndex;
+            int sheetIndex = sht.No;
             return new VMInfo(
                 sheetIndex.ToString(),
-                sht.SheetName.ToString(),
-                FuncConvert.FromFunc<Unit, ViewModelBase>(_ => new SymbolListSheetVM(sht.SheetIndex, onTapF)));
+                sht.Name.ToString(),
+                FuncConvert.FromFunc<Unit, ViewModelBase>(_ => new SymbolListSheetVM(sht.No, onTapF)));
         }
 
         // ***  リソース解法 *** //
@@ -196,7 +196,7 @@ namespace MELSALIN.Model
             FSharpOption<SymbolList.SymbolListSheet> firstSheet =
                 ListModule.TryFind(FuncConvert.FromFunc<SymbolList.SymbolListSheet, bool>(sht => true),
                                    _slMgr.GetSymbolListSheetList());
-            int sheet1stIndex = firstSheet == null ? 0 : firstSheet.Value.SheetIndex;
+            int sheet1stIndex = firstSheet == null ? 0 : firstSheet.Value.No;
 
             _selectedShtIndex = initial ? sheet1stIndex : _selectedShtIndex;
 
@@ -222,7 +222,7 @@ namespace MELSALIN.Model
                 SymbolListSheetVM sheetVM = selectedVM as SymbolListSheetVM;
                 if (sheetVM != null)
                 {
-                    _selectedShtIndex = sheetVM.SheetIndex;
+                    _selectedShtIndex = sheetVM.No;
                     updateSheetName();
                 }
             };

@@ -60,9 +60,9 @@ namespace MELSALIN.Model {
         internal KVOwner makeKV(SymbolListSheet item) {
             KVOwner kv = new KVOwner();
             kv.SetKV(Microsoft.FSharp.Core.Operators.CreateSequence<Tuple<string, string>>(ListModule.OfArray<Tuple<string, string>>(new Tuple<string, string>[] {
-                            new Tuple<string, string>("Index", item.Index.ToString()),
+                            new Tuple<string, string>("Index", item.No.ToString()),
                             new Tuple<string, string>("SheetName", item.Name),
-                            new Tuple<string, string>("SymbolCount", item.SymbolCount.ToString())})));
+                            new Tuple<string, string>("SymbolCount", item.RegisteredCount.ToString())})));
             return kv;
         }
     }

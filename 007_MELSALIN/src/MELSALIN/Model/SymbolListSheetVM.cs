@@ -266,7 +266,7 @@ namespace MELSALIN.Model {
                             return OptionModule.Map(FuncConvert.FromFunc((Func<Tuple<IEnumerable<Tuple<string, string>>, JToken>, Tuple<IEnumerable<Tuple<string, string>>, SymbolListItem>>)(matchValue => {
                                     return new Tuple<IEnumerable<Tuple<string, string>>, SymbolListItem>(matchValue.Item1, ModelCommonUtil.toSymbolListItem(matchValue.Item2));
                                 })), MapModule.TryFind(ticket, rowsByTicket));
-                        })), sheet.Items));
+                        })), sheet.symbols));
             Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolListSheetVM>(this.@this.contents).SetKVLists(ListModule.Map(FuncConvert.FromFunc((Func<Tuple<IEnumerable<Tuple<string, string>>, SymbolListItem>, IEnumerable<Tuple<string, string>>>)(tup => tup.Item1)), matched), MapModule.Empty<string, ICommand>(), true);
             setNothingVisible.Invoke((Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolListSheetVM>(this.@this.contents).ResultList.Count == 0));
             // Sheet 0 is synced here, the same sheet that RequestSheet reads from local storage,
@@ -292,7 +292,7 @@ namespace MELSALIN.Model {
             if (_slMgr.IsLocalStore()) {
                 SymbolListSheet sheet = _slMgr.GetSymbolListSheet(0);
                 // An empty local sheet sends no request and goes straight to the empty state.
-                if ((sheet.Items.Length != 0)) {
+                if ((sheet.symbols.Length != 0)) {
                     string query = $"Ticket={String.Join(",", SeqModule.Distinct<Ticket>(sheet.Tickets))}";
                     Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolListSheetVM>(this.@this.contents).RequestWithUrl(RestUtil.QueryParam.NewQ(query), FuncConvert.FromFunc((Func<JToken, Unit>)(j => {
                                 this.convpF2(j, sheet);

@@ -56,7 +56,7 @@ namespace MELSALIN.Model
         {
             return ListModule.TryFind(
                 FSharpFunc<SymbolList.SymbolListItem, bool>.FromConverter(item => item.symbol == symbol),
-                _slMgr.GetSymbolListSheet(_sheetNo).kvn);
+                _slMgr.GetSymbolListSheet(_sheetNo).symbols);
         }
 
         internal void regist()

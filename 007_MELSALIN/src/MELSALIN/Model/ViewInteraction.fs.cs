@@ -23,6 +23,13 @@ namespace MELSALIN.Model
       return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new ViewInteraction.AlertAsync(message, btnS));
     }
     
+    /// <summary>
+    /// Posts the alert at once on the calling thread and does not wait for it to be closed.
+    /// </summary>
+    public static void showAlertImmediate(string message, string btnS)
+    {
+      FSharpAsync.StartImmediate(showAlert(message, btnS), null);
+    }
     [CompilationMapping(SourceConstructFlags.Value)]
     public static Tuple<string, string> okCancelS
     {

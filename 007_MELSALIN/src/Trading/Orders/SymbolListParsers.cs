@@ -719,7 +719,7 @@ internal static partial class SymbolListParsers
       {
       // The option argument is ignored. Each call creates a new view model from the sheet's kvi
       // and kvj and shares the list's tap handler.
-      return new SymbolListSheetVM(this.sht.kvi, this.sht.kvj, this.@this.onTapF);
+      return new SymbolListSheetVM(this.sht.no, this.sht.name, this.@this.onTapF);
       }
     }
   [Serializable, CompilerGenerated]
@@ -731,7 +731,7 @@ internal static partial class SymbolListParsers
       }
     public override bool Invoke(SymbolListSheet sht)
       {
-      return sht.kvl;
+      return sht.lastSelected;
       }
     }
   [Serializable, CompilerGenerated]
@@ -866,7 +866,7 @@ internal static partial class SymbolListParsers
       // A sheet accepts the pending symbols only when its kvm count plus the number of symbols in
       // symbolList stays within kvk. For example, kvm 45 with 5 pending symbols gives 50, which
       // passes when kvk is 50 and fails when kvk is 49.
-      return x.kvm + Microsoft.FSharp.Collections.SeqModule.Length(this.@this.symbolList) <= x.kvk;
+      return x.registeredCount + Microsoft.FSharp.Collections.SeqModule.Length(this.@this.symbolList) <= x.maxCount;
       }
     }
   [Serializable, CompilerGenerated]
@@ -930,8 +930,8 @@ internal static partial class SymbolListParsers
     public SymbolListSheet item;
     public override Unit Invoke(object x)
       {
-      int arg20 = this.item.kvi;
-      string arg30 = this.item.kvj;
+      int arg20 = this.item.no;
+      string arg30 = this.item.name;
       // Every new item takes the sheet's kvi as its Index. The map is lazy, so ToList materializes
       // it once, before it is handed to the manager.
       IEnumerable<SymbolListItem> source = Microsoft.FSharp.Collections.SeqModule.Map

@@ -1673,7 +1673,7 @@ namespace Trading.Orders
 				// invoked and the pending selection change does not take effect. Example: with a
 				// limit of 13, 10 existing symbols and 2 picks, adding a third pick gives 10 + 2 +
 				// 1 = 13 and passes. Adding a fourth gives 14, which raises the alert.
-				if (owner._sheet.RegisterLimit < cnt) {
+				if (owner._sheet.maxCount < cnt) {
 					return postVMsg.Invoke(ViewMessage.NewVMAlert("登録できる上限を超えています。", "OK", new RegisterNoOpUnit()));
 				}
 				return next.Invoke(null);
