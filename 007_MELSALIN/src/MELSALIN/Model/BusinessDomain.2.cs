@@ -345,6 +345,9 @@ namespace MELSALIN.Model
         /// This wraps an immutable F# map, so updating it means assigning a new map to the field.
         /// </summary>
         internal FSharpMap<string, string> map;
+
+        /// <summary>The value under key (a key the map lacks throws, as the map's own lookup does).</summary>
+        public string this[string key] => map[key];
     }
 
     [Serializable]

@@ -504,7 +504,7 @@ namespace MELSALIN.Model
             public ChDataRequester @this;
             public ChartUtil.ChartInfo info;
             [DebuggerNonUserCode]
-            internal SessionsReceiver(ChDataRequester @this, ChartInfo info)
+            internal SessionsReceiver(ChDataRequester @this, ChartUtil.ChartInfo info)
             {
                 this.@this = @this; this.info = info;
             }
@@ -544,7 +544,7 @@ namespace MELSALIN.Model
             public ChDataRequester @this;
             public ChartUtil.ChartInfo info;
             [DebuggerNonUserCode]
-            internal SessionFetchAsync(ChDataRequester @this, ChartInfo info)
+            internal SessionFetchAsync(ChDataRequester @this, ChartUtil.ChartInfo info)
             {
                 this.@this = @this; this.info = info;
             }
@@ -986,7 +986,7 @@ namespace MELSALIN.Model
             public ChDataRequester @this;
             public CommonServices.ILoginMgr lMgr;
             [DebuggerNonUserCode]
-            internal HasAccountUserAndDate(ChDataRequester @this, ILoginMgr lMgr)
+            internal HasAccountUserAndDate(ChDataRequester @this, CommonServices.ILoginMgr lMgr)
             {
                 this.@this = @this; this.lMgr = lMgr;
             }

@@ -177,6 +177,11 @@ namespace MELSALIN.Model
         #region public members ...
         internal KantanSymbolSearchCellVM leftCell;
         internal KantanSymbolSearchCellVM rightCell;
+        [DebuggerNonUserCode]
+        internal KantanSymbolSearchPairCellVM(KantanSymbolSearchCellVM leftCell, KantanSymbolSearchCellVM rightCell)
+        {
+            this.leftCell = leftCell; this.rightCell = rightCell;
+        }
         #endregion
 
         /// <summary>

@@ -44,6 +44,11 @@ namespace MELSALIN.Model
         /// テーマ
         /// </summary>
         Subject<ThemeObj> theme;
+        [DebuggerNonUserCode]
+        internal KantanThemeDetailVM(Subject<ThemeObj> theme)
+        {
+            this.theme = theme;
+        }
 
         #endregion
     }

@@ -44,6 +44,11 @@ internal static class BoardClosures {
     internal sealed class OrderPriceSelectHandler : FSharpFunc<MELSALIN.Model.OrderUtil.OrdPrice, Microsoft.FSharp.Core.Unit> {
       [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
       public MELSALIN.Model.BoardVM @this;
+      [DebuggerNonUserCode]
+      internal OrderPriceSelectHandler(MELSALIN.Model.BoardVM @this)
+      {
+          this.@this = @this;
+      }
       /// <summary>
       /// Opens order-type selection as a bottom overlay, passing the current ticket, the two-way
       /// flag as it stands now and the tapped price.

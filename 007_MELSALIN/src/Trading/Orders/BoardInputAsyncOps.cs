@@ -75,6 +75,11 @@ namespace Trading.Orders
 		internal sealed partial class CellEventHandler : FSharpFunc<MELSALIN.Model.CellEvent, FSharpAsync<Unit>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
+			[DebuggerNonUserCode]
+			internal CellEventHandler(MELSALIN.Model.BoardInputVM @this)
+			{
+				this.@this = @this;
+			}
 
 			public override FSharpAsync<Unit> Invoke(MELSALIN.Model.CellEvent _arg1)
 			{
@@ -130,6 +135,11 @@ namespace Trading.Orders
 		internal sealed partial class ObserveCellEvents : FSharpFunc<Unit, FSharpAsync<Unit>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
+			[DebuggerNonUserCode]
+			internal ObserveCellEvents(MELSALIN.Model.BoardInputVM @this)
+			{
+				this.@this = @this;
+			}
 
 			public override FSharpAsync<Unit> Invoke(Unit unitVar)
 			{
@@ -175,6 +185,11 @@ namespace Trading.Orders
 		internal sealed partial class NormalAsyncThunk<T> : FSharpFunc<Unit, FSharpAsync<T>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
+			[DebuggerNonUserCode]
+			internal NormalAsyncThunk(MELSALIN.Model.BoardInputVM @this)
+			{
+				this.@this = @this;
+			}
 
 			public override FSharpAsync<T> Invoke(Unit unitVar)
 			{
@@ -233,7 +248,7 @@ namespace Trading.Orders
 		{
 			public MELSALIN.Model.BoardInputVM @this;
 			[DebuggerNonUserCode]
-			internal PollThenNormal(BoardInputVM @this)
+			internal PollThenNormal(MELSALIN.Model.BoardInputVM @this)
 			{
 				this.@this = @this;
 			}
@@ -254,6 +269,11 @@ namespace Trading.Orders
 		internal sealed partial class SetPollingFlag : FSharpFunc<Unit, FSharpAsync<Unit>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
+			[DebuggerNonUserCode]
+			internal SetPollingFlag(MELSALIN.Model.BoardInputVM @this)
+			{
+				this.@this = @this;
+			}
 
 			public override FSharpAsync<Unit> Invoke(Unit unitVar)
 			{
@@ -306,7 +326,7 @@ namespace Trading.Orders
 			
 			public JToken jObj;
 			[DebuggerNonUserCode]
-			internal ProcessPriceUpdate(BoardInputVM @this, bool asPoll, JToken jObj)
+			internal ProcessPriceUpdate(MELSALIN.Model.BoardInputVM @this, bool asPoll, JToken jObj)
 			{
 				this.@this = @this; this.asPoll = asPoll; this.jObj = jObj;
 			}
@@ -358,7 +378,7 @@ namespace Trading.Orders
 		{
 			public MELSALIN.Model.BoardInputVM @this;
 			[DebuggerNonUserCode]
-			internal IsPollingFunc(BoardInputVM @this)
+			internal IsPollingFunc(MELSALIN.Model.BoardInputVM @this)
 			{
 				this.@this = @this;
 			}
@@ -377,7 +397,7 @@ namespace Trading.Orders
 		{
 			public MELSALIN.Model.BoardInputVM @this;
 			[DebuggerNonUserCode]
-			internal PriceJsonHandler(BoardInputVM @this)
+			internal PriceJsonHandler(MELSALIN.Model.BoardInputVM @this)
 			{
 				this.@this = @this;
 			}

@@ -1241,7 +1241,7 @@ namespace Trading.Orders
             public ChartVM @this;
             public Tuple<string, ChartUtil.ReqType>[] pairs;
             [DebuggerNonUserCode]
-            internal PickReqTypeComputation(ChartVM @this, Tuple<string, ReqType>[] pairs)
+            internal PickReqTypeComputation(ChartVM @this, Tuple<string, ChartUtil.ReqType>[] pairs)
             {
                 this.@this = @this; this.pairs = pairs;
             }

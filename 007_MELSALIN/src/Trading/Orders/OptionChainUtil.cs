@@ -774,6 +774,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OPViewListVM @this;
+            [DebuggerNonUserCode]
+            internal HandleDeliveryList(OPViewListVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(IEnumerable<string> delivList)
             {

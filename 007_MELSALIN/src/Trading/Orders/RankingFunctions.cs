@@ -208,6 +208,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public RankingViewModelBase @this;
+            [DebuggerNonUserCode]
+            internal ExchangeMatches(RankingViewModelBase @this)
+            {
+                this.@this = @this;
+            }
             /// <summary>
             /// Exact, case-sensitive ordinal comparison between the pair's second element and the
             /// currently held exchange.
@@ -219,6 +224,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public RankingViewModelBase @this;
+            [DebuggerNonUserCode]
+            internal DayCountMatches(RankingViewModelBase @this)
+            {
+                this.@this = @this;
+            }
             /// <summary>
             /// Exact comparison between the pair's second element and the currently held day count.
             /// </summary>

@@ -452,6 +452,11 @@ namespace Trading.Orders
             public decimal upperPrice;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public string newBuName;
+            [DebuggerNonUserCode]
+            internal PriceRangeTupleParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string,string>[] exchangeDivisions, Tuple<string,string>[] listedDivisions, decimal lowerPrice, decimal upperPrice, string newBuName)
+            {
+                this.@this = @this; this.secT = secT; this.exchangeDivisions = exchangeDivisions; this.listedDivisions = listedDivisions; this.lowerPrice = lowerPrice; this.upperPrice = upperPrice; this.newBuName = newBuName;
+            }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(string newExchangeName)
             {
                 // Both division lists go through getExStr. When a field is missing, an empty array
@@ -530,6 +535,11 @@ namespace Trading.Orders
             public decimal lowerPrice;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public decimal upperPrice;
+            [DebuggerNonUserCode]
+            internal NewExchangeNameParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string,string>[] exchangeDivisions, Tuple<string,string>[] listedDivisions, decimal lowerPrice, decimal upperPrice)
+            {
+                this.@this = @this; this.secT = secT; this.exchangeDivisions = exchangeDivisions; this.listedDivisions = listedDivisions; this.lowerPrice = lowerPrice; this.upperPrice = upperPrice;
+            }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(string newBuName)
             {
                 MELSALIN.Model.JsonParseUtil.JsonParserBuilder builder = MELSALIN.Model.JsonParseUtil.jparser;
@@ -553,6 +563,11 @@ namespace Trading.Orders
             public Tuple<string,string>[] listedDivisions;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public decimal lowerPrice;
+            [DebuggerNonUserCode]
+            internal NewBuNameParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string,string>[] exchangeDivisions, Tuple<string,string>[] listedDivisions, decimal lowerPrice)
+            {
+                this.@this = @this; this.secT = secT; this.exchangeDivisions = exchangeDivisions; this.listedDivisions = listedDivisions; this.lowerPrice = lowerPrice;
+            }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(decimal upperPrice)
             {
                 MELSALIN.Model.JsonParseUtil.JsonParserBuilder builder = MELSALIN.Model.JsonParseUtil.jparser;
@@ -573,6 +588,11 @@ namespace Trading.Orders
             public Tuple<string,string>[] exchangeDivisions;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Tuple<string,string>[] listedDivisions;
+            [DebuggerNonUserCode]
+            internal UpperPriceParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string,string>[] exchangeDivisions, Tuple<string,string>[] listedDivisions)
+            {
+                this.@this = @this; this.secT = secT; this.exchangeDivisions = exchangeDivisions; this.listedDivisions = listedDivisions;
+            }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(decimal lowerPrice)
             {
                 MELSALIN.Model.JsonParseUtil.JsonParserBuilder builder = MELSALIN.Model.JsonParseUtil.jparser;
@@ -592,6 +612,11 @@ namespace Trading.Orders
             public MELSALIN.Model.BaseDef.SecT secT;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Tuple<string,string>[] exchangeDivisions;
+            [DebuggerNonUserCode]
+            internal LowerPriceParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string,string>[] exchangeDivisions)
+            {
+                this.@this = @this; this.secT = secT; this.exchangeDivisions = exchangeDivisions;
+            }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(Tuple<string,string>[] listedDivisions)
             {
                 MELSALIN.Model.JsonParseUtil.JsonParserBuilder builder = MELSALIN.Model.JsonParseUtil.jparser;
@@ -611,7 +636,7 @@ namespace Trading.Orders
             public MELSALIN.Model.ChangedSymbolVMBase @this;
             public MELSALIN.Model.BaseDef.SecT secT;
             [DebuggerNonUserCode]
-            internal ListedDivisionsParser(ChangedSymbolVMBase @this, SecT secT)
+            internal ListedDivisionsParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT)
             {
                 this.@this = @this; this.secT = secT;
             }
@@ -651,6 +676,11 @@ namespace Trading.Orders
             public MELSALIN.Model.ChangedSymbolVMBase @this;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public SymbolChangeHelpers.ParseChangedSymbolSpecializer Specializer;
+            [DebuggerNonUserCode]
+            internal ChangedSymbolTupleParser(MELSALIN.Model.ChangedSymbolVMBase @this, SymbolChangeHelpers.ParseChangedSymbolSpecializer Specializer)
+            {
+                this.@this = @this; this.Specializer = Specializer;
+            }
             public override IEnumerable<Tuple<string,string>> Invoke(Tuple<T,Newtonsoft.Json.Linq.JToken> tupledArg)
             {
                 SymbolChangeHelpers.ParseChangedSymbolSpecializer specializer = Specializer;
@@ -667,7 +697,7 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.ChangedSymbolVMBase @this;
             [DebuggerNonUserCode]
-            internal ChangedSymbolObjectParser(ChangedSymbolVMBase @this)
+            internal ChangedSymbolObjectParser(MELSALIN.Model.ChangedSymbolVMBase @this)
             {
                 this.@this = @this;
             }
@@ -707,7 +737,7 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.ChangedSymbolVMBase @this;
             [DebuggerNonUserCode]
-            internal ConvFForwarder(ChangedSymbolVMBase @this)
+            internal ConvFForwarder(MELSALIN.Model.ChangedSymbolVMBase @this)
             {
                 this.@this = @this;
             }

@@ -292,7 +292,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal SymbolDisplayFilter(GeneralSymbolListVMBase @this)
+            internal SymbolDisplayFilter(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -334,7 +334,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal DisplayFilterAdapter(GeneralSymbolListVMBase @this)
+            internal DisplayFilterAdapter(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -366,7 +366,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal ConvSAFHandler(GeneralSymbolListVMBase @this)
+            internal ConvSAFHandler(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -453,7 +453,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal TicketListDescriptionA(GeneralSymbolListVMBase @this)
+            internal TicketListDescriptionA(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -470,7 +470,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal ConvpFHandlerA(GeneralSymbolListVMBase @this)
+            internal ConvpFHandlerA(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -484,7 +484,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal TicketListDescriptionB(GeneralSymbolListVMBase @this)
+            internal TicketListDescriptionB(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -500,7 +500,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal ConvpFHandlerB(GeneralSymbolListVMBase @this)
+            internal ConvpFHandlerB(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -514,7 +514,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal ConvFHandler(GeneralSymbolListVMBase @this)
+            internal ConvFHandler(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -804,6 +804,11 @@ namespace Trading.Orders
         internal sealed class IndexMatchesCurrentPredicate : Microsoft.FSharp.Core.FSharpFunc<global::System.Tuple<int, string>, bool> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.SymbolContainerVM @this;
+            [DebuggerNonUserCode]
+            internal IndexMatchesCurrentPredicate(MELSALIN.Model.SymbolContainerVM @this)
+            {
+                this.@this = @this;
+            }
             public override bool Invoke(global::System.Tuple<int, string> args) {
                 int index = args.Item1;
                 string key = args.Item2;
@@ -1003,6 +1008,11 @@ namespace Trading.Orders
         internal sealed class KvToSearchResultMapper : Microsoft.FSharp.Core.FSharpFunc<MELSALIN.Model.KVOwner, MELSALIN.Model.SymbolSearchResultObject> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.SettlementSymbolListVM @this;
+            [DebuggerNonUserCode]
+            internal KvToSearchResultMapper(MELSALIN.Model.SettlementSymbolListVM @this)
+            {
+                this.@this = @this;
+            }
             public override MELSALIN.Model.SymbolSearchResultObject Invoke(MELSALIN.Model.KVOwner kv) {
                 return this.@this.kvToSSRO(kv);
             }
@@ -1554,6 +1564,11 @@ namespace Trading.Orders
         internal sealed class SettlementReloadHandler : Microsoft.FSharp.Core.FSharpFunc<global::System.Tuple<int, bool>, Microsoft.FSharp.Core.Unit> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.SettlementSymbolListVM @this;
+            [DebuggerNonUserCode]
+            internal SettlementReloadHandler(MELSALIN.Model.SettlementSymbolListVM @this)
+            {
+                this.@this = @this;
+            }
             public override Microsoft.FSharp.Core.Unit Invoke(global::System.Tuple<int, bool> change) {
                 // The change value is not used. Any change to the subject causes a full Reload.
                 MELSALIN.Model.KVVM kvvm = Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.CheckThis<MELSALIN.Model.SettlementSymbolListVM>(this.@this.@this.contents);

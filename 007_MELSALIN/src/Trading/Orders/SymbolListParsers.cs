@@ -611,6 +611,11 @@ internal static partial class SymbolListParsers
     public SymbolListSheetListVM @this;
     public FSharpFunc<bool, Unit> setCanUse;
     public User user;
+    [DebuggerNonUserCode]
+    internal CanUseUpdater(SymbolListSheetListVM @this, FSharpFunc<bool, Unit> setCanUse, User user)
+    {
+        this.@this = @this; this.setCanUse = setCanUse; this.user = user;
+    }
     public override Unit Invoke(Unit unitVar0)
       {
       FSharpFunc<bool, Unit> op = setCanUse;
@@ -909,6 +914,11 @@ internal static partial class SymbolListParsers
     {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     public SymbolListRegisterViewModel @this;
+    [DebuggerNonUserCode]
+    internal PopupCloseAction(SymbolListRegisterViewModel @this)
+    {
+        this.@this = @this;
+    }
     public override Unit Invoke(Unit unitVar0)
       {
       FSharpFunc<ViewMessage, Unit> op = this.@this.postVMsg;

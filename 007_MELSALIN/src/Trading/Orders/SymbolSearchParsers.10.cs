@@ -114,6 +114,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public KantanSearchResultVM @this;
+            [DebuggerNonUserCode]
+            internal SymbolListUpdater(KantanSearchResultVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(KantanSymbolSearchCellVM[] arg00)
             {
@@ -402,6 +407,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public KantanSearchVM @this;
+            [DebuggerNonUserCode]
+            internal IsCurrentIndexPredicate(KantanSearchVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override bool Invoke(Tuple<int, ViewModelBase> x)
             {

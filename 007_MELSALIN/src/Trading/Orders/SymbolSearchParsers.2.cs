@@ -905,6 +905,13 @@ namespace Trading.Orders
                 Microsoft.FSharp.Core.Unit> onTapF;
             public FSharpRef<SymbolSearchVMBase> selfRef;
             public FSharpList<string> keywordResult;
+            [DebuggerNonUserCode]
+            internal SearchResultCellFactory(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode,
+                    string>,
+                Microsoft.FSharp.Core.Unit> onTapF, FSharpRef<SymbolSearchVMBase> selfRef, FSharpList<string> keywordResult)
+            {
+                this.@this = @this; this.onTapF = onTapF; this.selfRef = selfRef; this.keywordResult = keywordResult;
+            }
 
             /// <summary>
             /// Builds one cell per result item. The owner is read from selfRef when each cell is

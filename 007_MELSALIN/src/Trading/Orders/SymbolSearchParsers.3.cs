@@ -71,6 +71,11 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg17;
+      [DebuggerNonUserCode]
+      internal SearchResultsBuilder(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, global::System.Collections.Generic.IEnumerable<global::Newtonsoft.Json.Linq.JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14, string _arg15, string _arg16, string _arg17)
+      {
+          this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11; this._arg12 = _arg12; this._arg13 = _arg13; this._arg14 = _arg14; this._arg15 = _arg15; this._arg16 = _arg16; this._arg17 = _arg17;
+      }
 
       /// <summary>
       /// _arg18 receives the matched-keyword tokens; an empty sequence is valid and gives cells
@@ -158,6 +163,11 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg16;
+      [DebuggerNonUserCode]
+      internal KeywordResultsParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, global::System.Collections.Generic.IEnumerable<global::Newtonsoft.Json.Linq.JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14, string _arg15, string _arg16)
+      {
+          this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11; this._arg12 = _arg12; this._arg13 = _arg13; this._arg14 = _arg14; this._arg15 = _arg15; this._arg16 = _arg16;
+      }
 
       /// <summary>
       /// _arg17 receives the keyword string produced by KeywordParser.
@@ -213,6 +223,11 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg15;
+      [DebuggerNonUserCode]
+      internal KeywordParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, global::System.Collections.Generic.IEnumerable<global::Newtonsoft.Json.Linq.JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14, string _arg15)
+      {
+          this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11; this._arg12 = _arg12; this._arg13 = _arg13; this._arg14 = _arg14; this._arg15 = _arg15;
+      }
 
       /// <summary>
       /// _arg16 receives the security name produced by SecCodeNameParser.
@@ -263,6 +278,11 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg14;
+      [DebuggerNonUserCode]
+      internal SecCodeNameParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, global::System.Collections.Generic.IEnumerable<global::Newtonsoft.Json.Linq.JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14)
+      {
+          this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11; this._arg12 = _arg12; this._arg13 = _arg13; this._arg14 = _arg14;
+      }
 
       /// <summary>
       /// _arg15 receives the price text produced by PriceParser.
@@ -311,6 +331,11 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg13;
+      [DebuggerNonUserCode]
+      internal PriceParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, global::System.Collections.Generic.IEnumerable<global::Newtonsoft.Json.Linq.JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13)
+      {
+          this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11; this._arg12 = _arg12; this._arg13 = _arg13;
+      }
 
       /// <summary>
       /// _arg14 receives the decimals value produced by DecimalsParser.
@@ -356,6 +381,11 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg12;
+      [DebuggerNonUserCode]
+      internal DecimalsParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, global::System.Collections.Generic.IEnumerable<global::Newtonsoft.Json.Linq.JToken> _arg9, string _arg10, string _arg11, string _arg12)
+      {
+          this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11; this._arg12 = _arg12;
+      }
 
       /// <summary>
       /// _arg13 receives the exchange-code value produced by ExchangeCodeParser.
@@ -398,6 +428,11 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg11;
+      [DebuggerNonUserCode]
+      internal ExchangeCodeParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, global::System.Collections.Generic.IEnumerable<global::Newtonsoft.Json.Linq.JToken> _arg9, string _arg10, string _arg11)
+      {
+          this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11;
+      }
 
       /// <summary>
       /// Entry point of the per-hit chain. The order of Binds here fixes the order the fields are

@@ -39,6 +39,11 @@ namespace Trading.Orders
             public System.Collections.Generic.IEnumerable<Newtonsoft.Json.Linq.JToken> _arg9;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public string _arg10;
+            [DebuggerNonUserCode]
+            internal MainExchangeParser(SymbolSearchVMBase @this, Microsoft.FSharp.Core.FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Microsoft.FSharp.Core.Unit> OnTap, Microsoft.FSharp.Core.FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, System.Collections.Generic.IEnumerable<Newtonsoft.Json.Linq.JToken> _arg9, string _arg10)
+            {
+                this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10;
+            }
 
             public override JsonParser<SymbolSearchCellVM[]> Invoke(string symbolNameS)
             {
@@ -65,6 +70,11 @@ namespace Trading.Orders
             public Tuple<ExchangeCode, string>[] _arg8;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public System.Collections.Generic.IEnumerable<Newtonsoft.Json.Linq.JToken> _arg9;
+            [DebuggerNonUserCode]
+            internal SymbolNameSParser(SymbolSearchVMBase @this, Microsoft.FSharp.Core.FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Microsoft.FSharp.Core.Unit> OnTap, Microsoft.FSharp.Core.FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, System.Collections.Generic.IEnumerable<Newtonsoft.Json.Linq.JToken> _arg9)
+            {
+                this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9;
+            }
 
             public override JsonParser<SymbolSearchCellVM[]> Invoke(string symbolName)
             {
@@ -89,6 +99,11 @@ namespace Trading.Orders
             public SecT _arg5;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Tuple<ExchangeCode, string>[] _arg8;
+            [DebuggerNonUserCode]
+            internal SymbolNameParser(SymbolSearchVMBase @this, Microsoft.FSharp.Core.FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Microsoft.FSharp.Core.Unit> OnTap, Microsoft.FSharp.Core.FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8)
+            {
+                this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8;
+            }
 
             public override JsonParser<SymbolSearchCellVM[]> Invoke(System.Collections.Generic.IEnumerable<Newtonsoft.Json.Linq.JToken> division)
             {
@@ -111,6 +126,11 @@ namespace Trading.Orders
             public string _arg4;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public SecT _arg5;
+            [DebuggerNonUserCode]
+            internal DivisionParser(SymbolSearchVMBase @this, Microsoft.FSharp.Core.FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Microsoft.FSharp.Core.Unit> OnTap, Microsoft.FSharp.Core.FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5)
+            {
+                this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5;
+            }
 
             public override JsonParser<SymbolSearchCellVM[]> Invoke(Tuple<ExchangeCode, string>[] exchangeDivisions)
             {
@@ -138,6 +158,11 @@ namespace Trading.Orders
             public string _arg4;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public SecT _arg5;
+            [DebuggerNonUserCode]
+            internal ExchangeDivisionsParser(SymbolSearchVMBase @this, Microsoft.FSharp.Core.FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Microsoft.FSharp.Core.Unit> OnTap, Microsoft.FSharp.Core.FSharpRef<SymbolSearchVMBase> this0, JsonParser<Tuple<ExchangeCode, string>> exDivParser, string _arg3, string _arg4, SecT _arg5)
+            {
+                this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this.exDivParser = exDivParser; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5;
+            }
 
             public override JsonParser<SymbolSearchCellVM[]> Invoke(string exchangeName)
             {
@@ -166,6 +191,11 @@ namespace Trading.Orders
             public string _arg4;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public SecT _arg5;
+            [DebuggerNonUserCode]
+            internal ExchangeNameParser(SymbolSearchVMBase @this, Microsoft.FSharp.Core.FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Microsoft.FSharp.Core.Unit> OnTap, Microsoft.FSharp.Core.FSharpRef<SymbolSearchVMBase> this0, JsonParser<Tuple<ExchangeCode, string>> exDivParser, string _arg3, string _arg4, SecT _arg5)
+            {
+                this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this.exDivParser = exDivParser; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5;
+            }
 
             public override JsonParser<SymbolSearchCellVM[]> Invoke(ExchangeCode exchange)
             {
@@ -189,6 +219,11 @@ namespace Trading.Orders
             public string _arg3;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public string _arg4;
+            [DebuggerNonUserCode]
+            internal ExchangeParser(SymbolSearchVMBase @this, Microsoft.FSharp.Core.FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Microsoft.FSharp.Core.Unit> OnTap, Microsoft.FSharp.Core.FSharpRef<SymbolSearchVMBase> this0, JsonParser<Tuple<ExchangeCode, string>> exDivParser, string _arg3, string _arg4)
+            {
+                this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this.exDivParser = exDivParser; this._arg3 = _arg3; this._arg4 = _arg4;
+            }
 
             public override JsonParser<SymbolSearchCellVM[]> Invoke(SecT securityType)
             {
@@ -209,6 +244,11 @@ namespace Trading.Orders
             public JsonParser<Tuple<ExchangeCode, string>> exDivParser;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public string _arg3;
+            [DebuggerNonUserCode]
+            internal SecurityTypeParser(SymbolSearchVMBase @this, Microsoft.FSharp.Core.FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Microsoft.FSharp.Core.Unit> OnTap, Microsoft.FSharp.Core.FSharpRef<SymbolSearchVMBase> this0, JsonParser<Tuple<ExchangeCode, string>> exDivParser, string _arg3)
+            {
+                this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this.exDivParser = exDivParser; this._arg3 = _arg3;
+            }
 
             public override JsonParser<SymbolSearchCellVM[]> Invoke(string symbolCode)
             {
@@ -452,6 +492,11 @@ namespace Trading.Orders
         internal sealed partial class ComposeResultsAction : Microsoft.FSharp.Core.FSharpFunc<Tuple<int, MELSALIN.Model.SymbolSearchCellVM[]>, Microsoft.FSharp.Core.Unit>
         {
             public SymbolSearchVMBase @this;
+            [DebuggerNonUserCode]
+            internal ComposeResultsAction(SymbolSearchVMBase @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Passes the total count and the cells to the view model's compose function; the count

@@ -79,6 +79,11 @@ namespace Trading.Orders
         internal sealed partial class SearchResultsCallback : FSharpFunc<Tuple<int, SymbolSearchCellVM[]>, Unit>
         {
             public SymbolSearchVMBase @this;
+            [DebuggerNonUserCode]
+            internal SearchResultsCallback(SymbolSearchVMBase @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// Unpacks the parser's (count, cells) tuple and forwards both to compF.
@@ -158,6 +163,11 @@ namespace Trading.Orders
         {
             public SymbolSearchVMBase @this;
             public string searchWord;
+            [DebuggerNonUserCode]
+            internal SymbolSearchRequest(SymbolSearchVMBase @this, string searchWord)
+            {
+                this.@this = @this; this.searchWord = searchWord;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unused)
             {
@@ -285,6 +295,11 @@ namespace Trading.Orders
         {
             public SymbolSearchVMBase @this;
             public bool canAutoTransition;
+            [DebuggerNonUserCode]
+            internal ApplyResultState(SymbolSearchVMBase @this, bool canAutoTransition)
+            {
+                this.@this = @this; this.canAutoTransition = canAutoTransition;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unused)
             {
@@ -350,6 +365,11 @@ namespace Trading.Orders
         {
             public SymbolSearchVMBase @this;
             public bool canAutoTransition;
+            [DebuggerNonUserCode]
+            internal RefreshResultList(SymbolSearchVMBase @this, bool canAutoTransition)
+            {
+                this.@this = @this; this.canAutoTransition = canAutoTransition;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unused)
             {
@@ -403,6 +423,11 @@ namespace Trading.Orders
             public SymbolSearchVMBase @this;
             public SynchronizationContext uiCtx;
             public bool canAutoTransition;
+            [DebuggerNonUserCode]
+            internal SwitchToUiContextAndRefresh(SymbolSearchVMBase @this, SynchronizationContext uiCtx, bool canAutoTransition)
+            {
+                this.@this = @this; this.uiCtx = uiCtx; this.canAutoTransition = canAutoTransition;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unused)
             {

@@ -77,6 +77,11 @@ namespace Trading.Orders
         internal sealed partial class CancellationHandle : IDisposable
         {
             public CancellationTokenSource TokenSource;
+            [DebuggerNonUserCode]
+            internal CancellationHandle(CancellationTokenSource TokenSource)
+            {
+                this.TokenSource = TokenSource;
+            }
 
             /// <summary>
             /// Cancel comes before Dispose because calling Cancel on a disposed
@@ -148,6 +153,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolSearchVMBase @this;
+            [DebuggerNonUserCode]
+            internal ValidateTrigger(SymbolSearchVMBase @this)
+            {
+                this.@this = @this;
+            }
 
             /// <summary>
             /// The flag and the continuation are passed on unchanged in a new tuple.

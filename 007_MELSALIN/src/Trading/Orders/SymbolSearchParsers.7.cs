@@ -100,6 +100,11 @@ namespace Trading.Orders
           public string _arg12;
           [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
           public string _arg13;
+          [DebuggerNonUserCode]
+          internal SymbolSearchCellBuilder(KantanSearchResultVM @this, string _arg1, string _arg2, string _arg3, string _arg4, BaseDef.ExchangeCode _arg5, string _arg6, BaseDef.SecT _arg7, string _arg8, string _arg9, string _arg10, int _arg11, string _arg12, string _arg13)
+          {
+              this.@this = @this; this._arg1 = _arg1; this._arg2 = _arg2; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg6 = _arg6; this._arg7 = _arg7; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11; this._arg12 = _arg12; this._arg13 = _arg13;
+          }
           /// <summary>
           /// Last link of the parse chain. Every earlier field value arrives through the captured
           /// _argN fields, and the flag from the delay parser is passed through as the second tuple
@@ -144,6 +149,11 @@ namespace Trading.Orders
           public int _arg11;
           [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
           public string _arg12;
+          [DebuggerNonUserCode]
+          internal DelayedSymbolCellBinder(KantanSearchResultVM @this, string _arg1, string _arg2, string _arg3, string _arg4, BaseDef.ExchangeCode _arg5, string _arg6, BaseDef.SecT _arg7, string _arg8, string _arg9, string _arg10, int _arg11, string _arg12)
+          {
+              this.@this = @this; this._arg1 = _arg1; this._arg2 = _arg2; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg6 = _arg6; this._arg7 = _arg7; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11; this._arg12 = _arg12;
+          }
           /// <summary>
           /// Receives the RelateDegree string and adds it to the captured values before the delay
           /// step.
@@ -183,6 +193,11 @@ namespace Trading.Orders
           public string _arg10;
           [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
           public int _arg11;
+          [DebuggerNonUserCode]
+          internal RelateDegreeBinder(KantanSearchResultVM @this, string _arg1, string _arg2, string _arg3, string _arg4, BaseDef.ExchangeCode _arg5, string _arg6, BaseDef.SecT _arg7, string _arg8, string _arg9, string _arg10, int _arg11)
+          {
+              this.@this = @this; this._arg1 = _arg1; this._arg2 = _arg2; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg6 = _arg6; this._arg7 = _arg7; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11;
+          }
           public override JsonParser<Tuple<KantanSymbolSearchCellVM,bool>> Invoke(string _arg12)
           {
               // RelateDegree falls back to an empty string through the alternative operator, so a
@@ -217,6 +232,11 @@ namespace Trading.Orders
           public string _arg9;
           [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
           public string _arg10;
+          [DebuggerNonUserCode]
+          internal ColorBinder(KantanSearchResultVM @this, string _arg1, string _arg2, string _arg3, string _arg4, BaseDef.ExchangeCode _arg5, string _arg6, BaseDef.SecT _arg7, string _arg8, string _arg9, string _arg10)
+          {
+              this.@this = @this; this._arg1 = _arg1; this._arg2 = _arg2; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg6 = _arg6; this._arg7 = _arg7; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10;
+          }
           public override JsonParser<Tuple<KantanSymbolSearchCellVM,bool>> Invoke(int _arg11)
           {
               // Color is optional too: any failure to read it yields an empty string instead of
@@ -249,6 +269,11 @@ namespace Trading.Orders
           public string _arg8;
           [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
           public string _arg9;
+          [DebuggerNonUserCode]
+          internal TypeBinder(KantanSearchResultVM @this, string _arg1, string _arg2, string _arg3, string _arg4, BaseDef.ExchangeCode _arg5, string _arg6, BaseDef.SecT _arg7, string _arg8, string _arg9)
+          {
+              this.@this = @this; this._arg1 = _arg1; this._arg2 = _arg2; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg6 = _arg6; this._arg7 = _arg7; this._arg8 = _arg8; this._arg9 = _arg9;
+          }
           public override JsonParser<Tuple<KantanSymbolSearchCellVM,bool>> Invoke(string _arg10)
           {
               // Type defaults to 0 when absent or unparsable, so downstream code must treat 0 as
@@ -279,6 +304,11 @@ namespace Trading.Orders
           public BaseDef.SecT _arg7;
           [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
           public string _arg8;
+          [DebuggerNonUserCode]
+          internal EzTradableValueBinder(KantanSearchResultVM @this, string _arg1, string _arg2, string _arg3, string _arg4, BaseDef.ExchangeCode _arg5, string _arg6, BaseDef.SecT _arg7, string _arg8)
+          {
+              this.@this = @this; this._arg1 = _arg1; this._arg2 = _arg2; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg6 = _arg6; this._arg7 = _arg7; this._arg8 = _arg8;
+          }
           public override JsonParser<Tuple<KantanSymbolSearchCellVM,bool>> Invoke(string _arg9)
           {
               // EzTradableValue has an empty-string fallback, unlike the fields read before it in
@@ -307,6 +337,11 @@ namespace Trading.Orders
           public string _arg6;
           [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
           public BaseDef.SecT _arg7;
+          [DebuggerNonUserCode]
+          internal HaitouRimawariBinder(KantanSearchResultVM @this, string _arg1, string _arg2, string _arg3, string _arg4, BaseDef.ExchangeCode _arg5, string _arg6, BaseDef.SecT _arg7)
+          {
+              this.@this = @this; this._arg1 = _arg1; this._arg2 = _arg2; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg6 = _arg6; this._arg7 = _arg7;
+          }
           public override JsonParser<Tuple<KantanSymbolSearchCellVM,bool>> Invoke(string _arg8)
           {
               // HaitouRimawari has no fallback, so if this field cannot be read the bind fails and
@@ -331,6 +366,11 @@ namespace Trading.Orders
           public BaseDef.ExchangeCode _arg5;
           [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
           public string _arg6;
+          [DebuggerNonUserCode]
+          internal JsecCodeBinder(KantanSearchResultVM @this, string _arg1, string _arg2, string _arg3, string _arg4, BaseDef.ExchangeCode _arg5, string _arg6)
+          {
+              this.@this = @this; this._arg1 = _arg1; this._arg2 = _arg2; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg6 = _arg6;
+          }
           public override JsonParser<Tuple<KantanSymbolSearchCellVM,bool>> Invoke(BaseDef.SecT _arg7)
           {
               // JsecCode is read without a fallback: a missing domestic code fails the whole entry
@@ -357,6 +397,11 @@ namespace Trading.Orders
           public string _arg4;
           [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
           public BaseDef.ExchangeCode _arg5;
+          [DebuggerNonUserCode]
+          internal ExchangeSearchCombiner(KantanSearchResultVM @this, string _arg1, string _arg2, string _arg3, string _arg4, BaseDef.ExchangeCode _arg5)
+          {
+              this.@this = @this; this._arg1 = _arg1; this._arg2 = _arg2; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5;
+          }
           public override JsonParser<Tuple<KantanSymbolSearchCellVM,bool>> Invoke(string _arg6)
           {
               // SecurityType is required as well; the chain only continues to the optional fields

@@ -27,6 +27,11 @@ namespace Trading.Orders
       public string symbolName;
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public string symbolNameS;
+      [DebuggerNonUserCode]
+      internal ExchangeNameStep(KantanSearchResultVM @this, string defaultCode, string symbolCode, string symbolName, string symbolNameS)
+      {
+          this.@this = @this; this.defaultCode = defaultCode; this.symbolCode = symbolCode; this.symbolName = symbolName; this.symbolNameS = symbolNameS;
+      }
       public override JsonParser<Tuple<KantanSymbolSearchCellVM, bool>> Invoke(BD.ExchangeCode exchange)
       {
         // The captured fields are copied into locals before the next step is built, so each step
@@ -56,6 +61,11 @@ namespace Trading.Orders
       public string symbolCode;
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public string symbolName;
+      [DebuggerNonUserCode]
+      internal ExchangeStep(KantanSearchResultVM @this, string defaultCode, string symbolCode, string symbolName)
+      {
+          this.@this = @this; this.defaultCode = defaultCode; this.symbolCode = symbolCode; this.symbolName = symbolName;
+      }
       public override JsonParser<Tuple<KantanSymbolSearchCellVM, bool>> Invoke(string symbolNameS)
       {
         KantanSearchResultVM _this = this.@this;
@@ -77,6 +87,11 @@ namespace Trading.Orders
       public string defaultCode;
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public string symbolCode;
+      [DebuggerNonUserCode]
+      internal SymbolNameSStep(KantanSearchResultVM @this, string defaultCode, string symbolCode)
+      {
+          this.@this = @this; this.defaultCode = defaultCode; this.symbolCode = symbolCode;
+      }
       public override JsonParser<Tuple<KantanSymbolSearchCellVM, bool>> Invoke(string symbolName)
       {
         KantanSearchResultVM _this = this.@this;
@@ -95,6 +110,11 @@ namespace Trading.Orders
       public KantanSearchResultVM @this;
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public string defaultCode;
+      [DebuggerNonUserCode]
+      internal SymbolNameStep(KantanSearchResultVM @this, string defaultCode)
+      {
+          this.@this = @this; this.defaultCode = defaultCode;
+      }
       public override JsonParser<Tuple<KantanSymbolSearchCellVM, bool>> Invoke(string symbolCode)
       {
         KantanSearchResultVM _this = this.@this;
@@ -195,6 +215,11 @@ namespace Trading.Orders
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public KantanSearchResultVM @this;
+      [DebuggerNonUserCode]
+      internal ReceiveResultsFn(KantanSearchResultVM @this)
+      {
+          this.@this = @this;
+      }
       public override Unit Invoke(KantanSymbolSearchCellVM[] cells)
       {
         KantanSearchResultVM _this = this.@this;
@@ -314,6 +339,11 @@ namespace Trading.Orders
       public string SelectFields;
       public SynchronizationContext uiCtx;
       public string searchWord;
+      [DebuggerNonUserCode]
+      internal SearchKeywordsAsync(KantanSearchResultVM @this, string SelectFields, SynchronizationContext uiCtx, string searchWord)
+      {
+          this.@this = @this; this.SelectFields = SelectFields; this.uiCtx = uiCtx; this.searchWord = searchWord;
+      }
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
         FSharpFunc<string, FSharpFunc<string, string>> format = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("%s=%s"));
@@ -367,6 +397,11 @@ namespace Trading.Orders
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public KantanSearchResultVM @this;
+      [DebuggerNonUserCode]
+      internal ResetVisibilityAsync(KantanSearchResultVM @this)
+      {
+          this.@this = @this;
+      }
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
         KantanSearchResultVM _this = this.@this;

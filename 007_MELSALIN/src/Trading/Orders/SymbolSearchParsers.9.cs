@@ -395,7 +395,7 @@ namespace Trading.Orders {
   internal sealed class ThemeDetailNavigator : Microsoft.FSharp.Core.FSharpFunc<object, Microsoft.FSharp.Core.Unit> {
     public MELSALIN.Model.KantanSearchResultVM @this;
     [System.Diagnostics.DebuggerNonUserCode]
-    internal ThemeDetailNavigator(KantanSearchResultVM @this)
+    internal ThemeDetailNavigator(MELSALIN.Model.KantanSearchResultVM @this)
     {
         this.@this = @this;
     }
@@ -411,7 +411,7 @@ namespace Trading.Orders {
   internal sealed class ConditionCloseHandler : Microsoft.FSharp.Core.FSharpFunc<string, Microsoft.FSharp.Core.Unit> {
     public MELSALIN.Model.KantanSearchResultVM @this;
     [System.Diagnostics.DebuggerNonUserCode]
-    internal ConditionCloseHandler(KantanSearchResultVM @this)
+    internal ConditionCloseHandler(MELSALIN.Model.KantanSearchResultVM @this)
     {
         this.@this = @this;
     }
@@ -429,7 +429,7 @@ namespace Trading.Orders {
     public MELSALIN.Model.KantanSearchResultVM @this;
     public MELSALIN.Model.KantanConditionSearchVM vm;
     [System.Diagnostics.DebuggerNonUserCode]
-    internal OverwrapNavigator(KantanSearchResultVM @this, KantanConditionSearchVM vm)
+    internal OverwrapNavigator(MELSALIN.Model.KantanSearchResultVM @this, MELSALIN.Model.KantanConditionSearchVM vm)
     {
         this.@this = @this; this.vm = vm;
     }
@@ -446,7 +446,7 @@ namespace Trading.Orders {
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     public MELSALIN.Model.KantanSearchResultVM @this;
     [System.Diagnostics.DebuggerNonUserCode]
-    internal SymbolPairAdder(KantanSearchResultVM @this)
+    internal SymbolPairAdder(MELSALIN.Model.KantanSearchResultVM @this)
     {
         this.@this = @this;
     }

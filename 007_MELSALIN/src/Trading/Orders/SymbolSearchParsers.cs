@@ -184,6 +184,11 @@ namespace Trading.Orders
       public Microsoft.FSharp.Core.FSharpFunc<bool, Microsoft.FSharp.Core.Unit> setCanRegister;
       public int maxCount;
       public Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> canRegE;
+      [DebuggerNonUserCode]
+      internal ValidateCountHandler(MELSALIN.Model.SymbolSearchResultSelectorViewModel @this, Microsoft.FSharp.Core.FSharpFunc<bool, Microsoft.FSharp.Core.Unit> setCanRegister, int maxCount, Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> canRegE)
+      {
+          this.@this = @this; this.setCanRegister = setCanRegister; this.maxCount = maxCount; this.canRegE = canRegE;
+      }
       public override Microsoft.FSharp.Core.Unit Invoke(System.Tuple<bool, Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>> tupledArg) {
         bool isSelecting = tupledArg.Item1;
             FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> continuation = tupledArg.Item2;
@@ -318,6 +323,11 @@ namespace Trading.Orders
     internal sealed partial class LoadingReceiveClosure : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit>> {
       [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
       public MELSALIN.Model.SymbolRefineSearchResultVM @this;
+      [DebuggerNonUserCode]
+      internal LoadingReceiveClosure(MELSALIN.Model.SymbolRefineSearchResultVM @this)
+      {
+          this.@this = @this;
+      }
       public override Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Invoke(Microsoft.FSharp.Core.Unit unitVar) {
         {
                 // CheckThis makes sure the self reference has been set before LoadingVM is
@@ -361,6 +371,11 @@ namespace Trading.Orders
     internal sealed class HandleRefineResult : Microsoft.FSharp.Core.FSharpFunc<MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, System.Tuple<MELSALIN.Model.Services.ReqErrType, string>>, Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit>> {
       [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
       public MELSALIN.Model.SymbolRefineSearchResultVM @this;
+      [DebuggerNonUserCode]
+      internal HandleRefineResult(MELSALIN.Model.SymbolRefineSearchResultVM @this)
+      {
+          this.@this = @this;
+      }
       public override Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Invoke(MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, System.Tuple<MELSALIN.Model.Services.ReqErrType, string>> result) {
         // Replies that arrive after the view model is deactivated are dropped entirely, including
         // the loading-indicator release below.

@@ -352,6 +352,11 @@ namespace Trading.Orders
 
 		internal sealed partial class IndexResultsAppender<T> : FSharpFunc<IEnumerable<T>, Unit> where T : IndexSymbolSearchCellVM {
 			public IndexSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal IndexResultsAppender(IndexSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(IEnumerable<T> lst) {
 				ReplaceIndexResults(owner, lst);
 				return null;
@@ -376,6 +381,11 @@ namespace Trading.Orders
 
 		internal sealed partial class IndexResultsArrayHandler : FSharpFunc<IndexSymbolSearchCellVM[], Unit> {
 			public IndexSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal IndexResultsArrayHandler(IndexSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(IndexSymbolSearchCellVM[] cells) {
 				ReplaceIndexResults(owner, cells);
 				return null;
@@ -443,6 +453,11 @@ namespace Trading.Orders
 
 		internal sealed partial class IndexValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public IndexSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal IndexValidateTrigger(IndexSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				// The event is re-raised with a new tuple built from the same flag and
 				// continuation, so the owner's subscribers decide whether to call `next`.
@@ -453,6 +468,11 @@ namespace Trading.Orders
 
 		internal sealed partial class IndexValidateSubscriber : FSharpFunc<IndexSymbolSearchCellVM, Unit> {
 			public IndexSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal IndexValidateSubscriber(IndexSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(IndexSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(((SymbolSearchCellVMBase)vm).OnValidate, new IndexValidateTrigger(owner));
 				return null;
@@ -535,6 +555,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FutureResultsAppender<T> : FSharpFunc<IEnumerable<T>, Unit> where T : FutureSymbolSearchCellVM {
 			public FutureSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal FutureResultsAppender(FutureSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(IEnumerable<T> lst) {
 				ReplaceFutureResults(owner, lst);
 				return null;
@@ -559,6 +584,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FutureResultsArrayHandler : FSharpFunc<FutureSymbolSearchCellVM[], Unit> {
 			public FutureSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal FutureResultsArrayHandler(FutureSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(FutureSymbolSearchCellVM[] cells) {
 				ReplaceFutureResults(owner, cells);
 				return null;
@@ -622,6 +652,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FutureValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public FutureSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal FutureValidateTrigger(FutureSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				owner._onValidate.Trigger(new ValidateArgs(args.Item1, args.Item2));
 				return null;
@@ -630,6 +665,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FutureValidateSubscriber : FSharpFunc<FutureSymbolSearchCellVM, Unit> {
 			public FutureSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal FutureValidateSubscriber(FutureSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(FutureSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(((SymbolSearchCellVMBase)vm).OnValidate, new FutureValidateTrigger(owner));
 				return null;
@@ -729,6 +769,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FXResultsAppender<T> : FSharpFunc<IEnumerable<T>, Unit> where T : FXSymbolSearchCellVM {
 			public FXSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal FXResultsAppender(FXSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(IEnumerable<T> lst) {
 				ReplaceFXResults(owner, lst);
 				return null;
@@ -753,6 +798,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FXResultsArrayHandler : FSharpFunc<FXSymbolSearchCellVM[], Unit> {
 			public FXSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal FXResultsArrayHandler(FXSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(FXSymbolSearchCellVM[] cells) {
 				ReplaceFXResults(owner, cells);
 				return null;
@@ -816,6 +866,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FXValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public FXSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal FXValidateTrigger(FXSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				owner._onValidate.Trigger(new ValidateArgs(args.Item1, args.Item2));
 				return null;
@@ -824,6 +879,11 @@ namespace Trading.Orders
 
 		internal sealed partial class FXValidateSubscriber : FSharpFunc<FXSymbolSearchCellVM, Unit> {
 			public FXSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal FXValidateSubscriber(FXSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(FXSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(((SymbolSearchCellVMBase)vm).OnValidate, new FXValidateTrigger(owner));
 				return null;
@@ -924,6 +984,11 @@ namespace Trading.Orders
 
 		internal sealed partial class CFDResultsAppender<T> : FSharpFunc<IEnumerable<T>, Unit> where T : CFDSymbolSearchCellVM {
 			public CFDSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal CFDResultsAppender(CFDSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(IEnumerable<T> lst) {
 				ReplaceCFDResults(owner, lst);
 				return null;
@@ -948,6 +1013,11 @@ namespace Trading.Orders
 
 		internal sealed partial class CFDResultsArrayHandler : FSharpFunc<CFDSymbolSearchCellVM[], Unit> {
 			public CFDSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal CFDResultsArrayHandler(CFDSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(CFDSymbolSearchCellVM[] cells) {
 				ReplaceCFDResults(owner, cells);
 				return null;
@@ -1011,6 +1081,11 @@ namespace Trading.Orders
 
 		internal sealed partial class CFDValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public CFDSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal CFDValidateTrigger(CFDSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				owner._onValidate.Trigger(new ValidateArgs(args.Item1, args.Item2));
 				return null;
@@ -1019,6 +1094,11 @@ namespace Trading.Orders
 
 		internal sealed partial class CFDValidateSubscriber : FSharpFunc<CFDSymbolSearchCellVM, Unit> {
 			public CFDSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal CFDValidateSubscriber(CFDSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(CFDSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(((SymbolSearchCellVMBase)vm).OnValidate, new CFDValidateTrigger(owner));
 				return null;
@@ -1395,6 +1475,11 @@ namespace Trading.Orders
 			public OptionSymbolSearchVM owner;
 			public bool init;
 			public BaseDef.SecT secT;
+			[DebuggerNonUserCode]
+			internal OptionLoadCallback(OptionSymbolSearchVM owner, bool init, BaseDef.SecT secT)
+			{
+				this.owner = owner; this.init = init; this.secT = secT;
+			}
 			public override Unit Invoke(Tuple<IEnumerable<string>, OptionSymbolSearchItem[]> result) {
 				LoadOptionResults(owner, secT, init, result.Item1, result.Item2);
 				return null;
@@ -1437,7 +1522,7 @@ namespace Trading.Orders
 			public BaseDef.SecT secT;
 			public string qp;
 			[DebuggerNonUserCode]
-			internal OptionSymbolRequestAsync(OptionSymbolSearchVM owner, bool init, SecT secT, string qp)
+			internal OptionSymbolRequestAsync(OptionSymbolSearchVM owner, bool init, BaseDef.SecT secT, string qp)
 			{
 				this.owner = owner; this.init = init; this.secT = secT; this.qp = qp;
 			}
@@ -1485,6 +1570,11 @@ namespace Trading.Orders
 			public BaseDef.SecT secT;
 			public OptionSymbolSearchVM owner;
 			public Tuple<BaseDef.ExchangeCode, string> exTN;
+			[DebuggerNonUserCode]
+			internal OptionCellAdder(BaseDef.SecT secT, OptionSymbolSearchVM owner, Tuple<BaseDef.ExchangeCode, string> exTN)
+			{
+				this.secT = secT; this.owner = owner; this.exTN = exTN;
+			}
 			public override Unit Invoke(OptionSymbolSearchItem c, OptionSymbolSearchItem p) {
 				// Each row takes the call from the first list and the put from the second, plus
 				// the exchange code and name captured for the whole load.
@@ -1495,6 +1585,11 @@ namespace Trading.Orders
 
 		internal sealed partial class OptionValidateTrigger : FSharpFunc<ValidateArgs, Unit> {
 			public OptionSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal OptionValidateTrigger(OptionSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(ValidateArgs args) {
 				owner._onValidate.Trigger(new ValidateArgs(args.Item1, args.Item2));
 				return null;
@@ -1503,6 +1598,11 @@ namespace Trading.Orders
 
 		internal sealed partial class OptionValidateSubscriber : FSharpFunc<OptionSymbolSearchCellVM, Unit> {
 			public OptionSymbolSearchVM owner;
+			[DebuggerNonUserCode]
+			internal OptionValidateSubscriber(OptionSymbolSearchVM owner)
+			{
+				this.owner = owner;
+			}
 			public override Unit Invoke(OptionSymbolSearchCellVM vm) {
 				CommonExtensions.SubscribeToObservable<ValidateArgs>(vm.OnValidate, new OptionValidateTrigger(owner));
 				return null;
@@ -1632,6 +1732,11 @@ namespace Trading.Orders
 			public FXSymbolSearchVM _fxVM;
 			public CFDSymbolSearchVM _cfdVM;
 			public FSharpFunc<Unit, Unit> canRegE;
+			[DebuggerNonUserCode]
+			internal RegisterLimitCheck(SymbolListItemAddVM owner, int symbolCount, FSharpFunc<ViewMessage, Unit> postVMsg, SymbolSearchVMBase _stockVM, IndexSymbolSearchVM _indexVM, FutureSymbolSearchVM _futureVM, OptionSymbolSearchVM _optionVM, FXSymbolSearchVM _fxVM, CFDSymbolSearchVM _cfdVM, FSharpFunc<Unit, Unit> canRegE)
+			{
+				this.owner = owner; this.symbolCount = symbolCount; this.postVMsg = postVMsg; this._stockVM = _stockVM; this._indexVM = _indexVM; this._futureVM = _futureVM; this._optionVM = _optionVM; this._fxVM = _fxVM; this._cfdVM = _cfdVM; this.canRegE = canRegE;
+			}
 			/// <summary>
 			/// Runs before a cell's selection changes. `Item2` is the continuation that applies the
 			/// change, and it is called only when the sheet limit allows it.
