@@ -573,6 +573,58 @@ namespace MELSALIN.Model
         internal ICommand _priceTapCmd;
         internal ICommand _priceDblTapCmd;
         internal int initCounter;
+
+        /// <summary>
+        /// One row of the ladder at place index (even places are shaded), showing price on side
+        /// (None for a row of no side); its taps go to cellEvtF as CellEvents.
+        /// </summary>
+        public BoardRowVM(int decScale, FSharpFunc<CellEvent, Unit> cellEvtF, int index, RowPrice price, FSharpOption<BaseDef.Side> sideOpt)
+        {
+            this.@this = new FSharpRef<BoardRowVM>(null);
+            this.@this.contents = this;
+            this.decScale = decScale;
+            Tuple<FSharpRef<T>, FSharpFunc<T, Unit>> prop<T>(T v, string name) => this.ToProp<T>(v).Invoke(name);
+            Tuple<FSharpRef<T>, FSharpFunc<T, Unit>> propF<T>(T v, Action f, string name)
+                => this.ToPropF<T>(v, FSharpFunc<T, Unit>.FromConverter(_ => { f(); return null; })).Invoke(name);
+            Tuple<FSharpRef<string>, FSharpFunc<decimal, Unit>> qtyS(FSharpRef<decimal> v, string name) => this.toQtyS<decimal>(v, new[] { 0m }, name);
+            var sideP = prop(sideOpt, "SideOpt"); this._sideOpt = sideP.Item1; this.setSideOpt = sideP.Item2;
+            var priceStrP = prop(BoardCommonUtil.rowPriceStr(decScale, price), "PriceStr"); this._priceStr = priceStrP.Item1; this.setPriceStr = priceStrP.Item2;
+            var priceP = propF(price, this.updatePriceStr, "Price"); this._price = priceP.Item1; this.setPrice = priceP.Item2;
+            var bb = prop(false, "BuyBk"); this._buyBk = bb.Item1; this.setBuyBk = bb.Item2;
+            var sb = prop(false, "SellBk"); this._sellBk = sb.Item1; this.setSellBk = sb.Item2;
+            var bob = prop(false, "BuyOrderBk"); this._buyOrderBk = bob.Item1; this.setBuyOrderBk = bob.Item2;
+            var sob = prop(false, "SellOrderBk"); this._sellOrderBk = sob.Item1; this.setSellOrderBk = sob.Item2;
+            Tuple<FSharpRef<string>, FSharpFunc<decimal, Unit>> buyQtyS = null, sellQtyS = null, buyOrdQtyS = null, sellOrdQtyS = null;
+            var bq = this.ToPropF<decimal>(0m, FSharpFunc<decimal, Unit>.FromConverter(q => buyQtyS.Item2.Invoke(q))).Invoke("BuyQty"); this._buyQty = bq.Item1; this.setBuyQty = bq.Item2;
+            var sq = this.ToPropF<decimal>(0m, FSharpFunc<decimal, Unit>.FromConverter(q => sellQtyS.Item2.Invoke(q))).Invoke("SellQty"); this._sellQty = sq.Item1; this.setSellQty = sq.Item2;
+            var boq = this.ToPropF<decimal>(0m, FSharpFunc<decimal, Unit>.FromConverter(q => buyOrdQtyS.Item2.Invoke(q))).Invoke("BuyOrderQty"); this._buyOrderQty = boq.Item1; this.setBuyOrderQty = boq.Item2;
+            var soq = this.ToPropF<decimal>(0m, FSharpFunc<decimal, Unit>.FromConverter(q => sellOrdQtyS.Item2.Invoke(q))).Invoke("SellOrderQty"); this._sellOrderQty = soq.Item1; this.setSellOrderQty = soq.Item2;
+            buyQtyS = qtyS(this._buyQty, "BuyQtyStr"); this._buyQtyStr = buyQtyS.Item1;
+            sellQtyS = qtyS(this._sellQty, "SellQtyStr"); this._sellQtyStr = sellQtyS.Item1;
+            buyOrdQtyS = qtyS(this._buyOrderQty, "BuyOrderQtyStr"); this._buyOrdQtyStr = buyOrdQtyS.Item1;
+            sellOrdQtyS = qtyS(this._sellOrderQty, "SellOrderQtyStr"); this._sellOrdQtyStr = sellOrdQtyS.Item1;
+            var pbl = prop(false, "PriceBlink"); this._priceBlink = pbl.Item1; this.setPriceBlink = pbl.Item2;
+            var bqbl = prop(false, "BuyQtyBlink"); this._buyQtyBlink = bqbl.Item1; this.setBuyQtyBlink = bqbl.Item2;
+            var sqbl = prop(false, "SellQtyBlink"); this._sellQtyBlink = sqbl.Item1; this.setSellQtyBlink = sqbl.Item2;
+            var boqbl = prop(false, "BuyOrderQtyBlink"); this._buyOrdQtyBlink = boqbl.Item1; this.setBuyOrdQtyBlink = boqbl.Item2;
+            var soqbl = prop(false, "SellOrderQtyBlink"); this._sellOrdQtyBlink = soqbl.Item1; this.setSellOrdQtyBlink = soqbl.Item2;
+            var even = prop(index % 2 == 0, "IsEven"); this._isEven = even.Item1; this.setIsEven = even.Item2;
+            var bbaWithCur = prop(new Tp(false, BestBidOrAsk.BBANone), "BBAWithCur"); this._bBAWithCur = bbaWithCur.Item1; this.setBBAWithCur = bbaWithCur.Item2;
+            var cur = propF(false, this.updateBBAWithCur, "IsCurrent"); this._isCur = cur.Item1; this.setIsCur = cur.Item2;
+            var high = prop(false, "IsHigh"); this._isHigh = high.Item1; this.setIsHigh = high.Item2;
+            var low = prop(false, "IsLow"); this._isLow = low.Item1; this.setIsLow = low.Item2;
+            var bba = propF(BestBidOrAsk.BBANone, this.updateBBAWithCur, "BestBidAsk"); this._bBA = bba.Item1; this.setBBA = bba.Item2;
+            var bidFlag = prop("", "BidFlag"); this._bidFlag = bidFlag.Item1; this.setBidFlag = bidFlag.Item2;
+            var askFlag = prop("", "AskFlag"); this._askFlag = askFlag.Item1; this.setAskFlag = askFlag.Item2;
+            System.Windows.Input.ICommand cmd(Func<CellEvent> e) => Core.VmUtil.toEverCmd(FSharpFunc<object, Unit>.FromConverter(_ => cellEvtF.Invoke(e())));
+            this._buyTapCmd = cmd(() => CellEvent.NewSideTap(this, BaseDef.Side.Buy));
+            this._sellTapCmd = cmd(() => CellEvent.NewSideTap(this, BaseDef.Side.Sell));
+            this._buyOrdTapCmd = cmd(() => CellEvent.NewSideOrderTap(this, BaseDef.Side.Buy));
+            this._sellOrdTapCmd = cmd(() => CellEvent.NewSideOrderTap(this, BaseDef.Side.Sell));
+            this._priceTapCmd = cmd(() => CellEvent.NewPriceTap(this));
+            this._priceDblTapCmd = cmd(() => CellEvent.NewPriceDblTap(this));
+            this.initCounter = 1;
+        }
         /// <summary>
         /// Rebuilds the (isCurrent, best bid/ask) pair from the current ref contents. It must run
         /// again after either IsCurrent or BestBidAsk changes, or BBAWithCur goes stale. For

@@ -34,6 +34,34 @@ namespace MELSALIN.Model
 		internal int initState;
 
 		/// <summary>
+		/// The ladder of a board in mode, with OVER/UNDER rows (useOverUnder) and the bid/ask quote
+		/// flags (useBAFlag); it starts empty, with the market-order row apart from the others.
+		/// </summary>
+		public BoardRowsVM(bool useOverUnder, bool useBAFlag, BoardMode mode) {
+			this.@this = new FSharpRef<BoardRowsVM>(null);
+			this.@this.contents = this;
+			this.useOverUnder = useOverUnder;
+			this.useBAFlag = useBAFlag;
+			this._mode = mode;
+			this._ulPrices = new decimal[0];
+			this._isNormal = true;
+			this._decScale = 0;
+			this._msgEvt = new FSharpEvent<OrderFullBoardMessage>();
+			this._cellEvt = new FSharpEvent<CellEvent>();
+			this._modeEvt = new FSharpEvent<BoardMode>();
+			this._nariRowVM = new BoardRowVM(0, FSharpFunc<CellEvent, Unit>.FromConverter(e => { this._cellEvt.Trigger(e); return null; }), 0, RowPrice.RPNari, null);
+			this._vmCol = new ObservableCollection<BoardRowVM>();
+			this._lastBP = BoardPrices.Empty;
+			this._lastBuyOrds = new GroupedOrds[0];
+			this._lastSellOrds = new GroupedOrds[0];
+			this._pullRefreshingSub = new MELSALIN.Common.CommonUtil.Subject<bool>(false);
+			this._pullRefreshEvt = new FSharpEvent<Unit>();
+			this._pullRefreshCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(FSharpFunc<object, Unit>.FromConverter(_ => { this._pullRefreshEvt.Trigger(null); return null; }));
+			this.setPriceMapFromVMCol();
+			this.initState = 1;
+		}
+
+		/// <summary>
 		/// Every public member calls `FailInit` when `initState` is below 1, so it throws until
 		/// construction has finished.
 		/// </summary>

@@ -45,7 +45,7 @@ namespace MELSALIN.Model
         /// </summary>
         public static FSharpList<string> ordIds(GroupedOrds os)
         {
-            return ListModule.Map(FSharpFunc<Ordering, string>.FromConverter(o => o.id), os.ordsValue);
+            return ListModule.Map(FSharpFunc<Ordering, string>.FromConverter(o => o.orderId), os.ordsValue);
         }
 
         public static JsonParseUtil.JsonParser<Tuple<SymbolInfo, Tuple<string, ExchangeCode>[]>> boardInfoParser

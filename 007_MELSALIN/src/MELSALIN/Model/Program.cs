@@ -25,6 +25,15 @@ namespace MELSALIN.Model
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal readonly int _tag;
+
+        /// <summary>The case numbers that Tag gives.</summary>
+        public static class Tags
+        {
+            public const int SideTap = 0;
+            public const int SideOrderTap = 1;
+            public const int PriceTap = 2;
+            public const int PriceDblTap = 3;
+        }
         /// <summary>
         /// Internal, so outside code can create events only through the New* factories and cannot
         /// invent a tag.

@@ -20,6 +20,16 @@ namespace MELSALIN.Model
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal readonly int _tag;
 
+        /// <summary>The case numbers that Tag gives.</summary>
+        public static class Tags
+        {
+            public const int RPSasi = 0;
+            public const int RPNari = 1;
+            public const int RPOver = 2;
+            public const int RPUnder = 3;
+            public const int RPNone = 4;
+        }
+
         /// <summary>
         /// Cases without data are shared singletons, so every RPNari, RPOver, RPUnder or RPNone
         /// value is one of these four instances.
