@@ -47,6 +47,7 @@ namespace Trading.Chart{
         _vpSet = vpSet;
         _vCore = vCore;
         _vOp = ViewOperation.VOpNone;
+        _size = SizeF.Empty;
         _setting = vpSet._setting;
         _changingVPort = false;
         _handlerSrcSet = new HandlerSourceSet();
@@ -97,7 +98,7 @@ namespace Trading.Chart{
           var vOp = _vOp;
           // While this flag is set, pinch zoom is disabled even in the normal and data item
           // operations.
-          var b   = _vpSet._attr.cbh;
+          var b   = _vpSet._attr.ShowAllValue;
           switch(vOp.Tag){
             case ViewOperation.Tags.VOpDItem:
             case ViewOperation.Tags.VOpNone:

@@ -339,15 +339,12 @@ namespace MELSALIN.Model
     }
 
     [Serializable]
-    public class KVMapWrapper
+    public partial class KVMapWrapper
     {
         /// <summary>
         /// This wraps an immutable F# map, so updating it means assigning a new map to the field.
         /// </summary>
         internal FSharpMap<string, string> map;
-
-        /// <summary>The value under key (a key the map lacks throws, as the map's own lookup does).</summary>
-        public string this[string key] => map[key];
     }
 
     [Serializable]
@@ -518,7 +515,7 @@ namespace MELSALIN.Model
         // Index futures trade on the Osaka exchange, the only one this cell can stand for.
         public override FSharpOption<CommonType.RegisterItem> GetSelected()
         {
-            return this._selected.contents ? FSharpOption<CommonType.RegisterItem>.Some(new CommonType.RegisterItem(this.secT, this.symbol, this.symbol, this.symbolName, ExchangeCode.OSK, "")) : null;
+            return this._selected.contents ? FSharpOption<CommonType.RegisterItem>.Some(new CommonType.RegisterItem(this.secT, this.symbol, this.symbol, this.symbolName, ExchangeCode.OsakaDerivative, "")) : null;
         }
     }
 

@@ -44,8 +44,8 @@ internal static class BoardClosures {
     internal sealed class OrderPriceSelectHandler : FSharpFunc<MELSALIN.Model.OrderUtil.OrdPrice, Microsoft.FSharp.Core.Unit> {
       [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
       public MELSALIN.Model.BoardVM @this;
-      [DebuggerNonUserCode]
-      internal OrderPriceSelectHandler(MELSALIN.Model.BoardVM @this)
+
+      internal OrderPriceSelectHandler(BoardVM @this)
       {
           this.@this = @this;
       }

@@ -75,10 +75,10 @@ namespace Trading.Orders
 		internal sealed partial class CellEventHandler : FSharpFunc<MELSALIN.Model.CellEvent, FSharpAsync<Unit>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
-			[DebuggerNonUserCode]
+
 			internal CellEventHandler(MELSALIN.Model.BoardInputVM @this)
 			{
-				this.@this = @this;
+			    this.@this = @this;
 			}
 
 			public override FSharpAsync<Unit> Invoke(MELSALIN.Model.CellEvent _arg1)
@@ -135,10 +135,10 @@ namespace Trading.Orders
 		internal sealed partial class ObserveCellEvents : FSharpFunc<Unit, FSharpAsync<Unit>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
-			[DebuggerNonUserCode]
+
 			internal ObserveCellEvents(MELSALIN.Model.BoardInputVM @this)
 			{
-				this.@this = @this;
+			    this.@this = @this;
 			}
 
 			public override FSharpAsync<Unit> Invoke(Unit unitVar)
@@ -185,10 +185,10 @@ namespace Trading.Orders
 		internal sealed partial class NormalAsyncThunk<T> : FSharpFunc<Unit, FSharpAsync<T>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
-			[DebuggerNonUserCode]
+
 			internal NormalAsyncThunk(MELSALIN.Model.BoardInputVM @this)
 			{
-				this.@this = @this;
+			    this.@this = @this;
 			}
 
 			public override FSharpAsync<T> Invoke(Unit unitVar)
@@ -269,10 +269,10 @@ namespace Trading.Orders
 		internal sealed partial class SetPollingFlag : FSharpFunc<Unit, FSharpAsync<Unit>>
 		{
 			public MELSALIN.Model.BoardInputVM @this;
-			[DebuggerNonUserCode]
+
 			internal SetPollingFlag(MELSALIN.Model.BoardInputVM @this)
 			{
-				this.@this = @this;
+			    this.@this = @this;
 			}
 
 			public override FSharpAsync<Unit> Invoke(Unit unitVar)

@@ -774,7 +774,7 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public OPViewListVM @this;
-            [DebuggerNonUserCode]
+
             internal HandleDeliveryList(OPViewListVM @this)
             {
                 this.@this = @this;

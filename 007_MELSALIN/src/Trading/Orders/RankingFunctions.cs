@@ -208,7 +208,7 @@ namespace Trading.Orders
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public RankingViewModelBase @this;
-            [DebuggerNonUserCode]
+
             internal ExchangeMatches(RankingViewModelBase @this)
             {
                 this.@this = @this;
@@ -224,7 +224,7 @@ namespace Trading.Orders
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public RankingViewModelBase @this;
-            [DebuggerNonUserCode]
+
             internal DayCountMatches(RankingViewModelBase @this)
             {
                 this.@this = @this;

@@ -452,10 +452,16 @@ namespace Trading.Orders
             public decimal upperPrice;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public string newBuName;
-            [DebuggerNonUserCode]
-            internal PriceRangeTupleParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string,string>[] exchangeDivisions, Tuple<string,string>[] listedDivisions, decimal lowerPrice, decimal upperPrice, string newBuName)
+
+            internal PriceRangeTupleParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string, string>[] exchangeDivisions, Tuple<string, string>[] listedDivisions, decimal lowerPrice, decimal upperPrice, string newBuName)
             {
-                this.@this = @this; this.secT = secT; this.exchangeDivisions = exchangeDivisions; this.listedDivisions = listedDivisions; this.lowerPrice = lowerPrice; this.upperPrice = upperPrice; this.newBuName = newBuName;
+                this.@this = @this;
+                this.secT = secT;
+                this.exchangeDivisions = exchangeDivisions;
+                this.listedDivisions = listedDivisions;
+                this.lowerPrice = lowerPrice;
+                this.upperPrice = upperPrice;
+                this.newBuName = newBuName;
             }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(string newExchangeName)
             {
@@ -535,10 +541,15 @@ namespace Trading.Orders
             public decimal lowerPrice;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public decimal upperPrice;
-            [DebuggerNonUserCode]
-            internal NewExchangeNameParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string,string>[] exchangeDivisions, Tuple<string,string>[] listedDivisions, decimal lowerPrice, decimal upperPrice)
+
+            internal NewExchangeNameParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string, string>[] exchangeDivisions, Tuple<string, string>[] listedDivisions, decimal lowerPrice, decimal upperPrice)
             {
-                this.@this = @this; this.secT = secT; this.exchangeDivisions = exchangeDivisions; this.listedDivisions = listedDivisions; this.lowerPrice = lowerPrice; this.upperPrice = upperPrice;
+                this.@this = @this;
+                this.secT = secT;
+                this.exchangeDivisions = exchangeDivisions;
+                this.listedDivisions = listedDivisions;
+                this.lowerPrice = lowerPrice;
+                this.upperPrice = upperPrice;
             }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(string newBuName)
             {
@@ -563,10 +574,14 @@ namespace Trading.Orders
             public Tuple<string,string>[] listedDivisions;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public decimal lowerPrice;
-            [DebuggerNonUserCode]
-            internal NewBuNameParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string,string>[] exchangeDivisions, Tuple<string,string>[] listedDivisions, decimal lowerPrice)
+
+            internal NewBuNameParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string, string>[] exchangeDivisions, Tuple<string, string>[] listedDivisions, decimal lowerPrice)
             {
-                this.@this = @this; this.secT = secT; this.exchangeDivisions = exchangeDivisions; this.listedDivisions = listedDivisions; this.lowerPrice = lowerPrice;
+                this.@this = @this;
+                this.secT = secT;
+                this.exchangeDivisions = exchangeDivisions;
+                this.listedDivisions = listedDivisions;
+                this.lowerPrice = lowerPrice;
             }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(decimal upperPrice)
             {
@@ -588,10 +603,13 @@ namespace Trading.Orders
             public Tuple<string,string>[] exchangeDivisions;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Tuple<string,string>[] listedDivisions;
-            [DebuggerNonUserCode]
-            internal UpperPriceParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string,string>[] exchangeDivisions, Tuple<string,string>[] listedDivisions)
+
+            internal UpperPriceParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string, string>[] exchangeDivisions, Tuple<string, string>[] listedDivisions)
             {
-                this.@this = @this; this.secT = secT; this.exchangeDivisions = exchangeDivisions; this.listedDivisions = listedDivisions;
+                this.@this = @this;
+                this.secT = secT;
+                this.exchangeDivisions = exchangeDivisions;
+                this.listedDivisions = listedDivisions;
             }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(decimal lowerPrice)
             {
@@ -612,10 +630,12 @@ namespace Trading.Orders
             public MELSALIN.Model.BaseDef.SecT secT;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Tuple<string,string>[] exchangeDivisions;
-            [DebuggerNonUserCode]
-            internal LowerPriceParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string,string>[] exchangeDivisions)
+
+            internal LowerPriceParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT, Tuple<string, string>[] exchangeDivisions)
             {
-                this.@this = @this; this.secT = secT; this.exchangeDivisions = exchangeDivisions;
+                this.@this = @this;
+                this.secT = secT;
+                this.exchangeDivisions = exchangeDivisions;
             }
             public override MELSALIN.Model.JsonParseUtil.JsonParser<Tuple<string,string,string,string>> Invoke(Tuple<string,string>[] listedDivisions)
             {
@@ -676,10 +696,11 @@ namespace Trading.Orders
             public MELSALIN.Model.ChangedSymbolVMBase @this;
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public SymbolChangeHelpers.ParseChangedSymbolSpecializer Specializer;
-            [DebuggerNonUserCode]
-            internal ChangedSymbolTupleParser(MELSALIN.Model.ChangedSymbolVMBase @this, SymbolChangeHelpers.ParseChangedSymbolSpecializer Specializer)
+
+            internal ChangedSymbolTupleParser(MELSALIN.Model.ChangedSymbolVMBase @this, ParseChangedSymbolSpecializer Specializer)
             {
-                this.@this = @this; this.Specializer = Specializer;
+                this.@this = @this;
+                this.Specializer = Specializer;
             }
             public override IEnumerable<Tuple<string,string>> Invoke(Tuple<T,Newtonsoft.Json.Linq.JToken> tupledArg)
             {

@@ -804,7 +804,7 @@ namespace Trading.Orders
         internal sealed class IndexMatchesCurrentPredicate : Microsoft.FSharp.Core.FSharpFunc<global::System.Tuple<int, string>, bool> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.SymbolContainerVM @this;
-            [DebuggerNonUserCode]
+
             internal IndexMatchesCurrentPredicate(MELSALIN.Model.SymbolContainerVM @this)
             {
                 this.@this = @this;
@@ -1008,7 +1008,7 @@ namespace Trading.Orders
         internal sealed class KvToSearchResultMapper : Microsoft.FSharp.Core.FSharpFunc<MELSALIN.Model.KVOwner, MELSALIN.Model.SymbolSearchResultObject> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.SettlementSymbolListVM @this;
-            [DebuggerNonUserCode]
+
             internal KvToSearchResultMapper(MELSALIN.Model.SettlementSymbolListVM @this)
             {
                 this.@this = @this;
@@ -1564,7 +1564,7 @@ namespace Trading.Orders
         internal sealed class SettlementReloadHandler : Microsoft.FSharp.Core.FSharpFunc<global::System.Tuple<int, bool>, Microsoft.FSharp.Core.Unit> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.SettlementSymbolListVM @this;
-            [DebuggerNonUserCode]
+
             internal SettlementReloadHandler(MELSALIN.Model.SettlementSymbolListVM @this)
             {
                 this.@this = @this;

@@ -611,10 +611,12 @@ internal static partial class SymbolListParsers
     public SymbolListSheetListVM @this;
     public FSharpFunc<bool, Unit> setCanUse;
     public User user;
-    [DebuggerNonUserCode]
+
     internal CanUseUpdater(SymbolListSheetListVM @this, FSharpFunc<bool, Unit> setCanUse, User user)
     {
-        this.@this = @this; this.setCanUse = setCanUse; this.user = user;
+        this.@this = @this;
+        this.setCanUse = setCanUse;
+        this.user = user;
     }
     public override Unit Invoke(Unit unitVar0)
       {
@@ -914,7 +916,7 @@ internal static partial class SymbolListParsers
     {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     public SymbolListRegisterViewModel @this;
-    [DebuggerNonUserCode]
+
     internal PopupCloseAction(SymbolListRegisterViewModel @this)
     {
         this.@this = @this;

@@ -114,7 +114,7 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public KantanSearchResultVM @this;
-            [DebuggerNonUserCode]
+
             internal SymbolListUpdater(KantanSearchResultVM @this)
             {
                 this.@this = @this;
@@ -407,7 +407,7 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public KantanSearchVM @this;
-            [DebuggerNonUserCode]
+
             internal IsCurrentIndexPredicate(KantanSearchVM @this)
             {
                 this.@this = @this;

@@ -905,12 +905,12 @@ namespace Trading.Orders
                 Microsoft.FSharp.Core.Unit> onTapF;
             public FSharpRef<SymbolSearchVMBase> selfRef;
             public FSharpList<string> keywordResult;
-            [DebuggerNonUserCode]
-            internal SearchResultCellFactory(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode,
-                    string>,
-                Microsoft.FSharp.Core.Unit> onTapF, FSharpRef<SymbolSearchVMBase> selfRef, FSharpList<string> keywordResult)
+            internal SearchResultCellFactory(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> onTapF, FSharpRef<SymbolSearchVMBase> selfRef, FSharpList<string> keywordResult)
             {
-                this.@this = @this; this.onTapF = onTapF; this.selfRef = selfRef; this.keywordResult = keywordResult;
+                this.@this = @this;
+                this.onTapF = onTapF;
+                this.selfRef = selfRef;
+                this.keywordResult = keywordResult;
             }
 
             /// <summary>

@@ -71,10 +71,25 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg17;
-      [DebuggerNonUserCode]
-      internal SearchResultsBuilder(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, global::System.Collections.Generic.IEnumerable<global::Newtonsoft.Json.Linq.JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14, string _arg15, string _arg16, string _arg17)
+
+      internal SearchResultsBuilder(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14, string _arg15, string _arg16, string _arg17)
       {
-          this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11; this._arg12 = _arg12; this._arg13 = _arg13; this._arg14 = _arg14; this._arg15 = _arg15; this._arg16 = _arg16; this._arg17 = _arg17;
+          this.@this = @this;
+          this.OnTap = OnTap;
+          this.this0 = this0;
+          this._arg3 = _arg3;
+          this._arg4 = _arg4;
+          this._arg5 = _arg5;
+          this._arg8 = _arg8;
+          this._arg9 = _arg9;
+          this._arg10 = _arg10;
+          this._arg11 = _arg11;
+          this._arg12 = _arg12;
+          this._arg13 = _arg13;
+          this._arg14 = _arg14;
+          this._arg15 = _arg15;
+          this._arg16 = _arg16;
+          this._arg17 = _arg17;
       }
 
       /// <summary>
@@ -163,10 +178,24 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg16;
-      [DebuggerNonUserCode]
-      internal KeywordResultsParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, global::System.Collections.Generic.IEnumerable<global::Newtonsoft.Json.Linq.JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14, string _arg15, string _arg16)
+
+      internal KeywordResultsParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14, string _arg15, string _arg16)
       {
-          this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11; this._arg12 = _arg12; this._arg13 = _arg13; this._arg14 = _arg14; this._arg15 = _arg15; this._arg16 = _arg16;
+          this.@this = @this;
+          this.OnTap = OnTap;
+          this.this0 = this0;
+          this._arg3 = _arg3;
+          this._arg4 = _arg4;
+          this._arg5 = _arg5;
+          this._arg8 = _arg8;
+          this._arg9 = _arg9;
+          this._arg10 = _arg10;
+          this._arg11 = _arg11;
+          this._arg12 = _arg12;
+          this._arg13 = _arg13;
+          this._arg14 = _arg14;
+          this._arg15 = _arg15;
+          this._arg16 = _arg16;
       }
 
       /// <summary>
@@ -223,10 +252,23 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg15;
-      [DebuggerNonUserCode]
-      internal KeywordParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, global::System.Collections.Generic.IEnumerable<global::Newtonsoft.Json.Linq.JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14, string _arg15)
+
+      internal KeywordParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14, string _arg15)
       {
-          this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11; this._arg12 = _arg12; this._arg13 = _arg13; this._arg14 = _arg14; this._arg15 = _arg15;
+          this.@this = @this;
+          this.OnTap = OnTap;
+          this.this0 = this0;
+          this._arg3 = _arg3;
+          this._arg4 = _arg4;
+          this._arg5 = _arg5;
+          this._arg8 = _arg8;
+          this._arg9 = _arg9;
+          this._arg10 = _arg10;
+          this._arg11 = _arg11;
+          this._arg12 = _arg12;
+          this._arg13 = _arg13;
+          this._arg14 = _arg14;
+          this._arg15 = _arg15;
       }
 
       /// <summary>
@@ -278,10 +320,22 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg14;
-      [DebuggerNonUserCode]
-      internal SecCodeNameParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, global::System.Collections.Generic.IEnumerable<global::Newtonsoft.Json.Linq.JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14)
+
+      internal SecCodeNameParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13, string _arg14)
       {
-          this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11; this._arg12 = _arg12; this._arg13 = _arg13; this._arg14 = _arg14;
+          this.@this = @this;
+          this.OnTap = OnTap;
+          this.this0 = this0;
+          this._arg3 = _arg3;
+          this._arg4 = _arg4;
+          this._arg5 = _arg5;
+          this._arg8 = _arg8;
+          this._arg9 = _arg9;
+          this._arg10 = _arg10;
+          this._arg11 = _arg11;
+          this._arg12 = _arg12;
+          this._arg13 = _arg13;
+          this._arg14 = _arg14;
       }
 
       /// <summary>
@@ -331,10 +385,21 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg13;
-      [DebuggerNonUserCode]
-      internal PriceParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, global::System.Collections.Generic.IEnumerable<global::Newtonsoft.Json.Linq.JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13)
+
+      internal PriceParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<JToken> _arg9, string _arg10, string _arg11, string _arg12, string _arg13)
       {
-          this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11; this._arg12 = _arg12; this._arg13 = _arg13;
+          this.@this = @this;
+          this.OnTap = OnTap;
+          this.this0 = this0;
+          this._arg3 = _arg3;
+          this._arg4 = _arg4;
+          this._arg5 = _arg5;
+          this._arg8 = _arg8;
+          this._arg9 = _arg9;
+          this._arg10 = _arg10;
+          this._arg11 = _arg11;
+          this._arg12 = _arg12;
+          this._arg13 = _arg13;
       }
 
       /// <summary>
@@ -381,10 +446,20 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg12;
-      [DebuggerNonUserCode]
-      internal DecimalsParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, global::System.Collections.Generic.IEnumerable<global::Newtonsoft.Json.Linq.JToken> _arg9, string _arg10, string _arg11, string _arg12)
+
+      internal DecimalsParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<JToken> _arg9, string _arg10, string _arg11, string _arg12)
       {
-          this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11; this._arg12 = _arg12;
+          this.@this = @this;
+          this.OnTap = OnTap;
+          this.this0 = this0;
+          this._arg3 = _arg3;
+          this._arg4 = _arg4;
+          this._arg5 = _arg5;
+          this._arg8 = _arg8;
+          this._arg9 = _arg9;
+          this._arg10 = _arg10;
+          this._arg11 = _arg11;
+          this._arg12 = _arg12;
       }
 
       /// <summary>
@@ -428,10 +503,19 @@ namespace Trading.Orders
 
       [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public string _arg11;
-      [DebuggerNonUserCode]
-      internal ExchangeCodeParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, global::System.Collections.Generic.IEnumerable<global::Newtonsoft.Json.Linq.JToken> _arg9, string _arg10, string _arg11)
+
+      internal ExchangeCodeParser(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> OnTap, FSharpRef<SymbolSearchVMBase> this0, string _arg3, string _arg4, SecT _arg5, Tuple<ExchangeCode, string>[] _arg8, IEnumerable<JToken> _arg9, string _arg10, string _arg11)
       {
-          this.@this = @this; this.OnTap = OnTap; this.this0 = this0; this._arg3 = _arg3; this._arg4 = _arg4; this._arg5 = _arg5; this._arg8 = _arg8; this._arg9 = _arg9; this._arg10 = _arg10; this._arg11 = _arg11;
+          this.@this = @this;
+          this.OnTap = OnTap;
+          this.this0 = this0;
+          this._arg3 = _arg3;
+          this._arg4 = _arg4;
+          this._arg5 = _arg5;
+          this._arg8 = _arg8;
+          this._arg9 = _arg9;
+          this._arg10 = _arg10;
+          this._arg11 = _arg11;
       }
 
       /// <summary>

@@ -79,7 +79,7 @@ namespace Trading.Orders
         internal sealed partial class SearchResultsCallback : FSharpFunc<Tuple<int, SymbolSearchCellVM[]>, Unit>
         {
             public SymbolSearchVMBase @this;
-            [DebuggerNonUserCode]
+
             internal SearchResultsCallback(SymbolSearchVMBase @this)
             {
                 this.@this = @this;
@@ -163,10 +163,11 @@ namespace Trading.Orders
         {
             public SymbolSearchVMBase @this;
             public string searchWord;
-            [DebuggerNonUserCode]
+
             internal SymbolSearchRequest(SymbolSearchVMBase @this, string searchWord)
             {
-                this.@this = @this; this.searchWord = searchWord;
+                this.@this = @this;
+                this.searchWord = searchWord;
             }
 
             public override FSharpAsync<Unit> Invoke(Unit unused)
@@ -295,10 +296,11 @@ namespace Trading.Orders
         {
             public SymbolSearchVMBase @this;
             public bool canAutoTransition;
-            [DebuggerNonUserCode]
+
             internal ApplyResultState(SymbolSearchVMBase @this, bool canAutoTransition)
             {
-                this.@this = @this; this.canAutoTransition = canAutoTransition;
+                this.@this = @this;
+                this.canAutoTransition = canAutoTransition;
             }
 
             public override FSharpAsync<Unit> Invoke(Unit unused)
@@ -365,10 +367,11 @@ namespace Trading.Orders
         {
             public SymbolSearchVMBase @this;
             public bool canAutoTransition;
-            [DebuggerNonUserCode]
+
             internal RefreshResultList(SymbolSearchVMBase @this, bool canAutoTransition)
             {
-                this.@this = @this; this.canAutoTransition = canAutoTransition;
+                this.@this = @this;
+                this.canAutoTransition = canAutoTransition;
             }
 
             public override FSharpAsync<Unit> Invoke(Unit unused)
@@ -423,10 +426,12 @@ namespace Trading.Orders
             public SymbolSearchVMBase @this;
             public SynchronizationContext uiCtx;
             public bool canAutoTransition;
-            [DebuggerNonUserCode]
+
             internal SwitchToUiContextAndRefresh(SymbolSearchVMBase @this, SynchronizationContext uiCtx, bool canAutoTransition)
             {
-                this.@this = @this; this.uiCtx = uiCtx; this.canAutoTransition = canAutoTransition;
+                this.@this = @this;
+                this.uiCtx = uiCtx;
+                this.canAutoTransition = canAutoTransition;
             }
 
             public override FSharpAsync<Unit> Invoke(Unit unused)

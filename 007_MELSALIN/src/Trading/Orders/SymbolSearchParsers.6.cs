@@ -77,7 +77,7 @@ namespace Trading.Orders
         internal sealed partial class CancellationHandle : IDisposable
         {
             public CancellationTokenSource TokenSource;
-            [DebuggerNonUserCode]
+
             internal CancellationHandle(CancellationTokenSource TokenSource)
             {
                 this.TokenSource = TokenSource;
@@ -153,7 +153,7 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SymbolSearchVMBase @this;
-            [DebuggerNonUserCode]
+
             internal ValidateTrigger(SymbolSearchVMBase @this)
             {
                 this.@this = @this;

@@ -27,10 +27,14 @@ namespace Trading.Orders
       public string symbolName;
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public string symbolNameS;
-      [DebuggerNonUserCode]
+
       internal ExchangeNameStep(KantanSearchResultVM @this, string defaultCode, string symbolCode, string symbolName, string symbolNameS)
       {
-          this.@this = @this; this.defaultCode = defaultCode; this.symbolCode = symbolCode; this.symbolName = symbolName; this.symbolNameS = symbolNameS;
+          this.@this = @this;
+          this.defaultCode = defaultCode;
+          this.symbolCode = symbolCode;
+          this.symbolName = symbolName;
+          this.symbolNameS = symbolNameS;
       }
       public override JsonParser<Tuple<KantanSymbolSearchCellVM, bool>> Invoke(BD.ExchangeCode exchange)
       {
@@ -61,10 +65,13 @@ namespace Trading.Orders
       public string symbolCode;
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public string symbolName;
-      [DebuggerNonUserCode]
+
       internal ExchangeStep(KantanSearchResultVM @this, string defaultCode, string symbolCode, string symbolName)
       {
-          this.@this = @this; this.defaultCode = defaultCode; this.symbolCode = symbolCode; this.symbolName = symbolName;
+          this.@this = @this;
+          this.defaultCode = defaultCode;
+          this.symbolCode = symbolCode;
+          this.symbolName = symbolName;
       }
       public override JsonParser<Tuple<KantanSymbolSearchCellVM, bool>> Invoke(string symbolNameS)
       {
@@ -87,10 +94,12 @@ namespace Trading.Orders
       public string defaultCode;
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public string symbolCode;
-      [DebuggerNonUserCode]
+
       internal SymbolNameSStep(KantanSearchResultVM @this, string defaultCode, string symbolCode)
       {
-          this.@this = @this; this.defaultCode = defaultCode; this.symbolCode = symbolCode;
+          this.@this = @this;
+          this.defaultCode = defaultCode;
+          this.symbolCode = symbolCode;
       }
       public override JsonParser<Tuple<KantanSymbolSearchCellVM, bool>> Invoke(string symbolName)
       {
@@ -110,10 +119,11 @@ namespace Trading.Orders
       public KantanSearchResultVM @this;
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public string defaultCode;
-      [DebuggerNonUserCode]
+
       internal SymbolNameStep(KantanSearchResultVM @this, string defaultCode)
       {
-          this.@this = @this; this.defaultCode = defaultCode;
+          this.@this = @this;
+          this.defaultCode = defaultCode;
       }
       public override JsonParser<Tuple<KantanSymbolSearchCellVM, bool>> Invoke(string symbolCode)
       {
@@ -215,7 +225,7 @@ namespace Trading.Orders
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public KantanSearchResultVM @this;
-      [DebuggerNonUserCode]
+
       internal ReceiveResultsFn(KantanSearchResultVM @this)
       {
           this.@this = @this;
@@ -339,10 +349,13 @@ namespace Trading.Orders
       public string SelectFields;
       public SynchronizationContext uiCtx;
       public string searchWord;
-      [DebuggerNonUserCode]
+
       internal SearchKeywordsAsync(KantanSearchResultVM @this, string SelectFields, SynchronizationContext uiCtx, string searchWord)
       {
-          this.@this = @this; this.SelectFields = SelectFields; this.uiCtx = uiCtx; this.searchWord = searchWord;
+          this.@this = @this;
+          this.SelectFields = SelectFields;
+          this.uiCtx = uiCtx;
+          this.searchWord = searchWord;
       }
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
@@ -397,7 +410,7 @@ namespace Trading.Orders
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public KantanSearchResultVM @this;
-      [DebuggerNonUserCode]
+
       internal ResetVisibilityAsync(KantanSearchResultVM @this)
       {
           this.@this = @this;

@@ -184,10 +184,13 @@ namespace Trading.Orders
       public Microsoft.FSharp.Core.FSharpFunc<bool, Microsoft.FSharp.Core.Unit> setCanRegister;
       public int maxCount;
       public Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> canRegE;
-      [DebuggerNonUserCode]
-      internal ValidateCountHandler(MELSALIN.Model.SymbolSearchResultSelectorViewModel @this, Microsoft.FSharp.Core.FSharpFunc<bool, Microsoft.FSharp.Core.Unit> setCanRegister, int maxCount, Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> canRegE)
+
+      internal ValidateCountHandler(SymbolSearchResultSelectorViewModel @this, FSharpFunc<bool, Unit> setCanRegister, int maxCount, FSharpFunc<Unit, Unit> canRegE)
       {
-          this.@this = @this; this.setCanRegister = setCanRegister; this.maxCount = maxCount; this.canRegE = canRegE;
+          this.@this = @this;
+          this.setCanRegister = setCanRegister;
+          this.maxCount = maxCount;
+          this.canRegE = canRegE;
       }
       public override Microsoft.FSharp.Core.Unit Invoke(System.Tuple<bool, Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>> tupledArg) {
         bool isSelecting = tupledArg.Item1;
@@ -323,8 +326,8 @@ namespace Trading.Orders
     internal sealed partial class LoadingReceiveClosure : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit>> {
       [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
       public MELSALIN.Model.SymbolRefineSearchResultVM @this;
-      [DebuggerNonUserCode]
-      internal LoadingReceiveClosure(MELSALIN.Model.SymbolRefineSearchResultVM @this)
+
+      internal LoadingReceiveClosure(SymbolRefineSearchResultVM @this)
       {
           this.@this = @this;
       }
@@ -371,8 +374,8 @@ namespace Trading.Orders
     internal sealed class HandleRefineResult : Microsoft.FSharp.Core.FSharpFunc<MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, System.Tuple<MELSALIN.Model.Services.ReqErrType, string>>, Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit>> {
       [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
       public MELSALIN.Model.SymbolRefineSearchResultVM @this;
-      [DebuggerNonUserCode]
-      internal HandleRefineResult(MELSALIN.Model.SymbolRefineSearchResultVM @this)
+
+      internal HandleRefineResult(SymbolRefineSearchResultVM @this)
       {
           this.@this = @this;
       }
