@@ -20,7 +20,7 @@ namespace MELSALIN.Model
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal readonly int _tag;
 
-        /// <summary>The case numbers that Tag gives.</summary>
+        /// <summary>The case indexes.</summary>
         public static class Tags
         {
             public const int RPSasi = 0;
