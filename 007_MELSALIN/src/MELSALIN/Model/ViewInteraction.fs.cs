@@ -31,13 +31,6 @@ namespace MELSALIN.Model
       FSharpAsync.StartImmediate(showAlert(message, btnS), null);
     }
     
-    /// <summary>
-    /// Posts the alert at once on the calling thread and does not wait for it to be closed.
-    /// </summary>
-    public static void showAlertImmediate(string message, string btnS)
-    {
-      FSharpAsync.StartImmediate(showAlert(message, btnS), null);
-    }
     [CompilationMapping(SourceConstructFlags.Value)]
     public static Tuple<string, string> okCancelS
     {
