@@ -905,7 +905,6 @@ namespace Trading.Orders
                 Microsoft.FSharp.Core.Unit> onTapF;
             public FSharpRef<SymbolSearchVMBase> selfRef;
             public FSharpList<string> keywordResult;
-
             internal SearchResultCellFactory(SymbolSearchVMBase @this, FSharpFunc<Tuple<ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> onTapF, FSharpRef<SymbolSearchVMBase> selfRef, FSharpList<string> keywordResult)
             {
                 this.@this = @this;
