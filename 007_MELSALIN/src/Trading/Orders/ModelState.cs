@@ -61,10 +61,10 @@ namespace Trading.Orders
             MrgnTTPairParser = jp.Bind(JsonParseUtil.parseAtOpt<BaseDef.MarginTerm[]>("MarginSellTradeTypes", JsonParseUtil.arrayAs<BaseDef.MarginTerm>(MrgnTTParser)), new MCU.MarginBuyTradeTypesParser());
             SymbolInfoParser = jp.Bind(JsonParseUtil.atAs<BaseDef.SecT>("SecurityType", new MCU.JTokenToSecT()), new MCU.SymbolNameBinder());
             SymbolInfoSAParser = jp.Bind(Or(JsonParseUtil.atAs<string>("ShortSellingFlag", new MCU.JTokenToStringConverter2()), ""), new MCU.ExdvTextBinder2());
-            // A missing or null "CurrentPrice" is None, like the fields read after it.
-            SymbolInfoPriceParser = jp.Bind(Or(JsonParseUtil.atAs<FSharpOption<decimal>>("CurrentPrice", new MCU.NullableDecimalConverter(new MCU.DecimalConverter2())), null), new MCU.PriceTimeBinder());
+            // A missing or null "Price" is None, like the fields read after it.
+            SymbolInfoPriceParser = jp.Bind(Or(JsonParseUtil.atAs<FSharpOption<decimal>>("Price", new MCU.NullableDecimalConverter(new MCU.DecimalConverter2())), null), new MCU.PriceTimeBinder());
             SymbolInfoPriceOhlcParser = jp.Bind(SymbolInfoPriceParser, new MCU.OhlcPriceStep());
-            DecimalParser = JsonParseUtil.atAs<decimal>("CalcPrice", new MCU.DecimalConverter2());
+            DecimalParser = JsonParseUtil.atAs<decimal>("CalculatedPrice", new MCU.DecimalConverter2());
             BoolParser = JsonParseUtil.atAs<bool>("Enable2Way", new MCU.JTokenToBool());
             SaPriceTupleParser = jp.Bind(SymbolInfoSAParser, new MCU.PairWithNext<CommonType.SymbolInfoSA, CommonType.SymbolInfoPrice>(SymbolInfoPriceParser));
             // The symbol, its price, then the exchanges it trades on (as OrderUtil.exListParser reads them).
@@ -72,7 +72,7 @@ namespace Trading.Orders
                 new MCU.TripleWithNext<CommonType.SymbolInfo, CommonType.SymbolInfoPrice, Tuple<string, BaseDef.ExchangeCode>[]>(JsonParseUtil.parseAt<Tuple<string, BaseDef.ExchangeCode>[]>("ExchangeDivisions", JsonParseUtil.arrayAs<Tuple<string, BaseDef.ExchangeCode>>(SymbolExParser))));
             // ("Result" code, "Message"); a reply without a message gives "".
             StringPairParser = jp.Bind(JsonParseUtil.atAs<string>("Result", new MCU.JTokenToInvariantText()), new MCU.PairWithNext<string, string>(Or(JsonParseUtil.atAs<string>("Message", new MCU.JTokenToInvariantText()), "")));
-            FlagParser = JsonParseUtil.atAs<bool>("AsDelay", new MCU.JTokenToBool());
+            FlagParser = JsonParseUtil.atAs<bool>("IsDelay", new MCU.JTokenToBool());
             SymbolHistoryParser = jp.Bind(JsonParseUtil.atAs<string>("Symbol", new MCU.JTokenToText()), new MCU.EmptyParserStep());
             SymbolHistoryArrayParser = jp.Bind(JsonParseUtil.arrayAs<MCU.SymbolHistory>(SymbolHistoryParser), new MCU.SymbolHistoryArrayReturner());
             HistoryTupleParser = jp.Bind(Or(JsonParseUtil.atAs<int>("Cnt", new MCU.IntTokenReader()), 0), new MCU.IsShownStatsParser());
