@@ -587,6 +587,12 @@ namespace MELSALIN.Model
             {
             }
 
+            /// <summary>An unnamed button whose press does nothing until its owner sets it up.</summary>
+            public OPTBtnVM()
+                : this(new Subject<string>(""), FuncConvert.FromAction<Unit>(_ => { }))
+            {
+            }
+
             public Subject<bool> OnSub
             {
                 get

@@ -535,6 +535,16 @@ namespace MELSALIN.Model
 
             internal ICommand _reloadCmd;
 
+            /// <summary>A pull-to-refresh whose pull marks it reloading and runs reqF.</summary>
+            public PullToRefVM(FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> reqF)
+            {
+                Tuple<FSharpRef<bool>, FSharpFunc<bool, Microsoft.FSharp.Core.Unit>> prop = this.toProp<bool>(false, "IsReloading");
+                _reloading = prop.Item1;
+                _setReloading = prop.Item2;
+                _reloadCmd = VmUtil.toEverCmd(new ModelCommonUtil.ReloadRequest { @this = this, reqF = reqF });
+                InitState = 1;
+            }
+
             /// <summary>
             /// All members check InitState first; reading before the constructor finishes fails
             /// through FailInit instead of returning an uninitialised field.
@@ -610,6 +620,15 @@ namespace MELSALIN.Model
             internal FSharpFunc<bool, Microsoft.FSharp.Core.Unit> _setLoading;
 
             internal FSharpRef<bool> _loading;
+
+            /// <summary>Not loading and not armed until Init.</summary>
+            public LoadingVM()
+            {
+                Tuple<FSharpRef<bool>, FSharpFunc<bool, Microsoft.FSharp.Core.Unit>> prop = this.toProp<bool>(false, "IsLoading");
+                _loading = prop.Item1;
+                _setLoading = prop.Item2;
+                InitState = 1;
+            }
 
             public bool IsLoading
             {

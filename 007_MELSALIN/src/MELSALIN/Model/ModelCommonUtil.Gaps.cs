@@ -303,5 +303,47 @@ namespace MELSALIN.Model
         {
             internal RateSubjectSetter(ModelCommonUtil.ExRateVM @this) { this.@this = @this; }
         }
+
+        /// <summary>The file writeTabs saves the tab order in.</summary>
+        public static string sTabsSetting => "tabsSetting.txt";
+
+        /// <summary>
+        /// The saved tab order kept for the tabs that still exist, then the new tabs in their given
+        /// order.
+        /// </summary>
+        public static string[] mergeTabs(string[] before, string[] current)
+            => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(
+                System.Linq.Enumerable.Where(before, k => Array.IndexOf(current, k) >= 0),
+                System.Linq.Enumerable.Where(current, k => Array.IndexOf(before, k) < 0)));
+
+        /// <summary>The largest quantity a number box takes (eight digits, as the number pad).</summary>
+        public static decimal normalMaxNum => 99999999m;
+
+        public static BaseDef.ExchangeCode toEx(int v) => (BaseDef.ExchangeCode)v;
+
+        public static BaseDef.SecT toSecT(int v) => (BaseDef.SecT)v;
+
+        /// <summary>A list row as navToDetail's arguments: vm, SecT, symbol, symbol code, exchange, name.</summary>
+        public static Tuple<a, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string> kvToPrms<a>(a vm, IKVOwner kv)
+            => new Tuple<a, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>(vm, kvSecT(kv), kv.KeyValues["Symbol"], kvSymbolCode(kv), sToEx(kv.KeyValues["Exchange"]), kv.KeyValues["SymbolName"]);
+
+        /// <summary>The tickets of the rows of a quote reply (SecType, Symbol, Exchange).</summary>
+        public static BaseDef.Ticket[] arrToTikets(JArray ar)
+            => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(ar, jt => new BaseDef.Ticket(toSecT((int)jt["SecType"]), (string)jt["Symbol"], toEx((int)jt["Exchange"]))));
+
+        /// <summary>The detail screen of a list row's symbol.</summary>
+        public static Core.ViewModelBase toSymbolDetailVM(IKVOwner kv, FSharpOption<string> opt)
+            => navUtil.getSymbolDetailVM.Invoke(kvSecT(kv), kv.KeyValues["Symbol"], sToEx(kv.KeyValues["Exchange"]), kv.KeyValues["SymbolName"], opt);
+
+        /// <summary>One request through the app's requester, with a body.</summary>
+        public static FSharpAsync<CommonUtil.ResultCommon<JToken, Tuple<Services.ReqErrType, string>>> restRequest(System.Net.Http.HttpMethod m, string req, string qParam, string body, bool asPoll, FSharpOption<bool> fromSharedASP)
+            => ((Services.IRestRequester)Services.resolveByType(typeof(Services.IRestRequester))).Request(m, req, qParam, body, asPoll, fromSharedASP);
+
+        /// <summary>Keeps the login counts but records execCnt and callCnt (the review prompt was put off).</summary>
+        public static void writeExecCnt(int execCnt, int callCnt)
+        {
+            Tuple<int, bool, int, int> c = readLoginCnt();
+            writeLoginCnt(c.Item1, c.Item2, execCnt, callCnt);
+        }
     }
 }
