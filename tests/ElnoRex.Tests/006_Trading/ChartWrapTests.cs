@@ -55,8 +55,9 @@ namespace ElnoRex.Tests.TradingChart {
         }
         class Prov : ISeriesDataProvider<SymbolInfo> {
             public IDataHandler<ChDatum> Handler;
+            public IDataHandler<TickDatum> TickHandler;
             public void RegistCh(SymbolInfo s, IDataHandler<ChDatum> h) { Handler = h; }
-            public void RegistTick(SymbolInfo s, IDataHandler<TickDatum> h) { }
+            public void RegistTick(SymbolInfo s, IDataHandler<TickDatum> h) { TickHandler = h; }
             public void UnRegistCh(SymbolInfo s) { Handler = null; }
             public void UnRegistTick(SymbolInfo s) { }
         }
@@ -132,6 +133,39 @@ namespace ElnoRex.Tests.TradingChart {
                 Assert.Contains("10:55", g.Strings);
             } finally {
                 Trading.Chart.Environment._uiContext.contents = ui;
+            }
+        }
+
+        [Fact]
+        public void TheOtherViewsDrawTheirDataWithTheirAxes() {
+            foreach (var vt in new[] { ViewType.PFView, ViewType.TbyTView, ViewType.TickView }) {
+            var ui = Trading.Chart.Environment._uiContext.contents;
+            Trading.Chart.Environment._uiContext.contents = new UI();
+            try {
+                var prov = new Prov();
+                var cw = new ChartWrap(prov);
+                var g = new G();
+                cw.Graphics = g;
+                cw.SetView(vt);
+                var f = new Font("", 10, FontType.FTRegular);
+                cw.SetStyle(new ChartWrapStyle(new Tuple<bool, bool>(true, true), true, true, true, true, 5, 0, 40, f, f, f, f, 15, 0.7, true));
+                cw.Size = new SizeF(600, 400);
+                var day = new DateTime(2020, 1, 6);
+                var sess = new SessionInfo(ListModule.OfArray(new[] { Tuple.Create(day, new[] { new Session(9, 0, 150), new Session(12, 30, 150) }) }));
+                bool daily = vt == ViewType.PFView;
+                cw.SetSymbol("K", "name", daily ? DataType.NewBarDay(1) : DataType.Tick, sess, FSharpOption<int>.Some(0));
+                if (daily)
+                    prov.Handler.OnInitial(Enumerable.Range(0, 120).Select(i => { var t = day.AddDays(i); double c = 100 + 5 * Math.Sin(i / 5.0); return new ChDatum(t, t, DatumType.Real, c, c + 1, c - 1, c, 0, 0, 0, 0); }).ToArray());
+                else
+                    prov.TickHandler.OnInitial(Enumerable.Range(0, 120).Select(i => { var t = day.AddHours(9).AddSeconds(i * 30); return new TickDatum(t, t, DatumType.Real, 100 + 0.1 * (i % 7), 100, 0); }).ToArray());
+                cw.Draw();
+                Assert.Contains("100", g.Strings);
+                // point & figure: the date of its columns; tick by tick: the newest ticks' time;
+                // tick chart: the day
+                Assert.Contains(daily ? "2020/4/21" : vt == ViewType.TbyTView ? "9:59" : "1/6", g.Strings);
+            } finally {
+                Trading.Chart.Environment._uiContext.contents = ui;
+            }
             }
         }
 

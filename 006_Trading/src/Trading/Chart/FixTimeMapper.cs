@@ -14,6 +14,13 @@ namespace Trading.Chart
         internal Microsoft.FSharp.Control.FSharpEvent<Unit> _viewPortUpdEvt;
         internal FSharpList<Tuple<int, FSharpList<SessionRange>>> _rDaySRangesList;
 
+        /// <summary>A mapper with no session ranges yet; Init sets its bar type and sessions.</summary>
+        public FixTimeMapper()
+        {
+            _viewPortUpdEvt = new Microsoft.FSharp.Control.FSharpEvent<Unit>();
+            _rDaySRangesList = FSharpList<Tuple<int, FSharpList<SessionRange>>>.Empty;
+        }
+
         public double InterRangeToMinutes(double ir)
         {
             // Converts an axis span to minutes by way of the bar length in seconds, e.g. 3 units
