@@ -1021,5 +1021,21 @@ namespace MELSALIN.Model
         /// </summary>
         [CompilationMapping(SourceConstructFlags.Value)]
         public static bool _allowRepMultiOrds { get { return global::Trading.Orders.OrderBoardAsync.IsEnabled; } set { global::Trading.Orders.OrderBoardAsync.IsEnabled = value; } }
+
+        /// <summary>OrderFullBoardSaveData after numOpt and isKakudai: isZenyobine, omitConfirm, cashMrgn, seidoIppan.</summary>
+        internal static int kbk(OrderFullBoardSaveData _this, OrderFullBoardSaveData obj, Unit unitVar)
+        {
+            int n;
+            if ((n = _this.isZenyobine.CompareTo(obj.isZenyobine)) != 0) return n;
+            if ((n = _this.omitConfirm.CompareTo(obj.omitConfirm)) != 0) return n;
+            if ((n = ((int)_this.cashMrgn).CompareTo((int)obj.cashMrgn)) != 0) return n;
+            return _this.seidoIppan.CompareTo(obj.seidoIppan);
+        }
+
+        /// <summary>The same tail for the comparer overload (the fields hold no nested values).</summary>
+        internal static int kbl(OrderFullBoardSaveData _this, OrderFullBoardSaveData obj, Unit unitVar)
+        {
+            return kbk(_this, obj, null);
+        }
     }
 }

@@ -232,7 +232,7 @@ namespace MELSALIN.Model
 
         internal void reqSA(RepPanelInfo rInfo)
         {
-            Ticket ticket = new Ticket(rInfo.SecurityKind, rInfo.SymbolInfo.SymbolInfo.Symbol, rInfo.SymbolInfo.SymbolInfo.iyw);
+            Ticket ticket = new Ticket(rInfo.SecurityKind, rInfo.SymbolInfo.SymbolInfo.Symbol, rInfo.SymbolInfo.SymbolInfo.Exchange);
             // Only the fields the panel reads are selected, and CalculatedPrice is the fallback
             // used for US stock prices.
             string qPrm = $"Symbols={ticket.ToString()}" +

@@ -133,16 +133,16 @@ namespace MELSALIN.Model {
     internal void setCondS() {
       var s = this.condSSub;
       var utt = this._utSub.Value;
-      // Only FasLowerLimit and FasUpperLimit get the "(FAS)" suffix on the take-profit caption.
+      // Only futures and options (whose orders take FAS) get the "(FAS)" suffix on the take-profit caption.
       bool IsTP = (
-        (this.Commodity == BaseDef.Commodity.FasLowerLimit) ||
-        (this.Commodity == BaseDef.Commodity.FasUpperLimit)
+        (this.Commodity == BaseDef.Commodity.Sakimono) ||
+        (this.Commodity == BaseDef.Commodity.Option)
       );
-      // Only InActiveLowerLimit and InActiveUpperLimit get the full "market stop-loss" wording.
+      // Only cash and margin stock get the full "market stop-loss" wording.
       // Other products get just the trigger condition.
       bool spl = (
-        (this.Commodity == BaseDef.Commodity.InActiveLowerLimit) ||
-        (this.Commodity == BaseDef.Commodity.InActiveUpperLimit)
+        (this.Commodity == BaseDef.Commodity.Genbutsu) ||
+        (this.Commodity == BaseDef.Commodity.Sinyou)
       );
       FSharpChoice<
         ModelCommonUtil.EmptyMarker,

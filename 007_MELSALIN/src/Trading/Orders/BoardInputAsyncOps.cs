@@ -248,7 +248,7 @@ namespace Trading.Orders
 		{
 			public MELSALIN.Model.BoardInputVM @this;
 			[DebuggerNonUserCode]
-			internal PollThenNormal(BoardInputVM @this)
+			internal PollThenNormal(MELSALIN.Model.BoardInputVM @this)
 			{
 				this.@this = @this;
 			}
@@ -326,7 +326,7 @@ namespace Trading.Orders
 			
 			public JToken jObj;
 			[DebuggerNonUserCode]
-			internal ProcessPriceUpdate(BoardInputVM @this, bool asPoll, JToken jObj)
+			internal ProcessPriceUpdate(MELSALIN.Model.BoardInputVM @this, bool asPoll, JToken jObj)
 			{
 				this.@this = @this; this.asPoll = asPoll; this.jObj = jObj;
 			}
@@ -378,7 +378,7 @@ namespace Trading.Orders
 		{
 			public MELSALIN.Model.BoardInputVM @this;
 			[DebuggerNonUserCode]
-			internal IsPollingFunc(BoardInputVM @this)
+			internal IsPollingFunc(MELSALIN.Model.BoardInputVM @this)
 			{
 				this.@this = @this;
 			}
@@ -397,7 +397,7 @@ namespace Trading.Orders
 		{
 			public MELSALIN.Model.BoardInputVM @this;
 			[DebuggerNonUserCode]
-			internal PriceJsonHandler(BoardInputVM @this)
+			internal PriceJsonHandler(MELSALIN.Model.BoardInputVM @this)
 			{
 				this.@this = @this;
 			}

@@ -39,7 +39,7 @@ namespace Trading.Orders {
       }
       else {
         // Delay keeps the result lazy, so the constant true is produced only when the bind runs.
-        arg007 = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<bool>(new OrderBoardAsync.TrueAsyncFactory());
+        arg007 = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<bool>(new OrderUtil.TrueAsyncFactory());
       }
       FSharpAsync<bool> arg008 = arg007;
       // Picks the cancel action for this side once the confirm result is known. A false result

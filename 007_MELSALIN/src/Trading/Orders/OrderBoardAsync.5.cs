@@ -16,6 +16,9 @@ namespace Trading.Orders
 {
     internal static partial class OrderBoardAsync
     {
+        /// <summary>Whether a board row holding several orders may be replaced at once (OrderFullBoardUtil._allowRepMultiOrds); off until the app turns it on.</summary>
+        internal static bool IsEnabled = false;
+
         internal sealed partial class CorrectionContext : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
             public override FSharpAsync<Unit> Invoke(Unit unitVar)

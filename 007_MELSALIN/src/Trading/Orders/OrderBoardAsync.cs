@@ -220,7 +220,7 @@ namespace Trading.Orders
 
 			public override JsonParser<Tuple<OrderSymbolInfo2, int, Tuple<string, ExchangeCode>[], bool, SecT, Tuple<decimal, decimal>, Tuple<bool, bool, bool, bool>, Tuple<Tuple<MarginTerm[], MarginTerm[]>>>> Invoke(int expireDay)
 			{
-				return JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<SecT>("SecurityType", new JTokenToSecurityType()), new SecTypeStep(info, exInfos, expireDay));
+				return JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<SecT>("SecurityType", new RepUtil.JTokenToSecurityType()), new SecTypeStep(info, exInfos, expireDay));
 			}
 		}
 

@@ -1306,7 +1306,7 @@ namespace Trading.Orders
         if (b)
         {
           BaseDef.Commodity commodity = @this.Commodity;
-          return commodity != BaseDef.Commodity.Future && commodity != BaseDef.Commodity.Option;
+          return commodity != BaseDef.Commodity.Sakimono && commodity != BaseDef.Commodity.Option;
         }
         return false;
       }

@@ -1240,7 +1240,7 @@ namespace Trading.Orders
 		{
 			public override Unit Invoke(object _arg9)
 			{
-				return this.@this.postVMsg.Invoke(ViewMessage.NewVMShowAsNavPush(new SettingVM()));
+				return this.@this.postVMsg.Invoke(ViewMessage.NewVMShowAsNavPush(new SettingUtil.SettingVM()));
 			}
 
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -656,7 +656,7 @@ namespace Trading.Orders
             public MELSALIN.Model.ChangedSymbolVMBase @this;
             public MELSALIN.Model.BaseDef.SecT secT;
             [DebuggerNonUserCode]
-            internal ListedDivisionsParser(ChangedSymbolVMBase @this, SecT secT)
+            internal ListedDivisionsParser(MELSALIN.Model.ChangedSymbolVMBase @this, MELSALIN.Model.BaseDef.SecT secT)
             {
                 this.@this = @this; this.secT = secT;
             }
@@ -718,7 +718,7 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.ChangedSymbolVMBase @this;
             [DebuggerNonUserCode]
-            internal ChangedSymbolObjectParser(ChangedSymbolVMBase @this)
+            internal ChangedSymbolObjectParser(MELSALIN.Model.ChangedSymbolVMBase @this)
             {
                 this.@this = @this;
             }
@@ -758,7 +758,7 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.ChangedSymbolVMBase @this;
             [DebuggerNonUserCode]
-            internal ConvFForwarder(ChangedSymbolVMBase @this)
+            internal ConvFForwarder(MELSALIN.Model.ChangedSymbolVMBase @this)
             {
                 this.@this = @this;
             }

@@ -41,7 +41,7 @@ namespace Trading.Orders
         {
             public MELSALIN.Model.SymbolDetailVMBase @this;
             [DebuggerNonUserCode]
-            internal SymbolDetailRequester(SymbolDetailVMBase @this)
+            internal SymbolDetailRequester(MELSALIN.Model.SymbolDetailVMBase @this)
             {
                 this.@this = @this;
             }
