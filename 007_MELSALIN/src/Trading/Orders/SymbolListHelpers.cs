@@ -292,7 +292,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal SymbolDisplayFilter(GeneralSymbolListVMBase @this)
+            internal SymbolDisplayFilter(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -334,7 +334,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal DisplayFilterAdapter(GeneralSymbolListVMBase @this)
+            internal DisplayFilterAdapter(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -366,7 +366,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal ConvSAFHandler(GeneralSymbolListVMBase @this)
+            internal ConvSAFHandler(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -453,7 +453,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal TicketListDescriptionA(GeneralSymbolListVMBase @this)
+            internal TicketListDescriptionA(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -470,7 +470,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal ConvpFHandlerA(GeneralSymbolListVMBase @this)
+            internal ConvpFHandlerA(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -484,7 +484,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal TicketListDescriptionB(GeneralSymbolListVMBase @this)
+            internal TicketListDescriptionB(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -500,7 +500,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal ConvpFHandlerB(GeneralSymbolListVMBase @this)
+            internal ConvpFHandlerB(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
@@ -514,7 +514,7 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.GeneralSymbolListVMBase @this;
             [DebuggerNonUserCode]
-            internal ConvFHandler(GeneralSymbolListVMBase @this)
+            internal ConvFHandler(MELSALIN.Model.GeneralSymbolListVMBase @this)
             {
                 this.@this = @this;
             }
