@@ -74,7 +74,7 @@ namespace AppCommon.Views
 				_sideCDisp = vmo.SideOptSub.AsObservable().WeakSubscribe ((sideOpt) => {
 					// A None side leaves the bar colour as it was instead of resetting it.
 					if (FSharpUtil.IsSome(sideOpt))
-						_barColorSub.Value = () => sideOpt.Value == Model.BaseDef.Side.BUY ? "OrdBuyTitleColor".ToColor () : "OrdSellTitleColor".ToColor ();
+						_barColorSub.Value = () => sideOpt.Value == Model.BaseDef.Side.Buy ? "OrdBuyTitleColor".ToColor () : "OrdSellTitleColor".ToColor ();
 				});
                 // 右上ボタンを設定
 				_navBtnSub.Value = new[] {
@@ -82,13 +82,13 @@ namespace AppCommon.Views
 					new NavigateBarButton { Command = vmo.RefreshCmd, Icon = new FileImageSource { File = "refresh.png" } },
 				};
                 // ローカル色設定
-                Resources["SBOnBtnColor"] = vmo.SideOptSub.Value.Value == Model.BaseDef.Side.BUY ? "OrdBuyAccentColor".ToColor () : "OrdSellAccentColor".ToColor ();
+                Resources["SBOnBtnColor"] = vmo.SideOptSub.Value.Value == Model.BaseDef.Side.Buy ? "OrdBuyAccentColor".ToColor () : "OrdSellAccentColor".ToColor ();
                 // These reads assume the side is already Some when binding happens; a None side
                 // throws here. The U-turn entries deliberately take the opposite side's colours.
-                Resources["SBPnlColor"] = vmo.SideOptSub.Value.Value == Model.BaseDef.Side.BUY ? "OPBuyPnl".ToColor() : "OPSellPnl".ToColor();
-                Resources["UturnBtnColor"] = vmo.SideOptSub.Value.Value == Model.BaseDef.Side.BUY ? "OrdSellAccentColor".ToColor() : "OrdBuyAccentColor".ToColor();
-                Resources["UturnPnlColor"] = vmo.SideOptSub.Value.Value == Model.BaseDef.Side.BUY ? "OPSellPnl".ToColor() : "OPBuyPnl".ToColor();
-                Resources["DoneOnBtnColor"] = vmo.SideOptSub.Value.Value == Model.BaseDef.Side.BUY ? "OrdBuyTitleColor".ToColor() : "OrdSellTitleColor".ToColor();
+                Resources["SBPnlColor"] = vmo.SideOptSub.Value.Value == Model.BaseDef.Side.Buy ? "OPBuyPnl".ToColor() : "OPSellPnl".ToColor();
+                Resources["UturnBtnColor"] = vmo.SideOptSub.Value.Value == Model.BaseDef.Side.Buy ? "OrdSellAccentColor".ToColor() : "OrdBuyAccentColor".ToColor();
+                Resources["UturnPnlColor"] = vmo.SideOptSub.Value.Value == Model.BaseDef.Side.Buy ? "OPSellPnl".ToColor() : "OPBuyPnl".ToColor();
+                Resources["DoneOnBtnColor"] = vmo.SideOptSub.Value.Value == Model.BaseDef.Side.Buy ? "OrdBuyTitleColor".ToColor() : "OrdSellTitleColor".ToColor();
             }
         }
 
@@ -141,7 +141,7 @@ namespace AppCommon.Views
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) {
             var sideOpt = (FSharpOption<Model.BaseDef.Side>)value;
             if (sideOpt.IsSome()) {
-                return sideOpt.Value == Model.BaseDef.Side.BUY ? BuyColor : SellColor;
+                return sideOpt.Value == Model.BaseDef.Side.Buy ? BuyColor : SellColor;
             } else return "AccentOffColor".ToColor ();
         }
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) {

@@ -20,11 +20,11 @@ namespace ElnoRex.Views.OrderPanels
                 var side = sideOpt.Value;
                 // The bar colour is stored as a function rather than a colour, so the lookup
                 // happens when the subscriber reads it, not now.
-                this._barColorSub.Value = () => side == MELSALIN.Model.BaseDef.Side.B ? UIUtil.ToColor("OrdBuyTitleColor") : UIUtil.ToColor("OrdSellTitleColor");
+                this._barColorSub.Value = () => side == MELSALIN.Model.BaseDef.Side.Buy ? UIUtil.ToColor("OrdBuyTitleColor") : UIUtil.ToColor("OrdSellTitleColor");
                 // Any side other than B gets the sell colours.
-                this.Resources["SBOnBtnColor"] = side == MELSALIN.Model.BaseDef.Side.B ? UIUtil.ToColor("OrdBuyAccentColor") : UIUtil.ToColor("OrdSellAccentColor");
-                this.Resources["SBPnlColor"] = side == MELSALIN.Model.BaseDef.Side.B ? UIUtil.ToColor("OPBuyPnl") : UIUtil.ToColor("OPSellPnl");
-                this.Resources["DoneOnBtnColor"] = side == MELSALIN.Model.BaseDef.Side.B ? UIUtil.ToColor("OrdBuyAccentColor") : UIUtil.ToColor("OrdSellAccentColor");
+                this.Resources["SBOnBtnColor"] = side == MELSALIN.Model.BaseDef.Side.Buy ? UIUtil.ToColor("OrdBuyAccentColor") : UIUtil.ToColor("OrdSellAccentColor");
+                this.Resources["SBPnlColor"] = side == MELSALIN.Model.BaseDef.Side.Buy ? UIUtil.ToColor("OPBuyPnl") : UIUtil.ToColor("OPSellPnl");
+                this.Resources["DoneOnBtnColor"] = side == MELSALIN.Model.BaseDef.Side.Buy ? UIUtil.ToColor("OrdBuyAccentColor") : UIUtil.ToColor("OrdSellAccentColor");
             }
         }
     }

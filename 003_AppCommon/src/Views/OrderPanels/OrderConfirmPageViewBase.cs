@@ -33,7 +33,7 @@ namespace AppCommon.Views.OrderPanels
                 {
                     // When no side is set, the bar color is left unchanged.
                     if (sideOpt.IsSome())
-                        _barColorSub.Value = () => (sideOpt.Value == Side.BUY) ? UIUtil.ToColor("OrdBuyTitleColor") : UIUtil.ToColor("OrdSellTitleColor");
+                        _barColorSub.Value = () => (sideOpt.Value == Side.Buy) ? UIUtil.ToColor("OrdBuyTitleColor") : UIUtil.ToColor("OrdSellTitleColor");
                 });
                 if (vm.AsPopup)
                 {
@@ -52,7 +52,7 @@ namespace AppCommon.Views.OrderPanels
                 // Buy color is the default; the sell color is used only when the side is known to
                 // be SELL.
                 Resources["SBOnBtnColor"] = UIUtil.ToColor("OrdBuyTitleColor");
-                if (vm.SideOptSub.Value.IsSome() && vm.SideOptSub.Value.Value == Side.SELL)
+                if (vm.SideOptSub.Value.IsSome() && vm.SideOptSub.Value.Value == Side.Sell)
                     Resources["SBOnBtnColor"] = UIUtil.ToColor("OrdSellTitleColor");
             }
         }
