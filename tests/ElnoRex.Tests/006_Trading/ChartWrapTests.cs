@@ -170,6 +170,26 @@ namespace ElnoRex.Tests.TradingChart {
         }
 
         [Fact]
+        public void EveryIndicatorTheScreensOfferIsAddedAndDrawn() {
+            // the keys and parameters of the screens' indicator settings (chartIndProps.json)
+            var prm = new Dictionary<string, object[]> {
+                {"Average3", new object[]{"Short",5,"Middle",25,"Long",75}}, {"KSBolinger", new object[]{"Kikan",25,"Sigma1",1.0,"Sigma2",2.0,"Sigma3",3.0}},
+                {"Ichimoku", new object[]{"TenkanKikan",9,"KijunKikan",26,"SpanKikan",52}}, {"Vwap", new object[0]},
+                {"Envelope", new object[]{"Kikan",25,"Sigma1",1.0,"Sigma2",2.0,"Sigma3",3.0}}, {"Volume", new object[]{"Short",5,"Middle",25,"Long",75}},
+                {"MACD", new object[]{"MacdShort",12,"MacdLong",26,"SignalKikan",9}}, {"Stocast", new object[]{"KKikan",9,"DKikan",3,"SDKikan",3}},
+                {"Momentum", new object[]{"Kikan",10}}, {"RSI", new object[]{"Kikan",14}}, {"DMI", new object[]{"DMIKikan",14,"ADXKikan",14,"ADXRKikan",14}},
+                {"HisVol", new object[]{"Kikan",20}}, {"PsyCologic", new object[]{"Kikan",12}} };
+            foreach (var kv in prm)
+                WithChart((cw, g) => {
+                    var p = kv.Value;
+                    var l = Enumerable.Range(0, p.Length / 2).Select(i => Tuple.Create((string)p[2 * i], Tuple.Create(p[2 * i + 1], p[2 * i + 1] is int ? TypeOfValue.INT : TypeOfValue.DOUBLE))).ToArray();
+                    cw.AddIndicator(kv.Key, ListModule.OfArray(l), FSharpList<Tuple<string, bool>>.Empty, FSharpList<double>.Empty);
+                    cw.Draw();
+                    Assert.True(g.Polylines.Count > 0, kv.Key);
+                });
+        }
+
+        [Fact]
         public void TheMainAreaTransformsRoundTripAndPutHigherPricesHigher() {
             WithChart((cw, g) => {
                 cw.Draw();

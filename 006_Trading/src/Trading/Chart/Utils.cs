@@ -143,14 +143,25 @@ namespace Trading.Chart
         public static Tuple<double, double> calcMinMax<T, U>(Series<T> ser, U from, U to, FSharpFunc<T, Tuple<double, double>> f, FSharpFunc<int, U> indToInter)
         {
             Tuple<double, double> acc = defaultMinMax;
-            int n = ser.count();
-            for (int i = 0; i < n; i++) {
+            Tuple<int, int> r = serIRange(ser);
+            for (int i = r.Item1; i <= r.Item2; i++) {
                 if (inRange(from, to, indToInter.Invoke(i))) {
                     Tuple<double, double> v = f.Invoke(ser.item(i));
                     acc = mergeMinMax(acc.Item1, acc.Item2, v.Item1, v.Item2);
                 }
             }
             return acc;
+        }
+
+        /// <summary>
+        /// The indices a series can be read at (first, last): a series shifted by ShiftCount holds
+        /// its items ShiftCount places further along, so with a shift of 26 the indices run from
+        /// 26 to Count - 1 + 26.
+        /// </summary>
+        public static Tuple<int, int> serIRange<T>(Series<T> ser)
+        {
+            int lo = Math.Max(0, ser._shiftCnt - ser._idxSCnt.contents);
+            return new Tuple<int, int>(lo, ser.count() - 1 + ser._shiftCnt);
         }
 
         /// <summary>Like calcMinMax for an array whose index is the inter position.</summary>

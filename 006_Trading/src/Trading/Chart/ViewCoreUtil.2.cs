@@ -278,10 +278,11 @@ namespace Trading.Chart {
         foreach (Tuple<SeriesPlotInfo, Series<double>> p in r.plots()) {
           Series<double> s = p.Item2;
           if (s.Count == 0) continue;
-          FSharpOption<Tuple<int, int>> rng = Utils.findSerIRange(fromTo.Item1, fromTo.Item2, r.indToInter, 0, s.Count - 1);
+          Tuple<int, int> valid = Utils.serIRange(s);
+          FSharpOption<Tuple<int, int>> rng = Utils.findSerIRange(fromTo.Item1, fromTo.Item2, r.indToInter, valid.Item1, valid.Item2);
           if (rng == null) continue;
           // one bar either side, so lines run to the edges
-          int st = Math.Max(0, rng.Value.Item1 - 1), en = Math.Min(s.Count - 1, rng.Value.Item2 + 1);
+          int st = Math.Max(valid.Item1, rng.Value.Item1 - 1), en = Math.Min(valid.Item2, rng.Value.Item2 + 1);
           SeriesPlot plot = p.Item1.Plot;
           if (plot is SeriesPlot.LinePlot) {
             SeriesPlot.LinePlot lp = (SeriesPlot.LinePlot)plot;
@@ -320,7 +321,8 @@ namespace Trading.Chart {
             if (s2 == null) continue;
             SolidBrush above = ui.CreateSolidBrush(kp._aboveCF.Invoke(null));
             SolidBrush below = ui.CreateSolidBrush(kp._belowCF.Invoke(null));
-            for (int i = st; i < en && i + 1 < s2.Count; i++) {
+            Tuple<int, int> valid2 = Utils.serIRange(s2);
+            for (int i = Math.Max(st, valid2.Item1); i < en && i + 1 <= valid2.Item2; i++) {
               if (double.IsNaN(s[i]) || double.IsNaN(s[i + 1]) || double.IsNaN(s2[i]) || double.IsNaN(s2[i + 1])) continue;
               PointF a0 = point(s, i), a1 = point(s, i + 1), b0 = point(s2, i), b1 = point(s2, i + 1);
               g.FillPolygon(s[i] >= s2[i] ? above : below, new PointF[] { a0, a1, b1, b0 });
