@@ -263,6 +263,23 @@ namespace MELSALIN.Model
       internal System.IDisposable _disposable;
       internal MELSALIN.Common.CommonUtil.Subject<bool> _asDelaySub;
 
+      /// <summary>
+      /// NeedLoginSub tells whether the current user must log in first (not an account user) and
+      /// follows later logins and logouts on the main thread; AsDelaySub starts false.
+      /// </summary>
+      public NeedLoginDelay() : this(null) { }
+
+      public NeedLoginDelay(Core.ViewModelBase vm)
+      {
+        var lMgr = (CommonServices.ILoginMgr)Services.resolveByType(typeof(CommonServices.ILoginMgr));
+        FSharpFunc<User, bool> needLogin = new IsNotAccUser();
+        FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new MainThreadInvoker();
+        this._needLoginSub = new MELSALIN.Common.CommonUtil.Subject<bool>(needLogin.Invoke(lMgr.CurrentUser));
+        this._asDelaySub = new MELSALIN.Common.CommonUtil.Subject<bool>(false);
+        this._disposable = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable<User>(lMgr.CurrentUserOb, FuncConvert.FromAction<User>(u =>
+          onMain.Invoke(FuncConvert.FromAction<Unit>(_ => this._needLoginSub.Value = needLogin.Invoke(u)))));
+      }
+
       public MELSALIN.Common.CommonUtil.Subject<bool> NeedLoginSub => this._needLoginSub;
 
       public MELSALIN.Common.CommonUtil.Subject<bool> AsDelaySub => this._asDelaySub;

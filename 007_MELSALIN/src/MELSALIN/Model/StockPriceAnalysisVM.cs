@@ -42,6 +42,41 @@ namespace MELSALIN.Model
     internal Subject<KVOwner> _ratingTableL;
     internal Subject<KVOwner> _ratingTableR;
     internal FSharpFunc<ViewMessage, Unit> postVMsg;
+
+    /// <summary>
+    /// The analysis tab of a symbol's detail; the analysis and comparison buttons switch SPATypeSub,
+    /// and the comparison and rating panes start on their first pair.
+    /// </summary>
+    public StockPriceAnalysisVM(FSharpRef<Ticket> ticket, SymbolInfoExVM symbolInfoVM, Subject<bool> enable2WaySub)
+    {
+      this.@this = new FSharpRef<StockPriceAnalysisVM>(null);
+      this.ticket = ticket;
+      this.symbolInfoVM = symbolInfoVM;
+      Tuple<Subject<MELSALIN.Model.SpaType>, FSharpList<OPTBtnVM>> choice = OPanelUtil.toChoiceBtnVM2<MELSALIN.Model.SpaType>(OPanelUtil.asNVE<ChoiceSType, MELSALIN.Model.SpaType>(ListModule.OfArray(new[] {
+        new Tuple<ChoiceSType, MELSALIN.Model.SpaType>(ChoiceSType.NewS("株価分析"), MELSALIN.Model.SpaType.Analise),
+        new Tuple<ChoiceSType, MELSALIN.Model.SpaType>(ChoiceSType.NewS("銘柄比較"), MELSALIN.Model.SpaType.Compare) })), MELSALIN.Model.SpaType.Analise);
+      this._spType = choice.Item1;
+      this._bvms = choice.Item2;
+      this._compare1 = new KVOwner();
+      this._compare2 = new KVOwner();
+      this._compare3 = new KVOwner();
+      this._compare4 = new KVOwner();
+      this._priceSalesOwner = new KVOwner();
+      this._priceEarningsOwner = new KVOwner();
+      this._priceBookOwner = new KVOwner();
+      this._fourthValuationOwner = new KVOwner();
+      this._analystRatingTable = new KVOwner();
+      this._buyPer = new Subject<decimal>(0m);
+      this._nothingVis = new Subject<bool>(false);
+      this._hikakuSwitch = true;
+      this._hikakuL = new Subject<KVOwner>(this._compare1);
+      this._hikakuR = new Subject<KVOwner>(this._compare2);
+      this._ratingTableSwitch = true;
+      this._ratingTableL = new Subject<KVOwner>(this._priceSalesOwner);
+      this._ratingTableR = new Subject<KVOwner>(this._priceEarningsOwner);
+      this.postVMsg = new StockPriceAnalysisParsers.PostViewMessageHandler(this);
+      this.@this.contents = this;
+    }
     
     public override void OnActivate()
     {
