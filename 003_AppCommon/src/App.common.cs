@@ -337,7 +337,7 @@ namespace AppCommon
       // earlier call will not see these complete.
       GlobalDef.msgHandleTSrc = new TaskCompletionSource<int>();
       GlobalDef.allStartupComplSrc = new TaskCompletionSource<int>();
-      Startup.modelSUpTaskCmplSrc = new TaskCompletionSource<FSharpFunc<Unit, Unit>>();
+      MELSALIN.Model.Startup.modelSUpTaskCmplSrc = new TaskCompletionSource<FSharpFunc<Unit, Unit>>();
       MELSALIN.Model.Core.RegistVM.registVMTaskCmplSrc = new TaskCompletionSource<int>();
 
       // Polling is held off during start-up; the flag is set before the model start-up is launched
@@ -374,7 +374,7 @@ namespace AppCommon
       perf.Log("begin modelStartup");
       // Start-up is launched last, after every option and service above is in place; the perf logs
       // bracket only the launch call.
-      Startup.startStartup();
+      MELSALIN.Model.Startup.startStartup();
       perf.Log("end modelStartup");
     }
 

@@ -271,6 +271,12 @@ namespace MELSALIN.Model {
         public static Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> startup() {
             return Microsoft.FSharp.Core.ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Microsoft.FSharp.Core.Unit>(new Startup.StartupDelayed());
         }
+        /// <summary>
+        /// Sets startup() going without waiting for it (AppCommon's PreInit calls it last).
+        /// </summary>
+        public static void startStartup() {
+            Microsoft.FSharp.Control.FSharpAsync.Start(startup(), null);
+        }
         [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
         public static JsonParseUtil.JsonParser<VerInfo> verInfoParser {
             get { return Trading.Orders.StartupJsonParsers.VerInfoParser; }
