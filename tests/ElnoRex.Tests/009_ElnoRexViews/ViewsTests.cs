@@ -83,6 +83,21 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
+        public void CarouselTapReportsTheItemUnderIt() {
+            // the home screen's position circles: a tap opens the list of the circle tapped
+            FormsTestPlatform.Init();
+            var c = new ElnoRex.Views.InertiaCarouselLayout();
+            c.Layout(new Rectangle(0, 0, 300, 100));
+            c.ViewWidth = 100;
+            c.ItemsSource = new System.Collections.Generic.List<string> { "a", "b", "c" };
+            var tapped = new System.Collections.Generic.List<int>();
+            c.ItemTapped += i => tapped.Add(i);
+            c.Tap(150);
+            c.Tap(250);
+            Assert.Equal(new[] { 0, 1 }, tapped);
+        }
+
+        [Fact]
         public void ColorPatternsGiveDarkAndLightTheSameKeys() {
             // the shape ColorPatternUtil.LoadColorPatternFromXml reads: Pattern[@Key]/Color[@Key]
             var root = XElement.Parse(Resource("ElnoRex.ColorPatterns.xml"));
