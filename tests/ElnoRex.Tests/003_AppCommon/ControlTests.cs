@@ -1,4 +1,8 @@
 using AppCommon.Controls;
+using AppCommon.Views.Setting;
+using MELSALIN.Common;
+using MELSALIN.Model;
+using Microsoft.FSharp.Core;
 using Xamarin.Forms;
 using Xunit;
 
@@ -44,6 +48,23 @@ namespace ElnoRex.Tests.AppCommonTests {
 
             FormsTestPlatform.Instance.RunTimers();
             Assert.True(Brush.IsNullOrEmpty(label.Background));
+        }
+    }
+
+    public class SettingItemTemplateSelectorTests {
+        [Fact]
+        public void EachKindOfSettingRowGetsItsOwnTemplate() {
+            var boolT = new DataTemplate(typeof(Label));
+            var seleT = new DataTemplate(typeof(Label));
+            var viewT = new DataTemplate(typeof(Label));
+            var selector = new SettingItemTemplateSelector(boolT, seleT, viewT);
+            var noop = FuncConvert.FromAction<Unit>(_ => { });
+            DataTemplate For(SettingUtil.MenuItemType type) =>
+                selector.SelectTemplate(new SettingUtil.MenuItem("row", type), null);
+
+            Assert.Same(boolT, For(SettingUtil.MenuItemType.NewSMBool(new CommonUtil.Subject<bool>(true))));
+            Assert.Same(seleT, For(SettingUtil.MenuItemType.NewSMSelect(new CommonUtil.Subject<string>("a"), noop, true)));
+            Assert.Same(viewT, For(SettingUtil.MenuItemType.NewSMView(noop)));
         }
     }
 }
