@@ -11,7 +11,7 @@ namespace AppCommon.Utils
 {
     public static class GridUtil
     {
-        public static void ItemsToGrid(Grid grid, int col, MELSALIN.Model.Items.Items<ModelCommonUtil.OPTBtnVM> items)
+        public static void ItemsToGrid(Grid grid, int col, MELSALIN.Model.Items.ObservableItems<ModelCommonUtil.OPTBtnVM> items)
         {
             ItemsToGrid(grid, col, items.Items, item => new OPTBtnView { BindingContext = item });
         }

@@ -37,7 +37,7 @@ namespace AppCommon.Views
             BuildGrid(_symbolLists, 2,vm.SymbolListItems);
         }
 
-        void BuildGrid(Grid grid, int col, MELSALIN.Model.Items.Items<NewsSymbolListItem> items)
+        void BuildGrid(Grid grid, int col, MELSALIN.Model.Items.ObservableItems<NewsSymbolListItem> items)
         {
             // Rounds the row count up: 5 items in 2 columns gives 5 / 2 = 2 plus 1, so 3 rows.
             // With no items the grid gets zero rows and no buttons.
