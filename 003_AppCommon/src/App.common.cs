@@ -23,7 +23,6 @@ namespace AppCommon
   using Trading.Chart;
   using MELSALIN.Common;
   using MELSALIN.Model.Core;
-  using ViewType = MELSALIN.Model.ViewType;
   using MrgnTT = MELSALIN.Model.BaseDef.MarginTerm;
   using MELSALIN.Model;
   using System.Diagnostics;
