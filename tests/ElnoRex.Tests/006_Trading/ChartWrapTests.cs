@@ -190,6 +190,23 @@ namespace ElnoRex.Tests.TradingChart {
         }
 
         [Fact]
+        public void ReadingAtAnXGivesTheBarAndItsIndicatorValues() {
+            WithChart((cw, g) => {
+                cw.AddIndicator("RSI", ListModule.OfArray(new[] { Tuple.Create("Kikan", Tuple.Create((object)14, TypeOfValue.INT)) }), FSharpList<Tuple<string, bool>>.Empty, FSharpList<double>.Empty);
+                cw.Draw();
+                var main = cw.Chart.View.AllAreaInfos.Item1;
+                var fwd = cw.Chart.View.AreaIntoToTransferSet(main).Value.XYTransform.Invoke(null);
+                var x = fwd.XInterToUI.Invoke(cw.Chart.View.CurrentFromTo.Item2 - 3);
+                var read = Assert.Single(cw.Chart.View.ValueFromX(x).Item1);
+                Assert.IsType<TypedValue.ChDatumValue>(read.TypedValueOpt.Value.Item1);
+                // closes only rise, so RSI reads 100
+                var rsi = Assert.Single(read.CalcNodeVs);
+                Assert.Equal("RSI", rsi.Item2.Name);
+                Assert.Equal(100.0, rsi.Item4, 6);
+            });
+        }
+
+        [Fact]
         public void TheMainAreaTransformsRoundTripAndPutHigherPricesHigher() {
             WithChart((cw, g) => {
                 cw.Draw();
