@@ -52,15 +52,17 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.Equal("splash.png", ((FileImageSource)img.Source).File);
         }
 
-        static void WithAppResources() {
-            FormsTestPlatform.Init();
-            var merged = Application.Current.Resources.MergedDictionaries;
-            if (!merged.Any(d => d is AppResources)) merged.Add(new AppResources());
+        // The app's dictionary in the shared Application for the length of one test (its implicit
+        // Label/Button styles must not reach other tests).
+        sealed class AppResourcesScope : System.IDisposable {
+            readonly AppResources _res = new AppResources();
+            public AppResourcesScope() { FormsTestPlatform.Init(); Application.Current.Resources.MergedDictionaries.Add(_res); }
+            public void Dispose() => Application.Current.Resources.MergedDictionaries.Remove(_res);
         }
 
         [Fact]
         public void ChangedSymbolListLoadsWithTheAppStyles() {
-            WithAppResources();
+            using var scope = new AppResourcesScope();
             var v = new ElnoRex.Views.ChangedSymbol.ChangedCapitalSymbolView();
             var list = Assert.IsType<ListView>(v.Content);
             var row = (Grid)((ViewCell)list.ItemTemplate.CreateContent()).View;
@@ -73,12 +75,13 @@ namespace ElnoRex.Tests.ViewsTests {
 
         [Fact]
         public void SideMarkerShowsOnlyForItsOwnSide() {
-            WithAppResources();
-            var strComp = (IValueConverter)Application.Current.Resources["strComp"];
+            FormsTestPlatform.Init();
+            var res = new AppResources();
+            var strComp = (IValueConverter)res["strComp"];
             Assert.Equal(true, strComp.Convert("1", typeof(bool), "1", CultureInfo.InvariantCulture));
             Assert.Equal(false, strComp.Convert("2", typeof(bool), "1", CultureInfo.InvariantCulture));
             Assert.Equal(false, strComp.Convert(null, typeof(bool), "1", CultureInfo.InvariantCulture));
-            var inverter = (IValueConverter)Application.Current.Resources["inverter"];
+            var inverter = (IValueConverter)res["inverter"];
             Assert.Equal(false, inverter.Convert(true, typeof(bool), null, CultureInfo.InvariantCulture));
         }
 
