@@ -55,8 +55,8 @@ namespace ElnoRex.Tests.ViewsTests {
         // The app's dictionary in the shared Application for the length of one test (its implicit
         // Label/Button styles must not reach other tests).
         sealed class AppResourcesScope : System.IDisposable {
-            readonly AppResources _res = new AppResources();
-            public AppResourcesScope() { FormsTestPlatform.Init(); Application.Current.Resources.MergedDictionaries.Add(_res); }
+            readonly AppResources _res;
+            public AppResourcesScope() { FormsTestPlatform.Init(); _res = new AppResources(); Application.Current.Resources.MergedDictionaries.Add(_res); }
             public void Dispose() => Application.Current.Resources.MergedDictionaries.Remove(_res);
         }
 
