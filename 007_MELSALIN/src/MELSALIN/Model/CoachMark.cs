@@ -1100,6 +1100,11 @@ namespace MELSALIN.Model
 		{
 			public CoachMark.CoachMarkNavigater navigater;
 
+			internal ShowIfNeedBeInvoker(CoachMark.CoachMarkNavigater navigater)
+			{
+			    this.navigater = navigater;
+			}
+
 			public override Unit Invoke(Unit a)
 			{
 				this.navigater.showIfNeedBe();
@@ -1111,6 +1116,11 @@ namespace MELSALIN.Model
 		internal sealed class CloseIfNeedBeInvoker : FSharpFunc<Unit, Unit>
 		{
 			public CoachMark.CoachMarkNavigater navigater;
+
+			internal CloseIfNeedBeInvoker(CoachMark.CoachMarkNavigater navigater)
+			{
+			    this.navigater = navigater;
+			}
 
 			public override Unit Invoke(Unit a)
 			{

@@ -92,6 +92,14 @@ namespace MELSALIN.Model
             FSharpAsync.StartImmediate(computation, null);
         }
 
+        /// <summary>
+        /// Like postVMsg, but the returned async completes once the handler has run the message.
+        /// </summary>
+        public static FSharpAsync<Unit> reqReplyVMsg<TSender, TMessage>(TSender sender, TMessage vMsg)
+        {
+            return msgHandlerActor.ReqAsyncReply<Unit>(handleAsAsync(sender, vMsg), FSharpOption<int>.Some(5000));
+        }
+
         public static void beginInvokeOnMainThread(FSharpFunc<Unit, Unit> f)
         {
             // Adapts the F# function to an Action; beginInvokeOnMainThreadF must be assigned

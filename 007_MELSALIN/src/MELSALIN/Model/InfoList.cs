@@ -40,7 +40,7 @@ namespace MELSALIN.Model
 
             /// <summary>Unread notices of both lists together.</summary>
             public IObservable<int> TotalUnReadCntOb =>
-                Observable.CombineLatest(_allUnReadCntSub.AsObservable(), _indiUnReadCntSub.AsObservable(), (a, i) => a + i);
+                System.Reactive.Linq.Observable.CombineLatest(_allUnReadCntSub.AsObservable(), _indiUnReadCntSub.AsObservable(), (a, i) => a + i);
 
             internal void req(AllOrIndividual t, CommonUtil.Subject<int> sub)
             {

@@ -330,6 +330,13 @@ namespace MELSALIN.Model
         /// Holds the checked state that the refine dialog reads back when OK is pressed.
         /// </summary>
         internal Subject<bool> checkSubject;
+
+        internal NewsRefineItem(string name, string key, Subject<bool> checkSubject)
+        {
+            this.name = name;
+            this.key = key;
+            this.checkSubject = checkSubject;
+        }
         public ICommand TapCmd
         {
             get {

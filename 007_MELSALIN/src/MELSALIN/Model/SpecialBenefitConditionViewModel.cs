@@ -228,6 +228,11 @@ namespace Trading.Orders
         internal sealed class SearchTrigger : FSharpFunc<object, Unit>
         {
             public MELSALIN.Model.SpecialBenefitConditionViewModel @this;
+
+            internal SearchTrigger(MELSALIN.Model.SpecialBenefitConditionViewModel @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(object _arg1)
             {
                 this.@this._search();
@@ -238,6 +243,11 @@ namespace Trading.Orders
         internal sealed class ClearSearchTrigger : FSharpFunc<object, Unit>
         {
             public MELSALIN.Model.SpecialBenefitConditionViewModel @this;
+
+            internal ClearSearchTrigger(MELSALIN.Model.SpecialBenefitConditionViewModel @this)
+            {
+                this.@this = @this;
+            }
             public override Unit Invoke(object _arg2)
             {
                 // Clearing is done by setting the search word to an empty string through the same

@@ -66,6 +66,19 @@ namespace MELSALIN.Model
             internal  IEnumerable<string> keywords;
             internal  IEnumerable<Tuple<string,string>> exAndDivs;
             internal  string category;
+
+            internal SuggestSymbol(string symbol, string symbolName, string symbolNameYomi, string symbolNameYomiEn, string mainExchange, string category, IEnumerable<string> keywords, IEnumerable<string> themes, IEnumerable<Tuple<string,string>> exAndDivs)
+            {
+                this.themes = themes;
+                this.symbolNameYomiEn = symbolNameYomiEn;
+                this.symbolNameYomi = symbolNameYomi;
+                this.symbolName = symbolName;
+                this.symbol = symbol;
+                this.mainExchange = mainExchange;
+                this.keywords = keywords;
+                this.exAndDivs = exAndDivs;
+                this.category = category;
+            }
             internal static FSharpMap<string,string> _exchangeMap= MapModule.Empty<string,string>();
 
             public static FSharpMap<string,string> ExchangeMap
@@ -246,6 +259,12 @@ namespace MELSALIN.Model
             public SuggestSymbol @this;
             public bool allEx;
 
+            internal HitResultFunc(SuggestSymbol @this, bool allEx)
+            {
+                this.@this = @this;
+                this.allEx = allEx;
+            }
+
             public override FSharpOption<IEnumerable<SearchResult>> Invoke(FSharpOption<string> matched, string hitID)
             {
                 return Suggest.ToSearchResultOption(this.@this, allEx, matched, hitID);
@@ -295,6 +314,13 @@ namespace MELSALIN.Model
             public string hitID;
             public string x;
 
+            internal ExchangeResultMapper(SuggestSymbol @this, string hitID, string x)
+            {
+                this.@this = @this;
+                this.hitID = hitID;
+                this.x = x;
+            }
+
             public override SearchResult Invoke(Tuple<string, string> exAndDiv)
             {
                 string exchange = exAndDiv.Item1;
@@ -307,6 +333,11 @@ namespace MELSALIN.Model
         internal sealed partial class MainExchangePredicate : FSharpFunc<Tuple<string, string>, bool>
         {
             public SuggestSymbol @this;
+
+            internal MainExchangePredicate(SuggestSymbol @this)
+            {
+                this.@this = @this;
+            }
 
             public override bool Invoke(Tuple<string, string> exAndDiv)
             {
@@ -771,6 +802,11 @@ namespace MELSALIN.Model
         {
             public SuggestMgr @this;
 
+            internal SuggestSymbolParseFunc(SuggestMgr @this)
+            {
+                this.@this = @this;
+            }
+
             public override SuggestSymbol Invoke(JToken s)
             {
                 JsonParseUtil.JsonParseResult<SuggestSymbol> result = this.@this.suggestListParser.item.Invoke(s);
@@ -787,6 +823,12 @@ namespace MELSALIN.Model
         {
             public SuggestMgr @this;
             public IStorageMgr storageMgr;
+
+            internal StoreSuggestResult(SuggestMgr @this, IStorageMgr storageMgr)
+            {
+                this.@this = @this;
+                this.storageMgr = storageMgr;
+            }
 
             public override FSharpAsync<Unit> Invoke(SuggestResponse response)
             {
@@ -839,6 +881,12 @@ namespace MELSALIN.Model
             public SuggestMgr @this;
             public IStorageMgr storageMgr;
 
+            internal RequestSuggestionAsync(SuggestMgr @this, IStorageMgr storageMgr)
+            {
+                this.@this = @this;
+                this.storageMgr = storageMgr;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 IRestRequester requester = (IRestRequester)MELSALIN.Services.resolveByType(typeof(IRestRequester));
@@ -852,6 +900,11 @@ namespace MELSALIN.Model
         internal sealed partial class SuggestFailureHandler : FSharpFunc<Exception, FSharpOption<FSharpAsync<Unit>>>
         {
             public SuggestMgr @this;
+
+            internal SuggestFailureHandler(SuggestMgr @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpOption<FSharpAsync<Unit>> Invoke(Exception ex)
             {
@@ -868,6 +921,12 @@ namespace MELSALIN.Model
             public SuggestMgr @this;
             public FSharpAsync<Unit> computation;
 
+            internal TryRequestAsync(SuggestMgr @this, FSharpAsync<Unit> computation)
+            {
+                this.@this = @this;
+                this.computation = computation;
+            }
+
             public override AsyncReturn Invoke(AsyncActivation<Unit> ctxt)
             {
                 return AsyncPrimitives.TryWith<Unit>(ctxt, computation, new SuggestFailureHandler(this.@this));
@@ -878,6 +937,11 @@ namespace MELSALIN.Model
         internal sealed partial class RequestSuggestionFlow : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
             public SuggestMgr @this;
+
+            internal RequestSuggestionFlow(SuggestMgr @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
@@ -912,6 +976,14 @@ namespace MELSALIN.Model
             public string input;
             public bool allEx;
             public IEqualityComparer<SearchResult> comparer;
+
+            internal UnionSearchResults(SuggestMgr @this, string input, bool allEx, IEqualityComparer<SearchResult> comparer)
+            {
+                this.@this = @this;
+                this.input = input;
+                this.allEx = allEx;
+                this.comparer = comparer;
+            }
 
             public override IEnumerable<SearchResult> Invoke(IEnumerable<SearchResult> acc, Tuple<SearchTarget, MatchType> targetAndMatch)
             {
@@ -989,6 +1061,17 @@ namespace MELSALIN.Model
             internal  string exchangeName;
             internal  string exchange;
             internal  string category;
+
+            internal SearchResult(string symbol, string symbolName, string category, string exchange, string exchangeName, string keyword, string hitID)
+            {
+                this.symbolName = symbolName;
+                this.symbol = symbol;
+                this.keyword = keyword;
+                this.hitID = hitID;
+                this.exchangeName = exchangeName;
+                this.exchange = exchange;
+                this.category = category;
+            }
         }
         [Serializable]
         [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]

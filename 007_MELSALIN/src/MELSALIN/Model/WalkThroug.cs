@@ -132,6 +132,11 @@ namespace MELSALIN.Model {
     [Serializable]
     internal sealed class KeyToNavHandler : FSharpFunc<object, Unit> {
       public WalkThrougVM @this;
+
+      internal KeyToNavHandler(WalkThrougVM @this)
+      {
+          this.@this = @this;
+      }
       public override Unit Invoke(object key) {
         // A null key becomes an empty string, so keyToNavF always receives a string together with
         // the poster.

@@ -71,6 +71,11 @@ namespace Trading.Orders
     {
       public AccountAssetSummaryVM @this;
 
+      internal ShowNyukinWebViewHandler(AccountAssetSummaryVM @this)
+      {
+          this.@this = @this;
+      }
+
       public override Unit Invoke(object _arg1)
       {
         CommonUtil.CapaMoveTo a = CommonUtil.CapaMoveTo.Nyukin;
@@ -84,6 +89,11 @@ namespace Trading.Orders
     internal sealed class ShowSyukkinWebViewHandler : FSharpFunc<object, Unit>
     {
       public AccountAssetSummaryVM @this;
+
+      internal ShowSyukkinWebViewHandler(AccountAssetSummaryVM @this)
+      {
+          this.@this = @this;
+      }
 
       public override Unit Invoke(object _arg2)
       {

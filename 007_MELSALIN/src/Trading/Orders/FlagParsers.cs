@@ -67,6 +67,11 @@ namespace Trading.Orders {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AppsFlyerVM viewModel;
 
+            internal ConvertTokenAction(AppsFlyerVM viewModel)
+            {
+                this.viewModel = viewModel;
+            }
+
             /// <summary>
             /// Assumes viewModel has been set before the first call.
             /// </summary>

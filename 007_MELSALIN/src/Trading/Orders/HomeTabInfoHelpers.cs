@@ -406,6 +406,12 @@ internal static partial class HomeTabInfoHelpers
 
         public string vmKey;
 
+        internal ShowPopupForVm(HomeViewModel @this, string vmKey)
+        {
+            this.@this = @this;
+            this.vmKey = vmKey;
+        }
+
         public override Unit Invoke(object parameter)
         {
             // A new view model is created from vmKey on every invocation and shown as a popup.
@@ -418,6 +424,12 @@ internal static partial class HomeTabInfoHelpers
         public HomeViewModel @this;
 
         public string tabkey;
+
+        internal SwitchToTabPage(HomeViewModel @this, string tabkey)
+        {
+            this.@this = @this;
+            this.tabkey = tabkey;
+        }
 
         public override Unit Invoke(object parameter)
         {
@@ -449,6 +461,12 @@ internal static partial class HomeTabInfoHelpers
 
         public Action<ViewModelBase> Callback;
 
+        internal InvokeContentsAction(HomeViewModel @this, Action<ViewModelBase> Callback)
+        {
+            this.@this = @this;
+            this.Callback = Callback;
+        }
+
         public override Unit Invoke(object parameter)
         {
             // CheckThis throws if the view model is used before its construction has finished. The
@@ -463,6 +481,12 @@ internal static partial class HomeTabInfoHelpers
         public HomeViewModel @this;
 
         public string tabkey;
+
+        internal CanNavigateToTab(HomeViewModel @this, string tabkey)
+        {
+            this.@this = @this;
+            this.tabkey = tabkey;
+        }
 
         public override bool Invoke(object parameter)
         {

@@ -250,6 +250,12 @@ namespace Trading.Orders
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public FSharpOption<bool> isIndiOpt;
 
+            internal UpdateReadTupleHandler(InformationViewModel @this, FSharpOption<bool> isIndiOpt)
+            {
+                this.@this = @this;
+                this.isIndiOpt = isIndiOpt;
+            }
+
             public override Unit Invoke(Tuple<string, Unit> tupledArg)
             {
                 string item = tupledArg.Item1;
@@ -305,6 +311,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public InformationViewModel @this;
+
+            internal ConvertTokenHandler(InformationViewModel @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(JToken jt)
             {
@@ -485,6 +496,13 @@ namespace Trading.Orders
 
             public string id;
 
+            internal RequestReadNotifyFunc(InformationViewModel @this, FSharpOption<bool> isIndiOpt, string id)
+            {
+                this.@this = @this;
+                this.isIndiOpt = isIndiOpt;
+                this.id = id;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 string body = JsonRenderUtil.renderJson(this.@this.getReadJson(this.id));
@@ -526,6 +544,11 @@ namespace Trading.Orders
         {
             public ForceNotifyVM @this;
 
+            internal UpdateReadTupleForceHandler(ForceNotifyVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(Tuple<string, Unit> tupledArg)
             {
                 string item = tupledArg.Item1;
@@ -539,6 +562,11 @@ namespace Trading.Orders
         internal sealed class CloseForceNotifyHandler : FSharpFunc<object, Unit>
         {
             public ForceNotifyVM @this;
+
+            internal CloseForceNotifyHandler(ForceNotifyVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(object _arg3)
             {
@@ -611,6 +639,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public ForceNotifyVM @this;
+
+            internal ConvertForceNotifyToken(ForceNotifyVM @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(JToken jt)
             {

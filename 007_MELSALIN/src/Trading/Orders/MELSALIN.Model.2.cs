@@ -523,6 +523,13 @@ namespace Trading.Orders
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public PositionRepaymentSpecifiedViewModel @this;
 
+      internal RepaymentCellBuilder(Dictionary<string, decimal> Amounts, FSharpMap<string, TItems> list, PositionRepaymentSpecifiedViewModel @this)
+      {
+          this.Amounts = Amounts;
+          this.list = list;
+          this.@this = @this;
+      }
+
       public override Unit Invoke(KVOwner kv)
       {
         FSharpOption<string> fsharpOption1 = MapModule.TryFind<string, string>("Symbol", kv.KeyValues.map);
@@ -629,6 +636,13 @@ namespace Trading.Orders
       public JToken PosJson;
       public Dictionary<string, bool> Flags;
 
+      internal DetailSaveAction(PositionDetailListViewModel @this, JToken PosJson, Dictionary<string, bool> Flags)
+      {
+          this.@this = @this;
+          this.PosJson = PosJson;
+          this.Flags = Flags;
+      }
+
       public override Unit Invoke(JToken jt)
       {
         // The order checks collected before the reload are passed along with the new JSON, so
@@ -687,6 +701,11 @@ namespace Trading.Orders
     {
       public PositionDetailListViewModel @this;
 
+      internal DetailOrderPopupAction(PositionDetailListViewModel @this)
+      {
+          this.@this = @this;
+      }
+
       public override Unit Invoke(object parameter)
       {
         CellIdSelector selector = new CellIdSelector();
@@ -721,6 +740,13 @@ namespace Trading.Orders
       public FSharpMap<string, TItems> list;
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public PositionDetailListViewModel @this;
+
+      internal DetailCellBuilder(Dictionary<string, bool> Flags, FSharpMap<string, TItems> list, PositionDetailListViewModel @this)
+      {
+          this.Flags = Flags;
+          this.list = list;
+          this.@this = @this;
+      }
 
       public override Unit Invoke(KVOwner kv)
       {

@@ -486,6 +486,11 @@ namespace Trading.Orders {
 
 		internal sealed class ShowOrganizePopup : FSharpFunc<int, Unit> {
 			public PositionMenuViewModel @this;
+
+			internal ShowOrganizePopup(PositionMenuViewModel @this)
+			{
+			    this.@this = @this;
+			}
 			public override Unit Invoke (int v) {
 				// The picked int quantity is converted to decimal for the organize popup. The unit
 				// name comes from the row's "QtyUnitName" value.

@@ -38,6 +38,11 @@ namespace Trading.Orders
         {
             public SpecialBenefitViewModel @this;
 
+            internal SearchWordTruncateHandler(SpecialBenefitViewModel @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(object _arg1)
             {
                 // The search word is capped at 50 characters before the result view opens. For
@@ -64,6 +69,11 @@ namespace Trading.Orders
         {
             public SpecialBenefitViewModel @this;
 
+            internal ConditionViewHandler(SpecialBenefitViewModel @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(object _arg2)
             {
                 this.@this._specialBenefitConditionView();
@@ -75,6 +85,11 @@ namespace Trading.Orders
         internal sealed class ClearSearchWordHandler : FSharpFunc<object, Unit>
         {
             public SpecialBenefitViewModel @this;
+
+            internal ClearSearchWordHandler(SpecialBenefitViewModel @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(object _arg3)
             {
@@ -92,6 +107,11 @@ namespace Trading.Orders
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SpecialBenefitViewModel @this;
+
+            internal SpecialBenefitJsonConvertHandler(SpecialBenefitViewModel @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(JToken jt)
             {

@@ -358,6 +358,11 @@ namespace Trading.Orders
         {
             public SpecialBenefitResultViewModel @this;
 
+            internal RequestRefresher(SpecialBenefitResultViewModel @this)
+            {
+                this.@this = @this;
+            }
+
             public override Unit Invoke(object _arg1)
             {
                 // The argument is ignored, so any event wired to this reloads the results with the

@@ -159,6 +159,11 @@ namespace Trading.Orders
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public VipVM @this;
 
+            internal RequestAccountInfo(VipVM @this)
+            {
+                this.@this = @this;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // Nothing runs until the returned async is started, because MakeAsync defers the

@@ -421,6 +421,16 @@ namespace Trading.Orders
             public string baseURL;
             public SynchronizationContext uiCtx;
 
+            internal DelayedRequestAsync(WebViewVM @this, WebReqParam param, HttpClient client, string resource, string baseURL, SynchronizationContext uiCtx)
+            {
+                this.@this = @this;
+                this.param = param;
+                this.client = client;
+                this.resource = resource;
+                this.baseURL = baseURL;
+                this.uiCtx = uiCtx;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // The post is wrapped in Delay so that exceptions raised while building it, like a
