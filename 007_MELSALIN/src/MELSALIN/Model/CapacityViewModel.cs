@@ -219,7 +219,7 @@ namespace MELSALIN.Model
         {
             if (Environment.useAcPrdType)
             {
-                _openAcVis.Value = (MELSALIN.Model.BaseDef.Commodity.Shisuu_Sakimono == _commodity.Value ? !ModelCommonUtil.isShisuuSakimonoKouza(_loginMgr.CurrentUser) : MELSALIN.Model.BaseDef.Commodity.FX == _commodity.Value ? !ModelCommonUtil.isFXKouza(_loginMgr.CurrentUser) : MELSALIN.Model.BaseDef.Commodity.CFD == _commodity.Value && !ModelCommonUtil.isCFDKouza(_loginMgr.CurrentUser));
+                _openAcVis.Value = (MELSALIN.Model.BaseDef.Commodity.Sakimono == _commodity.Value ? !ModelCommonUtil.isShisuuSakimonoKouza(_loginMgr.CurrentUser) : MELSALIN.Model.BaseDef.Commodity.Tfx == _commodity.Value ? !ModelCommonUtil.isFXKouza(_loginMgr.CurrentUser) : MELSALIN.Model.BaseDef.Commodity.CFD == _commodity.Value && !ModelCommonUtil.isCFDKouza(_loginMgr.CurrentUser));
             }
         }
 
@@ -256,7 +256,7 @@ _shortageEquityMarginSub.Value = getBoolItem("ShortageEquityMargin");
                 // In per-product mode the general flag is replaced. Index futures use the
                 // derivative flag, FX and CFD keep the server's "Shortage" flag, and every other
                 // commodity is forced to false.
-                _shortageSub.Value = (MELSALIN.Model.BaseDef.Commodity.Shisuu_Sakimono == _commodity.Value ? _shortageDerivativeSub.Value : (MELSALIN.Model.BaseDef.Commodity.FX == _commodity.Value || MELSALIN.Model.BaseDef.Commodity.CFD == _commodity.Value) && _shortageSub.Value);
+                _shortageSub.Value = (MELSALIN.Model.BaseDef.Commodity.Sakimono == _commodity.Value ? _shortageDerivativeSub.Value : (MELSALIN.Model.BaseDef.Commodity.Tfx == _commodity.Value || MELSALIN.Model.BaseDef.Commodity.CFD == _commodity.Value) && _shortageSub.Value);
             }
 
             // Looks up the row definitions for the current commodity by casting each entry's int

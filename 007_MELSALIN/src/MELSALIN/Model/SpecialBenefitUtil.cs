@@ -86,4 +86,39 @@ namespace MELSALIN.Model
             return Enumerable.Empty<Tuple<string, string>>();
         }
     }
+
+    /// <summary>
+    /// Function objects of the symbol's benefit page (SpecialBenefitDetailViewModel); no file of
+    /// the part held them.
+    /// </summary>
+    internal static class BenefitParserStore
+    {
+        /// <summary>Asks again for the symbol's benefits when the symbol information asks for a reload.</summary>
+        [Serializable]
+        internal sealed class ReqInvoker : FSharpFunc<Unit, Unit>
+        {
+            public SpecialBenefitDetailViewModel @this;
+
+            internal ReqInvoker(SpecialBenefitDetailViewModel @this)
+            {
+                this.@this = @this;
+            }
+
+            public override Unit Invoke(Unit unitVar)
+            {
+                @this.RequestStockholderBenefit();
+                return null;
+            }
+        }
+
+        /// <summary>The values a benefit row adds to its reply object (SpecialBenefitUtil.key2ctmKVOpt).</summary>
+        [Serializable]
+        internal sealed class KeyValueMapper : FSharpFunc<Tuple<string, JObject>, IEnumerable<Tuple<string, string>>>
+        {
+            public override IEnumerable<Tuple<string, string>> Invoke(Tuple<string, JObject> tupledArg)
+            {
+                return SpecialBenefitUtil.key2ctmKVOpt<string>(tupledArg.Item1, tupledArg.Item2);
+            }
+        }
+    }
 }

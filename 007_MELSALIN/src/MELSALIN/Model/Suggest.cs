@@ -26,6 +26,28 @@ namespace MELSALIN.Model
     public static partial class Suggest
     {
         #region Normal
+        /// <summary>
+        /// Whether text matches the input: from its start (First) or anywhere in it (Partial). A
+        /// missing text matches nothing.
+        /// </summary>
+        internal static bool kzm(MatchType matchT, string input, string text)
+        {
+            if (text == null)
+                return false;
+            return matchT.Tag == 0 ? text.StartsWith(input, StringComparison.Ordinal) : text.Contains(input);
+        }
+
+        /// <summary>
+        /// The results of a field hit, given its hit ID: on a match those of toResult with an empty
+        /// matched text (only keyword hits carry one), else None.
+        /// </summary>
+        internal static FSharpFunc<string, FSharpOption<IEnumerable<SearchResult>>> kzk(FSharpFunc<FSharpOption<string>, FSharpFunc<string, FSharpOption<IEnumerable<SearchResult>>>> toResult, bool matched)
+        {
+            if (matched)
+                return toResult.Invoke(FSharpOption<string>.Some(""));
+            return FuncConvert.FromFunc<string, FSharpOption<IEnumerable<SearchResult>>>(hitID => null);
+        }
+
         internal static FSharpOption<IEnumerable<SearchResult>> ToSearchResultOption(Suggest.SuggestSymbol symbolInfo,bool allEx,FSharpOption<string> matched,string hitID)
         {
             // F# represents None as null, so a null option means the field did not match and no
@@ -79,6 +101,8 @@ namespace MELSALIN.Model
                 this.exAndDivs = exAndDivs;
                 this.category = category;
             }
+            internal static int staticInitLevel;
+
             internal static FSharpMap<string,string> _exchangeMap= MapModule.Empty<string,string>();
 
             public static FSharpMap<string,string> ExchangeMap

@@ -215,6 +215,11 @@ namespace Trading.Orders
     {
       public global::MELSALIN.Model.CapacityViewModel @this;
 
+      internal DepositWebViewRequest(global::MELSALIN.Model.CapacityViewModel @this)
+      {
+          this.@this = @this;
+      }
+
       /// <summary>
       /// The command parameter is ignored. Each of these four requests differs only in the
       /// CapaMoveTo page it asks the web view to show.
@@ -231,6 +236,11 @@ namespace Trading.Orders
     {
       public global::MELSALIN.Model.CapacityViewModel @this;
 
+      internal WithdrawalWebViewRequest(global::MELSALIN.Model.CapacityViewModel @this)
+      {
+          this.@this = @this;
+      }
+
       public override global::Microsoft.FSharp.Core.Unit Invoke(object parameter)
       {
         global::MELSALIN.Common.CommonUtil.CapaMoveTo mv = global::MELSALIN.Common.CommonUtil.CapaMoveTo.Syukkin;
@@ -243,6 +253,11 @@ namespace Trading.Orders
     {
       public global::MELSALIN.Model.CapacityViewModel @this;
 
+      internal TransferWebViewRequest(global::MELSALIN.Model.CapacityViewModel @this)
+      {
+          this.@this = @this;
+      }
+
       public override global::Microsoft.FSharp.Core.Unit Invoke(object parameter)
       {
         global::MELSALIN.Common.CommonUtil.CapaMoveTo mv = global::MELSALIN.Common.CommonUtil.CapaMoveTo.Furikae;
@@ -254,6 +269,11 @@ namespace Trading.Orders
     internal sealed class PrepaidWebViewRequest : global::Microsoft.FSharp.Core.FSharpFunc<object, global::Microsoft.FSharp.Core.Unit>
     {
       public global::MELSALIN.Model.CapacityViewModel @this;
+
+      internal PrepaidWebViewRequest(global::MELSALIN.Model.CapacityViewModel @this)
+      {
+          this.@this = @this;
+      }
 
       public override global::Microsoft.FSharp.Core.Unit Invoke(object parameter)
       {
@@ -424,6 +444,11 @@ namespace Trading.Orders
     {
       [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public global::MELSALIN.Model.CapacityViewModel @this;
+
+      internal CapacityRowMapper(global::MELSALIN.Model.CapacityViewModel @this)
+      {
+          this.@this = @this;
+      }
 
       public override global::System.Tuple<bool, global::MELSALIN.Model.CapacityRowVM> Invoke(global::MELSALIN.Common.CommonUtil.CapacityVMParamDetail x)
       {

@@ -99,6 +99,12 @@ namespace MELSALIN.Model.Core
         }))));
 
 
+        /// <summary>toEverCmd of an action that ignores the command parameter.</summary>
+        public static ICommand toEverCmd(FSharpFunc<Unit, Unit> action) => toEverCmd(FuncConvert.FromFunc<object, Unit>(p => action.Invoke(null)));
+
+        /// <summary>toEverCmd of a C# action.</summary>
+        public static ICommand toEverCmd(Action<object> action) => toEverCmd(FuncConvert.FromFunc<object, Unit>(p => { action(p); return null; }));
+
         public static ICommand toEverAsyncCmd(FSharpFunc<object, FSharpAsync<Unit>> asyncF) => toAsyncEverCmd(FuncConvert.FromFunc<object, FSharpAsync<Unit>>((p) => asyncF.Invoke(p)));
 
 
