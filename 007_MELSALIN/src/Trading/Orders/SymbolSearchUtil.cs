@@ -1524,7 +1524,7 @@ namespace Trading.Orders
 			public BaseDef.SecT secT;
 			public string qp;
 			[DebuggerNonUserCode]
-			internal OptionSymbolRequestAsync(OptionSymbolSearchVM owner, bool init, SecT secT, string qp)
+			internal OptionSymbolRequestAsync(OptionSymbolSearchVM owner, bool init, BaseDef.SecT secT, string qp)
 			{
 				this.owner = owner; this.init = init; this.secT = secT; this.qp = qp;
 			}
@@ -1791,7 +1791,7 @@ namespace Trading.Orders
 				// invoked and the pending selection change does not take effect. Example: with a
 				// limit of 13, 10 existing symbols and 2 picks, adding a third pick gives 10 + 2 +
 				// 1 = 13 and passes. Adding a fourth gives 14, which raises the alert.
-				if (owner._sheet.RegisterLimit < cnt) {
+				if (owner._sheet.maxCount < cnt) {
 					return postVMsg.Invoke(ViewMessage.NewVMAlert("登録できる上限を超えています。", "OK", new RegisterNoOpUnit()));
 				}
 				return next.Invoke(null);
