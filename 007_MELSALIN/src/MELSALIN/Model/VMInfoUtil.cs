@@ -23,6 +23,15 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
+        /// The description registered under key (AppCommon's ViewMgr makes a tab's view model
+        /// through it); an unregistered key throws KeyNotFoundException.
+        /// </summary>
+        public static VMInfo keyToVMInfo(string key)
+        {
+            return _keyToVMInfoMap[key];
+        }
+
+        /// <summary>
         /// Folds the list into the current map, so earlier registrations stay; a later entry with
         /// the same key replaces the earlier one, and an empty list leaves the map as it was.
         /// </summary>
