@@ -239,6 +239,22 @@ namespace ElnoRex.Tests.TradingChart {
         }
 
         [Fact]
+        public void TwoFingersPinchingInShowMoreBars() {
+            WithChart((cw, g) => {
+                cw.Draw();
+                var controller = Controller.createController(cw);
+                var touches = new Controller.TouchMgr(controller);
+                var vp0 = ((IHasViewport)cw.Chart.View).CurrentViewport;
+                touches.TouchStart(ListModule.OfArray(new[] { new Controller.Touch(1, 200, 150), new Controller.Touch(2, 400, 150) }));
+                touches.TouchMove(ListModule.OfArray(new[] { new Controller.Touch(1, 250, 150), new Controller.Touch(2, 350, 150) }));
+                touches.TouchEnd(FSharpList<Controller.Touch>.Empty);
+                var vp1 = ((IHasViewport)cw.Chart.View).CurrentViewport;
+                // the fingers close from 200 to 100 pixels apart: twice the bars are shown
+                Assert.Equal(2.0, (vp1.To - vp1.From) / (vp0.To - vp0.From), 1);
+            });
+        }
+
+        [Fact]
         public void FedBarsAreLaidOutAndDrawnInsideTheChartSize() {
             WithChart((cw, g) => {
                 cw.Draw();
