@@ -71,7 +71,7 @@ namespace AppCommon.Views
                 else
                 {
                     // press item
-                    vm.OnTapF(owner);
+                    vm.OnTap(owner);
                 }
                 // 選択状態を解除 
                 ((ListView)sender).SelectedItem = null;

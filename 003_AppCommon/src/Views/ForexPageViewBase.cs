@@ -65,7 +65,7 @@ namespace AppCommon.Views {
         var vm = BindingContext as ForexSymbolListVM;
         var row = e.SelectedItem as KVOwner;
         if (vm != null && row != null) {
-          vm.OnTapF(row);
+          vm.OnTap(row);
         }
         ((ListView)sender).SelectedItem = null;
       }

@@ -53,7 +53,7 @@ namespace AppCommon.Views {
         var vm = BindingContext as IndexSymbolListVM;
         var row = e.SelectedItem as KVOwner;
         if (vm != null && row != null) {
-          vm.OnTapF(row);
+          vm.OnTap(row);
         }
         ((ListView)sender).SelectedItem = null;
       }
