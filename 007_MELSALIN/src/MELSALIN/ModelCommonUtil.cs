@@ -478,8 +478,8 @@ namespace MELSALIN {
             public static FSharpOption<int> pollingInterval() {
                 // Both services are resolved on each call, so the current user and setting are
                 // read fresh every time.
-                var sMgr = (ISettingMgr)Services.resolveByType(typeof(ISettingMgr));
-                var lMgr = (CommonServices.ILoginMgr)Services.resolveByType(typeof(CommonServices.ILoginMgr));
+                var sMgr = (ISettingMgr)MELSALIN.Services.resolveByType(typeof(ISettingMgr));
+                var lMgr = (CommonServices.ILoginMgr)MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr));
                 if (lMgr.CurrentUser is User.AccUser) {
                     return OptionModule.Map<int, int>(new MultiplyByThousand(), sMgr.UserSetting.pollingInterval);
                 }

@@ -271,7 +271,7 @@ namespace MELSALIN.Model
 
       public NeedLoginDelay(Core.ViewModelBase vm)
       {
-        var lMgr = (CommonServices.ILoginMgr)Services.resolveByType(typeof(CommonServices.ILoginMgr));
+        var lMgr = (CommonServices.ILoginMgr)MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr));
         FSharpFunc<User, bool> needLogin = new IsNotAccUser();
         FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new MainThreadInvoker();
         this._needLoginSub = new MELSALIN.Common.CommonUtil.Subject<bool>(needLogin.Invoke(lMgr.CurrentUser));

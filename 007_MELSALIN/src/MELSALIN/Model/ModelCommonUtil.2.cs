@@ -137,7 +137,7 @@ namespace MELSALIN.Model {
 
     public static ModelCommonUtil.SymbolHistory[] readSymHist()
     {
-      Storage.IStorageMgr storage = (Storage.IStorageMgr)Services.resolveByType(typeof(Storage.IStorageMgr));
+      Storage.IStorageMgr storage = (Storage.IStorageMgr)MELSALIN.Services.resolveByType(typeof(Storage.IStorageMgr));
       FSharpOption<string> stored = storage.ReadAsString("symbolHistory.json");
       // A missing file means no history yet, and the result is an empty array.
       if (stored == null)
@@ -160,7 +160,7 @@ namespace MELSALIN.Model {
 
     public static void writeSymHist(ModelCommonUtil.SymbolHistory[] shs)
     {
-      Storage.IStorageMgr storage = (Storage.IStorageMgr)Services.resolveByType(typeof(Storage.IStorageMgr));
+      Storage.IStorageMgr storage = (Storage.IStorageMgr)MELSALIN.Services.resolveByType(typeof(Storage.IStorageMgr));
       JsonRenderUtil.JRVal jrv = symHistToJson(ArrayModule.ToList<ModelCommonUtil.SymbolHistory>(shs));
       // The whole file is overwritten with the given array, and its order is kept as stored.
       storage.WriteAsString("symbolHistory.json", JsonRenderUtil.renderJson(jrv));
@@ -292,7 +292,7 @@ namespace MELSALIN.Model {
     /// <summary>unit -&gt; int * bool * int * int</summary>
     public static Tuple<int, bool, int, int> readLoginCnt()
     {
-      Storage.IStorageMgr storage = (Storage.IStorageMgr)Services.resolveByType(typeof(Storage.IStorageMgr));
+      Storage.IStorageMgr storage = (Storage.IStorageMgr)MELSALIN.Services.resolveByType(typeof(Storage.IStorageMgr));
       FSharpOption<string> stored = storage.ReadAsString("loginCnt.json");
       // With no stored file, the defaults are zero counts and not shown, in the same order as the
       // writeLoginCnt arguments: cnt, isShown, holdCnt, callCnt.
@@ -315,7 +315,7 @@ namespace MELSALIN.Model {
 
     public static void writeLoginCnt(int cnt, bool isShown, int holdCnt, int callCnt)
     {
-      Storage.IStorageMgr storage = (Storage.IStorageMgr)Services.resolveByType(typeof(Storage.IStorageMgr));
+      Storage.IStorageMgr storage = (Storage.IStorageMgr)MELSALIN.Services.resolveByType(typeof(Storage.IStorageMgr));
       JsonRenderUtil.JRVal jrv = loginCntToJson(cnt, isShown, holdCnt, callCnt);
       storage.WriteAsString("loginCnt.json", JsonRenderUtil.renderJson(jrv));
       return;

@@ -337,7 +337,7 @@ namespace MELSALIN.Model
 
         /// <summary>One request through the app's requester, with a body.</summary>
         public static FSharpAsync<CommonUtil.ResultCommon<JToken, Tuple<Services.ReqErrType, string>>> restRequest(System.Net.Http.HttpMethod m, string req, string qParam, string body, bool asPoll, FSharpOption<bool> fromSharedASP)
-            => ((Services.IRestRequester)Services.resolveByType(typeof(Services.IRestRequester))).Request(m, req, qParam, body, asPoll, fromSharedASP);
+            => ((Services.IRestRequester)MELSALIN.Services.resolveByType(typeof(Services.IRestRequester))).Request(m, req, qParam, body, asPoll, fromSharedASP);
 
         /// <summary>Keeps the login counts but records execCnt and callCnt (the review prompt was put off).</summary>
         public static void writeExecCnt(int execCnt, int callCnt)

@@ -80,7 +80,7 @@ namespace MELSALIN.Model
         // <summary>
         // ファイル依存性
         // </summary>
-        public static void writeTabs(string[] tabs) => LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Storage.IStorageMgr>(Services.resolveByType(typeof(Storage.IStorageMgr))).WriteAsString("tabsSetting.txt", string.Join(",", tabs));
+        public static void writeTabs(string[] tabs) => LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Storage.IStorageMgr>(MELSALIN.Services.resolveByType(typeof(Storage.IStorageMgr))).WriteAsString("tabsSetting.txt", string.Join(",", tabs));
 
         public static FSharpAsync<FSharpOption<Tuple<string, a>>> pick<a>(string title, System.Collections.Generic.IEnumerable<Tuple<string, a>> pairs, int initInt, FSharpFunc<PickSet, Unit> pickMsgF) => CommonUtil.gurdedFromContinuations<FSharpOption<Tuple<string, a>>, object>(new ModelCommonUtil.PickFromListAsync<a>(title, pairs, initInt, pickMsgF));
 

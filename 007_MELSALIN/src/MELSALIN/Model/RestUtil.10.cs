@@ -170,7 +170,7 @@ public static partial class RestUtil
     { 
       // The requester is resolved on every invocation rather than captured, so each run uses
       // whatever IRestRequester is registered at that moment.
-      var requester = (Services.IRestRequester)MELSALIN.Model.Services.resolveByType(typeof(Services.IRestRequester));
+      var requester = (Services.IRestRequester)MELSALIN.Services.resolveByType(typeof(Services.IRestRequester));
       // Only GET is issued; the false argument and the SafeAsyncFlag option are passed through
       // unchanged to the requester.
       var request = requester.Request(HttpMethod.Get, req, QueryParams, false, FSharpOption<bool>.Some(SafeAsyncFlag));
@@ -442,7 +442,7 @@ public static partial class RestUtil
               .Invoke(this.url);
       MELSALIN.Common.Log.logF.Invoke(MELSALIN.Common.Log.LogType.LTDEBUG, a);
 
-      var x0 = MELSALIN.Model.Services.resolveByType(typeof(Services.IRestRequester));
+      var x0 = MELSALIN.Services.resolveByType(typeof(Services.IRestRequester));
       var x1 = (Services.IRestRequester)x0;
       // The last argument is always Some(true) here, unlike RequestStarter2, which passes its
       // SafeAsyncFlag.

@@ -119,7 +119,7 @@ namespace MELSALIN.Model
       /// </summary>
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
-        var requester = (Services.IRestRequester)MELSALIN.Model.Services.resolveByType(typeof(Services.IRestRequester));
+        var requester = (Services.IRestRequester)MELSALIN.Services.resolveByType(typeof(Services.IRestRequester));
         // Always a GET. RefreshFlag is passed wrapped in Some on every call, never None.
         var part1 = requester.Request(HttpMethod.Get, req, QueryParams, false, FSharpOption<bool>.Some(RefreshFlag));
         FSharpFunc<ReqResult, FSharpAsync<Unit>> part2 = new ResponseHandler<a>(req, QueryParams, parser, OnSuccess, wait, RefreshFlag, stopRef);

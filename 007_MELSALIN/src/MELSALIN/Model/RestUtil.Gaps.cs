@@ -149,7 +149,7 @@ namespace MELSALIN.Model
         /// </summary>
         public static IDisposable startReq(HttpMethod m, string url, QueryParam prm, FSharpOption<FSharpFunc<Unit, string>> bodyFOpt, FSharpOption<QueryParam> pollPrm, FSharpFunc<Unit, bool> asPollF, FSharpOption<int> interval, FSharpFunc<bool, FSharpFunc<JToken, FSharpAsync<Unit>>> onReqF, bool cacheCheck, ModeFlags flags)
         {
-            var rReq = (IRestRequester)Services.resolveByType(typeof(IRestRequester));
+            var rReq = (IRestRequester)MELSALIN.Services.resolveByType(typeof(IRestRequester));
             var cts = new CancellationTokenSource();
             var qPrm = new FSharpRef<QueryParam>(prm);
             var asPollRef = new FSharpRef<FSharpFunc<Unit, bool>>(asPollF);
