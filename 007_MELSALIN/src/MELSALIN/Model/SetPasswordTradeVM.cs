@@ -23,17 +23,27 @@ namespace MELSALIN.Model
     public CommonUtil.Subject<string> NewPassSub => _newPassSub;
     readonly CommonUtil.Subject<string> _newChkPassSub;
     public CommonUtil.Subject<string> NewChkPassSub => _newChkPassSub;
-    readonly CommonUtil.Subject<string> _passName;
+    internal readonly CommonUtil.Subject<string> _passName;
     public CommonUtil.Subject<string> PassNameSub => _passName;
 
     public System.Windows.Input.ICommand SetPasswordCmd => VmUtil.toEverCmd(
-      _ => req()
+      new Trading.Orders.PasswordFlowClosures.SetPasswordReqHandler { @this = this }
     );
 
-    TaskCompletionSource<int> tSrc;
-    FSharpFunc<ViewMessage, Unit> postVMsg;
+    internal TaskCompletionSource<int> tSrc;
+    internal FSharpFunc<ViewMessage, Unit> postVMsg;
+
+    /// <summary>The trade password prompt; tSrc completes once the new password is set.</summary>
+    public SetPasswordTradeVM(TaskCompletionSource<int> tSrc)
+    {
+      this._newPassSub = new CommonUtil.Subject<string>("");
+      this._newChkPassSub = new CommonUtil.Subject<string>("");
+      this._passName = new CommonUtil.Subject<string>(Environment.ExecPassStr);
+      this.tSrc = tSrc;
+      this.postVMsg = new Trading.Orders.PasswordFlowClosures.SetPasswordPostMessage(this);
+    }
     
-    void req()
+    internal void req()
     {
       
 
@@ -73,7 +83,7 @@ namespace MELSALIN.Model
         if (b && chk)
         {
           var body = renderJson(JRVal.NewJRObj(ListModule.OfSeq(new[] { new Tuple<string, JRVal>("TradePassword", JRVal.NewJRStr(this._newPassSub.Value)) })));
-          var asyncProc = new PasswordSetting().setPasswordTradeAPI(tSrc, postVMsg, true, this._newPassSub.Value);
+          var asyncProc = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new Trading.Orders.PasswordFlowClosures.SetPasswordRequestWithBody { @this = this, body = body });
           FSharpAsync.StartImmediate(asyncProc, null);
           return;
         }
