@@ -406,12 +406,12 @@ namespace MELSALIN.Model
                     // Futures and options are tested before the TFX CFD check. A type matching
                     // both would therefore take SILA, so reordering these tests changes the
                     // result.
-                    bool flag = BaseDef.BaseDefUtil.isFutureSecT(_arg1_1) ? true : BaseDef.BaseDefUtil.isOptSecT(_arg1_1);
+                    bool flag = BaseDefUtil.isFutureSecT(_arg1_1) ? true : BaseDefUtil.isOptSecT(_arg1_1);
                     if (flag)
                     {
                         return SymbolInfoLayout.SILA;
                     }
-                    if (BaseDef.BaseDefUtil.isTFXCFDSecT(_arg1_1))
+                    if (BaseDefUtil.isTFXCFDSecT(_arg1_1))
                     {
                         return SymbolInfoLayout.SILH;
                     }
