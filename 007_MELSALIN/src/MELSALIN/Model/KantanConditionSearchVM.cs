@@ -99,11 +99,11 @@ namespace MELSALIN.Model
         /// <summary>
         /// 取引代金のボタン
         /// </summary>
-        Subject<string> tradVSub;
+        internal Subject<string> tradVSub;
         /// <summary>
         /// 株主優待のボタン
         /// </summary>
-        Subject<string> stockHSub;
+        internal Subject<string> stockHSub;
         /// <summary>
         /// 検索も実行した
         /// </summary>
@@ -111,16 +111,16 @@ namespace MELSALIN.Model
         /// <summary>
         /// 変化率のボタン
         /// </summary>
-        Subject<string> changeRSub;
+        internal Subject<string> changeRSub;
         /// <summary>
         /// ViewMessageをポストするやつ
         /// </summary>
-        FSharpFunc<ViewMessage, Unit> postVMsg;
+        internal FSharpFunc<ViewMessage, Unit> postVMsg;
         /// <summary>
         /// 閉じるやつ
         /// </summary>
         Subject<bool> _switch;
-        FSharpFunc<string, Unit> onCloseF;
+        internal FSharpFunc<string, Unit> onCloseF;
 
         /// <summary>
         /// 取引代金のボタン
@@ -153,7 +153,7 @@ namespace MELSALIN.Model
         /// <summary>
         /// where文を作る。
         /// </summary>
-        string getWhere()
+        internal string getWhere()
         {
             string str1;
             var tradV = _tradValSub.Value.Item1;
@@ -238,7 +238,7 @@ namespace MELSALIN.Model
         /// <summary>
         /// 条件を文章で作る。取引代金、変化率、株主優待
         /// </summary>
-        Tuple<string, string, string> getCondStr()
+        internal Tuple<string, string, string> getCondStr()
         {
             // These are the display labels of the current choices, in the order trading value,
             // change ratio, perks.

@@ -58,7 +58,7 @@ namespace MELSALIN.Model
 
         //画面切り替えデータソース
 
-        int currentIndex = 0;
+        internal int currentIndex = 0;
 
         readonly FSharpFunc<ViewModelBase, Unit> setCurrentVM;
 
@@ -70,7 +70,7 @@ namespace MELSALIN.Model
         /// <summary>
         /// Maps the tab choice to an index 0-2 and swaps the active child view model.
         /// </summary>
-        void infoTypeChanged()
+        internal void infoTypeChanged()
         {
             int newIndex;
 

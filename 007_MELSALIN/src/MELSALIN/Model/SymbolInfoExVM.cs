@@ -3,6 +3,7 @@ using System.Collections.Generic;
 namespace MELSALIN.Model
 {
     using Microsoft.FSharp.Core;
+    using Trading.Orders;
     
     
     /// <summary>
@@ -15,6 +16,11 @@ namespace MELSALIN.Model
         internal Microsoft.FSharp.Control.FSharpEvent<Microsoft.FSharp.Core.Unit> _onChangedEvt;
         internal Microsoft.FSharp.Core.FSharpOption<System.IDisposable> subscriberEx;
         internal Microsoft.FSharp.Core.FSharpOption<System.IDisposable> subscriberCompl;
+
+        public SymbolInfoExVM(bool omitCode, SymbolInfoLayout layout) : base(omitCode, layout)
+        {
+            this._onChangedEvt = new Microsoft.FSharp.Control.FSharpEvent<Microsoft.FSharp.Core.Unit>();
+        }
 
         public Microsoft.FSharp.Control.IEvent<Microsoft.FSharp.Control.FSharpHandler<Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit> OnChangedEvt
         {

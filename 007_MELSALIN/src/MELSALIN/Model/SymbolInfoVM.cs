@@ -57,6 +57,52 @@ namespace MELSALIN.Model {
     internal M.OPTBtnVM _exPickBtn = new M.OPTBtnVM();
     internal System.Windows.Input.ICommand _complCmd = null;
 
+    /// <summary>
+    /// A blank symbol panel in layout; omitCode leaves the code out of the name line. Visibility
+    /// follows the layout until symbol info arrives; tapping the compliance mark raises ComplTapEvt.
+    /// </summary>
+    public SymbolInfoVM(bool omitCode, SymbolInfoLayout layout) {
+      this.omitCode = omitCode;
+      _nameCodeVisSub = new Subject<bool>(false);
+      _exVisSub = new Subject<bool>(false);
+      _complVisSub = new Subject<bool>(false);
+      _pricesVisSub = new Subject<bool>(false);
+      _diffTimeVisSub = new Subject<bool>(false);
+      _ohlcVisSub = new Subject<bool>(false);
+      _bidAskVisSub = new Subject<bool>(false);
+      _exdvVisSub = new Subject<bool>(false);
+      _layoutSub = new Subject<SymbolInfoLayout>(layout);
+      _secTSub = new Subject<SecT>(SecT.None);
+      _nameSub = new Subject<string>("");
+      _secTSSub = new Subject<string>("");
+      _exNameSub = new Subject<string>("");
+      _nameCodeSub = new Subject<M.AttrStr>(new M.AttrStr("", AttrList.Empty));
+      _symbolCodeSub = new Subject<string>("");
+      _timeSSub = new Subject<string>("");
+      _openPSub = new Subject<string>("");
+      _highPSub = new Subject<string>("");
+      _lowPSub = new Subject<string>("");
+      _closingPSub = new Subject<string>("");
+      _bidPSub = new Subject<string>("");
+      _askPSub = new Subject<string>("");
+      _bidVSub = new Subject<string>("");
+      _askVSub = new Subject<string>("");
+      _spSub = new Subject<string>("");
+      _shortSellingFlagSub = new Subject<bool>(false);
+      _tempPostSub = new Subject<int>(0);
+      _exdvSub = new Subject<string>("");
+      _loansMSub = new Subject<string>("");
+      _mrgnTT11VisSub = new Subject<bool>(false);
+      _mrgnTT12VisSub = new Subject<bool>(false);
+      _isKaigaiKabuSecTSub = new Subject<bool>(false);
+      _isOneExSub = new Subject<bool>(false);
+      _exList = FSharpList<Tuple<string, ExchangeCode>>.Empty;
+      _exSub = new Subject<Tuple<string, ExchangeCode>>(Tuple.Create("", ExchangeCode.None));
+      _exPickSub = new Subject<Tuple<string, ExchangeCode>>(Tuple.Create("", ExchangeCode.None));
+      _complCmd = VmUtil.toEverCmd(FSharpFunc<object, Unit>.FromConverter(_ => { _complTapEvt.Trigger(null); return null; }));
+      setVis();
+    }
+
     //--------
     public event FSharpHandler<Unit> RelayoutEvt { add { _relayoutEvt.Publish.AddHandler(value); } remove { _relayoutEvt.Publish.RemoveHandler(value); } }
     //--------
@@ -90,9 +136,9 @@ namespace MELSALIN.Model {
       get {
         var sub = _exSub;
         return RuntimeHelpers.CreateEvent<FSharpHandler<Tuple<string, ExchangeCode>>, Tuple<string, ExchangeCode>>(
-          new ClosureAdapters.ExSubjectAttach(sub),
-          new ClosureAdapters.ExSubjectDetach(sub),
-          new ClosureAdapters.ExSubjectHandlerFactory());
+          new ServiceRegistry.ClosureAdapters.ExSubjectAttach(sub),
+          new ServiceRegistry.ClosureAdapters.ExSubjectDetach(sub),
+          new ServiceRegistry.ClosureAdapters.ExSubjectHandlerFactory());
       }
     }
     public M.OPTBtnVM ExPickBtn { get { return _exPickBtn; } }
@@ -218,8 +264,8 @@ namespace MELSALIN.Model {
       // values, which clear resets to false.
       if( updmrgnTT ) {
         var ttL = sInfo.marginTermPair.Item2;
-        _mrgnTT11VisSub.Value = ArrayModule.Exists<MarginTerm>(new ClosureAdapters.IsMrgnIppan11(), ttL);
-        _mrgnTT12VisSub.Value = ArrayModule.Exists<MarginTerm>(new ClosureAdapters.IsMrgnIppan12(), ttL);
+        _mrgnTT11VisSub.Value = ArrayModule.Exists<MarginTerm>(new ServiceRegistry.ClosureAdapters.IsMrgnIppan11(), ttL);
+        _mrgnTT12VisSub.Value = ArrayModule.Exists<MarginTerm>(new ServiceRegistry.ClosureAdapters.IsMrgnIppan12(), ttL);
       }
       if( asFullSInfo ) {
         _exPickSub.Value = Tuple.Create(sInfo.exchangeLabel, sInfo.exchangeKind);

@@ -16,7 +16,7 @@ namespace MELSALIN.Model
     public class SymbolSearchThemeResultVM : ListKVVM, IDisposable
     {
         private readonly ThemeObj theme;
-        private readonly FSharpFunc<Tuple<SymbolSearchThemeResultVM, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF;
+        internal readonly FSharpFunc<Tuple<SymbolSearchThemeResultVM, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF;
         private ThemeObj _currentTheme;
         private FSharpList<ThemeRelationObj> _relatedThemes = FSharpList<ThemeRelationObj>.Empty;
         private readonly CommonUtil.Subject<string> _resultCntSub = new CommonUtil.Subject<string>();
@@ -245,8 +245,8 @@ namespace MELSALIN.Model
     {
         private readonly FSharpFunc<Tuple<SymbolSearchThemeResultVM, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF;
         private readonly CommonUtil.Subject<ThemeObj[]> _themesSub = new CommonUtil.Subject<ThemeObj[]>();
-        private readonly ObservableCollection<ThemeObj> _themeList = new ObservableCollection<ThemeObj>();
-        private readonly ObservableCollection<ThemePair> _themePairList = new ObservableCollection<ThemePair>();
+        internal readonly ObservableCollection<ThemeObj> _themeList = new ObservableCollection<ThemeObj>();
+        internal readonly ObservableCollection<ThemePair> _themePairList = new ObservableCollection<ThemePair>();
         /// <summary>
         /// Only Hot uses the paired layout; every other category uses the flat list.
         /// </summary>
@@ -257,7 +257,7 @@ namespace MELSALIN.Model
         /// </summary>
         private readonly ModelCommonUtil.OPTBtnVM[] _bvms = { new ModelCommonUtil.OPTBtnVM(OPT.All, true), new ModelCommonUtil.OPTBtnVM(OPT.Popularity, false), new ModelCommonUtil.OPTBtnVM(OPT.NewHot(null), false) };
         private readonly CommonUtil.Subject<string> _keywordSub = new CommonUtil.Subject<string>();
-        private readonly CommonUtil.Subject<bool> _isRankVis = new CommonUtil.Subject<bool>(false);
+        internal readonly CommonUtil.Subject<bool> _isRankVis = new CommonUtil.Subject<bool>(false);
         private readonly CommonUtil.Subject<bool> _nothingVisible = new CommonUtil.Subject<bool>();
 
         public SymbolSearchThemeVM(FSharpFunc<Tuple<SymbolSearchThemeResultVM, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF)

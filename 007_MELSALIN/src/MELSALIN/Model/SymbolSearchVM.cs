@@ -26,11 +26,11 @@ namespace MELSALIN.Model
         /// <summary>
         /// Backs Selectable and is only read here, so it must be set before the view binds.
         /// </summary>
-        bool selectable;
-        string sele;
-        string keyword;
-        bool dispAllEx;
-        string api;
+        internal bool selectable;
+        internal string sele;
+        internal string keyword;
+        internal bool dispAllEx;
+        internal string api;
 
         #endregion
 
@@ -213,13 +213,13 @@ namespace MELSALIN.Model
         public Subject<bool> CanSearchSub => _canSearchSub;
         internal bool fsaEnabled;
         internal LoadingVM _loadingVm;
-        FSharpOption<IDisposable> _exec;
+        internal FSharpOption<IDisposable> _exec;
         internal JsonParser<Tuple<int,SymbolSearchCellVM[]>> equitySymbolSearchParser;
 
         /// <summary>
         /// Replaces the contents of _allList with list. The count argument is not used.
         /// </summary>
-        void compF<TCount, TCell>(TCount cnt, IEnumerable<TCell> list) where TCell : SymbolSearchCellVM
+        internal void compF<TCount, TCell>(TCount cnt, IEnumerable<TCell> list) where TCell : SymbolSearchCellVM
         {
             _allList.Clear();
             ObservableCollection<SymbolSearchCellVM> vm = _allList;
@@ -234,7 +234,7 @@ namespace MELSALIN.Model
             }), vm);
         }
 
-        void transitionPage(SymbolSearchCellVM symbolSearchCellVM)
+        internal void transitionPage(SymbolSearchCellVM symbolSearchCellVM)
         {
             // Passes null as the command parameter, so DoCmd must not need one.
             symbolSearchCellVM.DoCmd.Execute(null);

@@ -4,7 +4,7 @@ using Microsoft.FSharp.Control;
 
 namespace Trading.Orders
 {
-    internal static class ServiceRegistry
+    internal static partial class ServiceRegistry
     {
         internal static readonly MELSALIN.Model.JsonParseUtil.JsonParser<System.Tuple<string, string>> AccessTokenParser = MELSALIN.Model.JsonParseUtil.jparser.Bind(MELSALIN.Model.JsonParseUtil.atAs<string>("access_token", new MELSALIN.Model.Services.JTokenStringFormatter()), new MELSALIN.Model.Services.GuidFieldParser());
 
