@@ -33,6 +33,8 @@ namespace MELSALIN.Model
         internal string url;
 
         internal string size;
+
+        public ThemeImageObj(string size, string url) { this.size = size; this.url = url; }
     }
 
     [Serializable]
@@ -53,6 +55,8 @@ namespace MELSALIN.Model
         internal string name;
 
         internal string id;
+
+        public ThemeRelationObj(string id, string name) { this.id = id; this.name = name; }
     }
 
     [Serializable]
@@ -67,6 +71,8 @@ namespace MELSALIN.Model
         internal int secT;
 
         internal string relateDegree;
+
+        public ThemeSymbolObj(string symbol, string relateDegree, int secT) { this.symbol = symbol; this.relateDegree = relateDegree; this.secT = secT; }
     }
 
     [Serializable]

@@ -313,6 +313,13 @@ namespace MELSALIN.Model {
     internal string description;
     internal string changedRatio;
     internal Items.ObservableItems<int> _relatedSecTInt;
+    public ThemeObj(string key, string name, string description, string changedRatio, FSharpList<ThemeSymbolObj> symbols, FSharpList<ThemeRelationObj> relatedThemes, FSharpList<ThemeImageObj> images, string rank, string symbolsCnt, bool visible, bool flagVisible) {
+      this.key = key; this.name = name; this.description = description; this.changedRatio = changedRatio;
+      this.symbols = symbols; this.relatedThemes = relatedThemes; this.images = images;
+      this.rank = rank; this.symbolsCnt = symbolsCnt; this.visible = visible; this.flagVisible = flagVisible;
+      // The security types found among the theme's symbols, each once.
+      this._relatedSecTInt = new Items.ObservableItems<int>(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Select(symbols, x => x.secT))));
+    }
     ///<summary>キー</summary>
     public string Key {
       get {
