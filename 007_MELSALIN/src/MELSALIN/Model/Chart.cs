@@ -343,7 +343,7 @@ namespace MELSALIN.Model
             public DataHandlerBridge @this;
             public IDataHandler h;
             [DebuggerNonUserCode]
-            internal DispatchDataHandler(DataHandlerBridge @this, IDataHandler<ChDatum> h)
+            internal DispatchDataHandler(DataHandlerBridge @this, IDataHandler h)
             {
                 this.@this = @this; this.h = h;
             }
@@ -1229,6 +1229,26 @@ namespace MELSALIN.Model
             }
         }
 
+        /// <summary>
+        /// The rest of ChartSetPrm's comparison: the data type result (non-negative) decides when
+        /// nonzero, then reqType, mainOpt, subOpt and useReadVHandler in field order.
+        /// </summary>
+        internal static int CompareChartSetPrmFrom(System.Collections.IComparer comp, ChartSetPrm a, ChartSetPrm b, int dataTypeCompared)
+        {
+            if (dataTypeCompared > 0)
+                return dataTypeCompared;
+            int c = ((int)a.reqType2).CompareTo((int)b.reqType2);
+            if (c != 0)
+                return c;
+            c = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic(comp, a.mainOpt, b.mainOpt);
+            if (c != 0)
+                return c;
+            c = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic(comp, a.subOpt, b.subOpt);
+            if (c != 0)
+                return c;
+            return a.useReadVHandler.CompareTo(b.useReadVHandler);
+        }
+
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class ChartSetPrm : IEquatable<ChartSetPrm>, System.Collections.IStructuralEquatable, IComparable<ChartSetPrm>, IComparable, System.Collections.IStructuralComparable
@@ -1311,7 +1331,7 @@ namespace MELSALIN.Model
 
             /// <summary>
             /// Compares by data first and then by data type. The remaining fields are decided in
-            /// jyf, and only when the data type comparison is not negative.
+            /// CompareChartSetPrmFrom, and only when the data type comparison is not negative.
             /// </summary>
             public int CompareTo(ChartSetPrm obj)
             {
@@ -1336,7 +1356,7 @@ namespace MELSALIN.Model
                         }
                         else
                         {
-                            return Chart.jyf(this, obj, num2, null);
+                            return Chart.CompareChartSetPrmFrom(LanguagePrimitives.GenericComparer, this, obj, num2);
                         }
                     }
                 }
@@ -1373,7 +1393,7 @@ namespace MELSALIN.Model
                         }
                         else
                         {
-                            return Chart.jyg(comp, this, y, num2, null);
+                            return Chart.CompareChartSetPrmFrom(comp, this, y, num2);
                         }
                     }
                 }
@@ -1813,7 +1833,7 @@ namespace MELSALIN.Model
                     if (indKeyOpt != null)
                     {
                         string key = indKeyOpt.Value;
-                        Chart.jyi(this, cNodeOptSub, savedPrms, key);
+                        this.addCNode(cNodeOptSub, key, this.toCurDTypePrms(key, savedPrms));
                     }
                 }
                 else if (indKeyOpt == null)
@@ -1827,7 +1847,7 @@ namespace MELSALIN.Model
                     string key = indKeyOpt.Value;
                     CalcNode final = cNodeOpt.Value;
                     _._chartWrap.RemoveIndicator(final);
-                    Chart.jyi(this, cNodeOptSub, savedPrms, key);
+                    this.addCNode(cNodeOptSub, key, this.toCurDTypePrms(key, savedPrms));
                 }
 
                 // The key is remembered so that setDataNodeToController can restore it after the
@@ -1995,7 +2015,7 @@ namespace MELSALIN.Model
             public CommonUtil.Subject<FSharpOption<CalcNode>> cnOptSub;
             public ChartSet @this;
             [DebuggerNonUserCode]
-            internal AddCNodeForKey(Tuple<string, Tuple<DataType, Tuple<string, double>[]>[]>[] savedPrms, Subject<FSharpOption<CalcNode>> cnOptSub, ChartSet @this)
+            internal AddCNodeForKey(Tuple<string, Tuple<DataType, Tuple<string, double>[]>[]>[] savedPrms, CommonUtil.Subject<FSharpOption<CalcNode>> cnOptSub, ChartSet @this)
             {
                 this.savedPrms = savedPrms; this.cnOptSub = cnOptSub; this.@this = @this;
             }
