@@ -30,12 +30,18 @@ namespace MELSALIN.Model
             get { return _isRegisted.contents; }
         }
 
+        /// <summary>Tells the binding that IsRegisted may have changed.</summary>
+        internal void Raise_IsRegisted()
+        {
+            this.RaisePropertyChanged("IsRegisted");
+        }
+
         public ICommand ToggleCmd
         {
             get
             {
                 // Each read of ToggleCmd builds a new command object.
-                return VmUtil.toEverCmd(FSharpFunc<Unit, Unit>.FromConverter(_ =>
+                return VmUtil.toEverCmd(FSharpFunc<object, Unit>.FromConverter(_ =>
                 {
                     toggle();
                     return null;
