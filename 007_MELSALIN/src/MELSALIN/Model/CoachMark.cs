@@ -742,6 +742,18 @@ namespace MELSALIN.Model
 
 			internal int initStage;
 
+			/// <summary>The hints of one screen; isFin tells that they were seen already.</summary>
+			public CoachMarkVM(string key, CoachMark.CoachCase[] coachCases, bool isFin)
+			{
+				this.key = key;
+				this.coachCases = coachCases;
+				this.postVMsg = new CoachMark.VmMessagePoster(this);
+				this._lMgr = (CommonServices.ILoginMgr)MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr));
+				this._containsCase = coachCases.Length > 0;
+				this._isFin = isFin;
+				this.initStage = 1;
+			}
+
 			public CoachMark.CoachCase[] Cases
 			{
 				get

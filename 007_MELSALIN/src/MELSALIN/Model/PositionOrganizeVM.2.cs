@@ -94,6 +94,47 @@ namespace MELSALIN.Model
             }
         }
 
+        /// <summary>
+        /// Tail of PosOrganize.CompareTo once mode, pass and symbol are equal: exchange, security
+        /// type, quantity, then the closing order, in the record's order.
+        /// </summary>
+        internal static int CompareRemainingFields(PosOrganizeUtil.PosOrganize @this, PosOrganizeUtil.PosOrganize obj, Unit unitVar)
+        {
+            int c = @this.exchangeKind.CompareTo(obj.exchangeKind);
+            if (c != 0)
+                return c;
+            c = @this.securityType.CompareTo(obj.securityType);
+            if (c != 0)
+                return c;
+            c = @this.quantity.CompareTo(obj.quantity);
+            if (c != 0)
+                return c;
+            return @this.closePosPolicy.CompareTo(obj.closePosPolicy);
+        }
+
+        /// <summary>The same tail for the structural CompareTo.</summary>
+        internal static int CompareRemainingFieldsStructural(PosOrganizeUtil.PosOrganize @this, PosOrganizeUtil.PosOrganize obj, Unit unitVar)
+        {
+            return CompareRemainingFields(@this, obj, unitVar);
+        }
+
+        /// <summary>
+        /// The PositionOrganize request body, in the order requests' keys: CheckMode,
+        /// TradePassword, Symbol, Exchange, SecurityType, Qty, ClosePositionType.
+        /// </summary>
+        internal static string posOrgToJ(PosOrganizeUtil.PosOrganize p)
+        {
+            return JsonRenderUtil.renderJson(JsonRenderUtil.JRVal.NewJRObj(ListModule.OfArray(new[] {
+                Tuple.Create("CheckMode", JsonRenderUtil.JRVal.NewJRInt((int)p.execMode)),
+                Tuple.Create("TradePassword", JsonRenderUtil.JRVal.NewJRStr(p.passCode)),
+                Tuple.Create("Symbol", JsonRenderUtil.JRVal.NewJRStr(p.symbolText)),
+                Tuple.Create("Exchange", JsonRenderUtil.JRVal.NewJRInt((int)p.exchangeKind)),
+                Tuple.Create("SecurityType", JsonRenderUtil.JRVal.NewJRInt((int)p.securityType)),
+                Tuple.Create("Qty", JsonRenderUtil.JRVal.NewJRDec(p.quantity)),
+                Tuple.Create("ClosePositionType", JsonRenderUtil.JRVal.NewJRInt((int)p.closePosPolicy)),
+            })));
+        }
+
         internal static int GetPosOrganizeHash(IEqualityComparer comp, PosOrganizeUtil.PosOrganize @this, Unit unitVar)
         {
             int hash = 0;
