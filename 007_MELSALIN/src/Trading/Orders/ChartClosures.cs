@@ -186,8 +186,8 @@ namespace Trading.Orders
                 FSharpOption<string> mainOpt = this.@this._mainOptSub.Value;
                 FSharpOption<string> subOpt = this.@this.subOptVal();
                 // Controls are on when the global switch allows them or when the layout is the
-                // chart-sub layout.
-                bool enableCtrls = ChartUtil._enableUniChCtrls || this.@this.layout.IsChartSub;
+                // full-screen chart layout (CLFull).
+                bool enableCtrls = ChartUtil._enableUniChCtrls || this.@this.layout.IsCLFull;
                 MELSALIN.Model.Chart.ChartSetPrm prm = new MELSALIN.Model.Chart.ChartSetPrm(dataOpt, dType, reqType, mainOpt, subOpt, enableCtrls);
                 FSharpRef<Ticket> _ticket = this.@this.ticket;
                 MELSALIN.Model.Chart.ChartSetPrm _prm = prm;
@@ -747,7 +747,8 @@ namespace Trading.Orders
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public ChartVM @this;
             /// <summary>
-            /// Acts only in the chart-sub layout; in any other layout it does nothing. For an index
+            /// Acts only in the full-screen chart layout (CLFull); in the in-tab layout it does
+            /// nothing. For an index
             /// it opens watchlist registration as a popup. An OX ticket is only logged as an error.
             /// Every other security type opens order-type selection, using the current two-way
             /// flag.
@@ -756,7 +757,7 @@ namespace Trading.Orders
             {
                 ChartUtil.ChartLayout layout = this.@this.layout;
                 SecT securityType = this.@this.ticket.contents.securityType;
-                if (layout.IsChartSub)
+                if (layout.IsCLFull)
                 {
                     switch (securityType)
                     {
