@@ -343,7 +343,7 @@ namespace MELSALIN.Model
             public DataHandlerBridge @this;
             public IDataHandler h;
             [DebuggerNonUserCode]
-            internal DispatchDataHandler(DataHandlerBridge @this, IDataHandler<ChDatum> h)
+            internal DispatchDataHandler(DataHandlerBridge @this, IDataHandler h)
             {
                 this.@this = @this; this.h = h;
             }
@@ -1995,7 +1995,7 @@ namespace MELSALIN.Model
             public CommonUtil.Subject<FSharpOption<CalcNode>> cnOptSub;
             public ChartSet @this;
             [DebuggerNonUserCode]
-            internal AddCNodeForKey(Tuple<string, Tuple<DataType, Tuple<string, double>[]>[]>[] savedPrms, Subject<FSharpOption<CalcNode>> cnOptSub, ChartSet @this)
+            internal AddCNodeForKey(Tuple<string, Tuple<DataType, Tuple<string, double>[]>[]>[] savedPrms, CommonUtil.Subject<FSharpOption<CalcNode>> cnOptSub, ChartSet @this)
             {
                 this.savedPrms = savedPrms; this.cnOptSub = cnOptSub; this.@this = @this;
             }

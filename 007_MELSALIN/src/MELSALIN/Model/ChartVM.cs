@@ -13,7 +13,7 @@ namespace MELSALIN.Model
     using Trading.Orders;
     using Trading.SeriesData;
     using Trading.Chart.Proto;
-    using Trading.Chart.Proto.Controller;
+    using static Trading.Chart.Proto.Controller;
     using static Trading.Chart.BaseTypes;
     using MELSALIN.Common;
     using MELSALIN.Model.CommonType;

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Resources;
 using System.Runtime.CompilerServices;
 using Microsoft.FSharp.Core;

@@ -781,7 +781,7 @@ namespace Trading.Orders
             public override ViewModelBase Invoke(FSharpOption<JToken> token)
             {
                 // Creates a view model for one delivery month. The token argument is not used.
-                return new OPViewViewModel(LanguagePrimitives.IntrinsicFunctions.CheckThis(@this.@this.contents), deliv,
+                return new OPViewViewModel(LanguagePrimitives.IntrinsicFunctions.CheckThis(@this), deliv,
                     @this._exchange, @this._symbolinfoVM, @this.secT);
             }
         }

@@ -35,7 +35,7 @@ namespace Trading.Orders
         {
             FSharpFunc<SecT, bool> matchesVm = new RankingFunctions.SecurityTypeMatcher(vm);
             ForeignSetting.ForeignSettingItem[] selected = ArrayModule.Filter<ForeignSetting.ForeignSettingItem>(new RankingFunctions.SelectedItemFilter(), @this._foreignMgr.Items);
-            SecT[] secTs = Array.ConvertAll(selected, item => item.SecT);
+            SecT[] secTs = Array.ConvertAll(selected, item => (SecT)item.SecT);
             // TryFind returns null (an F# None) when no selected security type equals the view
             // model's type.
             return ArrayModule.TryFind<SecT>(matchesVm, secTs) != null;

@@ -950,7 +950,7 @@ internal static partial class SymbolListParsers
                                              ((FSharpFunc<Tuple<string, string, string, string, string, string>,
                                                 SymbolListItem>)
                                               new SymbolListParsers.SymbolListItemFactory(arg20), this.@this.symbolList);
-      List<SymbolListItem> lst = Microsoft.FSharp.Collections.SeqModule.ToList(source);
+      FSharpList<SymbolListItem> lst = Microsoft.FSharp.Collections.SeqModule.ToList(source);
       SymbolListRegisterViewModel self = this.@this;
       FSharpFunc<Unit, Unit> callback = new SymbolListParsers.PopupCloseAction(self);
       // The popup close runs as the manager's callback rather than immediately, so the popup stays

@@ -206,7 +206,7 @@ namespace Trading.Orders
                 // passed to reqOnceBase also differs between the two routes.
                 if (this.@this.fsaEnabled)
                 {
-                    string url = ModelCommonUtil.modReqBySecT.Invoke(BaseDef.SecT.Kabushiki, this.@this.api);
+                    string url = ModelCommonUtil.modReqBySecT.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, this.@this.api);
                     // Both routes send the same query string and use the same parser; only the
                     // URL, the success handler, the no-op error handler and the trailing flag
                     // differ.
@@ -485,6 +485,10 @@ namespace Trading.Orders
             public SymbolSearchVMBase @this;
             public object searchCmdParam;
             public SynchronizationContext uiCtx;
+            internal DebouncedSearchWorkflow(SymbolSearchVMBase @this, object searchCmdParam, SynchronizationContext uiCtx)
+            {
+                this.@this = @this; this.searchCmdParam = searchCmdParam; this.uiCtx = uiCtx;
+            }
         }
     }
 }

@@ -369,7 +369,7 @@ namespace Trading.Orders
         string param_3 = "&_orderby=" + this.@this._orderBy.Value;
         // Example: with word "ab", fields "F", no filter and order "O", the query is
         // "Keywords=ab&_select=F&_orderby=O" followed by the market-setting parameter.
-        string queryParam = searchCmdParam + (param_1 + (param_2 + (param_3 + ForeignSetting.toParam(ForeignSetting.getSecTs(), (string)(null)))));
+        string queryParam = searchCmdParam + (param_1 + (param_2 + (param_3 + ForeignSetting.toParam(ForeignSetting.getSecTs(), (FSharpOption<FSharpFunc<string, string>>)(null)))));
         // The loading view model is given the exact query before Start, so it starts with the
         // query that is about to be sent.
         this.@this._loadingVm.InitDistinct(queryParam);
@@ -472,6 +472,9 @@ namespace Trading.Orders
       public string SelectFields;
       public object searchCmdParam;
       public SynchronizationContext uiCtx;
+      internal SearchAsyncWorkflow(KantanSearchResultVM @this, string SelectFields, object searchCmdParam, SynchronizationContext uiCtx) {
+        this.@this = @this; this.SelectFields = SelectFields; this.searchCmdParam = searchCmdParam; this.uiCtx = uiCtx;
+      }
     }
   }
 }

@@ -283,7 +283,7 @@ namespace Trading.Orders
       public override Microsoft.FSharp.Core.Unit Invoke(object arg) {
         // The popup receives its own selector view model built from the current ResultList. The
         // mapping is a lazy sequence and runs when the selector enumerates it.
-        return this.@this.postVMsg.Invoke(ViewMessage.NewVMShowAsPopup(new MELSALIN.Model.SymbolSearchResultSelectorViewModel(SeqModule.Map<MELSALIN.Model.KVOwner, MELSALIN.Model.SymbolSearchResultObject>(new SymbolSearchParsers.KvToResultMapper(), LanguagePrimitives.IntrinsicFunctions.CheckThis<MELSALIN.Model.SymbolRefineSearchResultVM>(this.@this.@this.contents).ResultList))));
+        return this.@this.postVMsg.Invoke(ViewMessage.NewVMShowAsPopup(new MELSALIN.Model.SymbolSearchResultSelectorViewModel(SeqModule.Map<MELSALIN.Model.KVOwner, MELSALIN.Model.SymbolSearchResultObject>(new SymbolSearchParsers.KvToResultMapper(), LanguagePrimitives.IntrinsicFunctions.CheckThis<MELSALIN.Model.SymbolRefineSearchResultVM>((MELSALIN.Model.SymbolRefineSearchResultVM)this.@this.@this.contents).ResultList))));
       }
     }
     [Serializable]
@@ -335,7 +335,7 @@ namespace Trading.Orders
         {
                 // CheckThis makes sure the self reference has been set before LoadingVM is
                 // reached, so a reply that arrives too early fails there and not on a null member.
-                LanguagePrimitives.IntrinsicFunctions.CheckThis<MELSALIN.Model.SymbolRefineSearchResultVM>(this.@this.@this.contents).LoadingVM.Receive();
+                LanguagePrimitives.IntrinsicFunctions.CheckThis<MELSALIN.Model.SymbolRefineSearchResultVM>((MELSALIN.Model.SymbolRefineSearchResultVM)this.@this.@this.contents).LoadingVM.Receive();
                 var computation = ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
                 return computation;
               }

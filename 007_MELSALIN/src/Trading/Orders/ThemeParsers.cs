@@ -31,13 +31,10 @@ namespace Trading.Orders
         /// </summary>
         static ThemeParsers()
         {
-            // Each parser first reads one key as a string and then binds that string into the
-            // object builder. The key is "Symbol" for symbols, "ImageSize" for images and "ID" for
-            // relations. If the key is absent or not a string, the Bind step never runs and the
-            // parse fails at that key.
-            SymbolParser = MELSALIN.Model.JsonParseUtil.jparser.Bind<string, ThemeSymbolObj>(MELSALIN.Model.JsonParseUtil.atAs<string>("Symbol", new MELSALIN.Model.ThemeParseUtil.JTokenInvariantStringA()), new MELSALIN.Model.ThemeParseUtil.BindSymbolRelateDegree());
-            ImageSizeParser = MELSALIN.Model.JsonParseUtil.jparser.Bind<string, ThemeImageObj>(MELSALIN.Model.JsonParseUtil.atAs<string>("ImageSize", new MELSALIN.Model.ThemeParseUtil.JTokenInvariantStringB()), new MELSALIN.Model.ThemeParseUtil.BindImageUrl());
-            RelationParser = MELSALIN.Model.JsonParseUtil.jparser.Bind<string, ThemeRelationObj>(MELSALIN.Model.JsonParseUtil.atAs<string>("ID", new MELSALIN.Model.ThemeParseUtil.JTokenInvariantStringC()), new MELSALIN.Model.ThemeParseUtil.BindRelationName());
+            // The three parsers are the module values of ThemeParseUtil, shared by every caller.
+            SymbolParser = MELSALIN.Model.ThemeParseUtil.symbolParser;
+            ImageSizeParser = MELSALIN.Model.ThemeParseUtil.imageParser;
+            RelationParser = MELSALIN.Model.ThemeParseUtil.relateThemeParser;
         }
 
         /// <summary>
@@ -508,7 +505,7 @@ namespace Trading.Orders
                 // The loading indicator is released after either branch. Without this call it
                 // would stay up after an empty or ambiguous result. Start is called in
                 // LoadThemesAsync, so the two calls must stay paired.
-                LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolSearchThemeResultVM>(this.@this.@this.contents).LoadingVM.Receive();
+                LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolSearchThemeResultVM>((SymbolSearchThemeResultVM)this.@this.@this.contents).LoadingVM.Receive();
                 return null;
             }
         }
@@ -597,11 +594,11 @@ namespace Trading.Orders
                 string query = "ThemeID=" + this.themeObj.id;
                 // Init comes before Start so each request begins from a reset indicator.
                 // HandleThemeList later calls Receive to finish it.
-                LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolSearchThemeResultVM>(this.@this.@this.contents).LoadingVM.Init();
-                LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolSearchThemeResultVM>(this.@this.@this.contents).LoadingVM.Start();
+                LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolSearchThemeResultVM>((SymbolSearchThemeResultVM)this.@this.@this.contents).LoadingVM.Init();
+                LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolSearchThemeResultVM>((SymbolSearchThemeResultVM)this.@this.@this.contents).LoadingVM.Start();
                 // The GetTheme endpoint always resolves under the Kabushiki security type,
                 // whatever secT the tapped theme's symbols carry.
-                string url = ModelCommonUtil.modReqBySecT.Invoke(BaseDef.SecT.Kabushiki, "GetTheme");
+                string url = ModelCommonUtil.modReqBySecT.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, "GetTheme");
                 // OnFound handles the parsed list, and UnitIdentity is passed as the second
                 // handler, which does nothing. The request is then followed by an empty async that
                 // returns unit, so the whole computation completes once the request's own
@@ -678,7 +675,7 @@ namespace Trading.Orders
             {
                 // The loading state is reset first, so the request that follows starts from a
                 // clean indicator.
-                LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolSearchThemeVM>(this.@this.@this.contents).LoadingVM.Init();
+                LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolSearchThemeVM>(this.@this).LoadingVM.Init();
                 CommonUtil.Subject<bool> subject = this.@this._isRankVis;
                 // The ranking row is visible only for the All category. It is set before request()
                 // so the view updates ahead of the new data.
