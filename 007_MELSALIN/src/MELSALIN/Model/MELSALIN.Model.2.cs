@@ -22,9 +22,21 @@ namespace MELSALIN.Model
     public class OPViewDetailViewModel : KVVM, ISymbolInfoAcceptable, IDisplayRegisterAndOrderAction
     {
         internal FSharpRef<Ticket> ticket = new FSharpRef<Ticket>(new Ticket(SecT.None, "", ExchangeCode.None));
-        internal SymbolInfoExVM symbolInfoVM = new SymbolInfoExVM();
+        internal SymbolInfoExVM symbolInfoVM = new SymbolInfoExVM(true, SymbolInfoLayout.SILA);
         internal Subject<bool> enable2WaySub = new Subject<bool>();
         internal FSharpFunc<ViewMessage, Unit> postVMsg = FuncConvert.FromAction<ViewMessage>(_ => { });
+
+        /// <summary>
+        /// The detail tab of an option: ticket is the option shown, shared with the other tabs
+        /// together with symbolInfoVM and enable2WaySub; its messages go to the view.
+        /// </summary>
+        public OPViewDetailViewModel(FSharpRef<Ticket> ticket, SymbolInfoExVM symbolInfoVM, Subject<bool> enable2WaySub)
+        {
+            this.ticket = ticket;
+            this.symbolInfoVM = symbolInfoVM;
+            this.enable2WaySub = enable2WaySub;
+            this.postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg<OPViewDetailViewModel, ViewMessage>(this, vMsg));
+        }
 
         public override void OnActivate()
         {
@@ -93,7 +105,7 @@ namespace MELSALIN.Model
     [Serializable]
     public class OPViewViewModel : ListKVVM, ISymbolInfoAcceptable
     {
-        internal SymbolInfoExVM symbolInfoVM = new SymbolInfoExVM();
+        internal SymbolInfoExVM symbolInfoVM = new SymbolInfoExVM(true, SymbolInfoLayout.SILA);
         internal SecT secT = SecT.None;
         internal FSharpRef<ExchangeCode> exchange = new FSharpRef<ExchangeCode>(ExchangeCode.None);
         internal string deliveryDay = "";
@@ -284,7 +296,7 @@ namespace MELSALIN.Model
         internal FSharpRef<bool> _canUse = new FSharpRef<bool>(false);
         internal ViewContainerWithHeaderVM nullVM = new ViewContainerWithHeaderVM();
         internal Subject<ViewContainerWithHeaderVM> _contWHVMSub = new Subject<ViewContainerWithHeaderVM>();
-        internal SymbolInfoExVM _symbolinfoVM = new SymbolInfoExVM();
+        internal SymbolInfoExVM _symbolinfoVM = new SymbolInfoExVM(true, SymbolInfoLayout.SILA);
         internal FSharpRef<ExchangeCode> _exchange = new FSharpRef<ExchangeCode>(ExchangeCode.None);
         internal bool once = true;
         internal IDisposable _d;

@@ -194,7 +194,7 @@ namespace MELSALIN.Model
             else if (jt is JArray ja)
             {
                 applyFunc(new Tuple<string, IEnumerable<Tuple<JObject, IEnumerable<Tuple<string, string>>>>>("",
-                    RestUtil.jArrToKVs<string>(FuncConvert.FromFunc<int, string, JObject, Tuple<string, string>>(getID), "", ja)));
+                    RestUtil.jArrToKVs<string>(new Trading.Orders.ListSyncHelpers.IdTupleSelectorAlt(this), "", ja)));
             }
         }
         internal void ApplyKVArrays(IEnumerable<IEnumerable<Tuple<string, string>>> array, FSharpMap<string, ICommand> key2Cmd, bool merge)
@@ -236,7 +236,7 @@ namespace MELSALIN.Model
             {
                 // Incoming array rows get a position-based ID rather than an ID-key ID, since they
                 // are matched on the target keys.
-                foreach (var jo in RestUtil.jArrToKVs<string>(FuncConvert.FromFunc<int, string, JObject, Tuple<string, string>>((i, k, o) => new Tuple<string, string>("KVID", i.ToString())), "", (JArray)jt)) findOprFunc(jo);
+                foreach (var jo in RestUtil.jArrToKVs<string>(FuncConvert.FromFunc<Tuple<int, string, JObject>, Tuple<string, string>>(iko => new Tuple<string, string>("KVID", iko.Item1.ToString())), "", (JArray)jt)) findOprFunc(jo);
             }
             else if (jt is JObject jo)
             {
