@@ -333,6 +333,13 @@ namespace Trading.Orders {
             public BaseDef.Side side;
             public BoardRowVM row;
             public GroupedOrds Orders;
+
+            internal CorrectionContext(OrderFullBoardVM @this, BaseDef.Side side, BoardRowVM row, GroupedOrds Orders) {
+                this.@this = @this;
+                this.side = side;
+                this.row = row;
+                this.Orders = Orders;
+            }
         }
     }
 }
