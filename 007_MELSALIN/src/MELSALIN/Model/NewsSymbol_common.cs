@@ -158,11 +158,11 @@ namespace MELSALIN.Model
 
         public override void OnActivate()
         {
-            ifContVMNotNull(f: FuncConvert.FromAction<ViewContainerVM>(cvm => cvm.VMActivate()));
+            ifContVMNotNull(f: FuncConvert.FromAction<ViewContainerVM>(cvm => cvm.OnActivate()));
         }
         public override void OnDeactivate()
         {
-            ifContVMNotNull(f: FuncConvert.FromAction<ViewContainerVM>(cvm => cvm.VMDeactivate()));
+            ifContVMNotNull(f: FuncConvert.FromAction<ViewContainerVM>(cvm => cvm.OnDeactivate()));
 
         }
         public Subject<ViewContainerVM> ContainerVMSub

@@ -56,10 +56,10 @@ namespace MELSALIN.Model
             // if another one was left active.
             ifContVMNotNull(FuncConvert.FromAction<ViewContainerVM>(contVM =>
             {
-                contVM.DeactivateChildView();
+                contVM.OnDeactivate();
                 // Child views are keyed by the sheet index as a string, so this key has to match
                 // the key built in makeSheetVM.
-                contVM.ActivateChildView(_selectedShtIndex.ToString());
+                contVM.ToSelectVM(_selectedShtIndex.ToString());
             }));
             coachMarkNavi.ShowIfNeedBe.Invoke(null);
         }
@@ -67,7 +67,7 @@ namespace MELSALIN.Model
         public override void OnDeactivate()
         {
             _isActivate = false;
-            ifContVMNotNull(FuncConvert.FromAction<ViewContainerVM>(contVM => contVM.DeactivateChildView()));
+            ifContVMNotNull(FuncConvert.FromAction<ViewContainerVM>(contVM => contVM.OnDeactivate()));
             coachMarkNavi.CloseIfNeedBe.Invoke(null);
         }
 
@@ -119,7 +119,7 @@ namespace MELSALIN.Model
         public void Reload()
         {
             ifContVMNotNull(FuncConvert.FromAction<ViewContainerVM>(contVM =>
-                contVM.ActivateChildView(_selectedShtIndex.ToString())));
+                contVM.ToSelectVM(_selectedShtIndex.ToString())));
         }
 
         public MELSALIN.Common.CommonUtil.Subject<ViewContainerVM> ContainerVMSub
@@ -217,7 +217,7 @@ namespace MELSALIN.Model
 
             // The handler is attached to each new container. Selections whose VM is not a
             // SymbolListSheetVM leave the index unchanged.
-            _contVMSub.Value.SelectedContentChanged += (sender, selectedVM) =>
+            _contVMSub.Value.OnVMChanged += (sender, selectedVM) =>
             {
                 SymbolListSheetVM sheetVM = selectedVM as SymbolListSheetVM;
                 if (sheetVM != null)
@@ -232,7 +232,7 @@ namespace MELSALIN.Model
             if (_isActivate)
             {
                 ifContVMNotNull(FuncConvert.FromAction<ViewContainerVM>(contVM =>
-                    contVM.ActivateChildView(_selectedShtIndex.ToString())));
+                    contVM.ToSelectVM(_selectedShtIndex.ToString())));
             }
         }
 
@@ -243,7 +243,7 @@ namespace MELSALIN.Model
 
         internal void selectVM(string vmKey)
         {
-            ifContVMNotNull(FuncConvert.FromAction<ViewContainerVM>(contVM => contVM.SelectVM(vmKey)));
+            ifContVMNotNull(FuncConvert.FromAction<ViewContainerVM>(contVM => contVM.ToSelectVM(vmKey)));
         }
     }
 }
