@@ -127,6 +127,12 @@ namespace MELSALIN.Model
                 this.initCount = 1;
             }
 
+            /// <summary>A separate item with the same fields, for an editor's working list.</summary>
+            public SymbolListItem ToClone()
+            {
+                return new SymbolListItem(this.no, this.index, this.secT, this.symbol, this.symbolCode, this.symbolName, this.exchange, this.exchangeName, this.memo);
+            }
+
             /// <summary>An item from a search result: sequence 0 and no memo.</summary>
             public SymbolListItem(int no, MELSALIN.Model.BaseDef.SecT secT, string symbol, string symbolCode, string symbolName, string exchange, string exchangeName)
                 : this(no, 0, secT, symbol, symbolCode, symbolName, exchange, exchangeName, "")

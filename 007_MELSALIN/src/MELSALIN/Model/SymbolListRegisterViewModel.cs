@@ -27,7 +27,7 @@ namespace MELSALIN.Model
         {
             this.symbolList = symbolList;
             this.closeWithOwner = closeWithOwner;
-            _slMgr = Global.getSymbolListMgr(null);
+            _slMgr = MELSALIN.Services.resolve<SymbolList.ISymbolListMgr>();
             _sheetNothing = new MELSALIN.Common.CommonUtil.Subject<bool>();
             _symbolSheetListItem = new ObservableCollection<KVOwner>();
         }

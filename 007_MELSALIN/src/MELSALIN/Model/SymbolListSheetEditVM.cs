@@ -2,6 +2,7 @@ namespace MELSALIN.Model {
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
+    using System.Collections.Specialized;
     using System.Linq;
     using System.Runtime.CompilerServices;
     using System.Windows.Input;
@@ -54,6 +55,43 @@ namespace MELSALIN.Model {
         internal OPTBtnVM _showAddViewVM;
         
         internal IDisposable subscription;
+        
+        public SymbolListSheetEditVM(int sheetCode, FSharpFunc<Tuple<int, string>, Unit> compF) {
+            FSharpRef<SymbolListSheetEditVM> selfRef = new FSharpRef<SymbolListSheetEditVM>(null);
+            this.sheetCode = sheetCode;
+            selfRef.contents = this;
+            postVMsg = new Trading.Orders.SymbolListSheetHandlers.SheetEditMessagePoster(this);
+            evtRegist = new FSharpEvent<Unit>();
+            evtShowAddView = new FSharpEvent<Unit>();
+            _updatingSub = new MELSALIN.Common.CommonUtil.Subject<bool>(false);
+            _loginMgr = MELSALIN.Services.resolve<ILoginMgr>();
+            SymbolList.ISymbolListMgr slMgr = MELSALIN.Services.resolve<SymbolList.ISymbolListMgr>();
+            _sheet = slMgr.GetSymbolListSheet(sheetCode);
+            editedName = _sheet.Name;
+            _symbolList = new ObservableCollection<SymbolListItem>();
+            ListModule.Iterate(new Trading.Orders.SymbolListSheetHandlers.AddItemHandler { viewModel = this }, _sheet.symbols);
+            SeqModule.IterateIndexed(new Trading.Orders.SymbolListSheetHandlers.SetItemIndexHandler(), _symbolList);
+            // On a valid name the sheet is saved, then the caller gets the sheet number and the new name.
+            FSharpFunc<Unit, Unit> onSaved = FuncConvert.FromFunc((Func<Unit, Unit>)(_ => compF.Invoke(new Tuple<int, string>(this.sheetCode, editedName))));
+            cancelCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(new Trading.Orders.SymbolListSheetHandlers.ClosePopupHandler { viewModel = this });
+            updateCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(new Trading.Orders.SymbolListSheetHandlers.SheetNameValidator { viewModel = this, compF = onSaved, selfRef = selfRef, _slMgr = slMgr });
+            moveCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(new Trading.Orders.SymbolListSheetHandlers.MoveItemHandler { viewModel = this });
+            deleteCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(new Trading.Orders.SymbolListSheetHandlers.RemoveItemHandler { viewModel = this });
+            _canEditNameSub = new MELSALIN.Common.CommonUtil.Subject<bool>(canEditName());
+            _showAddViewVM = new OPTBtnVM(new MELSALIN.Common.CommonUtil.Subject<string>(""), new Trading.Orders.SymbolListSheetHandlers.ShowAddPopupHandler { viewModel = this });
+            _showAddViewVM.EnableSub.Value = canAdd();
+            ObservableModule.Add(new Trading.Orders.SymbolListSheetHandlers.CanAddUpdater { viewModel = this },
+                Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<NotifyCollectionChangedEventHandler, NotifyCollectionChangedEventArgs>(
+                    new Trading.Orders.SymbolListSheetHandlers.CollectionChangedSubscriber(_symbolList),
+                    new Trading.Orders.SymbolListSheetHandlers.CollectionChangedUnsubscriber(_symbolList),
+                    new Trading.Orders.SymbolListSheetHandlers.CollectionChangedHandlerFactory()));
+            // The login user can change while the editor is open, so the rename flag is refreshed on
+            // the main thread.
+            FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new Trading.Orders.SymbolListSheetHandlers.MainThreadDispatcher();
+            FSharpFunc<User, Unit> updCanEdit = new Trading.Orders.SymbolListSheetHandlers.CanEditNameUpdater { viewModel = this };
+            subscription = ObservableModule.Subscribe(FuncConvert.FromFunc((Func<User, Unit>)(u => onMain.Invoke(FuncConvert.FromFunc((Func<Unit, Unit>)(_ => updCanEdit.Invoke(u)))))), _loginMgr.CurrentUserOb);
+            initStage = 1;
+        }
         
         public ICommand CancelCmd {
             get {

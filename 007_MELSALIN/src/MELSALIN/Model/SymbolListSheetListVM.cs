@@ -32,7 +32,7 @@ namespace MELSALIN.Model
         public SymbolListSheetListVM(FSharpFunc<Tuple<SymbolListSheetVM, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF)
         {
             this.onTapF = onTapF;
-            _slMgr = Global.getSymbolListMgr(null);
+            _slMgr = MELSALIN.Services.resolve<SymbolList.ISymbolListMgr>();
             _onSheetNameChanged = new FSharpEvent<Unit>();
             // Captured once here; sheets added or removed later do not change CanUse.
             _canUse = new FSharpRef<bool>(_slMgr.GetSymbolListSheetList().Length > 0);
@@ -166,7 +166,7 @@ namespace MELSALIN.Model
             return new VMInfo(
                 sheetIndex.ToString(),
                 sht.Name.ToString(),
-                FuncConvert.FromFunc<Unit, ViewModelBase>(_ => new SymbolListSheetVM(sht.No, onTapF)));
+                FuncConvert.FromFunc<FSharpOption<JToken>, ViewModelBase>(_ => new SymbolListSheetVM(sht.No, sht.Name, onTapF)));
         }
 
         // ***  リソース解法 *** //
@@ -222,7 +222,7 @@ namespace MELSALIN.Model
                 SymbolListSheetVM sheetVM = selectedVM as SymbolListSheetVM;
                 if (sheetVM != null)
                 {
-                    _selectedShtIndex = sheetVM.No;
+                    _selectedShtIndex = sheetVM.Index;
                     updateSheetName();
                 }
             };

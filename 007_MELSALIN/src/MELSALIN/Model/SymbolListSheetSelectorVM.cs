@@ -25,6 +25,13 @@ namespace MELSALIN.Model {
         
         internal int initStage;
         
+        public SymbolListSheetSelectorVM(FSharpFunc<string, Unit> selectF) {
+            this.selectF = selectF;
+            postVMsg = new Trading.Orders.SymbolListParsers.SelectorMessagePoster(this);
+            _kvList = ListModule.Map(new Trading.Orders.SymbolListParsers.SheetKvMaker { @this = this }, MELSALIN.Services.resolve<SymbolList.ISymbolListMgr>().GetSymbolListSheetList());
+            initStage = 1;
+        }
+        
         public FSharpList<KVOwner> ResultList {
             get {
                 if (initStage < 1) LanguagePrimitives.IntrinsicFunctions.FailInit();

@@ -60,6 +60,26 @@ namespace MELSALIN.Model {
         
         internal int initStage;
         
+        public SymbolListSheetVM(int index, string name, FSharpFunc<Tuple<SymbolListSheetVM, SecT, string, string, ExchangeCode, string>, Unit> onTapCallback)
+            : base("SymbolSheet", MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("SymbolList", SeqModule.Empty<string>()) })) {
+            this.@this = new FSharpRef<SymbolListSheetVM>(null);
+            this.onTapCallback = onTapCallback;
+            this.name = name;
+            this.index = index;
+            this.@this.contents = this;
+            _needLoginDelay = new ModelCommonUtil.NeedLoginDelay(this);
+            forSymbolParser = JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<SecT>("SecurityType", new Trading.Orders.SymbolListParsers.SecTConverter()), new Trading.Orders.SymbolListParsers.SecTToTupleParser());
+            ticketsParser = JsonParseUtil.jparser.Bind(JsonParseUtil.parseAt("SymbolList", JsonParseUtil.arrayAs(SymbolListUtil.ticketParser)), new Trading.Orders.SymbolListParsers.TicketArrayReturn());
+            _loginMgr = MELSALIN.Services.resolve<ILoginMgr>();
+            _slMgr = MELSALIN.Services.resolve<ISymbolListMgr>();
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> nothingVisibleProp = toProp(false, "NothingVisible");
+            _nothingVisible = nothingVisibleProp.Item1;
+            setNothingVisible = nothingVisibleProp.Item2;
+            _quoteTickets = SeqModule.Empty<Ticket>();
+            postVMsg = new Trading.Orders.SymbolListParsers.SheetVMMessagePoster(this);
+            initStage = 1;
+        }
+        
         /// <summary>
         /// Every activation issues a fresh request for the sheet.
         /// </summary>

@@ -319,6 +319,16 @@ namespace MELSALIN.Model.BaseDef
         CFD_DAX_JPY = 12003,
         CFD_DJI_JPY = 12004,
         CFD_RATE = 13000,
+        /// <summary>
+        /// Kinds matched by the symbol-list, chart and order code (fund, stock, index, futures and
+        /// options, OX). Their server codes are unknown, so they sit just below None, clear of every
+        /// numbered code above.
+        /// </summary>
+        Fund = 65530,
+        Stk = 65531,
+        Idx = 65532,
+        FOP = 65533,
+        OX = 65534,
         None = 65535
     }
 
