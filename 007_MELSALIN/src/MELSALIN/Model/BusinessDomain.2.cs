@@ -75,6 +75,11 @@ namespace MELSALIN.Model
         internal ThemeObj themeR;
 
         internal ThemeObj themeL;
+
+        public ThemePair(ThemeObj themeL, ThemeObj themeR)
+        {
+            this.themeL = themeL; this.themeR = themeR;
+        }
     }
 
     [Serializable]
@@ -86,6 +91,11 @@ namespace MELSALIN.Model
         /// This is an int flag, not a bool. Its accepted values are not constrained here.
         /// </summary>
         internal int unrefineFlag;
+
+        public RefineSearchParameter(int unrefineFlag, IndividualSymbol[] individualList)
+        {
+            this.unrefineFlag = unrefineFlag; this.individualList = individualList;
+        }
     }
 
     [Serializable]
@@ -94,6 +104,11 @@ namespace MELSALIN.Model
         internal string symbolName;
 
         internal string symbol;
+
+        public IndividualSymbol(string symbol, string symbolName)
+        {
+            this.symbol = symbol; this.symbolName = symbolName;
+        }
     }
 
     [Serializable]
@@ -118,6 +133,12 @@ namespace MELSALIN.Model
         internal string exchange;
 
         internal string announceDate;
+
+        public SymbolItem(string symbol, string symbolCode, string symbolName, string symbolNameS, string announceDate, string exchange, string exchangeName, string jSecCodeName, SecT secT, string star)
+        {
+            this.symbol = symbol; this.symbolCode = symbolCode; this.symbolName = symbolName; this.symbolNameS = symbolNameS; this.announceDate = announceDate;
+            this.exchange = exchange; this.exchangeName = exchangeName; this.jSecCodeName = jSecCodeName; this.secT = secT; this.star = star;
+        }
     }
 
     [Serializable]
@@ -140,6 +161,12 @@ namespace MELSALIN.Model
         internal string exchangeName;
 
         internal string exchange;
+
+        public SymbolSearchResultObject(string symbol, string symbolCode, string symbolName, string symbolNameS, string exchange, string exchangeName, int secTInt)
+        {
+            this.symbol = symbol; this.symbolCode = symbolCode; this.symbolName = symbolName; this.symbolNameS = symbolNameS;
+            this.exchange = exchange; this.exchangeName = exchangeName; this.secTInt = secTInt;
+        }
     }
 
     [Serializable]

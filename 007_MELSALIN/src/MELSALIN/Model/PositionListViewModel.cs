@@ -481,7 +481,7 @@ namespace MELSALIN.Model
 
         #region RawProgram
 
-        String psListToDisp(PosStock[] psList)
+        internal String psListToDisp(PosStock[] psList)
         {
             var cr = "\r\n";
             return String.Join(cr, Array.ConvertAll(psList, item => {
@@ -489,7 +489,7 @@ namespace MELSALIN.Model
             }));
         }
 
-        KVOwner toForeignTotalKVO(int secT, string name, string pL, string pLPercent)
+        internal KVOwner toForeignTotalKVO(int secT, string name, string pL, string pLPercent)
         {
             var vls = new Tuple<String, String>[] {
                 new Tuple<String, String>("SecurityType", secT.ToString()),
@@ -504,7 +504,7 @@ namespace MELSALIN.Model
             return kvW;
         }
 
-        KVOwner toForeignTotalKVOInit(int secT, string name)
+        internal KVOwner toForeignTotalKVOInit(int secT, string name)
         {
             var _ = this;
             return _.toForeignTotalKVO(secT, name, "-", "-");
@@ -545,7 +545,7 @@ namespace MELSALIN.Model
         /// The open-account prompt is shown when the user lacks the account kind the selected
         /// commodity needs; it is left unchanged when account product types are not in use.
         /// </summary>
-        void setOpenAcVis()
+        internal void setOpenAcVis()
         {
             if (Environment.useAcPrdType)
             {
@@ -756,7 +756,7 @@ namespace MELSALIN.Model
             return FSharpOption<Int32>.Some(Int32.Parse(str));
         }
 
-        Tuple<FSharpOption<decimal>, FSharpOption<decimal>, FSharpOption<decimal>, FSharpOption<decimal>> calcPLForKV(String calcPrice, FSharpMap<String, String> kv, Commodity cmdy, FSharpOption<decimal> hyokaTanka, decimal rate)
+        internal Tuple<FSharpOption<decimal>, FSharpOption<decimal>, FSharpOption<decimal>, FSharpOption<decimal>> calcPLForKV(String calcPrice, FSharpMap<String, String> kv, Commodity cmdy, FSharpOption<decimal> hyokaTanka, decimal rate)
         {
             var _this = this;
             // FX and CFD use the quote-based calculator; other commodities split by security type,
@@ -784,7 +784,7 @@ namespace MELSALIN.Model
             }
         }
 
-        void convSAF(JToken jt)
+        internal void convSAF(JToken jt)
         {
             // Each row of the symbol detail response is merged into the existing list, matched on
             // Symbol and Exchange.
@@ -797,7 +797,7 @@ namespace MELSALIN.Model
             this.UpdateKVLists<IEnumerable<Tuple<String, String>>>(jarr, "ResultList", null, FSharpList<String>.Cons("Symbol", FSharpList<String>.Cons("Exchange", FSharpList<String>.Empty)));
         }
 
-        void convF(JToken jt)
+        internal void convF(JToken jt)
         {
             var _this = this;
 
@@ -914,7 +914,7 @@ namespace MELSALIN.Model
         /// Null and empty both give zero, and parsing uses the invariant culture so a period
         /// decimal separator is read regardless of device locale.
         /// </summary>
-        decimal toDecimal(FSharpOption<string> value)
+        internal decimal toDecimal(FSharpOption<string> value)
         {
             return value != null ?
                     (
@@ -938,7 +938,7 @@ namespace MELSALIN.Model
             }
         }
 
-        String getCalcPrice(FSharpMap<string, string> kv, IEnumerable<Tuple<String, String>> kvs)
+        internal String getCalcPrice(FSharpMap<string, string> kv, IEnumerable<Tuple<String, String>> kvs)
         {
             var _this = this;
             var cmdy = _this.tryIntParse(kv["Commodity"]);
@@ -1015,7 +1015,7 @@ namespace MELSALIN.Model
             FSharpAsync.StartImmediate(btryA, null);
         }
 
-        void _request()
+        internal void _request()
         {
             var _this = this;
             // Requests are sent only for an account user; otherwise nothing is fetched and the
@@ -1073,7 +1073,7 @@ namespace MELSALIN.Model
             }
         }
 
-        void clearRequestString()
+        internal void clearRequestString()
         {
             _reqSymbol = String.Empty;
             _reqSortKey = String.Empty;
@@ -1083,7 +1083,7 @@ namespace MELSALIN.Model
             this._positionRefineSearchVM.ClearCmd.Execute(null);
         }
 
-        void updateRequestString()
+        internal void updateRequestString()
         {
             // The string is rebuilt from the filter fields each time, so filters cleared earlier
             // drop out.
@@ -1123,7 +1123,7 @@ namespace MELSALIN.Model
             this.LoadingVM.Init();
         }
      
-        void _evtRefineExecuteResult(RefineExecuteResultMessage msg)
+        internal void _evtRefineExecuteResult(RefineExecuteResultMessage msg)
         {
             var _ = this;
             try
@@ -1160,7 +1160,7 @@ namespace MELSALIN.Model
             }
         }
         
-        void _refineViewShow()
+        internal void _refineViewShow()
         {
             try
             {
@@ -1251,7 +1251,7 @@ namespace MELSALIN.Model
             var mV = this.setMessageVisible.Invoke(false);
         }
 
-        void allClear()
+        internal void allClear()
         {
             var _ = this;
             // Loading state is reset before clearing totals, visibility and rows so the view
