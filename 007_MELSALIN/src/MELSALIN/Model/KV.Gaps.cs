@@ -4,6 +4,8 @@ namespace MELSALIN.Model
     public partial class DateTimeFormat
     {
         object IKVValueConverter.Convert(IKVOwner kvOwner, string key, string value) => this.conv(key, value);
+        // A value is read with the pattern inp and shown with the pattern out.
+        public DateTimeFormat(string inp, string @out) { this.inp = inp; this.@out = @out; }
     }
 
     public partial class DateTimeEmptyFormat

@@ -43,7 +43,10 @@ namespace MELSALIN.Model
             // original theme's key.
             _currentTheme = theme;
             _needLoginDelay = new ModelCommonUtil.NeedLoginDelay(this);
+            postVMsg = new Trading.Orders.ThemeParsers.SearchResultPoster(this);
         }
+
+        internal readonly FSharpFunc<ViewMessage, Unit> postVMsg;
 
         public ModelCommonUtil.NeedLoginDelay NeedLoginDelay => _needLoginDelay;
 
