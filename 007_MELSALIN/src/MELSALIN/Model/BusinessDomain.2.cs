@@ -511,6 +511,11 @@ namespace MELSALIN.Model
 
         internal int marginLotCount;
 
+        public FXSymbolSearchCellVM(string symbol, string symbolName, ExchangeCode ex, SecT secT)
+        {
+            this.symbol = symbol; this.symbolName = symbolName; this.ex = ex; this.secT = secT;
+        }
+
         public override FSharpOption<CommonType.RegisterItem> GetSelected()
         {
             return this._selected.contents ? FSharpOption<CommonType.RegisterItem>.Some(new CommonType.RegisterItem(this.secT, this.symbol, this.symbol, this.symbolName, this.ex, "")) : null;
@@ -528,6 +533,11 @@ namespace MELSALIN.Model
 
         internal int indexLotCount;
 
+        public IndexSymbolSearchCellVM(string symbol, string symbolName, ExchangeCode exchange)
+        {
+            this.symbol = symbol; this.symbolName = symbolName; this.exchange = exchange;
+        }
+
         public override FSharpOption<CommonType.RegisterItem> GetSelected()
         {
             return this._selected.contents ? FSharpOption<CommonType.RegisterItem>.Some(new CommonType.RegisterItem(SecT.Index, this.symbol, this.symbol, this.symbolName, this.exchange, "")) : null;
@@ -544,6 +554,11 @@ namespace MELSALIN.Model
         internal SecT secT;
 
         internal int futureLotCount;
+
+        public FutureSymbolSearchCellVM(string symbol, string symbolName, SecT secT)
+        {
+            this.symbol = symbol; this.symbolName = symbolName; this.secT = secT;
+        }
 
         // Index futures trade on the Osaka exchange, the only one this cell can stand for.
         public override FSharpOption<CommonType.RegisterItem> GetSelected()
