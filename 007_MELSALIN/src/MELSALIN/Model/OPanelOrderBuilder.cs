@@ -2743,7 +2743,7 @@ namespace MELSALIN.Model
             }
             public override Check<UTurn> Invoke(decimal _arg2)
             {
-                if (BaseDef.BaseDefUtil.isTFXCFDSecT(this.order.securityType))
+                if (BaseDefUtil.isTFXCFDSecT(this.order.securityType))
                 {
                     return MELSALIN.Common.CommonUtil.check.Return<UTurn>(UTurn.NewUTLosscutMarket(_arg2));
                 }

@@ -55,13 +55,13 @@ namespace Trading.Orders
                     // The price workflow is delayed so that it runs after g, in sequence, and not
                     // while this method is building it.
                     FSharpAsync<Unit> bs = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(
-                        new BoardPriceWorkflow(@this, Side, row, y));
-                    var part2 = new ReturnComputation(bs);
+                        new CorrectionContext(@this, Side, row, y));
+                    var part2 = new ConstantAsync<Unit>(bs);
 
                     // The whole sequence is returned unstarted. Nothing here runs until the caller
                     // starts or binds the workflow.
                     var ctxt = AsyncPrimitives.MakeAsync<Unit>(
-                        new SequenceComputation(g, part2));
+                        new BindThenAsync<Unit>(g, part2));
                     return ctxt;
                 }
                 else
@@ -159,9 +159,9 @@ namespace Trading.Orders
                                 if (@this.isNariHidosi(row.Price))
                                 {
                                     var computation_3 = ViewInteraction.showAlert("日通し注文の場合は、成行の指定はできません。", "OK");
-                                    FSharpFunc<Unit, FSharpAsync<Unit>> binder = new CompleteStepFactory();
+                                    FSharpFunc<Unit, FSharpAsync<Unit>> binder = new ReturnUnitAsync();
                                     var newBuilder = AsyncPrimitives.MakeAsync<Unit>(
-                                      new BindWorkflowStep(computation_3, binder));
+                                      new BindUnitAsync2(computation_3, binder));
                                     return newBuilder;
                                 }
                                 else
@@ -171,9 +171,9 @@ namespace Trading.Orders
                                     if (@this._setMgr.UserSetting.GenAccT != BaseDef.AccountType.None && @this.isHensaiGenBuyDiffAcc(side))
                                     {
                                         var computation_3 = ViewInteraction.showAlert("システム設定の口座区分と異なります。", "OK");
-                                        FSharpFunc<Unit, FSharpAsync<Unit>> binder = new CompleteWorkflowFactory();
+                                        FSharpFunc<Unit, FSharpAsync<Unit>> binder = new ReturnUnitAsync();
                                         var newBuilder = AsyncPrimitives.MakeAsync<Unit>(
-                                          new BindSecondStep(computation_3, binder));
+                                          new BindUnitAsync2(computation_3, binder));
                                             return newBuilder;
                                     }
                                     else
@@ -189,9 +189,9 @@ namespace Trading.Orders
                                                )
                                             {
                                                 var computation_3 = ViewInteraction.showAlert("この銘柄は選択された信用区分での信用新規売発注を行うことができません。", "OK");
-                                                FSharpFunc<Unit, FSharpAsync<Unit>> binder = new CompleteSecondFactory();
+                                                FSharpFunc<Unit, FSharpAsync<Unit>> binder = new ReturnUnitAsync();
                                                 var newBuilder = AsyncPrimitives.MakeAsync<Unit>(
-                                                  new BindThirdStep(computation_3, binder));
+                                                  new BindUnitAsync2(computation_3, binder));
 
                                                 return newBuilder;
                                             }
@@ -206,9 +206,9 @@ namespace Trading.Orders
                                                )
                                                 {
                                                     var computation_3 = ViewInteraction.showAlert("この銘柄は選択された信用区分での信用新規買発注を行うことができません。", "OK");
-                                                    FSharpFunc<Unit, FSharpAsync<Unit>> binder = new CompleteThirdFactory();
+                                                    FSharpFunc<Unit, FSharpAsync<Unit>> binder = new ReturnUnitAsync();
                                                     var newBuilder = AsyncPrimitives.MakeAsync<Unit>(
-                                                      new BindFourthStep(computation_3, binder));
+                                                      new BindUnitAsync2(computation_3, binder));
 
                                                     return newBuilder;
                                                 }
@@ -226,9 +226,9 @@ namespace Trading.Orders
                                                                 // that asUnNormal enters. The binder that follows
                                                                 // only completes with unit.
                                                                 var computation_3_11 = @this.asUnNormal(@this.waitOneMoreTap(row, side));
-                                                                FSharpFunc<Unit, FSharpAsync<Unit>> binder = new CompleteFourthFactory();
+                                                                FSharpFunc<Unit, FSharpAsync<Unit>> binder = new ReturnUnitAsync();
                                                                 var newBuilder = AsyncPrimitives.MakeAsync<Unit>(
-                                                                  new BindFifthStep(computation_3_11, binder));
+                                                                  new BindUnitAsync2(computation_3_11, binder));
 
                                                                 return newBuilder;
                                                             }
@@ -321,7 +321,7 @@ namespace Trading.Orders
             {
                 // Awaits a single CellEvent from the board's cell event stream and then hands it
                 // to CellEventHandler. Each run of this workflow handles exactly one tap.
-                var computation_4 = FSharp.Control.ObservableExtensions.__n69f177fa51220e9d0228e862<CellEvent>(@this._cellE);
+                var computation_4 = FSharp.Control.ObservableExtensions.AwaitObservable<CellEvent>(@this._cellE);
                 FSharpFunc<CellEvent, FSharpAsync<Unit>> binder = new CellEventHandler(@this);
                 var newBuilder_2 = AsyncPrimitives.MakeAsync<Unit>(
                   new BindCellEventAsync(computation_4, binder));

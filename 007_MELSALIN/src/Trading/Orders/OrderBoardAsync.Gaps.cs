@@ -127,5 +127,57 @@ namespace Trading.Orders
                 return OrderUtil.doWithOverWrap(vm._overWrapSub, cancel);
             }
         }
+
+        /// <summary>A tap on a row holding own orders: the board, the tapped side and row, and the row's order count.</summary>
+        internal sealed partial class BoardOrderState
+        {
+            public OrderFullBoardVM @this;
+            public BaseDef.Side Side;
+            public BoardRowVM row;
+            public decimal oNum;
+
+            internal BoardOrderState(OrderFullBoardVM @this, BaseDef.Side side, BoardRowVM row, decimal oNum)
+            {
+                this.@this = @this;
+                this.Side = side;
+                this.row = row;
+                this.oNum = oNum;
+            }
+        }
+
+        /// <summary>Whether a group of orders stands at the price the matcher looks for.</summary>
+        [Serializable]
+        internal sealed class GroupedOrdsPredicate : FSharpFunc<GroupedOrds, bool>
+        {
+            public FSharpFunc<RowPrice, bool> matcher;
+
+            internal GroupedOrdsPredicate(FSharpFunc<RowPrice, bool> matcher)
+            {
+                this.matcher = matcher;
+            }
+
+            public override bool Invoke(GroupedOrds g) => matcher.Invoke(g.priceValue);
+        }
+
+        /// <summary>Whether a price equals the tapped row's price.</summary>
+        [Serializable]
+        internal sealed class RowPriceMatcher : FSharpFunc<RowPrice, bool>
+        {
+            public RowPrice price;
+
+            internal RowPriceMatcher(RowPrice price)
+            {
+                this.price = price;
+            }
+
+            public override bool Invoke(RowPrice p) => price.Equals(p);
+        }
+
+        /// <summary>A failure of the board's tap handling: logged, then the retry-or-other alert.</summary>
+        internal static FSharpAsync<Unit> ShowErrorAlert(Exception edi)
+        {
+            Log.logF.Invoke(Log.LogType.LTERR, edi.ToString());
+            return MELSALIN.Model.Core.VmUtil.showErrRetryOrOther;
+        }
     }
 }

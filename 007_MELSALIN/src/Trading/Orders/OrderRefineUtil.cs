@@ -309,7 +309,7 @@ namespace Trading.Orders
             // fields ever reaches the display.
             switch (commodity)
             {
-                case BaseDef.Commodity.Stock:
+                case BaseDef.Commodity.Sinyou:
                     {
                         // ToString on the looked-up word means a null result from getWord would
                         // throw here rather than produce an empty label.
@@ -1319,8 +1319,8 @@ namespace Trading.Orders
                 // receives the parsed Commodity key value. Both come from the same selection.
                 switch (this.@this.commodity)
                 {
-                    case BaseDef.Commodity.FxMini:
-                    case BaseDef.Commodity.Cfd:
+                    case BaseDef.Commodity.Tfx:
+                    case BaseDef.Commodity.CFD:
                         {
                             detailVM = new FXCFDOrderDetailVM(commodity, symbol, exchange, id, (int)this.@this.secT, (int)this.@this.cashMargin);
                             break;
