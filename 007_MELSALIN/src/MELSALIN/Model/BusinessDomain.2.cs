@@ -183,6 +183,12 @@ namespace MELSALIN.Model
         internal string symbolName;
 
         internal string symbol;
+
+        public OrderSymbol(string symbol, string symbolName)
+        {
+            this.symbol = symbol;
+            this.symbolName = symbolName;
+        }
     }
 
     [Serializable]
@@ -191,6 +197,12 @@ namespace MELSALIN.Model
         internal OrderSymbol[] orderList;
 
         internal int unrefineFlag;
+
+        public OrderRefineSearchParameter(int unrefineFlag, OrderSymbol[] orderList)
+        {
+            this.unrefineFlag = unrefineFlag;
+            this.orderList = orderList;
+        }
     }
     /// <summary>
     /// The numbers match OrderListParameter_SortOrder but not SpecialBenefitParameter_SortOrder,
