@@ -8,7 +8,7 @@ namespace MELSALIN.Model
     using static MELSALIN.Model.JsonParseUtil;
 
     [CompilationMapping(SourceConstructFlags.Module)]
-    public static class ThemeParseUtil
+    public static partial class ThemeParseUtil
     {
         /// <summary>
         /// Reads one related security. Security and RelateDegree are kept as invariant text.
