@@ -59,6 +59,14 @@ namespace MELSALIN.Model
             internal FSharpList<ChDatum[]> _dataList;
             internal FSharpOption<IDataHandler> _hOpt;
             internal bool _didOnInitial;
+            public DataHandlerBridge()
+            {
+                _actor = new ActorUtil.ActorWrap2(null, null);
+                _lastDt = DateTime.MinValue;
+                _dataList = FSharpList<ChDatum[]>.Empty;
+                _hOpt = null;
+                _didOnInitial = false;
+            }
             /// <summary>
             /// Posted to the actor so that registration and data processing run one at a time on
             /// the same queue and never race on _dataList or _lastDt.
@@ -76,6 +84,17 @@ namespace MELSALIN.Model
                 _actor.PostReq(new ProcDataRequest(this, data));
             }
 
+            internal void regCh(IDataHandler h)
+            {
+                _hOpt = FSharpOption<IDataHandler>.Some(h);
+                doOnXXXIfPossible();
+            }
+            internal void procData(ChDatum[] data)
+            {
+                // Queued newest first; doOnXXXIfPossible reverses the queue.
+                _dataList = FSharpList<ChDatum[]>.Cons(data, _dataList);
+                doOnXXXIfPossible();
+            }
             [CompilationArgumentCounts(new[] { 1, 1 })]
             internal void doOnInitial(IDataHandler h, ChDatum[] data)
             {
@@ -370,6 +389,12 @@ namespace MELSALIN.Model
             internal ActorUtil.ActorWrap2 _actor;
             internal string _curHKey;
             internal DataHandlerBridge _curBridge;
+            public BridgeProvider()
+            {
+                _actor = new ActorUtil.ActorWrap2(null, null);
+                _curHKey = "";
+                _curBridge = new DataHandlerBridge();
+            }
             [CompilationArgumentCounts(new[] { 1, 1 })]
             public void RegistBridge(string hKey, DataHandlerBridge bridge)
             {
@@ -473,10 +498,46 @@ namespace MELSALIN.Model
             internal FSharpEvent<JToken> _jObjEvt;
             internal FSharpEvent<ChartUtil.ChartInfo> _infoEvt;
             internal FSharpEvent<string> _errEvt;
+            public ChDataRequester(BaseDef.Ticket ticket, DataType dType, ChartUtil.ReqType reqType, DataHandlerBridge dHBridge,
+                Tuple<FSharpEvent<Unit>, FSharpEvent<string>, FSharpEvent<ChartUtil.ChartInfo>, FSharpEvent<JToken>> evts,
+                FSharpOption<DateTime> lastDtOpt, FSharpFunc<int, FSharpFunc<Tuple<DateTime, Session[]>[], Unit>> setDataNodeToController,
+                FSharpFunc<bool, Unit> setAsDelayF)
+            {
+                this.ticket = ticket;
+                this.setDataNodeToController = setDataNodeToController;
+                this.setAsDelayF = setAsDelayF;
+                this.reqType = reqType;
+                this.dType = dType;
+                this.dHBridge = dHBridge;
+                _reqDOpt = null;
+                _disposed = false;
+                _infoOpt = null;
+                _lastDtOpt = lastDtOpt;
+                _recvEvt = evts.Item1;
+                _errEvt = evts.Item2;
+                _infoEvt = evts.Item3;
+                _jObjEvt = evts.Item4;
+            }
+            internal void trg<T>(FSharpEvent<T> evt, T arg)
+            {
+                evt.Trigger(arg);
+            }
+            internal void disposeReq()
+            {
+                OptionModule.Iterate<IDisposable>(FuncConvert.FromAction<IDisposable>(d => d.Dispose()), _reqDOpt);
+                _reqDOpt = null;
+            }
+            internal void stopReq() { disposeReq(); }
+            /// <summary>Later responses are dropped (see TriggerJObjEvent).</summary>
+            internal void dispose()
+            {
+                _disposed = true;
+                disposeReq();
+            }
             [CompilationArgumentCounts(new[] { 1, 1 })]
             internal FSharpAsync<Unit> jObjF<TArg>(TArg arg, JToken jObj)
             {
-                return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new czd(this, jObj));
+                return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new TriggerJObjEvent(this, jObj));
             }
             internal void startReq()
             {
