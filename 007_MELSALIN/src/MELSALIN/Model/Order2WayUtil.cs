@@ -56,5 +56,27 @@ namespace MELSALIN.Model
         }
 
         public static JsonParseUtil.JsonParser<O2WayInfo> initParser => Trading.Orders.Order2WayHelpers.InfoParser;
+
+        /// <summary>
+        /// The info parser after the Symbol node: "ExpireDay" (1 when it cannot be read, as on the
+        /// full board), the margin flags, the sell and buy margin terms and the available
+        /// capacities, gathered with the symbol and its exchanges into one O2WayInfo.
+        /// </summary>
+        [Serializable]
+        internal sealed class O2WayInfoStartStep : FSharpFunc<Tuple<OrderUtil.OrderSymbolInfo2, Tuple<string, BaseDef.ExchangeCode>[]>, JsonParseUtil.JsonParser<O2WayInfo>>
+        {
+            public override JsonParseUtil.JsonParser<O2WayInfo> Invoke(Tuple<OrderUtil.OrderSymbolInfo2, Tuple<string, BaseDef.ExchangeCode>[]> parsed)
+            {
+                OrderUtil.OrderSymbolInfo2 info = parsed.Item1;
+                Tuple<string, BaseDef.ExchangeCode>[] exInfos = parsed.Item2;
+                var jp = JsonParseUtil.jparser;
+                return jp.Bind(FSharpFunc<JsonParseUtil.JsonParser<int>, int>.InvokeFast(JsonParseUtil.op_LessBarGreater<int>(), JsonParseUtil.atAs<int>("ExpireDay", new OrderUtil.JTokenToInt()), 1),
+                    FuncConvert.FromFunc<int, JsonParseUtil.JsonParser<O2WayInfo>>(expDay =>
+                    jp.Bind(OrderUtil.marginParser, FuncConvert.FromFunc<Tuple<bool, bool, bool, bool>, JsonParseUtil.JsonParser<O2WayInfo>>(mrgn =>
+                    jp.Bind(ModelCommonUtil.mrgnTTsParser, FuncConvert.FromFunc<Tuple<BaseDef.MarginTerm[], BaseDef.MarginTerm[]>, JsonParseUtil.JsonParser<O2WayInfo>>(tts =>
+                    jp.Bind(OrderUtil.avCapsParser, FuncConvert.FromFunc<Tuple<string, string, string>[], JsonParseUtil.JsonParser<O2WayInfo>>(avCaps =>
+                    jp.Return(new O2WayInfo(info, exInfos, expDay, mrgn, tts.Item1, tts.Item2, avCaps))))))))));
+            }
+        }
     }
 }
