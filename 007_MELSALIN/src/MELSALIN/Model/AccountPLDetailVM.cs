@@ -27,7 +27,7 @@ namespace MELSALIN.Model
 
         #region グラフ用
 
-        FSharpList<Tuple<string, int>> _monthPickItems;
+        internal FSharpList<Tuple<string, int>> _monthPickItems;
 
         //年フィルタ年月フィルタフラグ
         bool _isYearMonthFilter = false;
@@ -35,13 +35,13 @@ namespace MELSALIN.Model
         #endregion
 
         #region 年
-        CommonUtil.Subject<Tuple<string, int>>  _yearPickSub;
+        internal CommonUtil.Subject<Tuple<string, int>>  _yearPickSub;
         ModelCommonUtil.OPTBtnVM                _yearPickBtn;
         #endregion
 
 
         #region 月
-        CommonUtil.Subject<Tuple<string, int>>  _monthPickSub;
+        internal CommonUtil.Subject<Tuple<string, int>>  _monthPickSub;
         ModelCommonUtil.OPTBtnVM                _monthPickBtn;
         #endregion
 
@@ -51,7 +51,7 @@ namespace MELSALIN.Model
         #endregion
 
         #region 初期化中か否か
-        bool isIniting = false;
+        internal bool isIniting = false;
         #endregion
 
 
@@ -204,7 +204,7 @@ namespace MELSALIN.Model
         /// Fills the totals from the response and rebuilds the item list; each total key must be
         /// present or indexing returns null and Value throws.
         /// </summary>
-        void convF(JToken jt)
+        internal void convF(JToken jt)
         {
             _totalQty.Value = jt["TotalQty"].Value<string>();
             _totalCapitalGain.Value = jt["TotalCapitalGain"].Value<string>();

@@ -28,6 +28,12 @@ namespace MELSALIN.Model
       /// </summary>
       [DebuggerNonUserCode]
       internal HomeTabInfo(int _tag) { this._tag = _tag; }
+      public static class Tags {
+        public const int Popup = 0;
+        public const int Global = 1;
+        public const int OpenBrowser = 2;
+        public const int Action = 3;
+      }
       /// <summary>
       /// This builds a pop-up tab. The arguments are kept as given and not checked.
       /// </summary>

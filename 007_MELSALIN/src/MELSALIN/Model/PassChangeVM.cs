@@ -31,7 +31,7 @@ namespace MELSALIN.Model
       _ =>sendReset()
     );
     
-    void sendReset()
+    internal void sendReset()
     {
       var asyncProc =
         new PasswordResetURL().AsyncSendAPI(
@@ -41,7 +41,7 @@ namespace MELSALIN.Model
       FSharpAsync.StartImmediate(asyncProc, null);
     }
 
-    string getBody()
+    internal string getBody()
     {
       var bodyList = new List<Tuple<string, JRVal>>();
       bodyList.Add(new Tuple<string, JRVal>("TradePassword", JRVal.NewJRStr(this._newPassSub.Value)));
@@ -57,7 +57,7 @@ namespace MELSALIN.Model
       
       FSharpAsync.StartImmediate(asyncProc, null);
     }
-    void checkPass()
+    internal void checkPass()
     {
       // Without a known current password, the command does nothing and shows no alert.
       if (this.curPass.Value == null) return;
