@@ -11,6 +11,15 @@ namespace MELSALIN.Model
         /// </summary>
         internal float bottomMargin = float.NaN;
 
+        public BottomOverwrapVM()
+        {
+        }
+
+        public BottomOverwrapVM(float bottomMargin)
+        {
+            this.bottomMargin = bottomMargin;
+        }
+
         public float BottomMargin
         {
             get { return this.bottomMargin; }

@@ -17,6 +17,7 @@ namespace MELSALIN.Model
     using static Trading.Chart.BaseTypes;
     using MELSALIN.Common;
     using MELSALIN.Model.CommonType;
+    using SymbolInfo = MELSALIN.Model.CommonType.SymbolInfo;
     // ViewModel
     [Serializable]
     public partial class ChartVM : Core.ViewModelBase, IDisposable, ISymbolInfoAcceptable, IDisplayRegisterAndOrderAction

@@ -281,6 +281,17 @@ namespace MELSALIN.Model
         internal ICommand _mainCmd;
         internal ICommand _subCmd;
         internal ICommand _closeCmd;
+        public ChartSeleIndSettingVM(MELSALIN.Common.CommonUtil.Subject<string> mainSSub, MELSALIN.Common.CommonUtil.Subject<string> subSSub, bool useSubInd, FSharpFunc<bool, ViewModelBase> settingVmFactory)
+        {
+            this.settingVmFactory = settingVmFactory;
+            this.useSubInd = useSubInd;
+            this.subSSub = subSSub;
+            this.mainSSub = mainSSub;
+            this.postVMsg = new global::Trading.Orders.IndicatorDefaults.SeleIndPostMessageHandler(this);
+            this._mainCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(new global::Trading.Orders.IndicatorDefaults.ShowSettingTrueHandler { @this = this });
+            this._subCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(new global::Trading.Orders.IndicatorDefaults.ShowSettingFalseHandler { @this = this });
+            this._closeCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(new global::Trading.Orders.IndicatorDefaults.CloseOverwrapHandler { @this = this });
+        }
         public MELSALIN.Common.CommonUtil.Subject<string> MainSSub
         {
             get
