@@ -157,5 +157,72 @@ namespace Trading.Orders
         {
             public override ISettableVM Invoke(KeyValuePair<OrderKind, ISettableVM> kv) => kv.Value;
         }
+
+        /// <summary>The polling query: the panel's ticket, as the two-way panel sends it.</summary>
+        [Serializable]
+        internal sealed class TicketRender : FSharpFunc<Unit, string>
+        {
+            public BaseDef.Ticket t;
+
+            internal TicketRender(BaseDef.Ticket t)
+            {
+                this.t = t;
+            }
+
+            public override string Invoke(Unit unitVar) => "Ticket=" + t.ToString();
+        }
+
+        /// <summary>
+        /// Sets up an order price box: initial price from the provider, steps by the tick size
+        /// group, the price pad with the order digits, and the price unit.
+        /// </summary>
+        [Serializable]
+        internal sealed class PriceNBoxInitializer<TBox> : FSharpFunc<TBox, Unit> where TBox : ModelCommonUtil.NumBoxVM
+        {
+            public string tsGrp;
+            public FSharpFunc<Unit, decimal> initF;
+            public int padDigits;
+            public string unitS;
+            public int dec;
+
+            internal PriceNBoxInitializer(string tsGrp, FSharpFunc<Unit, decimal> initF, int padDigits, string unitS, int dec)
+            {
+                this.tsGrp = tsGrp;
+                this.initF = initF;
+                this.padDigits = padDigits;
+                this.unitS = unitS;
+                this.dec = dec;
+            }
+
+            public override Unit Invoke(TBox nBox)
+            {
+                OrderUtil.setPriceNBoxF(initF, tsGrp, "価格入力", 0xA, padDigits, unitS, dec, nBox);
+                return null;
+            }
+        }
+
+        /// <summary>The same set-up for the trigger price box, whose pad and value share one digit count.</summary>
+        [Serializable]
+        internal sealed class UnitPriceNBoxInitializer<TBox> : FSharpFunc<TBox, Unit> where TBox : ModelCommonUtil.NumBoxVM
+        {
+            public string tsGrp;
+            public FSharpFunc<Unit, decimal> initF;
+            public string unitS;
+            public int dec;
+
+            internal UnitPriceNBoxInitializer(string tsGrp, FSharpFunc<Unit, decimal> initF, string unitS, int dec)
+            {
+                this.tsGrp = tsGrp;
+                this.initF = initF;
+                this.unitS = unitS;
+                this.dec = dec;
+            }
+
+            public override Unit Invoke(TBox nBox)
+            {
+                OrderUtil.setPriceNBoxF(initF, tsGrp, "価格入力", 0xA, dec, unitS, dec, nBox);
+                return null;
+            }
+        }
     }
 }
