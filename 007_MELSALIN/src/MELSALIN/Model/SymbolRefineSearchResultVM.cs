@@ -20,6 +20,22 @@ namespace MELSALIN.Model
         internal CommonUtil.Subject<Tuple<FSharpOption<int>, FSharpOption<int>>> amount;
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
 
+        public SymbolRefineSearchResultVM(CommonUtil.Subject<int> order, CommonUtil.Subject<Tuple<FSharpOption<int>, FSharpOption<int>>> amount, CommonUtil.Subject<int> spbene, string searchWord)
+        {
+            this.spbene = spbene;
+            this.searchWord = searchWord;
+            this.order = order;
+            this.amount = amount;
+            postVMsg = new global::Trading.Orders.SymbolSearchParsers.PostRefineMessageClosure(this);
+            setNothingVisible = FuncConvert.FromFunc<bool, Unit>(v => { setProp(_nothingVisible, "NothingVisible", v); return null; });
+            // Without a keyword the keyword columns are left out of the select list.
+            seleEmptyWord = string.Join(",", SeqModule.Filter(new global::Trading.Orders.SymbolSearchParsers.IsNonKeywordPredicate(), Environment.kwSearchSelect.Split(',')));
+            setCanRegist = FuncConvert.FromFunc<bool, Unit>(v => { setProp(_canRegist, "CanRegist", v); return null; });
+            Tuple<ICommand, FSharpFunc<Unit, Unit>> cmdCanE = MELSALIN.Model.Core.VmUtil.toCmd(new global::Trading.Orders.SymbolSearchParsers.CanRegistGetter { @this = this }, new global::Trading.Orders.SymbolSearchParsers.ShowResultPopupClosure { @this = this });
+            registCmd = cmdCanE.Item1;
+            canRegE = cmdCanE.Item2;
+        }
+
         public override void OnActivate()
         {
             // The search runs again on every activation, so returning to this screen refreshes the
@@ -81,7 +97,7 @@ namespace MELSALIN.Model
         {
             postVMsg.Invoke(
                 ViewMessage.NewVMShowAsNavPush(
-                    FSharpFunc<BaseDef.SecT, string>.InvokeFast(navUtil.getSymbolDetailVM,
+                    navUtil.getSymbolDetailVM.Invoke(
                         ModelCommonUtil.kvSecT(kv),
                         kv.KeyValues["Symbol"],
                         ModelCommonUtil.sToEx(kv.KeyValues["Exchange"]),
