@@ -28,6 +28,18 @@ namespace MELSALIN.Model
 		internal FSharpFunc<ViewMessage, Unit> postVMsg;
 
 		/// <summary>
+		/// The detail tab of a future: ticket is the future shown, shared with the other tabs
+		/// together with symbolInfoVM and enable2WaySub; its messages go to the view.
+		/// </summary>
+		public FutureListDetailViewModel(FSharpRef<Ticket> ticket, SymbolInfoExVM symbolInfoVM, CommonUtil.Subject<bool> enable2WaySub)
+		{
+			this.ticket = ticket;
+			this.symbolInfoVM = symbolInfoVM;
+			this.enable2WaySub = enable2WaySub;
+			this.postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg<FutureListDetailViewModel, ViewMessage>(this, vMsg));
+		}
+
+		/// <summary>
 		/// Subscribes before loading, so the symbol-info view is already bound when the first
 		/// detail response updates it.
 		/// </summary>

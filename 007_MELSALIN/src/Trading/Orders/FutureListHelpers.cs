@@ -54,6 +54,10 @@ namespace Trading.Orders
         [System.SerializableAttribute()]
         internal sealed class FutureListDetailRequester : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>
         {
+            internal FutureListDetailRequester(MELSALIN.Model.FutureListDetailViewModel @this)
+            {
+                this.@this = @this;
+            }
             public MELSALIN.Model.FutureListDetailViewModel @this;
 
 
@@ -70,6 +74,10 @@ namespace Trading.Orders
         [System.SerializableAttribute()]
         internal sealed class FutureListDetailConvFHandler : Microsoft.FSharp.Core.FSharpFunc<Newtonsoft.Json.Linq.JToken, Microsoft.FSharp.Core.Unit>
         {
+            internal FutureListDetailConvFHandler(MELSALIN.Model.FutureListDetailViewModel @this)
+            {
+                this.@this = @this;
+            }
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.FutureListDetailViewModel @this;
 
@@ -88,6 +96,10 @@ namespace Trading.Orders
         [System.SerializableAttribute()]
         internal sealed class FutureListDetailConvpFHandler : Microsoft.FSharp.Core.FSharpFunc<Newtonsoft.Json.Linq.JToken, Microsoft.FSharp.Core.Unit>
         {
+            internal FutureListDetailConvpFHandler(MELSALIN.Model.FutureListDetailViewModel @this)
+            {
+                this.@this = @this;
+            }
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.FutureListDetailViewModel @this;
 
@@ -194,6 +206,10 @@ namespace Trading.Orders
         [System.SerializableAttribute()]
         internal sealed class ExchangeChangeHandler : Microsoft.FSharp.Core.FSharpFunc<System.Tuple<string, MELSALIN.Model.BaseDef.ExchangeCode>, Microsoft.FSharp.Core.Unit>
         {
+            internal ExchangeChangeHandler(MELSALIN.Model.FutureListViewModel @this)
+            {
+                this.@this = @this;
+            }
             public MELSALIN.Model.FutureListViewModel @this;
 
 
@@ -255,6 +271,10 @@ namespace Trading.Orders
         [System.SerializableAttribute()]
         internal sealed class RegisterFutureHandler : Microsoft.FSharp.Core.FSharpFunc<System.Tuple<int, int>, Microsoft.FSharp.Core.Unit>
         {
+            internal RegisterFutureHandler(MELSALIN.Model.FutureListViewModel @this)
+            {
+                this.@this = @this;
+            }
             public MELSALIN.Model.FutureListViewModel @this;
 
 
@@ -334,6 +354,10 @@ namespace Trading.Orders
         [System.SerializableAttribute()]
         internal sealed class FutureListConvFHandler : Microsoft.FSharp.Core.FSharpFunc<Newtonsoft.Json.Linq.JToken, Microsoft.FSharp.Core.Unit>
         {
+            internal FutureListConvFHandler(MELSALIN.Model.FutureListViewModel @this)
+            {
+                this.@this = @this;
+            }
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.FutureListViewModel @this;
 
@@ -351,6 +375,10 @@ namespace Trading.Orders
         [System.SerializableAttribute()]
         internal sealed class FutureListConvpFHandler : Microsoft.FSharp.Core.FSharpFunc<Newtonsoft.Json.Linq.JToken, Microsoft.FSharp.Core.Unit>
         {
+            internal FutureListConvpFHandler(MELSALIN.Model.FutureListViewModel @this)
+            {
+                this.@this = @this;
+            }
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.FutureListViewModel @this;
 
