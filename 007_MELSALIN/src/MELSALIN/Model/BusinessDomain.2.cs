@@ -25,6 +25,12 @@ namespace MELSALIN.Model
         internal string tabkey;
 
         internal MELSALIN.Common.CommonUtil.Subject<bool> _canNavCmdSub;
+
+        public HomeTabVM(string tabkey, string name, string imageSource, ICommand navCmd)
+        {
+            this.tabkey = tabkey; this.name = name; this.imageSource = imageSource; this.navCmd = navCmd;
+            this._canNavCmdSub = new MELSALIN.Common.CommonUtil.Subject<bool>(true);
+        }
     }
 
     [Serializable]
@@ -47,6 +53,8 @@ namespace MELSALIN.Model
         internal string name;
 
         internal string id;
+
+        public ValUnitRowVM(string id, string name, string value, string unit) { this.id = id; this.name = name; this.value = value; this.unit = unit; }
     }
 
     [Serializable]
@@ -203,6 +211,8 @@ namespace MELSALIN.Model
         internal string value;
 
         internal string name;
+
+        public ExpenesesItem(string name, string value) { this.name = name; this.value = value; }
     }
     [Serializable]
     public class OrderSymbol
@@ -305,6 +315,8 @@ namespace MELSALIN.Model
         internal string text;
 
         internal ICommand cmd;
+
+        public NewsSymbolListItem(string text, ICommand cmd) { this.text = text; this.cmd = cmd; }
     }
 
     [Serializable]
@@ -313,6 +325,8 @@ namespace MELSALIN.Model
         internal string themeName;
 
         internal ICommand cmd;
+
+        public RelatedThemeListItem(string themeName, ICommand cmd) { this.themeName = themeName; this.cmd = cmd; }
     }
 
     [Serializable]
@@ -341,6 +355,8 @@ namespace MELSALIN.Model
         /// differs from an entry set to false.
         /// </summary>
         internal Dictionary<string, bool> items;
+
+        public NewsRefineItemSetting(Dictionary<string, bool> items) { this.items = items; }
     }
 
     [Serializable]
@@ -381,6 +397,12 @@ namespace MELSALIN.Model
         internal string __ppNewsNo;
 
         internal bool __isRequest;
+
+        public PinpointNewsDetailItem(string __ppNewsNo, bool __isRequest, string _title, string _content, string _startDateTime, string _deadlineDateTime, string _confirmDateTime, bool _importantFlg)
+        {
+            this.__ppNewsNo = __ppNewsNo; this.__isRequest = __isRequest; this._title = _title; this._content = _content;
+            this._startDateTime = _startDateTime; this._deadlineDateTime = _deadlineDateTime; this._confirmDateTime = _confirmDateTime; this._importantFlg = _importantFlg;
+        }
     }
 
     [Serializable]

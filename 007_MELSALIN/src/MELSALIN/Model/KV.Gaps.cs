@@ -24,6 +24,11 @@ namespace MELSALIN.Model
     public partial class KVOwner
     {
         /// <summary>
+        /// The empty owner list that observable lists start from before their first reply.
+        /// </summary>
+        public static KVOwner[] Default => new KVOwner[0];
+
+        /// <summary>
         /// An owner starts with no values, no stored values and no command.
         /// </summary>
         public KVOwner()

@@ -594,7 +594,7 @@ namespace MELSALIN.Model
                     convSAF(response.Item2, posjt, map);
                     return null;
                 }), 
-                Microsoft.FSharp.Core.FSharpFunc<Tuple<RestUtil.RequestErrorType, string>, Microsoft.FSharp.Core.Unit>.FromConverter(delegate (Tuple<RestUtil.RequestErrorType, string> error) {
+                Microsoft.FSharp.Core.FSharpFunc<Tuple<Services.ReqErrType, string>, Microsoft.FSharp.Core.Unit>.FromConverter(delegate (Tuple<Services.ReqErrType, string> error) {
                     // Request errors are ignored, so on failure the rows are left as they were.
                     return null;
                 }));
