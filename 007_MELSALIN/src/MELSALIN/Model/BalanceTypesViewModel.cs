@@ -49,6 +49,21 @@ namespace MELSALIN.Model
     [Serializable]
     public class SpecialBenefitDetailViewModel : ListKVVM, ISymbolInfoAcceptable, IDisplayRegisterAndOrderAction
     {
+        public SpecialBenefitDetailViewModel(FSharpRef<MELSALIN.Model.BaseDef.Ticket> ticket, SymbolInfoExVM symbolInfoVM, T.Subject<bool> enable2WaySub)
+        {
+            this.ticket = ticket;
+            this.symbolInfoVM = symbolInfoVM;
+            this.enable2WaySub = enable2WaySub;
+            @this = new FSharpRef<SpecialBenefitDetailViewModel>(this);
+            postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg(this, vMsg));
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> nothingProp = toProp(false, "NothingVisible");
+            _nothingVisible = nothingProp.Item1;
+            setNothingVisible = nothingProp.Item2;
+            _benefitGroupList = new Items.ObservableItems<KVOwner>();
+            _imgList = FSharpList<Tuple<string, string>>.Empty;
+            _items = new Items.ObservableItems<KVOwner>();
+        }
+
         public Items.ObservableItems<KVOwner> Items
         {
             get

@@ -25,6 +25,14 @@ namespace MELSALIN.Model
 
         internal int symbolInitCounter;
 
+        public NewsSymbolListViewModel(NewsItem news)
+        {
+            this.news = news;
+            postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg(this, vMsg));
+            _symbolListItems = new ObservableItems<NewsSymbolListItem>();
+            symbolInitCounter = 1;
+        }
+
         public ICommand CloseCmd {
             get {
                 if (this.symbolInitCounter < 1) {

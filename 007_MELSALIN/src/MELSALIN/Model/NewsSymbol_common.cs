@@ -25,6 +25,16 @@ namespace MELSALIN.Model
         internal bool closeBtnVis;
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
 
+        public NewsDetailVM(NewsItem item, bool closeBtnVis)
+        {
+            this.item = item;
+            this.closeBtnVis = closeBtnVis;
+            postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg(this, vMsg));
+            _firstSymbol = new Subject<string>("");
+            _secondSymbol = new Subject<string>("");
+            _count = new Subject<int>(0);
+        }
+
         public NewsItem Item
         {
             get {

@@ -28,6 +28,46 @@ namespace MELSALIN.Model
 
         internal NewsItem _current;
 
+        public NewsDetailViewModel(int index, List<NewsItem> newsList)
+        {
+            this.newsList = newsList;
+            postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg(this, vMsg));
+            _onReadEvt = new FSharpEvent<string>();
+            _onSetSymbolViewEvt = new FSharpEvent<int>();
+            _current = newsList[index];
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> udt = toProp("", "UpdDatetime");
+            updDatetimeRef = udt.Item1;
+            _setUdt = udt.Item2;
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> cn = toProp("", "CategoryName");
+            categoryNameRef = cn.Item1;
+            _setCn = cn.Item2;
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> tl = toProp("", "Title");
+            titleRef = tl.Item1;
+            _setTl = tl.Item2;
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> ct = toProp("", "Content");
+            contentRef = ct.Item1;
+            _setCt = ct.Item2;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> prev = toProp(false, "PrevBtnVisible");
+            _prevBtnVisible = prev.Item1;
+            setPrevBtnVisible = prev.Item2;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> next = toProp(false, "NextBtnVisible");
+            _nextBtnVisible = next.Item1;
+            setNextBtnVisible = next.Item2;
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> fst = toProp("", "NewsSymbolFirst");
+            _newsSymbolFirst = fst.Item1;
+            setNewsSymbolFirst = fst.Item2;
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> snd = toProp("", "NewsSymbolSecond");
+            _newsSymbolSecond = snd.Item1;
+            setNewsSymbolSecond = snd.Item2;
+        }
+
+        /// <summary>
+        /// A single article with no neighbours to step to.
+        /// </summary>
+        public NewsDetailViewModel(NewsItem item) : this(0, new List<NewsItem> { item })
+        {
+        }
+
         /// <summary>
         /// Each displayed field is kept in a ref read by its getter and written only through the
         /// matching setter function, so the view is notified of the change.

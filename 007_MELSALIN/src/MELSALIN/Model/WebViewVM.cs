@@ -169,6 +169,21 @@ namespace MELSALIN.Model
         internal MELSALIN.Common.CommonUtil.Subject<bool> _openAcVis;
         internal MELSALIN.Common.CommonUtil.Subject<bool> _arrowOpenUrl;
         internal IDisposable disposable;
+        public WebViewVM(IWebViewParam wvParam, FSharpOption<FSharpFunc<Unit, Unit>> disposeAction)
+        {
+            this.wvParam = wvParam;
+            // Without a dispose action, disposing does nothing.
+            this.disposeAction = disposeAction != null ? disposeAction.Value : new WebViewHelpers.NoOpFunc();
+            _loginMgr = (ILoginMgr)MELSALIN.Services.resolveByType(typeof(ILoginMgr));
+            postVMsg = new WebViewHelpers.PostMessageHandler(this);
+            _onRequest = new FSharpEvent<WebReqParam>();
+            _isLoaded = false;
+            _openAcVis = new MELSALIN.Common.CommonUtil.Subject<bool>(false);
+            _arrowOpenUrl = new MELSALIN.Common.CommonUtil.Subject<bool>(wvParam.ArrowOpenUrl);
+            FSharpFunc<User, Unit> onUser = new WebViewHelpers.ResetLoadedHandler { @this = this };
+            FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new WebViewHelpers.MainThreadInvoker();
+            disposable = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable<User>(_loginMgr.CurrentUserOb, FuncConvert.FromAction<User>(u => onMain.Invoke(FuncConvert.FromAction<Unit>(_ => onUser.Invoke(u)))));
+        }
         public MELSALIN.Common.CommonUtil.Subject<string> TitleSub
         {
             get
