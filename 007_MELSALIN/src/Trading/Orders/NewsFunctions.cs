@@ -1,0 +1,219 @@
+using System;
+using System.Diagnostics;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using MELSALIN.Model;
+
+namespace Trading.Orders
+{
+    /// <summary>
+    /// Function objects of the news screens (category picker, category cells, related-symbol
+    /// list) and the shared news settings. Each one does what its caller's code says of it.
+    /// </summary>
+    internal static class NewsFunctions
+    {
+        /// <summary>Saves and reads the news refine settings; shared through NewsSettingControler.</summary>
+        internal static INewsRefineSaveControler RefineSaveController { get; set; }
+
+        /// <summary>Turns refine settings into search parameters; shared through NewsSettingControler.</summary>
+        internal static Func<NewsRefineItemSetting, string> RefineKeyFormatter { get; set; }
+
+        [Serializable]
+        internal sealed class CategorySelector : FSharpFunc<NewsCategoryCellVM, string>
+        {
+            public override string Invoke(NewsCategoryCellVM x) => x.Category;
+        }
+
+        [Serializable]
+        internal sealed class SelectedSelector : FSharpFunc<NewsCategoryCellVM, bool>
+        {
+            public override bool Invoke(NewsCategoryCellVM x) => x.Selected;
+        }
+
+        [Serializable]
+        internal sealed class CategoryNameSelector : FSharpFunc<NewsCategoryCellVM, string>
+        {
+            public override string Invoke(NewsCategoryCellVM x) => x.Category;
+        }
+
+        [Serializable]
+        internal sealed class SelectedFlagSelector : FSharpFunc<NewsCategoryCellVM, bool>
+        {
+            public override bool Invoke(NewsCategoryCellVM x) => x.Selected;
+        }
+
+        [Serializable]
+        internal sealed class SelectedPredicate : FSharpFunc<NewsCategoryCellVM, bool>
+        {
+            public override bool Invoke(NewsCategoryCellVM x) => x.Selected;
+        }
+
+        /// <summary>Appends the leaves under one child to the cells gathered so far.</summary>
+        [Serializable]
+        internal sealed class AppendLeafCategories : OptimizedClosures.FSharpFunc<FSharpList<NewsCategoryCellVM>, NewsCategoryCellVM, FSharpList<NewsCategoryCellVM>>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public NewsCategoryCellVM self;
+            internal AppendLeafCategories(NewsCategoryCellVM self) { this.self = self; }
+            public override FSharpList<NewsCategoryCellVM> Invoke(FSharpList<NewsCategoryCellVM> acc, NewsCategoryCellVM child)
+            {
+                return ListModule.Append(acc, self.getLeafCategories(child));
+            }
+        }
+
+        /// <summary>
+        /// Appends one child and everything under it; a leaf child comes back from
+        /// getAllCategories as itself, so it is not added twice.
+        /// </summary>
+        [Serializable]
+        internal sealed class AppendAllCategories : OptimizedClosures.FSharpFunc<FSharpList<NewsCategoryCellVM>, NewsCategoryCellVM, FSharpList<NewsCategoryCellVM>>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public NewsCategoryCellVM self;
+            internal AppendAllCategories(NewsCategoryCellVM self) { this.self = self; }
+            public override FSharpList<NewsCategoryCellVM> Invoke(FSharpList<NewsCategoryCellVM> acc, NewsCategoryCellVM child)
+            {
+                FSharpList<NewsCategoryCellVM> under = self.getAllCategories(child);
+                return ListModule.Append(acc, child.Children._items.Length == 0 ? under : FSharpList<NewsCategoryCellVM>.Cons(child, under));
+            }
+        }
+
+        [Serializable]
+        internal sealed class AppendLeafCellCategories : OptimizedClosures.FSharpFunc<FSharpList<NewsCategoryCellVM>, NewsCategoryCellVM, FSharpList<NewsCategoryCellVM>>
+        {
+            public override FSharpList<NewsCategoryCellVM> Invoke(FSharpList<NewsCategoryCellVM> acc, NewsCategoryCellVM cell)
+            {
+                return ListModule.Append(acc, cell.GetLeafCategories());
+            }
+        }
+
+        [Serializable]
+        internal sealed class AppendSelectedCategories : OptimizedClosures.FSharpFunc<FSharpList<string>, NewsCategoryCellVM, FSharpList<string>>
+        {
+            public override FSharpList<string> Invoke(FSharpList<string> acc, NewsCategoryCellVM cell)
+            {
+                return ListModule.Append(acc, cell.SelectedCategories());
+            }
+        }
+
+        [Serializable]
+        internal sealed class AppendAllSelectedCategories : OptimizedClosures.FSharpFunc<FSharpList<string>, NewsCategoryCellVM, FSharpList<string>>
+        {
+            public override FSharpList<string> Invoke(FSharpList<string> acc, NewsCategoryCellVM cell)
+            {
+                return ListModule.Append(acc, cell.GetAllSelectedCategories());
+            }
+        }
+
+        [Serializable]
+        internal sealed class CategoryEqualsPredicate : FSharpFunc<string, bool>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public string category;
+            internal CategoryEqualsPredicate(string category) { this.category = category; }
+            public override bool Invoke(string x) => string.Equals(x, category);
+        }
+
+        /// <summary>Keeps the categories whose parent is the given one ("" for the top level).</summary>
+        [Serializable]
+        internal sealed class ParentCategoryPredicate : FSharpFunc<NewsCategory, bool>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public string targetCategory;
+            internal ParentCategoryPredicate(string targetCategory) { this.targetCategory = targetCategory; }
+            public override bool Invoke(NewsCategory x) => string.Equals(x.parentCategory, targetCategory);
+        }
+
+        [Serializable]
+        internal sealed class DigitCharPredicate : FSharpFunc<char, bool>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public NewsCategoryViewModel @this;
+            internal DigitCharPredicate(NewsCategoryViewModel @this) { this.@this = @this; }
+            public override bool Invoke(char c) => @this._isDigit(c);
+        }
+
+        [Serializable]
+        internal sealed class SearchTrigger : FSharpFunc<object, Unit>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public NewsCategoryViewModel @this;
+            internal SearchTrigger(NewsCategoryViewModel @this) { this.@this = @this; }
+            public override Unit Invoke(object _arg)
+            {
+                @this._search();
+                return null;
+            }
+        }
+
+        [Serializable]
+        internal sealed class CancelTrigger : FSharpFunc<object, Unit>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public NewsCategoryViewModel @this;
+            internal CancelTrigger(NewsCategoryViewModel @this) { this.@this = @this; }
+            public override Unit Invoke(object _arg)
+            {
+                @this._cancel();
+                return null;
+            }
+        }
+
+        /// <summary>The alert's OK button does nothing more than close it.</summary>
+        [Serializable]
+        internal sealed class EmptyUnitFunctionB : FSharpFunc<Unit, Unit>
+        {
+            public override Unit Invoke(Unit _arg) => null;
+        }
+
+        /// <summary>Closes the related-symbol list shown as a bottom overlay.</summary>
+        [Serializable]
+        internal sealed class CloseOverwrapPost : FSharpFunc<object, Unit>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public NewsSymbolListViewModel @this;
+            internal CloseOverwrapPost(NewsSymbolListViewModel @this) { this.@this = @this; }
+            public override Unit Invoke(object _arg)
+            {
+                return @this.postVMsg.Invoke(ViewMessage.VMCloseOverwrapFromContent);
+            }
+        }
+
+        /// <summary>Steps of a two-argument sprintf: the first string, then the second.</summary>
+        [Serializable]
+        internal sealed class CurriedStringStepA : FSharpFunc<string, string>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public FSharpFunc<string, string> nextStage;
+            internal CurriedStringStepA(FSharpFunc<string, string> nextStage) { this.nextStage = nextStage; }
+            public override string Invoke(string arg) => nextStage.Invoke(arg);
+        }
+
+        [Serializable]
+        internal sealed class CurriedStringStepB : FSharpFunc<string, FSharpFunc<string, string>>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public FSharpFunc<string, FSharpFunc<string, string>> firstStage;
+            internal CurriedStringStepB(FSharpFunc<string, FSharpFunc<string, string>> firstStage) { this.firstStage = firstStage; }
+            public override FSharpFunc<string, string> Invoke(string arg) => new CurriedStringStepA(firstStage.Invoke(arg));
+        }
+
+        [Serializable]
+        internal sealed class CurriedStringStepC : FSharpFunc<string, FSharpFunc<string, string>>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public FSharpFunc<string, FSharpFunc<string, string>> firstStage;
+            internal CurriedStringStepC(FSharpFunc<string, FSharpFunc<string, string>> firstStage) { this.firstStage = firstStage; }
+            public override FSharpFunc<string, string> Invoke(string arg) => new CurriedStringStepA(firstStage.Invoke(arg));
+        }
+
+        [Serializable]
+        internal sealed class CurriedStringStepD : FSharpFunc<string, FSharpFunc<string, string>>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public FSharpFunc<string, FSharpFunc<string, string>> firstStage;
+            internal CurriedStringStepD(FSharpFunc<string, FSharpFunc<string, string>> firstStage) { this.firstStage = firstStage; }
+            public override FSharpFunc<string, string> Invoke(string arg) => new CurriedStringStepA(firstStage.Invoke(arg));
+        }
+    }
+}
