@@ -1623,6 +1623,41 @@ namespace MELSALIN.Model
             internal FSharpEvent<ChartUtil.ChartInfo> _infoEvt;
             internal FSharpEvent<JToken> _jObjEvt;
             internal bool _black;
+            /// <summary>
+            /// Builds the chart wrapper over a fresh bridge provider, its controller and touch
+            /// manager, a read-value handler when prm asks for one, and a tenkan process of 10
+            /// periods and ratio 0.5 for the view properties. isEx is taken as the callers give it.
+            /// </summary>
+            public ChartSet(FSharpRef<BaseDef.Ticket> ticket, ChartSetPrm prm, FSharpFunc<bool, Unit> setAsDelayF, Tuple<bool, bool> isEx)
+            {
+                this.ticket = ticket;
+                this.setAsDelayF = setAsDelayF;
+                this._prov = new BridgeProvider();
+                this._chartWrap = new ChartWrap(this._prov);
+                this._chartWrap.HookIndInfoF = new IndicatorInfoModifier();
+                this._controller = Trading.Chart.Proto.Controller.createController(this._chartWrap);
+                this._tMgr = new TouchMgr(this._controller);
+                this._rVHOpt = prm.UseReadVHandler
+                    ? FSharpOption<ReadVHandler>.Some(Trading.Chart.Proto.ChartWrapUtil.toReadVHandler(this._chartWrap, null))
+                    : null;
+                OptionModule.Iterate<ReadVHandler>(new ReadVHandlerConfigurer { @this = this }, this._rVHOpt);
+                Trading.Chart.Tenkan.TenkanProc<ChDatum> tProc = Trading.Chart.Tenkan.toChTenkanProc(new ReturnTen(), new ReturnHalf());
+                this._chartWrap.SetViewPropF(new ViewPropertyFactory(tProc, this._rVHOpt));
+                this._mainCNodeOptSub = new CommonUtil.Subject<FSharpOption<CalcNode>>(null);
+                this._subCNodeOptSub = new CommonUtil.Subject<FSharpOption<CalcNode>>(null);
+                this._dataOpt = prm.DataOpt;
+                this._dType = prm.DataType;
+                this._reqType = prm.ReqType;
+                this._mainOpt = prm.MainOpt;
+                this._subOpt = prm.SubOpt;
+                this._curReqOpt = null;
+                this.initDataHandled = false;
+                this._recvEvt = new FSharpEvent<Unit>();
+                this._errEvt = new FSharpEvent<string>();
+                this._infoEvt = new FSharpEvent<ChartUtil.ChartInfo>();
+                this._jObjEvt = new FSharpEvent<JToken>();
+                this._black = false;
+            }
             public FSharpOption<CalcNode> MainCNodeOpt
             {
                 get
