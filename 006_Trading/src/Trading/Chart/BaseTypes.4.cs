@@ -913,6 +913,8 @@ namespace Trading.Chart
         this.maxDataCntOpt = maxDataCntOpt;
       }
 
+      public string SymbolKey { get { return this.symbolKey; } }
+
       /// <summary>
       /// Two symbols match when both their key and their bar interval are equal. Name, sessions and
       /// options are ignored. A null sInfo throws on the field access.

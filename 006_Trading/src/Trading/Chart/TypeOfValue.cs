@@ -29,6 +29,15 @@ namespace Trading.Chart
             this._tag = tag;
         }
 
+        public static class Tags
+        {
+            public const int INT = 0;
+            public const int DOUBLE = 1;
+            public const int CHDATUM = 2;
+            public const int TICKDATUM = 3;
+            public const int UNKNOWN = 4;
+        }
+
         public static TypeOfValue INT
         {
             get

@@ -577,7 +577,7 @@ namespace MELSALIN.Model
                 Log.logF.Invoke(Log.LogType.LTDEBUG, "     setDNodeToC->");
                 // The first argument is the symbol decimal count taken from the info. The
                 // controller needs the sessions before any bars can be shown.
-                FSharpFunc<int, Tuple<DateTime, Session[]>[]>.InvokeFast<Unit>(this.@this.setDataNodeToController, info.symbolInfo.iyy, sessions);
+                FSharpFunc<int, Tuple<DateTime, Session[]>[]>.InvokeFast<Unit>(this.@this.setDataNodeToController, info.symbolInfo.DecsNum, sessions);
                 Log.logF.Invoke(Log.LogType.LTDEBUG, "     <-setDNodeToC");
                 return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
             }
@@ -611,8 +611,8 @@ namespace MELSALIN.Model
             }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
-                // Sessions are fetched per security type and the symbol's iyw value.
-                FSharpAsync<Tuple<DateTime, Session[]>[]> sessionsAsync = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<ISessionMgr>(MELSALIN.Services.resolveByType(typeof(ISessionMgr))).ToSessionAsync(info.secType, info.symbolInfo.iyw);
+                // Sessions are fetched per security type and the symbol's exchange.
+                FSharpAsync<Tuple<DateTime, Session[]>[]> sessionsAsync = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<ISessionMgr>(MELSALIN.Services.resolveByType(typeof(ISessionMgr))).ToSessionAsync(info.secType, info.symbolInfo.Exchange);
                 FSharpFunc<Tuple<DateTime, Session[]>[], FSharpAsync<Unit>> binder = new SessionsReceiver(this.@this, info);
                 return AsyncPrimitives.MakeAsync<Unit>(new BindSessionsAsync(sessionsAsync, binder));
             }

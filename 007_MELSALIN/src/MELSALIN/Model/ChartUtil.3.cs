@@ -70,13 +70,13 @@ namespace MELSALIN.Model
         var fullFF = "N" + decScale.ToString(CultureInfo.InvariantCulture);
         string resS;
         switch (tt.Tag) {
-          case TypeOfValue.Tags.Decimal:
-            // A Decimal-tagged parameter is held boxed as an int, so it is unboxed as int before
+          case TypeOfValue.Tags.INT:
+            // An INT-tagged parameter is held boxed as an int, so it is unboxed as int before
             // widening to double; unboxing it straight to double would throw an
             // InvalidCastException.
             resS = ((double) (int) prmVal).ToString(fullFF);
             break;
-          case TypeOfValue.Tags.Double:
+          case TypeOfValue.Tags.DOUBLE:
             resS = ((double) prmVal).ToString(fullFF);
             break;
           default:
