@@ -121,6 +121,26 @@ namespace MELSALIN.Model
         internal FSharpRef<bool> _visible;
         internal ModelCommonUtil.OPTBtnVM _spOrderBVM;
 
+        /// <summary>
+        /// One delivery month's option chain. The exchange ref and the header VM are shared with
+        /// the owning list, so choosing an exchange there reaches every month. Rows are matched on
+        /// StrikePrice (see convpF); the view stays hidden until the first reply is shown.
+        /// </summary>
+        public OPViewViewModel(OPViewListVM owner, string deliveryDay, FSharpRef<ExchangeCode> exchange, SymbolInfoExVM symbolInfoVM, SecT secT)
+            : base("OPView", MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("ResultList", new[] { "StrikePrice" }) }))
+        {
+            this.symbolInfoVM = symbolInfoVM;
+            this.secT = secT;
+            this.exchange = exchange;
+            this.deliveryDay = deliveryDay;
+            postVMsg = new OptionChainUtil.ObjectPostMessage(this);
+            _scrollTo = new FSharpEvent<KVOwner>();
+            _strikePriceOrder = "ASC";
+            _visible = new FSharpRef<bool>(false);
+            setVisible = FSharpFunc<bool, Unit>.FromConverter(v => { _visible.contents = v; RaisePropertyChanged("Visible"); return null; });
+            _spOrderBVM = new ModelCommonUtil.OPTBtnVM(new Subject<string>(getSPText()), new OptionChainUtil.ToggleStrikePriceOrder { @this = this });
+        }
+
         public void ScrollToStoreKV()
         {
             scrollTo();

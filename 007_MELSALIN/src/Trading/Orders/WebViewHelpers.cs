@@ -47,7 +47,7 @@ namespace Trading.Orders
         {
             // A null result means the exception is not a web exception, so it is handled by the
             // generic path.
-            var e = Services.filterWebException(_arg3);
+            var e = Services.FindWebException(_arg3);
             if (e != null)
             {
                 var we = e.Value;
@@ -367,7 +367,7 @@ namespace Trading.Orders
                 // resource must be a relative URI, or the Uri constructor throws. It is resolved
                 // against BaseAddress.
                 var uri = new Uri(resource, UriKind.Relative);
-                var computation = Services.postHttpRequestByHttpClientAsync<string>(
+                var computation = Services.httpInvoker<string>(
                     new ResponseAsStringHandler(),
                     client, SeqModule.Empty<Tuple<string, string>>(), HttpMethod.Post, uri, @this.wvParam.GetBody);
                 var binder = new ResponseHandler(@this, param, baseURL, uiCtx);
