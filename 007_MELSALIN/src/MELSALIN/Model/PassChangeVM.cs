@@ -22,6 +22,14 @@ namespace MELSALIN.Model
     public CommonUtil.Subject<string> NewPassSub => _newPassSub;
     readonly CommonUtil.Subject<string> _newChkPassSub;
     public CommonUtil.Subject<string> NewChkPassSub => _newChkPassSub;
+
+    public PassChangeVM(CommonUtil.Subject<FSharpOption<string>> curPass)
+    {
+      this.curPass = curPass;
+      _curPassSub = new CommonUtil.Subject<string>("");
+      _newPassSub = new CommonUtil.Subject<string>("");
+      _newChkPassSub = new CommonUtil.Subject<string>("");
+    }
     
     public ICommand PassChangeCmd => VmUtil.toEverCmd(
       _ => checkPass()
@@ -34,8 +42,7 @@ namespace MELSALIN.Model
     internal void sendReset()
     {
       var asyncProc =
-        new PasswordResetURL().AsyncSendAPI(
-          "change-password-mail", new List<Tuple<string, JRVal>>()).ToAsync();
+        ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new Trading.Orders.PasswordFlowClosures.ResetPasswordRequest());
       
       // This starts on the calling thread and does not wait for the mail request to finish.
       FSharpAsync.StartImmediate(asyncProc, null);
@@ -52,8 +59,8 @@ namespace MELSALIN.Model
     
     void changePass()
     {
-      var asyncProc = new ChangePassword().changePwd(
-        FuncConvert.FromAction<ViewMessage>(msg => GlobalDef.postVMsg(this, msg)));
+      var asyncProc = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(
+        new Trading.Orders.PasswordFlowClosures.SetPasswordRequest { @this = this });
       
       FSharpAsync.StartImmediate(asyncProc, null);
     }
