@@ -431,6 +431,15 @@ namespace MELSALIN.Model
     public class PriceRepContainerVM
     {
         internal PriceRepVM priceRep;
+
+        internal FSharpFunc<ViewMessage, Unit> postVMsg;
+
+        /// <summary>T0001: a plain price change.</summary>
+        public PriceRepContainerVM(FSharpFunc<ViewMessage, Unit> postVMsg)
+        {
+            this.postVMsg = postVMsg;
+            priceRep = new PriceRepVM();
+        }
     }
 
     [Serializable]
@@ -439,24 +448,61 @@ namespace MELSALIN.Model
         internal MELSALIN.Common.CommonUtil.Subject<string> trgCondSub;
 
         internal PriceRepVM priceRep;
+
+        internal FSharpFunc<ViewMessage, Unit> postVMsg;
+
+        /// <summary>T0004: a price change under a trigger condition.</summary>
+        public TriggerConditionRepVM(MELSALIN.Common.CommonUtil.Subject<string> trgCondSub, FSharpFunc<ViewMessage, Unit> postVMsg)
+        {
+            this.trgCondSub = trgCondSub;
+            this.postVMsg = postVMsg;
+            priceRep = new PriceRepVM();
+        }
     }
 
     [Serializable]
     public class PriceRepHostVM
     {
         internal PriceRepVM priceRep;
+
+        internal FSharpFunc<ViewMessage, Unit> postVMsg;
+
+        /// <summary>T0005: a plain price change.</summary>
+        public PriceRepHostVM(FSharpFunc<ViewMessage, Unit> postVMsg)
+        {
+            this.postVMsg = postVMsg;
+            priceRep = new PriceRepVM();
+        }
     }
 
     [Serializable]
     public class ExecutionPriceRepVM
     {
         internal PriceRepVM priceRep;
+
+        internal FSharpFunc<ViewMessage, Unit> postVMsg;
+
+        /// <summary>E0001/D0001: the order price under the panel's limit subject.</summary>
+        public ExecutionPriceRepVM(MELSALIN.Common.CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
+        {
+            this.postVMsg = postVMsg;
+            priceRep = new PriceRepVM { limitSub = limitSub };
+        }
     }
 
     [Serializable]
     public class ExecutionPriceRepAltVM
     {
         internal PriceRepVM priceRep;
+
+        internal FSharpFunc<ViewMessage, Unit> postVMsg;
+
+        /// <summary>E0005/D0005: the order price under the panel's limit subject.</summary>
+        public ExecutionPriceRepAltVM(MELSALIN.Common.CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
+        {
+            this.postVMsg = postVMsg;
+            priceRep = new PriceRepVM { limitSub = limitSub };
+        }
     }
 
     [Serializable]

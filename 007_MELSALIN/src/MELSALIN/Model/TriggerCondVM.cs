@@ -36,5 +36,17 @@ namespace MELSALIN.Model
         public ModelCommonUtil.NumBoxVM TrgNumBoxVM => _trgNumBox;
 
         public CommonUtil.Subject<string> TrgCondSub => trgCondSub;
+
+        internal FSharpFunc<ViewMessage, Unit> postVMsg;
+
+        /// <summary>E0011: built by RepUtil.sjToVM, which then sets the price type, trigger element and number box.</summary>
+        public TriggerCondVM(CommonUtil.Subject<string> trgCondSub, FSharpFunc<ViewMessage, Unit> postVMsg)
+        {
+            this.trgCondSub = trgCondSub;
+            this.postVMsg = postVMsg;
+            ptSub = new CommonUtil.Subject<FSharpChoice<ModelCommonUtil.Nari, ModelCommonUtil.DouneTeisei>>(FSharpChoice<ModelCommonUtil.Nari, ModelCommonUtil.DouneTeisei>.NewChoice2Of2(ModelCommonUtil.DouneTeisei.Instance));
+            ptBVMs = FSharpList<ModelCommonUtil.OPTBtnVM>.Empty;
+            _trgElemSub = new CommonUtil.Subject<string>("");
+        }
     }
 }

@@ -52,5 +52,23 @@ namespace MELSALIN.Model
         public CommonUtil.Subject<FSharpChoice<ModelCommonUtil.DouneTeisei, ModelCommonUtil.Nari>> PTSub => ptSub;
 
         public FSharpList<ModelCommonUtil.OPTBtnVM> PTBVMs => ptBVMs;
+
+        internal CommonUtil.Subject<string> limitSub;
+
+        internal FSharpFunc<ViewMessage, Unit> postVMsg;
+
+        /// <summary>E0106: built by RepUtil.sjToVM, which then sets the trigger and after-trigger conditions.</summary>
+        public TriggerOrderCondVM(CommonUtil.Subject<string> trgCondSub, CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
+        {
+            this.trgCondSub = trgCondSub;
+            this.limitSub = limitSub;
+            this.postVMsg = postVMsg;
+            _trgElemSub = new CommonUtil.Subject<string>("");
+            _trgSignSub = new CommonUtil.Subject<string>("");
+            _ordCondS = new CommonUtil.Subject<string>("");
+            _aCondS = new CommonUtil.Subject<string>("");
+            ptSub = new CommonUtil.Subject<FSharpChoice<ModelCommonUtil.DouneTeisei, ModelCommonUtil.Nari>>(FSharpChoice<ModelCommonUtil.DouneTeisei, ModelCommonUtil.Nari>.NewChoice1Of2(ModelCommonUtil.DouneTeisei.Instance));
+            ptBVMs = FSharpList<ModelCommonUtil.OPTBtnVM>.Empty;
+        }
     }
 }
