@@ -396,6 +396,29 @@ namespace MELSALIN.Model
         internal ICommand _cancelExecute;
         internal int initState;
         internal OPTBtnVM _replaceBtnVM;
+
+        /// <summary>
+        /// Built for one row of the order list: the row's Commodity, CashMargin, SecurityType,
+        /// SymbolName and SymbolCode key values decide what the menu offers.
+        /// </summary>
+        public OrderSelectMenuViewModel(IKVOwner kvOwner)
+        {
+            this.kvOwner = kvOwner;
+            postVMsg = new OrderRefineUtil.OrderSelectMenuVMsgForwarder(this);
+            commodity = ModelCommonUtil.sToCmdy(kvOwner.KeyValues["Commodity"]);
+            cashMargin = (CashMrgn)int.Parse(kvOwner.KeyValues["CashMargin"]);
+            secT = ModelCommonUtil.kvSecT(kvOwner);
+            sName = kvOwner.KeyValues["SymbolName"];
+            sCode = kvOwner.KeyValues["SymbolCode"];
+            _orderDetailExecute = VmUtil.toEverCmd(new OrderRefineUtil.OrderSelectMenuOpenDetail { @this = this });
+            _symbolDetailExecute = VmUtil.toEverCmd(new OrderRefineUtil.OrderSelectMenuOpenSymbolDetail { @this = this, ex = ModelCommonUtil.sToEx(kvOwner.KeyValues["Exchange"]) });
+            _cancelExecute = VmUtil.toEverCmd(new OrderRefineUtil.OrderSelectMenuCloseOverwrap { @this = this });
+            _replaceBtnVM = new OPTBtnVM(new MELSALIN.Common.CommonUtil.Subject<string>("訂正"), new OrderRefineUtil.CorrectCommandInvoker { @this = this });
+            _cancelBtnVM = new OPTBtnVM(new MELSALIN.Common.CommonUtil.Subject<string>("取消"), new OrderRefineUtil.CancelCommandInvoker { @this = this });
+            _toBulletCancelBVM = new OPTBtnVM(new MELSALIN.Common.CommonUtil.Subject<string>("一括取消"), new OrderRefineUtil.ToBulletCancelInvoker { @this = this });
+            initState = 1;
+        }
+
         public OPTBtnVM ReplaceCmdBtn
         {
             get
