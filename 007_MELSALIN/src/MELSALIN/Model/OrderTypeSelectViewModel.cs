@@ -45,6 +45,53 @@ namespace MELSALIN.Model
         internal CoachMark.CoachMarkNavigater coachMarkNavi;
 
         /// <summary>
+        /// Opened from a symbol screen with that screen's ticket. enable2Way is whether the symbol
+        /// can be ordered on the 2-way panel; orderPrice, when given, is handed to the order panel.
+        /// Every button is then limited by the account's permissions through btnEnable.
+        /// </summary>
+        public OrderTypeSelectViewModel(Ticket ticket, bool enable2Way, OrdPrice orderPrice)
+        {
+            this.ticket = ticket;
+            this.orderPrice = orderPrice;
+            postVMsg = new Trading.Orders.OrderTypeSelectHandlers.PostViewMessageHandler(this);
+            _loginMgr = MELSALIN.Services.resolve<CommonServices.ILoginMgr>();
+            SecT secT = ticket.SecT;
+            _marginCmdy = BaseDefUtil.isFutureSecT(secT) ? Commodity.Sakimono
+                        : BaseDefUtil.isOptSecT(secT) ? Commodity.Option
+                        : BaseDefUtil.isTFXSecT(secT) ? Commodity.Tfx
+                        : BaseDefUtil.isCFDSecT(secT) ? Commodity.CFD
+                        : Commodity.Sinyou;
+            Func<string, FSharpFunc<Unit, Unit>, ModelCommonUtil.OPTBtnVM> btn = (name, f) => new ModelCommonUtil.OPTBtnVM(new MELSALIN.Common.CommonUtil.Subject<string>(name), f);
+            _cSellBVM = btn("売", new Trading.Orders.OrderTypeSelectHandlers.OpenSellOrderPanel { viewModel = this });
+            _cBuyBVM = btn("買", new Trading.Orders.OrderTypeSelectHandlers.OpenBuyOrderPanel { viewModel = this });
+            _cBoardBVM = btn("板注文", new Trading.Orders.OrderTypeSelectHandlers.OpenOrderBoard { viewModel = this });
+            _cChartBVM = btn("チャート注文", new Trading.Orders.OrderTypeSelectHandlers.OpenChartOrder { viewModel = this });
+            _c2WayBVM = btn("2WAY注文", new Trading.Orders.OrderTypeSelectHandlers.OpenTwoWayOrder { viewModel = this });
+            _mSellBVM = btn("新規売", new Trading.Orders.OrderTypeSelectHandlers.OpenNewMarginSellOrder { viewModel = this });
+            _mBuyBVM = btn("新規買", new Trading.Orders.OrderTypeSelectHandlers.OpenNewMarginBuyOrder { viewModel = this });
+            _mHenSellBVM = btn("返済売", new Trading.Orders.OrderTypeSelectHandlers.OpenRepaymentSellOrder { viewModel = this });
+            _mHenBuyBVM = btn("返済買", new Trading.Orders.OrderTypeSelectHandlers.OpenRepaymentBuyOrder { viewModel = this });
+            _mBoardBVM = btn("板注文", new Trading.Orders.OrderTypeSelectHandlers.OpenMarginOrderBoard { viewModel = this });
+            _mChartBVM = btn("チャート注文", new Trading.Orders.OrderTypeSelectHandlers.OpenMarginChartOrder { viewModel = this });
+            _m2WayBVM = btn("2WAY注文", new Trading.Orders.OrderTypeSelectHandlers.OpenMarginTwoWayOrder { viewModel = this });
+            _toCashOrderListBVM = btn("注文一覧", new Trading.Orders.OrderTypeSelectHandlers.OpenOrderList { viewModel = this });
+            _toMarginOrderListBVM = btn("注文一覧", new Trading.Orders.OrderTypeSelectHandlers.OpenMarginOrderList { viewModel = this });
+            _toSymbolListRegisterBVM = btn("銘柄リストに登録", new Trading.Orders.OrderTypeSelectHandlers.OpenSymbolListRegister { viewModel = this });
+            _c2WayBVM.Enable = enable2Way;
+            _m2WayBVM.Enable = enable2Way;
+            // Cash buy/sell and the cash order list stay open to foreign stocks; the board, chart
+            // and 2-way screens do not.
+            var cashOn = new Trading.Orders.OrderTypeSelectHandlers.SetOptBtnEnableFlagOn { viewModel = this };
+            var cashOff = new Trading.Orders.OrderTypeSelectHandlers.SetOptBtnEnableFlagOff { viewModel = this };
+            var margin = new Trading.Orders.OrderTypeSelectHandlers.UpdateMarginOptBtnEnabled { viewModel = this };
+            foreach (var b in new[] { _cSellBVM, _cBuyBVM, _toCashOrderListBVM }) cashOn.Invoke(b);
+            foreach (var b in new[] { _cBoardBVM, _cChartBVM, _c2WayBVM }) cashOff.Invoke(b);
+            foreach (var b in new[] { _mSellBVM, _mBuyBVM, _mHenSellBVM, _mHenBuyBVM, _mBoardBVM, _mChartBVM, _m2WayBVM, _toMarginOrderListBVM }) margin.Invoke(b);
+            _cancelExecute = VmUtil.toEverCmd(new Trading.Orders.OrderTypeSelectHandlers.CloseOverwrapFromContent { viewModel = this });
+            _dummyCmd = VmUtil.toEverCmd(new Trading.Orders.OrderTypeSelectHandlers.NoOpContinuation());
+        }
+
+        /// <summary>
         /// The coach mark is shown or closed after the base lifecycle runs, and only when its
         /// navigator decides it is needed.
         /// </summary>
