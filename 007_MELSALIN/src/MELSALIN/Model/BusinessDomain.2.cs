@@ -447,6 +447,34 @@ namespace MELSALIN.Model
         internal MELSALIN.Common.CommonUtil.Subject<MELSALIN.Model.ModelCommonUtil.AttrStr> _priceSSub;
 
         internal MELSALIN.Common.CommonUtil.Subject<MELSALIN.Model.ModelCommonUtil.AttrStr> _statusSSub;
+
+        public PriceS()
+        {
+            _arrowSSub = new MELSALIN.Common.CommonUtil.Subject<MELSALIN.Model.ModelCommonUtil.AttrStr>(MELSALIN.Model.ModelCommonUtil.AttrStr.Empty);
+            _priceSSub = new MELSALIN.Common.CommonUtil.Subject<MELSALIN.Model.ModelCommonUtil.AttrStr>(MELSALIN.Model.ModelCommonUtil.AttrStr.Empty);
+            _statusSSub = new MELSALIN.Common.CommonUtil.Subject<MELSALIN.Model.ModelCommonUtil.AttrStr>(MELSALIN.Model.ModelCommonUtil.AttrStr.Empty);
+        }
+
+        /// <summary>Empties the three texts, as before the first price update.</summary>
+        internal void clear()
+        {
+            _arrowSSub.Value = MELSALIN.Model.ModelCommonUtil.AttrStr.Empty;
+            _priceSSub.Value = MELSALIN.Model.ModelCommonUtil.AttrStr.Empty;
+            _statusSSub.Value = MELSALIN.Model.ModelCommonUtil.AttrStr.Empty;
+        }
+
+        /// <summary>
+        /// The compare code gives the mark beside the price (SymbolInfoUtil.pCmpToS), the status
+        /// code its label (pStatToS); a missing price shows "-".
+        /// </summary>
+        internal void update(FSharpOption<decimal> priceOpt, int compareCode, int statusCode)
+        {
+            Tuple<string, string> mark = SymbolInfoUtil.pCmpToS(compareCode);
+            string priceText = priceOpt != null ? MELSALIN.Model.ModelCommonUtil.priceStr(_decScale, priceOpt.Value) : "-";
+            _arrowSSub.Value = MELSALIN.Model.ModelCommonUtil.toAttrStr(FSharpList<Tuple<string, string>>.Cons(mark, FSharpList<Tuple<string, string>>.Empty));
+            _priceSSub.Value = MELSALIN.Model.ModelCommonUtil.toAttrStr(FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>(priceText, "SIAPrice"), FSharpList<Tuple<string, string>>.Empty));
+            _statusSSub.Value = MELSALIN.Model.ModelCommonUtil.toAttrStr(FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>(SymbolInfoUtil.pStatToS(statusCode), "SIAStatus"), FSharpList<Tuple<string, string>>.Empty));
+        }
     }
 
     [Serializable]
