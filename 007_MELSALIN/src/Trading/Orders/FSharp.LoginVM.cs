@@ -442,7 +442,7 @@ namespace Trading.Orders
             {
                 // Reads the view model through an F# self reference; CheckThis throws if the
                 // object is not yet fully constructed.
-                MELSALIN.Model.GlobalDef.postVMsg<MELSALIN.Model.LoginVM, MELSALIN.Model.ViewMessage>(LanguagePrimitives.IntrinsicFunctions.CheckThis<MELSALIN.Model.LoginVM>(this.@this.@this.contents), MELSALIN.Model.ViewMessage.VMClosePopup);
+                MELSALIN.Model.GlobalDef.postVMsg<MELSALIN.Model.LoginVM, MELSALIN.Model.ViewMessage>(LanguagePrimitives.IntrinsicFunctions.CheckThis<MELSALIN.Model.LoginVM>(this.@this._this.contents), MELSALIN.Model.ViewMessage.VMClosePopup);
                 return null;
             }
         }
@@ -888,7 +888,7 @@ namespace Trading.Orders
                         vMsg = MELSALIN.Model.ViewMessage.VMCloseTopmostPopup;
                     // The close message is posted before the success continuation runs, so the
                     // view is already dismissed when the continuation executes.
-                    MELSALIN.Model.GlobalDef.postVMsg<MELSALIN.Model.LoginVM, MELSALIN.Model.ViewMessage>(LanguagePrimitives.IntrinsicFunctions.CheckThis<MELSALIN.Model.LoginVM>(this.@this.@this.contents), vMsg);
+                    MELSALIN.Model.GlobalDef.postVMsg<MELSALIN.Model.LoginVM, MELSALIN.Model.ViewMessage>(LanguagePrimitives.IntrinsicFunctions.CheckThis<MELSALIN.Model.LoginVM>(this.@this._this.contents), vMsg);
                     f3_cont_success.Invoke((Unit)null);
                     @this.FistTimeLoginAfterVSChange();
                     @this.onCloseF.Invoke((Unit)null);
