@@ -915,6 +915,8 @@ namespace Trading.Chart
 
       public string SymbolKey { get { return this.symbolKey; } }
 
+      public global::Microsoft.FSharp.Core.FSharpOption<int> DecimalOpt { get { return this.decimalOpt; } }
+
       /// <summary>
       /// Two symbols match when both their key and their bar interval are equal. Name, sessions and
       /// options are ignored. A null sInfo throws on the field access.

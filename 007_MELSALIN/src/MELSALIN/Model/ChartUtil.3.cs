@@ -271,6 +271,122 @@ namespace MELSALIN.Model
                    emptyVP.ShowTPlus);
     }
 
+    /// <summary>Chooser for toTitleSs: one title entry of the indicator, or None.</summary>
+    [Serializable]
+    internal sealed class IndicatorTitleBuilder : FSharpFunc<Tuple<string, string, FSharpList<Tuple<string, int>>>, FSharpOption<Tuple<string, FSharpFunc<Unit, Color>>>> {
+      public IndicatorInfo iInfo;
+      internal IndicatorTitleBuilder(IndicatorInfo iInfo) { this.iInfo = iInfo; }
+      public override FSharpOption<Tuple<string, FSharpFunc<Unit, Color>>> Invoke(Tuple<string, string, FSharpList<Tuple<string, int>>> titleI) {
+        return toTitleStr(iInfo, titleI);
+      }
+    }
+
+    /// <summary>
+    /// Fold step of titleRender: draws one title on a back fill at the carried (x, y), moving to
+    /// startX one line lower when the text would pass the area's right edge, and returns the
+    /// position after it plus the margin.
+    /// </summary>
+    [Serializable]
+    internal sealed class TitleItemDrawer : OptimizedClosures.FSharpFunc<Tuple<double, double>, Tuple<string, FSharpFunc<Unit, Color>>, Tuple<double, double>> {
+      public Font font;
+      public Brush backBrush;
+      public ChartUIInteraction uiIntera;
+      public AreaInfo aInfo;
+      public IGraphics g;
+      public IUIContext uICon;
+      public double sMargin;
+      public double startX;
+      internal TitleItemDrawer(Font font, Brush backBrush, ChartUIInteraction uiIntera, AreaInfo aInfo, IGraphics g, IUIContext uICon, double sMargin, double startX) {
+        this.font = font; this.backBrush = backBrush; this.uiIntera = uiIntera; this.aInfo = aInfo;
+        this.g = g; this.uICon = uICon; this.sMargin = sMargin; this.startX = startX;
+      }
+      public override Tuple<double, double> Invoke(Tuple<double, double> pos, Tuple<string, FSharpFunc<Unit, Color>> title) {
+        string text = title.Item1;
+        SizeF sz = uiIntera.StrToSize.Invoke(new Tuple<string, Font>(text, font));
+        double x = pos.Item1;
+        double y = pos.Item2;
+        if (x + sz.Width > aInfo.Rectangle.Left + aInfo.Rectangle.Width) {
+          x = startX;
+          y = y + sz.Height;
+        }
+        g.FillRectangle(backBrush, x - sMargin, y, sz.Width + sMargin, sz.Height);
+        g.DrawString(text, font, uICon.CreateSolidBrush(title.Item2.Invoke(null)), x, y);
+        return new Tuple<double, double>(x + sz.Width + sMargin, y);
+      }
+    }
+
+    /// <summary>The area title renderer: titleRender with the area and transform given first.</summary>
+    [Serializable]
+    internal sealed class AreaFillRenderer : FSharpFunc<Tuple<AreaInfo, XYTransform>, FSharpFunc<IGraphics, Unit>> {
+      public ChartUIInteraction uiIntera;
+      public Font font;
+      public SolidBrush backBrush;
+      internal AreaFillRenderer(ChartUIInteraction uiIntera, Font font, SolidBrush backBrush) {
+        this.uiIntera = uiIntera; this.font = font; this.backBrush = backBrush;
+      }
+      public override FSharpFunc<IGraphics, Unit> Invoke(Tuple<AreaInfo, XYTransform> tupledArg) {
+        AreaInfo aInfo = tupledArg.Item1;
+        XYTransform trans = tupledArg.Item2;
+        return FSharpFunc<IGraphics, Unit>.FromConverter(g => { titleRender(font, (Brush)backBrush, uiIntera, aInfo, trans, g); return null; });
+      }
+    }
+
+    /// <summary>
+    /// Draws one tenkan value at (x, y): its price, with the symbol's decimals, on a back fill
+    /// with an accent border; above the point for a high (IsTen), below it for a low.
+    /// </summary>
+    [Serializable]
+    internal sealed class TenkanDrawer : FSharpFunc<IGraphics, FSharpFunc<TenkanVal, FSharpFunc<double, FSharpFunc<double, Unit>>>> {
+      public ChartUIInteraction uiIntera;
+      public SolidBrush backTranspBrush;
+      public SolidBrush txtB;
+      public Font font;
+      public SolidBrush accentBrush;
+      public SymbolInfo sInfo;
+      internal TenkanDrawer(ChartUIInteraction uiIntera, SolidBrush backTranspBrush, SolidBrush txtB, Font font, SolidBrush accentBrush, SymbolInfo sInfo) {
+        this.uiIntera = uiIntera; this.backTranspBrush = backTranspBrush; this.txtB = txtB;
+        this.font = font; this.accentBrush = accentBrush; this.sInfo = sInfo;
+      }
+      public override FSharpFunc<TenkanVal, FSharpFunc<double, FSharpFunc<double, Unit>>> Invoke(IGraphics g) {
+        return FSharpFunc<TenkanVal, FSharpFunc<double, FSharpFunc<double, Unit>>>.FromConverter(t =>
+          FSharpFunc<double, FSharpFunc<double, Unit>>.FromConverter(x =>
+            FSharpFunc<double, Unit>.FromConverter(y => {
+              FSharpOption<int> decOpt = sInfo.DecimalOpt;
+              string text = decOpt != null
+                ? t.TenkanPrice.ToString("N" + decOpt.Value.ToString(CultureInfo.InvariantCulture))
+                : t.TenkanPrice.ToString(CultureInfo.InvariantCulture);
+              SizeF sz = uiIntera.StrToSize.Invoke(new Tuple<string, Font>(text, font));
+              double left = x - sz.Width / 2.0;
+              double top = t.IsTen ? y - sz.Height - 2.0 : y + 2.0;
+              g.FillRectangle(accentBrush, left - 2.0, top - 1.0, sz.Width + 4.0, sz.Height + 2.0);
+              g.FillRectangle(backTranspBrush, left - 1.0, top, sz.Width + 2.0, sz.Height);
+              g.DrawString(text, font, txtB, left, top);
+              return null;
+            })));
+      }
+    }
+
+    /// <summary>A candle matches a price only when its high or low equals it exactly.</summary>
+    [Serializable]
+    internal sealed class ChDatumLevelTest : FSharpFunc<ChDatum, FSharpFunc<double, bool>> {
+      public override FSharpFunc<double, bool> Invoke(ChDatum d) {
+        return FSharpFunc<double, bool>.FromConverter(p => d.High == p || d.Low == p);
+      }
+    }
+
+    [Serializable]
+    internal sealed class ChDatumTimeSelector : FSharpFunc<ChDatum, DateTime> {
+      public override DateTime Invoke(ChDatum d) { return d.DatumTime; }
+    }
+
+    /// <summary>Passes the area and transform on to the renderer it holds.</summary>
+    [Serializable]
+    internal sealed class AreaRenderBinder : FSharpFunc<Tuple<AreaInfo, XYTransform>, FSharpFunc<IGraphics, Unit>> {
+      public RenderF inner;
+      internal AreaRenderBinder(RenderF inner) { this.inner = inner; }
+      public override FSharpFunc<IGraphics, Unit> Invoke(Tuple<AreaInfo, XYTransform> tupledArg) { return inner.Invoke(tupledArg); }
+    }
+
     [Serializable]
     internal sealed class StringFuncWrapper : FSharpFunc<string, string> {
       public FSharpFunc<string, string> InnerFunction;

@@ -44,14 +44,55 @@ namespace MELSALIN.Model
 
             /// <summary>
             /// First stage of a curried renderer: it fixes the area and transform and returns a
-            /// function that still waits for the graphics context. The result is built by
-            /// TenkanSeriesRenderer, whose code is not in this file.
+            /// function that still waits for the graphics context, a TenkanSeriesRenderer.
             /// </summary>
             public override FSharpFunc<IGraphics, Unit> Invoke(Tuple<AreaInfo, XYTransform> tupledArg)
             {
                 var aInfo = tupledArg.Item1;
                 var trans = tupledArg.Item2;
                 return new TenkanSeriesRenderer(indToInter, renderF, DataSeries, isSamePriceF, timeF, tenkanProc, aInfo, trans);
+            }
+        }
+
+        /// <summary>
+        /// The second curried stage for candle series, with the area and transform already fixed.
+        /// </summary>
+        internal sealed class TenkanSeriesRenderer : FSharpFunc<IGraphics, Unit>
+        {
+            public FSharpFunc<int, double> indToInter;
+            public FSharpFunc<IGraphics, FSharpFunc<TenkanVal, FSharpFunc<double, FSharpFunc<double, Unit>>>> renderF;
+            public Series<ChDatum> DataSeries;
+            public FSharpFunc<ChDatum, FSharpFunc<double, bool>> isSamePriceF;
+            public FSharpFunc<ChDatum, DateTime> timeF;
+            public TenkanProc<ChDatum> tenkanProc;
+            public AreaInfo aInfo;
+            public XYTransform trans;
+
+            internal TenkanSeriesRenderer(
+                FSharpFunc<int, double> indToInter,
+                FSharpFunc<IGraphics, FSharpFunc<TenkanVal, FSharpFunc<double, FSharpFunc<double, Unit>>>> renderF,
+                Series<ChDatum> dataSeries,
+                FSharpFunc<ChDatum, FSharpFunc<double, bool>> isSamePriceF,
+                FSharpFunc<ChDatum, DateTime> timeF,
+                TenkanProc<ChDatum> tenkanProc,
+                AreaInfo aInfo,
+                XYTransform trans)
+            {
+                this.indToInter = indToInter;
+                this.renderF = renderF;
+                this.DataSeries = dataSeries;
+                this.isSamePriceF = isSamePriceF;
+                this.timeF = timeF;
+                this.tenkanProc = tenkanProc;
+                this.aInfo = aInfo;
+                this.trans = trans;
+            }
+
+            public override Unit Invoke(IGraphics g)
+            {
+                tenkanRenderer<ChDatum, FSharpFunc<ChDatum, FSharpFunc<double, bool>>>(
+                    DataSeries, indToInter, isSamePriceF, timeF, tenkanProc, renderF, aInfo, trans, g);
+                return null;
             }
         }
 
