@@ -26,12 +26,25 @@ namespace MELSALIN.Model
         internal FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>> _onValidate = new FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>>();
         internal ICommand doCmd;
 
+        public SearchResultSelectorCellVM(string symbol, string symbolName, string exchange, string exchangeName, bool selectable, string symbolCode, int secTInt)
+        {
+            this._symbol = symbol;
+            this._symbolName = symbolName;
+            this._exchange = exchange;
+            this._exchangeName = exchangeName;
+            this._symbolCode = symbolCode;
+            this.secTInt = secTInt;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> selected = toProp<bool>(false, "Selected");
+            this._selected = selected.Item1;
+            this.setSelected = selected.Item2;
+            this.doCmd = Core.VmUtil.toEverCmd(new global::Trading.Orders.SymbolSearchParsers.SelectCellClosure { @this = this, selectable = selectable });
+        }
+
         internal void select()
         {
             // The event carries the proposed new state, the negation of the current one, plus a
-            // continuation; the flag changes only if a handler invokes the continuation, which
-            // passes the still-current value to setSelected, so that closure must do the flip.
-            _onValidate.Trigger(Tuple.Create(!_selected.Value, FuncConvert.FromAction(() => setSelected.Invoke(_selected.Value))));
+            // continuation; the flag flips only if a handler invokes the continuation.
+            _onValidate.Trigger(Tuple.Create(!_selected.Value, (FSharpFunc<Unit, Unit>)new global::Trading.Orders.SymbolSearchParsers.ToggleSelectedClosure { @this = this }));
         }
 
         public string Symbol => _symbol;
@@ -53,6 +66,23 @@ namespace MELSALIN.Model
     public partial class SymbolSearchResultSelectorViewModel : Core.ViewModelBase
     {
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
+
+        /// <summary>
+        /// One cell per result, each selectable. A selection is checked against the symbol list's
+        /// maximum symbol count, and registering is allowed while one cell stays selected.
+        /// </summary>
+        public SymbolSearchResultSelectorViewModel(System.Collections.Generic.IEnumerable<SymbolSearchResultObject> results)
+        {
+            this.postVMsg = new global::Trading.Orders.SymbolSearchParsers.PostMessageClosure(this);
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> canReg = toProp<bool>(false, "CanRegister");
+            this._canRegister = canReg.Item1;
+            Tuple<ICommand, FSharpFunc<Unit, Unit>> cmdCanE = Core.VmUtil.toCmd(new global::Trading.Orders.SymbolSearchParsers.CanRegisterGetter { @this = this }, new global::Trading.Orders.SymbolSearchParsers.ShowRegisterPopupClosure { @this = this });
+            this.registerCmd = cmdCanE.Item1;
+            foreach (SearchResultSelectorCellVM cell in Microsoft.FSharp.Collections.SeqModule.Map(new global::Trading.Orders.SymbolSearchParsers.CreateCellMapper(), results))
+                this._resultList.Add(cell);
+            int maxCount = MELSALIN.Services.resolve<SymbolList.ISymbolListMgr>().GetMaxSymbolCount();
+            Microsoft.FSharp.Collections.SeqModule.Iterate(new global::Trading.Orders.SymbolSearchParsers.SubscribeValidateHandler { @this = this, setCanRegister = canReg.Item2, maxCount = maxCount, canRegE = cmdCanE.Item2 }, this._resultList);
+        }
 
         internal FSharpRef<bool> _canRegister = new FSharpRef<bool>(false);
         internal ICommand registerCmd;
