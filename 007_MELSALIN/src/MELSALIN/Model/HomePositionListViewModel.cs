@@ -143,7 +143,7 @@ namespace MELSALIN.Model
                 var kv = kvFind.Value;
                 var accUser = _loginMgr.CurrentUser as User.AccUser;
                 // If the current user is not an AccUser, margin counts as off.
-                var marginEnabled = accUser != null && accUser._accAttr.ixb;
+                var marginEnabled = accUser != null && accUser._accAttr.shinyouKouzaFlag;
                 // When margin is off, a "Margin" wallet value shows "-" instead of the server
                 // value. Other keys always show the server value.
                 var value = !marginEnabled && string.Equals(key, "Margin") ? "-" : kv.KeyValues["Value"];

@@ -88,6 +88,11 @@ namespace MELSALIN.Model
         /// </summary>
         public void get_ShowNextSymbols() { this.RequestSymbols(); }
 
+        /// <summary>Same row-to-popup mapping as the symbol search result list.</summary>
+        internal SymbolSearchResultObject kvToSSRO(KVOwner kv) {
+            return new global::Trading.Orders.SymbolSearchParsers.KvToResultMapper().Invoke(kv);
+        }
+
         internal List<SymbolItem> _symbolList;
         internal JsonParseUtil.JsonParser<SymbolItem> symbolParser;
         internal void convF(JToken jt) {

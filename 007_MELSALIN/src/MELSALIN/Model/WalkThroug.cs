@@ -103,6 +103,12 @@ namespace MELSALIN.Model {
 
       internal int InitState;
 
+      public WalkThrougVM(FSharpFunc<Tuple<string, FSharpFunc<ViewMessage, Unit>>, Unit> keyToNavF) {
+        this.keyToNavF = keyToNavF;
+        postVMsg = new PostWalkthroughMessage(this);
+        InitState = 1;
+      }
+
       public ICommand KeyToNavCmd {
         get {
           // An InitState below 1 means construction has not completed. FailInit throws in that
@@ -114,6 +120,14 @@ namespace MELSALIN.Model {
           return MELSALIN.Model.Core.VmUtil.toEverCmd(new KeyToNavHandler(this));
         }
       }
+    }
+
+    /// <summary>
+    /// The last tour page; its view binds nothing.
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.ObjectType)]
+    public class WalkThrougLastVM : ViewModelBase {
     }
 
     [Serializable]
