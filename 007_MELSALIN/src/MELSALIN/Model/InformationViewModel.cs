@@ -253,7 +253,7 @@ namespace MELSALIN.Model {
     }
     internal FSharpAsync<Unit> execF<T>(T trigger) {
       // Delay defers the work, so nothing is submitted until the returned async is started.
-      return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new ConfirmFlowClosures.SubmitKaitoriRequest(this));
+      return this.execAPI();
     }
   }
 
@@ -292,7 +292,7 @@ namespace MELSALIN.Model {
       // The list is requested for every user except OpenUser; for OpenUser no request is made and
       // the list stays as it was.
       if (!currentUser.Equals(openUser)) {
-        this.@this.contents.Request(RestUtil.QueryParam.NewQ(""), new ConfirmFlowClosures.ListJsonConverter(this), PollingMode.NoPolling, null);
+        this.@this.contents.Request(RestUtil.QueryParam.NewQ(""), FuncConvert.FromAction<JToken>(this.convF), PollingMode.NoPolling, null);
         return;
       }
     }
