@@ -65,7 +65,7 @@ namespace MELSALIN.Model
                     pre = $"課税（{noaS}）";
                 }
                 string typeNameStr = $"現在の口座区分　：　{pre}";
-                _typeNameSub.OnNext(typeNameStr);
+                _typeNameSub.Value = typeNameStr;
                 canExecute = true;
             }
             catch (NullReferenceException e)
@@ -76,7 +76,7 @@ namespace MELSALIN.Model
             catch (Exception e)
             {
                 string typeNameStr = "口座開設年取得通信失敗";
-                _typeNameSub.OnNext(typeNameStr);
+                _typeNameSub.Value = typeNameStr;
                 canExecute = false;
                 Log.logF.Invoke(Log.LogType.LTERR, e.ToString());
             }
