@@ -61,6 +61,98 @@ namespace MELSALIN.Model
         internal readonly ICommand _toUniCmd;
         internal readonly ICommand _toQuadCmd;
         internal readonly ICommand _ordRegCmd;
+        /// <summary>
+        /// prmOpt seeds interval, bid/ask, indicators and data (else the saved setting is used);
+        /// chDataOpt carries the restored trend-line state.
+        /// </summary>
+        public ChartVM(FSharpRef<MELSALIN.Model.BaseDef.Ticket> ticket, ChartUtil.ChartLayout layout, SymbolInfoExVM sInfoVM, CommonUtil.Subject<bool> enable2WaySub, FSharpOption<Chart.ChartSetPrm> prmOpt, bool useSubInd, FSharpOption<FSharpOption<ChartData>> chDataOpt)
+        {
+            this.ticket = ticket;
+            this.layout = layout;
+            this.sInfoVM = sInfoVM;
+            this.enable2WaySub = enable2WaySub;
+            this.useSubInd = useSubInd;
+            this.isTFXCFD = BaseDefUtil.isTFXCFDSecT(ticket.contents.securityType);
+            this._onCloseFOpt = null;
+            this._needLoginDelay = new ModelCommonUtil.NeedLoginDelay(this);
+            this.postVMsg = new ChartClosures.ChartPostMessageFunc(this);
+            var oSet = ChartUtil.savedSetting();
+            var chData = (chDataOpt != null && chDataOpt.Value != null) ? chDataOpt.Value.Value : null;
+            this._tLineModeSub = new CommonUtil.Subject<Chart.TLineMode>(chData != null ? chData.TLineMode : Chart.TLineMode.TLNone);
+            this._isTLineModeSub = new CommonUtil.Subject<bool>(chData != null && chData.IsTLineMode);
+            this._readVHSub = new CommonUtil.Subject<bool>(false);
+            this._dTypeSub = new CommonUtil.Subject<DataType>(prmOpt != null ? prmOpt.Value.DataType : oSet.Item4);
+            this._reqTypeSub = new CommonUtil.Subject<ChartUtil.ReqType>(prmOpt != null ? prmOpt.Value.reqType2 : oSet.Item5);
+            this._pullRefreshingSub = new CommonUtil.Subject<bool>(false);
+            this._mainOptSub = new CommonUtil.Subject<FSharpOption<string>>(prmOpt != null ? prmOpt.Value.mainOpt : oSet.Item1);
+            this._subOptSub = new CommonUtil.Subject<FSharpOption<string>>(prmOpt != null ? prmOpt.Value.subOpt : oSet.Item2);
+            this._mainSSub = new CommonUtil.Subject<string>(new ChartClosures.OptionToIndicatorStringFunc().Invoke(this._mainOptSub.Value));
+            this._subSSub = new CommonUtil.Subject<string>(new ChartClosures.OptionToIndicatorStringAltFunc().Invoke(this._subOptSub.Value));
+            this._uniDataOpt = prmOpt != null ? prmOpt.Value.dataOpt2 : null;
+            this._uniChSet = new Lazy<Chart.ChartSet>(new ChartClosures.MainChartSetFactory { @this = this }.Invoke);
+            this._multiChSets = new Lazy<Chart.ChartSet[]>(new ChartClosures.DefaultChartSetsFactory { @this = this }.Invoke);
+            // Outside the full layout, the saved flag (Tag 1: "the single chart is showing") picks
+            // the starting view; see saveSetting.
+            bool startUni = prmOpt != null || layout.Tag != 1 || oSet.Item6;
+            this._curChSetSub = new CommonUtil.Subject<ChartSetVal>(startUni ? ChartSetVal.NewUniChartSet(this._uniChSet) : ChartSetVal.NewMultiChartSet(this._multiChSets));
+            this._isUniChartSub = new CommonUtil.Subject<bool>(new ChartClosures.UniChartSetTestFunc().Invoke(this._curChSetSub.Value));
+            this._readVHandlerCmd = Core.VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new ChartClosures.ReadVHToggleFunc { @this = this }).Item1;
+            FSharpFunc<DataType, string> dtName = new ChartClosures.DataTypeNameFunc();
+            this._dTypeBtnVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(dtName.Invoke(this._dTypeSub.Value)), new ChartClosures.PickDTypeFunc { @this = this });
+            var dTypeChoiceSub = new CommonUtil.Subject<DataType>(this._dTypeSub.Value);
+            var choices = new[] { DataType.NewBarMin(1), DataType.NewBarMin(5), DataType.NewBarMin(30), DataType.NewBarDay(1), DataType.NewBarWeek(1), DataType.NewBarMonth(1) };
+            FSharpFunc<DataType, Unit> setChoice = new ChartClosures.DTypeChoiceSetterFunc(dTypeChoiceSub);
+            this._dTypeChoiceVMs = ListModule.OfArray(choices.Select(dt => new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(dtName.Invoke(dt)), FuncConvert.FromAction<Unit>(_ => setChoice.Invoke(dt)))).ToArray());
+            FSharpFunc<ChartUtil.ReqType, string> rtName = new ChartClosures.ReqTypeNameFunc();
+            this._reqTypeBtnVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(rtName.Invoke(this._reqTypeSub.Value)), new ChartClosures.PickReqTypeFunc { @this = this });
+            // No label for the indicator-setting and trend-line buttons is known; they start unnamed.
+            this._showSeleIndSetBtnVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(""), new ChartClosures.ShowSeleIndSettingFunc { @this = this });
+            var logMgr = (CommonServices.ILoginMgr)MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr));
+            var tlCmd = Core.VmUtil.toCmd(new ChartClosures.IsAccUserPredicate(logMgr), new ChartClosures.EnableTLineCreateFunc { @this = this });
+            this._toTLineModeCmd = tlCmd.Item1;
+            this._toNormalModeCmd = Core.VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new ChartClosures.DisableTLineFunc { @this = this }).Item1;
+            this._tLineBtnVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(""), new ChartClosures.SetTLCreateFunc { @this = this });
+            this._tLineMoveBtnVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(""), new ChartClosures.SetTLMoveFunc { @this = this });
+            this._tLineDeleteBtnVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(""), new ChartClosures.SetTLDeleteFunc { @this = this });
+            this._toUniCmd = Core.VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new ChartClosures.SetUniChartSetFunc { @this = this }).Item1;
+            this._toQuadCmd = Core.VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new ChartClosures.SetMultiChartSetFunc { @this = this }).Item1;
+            this._ordRegCmd = Core.VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new ChartClosures.OrderRegisterCommandFunc { @this = this }).Item1;
+            // No label for the order/register command is known.
+            this._ordRegCmdSOpt = null;
+            this._refreshCmd = Core.VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new ChartClosures.ApplyStartReqFunc { @this = this }).Item1;
+            this._pullRefreshCmd = Core.VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new ChartClosures.RefreshChartFunc { @this = this }).Item1;
+            this._expandingChart = Core.VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new ChartClosures.ShowFullChartFunc { @this = this }).Item1;
+            this._shrinkOnCloseF = Core.VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new ChartClosures.ClosePopupFunc { @this = this }).Item1;
+            // Wiring: a picked choice sets the interval; the interval keeps the choice, its buttons
+            // and the picker's name in step.
+            var choiceEvt = Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<DataType>, DataType>(new ChartClosures.DTypeChoiceAddHandler(dTypeChoiceSub), new ChartClosures.DTypeChoiceRemoveHandler(dTypeChoiceSub), new ChartClosures.DTypeHandlerFactory());
+            var d1 = CommonExtensions.SubscribeToObservable<DataType>(choiceEvt, new ChartClosures.SetDTypeFunc { @this = this });
+            var dTypeEvt = Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<DataType>, DataType>(new ChartClosures.DTypeChangedAddFunc(this._dTypeSub), new ChartClosures.DTypeChangedRemoveFunc(this._dTypeSub), new ChartClosures.DTypeHandlerFactoryAlt());
+            FSharpList<ModelCommonUtil.OPTBtnVM> choiceVMs = this._dTypeChoiceVMs;
+            FSharpFunc<DataType, Unit> onDType = FuncConvert.FromAction<DataType>(v =>
+            {
+                setChoice.Invoke(v);
+                this._dTypeBtnVM.NameSub.Value = dtName.Invoke(v);
+                for (int i = 0; i < choices.Length; i++)
+                    choiceVMs[i].OnSub.Value = choices[i].Equals(v, LanguagePrimitives.GenericEqualityComparer);
+            });
+            onDType.Invoke(this._dTypeSub.Value);
+            var d2 = CommonExtensions.SubscribeToObservable<DataType>(dTypeEvt, onDType);
+            var d3 = CommonExtensions.SubscribeToObservable<ChartUtil.ReqType>(this._reqTypeSub.AsObservable(), FuncConvert.FromAction<ChartUtil.ReqType>(v => this._reqTypeBtnVM.NameSub.Value = rtName.Invoke(v)));
+            var d4 = CommonExtensions.SubscribeToObservable<FSharpOption<string>>(this._mainOptSub.AsObservable(), FuncConvert.FromAction<FSharpOption<string>>(v => this._mainSSub.Value = new ChartClosures.OptionToIndicatorStringFunc().Invoke(v)));
+            var d5 = CommonExtensions.SubscribeToObservable<FSharpOption<string>>(this._subOptSub.AsObservable(), FuncConvert.FromAction<FSharpOption<string>>(v => this._subSSub.Value = new ChartClosures.OptionToIndicatorStringAltFunc().Invoke(v)));
+            var d6 = CommonExtensions.SubscribeToObservable<ChartSetVal>(this._curChSetSub.AsObservable(), FuncConvert.FromAction<ChartSetVal>(v => this._isUniChartSub.Value = new ChartClosures.UniChartSetTestFunc().Invoke(v)));
+            var d7 = CommonExtensions.SubscribeToObservable<bool>(this._isUniChartSub.AsObservable(), new ChartClosures.DTypeButtonEnableFunc { @this = this });
+            var tlEvt = Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Chart.TLineMode>, Chart.TLineMode>(new ChartClosures.TLineModeAddHandlerFunc(this._tLineModeSub), new ChartClosures.TLineModeRemoveHandlerFunc(this._tLineModeSub), new ChartClosures.TLineModeHandlerFactory());
+            var d8 = CommonExtensions.SubscribeToObservable<Chart.TLineMode>(tlEvt, new ChartClosures.TLineModeChangedFunc { @this = this });
+            // Login changes are handled on the main thread: trend-line command and indicator
+            // settings follow whether an account user is logged in.
+            FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new ChartClosures.BeginInvokeOnMainThreadFunc();
+            FSharpFunc<User, Unit> onUser = new ChartClosures.UserLoginChangedFunc { @this = this, logMgr = logMgr, _toLineModeCanE = tlCmd.Item2 };
+            var d9 = CommonExtensions.SubscribeToObservable<User>(logMgr.CurrentUserOb, FuncConvert.FromAction<User>(u => onMain.Invoke(FuncConvert.FromAction<Unit>(_ => onUser.Invoke(u)))));
+            new ChartClosures.UnitFuncInvoker().Invoke(FuncConvert.FromAction<Unit>(_ => onUser.Invoke(logMgr.CurrentUser)));
+            this._d = System.Reactive.Disposables.StableCompositeDisposable.Create(new[] { d1, d2, d3, d4, d5, d6, d7, d8, d9 });
+        }
         public override void OnActivate() { this.activate(); }
         public override void OnDeactivate() { this.deactivate(); }
         public void OnClose()
