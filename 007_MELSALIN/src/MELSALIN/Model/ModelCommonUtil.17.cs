@@ -503,6 +503,39 @@ namespace MELSALIN.Model
         public partial class NumBoxVM : ViewModelBase
         {
             /// <summary>
+            /// An empty, enabled box stepping by 1 with no rounding; SetF and UnitSSub give the
+            /// real default, steps, pad info and unit. postVMsg carries the number pad overlay.
+            /// </summary>
+            public NumBoxVM(FSharpFunc<ViewMessage, Unit> postVMsg)
+            {
+                this.ViewMessageHandler = postVMsg;
+                this._dec = 0;
+                this.DefaultValueFunc = new ModelCommonUtil.ZeroDecimalFunc();
+                this.AddStepFunc = new ModelCommonUtil.DecimalAdder(1m);
+                this.SubtractStepFunc = new ModelCommonUtil.DecimalOffsetAdder(-1m);
+                this.RoundValueFunc = new ModelCommonUtil.DecimalIdentity();
+                this.nPadInfo = new Tuple<string, int, int>(string.Empty, 0, 0);
+                this._isRotatable = false;
+                this._placeHolderSub = new CommonUtil.Subject<string>(string.Empty);
+                this._numOptSub = new CommonUtil.Subject<FSharpOption<decimal>>(null);
+                this._disableAsSaveOpt = null;
+                this._enableSub = new CommonUtil.Subject<bool>(true);
+                this._unitSSub = new CommonUtil.Subject<string>(string.Empty);
+                Tuple<ICommand, FSharpFunc<Unit, Unit>> plus = VmUtil.toCmd(new ModelCommonUtil.EnableStateGetter { @this = this }, new ModelCommonUtil.ApplyPlusFunc { @this = this });
+                this.plusCmd = plus.Item1;
+                Tuple<ICommand, FSharpFunc<Unit, Unit>> minus = VmUtil.toCmd(new ModelCommonUtil.EnabledFlagReader { @this = this }, new ModelCommonUtil.ApplyMinusFunc { @this = this });
+                this.minusCmd = minus.Item1;
+                // Enabling or disabling the box refreshes whether plus and minus can run.
+                CommonUtil.Subject<bool> enableSub = this._enableSub;
+                CommonExtensions.AddToObservable<bool>(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<bool>, bool>(new ModelCommonUtil.ChangedSubscriber(enableSub), new ModelCommonUtil.ChangedUnsubscriber(enableSub), new ModelCommonUtil.HandlerFactory()), new ModelCommonUtil.CanExecuteRefresher(plus.Item2, minus.Item2));
+                // The shown text is the formatted value, or the placeholder while no value is set.
+                this._strSub = CommonUtil.strongObToSub<string>(ObservableModule.Map<Tuple<FSharpOption<decimal>, string>, string>(new ModelCommonUtil.PlaceHolderFormatter { @this = this }, MELSALIN.Common.Observable.combineLatest<FSharpOption<decimal>, string>(this._numOptSub.AsObservable(), this._placeHolderSub.AsObservable()))).Item1;
+                this._isPlaceHolderSub = CommonUtil.strongObToSub<bool>(ObservableModule.Map<FSharpOption<decimal>, bool>(new ModelCommonUtil.IsNoneChecker(), this._numOptSub.AsObservable())).Item1;
+                this.showNumPadCmd = VmUtil.toEverCmd(new ModelCommonUtil.ShowNumPadInvoker { @this = this });
+                this.initCounter = 1;
+            }
+
+            /// <summary>
             /// Every member checks initCounter first. Use before construction has finished fails
             /// through FailInit instead of reading unset fields.
             /// </summary>
