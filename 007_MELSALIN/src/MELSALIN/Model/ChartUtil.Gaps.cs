@@ -39,6 +39,33 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
+        /// The style of the single chart: the fixed style ChartWrap applies as its own default
+        /// (axes, border and grids on, Arial 10 bold).
+        /// </summary>
+        public static Trading.Chart.Proto.ChartWrapStyle defStyle()
+        {
+            return new Trading.Chart.Proto.ChartWrapStyle(new Tuple<bool, bool>(true, true), true, true, true, true, 5, 0, 40, new Font("Arial", 10, FontType.FTBold), new Font("Arial", 10, FontType.FTBold), new Font("Arial", 10, FontType.FTBold), new Font("Arial", 10, FontType.FTBold), 20, 0.7, false);
+        }
+
+        /// <summary>
+        /// The style of the four mini charts. No values of their own are known, so they take the
+        /// single chart's style.
+        /// </summary>
+        public static Trading.Chart.Proto.ChartWrapStyle miniStyle()
+        {
+            return defStyle();
+        }
+
+        /// <summary>
+        /// Per indicator of the main (overlay) or sub (oscillator) list: its parameters for the
+        /// interval, with saved values where there are some.
+        /// </summary>
+        public static FSharpList<Tuple<string, FSharpList<Tuple<string, ChPrmInfo>>>> toSettingIndPrmsList(bool isMain, BaseTypes.DataType dType)
+        {
+            return ListModule.Map(new SavedParamsBuilder(dType, savedSetting().Item3), isMain ? mainInds : subInds);
+        }
+
+        /// <summary>
         /// (parameter key, info) from one entry of toMixedIndPrms: (property, value in use, default).
         /// </summary>
         internal static Tuple<string, ChPrmInfo> ToPrmInfo(ChPrmProp p, double value, double defValue)

@@ -469,12 +469,12 @@ namespace MELSALIN.Model
         internal void setPrmVToVal()
         {
             ChPrmVM ChPrmVM = this;
-            ChPrmVM.doAsSetting<Unit>(new IndicatorDefaults.ResetAdjustVAction(this));
+            ChPrmVM.doAsSetting<Unit>(new IndicatorDefaults.ResetAdjustVAction { @this = this });
         }
         internal void setInitV()
         {
             ChPrmVM ChPrmVM = this;
-            ChPrmVM.doAsSetting<Unit>(new IndicatorDefaults.SetAdjustVToDefaultAction(this));
+            ChPrmVM.doAsSetting<Unit>(new IndicatorDefaults.SetAdjustVToDefaultAction { @this = this });
         }
     }
     /// <summary>
@@ -494,6 +494,30 @@ namespace MELSALIN.Model
         internal ICommand _saveCmd;
         internal ICommand _initPrmsCmd;
         internal ICommand _closeCmd;
+        /// <summary>
+        /// indPrmsList holds, per indicator key, its parameters; setF receives the selection and
+        /// every indicator's parameters when saved.
+        /// </summary>
+        public ChartIndSettingVM(bool isMain, FSharpOption<string> indKeyOpt, FSharpList<Tuple<string, FSharpList<Tuple<string, ChartUtil.ChPrmInfo>>>> indPrmsList, FSharpFunc<bool, FSharpFunc<FSharpOption<string>, FSharpFunc<FSharpList<Tuple<string, Tuple<string, Tuple<double, double>>[]>>, Unit>>> setF)
+        {
+            this.isMain = isMain;
+            this.postVMsg = new IndicatorDefaults.ChartIndPostHandler(this);
+            this._seleIndOptSub = new MELSALIN.Common.CommonUtil.Subject<FSharpOption<string>>(indKeyOpt);
+            this._indPrmVMsList = ListModule.Map(new IndicatorDefaults.PrmVMGroupMapper(), indPrmsList);
+            this._prms = new Items.ObservableItems<ChPrmVM>();
+            this._initPrmsVisSub = new MELSALIN.Common.CommonUtil.Subject<bool>(false);
+            FSharpFunc<FSharpOption<string>, string> nameF = new IndicatorDefaults.IndNameConverter { @this = this };
+            var nameSub = new MELSALIN.Common.CommonUtil.Subject<string>(nameF.Invoke(indKeyOpt));
+            this._indBtnVM = new ModelCommonUtil.OPTBtnVM(nameSub, new IndicatorDefaults.PickIndAction { @this = this });
+            this._saveCmd = VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new IndicatorDefaults.IndSetFunctionInvoker { @this = this, setF = setF }).Item1;
+            this._initPrmsCmd = VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new IndicatorDefaults.SeleIndIterateAction { @this = this }).Item1;
+            this._closeCmd = VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new IndicatorDefaults.ClosePopupHandler { @this = this }).Item1;
+            // The selection drives the listed parameters and the picker's name.
+            FSharpFunc<FSharpOption<string>, Unit> onSele = new IndicatorDefaults.SeleIndOptSubHandler { @this = this };
+            onSele.Invoke(indKeyOpt);
+            CommonExtensions.AddToObservable(this._seleIndOptSub.AsObservable(), onSele);
+            CommonExtensions.AddToObservable(this._seleIndOptSub.AsObservable(), FuncConvert.FromAction<FSharpOption<string>>(v => nameSub.Value = nameF.Invoke(v)));
+        }
         public string Title
         {
             get
@@ -554,7 +578,7 @@ namespace MELSALIN.Model
         {
             // A missing key, or a key with no matching entry, gives an empty array instead of
             // null, so callers can iterate without a check.
-            FSharpOption<ChPrmVM[]> prmsOpt = OptionModule.Bind<string, ChPrmVM[]>(new IndicatorDefaults.PrmArrayFinder(this), iKeyOpt);
+            FSharpOption<ChPrmVM[]> prmsOpt = OptionModule.Bind<string, ChPrmVM[]>(new IndicatorDefaults.PrmArrayFinder { @this = this }, iKeyOpt);
             if (prmsOpt != null)
             {
                 FSharpOption<ChPrmVM[]> r1 = prmsOpt;
@@ -593,7 +617,7 @@ namespace MELSALIN.Model
             // "なし" with None is always the first choice, so the user can pick no indicator. The
             // rest follow the order of _indPrmVMsList.
             FSharpList<Tuple<string, FSharpOption<string>>> tupleList = FSharpList<Tuple<string, FSharpOption<string>>>.Cons(new Tuple<string, FSharpOption<string>>("なし", null), ListModule.Map<Tuple<string, ChPrmVM[]>, Tuple<string, FSharpOption<string>>>(new IndicatorDefaults.IndNameOptionMapper(), this._indPrmVMsList));
-            FSharpAsync<Unit> computation = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new IndicatorDefaults.IndPickAsyncComputation(this, tupleList));
+            FSharpAsync<Unit> computation = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new IndicatorDefaults.IndPickAsyncComputation { @this = this, indPairs = tupleList });
             // StartImmediate begins the pick on the current thread up to its first asynchronous
             // wait, so the UI-facing part starts in the caller's context.
             FSharpAsync.StartImmediate(computation, null);
