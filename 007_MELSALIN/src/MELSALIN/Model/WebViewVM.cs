@@ -374,6 +374,27 @@ namespace MELSALIN.Model
         internal MELSALIN.Common.CommonUtil.Subject<string> _valSSub;
         internal ICommand _plusCmd;
         internal ICommand _minusCmd;
+        /// <summary>
+        /// Starts at the value in use; adjusting the slider's value is off until SetPrmVToVal
+        /// turns it on. The shown text follows the adjusted value.
+        /// </summary>
+        public ChPrmVM(string prmKey, string name, ChartUtil.ChPrmInfo pInfo)
+        {
+            this.prmKey = prmKey;
+            this.name = name;
+            this.pInfo = pInfo;
+            this._canVToAdjust = false;
+            this._settingAdjustV = false;
+            this._adjustVSub = new MELSALIN.Common.CommonUtil.Subject<double>(pInfo.currentValue);
+            this._valSub = new MELSALIN.Common.CommonUtil.Subject<double>(pInfo.currentValue);
+            FSharpFunc<double, string> toS = new IndicatorDefaults.DoubleToStringConverter();
+            this._valSSub = new MELSALIN.Common.CommonUtil.Subject<string>(toS.Invoke(pInfo.currentValue));
+            this._plusCmd = VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new IndicatorDefaults.IncreaseAdjustVCommand { @this = this }).Item1;
+            this._minusCmd = VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new IndicatorDefaults.DecreaseAdjustVCommand { @this = this }).Item1;
+            CommonExtensions.AddToObservable(this._valSub.AsObservable(), new IndicatorDefaults.AdjustVChangedHandler { @this = this });
+            CommonExtensions.AddToObservable(this._adjustVSub.AsObservable(), new IndicatorDefaults.SettingValChangedHandler { @this = this });
+            CommonExtensions.AddToObservable(this._adjustVSub.AsObservable(), FuncConvert.FromAction<double>(v => this._valSSub.Value = toS.Invoke(v)));
+        }
         public string Name
         {
             get
