@@ -227,6 +227,85 @@ namespace MELSALIN.Model
         internal int initState;
 
         internal FSharpFunc<Unit, Unit> onCloseF;
+
+        /// <summary>
+        /// The login screen's model: fields start from the saved GlobalSetting (ID and password
+        /// only when saved), the login button runs doLogin, and the API pickers rewrite their
+        /// apiurl files when changed.
+        /// </summary>
+        public LoginVM(ILoginMgr loginMgr, ISettingMgr setMgr, bool asPopup)
+        {
+            this._this = new FSharpRef<LoginVM>(null);
+            this._this.contents = this;
+            this.loginMgr = loginMgr;
+            this.setMgr = setMgr;
+            this.asPopup = asPopup;
+            GlobalSetting gs = setMgr.GlobalSetting;
+            var toPropF = new Trading.Orders.LoginFlowHelpers.ToPropFactory(this);
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> id = this.ToProp<string>(gs.accNoOpt != null ? gs.accNoOpt.Value : "").Invoke("Id");
+            this._id = id.Item1; this._setId = id.Item2;
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> pass = this.ToProp<string>(gs.passOpt != null ? gs.passOpt.Value : "").Invoke("Pass");
+            this._pass = pass.Item1; this._setPass = pass.Item2;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> saveId = this.ToProp<bool>(gs.accNoOpt != null).Invoke("SaveId");
+            this._saveId = saveId.Item1; this._setSaveId = saveId.Item2;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> saveIdEnable = this.ToProp<bool>(true).Invoke("SaveIdEnable");
+            this._saveIdEnable = saveIdEnable.Item1; this._setSaveIdEnable = saveIdEnable.Item2;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> savePass = this.ToProp<bool>(gs.passOpt != null).Invoke("SavePass");
+            this._savePass = savePass.Item1; this._setSavePass = savePass.Item2;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> savePassEnable = this.ToProp<bool>(true).Invoke("SavePassEnable");
+            this._savePassEnable = savePassEnable.Item1; this._setSavePassEnable = savePassEnable.Item2;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> autoLogin = toPropF.Invoke(gs.autoLogin, new Trading.Orders.LoginFlowHelpers.AutoLogSetter { @this = this }).Invoke("AutoLogin");
+            this._autoLogin = autoLogin.Item1; this._setAutoLogin = autoLogin.Item2;
+            this.setByAutoLog(gs.autoLogin);
+            this._AppsFlyerVM = new AppsFlyerVM();
+            this._tryingLoginSub = new CommonUtil.Subject<bool>(false);
+            this.onCloseF = new Trading.Orders.LoginFlowHelpers.UnitIdentity();
+
+            // API pickers: one entry per key of the file, the one marked "true" picked first.
+            Storage.IStorageMgr storageMgr = (Storage.IStorageMgr)MELSALIN.Services.resolveByType(typeof(Storage.IStorageMgr));
+            FSharpList<Tuple<string, string>> apis = ListModule.OfArray(Environment.readJsonMap2.Invoke("apiurl.json"));
+            this._seleApiVisSub = new CommonUtil.Subject<bool>(!apis.IsEmpty);
+            if (apis.IsEmpty)
+                this._seleApiPickBtn = new OPTBtnVM(new CommonUtil.Subject<string>(""), new Trading.Orders.LoginFlowHelpers.UnitIdentity());
+            else
+            {
+                var api = new OptionButtonFactory<string>(apis, new Trading.Orders.LoginFlowHelpers.StringIdentity(), ListModule.TryFindIndex<Tuple<string, string>>(FuncConvert.FromFunc<Tuple<string, string>, bool>(kv => string.Equals(kv.Item2, "true")), apis) is FSharpOption<int> i && i != null ? i.Value : 0, null)
+                    .Invoke(new Trading.Orders.LoginFlowHelpers.PickSetToVMSelect(new Trading.Orders.LoginFlowHelpers.PostLoginMessage(this)));
+                this._seleApiPickBtn = api.Item1;
+                new Trading.Orders.LoginFlowHelpers.SubscribeApiPick(api.Item2).Invoke(new Trading.Orders.LoginFlowHelpers.CreateTupleHandler().Invoke(
+                    FuncConvert.FromFunc<object, FSharpFunc<Tuple<string, string>, Unit>>(_ => new Trading.Orders.LoginFlowHelpers.SaveApiUrlJson(storageMgr))));
+            }
+            FSharpList<Tuple<string, string>> aspApis = ListModule.OfArray(Environment.readJsonMap2.Invoke("apiurl_sharedASP.json"));
+            this._seleSharedAspApiVisSub = new CommonUtil.Subject<bool>(!aspApis.IsEmpty);
+            if (aspApis.IsEmpty)
+                this._seleShareAspApiPickBtn = new OPTBtnVM(new CommonUtil.Subject<string>(""), new Trading.Orders.LoginFlowHelpers.UnitIdentity());
+            else
+            {
+                var asp = new OptionButtonFactory<string>(aspApis, new Trading.Orders.LoginFlowHelpers.StringIdentityCopy(), ListModule.TryFindIndex<Tuple<string, string>>(FuncConvert.FromFunc<Tuple<string, string>, bool>(kv => string.Equals(kv.Item2, "true")), aspApis) is FSharpOption<int> j && j != null ? j.Value : 0, null)
+                    .Invoke(new Trading.Orders.LoginFlowHelpers.PickSetToVMSelectCopy(new Trading.Orders.LoginFlowHelpers.PostLoginVMessage(this)));
+                this._seleShareAspApiPickBtn = asp.Item1;
+                new Trading.Orders.LoginFlowHelpers.SubscribeShareAspApiPick(asp.Item2).Invoke(new Trading.Orders.LoginFlowHelpers.CreateTupleHandlerAlt().Invoke(
+                    FuncConvert.FromFunc<object, FSharpFunc<Tuple<string, string>, Unit>>(_ => new Trading.Orders.LoginFlowHelpers.SaveSharedAspApiJson(storageMgr))));
+            }
+
+            this._loginBtnVM = new OPTBtnVM(new CommonUtil.Subject<string>("ログイン"), this.doLogin());
+            new Trading.Orders.LoginFlowHelpers.SubscribeEnableSub(this._loginBtnVM.EnableSub).Invoke(new Trading.Orders.LoginFlowHelpers.CreateBoolHandler().Invoke(
+                FuncConvert.FromFunc<object, FSharpFunc<bool, Unit>>(_ => new Trading.Orders.LoginFlowHelpers.LogEnableSubChanged())));
+            this._reminderCmd = VmUtil.toCmd(new Trading.Orders.LoginFlowHelpers.AlwaysTrue(), new Trading.Orders.LoginFlowHelpers.RunReminder { @this = this }).Item1;
+            this._page1Cmd = VmUtil.toCmd(new Trading.Orders.LoginFlowHelpers.AlwaysTrueObject(), new Trading.Orders.LoginFlowHelpers.RunPage1 { @this = this }).Item1;
+            this._page2Cmd = VmUtil.toCmd(new Trading.Orders.LoginFlowHelpers.AlwaysTrueSecond(), new Trading.Orders.LoginFlowHelpers.RunPage2 { @this = this }).Item1;
+            this._page3Cmd = VmUtil.toCmd(new Trading.Orders.LoginFlowHelpers.AlwaysTrueThird(), new Trading.Orders.LoginFlowHelpers.RunPage3 { @this = this }).Item1;
+            this._page4Cmd = VmUtil.toCmd(new Trading.Orders.LoginFlowHelpers.AlwaysTrueFourth(), new Trading.Orders.LoginFlowHelpers.RunPage4 { @this = this }).Item1;
+            Tuple<ICommand, FSharpFunc<Unit, Unit>> closePopup = VmUtil.toCmd(new Trading.Orders.LoginFlowHelpers.IsNotTryingLogin { @this = this }, new Trading.Orders.LoginFlowHelpers.ClosePopupOnLogin { @this = this });
+            this._closePopupCmd = closePopup.Item1;
+            // A login starting or ending re-checks the login button and the close command.
+            new Trading.Orders.LoginFlowHelpers.SubscribeChanged(this._tryingLoginSub).Invoke(new Trading.Orders.LoginFlowHelpers.CreateBoolHandlerAlt().Invoke(
+                FuncConvert.FromFunc<object, FSharpFunc<bool, Unit>>(_ => new Trading.Orders.LoginFlowHelpers.ValidateThenClosePopup { @this = this, _closePopupCmdCanE = closePopup.Item2 })));
+            var onChanged = new Trading.Orders.LoginFlowHelpers.ValidateOnPropertyChanged { @this = this };
+            ((System.ComponentModel.INotifyPropertyChanged)this).PropertyChanged += (s, e) => onChanged.Invoke(e);
+            this.initState = 1;
+            this.validateCanLogin();
+        }
         /// <summary>
         /// Write-only. It stores the callback to run when the screen closes and, like every member
         /// here, fails before initialisation.
