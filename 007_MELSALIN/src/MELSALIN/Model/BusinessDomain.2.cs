@@ -578,6 +578,12 @@ namespace MELSALIN.Model
     {
         internal ModelCommonUtil.NumBoxVM _nBox;
 
+        /// <summary>The trail width box only; postVMsg carries its number pad.</summary>
+        public FXTrailVM(FSharpFunc<ViewMessage, Unit> postVMsg)
+        {
+            _nBox = new ModelCommonUtil.NumBoxVM(postVMsg);
+        }
+
         // Same as FxRegularViewModel: the trail width box is the only state to reset or hand on.
         void ISettableVM.Clear() { _nBox.NumOpt = null; }
 

@@ -41,6 +41,20 @@ namespace MELSALIN.Model
 		internal object ownerObject;
 
 		/// <summary>
+		/// Limit/market buttons starting at limit, an empty quantity box, and the board input button
+		/// whose picked row goes to ApplyRowPrice.
+		/// </summary>
+		public FxRegularViewModel(FSharpFunc<FSharpFunc<RowPrice, Unit>, FSharpFunc<Unit, Unit>> toBoardInpCmdF, FSharpFunc<ViewMessage, Unit> postVMsg)
+		{
+			FSharpChoice<Sasi, Nari> sasi = FSharpChoice<Sasi, Nari>.NewChoice1Of2(Sasi.Instance);
+			Tuple<Subject<FSharpChoice<Sasi, Nari>>, FSharpList<OPTBtnVM>> pt = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(FSharpList<Tuple<ChoiceSType, FSharpChoice<Sasi, Nari>>>.Cons(Tuple.Create(ChoiceSType.NewS(OPanelUtil._derivTuujouSasiS), sasi), FSharpList<Tuple<ChoiceSType, FSharpChoice<Sasi, Nari>>>.Cons(Tuple.Create(ChoiceSType.NewS(OPanelUtil._derivTuujouNariS), FSharpChoice<Sasi, Nari>.NewChoice2Of2(Nari.Instance)), FSharpList<Tuple<ChoiceSType, FSharpChoice<Sasi, Nari>>>.Empty))), sasi);
+			_ptSub = pt.Item1;
+			_ptBVMs = pt.Item2;
+			_nBox = new NumBoxVM(postVMsg);
+			_bInpBtnVM = new OPTBtnVM(new Subject<string>(""), toBoardInpCmdF.Invoke(new global::Trading.Orders.OrderPanelHelper.FxRowPriceHandler { @this = this }));
+		}
+
+		/// <summary>
 		/// 指値引け成行ボタン群。
 		/// </summary>
 		public FSharpList<OPTBtnVM> PTBtnVMs { get { return _ptBVMs; } }
