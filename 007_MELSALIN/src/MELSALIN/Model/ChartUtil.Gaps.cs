@@ -73,6 +73,62 @@ namespace MELSALIN.Model
             return new Tuple<string, ChPrmInfo>(p.Key, new ChPrmInfo(p.Min, p.Max, p.Step, value, defValue));
         }
 
+        // The saved-setting parser after "Main", one key per step in the order saveSetting writes
+        // them: "Sub", "IndPrms", "DType", "ReqType", "FullAsUni"; ChIndPropCompleter ends it.
+        internal sealed class SubKeyBinder : FSharpFunc<FSharpOption<string>, JsonParseUtil.JsonParser<Tuple<FSharpOption<string>, FSharpOption<string>, Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[], BaseTypes.DataType, ReqType, bool>>>
+        {
+            public override JsonParseUtil.JsonParser<Tuple<FSharpOption<string>, FSharpOption<string>, Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[], BaseTypes.DataType, ReqType, bool>> Invoke(FSharpOption<string> mainOpt)
+            {
+                return JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<FSharpOption<string>>("Sub", new OptionalStringConverter(new JTokenOptionalTextConverter())), new IndPrmsKeyBinder(mainOpt));
+            }
+        }
+
+        internal sealed class IndPrmsKeyBinder : FSharpFunc<FSharpOption<string>, JsonParseUtil.JsonParser<Tuple<FSharpOption<string>, FSharpOption<string>, Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[], BaseTypes.DataType, ReqType, bool>>>
+        {
+            public FSharpOption<string> mainOpt;
+            internal IndPrmsKeyBinder(FSharpOption<string> mainOpt) { this.mainOpt = mainOpt; }
+            public override JsonParseUtil.JsonParser<Tuple<FSharpOption<string>, FSharpOption<string>, Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[], BaseTypes.DataType, ReqType, bool>> Invoke(FSharpOption<string> subOpt)
+            {
+                return JsonParseUtil.jparser.Bind(JsonParseUtil.parseAt("IndPrms", JsonParseUtil.arrayAs(Trading.Orders.IndicatorDefaults.IndicatorDataParser)), new DTypeKeyBinder(this.mainOpt, subOpt));
+            }
+        }
+
+        internal sealed class DTypeKeyBinder : FSharpFunc<Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[], JsonParseUtil.JsonParser<Tuple<FSharpOption<string>, FSharpOption<string>, Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[], BaseTypes.DataType, ReqType, bool>>>
+        {
+            public FSharpOption<string> mainOpt;
+            public FSharpOption<string> subOpt;
+            internal DTypeKeyBinder(FSharpOption<string> mainOpt, FSharpOption<string> subOpt) { this.mainOpt = mainOpt; this.subOpt = subOpt; }
+            public override JsonParseUtil.JsonParser<Tuple<FSharpOption<string>, FSharpOption<string>, Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[], BaseTypes.DataType, ReqType, bool>> Invoke(Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[] indPrms)
+            {
+                return JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<BaseTypes.DataType>("DType", new JTokenToDataType()), new ReqTypeKeyBinder(this.mainOpt, this.subOpt, indPrms));
+            }
+        }
+
+        internal sealed class ReqTypeKeyBinder : FSharpFunc<BaseTypes.DataType, JsonParseUtil.JsonParser<Tuple<FSharpOption<string>, FSharpOption<string>, Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[], BaseTypes.DataType, ReqType, bool>>>
+        {
+            public FSharpOption<string> mainOpt;
+            public FSharpOption<string> subOpt;
+            public Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[] indPrms;
+            internal ReqTypeKeyBinder(FSharpOption<string> mainOpt, FSharpOption<string> subOpt, Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[] indPrms) { this.mainOpt = mainOpt; this.subOpt = subOpt; this.indPrms = indPrms; }
+            public override JsonParseUtil.JsonParser<Tuple<FSharpOption<string>, FSharpOption<string>, Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[], BaseTypes.DataType, ReqType, bool>> Invoke(BaseTypes.DataType dType)
+            {
+                return JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<ReqType>("ReqType", new JTokenToReqType()), new FullAsUniKeyBinder(this.mainOpt, this.subOpt, this.indPrms, dType));
+            }
+        }
+
+        internal sealed class FullAsUniKeyBinder : FSharpFunc<ReqType, JsonParseUtil.JsonParser<Tuple<FSharpOption<string>, FSharpOption<string>, Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[], BaseTypes.DataType, ReqType, bool>>>
+        {
+            public FSharpOption<string> mainOpt;
+            public FSharpOption<string> subOpt;
+            public Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[] indPrms;
+            public BaseTypes.DataType dType;
+            internal FullAsUniKeyBinder(FSharpOption<string> mainOpt, FSharpOption<string> subOpt, Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[] indPrms, BaseTypes.DataType dType) { this.mainOpt = mainOpt; this.subOpt = subOpt; this.indPrms = indPrms; this.dType = dType; }
+            public override JsonParseUtil.JsonParser<Tuple<FSharpOption<string>, FSharpOption<string>, Tuple<string, Tuple<BaseTypes.DataType, Tuple<string, double>[]>[]>[], BaseTypes.DataType, ReqType, bool>> Invoke(ReqType reqType)
+            {
+                return JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<bool>("FullAsUni", new JTokenToBool()), new ChIndPropCompleter(this.mainOpt, this.subOpt, this.indPrms, this.dType, reqType));
+            }
+        }
+
         internal sealed partial class ChIndPropCompleter
         {
             /// <summary>The final flag completes the six-part result; nothing more is read.</summary>
