@@ -272,4 +272,20 @@ namespace MELSALIN.Model
             }
         }
     }
+
+    /// <summary>
+    /// The way back from ChartVM.toSer: only the full-screen chart is saved, so it is rebuilt in
+    /// that layout with its ticket, symbol-info settings and trend-line state; the two-way flag
+    /// starts off until the chart's first response sets it.
+    /// </summary>
+    public static class ChartUtil2
+    {
+        public static ChartVM serToChartVM(ChartSer ser)
+        {
+            ChartPrm prm = ser.Prm;
+            var sInfoVM = new SymbolInfoExVM(prm.SInfoVMAsDeriv, prm.SInfoVMLayout);
+            var ticket = new FSharpRef<BaseDef.Ticket>(BaseDef.Ticket.New(prm.Ticket));
+            return new ChartVM(ticket, ChartUtil.ChartLayout.CLFull, sInfoVM, new MELSALIN.Common.CommonUtil.Subject<bool>(false), null, true, FSharpOption<FSharpOption<ChartData>>.Some(FSharpOption<ChartData>.Some(ser.Data)));
+        }
+    }
 }
