@@ -61,13 +61,13 @@ namespace MELSALIN.Model
         /// </summary>
         internal JsonParseUtil.JsonParser<OPSymbol> itemParser(FSharpFunc<OPSymbol, Unit> seleF)
         {
-            return JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<BaseDef.SecT>("SecurityType", new Func<BaseDef.SecT, string>(BaseDefConverter.secTToStr)), FSharpFunc<BaseDef.SecT, JsonParseUtil.JsonParser<OPSymbol>>.FromConverter(secT =>
-                new JsonParseUtil.JsonParser<OPSymbol>(jo => new OPSymbol(
+            return JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<BaseDef.SecT>("SecurityType", new ModelCommonUtil.JTokenToSecT()), FSharpFunc<BaseDef.SecT, JsonParseUtil.JsonParser<OPSymbol>>.FromConverter(secT =>
+                new JsonParseUtil.JsonParser<OPSymbol>(FSharpFunc<JToken, JsonParseUtil.JsonParseResult<OPSymbol>>.FromConverter(jo => JsonParseUtil.JsonParseResult<OPSymbol>.NewJParseSuccess(new OPSymbol(
                                      secT,
-                                     JsonParseUtil.atAs<string>("Name", nameof(OPSymbol.Name)).Invoke(jo),
-                                     JsonParseUtil.atAs<string>("YearMonthStr", nameof(OPSymbol.YearMonthS)).Invoke(jo),
-                                     JsonParseUtil.atAs<string>("YearMonth", nameof(OPSymbol.YearMonth)).Invoke(jo),
-                                     seleF))));
+                                     JsonParseUtil.parse(JsonParseUtil.atAs<string>("Name", new ModelCommonUtil.JTokenToStringConverter()), jo),
+                                     JsonParseUtil.parse(JsonParseUtil.atAs<string>("YearMonthStr", new ModelCommonUtil.JTokenToStringConverter()), jo),
+                                     JsonParseUtil.parse(JsonParseUtil.atAs<string>("YearMonth", new ModelCommonUtil.JTokenToStringConverter()), jo),
+                                     seleF), jo)))));
         }
         internal void seleF(OPSymbol symbol)
         {

@@ -76,8 +76,8 @@ namespace MELSALIN.Model
             else
             {
                 // The parser field is used as set on the instance; this method does not assign it.
-                _sameDayPaymentList.SetData(JsonParseUtil.parse<KVOwner[]>(SymbolSameDayPaymentListParser, jt));
-                _sameDayPaymentVisible.Value = _sameDayPaymentList.Value.Length > 0;
+                _sameDayPaymentList.Items = JsonParseUtil.parse<KVOwner[]>(SymbolSameDayPaymentListParser, jt);
+                _sameDayPaymentVisible.Value = _sameDayPaymentList.Items.Length > 0;
             }
             if (ResultObj.KeyValues.map.ContainsKey("SymbolMarginRateForSymbol_IsMarginRate"))
             {
@@ -85,8 +85,8 @@ namespace MELSALIN.Model
             }
             else
             {
-                _marginRateForSymbolList.SetData(JsonParseUtil.parse<KVOwner[]>(SymbolMarginRateForSymbolListParser, jt));
-                _marginRateForSymbolVisible.Value = _marginRateForSymbolList.Value.Length > 0;
+                _marginRateForSymbolList.Items = JsonParseUtil.parse<KVOwner[]>(SymbolMarginRateForSymbolListParser, jt);
+                _marginRateForSymbolVisible.Value = _marginRateForSymbolList.Items.Length > 0;
             }
             if (ResultObj.KeyValues.map.ContainsKey("SymbolPublishedDaily_IsPublishedDaily"))
             {
@@ -94,8 +94,8 @@ namespace MELSALIN.Model
             }
             else
             {
-                _publishedDailyList.SetData(JsonParseUtil.parse<KVOwner[]>(SymbolPublishedDailyListParser, jt));
-                _publishedDailyVisible.Value = _publishedDailyList.Value.Length > 0;
+                _publishedDailyList.Items = JsonParseUtil.parse<KVOwner[]>(SymbolPublishedDailyListParser, jt);
+                _publishedDailyVisible.Value = _publishedDailyList.Items.Length > 0;
             }
         }
 

@@ -108,8 +108,8 @@ namespace MELSALIN.Model
                 // nothing, and an empty result list gives an empty sequence.
                 return Microsoft.FSharp.Collections.SeqModule.Choose(FSharpFunc<SymbolSearchCellVM, FSharpOption<RegisterItem>>.FromConverter(vm =>
                 {
-                    if (vm._isSelected.contents)
-                    { return FSharpOption<RegisterItem>.Some(new RegisterItem(vm._symbol, vm._nameS, vm.SecurityType)); }
+                    if (vm._selected.contents)
+                    { return FSharpOption<RegisterItem>.Some(new RegisterItem(vm.item.securityType, vm.Symbol, vm.SymbolCode, vm.SymbolNameS, vm.Exchange, vm.ExchangeName)); }
                     else
                     { return FSharpOption<RegisterItem>.None; }
                 }), vms);
@@ -141,7 +141,7 @@ namespace MELSALIN.Model
                     setNothingVisible.Invoke(false);
                     _resultList.Clear();
                     _allList.Clear();
-                    _canSearchSub.OnNext(false);
+                    _canSearchSub.Value = false;
                     setCanRegister.Invoke(false);
                 }));
             }
@@ -197,7 +197,7 @@ namespace MELSALIN.Model
                                 _resultList.Clear();
                                 ObservableCollection<SymbolSearchCellVM> vm = _resultList;
                                 Microsoft.FSharp.Collections.SeqModule.Iterate(FuncConvert.FromAction<SymbolSearchCellVM>(x => vm.Add(x)), _allList);
-                                _canSearchSub.OnNext(false);
+                                _canSearchSub.Value = false;
                             }
                             // This writes the ref directly, with no setter call, so no change
                             // notification is raised for it here.
