@@ -769,7 +769,7 @@ namespace MELSALIN.Model
                 default:
                     switch (ModelCommonUtil.sToSecT(kv["SecurityType"]))
                     {
-                        case SecurityType.USStock:
+                        case MELSALIN.Model.BaseDef.SecT.US_Kabushiki:
                             return _this.calcPLUSD<decimal>(_this.tryDecimalParse(calcPrice), _this.tryDecimalParse(kv["LeavesQty"]), _this.tryDecimalParse(kv["ControlUnit"]), _this.tryDecimalParse(kv["PositionPrice"]), _this.tryDecimalParse(kv["PositionValue"]), rate);
                         default:
                             // Necessary expenses are applied only when the key exists and the
@@ -1130,17 +1130,17 @@ namespace MELSALIN.Model
             {
                 this._reqSymbol = msg.selectedSymbol;
                 this._reqSortKey =
-                    msg.sortItem == SortKey.Side ? "Side" :
-                    msg.sortItem == SortKey.Symbol ? "Symbol" :
-                    msg.sortItem == SortKey.Exchange ? "Exchange" :
-                    msg.sortItem == SortKey.MarginTradeType ? "MarginTradeType" :
-                    msg.sortItem == SortKey.ProfifOrLoss ? "ProfitOrLoss" :
-                    msg.sortItem == SortKey.ProfifOrLossPercent ? "ProfifOrLossPercent" :
-                    msg.sortItem == SortKey.MarketValue ? "MarketValue" :
+                    msg.sortItem == SortItem.Side ? "Side" :
+                    msg.sortItem == SortItem.Symbol ? "Symbol" :
+                    msg.sortItem == SortItem.Exchange ? "Exchange" :
+                    msg.sortItem == SortItem.MarginTradeType ? "MarginTradeType" :
+                    msg.sortItem == SortItem.HyokaPaL ? "ProfitOrLoss" :
+                    msg.sortItem == SortItem.HyokaPaLPercent ? "ProfifOrLossPercent" :
+                    msg.sortItem == SortItem.HyokaValue ? "MarketValue" :
                     "";
                 this._reqSort =
-                    msg.sortOrder == Order.Asc ? "asc" :
-                    msg.sortOrder == Order.Desc ? "desc" :
+                    msg.sortOrder == SortOrder.Asc ? "asc" :
+                    msg.sortOrder == SortOrder.Desc ? "desc" :
                     "";
                 // Account types map to the numeric codes the request expects; unknown types send
                 // no filter.

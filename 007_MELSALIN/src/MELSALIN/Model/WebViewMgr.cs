@@ -26,5 +26,15 @@ namespace MELSALIN.Model {
       var wvvm = new WebViewVM(webViewParam, null);
       return ViewMessage.NewVMShowAsPopup(wvvm);
     }
+
+    /// <summary>
+    /// Opens the web view set in Environment.webShinaShinaParam as a popup through postVMsg;
+    /// does nothing when no page is set.
+    /// </summary>
+    public static void showShinaShina(FSharpFunc<ViewMessage, Unit> postVMsg) {
+      var param = Environment.webShinaShinaParam;
+      if (param != null)
+        postVMsg.Invoke(ViewMessage.NewVMShowAsPopup(new WebViewVM(param.Value, null)));
+    }
   }
 }
