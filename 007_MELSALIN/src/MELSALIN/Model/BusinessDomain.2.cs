@@ -594,6 +594,28 @@ namespace MELSALIN.Model
     public class SymbolSearchVM : SymbolSearchVMBase
     {
         internal int searchHitCount;
+        internal FSharpOption<JToken> jt;
+        internal FSharpFunc<Tuple<Core.ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> onTapF;
+
+        /// <summary>
+        /// jt is the page parameter the view factory is given; onTapF runs when a result cell is
+        /// tapped. The result state starts empty: no count, no "nothing" notice, no search word.
+        /// </summary>
+        public SymbolSearchVM(FSharpOption<JToken> jt, bool selectable, FSharpFunc<Tuple<Core.ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> onTapF)
+        {
+            this.jt = jt;
+            this.selectable = selectable;
+            this.onTapF = onTapF;
+            evtUpdateEnable = new Microsoft.FSharp.Control.FSharpEvent<EnabledMessage>();
+            _resultCount = new FSharpRef<int>(0);
+            setResultCount = FuncConvert.FromFunc<int, Unit>(v => { setProp(_resultCount, "ResultCount", v); return null; });
+            _nothingVisible = new FSharpRef<bool>(false);
+            setNothingVisible = FuncConvert.FromFunc<bool, Unit>(v => { setProp(_nothingVisible, "NothingVisible", v); return null; });
+            _searchWord = new FSharpRef<string>("");
+            setSearchWord = FuncConvert.FromFunc<string, Unit>(v => { setProp(_searchWord, "SearchWord", v); return null; });
+            _canSearchSub = new MELSALIN.Common.CommonUtil.Subject<bool>(false);
+            _loadingVm = new ModelCommonUtil.LoadingVM();
+        }
     }
 
     [Serializable]

@@ -43,6 +43,21 @@ namespace MELSALIN.Model
             selfRef = new FSharpRef<SymbolInfoContainerVM>(this);
         }
 
+        internal MELSALIN.Common.CommonUtil.Subject<bool> enable2WaySub;
+
+        /// <summary>
+        /// Built by RegistVM with the tab container and the detail VM its tabs share, so no
+        /// placeholder ticket is needed here.
+        /// </summary>
+        internal SymbolInfoContainerVM(FSharpRef<BaseDef.Ticket> ticketRef, MELSALIN.Common.CommonUtil.Subject<bool> enable2WaySub, ViewContainerVM contVM, SymbolInfoExVM symbolInfoVM)
+        {
+            this.ticketRef = ticketRef;
+            this.enable2WaySub = enable2WaySub;
+            this.contVM = contVM;
+            this.symbolInfoVM = symbolInfoVM;
+            selfRef = new FSharpRef<SymbolInfoContainerVM>(this);
+        }
+
         public ICommand ShowOrdTypeSeleCmd
         {
             get
@@ -85,7 +100,7 @@ namespace MELSALIN.Model
             // the generated query.
             string shortAddition =
                 "Symbols=" + ticketRef.contents.ToString() + "&_select=Symbol,Exchange,SecurityType,Price,PriceTime,ChangedPrice,ChangedRatio,PriceStatus,PriceCompare,ShortSellingFlag,EXDVText,";
-            RestUtil.reqSA(ModelCommonUtil.modReqBySecT.Invoke(BaseDef.SecT.Kabushiki).Invoke("SymbolDetailListAll"),
+            RestUtil.reqSA(ModelCommonUtil.modReqBySecT.Invoke(BaseDef.SecT.Kabushiki, "SymbolDetailListAll"),
                            shortAddition,
                            FuncConvert.FromAction<JToken>(convSAF),
                            FuncConvert.FromAction(() => { }));
