@@ -445,7 +445,7 @@ namespace MELSALIN.Model
             this._qutQP = SeqModule.Fold(
                 FuncConvert.FromFunc<IEnumerable<String>, IKVOwner, IEnumerable<String>>((acc, kvO) =>
                 {
-                    return SeqModule.Append(SeqModule.Singleton(kvO.sym__()), acc);
+                    return SeqModule.Append(SeqModule.Singleton(kvO.KeyValues["Symbol"]), acc);
                 })
             , SeqModule.Empty<String>()
             , kvs);
@@ -814,7 +814,7 @@ namespace MELSALIN.Model
             // position gets live prices.
             _this._qutQP =
                 SeqModule.Map<KVOwner, String>(
-                    FuncConvert.FromFunc<KVOwner, String>(kvO => kvO.sym__()), 
+                    FuncConvert.FromFunc<KVOwner, String>(kvO => kvO.KeyValues["Symbol"]), 
                     this.ResultList);
 
             // The detail request is skipped on an empty list, and duplicate symbols are sent once.

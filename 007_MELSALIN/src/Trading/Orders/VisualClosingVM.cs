@@ -48,6 +48,11 @@ namespace Trading.Orders
     {
       public VisualClosingVM @this;
 
+      internal VisualClosingSourceRefresher(VisualClosingVM @this)
+      {
+        this.@this = @this;
+      }
+
       /// <summary>
       /// Rebuilds the chart source on the captured view model; the argument is ignored, and the
       /// field must be set before the first call.
@@ -86,6 +91,11 @@ namespace Trading.Orders
     {
       public OrderSymbolSelectVM @this;
 
+      internal SearchHistoryHandler(OrderSymbolSelectVM @this)
+      {
+        this.@this = @this;
+      }
+
       public override Unit Invoke(object parameter)
       {
         this.@this.toSearchHistory();
@@ -97,6 +107,11 @@ namespace Trading.Orders
     internal sealed class ThemeSearchHandler : FSharpFunc<object, Unit>
     {
       public OrderSymbolSelectVM @this;
+
+      internal ThemeSearchHandler(OrderSymbolSelectVM @this)
+      {
+        this.@this = @this;
+      }
 
       public override Unit Invoke(object parameter)
       {
@@ -110,6 +125,11 @@ namespace Trading.Orders
     {
       public OrderSymbolSelectVM @this;
 
+      internal SymbolListHandler(OrderSymbolSelectVM @this)
+      {
+        this.@this = @this;
+      }
+
       public override Unit Invoke(object parameter)
       {
         this.@this.toSymbolList();
@@ -121,6 +141,11 @@ namespace Trading.Orders
     internal sealed class EquitySymbolSearchHandler : FSharpFunc<object, Unit>
     {
       public OrderSymbolSelectVM @this;
+
+      internal EquitySymbolSearchHandler(OrderSymbolSelectVM @this)
+      {
+        this.@this = @this;
+      }
 
       public override Unit Invoke(object parameter)
       {
@@ -134,6 +159,11 @@ namespace Trading.Orders
     {
       public OrderSymbolSelectVM @this;
 
+      internal KeywordSearchHandler(OrderSymbolSelectVM @this)
+      {
+        this.@this = @this;
+      }
+
       public override Unit Invoke(object parameter)
       {
         this.@this.toKeywordSearch();
@@ -145,6 +175,11 @@ namespace Trading.Orders
     internal sealed class RankingHandler : FSharpFunc<object, Unit>
     {
       public OrderSymbolSelectVM @this;
+
+      internal RankingHandler(OrderSymbolSelectVM @this)
+      {
+        this.@this = @this;
+      }
 
       public override Unit Invoke(object parameter)
       {
