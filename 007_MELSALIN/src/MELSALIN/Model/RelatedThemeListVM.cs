@@ -17,6 +17,14 @@ namespace MELSALIN.Model
         internal FSharpEvent<ThemeRelationObj> _toSymLst;
         internal Items.ObservableItems<RelatedThemeListItem> _themeItems;
 
+        public RelatedThemeListVM(FSharpList<ThemeRelationObj> relatedThemes)
+        {
+            this.relatedThemes = relatedThemes;
+            this.postVMsg = new Trading.Orders.ThemeParsers.RelatedThemeListPoster(this);
+            this._toSymLst = new FSharpEvent<ThemeRelationObj>();
+            this._themeItems = new Items.ObservableItems<RelatedThemeListItem>();
+        }
+
         public ICommand CloseCmd =>
             VmUtil.toEverCmd(new Trading.Orders.ThemeParsers.RelatedCloseMessage(this));
 

@@ -62,7 +62,7 @@ namespace MELSALIN.Model
             var ex = ModelCommonUtil.sToEx(owner.KeyValues["Exchange"]);
             var secT = ModelCommonUtil.kvSecT(kvOwner);
             var symbolNames = owner.KeyValues["SymbolNameS"];
-            tPostVMsg(ViewMessage.NewVMShowAsNavPush(navUtil.getSymbolDetailVM.Invoke(secT, symbol, ex, symbolNames, null)));
+            postVMsg.Invoke(ViewMessage.NewVMShowAsNavPush(navUtil.getSymbolDetailVM.Invoke(secT, symbol, ex, symbolNames, null)));
         }
 
         public void OnTapF(KVOwner kvOwner)
@@ -180,7 +180,7 @@ namespace MELSALIN.Model
             // the command that called this.
             try
             {
-                tPostVMsg(ViewMessage.NewVMOverwrap(_refineCondVM, new BottomOverwrapVM()));
+                postVMsg.Invoke(ViewMessage.NewVMOverwrap(_refineCondVM, new BottomOverwrapVM()));
             }
             catch (Exception ex)
             {
@@ -239,7 +239,7 @@ namespace MELSALIN.Model
             // The subscription is discarded rather than stored, so it lives as long as the
             // related-theme list VM's observable keeps it.
             var _ = CommonExtensions.SubscribeToObservable<ThemeRelationObj>(rellatedThemeListVM.ToSymLst, FuncConvert.FromAction<ThemeRelationObj>(jth => toSymbolList(jth)));
-            tPostVMsg(ViewMessage.NewVMOverwrap(rellatedThemeListVM, new BottomOverwrapVM()));
+            postVMsg.Invoke(ViewMessage.NewVMOverwrap(rellatedThemeListVM, new BottomOverwrapVM()));
         }
     }
 
@@ -290,7 +290,7 @@ namespace MELSALIN.Model
 
         public void ToDetail(ThemeObj theme)
         {
-            tPostVMsg(ViewMessage.NewVMShowAsNavPush(new SymbolSearchThemeResultVM(theme, onTapF)));
+            GlobalDef.postVMsg<SymbolSearchThemeVM, ViewMessage>(this, ViewMessage.NewVMShowAsNavPush(new SymbolSearchThemeResultVM(theme, onTapF)));
         }
 
         public void BaseConvF(JToken jt)
@@ -349,9 +349,7 @@ namespace MELSALIN.Model
                     {
                         var left = tpl.Item1;
                         var right = tpl.Item2;
-                        // The index stored is the tuple index (0, 2, 4...), not a running pair
-                        // count.
-                        _themePairList.Add(new ThemePair(i, left, right));
+                        _themePairList.Add(new ThemePair(left, right));
                     }
                     i++;
                 }
