@@ -16,9 +16,16 @@ namespace MELSALIN.Model {
       /// One company-profile row; url is optional and decides whether a link is offered.
       /// </summary>
       readonly string title,
-                      value,
-                      url;
+                      value;
+      internal readonly string url;
       readonly EIRowType eirType;
+
+      public EnterpriseInfoRowVM(string title, string value, EIRowType eirType, string url) {
+        this.title = title;
+        this.value = value;
+        this.eirType = eirType;
+        this.url = url;
+      }
 
       public FSharpOption<ICommand> LinkCmd {
         get {
@@ -54,7 +61,7 @@ namespace MELSALIN.Model {
         readonly FSharpRef<Ticket> ticket;
         readonly SymbolInfoExVM symbolInfoVM;
         readonly CommonUtil.Subject<bool> enable2WaySub;
-        readonly FSharpRef<EnterpriseInfoVM> @this;
+        internal readonly FSharpRef<EnterpriseInfoVM> @this;
         readonly FSharpFunc<ViewMessage, Unit> postVMsg;
 
         /// <summary>
@@ -65,7 +72,7 @@ namespace MELSALIN.Model {
 
         //外部公開データソース
 
-        readonly ObservableCollection<EnterpriseInfoRowVM> _itemList = new ObservableCollection<EnterpriseInfoRowVM>();
+        internal readonly ObservableCollection<EnterpriseInfoRowVM> _itemList = new ObservableCollection<EnterpriseInfoRowVM>();
         public ObservableCollection<EnterpriseInfoRowVM> ItemList => _itemList;
 
         //表示操作

@@ -422,7 +422,7 @@ namespace MELSALIN.Model
             string url = ModelCommonUtil.modReqByCom.Invoke(this.SelectedCommodity, "OrderPanel");
             // PositionIDs is sent as an optional value, so it is omitted when no position pairs
             // exist. Account and margin-term items are added only when a margin account is set.
-            JRItem posIds = new JRItem("PositionIDs", JsonRenderUtil.JRVal.NewJROpt(OptionModule.Map<Tuple<string, int>[], JsonRenderUtil.JRVal>(new OrderPanelHelpers.SymbolIdJoiner(), this.PositionIdPairs)));
+            JRItem posIds = new JRItem("PositionIDs", JsonRenderUtil.JRVal.NewJROpt(OptionModule.Map<Tuple<string, int>[], JsonRenderUtil.JRVal>(new OrderUtil.ClosePositionsMapper(), this.PositionIdPairs)));
             FSharpList<JRItem> accItems;
             if (this.MarginAccountOpt != null)
             {

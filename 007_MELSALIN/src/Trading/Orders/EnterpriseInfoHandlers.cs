@@ -99,7 +99,7 @@ namespace Trading.Orders
         // link.
         switch (typ)
         {
-        case global::MELSALIN.Model.EIRowType.EIURL:
+        case global::MELSALIN.Model.EIRowType.URL:
         {
           strAux = strValue;
           break;

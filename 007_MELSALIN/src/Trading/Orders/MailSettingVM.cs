@@ -20,7 +20,7 @@ namespace Trading.Orders
 internal static FSharpAsync<Unit> HandleLoginInformError(MELSALIN.Model.MailSettingVM _this, FSharpFunc<Unit, Unit> onErrF, Exception ex){
             {
                 var er = ex;
-                FSharpFunc<Log.LogType, FSharpFunc<string, Unit>>.InvokeFast(Log.logF, Log.LogType.LTERR, er.ToString());
+                FSharpFunc<Log.LogType, string>.InvokeFast(Log.logF, Log.LogType.LTERR, er.ToString());
                 // onErrF takes F# unit, which is null at runtime, so null is the only argument
                 // passed.
                 onErrF.Invoke(null);
@@ -179,6 +179,9 @@ public override JsonParser<FSharpList<Tuple<string, bool>>> Invoke(Tuple<string,
 [Serializable]
 internal sealed class SendMailSettingAction:FSharpFunc<object, Unit>{
 public MELSALIN.Model.MailSettingVM _this;
+internal SendMailSettingAction(MELSALIN.Model.MailSettingVM _this){
+this._this = _this;
+}
 public override Unit Invoke(object message){ 
                             // Any message triggers a send. The argument is ignored.
                             _this.sendMailSetting();
@@ -187,6 +190,9 @@ public override Unit Invoke(object message){
 [Serializable]
 internal sealed class VisibleMailTypeFilter:FSharpFunc<MELSALIN.Model.MailSettingItem, bool>{
 public MELSALIN.Model.MailSettingVM _this;
+internal VisibleMailTypeFilter(MELSALIN.Model.MailSettingVM _this){
+this._this = _this;
+}
 public override bool Invoke(MELSALIN.Model.MailSettingItem x){ 
                        // Items are kept only when their mtype is in _visibleMailTypeSet, so an
                        // item outside that set is dropped even if its switch changed.
@@ -206,6 +212,11 @@ internal sealed partial class RestResultHandler<T>:FSharpFunc<CommonUtil.ResultC
 public MELSALIN.Model.MailSettingVM _this;
 public JsonParser<T> parser;
 public FSharpFunc<T, Unit> OnParsed;
+internal RestResultHandler(MELSALIN.Model.MailSettingVM _this, JsonParser<T> parser, FSharpFunc<T, Unit> OnParsed){
+this._this = _this;
+this.parser = parser;
+this.OnParsed = OnParsed;
+}
 public override FSharpAsync<Unit> Invoke(CommonUtil.ResultCommon<JToken, Tuple<ReqErrType, string>> result){ 
                     {
         var parsed = parseReqRes(parser, result);
@@ -246,6 +257,13 @@ public string req;
 public string QueryParams;
 public JsonParser<T> parser;
 public FSharpFunc<T, Unit> OnParsed;
+internal RestRequestStarter(MELSALIN.Model.MailSettingVM _this, string req, string QueryParams, JsonParser<T> parser, FSharpFunc<T, Unit> OnParsed){
+this._this = _this;
+this.req = req;
+this.QueryParams = QueryParams;
+this.parser = parser;
+this.OnParsed = OnParsed;
+}
 public override FSharpAsync<Unit> Invoke(Unit unitVar){ 
                         {
             var restReq = (IRestRequester)resolveByType(typeof(IRestRequester));
@@ -298,6 +316,14 @@ public string QueryParams;
 public JsonParser<T> parser;
 public FSharpFunc<T, Unit> OnParsed;
 public FSharpFunc<Unit, Unit> onErrF;
+internal DelayedRestRequest(MELSALIN.Model.MailSettingVM _this, string req, string QueryParams, JsonParser<T> parser, FSharpFunc<T, Unit> OnParsed, FSharpFunc<Unit, Unit> onErrF){
+this._this = _this;
+this.req = req;
+this.QueryParams = QueryParams;
+this.parser = parser;
+this.OnParsed = OnParsed;
+this.onErrF = onErrF;
+}
 public override FSharpAsync<Unit> Invoke(Unit unitVar){ 
                     var b = new RestRequestStarter<T>(_this, req, QueryParams, parser, OnParsed);
         // Delay defers RestRequestStarter until the async runs, so the flag is set and the request
@@ -323,6 +349,9 @@ public override bool Invoke(Tuple<string, bool> te){
 [Serializable]
 internal sealed class RefreshAllLists:FSharpFunc<FSharpList<Tuple<string, bool>>, Unit>{
 public MELSALIN.Model.MailSettingVM _this;
+internal RefreshAllLists(MELSALIN.Model.MailSettingVM _this){
+this._this = _this;
+}
 public override Unit Invoke(FSharpList<Tuple<string, bool>> lst){ 
 
                               // The same result list is applied to all four lists. Each setStat
@@ -342,6 +371,9 @@ public override Unit Invoke(FSharpList<Tuple<string, bool>> lst){
 [Serializable]
 internal sealed class RefreshOtherList:FSharpFunc<FSharpList<Tuple<string, bool>>, Unit>{
 public MELSALIN.Model.MailSettingVM _this;
+internal RefreshOtherList(MELSALIN.Model.MailSettingVM _this){
+this._this = _this;
+}
 public override Unit Invoke(FSharpList<Tuple<string, bool>> lst){ 
                         // Only the other list is refreshed here. The genbutsu, shionyou and hidden
                         // lists keep their current switch states.
@@ -420,6 +452,11 @@ internal sealed class MailInfoLoader:FSharpFunc<Unit, FSharpAsync<Unit>>{
 public MELSALIN.Model.MailSettingVM _this;
 public FSharpFunc<FSharpList<Tuple<string, bool>>, Unit> compF;
 public FSharpFunc<FSharpList<Tuple<string, bool>>, Unit> compFncFromLoginInform;
+internal MailInfoLoader(MELSALIN.Model.MailSettingVM _this, FSharpFunc<FSharpList<Tuple<string, bool>>, Unit> compF, FSharpFunc<FSharpList<Tuple<string, bool>>, Unit> compFncFromLoginInform){
+this._this = _this;
+this.compF = compF;
+this.compFncFromLoginInform = compFncFromLoginInform;
+}
 public override FSharpAsync<Unit> Invoke(Unit unitVar){ 
                     // MailInfo is loaded first, and the login-inform load is bound after it. The
                     // two GETs run one after the other, never in parallel, and the login-inform
@@ -432,12 +469,18 @@ public override FSharpAsync<Unit> Invoke(Unit unitVar){
 [Serializable]
 internal sealed class MailTypeJsonRenderer<T>:FSharpFunc<T, MELSALIN.Model.JsonRenderUtil.JRVal> where T : MELSALIN.Model.MailSettingItem{
 public MELSALIN.Model.MailSettingVM _this;
+internal MailTypeJsonRenderer(MELSALIN.Model.MailSettingVM _this){
+this._this = _this;
+}
 public override MELSALIN.Model.JsonRenderUtil.JRVal Invoke(T item){ 
                     return _this.mailTypesToJson(item);}
                 }
 [Serializable]
 internal sealed class MailInfoParamRenderer<T> : FSharpFunc<FSharpList<T>, MELSALIN.Model.JsonRenderUtil.JRVal> where T : MELSALIN.Model.MailSettingItem{
 public MELSALIN.Model.MailSettingVM _this;
+internal MailInfoParamRenderer(MELSALIN.Model.MailSettingVM _this){
+this._this = _this;
+}
 public override MELSALIN.Model.JsonRenderUtil.JRVal Invoke(FSharpList<T> sendList){ 
                     return _this.mailInfoParamToJson<T>(sendList);}
                 }
@@ -487,6 +530,9 @@ public override string Invoke(MELSALIN.Model.MailSettingItem item){
 [Serializable]
 internal sealed class LoginToJsonTuple:FSharpFunc<MELSALIN.Model.MailSettingItem, Tuple<string, MELSALIN.Model.JsonRenderUtil.JRVal>>{
 public MELSALIN.Model.MailSettingVM _this;
+internal LoginToJsonTuple(MELSALIN.Model.MailSettingVM _this){
+this._this = _this;
+}
 public override Tuple<string, MELSALIN.Model.JsonRenderUtil.JRVal> Invoke(MELSALIN.Model.MailSettingItem item){ 
                    return _this.loginToJ(item);}
                 }
@@ -591,6 +637,11 @@ internal sealed class SetMailInfoRequest:FSharpFunc<Unit, FSharpAsync<Unit>>{
 public MELSALIN.Model.MailSettingVM _this;
 public string body1;
 public string body2;
+internal SetMailInfoRequest(MELSALIN.Model.MailSettingVM _this, string body1, string body2){
+this._this = _this;
+this.body1 = body1;
+this.body2 = body2;
+}
 public override FSharpAsync<Unit> Invoke(Unit unitVar){ 
                     var restReq = (IRestRequester)resolveByType(typeof(IRestRequester));
         // SetMailInfo is posted first. Its result is handed to SetLoginInformHandler instead of
