@@ -497,8 +497,8 @@ namespace MELSALIN.Model
             var url = String.Format("Commodity={0}&Symbol={1}&Side={2}&Exchange={3}{4}", (kvOwner.KeyValues["Commodity"]), (symbol), (side), ((int)exchange),
                 condition(acType, marginTradeType));
             // Sent once without polling; ConvF receives the response body.
-            this.RequestWithUrl(RestUtil.QueryParam.NewQ(url), Microsoft.FSharp.Core.FSharpFunc<Tuple<string, Newtonsoft.Json.Linq.JToken>, Microsoft.FSharp.Core.Unit>.FromConverter(delegate (Tuple<string, Newtonsoft.Json.Linq.JToken> response) {
-                this.ConvF(response.Item2);
+            this.RequestWithUrl(RestUtil.QueryParam.NewQ(url), Microsoft.FSharp.Core.FSharpFunc<Newtonsoft.Json.Linq.JToken, Microsoft.FSharp.Core.Unit>.FromConverter(delegate (Newtonsoft.Json.Linq.JToken response) {
+                this.ConvF(response);
                 return null;
             }), PollingMode.NoPolling, ModelCommonUtil.modReqByCom.Invoke(cmdy, "GetPosition"), null);
         }
@@ -590,11 +590,11 @@ namespace MELSALIN.Model
             // ticket.
             var url = "Symbols=" + Ticket.ToString()+"&_select=Symbol,Exchange,SecurityType,CalculatedPrice";
             RestUtil.reqSA(ModelCommonUtil.modReqBySecT.Invoke(Ticket.securityType, "SymbolDetailListAll"), url,
-                Microsoft.FSharp.Core.FSharpFunc<Tuple<string, Newtonsoft.Json.Linq.JToken>, Microsoft.FSharp.Core.Unit>.FromConverter(delegate (Tuple<string, Newtonsoft.Json.Linq.JToken> response) {
-                    convSAF(response.Item2, posjt, map);
+                Microsoft.FSharp.Core.FSharpFunc<Newtonsoft.Json.Linq.JToken, Microsoft.FSharp.Core.Unit>.FromConverter(delegate (Newtonsoft.Json.Linq.JToken response) {
+                    convSAF(response, posjt, map);
                     return null;
                 }), 
-                Microsoft.FSharp.Core.FSharpFunc<Tuple<Services.ReqErrType, string>, Microsoft.FSharp.Core.Unit>.FromConverter(delegate (Tuple<Services.ReqErrType, string> error) {
+                Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>.FromConverter(delegate (Microsoft.FSharp.Core.Unit error) {
                     // Request errors are ignored, so on failure the rows are left as they were.
                     return null;
                 }));
