@@ -40,7 +40,7 @@ namespace MELSALIN.Model
             var vsTop = FSharpList<Tuple<string, int>>.Cons(new Tuple<string, int>("4限月", 4), FSharpList<Tuple<string, int>>.Cons(new Tuple<string, int>("全限月", 0), FSharpList<Tuple<string, int>>.Empty));
             var vsBot = FSharpList<Tuple<string, int>>.Cons(new Tuple<string, int>("NK225", 0), FSharpList<Tuple<string, int>>.Cons(new Tuple<string, int>("TOPIX", 1), FSharpList<Tuple<string, int>>.Empty));
             var vm = new DerivSymbolFilterSettingVM(vsTop, _reqMonth, "限月", vsBot, _reqSort, "表示順"
-                , x => { registF(x.Item1, x.Item2); RequestSymbols(); });
+                , FuncConvert.FromAction<Tuple<int, int>>(x => { registF(x.Item1, x.Item2); RequestSymbols(); }));
             postVMsg.Invoke(ViewMessage.NewVMShowAsPopup(vm));
         }
         internal void setOpenAcVis()

@@ -201,7 +201,7 @@ namespace Trading.Orders
                 this.@this._isUserHandled = true;
                 // A request is sent only when shouldReq allows it. Both branches return unit.
                 if (this.@this.shouldReq()) {
-                    this.@this.req();
+                    this.@this.StartRequest();
                     return null;
                 }
                 else {
