@@ -791,7 +791,7 @@ namespace MELSALIN.Model
             var result = (JArray)jt["ResultList"];
             var jarr = SeqModule.Map(FuncConvert.FromFunc<JToken, IEnumerable<Tuple<String, String>>>(objJt =>
             {
-                var kvSeq = PositionListHelpers.objToKVPSeq(objJt);
+                var kvSeq = new PositionListHelpers.LdfRowsGetter().Invoke(objJt);
                 return kvSeq;
             }), result);
             this.UpdateKVLists<IEnumerable<Tuple<String, String>>>(jarr, "ResultList", null, FSharpList<String>.Cons("Symbol", FSharpList<String>.Cons("Exchange", FSharpList<String>.Empty)));
@@ -805,7 +805,7 @@ namespace MELSALIN.Model
                 jt,
                 SeqModule.Empty<Tuple<String, String>>(),
                 FSharpOption<FSharpFunc<Tuple<String, JObject>, IEnumerable<Tuple<String, String>>>>.Some(
-                    FuncConvert.FromFunc<Tuple<String, JObject>, IEnumerable<Tuple<String, String>>>(row => this.parseRowsFromObject(row))),
+                    FuncConvert.FromFunc<Tuple<String, JObject>, IEnumerable<Tuple<String, String>>>(row => PositionListHelpers.BuildPositionRows(this, new Tuple<String, JToken>(row.Item1, row.Item2)))),
                 this.key2CmdToFXDetail,
                 true
             );
