@@ -10,7 +10,7 @@ namespace MELSALIN.Model
     /// commands.
     /// </summary>
     [Serializable]
-    public class DerivSymbolFilterSettingVM : ViewModelBase
+    public partial class DerivSymbolFilterSettingVM : ViewModelBase
     {
         internal readonly string sndTitle;
         internal readonly string fstTitle;
