@@ -322,6 +322,16 @@ namespace MELSALIN.Model
         internal IDisposable _d;
 
         /// <summary>
+        /// secT and dispYearMonth pick the option kind and the month to open; SecT.None with an
+        /// empty month opens on the first listed month.
+        /// </summary>
+        public OPViewListVM(SecT secT, string dispYearMonth)
+        {
+            this.secT = secT;
+            this.dispYearMonth = dispYearMonth;
+        }
+
+        /// <summary>
         /// The month list is fetched only until a container has been built. After that,
         /// reactivation resumes the current month and scrolls back to the row last opened.
         /// </summary>
