@@ -1654,6 +1654,11 @@ namespace Trading.Orders
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.SettlementSymbolListVM @this;
             public Newtonsoft.Json.Linq.JArray jarr;
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+            internal SymbolListAppender(MELSALIN.Model.SettlementSymbolListVM @this, Newtonsoft.Json.Linq.JArray jarr) {
+                this.@this = @this;
+                this.jarr = jarr;
+            }
             /// <summary>
             /// Parses one element of jarr into a SymbolItem and appends it to _symbolList, in array
             /// order. Only the final element, where idx + 1 equals jarr.Count, also calls
@@ -1751,6 +1756,10 @@ namespace Trading.Orders
         internal sealed class SettlementConvFHandler : Microsoft.FSharp.Core.FSharpFunc<Newtonsoft.Json.Linq.JToken, Microsoft.FSharp.Core.Unit> {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public MELSALIN.Model.SettlementSymbolListVM @this;
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+            internal SettlementConvFHandler(MELSALIN.Model.SettlementSymbolListVM @this) {
+                this.@this = @this;
+            }
             /// <summary>
             /// Passes each JSON token to the settlement view model's convF and returns unit.
             /// </summary>
