@@ -277,7 +277,7 @@ namespace MELSALIN.Model {
                                                 rowKV.SetKV(Operators.CreateSequence<Tuple<string, string>>(ListModule.OfArray<Tuple<string, string>>(new Tuple<string, string>[] {
                                                                 new Tuple<string, string>("Symbol", symbol),
                                                                 new Tuple<string, string>("Exchange", ModelCommonUtil.toEx(row["Exchange"].Value<int>()).ToString())})));
-                                                return new Tuple<Ticket, Tuple<IEnumerable<Tuple<string, string>>, JToken>>(new Ticket(ModelCommonUtil.toSecT(row["SecType"].Value<int>()), symbol, ModelCommonUtil.toEx(row["Exchange"].Value<int>())), new Tuple<IEnumerable<Tuple<string, string>>, JToken>(rowKV.KeyValues, row));
+                                                return new Tuple<Ticket, Tuple<IEnumerable<Tuple<string, string>>, JToken>>(new Ticket(ModelCommonUtil.toSecT(row["SecType"].Value<int>()), symbol, ModelCommonUtil.toEx(row["Exchange"].Value<int>())), new Tuple<IEnumerable<Tuple<string, string>>, JToken>(MapModule.ToSeq(rowKV.KeyValues.map), row));
                                             })), resultList));
             // A sheet item with no matching response row is dropped. That keeps the display list
             // and the synced items the same length and in the same order.
