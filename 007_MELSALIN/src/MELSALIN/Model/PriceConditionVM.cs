@@ -8,22 +8,32 @@ namespace MELSALIN.Model
     // D0004, D0007): each keeps the panel's trigger-condition and limit subjects and its message
     // poster, and holds the price part RepUtil reads (GenPriceRepViewModel or PriceRepViewModel).
 
-    /// <summary>E0007: a general price change under a price condition.</summary>
+    /// <summary>What every replace pattern holds: the panel's trigger-condition and limit subjects
+    /// (no trigger condition in the patterns without one) and the message poster.</summary>
     [Serializable]
-    [CompilationMapping(SourceConstructFlags.ObjectType)]
-    public class PriceConditionVM
+    public abstract class RepPatternVMBase
     {
         internal CommonUtil.Subject<string> trgCondSub;
         internal CommonUtil.Subject<string> limitSub;
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
-        internal GenPriceRepVM genPriceRep;
 
-        public PriceConditionVM(CommonUtil.Subject<string> trgCondSub, CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
+        protected RepPatternVMBase(CommonUtil.Subject<string> trgCondSub, CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
         {
             this.trgCondSub = trgCondSub;
             this.limitSub = limitSub;
             this.postVMsg = postVMsg;
         }
+    }
+
+    /// <summary>E0007: a general price change under a price condition.</summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.ObjectType)]
+    public class PriceConditionVM : RepPatternVMBase
+    {
+        internal GenPriceRepVM genPriceRep;
+
+        public PriceConditionVM(CommonUtil.Subject<string> trgCondSub, CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
+            : base(trgCondSub, limitSub, postVMsg) { }
 
         public GenPriceRepVM GenPriceRepViewModel => genPriceRep;
         public CommonUtil.Subject<string> TrgCondSub => trgCondSub;
@@ -32,17 +42,12 @@ namespace MELSALIN.Model
     /// <summary>E0009: as PriceConditionVM, for the alternative condition layout.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.ObjectType)]
-    public class PriceConditionAltVM
+    public class PriceConditionAltVM : RepPatternVMBase
     {
-        internal CommonUtil.Subject<string> limitSub;
-        internal FSharpFunc<ViewMessage, Unit> postVMsg;
         internal GenPriceRepVM genPriceRep;
 
         public PriceConditionAltVM(CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
-        {
-            this.limitSub = limitSub;
-            this.postVMsg = postVMsg;
-        }
+            : base(null, limitSub, postVMsg) { }
 
         public GenPriceRepVM GenPriceRepViewModel => genPriceRep;
     }
@@ -50,19 +55,12 @@ namespace MELSALIN.Model
     /// <summary>D0004: a price change of a derivative order under a trigger condition.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.ObjectType)]
-    public class PriceTriggerConditionVM
+    public class PriceTriggerConditionVM : RepPatternVMBase
     {
-        internal CommonUtil.Subject<string> trgCondSub;
-        internal CommonUtil.Subject<string> limitSub;
-        internal FSharpFunc<ViewMessage, Unit> postVMsg;
         internal PriceRepVM priceRep;
 
         public PriceTriggerConditionVM(CommonUtil.Subject<string> trgCondSub, CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
-        {
-            this.trgCondSub = trgCondSub;
-            this.limitSub = limitSub;
-            this.postVMsg = postVMsg;
-        }
+            : base(trgCondSub, limitSub, postVMsg) { }
 
         public PriceRepVM PriceRepViewModel => priceRep;
         public CommonUtil.Subject<string> TrgCondSub => trgCondSub;
@@ -71,19 +69,12 @@ namespace MELSALIN.Model
     /// <summary>D0007: a price change of a derivative order with a trigger entry.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.ObjectType)]
-    public class PriceTriggerEntryVM
+    public class PriceTriggerEntryVM : RepPatternVMBase
     {
-        internal CommonUtil.Subject<string> trgCondSub;
-        internal CommonUtil.Subject<string> limitSub;
-        internal FSharpFunc<ViewMessage, Unit> postVMsg;
         internal PriceRepVM priceRep;
 
         public PriceTriggerEntryVM(CommonUtil.Subject<string> trgCondSub, CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
-        {
-            this.trgCondSub = trgCondSub;
-            this.limitSub = limitSub;
-            this.postVMsg = postVMsg;
-        }
+            : base(trgCondSub, limitSub, postVMsg) { }
 
         public PriceRepVM PriceRepViewModel => priceRep;
         public CommonUtil.Subject<string> TrgCondSub => trgCondSub;
@@ -92,17 +83,12 @@ namespace MELSALIN.Model
     /// <summary>E0002: a general price change.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.ObjectType)]
-    public class GenPriceRepHostVM
+    public class GenPriceRepHostVM : RepPatternVMBase
     {
-        internal CommonUtil.Subject<string> limitSub;
-        internal FSharpFunc<ViewMessage, Unit> postVMsg;
         internal GenPriceRepVM genPriceRep;
 
         public GenPriceRepHostVM(CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
-        {
-            this.limitSub = limitSub;
-            this.postVMsg = postVMsg;
-        }
+            : base(null, limitSub, postVMsg) { }
 
         public GenPriceRepVM GenPriceRepViewModel => genPriceRep;
     }
@@ -110,22 +96,15 @@ namespace MELSALIN.Model
     /// <summary>E0004: a stop order: trigger element, sign and price, and the order price.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.ObjectType)]
-    public class ElementSignConditionVM
+    public class ElementSignConditionVM : RepPatternVMBase
     {
-        internal CommonUtil.Subject<string> trgCondSub;
-        internal CommonUtil.Subject<string> limitSub;
-        internal FSharpFunc<ViewMessage, Unit> postVMsg;
         internal GenPriceRepVM genPriceRep;
         internal CommonUtil.Subject<string> _trgElemSub;
         internal CommonUtil.Subject<string> _trgSignSub;
         internal ModelCommonUtil.NumBoxVM _trgNumBox;
 
         public ElementSignConditionVM(CommonUtil.Subject<string> trgCondSub, CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
-        {
-            this.trgCondSub = trgCondSub;
-            this.limitSub = limitSub;
-            this.postVMsg = postVMsg;
-        }
+            : base(trgCondSub, limitSub, postVMsg) { }
 
         public GenPriceRepVM GenPriceRepViewModel => genPriceRep;
         public CommonUtil.Subject<string> TrgCondSub => trgCondSub;
