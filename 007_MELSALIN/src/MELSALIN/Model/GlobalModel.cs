@@ -718,6 +718,22 @@ namespace MELSALIN.Model
         internal JsonParseUtil.JsonParser<Tuple<KVOwner[], KVOwner[]>> complsParser;
         internal int initState;
 
+        /// <summary>
+        /// Compliance rows of one symbol: the warning list first, then "ErrorList"
+        /// (ParseErrorListStep), each row flagged by the list it came from.
+        /// </summary>
+        public ComplianceVM(string symbol, MELSALIN.Model.BaseDef.ExchangeCode exchange)
+        {
+            this.symbol = symbol;
+            this.exchange = exchange;
+            _warnings = new Items.ObservableItems<KVOwner>();
+            _errors = new Items.ObservableItems<KVOwner>();
+            complsParser = JsonParseUtil.jparser.Bind<KVOwner[], Tuple<KVOwner[], KVOwner[]>>(
+                JsonParseUtil.parseAt<KVOwner[]>("WarningList", JsonParseUtil.arrayAs<KVOwner>(complParser<bool>(false))),
+                new Trading.Orders.ComplianceParsers.ParseErrorListStep { @this = this });
+            initState = 1;
+        }
+
         public override void OnActivate()
         {
             if (this.initState < 1) LanguagePrimitives.IntrinsicFunctions.FailInit();

@@ -53,7 +53,7 @@ internal static class BoardClosures {
       /// Opens order-type selection as a bottom overlay, passing the current ticket, the two-way
       /// flag as it stands now and the tapped price.
       /// </summary>
-      public override Microsoft.FSharp.Core.Unit Invoke(MELSALIN.Model.OrderUtil.OrdPrice ordP) => this.@this.postVMsg.Invoke(MELSALIN.Model.ViewMessage.NewVMOverwrap(new MELSALIN.Model.OrderTypeSelectViewModel(this.@this.ticket.contents, this.@this.enable2WaySub.Value, Microsoft.FSharp.Core.FSharpOption<MELSALIN.Model.OrderUtil.OrdPrice>.Some(ordP)), new MELSALIN.Model.BottomOverwrapVM()));
+      public override Microsoft.FSharp.Core.Unit Invoke(MELSALIN.Model.OrderUtil.OrdPrice ordP) => this.@this.postVMsg.Invoke(MELSALIN.Model.ViewMessage.NewVMOverwrap(new MELSALIN.Model.OrderTypeSelectViewModel(this.@this.ticket.contents, this.@this.enable2WaySub.Value, ordP), new MELSALIN.Model.BottomOverwrapVM()));
     }
     [System.Serializable]
     [System.Diagnostics.DebuggerNonUserCodeAttribute()]
