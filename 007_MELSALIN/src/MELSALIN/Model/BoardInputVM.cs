@@ -56,6 +56,34 @@ namespace MELSALIN.Model {
     internal bool _asPolling;
     
     internal int InitState;
+
+    /// <summary>
+    /// Price picker over the order board of ticket: name and code head it, and the ladder runs
+    /// over the tick sizes of tickSizeGroup between the limits of priceLimit, with decNum
+    /// decimals. A tapped price (or None on close) goes to rowPriceOptF.
+    /// </summary>
+    public BoardInputVM(string name, string code, int decNum, Tuple<decimal, decimal> priceLimit, string tickSizeGroup, FSharpFunc<FSharpOption<RowPrice>, Unit> rowPriceOptF, Ticket ticket) {
+      this.@this = new FSharpRef<BoardInputVM>(null);
+      this.name = name;
+      this.code = code;
+      this.rowPriceOptF = rowPriceOptF;
+      this.@this.contents = this;
+      this._ticket = ticket;
+      this._reqDOpt = null;
+      this._asPolling = false;
+      this._rowsVM = new BoardRowsVM(true, false, BoardMode.Full);
+      // Rows run from the upper limit at the top down to the lower limit.
+      decimal[] pricesDesc = Microsoft.FSharp.Collections.ArrayModule.Reverse(Microsoft.FSharp.Collections.ArrayModule.OfSeq(ModelCommonUtil.pricesByRange(ModelCommonUtil.tsInfosByGrp(tickSizeGroup), priceLimit.Item1, priceLimit.Item2)));
+      this._rowsVM.DecScale = decNum;
+      this._rowsVM.SetULPrices(pricesDesc);
+      this._cellE = this._rowsVM.CellEvt;
+      CommonExtensions.AddToObservable<Unit>(this._rowsVM.PullRefreshEvt, new BoardInputAsyncOps.RestartRequest { @this = this });
+      // The tap loop runs until the panel is closed; closing hands back None and stops it.
+      System.Threading.CancellationTokenSource cancelSource = new System.Threading.CancellationTokenSource();
+      this._closeCmd = VmUtil.toEverCmd(new BoardInputAsyncOps.ClearPriceAndCancel { @this = this, cancelSource = cancelSource });
+      this.InitState = 1;
+      FSharpAsync.StartImmediate(this.normal<Unit>(), FSharpOption<System.Threading.CancellationToken>.Some(cancelSource.Token));
+    }
     
     public ICommand CloseCmd {
       get {

@@ -1,6 +1,7 @@
 using System;
 using System.Net.Http;
 using System.Windows.Input;
+using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
@@ -68,6 +69,81 @@ namespace MELSALIN.Model
         internal ICommand _settingCmd;
         internal IDisposable _sICTapDisp;
         internal IDisposable logD;
+        internal FSharpRef<ReplacePanelVM> @this;
+
+        /// <summary>
+        /// Amend panel of one order (commodity and order ID); pendingSaveData, when given, is the
+        /// state saved by toSer and is laid over the panel once its order info has loaded. The
+        /// panel closes itself when the login lapses.
+        /// </summary>
+        public ReplacePanelVM(Commodity commodity, string ordId, FSharpOption<ReplacePanelSaveData> pendingSaveData)
+        {
+            this.@this = new FSharpRef<ReplacePanelVM>(null);
+            this.commodity = commodity;
+            this.ordId = ordId;
+            this.pendingSaveData = pendingSaveData;
+            this.@this.contents = this;
+            postVMsg = new ReplaceOrderHelpers.ViewMessagePoster(this);
+            logD = OrderUtil.closeOnUnAuth("ReplacePanel", postVMsg);
+            _overWrapSub = new Subject<bool>(false);
+            _rInfoOpt = null;
+            _pInfoOptSub = new Subject<FSharpOption<SymbolInfoPrice>>(null);
+            _priceByTick = new ReplaceOrderHelpers.PriceByTickUninitialized();
+            _reqDOpt = null;
+            _titleSub = new Subject<string>("");
+            _limitSub = new Subject<string>("");
+            _ttRateOptSub = new Subject<FSharpOption<decimal>>(null);
+            _lastPriceOptSub = new Subject<FSharpOption<decimal>>(null);
+            _orderingSub = new Subject<bool>(false);
+            _sellingShortSub = new Subject<int>(0);
+            _trgCondSub = new Subject<string>("");
+            _sideOptSub = new Subject<FSharpOption<Side>>(null);
+            _sInfoVM = new SymbolInfoVM(false, SymbolInfoLayout.SILB);
+            _rpEvt = new FSharpEvent<RPEvt>();
+            _numNBox = new NumBoxVM(postVMsg);
+            _numDiffSub = new Subject<string>("");
+            _qtySub = new Subject<int>(0);
+            _qtyUnitNameSub = new Subject<string>("");
+            _sjVMOptSub = new Subject<FSharpOption<object>>(null);
+            _changeSJSub = new Subject<bool>(false);
+            _changeSJLblSub = new Subject<string>("");
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> changeSJEnable = toProp<bool>(false, "ChangeSJEnable");
+            _changeSJEnable = changeSJEnable.Item1;
+            _setChangeSJEnable = changeSJEnable.Item2;
+            _changeQtyEnableSub = new Subject<bool>(true);
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> exName = toProp<string>("", "ExchangeName");
+            _exName = exName.Item1;
+            _setExName = exName.Item2;
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> exDayS = toProp<string>("", "ExpireDayS");
+            _exDayS = exDayS.Item1;
+            _setExDayS = exDayS.Item2;
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> ordCondS = toProp<string>("", "OrderCondS");
+            _ordCondS = ordCondS.Item1;
+            _setOrdCondS = ordCondS.Item2;
+            // A quantity change rewrites the reduction text; a change of the change-condition
+            // choice rewrites its label.
+            CommonExtensions.AddToObservable<FSharpOption<decimal>>(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<FSharpOption<decimal>>, FSharpOption<decimal>>(new ReplaceOrderHelpers.NumOptChangedAddHandler(_numNBox.NumOptSub), new ReplaceOrderHelpers.NumOptChangedRemoveHandler(_numNBox.NumOptSub), new ReplaceOrderHelpers.NumOptChangedHandlerFactory()), new ReplaceOrderHelpers.NumDiffUpdater { @this = this });
+            CommonExtensions.AddToObservable<bool>(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<bool>, bool>(new ReplaceOrderHelpers.FlagChangedAddHandler(_changeSJSub), new ReplaceOrderHelpers.FlagChangedRemoveHandler(_changeSJSub), new ReplaceOrderHelpers.FlagChangedHandlerFactory()), new ReplaceOrderHelpers.ChangeSjLabelUpdater { @this = this });
+            // The saved omit-confirm choice wins over the user setting; later setting changes are
+            // followed.
+            Setting.ISettingMgr setMgr = MELSALIN.Services.resolve<Setting.ISettingMgr>();
+            _omitConfirmSub = new Subject<bool>(OptionModule.DefaultValue<bool>(setMgr.UserSetting.OmitConfirm, OptionModule.Map<ReplacePanelSaveData, bool>(new ReplaceOrderHelpers.ReplaceSaveFlagGetter(), pendingSaveData)));
+            omitSettingDisp = ObservableModule.Subscribe<FSharpOption<Setting.UserSetting>>(FuncConvert.FromAction<FSharpOption<Setting.UserSetting>>(uOpt => { if (uOpt != null) _omitConfirmSub.Value = uOpt.Value.OmitConfirm; }), setMgr.UserSettingOptOb);
+            Tuple<Subject<string>, IDisposable> btnTitle = OrderUtil.toBtnTitleSub("訂正", "確認画面へ", _omitConfirmSub.AsObservable());
+            _btnTitleSub = btnTitle.Item1;
+            Tuple<ICommand, FSharpFunc<Unit, Unit>> repCmd = VmUtil.toCmd(new ReplaceOrderHelpers.CanRepQuery { @this = this }, new ReplaceOrderHelpers.DoReplaceHandler { @this = this });
+            _repCmd = repCmd.Item1;
+            _repCanE = repCmd.Item2;
+            CommonExtensions.AddToObservable<bool>(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<bool>, bool>(new ReplaceOrderHelpers.ReadyChangedAddHandler(_orderingSub), new ReplaceOrderHelpers.ReadyChangedRemoveHandler(_orderingSub), new ReplaceOrderHelpers.ReadyChangedHandlerFactory()), new ReplaceOrderHelpers.RepCanEnabler { @this = this });
+            _pullRefreshingSub = new Subject<bool>(false);
+            _refreshCmd = VmUtil.toEverCmd(new ReplaceOrderHelpers.RestartRequestHandler { @this = this });
+            _pullRefreshCmd = VmUtil.toEverCmd(new ReplaceOrderHelpers.PullRefreshRestarter { @this = this });
+            _settingCmd = VmUtil.toEverCmd(new ReplaceOrderHelpers.SettingsNavigator { @this = this });
+            // Tapping the compliance mark opens the symbol's compliance screen once order info is
+            // loaded.
+            _sICTapDisp = CommonExtensions.SubscribeToObservable<Unit>(_sInfoVM.ComplTapEvt, new ReplaceOrderHelpers.RInfoIterator { @this = this });
+        }
+
         public ICommand RefreshCmd => _refreshCmd;
         public ICommand SettingCmd => _settingCmd;
         public Subject<bool> PullRefreshingSub => _pullRefreshingSub;
