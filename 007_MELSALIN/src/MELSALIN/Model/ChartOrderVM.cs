@@ -9,6 +9,23 @@ namespace MELSALIN.Model
     {
         internal Order2WayVM _o2WayVM;
 
+        /// <summary>
+        /// The 2-way order panel of ticket (hensaiOpt: the account and term a repayment is
+        /// preset to) over a full chart of the same symbol; an exchange picked on the panel is
+        /// shown on the chart's header too. The tracker call is made only for a logged-in account.
+        /// </summary>
+        public ChartOrderVM(Commodity cmdy, Ticket ticket, Microsoft.FSharp.Core.FSharpOption<System.Tuple<AccountType, MarginTerm>> hensaiOpt)
+        {
+            _o2WayVM = new Order2WayVM(cmdy, ticket, Microsoft.FSharp.Core.FSharpOption<Microsoft.FSharp.Core.FSharpOption<System.Tuple<AccountType, MarginTerm>>>.Some(hensaiOpt));
+            SymbolInfoExVM chSInfoVM = new SymbolInfoExVM(false, ChartUtil.sInfoLType(ChartUtil.ChartLayout.CLFull, ticket.securityType));
+            _chartVM = new ChartVM(new Microsoft.FSharp.Core.FSharpRef<Ticket>(ticket), ChartUtil.ChartLayout.CLFull, chSInfoVM, new MELSALIN.Common.CommonUtil.Subject<bool>(false), null, true, null);
+            Microsoft.FSharp.Control.CommonExtensions.AddToObservable<System.Tuple<string, ExchangeCode>>(_o2WayVM.SInfoVM.ExChanged, new Trading.Orders.MiscViewHandlers.SetSymbolExDirect(chSInfoVM));
+            _refreshCmd = Core.VmUtil.toEverCmd(new Trading.Orders.MiscViewHandlers.RestartChartOrder { viewModel = this });
+            _AppsFlyerVM = new AppsFlyerVM();
+            CommonServices.ILoginMgr loginMgr = MELSALIN.Services.resolve<CommonServices.ILoginMgr>();
+            _canUse = new Microsoft.FSharp.Core.FSharpRef<bool>(loginMgr.CurrentUser is User.AccUser);
+        }
+
         public override void OnActivate()
         {
             activate();
