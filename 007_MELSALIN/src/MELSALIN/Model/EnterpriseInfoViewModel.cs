@@ -31,11 +31,7 @@ namespace MELSALIN.Model {
         get {
           // An empty or null url gives no command, so the row is not shown as a link.
           if (string.IsNullOrEmpty(url)) return null;
-          else return FSharpOption<ICommand>.Some(VmUtil.toEverCmd(FSharpFunc<object, Unit>.FromConverter(_ => {
-            // The link is passed on as a url message rather than opened here.
-            Message.objRBool(new { type = "url", url });
-            return null;
-          })));
+          else return FSharpOption<ICommand>.Some(VmUtil.toEverCmd(new Trading.Orders.EnterpriseInfoHandlers.OpenUrlHandler { @this = this }));
         }
       }
     }
@@ -68,7 +64,7 @@ namespace MELSALIN.Model {
         /// rowTypeの定義
         /// </summary>
         readonly FSharpList<Tuple<string, string, EIRowType>> _rowType =
-        new FSharpList<Tuple<string, string, EIRowType>>(new Tuple<string, string, EIRowType>(null, null, EIRowType.SIZING), FSharpList<Tuple<string, string, EIRowType>>.Empty);
+        new FSharpList<Tuple<string, string, EIRowType>>(new Tuple<string, string, EIRowType>(null, null, EIRowType.Text), FSharpList<Tuple<string, string, EIRowType>>.Empty);
 
         //外部公開データソース
 
@@ -84,17 +80,9 @@ namespace MELSALIN.Model {
             @this.contents.SetKVList(jt, SeqModule.Empty<Tuple<string, string>>(), null, MapModule.Empty<string, ICommand>(), true);
             var rowType = _rowType;
 
-            SeqModule.Iterate(FSharpFunc<Tuple<string, string, EIRowType>, Unit>.FromConverter(x => {
-                // Rows follow _rowType order, not response order; a key missing from the response
-                // still yields a row with no value.
-                var item = @this.contents.KVList.Find(y2 => y2.Key == x.Item2);
-                var rvm = item != null ?
-                          new EnterpriseInfoRowVM(item.Key, item.Value, x.Item1, x.Item3) :
-                          new EnterpriseInfoRowVM(x.Item2, null, null, x.Item3);
-
-                _itemList.Add(rvm);
-                return null;
-            }), rowType);
+            // Rows follow _rowType order, not response order; a key missing from the response
+            // yields no row.
+            SeqModule.Iterate(new Trading.Orders.EnterpriseInfoHandlers.EnterpriseRowBuilder { @this = this }, rowType);
         }
 
         internal void convpF(JToken jt)

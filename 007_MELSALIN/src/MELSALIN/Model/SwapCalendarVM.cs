@@ -167,7 +167,7 @@ namespace MELSALIN.Model{
     }
 
     internal void getSymbols() {
-      var symbListKey = selectedCommodity == Commodity.FX ? "ForexSymbolList" : "CFDSymbolList";
+      var symbListKey = selectedCommodity == Commodity.Tfx ? "ForexSymbolList" : "CFDSymbolList";
       FSharpFunc<FSharpList<Tuple<String,String>>,Unit> func = FSharpFunc<FSharpList<Tuple<String,String>>, Unit>.FromConverter(s => {
           _symbols = s;
           //一覧がある場合は、デフォルトの先頭選択肢入れる
@@ -184,7 +184,7 @@ namespace MELSALIN.Model{
     internal void setOpenAcVis() {
       // When product-type checking is off, the flag keeps its current value.
       if(Environment.useAcPrdType) {
-        _openAcVis.Value = selectedCommodity == Commodity.FX ? !ModelCommonUtil.isFXKouza(_loginMgr.CurrentUser) :
+        _openAcVis.Value = selectedCommodity == Commodity.Tfx ? !ModelCommonUtil.isFXKouza(_loginMgr.CurrentUser) :
           !ModelCommonUtil.isCFDKouza(_loginMgr.CurrentUser); }
     }
 

@@ -37,6 +37,40 @@ namespace MELSALIN.Model
             return FSharpFunc<int, string>.InvokeFast<int, string>(new IntStringIntAdapter(format), (int)ticket.securityType, ticket.ticketCode, (int)ticket.exchangeKind);
         }
 
+        /// <summary>
+        /// A full detail reply: the "Symbol" section gives the panel its symbol info, exchange list
+        /// and price.
+        /// </summary>
+        public static void updSInfo_Price(SymbolInfoExVM symbolInfoVM, Newtonsoft.Json.Linq.JObject jo)
+        {
+            Tuple<SymbolInfo, SymbolInfoPrice, Tuple<string, ExchangeCode>[]> parsed = parse(parseAt("Symbol", sInfoDetailParser), jo);
+            symbolInfoVM.UpdSInfoExs(true, true, parsed.Item1, parsed.Item3);
+            symbolInfoVM.UpdPrice(parsed.Item2);
+        }
+
+        /// <summary>
+        /// One entry of a symbol list reply: its short-selling flag and ex-dividend text, then its
+        /// price.
+        /// </summary>
+        public static void updSA(SymbolInfoExVM symbolInfoVM, Newtonsoft.Json.Linq.JObject jo)
+        {
+            symbolInfoVM.UpdSInfoSA(true, parse(ModelCommonUtil.sInfoSAParser, jo));
+            symbolInfoVM.UpdPrice(parse(ModelCommonUtil.sInfoPriceParser, jo));
+        }
+
+        /// <summary>
+        /// The reply's values go into kvvm; with asFullSInfo the "Symbol" section also sets the
+        /// panel's symbol info and exchanges (a first reply), else only its price (a poll).
+        /// </summary>
+        public static void setFromJO(KVVM kvvm, SymbolInfoExVM symbolInfoVM, bool asFullSInfo, Newtonsoft.Json.Linq.JObject jo)
+        {
+            kvvm.SetKV(jo, Microsoft.FSharp.Collections.SeqModule.Empty<Tuple<string, string>>());
+            if (asFullSInfo)
+                updSInfo_Price(symbolInfoVM, jo);
+            else
+                symbolInfoVM.UpdPrice(parse(ModelCommonUtil.sInfoPriceParser, jo["Symbol"]));
+        }
+
         [Serializable]
         internal sealed class SymbolDetailTupleBuilder : FSharpFunc<Tuple<string, ExchangeCode>[], JsonParser<Tuple<SymbolInfo, SymbolInfoPrice, Tuple<string, ExchangeCode>[]>>>
         {

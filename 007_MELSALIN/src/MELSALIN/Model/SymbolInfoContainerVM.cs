@@ -29,12 +29,11 @@ namespace MELSALIN.Model
         internal SymbolInfoContainerVM(FSharpRef<BaseDef.Ticket> ticketRef)
         {
             this.ticketRef = ticketRef;
-            // Starts with a fixed placeholder ticket; the real data arrives through the update
-            // callbacks once the requests return.
-            symbolInfoVM = new SymbolInfoExVM(BaseDef.Ticket.fromTicketText("0000.-T/EQTY/JPY"),
-                                              FuncConvert.FromAction<string>(idName => { }));
-            contVM = new ViewContainerVM(SymbolInfoSelectorUtil.symbolInfoSelectorUtilViewName,
-                                         new ViewModelBase[] { symbolInfoVM },
+            // Starts with a blank panel; the real data arrives through the update callbacks once
+            // the requests return.
+            symbolInfoVM = new SymbolInfoExVM(false, SymbolInfoLayout.SILA);
+            contVM = new ViewContainerVM("SymbolInfoDetailTab",
+                                         Microsoft.FSharp.Collections.ListModule.OfArray(new[] { new VMInfo("SymbolInfo", "", FuncConvert.FromFunc<FSharpOption<JToken>, ViewModelBase>(_ => symbolInfoVM)) }),
                                          "",
                                          false,
                                          Enumerable.Empty<Tuple<string, JToken>>(),

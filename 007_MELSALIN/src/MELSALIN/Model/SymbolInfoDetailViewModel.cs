@@ -50,7 +50,7 @@ namespace MELSALIN.Model
                 "VWAP,P_PER,P_PBR,IssuedStocks,TotalMarketValue,YearlyHighPrice,YearlyHighDay,YearlyLowPrice,YearlyLowDay,ListedHighPrice,ListedHighDay,ListedLowPrice,ListedLowDay,SoukaiBi,TradingUnit,MinimumTradeValue,HaitouRimawari,P_Ekimawari";
             // This request is always made with SecT.Kabushiki, whatever the ticket's own security
             // type is.
-            var prm = ModelCommonUtil.modReqBySecT.Invoke(SecT.Kabushiki).Invoke("SymbolDetailListAll");
+            var prm = ModelCommonUtil.modReqBySecT.Invoke(SecT.Kabushiki, "SymbolDetailListAll");
             RestUtil.reqSA(prm, _query, FuncConvert.FromAction<JToken>(jt => convSAF(jt)), FuncConvert.FromAction(() => { }));
         }
 
@@ -83,7 +83,7 @@ namespace MELSALIN.Model
             var prm = RestUtil.QueryParam.NewQ(q);
             // The first load goes through convF. After that the ticket is polled every 1000 ms,
             // and convpF handles each result.
-            _this.@this.contents.Request(prm, FuncConvert.FromAction<JToken>(jt => convF(jt)), PollingMode.NewQutPolling(1000, RestUtil.QueryParam.NewQ(polld), FuncConvert.FromAction<JToken>(jt => convpF(jt))), FSharpOption<ViewMessage>.None);
+            _this.@this.contents.Request(prm, FuncConvert.FromAction<JToken>(jt => convF(jt)), PollingMode.NewQutPolling(1000, RestUtil.QueryParam.NewQ(polld), FuncConvert.FromAction<JToken>(jt => convpF(jt))), FSharpOption<bool>.None);
         }
     }
 }

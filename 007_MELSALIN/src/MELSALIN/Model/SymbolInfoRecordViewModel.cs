@@ -68,7 +68,7 @@ namespace MELSALIN.Model
                 "SR_KessanKi,SR_Uriagedaka,SR_Uriagedaka_Nobiritsu,SR_KeijouRieki,SR_Keijou_Nobiritsu,SR_JunRieki,SR_JunRiekiNobiritsu,SR_HitokabuRieki,SR_HitokabuSisanJisseki,SR_HitokabuHaitoukin";
             // Unlike the detail view model, this request is routed by the ticket's own security
             // type.
-            var prm = ModelCommonUtil.modReqBySecT.Invoke(ticket.contents.securityType).Invoke("SymbolDetailListAll");
+            var prm = ModelCommonUtil.modReqBySecT.Invoke(ticket.contents.securityType, "SymbolDetailListAll");
             RestUtil.reqSA(prm, _query, FuncConvert.FromAction<JToken>(jt => convSAF(jt)), FuncConvert.FromAction(() => { }));
         }
 
@@ -104,7 +104,7 @@ namespace MELSALIN.Model
             _this.@this.contents.Request(prm,
                 FuncConvert.FromAction<JToken>(jt => convF(jt)),
                 PollingMode.NewQutPolling(1000, RestUtil.QueryParam.NewQ(polld), FuncConvert.FromAction<JToken>(jt => convpF(jt))),
-                FSharpOption<ViewMessage>.None);
+                FSharpOption<bool>.None);
         }
     }
 }

@@ -230,7 +230,7 @@ namespace MELSALIN.Model {
       _diffTimeVisSub.Value = tag == 0 || tag == 1;
       _exVisSub.Value = SymbolInfoUtil.exVis(layout);
       _ohlcVisSub.Value = SymbolInfoUtil.ohlcVis(layout);
-      _bidAskVisSub.Value = layout.Tag == SymbolInfoLayout.Tags.AllLO;
+      _bidAskVisSub.Value = layout.Tag == SymbolInfoLayout.SILF.Tag;
       // The ex-dividend row shows only if the layout allows it and the last full short-selling
       // info had non-empty text.
       _exdvVisSub.Value = SymbolInfoUtil.exdvVis(layout) && _exdv;
@@ -276,7 +276,7 @@ namespace MELSALIN.Model {
     }
     internal void updSInfoSA(bool asFullSInfo, SymbolInfoSA sInfoSA) {
       // Compares ordinally against a fixed code. A null code gives false.
-      _shortSellingFlagSub.Value = string.Equals(sInfoSA.shortSellingCode, "0328");
+      _shortSellingFlagSub.Value = string.Equals(sInfoSA.shortSellFlag, "0328");
       if( asFullSInfo ) {
         _exdvSub.Value = sInfoSA.exdvText;
         // A null or empty text hides the ex-dividend row in setVis.
