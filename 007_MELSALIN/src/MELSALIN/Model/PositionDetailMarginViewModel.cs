@@ -155,6 +155,32 @@ namespace MELSALIN.Model
 
         internal MELSALIN.Common.CommonUtil.Subject<string> _hyokaTanka;
 
+        /// <summary>
+        /// The row of kvOwner's position ("ID"), checked when isOrder; validF is the list's check.
+        /// The quantity box steps by the position's TradingUnit and keeps to [TradingUnit, LeavesQty
+        /// - HoldQty]; it starts at amount (a value kept over a reload, IsOverNum when it is above
+        /// what can be closed now), else at the whole closable quantity.
+        /// </summary>
+        public PositionDetailListCellVM(bool isOrder, IKVOwner kvOwner, Items.ObservableItems<ExpenesesItem> expensesDetailList, FSharpFunc<Unit, Unit> validF, FSharpFunc<ViewMessage, Unit> postVMsg, FSharpOption<decimal> amount)
+        {
+            this.validF = validF;
+            this.expensesDetailList = expensesDetailList;
+            _kvOwner = new FSharpRef<IKVOwner>(kvOwner);
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> isOrderProp = toProp(isOrder, "IsOrder");
+            _isOrder = isOrderProp.Item1;
+            setIsOrder = isOrderProp.Item2;
+            id = kvOwner.KeyValues["ID"];
+            FSharpMap<string, string> kv = kvOwner.KeyValues.Map;
+            decimal unit, leaves, hold;
+            decimal minNum = decimal.TryParse(MapModule.TryFind("TradingUnit", kv)?.Value, out unit) && unit > 0m ? unit : 1m;
+            decimal maxNum = decimal.TryParse(MapModule.TryFind("LeavesQty", kv)?.Value, out leaves) && decimal.TryParse(MapModule.TryFind("HoldQty", kv)?.Value, out hold) ? leaves - hold : 0m;
+            _numNBox = new ModelCommonUtil.NumBoxVM(postVMsg);
+            _numNBox.setF(new Trading.Orders.PositionCellFactory.ZeroDecimalProvider(), new Trading.Orders.PositionCellFactory.AddToMinimumFunction(minNum), new Trading.Orders.PositionCellFactory.AddToValueFunction(-minNum), new Trading.Orders.PositionCellFactory.DecimalClamper(maxNum, minNum), ModelCommonUtil.numNPadInfo.Item1, ModelCommonUtil.numNPadInfo.Item2, ModelCommonUtil.numNPadInfo.Item3, 0);
+            isOverNum = amount != null && amount.Value > maxNum;
+            _numNBox.setForce(amount != null ? amount.Value : maxNum);
+            _hyokaTanka = new MELSALIN.Common.CommonUtil.Subject<string>(MapModule.TryFind("CalculatedPrice", kv)?.Value ?? string.Empty);
+        }
+
         public System.Windows.Input.ICommand CheckCmd {
             get {
                 // The setter calls validF only when the check state actually changes, so repeated

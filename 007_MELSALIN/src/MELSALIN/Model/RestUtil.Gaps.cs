@@ -17,6 +17,10 @@ namespace MELSALIN.Model
 {
     public static partial class RestUtil
     {
+        /// <summary>The request paths RestConfig keeps (FutureList, then OPView); KnownEndpoints is their set.</summary>
+        [CompilationMapping(SourceConstructFlags.Value)]
+        internal static FSharpList<string> ReqPathList => global::Trading.Orders.RestConfig.ViewNames;
+
         /// <summary>The reply text as a JSON object or array.</summary>
         internal static T ParseJson<T>(string json) where T : JToken => (T)JToken.Parse(json);
 

@@ -49,6 +49,12 @@ namespace MELSALIN.Model
 			return new Session(start / 100, start % 100, endM > startM ? endM - startM : endM + 24 * 60 - startM);
 		}
 
+		/// <summary>The unit of the minutes in an HHmm time: 100 mm is an hour (TickSize).</summary>
+		internal const decimal mm = 1M;
+
+		/// <summary>The unit of the day in a yyyyMMdd date: 100 D is a month (MinPrice), 10000 D a year (MaxPrice).</summary>
+		internal const decimal D = 1M;
+
 		/// <summary>
 		/// A date given as yyyyMMdd (20240131 is 2024-01-31).
 		/// </summary>

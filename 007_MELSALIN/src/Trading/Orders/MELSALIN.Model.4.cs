@@ -303,7 +303,7 @@ namespace Trading.Orders {
             // confirmOrRep gets _omitConfirmSub.Value too, so whether it prompts follows the same
             // flag as the dialog before it. doWithOverWrap wraps the whole request with
             // _overWrapSub.
-            FSharpAsync<Unit> arg006 = OrderUtil.doWithOverWrap(this.@this._overWrapSub, OrderUtil.confirmOrRep<OrderFullBoardVM>(this.@this._omitConfirmSub.Value, hoHeadOrDefault.orderId, replace1, this.@this.Commodity, osii.symbolInfo.Symbol, osii.symbolInfo.SymbolCode, osii.symbolInfo.Name, side, hoHeadOrDefault.cashMargin, OrderUtil.OrderSrc.NewOSBoard(side), OrderUtil.OCType.NewOCTReplaceNav(OrderUtil.OrderSrc.NewOSBoard(side)), new OrderBoardAsync.UnitIdentity(), LanguagePrimitives.IntrinsicFunctions.CheckThis<OrderFullBoardVM>(this.@this.@this.contents), this.@this.postVMsg));
+            FSharpAsync<Unit> arg006 = OrderUtil.doWithOverWrap(this.@this._overWrapSub, OrderUtil.confirmOrRep<OrderFullBoardVM>(this.@this._omitConfirmSub.Value, hoHeadOrDefault.orderId, replace1, this.@this.Commodity, osii.symbolInfo.Symbol, osii.symbolInfo.SymbolCode, osii.symbolInfo.Name, side, hoHeadOrDefault.cashMargin, OrderUtil.OrderSrc.NewOSBoard(side), OrderUtil.OCType.NewOCTReplaceNav(OrderUtil.OrderSrc.NewOSBoard(side)), new OrderBoardAsync.UnitIdentity(), LanguagePrimitives.IntrinsicFunctions.CheckThis<OrderFullBoardVM>(this.@this), this.@this.postVMsg));
             FSharpFunc<Unit, FSharpAsync<Unit>> arg007 = new OrderBoardAsync.JumpToCurrentAsync(this.@this);
             // The board jumps to the current row only after the replace computation completes. If
             // that computation faults, the jump is skipped.

@@ -26,6 +26,13 @@ namespace Trading.Orders
             public string name;
             public T value;
 
+            internal CacheWriter(RefineSaveMgr @this, string name, T value)
+            {
+                this.@this = @this;
+                this.name = name;
+                this.value = value;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // The disk copy and the cache hold the same value; the cache keeps the object
