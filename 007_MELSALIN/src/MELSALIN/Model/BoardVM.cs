@@ -24,6 +24,22 @@ namespace MELSALIN.Model
 
         internal FSharpOption<IDisposable> _reqDOpt;
 
+        /// <summary>
+        /// The board tab of a symbol's detail: ticket, symbolInfoVM and enable2WaySub are shared with
+        /// the other tabs. The ladder is the part board with OVER/UNDER rows and quote flags (reqSA
+        /// selects both); a tapped price opens order-type selection, a pull restarts the request.
+        /// </summary>
+        public BoardVM(FSharpRef<Ticket> ticket, SymbolInfoExVM symbolInfoVM, Subject<bool> enable2WaySub)
+        {
+            this.ticket = ticket;
+            this.symbolInfoVM = symbolInfoVM;
+            this.enable2WaySub = enable2WaySub;
+            postVMsg = new BoardClosures.BoardViewMessageHandler(this);
+            _rowsVM = new BoardRowsVM(true, true, BoardMode.Part);
+            CommonExtensions.AddToObservable(_rowsVM.CellEvt, new BoardClosures.CellEventHandler { @this = this });
+            CommonExtensions.AddToObservable(_rowsVM.PullRefreshEvt, new BoardClosures.RestartRequestHandler { @this = this });
+        }
+
         public override void OnActivate() => activate();
 
         public override void OnDeactivate() => deactivate();

@@ -624,6 +624,24 @@ namespace MELSALIN.Model
         internal int symbolListCount;
     }
 
+    /// <summary>The CFD list screen, the CFD counterpart of ForexSymbolListVM.</summary>
+    [Serializable]
+    public class CFDSymbolListVM : GeneralSymbolListVMBase
+    {
+    }
+
+    /// <summary>The FX list opened to pick a pair for a two-way order (VN_FXSymbolList2Way).</summary>
+    [Serializable]
+    public class ForexSymbolList2WayVM : ForexSymbolListVM
+    {
+    }
+
+    /// <summary>The CFD list opened to pick a symbol for a two-way order (VN_CFDSymbolList2Way).</summary>
+    [Serializable]
+    public class CFDSymbolList2WayVM : CFDSymbolListVM
+    {
+    }
+
     [Serializable]
     public class RankingViewModel : RankingViewModelBase
     {
@@ -707,6 +725,18 @@ namespace MELSALIN.Model
     public class ForexDetailVM : SymbolDetailVMBase
     {
         internal int detailCount;
+
+        /// <summary>The detail tab of an FX pair, on the symbol's shared ticket and header.</summary>
+        public ForexDetailVM(FSharpRef<Ticket> ticket, SymbolInfoExVM symbolInfoVM, MELSALIN.Common.CommonUtil.Subject<bool> enable2WaySub)
+            : base("SymbolDetail", ticket, symbolInfoVM, SymbolInfoLayout.SILA, enable2WaySub, Commodity.Tfx) { }
+    }
+
+    /// <summary>The detail tab of a CFD, the CFD counterpart of ForexDetailVM.</summary>
+    [Serializable]
+    public class CFDDetailVM : SymbolDetailVMBase
+    {
+        public CFDDetailVM(FSharpRef<Ticket> ticket, SymbolInfoExVM symbolInfoVM, MELSALIN.Common.CommonUtil.Subject<bool> enable2WaySub)
+            : base("SymbolDetail", ticket, symbolInfoVM, SymbolInfoLayout.SILA, enable2WaySub, Commodity.CFD) { }
     }
 
     [Serializable]

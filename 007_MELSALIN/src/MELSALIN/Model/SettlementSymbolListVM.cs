@@ -170,6 +170,28 @@ namespace MELSALIN.Model
 
         internal FSharpList<ModelCommonUtil.OPTBtnVM> _bvms;
 
+        /// <summary>
+        /// The report tab of a symbol: ticket and symbolInfoVM are shared with the other tabs. The
+        /// blocks start empty, the category buttons on Summary; the report rows sit in ResultList.
+        /// </summary>
+        public QuarterlyVM(FSharpRef<Ticket> ticket, SymbolInfoExVM symbolInfoVM, Subject<bool> enable2WaySub)
+            : base(null, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) })) {
+            this.ticket = ticket;
+            this.symbolInfoVM = symbolInfoVM;
+            this.@this = new FSharpRef<QuarterlyVM>(this);
+            this.postVMsg = new QuarterlyParsers.ViewMessagePoster(this);
+            _blockASub = new Subject<BlockA>(); _blockBSub = new Subject<BlockB>(); _blockCSub = new Subject<BlockC>(); _blockDSub = new Subject<BlockD>();
+            _blockESub = new Subject<BlockE>(); _blockFSub = new Subject<BlockF>(); _blockGSub = new Subject<BlockG>(); _blockHSub = new Subject<BlockH>();
+            _nothingVis = new Subject<bool>(false);
+            // The button labels are the category names.
+            var choice = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+                new Tuple<ChoiceSType, QuarterlyCtgr>(ChoiceSType.NewS(QuarterlyCtgr.Summary.ToString()), QuarterlyCtgr.Summary),
+                new Tuple<ChoiceSType, QuarterlyCtgr>(ChoiceSType.NewS(QuarterlyCtgr.Finance.ToString()), QuarterlyCtgr.Finance),
+                new Tuple<ChoiceSType, QuarterlyCtgr>(ChoiceSType.NewS(QuarterlyCtgr.CorpAct.ToString()), QuarterlyCtgr.CorpAct) })), QuarterlyCtgr.Summary);
+            _ctgr = choice.Item1;
+            _bvms = choice.Item2;
+        }
+
         public override void OnActivate() {
             base.OnActivate();
             // The subscription re-requests the report whenever the symbol info changes; the direct
@@ -207,9 +229,7 @@ namespace MELSALIN.Model
         // 外部リンクボタン
         public ICommand LinkCmd {
             get {
-                return VmUtil.toEverCmd(FuncConvert.ToFSharpFunc<object>(_ => {
-                    externalOpenLink(null);
-                    }));
+                return VmUtil.toEverCmd(new QuarterlyParsers.UrlOpener());
             }
         }
             
@@ -273,6 +293,17 @@ namespace MELSALIN.Model
         internal FSharpFunc<bool, Unit> setNothingVisible;
         internal FSharpRef<bool> _nothingVisible;
         internal Items.ObservableItems<KVOwner> _items;
+
+        /// <summary>
+        /// The search history list; onTapF runs when an entry is tapped. It starts empty and not
+        /// showing the nothing notice.
+        /// </summary>
+        public SymbolHistoryVM(FSharpFunc<Tuple<SymbolHistoryVM, SecT, string, string, ExchangeCode, string>, Unit> onTapF) {
+            this.onTapF = onTapF;
+            _nothingVisible = new FSharpRef<bool>(false);
+            setNothingVisible = FuncConvert.FromFunc<bool, Unit>(v => { setProp(_nothingVisible, "NothingVisible", v); return null; });
+            _items = new Items.ObservableItems<KVOwner>();
+        }
 
         public override void OnActivate() { load();
         }
@@ -396,6 +427,18 @@ namespace MELSALIN.Model
 
         internal Subject<string> _source;
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
+
+        /// <summary>
+        /// The after-close tab of a symbol: ticket and symbolInfoVM are shared with the other tabs;
+        /// the page source is built on activation from the settings' theme.
+        /// </summary>
+        public VisualClosingVM(FSharpRef<Ticket> ticket, SymbolInfoExVM symbolInfoVM, Subject<bool> enable2WaySub) {
+            this.ticket = ticket;
+            this.symbolInfoVM = symbolInfoVM;
+            this._settingMgr = (Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr));
+            this._source = new Subject<string>();
+            this.postVMsg = new ThemeState.VisualClosingMessageHandler(this);
+        }
 
         public override void OnActivate() {
             base.OnActivate();

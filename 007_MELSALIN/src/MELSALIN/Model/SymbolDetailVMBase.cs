@@ -21,6 +21,22 @@ namespace MELSALIN.Model
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
 
         #endregion
+
+        /// <summary>
+        /// A detail tab whose request is url for commodity; ticket, symbolInfoVM and enable2WaySub
+        /// are shared with the other tabs of the symbol, lType is the header layout it asks for.
+        /// </summary>
+        public SymbolDetailVMBase(string url, FSharpRef<BaseDef.Ticket> ticket, SymbolInfoExVM symbolInfoVM, SymbolInfoLayout lType, CommonUtil.Subject<bool> enable2WaySub, BaseDef.Commodity commodity)
+        {
+            this.url = url;
+            this.ticket = ticket;
+            this.symbolInfoVM = symbolInfoVM;
+            this.lType = lType;
+            this.enable2WaySub = enable2WaySub;
+            this.commodity = commodity;
+            this.@this = new FSharpRef<SymbolDetailVMBase>(this);
+            this.postVMsg = new Trading.Orders.SymbolDetailHelpers.SymbolDetailPoster(this);
+        }
         #region 初期処理
         public override void OnActivate()
         {
