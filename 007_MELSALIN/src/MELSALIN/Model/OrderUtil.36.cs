@@ -280,6 +280,23 @@ namespace MELSALIN.Model
             internal Subject<string> _pickerNameSub;
             internal ICommand _pickCmd;
 
+            /// <summary>
+            /// Margin terms picked as 制度/一般 (one kind for both sides): nothing is allowed until
+            /// SetMrgnFlag hands in the symbol's terms; the picker button shows the chosen kind and
+            /// opens the choice through postVMsg.
+            /// </summary>
+            public MrgnTTSet(FSharpFunc<ViewMessage, Unit> postVMsg)
+            {
+                this.postVMsg = postVMsg;
+                _prileNorMap = MapModule.Empty<Tuple<Side, SeidoIppan>, MarginTerm>();
+                _sellBuy = new Tuple<bool, bool>(false, false);
+                _seidoIppanSub = new Subject<SeidoIppan>(SeidoIppan.Seido);
+                _seidoIppanEnableSub = new Subject<Tuple<bool, bool>>(new Tuple<bool, bool>(false, false));
+                _sellBuyEnableSub = new Subject<Tuple<bool, bool>>(new Tuple<bool, bool>(false, false));
+                _pickerNameSub = strongObToSub<string>(ObservableModule.Map<SeidoIppan, string>(FuncConvert.FromFunc<SeidoIppan, string>(OrderUtil.seidoIppanS), _seidoIppanSub.AsObservable())).Item1;
+                _pickCmd = Core.VmUtil.toAsyncEverCmd(FuncConvert.FromFunc<object, FSharpAsync<Unit>>(_ => pick()));
+            }
+
             internal FSharpAsync<Unit> pick()
             {
                 // Builds choices only from sides that are enabled: Item1 adds Seido and Item2 adds
@@ -428,6 +445,24 @@ namespace MELSALIN.Model
         [Serializable]
         public partial class MultiGenMrgnTTSet
         {
+            /// <summary>
+            /// Margin terms picked one by one (each side allows its own list): nothing is chosen
+            /// until setMrgnTTs hands in the symbol's terms; which sides the chosen term allows and
+            /// the picker's caption follow the choice.
+            /// </summary>
+            public MultiGenMrgnTTSet(FSharpFunc<ViewMessage, Unit> postVMsg)
+            {
+                this.postVMsg = postVMsg;
+                _sellMTTs = new MarginTerm[0];
+                _buyMTTs = new MarginTerm[0];
+                _selectedPRILENORSub = new Subject<MarginTerm>(MarginTerm.None);
+                _sellBuyEnableSub = strongObToSub<Tuple<bool, bool>>(ObservableModule.Map<MarginTerm, Tuple<bool, bool>>(new SideMembershipMapper { @this = this }, _selectedPRILENORSub.AsObservable())).Item1;
+                // The caption stays "---" while no term is chosen (None has no name).
+                _pickerNameSub = new Subject<string>("---");
+                CommonExtensions.AddToObservable<string>(ObservableModule.Map<MarginTerm, string>(new MrgnTTStringMapper(), ObservableModule.Filter<MarginTerm>(FuncConvert.FromFunc<MarginTerm, bool>(v => v != MarginTerm.None), _selectedPRILENORSub.AsObservable())), FuncConvert.FromAction<string>(s => _pickerNameSub.Value = s));
+                _pickCmd = Core.VmUtil.toAsyncEverCmd(new PickAsyncInvoker { @this = this });
+            }
+
             internal FSharpFunc<ViewMessage, Unit> postVMsg;
             internal MarginTerm[] _sellMTTs;
             internal MarginTerm[] _buyMTTs;

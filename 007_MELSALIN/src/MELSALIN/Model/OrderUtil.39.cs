@@ -108,6 +108,22 @@ namespace MELSALIN.Model
       internal IDisposable accMrgnSubDisp;
       internal Subject<Tuple<FSharpOption<AccountType>, FSharpOption<MarginTerm>, FSharpOption<MarginTerm>>> 
       _filterPrmSub;
+
+      /// <summary>
+      /// The orders of one symbol, narrowed like PosSumSet to the account types of accTsSub and
+      /// the margin terms of mrgnTTsSub; FilteredOrdsSub is published again whenever the orders or
+      /// the filter change. Dispose ends the filter's subscription to the two subjects.
+      /// </summary>
+      public OrderingSet(Commodity commodity, Subject<Tuple<AccountType, AccountType>> accTsSub, Subject<Tuple<MarginTerm, MarginTerm>> mrgnTTsSub)
+      {
+        _ordsSub = new Subject<Ordering[]>(new Ordering[0]);
+        _filteredOrdsSub = new Subject<Ordering[]>(new Ordering[0]);
+        FSharpFunc<Unit, Tuple<FSharpOption<AccountType>, FSharpOption<MarginTerm>, FSharpOption<MarginTerm>>> filterPrmF = new FilterParamsProvider(commodity, accTsSub, mrgnTTsSub);
+        _filterPrmSub = new Subject<Tuple<FSharpOption<AccountType>, FSharpOption<MarginTerm>, FSharpOption<MarginTerm>>>(Tuple.Create<FSharpOption<AccountType>, FSharpOption<MarginTerm>, FSharpOption<MarginTerm>>(null, null, null));
+        FSharpFunc<IObservable<Unit>, FSharpFunc<IObservable<Unit>, IObservable<Unit>>> merge = new ObservableMergeFunc();
+        accMrgnSubDisp = CommonExtensions.SubscribeToObservable<Unit>(FSharpFunc<IObservable<Unit>, IObservable<Unit>>.InvokeFast<IObservable<Unit>>(merge, toUnitOb(accTsSub.AsObservable()), toUnitOb(mrgnTTsSub.AsObservable())), FuncConvert.FromAction<Unit>(_ => _filterPrmSub.Value = filterPrmF.Invoke(null)));
+        CommonExtensions.AddToObservable<Unit>(FSharpFunc<IObservable<Unit>, IObservable<Unit>>.InvokeFast<IObservable<Unit>>(merge, toUnitOb(_ordsSub.AsObservable()), toUnitOb(_filterPrmSub.AsObservable())), new FilterOrdsInvoker { owner = this });
+      }
       /// <summary>
       /// Only the account/margin subscription is disposed here. The subjects themselves are left as
       /// they are.

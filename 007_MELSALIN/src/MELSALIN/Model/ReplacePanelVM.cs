@@ -128,7 +128,7 @@ namespace MELSALIN.Model
             // followed.
             Setting.ISettingMgr setMgr = MELSALIN.Services.resolve<Setting.ISettingMgr>();
             _omitConfirmSub = new Subject<bool>(OptionModule.DefaultValue<bool>(setMgr.UserSetting.OmitConfirm, OptionModule.Map<ReplacePanelSaveData, bool>(new ReplaceOrderHelpers.ReplaceSaveFlagGetter(), pendingSaveData)));
-            omitSettingDisp = ObservableModule.Subscribe<FSharpOption<Setting.UserSetting>>(FuncConvert.FromAction<FSharpOption<Setting.UserSetting>>(uOpt => { if (uOpt != null) _omitConfirmSub.Value = uOpt.Value.OmitConfirm; }), setMgr.UserSettingOptOb);
+            omitSettingDisp = OrderUtil.bindOmitConfSetting(_omitConfirmSub, setMgr);
             Tuple<Subject<string>, IDisposable> btnTitle = OrderUtil.toBtnTitleSub("訂正", "確認画面へ", _omitConfirmSub.AsObservable());
             _btnTitleSub = btnTitle.Item1;
             Tuple<ICommand, FSharpFunc<Unit, Unit>> repCmd = VmUtil.toCmd(new ReplaceOrderHelpers.CanRepQuery { @this = this }, new ReplaceOrderHelpers.DoReplaceHandler { @this = this });

@@ -203,6 +203,27 @@ namespace MELSALIN.Model
       
       internal CommonUtil.Subject<Tuple<FSharpOption<PosSum>, FSharpOption<PosSum>>> _posSumOptSub;
 
+      /// <summary>
+      /// The positions of one symbol, narrowed to the account types of accTsSub and the margin
+      /// terms of mrgnTTsSub (by commodity, see filterPrm): the filter follows both subjects, and
+      /// the sell and buy position pair is published again whenever the list or the filter
+      /// changes.
+      /// </summary>
+      public PosSumSet(Commodity commodity, CommonUtil.Subject<Tuple<AccountType, AccountType>> accTsSub, CommonUtil.Subject<Tuple<MarginTerm, MarginTerm>> mrgnTTsSub)
+      {
+        this.commodity = commodity;
+        this.accTsSub = accTsSub;
+        this.mrgnTTsSub = mrgnTTsSub;
+        _errEvt = new FSharpEvent<Unit>();
+        _posSumsSub = new CommonUtil.Subject<FSharpList<PosSum>>(FSharpList<PosSum>.Empty);
+        _posSumFilterPrmSub = new CommonUtil.Subject<Tuple<FSharpOption<AccountType>, FSharpOption<MarginTerm>, FSharpOption<MarginTerm>>>(Tuple.Create<FSharpOption<AccountType>, FSharpOption<MarginTerm>, FSharpOption<MarginTerm>>(null, null, null));
+        _posSumOptSub = new CommonUtil.Subject<Tuple<FSharpOption<PosSum>, FSharpOption<PosSum>>>(Tuple.Create<FSharpOption<PosSum>, FSharpOption<PosSum>>(null, null));
+        FSharpFunc<IObservable<Unit>, FSharpFunc<IObservable<Unit>, IObservable<Unit>>> merge = new UnitObservableMerger();
+        CommonExtensions.AddToObservable<Unit>(FSharpFunc<IObservable<Unit>, IObservable<Unit>>.InvokeFast<IObservable<Unit>>(merge, CommonUtil.toUnitOb(accTsSub.AsObservable()), CommonUtil.toUnitOb(mrgnTTsSub.AsObservable())), new SetPosFilterHandler { @this = this });
+        FSharpFunc<IObservable<Unit>, FSharpFunc<IObservable<Unit>, IObservable<Unit>>> mergeAlt = new UnitObservableMergerAlt();
+        CommonExtensions.AddToObservable<Unit>(FSharpFunc<IObservable<Unit>, IObservable<Unit>>.InvokeFast<IObservable<Unit>>(mergeAlt, CommonUtil.toUnitOb(_posSumsSub.AsObservable()), CommonUtil.toUnitOb(_posSumFilterPrmSub.AsObservable())), new FilterPosSumHandler { @this = this });
+      }
+
       public CommonUtil.Subject<Tuple<FSharpOption<PosSum>, FSharpOption<PosSum>>> SellBuyPosSumOptSub
       {
         get
