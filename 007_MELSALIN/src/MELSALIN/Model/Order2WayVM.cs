@@ -81,6 +81,99 @@ namespace MELSALIN.Model
         internal AppsFlyerVM _AppsFlyerVM;
         internal FSharpRef<bool> _canUse;
 
+        /// <summary>
+        /// The 2-way (buy/sell at the quote) panel of ticket for commodityType; accountMarginOpt,
+        /// when given, is the account and margin term a repayment is preset to. The panel closes
+        /// itself when the login lapses; a change of exchange drops the loaded info so the next
+        /// reply sets the panel up again.
+        /// </summary>
+        public Order2WayVM(Commodity commodityType, Ticket ticket, FSharpOption<FSharpOption<Tuple<AccountType, MarginTerm>>> accountMarginOpt)
+        {
+            this.@this = new FSharpRef<Order2WayVM>(null);
+            this.ticket = ticket;
+            this.commodityType = commodityType;
+            this.accountMarginOpt = accountMarginOpt == null ? null : accountMarginOpt.Value;
+            this.@this.contents = this;
+            _layoutEvt = new FSharpEvent<Unit>();
+            postVMsg = new Order2WayHelpers.SendViewMessage(this);
+            logD = OrderUtil.closeOnUnAuth("2WayPanel", postVMsg);
+            _setMgr = MELSALIN.Services.resolve<Setting.ISettingMgr>();
+            _overWrapSub = new CommonUtil.Subject<bool>(true);
+            _kvOwner = new KVOwner();
+            _ticketRef = new FSharpRef<Ticket>(ticket);
+            _oInfoOpt = null;
+            _exInfos = new Tuple<string, ExchangeCode>[0];
+            _expDay = 0;
+            _reqDOpt = null;
+            _avCapInfos = new Items.ObservableItems<KVOwner>();
+            _avCInfo0 = new KVOwner();
+            _avCInfo1 = new KVOwner();
+            _sInfoVM = new SymbolInfoExVM(false, SymbolInfoLayout.SILB);
+            _sInfoVM.Subscribe(new Order2WayHelpers.ResetOrderInfo { @this = this }, _ticketRef, postVMsg);
+            PosSumDisp noPos = Order2WayUtil.pSumOptToD("", "", 0, 1m, null, null, 1m, null);
+            _sellPSumDSub = new CommonUtil.Subject<PosSumDisp>(noPos);
+            _buyPSumDSub = new CommonUtil.Subject<PosSumDisp>(noPos);
+            _priceS = new PriceS();
+            _diffS = new DiffS();
+            _curPriceOptSub = new CommonUtil.Subject<FSharpOption<decimal>>(null);
+            _posEvalPOptSub = new CommonUtil.Subject<FSharpOption<Order2WayUtil.PosEvalPrice>>(null);
+            _priceUnitSSub = new CommonUtil.Subject<string>("");
+            _qtyUnitSSub = new CommonUtil.Subject<string>("");
+            _decSub = new CommonUtil.Subject<int>(0);
+            _askSub = new CommonUtil.Subject<string>("-");
+            _bidSub = new CommonUtil.Subject<string>("-");
+            _buyPriceOpt = null;
+            _sellPriceOpt = null;
+            _buyBtnEnableSub = new CommonUtil.Subject<bool>(false);
+            _sellBtnEnableSub = new CommonUtil.Subject<bool>(false);
+            _isBuyingSub = new CommonUtil.Subject<bool>(false);
+            _isSellingSub = new CommonUtil.Subject<bool>(false);
+            // Margin terms: one kind (制度/一般) for both sides, or one term per side when the app
+            // says so.
+            _mrgnTTSetV = OrderUtil.useMultiGenMrgnTT ? OrderUtil.MrgnTTSetV.NewMultiGenMrgnTTSetV(new OrderUtil.MultiGenMrgnTTSet(postVMsg)) : OrderUtil.MrgnTTSetV.NewUniGenMrgnTTSetV(new OrderUtil.MrgnTTSet(postVMsg));
+            _mrgnTTPickBtnVM = OrderUtil.toMrgnTTPickBtn(_mrgnTTSetV);
+            Tuple<CommonUtil.Subject<Tuple<AccountType, AccountType>>, IDisposable> accTs = OrderUtil.setMgrToAccTsSub(_setMgr);
+            accTsSubD = accTs.Item2;
+            Tuple<CommonUtil.Subject<Tuple<MarginTerm, MarginTerm>>, IDisposable> mrgnTTs = OrderUtil.toMrgnTTsSub(_mrgnTTSetV);
+            prilenorSubDisp = mrgnTTs.Item2;
+            _accTTitleSub = new CommonUtil.Subject<string>("");
+            accTsDisp = CommonExtensions.SubscribeToObservable<FSharpOption<Setting.UserSetting>>(_setMgr.UserSettingOptOb, FuncConvert.FromAction<FSharpOption<Setting.UserSetting>>(uOpt => { if (uOpt != null) _accTTitleSub.Value = OrderUtil.uToAccTS(commodityType, uOpt.Value); }));
+            Tuple<CommonUtil.Subject<CashMrgn>, FSharpList<ModelCommonUtil.OPTBtnVM>> cMrgn = OPanelUtil.toChoiceBtnVM2<CashMrgn>(OPanelUtil.asNVE<ChoiceSType, CashMrgn>(ListModule.OfArray(new[] { Tuple.Create(ChoiceSType.NewS("新規"), CashMrgn.Sinki), Tuple.Create(ChoiceSType.NewS("返済"), CashMrgn.Hensai) })), CashMrgn.Sinki);
+            _cMrgnSub = cMrgn.Item1;
+            _cMrgnBtns = cMrgn.Item2;
+            _posSumSet = new OrderUtil.PosSumSet(commodityType, accTs.Item1, mrgnTTs.Item1);
+            _oNumBox = new ModelCommonUtil.NumBoxVM(postVMsg);
+            tickPropName = commodityType == Commodity.Tfx || commodityType == Commodity.CFD ? "スリッページ" : "ティック";
+            _tickNumBox = new ModelCommonUtil.NumBoxVM(postVMsg);
+            // Each button shows ordering while its side's order runs, else enabled or disabled.
+            _buyBtnStateSub = CommonUtil.strongObToSub<Order2WayBtnState>(ObservableModule.Map<Tuple<bool, bool>, Order2WayBtnState>(new Order2WayHelpers.BtnStateFromTupleA { @this = this }, MELSALIN.Common.Observable.combineLatest<bool, bool>(_isBuyingSub.AsObservable(), _buyBtnEnableSub.AsObservable()))).Item1;
+            _sellBtnStateSub = CommonUtil.strongObToSub<Order2WayBtnState>(ObservableModule.Map<Tuple<bool, bool>, Order2WayBtnState>(new Order2WayHelpers.BtnStateFromTupleB { @this = this }, MELSALIN.Common.Observable.combineLatest<bool, bool>(_isSellingSub.AsObservable(), _sellBtnEnableSub.AsObservable()))).Item1;
+            _omitConfirmSub = new CommonUtil.Subject<bool>(_setMgr.UserSetting.OmitConfirm);
+            omitSettingDisp = OrderUtil.bindOmitConfSetting(_omitConfirmSub, _setMgr);
+            mrginTTSettingDisp = OrderUtil.bindMrgnTTSetting(_mrgnTTSetV, _setMgr);
+            _navToOListCmd = VmUtil.toEverCmd(new Order2WayHelpers.NavToOrderList { @this = this });
+            _pullRefreshingSub = new CommonUtil.Subject<bool>(false);
+            _refreshCmd = VmUtil.toEverCmd(new Order2WayHelpers.RestartRequest { @this = this });
+            _pullRefreshCmd = VmUtil.toEverCmd(new Order2WayHelpers.RefreshAndRestart { @this = this });
+            _settingCmd = VmUtil.toEverCmd(new Order2WayHelpers.OpenSettings { @this = this });
+            _isBuyRestoreId = 0;
+            _isSellRestoreId = 0;
+            _buyCmd = VmUtil.toEverCmd(new Order2WayHelpers.OrderBuy { @this = this });
+            _sellCmd = VmUtil.toEverCmd(new Order2WayHelpers.OrderSell { @this = this });
+            // The buttons are re-evaluated when the quantity, either side's ordering flag or the
+            // cash/margin choice changes, and when positions or their valuation change.
+            CommonUtil.Subject<FSharpOption<decimal>> numOptSub = _oNumBox.NumOptSub;
+            CommonExtensions.AddToObservable<FSharpOption<decimal>>(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<FSharpOption<decimal>>, FSharpOption<decimal>>(new Order2WayHelpers.SubscribePriceChanged(numOptSub), new Order2WayHelpers.UnsubscribePriceChanged(numOptSub), new Order2WayHelpers.PriceHandlerFactory()), new Order2WayHelpers.SetBtnEnableOnPrice { @this = this });
+            CommonExtensions.AddToObservable<bool>(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<bool>, bool>(new Order2WayHelpers.SubscribeFlagChanged(_isBuyingSub), new Order2WayHelpers.UnsubscribeFlagChanged(_isBuyingSub), new Order2WayHelpers.FlagHandlerFactory()), new Order2WayHelpers.SetBtnEnableOnFlag { @this = this });
+            CommonExtensions.AddToObservable<bool>(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<bool>, bool>(new Order2WayHelpers.SubscribeAccFlagChanged(_isSellingSub), new Order2WayHelpers.UnsubscribeAccFlagChanged(_isSellingSub), new Order2WayHelpers.AccFlagHandlerFactory()), new Order2WayHelpers.SetBtnEnableOnAccFlag { @this = this });
+            CommonExtensions.AddToObservable<CashMrgn>(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<CashMrgn>, CashMrgn>(new Order2WayHelpers.SubscribeCashMrgnChanged(_cMrgnSub), new Order2WayHelpers.UnsubscribeCashMrgnChanged(_cMrgnSub), new Order2WayHelpers.CashMrgnHandlerFactory()), new Order2WayHelpers.SetBtnEnableOnCashMrgn { @this = this });
+            CommonExtensions.AddToObservable<Tuple<Tuple<FSharpOption<PosSum>, FSharpOption<PosSum>>, FSharpOption<Order2WayUtil.PosEvalPrice>>>(MELSALIN.Common.Observable.combineLatest<Tuple<FSharpOption<PosSum>, FSharpOption<PosSum>>, FSharpOption<Order2WayUtil.PosEvalPrice>>(_posSumSet._posSumOptSub.AsObservable(), _posEvalPOptSub.AsObservable()), new Order2WayHelpers.ApplyPosEvalPrices { @this = this });
+            // Duplicate positions cannot be told apart, so the panel alerts and closes.
+            CommonExtensions.AddToObservable<Unit>(_posSumSet.ErrEvt, new Order2WayHelpers.ShowOkAlertThenClose { @this = this });
+            _AppsFlyerVM = new AppsFlyerVM();
+            _canUse = new FSharpRef<bool>(MELSALIN.Services.resolve<CommonServices.ILoginMgr>().CurrentUser is User.AccUser);
+        }
+
         public event FSharpHandler<Unit> LayoutEvt
         {
             add => _layoutEvt.Publish.AddHandler(value);
