@@ -345,6 +345,9 @@ namespace MELSALIN.Model
         internal string categoryName;
 
         internal string category;
+
+        /// <summary>How the item opens: "detail" is the only way the news container knows.</summary>
+        internal string openMethod;
     }
 
     [Serializable]
@@ -373,6 +376,15 @@ namespace MELSALIN.Model
         internal string exchangeName;
 
         internal string exchange;
+
+        /// <summary>
+        /// What the stock's detail screen opens with: type, code, exchange (the text as its number)
+        /// and short name, with no tab chosen.
+        /// </summary>
+        internal Tuple<SecT, string, ExchangeCode, string, FSharpOption<T>> ToSymDetailPrm<T>()
+        {
+            return Tuple.Create(secT, symbol, (ExchangeCode)LanguagePrimitives.ParseInt32(exchange), symbolNameS, (FSharpOption<T>)null);
+        }
     }
 
     [Serializable]

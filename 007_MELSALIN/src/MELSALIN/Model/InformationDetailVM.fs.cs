@@ -595,6 +595,14 @@ namespace MELSALIN.Model
 
         internal bool isIndividual;
 
+        /// <summary>One notice kv; onReadF gets its "ID" each time the page is shown.</summary>
+        public InformationDetailVM(KVOwner kv, bool isIndividual, FSharpFunc<Tuple<string, Unit>, Unit> onReadF)
+        {
+            this.kv = kv;
+            this.isIndividual = isIndividual;
+            this.onReadF = onReadF;
+        }
+
         public KVOwner KVOwner
         {
             get
@@ -682,12 +690,24 @@ namespace MELSALIN.Model
         internal MELSALIN.Common.CommonUtil.Subject<ViewContainerVM> _contVMSub;
 
         /// <summary>
+        /// Pages through the notices of list, starting at the one whose "ID" is id; each page is an
+        /// InformationDetailVM that hands its id to onReadF when shown.
+        /// </summary>
+        public InformationDetailContainerVM(string id, IEnumerable<KVOwner> list, bool isIndividual, FSharpFunc<Tuple<string, Unit>, Unit> onReadF)
+        {
+            this.onReadF = onReadF;
+            this.isIndividual = isIndividual;
+            Microsoft.FSharp.Collections.FSharpList<VMInfo> vmInfos = Microsoft.FSharp.Collections.SeqModule.ToList<VMInfo>(Microsoft.FSharp.Collections.SeqModule.Map<KVOwner, VMInfo>(new Trading.Orders.InformationCallbacks.DetailInfoFactory { @this = this }, list));
+            _contVMSub = new MELSALIN.Common.CommonUtil.Subject<ViewContainerVM>(new ViewContainerVM("", vmInfos, id, true, Microsoft.FSharp.Collections.FSharpList<Tuple<string, Newtonsoft.Json.Linq.JToken>>.Empty, null, null));
+        }
+
+        /// <summary>
         /// Exits the contained view only when one is present; with no container, deactivation does
         /// nothing.
         /// </summary>
         public override void OnDeactivate()
         {
-            this.ifContVMNotNull(_ClsIContainerVMss<ViewContainerVM>._inst.exit);
+            this.ifContVMNotNull(new Trading.Orders.InformationCallbacks.DeactivateViewAction());
         }
 
         public MELSALIN.Common.CommonUtil.Subject<ViewContainerVM> ContainerVMSub
@@ -707,6 +727,12 @@ namespace MELSALIN.Model
         /// Disposes the current container only when it is non-null; the cast requires
         /// ViewContainerVM to implement IDisposable.
         /// </summary>
+        /// <summary>The page factory of notice kv: an InformationDetailVM made when the page is first shown.</summary>
+        internal FSharpFunc<FSharpOption<Newtonsoft.Json.Linq.JToken>, ViewModelBase> onMakeInfoDetailVMF<TVM>(KVOwner kv)
+        {
+            return new Trading.Orders.InformationCallbacks.CreateDetailViewModelFunc { @this = this, kv = kv };
+        }
+
         internal void diposeContVMIfNeedBe()
         {
             if (object.ReferenceEquals(this._contVMSub.Value, null) != true)

@@ -216,6 +216,32 @@ namespace MELSALIN.Model {
     internal FSharpRef<bool> _saveToMem;
     internal FSharpRef<string> _pass;
     internal ICommand _execCmd;
+    /// <summary>
+    /// The buy-back request of row kv (its "Symbol", "SymbolName", "OddQty" and "AccountType"):
+    /// the trade password and its two save options start from the user setting, as in an order
+    /// confirmation, and only one save option is on at a time.
+    /// </summary>
+    public SLTOUConfirmVM(KVOwner kv) {
+      this.kv = kv;
+      this._sName = this.fromKV("SymbolName");
+      this._sCode = this.fromKV("Symbol");
+      this.accountType = this.fromKV("AccountType");
+      this._qty = this.fromKV("OddQty");
+      Tuple<FSharpOption<string>, bool, bool> passSet = OrderUtil.passSaveSetting();
+      var onSaveToMem = new FSharpRef<FSharpFunc<bool, Unit>>(FuncConvert.FromFunc<bool, Unit>(b => null));
+      var toSetting = this.toPropF(passSet.Item3, new OrderUtil.SaveToMemInvoker(onSaveToMem), "SaveToSetting");
+      this._saveToSetting = toSetting.Item1;
+      this._setSaveToSetting = toSetting.Item2;
+      var toMem = this.toPropF(passSet.Item2, new OrderUtil.ResetSaveToSetting(this._setSaveToSetting), "SaveToMem");
+      this._saveToMem = toMem.Item1;
+      this._setSaveToMem = toMem.Item2;
+      onSaveToMem.contents = new OrderUtil.ResetSaveToMem(this._setSaveToMem);
+      var pass = this.toProp(passSet.Item1 == null ? "" : passSet.Item1.Value, "Pass");
+      this._pass = pass.Item1;
+      this._setPass = pass.Item2;
+      this.updPassSaveSetting = new OrderUtil.ApplySaveModeSettings(this._pass, this._saveToMem, this._saveToSetting);
+      this._execCmd = VmUtil.toAsyncEverCmd(FSharpFunc<object, FSharpAsync<Unit>>.FromConverter(this.execF<object>));
+    }
     public string SymbolName {
       get { return this._sName; }
     }

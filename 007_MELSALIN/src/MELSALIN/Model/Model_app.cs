@@ -28,6 +28,21 @@ namespace MELSALIN.Model
         internal ModelCommonUtil.OPTBtnVM _dontImptBVM;
         internal int initState;
 
+        /// <summary>
+        /// Offers the import from kabu board (KB); compF runs when the choice is done. fromInit
+        /// says it was opened by the first setup, where it shows as a popup.
+        /// </summary>
+        public SymbolListKBSyncVM(FSharpFunc<Unit, Unit> compF, bool fromInit)
+        {
+            this.compF = compF;
+            this.fromInit = fromInit;
+            _slMgr = ((Task<SymbolList.ISymbolListMgr>)MELSALIN.Services.resolveByType(typeof(Task<SymbolList.ISymbolListMgr>))).Result;
+            _viewEvt = new FSharpEvent<ViewMessage>();
+            _doImptBVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(""), FuncConvert.FromAction<Unit>(_ => _doImptBy()));
+            _dontImptBVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(""), FuncConvert.FromAction<Unit>(_ => _dontImpt()));
+            initState = 1;
+        }
+
         public ModelCommonUtil.OPTBtnVM DoImptBVM
         {
             get
@@ -149,6 +164,23 @@ namespace MELSALIN.Model
         internal ModelCommonUtil.OPTBtnVM _doToKSBVM;
         internal ModelCommonUtil.OPTBtnVM _doFromKBToKSBVM;
         internal int initState;
+
+        /// <summary>
+        /// Offers the three ways to sync with kabu station (KS): from KS, to KS, or from kabu
+        /// board to KS; compF runs when the sync is done. fromInit says it was opened by the first
+        /// setup.
+        /// </summary>
+        public SymbolListKSSyncSelectorVM(FSharpFunc<Unit, Unit> compF, bool fromInit)
+        {
+            this.compF = compF;
+            this.fromInit = fromInit;
+            _slMgr = ((Task<SymbolList.ISymbolListMgr>)MELSALIN.Services.resolveByType(typeof(Task<SymbolList.ISymbolListMgr>))).Result;
+            _viewEvt = new FSharpEvent<ViewMessage>();
+            _doFromKSBVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(""), FuncConvert.FromAction<Unit>(_ => _doFromKS()));
+            _doToKSBVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(""), FuncConvert.FromAction<Unit>(_ => _doToKS()));
+            _doFromKBToKSBVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(""), FuncConvert.FromAction<Unit>(_ => _doFromKBToKS()));
+            initState = 1;
+        }
 
         public ModelCommonUtil.OPTBtnVM DoFromKSBVM
         {

@@ -22,6 +22,39 @@ namespace MELSALIN.Model
 		internal FSharpEvent<bool> dnSt;
 		internal ICommand doCmd;
 
+		/// <summary>
+		/// The cell of category item over the cells of its children; selected is its first state
+		/// and checkF says whether a deselection may go ahead. A tap toggles the cell; its children
+		/// follow it (DnSt) and it shows itself selected while any child is (UpSt).
+		/// </summary>
+		public NewsCategoryCellVM(NewsCategory item, FSharpFunc<FSharpList<NewsCategoryCellVM>, bool> checkF, bool selected, FSharpList<NewsCategoryCellVM> children)
+		{
+			this.item = item;
+			this.checkF = checkF;
+			Tuple<FSharpRef<Tuple<bool, bool>>, FSharpFunc<Tuple<bool, bool>, Unit>> selProp = toProp(new Tuple<bool, bool>(item.canCheck, selected), "CanAndSelected");
+			this._selected = selProp.Item1;
+			this.setSelected = selProp.Item2;
+			this._children = new Items.ObservableItems<NewsCategoryCellVM>();
+			this._children._items = ListModule.ToArray(children);
+			this.upSt = new FSharpEvent<bool>();
+			this.dnSt = new FSharpEvent<bool>();
+			foreach (NewsCategoryCellVM child in children)
+			{
+				NewsCategoryCellVM c = child;
+				c.UpSt.AddHandler((s, v) =>
+				{
+					this.setSelected.Invoke(new Tuple<bool, bool>(this.item.canCheck, SeqModule.Exists(new NewsFunctions.SelectedPredicate(), this._children._items)));
+					this.upSt.Trigger(this.Selected);
+				});
+				this.dnSt.Publish.AddHandler((s, v) =>
+				{
+					c.Select(v);
+					c.dnSt.Trigger(v);
+				});
+			}
+			this.doCmd = VmUtil.toEverCmd(FuncConvert.FromAction<Unit>(_ => this.select()));
+		}
+
 		public string Name
 		{
 			get

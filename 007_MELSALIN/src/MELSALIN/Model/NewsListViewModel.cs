@@ -200,7 +200,7 @@ namespace MELSALIN.Model
       {
         this.SetKVList(jt, SeqModule.Empty<Tuple<string, string>>(), null, MapModule.Empty<string, ICommand>(), false);
         JArray jarray = (JArray)jt["ResultList"];
-        SeqModule.IterateIndexed<JToken>((FSharpFunc<int, FSharpFunc<JToken, Unit>>)new ServiceRegistry.NewsFunctions.ResultItemHandler(this, jarray), (IEnumerable<JToken>)jarray);
+        SeqModule.IterateIndexed<JToken>((FSharpFunc<int, FSharpFunc<JToken, Unit>>)new Trading.Orders.NewsFunctions.ResultItemHandler(this, jarray), (IEnumerable<JToken>)jarray);
         // In day mode _take is 0, so _skip stays unchanged.
         this._skip += this._take;
         // Fewer items than a full page means the last page has been reached; with _take 0 this is

@@ -166,6 +166,12 @@ namespace MELSALIN.Model
     {
         internal Subject<ViewContainerVM> _contVMSub;
 
+        /// <summary>Pages through newsList, starting at the item whose id is id.</summary>
+        public NewsDetailContainerVM(string id, System.Collections.Generic.List<NewsItem> newsList)
+        {
+            _contVMSub = new Subject<ViewContainerVM>(new ViewContainerVM("", Microsoft.FSharp.Collections.ListModule.OfSeq(System.Linq.Enumerable.Select(newsList, makeNewsItemVM)), id, true, Microsoft.FSharp.Collections.FSharpList<Tuple<string, Newtonsoft.Json.Linq.JToken>>.Empty, null, null));
+        }
+
         public override void OnActivate()
         {
             ifContVMNotNull(f: FuncConvert.FromAction<ViewContainerVM>(cvm => cvm.OnActivate()));
@@ -191,7 +197,7 @@ namespace MELSALIN.Model
         /// </summary>
         internal VMInfo makeNewsItemVM(NewsItem ni)
         {
-            return new VMInfo(ni.id, ni.title, FuncConvert.FromFunc<ViewModelBase>(() =>
+            return new VMInfo(ni.id, ni.title, FuncConvert.FromFunc<FSharpOption<Newtonsoft.Json.Linq.JToken>, ViewModelBase>(_ =>
             {
                 switch (ni.openMethod)
                 {

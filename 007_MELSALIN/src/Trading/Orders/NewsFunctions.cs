@@ -179,6 +179,78 @@ namespace Trading.Orders
             }
         }
 
+        /// <summary>
+        /// One item of a news reply (its index in jarray, its JSON): parsed and kept in the list
+        /// the details page through; the last one gives the oldest id.
+        /// </summary>
+        [Serializable]
+        internal sealed class ResultItemHandler : OptimizedClosures.FSharpFunc<int, Newtonsoft.Json.Linq.JToken, Unit>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public NewsListViewModel @this;
+            public Newtonsoft.Json.Linq.JArray jarray;
+            internal ResultItemHandler(NewsListViewModel @this, Newtonsoft.Json.Linq.JArray jarray) { this.@this = @this; this.jarray = jarray; }
+            public override Unit Invoke(int i, Newtonsoft.Json.Linq.JToken jt)
+            {
+                NewsItem item = JsonParseUtil.parse(@this.idParser, jt);
+                @this._newsList.Add(item);
+                if (i == jarray.Count - 1)
+                {
+                    @this.setOldestId.Invoke(item.id);
+                }
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The cell of one category, over the cells of the categories under it in source; it starts
+        /// selected as the last search left it.
+        /// </summary>
+        [Serializable]
+        internal sealed class CategoryCellFactory : FSharpFunc<NewsCategory, NewsCategoryCellVM>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public NewsCategoryViewModel @this;
+            public System.Collections.Generic.IEnumerable<NewsCategory> source;
+            internal CategoryCellFactory(NewsCategoryViewModel @this, System.Collections.Generic.IEnumerable<NewsCategory> source) { this.@this = @this; this.source = source; }
+            public override NewsCategoryCellVM Invoke(NewsCategory x)
+            {
+                return new NewsCategoryCellVM(x, FSharpFunc<FSharpList<NewsCategoryCellVM>, bool>.FromConverter(@this.checkF), @this.getSelected(x.Category), @this.searchCategory(x.Category, source));
+            }
+        }
+
+        /// <summary>
+        /// Asks for the news categories once; the reply's "ResultList", each entry read by the
+        /// screen's category parser, goes to OnCategoriesReceived. A failure leaves the list empty.
+        /// </summary>
+        [Serializable]
+        internal sealed class RequestCategoriesAsync : FSharpFunc<Unit, Microsoft.FSharp.Control.FSharpAsync<Unit>>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public NewsCategoryViewModel @this;
+            internal RequestCategoriesAsync(NewsCategoryViewModel @this) { this.@this = @this; }
+            public override Microsoft.FSharp.Control.FSharpAsync<Unit> Invoke(Unit unitVar)
+            {
+                JsonParseUtil.JsonParser<NewsCategory[]> parser = JsonParseUtil.parseAt("ResultList", JsonParseUtil.arrayAs(@this.newsCategoryParser));
+                return RestUtil.reqOnceBase(ModelCommonUtil.modReqBySecT.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, "NewsCategory"), "", parser, FuncConvert.FromAction<NewsCategory[]>(ret => @this.OnCategoriesReceived(ret)), new EmptyUnitFunctionB(), false);
+            }
+        }
+
+        /// <summary>Closes the related-symbol list and opens the detail screen of the tapped stock.</summary>
+        [Serializable]
+        internal sealed class NavigateToSymbolDetail : FSharpFunc<object, Unit>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public NewsSymbolListViewModel @this;
+            public NewsSymbol ns;
+            internal NavigateToSymbolDetail(NewsSymbolListViewModel @this, NewsSymbol ns) { this.@this = @this; this.ns = ns; }
+            public override Unit Invoke(object _arg)
+            {
+                Tuple<MELSALIN.Model.BaseDef.SecT, string, MELSALIN.Model.BaseDef.ExchangeCode, string, FSharpOption<string>> prm = ns.ToSymDetailPrm<string>();
+                return @this.postVMsg.Invoke(ViewMessage.NewVMCloseOverwrapFromContentThen(ViewMessage.NewVMShowAsNavPush(navUtil.getSymbolDetailVM(prm.Item1, prm.Item2, prm.Item3, prm.Item4, prm.Item5))));
+            }
+        }
+
         /// <summary>Steps of a two-argument sprintf: the first string, then the second.</summary>
         [Serializable]
         internal sealed class CurriedStringStepA : FSharpFunc<string, string>
