@@ -307,6 +307,25 @@ namespace MELSALIN.Model
         /// sequence, so enumerating it twice can repeat work.
         /// </summary>
         internal IEnumerable<JToken> division;
+
+        /// <summary>One hit of the symbol search on one exchange, in the order the reply is read.</summary>
+        public SearchResultItem(string id, string symbolCode, SecT securityType, ExchangeCode exchange, string exName, IEnumerable<JToken> division, string symbolName, string symbolNameS, string mainExchange, string jsecCode, string jsecCodeName, string numberOfDecimals, string price, string keyword)
+        {
+            this.id = id;
+            this.symbolCode = symbolCode;
+            this.securityType = securityType;
+            this.exchange = exchange;
+            this.exName = exName;
+            this.division = division;
+            this.symbolName = symbolName;
+            this.symbolNameS = symbolNameS;
+            this.mainExchange = mainExchange;
+            this.jsecCode = jsecCode;
+            this.jsecCodeName = jsecCodeName;
+            this.numberOfDecimals = numberOfDecimals;
+            this.price = price;
+            this.keyword = keyword;
+        }
     }
 
     [Serializable]

@@ -27,6 +27,59 @@ namespace MELSALIN.Model
     {
 
         #region ---- ctor ------
+        /// <summary>
+        /// The condition form. execSearch says the form runs the search itself (shown over the
+        /// results, with its own search and close buttons). The three subjects receive the labels of
+        /// the chosen trading value, change ratio and perks; each button row starts at the choice
+        /// whose label the subject holds, else at its first choice (no condition).
+        /// </summary>
+        public KantanConditionSearchVM(bool execSearch, Subject<string> tradVSub, Subject<string> changeRSub, Subject<string> stockHSub)
+        {
+            this.execSearch = execSearch;
+            this.tradVSub = tradVSub;
+            this.changeRSub = changeRSub;
+            this.stockHSub = stockHSub;
+            postVMsg = new global::Trading.Orders.SymbolSearchParsers.ConditionSearchMessagePoster(this);
+            onCloseF = new global::Trading.Orders.SymbolSearchParsers.NoOpStringHandler();
+            _switch = new Subject<bool>(false);
+            // (label, (lower, upper)) of the minimum investment; a missing bound is open.
+            var tradVals = ListModule.OfArray(new[] {
+                global::Trading.Orders.SymbolSearchParsers.BuildChoiceTuple("指定なし", "", ""),
+                global::Trading.Orders.SymbolSearchParsers.BuildChoiceTuple("5万円未満", "", "50000"),
+                global::Trading.Orders.SymbolSearchParsers.BuildChoiceTuple("5万円～10万円", "50000", "100000"),
+                global::Trading.Orders.SymbolSearchParsers.BuildChoiceTuple("10万円～30万円", "100000", "300000"),
+                global::Trading.Orders.SymbolSearchParsers.BuildChoiceTuple("30万円以上", "300000", "") });
+            var tradV = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(tradVals), initChoice(tradVals, x => x.Item2, tradVSub));
+            _tradValSub = tradV.Item1;
+            _tradValVms = tradV.Item2;
+            // 1 the bargain flag, 2 the sudden-rise flag (see getWhere).
+            var changeRs = ListModule.OfArray(new[] { intChoice(0, "指定なし"), intChoice(1, "割安"), intChoice(2, "急上昇") });
+            var changeR = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(changeRs), initChoice(changeRs, x => x.Item2, changeRSub));
+            _changeRatioSub = changeR.Item1;
+            _crbvms = changeR.Item2;
+            // 1 with perks, 2 without (see getWhere).
+            var stockHs = ListModule.OfArray(new[] { intChoice(0, "指定なし"), intChoice(1, "あり"), intChoice(2, "なし") });
+            var stockH = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(stockHs), initChoice(stockHs, x => x.Item2, stockHSub));
+            _stockHoldSub = stockH.Item1;
+            _shbvms = stockH.Item2;
+        }
+
+        static Tuple<ChoiceSType, Tuple<int, string>> intChoice(int v, string label)
+        {
+            return Tuple.Create(ChoiceSType.NewS(label), Tuple.Create(v, label));
+        }
+
+        /// <summary>The value whose label labelSub holds, else the first one.</summary>
+        static X initChoice<X>(FSharpList<Tuple<ChoiceSType, X>> choices, Func<X, string> labelOf, Subject<string> labelSub)
+        {
+            foreach (var c in choices)
+            {
+                if (labelOf(c.Item2) == labelSub.Value)
+                    return c.Item2;
+            }
+            return choices.Head.Item2;
+        }
+
         public override void OnActivate()
         {
         }
@@ -61,7 +114,7 @@ namespace MELSALIN.Model
                 {
                     // The panel is switched first, then the choices are stored, and only then is
                     // execSearch raised for the view to observe.
-                    _switch.OnNext(true);
+                    _switch.Value = true;
                     StoreSubs();
                     execSearch = true;
                 }));
@@ -73,7 +126,7 @@ namespace MELSALIN.Model
             {
                 return VmUtil.toEverCmd(FuncConvert.FromAction(() =>
                 {
-                    _switch.OnNext(false);
+                    _switch.Value = false;
                     execSearch = false;
                     // The where clause is pushed to the closer only if a callback was set through
                     // OnCloseF.
@@ -150,6 +203,17 @@ namespace MELSALIN.Model
         #endregion
 
         #region ---- privateな関数 ------
+        /// <summary>
+        /// Writes the labels of the current choices to the three condition subjects.
+        /// </summary>
+        internal void StoreSubs()
+        {
+            Tuple<string, string, string> condStr = getCondStr();
+            tradVSub.Value = condStr.Item1;
+            changeRSub.Value = condStr.Item2;
+            stockHSub.Value = condStr.Item3;
+        }
+
         /// <summary>
         /// where文を作る。
         /// </summary>

@@ -439,7 +439,7 @@ namespace MELSALIN.Model {
             }
             // Opens the detail page for the tapped cell, using its security type, symbol, exchange
             // and short name.
-            messageSink.Invoke(ViewMessage.NewVMShowAsNavPush(global::MELSALIN.Model.navUtil.getSymbolDetailVM.Invoke(cellVM.secT, cellVM.symbol, cellVM.ex, cellVM.nameS, null)));
+            messageSink.Invoke(ViewMessage.NewVMShowAsNavPush(global::MELSALIN.Model.navUtil.getSymbolDetailVM.Invoke(cellVM.secT, cellVM.symbol, cellVM.exchangeValue, cellVM.nameS, null)));
             return;
         }
 
@@ -646,6 +646,15 @@ namespace MELSALIN.Model {
         }
 
         /// <summary>
+        /// Cancels the search still running, if any, under the lock on monitor.
+        /// </summary>
+        internal void disposeCmd(object monitor) {
+            lock (monitor) {
+                SymbolSearchParsers.DisposeKantanExec(this, null);
+            }
+        }
+
+        /// <summary>
         /// Disposes the shared subscription holder. After this the Dispose method disposes
         /// _disposable a second time.
         /// </summary>
@@ -663,6 +672,18 @@ namespace MELSALIN.Model {
         internal KantanSearchResultVM _resultVM;
 
         internal int initState11;
+
+        /// <summary>
+        /// The condition tab of the simple search: the chosen condition's hits show in resultVM in
+        /// place, and the labels of the choices go to resultVM's condition subjects.
+        /// </summary>
+        public KantanConditionSearchVMSearch(KantanSearchResultVM resultVM)
+            : base(false, resultVM._condTradv, resultVM._condChangeR, resultVM._condStockH) {
+            this.@this = new global::Microsoft.FSharp.Core.FSharpRef<global::MELSALIN.Model.KantanConditionSearchVMSearch>(null);
+            this.@this.contents = this;
+            this._resultVM = resultVM;
+            this.initState11 = 1;
+        }
 
         public KantanSearchResultVM ResultVM {
             get {
@@ -743,6 +764,18 @@ namespace MELSALIN.Model {
         internal KantanSearchResultVM _resultVM;
 
         internal int initState13;
+
+        /// <summary>
+        /// The theme tab of the simple search: a picked theme's hits show in resultVM in place
+        /// rather than on a pushed page, so no tap handler is given to the base.
+        /// </summary>
+        public KantanThemeSearchVM(KantanSearchResultVM resultVM) : base(null) {
+            this.@this = new global::Microsoft.FSharp.Core.FSharpRef<global::MELSALIN.Model.KantanThemeSearchVM>(null);
+            this.@this.contents = this;
+            this._switch = new global::MELSALIN.Common.CommonUtil.Subject<bool>(false);
+            this._resultVM = resultVM;
+            this.initState13 = 1;
+        }
 
         public override void OnActivate() {
             if (this.initState13 < 1) {

@@ -22,6 +22,29 @@ namespace MELSALIN.Model
     public class KantanSymbolSearchCellVM : IDisposable
     {
         #region constructor ...
+        /// <summary>
+        /// One hit of the simple search, in the order the reply is read; resType tells which search
+        /// (keyword, theme, condition) found it. The star registers it on the first symbol list sheet.
+        /// </summary>
+        public KantanSymbolSearchCellVM(string symbol, string symbolCode, string name, string nameS, ExchangeCode exchangeValue, string exName, SecT secT, string jsecCode, string ezt, string rimawari, string relateDegree, int cellType, string color, bool isVisible, KantanResultType resType)
+        {
+            this.symbol = symbol;
+            this.symbolCode = symbolCode;
+            this.name = name;
+            this.nameS = nameS;
+            this.exchangeValue = exchangeValue;
+            this.exName = exName;
+            this.secT = secT;
+            this.jsecCode = jsecCode;
+            this.ezt = ezt;
+            this.rimawari = rimawari;
+            this.relateDegree = relateDegree;
+            this.cellType = cellType;
+            this.color = color;
+            this.isVisible = isVisible;
+            this.resType = resType;
+            _slToggleBtnVm = new SymbolListToggleBtnVM(symbol, symbolCode, nameS, secT, ((int)exchangeValue).ToString(System.Globalization.CultureInfo.InvariantCulture), 0);
+        }
 
         #endregion
 

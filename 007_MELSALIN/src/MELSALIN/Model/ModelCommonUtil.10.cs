@@ -587,6 +587,19 @@ namespace MELSALIN.Model
             {
             }
 
+            /// <summary>A tab button named by nameSub, on at first when on holds; a press turns it on.</summary>
+            public OPTBtnVM(Subject<string> nameSub, bool on)
+                : this(nameSub, new FSharpRef<OPTBtnVM>(null), on)
+            {
+            }
+
+            OPTBtnVM(Subject<string> nameSub, FSharpRef<OPTBtnVM> self, bool on)
+                : this(nameSub, FuncConvert.FromAction<Unit>(_ => self.contents._onSub.Value = true))
+            {
+                self.contents = this;
+                this._onSub.Value = on;
+            }
+
             /// <summary>An unnamed button whose press does nothing until its owner sets it up.</summary>
             public OPTBtnVM()
                 : this(new Subject<string>(""), FuncConvert.FromAction<Unit>(_ => { }))

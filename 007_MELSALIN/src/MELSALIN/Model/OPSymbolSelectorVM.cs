@@ -86,10 +86,25 @@ namespace MELSALIN.Model
             var query = string.Format("{0}&_orderby=SecurityType {1}", filmon, order);
             var reqAsync = RestUtil.reqOnceBase("OptionSymbolYearMonthList", query,
                     JsonParseUtil.parseAt<OPSymbol[]>("ResultList", JsonParseUtil.arrayAs(itemParser(FSharpFunc<OPSymbol, Unit>.FromConverter(symbol => { seleF(symbol); return null; })))),
-                    _refreshingSub.toBeginAsync(), _refreshingSub.toEndAsync(), false);
+                    FuncConvert.FromAction<OPSymbol[]>(symbols => { toGroups(symbols); _refreshingSub.Value = false; }),
+                    FuncConvert.FromAction<Unit>(_ => _refreshingSub.Value = false), false);
             // StartImmediate runs the request on the calling thread until its first await, with
             // the refreshing subject flagged at begin and end.
+            _refreshingSub.Value = true;
             FSharpAsync.StartImmediate(reqAsync, null);
+        }
+        /// <summary>
+        /// Replaces the groups with one group a security type, in the order the reply lists the
+        /// types, each named by its first month's Name.
+        /// </summary>
+        internal void toGroups(OPSymbol[] symbols)
+        {
+            _sGrpCol.Clear();
+            foreach (var grp in System.Linq.Enumerable.GroupBy(symbols, x => x.SecT))
+            {
+                var items = System.Linq.Enumerable.ToArray(grp);
+                _sGrpCol.Add(new OPSymbolGrp(items[0].Name, grp.Key, new Items.ObservableItems<OPSymbol>(items)));
+            }
         }
         internal void registF(int month, int sort)
         {

@@ -29,6 +29,36 @@ namespace MELSALIN.Model {
 		internal Microsoft.FSharp.Core.FSharpFunc<bool,Microsoft.FSharp.Core.Unit> _setPutSelected;
 		internal Microsoft.FSharp.Core.FSharpRef<bool> _putSelected;
 
+		/// <summary>
+		/// The row of call and put on exchange (code, name) for secT. Both sides start unticked;
+		/// each check button flips its own side and shows as on while ticked.
+		/// </summary>
+		public OptionSymbolSearchCellVM(MELSALIN.Model.BaseDef.ExchangeCode exchange, string exchangeName, OptionSymbolSearchItem call, OptionSymbolSearchItem put, MELSALIN.Model.BaseDef.SecT secT) {
+			this.exchange = exchange;
+			this.exchangeName = exchangeName;
+			this.call = call;
+			this.put = put;
+			this._secT = secT;
+			this._onValidate = new Microsoft.FSharp.Control.FSharpEvent<System.Tuple<bool,Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit,Microsoft.FSharp.Core.Unit>>>();
+			var callSel = toProp<bool>(false, "CallSelected");
+			this._callSelected = callSel.Item1;
+			this._setCallSelected = callSel.Item2;
+			var putSel = toProp<bool>(false, "PutSelected");
+			this._putSelected = putSel.Item1;
+			this._setPutSelected = putSel.Item2;
+			this._callChk = new MELSALIN.Common.CommonUtil.Subject<Tuple<OptionSymbolSearchItem, bool>>(Tuple.Create(call, false));
+			this._putChk = new MELSALIN.Common.CommonUtil.Subject<Tuple<OptionSymbolSearchItem, bool>>(Tuple.Create(put, false));
+			this._callChkVM = checkBtnVM(this._callChk);
+			this._putChkVM = checkBtnVM(this._putChk);
+		}
+
+		/// <summary>A check button that flips the flag held with the item and is on while it is set.</summary>
+		static ModelCommonUtil.OPTBtnVM checkBtnVM(MELSALIN.Common.CommonUtil.Subject<Tuple<OptionSymbolSearchItem, bool>> chk) {
+			var bVM = new ModelCommonUtil.OPTBtnVM(new MELSALIN.Common.CommonUtil.Subject<string>(""), FuncConvert.FromAction<Unit>(_ => chk.Value = Tuple.Create(chk.Value.Item1, !chk.Value.Item2)));
+			chk.Changed += (sender, v) => bVM.OnSub.Value = v.Item2;
+			return bVM;
+		}
+
 		public ModelCommonUtil.OPTBtnVM CallChkVM {
 			get { return this._callChkVM; }
 		}

@@ -25,6 +25,32 @@ namespace MELSALIN.Model
         internal FSharpRef<bool> _isRegisted = new FSharpRef<bool>(false);
         internal IDisposable _subscription;
 
+        /// <summary>
+        /// The register/remove star of one symbol (exS is the exchange code as text) on the symbol
+        /// list sheet sheetNo. It starts as registered when the sheet holds the symbol and follows
+        /// the list manager's changes of that symbol.
+        /// </summary>
+        public SymbolListToggleBtnVM(string symbol, string symbolCode, string symbolName, BaseDef.SecT secT, string exS, int sheetNo)
+        {
+            this.symbol = symbol;
+            this.symbolCode = symbolCode;
+            this.symbolName = symbolName;
+            this.secT = secT;
+            this.exS = exS;
+            this._sheetNo = sheetNo;
+            this._slMgr = MELSALIN.Services.resolve<SymbolList.ISymbolListMgr>();
+            this.postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg<SymbolListToggleBtnVM, ViewMessage>(this, vMsg));
+            this._isRegisted.contents = getslItemOp() != null;
+            this._subscription = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable<Tuple<SymbolList.SymbolListItem, bool>>(_slMgr.OnSymbolChanged, FuncConvert.FromAction<Tuple<SymbolList.SymbolListItem, bool>>(changed =>
+            {
+                if (changed.Item1.symbol == this.symbol)
+                {
+                    _isRegisted.contents = changed.Item2;
+                    Raise_IsRegisted();
+                }
+            }));
+        }
+
         public bool IsRegisted
         {
             get { return _isRegisted.contents; }

@@ -19,6 +19,28 @@ namespace MELSALIN.Model
         internal FSharpFunc<bool, Unit> setSelected;
         internal FSharpRef<bool> _selected = new FSharpRef<bool>(false);
         internal ICommand doCmd;
+        internal string text;
+        /// <summary>Whether the cell shows its extra line (the owner's dispAllEx).</summary>
+        internal FSharpRef<bool> _disp = new FSharpRef<bool>(false);
+        /// <summary>Whether the cell is active (dispAllEx on the US symbol search).</summary>
+        internal FSharpRef<bool> _activated = new FSharpRef<bool>(false);
+
+        /// <summary>
+        /// A result cell of item owned by sender: a tap selects it when selectable, else opens it
+        /// through onTapF; keywordResult holds the matched keyword parts.
+        /// </summary>
+        public SymbolSearchCellVM(Core.ViewModelBase sender, SearchResultItem item, string text, bool selectable, FSharpFunc<Tuple<Core.ViewModelBase, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF, FSharpList<string> keywordResult)
+        {
+            this.sender = sender;
+            this.item = item;
+            this.text = text;
+            this.onTapF = onTapF;
+            this.keywordResult = keywordResult;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> selected = toProp<bool>(false, "Selected");
+            this._selected = selected.Item1;
+            this.setSelected = selected.Item2;
+            this.doCmd = Core.VmUtil.toEverCmd(new global::Trading.Orders.SymbolSearchParsers.SelectOrOpenCell { @this = this, selectable = selectable });
+        }
 
         /// <summary>
         /// As in the selector cell, the negated state is only proposed; a handler must run the

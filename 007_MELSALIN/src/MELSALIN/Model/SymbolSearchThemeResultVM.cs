@@ -44,6 +44,7 @@ namespace MELSALIN.Model
             _currentTheme = theme;
             _needLoginDelay = new ModelCommonUtil.NeedLoginDelay(this);
             postVMsg = new Trading.Orders.ThemeParsers.SearchResultPoster(this);
+            OPT.bindTabs(_bvms, _mode, m => m, i => i);
         }
 
         internal readonly FSharpFunc<ViewMessage, Unit> postVMsg;
@@ -194,24 +195,14 @@ namespace MELSALIN.Model
             _mode.Value = 0;
             // Loading runs inside an async block started immediately, so the work up to the first
             // real asynchronous step runs on the calling thread.
-            FSharpAsync<Unit> loadSymbols = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(FuncConvert.FromFunc<Unit, FSharpAsync<Unit>>(_ =>
-            {
-                tPostVMs(Array.Empty<ViewMessage>());
-                var jt = getUrl(ThemeRelSymbolReqBuilder.buildRequestUrl(themeObj));
-                // Any non-Ok response posts an empty message set rather than raising, so a failed
-                // fetch shows nothing.
-                if (jt is ResT.OkRes okRes)
-                {
-                    var symL = sParser(okRes.Item);
-                    tPostVMs(symL.ToArray());
-                }
-                else
-                {
-                    tPostVMs(Array.Empty<ViewMessage>());
-                }
-                return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
-            }));
-            FSharpAsync.StartImmediate(loadSymbols, null);
+            // The related theme's symbols load into this list through the same request as the
+            // theme's own, keyed by the related theme's id.
+            _reqQp = $"ThemeID={themeObj.id}";
+            LoadingVM.Init();
+            LoadingVM.Start();
+            var req = _reqQp + ForeignSetting.toParam(ForeignSetting.getSecTs(), null);
+            var path = ModelCommonUtil.modReqBySecT.Invoke(BaseDef.SecT.Kabushiki, "GetThemeSymbolList");
+            RequestWithUrl(RestUtil.QueryParam.NewQ(req), FuncConvert.FromAction<JToken>(convF), PollingMode.NoPolling, path, FSharpOption<bool>.Some(true));
         }
 
         /// <summary>
@@ -243,6 +234,41 @@ namespace MELSALIN.Model
         }
     }
 
+    /// <summary>
+    /// The tab buttons of the theme screens, each case giving its button's name.
+    /// </summary>
+    internal static class OPT
+    {
+        internal static CommonUtil.Subject<string> List => new CommonUtil.Subject<string>("銘柄一覧");
+        internal static CommonUtil.Subject<string> One => new CommonUtil.Subject<string>("テーマ詳細");
+        internal static CommonUtil.Subject<string> All => new CommonUtil.Subject<string>("すべて");
+        internal static CommonUtil.Subject<string> Popularity => new CommonUtil.Subject<string>("人気");
+        /// <summary>The hot themes' tab; a mark, when given, follows the name.</summary>
+        internal static CommonUtil.Subject<string> NewHot(FSharpOption<string> mark) => new CommonUtil.Subject<string>(mark == null ? "急上昇" : "急上昇" + mark.Value);
+
+        /// <summary>
+        /// Makes the tabs choose sel: pressing tab i sets sel to valueOf(i), and whenever sel
+        /// changes only the tab at indexOf(sel) is on.
+        /// </summary>
+        internal static void bindTabs<T>(ModelCommonUtil.OPTBtnVM[] bvms, CommonUtil.Subject<T> sel, Func<T, int> indexOf, Func<int, T> valueOf)
+        {
+            for (int i = 0; i < bvms.Length; i++)
+            {
+                int idx = i;
+                bvms[i].OnSub.Changed += (sender, on) =>
+                {
+                    if (on && indexOf(sel.Value) != idx)
+                        sel.Value = valueOf(idx);
+                };
+            }
+            sel.Changed += (sender, v) =>
+            {
+                for (int j = 0; j < bvms.Length; j++)
+                    bvms[j].OnSub.Value = j == indexOf(v);
+            };
+        }
+    }
+
     [Serializable]
     public class SymbolSearchThemeVM : KVVM
     {
@@ -266,6 +292,9 @@ namespace MELSALIN.Model
         public SymbolSearchThemeVM(FSharpFunc<Tuple<SymbolSearchThemeResultVM, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF)
         {
             this.onTapF = onTapF;
+            OPT.bindTabs(_bvms, _ctgr, c => (int)c, i => (ThemeCategory)i);
+            // A new category loads its themes.
+            _ctgr.Changed += (sender, c) => request();
         }
 
         public override void OnActivate()

@@ -167,46 +167,9 @@ namespace MELSALIN.Model
                 // Reading this property disposes the monitor as a side effect, before the command
                 // is even executed.
                 disposeCmd(monitor);
-                return VmUtil.toEverCmd(FuncConvert.FromAction(() =>
-                {
-                    // The visible list and the nothing notice are cleared before loading, so stale
-                    // rows never show under the spinner.
-                    _resultList.Clear();
-                    setNothingVisible.Invoke(false);
-
-                    var loading = utiliseLoading(_loadingVm,_exec =>
-                        {
-                            var where = generateWhereQuery();
-                            var order = $"order_by={generateOrderQuery()}";
-                            var null_last = $"null_last={dispAllEx.ToString().ToLower()}";
-                            // With no where clause the query starts at order_by, so no empty
-                            // condition and no leading "&" is sent. For example, where "a" gives
-                            // "a&order_by=...&null_last=true".
-                            var query = where == "" ? order+"&"+null_last : $"{where}&{order}&{null_last}";
-                            var result = Task.Run(() => equitySymbolSearchParser.getResultReq(query ));
-
-                            // This blocks the loading callback until the request finishes, so the
-                            // count and lists below are filled only from a completed result.
-                            result.Wait();
-                            setResultCount.Invoke(result.Result.Item1);
-                            {
-                                // _allList is filled and flagged first, then copied into
-                                // _resultList, so the view only ever sees cells whose display
-                                // flags are already set.
-                                compF(result.Result.Item1, result.Result.Item2);
-                                _resultList.Clear();
-                                ObservableCollection<SymbolSearchCellVM> vm = _resultList;
-                                Microsoft.FSharp.Collections.SeqModule.Iterate(FuncConvert.FromAction<SymbolSearchCellVM>(x => vm.Add(x)), _allList);
-                                _canSearchSub.Value = false;
-                            }
-                            // This writes the ref directly, with no setter call, so no change
-                            // notification is raised for it here.
-                            _nothingVisible.contents = result.Result.Item1==0;
-                        // This returns an already-completed task because all the work above ran
-                        // synchronously.
-                        return Task.Factory.StartNew(() => { });
-                    });
-                }));
+                // The view hands the command a SearchCmdParam (input text, whether a single hit may
+                // open at once); SearchStarter runs the debounced search on it.
+                return VmUtil.toEverCmd(new global::Trading.Orders.SymbolSearchParsers.SearchStarter { @this = this });
             }
         }
 
@@ -254,6 +217,17 @@ namespace MELSALIN.Model
         /// A single shared instance handed to disposeCmd from both search and page transition.
         /// </summary>
         internal object monitor = new object();
+
+        /// <summary>
+        /// Cancels the search still running, if any, under the lock on monitor.
+        /// </summary>
+        internal void disposeCmd(object monitor)
+        {
+            lock (monitor)
+            {
+                global::Trading.Orders.SymbolSearchParsers.DisposeSearchExec(this, null);
+            }
+        }
     }
 
 

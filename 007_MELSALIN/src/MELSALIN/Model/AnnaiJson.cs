@@ -1,0 +1,15 @@
+namespace MELSALIN.Model
+{
+    /// <summary>
+    /// The guide (annai) settings module. No file of the part held it; only the api path that
+    /// SymbolSearchVMBase compares its api against is written here.
+    /// </summary>
+    public static class AnnaiJson
+    {
+        public static class ApiPath
+        {
+            /// <summary>The US stock symbol search, named like the domestic SearchSymbolKeywords.</summary>
+            public const string usSymbolSearch = "SearchUsSymbolKeywords";
+        }
+    }
+}
