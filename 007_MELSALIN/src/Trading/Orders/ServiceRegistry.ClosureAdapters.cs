@@ -9,7 +9,7 @@ namespace Trading.Orders
 {
     internal static partial class ServiceRegistry
     {
-        internal static class ClosureAdapters
+        internal static partial class ClosureAdapters
         {
             /// <summary>ExChanged's add: the handler goes on the exchange subject's Changed.</summary>
             [Serializable]
