@@ -275,7 +275,7 @@ namespace MELSALIN.Model
             // When ranking is listed under disableOnOpenUserScreens, only account users may
             // request it. Everyone else gets no request at all.
             bool flag = Environment.disableOnOpenUserScreens.Contains("Ranking");
-            User user = (MELSALIN.Model.Services.resolveByType(typeof(CommonServices.ILoginMgr)) as CommonServices.ILoginMgr).CurrentUser;
+            User user = (MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr)) as CommonServices.ILoginMgr).CurrentUser;
             if (!flag || user is User.AccUser)
             {
                 // The request route is always built for the Kabushiki security type, whatever secT

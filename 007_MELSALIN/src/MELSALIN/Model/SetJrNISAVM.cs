@@ -1,6 +1,8 @@
 using System;
 using System.Windows.Input;
 using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Core;
+using Newtonsoft.Json.Linq;
 using MELSALIN.Common;
 using MELSALIN.Model.Core;
 
@@ -34,6 +36,34 @@ namespace MELSALIN.Model
         public ICommand CloseCmd
         {
             get { return _closeCmd; }
+        }
+
+        /// <summary>
+        /// What GetNisaOpenAccount tells: Account (an OLE date; -1 when no opening year qualifies)
+        /// and Date.
+        /// </summary>
+        internal sealed class NisaOpenAccount
+        {
+            internal double Account;
+            internal DateTime Date;
+        }
+
+        /// <summary>
+        /// Asks the server for the NISA opening state. A failed request throws, which getCurType
+        /// reports as a failed exchange.
+        /// </summary>
+        internal FSharpAsync<NisaOpenAccount> Server_GetNisaOpenAccount()
+        {
+            var restReq = (Services.IRestRequester)MELSALIN.Services.resolveByType(typeof(Services.IRestRequester));
+            return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(
+                restReq.Request(System.Net.Http.HttpMethod.Get, "GetNisaOpenAccount", "", false, null),
+                FuncConvert.FromFunc<CommonUtil.ResultCommon<JToken, Tuple<Services.ReqErrType, string>>, FSharpAsync<NisaOpenAccount>>(res =>
+                {
+                    if (!(res is CommonUtil.ResultCommon<JToken, Tuple<Services.ReqErrType, string>>.Success ok))
+                        throw new InvalidOperationException("GetNisaOpenAccount: " + res);
+                    var noa = new NisaOpenAccount { Account = (double)ok.Item["Account"], Date = (DateTime)ok.Item["Date"] };
+                    return ExtraTopLevelOperators.DefaultAsyncBuilder.Return(noa);
+                }));
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace MELSALIN.Model
 
         readonly CommonUtil.Subject<string> _kakuhouFlagSub = new CommonUtil.Subject<string>();
         public CommonUtil.Subject<string> KakuhouFlagSub { get => _kakuhouFlagSub; }
-        readonly JsonParseUtil.JsonParser<string> kakuhouFlagParser = JsonParseUtil.parseAt<string>("KakuhoFlag", JsonParseUtil.id);
+        readonly JsonParseUtil.JsonParser<string> kakuhouFlagParser = JsonParseUtil.parseAt<string>("KakuhoFlag", JsonParseUtil.asParser<string>(FuncConvert.FromFunc<JToken, string>(jt => (string)jt)));
 
         //通信
 

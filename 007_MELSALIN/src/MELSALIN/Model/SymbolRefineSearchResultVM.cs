@@ -164,14 +164,8 @@ namespace MELSALIN.Model
             var builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
             // The body is built inside Delay, so the subjects are read when the request starts,
             // not when it is built.
-            FSharpAsync<Unit> request = builder.Delay(FuncConvert.FromFunc<Unit, FSharpAsync<Unit>>(_ =>
-                builder.Bind(
-                    PulsarHttpReqs.searchSymbolAllFromBase(this.getBody()),
-                    FuncConvert.FromFunc<JToken, FSharpAsync<Unit>>(ret =>
-                    {
-                        this.convF(ret);
-                        return builder.Zero();
-                    }))));
+            // The request posts the body to SearchSymbolKeywords and hands a reply to convF.
+            FSharpAsync<Unit> request = builder.Delay(new global::Trading.Orders.SymbolSearchParsers.StartSymbolSearchRequest { @this = this });
             // StartImmediate runs on the calling thread up to the first await, and convF runs
             // wherever the continuation resumes.
             FSharpAsync.StartImmediate(request, null);

@@ -439,7 +439,7 @@ namespace MELSALIN.Model
             /// Gives a value in [-50, 50). For example, NextDouble 0.75 gives (0.75 - 0.5) * 100 =
             /// 25. The shared generator is not thread-safe across threads.
             /// </summary>
-            public override double Invoke(Unit a) => (Trading.Chart.Proto.Common._rnd.NextDouble() - 0.5) * 100.0;
+            public override double Invoke(Unit a) => (Trading.Chart.Proto.Common.SharedRandom.NextDouble() - 0.5) * 100.0;
         }
         [Serializable]
         internal sealed class PlaceholderDoubleSource : FSharpFunc<Unit, double>

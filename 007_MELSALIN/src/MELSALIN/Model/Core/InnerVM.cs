@@ -13,7 +13,7 @@ namespace MELSALIN.Model.Core
     [Serializable]
     public class InnerVM : ViewModelBase
     {
-        FSharpRef<int>    _title;
+        internal FSharpRef<int>    _title;
         /// <summary>
         /// Reads the shared reference cell, so the value follows later writes to that cell.
         /// </summary>
