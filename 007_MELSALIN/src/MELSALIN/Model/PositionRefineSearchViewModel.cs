@@ -10,6 +10,7 @@ using MELSALIN.Common;
 using MELSALIN.Model.Core;
 using static MELSALIN.Common.CommonUtil;
 using MELSALIN.Model.BaseDef;
+using PLH = Trading.Orders.PositionListHelpers;
 namespace MELSALIN.Model
 {
     /// <summary>
@@ -21,66 +22,79 @@ namespace MELSALIN.Model
     {
         internal PositionRefineSearchViewModel()
         {
+            var postVMsg = new PLH.RefineSearchPostVMsg(this);
             // All four product check boxes start checked.
-            _stockChkvm = new OPTBtnVM(true, "現物", "All");
-            _stockChk = new Subject<bool>(_stockChkvm.Value);
-            _marginChkvm = new OPTBtnVM(true, "信用", "All");
-            _marginChk = new Subject<bool>(_marginChkvm.Value);
-            _futureChkvm = new OPTBtnVM(true, "先物", "All");
-            _futureChk = new Subject<bool>(_futureChkvm.Value);
-            _optionChkvm = new OPTBtnVM(true, "オプション", "All");
-            _optionChk = new Subject<bool>(_optionChkvm.Value);
+            Tuple<Subject<bool>, OPTBtnVM> chk = checkBtn("現物", true);
+            _stockChkvm = chk.Item2;
+            _stockChk = chk.Item1;
+            chk = checkBtn("信用", true);
+            _marginChkvm = chk.Item2;
+            _marginChk = chk.Item1;
+            chk = checkBtn("先物", true);
+            _futureChkvm = chk.Item2;
+            _futureChk = chk.Item1;
+            chk = checkBtn("オプション", true);
+            _optionChkvm = chk.Item2;
+            _optionChk = chk.Item1;
 
-            _symbol = FSharpRef.Create(default(string));
+            _symbol = new FSharpRef<string>(default(string));
             // 銘柄ピックバインド用
             _symbolPickBtnSub = new Subject<Tuple<string, string>>(new Tuple<string, string>("指定なし", String.Empty));
             // 同じくVM
-            _symbolPickBtn = new OPTBtnVM(
-                                _symbolPickBtnSub.Value.Item1
-                                , "銘柄", Path.Common.assignBigButtonImage(Path.Common.inputImage));
+            _symbolPickBtn = pickBtn(
+                                _symbolPickBtnSub
+                                , "銘柄", new PLH.SymbolPickItemsGetter { @this = this }, new PLH.PickSetSelectForwarder(postVMsg));
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Tuple<string, string>>, Tuple<string, string>>(new PLH.SubscribeSymbolPickChanged(_symbolPickBtnSub), new PLH.UnsubscribeSymbolPickChanged(_symbolPickBtnSub), new PLH.SymbolPickHandlerFactory()),
+                new PLH.SymbolPickSetter(FuncConvert.FromAction<string>(v => _symbol.contents = v)));
 
-            _sortItem = FSharpRef.Create(SortItem.None);
+            _sortItem = new FSharpRef<SortItem>(SortItem.None);
             _sortItems = FSharpList<Tuple<string, SortItem>>.Empty;
             // 並び順ピックバインド用
             _sortItemPickBtnSub = new Subject<Tuple<string, SortItem>>(new Tuple<string, SortItem>("指定なし", SortItem.None));
             // 同じくVM
-            _sortItemPickBtn = new OPTBtnVM(
-                                _sortItemPickBtnSub.Value.Item1
-                                , "並び順", Path.Common.assignBigButtonImage(Path.Common.inputImage));
+            _sortItemPickBtn = pickBtn(
+                                _sortItemPickBtnSub
+                                , "並び順", new PLH.SortItemsGetter { @this = this }, new PLH.PickSetSelectForwarder2(postVMsg));
 
-            _sortOrder = FSharpRef.Create(SortOrder.Ascending);
+            _sortOrder = new FSharpRef<SortOrder>(SortOrder.Asc);
             // 並び順 昇順、降順ピックバインド用
-            _sortOrderPickSub = new Subject<Tuple<string, SortOrder>>(new Tuple<string, SortOrder>("昇順", SortOrder.Ascending));
+            _sortOrderPickSub = new Subject<Tuple<string, SortOrder>>(new Tuple<string, SortOrder>("昇順", SortOrder.Asc));
             // 同じくVM
-            _sortOrderPickBtn = new OPTBtnVM(
-                                _sortOrderPickSub.Value.Item1
-                                , "並べ方", Path.Common.assignBigButtonImage(Path.Common.inputImage));
+            _sortOrderPickBtn = pickBtn(
+                                _sortOrderPickSub
+                                , "並べ方", fixedItems(sortOrderItems), new PLH.PickSetSelectForwarder3(postVMsg));
+            // The item and order pickers keep each other consistent (see the two handlers).
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Tuple<string, SortItem>>, Tuple<string, SortItem>>(new PLH.SubscribeSortItemChanged(_sortItemPickBtnSub), new PLH.UnsubscribeSortItemChanged(_sortItemPickBtnSub), new PLH.SortItemHandlerFactory()),
+                new PLH.SortItemSelectionHandler { @this = this, _setSortItem = FuncConvert.FromAction<SortItem>(v => _sortItem.contents = v) });
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Tuple<string, SortOrder>>, Tuple<string, SortOrder>>(new PLH.SubscribeSortOrderChanged(_sortOrderPickSub), new PLH.UnsubscribeSortOrderChanged(_sortOrderPickSub), new PLH.SortOrderHandlerFactory()),
+                new PLH.SortOrderSelectionHandler { @this = this, _setSortOrder = FuncConvert.FromAction<SortOrder>(v => _sortOrder.contents = v) });
 
             // The lambda reads _accTypeVisible only when it runs, so it can be built before that
             // field is assigned below. It must not be invoked before then, and the Commodity
             // setter is its only caller.
             setAccTypeVisible = FSharpFunc<Boolean, Unit>.FromConverter(isVisible => { _accTypeVisible.contents = isVisible; return null; });
 
-            _accTypeVisible = FSharpRef.Create(false);
-            _accType = FSharpRef.Create(AccountType.None);
+            _accTypeVisible = new FSharpRef<bool>(false);
+            _accType = new FSharpRef<AccountType>(AccountType.None);
             _accTypePickSub = new Subject<Tuple<string, AccountType>>(new Tuple<string, AccountType>("指定なし", AccountType.None));
-            _accTypePickBtn = new OPTBtnVM(
-                                      _accTypePickSub.Value.Item1
-                                      , "区分", Path.Common.assignBigButtonImage(Path.Common.inputImage));
+            _accTypePickBtn = pickBtn(
+                                      _accTypePickSub
+                                      , "区分", fixedItems(accTypeItems), new PLH.PickSetSelectForwarder4(postVMsg));
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Tuple<string, AccountType>>, Tuple<string, AccountType>>(new PLH.SubscribeAccTypeChanged(_accTypePickSub), new PLH.UnsubscribeAccTypeChanged(_accTypePickSub), new PLH.AccTypeHandlerFactory()),
+                new PLH.AccTypeSetter(FuncConvert.FromAction<AccountType>(v => _accType.contents = v)));
 
             _sideFilterVisSub = new Subject<bool>(false);
             // Side 0 means no buy/sell filter. It is paired with the "指定なし" label.
             _sidePickSub = new Subject<Tuple<string, int>>(new Tuple<string, int>("指定なし", 0));
-            _sidePickBtn =  new OPTBtnVM(
-                                      _sidePickSub.Value.Item1
+            _sidePickBtn =  pickBtn(
+                                      _sidePickSub
                                       , "売/買"
-                                      , Path.Common.assignBigButtonImage(Path.Common.inputImage)
-                                      , icmd: Path.Common.assignMiddleButtonImage(Path.Common.explanImage));
+                                      , fixedItems(sideItems), new PLH.PickSetSelectForwarder5(postVMsg));
             // The command builds a RefineExecuteResultMessage from its nine inputs and reports it
             // through _evtRefineExecuteResult. The argument order must match the message
             // constructor: four check flags, then symbol, sort item, sort order, account type and
             // side.
-            _refineExecute = new Func<bool, bool, bool, bool, string, SortItem, SortOrder, AccountType, int, RefineExecuteResultMessage>
+            var refineMsg = new Func<bool, bool, bool, bool, string, SortItem, SortOrder, AccountType, int, RefineExecuteResultMessage>
                 (
                     (stockChk, marginChk, futureChk, optionChk, symbol, sortItem, sortOrder, acctype, side) => new RefineExecuteResultMessage(
                                                                                                                 stockChk
@@ -92,21 +106,66 @@ namespace MELSALIN.Model
                                                                                                                 , sortOrder
                                                                                                                 , acctype
                                                                                                                 , side)
-                ).ToMerlinCommand(_evtRefineExecuteResult);
+                );
+            _refineExecute = VmUtil.toEverCmd(FuncConvert.FromAction<object>(_ => _evtRefineExecuteResult.Trigger(refineMsg(_stockChk.Value, _marginChk.Value, _futureChk.Value, _optionChk.Value,
+                                                                                                                    _symbol.contents, _sortItem.contents, _sortOrder.contents, _accType.contents, _sidePickSub.Value.Item2))));
 
             // Cancel only records the current picker values with storeState. It does not call
             // restoreState.
-            _refineCancel = new Action<object>(_ => this.storeState()).ToMerlinCommand();
-            _clearCmd = new Action(() =>
+            _refineCancel = VmUtil.toEverCmd(FuncConvert.FromAction<object>(_ => this.storeState()));
+            _clearCmd = VmUtil.toEverCmd(FuncConvert.FromAction<object>(_ =>
                 {
                     // Clear resets each picker subject to the same default the constructor gives
                     // it. The four product check boxes keep their values.
                     this._symbolPickBtnSub.Value = new Tuple<string, string>("指定なし", String.Empty);        //銘柄
-                    this._sortOrderPickSub.Value = new Tuple<string, SortOrder>("昇順", SortOrder.Ascending);   //並び順 昇順、降順
+                    this._sortOrderPickSub.Value = new Tuple<string, SortOrder>("昇順", SortOrder.Asc);   //並び順 昇順、降順
                     this._sortItemPickBtnSub.Value = new Tuple<string, SortItem>("指定なし", SortItem.None);    //並び方
                     this._accTypePickSub.Value = new Tuple<string, AccountType>("指定なし", AccountType.None);  //口座区分
                     this._sidePickSub.Value = new Tuple<string, int>("指定なし", 0);                            //売買
-                }).ToMerlinCommand();
+                }));
+        }
+
+        /// <summary>The sort orders to pick from; "指定なし" clears the sort item too.</summary>
+        internal static readonly FSharpList<Tuple<string, SortOrder>> sortOrderItems = ListModule.OfArray(new[] {
+            new Tuple<string, SortOrder>("指定なし", SortOrder.None),
+            new Tuple<string, SortOrder>("昇順", SortOrder.Asc),
+            new Tuple<string, SortOrder>("降順", SortOrder.Desc) });
+
+        /// <summary>The account types the position request can filter by, with their setting labels.</summary>
+        internal static readonly FSharpList<Tuple<string, AccountType>> accTypeItems = ListModule.OfArray(new[] {
+            new Tuple<string, AccountType>("指定なし", AccountType.None),
+            new Tuple<string, AccountType>(SettingUtil.accTLabel(AccountType.Ippan), AccountType.Ippan),
+            new Tuple<string, AccountType>(SettingUtil.accTLabel(AccountType.Tokutei), AccountType.Tokutei),
+            new Tuple<string, AccountType>(SettingUtil.accTLabel(AccountType.NISA), AccountType.NISA),
+            new Tuple<string, AccountType>(SettingUtil.accTLabel(AccountType.NISA_GROWTH), AccountType.NISA_GROWTH) });
+
+        /// <summary>Buy/sell filter values: 0 none, then the Side numbers (1 sell, 2 buy).</summary>
+        internal static readonly FSharpList<Tuple<string, int>> sideItems = ListModule.OfArray(new[] {
+            new Tuple<string, int>("指定なし", 0),
+            new Tuple<string, int>("売", (int)Side.Sell),
+            new Tuple<string, int>("買", (int)Side.Buy) });
+
+        static FSharpFunc<Unit, FSharpList<Tuple<string, T>>> fixedItems<T>(FSharpList<Tuple<string, T>> items) => FuncConvert.FromFunc<Unit, FSharpList<Tuple<string, T>>>(_ => items);
+
+        /// <summary>
+        /// A button showing the picked pair's name. Pressing it opens the picker titled title on
+        /// the pairs itemsF gives at that moment, at the current pick, and a pick goes into pickSub.
+        /// </summary>
+        static OPTBtnVM pickBtn<T>(Subject<Tuple<string, T>> pickSub, string title, FSharpFunc<Unit, FSharpList<Tuple<string, T>>> itemsF, FSharpFunc<PickSet, Unit> pickMsgF)
+        {
+            Subject<string> nameSub = strongObToSub<string>(ObservableModule.Map<Tuple<string, T>, string>(new PickItemName<T>(), pickSub.AsObservable())).Item1;
+            nameSub.Value = pickSub.Value.Item1;
+            return new OPTBtnVM(nameSub, ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(FuncConvert.FromFunc<Unit, FSharpAsync<Unit>>(_ =>
+            {
+                FSharpList<Tuple<string, T>> items = itemsF.Invoke(null);
+                int initInd = ListModule.TryFindIndex<Tuple<string, T>>(FuncConvert.FromFunc<Tuple<string, T>, bool>(nv => Equals(nv.Item2, pickSub.Value.Item2)), items) is FSharpOption<int> i && i != null ? i.Value : 0;
+                return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(pick<T>(title, items, initInd, pickMsgF), FuncConvert.FromFunc<FSharpOption<Tuple<string, T>>, FSharpAsync<Unit>>(picked =>
+                {
+                    if (picked != null)
+                        pickSub.Value = picked.Value;
+                    return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
+                }));
+            })));
         }
 
         /// <summary>
@@ -145,7 +204,7 @@ namespace MELSALIN.Model
                                                 SeqModule.Append(
                                                     new Tuple<string, string>[] { new Tuple<string, string>("指定なし", String.Empty) },
                                                     SeqModule.Map(
-                                                        FSharpFunc<IndividualSymbol, Tuple<string, string>>.FromConverter(indv => new Tuple<string, string>(indv.name, indv.symbol)),
+                                                        FSharpFunc<IndividualSymbol, Tuple<string, string>>.FromConverter(indv => new Tuple<string, string>(indv.symbolName, indv.symbol)),
                                                         SeqModule.DistinctBy(
                                                             FSharpFunc<IndividualSymbol, string>.FromConverter(indv => indv.symbol),
                                                             value.Value.individualList))));

@@ -130,7 +130,7 @@ namespace MELSALIN.Model
 		      double y,
 		      String text,
 		      Color c) {
-		        var sMargin = uiIntera.SpaceMargin;
+		        var sMargin = _tilteRenderSMargin;
 		        var sz = uiIntera.StrToSize.Invoke(new Tuple<string,Font>(text,font));
 		        // Wrapping is decided from the right edge of the area rectangle: if the text would
 		        // pass it, the text moves to startX one text height lower. It wraps at most one
@@ -215,14 +215,14 @@ namespace MELSALIN.Model
 		     // the code title comes last.
 		     var l = FSharpList<Tuple<string,FSharpFunc<Unit,Color>>>.Cons(
 		      new Tuple<string,FSharpFunc<Unit,Color>>(siOpt != null ? siOpt.Value.CCode.Value : "hoge",
-		      FSharpFunc<Unit,Color>.FromConverter(_ => ColorModule.ofARGB(208,103,252,175))), tOptL);
+		      FSharpFunc<Unit,Color>.FromConverter(_ => Color.FromArgb(208,103,252,175))), tOptL);
 		     
 		     var t = new Tuple<double,double>(aInfo.Rectangle.Left+aInfo.Margins.Left,aInfo.Rectangle.Top+aInfo.Margins.Top);
 		     // The fold threads the (x, y) pen position from one title to the next, starting at
 		     // the area's top-left corner inside its margins; the final position is not used
 		     // further.
 		     var tt = ListModule.Fold(titleRenderLooperF(font,
-		       (Brush)titleBackBrush,uiIntera,aInfo,g,uiIntera.UiContext,t.Item1),t, ListModule.Reverse(l));
+		       (Brush)titleBackBrush,uiIntera,aInfo,g,Trading.Chart.Environment._uiContext.contents,t.Item1),t, ListModule.Reverse(l));
 		    }
 
 		    /// <summary>
@@ -264,9 +264,8 @@ namespace MELSALIN.Model
 		                 FSharpFunc<double,Unit>>.FromConverter(
 		                   x => FSharpFunc<double,Unit>.FromConverter(
 		                     y => {
-		                       Trading.Chart.Proto.Util.tenkanRenderF<SolidBrush>(sInfo,
-		                       font, txtB, accentBrush, backTranspBrush,
-		                       false, 0.0, uiIntera,g,t,x,y);
+		                       new TenkanDrawer(uiIntera, backTranspBrush, txtB,
+		                       font, accentBrush, sInfo).Invoke(g).Invoke(t).Invoke(x).Invoke(y);
 		                       return null;
 		                     }))));
 		    }
