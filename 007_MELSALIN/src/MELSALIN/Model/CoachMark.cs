@@ -1063,6 +1063,14 @@ namespace MELSALIN.Model
 		/// Connects one hint set to a screen. The flag says whether an account login is needed
 		/// before the set may show.
 		/// </summary>
+		/// <summary>The screens that have a hint set; the name is the set's key.</summary>
+		public enum CoachMarkPageType
+		{
+			SheetList,
+			SymbolSearch,
+			SymbolDetail
+		}
+
 		[Serializable]
 		[CompilationMapping(SourceConstructFlags.ObjectType)]
 		public class CoachMarkNavigater
@@ -1072,6 +1080,17 @@ namespace MELSALIN.Model
 			internal bool needToLogin;
 
 			internal CoachMark.CoachMarkVM coachMarkVM;
+
+			/// <summary>
+			/// The hint set of one screen, looked up in the registered coach mark manager under the
+			/// page type's name; its messages are posted with that set as sender.
+			/// </summary>
+			public CoachMarkNavigater(CoachMark.CoachMarkPageType pageType)
+			{
+				this.needToLogin = false;
+				this.coachMarkVM = ((Task<CoachMark.ICoachMarkMgr>)MELSALIN.Services.resolveByType(typeof(Task<CoachMark.ICoachMarkMgr>))).Result.GetCoachMarkVM(pageType.ToString());
+				this.postViewMessage = new CoachMark.VmMessagePoster(this.coachMarkVM);
+			}
 
 			public FSharpFunc<Unit, Unit> ShowIfNeedBe
 			{

@@ -323,6 +323,13 @@ namespace MELSALIN.Model
 
         public static BaseDef.SecT toSecT(int v) => (BaseDef.SecT)v;
 
+        /// <summary>
+        /// A quote reply row (SecType, Symbol, SymbolCode, SymbolName, Exchange, ExchangeName) as
+        /// an item of sheet 0, the local sheet the quotes are synced into.
+        /// </summary>
+        public static SymbolList.SymbolListItem toSymbolListItem(JToken row)
+            => new SymbolList.SymbolListItem(0, toSecT((int)row["SecType"]), (string)row["Symbol"], (string)row["SymbolCode"], (string)row["SymbolName"], (string)row["Exchange"], (string)row["ExchangeName"]);
+
         /// <summary>A list row as navToDetail's arguments: vm, SecT, symbol, symbol code, exchange, name.</summary>
         public static Tuple<a, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string> kvToPrms<a>(a vm, IKVOwner kv)
             => new Tuple<a, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>(vm, kvSecT(kv), kv.KeyValues["Symbol"], kvSymbolCode(kv), sToEx(kv.KeyValues["Exchange"]), kv.KeyValues["SymbolName"]);

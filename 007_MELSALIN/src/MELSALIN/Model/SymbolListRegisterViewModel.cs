@@ -27,6 +27,7 @@ namespace MELSALIN.Model
         {
             this.symbolList = symbolList;
             this.closeWithOwner = closeWithOwner;
+            postVMsg = new Trading.Orders.SymbolListParsers.RegisterMessagePoster(this);
             _slMgr = MELSALIN.Services.resolve<SymbolList.ISymbolListMgr>();
             _sheetNothing = new MELSALIN.Common.CommonUtil.Subject<bool>();
             _symbolSheetListItem = new ObservableCollection<KVOwner>();
@@ -74,16 +75,9 @@ namespace MELSALIN.Model
 
         internal KVOwner makeKV(SymbolList.SymbolListSheet item)
         {
-            // Tapping closes the popup first, then reports the chosen sheet together with the
-            // symbols as a non-buy register event.
-            ICommand cmd = VmUtil.toEverCmd(FuncConvert.FromAction(() =>
-                postVMsg.Invoke(ViewMessage.NewVMEventList(ListModule.OfArray(new ViewMessage[]
-                {
-                    ViewMessage.VMClosePopup,
-                    ViewMessage.NewEventOccurred(EventOccurred.NewClickedV(
-                        new SymbolRegisterMsgCmdParam(item.No, item.Name, SymbolRegisterCmdParam.NewNotBuy(symbolList)),
-                        null))
-                })))));
+            // Tapping adds the symbols to the chosen sheet; the popup closes once the manager
+            // calls back.
+            ICommand cmd = VmUtil.toEverCmd(new Trading.Orders.SymbolListParsers.SheetItemsRefresher { @this = this, item = item });
             KVOwner map = new KVOwner();
             // The view binds to these keys: Index, SheetName, SymbolCount and MaxCount.
             map.SetKV(new List<Tuple<string, string>>

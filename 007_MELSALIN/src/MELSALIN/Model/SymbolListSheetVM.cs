@@ -243,9 +243,9 @@ namespace MELSALIN.Model {
         internal void convpF(JToken jt) {
             JArray resultList = ((JArray)(jt["ResultList"]));
             IEnumerable<IEnumerable<Tuple<string, string>>> rows = SeqModule.Map(FuncConvert.FromFunc((Func<JToken, IEnumerable<Tuple<string, string>>>)(row => {
-                        return row.asKVBy<string>("Symbol");
+                        return RestUtil.FlattenJson(true, "", (JObject)row);
                     })), resultList);
-            Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolListSheetVM>(this.@this.contents).UpdateKVLists(rows, "SymbolList", null, Operators.CreateSequence<string>(ListModule.OfArray<string>(new string[] {
+            Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolListSheetVM>(this.@this.contents).UpdateKVLists<IEnumerable<Tuple<string, string>>>(rows, "SymbolList", null, Operators.CreateSequence<string>(ListModule.OfArray<string>(new string[] {
                             "Symbol",
                             "Exchange"})));
             KVOwner resultObj = Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolListSheetVM>(this.@this.contents).ResultObj;
@@ -328,10 +328,7 @@ namespace MELSALIN.Model {
                 Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolListSheetVM>(this.@this.contents).Request(RestUtil.QueryParam.NewQ(query), FuncConvert.FromFunc((Func<JToken, Unit>)(j => {
                             this.convF(j);
                             return null;
-                        })), PollingMode.NewQutPolling(1000, RestUtil.QueryParam.NewQF(FuncConvert.FromFunc((Func<JArray, Unit>)(ar => {
-                                _quoteTickets = ModelCommonUtil.arrToTikets(ar);
-                                return null;
-                            }))), FuncConvert.FromFunc((Func<JToken, Unit>)(j => {
+                        })), PollingMode.NewQutPolling(1000, RestUtil.QueryParam.NewQF(FuncConvert.FromFunc((Func<Unit, string>)(_ => $"Ticket={String.Join(",", SeqModule.Distinct<Ticket>(_quoteTickets))}"))), FuncConvert.FromFunc((Func<JToken, Unit>)(j => {
                                 this.convpF(j);
                                 return null;
                             }))), FSharpOption<bool>.Some(true));

@@ -268,6 +268,17 @@ namespace MELSALIN.Model
             this.onTapF = onTapF;
         }
 
+        /// <summary>
+        /// As above, opening on initCtgr and with initKeyword typed in when given; None keeps All
+        /// and no keyword.
+        /// </summary>
+        public SymbolSearchThemeVM(FSharpFunc<Tuple<SymbolSearchThemeResultVM, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF, FSharpOption<ThemeCategory> initCtgr, FSharpOption<string> initKeyword)
+            : this(onTapF)
+        {
+            if (initCtgr != null) _ctgr.Value = initCtgr.Value;
+            if (initKeyword != null) _keywordSub.Value = initKeyword.Value;
+        }
+
         public override void OnActivate()
         {
             request();

@@ -261,6 +261,30 @@ namespace MELSALIN.Model
     public class SymbolKeywordSearchVM : SymbolSearchVMBase
     {
         internal CoachMark.CoachMarkNavigater coachMarkNavi;
+        internal FSharpOption<Newtonsoft.Json.Linq.JToken> jt;
+        internal FSharpFunc<Tuple<ViewModelBase, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF;
+
+        /// <summary>
+        /// jt is the page parameter the view factory is given; onTapF runs when a result is
+        /// tapped; dispAllEx shows every exchange of a result. The result state starts empty.
+        /// </summary>
+        public SymbolKeywordSearchVM(FSharpOption<Newtonsoft.Json.Linq.JToken> jt, bool selectable, FSharpFunc<Tuple<ViewModelBase, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF, bool dispAllEx)
+        {
+            this.jt = jt;
+            this.selectable = selectable;
+            this.onTapF = onTapF;
+            this.dispAllEx = dispAllEx;
+            evtUpdateEnable = new Microsoft.FSharp.Control.FSharpEvent<EnabledMessage>();
+            _resultCount = new FSharpRef<int>(0);
+            setResultCount = FuncConvert.FromFunc<int, Unit>(v => { setProp(_resultCount, "ResultCount", v); return null; });
+            _nothingVisible = new FSharpRef<bool>(false);
+            setNothingVisible = FuncConvert.FromFunc<bool, Unit>(v => { setProp(_nothingVisible, "NothingVisible", v); return null; });
+            _searchWord = new FSharpRef<string>("");
+            setSearchWord = FuncConvert.FromFunc<string, Unit>(v => { setProp(_searchWord, "SearchWord", v); return null; });
+            _canSearchSub = new Subject<bool>(false);
+            _loadingVm = new LoadingVM();
+            coachMarkNavi = new CoachMark.CoachMarkNavigater(CoachMark.CoachMarkPageType.SymbolSearch);
+        }
         public override void OnActivate()
         {
             base.OnActivate();

@@ -185,6 +185,8 @@ namespace MELSALIN.Model.BaseDef
         Sapporo = 6,
         OsakaDerivative = 23,
         OsakaEquity = 24,
+        /// <summary>The index quote market; a sheet row on it is quoted through symbol 1306.</summary>
+        XJX = 25,
         UnitedStates = 300,
         TFX = 301,
         Fx = 400
