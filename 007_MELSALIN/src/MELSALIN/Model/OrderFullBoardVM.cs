@@ -82,6 +82,86 @@ namespace MELSALIN.Model
         internal ICommand _refreshCmd;
         internal ICommand _settingCmd;
         internal IDisposable logD;
+        internal FSharpRef<OrderFullBoardVM> @this;
+
+        /// <summary>
+        /// The order board (ladder) of ticket for commodity; selectedAccPair, when given, is the
+        /// account and margin term a repayment is preset to. Taps on the ladder are handled by the
+        /// board's loop (normal) from construction on; the board closes itself when the login
+        /// lapses, and a change of exchange drops the loaded symbol so the next reply sets it up
+        /// again.
+        /// </summary>
+        public OrderFullBoardVM(BaseDef.Commodity commodity, BaseDef.Ticket ticket, FSharpOption<FSharpOption<Tuple<BaseDef.AccountType, BaseDef.MarginTerm>>> selectedAccPair)
+        {
+            this.@this = new FSharpRef<OrderFullBoardVM>(null);
+            this.Commodity = commodity;
+            this.SelectedAccPair = selectedAccPair == null ? null : selectedAccPair.Value;
+            this.@this.contents = this;
+            _kvOwner = new KVOwner();
+            postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg<OrderFullBoardVM, ViewMessage>(this, vMsg));
+            logD = OrderUtil.closeOnUnAuth("OrderFullBoard", postVMsg);
+            _setMgr = MELSALIN.Services.resolve<Setting.ISettingMgr>();
+            _overWrapSub = new Subject<bool>(true);
+            _ticketRef.contents = ticket;
+            _secT = ticket.securityType;
+            initialParser = JsonParseUtil.jparser.Bind(OrderUtil.info_ExsParser, new OrderBoardAsync.OrderSymbolParseStep());
+            _sInfoVM = new SymbolInfoExVM(false, SymbolInfoLayout.SILB);
+            _sInfoVM.Subscribe(new OrderBoardAsync.ResetOsInfoHandler { @this = this }, _ticketRef, postVMsg);
+            _rowsVM = new BoardRowsVM(true, true, BoardMode.Part);
+            _cellE = _rowsVM.CellEvt;
+            _modeE = _rowsVM.ModeEvt;
+            CommonExtensions.AddToObservable<Unit>(_rowsVM.PullRefreshEvt, new OrderBoardAsync.RestartOnUnitArgHandler { @this = this });
+            CommonExtensions.AddToObservable<Unit>(restartReqEvt.Publish, new OrderBoardAsync.RestartOnUnitHandler { @this = this });
+            setBkNone = new OrderBoardAsync.ApplySideBk(BoardCellBk.NoneBk);
+            // New or repay: two buttons, or a picker whose choice the board follows. A cash board
+            // has neither and orders as Genbutsu.
+            Tuple<Subject<BaseDef.CashMrgn>, FSharpList<ModelCommonUtil.OPTBtnVM>> cMrgn = OPanelUtil.toChoiceBtnVM2<BaseDef.CashMrgn>(OPanelUtil.asNVE<ChoiceSType, BaseDef.CashMrgn>(ListModule.Map(FuncConvert.FromFunc<Tuple<string, BaseDef.CashMrgn>, Tuple<ChoiceSType, BaseDef.CashMrgn>>(t => Tuple.Create(ChoiceSType.NewS(t.Item1), t.Item2)), MarginPickerPanelVM.cMrgnTpls())), commodity == BaseDef.Commodity.Genbutsu ? BaseDef.CashMrgn.Genbutsu : initialCMrgn.Item2);
+            _cMrgnSub = cMrgn.Item1;
+            _sinkiBVM = cMrgn.Item2.Head;
+            _hensaiBVM = cMrgn.Item2.Tail.Head;
+            _cMrgnPickSub.Value = initialCMrgn;
+            if (commodity != BaseDef.Commodity.Genbutsu)
+                CommonExtensions.AddToObservable<Tuple<string, BaseDef.CashMrgn>>(_cMrgnPickSub.AsObservable(), FuncConvert.FromAction<Tuple<string, BaseDef.CashMrgn>>(t => _cMrgnSub.Value = t.Item2));
+            _cMrgnPickBtnVM = new ModelCommonUtil.OPTBtnVM(strongObToSub<string>(ObservableModule.Map<Tuple<string, BaseDef.CashMrgn>, string>(FuncConvert.FromFunc<Tuple<string, BaseDef.CashMrgn>, string>(t => t.Item1), _cMrgnPickSub.AsObservable())).Item1,
+                FuncConvert.FromAction<Unit>(_ => FSharpAsync.StartImmediate(ModelCommonUtil.doPick<BaseDef.CashMrgn, FSharpFunc<object, object>>(_cMrgnPickSub.Value.Item2, FuncConvert.FromAction<Tuple<string, BaseDef.CashMrgn>>(t => _cMrgnPickSub.Value = t), MarginPickerPanelVM.cMrgnTpls(), FuncConvert.FromFunc<object, object>(x => x), FuncConvert.FromAction<PickSet>(ps => postVMsg.Invoke(ViewMessage.NewVMSelect(ps)))), null)));
+            // Margin terms, account types and the position and order filters that follow them.
+            _mrgnTTSetV = OrderUtil.useMultiGenMrgnTT ? OrderUtil.MrgnTTSetV.NewMultiGenMrgnTTSetV(new OrderUtil.MultiGenMrgnTTSet(postVMsg)) : OrderUtil.MrgnTTSetV.NewUniGenMrgnTTSetV(new OrderUtil.MrgnTTSet(postVMsg));
+            _mrgnTTPickBtnVM = OrderUtil.toMrgnTTPickBtn(_mrgnTTSetV);
+            Tuple<Subject<Tuple<BaseDef.AccountType, BaseDef.AccountType>>, IDisposable> accTs = OrderUtil.setMgrToAccTsSub(_setMgr);
+            accTsSubD = accTs.Item2;
+            Tuple<Subject<Tuple<BaseDef.MarginTerm, BaseDef.MarginTerm>>, IDisposable> mrgnTTs = OrderUtil.toMrgnTTsSub(_mrgnTTSetV);
+            prilenorSubD = mrgnTTs.Item2;
+            _posSumSet = new OrderUtil.PosSumSet(commodity, accTs.Item1, mrgnTTs.Item1);
+            Tuple<Subject<Tuple<BaseDef.MarginTerm, BaseDef.MarginTerm>>, IDisposable> ordMrgnTTs = OrderUtil.toOrdFilterMrgnTTSub(_mrgnTTSetV);
+            _ordFilterPRILENORSubD = ordMrgnTTs.Item2;
+            _ordsSet = new OrderUtil.OrderingSet(commodity, accTs.Item1, ordMrgnTTs.Item1);
+            CommonExtensions.AddToObservable<CommonType.Ordering[]>(_ordsSet.FilteredOrdsSub.AsObservable(), FuncConvert.FromAction<CommonType.Ordering[]>(os => _rowsVM.SetOrds(os)));
+            // The board's position row: the buy position (held stock) valued at the latest price,
+            // or the sell position when only that exists.
+            _pSumDSub.Value = Order2WayUtil.pSumOptToD("", "", 0, 1m, null, null, 1m, null);
+            _pSumD = CommonExtensions.SubscribeToObservable<Tuple<Tuple<FSharpOption<CommonType.PosSum>, FSharpOption<CommonType.PosSum>>, FSharpOption<Order2WayUtil.PosEvalPrice>>>(MELSALIN.Common.Observable.combineLatest(_posSumSet._posSumOptSub.AsObservable(), _posEvalPOptSub.AsObservable()),
+                FuncConvert.FromAction<Tuple<Tuple<FSharpOption<CommonType.PosSum>, FSharpOption<CommonType.PosSum>>, FSharpOption<Order2WayUtil.PosEvalPrice>>>(t =>
+                {
+                    if (_osInfoOpt == null || t.Item2 == null) return;
+                    OrderUtil.OrderSymbolInfo2 oc = _osInfoOpt.Value;
+                    Order2WayUtil.PosEvalPrice ev = t.Item2.Value;
+                    bool isBuy = t.Item1.Item2 != null || t.Item1.Item1 == null;
+                    _pSumDSub.Value = Order2WayUtil.pSumOptToD(oc.priceUnitName, oc.qtyUnitName, oc.symbolInfo.orderDecimals, oc.controlUnit, ev.rateOpt2, isBuy ? ev.buyEvalPriceOpt : ev.sellEvalPriceOpt, isBuy ? 1m : -1m, isBuy ? t.Item1.Item2 : t.Item1.Item1);
+                }));
+            accTsD = CommonExtensions.SubscribeToObservable<FSharpOption<Setting.UserSetting>>(_setMgr.UserSettingOptOb, FuncConvert.FromAction<FSharpOption<Setting.UserSetting>>(uOpt => { if (uOpt != null) _accTTitleSub.Value = OrderUtil.uToAccTS(commodity, uOpt.Value); }));
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> kakudai = toProp<bool>(false, "IsKakudai");
+            _isKakudai = kakudai.Item1;
+            _setIsKakudai = kakudai.Item2;
+            _kakudaiCmd = Core.VmUtil.toEverCmd(FuncConvert.FromAction<object>(_ => setKakudai(!_isKakudai.contents)));
+            _zenYobineCmd = Core.VmUtil.toEverCmd(FuncConvert.FromAction<object>(_ => zenYobine(_rowsVM.Mode.Equals(BoardMode.Full) ? BoardMode.Part : BoardMode.Full)));
+            _oNumBox = new ModelCommonUtil.NumBoxVM(postVMsg);
+            _omitConfirmSub.Value = _setMgr.UserSetting.OmitConfirm;
+            omitSettingDisp = OrderUtil.bindOmitConfSetting(_omitConfirmSub, _setMgr);
+            mrginTTSettingDisp = OrderUtil.bindMrgnTTSetting(_mrgnTTSetV, _setMgr);
+            _refreshCmd = Core.VmUtil.toEverCmd(new OrderBoardAsync.RestartOnObjectHandler { @this = this });
+            _settingCmd = Core.VmUtil.toEverCmd(new OrderBoardAsync.ShowSettingsNavHandler { @this = this });
+            FSharpAsync.StartImmediate(normal<Unit>(), null);
+        }
 
         public Subject<string> AccTSSub { get { return _accTTitleSub; } }
         public ICommand RefreshCmd { get { return _refreshCmd; } }
