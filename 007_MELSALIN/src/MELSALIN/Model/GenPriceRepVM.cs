@@ -25,6 +25,21 @@ namespace MELSALIN.Model
 
         internal CommonUtil.Subject<string> limitSub;
 
+        /// <summary>
+        /// Limit/market buttons starting at limit, an empty price box and the panel's limit text.
+        /// </summary>
+        public GenPriceRepVM(CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
+        {
+            FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari> sasi = FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>.NewChoice1Of2(ModelCommonUtil.Sasi.Instance);
+            Tuple<CommonUtil.Subject<FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>>, FSharpList<ModelCommonUtil.OPTBtnVM>> pt = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+                Tuple.Create(ChoiceSType.NewS(OPanelUtil._derivTuujouSasiS), sasi),
+                Tuple.Create(ChoiceSType.NewS(OPanelUtil._derivTuujouNariS), FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>.NewChoice2Of2(ModelCommonUtil.Nari.Instance)) })), sasi);
+            ptSub = pt.Item1;
+            ptBVMs = pt.Item2;
+            nBox = new ModelCommonUtil.NumBoxVM(postVMsg);
+            this.limitSub = limitSub;
+        }
+
         public CommonUtil.Subject<FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>> PTSub => ptSub;
 
         public FSharpList<ModelCommonUtil.OPTBtnVM> PTBVMs => ptBVMs;

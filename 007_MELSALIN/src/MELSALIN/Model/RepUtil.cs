@@ -43,6 +43,14 @@ namespace MELSALIN.Model
             public override GenPriceRepVM Invoke(PriceConditionAltVM vm) => vm.GenPriceRepViewModel;
         }
         [Serializable]
+        internal sealed class E0102VmFactory : FSharpFunc<Subject<string>, OrderTypeVM>
+        {
+            public RepPanelInfo rInfo;
+            public RepVMCrePrm prm;
+            internal E0102VmFactory(RepPanelInfo rInfo, RepVMCrePrm prm) { this.rInfo = rInfo; this.prm = prm; }
+            public override OrderTypeVM Invoke(Subject<string> limitSub) => new OrderTypeVM(new GenPriceRepVM(limitSub, this.prm.postVMessage), this.rInfo.SecurityKind, this.rInfo.AccountKind, this.rInfo.SideValue);
+        }
+        [Serializable]
         internal sealed class E0102GenPriceFactory : FSharpFunc<OrderTypeVM, GenPriceRepVM>
         {
             public override GenPriceRepVM Invoke(OrderTypeVM vm) => vm.vm;

@@ -185,7 +185,8 @@ namespace MELSALIN.Model
 		      Font font, SolidBrush titleBackBrush,
 		      ChartUIInteraction uiIntera, AreaInfo aInfo, XYTransform trans,
 		      IGraphics g) {
-		      var siOpt = aInfo.SInfo;
+		      // Titles are drawn for the main area: its symbol and the indicators calculated on it.
+		      var siOpt = aInfo.AreaProperty as AreaProperty.MainAProp;
 		      // The fold conses each title onto the front, so tOptL holds the titles in reverse
 		      // order of the values; indicators with no value or no resolvable title are skipped
 		      // rather than stopping the whole line.
@@ -197,7 +198,9 @@ namespace MELSALIN.Model
 		        {
 		          if (tOpt != null) {
 		            var iInfo = tOpt.Value;
-		            var opt = toTitleStr(iInfo, iInfo.TitleKey);
+		            // An indicator is titled by the first title definition of its calculation.
+		            var titleIs = MapModule.TryFind(iInfo.CalcKey, titleRDefMap);
+		            var opt = titleIs != null && !titleIs.Value.IsEmpty ? toTitleStr(iInfo, titleIs.Value.Head) : null;
 		            if (opt != null) {
 		              var news = FSharpList<Tuple<string,FSharpFunc<Unit,Color>>>.Cons(opt.Value,list);
 		              return news;
@@ -208,18 +211,18 @@ namespace MELSALIN.Model
 		            return list;
 		          }
 		        })),
-		        FSharpList<Tuple<string,FSharpFunc<Unit,Color>>>.Empty,siOpt.Value.Values);
+		        FSharpList<Tuple<string,FSharpFunc<Unit,Color>>>.Empty,ListModule.Map(FSharpFunc<CalcNode,FSharpOption<IndicatorInfo>>.FromConverter(n => FSharpOption<IndicatorInfo>.Some(n.IndicatorInfo)), siOpt.Item2));
 
 		     // The chart code title is put at the head of the list, and the list is reversed
-		     // before drawing, so indicator titles are drawn in the order of SInfo's values and
+		     // before drawing, so indicator titles are drawn in the order of the area's indicators and
 		     // the code title comes last.
 		     var l = FSharpList<Tuple<string,FSharpFunc<Unit,Color>>>.Cons(
-		      new Tuple<string,FSharpFunc<Unit,Color>>(siOpt != null ? siOpt.Value.CCode.Value : "hoge",
+		      new Tuple<string,FSharpFunc<Unit,Color>>(siOpt != null ? siOpt.Item1.SymbolInfo.SymbolKey : "hoge",
 		      FSharpFunc<Unit,Color>.FromConverter(_ => Color.FromArgb(208,103,252,175))), tOptL);
 		     
-		     var t = new Tuple<double,double>(aInfo.Rectangle.Left+aInfo.Margins.Left,aInfo.Rectangle.Top+aInfo.Margins.Top);
+		     var t = new Tuple<double,double>(aInfo.Rectangle.Left+3.0,aInfo.Rectangle.Top+1.0);
 		     // The fold threads the (x, y) pen position from one title to the next, starting at
-		     // the area's top-left corner inside its margins; the final position is not used
+		     // the area's top-left corner, 3 in and 1 down as in ChartUtil's titleRender; the final position is not used
 		     // further.
 		     var tt = ListModule.Fold(titleRenderLooperF(font,
 		       (Brush)titleBackBrush,uiIntera,aInfo,g,Trading.Chart.Environment._uiContext.contents,t.Item1),t, ListModule.Reverse(l));
