@@ -167,46 +167,9 @@ namespace MELSALIN.Model
                 // Reading this property disposes the monitor as a side effect, before the command
                 // is even executed.
                 disposeCmd(monitor);
-                return VmUtil.toEverCmd(FuncConvert.FromAction(() =>
-                {
-                    // The visible list and the nothing notice are cleared before loading, so stale
-                    // rows never show under the spinner.
-                    _resultList.Clear();
-                    setNothingVisible.Invoke(false);
-
-                    var loading = utiliseLoading(_loadingVm,_exec =>
-                        {
-                            var where = generateWhereQuery();
-                            var order = $"order_by={generateOrderQuery()}";
-                            var null_last = $"null_last={dispAllEx.ToString().ToLower()}";
-                            // With no where clause the query starts at order_by, so no empty
-                            // condition and no leading "&" is sent. For example, where "a" gives
-                            // "a&order_by=...&null_last=true".
-                            var query = where == "" ? order+"&"+null_last : $"{where}&{order}&{null_last}";
-                            var result = Task.Run(() => equitySymbolSearchParser.getResultReq(query ));
-
-                            // This blocks the loading callback until the request finishes, so the
-                            // count and lists below are filled only from a completed result.
-                            result.Wait();
-                            setResultCount.Invoke(result.Result.Item1);
-                            {
-                                // _allList is filled and flagged first, then copied into
-                                // _resultList, so the view only ever sees cells whose display
-                                // flags are already set.
-                                compF(result.Result.Item1, result.Result.Item2);
-                                _resultList.Clear();
-                                ObservableCollection<SymbolSearchCellVM> vm = _resultList;
-                                Microsoft.FSharp.Collections.SeqModule.Iterate(FuncConvert.FromAction<SymbolSearchCellVM>(x => vm.Add(x)), _allList);
-                                _canSearchSub.Value = false;
-                            }
-                            // This writes the ref directly, with no setter call, so no change
-                            // notification is raised for it here.
-                            _nothingVisible.contents = result.Result.Item1==0;
-                        // This returns an already-completed task because all the work above ran
-                        // synchronously.
-                        return Task.Factory.StartNew(() => { });
-                    });
-                }));
+                // The view hands the command a SearchCmdParam (input text, whether a single hit may
+                // open at once); SearchStarter runs the debounced search on it.
+                return VmUtil.toEverCmd(new global::Trading.Orders.SymbolSearchParsers.SearchStarter { @this = this });
             }
         }
 
@@ -254,6 +217,17 @@ namespace MELSALIN.Model
         /// A single shared instance handed to disposeCmd from both search and page transition.
         /// </summary>
         internal object monitor = new object();
+
+        /// <summary>
+        /// Cancels the search still running, if any, under the lock on monitor.
+        /// </summary>
+        internal void disposeCmd(object monitor)
+        {
+            lock (monitor)
+            {
+                global::Trading.Orders.SymbolSearchParsers.DisposeSearchExec(this, null);
+            }
+        }
     }
 
 
@@ -261,6 +235,30 @@ namespace MELSALIN.Model
     public class SymbolKeywordSearchVM : SymbolSearchVMBase
     {
         internal CoachMark.CoachMarkNavigater coachMarkNavi;
+        internal FSharpOption<Newtonsoft.Json.Linq.JToken> jt;
+        internal FSharpFunc<Tuple<ViewModelBase, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF;
+
+        /// <summary>
+        /// jt is the page parameter the view factory is given; onTapF runs when a result is
+        /// tapped; dispAllEx shows every exchange of a result. The result state starts empty.
+        /// </summary>
+        public SymbolKeywordSearchVM(FSharpOption<Newtonsoft.Json.Linq.JToken> jt, bool selectable, FSharpFunc<Tuple<ViewModelBase, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF, bool dispAllEx)
+        {
+            this.jt = jt;
+            this.selectable = selectable;
+            this.onTapF = onTapF;
+            this.dispAllEx = dispAllEx;
+            evtUpdateEnable = new Microsoft.FSharp.Control.FSharpEvent<EnabledMessage>();
+            _resultCount = new FSharpRef<int>(0);
+            setResultCount = FuncConvert.FromFunc<int, Unit>(v => { setProp(_resultCount, "ResultCount", v); return null; });
+            _nothingVisible = new FSharpRef<bool>(false);
+            setNothingVisible = FuncConvert.FromFunc<bool, Unit>(v => { setProp(_nothingVisible, "NothingVisible", v); return null; });
+            _searchWord = new FSharpRef<string>("");
+            setSearchWord = FuncConvert.FromFunc<string, Unit>(v => { setProp(_searchWord, "SearchWord", v); return null; });
+            _canSearchSub = new Subject<bool>(false);
+            _loadingVm = new LoadingVM();
+            coachMarkNavi = new CoachMark.CoachMarkNavigater(CoachMark.CoachMarkPageType.SymbolSearch);
+        }
         public override void OnActivate()
         {
             base.OnActivate();
