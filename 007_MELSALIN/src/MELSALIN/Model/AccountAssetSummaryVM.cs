@@ -151,7 +151,7 @@ namespace MELSALIN.Model
       AccountAssetSummaryVM accountAssetSummaryVm = this;
       // The full response must be loaded into the list before any of the section lookups below
       // read from it.
-      this.@this.contents.SetKVList(jt, (IEnumerable<Tuple<string, string>>) SeqModule.Empty<Tuple<string, string>>(), (FSharpOption<string>) null, MapModule.Empty<string, ICommand>(), true);
+      this.@this.contents.SetKVList(jt, (IEnumerable<Tuple<string, string>>) SeqModule.Empty<Tuple<string, string>>(), (FSharpOption<FSharpFunc<Tuple<string, JObject>, IEnumerable<Tuple<string, string>>>>) null, MapModule.Empty<string, ICommand>(), true);
       Items.ObservableItems<KVOwner> assetItems = this._assetItems;
       ObservableCollection<KVOwner> resultListByKey = this.@this.contents.GetResultListByKey("Asset.ReceivedAsset");
       accountAssetSummaryVm.toKVItems(assetItems, resultListByKey);
@@ -177,8 +177,8 @@ namespace MELSALIN.Model
 
     internal void RequestAssets()
     {
-      // An empty query with a null URL relies on the base class's default endpoint.
-      this.@this.contents.Request(RestUtil.QueryParam.NewQ(""), new AccountSummaryHandlers.JTokenConvertHandler(this), PollingMode.NoPolling, (string) null);
+      // An empty query to the view model's own endpoint.
+      this.@this.contents.Request(RestUtil.QueryParam.NewQ(""), new AccountSummaryHandlers.JTokenConvertHandler(this), PollingMode.NoPolling, (FSharpOption<bool>) null);
     }
 
     /// <summary>

@@ -30,6 +30,39 @@ namespace MELSALIN.Model
             return new CapacityViewModel(Environment.capacityParam);
         }
 
+        /// <summary>
+        /// The commodity starts at param.initCmdy; picking another commodity button asks for that
+        /// commodity's wallet, and a logout clears the rows.
+        /// </summary>
+        public CapacityViewModel(T.CapacityVMParam param) : base(null, param.GetKeyIDsMap<string>(param.initCmdy))
+        {
+            this.param = param;
+            @this = new FSharpRef<CapacityViewModel>(this);
+            postVMsg = new CapacityHandlers.CapacityMessagePoster(this);
+            _loginMgr = MELSALIN.Services.resolve<CommonServices.ILoginMgr>();
+            _items = new Items.ObservableItems<CapacityRowVM>();
+            _shortageItems = new Items.ObservableItems<CapacityRowVM>();
+            _shortageEquityMarginSub = new T.Subject<bool>(false);
+            _shortageDerivativeSub = new T.Subject<bool>(false);
+            _shortageSub = new T.Subject<bool>(false);
+            _shortageHosyokinSub = new T.Subject<bool>(false);
+            _shortageShokokinSub = new T.Subject<bool>(false);
+            _shortageEorDSub = new T.Subject<bool>(false);
+            _openAcVis = new T.Subject<bool>(false);
+            // One button per commodity, in the order STKVM, FSOPVM, FXVM and CFDVM read them.
+            Tuple<T.Subject<MELSALIN.Model.BaseDef.Commodity>, FSharpList<U.OPTBtnVM>> cmdy = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+                Tuple.Create(ChoiceSType.NewS("株式"), MELSALIN.Model.BaseDef.Commodity.Genbutsu),
+                Tuple.Create(ChoiceSType.NewS("先物・OP"), MELSALIN.Model.BaseDef.Commodity.Sakimono),
+                Tuple.Create(ChoiceSType.NewS("FX"), MELSALIN.Model.BaseDef.Commodity.Tfx),
+                Tuple.Create(ChoiceSType.NewS("CFD"), MELSALIN.Model.BaseDef.Commodity.CFD) })), (MELSALIN.Model.BaseDef.Commodity)param.initCmdy);
+            _commodity = cmdy.Item1;
+            optButtons = cmdy.Item2;
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<MELSALIN.Model.BaseDef.Commodity>, MELSALIN.Model.BaseDef.Commodity>(new CapacityHandlers.AddChangedHandler(_commodity), new CapacityHandlers.RemoveChangedHandler(_commodity), new CapacityHandlers.CommodityHandlerFactory()), new CapacityHandlers.CommodityChangedHandler { @this = this });
+            FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new CapacityHandlers.MainThreadInvoker();
+            FSharpFunc<User, Unit> onUser = new CapacityHandlers.UserChangedHandler { @this = this };
+            subscription = ObservableModule.Subscribe(FuncConvert.FromAction<User>(u => onMain.Invoke(FuncConvert.FromAction(() => onUser.Invoke(u)))), _loginMgr.CurrentUserOb);
+        }
+
         internal T.CapacityVMParam param;
         internal FSharpRef<CapacityViewModel> @this;
         internal FSharpFunc<ViewMessage, Unit> postVMsg;

@@ -33,7 +33,7 @@ namespace MELSALIN.Model
         {
             // Registers a callback so a change in foreign settings rebuilds the selectable models,
             // then activates the current one.
-            _freqHelper.IfChangedF(FSharpFunc<IEnumerable<string>, Unit>.FromConverter((IEnumerable<string> changed) => { settingChanged(); return null; }));
+            _freqHelper.IfChangedF(FSharpFunc<Unit, Unit>.FromConverter(_ => { settingChanged(); return null; }));
             _currentVmSub.Value.OnActivate();
         }
         #endregion
@@ -99,7 +99,7 @@ namespace MELSALIN.Model
         {
             // Keeps only the models whose security type the foreign settings allow, in the same
             // order as _rankingVms.
-            return ArrayModule.Filter(FSharpFunc<RankingViewModelBase, bool>.FromConverter((RankingViewModelBase vm) => _foreignMgr.isUsable(vm.SecurityType)), _rankingVms);
+            return ArrayModule.Filter(FSharpFunc<RankingViewModelBase, bool>.FromConverter((RankingViewModelBase vm) => Trading.Orders.RankingFunctions.ContainsMatchingSecT(this, vm)), _rankingVms);
         }
 
         internal bool checkCanChangeSecT()

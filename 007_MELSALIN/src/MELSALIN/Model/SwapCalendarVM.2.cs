@@ -37,6 +37,8 @@ namespace MELSALIN.Model
 			this._openAcVis = new CommonUtil.Subject<bool>(false);
 			this.postVMsg = (ViewMessage vMsg) => GlobalDef.postVMsg<SwapCalendarVM, ViewMessage>(this, vMsg);
 			this._symbols = ListModule.Empty<Tuple<string, string>>();
+			this._symbolPickVM = PickBtnVM.Create(this._symbolPickSub, FuncConvert.FromAction(this.pickFocus()));
+			this._monthPickVM = PickBtnVM.Create(this._monthPickSub, FuncConvert.FromAction(this.pickFocusMonth()));
 
 			#region Event prop
 

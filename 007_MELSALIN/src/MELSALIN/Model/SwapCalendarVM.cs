@@ -188,5 +188,40 @@ namespace MELSALIN.Model{
           !ModelCommonUtil.isCFDKouza(_loginMgr.CurrentUser); }
     }
 
+    /// <summary>
+    /// A pick button over (label, value) pairs: it shows the picked label, a press opens the picker
+    /// on the current choices, and the pick goes to pickSub. The choices come with Init.
+    /// </summary>
+    internal sealed class PickBtnVM : OPTBtnVM {
+      internal readonly Subject<Tuple<string, string>> pickSub;
+      internal readonly FSharpRef<FSharpList<Tuple<string, string>>> nameVs;
+
+      private PickBtnVM(Subject<string> nameSub, FSharpAsync<Unit> pickF, Subject<Tuple<string, string>> pickSub, FSharpRef<FSharpList<Tuple<string, string>>> nameVs) : base(nameSub, pickF) {
+        this.pickSub = pickSub;
+        this.nameVs = nameVs;
+      }
+
+      internal static PickBtnVM Create(Subject<Tuple<string, string>> pickSub, FSharpFunc<PickSet, Unit> pickMsgF) {
+        var nameVs = new FSharpRef<FSharpList<Tuple<string, string>>>(FSharpList<Tuple<string, string>>.Empty);
+        var nameSub = CommonUtil.strongObToSub(ObservableModule.Map(FSharpFunc<Tuple<string, string>, string>.FromConverter(nv => nv.Item1), pickSub.AsObservable())).Item1;
+        nameSub.Value = pickSub.Value.Item1;
+        var pickF = FSharpFunc<Unit, FSharpAsync<Unit>>.FromConverter(_ => ModelCommonUtil.pickWithSub<string, FSharpFunc<PickSet, Unit>>(pickSub, nameVs.contents, pickMsgF).Invoke(pickMsgF));
+        return new PickBtnVM(nameSub, ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(pickF), pickSub, nameVs);
+      }
+
+      /// <summary>The choices become nameVs and initNV is picked.</summary>
+      internal void Init(Tuple<string, string> initNV, FSharpList<Tuple<string, string>> nameVs) {
+        this.nameVs.contents = nameVs;
+        this.pickSub.Value = initNV;
+      }
+    }
+
+  }
+
+  internal static class SwapCalendarPickBtn {
+    /// <summary>Init of the screen's pick buttons (made by SwapCalendarVM.PickBtnVM.Create).</summary>
+    internal static void Init(this OPTBtnVM btn, Tuple<string, string> initNV, FSharpList<Tuple<string, string>> nameVs) {
+      ((SwapCalendarVM.PickBtnVM)btn).Init(initNV, nameVs);
+    }
   }
 }

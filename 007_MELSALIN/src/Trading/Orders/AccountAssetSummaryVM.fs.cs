@@ -108,6 +108,11 @@ namespace Trading.Orders
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public AccountAssetSummaryVM @this;
 
+      internal JTokenConvertHandler(AccountAssetSummaryVM @this)
+      {
+        this.@this = @this;
+      }
+
       public override Unit Invoke(JToken jt)
       {
         // Incoming JSON is handed to the view model's own converter, which applies it to the
