@@ -268,12 +268,12 @@ namespace MELSALIN.Model
 
         internal void request() {
             var _this = this;
-            var pCommon = ForeignSetting.toParam(ForeignSetting.getSecTs(), FSharpOption<IDictionary<string, string>>.None);
+            var pCommon = ForeignSetting.toParam(ForeignSetting.getSecTs(), null);
             var qPrm = RestUtil.QueryParam.NewQ(pCommon);
             var convF = FuncConvert.FromAction<JToken>(jt => _this.convF(jt));
             // This is a single request with no polling. New data comes only when OnActivate calls
             // it again.
-            _this.@this.contents.Request(qPrm, convF, PollingMode.NoPolling, FSharpOption<ViewMessage>.None);
+            _this.@this.contents.Request(qPrm, convF, PollingMode.NoPolling, null);
         }
 
         internal void avoidOptimizeF()

@@ -45,6 +45,25 @@ namespace MELSALIN.Model
 
         internal FSharpOption<int> marginTradeType;
 
+        /// <summary>
+        /// Opened from one row of the position detail list: the row's key-values are shown as
+        /// this screen's values, and the order button sends the row's ID with its whole quantity.
+        /// </summary>
+        public PositionDetailMarginViewModel(IKVOwner kvOwner, Items.ObservableItems<ExpenesesItem> expensesDetailList)
+        {
+            expensesDetail = expensesDetailList;
+            postVMsg = new Trading.Orders.PositionCellFactory.MarginViewMessageForwarder(this);
+            symbol = kvOwner.KeyValues["Symbol"];
+            exchange = ModelCommonUtil.sToEx(kvOwner.KeyValues["Exchange"]);
+            secT = ModelCommonUtil.kvSecT(kvOwner);
+            cmdy = ModelCommonUtil.sToCmdy(kvOwner.KeyValues["Commodity"]);
+            side = int.Parse(kvOwner.KeyValues["Side"]);
+            id = new[] { Tuple.Create(kvOwner.KeyValues["ID"], (int)BasePositionDetailListViewModel.kvDecimal(kvOwner, "LeavesQty")) };
+            acType = BasePositionDetailListViewModel.kvIntOpt(kvOwner, "AccountType");
+            marginTradeType = BasePositionDetailListViewModel.kvIntOpt(kvOwner, "MarginTradeType");
+            ResultObj.SetKV(Microsoft.FSharp.Collections.SeqModule.Map(new Trading.Orders.PositionCellFactory.KeyValueToTupleConverter(), kvOwner.KeyValues.map));
+        }
+
         public Items.ObservableItems<ExpenesesItem> ExpensesDetail {
             get {
                 return expensesDetail;
@@ -87,8 +106,7 @@ namespace MELSALIN.Model
                 FSharpOption<int> _marginTradeType = marginTradeType;
                 
                 // The account tuple is Some when either option is present, with None filling the
-                // missing part; it stays null when both are absent and is not used in the command
-                // below.
+                // missing part; it stays null (no repayment parameters) when both are absent.
                 if (_acType != null) {
                     
                     if (_marginTradeType == null) {
@@ -109,7 +127,7 @@ namespace MELSALIN.Model
 
                 MELSALIN.Model.BaseDef.SecT secT = default(MELSALIN.Model.BaseDef.SecT);
                 // Stk maps to SecT.Kabushiki, Margin to SecT.Kabushiki, and everything else to SecT.Kabushiki;
-                // this secT is what the ticket is built with.
+                // the order panel's ticket is built from the secT field.
                 switch (cmdy) {
                     case MELSALIN.Model.BaseDef.Commodity.Genbutsu:
                         secT = MELSALIN.Model.BaseDef.SecT.Kabushiki;
@@ -122,10 +140,8 @@ namespace MELSALIN.Model
                         break;
                 }
                 
-                // The "clear" entry sets the target screen and order side and cash/margin kind;
-                // the "save" entry stores the ticket as a quoted JSON string under orderIdInput's
-                // key, so the quotes must stay.
-                return MELSALIN.Model.Core.VmUtil.toEverCmd(FSharpFunc<object, ChildViewModelAction_>.FromConverter(_ => new ChildViewModelAction_(true, MELSALIN.Model.Core.ViewModelBase.NavScreenActionSet(new Dictionary<string, string>() { { "clear", Json.toStr(new List<Tuple<string, string>>() { Tuple.Create("To", "trdOrderInput"), Tuple.Create("Sprt.side", JsonParseUtil.fromSide(side)), Tuple.Create("Sprt.cashMrgn", JsonParseUtil.fromCashMrgn(cashMrgn)) }) }, { "save", ModelCommonUtil.toDic(ViewAction_.NewSave(), ViewAction_.NewSaveDic(ViewAction_.NewSaveItem("orderInput/Sprt.ticket", "\""+ Ticket_.NewTicket(secT, symbol, exchange).ToString()+"\""))) } }))));
+                // The order panel gets this position's ID with its whole quantity.
+                return MELSALIN.Model.Core.VmUtil.toEverCmd(new Trading.Orders.PositionCellFactory.MarginOrderPopupAction { @this = this, Side = side, CashMargin = cashMrgn, hensaiPrm = account });
             }
         }
     }
@@ -155,18 +171,33 @@ namespace MELSALIN.Model
 
         internal MELSALIN.Common.CommonUtil.Subject<string> _hyokaTanka;
 
+        /// <summary>
+        /// One row for the position kv. The quantity box steps by 1 between 1 and the closable
+        /// quantity (LeavesQty less HoldQty) and starts at inputNumOpt when given, else at the
+        /// whole closable quantity; a kept amount above that quantity marks the row IsOverNum.
+        /// </summary>
+        public PositionDetailListCellVM(bool isOrder, IKVOwner kv, Items.ObservableItems<ExpenesesItem> expensesDetailList, FSharpFunc<Unit, Unit> validF, FSharpFunc<ViewMessage, Unit> postVMsg, FSharpOption<decimal> inputNumOpt)
+        {
+            this.validF = validF;
+            this.expensesDetailList = expensesDetailList;
+            _kvOwner = new FSharpRef<IKVOwner>(kv);
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> isOrderProp = ToProp<bool>(isOrder).Invoke("IsOrder");
+            _isOrder = isOrderProp.Item1;
+            setIsOrder = isOrderProp.Item2;
+            id = kv.KeyValues["ID"];
+            decimal minNum = 1m;
+            decimal maxNum = BasePositionDetailListViewModel.kvDecimal(kv, "LeavesQty") - BasePositionDetailListViewModel.kvDecimal(kv, "HoldQty");
+            _numNBox = new ModelCommonUtil.NumBoxVM(postVMsg);
+            _numNBox.SetF.Invoke(new Trading.Orders.PositionCellFactory.ZeroDecimalProvider()).Invoke(new Trading.Orders.PositionCellFactory.AddToMinimumFunction(minNum)).Invoke(new Trading.Orders.PositionCellFactory.AddToValueFunction(-minNum)).Invoke(new Trading.Orders.PositionCellFactory.DecimalClamper(maxNum, minNum)).Invoke(new Tuple<string, int, int>("数量", 8, 0)).Invoke(0);
+            isOverNum = inputNumOpt != null && inputNumOpt.Value > maxNum;
+            _numNBox.NumOpt = FSharpOption<decimal>.Some(inputNumOpt != null ? inputNumOpt.Value : maxNum);
+            FSharpOption<string> calcPrice = MapModule.TryFind("CalculatedPrice", kv.KeyValues.map);
+            _hyokaTanka = new MELSALIN.Common.CommonUtil.Subject<string>(calcPrice != null ? calcPrice.Value : "");
+        }
+
         public System.Windows.Input.ICommand CheckCmd {
             get {
-                // The setter calls validF only when the check state actually changes, so repeated
-                // sets with the same value do not re-run validation.
-                return MELSALIN.Model.Core.VmUtil.toEverCmd(FSharpFunc<object, ChildViewModelAction_>.FromConverter(_ => new ChildViewModelAction_(true, MELSALIN.Model.Core.ViewModelBase.ChildViewModelAction(new EveryVMAction(() => _isOrder.contents, delegate (bool v) {
-                    bool p = _isOrder.contents;
-                    _isOrder.contents = v;
-                    if (v != p) {
-                        validF.Invoke(null);
-                    }
-                    return null;
-                })))));
+                return MELSALIN.Model.Core.VmUtil.toEverCmd(new Trading.Orders.PositionCellFactory.HensaiToggleAction { @this = this });
             }
         }
 
@@ -234,6 +265,67 @@ namespace MELSALIN.Model
     [Serializable]
     public abstract class BasePositionDetailListViewModel : ListKVVM
     {
+        /// <summary>
+        /// Shows the positions of the symbol, side and exchange of the position-list row kvOwner;
+        /// the reply's "PositionList" rows are told apart by their ID.
+        /// </summary>
+        public BasePositionDetailListViewModel(IKVOwner kvOwner)
+            : base(null, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("PositionList", new[] { "ID" }) }))
+        {
+            this.kvOwner = kvOwner;
+            symbol = kvOwner.KeyValues["Symbol"];
+            exchange = ModelCommonUtil.sToEx(kvOwner.KeyValues["Exchange"]);
+            secT = ModelCommonUtil.kvSecT(kvOwner);
+            cmdy = ModelCommonUtil.sToCmdy(kvOwner.KeyValues["Commodity"]);
+            side = int.Parse(kvOwner.KeyValues["Side"]);
+            acType = kvIntOpt(kvOwner, "AccountType");
+            marginTradeType = kvIntOpt(kvOwner, "MarginTradeType");
+            postVMsg = new Trading.Orders.PositionCellFactory.DetailListMessageForwarder(this);
+            detailList = new ObservableCollection<Model.PositionDetailListCellVM>();
+            // Each position row's "Expenses" (Name/Value pairs) keyed by the row's ID.
+            JsonParseUtil.JsonParser<ExpenesesItem> expenseParser = JsonParseUtil.jparser.Bind<string, ExpenesesItem>(JsonParseUtil.atAs<string>("Name", new Trading.Orders.PositionCellFactory.JTokenValueToString()), new Trading.Orders.PositionCellFactory.ExpenseValueParserFactory());
+            JsonParseUtil.JsonParser<Tuple<string, Items.ObservableItems<ExpenesesItem>>> rowParser = JsonParseUtil.jparser.Bind<ExpenesesItem[], Tuple<string, Items.ObservableItems<ExpenesesItem>>>(JsonParseUtil.parseAt<ExpenesesItem[]>("Expenses", JsonParseUtil.arrayAs<ExpenesesItem>(expenseParser)), new Trading.Orders.PositionCellFactory.ExpenseIdParserFactory());
+            positionListParser = JsonParseUtil.jparser.Bind<Tuple<string, Items.ObservableItems<ExpenesesItem>>[], FSharpMap<string, Items.ObservableItems<ExpenesesItem>>>(JsonParseUtil.parseAt<Tuple<string, Items.ObservableItems<ExpenesesItem>>[]>("PositionList", JsonParseUtil.arrayAs<Tuple<string, Items.ObservableItems<ExpenesesItem>>>(rowParser)), new Trading.Orders.PositionCellFactory.ExpenseMapBuilder());
+            _ticket = new MELSALIN.Model.BaseDef.Ticket(secT, symbol, exchange);
+            _symbol = new FSharpRef<string>(symbol);
+            _symbolForDisp = new FSharpRef<string>(kvStr(kvOwner, "SymbolForDisp"));
+            _symbolName = new FSharpRef<string>(kvStr(kvOwner, "SymbolName"));
+            _side = new FSharpRef<int>(side);
+            _exchangeName = new FSharpRef<object>(kvStr(kvOwner, "ExchangeName"));
+            _exchangeNameForDisp = new FSharpRef<string>(kvStr(kvOwner, "ExchangeName"));
+            _accountType = new FSharpRef<string>(kvStr(kvOwner, "AccountType"));
+            _accountTypeForDisp = new FSharpRef<string>(kvStr(kvOwner, "AccountTypeForDisp"));
+            _marginTradeTypeForDisp = new FSharpRef<string>((string)CodeMapMgr.getWord("MarginTradeType", kvStr(kvOwner, "MarginTradeType")) ?? "");
+            _mrgnTTSub = new MELSALIN.Common.CommonUtil.Subject<string>(_marginTradeTypeForDisp.contents);
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> canHensai = ToProp<bool>(false).Invoke("CanHensai");
+            _canHensai = canHensai.Item1;
+            _setCanHensai = canHensai.Item2;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> canShiteiHensai = ToProp<bool>(false).Invoke("CanShiteiHensai");
+            _canShiteiHensai = canShiteiHensai.Item1;
+            _setCanShiteiHensai = canShiteiHensai.Item2;
+        }
+
+        /// <summary>The value under key, or "" when the row has no such key.</summary>
+        internal static string kvStr(IKVOwner kv, string key)
+        {
+            FSharpOption<string> v = MapModule.TryFind(key, kv.KeyValues.map);
+            return v != null ? v.Value : "";
+        }
+
+        /// <summary>The value under key as an int; None when the key is missing or not a number.</summary>
+        internal static FSharpOption<int> kvIntOpt(IKVOwner kv, string key)
+        {
+            int v;
+            return int.TryParse(kvStr(kv, key), out v) ? FSharpOption<int>.Some(v) : null;
+        }
+
+        /// <summary>The value under key as a decimal (invariant culture); 0 when missing or not a number.</summary>
+        internal static decimal kvDecimal(IKVOwner kv, string key)
+        {
+            decimal v;
+            return decimal.TryParse(kvStr(kv, key), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : 0m;
+        }
+
         public MELSALIN.Model.BaseDef.Commodity Commodity {
             get {
                 return cmdy;
@@ -419,7 +511,8 @@ namespace MELSALIN.Model
                 }
 
                 
-                return MELSALIN.Model.Core.VmUtil.toEverCmd(FSharpFunc<object, ChildViewModelAction_>.FromConverter(_ => new ChildViewModelAction_(true, MELSALIN.Model.Core.ViewModelBase.NavScreenActionSet(new Dictionary<string, string>() { { "clear", Json.toStr(new List<Tuple<string, string>>() { Tuple.Create("To", "trdOrderInput"), Tuple.Create("Sprt.side", JsonParseUtil.fromSide(side)), Tuple.Create("Sprt.cashMrgn", JsonParseUtil.fromCashMrgn(cashMrgn)) }) }, { "save", ModelCommonUtil.toDic(ViewAction_.NewSave(), ViewAction_.NewSaveDic(ViewAction_.NewSaveItem("orderInput/Sprt.ticket", "\""+ Ticket_.NewTicket(secT, symbol, exchange).ToString()+"\""))) } }))));
+                // Only the checked rows are sent, each with the quantity entered in its box.
+                return MELSALIN.Model.Core.VmUtil.toEverCmd(new Trading.Orders.PositionCellFactory.OrderPopupWithPairsAction { @this = this, reSid = side, reCMgn = cashMrgn, hensaiPrm = account });
             }
         }
         
@@ -472,12 +565,13 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
-        /// A row counts as selected only when it is checked and its box maximum is above zero.
+        /// A row counts as selected only when it is checked and its box maximum (LeavesQty less
+        /// HoldQty) is above zero.
         /// </summary>
         internal void validate()
         {
             Model.PositionDetailListCellVM[] selectOrders = Microsoft.FSharp.Collections.SeqModule.ToArray<Model.PositionDetailListCellVM>(Microsoft.FSharp.Collections.SeqModule.Filter<Model.PositionDetailListCellVM>(Microsoft.FSharp.Core.FSharpFunc<Model.PositionDetailListCellVM, bool>.FromConverter(delegate (Model.PositionDetailListCellVM p) {
-                return !(p.NumBoxVM.Maximum.Value <= 0m || !p.IsOrder);
+                return !(!PositionDetaliUtil.isCanHensai(p.KVOwner) || !p.IsOrder);
             }), detailList));
             // Any selection enables repayment; specified repayment needs more than one selected
             // row.
@@ -569,6 +663,21 @@ namespace MELSALIN.Model
         internal Microsoft.FSharp.Core.FSharpFunc<ViewMessage, Microsoft.FSharp.Core.Unit> postVMsg;
         
         internal Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> validate;
+
+        /// <summary>
+        /// Opened from the detail list with the IDs of the rows checked there; only those rows
+        /// get a cell.
+        /// </summary>
+        public PositionRepaymentSpecifiedViewModel(IKVOwner kvOwner, string[] orderIdArray) : base(kvOwner)
+        {
+            this.orderIdArray = orderIdArray;
+            // The list, parser and poster are the base's own, so the base's request, validation
+            // and order command see the cells built here.
+            detailList = base.detailList;
+            positionListParser = base.positionListParser;
+            postVMsg = base.postVMsg;
+            validate = new Trading.Orders.PositionCellFactory.ValidateAction { @this = this };
+        }
 
         /// <summary>
         /// Handles the position response in two stages: positions are stored first, then symbol

@@ -411,10 +411,7 @@ namespace MELSALIN.Model
         {
             get
             {
-                return VmUtil.toEverCmd(FuncConvert.FromAction<object>(_ =>
-                {
-                    this.postVMsg.Invoke(ViewMessage.NewVMShowAsNavPush(new ExchangeRateViewModel()));
-                }));
+                return VmUtil.toEverCmd(new PositionListHelpers.ExRateOverwrapShower { @this = this });
             }
         }
 
@@ -463,13 +460,9 @@ namespace MELSALIN.Model
         // unregister from polling
         void IKVReqChanger.UnRegisterOwner(IKVOwner kvOwner)
         {
+            // Every entry equal to the owner is dropped.
             this._kvOwnerQP =
-                SeqModule.Filter<IKVOwner>(FuncConvert.FromFunc<IKVOwner, bool>(kvO_ =>
-                {
-                    // Every entry that matches the owner on symbol, price kind, trade type, market
-                    // and commodity is dropped.
-                    return IFXKVReqChangerExtension.isNEqualTo(kvO_.KeyValues, 2, kvOwner.KeyValues.sym__(), kvOwner.KeyValues.priceKind__(), kvOwner.KeyValues.tradeType__(), kvOwner.KeyValues.marketCode__(), kvOwner.KeyValues.commodity__());
-                }), this._kvOwnerQP);
+                SeqModule.Filter<IKVOwner>(new PositionListHelpers.NotEqualsKvOwner(kvOwner), this._kvOwnerQP);
         }
 
         void IDisposable.Dispose()

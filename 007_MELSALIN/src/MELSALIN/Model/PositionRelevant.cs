@@ -37,6 +37,25 @@ namespace MELSALIN.Model
         internal int initLevel;
 
         /// <summary>
+        /// Every repayable row starts checked; the check-all button flips all repayable rows.
+        /// </summary>
+        public PositionDetailListViewModel(IKVOwner kvOwner) : base(kvOwner)
+        {
+            this.@this = new FSharpRef<PositionDetailListViewModel>(null);
+            this.@this.contents = this;
+            this.kvOwner = kvOwner;
+            // The list, parser and poster are the base's own, so the base's request, validation
+            // and order command see the cells built here.
+            detailList = base.detailList;
+            positionListParser = base.positionListParser;
+            postVMsg = base.postVMsg;
+            validate = new PositionCellFactory.ValidateAction { @this = this };
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> isAllCheck = ToProp<bool>(true).Invoke("IsAllCheck");
+            _checkAllBtn = new ModelCommonUtil.OPTBtnVM(new MELSALIN.Common.CommonUtil.Subject<string>(""), new PositionCellFactory.SelectAllToggleAction { @this = this, setIsAllCheck = isAllCheck.Item2, _isAllCheck = isAllCheck.Item1 });
+            initLevel = 1;
+        }
+
+        /// <summary>
         /// Rebuilds the detail list from a position payload; the current row order is captured
         /// before the list is touched, because convSAF clears the list when the price reply
         /// arrives.

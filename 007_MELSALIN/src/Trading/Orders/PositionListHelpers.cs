@@ -1816,7 +1816,7 @@ namespace Trading.Orders {
 		internal sealed class ConvpFHandler : FSharpFunc<JToken, Unit> {
 			public PositionListViewModel @this;
 			public override Unit Invoke (JToken jt) {
-				@this.convpF (jt);
+				@this.convSAF (jt);
 				return null;
 			}
 		}
