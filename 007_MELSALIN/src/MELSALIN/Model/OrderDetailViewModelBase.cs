@@ -50,6 +50,52 @@ namespace MELSALIN.Model
     internal JsonParseUtil.JsonParser<Tuple<string, string, string, string, string, string>> detailParser;
     internal JsonParseUtil.JsonParser<string> commissionParser;
     internal int initState14;
+
+    /// <summary>
+    /// Detail of one order (ID orderID) of a symbol: the order's fields, its executions
+    /// ("Order.ExecutionList", identified by position) and the amend and cancel buttons the
+    /// server allows. Reloaded on every activation and after an amend or cancel.
+    /// </summary>
+    public OrderDetailViewModelBase(int commodity, string symbol, string exchange, string orderID, int secT, int cashMargin)
+      : base(null, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("Order.ExecutionList", SeqModule.Empty<string>()) }))
+    {
+      this.@this = new FSharpRef<OrderDetailViewModelBase>(null);
+      this.symbol = symbol;
+      this.secT = secT;
+      this.orderID = orderID;
+      this.commodity = commodity;
+      this.cashMargin = cashMargin;
+      this.@this.contents = this;
+      postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg<OrderDetailViewModelBase, ViewMessage>(this, vMsg));
+      _overWrapSub = new Subject<bool>(true);
+      priceUnit = "";
+      qtyUnit = "";
+      numOfdec = "";
+      sName = "";
+      sCode = "";
+      _execList = new Items.ObservableItems<KVOwner>();
+      _cmdy = (BaseDef.Commodity)commodity;
+      _secT = (BaseDef.SecT)secT;
+      _symbolVisible = new FSharpRef<bool>(true);
+      Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> execViewVisible = toProp<bool>(false, "ExecViewVisible");
+      _execViewVisible = execViewVisible.Item1;
+      _setExecViewVisible = execViewVisible.Item2;
+      Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> noteVisible = toProp<bool>(false, "NoteVisible");
+      _noteVisible = noteVisible.Item1;
+      setNoteVisible = noteVisible.Item2;
+      // An amend or cancel asks for the detail again.
+      restartReqEvt = new FSharpEvent<Unit>();
+      CommonExtensions.AddToObservable<Unit>(restartReqEvt.Publish, FuncConvert.FromAction<Unit>(_ => RequestOrderDetail()));
+      _replaceBtnVM = new ModelCommonUtil.OPTBtnVM(new Subject<string>("訂正"), new OrderDetailClosures.CorrectCommandExecuteHandler { @this = this });
+      _cancelBtnVM = new ModelCommonUtil.OPTBtnVM(new Subject<string>("取消"), new OrderDetailClosures.CancelCommandExecuteHandler { @this = this });
+      // "Commodity" then "AccountType"; the fields of the order row starting with its price unit;
+      // "Commission" plus "CommissionTax" (0 when missing).
+      accountTypeParser = JsonParseUtil.jparser.Bind<int, Tuple<BaseDef.Commodity, string>>(JsonParseUtil.atAs<int>("Commodity", new OrderDetailClosures.JTokenToIntConverter()), new OrderDetailClosures.CommodityParserFactory());
+      detailParser = JsonParseUtil.jparser.Bind<string, Tuple<string, string, string, string, string, string>>(JsonParseUtil.atAs<string>("PriceUnitName", new OrderDetailClosures.JTokenStringConverter()), new OrderDetailClosures.QtyUnitNameTupleStep());
+      commissionParser = JsonParseUtil.jparser.Bind<decimal, string>(JsonParseUtil.atAs<decimal>("Commission", new OrderDetailClosures.JTokenToDecimalConverter()), new OrderDetailClosures.CommissionParserFactory());
+      initState14 = 1;
+    }
+
     public Items.ObservableItems<KVOwner> ExecList
     {
       get
@@ -233,6 +279,26 @@ namespace MELSALIN.Model
       string query = FSharpFunc<int, string>.InvokeFast<string, string>(new OrderDetailClosures.IntStringCurriedAdapter(queryFormat), commodity, orderID, securityTypeParam);
       // A single request with no polling; the reply goes to convF.
       LanguagePrimitives.IntrinsicFunctions.CheckThis<OrderDetailViewModelBase>(this.@this.contents).RequestWithUrl(RestUtil.QueryParam.NewQ(query), new OrderDetailClosures.ConvFHandler(this), PollingMode.NoPolling, ModelCommonUtil.modReqByCom.Invoke(_cmdy, "GetOrderDetail"), null);
+    }
+  }
+
+  /// <summary>Detail of a stock, margin or derivative order.</summary>
+  [Serializable]
+  public class OrderDetailViewModel : OrderDetailViewModelBase
+  {
+    public OrderDetailViewModel(int commodity, string symbol, string exchange, string orderID, int secT, int cashMargin)
+      : base(commodity, symbol, exchange, orderID, secT, cashMargin)
+    {
+    }
+  }
+
+  /// <summary>Detail of an FX or CFD order.</summary>
+  [Serializable]
+  public class FXCFDOrderDetailVM : OrderDetailViewModelBase
+  {
+    public FXCFDOrderDetailVM(int commodity, string symbol, string exchange, string orderID, int secT, int cashMargin)
+      : base(commodity, symbol, exchange, orderID, secT, cashMargin)
+    {
     }
   }
 }
