@@ -152,6 +152,46 @@ namespace MELSALIN.Model
     [Serializable]
     public class SpecialBenefitResultViewModel : ListKVVM
     {
+        /// <summary>
+        /// The search of reqParam; the sort buttons start at name, ascending, and each pick asks
+        /// again.
+        /// </summary>
+        public SpecialBenefitResultViewModel(SpecialBenefitUtil.StockHolderReqParam reqParam)
+        {
+            this.reqParam = reqParam;
+            @this = new FSharpRef<SpecialBenefitResultViewModel>(this);
+            postVMsg = new SpecialBenefitFunctions.ViewMessagePoster(this);
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> isResultOverProp = toProp(false, "IsResultOver");
+            _isResultOver = isResultOverProp.Item1;
+            setIsResultOver = isResultOverProp.Item2;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> nothingProp = toProp(false, "NothingVisible");
+            _nothingVisible = nothingProp.Item1;
+            setNothingVisible = nothingProp.Item2;
+            Tuple<FSharpRef<int>, FSharpFunc<int, Unit>> resultCountProp = toProp(0, "ResultCount");
+            _resultCount = resultCountProp.Item1;
+            setResultCount = resultCountProp.Item2;
+            _sortItemKey = "SymbolName";
+            _sortOrderKey = "asc";
+            FSharpList<Tuple<string, SpecialBenefitParameter_SortKey>> sortItems = ListModule.OfArray(new[] {
+                Tuple.Create("銘柄名", SpecialBenefitParameter_SortKey.SymbolName),
+                Tuple.Create("銘柄コード", SpecialBenefitParameter_SortKey.Symbol),
+                Tuple.Create("権利確定月", SpecialBenefitParameter_SortKey.SortMonth),
+                Tuple.Create("カテゴリ", SpecialBenefitParameter_SortKey.SortCategory),
+                Tuple.Create("利回り", SpecialBenefitParameter_SortKey.BenefitRate),
+                Tuple.Create("最低投資額", SpecialBenefitParameter_SortKey.MinimumVolume) });
+            Tuple<T.Subject<Tuple<string, SpecialBenefitParameter_SortKey>>, T.Subject<string>, Microsoft.FSharp.Control.FSharpAsync<Unit>> sortItemPick = U.updatablePickSub(FuncConvert.FromFunc<Unit, FSharpList<Tuple<string, SpecialBenefitParameter_SortKey>>>(_ => sortItems), FuncConvert.FromFunc<Unit, int>(_ => 0), new SpecialBenefitFunctions.PickSetToVMSelect(postVMsg));
+            _sortItemPickBtn = new U.OPTBtnVM(sortItemPick.Item2, sortItemPick.Item3);
+            Microsoft.FSharp.Control.CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<Microsoft.FSharp.Control.FSharpHandler<Tuple<string, SpecialBenefitParameter_SortKey>>, Tuple<string, SpecialBenefitParameter_SortKey>>(new SpecialBenefitFunctions.SortItemSubscriber(sortItemPick.Item1), new SpecialBenefitFunctions.SortItemUnsubscriber(sortItemPick.Item1), new SpecialBenefitFunctions.SortItemHandlerFactory()),
+                new SpecialBenefitFunctions.SortItemChangedHandler { @this = this, _setSortItem = toProp(SpecialBenefitParameter_SortKey.SymbolName, "SortItem").Item2 });
+            FSharpList<Tuple<string, SpecialBenefitParameter_SortOrder>> sortOrders = ListModule.OfArray(new[] {
+                Tuple.Create("昇順", SpecialBenefitParameter_SortOrder.Asc),
+                Tuple.Create("降順", SpecialBenefitParameter_SortOrder.Desc) });
+            Tuple<T.Subject<Tuple<string, SpecialBenefitParameter_SortOrder>>, T.Subject<string>, Microsoft.FSharp.Control.FSharpAsync<Unit>> sortOrderPick = U.updatablePickSub(FuncConvert.FromFunc<Unit, FSharpList<Tuple<string, SpecialBenefitParameter_SortOrder>>>(_ => sortOrders), FuncConvert.FromFunc<Unit, int>(_ => 0), new SpecialBenefitFunctions.PickSetSelectForwarder(postVMsg));
+            _sortOrderPickBtn = new U.OPTBtnVM(sortOrderPick.Item2, sortOrderPick.Item3);
+            Microsoft.FSharp.Control.CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<Microsoft.FSharp.Control.FSharpHandler<Tuple<string, SpecialBenefitParameter_SortOrder>>, Tuple<string, SpecialBenefitParameter_SortOrder>>(new SpecialBenefitFunctions.SortOrderSubscriber(sortOrderPick.Item1), new SpecialBenefitFunctions.SortOrderUnsubscriber(sortOrderPick.Item1), new SpecialBenefitFunctions.SortOrderHandlerFactory()),
+                new SpecialBenefitFunctions.SortOrderChangedHandler { @this = this, _setSortOrder = toProp(SpecialBenefitParameter_SortOrder.Asc, "SortOrder").Item2 });
+        }
+
         public override void OnActivate()
         {
             _request();
