@@ -192,6 +192,55 @@ namespace MELSALIN.Model
 
 		internal int initLevel;
 
+        /// <summary>
+        /// Built for one row of the position list: the row's Commodity, Symbol, Exchange,
+        /// SecurityType, SymbolName, Side, AccountType and MarginTradeType key values decide what
+        /// the menu offers. posOrgCntOpt is the quantity the organize popup may close.
+        /// </summary>
+        public PositionMenuViewModel(IKVOwner kvOwner, FSharpOption<int> posOrgCntOpt)
+        {
+            this.posOrgCntOpt = posOrgCntOpt;
+            this.kvOwner = kvOwner;
+            postVMsg = new PositionListHelpers.PositionMenuPostVMsg(this);
+            commodity = ModelCommonUtil.sToCmdy(kvOwner.KeyValues["Commodity"]);
+            symbol = kvOwner.KeyValues["Symbol"];
+            exchange = ModelCommonUtil.sToEx(kvOwner.KeyValues["Exchange"]);
+            secT = ModelCommonUtil.kvSecT(kvOwner);
+            name = kvOwner.KeyValues["SymbolName"];
+            Side sd = (Side)int.Parse(kvOwner.KeyValues["Side"]);
+            FSharpOption<int> accTOpt = BasePositionDetailListViewModel.kvIntOpt(kvOwner, "AccountType");
+            FSharpOption<int> mrgnTTOpt = BasePositionDetailListViewModel.kvIntOpt(kvOwner, "MarginTradeType");
+            MELSALIN.Model.BaseDef.AccountType accT = accTOpt != null ? (MELSALIN.Model.BaseDef.AccountType)accTOpt.Value : MELSALIN.Model.BaseDef.AccountType.None;
+            MELSALIN.Model.BaseDef.MarginTerm mrgnTT = mrgnTTOpt != null ? (MELSALIN.Model.BaseDef.MarginTerm)mrgnTTOpt.Value : MELSALIN.Model.BaseDef.MarginTerm.None;
+            // A bought margin position is taken up (品受), a sold one delivered (品渡).
+            _shinaUkeVis = new MELSALIN.Common.CommonUtil.Subject<bool>(sd == Side.Buy);
+            isCash = commodity == MELSALIN.Model.BaseDef.Commodity.Genbutsu;
+            ticket = new MELSALIN.Model.BaseDef.Ticket(secT, symbol, exchange);
+            // Cash and margin positions hand their account type and margin term to the order
+            // screens; other commodities open them as new orders.
+            hensaiOpt = commodity == MELSALIN.Model.BaseDef.Commodity.Genbutsu || commodity == MELSALIN.Model.BaseDef.Commodity.Sinyou
+                ? FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>(accT, mrgnTT))
+                : null;
+            _toCashOrderBuyCmd = VmUtil.toEverCmd(new PositionListHelpers.BuyCashOrderPanel { @this = this });
+            _toCashOrderSellCmd = VmUtil.toEverCmd(new PositionListHelpers.SellCashOrderPanel { @this = this, accT = accT });
+            _toOrderBuyCmd = VmUtil.toEverCmd(new PositionListHelpers.BuyMarginOrderPanel { @this = this });
+            _toOrderSellCmd = VmUtil.toEverCmd(new PositionListHelpers.SellMarginOrderPanel { @this = this });
+            _toOrderHensaiCmd = VmUtil.toEverCmd(new PositionListHelpers.RepayMarginOrderPanel { @this = this, sd = sd, accT = accT, mrgnTT = mrgnTT });
+            Func<string, FSharpFunc<Unit, Unit>, ModelCommonUtil.OPTBtnVM> btn = (nm, f) => new ModelCommonUtil.OPTBtnVM(new MELSALIN.Common.CommonUtil.Subject<string>(nm), f);
+            _boardBVM = btn("板注文", new PositionListHelpers.OpenOrderBoard { @this = this });
+            _ord2WayBVM = btn("2WAY注文", new PositionListHelpers.OpenOrder2Way { @this = this });
+            _chartOrdBVM = btn("チャート注文", new PositionListHelpers.OpenChartOrder { @this = this });
+            _toPosOrgBVM = btn("建玉整理", new PositionListHelpers.OpenPosOrg { @this = this });
+            _toBulletCancelBVM = btn("一括取消", new PositionListHelpers.OpenBulletCancel { @this = this });
+            _toBulletCloseBVM = btn("一括返済", new PositionListHelpers.OpenBulletClose { @this = this });
+            _toSinaukeBVM = btn("品受", new PositionListHelpers.ShowShinaShinaFirst { @this = this });
+            _toSinawatasiBVM = btn("品渡", new PositionListHelpers.ShowShinaShinaSecond { @this = this });
+            _toPositionDetailListVM = btn("保有銘柄明細", new PositionListHelpers.OpenPositionDetailList { @this = this });
+            _symbolDetailExecute = VmUtil.toEverCmd(new PositionListHelpers.NavigateToSymbolDetail { @this = this });
+            _cancelExecute = VmUtil.toEverCmd(new PositionListHelpers.CloseOverwrapContent { @this = this });
+            initLevel = 1;
+        }
+
         public MELSALIN.Model.BaseDef.Commodity Commodity
         {
             get
