@@ -12,7 +12,7 @@ namespace MELSALIN.Model
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.ObjectType)]
-    public class BulletXVM : Core.ViewModelBase
+    public partial class BulletXVM : Core.ViewModelBase
     {
         internal string btnS;
         public string BtnTitle => btnS;
