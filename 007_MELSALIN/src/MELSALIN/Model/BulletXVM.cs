@@ -17,36 +17,6 @@ namespace MELSALIN.Model
         internal string btnS;
         public string BtnTitle => btnS;
 
-        /// <summary>
-        /// A bulk request (req, for securities of secT) that asks first whether it is for this
-        /// symbol only (oneS) or for all (allS); once one is chosen, ExecuteCmd posts bodyF(all?)
-        /// (password) and, on success, keeps the password as the save choices say.
-        /// </summary>
-        public BulletXVM(BaseDef.SecT secT, string req, string btnS, string oneS, string allS, FSharpFunc<bool, FSharpFunc<string, string>> bodyF)
-        {
-            this.btnS = btnS;
-            _oneS = oneS;
-            _allS = allS;
-            FSharpFunc<ViewMessage, Unit> postVMsg = new Trading.Orders.BulletOrderClosures.BulletViewMessageHandler(this);
-            // None until the user picks one symbol (Some false) or all (Some true).
-            Subject<FSharpOption<bool>> asAllOptSub = new Subject<FSharpOption<bool>>(null);
-            _asOneSub = strongObToSub<bool>(Microsoft.FSharp.Control.ObservableModule.Map<FSharpOption<bool>, bool>(new Trading.Orders.BulletOrderClosures.NotOptionBool(), asAllOptSub.AsObservable())).Item1;
-            _asAllSub = strongObToSub<bool>(Microsoft.FSharp.Control.ObservableModule.Map<FSharpOption<bool>, bool>(new Trading.Orders.BulletOrderClosures.OptionBoolValue(), asAllOptSub.AsObservable())).Item1;
-            var passSet = OrderUtil.tradePassSet(this);
-            _pass = passSet.Item1;
-            _setPass = passSet.Item2;
-            _saveToMem = passSet.Item3;
-            _setSaveToMem = passSet.Item4;
-            _saveToSetting = passSet.Item5;
-            _setSaveToSetting = passSet.Item6;
-            Microsoft.FSharp.Control.FSharpAsync<Unit> exec = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new Trading.Orders.BulletOrderClosures.PostOrderAsync { @this = this, secT = secT, req = req, bodyF = bodyF, postVMsg = postVMsg, _asAllOptSub = asAllOptSub, updPassSaveSetting = passSet.Item7 });
-            Tuple<ICommand, FSharpFunc<Unit, Unit>> execCmd = Core.VmUtil.toAsyncCmd(new Trading.Orders.BulletOrderClosures.SubjectHasValue(asAllOptSub), new Trading.Orders.BulletOrderClosures.ConstantAsync(exec));
-            _execCmd = execCmd.Item1;
-            Microsoft.FSharp.Control.CommonExtensions.AddToObservable<FSharpOption<bool>>(asAllOptSub.AsObservable(), new Trading.Orders.BulletOrderClosures.ExecuteCommandCanExecute(execCmd.Item2));
-            _oneCmd = Core.VmUtil.toEverCmd(new Trading.Orders.BulletOrderClosures.SetSubjectFalse(asAllOptSub));
-            _allCmd = Core.VmUtil.toEverCmd(new Trading.Orders.BulletOrderClosures.SetSubjectTrue(asAllOptSub));
-        }
-
         internal string _oneS;
         public string OneS { get => _oneS; }
 
@@ -114,50 +84,5 @@ namespace MELSALIN.Model
 
         internal ICommand _allCmd;
         public ICommand AllCmd => _allCmd;
-    }
-
-    /// <summary>Cancels the open orders of a symbol (name), or of all symbols, of commodity.</summary>
-    [Serializable]
-    public class BulletCancelVM : BulletXVM
-    {
-        public BulletCancelVM(BaseDef.Commodity commodity, BaseDef.SecT secT, string symbol, string name)
-            : base(secT, ModelCommonUtil.modReqByCom.Invoke(commodity, "BulletCancel"), "一括取消", name, "全銘柄", new Trading.Orders.BulletOrderClosures.BulletCancelBodyBuilder(commodity, symbol))
-        {
-        }
-    }
-
-    /// <summary>Closes the positions of a symbol (name), or of all symbols, of commodity.</summary>
-    [Serializable]
-    public class BulletCloseVM : BulletXVM
-    {
-        public BulletCloseVM(BaseDef.Commodity commodity, BaseDef.SecT secT, string symbol, string name)
-            : base(secT, ModelCommonUtil.modReqByCom.Invoke(commodity, "BulletClose"), "一括決済", name, "全銘柄", new Trading.Orders.BulletOrderClosures.BulletCloseBodyBuilder(commodity, symbol))
-        {
-        }
-    }
-
-    /// <summary>Request bodies of the bulk cancel and close.</summary>
-    [CompilationMapping(SourceConstructFlags.Module)]
-    public static class BulletXUtil
-    {
-        /// <summary>
-        /// The commodity and trading password, and the symbol unless the request is for all
-        /// symbols.
-        /// </summary>
-        internal static string bulletBody(BaseDef.Commodity com, string symbol, bool asAll, string pass)
-        {
-            var items = new System.Collections.Generic.List<Tuple<string, JsonRenderUtil.JRVal>>
-            {
-                Tuple.Create("Commodity", JsonRenderUtil.JRVal.NewJRInt((int)com)),
-                Tuple.Create("TradePassword", JsonRenderUtil.JRVal.NewJRStr(pass))
-            };
-            if (!asAll)
-                items.Add(Tuple.Create("Symbol", JsonRenderUtil.JRVal.NewJRStr(symbol)));
-            return JsonRenderUtil.renderJson(JsonRenderUtil.JRVal.NewJRObj(Microsoft.FSharp.Collections.ListModule.OfSeq(items)));
-        }
-
-        public static string bulletCancelBody(BaseDef.Commodity com, string symbol, bool asAll, string pass) => bulletBody(com, symbol, asAll, pass);
-
-        public static string bulletCloseBody(BaseDef.Commodity com, string symbol, bool asAll, string pass) => bulletBody(com, symbol, asAll, pass);
     }
 }
