@@ -774,11 +774,19 @@ namespace MELSALIN.Model
     public class FutureListOrdTypeSeleViewModel : FutureListViewModel
     {
         internal int orderTypeSelectIndex;
+
+        /// <summary>The future list whose rows open order-type selection.</summary>
+        public FutureListOrdTypeSeleViewModel()
+            : base(Environment.VN_OrdTypeSeleSymbolList, new Trading.Orders.FutureListHelpers.OverwrapOrdTypeInvoker()) { }
     }
 
     [Serializable]
     public class FutureList2WayViewModel : FutureListViewModel
     {
         internal int twoWayCount;
+
+        /// <summary>The future list whose rows open the 2-way order panel.</summary>
+        public FutureList2WayViewModel()
+            : base(Environment.VN_Order2WaySymbolList, new Trading.Orders.FutureListHelpers.Pop2WayInvoker()) { }
     }
 }

@@ -11,7 +11,7 @@ using Microsoft.FSharp.Core;
 
 namespace MELSALIN.Model
 {
-  public static class GeneralSymbolListUtil
+  public static partial class GeneralSymbolListUtil
   {
     [CompilationMapping(SourceConstructFlags.RecordType)]
     [SerializableAttribute]

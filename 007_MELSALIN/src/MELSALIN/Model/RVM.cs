@@ -128,6 +128,33 @@ namespace MELSALIN.Model
 		internal FSharpEvent<ViewMessage> _viewEvt;
 		internal IDisposable _d;
 
+		/// <summary>
+		/// The future list under title; onTapF runs when a row is tapped. It opens on the two major
+		/// months, large contracts first, of the derivatives exchange, and can be used while a user
+		/// is logged in.
+		/// </summary>
+		public FutureListViewModel(string title, FSharpFunc<Tuple<FutureListViewModel, SecT, string, string, ExchangeCode>, Unit> onTapF)
+			: base("FutureList", MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("FutureList", new[] { "Symbol" }) }))
+		{
+			this.title = title;
+			this.onTapF = onTapF;
+			this._loginMgr = (CommonServices.ILoginMgr)MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr));
+			FSharpFunc<User, bool> loggedIn = new FutureListHelpers.UserNotEqualHandler(User.NotLogin);
+			this._canUse = new FSharpRef<bool>(loggedIn.Invoke(this._loginMgr.CurrentUser));
+			this.postVMsg = new FutureListHelpers.FutureListPoster(this);
+			this._symbolInfoVM = new SymbolInfoExVM(true, SymbolInfoLayout.SILA);
+			this._reqMonth = 2;
+			this._reqSort = 0;
+			this.UpdateReqParam();
+			this._openAcVis = new CommonUtil.Subject<bool>(false);
+			this._isEnabledSub = new CommonUtil.Subject<bool>(true);
+			this._exchange = ExchangeCode.OsakaDerivative;
+			this._viewEvt = new FSharpEvent<ViewMessage>();
+			FSharpFunc<User, Unit> onUser = new FutureListHelpers.UserCanUseSetter(FuncConvert.FromFunc<bool, Unit>(v => { setProp(this._canUse, "CanUse", v); return null; }), loggedIn);
+			FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new FutureListHelpers.MainThreadInvoker();
+			this._d = CommonExtensions.SubscribeToObservable<User>(this._loginMgr.CurrentUserOb, FuncConvert.FromAction<User>(u => onMain.Invoke(FuncConvert.FromAction<Unit>(_ => onUser.Invoke(u)))));
+		}
+
 		public event FSharpHandler<ViewMessage> ViewEvent
 		{
 			add { this._viewEvt.Publish.AddHandler(value); }

@@ -26,6 +26,26 @@ namespace MELSALIN.Model
         internal IDisposable containerDisposable;
         internal int _initState;
 
+        /// <summary>
+        /// One button per (label, view key) of vmParams over a container of those views, opened on
+        /// initVmkey; the pressed button and the shown view follow each other.
+        /// </summary>
+        public SymbolContainerVM(FSharpList<Tuple<string, string>> vmParams, string initVmkey)
+        {
+            var choice = OPanelUtil.toChoiceBtnVM2<string>(OPanelUtil.asNVE<ChoiceSType, string>(ListModule.Map<Tuple<string, string>, Tuple<ChoiceSType, string>>(FuncConvert.FromFunc<Tuple<string, string>, Tuple<ChoiceSType, string>>(p => new Tuple<ChoiceSType, string>(ChoiceSType.NewS(p.Item1), p.Item2)), vmParams)), initVmkey);
+            CommonUtil.Subject<string> commodity = choice.Item1;
+            this._bvms = choice.Item2;
+            var cont = new ViewContainerVM("", ListModule.Map<Tuple<string, string>, VMInfo>(new Trading.Orders.SymbolListHelpers.VMInfoLookup(), vmParams), initVmkey, true, FSharpList<Tuple<string, Newtonsoft.Json.Linq.JToken>>.Empty, null, null);
+            this._contVMSub = new CommonUtil.Subject<ViewContainerVM>(cont);
+            var indexedKeys = ListModule.MapIndexed<Tuple<string, string>, Tuple<int, string>>(FuncConvert.FromFunc<int, Tuple<string, string>, Tuple<int, string>>((i, p) => new Tuple<int, string>(i, p.Item2)), vmParams);
+            var vmChanged = Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<Microsoft.FSharp.Control.FSharpHandler<ViewModelBase>, ViewModelBase>(new Trading.Orders.SymbolListHelpers.ViewVMChangedSubscriber(cont), new Trading.Orders.SymbolListHelpers.ViewVMChangedUnsubscriber(cont), new Trading.Orders.SymbolListHelpers.VMChangedHandlerFactory());
+            var d1 = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable<ViewModelBase>(vmChanged, new Trading.Orders.SymbolListHelpers.CommoditySubjectUpdater { @this = this, initVmkey = initVmkey, indexedKeys = indexedKeys, _commodity = commodity });
+            var keyChanged = Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<Microsoft.FSharp.Control.FSharpHandler<string>, string>(new Trading.Orders.SymbolListHelpers.CommodityChangedSubscriber(commodity), new Trading.Orders.SymbolListHelpers.CommodityChangedUnsubscriber(commodity), new Trading.Orders.SymbolListHelpers.StringHandlerFactory());
+            var d2 = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable<string>(keyChanged, new Trading.Orders.SymbolListHelpers.ContVMChangeHandler { @this = this });
+            this.containerDisposable = System.Reactive.Disposables.StableCompositeDisposable.Create(d1, d2);
+            this._initState = 1;
+        }
+
         public override void OnActivate()
         {
             if (_initState < 1)
