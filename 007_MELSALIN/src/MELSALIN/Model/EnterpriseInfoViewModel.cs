@@ -27,6 +27,12 @@ namespace MELSALIN.Model {
         this.url = url;
       }
 
+      public string Title => title;
+
+      public string Value => value;
+
+      public EIRowType Type => eirType;
+
       public FSharpOption<ICommand> LinkCmd {
         get {
           // An empty or null url gives no command, so the row is not shown as a link.

@@ -49,12 +49,20 @@ namespace MELSALIN.Model
         /// placeholder ticket is needed here.
         /// </summary>
         internal SymbolInfoContainerVM(FSharpRef<BaseDef.Ticket> ticketRef, MELSALIN.Common.CommonUtil.Subject<bool> enable2WaySub, ViewContainerVM contVM, SymbolInfoExVM symbolInfoVM)
+            : base("SymbolDetail", contVM, symbolInfoVM)
         {
             this.ticketRef = ticketRef;
             this.enable2WaySub = enable2WaySub;
             this.contVM = contVM;
             this.symbolInfoVM = symbolInfoVM;
             selfRef = new FSharpRef<SymbolInfoContainerVM>(this);
+            // The order button acts as the current tab's own order action, where it has one.
+            _showOrdTypeSeleCmd = VmUtil.toEverCmd(FSharpFunc<object, Unit>.FromConverter(_ => {
+                if (contVM.CurrentVM() is IDisplayRegisterAndOrderAction action) action.Show();
+                return null;
+            }));
+            // A picked exchange moves the ticket, so the header's quote is asked for again.
+            _changedEvtD = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable(symbolInfoVM.OnChangedEvt, FuncConvert.FromAction<Unit>(_ => RequestSymbolInfo()));
         }
 
         public ICommand ShowOrdTypeSeleCmd

@@ -23,6 +23,20 @@ namespace MELSALIN.Model
         internal FSharpRef<SymbolInfoDetailViewModel> @this;
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
 
+        /// <summary>
+        /// The detail tab of ticket; setAsDelayF is told whether the prices come delayed, and
+        /// enable2WaySub whether the 2-way order is open for the symbol.
+        /// </summary>
+        public SymbolInfoDetailViewModel(FSharpRef<Ticket> ticket, SymbolInfoExVM symbolInfoVM, FSharpFunc<bool, Unit> setAsDelayF, CommonUtil.Subject<bool> enable2WaySub) : base("SymbolDetail")
+        {
+            this.ticket = ticket;
+            this.symbolInfoVM = symbolInfoVM;
+            this.setAsDelayF = setAsDelayF;
+            this.enable2WaySub = enable2WaySub;
+            @this = new FSharpRef<SymbolInfoDetailViewModel>(this);
+            postVMsg = new Trading.Orders.SymbolDetailBindings.PostViewMessageHandler(this);
+        }
+
         public override void OnActivate()
         {
             base.OnActivate();

@@ -26,6 +26,23 @@ namespace MELSALIN.Model
         internal FSharpRef<bool> _CR_Visible;
         internal FSharpRef<bool> _nothingVisible;
 
+        /// <summary>
+        /// The results tab of ticket; setAsDelayF is told whether the prices come delayed, and
+        /// enable2WaySub whether the 2-way order is open for the symbol.
+        /// </summary>
+        public SymbolInfoRecordViewModel(FSharpRef<Ticket> ticket, SymbolInfoExVM symbolInfoVM, FSharpFunc<bool, Unit> setAsDelayF, CommonUtil.Subject<bool> enable2WaySub) : base("SymbolDetail")
+        {
+            this.ticket = ticket;
+            this.symbolInfoVM = symbolInfoVM;
+            this.setAsDelayF = setAsDelayF;
+            this.enable2WaySub = enable2WaySub;
+            @this = new FSharpRef<SymbolInfoRecordViewModel>(this);
+            postVMsg = new Trading.Orders.SymbolInfoRecordClosures.RecordMessagePoster(this);
+            _SR_Visible = new FSharpRef<bool>(false);
+            _CR_Visible = new FSharpRef<bool>(false);
+            _nothingVisible = new FSharpRef<bool>(true);
+        }
+
         public override void OnActivate()
         {
             base.OnActivate();

@@ -44,6 +44,19 @@ namespace MELSALIN.Model
             this._headerVisiblity = new FSharpRef<bool>(false);
         }
 
+        /// <summary>
+        /// Requests go to url; the header (symbolInfoVM) shows while the current view of contVM
+        /// accepts symbol info, and takes that view's layout.
+        /// </summary>
+        public ViewContainerWithHeaderKVVM(string url, ViewContainerVM contVM, SymbolInfoVM symbolInfoVM) : base(url)
+        {
+            this.contVM = contVM;
+            this.symbolInfoVM = symbolInfoVM;
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> vis = this.ToProp<bool>(this.available<MELSALIN.Model.Core.ViewModelBase>(contVM.CurrentVM())).Invoke("HeaderVisiblity");
+            this._headerVisiblity = vis.Item1;
+            contVM.OnVMChanged += new FSharpHandler<MELSALIN.Model.Core.ViewModelBase>((sender, vm) => new Trading.Orders.ContainerClosures.KvHeaderVisibilityUpdater(this, vis.Item2).Invoke(vm));
+        }
+
         public bool HeaderVisiblity => this._headerVisiblity.contents;
 
         public SymbolInfoVM SymbolInfo => this.symbolInfoVM;
