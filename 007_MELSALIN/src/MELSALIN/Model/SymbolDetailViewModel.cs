@@ -23,6 +23,39 @@ namespace MELSALIN.Model
         readonly ModelCommonUtil.NeedLoginDelay _needLoginDelay;
         public ModelCommonUtil.NeedLoginDelay NeedLoginDelay => _needLoginDelay;
 
+        /// <summary>
+        /// The detail tab of a stock: the detail, history and margin tabs share ticket,
+        /// symbolInfoVM and enable2WaySub and report delayed prices to NeedLoginDelay; it opens on
+        /// the detail tab. The tab buttons are named after the tabs.
+        /// </summary>
+        public SymbolDetailViewModel(FSharpRef<Ticket> ticket, string symbolName, SymbolInfoExVM symbolInfoVM, CommonUtil.Subject<bool> enable2WaySub)
+        {
+            this.ticket = ticket;
+            this.enable2WaySub = enable2WaySub;
+            this.postVMsg = new Trading.Orders.SymbolDetailClosures.DetailMessagePoster(this);
+            this._needLoginDelay = new ModelCommonUtil.NeedLoginDelay(this);
+            this._symbolInfoDetailVM = new SymbolInfoDetailViewModel(ticket, symbolInfoVM, new Trading.Orders.SymbolDetailClosures.LoginDelaySetterOne(this._needLoginDelay), enable2WaySub);
+            this._symbolInfoRecordVM = new SymbolInfoRecordViewModel(ticket, symbolInfoVM, new Trading.Orders.SymbolDetailClosures.LoginDelaySetterTwo(this._needLoginDelay), enable2WaySub);
+            this._symbolInfoMarginVM = new SymbolInfoMarginViewModel(ticket, symbolInfoVM, new Trading.Orders.SymbolDetailClosures.LoginDelaySetterThree(this._needLoginDelay), enable2WaySub);
+            this.vmList = new[] {
+                new Tuple<int, ViewModelBase>(0, this._symbolInfoDetailVM),
+                new Tuple<int, ViewModelBase>(1, this._symbolInfoRecordVM),
+                new Tuple<int, ViewModelBase>(2, this._symbolInfoMarginVM) };
+            Tuple<FSharpRef<ViewModelBase>, FSharpFunc<ViewModelBase, Unit>> current = this.ToProp<ViewModelBase>(this._symbolInfoDetailVM).Invoke("CurrentVM");
+            this._currentVM = current.Item1;
+            this.setCurrentVM = current.Item2;
+            var choice = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+                new Tuple<ChoiceSType, FSharpChoice<int, int, int>>(ChoiceSType.NewS("Detail"), FSharpChoice<int, int, int>.NewChoice1Of3(0)),
+                new Tuple<ChoiceSType, FSharpChoice<int, int, int>>(ChoiceSType.NewS("Record"), FSharpChoice<int, int, int>.NewChoice2Of3(1)),
+                new Tuple<ChoiceSType, FSharpChoice<int, int, int>>(ChoiceSType.NewS("Margin"), FSharpChoice<int, int, int>.NewChoice3Of3(2)) })), FSharpChoice<int, int, int>.NewChoice1Of3(0));
+            this._infoType = choice.Item1;
+            this._bvms = choice.Item2;
+            var changed = Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<FSharpChoice<int, int, int>>, FSharpChoice<int, int, int>>(new Trading.Orders.SymbolDetailClosures.SubjectChangedSubscriber(this._infoType), new Trading.Orders.SymbolDetailClosures.SubjectChangedUnsubscriber(this._infoType), new Trading.Orders.SymbolDetailClosures.HandlerFactory());
+            CommonExtensions.AddToObservable(changed, new Trading.Orders.SymbolDetailClosures.InfoTypeChangedHandler { @this = this });
+            this._isUsStockSub.Value = ticket.contents.securityType == SecT.US_Kabushiki;
+            this.coachMarkNavi = new CoachMarkNavigater(CoachMarkPageType.SymbolDetail);
+        }
+
         public override void OnActivate()
         {
             // Only the shown tab is activated, so hidden tabs keep no requests running.

@@ -23,6 +23,20 @@ namespace MELSALIN.Model
         readonly FSharpRef<SymbolInfoMarginViewModel> @this;
         readonly FSharpFunc<ViewMessage, Unit> postVMsg;
 
+        /// <summary>
+        /// The margin tab of ticket; setAsDelayF is told whether the prices come delayed, and
+        /// enable2WaySub whether the 2-way order is open for the symbol.
+        /// </summary>
+        public SymbolInfoMarginViewModel(FSharpRef<Ticket> ticket, SymbolInfoExVM symbolInfoVM, FSharpFunc<bool, Unit> setAsDelayF, CommonUtil.Subject<bool> enable2WaySub) : base("SymbolDetail")
+        {
+            this.ticket = ticket;
+            this.symbolInfoVM = symbolInfoVM;
+            this.setAsDelayF = setAsDelayF;
+            this.enable2WaySub = enable2WaySub;
+            @this = new FSharpRef<SymbolInfoMarginViewModel>(this);
+            postVMsg = new Trading.Orders.SymbolInfoMarginClosures.MarginMessagePoster(this);
+        }
+
 
         public override void OnActivate()
         {
