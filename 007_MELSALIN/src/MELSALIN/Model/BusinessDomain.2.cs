@@ -590,18 +590,35 @@ namespace MELSALIN.Model
     public class GenWSasiVM : OCOVM
     {
         internal int generalWaitCount;
+
+        public GenWSasiVM(MELSALIN.Common.CommonUtil.Subject<FSharpOption<BaseDef.Side>> sideOptSub, MELSALIN.Common.CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
+            : base(sideOptSub, FSharpOption<MELSALIN.Common.CommonUtil.Subject<string>>.Some(limitSub), postVMsg)
+        {
+        }
     }
 
     [Serializable]
     public class GenGyakusasiVM : GyakusasiVM
     {
         internal int generalReverseLimitCount;
+
+        /// <summary>The stock stop form; notCashSymSub is taken as the other stock forms take it and not read here.</summary>
+        public GenGyakusasiVM(MELSALIN.Common.CommonUtil.Subject<bool> notCashSymSub, MELSALIN.Common.CommonUtil.Subject<FSharpOption<BaseDef.Side>> sideOptSub, MELSALIN.Common.CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
+            : base(sideOptSub, FSharpOption<MELSALIN.Common.CommonUtil.Subject<string>>.Some(limitSub), postVMsg)
+        {
+        }
     }
     
     [Serializable]
     public class FXGyakusasiVM : GyakusasiVM
     {
         internal int reverseLimitCount;
+
+        /// <summary>FX has no price limits, so the price part has no caption.</summary>
+        public FXGyakusasiVM(MELSALIN.Common.CommonUtil.Subject<FSharpOption<BaseDef.Side>> sideOptSub, FSharpFunc<ViewMessage, Unit> postVMsg)
+            : base(sideOptSub, null, postVMsg)
+        {
+        }
     }
 
     [Serializable]

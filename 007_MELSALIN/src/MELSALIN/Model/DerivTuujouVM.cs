@@ -77,6 +77,44 @@ namespace MELSALIN.Model
 		internal object ownerObject;
 
 		/// <summary>
+		/// 通常タブ: 指値/成行/最良 with the quantity-price box, the execution condition (FAS, FAK,
+		/// FOK), ザラ場/引け, and a board-input button that fills the box from a tapped row. Each
+		/// price type remembers its own condition (FAS for 指値 and 最良, FAK for 成行 at first);
+		/// which conditions are allowed follows the price type and ザラ場/引け.
+		/// </summary>
+		public DerivTuujouVM(Subject<string> limitSub, FSharpFunc<FSharpFunc<RowPrice, Unit>, FSharpFunc<Unit, Unit>> toBoardInpCmdF, FSharpFunc<ViewMessage, Unit> postVMsg)
+		{
+			this.limitSub = limitSub;
+			FSharpChoice<Sasi, Nari, Sairyo> sasi = FSharpChoice<Sasi, Nari, Sairyo>.NewChoice1Of3(Sasi.Instance);
+			FSharpChoice<Sasi, Nari, Sairyo> nari = FSharpChoice<Sasi, Nari, Sairyo>.NewChoice2Of3(Nari.Instance);
+			FSharpChoice<Sasi, Nari, Sairyo> sairyo = FSharpChoice<Sasi, Nari, Sairyo>.NewChoice3Of3(Sairyo.Instance);
+			FSharpChoice<FasCase, FakCase, FokCase> fas = FSharpChoice<FasCase, FakCase, FokCase>.NewChoice1Of3(FasCase.Instance);
+			FSharpChoice<FasCase, FakCase, FokCase> fak = FSharpChoice<FasCase, FakCase, FokCase>.NewChoice2Of3(FakCase.Instance);
+			FSharpChoice<FasCase, FakCase, FokCase> fok = FSharpChoice<FasCase, FakCase, FokCase>.NewChoice3Of3(FokCase.Instance);
+			iniMap = MapModule.OfArray(new[] { Tuple.Create(sasi, fas), Tuple.Create(nari, fak), Tuple.Create(sairyo, fas) });
+			_ptToPT2Map = iniMap;
+			Tuple<Subject<FSharpChoice<Sasi, Nari, Sairyo>>, FSharpList<OPTBtnVM>> pt = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] { Tuple.Create(ChoiceSType.NewS(OPanelUtil._derivTuujouSasiS), sasi), Tuple.Create(ChoiceSType.NewS(OPanelUtil._derivTuujouNariS), nari), Tuple.Create(ChoiceSType.NewS("最良"), sairyo) })), sasi);
+			_ptSub = pt.Item1;
+			_ptBVMs = pt.Item2;
+			Tuple<Subject<FSharpChoice<FasCase, FakCase, FokCase>>, FSharpList<OPTBtnVM>> pt2 = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] { Tuple.Create(ChoiceSType.NewS("FAS"), fas), Tuple.Create(ChoiceSType.NewS("FAK"), fak), Tuple.Create(ChoiceSType.NewS("FOK"), fok) })), fas);
+			_pt2Sub = pt2.Item1;
+			_pt2BVMs = pt2.Item2;
+			_nBox = new NumBoxVM(postVMsg);
+			OrderUtil.funcPriceVPresetHandler(_ptSub, _nBox, nari);
+			FSharpChoice<OrderType, OrderType> zaraba = FSharpChoice<OrderType, OrderType>.NewChoice1Of2(OrderType.Zaraba);
+			Tuple<Subject<FSharpChoice<OrderType, OrderType>>, FSharpList<OPTBtnVM>> ordT = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] { Tuple.Create(ChoiceSType.NewS("ザラ場"), zaraba), Tuple.Create(ChoiceSType.NewS("引け"), FSharpChoice<OrderType, OrderType>.NewChoice2Of2(OrderType.Hike)) })), zaraba);
+			_ordTSub = ordT.Item1;
+			_ordTBVMs = ordT.Item2;
+			_bInpBtnVM = new OPTBtnVM(new Subject<string>(""), toBoardInpCmdF.Invoke(new OrderPanelHelper.DerivRowPriceHandler { @this = this }));
+			// The chosen condition is remembered for the current price type before any later
+			// change of price type or ザラ場/引け restores and restricts it.
+			Microsoft.FSharp.Control.CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<Microsoft.FSharp.Control.FSharpHandler<FSharpChoice<FasCase, FakCase, FokCase>>, FSharpChoice<FasCase, FakCase, FokCase>>(
+					new OrderPanelHelper.Pt2SubjectSubscriber(_pt2Sub), new OrderPanelHelper.Pt2SubjectUnsubscriber(_pt2Sub), new OrderPanelHelper.Pt2HandlerFactory()),
+				new OrderPanelHelper.DerivPtToPt2MapUpdater { @this = this });
+			Microsoft.FSharp.Control.CommonExtensions.AddToObservable(MELSALIN.Common.Observable.combineLatest(_ptSub.AsObservable(), _ordTSub.AsObservable()), new OrderPanelHelper.DerivStateUpdateHandler { @this = this });
+		}
+
+		/// <summary>
 		/// 指値引け成行ボタン群。
 		/// </summary>
 		public FSharpList<OPTBtnVM> PTBtnVMs { get { return _ptBVMs; } }

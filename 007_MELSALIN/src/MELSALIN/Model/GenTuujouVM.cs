@@ -24,6 +24,39 @@ namespace MELSALIN.Model
 
         public Object Owner { get; set; }
 
+        /// <summary>
+        /// The stock regular form: 指値/成行 with the price box (captioned by limitSub) and a
+        /// board-input button that fills it from a tapped row (toBoardInpCmdF), and the execution
+        /// condition (ザラ場, 寄り, 引け, 不成) starting at ザラ場. Which conditions stay enabled
+        /// follows the price type; a foreign stock (isKaigaiKabu) allows ザラ場 only.
+        /// </summary>
+        public GenTuujouVM(CommonUtil.Subject<bool> notCashSymSub, bool isKaigaiKabu, CommonUtil.Subject<string> limitSub, FSharpFunc<FSharpFunc<RowPrice, Unit>, FSharpFunc<Unit, Unit>> toBoardInpCmdF, FSharpFunc<ViewMessage, Unit> postVMsg)
+        {
+            this.notCashSymSub = notCashSymSub;
+            FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari> sasi = FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>.NewChoice1Of2(ModelCommonUtil.Sasi.Instance);
+            FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari> nari = FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>.NewChoice2Of2(ModelCommonUtil.Nari.Instance);
+            Tuple<CommonUtil.Subject<FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>>, FSharpList<ModelCommonUtil.OPTBtnVM>> pt = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] { Tuple.Create(ChoiceSType.NewS(OPanelUtil._derivTuujouSasiS), sasi), Tuple.Create(ChoiceSType.NewS(OPanelUtil._derivTuujouNariS), nari) })), sasi);
+            ptSub = pt.Item1;
+            ModelCommonUtil.NumBoxVM nBox = new ModelCommonUtil.NumBoxVM(postVMsg);
+            OrderUtil.funcPriceVPresetHandler(ptSub, nBox, nari);
+            vm = new TankaCommonVM(pt.Item2, nBox, FSharpOption<CommonUtil.Subject<string>>.Some(limitSub), null, TCLayout.DualSplitBoardInput);
+            vm.BoardInpBtn = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(""), toBoardInpCmdF.Invoke(new global::Trading.Orders.OrderPanelHelper.GenTuujouRowPriceHandler { @this = this }));
+            FSharpChoice<BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType> zaraba = FSharpChoice<BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType>.NewChoice1Of4(BaseDef.OrderType.Zaraba);
+            Tuple<CommonUtil.Subject<FSharpChoice<BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType>>, FSharpList<ModelCommonUtil.OPTBtnVM>> ordT = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+                Tuple.Create(ChoiceSType.NewS("ザラ場"), zaraba),
+                Tuple.Create(ChoiceSType.NewS("寄り"), FSharpChoice<BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType>.NewChoice2Of4(BaseDef.OrderType.Yori)),
+                Tuple.Create(ChoiceSType.NewS("引け"), FSharpChoice<BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType>.NewChoice3Of4(BaseDef.OrderType.Hike)),
+                Tuple.Create(ChoiceSType.NewS("不成"), FSharpChoice<BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType, BaseDef.OrderType>.NewChoice4Of4(BaseDef.OrderType.Hunari)) })), zaraba);
+            _ordTSub = ordT.Item1;
+            _ordTBVMs = ordT.Item2;
+            FSharpFunc<FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>, Unit> onPT = new global::Trading.Orders.OrderPanelHelper.GenTuujouSelectionHandler { @this = this, isKaigaiKabu = isKaigaiKabu };
+            Microsoft.FSharp.Control.CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<Microsoft.FSharp.Control.FSharpHandler<FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>>, FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>>(
+                    new global::Trading.Orders.OrderPanelHelper.SubjectSubscriber(ptSub), new global::Trading.Orders.OrderPanelHelper.SubjectUnsubscriber(ptSub), new global::Trading.Orders.OrderPanelHelper.EventHandlerFactory()),
+                onPT);
+            // The starting price type is applied once, so the conditions start enabled as it allows.
+            onPT.Invoke(ptSub.Value);
+        }
+
         public FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari> Choice { get { return ptSub.Value; } }
         public CommonUtil.Subject<FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>> ChoiceSub { get { return ptSub; } }
 

@@ -35,6 +35,28 @@ namespace MELSALIN.Model
         public CommonUtil.Subject<FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>> PTChoiceSub { get { return ptSub; } }
         internal TankaCommonVM ord_vm;
 
+        /// <summary>
+        /// A stop order: the trigger box, the trigger direction that follows the side (a buy fires
+        /// at or above, a sell at or below), and the order price part with its 指値/成行 choice;
+        /// limitSubOpt, when given, captions the price with the price limits.
+        /// </summary>
+        public GyakusasiVM(CommonUtil.Subject<FSharpOption<BaseDef.Side>> sideOptSub, FSharpOption<CommonUtil.Subject<string>> limitSubOpt, FSharpFunc<ViewMessage, Unit> postVMsg)
+        {
+            Tuple<CommonUtil.Subject<FSharpChoice<ModelCommonUtil.GteCase, ModelCommonUtil.LessThanOrEqual>>, CommonUtil.Subject<string>> gl = OPanelUtil.sideOptToGL(false, sideOptSub);
+            glSub = gl.Item1;
+            glSSub = gl.Item2;
+            trgNumBoxVM = new ModelCommonUtil.NumBoxVM(postVMsg);
+            FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari> sasi = FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>.NewChoice1Of2(ModelCommonUtil.Sasi.Instance);
+            FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari> nari = FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>.NewChoice2Of2(ModelCommonUtil.Nari.Instance);
+            pts = OPanelUtil.asNVE(ListModule.OfArray(new[] { Tuple.Create(ChoiceSType.NewS(OPanelUtil._derivTuujouSasiS), sasi), Tuple.Create(ChoiceSType.NewS(OPanelUtil._derivTuujouNariS), nari) }));
+            Tuple<CommonUtil.Subject<FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>>, FSharpList<ModelCommonUtil.OPTBtnVM>> pt = OPanelUtil.toChoiceBtnVM2(pts, sasi);
+            ptSub = pt.Item1;
+            ModelCommonUtil.NumBoxVM nBox = new ModelCommonUtil.NumBoxVM(postVMsg);
+            // A market order has no price: the box greys out with its label.
+            OrderUtil.funcPriceVPresetHandler(ptSub, nBox, nari);
+            ord_vm = new TankaCommonVM(pt.Item2, nBox, limitSubOpt, null, TCLayout.DualSplit);
+        }
+
         public TankaCommonVM OrdVM { get { return ord_vm; } }
 
         void ISettableVM.Clear() { this.clear(); }

@@ -59,6 +59,29 @@ namespace MELSALIN.Model
 		internal object ownerObject;
 
 		/// <summary>
+		/// A two-price (limit and stop) order: the limit price box, the trigger box whose
+		/// direction follows the side, and the stop leg's execution condition (同値 or 成行,
+		/// 同値 first); limitSubOpt, when given, offers the price-limit caption.
+		/// </summary>
+		public OCOVM(Subject<FSharpOption<BaseDef.Side>> sideOptSub, FSharpOption<Subject<string>> limitSubOpt, FSharpFunc<ViewMessage, Unit> postVMsg)
+		{
+			this.limitSubOpt = limitSubOpt;
+			triggerText = "";
+			orderPtText = OPanelUtil._derivTuujouSasiS;
+			repVis = true;
+			repPT = FSharpChoice<DouneTeisei, Nari>.NewChoice1Of2(DouneTeisei.Instance);
+			repCondS = "";
+			ordNumBoxVM = new NumBoxVM(postVMsg);
+			trgNumBoxVM = new NumBoxVM(postVMsg);
+			Tuple<Subject<FSharpChoice<GteCase, LessThanOrEqual>>, Subject<string>> gl = OPanelUtil.sideOptToGL(false, sideOptSub);
+			glSub = gl.Item1;
+			glSSub = gl.Item2;
+			Tuple<Subject<FSharpChoice<DouneTeisei, Nari>>, FSharpList<OPTBtnVM>> rep = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] { Tuple.Create(ChoiceSType.NewS("同値"), repPT), Tuple.Create(ChoiceSType.NewS(OPanelUtil._derivTuujouNariS), FSharpChoice<DouneTeisei, Nari>.NewChoice2Of2(Nari.Instance)) })), repPT);
+			repPTSub = rep.Item1;
+			repPTBVMs = rep.Item2;
+		}
+
+		/// <summary>
 		/// 発注価格種別の文字列表現。
 		/// </summary>
 		public string OrderPtText { get { return orderPtText; } }

@@ -392,6 +392,28 @@ namespace MELSALIN.Model {
         /// and remove call FailInit while it is lower.
         /// </summary>
         internal int initState;
+
+        /// <summary>
+        /// The price part of an order form: the price-type buttons btnVMList, the price box nBox,
+        /// up to two captions (None hides one) and how the row is laid out. No button index is
+        /// chosen and no board-input button is set until BoardInpBtn is given one.
+        /// </summary>
+        public TankaCommonVM(Microsoft.FSharp.Collections.FSharpList<OPTBtnVM> btnVMList, NumBoxVM nBox, Microsoft.FSharp.Core.FSharpOption<Subject<string>> optionalS1, Microsoft.FSharp.Core.FSharpOption<Subject<string>> optionalS2, TCLayout layout)
+        {
+            this.btnVMList = btnVMList;
+            this.btnVMs = Microsoft.FSharp.Collections.ListModule.ToArray(btnVMList);
+            this.nBox = nBox;
+            this.optionalS1 = optionalS1;
+            this.optionalS2 = optionalS2;
+            this._s1Sub = optionalS1 != null ? optionalS1.Value : new Subject<string>("");
+            this._s2Sub = optionalS2 != null ? optionalS2.Value : new Subject<string>("");
+            this.choiceIndex = null;
+            this._layout = layout;
+            this.layoutEvent = new Microsoft.FSharp.Control.FSharpEvent<TCLayout>();
+            this.boardInputBtn = null;
+            this.initState = 1;
+        }
+
         public event Microsoft.FSharp.Control.FSharpHandler<TCLayout> LayoutChanged
         {
             add
