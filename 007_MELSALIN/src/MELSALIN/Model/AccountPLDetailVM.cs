@@ -61,6 +61,56 @@ namespace MELSALIN.Model
         #endregion
 
 
+        #region 初期化
+        /// <summary>
+        /// The report of the span picked in the span picker (initSpanOpt, else the first span);
+        /// the year picker offers this year and last year, the month picker the months of the
+        /// picked year up to now. Picking a span, year or month requests again; a user who is not
+        /// an account user resets the pickers to this month.
+        /// </summary>
+        public AccountPLDetailVM(FSharpOption<SpanType> initSpanOpt)
+            : base("AccountPLDetail", MapModule.OfSeq(new[] { new Tuple<string, System.Collections.Generic.IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) }))
+        {
+            @this = new FSharpRef<AccountPLDetailVM>(this);
+            var postVMsg = new Trading.Orders.AccountPLParsers.DetailPostVMsgHandler(this);
+            _nothingVisible = new CommonUtil.Subject<bool>(false);
+            _totalQty = new CommonUtil.Subject<string>("");
+            _totalCapitalGain = new CommonUtil.Subject<string>("");
+            _totalAcquisition = new CommonUtil.Subject<string>("");
+            _totalTransfer = new CommonUtil.Subject<string>("");
+            var now = DateTime.Now;
+            var years = ListModule.OfArray(new[] { toYearPickBtnItem(now.Year), toYearPickBtnItem(now.Year - 1) });
+            var year = new ModelCommonUtil.OptionButtonFactory<int>(years, new Trading.Orders.AccountPLParsers.IdentityString(), 0, null)
+                .Invoke(new Trading.Orders.AccountPLParsers.PickSetForwarder(postVMsg));
+            _yearPickBtn = year.Item1;
+            _yearPickSub = year.Item2;
+            setMonthList(now.Month);
+            var month = ModelCommonUtil.updatablePickSub<int>(new Trading.Orders.AccountPLParsers.MonthPickItemsGetter { viewModel = this }, new Trading.Orders.AccountPLParsers.ZeroProvider(), new Trading.Orders.AccountPLParsers.PickSetSelectForwarder(postVMsg));
+            _monthPickSub = month.Item1;
+            _monthPickBtn = new ModelCommonUtil.OPTBtnVM(month.Item2, month.Item3);
+            // The span names are the SpanType cases.
+            var spans = ListModule.OfArray(new[] { SpanType.PrevDay, SpanType.Week, SpanType.Month, SpanType.LastMonth, SpanType.ThisYear, SpanType.LastYear }.Select(v => new Tuple<string, SpanType>(v.ToString(), v)).ToArray());
+            var span = new ModelCommonUtil.OptionButtonFactory<SpanType>(spans, new Trading.Orders.AccountPLParsers.PassThroughString(), 0, initSpanOpt == null ? null : FSharpOption<Tuple<string, SpanType>>.Some(new Tuple<string, SpanType>(initSpanOpt.Value.ToString(), initSpanOpt.Value)))
+                .Invoke(new Trading.Orders.AccountPLParsers.PickSetSelectionRelay(postVMsg));
+            _spanPickBtn = span.Item1;
+            _spanPickSub = span.Item2;
+            var onSpan = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable(
+                Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<Microsoft.FSharp.Control.FSharpHandler<Tuple<string, SpanType>>, Tuple<string, SpanType>>(new Trading.Orders.AccountPLParsers.SpanSubscriber(_spanPickSub), new Trading.Orders.AccountPLParsers.SpanUnsubscriber(_spanPickSub), new Trading.Orders.AccountPLParsers.SpanHandlerFactory()),
+                new Trading.Orders.AccountPLParsers.RequestOnSpanChanged { viewModel = this });
+            var onYear = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable(
+                Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<Microsoft.FSharp.Control.FSharpHandler<Tuple<string, int>>, Tuple<string, int>>(new Trading.Orders.AccountPLParsers.MonthSubscriber(_yearPickSub), new Trading.Orders.AccountPLParsers.MonthUnsubscriber(_yearPickSub), new Trading.Orders.AccountPLParsers.MonthHandlerFactory()),
+                new Trading.Orders.AccountPLParsers.MonthChangedHandler { viewModel = this });
+            var onMonth = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable(
+                Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<Microsoft.FSharp.Control.FSharpHandler<Tuple<string, int>>, Tuple<string, int>>(new Trading.Orders.AccountPLParsers.RequestSubscriber(_monthPickSub), new Trading.Orders.AccountPLParsers.RequestUnsubscriber(_monthPickSub), new Trading.Orders.AccountPLParsers.RequestHandlerFactory()),
+                new Trading.Orders.AccountPLParsers.MonthRequestHandler { viewModel = this });
+            var lMgr = (CommonServices.ILoginMgr)MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr));
+            var onUser = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable(
+                Microsoft.FSharp.Control.ObservableModule.Filter(new Trading.Orders.AccountPLParsers.NonAccUserFilter(), lMgr.CurrentUserOb),
+                new Trading.Orders.AccountPLParsers.InitializeHandler { viewModel = this });
+            subscription = System.Reactive.Disposables.StableCompositeDisposable.Create(onSpan, onYear, onMonth, onUser);
+        }
+        #endregion
+
         #region OnActivate
         /// <summary>
         /// Every activation re-sends the request with the current picks, so totals refresh each
