@@ -677,6 +677,10 @@ namespace MELSALIN.Model
     public class RankingViewModel : RankingViewModelBase
     {
         internal int rankingIndex;
+
+        /// <summary>The stock rankings; onTapHandler runs with the category when a row is tapped.</summary>
+        public RankingViewModel(FSharpFunc<string, FSharpFunc<Tuple<RankingViewModelBase, SecT, string, string, ExchangeCode, string>, Unit>> onTapHandler)
+            : base(SecT.Kabushiki, onTapHandler) { }
     }
 
     [Serializable]

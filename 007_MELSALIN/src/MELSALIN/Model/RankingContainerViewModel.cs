@@ -28,6 +28,32 @@ namespace MELSALIN.Model
         internal FSharpFunc<Unit, Unit> _canChangeSecTE;
         internal IDisposable resources;
         #endregion 
+
+        /// <summary>
+        /// The stock and US stock rankings, of which those the foreign settings allow are shown,
+        /// the first of them at start; onTapHandler runs with the category when a row is tapped.
+        /// An account user may switch between them when more than one is allowed.
+        /// </summary>
+        public RankingContainerViewModel(FSharpFunc<string, FSharpFunc<Tuple<RankingViewModelBase, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit>> onTapHandler)
+        {
+            _loginMgr = (CommonServices.ILoginMgr)MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr));
+            _foreignMgr = (ForeignSetting.IForeignSettingMgr)MELSALIN.Services.resolveByType(typeof(ForeignSetting.IForeignSettingMgr));
+            _freqHelper = new ForeignSetting.ForeignReqHelper();
+            _rankingVms = new[] { new RankingViewModelBase(BaseDef.SecT.Kabushiki, onTapHandler), new RankingViewModelBase(BaseDef.SecT.US_Kabushiki, onTapHandler) };
+            _selectedVms = createSelectedVms();
+            _currentIndex = 0;
+            _currentVmSub = new CommonUtil.Subject<RankingViewModelBase>(SeqModule.Head(_selectedVms));
+            _canChangeSecT = new FSharpRef<bool>(false);
+            setCanChangeSecT = FSharpFunc<bool, Unit>.FromConverter(v => { setProp(_canChangeSecT, "CanChangeSecT", v); return null; });
+            Tuple<ICommand, FSharpFunc<Unit, Unit>> cmd = Core.VmUtil.toCmd(new Trading.Orders.RankingFunctions.CanChangeSecTGetter { @this = this }, new Trading.Orders.RankingFunctions.SecTChangeInvoker { @this = new FSharpRef<RankingContainerViewModel>(this) });
+            _changeSecTCmd = cmd.Item1;
+            _canChangeSecTE = cmd.Item2;
+            setCanChangeSecT.Invoke(checkCanChangeSecT());
+            FSharpFunc<User, Unit> onUser = new Trading.Orders.RankingFunctions.CanChangeSecTUpdater { @this = this };
+            FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new Trading.Orders.RankingFunctions.MainThreadInvoker2();
+            resources = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable<User>(_loginMgr.CurrentUserOb, FSharpFunc<User, Unit>.FromConverter(u => onMain.Invoke(FSharpFunc<Unit, Unit>.FromConverter(_ => onUser.Invoke(u)))));
+        }
+
         #region passive method
         public override void OnActivate()
         {

@@ -50,6 +50,67 @@ namespace MELSALIN.Model
         internal IDisposable resources;
         #endregion
 
+        /// <summary>
+        /// The rankings of secT: the categories, exchanges and value columns come from the ranking
+        /// parameters of secT, the list opens on the first category at its first exchange and
+        /// period; onTapHandler runs with the category when a row is tapped. Usable while a user is
+        /// logged in.
+        /// </summary>
+        public RankingViewModelBase(BaseDef.SecT secT, FSharpFunc<string, FSharpFunc<Tuple<RankingViewModelBase, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit>> onTapHandler)
+            : base(null, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) }))
+        {
+            this.secT = secT;
+            this.onTapHandler = onTapHandler;
+            this.@this = new FSharpRef<RankingViewModelBase>(this);
+            this.postVMsg = new Trading.Orders.RankingFunctions.ViewMessagePoster(this);
+            var lMgr = (CommonServices.ILoginMgr)MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr));
+            FSharpFunc<User, bool> loggedIn = new Trading.Orders.RankingFunctions.UserNotEquals(User.NotLogin);
+            this._canUse = new FSharpRef<bool>(loggedIn.Invoke(lMgr.CurrentUser));
+            this._nothingVisible = new FSharpRef<bool>(false);
+            this.setNothingVisible = FSharpFunc<bool, Unit>.FromConverter(v => { setProp(this._nothingVisible, "NothingVisible", v); return null; });
+            this._items = new Items.ObservableItems<KVOwner>();
+            CommonUtil.RankingVMParam prm = Trading.Orders.RankingFunctions.RankingParamSelector.Invoke(secT);
+            this.ranks = prm.ranks;
+            this.valueNamesUnit = prm.valueNameUnit;
+            // Only the day's ranking is known as a period.
+            this.targetdays = FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("当日", "0"), FSharpList<Tuple<string, string>>.Empty);
+            this._reqTake = 30;
+            this.reqParam = "";
+            this._eventPicked = new Microsoft.FSharp.Control.FSharpEvent<Tuple<string, string>>();
+            FSharpList<Tuple<string, string>> categories = RankingUtil.categories<string, string, string>(this.ranks);
+            this._category = categories.IsEmpty ? "" : categories.Head.Item1;
+            this._categorySub = new CommonUtil.Subject<string>(this._category);
+            this.exchangesM = RankingUtil.getExchanges<string, string, string>(this.ranks, this._category);
+            this._exchange = this.exchangesM.IsEmpty ? "" : this.exchangesM.Head.Item2;
+            this.targetdaysM = this.getTargetDays(this._category);
+            this._dayCount = this.targetdaysM.Head.Item2;
+            FSharpOption<Tuple<string, string, string>> rankingType = this.GetRankingType(this._category, this._exchange);
+            this._rankingType = rankingType == null ? "" : rankingType.Value.Item3;
+            if (!categories.IsEmpty) this.UpdateReqParam();
+            var category = new ModelCommonUtil.OptionButtonFactory<string>(categories, new Trading.Orders.RankingFunctions.IdentityString(), 0, null)
+                .Invoke(new Trading.Orders.RankingFunctions.PickSetToVMSelect(this.postVMsg));
+            this._categoryPickVM = category.Item1;
+            var exchange = ModelCommonUtil.updatablePickSub<string>(new Trading.Orders.RankingFunctions.GetExchanges { @this = this }, new Trading.Orders.RankingFunctions.ZeroProvider(), new Trading.Orders.RankingFunctions.PickSetToVMSelectAlt(this.postVMsg));
+            this._exchangePickSub = exchange.Item1;
+            this._exchangePickVM = new ModelCommonUtil.OPTBtnVM(exchange.Item2, exchange.Item3);
+            var targetday = ModelCommonUtil.updatablePickSub<string>(new Trading.Orders.RankingFunctions.GetTargetDays { @this = this }, new Trading.Orders.RankingFunctions.ZeroProvider2(), new Trading.Orders.RankingFunctions.PickSetToVMSelectAlt2(this.postVMsg));
+            this._targetdayPickSub = targetday.Item1;
+            this._targetdayPickVM = new ModelCommonUtil.OPTBtnVM(targetday.Item2, targetday.Item3);
+            var d1 = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable(
+                Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<Microsoft.FSharp.Control.FSharpHandler<Tuple<string, string>>, Tuple<string, string>>(new Trading.Orders.RankingFunctions.CategoryPickSubscriber(category.Item2), new Trading.Orders.RankingFunctions.CategoryPickUnsubscriber(category.Item2), new Trading.Orders.RankingFunctions.HandlerFactory()),
+                new Trading.Orders.RankingFunctions.CategoryPickedHandler { @this = this });
+            var d2 = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable(
+                Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<Microsoft.FSharp.Control.FSharpHandler<Tuple<string, string>>, Tuple<string, string>>(new Trading.Orders.RankingFunctions.EventTargetSubscriber(this._exchangePickSub), new Trading.Orders.RankingFunctions.EventTargetUnsubscriber(this._exchangePickSub), new Trading.Orders.RankingFunctions.HandlerFactory2()),
+                new Trading.Orders.RankingFunctions.ExchangeChangedHandler { @this = this });
+            var d3 = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable(
+                Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<Microsoft.FSharp.Control.FSharpHandler<Tuple<string, string>>, Tuple<string, string>>(new Trading.Orders.RankingFunctions.EventTargetSubscriber2(this._targetdayPickSub), new Trading.Orders.RankingFunctions.EventTargetUnsubscriber2(this._targetdayPickSub), new Trading.Orders.RankingFunctions.HandlerFactory3()),
+                new Trading.Orders.RankingFunctions.TargetdayChangedHandler { @this = this });
+            FSharpFunc<User, Unit> onUser = new Trading.Orders.RankingFunctions.UserCanUseSetter(FSharpFunc<bool, Unit>.FromConverter(v => { setProp(this._canUse, "CanUse", v); return null; }), loggedIn);
+            FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new Trading.Orders.RankingFunctions.MainThreadInvoker();
+            var d4 = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable<User>(lMgr.CurrentUserOb, FSharpFunc<User, Unit>.FromConverter(u => onMain.Invoke(FSharpFunc<Unit, Unit>.FromConverter(_ => onUser.Invoke(u)))));
+            this.resources = System.Reactive.Disposables.StableCompositeDisposable.Create(d1, d2, d3, d4);
+        }
+
         #region public method
         public bool CanUse{
             get{
