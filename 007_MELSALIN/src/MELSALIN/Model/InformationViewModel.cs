@@ -172,6 +172,12 @@ namespace MELSALIN.Model {
     internal FSharpRef<BaseDef.Ticket> ticket;
     internal SymbolInfoExVM symbolInfoVM;
     internal MELSALIN.Common.CommonUtil.Subject<bool> enable2WaySub;
+    /// <summary>The news of the stock ticket holds (symbolName is its name), under its quote.</summary>
+    public IndividualBrandNewsDetailViewModel(FSharpRef<BaseDef.Ticket> ticket, string symbolName, SymbolInfoExVM symbolInfoVM, MELSALIN.Common.CommonUtil.Subject<bool> enable2WaySub) : base(FSharpOption<string>.Some(ticket.contents.Code)) {
+      this.ticket = ticket;
+      this.symbolInfoVM = symbolInfoVM;
+      this.enable2WaySub = enable2WaySub;
+    }
     public override void Convert(JToken jt) {
       IndividualBrandNewsDetailViewModel self = this;
       self.updSymbolInfo(jt);

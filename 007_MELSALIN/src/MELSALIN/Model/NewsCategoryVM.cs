@@ -226,6 +226,29 @@ namespace MELSALIN.Model
         internal int initCounter;
 
         /// <summary>
+        /// The category popup of the news list: no search word, every category selected until a
+        /// search stores a selection; each search is raised to the list through
+        /// _evtCategoryExecuteResult.
+        /// </summary>
+        public NewsCategoryViewModel() {
+            this.postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg(this, vMsg));
+            this._evtCategoryExecuteResult = new FSharpEvent<CategoryExecuteResultMessage>();
+            this._resultList = new Items.ObservableItems<NewsCategoryCellVM>();
+            this._leafCategories = FSharpList<NewsCategoryCellVM>.Empty;
+            this._selectedCategories = SeqModule.Empty<string>();
+            this.newsCategoryParser = NewsFunctions.NewsCategoryParser;
+            this._initSymbol = "";
+            this._initTitle = "";
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> symbol = this.toProp("", "SearchSymbol");
+            this._searchSymbol = symbol.Item1;
+            this._setSearchSymbol = symbol.Item2;
+            Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> title = this.toProp("", "SearchTitle");
+            this._searchTitle = title.Item1;
+            this._setSearchTitle = title.Item2;
+            this.initCounter = 1;
+        }
+
+        /// <summary>
         /// Each activation requests the categories again from scratch.
         /// </summary>
         public override void OnActivate() {

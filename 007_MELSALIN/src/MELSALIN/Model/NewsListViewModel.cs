@@ -42,6 +42,45 @@ namespace MELSALIN.Model
     internal NewsRefineItemSetting _refine;
     internal IDisposable resourceHandle;
 
+    /// <summary>
+    /// The news list, of one stock when symbolOpt gives its code. Pages of Environment.newsTake
+    /// items when that is set, else whole days; the refine setting saved under the news list key
+    /// applies, and a search from the category popup starts the list again.
+    /// </summary>
+    public NewsListViewModel(FSharpOption<string> symbolOpt)
+    {
+      this.postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg(this, vMsg));
+      this._reMgr = (IRefineSaveMgr)MELSALIN.Services.resolveByType(typeof(IRefineSaveMgr));
+      this._reCntl = NewsSettingControler.SaveDataControler;
+      this._canUse = new FSharpRef<bool>(true);
+      this._newsList = new List<NewsItem>();
+      this._newsCategoryVM = new NewsCategoryViewModel();
+      Tuple<FSharpRef<string>, FSharpFunc<string, Unit>> oldestId = this.toProp("", "OldestId");
+      this._oldestId = oldestId.Item1;
+      this.setOldestId = oldestId.Item2;
+      Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> nothing = this.toProp(false, "NothingVisible");
+      this._nothingVisible = nothing.Item1;
+      this.setNothingVisible = nothing.Item2;
+      this._loading = new FSharpRef<bool>(false);
+      this.idParser = Trading.Orders.NewsFunctions.NewsItemParser;
+      this._searchSymbol = symbolOpt == null ? "" : symbolOpt.Value;
+      this._searchCategories = "";
+      this._searchTitle = "";
+      this._isNonReceive = true;
+      this._reqDayCount = 1;
+      this._maxDayCount = 7;
+      this._withDetail = true;
+      this._take = Environment.newsTake;
+      this._refine = this._reCntl.Get(this._reMgr, Environment.newsListSettingKey);
+      this.resourceHandle = Microsoft.FSharp.Control.ObservableModule.Subscribe(FuncConvert.FromAction<CategoryExecuteResultMessage>(msg =>
+      {
+        this._searchSymbol = msg.searchSymbol;
+        this._searchTitle = msg.searchTitle;
+        this._searchCategories = msg.searchCategories;
+        this.onRefineClose();
+      }), this._newsCategoryVM._evtCategoryExecuteResult.Publish);
+    }
+
     public override void Reload()
     {
       // Paging state is reset and both lists are cleared before the request, so loading starts

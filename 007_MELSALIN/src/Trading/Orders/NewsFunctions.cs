@@ -180,6 +180,43 @@ namespace Trading.Orders
         }
 
         /// <summary>
+        /// A news item of the reply: "ID", "Title", "UpdTime" (as the list shows them), "Content",
+        /// "Category", "CategoryName", "OpenMethod" and its stocks under "SymbolList".
+        /// </summary>
+        internal static JsonParseUtil.JsonParser<NewsItem> NewsItemParser =>
+            JsonParseUtil.JsonParser<NewsItem>.NewJsonParser(FSharpFunc<Newtonsoft.Json.Linq.JToken, JsonParseUtil.JsonParseResult<NewsItem>>.FromConverter(jt =>
+                JsonParseUtil.JsonParseResult<NewsItem>.NewJParseSuccess(new NewsItem
+                {
+                    id = (string)jt["ID"],
+                    title = (string)jt["Title"],
+                    updDateTime = (string)jt["UpdTime"],
+                    content = (string)jt["Content"],
+                    category = (string)jt["Category"],
+                    categoryName = (string)jt["CategoryName"],
+                    openMethod = (string)jt["OpenMethod"],
+                    symbolList = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(jt["SymbolList"] ?? new Newtonsoft.Json.Linq.JArray(), s => new NewsSymbol
+                    {
+                        symbol = (string)s["Symbol"],
+                        symbolCode = (string)s["SymbolCode"],
+                        symbolNameS = (string)s["SymbolNameS"],
+                        secT = (MELSALIN.Model.BaseDef.SecT)((int?)s["SecurityType"] ?? (int)MELSALIN.Model.BaseDef.SecT.Kabushiki),
+                        exchange = (string)s["Exchange"],
+                        exchangeName = (string)s["ExchangeName"],
+                    })),
+                }, jt)));
+
+        /// <summary>A category of the reply: "ParentCategory" ("" at the top), "Category", "Name", "CanCheck".</summary>
+        internal static JsonParseUtil.JsonParser<NewsCategory> NewsCategoryParser =>
+            JsonParseUtil.JsonParser<NewsCategory>.NewJsonParser(FSharpFunc<Newtonsoft.Json.Linq.JToken, JsonParseUtil.JsonParseResult<NewsCategory>>.FromConverter(jt =>
+                JsonParseUtil.JsonParseResult<NewsCategory>.NewJParseSuccess(new NewsCategory
+                {
+                    parentCategory = (string)jt["ParentCategory"] ?? "",
+                    ownCategory = (string)jt["Category"],
+                    name = (string)jt["Name"],
+                    canCheck = (bool?)jt["CanCheck"] ?? true,
+                }, jt)));
+
+        /// <summary>
         /// One item of a news reply (its index in jarray, its JSON): parsed and kept in the list
         /// the details page through; the last one gives the oldest id.
         /// </summary>
