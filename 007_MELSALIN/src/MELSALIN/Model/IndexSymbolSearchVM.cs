@@ -20,6 +20,15 @@ namespace MELSALIN.Model {
 		internal Microsoft.FSharp.Core.FSharpRef<bool> _vis;
 		internal JsonParseUtil.JsonParser<IndexSymbolSearchCellVM[]> indexParser;
 
+		/// <summary>The index list of the add-to-sheet search; hidden until its first reply.</summary>
+		public IndexSymbolSearchVM() {
+			this._onValidate = new Microsoft.FSharp.Control.FSharpEvent<System.Tuple<bool, Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>>>();
+			this._resultList = new System.Collections.ObjectModel.ObservableCollection<IndexSymbolSearchCellVM>();
+			this._vis = new Microsoft.FSharp.Core.FSharpRef<bool>(false);
+			this.setVis = Microsoft.FSharp.Core.FSharpFunc<bool, Microsoft.FSharp.Core.Unit>.FromConverter(v => { setProp(this._vis, "Visible", v); return null; });
+			this.indexParser = JsonParseUtil.jparser.Bind(JsonParseUtil.arrayAs(JsonParseUtil.jparser.Bind(JsonParseUtil.atAs("Symbol", new Trading.Orders.SymbolSearchUtil.JTokenStringConverter()), new Trading.Orders.SymbolSearchUtil.IndexCellParser())), new Trading.Orders.SymbolSearchUtil.IndexCellArrayParser());
+		}
+
 		public System.Collections.ObjectModel.ObservableCollection<IndexSymbolSearchCellVM> ResultList {
 			get { return this._resultList; }
 		}

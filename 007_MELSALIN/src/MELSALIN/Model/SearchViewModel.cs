@@ -24,6 +24,16 @@ namespace MELSALIN.Model
         internal FSharpRef<bool> VisibleFlag;
         internal JsonParser<FutureSymbolSearchCellVM[]> futureParser;
 
+        /// <summary>The future list of the add-to-sheet search; hidden until its first reply.</summary>
+        public FutureSymbolSearchVM()
+        {
+            this._onValidate = new FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>>();
+            this._resultList = new ObservableCollection<FutureSymbolSearchCellVM>();
+            this.VisibleFlag = new FSharpRef<bool>(false);
+            this.setVis = FSharpFunc<bool, Unit>.FromConverter(v => { setProp(this.VisibleFlag, "Visible", v); return null; });
+            this.futureParser = jparser.Bind(arrayAs(jparser.Bind(atAs("Symbol", new SymbolSearchUtil.IndexStringConverter()), new SymbolSearchUtil.FutureCellParser())), new SymbolSearchUtil.FutureCellArrayParser());
+        }
+
         public ObservableCollection<FutureSymbolSearchCellVM> ResultList { get { return this._resultList; } }
 
         public IEnumerable<MELSALIN.Model.CommonType.RegisterItem> SelectedList
@@ -84,6 +94,16 @@ namespace MELSALIN.Model
         internal FSharpFunc<bool, Unit> setVis;
         internal FSharpRef<bool> VisibleFlag;
         internal JsonParser<FXSymbolSearchCellVM[]> parser;
+
+        /// <summary>The FX list of the add-to-sheet search; hidden until its first reply.</summary>
+        public FXSymbolSearchVM()
+        {
+            this._onValidate = new FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>>();
+            this._resultList = new ObservableCollection<FXSymbolSearchCellVM>();
+            this.VisibleFlag = new FSharpRef<bool>(false);
+            this.setVis = FSharpFunc<bool, Unit>.FromConverter(v => { setProp(this.VisibleFlag, "Visible", v); return null; });
+            this.parser = jparser.Bind(arrayAs(jparser.Bind(atAs("Symbol", new SymbolSearchUtil.GenericJTokenStringConverter()), new SymbolSearchUtil.FXCellParser())), new SymbolSearchUtil.FXCellArrayParser());
+        }
 
         public ObservableCollection<FXSymbolSearchCellVM> ResultList { get { return this._resultList; } }
 
@@ -167,6 +187,16 @@ namespace MELSALIN.Model
         internal FSharpRef<bool> VisibleFlag;
         internal JsonParser<CFDSymbolSearchCellVM[]> parser;
 
+        /// <summary>The CFD list of the add-to-sheet search; hidden until its first reply.</summary>
+        public CFDSymbolSearchVM()
+        {
+            this._onValidate = new FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>>();
+            this._resultList = new ObservableCollection<CFDSymbolSearchCellVM>();
+            this.VisibleFlag = new FSharpRef<bool>(false);
+            this.setVis = FSharpFunc<bool, Unit>.FromConverter(v => { setProp(this.VisibleFlag, "Visible", v); return null; });
+            this.parser = jparser.Bind(arrayAs(jparser.Bind(atAs("Symbol", new SymbolSearchUtil.CFDGenericStringConverter()), new SymbolSearchUtil.CFDCellParser())), new SymbolSearchUtil.CFDCellArrayParser());
+        }
+
         public ObservableCollection<CFDSymbolSearchCellVM> ResultList { get { return this._resultList; } }
 
         public IEnumerable<MELSALIN.Model.CommonType.RegisterItem> SelectedList
@@ -226,6 +256,44 @@ namespace MELSALIN.Model
         internal FSharpList<ModelCommonUtil.OPTBtnVM> Buttons;
         internal FSharpRef<string> _symbolName;
         internal JsonParser<Tuple<IEnumerable<string>, OptionSymbolSearchItem[]>> optionParser;
+
+        /// <summary>
+        /// The option list of the add-to-sheet search: Nikkei or TOPIX options (the choice shows
+        /// only where several security types are served) of the picked delivery month at the
+        /// Osaka exchange; hidden until its first reply.
+        /// </summary>
+        public OptionSymbolSearchVM()
+        {
+            FSharpFunc<ViewMessage, Unit> postVMsg = new SymbolSearchUtil.OptionPostViewMessage(this);
+            this._onValidate = new FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>>();
+            this._resultList = new ObservableCollection<OptionSymbolSearchCellVM>();
+            this._delivList = FSharpList<Tuple<string, string>>.Empty;
+            this._isMultiSecT = new FSharpRef<bool>(Environment.IsMultiSecT);
+            this._isVisible = new FSharpRef<bool>(false);
+            this.setIsVisible = FSharpFunc<bool, Unit>.FromConverter(v => { setProp(this._isVisible, "Visible", v); return null; });
+            this._symbolName = new FSharpRef<string>("");
+            var secTs = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+                new Tuple<ChoiceSType, BaseDef.SecT>(ChoiceSType.NewS("日経平均"), BaseDef.SecT.NK225Option),
+                new Tuple<ChoiceSType, BaseDef.SecT>(ChoiceSType.NewS("TOPIX"), BaseDef.SecT.TOPIXOption) })), BaseDef.SecT.NK225Option);
+            CommonUtil.Subject<BaseDef.SecT> secTBtn = secTs.Item1;
+            this.SubButtons = secTs.Item2;
+            var exchanges = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+                new Tuple<ChoiceSType, Tuple<BaseDef.ExchangeCode, string>>(ChoiceSType.NewS(ModelCommonUtil.toExName(BaseDef.ExchangeCode.Osaka, null)), new Tuple<BaseDef.ExchangeCode, string>(BaseDef.ExchangeCode.OsakaDerivative, ModelCommonUtil.toExName(BaseDef.ExchangeCode.Osaka, null))) })),
+                new Tuple<BaseDef.ExchangeCode, string>(BaseDef.ExchangeCode.OsakaDerivative, ModelCommonUtil.toExName(BaseDef.ExchangeCode.Osaka, null)));
+            this._exchangeType = exchanges.Item1;
+            this.Buttons = exchanges.Item2;
+            var deliv = ModelCommonUtil.updatablePickSub<string>(new SymbolSearchUtil.OptionDeliveryListGetter { owner = this }, new SymbolSearchUtil.ZeroIntProvider(), new SymbolSearchUtil.OptionPickSetPoster(postVMsg));
+            this._deliverySub = deliv.Item1;
+            this._delivVM = new ModelCommonUtil.OPTBtnVM(deliv.Item2, deliv.Item3);
+            var itemParser = jparser.Bind(atAs("Symbol", new SymbolSearchUtil.OptionGenericStringConverter()), new SymbolSearchUtil.OptionItemParser());
+            this.optionParser = jparser.Bind(atAs("YearMonthList", new SymbolSearchUtil.OptionJTokenSequencer()), new SymbolSearchUtil.OptionResultParser(itemParser));
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Tuple<string, string>>, Tuple<string, string>>(new SymbolSearchUtil.OptionDeliverySubscriber(this._deliverySub), new SymbolSearchUtil.OptionDeliveryUnsubscriber(this._deliverySub), new SymbolSearchUtil.OptionDeliveryHandlerFactory()),
+                new SymbolSearchUtil.OptionRequestBySecType { owner = this, _secTBtn = secTBtn });
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Tuple<BaseDef.ExchangeCode, string>>, Tuple<BaseDef.ExchangeCode, string>>(new SymbolSearchUtil.OptionExchangeSubscriber(this._exchangeType), new SymbolSearchUtil.OptionExchangeUnsubscriber(this._exchangeType), new SymbolSearchUtil.OptionExchangeHandlerFactory()),
+                new SymbolSearchUtil.OptionExchangeRequest { owner = this, _secTBtn = secTBtn });
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<BaseDef.SecT>, BaseDef.SecT>(new SymbolSearchUtil.OptionSecTypeSubscriber(secTBtn), new SymbolSearchUtil.OptionSecTypeUnsubscriber(secTBtn), new SymbolSearchUtil.OptionSecTypeHandlerFactory()),
+                new SymbolSearchUtil.OptionSecTypeChangedRequest { owner = this });
+        }
 
         public ObservableCollection<OptionSymbolSearchCellVM> ResultList { get { return this._resultList; } }
 
@@ -327,6 +395,60 @@ namespace MELSALIN.Model
         internal FSharpList<ModelCommonUtil.OPTBtnVM> SearchButtons;
         internal ICommand cancelCmd;
         internal ICommand registerCmd;
+
+        /// <summary>
+        /// The search that adds symbols to sheet sheetCode, which holds symbolCount of them: one
+        /// search per kind (stock, index, future, option, FX, CFD), the stock search shown first;
+        /// Register hands the picks of every kind, as sheet items, to registerF and closes, and is
+        /// enabled while anything is picked; a pick over the sheet's limit is refused with an alert.
+        /// </summary>
+        public SymbolListItemAddVM(int sheetCode, int symbolCount, FSharpFunc<IEnumerable<SymbolList.SymbolListItem>, Unit> registerF)
+        {
+            FSharpFunc<ViewMessage, Unit> postVMsg = new SymbolSearchUtil.SymbolAddPostViewMessage(this);
+            this._loginMgr = (ILoginMgr)MELSALIN.Services.resolveByType(typeof(ILoginMgr));
+            this._sheet = MELSALIN.Services.resolve<SymbolList.ISymbolListMgr>().GetSymbolListSheet(sheetCode);
+            this._openAcVis = new CommonUtil.Subject<bool>(false);
+            var stockVM = new SymbolSearchVM(null, true, new SymbolSearchUtil.NavigateToDetailHandler());
+            var indexVM = new IndexSymbolSearchVM();
+            var futureVM = new FutureSymbolSearchVM();
+            var optionVM = new OptionSymbolSearchVM();
+            var fxVM = new FXSymbolSearchVM();
+            var cfdVM = new CFDSymbolSearchVM();
+            this.vmList = new[] {
+                new Tuple<SearchSymbolType, ViewModelBase>(SearchSymbolType.Stock, stockVM),
+                new Tuple<SearchSymbolType, ViewModelBase>(SearchSymbolType.Index, indexVM),
+                new Tuple<SearchSymbolType, ViewModelBase>(SearchSymbolType.Future, futureVM),
+                new Tuple<SearchSymbolType, ViewModelBase>(SearchSymbolType.Option, optionVM),
+                new Tuple<SearchSymbolType, ViewModelBase>(SearchSymbolType.FX, fxVM),
+                new Tuple<SearchSymbolType, ViewModelBase>(SearchSymbolType.CFD, cfdVM) };
+            this.currentType = SearchSymbolType.Stock;
+            Tuple<FSharpRef<ViewModelBase>, FSharpFunc<ViewModelBase, Unit>> current = this.ToProp<ViewModelBase>(stockVM).Invoke("CurrentVM");
+            this._currentVM = current.Item1;
+            this.setCurrentVM = current.Item2;
+            var types = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+                new Tuple<ChoiceSType, SearchSymbolType>(ChoiceSType.NewS("株式"), SearchSymbolType.Stock),
+                new Tuple<ChoiceSType, SearchSymbolType>(ChoiceSType.NewS("株価指標"), SearchSymbolType.Index),
+                new Tuple<ChoiceSType, SearchSymbolType>(ChoiceSType.NewS("先物"), SearchSymbolType.Future),
+                new Tuple<ChoiceSType, SearchSymbolType>(ChoiceSType.NewS("オプション"), SearchSymbolType.Option),
+                new Tuple<ChoiceSType, SearchSymbolType>(ChoiceSType.NewS("FX"), SearchSymbolType.FX),
+                new Tuple<ChoiceSType, SearchSymbolType>(ChoiceSType.NewS("CFD"), SearchSymbolType.CFD) })), SearchSymbolType.Stock);
+            this._searchType = types.Item1;
+            this.SearchButtons = types.Item2;
+            this._canRegExecute = false;
+            Tuple<ICommand, FSharpFunc<Unit, Unit>> reg = VmUtil.toCmd(new SymbolSearchUtil.CanRegisterGetter { owner = this },
+                new SymbolSearchUtil.SymbolRegisterExecutor { owner = this, sheetCode = sheetCode, registerF = registerF, postVMsg = postVMsg, _stockVM = stockVM, _indexVM = indexVM, _futureVM = futureVM, _optionVM = optionVM, _fxVM = fxVM, _cfdVM = cfdVM });
+            this.registerCmd = reg.Item1;
+            this.cancelCmd = VmUtil.toEverCmd(new SymbolSearchUtil.ClosePopupPoster(postVMsg));
+            var limit = new SymbolSearchUtil.RegisterLimitSubscriber { owner = this, symbolCount = symbolCount, postVMsg = postVMsg, _stockVM = stockVM, _indexVM = indexVM, _futureVM = futureVM, _optionVM = optionVM, _fxVM = fxVM, _cfdVM = cfdVM, canRegE = reg.Item2 };
+            limit.Invoke(stockVM.OnValidate);
+            limit.Invoke(indexVM.OnValidate);
+            limit.Invoke(futureVM.OnValidate);
+            limit.Invoke(optionVM.OnValidate);
+            limit.Invoke(fxVM.OnValidate);
+            limit.Invoke(cfdVM.OnValidate);
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<SearchSymbolType>, SearchSymbolType>(new SymbolSearchUtil.SearchTypeSubscriber(this._searchType), new SymbolSearchUtil.SearchTypeUnsubscriber(this._searchType), new SymbolSearchUtil.SearchTypeHandlerFactory()),
+                new SymbolSearchUtil.SearchTypeChangedHandler { owner = this });
+        }
 
         /// <summary>
         /// The prompt is refreshed before the current search is activated, so it is correct even
