@@ -10,6 +10,42 @@ namespace MELSALIN.Model {
   public class UTurnVM : 
     MELSALIN.Model.Core.ViewModelBase
   {
+    /// <summary>
+    /// The follow-up (U-turn) exit of an order of commodity: take profit (利確), stop loss (損切,
+    /// at market or limit) or both (OCO), with its price boxes. The stop's direction is the
+    /// reverse of the order's side (a buy is stopped out as the price falls); the condition
+    /// caption follows the exit kind, the direction and the price unit.
+    /// </summary>
+    public UTurnVM(BaseDef.Commodity commodity, MELSALIN.Common.CommonUtil.Subject<FSharpOption<BaseDef.Side>> sideOptSub, FSharpFunc<ViewMessage, Unit> postVMsg) {
+      this.Commodity = commodity;
+      this._unitS = "";
+      FSharpChoice<ModelCommonUtil.EmptyMarker, ModelCommonUtil.Sonkiri, ModelCommonUtil.BlankMarker> rikaku = FSharpChoice<ModelCommonUtil.EmptyMarker, ModelCommonUtil.Sonkiri, ModelCommonUtil.BlankMarker>.NewChoice1Of3(ModelCommonUtil.EmptyMarker.Value);
+      var ut = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(Microsoft.FSharp.Collections.ListModule.OfArray(new[] {
+        Tuple.Create(ChoiceSType.NewS("利確"), rikaku),
+        Tuple.Create(ChoiceSType.NewS("損切"), FSharpChoice<ModelCommonUtil.EmptyMarker, ModelCommonUtil.Sonkiri, ModelCommonUtil.BlankMarker>.NewChoice2Of3(ModelCommonUtil.Sonkiri.Instance)),
+        Tuple.Create(ChoiceSType.NewS("OCO"), FSharpChoice<ModelCommonUtil.EmptyMarker, ModelCommonUtil.Sonkiri, ModelCommonUtil.BlankMarker>.NewChoice3Of3(ModelCommonUtil.BlankMarker.Instance)) })), rikaku);
+      this._utSub = ut.Item1;
+      this.UTurnTypeBtnVMList = ut.Item2;
+      IObservable<FSharpChoice<ModelCommonUtil.EmptyMarker, ModelCommonUtil.Sonkiri, ModelCommonUtil.BlankMarker>> utOb = this._utSub.AsObservable();
+      this._isSonkiriRikakuSub = MELSALIN.Common.CommonUtil.strongObToSub<bool>(Microsoft.FSharp.Control.ObservableModule.Map(new global::Trading.Orders.OrderPanelHelper.IsNotOcoPredicate(), utOb)).Item1;
+      this._isSonkiriSub = MELSALIN.Common.CommonUtil.strongObToSub<bool>(Microsoft.FSharp.Control.ObservableModule.Map(new global::Trading.Orders.OrderPanelHelper.IsSonkiriPredicate(), utOb)).Item1;
+      this._sonkiriTypeVisibleSub = MELSALIN.Common.CommonUtil.strongObToSub<bool>(Microsoft.FSharp.Control.ObservableModule.Map(new global::Trading.Orders.OrderPanelHelper.UTurnConditionCheck { @this = this }, this._isSonkiriSub.AsObservable())).Item1;
+      var sonkiriT = OPanelUtil.toChoiceBtnVM2<FSharpOption<FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>>>(OPanelUtil.asNVE(Microsoft.FSharp.Collections.ListModule.OfArray(new[] {
+        Tuple.Create(ChoiceSType.NewS(OPanelUtil._derivTuujouSasiS), FSharpOption<FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>>.Some(FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>.NewChoice1Of2(ModelCommonUtil.Sasi.Instance))),
+        Tuple.Create(ChoiceSType.NewS(OPanelUtil._derivTuujouNariS), FSharpOption<FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>>.Some(FSharpChoice<ModelCommonUtil.Sasi, ModelCommonUtil.Nari>.NewChoice2Of2(ModelCommonUtil.Nari.Instance))) })), null);
+      this._sonkiriTSub = sonkiriT.Item1;
+      this._sonkiriTBVMs = sonkiriT.Item2;
+      this._nBox = new ModelCommonUtil.NumBoxVM(postVMsg);
+      this._ocoNBox = new ModelCommonUtil.NumBoxVM(postVMsg);
+      this._trgNumBoxVM = new ModelCommonUtil.NumBoxVM(postVMsg);
+      var gl = OPanelUtil.sideOptToGL(true, sideOptSub);
+      this.glSub = gl.Item1;
+      this.glSSub = gl.Item2;
+      this.condSSub = new MELSALIN.Common.CommonUtil.Subject<string>("");
+      Microsoft.FSharp.Control.CommonExtensions.AddToObservable(utOb, new global::Trading.Orders.OrderPanelHelper.UTurnPlaceholderUpdater { @this = this });
+      Microsoft.FSharp.Control.CommonExtensions.AddToObservable(utOb, new global::Trading.Orders.OrderPanelHelper.UTurnConditionRefresher { @this = this });
+      Microsoft.FSharp.Control.CommonExtensions.AddToObservable(this.glSSub.AsObservable(), FuncConvert.FromAction<string>(_ => this.setCondS()));
+    }
     
     public void SetVM(
       MELSALIN.Model.SetVMPrm prm) {
