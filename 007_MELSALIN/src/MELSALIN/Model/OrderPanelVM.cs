@@ -37,6 +37,176 @@ namespace MELSALIN.Model
         internal FSharpRef<OrderPanelVM> @this;
         #endregion
 
+        /// <summary>
+        /// The order panel of ticket for cmdy and cashM. sideOpt is the side (None lets a closing
+        /// order take it from the holdings); hensaiOpt the account and margin term a repayment is
+        /// preset to, posIds the positions it repays, ordPrice a price handed over from a board
+        /// (each an optional argument, absent as None). The order kinds offered, the expiry pattern
+        /// and the U-turn come from the app's parameters for cmdy (OPanelUtil.comToOPanelVMPrm).
+        /// The panel closes itself when the login lapses.
+        /// </summary>
+        public OrderPanelVM(Commodity cmdy, Ticket ticket, FSharpOption<Side> sideOpt, CashMrgn cashM, FSharpOption<FSharpOption<Tuple<AccountType, MarginTerm>>> hensaiOpt, FSharpOption<FSharpOption<Tuple<string, int>[]>> posIds, FSharpOption<OrdPrice> ordPrice)
+        {
+            this.@this = new FSharpRef<OrderPanelVM>(null);
+            this.ticket = ticket;
+            this.sideOpt = sideOpt;
+            this.SelectedCommodity = cmdy;
+            this.cashM = cashM;
+            this.@this.contents = this;
+            this.postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg<OrderPanelVM, ViewMessage>(this, vMsg));
+            this.MarginAccountOpt = hensaiOpt == null ? null : hensaiOpt.Value;
+            this.PositionIdPairs = posIds == null ? null : posIds.Value;
+            this.OrdPriceCalc = ordPrice == null || ordPrice.Value == null ? OrdPrice.OPNone : ordPrice.Value;
+            this.PanelParams = OPanelUtil.comToOPanelVMPrm(cmdy);
+            this.logD = OrderUtil.closeOnUnAuth("OrderPanel", this.postVMsg);
+            this._setMgr = MELSALIN.Services.resolve<Setting.ISettingMgr>();
+            this._overWrapSub = new Subject<bool>(true);
+            this._sideOptSub = new Subject<FSharpOption<Side>>(sideOpt);
+            this._titleSub = new Subject<string>("");
+            CommonExtensions.AddToObservable<FSharpOption<Side>>(this._sideOptSub.AsObservable(), FuncConvert.FromAction<FSharpOption<Side>>(so => { if (so != null) this._titleSub.Value = OrderUtil.oPanelTitle(cmdy, so.Value, cashM, false); }));
+            this._ticketRef = new FSharpRef<Ticket>(ticket);
+            this._oInfoOpt = null;
+            this._pInfoOpt = null;
+            this._reqDOpt = null;
+            this._setDOpt = null;
+            this._isSetPrice = false;
+            this._orderingSub = new Subject<bool>(false);
+            this._notCashSymSub = new Subject<bool>(true);
+            this._avCapInfos = new Items.ObservableItems<KVOwner>();
+            this._limitSub = new Subject<string>("");
+            this._ttRateOptSub = new Subject<FSharpOption<decimal>>(null);
+            this._lastPriceOptSub = new Subject<FSharpOption<decimal>>(null);
+            this._trgSrcS = OPanelUtil.trgPriceTs.Head.Item1;
+            this._sInfoVM = new SymbolInfoExVM(false, SymbolInfoLayout.SILB);
+            // Another exchange drops the loaded info, so the next reply sets the panel up again.
+            this._sInfoVM.Subscribe(FuncConvert.FromAction<Unit>(_ => { this._oInfoOpt = null; this._overWrapSub.Value = true; this.restartReq(); }), this._ticketRef, this.postVMsg);
+            // Margin terms, account types and the positions filtered by them.
+            this._mrgnTTSetV = OrderUtil.useMultiGenMrgnTT ? MrgnTTSetV.NewMultiGenMrgnTTSetV(new MultiGenMrgnTTSet(this.postVMsg)) : MrgnTTSetV.NewUniGenMrgnTTSetV(new MrgnTTSet(this.postVMsg));
+            this._mrgnTTPickBtnVM = OrderUtil.toMrgnTTPickBtn(this._mrgnTTSetV);
+            MrgnTTSetV mrgnTTSetV = this._mrgnTTSetV;
+            this._seidoBtn = new OPTBtnVM(new Subject<string>(OrderUtil.seidoIppanS(SeidoIppan.Seido)), FuncConvert.FromAction<Unit>(_ => OrderUtil.ifUniGenPRILENORSet(mrgnTTSetV, FuncConvert.FromAction<MrgnTTSet>(set => set._seidoIppanSub.Value = SeidoIppan.Seido))));
+            this._ippanBtn = new OPTBtnVM(new Subject<string>(OrderUtil.seidoIppanS(SeidoIppan.Ippan)), FuncConvert.FromAction<Unit>(_ => OrderUtil.ifUniGenPRILENORSet(mrgnTTSetV, FuncConvert.FromAction<MrgnTTSet>(set => set._seidoIppanSub.Value = SeidoIppan.Ippan))));
+            Tuple<Subject<Tuple<AccountType, AccountType>>, IDisposable> accTs = OrderUtil.setMgrToAccTsSub(this._setMgr);
+            this._accTsSub = accTs.Item1;
+            this.accTsDisp = accTs.Item2;
+            Tuple<Subject<Tuple<MarginTerm, MarginTerm>>, IDisposable> mrgnTTs = OrderUtil.toMrgnTTsSub(this._mrgnTTSetV);
+            this.prilenorSubDisp = mrgnTTs.Item2;
+            this._posSumSet = new PosSumSet(cmdy, this._accTsSub, mrgnTTs.Item1);
+            this._accTTitleSub = new Subject<string>("");
+            this._userSettingD = CommonExtensions.SubscribeToObservable<FSharpOption<Setting.UserSetting>>(this._setMgr.UserSettingOptOb, FuncConvert.FromAction<FSharpOption<Setting.UserSetting>>(uOpt => { if (uOpt != null) this._accTTitleSub.Value = OrderUtil.uToAccTS(cmdy, uOpt.Value); }));
+            this._numNBox = new NumBoxVM(this.postVMsg);
+            // Order kinds: the first row's buttons, then the second row's, all on one choice
+            // starting at the first kind of the first row.
+            Tuple<string, OrderKind>[][] sjRows = this.PanelParams.sjRows;
+            OrderKind firstSJ = sjRows[0][0].Item2;
+            Tuple<string, OrderKind>[] allSJs = sjRows.SelectMany(r => r).ToArray();
+            Tuple<Subject<OrderKind>, FSharpList<OPTBtnVM>> sj = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(allSJs.Select(t => Tuple.Create(ChoiceSType.NewS(t.Item1), t.Item2)).ToArray())), firstSJ);
+            this._sjSub = sj.Item1;
+            this._sjBtnVMs = ListModule.Take(sjRows[0].Length, sj.Item2);
+            this._sndSJBtnVMs = ListModule.Skip(sjRows[0].Length, sj.Item2);
+            this._showSndSJBtnsSub = new Subject<bool>(false);
+            this._curSndSJ = firstSJ;
+            this._ordAsNISASub = new Subject<bool>(false);
+            this._ordAsNISAEnableSub = new Subject<bool>(true);
+            // The board-input button of a form opens the order board of this symbol; a tapped
+            // row's price goes back to the form.
+            this.toBICmdF = FuncConvert.FromFunc<FSharpFunc<RowPrice, Unit>, FSharpFunc<Unit, Unit>>(rowPriceF =>
+                OPanelUtil.toBoardInpF<Unit, Unit>(FuncConvert.FromFunc<Unit, Tuple<string, string, int, Tuple<decimal, decimal>, string>>(_ => this.biInfoF()), FuncConvert.FromFunc<Unit, Ticket>(_ => this._ticketRef.contents), this.postVMsg, rowPriceF));
+            // Expiry: 当日, 今週中, 期間指定 (a day picked from the symbol's list) and, where the
+            // pattern has it, a trigger time.
+            this._todayEDay = 0;
+            this._thisWeekEDay = 0;
+            this._otherEDay = 0;
+            this._otherEDaySSub = new Subject<string>("");
+            this._otherEDayPairs = new Tuple<string, int>[0];
+            this._timeTrgHHMM = 0;
+            this._initTimeTrgHHMM = 0;
+            this._timeTrgSSub = new Subject<string>("");
+            this._timeTrgBtnEnableSub = new Subject<bool>(this.PanelParams.dayPattern.IsEDPOrTimeTrg);
+            Tuple<Subject<EDayType>, FSharpList<OPTBtnVM>> eDay = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+                Tuple.Create(ChoiceSType.NewS("当日"), EDayType.EDTToday),
+                Tuple.Create(ChoiceSType.NewS("今週中"), EDayType.EDTThisWeek),
+                Tuple.Create(ChoiceSType.NewS("期間指定"), EDayType.EDTOther),
+                Tuple.Create(ChoiceSType.NewSub(this._timeTrgSSub), EDayType.EDTTimeTrg) })), EDayType.EDTToday);
+            this._eDayTSub = eDay.Item1;
+            this._toujituBtnVM = eDay.Item2[0];
+            this._konsyuutyuuBtnVM = eDay.Item2[1];
+            this._kikansiteiBtnVM = eDay.Item2[2];
+            this._timeTrgBtnVM = eDay.Item2[3];
+            CommonExtensions.AddToObservable<EDayType>(this._eDayTSub.AsObservable(), FuncConvert.FromAction<EDayType>(t =>
+            {
+                if (t.IsEDTOther && this._otherEDayPairs.Length > 0)
+                    FSharpAsync.StartImmediate(ModelCommonUtil.doPick<int, FSharpFunc<object, object>>(this._otherEDay, FuncConvert.FromAction<Tuple<string, int>>(p => this.setOtherEDay(p.Item1, p.Item2)), ListModule.OfArray(this._otherEDayPairs), FuncConvert.FromFunc<object, object>(x => x), FuncConvert.FromAction<PickSet>(ps => this.postVMsg.Invoke(ViewMessage.NewVMSelect(ps)))), null);
+            }));
+            // U-turn: off until turned on, and only while the order kind allows it.
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> uTurnProp = this.toProp<bool>(false, "UTurn");
+            this.uTurn = uTurnProp.Item1;
+            this.setUTurn = uTurnProp.Item2;
+            this._uTurnEnableSub = new Subject<bool>(false);
+            this._obFXTuujouPT = false;
+            this._obFXGyakusasiPT = false;
+            this._torvatraGenTuujou = false;
+            this._torvatraGenGyakusasi = false;
+            this._uTurnVM = new UTurnVM(cmdy, this._sideOptSub, this.postVMsg);
+            // The order kind's form is built (or taken from the cache) whenever the kind changes.
+            this._sjToVMMap = MapModule.Empty<OrderKind, ISettableVM>();
+            this._sjVMSub = new Subject<ISettableVM>(this.sjToVM(firstSJ));
+            CommonExtensions.AddToObservable<OrderKind>(this._sjSub.AsObservable(), FuncConvert.FromAction<OrderKind>(k => { this._sjVMSub.Value = this.sjToVM(k); this.setUTurnEnable(); }));
+            CommonExtensions.AddToObservable<FSharpOption<Side>>(this._sideOptSub.AsObservable(), FuncConvert.FromAction<FSharpOption<Side>>(_ => this.setUTurnEnable()));
+            CommonExtensions.AddToObservable<EDayType>(this._eDayTSub.AsObservable(), FuncConvert.FromAction<EDayType>(_ => this.setUTurnEnable()));
+            this._showKaigaiKabuDisclaimerCmd = VmUtil.toEverCmd(FuncConvert.FromAction<object>(_ => { }));
+            this._omitConfirmSub = new Subject<bool>(this._setMgr.UserSetting.OmitConfirm);
+            this.omitSettingDisp = OrderUtil.bindOmitConfSetting(this._omitConfirmSub, this._setMgr);
+            this.mrginTTSettingDisp = OrderUtil.bindMrgnTTSetting(this._mrgnTTSetV, this._setMgr);
+            this._btnTitleSub = OrderUtil.toBtnTitleSub("注文", "確認画面へ", this._omitConfirmSub.AsObservable()).Item1;
+            Tuple<ICommand, FSharpFunc<Unit, Unit>> orderCmd = VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => this.canOrder()), FuncConvert.FromAction<object>(_ => this.doOrder()));
+            this._orderCmd = orderCmd.Item1;
+            this._orderCanE = orderCmd.Item2;
+            CommonExtensions.AddToObservable<bool>(this._orderingSub.AsObservable(), FuncConvert.FromAction<bool>(_ => this._orderCanE.Invoke(null)));
+            this._pullRefreshingSub = new Subject<bool>(false);
+            this._refreshCmd = VmUtil.toEverCmd(FuncConvert.FromAction<object>(_ => this.restartReq()));
+            this._pullRefreshCmd = VmUtil.toEverCmd(FuncConvert.FromAction<object>(_ => { this._pullRefreshingSub.Value = true; this.restartReq(); }));
+            this._settingCmd = VmUtil.toEverCmd(FuncConvert.FromAction<object>(_ => this.postVMsg.Invoke(ViewMessage.NewVMShowAsNavPush(new SettingUtil.SettingVM()))));
+            this.InitState = 1;
+        }
+
+        /// <summary>
+        /// The first reply's set-up from the symbol's order info: ticket exchange, header, quantity
+        /// box, price limits, expiry days and trigger time, margin terms for margin trading, and
+        /// the price boxes of the forms made so far (once a side is known).
+        /// </summary>
+        internal void setUpFromInfo(OPanelInfo oInfo)
+        {
+            SymbolInfo si = oInfo.info.symbolInfo;
+            Ticket t = this._ticketRef.contents;
+            this._ticketRef.contents = new Ticket(t.securityType, t.ticketCode, si.exchangeKind);
+            this._sInfoVM.SetEx(Tuple.Create(si.exchangeLabel, si.exchangeKind), oInfo.exInfos);
+            this._sInfoVM.UpdSInfo(true, true, si);
+            this._notCashSymSub.Value = !oInfo.cashSym;
+            decimal unitNum = oInfo.info.tradingUnit;
+            OrderUtil.setNBoxF(FuncConvert.FromFunc<Unit, decimal>(_ => unitNum), unitNum, ModelCommonUtil.normalMaxNum, unitNum, ModelCommonUtil.numNPadInfo.Item1, ModelCommonUtil.numNPadInfo.Item2, ModelCommonUtil.numNPadInfo.Item3, oInfo.info.qtyUnitName, 0, this._numNBox);
+            OrderUtil.numPHolder(unitNum, oInfo.info.qtyUnitName, this._numNBox);
+            this._limitSub.Value = OrderUtil.limitS(si.OrdDecsNum, oInfo.priceLimit.Item1, oInfo.priceLimit.Item2, oInfo.info.priceUnitName);
+            // Expiry days as the server lists them: today's first, this week's the last one
+            // flagged, all of them for 期間指定.
+            Tuple<string, int, bool>[] expDays = oInfo.expDays;
+            this._otherEDayPairs = expDays.Select(e => Tuple.Create(e.Item1, e.Item2)).ToArray();
+            this._todayEDay = expDays.Length > 0 ? expDays[0].Item2 : 0;
+            Tuple<string, int, bool> week = expDays.LastOrDefault(e => e.Item3);
+            this._thisWeekEDay = week != null ? week.Item2 : this._todayEDay;
+            if (this._otherEDayPairs.Length > 0)
+                this.setOtherEDay(this._otherEDayPairs[0].Item1, this._otherEDayPairs[0].Item2);
+            this._initTimeTrgHHMM = oInfo.timeTrgInitHHMM;
+            this.setTimeTrg(oInfo.timeTrgInitHHMM);
+            if (this.SelectedCommodity == Commodity.Sinyou)
+                OrderUtil.setMrgnTTFromInfo<AccountType>(this._mrgnTTSetV, oInfo.mrgn.Item1, oInfo.mrgn.Item2, oInfo.mrgn.Item3, oInfo.mrgn.Item4, oInfo.sellMrgnTTs, oInfo.buyMrgnTTs, this.MarginAccountOpt, this._reqDOpt, this.postVMsg);
+            this._oInfoOpt = FSharpOption<OPanelInfo>.Some(oInfo);
+            if (this._sideOptSub.Value != null)
+                this.setVMPrm<Side>(oInfo, this._sideOptSub.Value.Value);
+            this._overWrapSub.Value = false;
+            this._orderCanE.Invoke(null);
+        }
+
         #region 初期化 (Set Once)
         /// <summary>
         /// activate

@@ -6,6 +6,7 @@ using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
 using MELSALIN.Model;
 using BaseDef = MELSALIN.Model.BaseDef;
+using CommonType = MELSALIN.Model.CommonType;
 
 namespace Trading.Orders
 {
@@ -222,6 +223,179 @@ namespace Trading.Orders
             {
                 OrderUtil.setPriceNBoxF(initF, tsGrp, "価格入力", 0xA, dec, unitS, dec, nBox);
                 return null;
+            }
+        }
+    
+        /// <summary>
+        /// Where the order price box starts when it is stepped while empty: the current price once
+        /// a quote has come, else the symbol's standard price.
+        /// </summary>
+        [Serializable]
+        internal sealed class InitPriceProvider : FSharpFunc<Unit, decimal>
+        {
+            public OrderPanelVM @this;
+            public OPanelInfo oInfo;
+            internal InitPriceProvider(OrderPanelVM @this, OPanelInfo oInfo)
+            {
+                this.@this = @this;
+                this.oInfo = oInfo;
+            }
+            public override decimal Invoke(Unit unitVar)
+            {
+                FSharpOption<CommonType.SymbolInfoPrice> pInfoOpt = @this._pInfoOpt;
+                if (pInfoOpt != null && pInfoOpt.Value.currentPriceOption != null)
+                    return pInfoOpt.Value.currentPriceOption.Value;
+                return oInfo.stdPrice;
+            }
+        }
+
+        /// <summary>The same starting price for the trigger price box.</summary>
+        [Serializable]
+        internal sealed class OPanelPriceProvider : FSharpFunc<Unit, decimal>
+        {
+            public OrderPanelVM @this;
+            public OPanelInfo oInfo;
+            internal OPanelPriceProvider(OrderPanelVM @this, OPanelInfo oInfo)
+            {
+                this.@this = @this;
+                this.oInfo = oInfo;
+            }
+            public override decimal Invoke(Unit unitVar) => new InitPriceProvider(@this, oInfo).Invoke(null);
+        }
+
+        /// <summary>
+        /// The expiry day the chosen expiry kind stands for: today's, this week's, the one picked
+        /// for 期間指定, or today's for a time trigger; 0 when no kind applies.
+        /// </summary>
+        [Serializable]
+        internal sealed class EDayCheck : FSharpFunc<Unit, MELSALIN.Common.CommonUtil.CheckResult<int>>
+        {
+            public OrderPanelVM @this;
+            internal EDayCheck(OrderPanelVM @this)
+            {
+                this.@this = @this;
+            }
+            public override MELSALIN.Common.CommonUtil.CheckResult<int> Invoke(Unit unitVar)
+            {
+                OPanelOrderBuilder.EDayType t = @this._eDayTSub.Value;
+                int eDay = t.IsEDTToday || t.IsEDTTimeTrg ? @this._todayEDay
+                    : t.IsEDTThisWeek ? @this._thisWeekEDay
+                    : t.IsEDTOther ? @this._otherEDay
+                    : 0;
+                return MELSALIN.Common.CommonUtil.CheckResult<int>.NewChkSuc(eDay);
+            }
+        }
+
+        /// <summary>
+        /// One order from the panel: the account setting is checked (the user may be sent to the
+        /// settings), then the quantity, expiry, base order (positions checked for a closing
+        /// order), the order kind's own fields and the U-turn exit; a passing order is confirmed
+        /// (or sent at once when confirmation is omitted) under the busy overlay. The ordering flag
+        /// is set for the whole run.
+        /// </summary>
+        [Serializable]
+        internal sealed class OrderingAsync : FSharpFunc<Unit, FSharpAsync<Unit>>
+        {
+            public OrderPanelVM @this;
+            internal OrderingAsync(OrderPanelVM @this)
+            {
+                this.@this = @this;
+            }
+            public override FSharpAsync<Unit> Invoke(Unit unitVar)
+            {
+                OrderPanelVM vm = @this;
+                if (vm._oInfoOpt == null || vm._sideOptSub.Value == null)
+                    return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
+                OPanelInfo oInfo = vm._oInfoOpt.Value;
+                BaseDef.Side side = vm._sideOptSub.Value.Value;
+                CommonType.SymbolInfo si = oInfo.info.symbolInfo;
+                vm._orderingSub.Value = true;
+                FSharpFunc<BaseDef.AccAttr, MELSALIN.Common.CommonUtil.Check<BaseDef.AccountType>> accChk = FuncConvert.FromFunc<BaseDef.AccAttr, MELSALIN.Common.CommonUtil.Check<BaseDef.AccountType>>(accAttr =>
+                    OrderUtil.settingValChk<BaseDef.AccAttr>(vm.SelectedCommodity, vm.cashM, side, accAttr, vm._omitConfirmSub.Value, vm.MarginAccountOpt == null, vm._setMgr.UserSetting, vm._ordAsNISASub.Value));
+                FSharpFunc<BaseDef.AccountType, FSharpAsync<Unit>> orderF = FuncConvert.FromFunc<BaseDef.AccountType, FSharpAsync<Unit>>(accT =>
+                {
+                    MELSALIN.Common.CommonUtil.CheckBuilder check = MELSALIN.Common.CommonUtil.check;
+                    MELSALIN.Common.CommonUtil.Check<OrderUtil.Order> chk = check.Bind(OrderUtil.priceChk(vm._numNBox.NumOpt, "数量"), FuncConvert.FromFunc<decimal, MELSALIN.Common.CommonUtil.Check<OrderUtil.Order>>(qty =>
+                        check.Bind(vm.eDayChk(), FuncConvert.FromFunc<int, MELSALIN.Common.CommonUtil.Check<OrderUtil.Order>>(eDay =>
+                        check.Bind(OrderUtil.orderBase(vm.SelectedCommodity, vm.cashM, si.Symbol, si.Exchange, qty, side, vm.ticket.securityType, eDay, accT,
+                                OrderUtil.uToClosePos(vm.SelectedCommodity, vm._setMgr.UserSetting), FuncConvert.FromFunc<BaseDef.Side, FSharpOption<CommonType.PosSum>>(sd => vm._posSumSet.psOptBySide(sd)),
+                                OrderUtil.mrgnTTBySide(vm._mrgnTTSetV, side), vm.PositionIdPairs, BaseDef.OrdRoute.OrdPanel),
+                            FuncConvert.FromFunc<OrderUtil.Order, MELSALIN.Common.CommonUtil.Check<OrderUtil.Order>>(o =>
+                            {
+                                // A time-triggered order carries its trigger time.
+                                OrderUtil.Order timed = vm._eDayTSub.Value.IsEDTTimeTrg
+                                    ? new OrderUtil.Order(o.execM, o.ordId4, o.chkInsider, o.symbol2, o.exchange, o.securityType, o.side2, o.cashMargin, o.marginTradeType, o.orderType, o.priceType, o.price2, o.quantity, o.closePositionOpt, o.triggerOpt, FSharpOption<int>.Some(vm._timeTrgHHMM), o.uTurnOpt, o.timeInForce, o.expireDay, o.closePositionIdsOpt, o.accountType, o.orderRoute)
+                                    : o;
+                                return check.Bind(OPanelOrderBuilder.orderFromSJVM(vm._sjVMSub.Value, timed), FuncConvert.FromFunc<OrderUtil.Order, MELSALIN.Common.CommonUtil.Check<OrderUtil.Order>>(o2 =>
+                                    OPanelOrderBuilder.uTurnOrder<BaseDef.Side>(side, vm.uTurn.contents, vm._uTurnVM, o2)));
+                            }))))));
+                    FSharpFunc<OrderUtil.Order, FSharpAsync<Unit>> confirmF = FuncConvert.FromFunc<OrderUtil.Order, FSharpAsync<Unit>>(order =>
+                        OrderUtil.doWithOverWrap(vm._overWrapSub, OrderUtil.confirmOrOrder<OrderPanelVM>(vm._omitConfirmSub.Value, order, vm.SelectedCommodity, si.Symbol, si.SymbolCode, si.Name,
+                            OrderUtil.OrderSrc.OSOPanel, FuncConvert.FromAction(() => vm.afterOrd()), LanguagePrimitives.IntrinsicFunctions.CheckThis<OrderPanelVM>(vm.@this.contents), vm.postVMsg)));
+                    return OrderUtil.ifChkOK(confirmF, chk);
+                });
+                FSharpAsync<Unit> ordering = OrderUtil.navToSetIfNeedBe<BaseDef.AccountType>(accChk, vm.postVMsg, orderF);
+                return ExtraTopLevelOperators.DefaultAsyncBuilder.TryFinally(ordering, FuncConvert.FromAction(() => { vm._orderingSub.Value = false; }));
+            }
+        }
+
+        /// <summary>
+        /// A reply of the panel request (the first element of ResultList when polled). The first
+        /// reply sets the panel up from the symbol's order info, or alerts and closes when the
+        /// server refuses; every reply refreshes the positions (a closing order with no or several
+        /// holdings is turned away) and the available capacities, then asks for the quote.
+        /// </summary>
+        [Serializable]
+        internal sealed class PollingResponseAsync : FSharpFunc<Unit, FSharpAsync<Unit>>
+        {
+            public OrderPanelVM @this;
+            public bool asPolling;
+            public JToken jObj;
+            internal PollingResponseAsync(OrderPanelVM @this, bool asPolling, JToken jObj)
+            {
+                this.@this = @this;
+                this.asPolling = asPolling;
+                this.jObj = jObj;
+            }
+            public override FSharpAsync<Unit> Invoke(Unit unitVar)
+            {
+                OrderPanelVM vm = @this;
+                vm._pullRefreshingSub.Value = false;
+                JToken root = asPolling ? ((JArray)jObj["ResultList"]).First : jObj;
+                if (vm._oInfoOpt == null)
+                {
+                    MELSALIN.Common.CommonUtil.ResultCommon<OPanelInfo, string> res = JsonParseUtil.parse(OPanelUtil.initParser, root);
+                    if (res is MELSALIN.Common.CommonUtil.ResultCommon<OPanelInfo, string>.Error err)
+                    {
+                        MELSALIN.Common.CommonUtil.disposeOpt(vm._reqDOpt);
+                        return ViewInteraction.showOKAlertThenClose(err.item, vm.postVMsg);
+                    }
+                    OPanelInfo oInfo = ((MELSALIN.Common.CommonUtil.ResultCommon<OPanelInfo, string>.Success)res).item;
+                    vm.setUpFromInfo(oInfo);
+                }
+                // A closing order needs exactly one account's holdings of the symbol.
+                if (vm.isHensai(vm._sideOptSub.Value))
+                {
+                    FSharpChoice<string, string, Tuple<BaseDef.AccountType, CommonType.PosSum[]>> pos = vm.checkPosSum(root);
+                    if (pos is FSharpChoice<string, string, Tuple<BaseDef.AccountType, CommonType.PosSum[]>>.Choice2Of3 none)
+                    {
+                        MELSALIN.Common.CommonUtil.disposeOpt(vm._reqDOpt);
+                        return ViewInteraction.showOKAlertThenClose(none.Item, vm.postVMsg);
+                    }
+                    if (pos is FSharpChoice<string, string, Tuple<BaseDef.AccountType, CommonType.PosSum[]>>.Choice1Of3 several)
+                    {
+                        MELSALIN.Common.CommonUtil.disposeOpt(vm._reqDOpt);
+                        OrderUtil.alertThenNavToPosList(vm.SelectedCommodity, vm._ticketRef.contents.ticketCode, several.Item, vm.postVMsg);
+                        return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
+                    }
+                    vm.setSideFromPosIfNeedBe(((FSharpChoice<string, string, Tuple<BaseDef.AccountType, CommonType.PosSum[]>>.Choice3Of3)pos).Item.Item2);
+                }
+                vm._posSumSet._posSumsSub.Value = ListModule.OfArray(JsonParseUtil.parse(ModelCommonUtil.posSumsParser("PositionSummary"), root));
+                Items.ObservableItems<KVOwner> avCapInfos = vm._avCapInfos;
+                avCapInfos._items = OrderUtil.avCapsToKVItems(JsonParseUtil.parse(OrderUtil.avCapsParser, root));
+                avCapInfos._itemsChgdEvt.Trigger(null);
+                vm.reqSA();
+                return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
             }
         }
     }
