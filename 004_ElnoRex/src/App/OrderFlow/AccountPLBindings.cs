@@ -18,6 +18,7 @@ namespace App.OrderFlow {
     internal sealed class AddPairCell : FSharpFunc<PairCellVM<KVOwner>, Unit> {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public ElnoRex.FS.SimpleAccountPLDetailVM @this;
+      internal AddPairCell(ElnoRex.FS.SimpleAccountPLDetailVM @this) { this.@this = @this; }
       public override Unit Invoke(PairCellVM<KVOwner> x) {
         // Appends in the order the source yields, so _pairList keeps the order of the pairs
         // produced by toPairList.

@@ -91,6 +91,7 @@ namespace App.OrderFlow {
         internal sealed partial class CloseAsyncFunc : FSharpFunc<Unit, FSharpAsync<Unit>> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SimpleCancelVM @this;
+            internal CloseAsyncFunc(SimpleCancelVM @this) { this.@this = @this; }
 
             /// <summary>
             /// Runs as the continuation of the success alert; it returns an empty async so the
@@ -126,6 +127,7 @@ namespace App.OrderFlow {
         internal sealed partial class HandleCancelResultFunc : FSharpFunc<MELSALIN.Model.OrderUtil.ExecResult<MELSALIN.Model.OrderUtil.ORSuccessValue, MELSALIN.Model.OrderUtil.ORErrorValue>, FSharpAsync<Unit>> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SimpleCancelVM @this;
+            internal HandleCancelResultFunc(SimpleCancelVM @this) { this.@this = @this; }
 
             public override FSharpAsync<Unit> Invoke(MELSALIN.Model.OrderUtil.ExecResult<MELSALIN.Model.OrderUtil.ORSuccessValue, MELSALIN.Model.OrderUtil.ORErrorValue> execResult) {
                 // Any result other than ERError is treated as success, so a new result case would
@@ -172,6 +174,7 @@ namespace App.OrderFlow {
         internal sealed partial class DoCancelOrderFunc : FSharpFunc<Unit, FSharpAsync<Unit>> {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SimpleCancelVM @this;
+            internal DoCancelOrderFunc(SimpleCancelVM @this) { this.@this = @this; }
 
             public override FSharpAsync<Unit> Invoke(Unit unit) {
                 // The cancel request takes the saved password from the _pass reference cell at the

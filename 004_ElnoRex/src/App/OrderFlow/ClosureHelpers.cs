@@ -68,6 +68,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SimplePositionListViewModel @this;
+            internal PairListAdder(SimplePositionListViewModel @this) { this.@this = @this; }
 
             /// <summary>
             /// Appends one pair row to the view model's pair list; used as the per-item action when
@@ -85,6 +86,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SimplePositionListViewModel @this;
+            internal KvoToCellConverter(SimplePositionListViewModel @this) { this.@this = @this; }
 
             public override SimplePositionListCellVM Invoke(KVOwner kvo)
             {

@@ -64,6 +64,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public HomeRankingKantanVM @this;
+            internal ValueNamesSelector(HomeRankingKantanVM @this) { this.@this = @this; }
 
             public override IEnumerable<Tuple<string, string>>
                 Invoke(Tuple<string, JObject> _arg2)
@@ -80,6 +81,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public HomeRankingKantanVM @this;
+            internal ConvertToken(HomeRankingKantanVM @this) { this.@this = @this; }
 
             public override Unit
                 Invoke(JToken jt) { this.@this.convF(jt); return null; }
@@ -136,6 +138,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public HomeKantanVM @this;
+            internal CreatePositionCell(HomeKantanVM @this) { this.@this = @this; }
 
             /// <summary>
             /// Each cell posts its messages through the home view model's postVMsg, so cell
@@ -260,6 +263,7 @@ namespace App.OrderFlow
         internal sealed class ShowInformationPopup : FSharpFunc<object, Unit>
         {
             public HomeKantanVM @this;
+            internal ShowInformationPopup(HomeKantanVM @this) { this.@this = @this; }
 
             /// <summary>
             /// Each tap shows a new InformationViewModel as a popup.
@@ -271,6 +275,7 @@ namespace App.OrderFlow
         internal sealed class OpenNyukinWebView : FSharpFunc<object, Unit>
         {
             public HomeKantanVM @this;
+            internal OpenNyukinWebView(HomeKantanVM @this) { this.@this = @this; }
 
             public override Unit Invoke(object _arg3)
             {
@@ -283,6 +288,7 @@ namespace App.OrderFlow
         internal sealed class ThemeSearchAction : FSharpFunc<object, Unit>
         {
             public HomeKantanVM @this;
+            internal ThemeSearchAction(HomeKantanVM @this) { this.@this = @this; }
 
             public override Unit
                 Invoke(object _arg4) { this.@this.toThemeSearch(); return null; }
@@ -291,6 +297,7 @@ namespace App.OrderFlow
         internal sealed class PositionListAction : FSharpFunc<object, Unit>
         {
             public HomeKantanVM @this;
+            internal PositionListAction(HomeKantanVM @this) { this.@this = @this; }
 
             public override Unit
                 Invoke(object _arg5) { this.@this.toPositionList(); return null; }
@@ -316,6 +323,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public HomeKantanVM @this;
+            internal RefreshRankingItems(HomeKantanVM @this) { this.@this = @this; }
 
             public override Unit
                 Invoke(Unit unitVar0)

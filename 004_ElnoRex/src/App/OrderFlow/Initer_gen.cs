@@ -6,6 +6,7 @@ using Microsoft.FSharp.Collections;
 using MELSALIN.Common;
 using MELSALIN.Model;
 using ElnoRex.FS;
+using OrderSymbolSelectVM = ElnoRex.FS.OrderSymbolSelectVM;
 namespace App.OrderFlow
 {
 	internal static class RankingParamDefaults
@@ -250,6 +251,7 @@ namespace App.OrderFlow
 		internal sealed class ThemeSearchInvoker : FSharpFunc<object, Unit>
 		{
 			public OrderSymbolSelectVM viewModel;
+			internal ThemeSearchInvoker(OrderSymbolSelectVM viewModel) { this.viewModel = viewModel; }
 			/// <summary>
 			/// The argument is ignored. viewModel has no constructor and must be assigned before
 			/// Invoke, or this throws NullReferenceException.

@@ -205,6 +205,7 @@ namespace App.OrderFlow
         internal sealed class LogoutAction : FSharpFunc<object, Microsoft.FSharp.Core.Unit>
         {
             public ElnoRex.FS.SimpleMorePageVM @this;
+            internal LogoutAction(ElnoRex.FS.SimpleMorePageVM @this) { this.@this = @this; }
 
             public override Microsoft.FSharp.Core.Unit Invoke(object _arg6)
             {
@@ -223,6 +224,7 @@ namespace App.OrderFlow
             public ElnoRex.FS.SimpleMorePageVM @this;
 
             public string vmKey;
+            internal ShowVmPopupAction(ElnoRex.FS.SimpleMorePageVM @this, string vmKey) { this.@this = @this; this.vmKey = vmKey; }
 
             public override Microsoft.FSharp.Core.Unit Invoke(object _arg1)
             {

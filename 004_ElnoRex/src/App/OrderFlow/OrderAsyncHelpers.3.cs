@@ -24,6 +24,7 @@ namespace App.OrderFlow
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>> _arg4;
+            internal SubmitOrderStep(ElnoRex.FS.SimpleOrderVM @this, FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>> _arg4) { this.@this = @this; this._arg4 = _arg4; }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
@@ -61,6 +62,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ElnoRex.FS.SimpleOrderVM @this;
+            internal OrderErrorHandler(ElnoRex.FS.SimpleOrderVM @this) { this.@this = @this; }
 
             public override FSharpOption<FSharpAsync<Unit>> Invoke(Exception edi)
             {
@@ -78,6 +80,7 @@ namespace App.OrderFlow
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public FSharpAsync<Unit> computation;
+            internal TryWithRunner(ElnoRex.FS.SimpleOrderVM @this, FSharpAsync<Unit> computation) { this.@this = @this; this.computation = computation; }
 
             public override AsyncReturn Invoke(AsyncActivation<Unit> ctxt)
             {
@@ -90,6 +93,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ElnoRex.FS.SimpleOrderVM @this;
+            internal ResultBinder(ElnoRex.FS.SimpleOrderVM @this) { this.@this = @this; }
 
             public override FSharpAsync<Unit> Invoke(FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>> choice)
             {
@@ -127,6 +131,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public ElnoRex.FS.SimpleOrderVM @this;
+            internal OrderWaitFlow(ElnoRex.FS.SimpleOrderVM @this) { this.@this = @this; }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
@@ -163,6 +168,7 @@ namespace App.OrderFlow
             public ElnoRex.FS.SimpleOrderVM @this;
 
             public UserSetting Settings;
+            internal AccountTypeChecker(ElnoRex.FS.SimpleOrderVM @this, UserSetting Settings) { this.@this = @this; this.Settings = Settings; }
 
             public override Check<AccountType> Invoke(AccAttr accAttr)
             {
@@ -255,6 +261,7 @@ namespace App.OrderFlow
             public UserSetting Settings;
 
             public AccountType accT;
+            internal OrderPriceChecker(ElnoRex.FS.SimpleOrderVM @this, FSharpOption<PosSum> posOpt, UserSetting Settings, AccountType accT) { this.@this = @this; this.posOpt = posOpt; this.Settings = Settings; this.accT = accT; }
 
             public override Check<Order> Invoke(decimal qty)
             {
@@ -321,6 +328,7 @@ namespace App.OrderFlow
             public FSharpAsync<Unit> normalErrState;
 
             public UserSetting Settings;
+            internal AccountResultHandler(ElnoRex.FS.SimpleOrderVM @this, FSharpOption<decimal> nOpt, FSharpOption<PosSum> posOpt, FSharpFunc<Order, FSharpFunc<decimal, Tuple<Order, string, decimal>>> procOrdF, FSharpAsync<Unit> normalErrState, UserSetting Settings) { this.@this = @this; this.nOpt = nOpt; this.posOpt = posOpt; this.procOrdF = procOrdF; this.normalErrState = normalErrState; this.Settings = Settings; }
 
             public override FSharpAsync<Unit> Invoke(FSharpChoice<AccountType, bool, Unit> result)
             {

@@ -48,6 +48,7 @@ namespace App.OrderFlow
             public FSharpFunc<Order, FSharpFunc<decimal, Tuple<Order, string, decimal>>> procOrdF;
 
             public FSharpAsync<Unit> normalErrState;
+            internal AccountCheckStep(SimpleOrderVM @this, FSharpOption<decimal> nOpt, FSharpOption<MELSALIN.Model.CommonType.PosSum> posOpt, FSharpFunc<Order, FSharpFunc<decimal, Tuple<Order, string, decimal>>> procOrdF, FSharpAsync<Unit> normalErrState) { this.@this = @this; this.nOpt = nOpt; this.posOpt = posOpt; this.procOrdF = procOrdF; this.normalErrState = normalErrState; }
 
             /// <summary>
             /// This builds the account check step lazily. Nothing runs until the returned async is
@@ -124,6 +125,7 @@ namespace App.OrderFlow
             public Order order;
 
             public FSharpAsync<Unit> normalErrState;
+            internal HandleOrderResult(SimpleOrderVM @this, Order order, FSharpAsync<Unit> normalErrState) { this.@this = @this; this.order = order; this.normalErrState = normalErrState; }
 
             public override FSharpAsync<Unit> Invoke(ExecResult<ORSuccessValue, ORErrorValue> result)
             {
@@ -188,6 +190,7 @@ namespace App.OrderFlow
             public Order order;
 
             public FSharpAsync<Unit> normalErrState;
+            internal SubmitOrderStep2(SimpleOrderVM @this, Order order, FSharpAsync<Unit> normalErrState) { this.@this = @this; this.order = order; this.normalErrState = normalErrState; }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
@@ -204,6 +207,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public SimpleOrderVM @this;
+            internal HandleWaitChoice(SimpleOrderVM @this) { this.@this = @this; }
 
             public override FSharpAsync<Unit> Invoke(FSharpChoice<Unit, Unit, Unit> choice)
             {
@@ -257,6 +261,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public SimpleOrderVM @this;
+            internal WaitShortMoneyStep(SimpleOrderVM @this) { this.@this = @this; }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
@@ -280,6 +285,7 @@ namespace App.OrderFlow
             public SimpleOrderVM @this;
 
             public Order order;
+            internal HandleInsiderChoice(SimpleOrderVM @this, Order order) { this.@this = @this; this.order = order; }
 
             public override FSharpAsync<Unit> Invoke(FSharpChoice<Unit, Unit> choice)
             {
@@ -289,7 +295,7 @@ namespace App.OrderFlow
                     // constructor argument with the current insider checkbox value. Because every
                     // other field is copied positionally, any change to Order's constructor order
                     // must be mirrored here.
-                    var insiderOrder = new Order(this.order.ExecM, this.order.Pass, this.@this._chkInsiderSub.Value, this.order.Symbol, this.order.Exchange, this.order.SecT, this.order.Side, this.order.CashMrgn, this.order.MrgnTT, this.order.OrdT, this.order.PriceT, this.order.Price, this.order.Qty, this.order.ClosePosTOpt, this.order.TriggerOpt, this.order.TimeTriggerOpt, this.order.UTurnOpt, this.order.TIForce, this.order.ExpireDay, this.order.ClosePosIdsOpt, this.order.AccT, this.order.OrdRoute);
+                    var insiderOrder = new Order(this.order.ExecM, this.order.Pass, this.@this._chkInsiderSub.Value, this.order.Symbol, this.order.Exchange, this.order.SecT, this.order.Side, this.order.CashMrgn, this.order.MarginTradeType, this.order.OrderType, this.order.PriceT, this.order.Price, this.order.Qty, this.order.ClosePosTOpt, this.order.TriggerOpt, this.order.TimeTriggerOpt, this.order.UTurnOpt, this.order.TIForce, this.order.ExpireDay, this.order.ClosePosIdsOpt, this.order.AccountType, this.order.OrdRoute);
                     // The resubmission passes waitInsider(insiderOrder) as its fallback. If the
                     // check fails again, the user returns to the insider prompt with the updated
                     // order rather than the original one.
@@ -332,6 +338,7 @@ namespace App.OrderFlow
             public SimpleOrderVM @this;
 
             public Order order;
+            internal WaitInsiderStep(SimpleOrderVM @this, Order order) { this.@this = @this; this.order = order; }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
@@ -358,6 +365,7 @@ namespace App.OrderFlow
             public SimpleOrderVM @this;
 
             public Order order;
+            internal ConfirmOrderStep(SimpleOrderVM @this, Order order) { this.@this = @this; this.order = order; }
 
             public override FSharpAsync<Unit> Invoke(Unit unitValue)
             {

@@ -17,6 +17,7 @@ namespace App.OrderFlow
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SimpleOrderVM @this;
             public Order order;
+            internal OrderResultHandler(SimpleOrderVM @this, Order order) { this.@this = @this; this.order = order; }
 
             /// <summary>
             /// Runs once doOrder finishes. An error shows the message with an "OK" alert and then
@@ -79,6 +80,7 @@ namespace App.OrderFlow
             public SimpleOrderVM @this;
 
             public Order order;
+            internal ConfirmOrderHandler(SimpleOrderVM @this, Order order) { this.@this = @this; this.order = order; }
 
             /// <summary>
             /// Choice1Of2 comes from the confirm event and Choice2Of2 from the close event, in the
@@ -101,8 +103,8 @@ namespace App.OrderFlow
                         order.SecT,
                         order.Side,
                         order.CashMrgn,
-                        order.MrgnTT,
-                        order.OrdT,
+                        order.MarginTradeType,
+                        order.OrderType,
                         order.PriceT,
                         order.Price,
                         order.Qty,
@@ -113,7 +115,7 @@ namespace App.OrderFlow
                         order.TIForce,
                         order.ExpireDay,
                         order.ClosePosIdsOpt,
-                        order.AccT,
+                        order.AccountType,
                         order.OrdRoute
                     );
                     // The third argument is always false in this flow. The commodity is always
@@ -161,6 +163,7 @@ namespace App.OrderFlow
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public SimpleOrderVM @this;
             public Order order;
+            internal WaitConfirmStep(SimpleOrderVM @this, Order order) { this.@this = @this; this.order = order; }
 
             /// <summary>
             /// Sets the state to WaitConfirm before it waits, so the view shows the confirmation
@@ -182,6 +185,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public SimpleOrderVM @this;
+            internal ShowOrderListHandler(SimpleOrderVM @this) { this.@this = @this; }
             /// <summary>
             /// Choice1Of2 is the order-list event and Choice2Of2 is the close event, in the order
             /// they are passed in the complete step.
@@ -230,6 +234,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public SimpleOrderVM @this;
+            internal WaitCompleteStep(SimpleOrderVM @this) { this.@this = @this; }
 
             /// <summary>
             /// Entered only after a successful order. It moves the state to WaitComplete and waits
@@ -249,6 +254,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public SimpleOrderVM @this;
+            internal ViewCloser(SimpleOrderVM @this) { this.@this = @this; }
 
             /// <summary>
             /// Ends the flow by closing the screen and returns a completed empty async.
@@ -290,6 +296,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public SimpleOrderVM @this;
+            internal ViewCloserAsync(SimpleOrderVM @this) { this.@this = @this; }
 
             /// <summary>
             /// Same effect as the other closers: it closes the screen and returns a completed empty
@@ -332,6 +339,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public SimpleOrderVM @this;
+            internal ViewCloserDeferred(SimpleOrderVM @this) { this.@this = @this; }
 
             /// <summary>
             /// Same effect as the other closers: it closes the screen and returns a completed empty

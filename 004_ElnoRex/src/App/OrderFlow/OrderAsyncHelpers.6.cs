@@ -80,6 +80,7 @@ namespace App.OrderFlow
     {
       [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
       public SimpleOrderVM @this;
+      internal InitAndBind(SimpleOrderVM @this) { this.@this = @this; }
 
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
@@ -208,6 +209,7 @@ namespace App.OrderFlow
     {
       [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
       public SimpleOrderVM @this;
+      internal CloseAndComplete(SimpleOrderVM @this) { this.@this = @this; }
 
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
@@ -246,6 +248,7 @@ namespace App.OrderFlow
     {
       [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
       public SimpleOrderVM @this;
+      internal ParseOrderResult(SimpleOrderVM @this) { this.@this = @this; }
 
       public override FSharpAsync<Unit> Invoke(ResultCommon<JToken, Tuple<ReqErrType, string>> detailResult)
       {
@@ -263,7 +266,7 @@ namespace App.OrderFlow
             // prompt is shown and then the view is closed.
             if (ArrayModule.IsEmpty(tplx))
             {
-              logF.Invoke(LogType.Error, "SimpleOrderVM:expDays is empty");
+              logF.Invoke(LogType.LTERR, "SimpleOrderVM:expDays is empty");
               step = showErrRetryOrOther;
               FSharpFunc<Unit, FSharpAsync<Unit>> closeStep = new ViewCloser(@this);
               return MakeAsync<Unit>(new AsyncBindUnit(step, closeStep));

@@ -37,6 +37,7 @@ namespace App.OrderFlow
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public SimpleOrderVM @this;
+      internal ErrorHandlerStep(SimpleOrderVM @this) { this.@this = @this; }
 
       /// <summary>
       /// Always returns Some, so every exception is treated as handled and replaced by the retry
@@ -55,6 +56,7 @@ namespace App.OrderFlow
       public SimpleOrderVM @this;
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public FSharpAsync<Unit> computation;
+      internal TryWithStep(SimpleOrderVM @this, FSharpAsync<Unit> computation) { this.@this = @this; this.computation = computation; }
 
       public override AsyncReturn Invoke(AsyncActivation<Unit> ctxt)
       {
@@ -69,6 +71,7 @@ namespace App.OrderFlow
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public SimpleOrderVM @this;
+      internal DelayedOrderStep(SimpleOrderVM @this) { this.@this = @this; }
 
       /// <summary>
       /// Delay keeps the request from being built when this step is created, so the try/with covers

@@ -108,6 +108,7 @@ namespace App.OrderFlow
         internal sealed class SellModeOrderAsync : FSharpFunc<Unit, FSharpAsync<OrderResult>>
         {
             public SimpleOrderVM @this;
+            internal SellModeOrderAsync(SimpleOrderVM @this) { this.@this = @this; }
 
             public override FSharpAsync<OrderResult> Invoke(Unit unitVar)
             {

@@ -37,6 +37,7 @@ namespace App.OrderFlow {
     internal sealed class CurrentIndexMatch : FSharpFunc<Tuple<int, ViewModelBase>, bool> {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public ElnoRex.FS.SimpleOrderHistoryTabVM @this;
+      internal CurrentIndexMatch(ElnoRex.FS.SimpleOrderHistoryTabVM @this) { this.@this = @this; }
       public override bool Invoke(Tuple<int, ViewModelBase> x) {
         // Reads _curIdx at call time, so it matches whatever tab is current when the search runs,
         // not when the object was built.

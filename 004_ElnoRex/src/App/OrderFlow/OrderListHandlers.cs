@@ -61,6 +61,7 @@ namespace App.OrderFlow
       public MELSALIN.Model.BaseDef.SecT secT;
       public MELSALIN.Model.BaseDef.Side side;
       public string sName;
+      internal ShowCancelPopupStep(SimpleOrderListCellVM @this, MELSALIN.Model.BaseDef.SecT secT, MELSALIN.Model.BaseDef.Side side, string sName) { this.@this = @this; this.secT = secT; this.side = side; this.sName = sName; }
 
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
@@ -100,6 +101,7 @@ namespace App.OrderFlow
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public SimpleOrderListViewModel @this;
+      internal AddPairCellHandler(SimpleOrderListViewModel @this) { this.@this = @this; }
 
       public override Unit Invoke(ModelCommonUtil.PairCellVM<SimpleOrderListCellVM> x)
       {
@@ -113,6 +115,7 @@ namespace App.OrderFlow
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public SimpleOrderListViewModel @this;
+      internal KvoToCellMapper(SimpleOrderListViewModel @this) { this.@this = @this; }
 
       public override SimpleOrderListCellVM Invoke(KVOwner kvo)
       {
@@ -218,6 +221,7 @@ namespace App.OrderFlow
     internal sealed class ShowFilterHandler : FSharpFunc<object, Unit>
     {
       public SimpleOrderListViewModel @this;
+      internal ShowFilterHandler(SimpleOrderListViewModel @this) { this.@this = @this; }
 
       public override Unit Invoke(object _arg3)
       {

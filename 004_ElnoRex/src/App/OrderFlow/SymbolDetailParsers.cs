@@ -5,6 +5,7 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
 using MELSALIN.Model;
+using BaseDef = MELSALIN.Model.BaseDef;
 using ElnoRex.FS;
 using Pairs = System.Collections.Generic.IEnumerable<System.Tuple<string, string>>;
 
@@ -86,6 +87,7 @@ namespace App.OrderFlow
         internal sealed class JTokenConverter : FSharpFunc<JToken, Unit>
         {
             public SimpleSpecialBenefitDetailVM owner;
+            internal JTokenConverter(SimpleSpecialBenefitDetailVM owner) { this.owner = owner; }
 
             public override Unit Invoke(JToken jt)
             {
@@ -243,6 +245,7 @@ namespace App.OrderFlow
         internal sealed class ReqInvoker : FSharpFunc<object, Unit>
         {
             public SimpleSymbolDetailVM owner;
+            internal ReqInvoker(SimpleSymbolDetailVM owner) { this.owner = owner; }
 
             public override Unit Invoke(object unused)
             {
@@ -257,6 +260,7 @@ namespace App.OrderFlow
         internal sealed class CompanyInfoKvSetter : FSharpFunc<Pairs, Unit>
         {
             public SimpleSymbolDetailVM owner;
+            internal CompanyInfoKvSetter(SimpleSymbolDetailVM owner) { this.owner = owner; }
 
             public override Unit Invoke(Pairs seq)
             {
@@ -452,6 +456,7 @@ namespace App.OrderFlow
             public string Symbol;
             public T Source;
             public FSharpFunc<Tuple<Tuple<KVOwner, FSharpList<string>, string, T>, string>, Unit> compF;
+            internal StockAnalysisFetcher(SimpleSymbolDetailVM owner, string Symbol, T Source, FSharpFunc<Tuple<Tuple<KVOwner, FSharpList<string>, string, T>, string>, Unit> compF) { this.owner = owner; this.Symbol = Symbol; this.Source = Source; this.compF = compF; }
 
             public override FSharpAsync<Unit> Invoke(Unit unused)
             {
@@ -474,6 +479,7 @@ namespace App.OrderFlow
         internal sealed class SubConpInvoker : FSharpFunc<Tuple<Tuple<KVOwner, FSharpList<string>, string, int>, string>, Unit>
         {
             public SimpleSymbolDetailVM owner;
+            internal SubConpInvoker(SimpleSymbolDetailVM owner) { this.owner = owner; }
 
             public override Unit Invoke(Tuple<Tuple<KVOwner, FSharpList<string>, string, int>, string> tupledArg)
             {
@@ -490,6 +496,7 @@ namespace App.OrderFlow
         internal sealed class ConpInvoker : FSharpFunc<Tuple<Tuple<KVOwner, FSharpList<string>, string, int>, string>, Unit>
         {
             public SimpleSymbolDetailVM owner;
+            internal ConpInvoker(SimpleSymbolDetailVM owner) { this.owner = owner; }
 
             public override Unit Invoke(Tuple<Tuple<KVOwner, FSharpList<string>, string, int>, string> tupledArg)
             {

@@ -59,6 +59,10 @@ namespace ElnoRex.FS {
             // are returned unchanged.
             return v;
         }
+
+        void global::MELSALIN.Model.INewsRefineSaveControler.Set(IRefineSaveMgr iRefMng, string name, NewsRefineItemSetting setting) {
+            iRefMng.Set<NewsRefineItemSetting>(name, setting);
+        }
     }
 
 }

@@ -10,6 +10,7 @@ using Newtonsoft.Json.Linq;
 
 using MELSALIN.Common;
 using MELSALIN.Model;
+using BaseDef = MELSALIN.Model.BaseDef;
 using MELSALIN.Model.Core;
 using static MELSALIN.Common.CommonUtil;
 using static MELSALIN.Model.RestUtil;
@@ -24,6 +25,7 @@ namespace ElnoRex.FS {
         internal FSharpFunc<ViewMessage, Unit> vMsgF;
 
         internal KVOwner kVOwner;
+        internal SimpleOrderListCellVM(FSharpFunc<ViewMessage, Unit> vMsgF, KVOwner kVOwner) { this.vMsgF = vMsgF; this.kVOwner = kVOwner; }
 
         public KVOwner KVOwner => kVOwner;
 
@@ -50,7 +52,7 @@ namespace ElnoRex.FS {
             }
             catch (Exception wEx) {
                 string eS = wEx.ToString();
-                LogType _1 = LogType.Error;
+                LogType _1 = LogType.LTERR;
                 logF.Invoke(_1, eS);
                 return;
             }

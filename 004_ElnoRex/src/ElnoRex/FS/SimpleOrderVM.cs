@@ -140,7 +140,7 @@ namespace ElnoRex.FS
         /// <summary>
         /// 損：逆指値画面の非表示切り替え
         /// </summary>
-        public bool IsLossConditionVisible { get { return this.secT != MELSALIN.Model.BaseDef.SecT._US; } }
+        public bool IsLossConditionVisible { get { return this.secT != MELSALIN.Model.BaseDef.SecT.US_Kabushiki; } }
 
         public MELSALIN.Common.CommonUtil.Subject<bool> UseLossSub { get { return this._useLossSub; } }
         public MELSALIN.Model.ModelCommonUtil.NumBoxVM LossNumBoxVM { get { return this._lossNBox; } }
@@ -251,7 +251,7 @@ namespace ElnoRex.FS
         /// <summary>
         /// US株限定
         /// </summary>
-        public bool IsUsStock { get { return this.secT == MELSALIN.Model.BaseDef.SecT._US; } }
+        public bool IsUsStock { get { return this.secT == MELSALIN.Model.BaseDef.SecT.US_Kabushiki; } }
         #endregion
 
 
@@ -334,9 +334,9 @@ namespace ElnoRex.FS
             var newOrder =
                 new MELSALIN.Model.OrderUtil.Order(
                     order.ExecM, order.Pass, order.ChkInsider, order.Symbol, order.Exchange, order.SecT, order.Side,
-                    order.CashMrgn, order.MrgnTT, MELSALIN.Model.BaseDef.OrdT._Nr, MELSALIN.Model.BaseDef.PriceT._Mkt, 0, order.Qty,
+                    order.CashMrgn, order.MarginTradeType, MELSALIN.Model.BaseDef.OrderType.Zaraba, MELSALIN.Model.BaseDef.PriceT.Nariyuki, 0, order.Qty,
                     order.ClosePosTOpt, order.TriggerOpt, order.TimeTriggerOpt, order.UTurnOpt, order.TIForce, order.ExpireDay,
-                    order.ClosePosIdsOpt, order.AccT, order.OrdRoute);
+                    order.ClosePosIdsOpt, order.AccountType, order.OrdRoute);
             // The message takes the quantity with %M, which formats a decimal, and then the
             // quantity unit name.
             var funcB = Microsoft.FSharp.Core.ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<decimal, FSharpFunc<string, string>>, Unit, string, string, Tuple<decimal, string>>("※この注文は成行(%M%s)で発注します。"));
@@ -376,9 +376,9 @@ namespace ElnoRex.FS
                     var newOrder =
                         new MELSALIN.Model.OrderUtil.Order(
                             order.ExecM, order.Pass, order.ChkInsider, order.Symbol, order.Exchange, order.SecT, order.Side,
-                            order.CashMrgn, order.MrgnTT, MELSALIN.Model.BaseDef.OrdT._Nr, MELSALIN.Model.BaseDef.PriceT._Lmt, limitP, order.Qty,
+                            order.CashMrgn, order.MarginTradeType, MELSALIN.Model.BaseDef.OrderType.Zaraba, MELSALIN.Model.BaseDef.PriceT.Sasine, limitP, order.Qty,
                             order.ClosePosTOpt, FSharpOption<MELSALIN.Model.OrderUtil.Trigger>.Some(MELSALIN.Model.OrderUtil.Trigger.NewTrgStopLossMarket(stopP)), order.TimeTriggerOpt, order.UTurnOpt, order.TIForce,
-                            order.ExpireDay, order.ClosePosIdsOpt, order.AccT, order.OrdRoute);
+                            order.ExpireDay, order.ClosePosIdsOpt, order.AccountType, order.OrdRoute);
                     var funcB =
                         ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, FSharpFunc<decimal, FSharpFunc<string, string>>>>, Unit, string, string, Tuple<string, string, decimal, string>>("この注文は儲け:指値%s、損:逆指値%s以下になったら成行(%M%s)で発注します。"));
                     return Tuple.Create(
@@ -396,9 +396,9 @@ namespace ElnoRex.FS
                     var newOrder = 
                         new MELSALIN.Model.OrderUtil.Order(
                             order.ExecM, order.Pass, order.ChkInsider, order.Symbol, order.Exchange, order.SecT, order.Side,
-                            order.CashMrgn, order.MrgnTT, MELSALIN.Model.BaseDef.OrdT._Nr, MELSALIN.Model.BaseDef.PriceT._Lmt, limitP, order.Qty,
+                            order.CashMrgn, order.MarginTradeType, MELSALIN.Model.BaseDef.OrderType.Zaraba, MELSALIN.Model.BaseDef.PriceT.Sasine, limitP, order.Qty,
                             order.ClosePosTOpt, order.TriggerOpt, order.TimeTriggerOpt, order.UTurnOpt, order.TIForce,
-                            order.ExpireDay, order.ClosePosIdsOpt, order.AccT, order.OrdRoute);
+                            order.ExpireDay, order.ClosePosIdsOpt, order.AccountType, order.OrdRoute);
                     var funcB = Microsoft.FSharp.Core.ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, FSharpFunc<decimal, FSharpFunc<string, string>>>>, Unit, string, string, Tuple<string, string, decimal, string>>("※この注文は指値%s%s(%M%s)で発注します。"));
                     return Tuple.Create(
                         newOrder,
@@ -416,9 +416,9 @@ namespace ElnoRex.FS
                 var newOrder =
                     new MELSALIN.Model.OrderUtil.Order(
                         order.ExecM, order.Pass, order.ChkInsider, order.Symbol, order.Exchange, order.SecT, order.Side,
-                        order.CashMrgn, order.MrgnTT, MELSALIN.Model.BaseDef.OrdT._Nr, MELSALIN.Model.BaseDef.PriceT._Mkt, 0, order.Qty,
+                        order.CashMrgn, order.MarginTradeType, MELSALIN.Model.BaseDef.OrderType.Zaraba, MELSALIN.Model.BaseDef.PriceT.Nariyuki, 0, order.Qty,
                         order.ClosePosTOpt, FSharpOption<MELSALIN.Model.OrderUtil.Trigger>.Some(MELSALIN.Model.OrderUtil.Trigger.NewTrgStopPx(stopP)),
-                        order.TimeTriggerOpt, order.UTurnOpt, order.TIForce, order.ExpireDay, order.ClosePosIdsOpt, order.AccT, order.OrdRoute);
+                        order.TimeTriggerOpt, order.UTurnOpt, order.TIForce, order.ExpireDay, order.ClosePosIdsOpt, order.AccountType, order.OrdRoute);
                 var funcB = Microsoft.FSharp.Core.ExtraTopLevelOperators.PrintFormatToString(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, FSharpFunc<decimal, FSharpFunc<string, string>>>>, Unit, string, string, Tuple<string, string, decimal, string>>("※この注文は逆指値%s%s以下になったら成行(%M%s)で発注します。"));
                 return Tuple.Create(
                     newOrder,
@@ -445,9 +445,9 @@ namespace ElnoRex.FS
             var newOrder2 =
                 new MELSALIN.Model.OrderUtil.Order(
                     resOrder.ExecM, resOrder.Pass, resOrder.ChkInsider, resOrder.Symbol, resOrder.Exchange, resOrder.SecT,
-                    resOrder.Side, resOrder.CashMrgn, resOrder.MrgnTT, resOrder.OrdT, resOrder.PriceT, resOrder.Price, resOrder.Qty,
+                    resOrder.Side, resOrder.CashMrgn, resOrder.MarginTradeType, resOrder.OrderType, resOrder.PriceT, resOrder.Price, resOrder.Qty,
                     resOrder.ClosePosTOpt, resOrder.TriggerOpt, resOrder.TimeTriggerOpt, resOrder.UTurnOpt, resOrder.TIForce,
-                    1, resOrder.ClosePosIdsOpt, resOrder.AccT, resOrder.OrdRoute);
+                    1, resOrder.ClosePosIdsOpt, resOrder.AccountType, resOrder.OrdRoute);
             return  Tuple.Create(newOrder2, mess, resP);
         }
         #endregion

@@ -69,7 +69,7 @@ namespace ElnoRex.FS
         // whatever the device locale is.
         var posSum = new MELSALIN.Model.CommonType.PosSum((MELSALIN.Model.BaseDef.AccountType) accT,
           (MELSALIN.Model.BaseDef.Side) side,
-          (MELSALIN.Model.BaseDef.MarginTradeType) mrgnTt, decimal.Parse(this.kVOwner.KV["LeavesQty"], NumberStyles.Float, CultureInfo.InvariantCulture),
+          (MELSALIN.Model.BaseDef.MarginTerm) mrgnTt, decimal.Parse(this.kVOwner.KV["LeavesQty"], NumberStyles.Float, CultureInfo.InvariantCulture),
           decimal.Parse(this.kVOwner.KV["HoldQty"], NumberStyles.Float, CultureInfo.InvariantCulture),
           decimal.Parse(this.kVOwner.KV["PositionValue"], NumberStyles.Float, CultureInfo.InvariantCulture),
           decimal.Parse(this.kVOwner.KV["PositionPrice"], NumberStyles.Float, CultureInfo.InvariantCulture));
@@ -88,7 +88,7 @@ namespace ElnoRex.FS
       {
         Exception exception = ex is RuntimeWrappedException ? (Exception) ((RuntimeWrappedException) ex).WrappedException : ex;
         string str = exception.ToString();
-        logF.Invoke(LogType.Error, str);
+        logF.Invoke(LogType.LTERR, str);
       }
     }
   }

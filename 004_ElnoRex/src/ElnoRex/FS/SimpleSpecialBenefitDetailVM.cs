@@ -77,7 +77,7 @@ namespace ElnoRex.FS
         // payload.
         Exception exception = ex is RuntimeWrappedException ? (Exception) ((RuntimeWrappedException) ex).WrappedException : ex;
         string str = exception.ToString();
-        logF.Invoke(LogType.Error, str);
+        logF.Invoke(LogType.LTERR, str);
       }
     }
 

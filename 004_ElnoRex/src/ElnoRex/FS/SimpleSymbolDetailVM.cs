@@ -9,9 +9,9 @@ namespace ElnoRex.FS
   using Microsoft.FSharp.Control;
   using Microsoft.FSharp.Core;
   using MELSALIN.Model;
-  using MELSALIN.Model.Chart;
+  using static MELSALIN.Model.Chart;
   using MELSALIN.Model.Core;
-  using MELSALIN.Model.Setting;
+  using static MELSALIN.Model.Setting;
   using static Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions;
 
   [Serializable]

@@ -237,7 +237,7 @@ namespace ElnoRex.FS
             }
             catch (Exception ex)
             {
-                Log.logF.Invoke(Log.LogType.Error).Invoke(ex.ToString());
+                Log.logF.Invoke(Log.LogType.LTERR).Invoke(ex.ToString());
             }
         }
     }

@@ -102,9 +102,9 @@ namespace ElnoRex.FS {
             /// </summary>
             public override CommonUtil.RankingVMParam Invoke(BaseDef.SecT secT) {
                 switch (secT) {
-                    case BaseDef.SecT.stock:
+                    case BaseDef.SecT.Kabushiki:
                         return rankingVMParam;
-                    case BaseDef.SecT.overSeas:
+                    case BaseDef.SecT.US_Kabushiki:
                         return usRankingVMParam;
                     default:
                         return new CommonUtil.RankingVMParam(ListModule.Empty<Tuple<string, string, string>>(), ListModule.Empty<Tuple<string, string, string, string, string>>());

@@ -39,13 +39,13 @@ namespace ElnoRex.FS.Model
             var vm = _allThemeVm;
             // The all-symbols themes load for everyone. Popular themes load only for users who are
             // not account users, matching the visibility set in visibleChange.
-            var category = ThemeCategory.ALL_SYMBOL;
+            var category = ThemeCategory.All;
             homeKantan.themeActivate(vm, category);
             var matchVal2 = _loginMgr.CurrentUser;
             if (!(matchVal2 is User.AccUser))
             {
                 var vm2 = _popThemeVm;
-                var category2 = ThemeCategory.POPULAR;
+                var category2 = ThemeCategory.Popularity;
                 themeActivate(vm2, category2);
             }
         }
@@ -74,14 +74,14 @@ namespace ElnoRex.FS.Model
                     i++;
                 }
                 var vm = _allThemeVm;
-                var category = ThemeCategory.ALL_SYMBOL;
+                var category = ThemeCategory.All;
                 homeKantan.themeReload(vm, category);
             }
             var matchVal2 = _loginMgr.CurrentUser;
             if (!(matchVal2 is User.AccUser))
             {
                 var vm2 = _popThemeVm;
-                var category2 = ThemeCategory.POPULAR;
+                var category2 = ThemeCategory.Popularity;
                 themeReload(vm2, category2);
             }
         }
@@ -251,7 +251,7 @@ namespace ElnoRex.FS.Model
                     rankingKey = new Tuple<string, string>("120", "値上がり率");
                     break;
                 default:
-                    MELSALIN.Common.Log.logF.Invoke(MELSALIN.Common.Log.LogType.Warn, "想定外のSecurityTypeです。");
+                    MELSALIN.Common.Log.logF.Invoke(MELSALIN.Common.Log.LogType.LTWARN, "想定外のSecurityTypeです。");
                     rankingKey = new Tuple<string, string>("", "");
                     break;
             }
@@ -274,7 +274,7 @@ namespace ElnoRex.FS.Model
                     rankingKey = new Tuple<string, string>("220", "値下がり率");
                     break;
                 default:
-                    MELSALIN.Common.Log.logF.Invoke(MELSALIN.Common.Log.LogType.Warn, "想定外のSecurityTypeです。");
+                    MELSALIN.Common.Log.logF.Invoke(MELSALIN.Common.Log.LogType.LTWARN, "想定外のSecurityTypeです。");
                     rankingKey = new Tuple<string, string>("", "");
                     break;
             }

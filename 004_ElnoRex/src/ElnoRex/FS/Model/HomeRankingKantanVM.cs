@@ -115,9 +115,9 @@ namespace ElnoRex.FS.Model
                 // The request asks for 30 rows from offset 0, using this instance's ranking type
                 // and category.
                 var range = RankingUtil.reqParamFormat<string>(rankingType, "30", "0", category);
-                // The process name is always built for SecT.KABU, whatever secT this instance
+                // The process name is always built for SecT.Kabushiki, whatever secT this instance
                 // holds.
-                var securityType = SecT.KABU;
+                var securityType = SecT.Kabushiki;
                 var procNameForMarketSpeed = ModelCommonUtil.modReqBySecT.Invoke(securityType, "Ranking");
                 // An empty parameter string means no request is sent. This happens for an
                 // unexpected security type, which gets an empty key.
