@@ -38,16 +38,16 @@ namespace ElnoRex_FS
             new Tuple<CommonUtil.CapaMoveTo, CommonUtil.IWebViewParam>[]
             {
                 new Tuple<CommonUtil.CapaMoveTo, CommonUtil.IWebViewParam>(
-                    CommonUtil.CapaMoveTo.OnlineNyukin,
+                    CommonUtil.CapaMoveTo.Nyukin,
                     new WebViewParam(WebViewMoveTo.OnlineNyukin)),
                 new Tuple<CommonUtil.CapaMoveTo, CommonUtil.IWebViewParam>(
-                    CommonUtil.CapaMoveTo.ShukkinIrai,
+                    CommonUtil.CapaMoveTo.Syukkin,
                     new WebViewParam(WebViewMoveTo.ShukkinIrai)),
                 new Tuple<CommonUtil.CapaMoveTo, CommonUtil.IWebViewParam>(
                     CommonUtil.CapaMoveTo.NyuuSyukkinSyoukai,
                     new WebViewParam(WebViewMoveTo.NyuuSyukkinSyoukai)),
                 new Tuple<CommonUtil.CapaMoveTo, CommonUtil.IWebViewParam>(
-                    CommonUtil.CapaMoveTo.FurikaeNyushukkin,
+                    CommonUtil.CapaMoveTo.Furikae,
                     new WebViewParam(WebViewMoveTo.FurikaeNyushukkin)),
                 new Tuple<CommonUtil.CapaMoveTo, CommonUtil.IWebViewParam>(
                     CommonUtil.CapaMoveTo.Simulator,

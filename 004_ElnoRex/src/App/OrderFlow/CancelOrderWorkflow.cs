@@ -180,10 +180,10 @@ namespace App.OrderFlow {
                 // The cancel request takes the saved password from the _pass reference cell at the
                 // moment this runs, so a password entered after the closure was built is still
                 // used. The order is always cancelled as a normal execution on the normal route.
-                MELSALIN.Model.OrderUtil.Cancel cancelProm = new MELSALIN.Model.OrderUtil.Cancel(this.@this.ordId, this.@this._pass.contents, this.@this.secT, MELSALIN.Model.BaseDef.ExecM.ExecOrd, MELSALIN.Model.BaseDef.OrdRoute.normOrd);
+                MELSALIN.Model.OrderUtil.Cancel cancelProm = new MELSALIN.Model.OrderUtil.Cancel(this.@this.ordId, this.@this._pass.contents, this.@this.secT, MELSALIN.Model.BaseDef.ExecM.Normal, MELSALIN.Model.BaseDef.OrdRoute.General);
                 // The order id is passed both to doCancel and inside the request; both come from
                 // the same view model field.
-                FSharpAsync<MELSALIN.Model.OrderUtil.ExecResult<MELSALIN.Model.OrderUtil.ORSuccessValue, MELSALIN.Model.OrderUtil.ORErrorValue>> computation = MELSALIN.Model.OrderUtil.doCancel(MELSALIN.Model.BaseDef.Commodity.stock, this.@this.ordId, cancelProm);
+                FSharpAsync<MELSALIN.Model.OrderUtil.ExecResult<MELSALIN.Model.OrderUtil.ORSuccessValue, MELSALIN.Model.OrderUtil.ORErrorValue>> computation = MELSALIN.Model.OrderUtil.doCancel(MELSALIN.Model.BaseDef.Commodity.Genbutsu, this.@this.ordId, cancelProm);
                 FSharpFunc<MELSALIN.Model.OrderUtil.ExecResult<MELSALIN.Model.OrderUtil.ORSuccessValue, MELSALIN.Model.OrderUtil.ORErrorValue>, FSharpAsync<Unit>> binder = new HandleCancelResultFunc(this.@this);
                 // Nothing is sent until the returned async is started, because Bind only runs the
                 // cancel once the activation arrives.

@@ -23,5 +23,13 @@ namespace ElnoRex.FS
         /// The view binds to this collection through PairList.
         /// </summary>
         internal ObservableCollection<PairCellVM<KVOwner>> _pairList;
+
+        public SimpleAccountPLDetailVM() : base(null)
+        {
+            _pairList = new ObservableCollection<PairCellVM<KVOwner>>();
+            var this0 = new Microsoft.FSharp.Core.FSharpRef<SimpleAccountPLDetailVM>(this);
+            var reload = new App.OrderFlow.AccountPLBindings.ReloadPairList { @this = this, this0 = this0 };
+            ResultList.CollectionChanged += (sender, e) => reload.Invoke(e);
+        }
     }
 }

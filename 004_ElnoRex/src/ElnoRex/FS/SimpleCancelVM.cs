@@ -80,6 +80,25 @@ namespace ElnoRex.FS {
         internal ICommand _cancelCmd;
         internal ICommand _closeCmd;
 
+        public SimpleCancelVM(BaseDef.SecT secT, string name, string ordId, BaseDef.Side side) {
+            this.secT = secT;
+            this.ordId = ordId;
+            this.name = name;
+            this.postVMsg = new App.OrderFlow.CancelOrderWorkflow.PostViewMessageFunc(this);
+            this.sellBuyS = side == BaseDef.Side.Sell ? "売り注文" : "買い注文";
+            this.titleS = this.sellBuyS + "の取消";
+            this.btnS = "取消する";
+            var passSet = OrderUtil.tradePassSet(this);
+            this._pass = passSet.Item1;
+            this._setPass = passSet.Item2;
+            this._saveToMem = passSet.Item3;
+            this._setSaveToMem = passSet.Item4;
+            this._saveToSetting = passSet.Item5;
+            this._setSaveToSetting = passSet.Item6;
+            this._cancelCmd = VmUtil.toAsyncEverCmd(new App.OrderFlow.CancelOrderWorkflow.InvokeCancelFunc { @this = this });
+            this._closeCmd = VmUtil.toEverCmd(new App.OrderFlow.CancelOrderWorkflow.CloseFunc { @this = this });
+        }
+
         public ICommand CancelCmd => _cancelCmd;
 
         public ICommand CloseCmd => _closeCmd;

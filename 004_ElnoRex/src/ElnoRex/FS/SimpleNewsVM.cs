@@ -12,6 +12,12 @@ namespace ElnoRex.FS
     internal FSharpFunc<ViewMessage, Unit> viewMessageHandler;
     internal int initLevel;
 
+    public SimpleNewsVM(FSharpOption<string> symbolOpt, FSharpFunc<ViewMessage, Unit> viewMessageHandler) : base(symbolOpt)
+    {
+      this.viewMessageHandler = viewMessageHandler;
+      this.initLevel = 1;
+    }
+
     /// <summary>
     /// Opens the detail for the news row's "ID" entry, reporting results through the view message
     /// handler.

@@ -20,6 +20,13 @@ namespace ElnoRex.FS
     internal KVOwner kVOwner;
     internal int initLevel;
 
+    public SimplePositionListCellVM(FSharpFunc<ViewMessage, Unit> viewMessageHandler, KVOwner kVOwner)
+    {
+      this.viewMessageHandler = viewMessageHandler;
+      this.kVOwner = kVOwner;
+      this.initLevel = 1;
+    }
+
     public KVOwner KVOwner
     {
       get

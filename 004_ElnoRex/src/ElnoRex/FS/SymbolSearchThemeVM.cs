@@ -7,5 +7,6 @@ public class SymbolSearchThemeVM : MELSALIN.Model.SymbolSearchThemeVM{
  /// Position of this theme in the simplified search list.
  /// </summary>
  internal int ThemeIndex;
+ public SymbolSearchThemeVM(FSharpFunc<System.Tuple<MELSALIN.Model.SymbolSearchThemeResultVM, MELSALIN.Model.BaseDef.SecT, string, string, MELSALIN.Model.BaseDef.ExchangeCode, string>, Unit> onTapF) : base(onTapF) { }
 }
 }

@@ -121,7 +121,7 @@ namespace ElnoRex.FS {
             /// AccUser, which includes having no one logged in.
             /// </summary>
             public override bool Invoke(Unit unit) {
-                return (((Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr))).GlobalSetting.DispMode == Setting.DispMode.Kantan ? true : (!(((CommonServices.ILoginMgr)MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr))).CurrentUser is User.AccUser)));
+                return (((Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr))).GlobalSetting.DispMode == (int)DisplayMode.Kantan ? true : (!(((CommonServices.ILoginMgr)MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr))).CurrentUser is User.AccUser)));
             }
         }
         [Serializable]
@@ -134,7 +134,7 @@ namespace ElnoRex.FS {
             /// empty key outside standard mode.
             /// </summary>
             public override string Invoke(string key) {
-                return (((Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr))).GlobalSetting.DispMode == Setting.DispMode.Normal ? key : "");
+                return (((Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr))).GlobalSetting.DispMode == (int)DisplayMode.Default ? key : "");
             }
         }
         [Serializable]
@@ -157,7 +157,7 @@ namespace ElnoRex.FS {
                     FSharpList<string> keyList = FSharpList<string>.Cons("AutoLogin", FSharpList<string>.Cons("AccNoOpt", FSharpList<string>.Cons("PassOpt", ListModule.Empty<string>())));
                     // Every field except the display mode is carried over, so only the mode
                     // changes in practice.
-                    Setting.GlobalSetting newGSet = new Setting.GlobalSetting(gSet.AccNoOpt, gSet.PassOpt, gSet.AutoLogin, gSet.StartViewKey, gSet.ColorPatternKey, Setting.DispMode.Kantan, gSet.AutoTheme);
+                    Setting.GlobalSetting newGSet = new Setting.GlobalSetting(gSet.AccNoOpt, gSet.PassOpt, gSet.AutoLogin, gSet.StartViewKey, gSet.ColorPatternKey, (int)DisplayMode.Kantan, gSet.AutoTheme);
                     sMgr.UpdGlobalSetting(keyList, newGSet);
                     return WalkThroug.showWalkThrougLast(postView);
                 }

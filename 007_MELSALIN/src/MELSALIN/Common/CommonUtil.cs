@@ -839,6 +839,11 @@ public static b kvValue<a, b>(KeyValuePair<a, b> kv) {
     internal static readonly CapaMoveTo _unique_Syukkin = new CapaMoveTo(1);
     internal static readonly CapaMoveTo _unique_Furikae = new CapaMoveTo(2);
     internal static readonly CapaMoveTo _unique_SakimonoSyokokin = new CapaMoveTo(3);
+    // Cases the ElnoRex app's web-view map (ElnoRex_FS.webViewUtil.CapaToWebDic) names besides the four above.
+    internal static readonly CapaMoveTo _unique_NyuuSyukkinSyoukai = new CapaMoveTo(4);
+    internal static readonly CapaMoveTo _unique_Simulator = new CapaMoveTo(5);
+    internal static readonly CapaMoveTo _unique_SinaUkeSinaWatasi = new CapaMoveTo(6);
+    internal static readonly CapaMoveTo _unique_SinaUkeSinaWatasiSyoukai = new CapaMoveTo(7);
 
     internal CapaMoveTo(int tag) {
       this._tag = tag;
@@ -859,6 +864,14 @@ public static b kvValue<a, b>(KeyValuePair<a, b> kv) {
     public static CommonUtil.CapaMoveTo SakimonoSyokokin { [CompilationMapping(SourceConstructFlags.UnionCase, 3)] get { return _unique_SakimonoSyokokin; } }
 
     public bool IsSakimonoSyokokin { get { return Tag == 3; } }
+
+    public static CommonUtil.CapaMoveTo NyuuSyukkinSyoukai { [CompilationMapping(SourceConstructFlags.UnionCase, 4)] get { return _unique_NyuuSyukkinSyoukai; } }
+
+    public static CommonUtil.CapaMoveTo Simulator { [CompilationMapping(SourceConstructFlags.UnionCase, 5)] get { return _unique_Simulator; } }
+
+    public static CommonUtil.CapaMoveTo SinaUkeSinaWatasi { [CompilationMapping(SourceConstructFlags.UnionCase, 6)] get { return _unique_SinaUkeSinaWatasi; } }
+
+    public static CommonUtil.CapaMoveTo SinaUkeSinaWatasiSyoukai { [CompilationMapping(SourceConstructFlags.UnionCase, 7)] get { return _unique_SinaUkeSinaWatasiSyoukai; } }
 
     public int Tag { get { return this._tag; } }
 

@@ -37,7 +37,7 @@ namespace MELSALIN.Model
         internal JsonParseUtil.JsonParser<Tuple<KVOwner[], KVOwner[], KVOwner[]>> yearlyParser;
         internal JsonParseUtil.JsonParser<Tuple<bool, bool, string, string, string, string, string>> PLReportParser;
 
-        internal AccountPLVM()
+        public AccountPLVM()
         {
             selfRef = new FSharpRef<AccountPLVM>(this);
 
