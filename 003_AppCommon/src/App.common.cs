@@ -136,7 +136,7 @@ namespace AppCommon
 
       perf.Log("begin PreInit");
 
-      Log.logF = (logT, s) => LogMgr.Instance.Trace(logT, "", s);
+      Log.logF = OptimizedClosures.FSharpFunc<Log.LogType, string, Unit>.Adapt(FuncConvert.FromAction<Log.LogType, string>((logT, s) => LogMgr.Instance.Trace(logT, "", s)));
 
       OrderUtil.useMultiGenMrgnTT = param.UseMultiGenMrgnTT;
       // Both maps are keyed by the first tuple item; duplicate keys follow toFSMap's handling.

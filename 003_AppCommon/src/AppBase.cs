@@ -78,7 +78,7 @@ namespace AppCommon
 				param.AndroidSndSplashViewF != null)
 			{
 				if (!appStopRequested)
-					vMgr.ShowAsTopMostPopupDirect(param.AndroidSndSplashViewF(), isFirst: true);
+					vMgr.ShowAsTopMostPopupDirect(param.AndroidSndSplashViewF(), true);
 			}
 
 			Device.BeginInvokeOnMainThread(

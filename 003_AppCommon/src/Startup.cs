@@ -14,6 +14,7 @@ using Core = MELSALIN.Model.Core;
 using OnceExecHistory = MELSALIN.Model.OnceExecHistory;
 using CoachMark = MELSALIN.Model.CoachMark;
 using ForeignSetting = MELSALIN.Model.ForeignSetting;
+using Services = MELSALIN.Services;
 
 namespace AppCommon
 {

@@ -18,6 +18,7 @@ using static MELSALIN.Model.Setting;
 
 using AppCommon.Views;
 using AppCommon.Util;
+using FSharpUtil = AppCommon.Util.FSharpUtil;
 
 namespace AppCommon
 {
@@ -260,7 +261,7 @@ namespace AppCommon
                             }, cmd.ignoreTopmost);
                         }
                         break;
-                    case ViewMessage.Tags.VMCloseAsNavPop:
+                    case ViewMessage.Tags.VMPopToRoot:
                         await IfSenderIsCurrent(sender, vMsg, useSenderChk, () => _handler.PopToRoot());
                         break;
                     case ViewMessage.Tags.VMShowAsPopup:
@@ -302,14 +303,14 @@ namespace AppCommon
                             _handler.ShowOverwrap(ovView);
                         });
                         break;
-                    case ViewMessage.Tags.VMGoBack:
+                    case ViewMessage.Tags.VMShowHamburgerMenu:
                         await IfSenderIsCurrent(sender, vMsg, useSenderChk, () =>
                         {
                             (_handler as IHasHamburgerMenu)?.ShowHMenu(true);
                             return Task.CompletedTask;
                         });
                         break;
-                    case ViewMessage.Tags.VMCloseAsHMenu:
+                    case ViewMessage.Tags.VMCloseHamburgerMenu:
                         await IfSenderIsCurrent(sender, vMsg, useSenderChk, () =>
                         {
                             (_handler as IHasHamburgerMenu)?.CloseHMenu(true);
@@ -474,7 +475,7 @@ namespace AppCommon
                             _handler.ShowOverwrap(ovView);
                         });
                         break;
-                    case ViewMessage.Tags.VMHideCoachMark:
+                    case ViewMessage.Tags.VMCloseCoachMark:
                         {
                             // An open coach mark view closes itself; otherwise the overlay is
                             // closed.

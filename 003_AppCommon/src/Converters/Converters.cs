@@ -262,7 +262,7 @@ namespace AppCommon.Converters
             {
                 // The decimal count comes from the row's KV map, not from the bound value, so the
                 // converter needs the row view passed as the parameter.
-                var v = ((IKVOwner)(parameter as BindableObject).BindingContext).KV;
+                var v = ((IKVOwner)(parameter as BindableObject).BindingContext).KeyValues;
                 int dNum = int.Parse(v["NumberOfDecimals"]);
                 // Fewer than two decimals would leave too few characters to split, so such values
                 // go to the catch block and produce an empty string.

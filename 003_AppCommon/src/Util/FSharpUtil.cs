@@ -20,6 +20,12 @@ namespace AppCommon.Util
         public static FSharpOption<T> AsNone<T>(this T v) =>  FSharpOption<T>.None;
 
         public static FSharpList<T> ToFSharpList<T>(this System.Collections.Generic.IEnumerable<T> vs) => Helper.toFSharpList(vs);
+        public static FSharpList<T> toFSharpList<T>(this System.Collections.Generic.IEnumerable<T> vs) => Helper.toFSharpList(vs);
+        public static FSharpSet<T> toFSharpSet<T>(this System.Collections.Generic.IEnumerable<T> vs) => SetModule.OfSeq(vs);
+        /// <summary>
+        /// A later pair with the same key replaces the earlier one.
+        /// </summary>
+        public static FSharpMap<K, V> toFSMap<K, V>(this System.Collections.Generic.IEnumerable<Tuple<K, V>> kvs) => MapModule.OfSeq(kvs);
         /// <summary>
         /// Subscribes via the F# Observable module using an F#-wrapped callback.
         /// </summary>

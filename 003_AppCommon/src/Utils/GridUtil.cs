@@ -11,12 +11,12 @@ namespace AppCommon.Utils
 {
     public static class GridUtil
     {
-        public static void ItemsToGrid(Grid grid, int col, MELSALIN.Model.Items.ObservableItems<ModelCommonUtil.OPTBtnVM> items)
+        public static void ItemsToGrid(this Grid grid, int col, MELSALIN.Model.Items.ObservableItems<ModelCommonUtil.OPTBtnVM> items)
         {
             ItemsToGrid(grid, col, items.Items, item => new OPTBtnView { BindingContext = item });
         }
 
-        public static void ItemsToGrid<T>(Grid grid, int col, IEnumerable<T> items, Func<object, View> factory)
+        public static void ItemsToGrid<T>(this Grid grid, int col, IEnumerable<T> items, Func<object, View> factory)
         {
             ItemsToGrid(grid, col, items, factory, new GridLength(60));
 
@@ -25,7 +25,7 @@ namespace AppCommon.Utils
         /// Items fill left to right, then top to bottom; 7 items in 3 columns give 3 rows, with one
         /// item in the last row.
         /// </summary>
-        public static void ItemsToGrid<T>(Grid grid, int col, IEnumerable<T> items, Func<object, View> factory, GridLength rowHeight)
+        public static void ItemsToGrid<T>(this Grid grid, int col, IEnumerable<T> items, Func<object, View> factory, GridLength rowHeight)
         {
             int d = (items.Count() % col == 0) ? 0 : 1;
             int row = items.Count() / col + d;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using MELSALIN.Model;
+using BaseDef = MELSALIN.Model.BaseDef;
 using Trading.Chart;
 using static Trading.Chart.Proto.Controller;
 using Xamarin.Forms;
@@ -28,8 +29,8 @@ namespace AppCommon.Views
         IDisposable _nameDisp;
         IDisposable _curChSetDisp;
 
-        Grid uniChGrid { get => FindByName<Grid>("_uniChGrid"); }
-        Grid multiChGrid { get => FindByName<Grid>("_multiChGrid"); }
+        Grid uniChGrid { get => this.FindByName<Grid>("_uniChGrid"); }
+        Grid multiChGrid { get => this.FindByName<Grid>("_multiChGrid"); }
 
         SymbolInfoViewBase sInfoView
         {
@@ -298,9 +299,9 @@ namespace AppCommon.Views
             return new[]{
                 new NavigateBarButton()
                 {
-                    // Def securities show a fixed registration label; others use the environment's
-                    // order label.
-                    Text= vm.Ticket.SecT == BaseDef.SecT.Def ? "登録" : MELSALIN.Model.Environment.N_OrdReg,
+                    // Index securities (whose command registers to the list) show a fixed
+                    // registration label; others use the environment's order label.
+                    Text= vm.Ticket.SecT == BaseDef.SecT.Index ? "登録" : MELSALIN.Model.Environment.N_OrdReg,
                      TextColor = UIUtil.ToColor("OrdRegBtnColor"),
                      Command = vm.OrdRegCmd,
                 }};

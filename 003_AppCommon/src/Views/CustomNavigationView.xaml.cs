@@ -23,7 +23,7 @@ namespace AppCommon.Views
                 lazyViews: lazyViews,
                 showHamburgerIfNeedBe: showHamburgerIfNeedBe,
                 asPopup: asPopup,
-                showActionButton: true);
+                showNavBar: true);
         }
     }
 }

@@ -101,10 +101,10 @@ namespace AppCommon.Views {
                         if (CustomBackF != null) CustomBackF();
                         else {
                             UIUtil.ShowConfirm("終了確認", "アプリを終了しますか？", "OK", "キャンセル",
-                                onOk: () => {
+                                okF: () => {
                                     RequestAppClose?.Invoke();
                                 },
-                                onCancel: () => {
+                                cancelF: () => {
                                 });
                         }
                     }

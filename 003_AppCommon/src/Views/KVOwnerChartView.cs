@@ -8,6 +8,8 @@ using Trading.Chart;
 using Trading.SeriesData;
 using MELSALIN.Model.BaseDef;
 using static MELSALIN.Model.ChartUtil;
+using Ex = MELSALIN.Model.BaseDef.ExchangeCode;
+using Chart = MELSALIN.Model.Chart;
 
 namespace AppCommon.Views
 {
@@ -27,11 +29,11 @@ namespace AppCommon.Views
 				new Chart.ChartSetPrm(
 					FSharpOption<ChDatum[]>.None,
 					Trading.Chart.BaseTypes.DataType.NewBarDay(1),
-					ReqType.RTRealtime,
+					ReqType.Normal,
 					FSharpOption<string>.None,
 					FSharpOption<string>.None,
 					false),
-				Microsoft.FSharp.Core.Util.ToFSharpFunc<bool, Unit>(_ => null),
+				FuncConvert.FromFunc<bool, Unit>(_ => null),
 				new Tuple<bool, bool>(false, false));
 		}
 

@@ -22,6 +22,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using AppCommon.Controls;
 using EventArgs = System.EventArgs;
+using Ex = MELSALIN.Model.BaseDef.ExchangeCode;
+using MrgnTT = MELSALIN.Model.BaseDef.MarginTerm;
 
 namespace AppCommon.Views
 {
@@ -69,7 +71,7 @@ namespace AppCommon.Views
             // Empty margin arrays for both sides, so the symbol carries no margin entries.
             var margins = new Tuple<MrgnTT[], MrgnTT[]>(new MrgnTT[0], new MrgnTT[0]);
             _sInfoVM.UpdSInfo(true, true,
-                new SymbolInfo(SecT.Stock, "8703", "テスト銘柄", Ex.TSE, "東証", 1, 1, true, "0000", 0, "", "", "", margins));
+                new SymbolInfo(SecT.Kabushiki, "8703", "テスト銘柄", Ex.Tse, "東証", 1, 1, true, "0000", 0, "", "", "", margins));
 
             // This local Random shadows the rnd field, so the timer's sequence is separate from
             // the one TxtBtn_OnClicked_OnClicked uses.
@@ -124,7 +126,7 @@ namespace AppCommon.Views
                 new NavigateBarButton { Text = "Close", Command = new Command(() => { }) }
             };
 
-            var items = new Items<object>(new object[] { "string", 1, true });
+            var items = new ObservableItems<object>(new object[] { "string", 1, true });
             _itemsView.Source = items;
 
             var textTemplate = new DataTemplate(typeof(TextCell));
@@ -178,27 +180,27 @@ namespace AppCommon.Views
         /// </summary>
         private void OrderPanelBtn_OnClicked(object sender, EventArgs e) {
             ((MvxVCont1VM)BindingContext).ShowOrderPanelAsPopup(
-                Commodity.CM, 
+                Commodity.Genbutsu, 
                  Ticket.New("1@6501@1"),
-                 FSharpUtil.AsSome(Side.SELL),
-                 CashMrgn.Cash);
+                 FSharpUtil.AsSome(Side.Sell),
+                 CashMrgn.Genbutsu);
         }
 
         private void RepPanelBtn_OnClicked(Object sender, EventArgs e)
         {
-            ((MvxVCont1VM) BindingContext).ShowRepPanelAsPopup(Commodity.CM,repId.Text);
+            ((MvxVCont1VM) BindingContext).ShowRepPanelAsPopup(Commodity.Genbutsu,repId.Text);
         }
 
         private void FullBoardBtn_OnClicked(object sender, EventArgs e)
         {
             ((MvxVCont1VM) BindingContext).ShowFullBoardAsPopup(
-                Commodity.CM,
+                Commodity.Genbutsu,
                     Ticket.New("1@6758@1"));
         }
 
         private void _2wayBtn_OnClicked(Object sender, EventArgs e)
         {
-            ((MvxVCont1VM) BindingContext).Show2WayAsPopup(Commodity.FutOpt, Ticket.New("101@161120018@2"));
+            ((MvxVCont1VM) BindingContext).Show2WayAsPopup(Commodity.Sakimono, Ticket.New("101@161120018@2"));
         }
          
         private void _mvx1Btn_OnClicked(Object sender, EventArgs e)

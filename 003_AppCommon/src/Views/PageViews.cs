@@ -105,7 +105,7 @@ namespace AppCommon.Views {
             // Detach from the old view model before it is replaced so its index changes no longer
             // move this carousel.
             if (_vm != null && _vm != BindingContext)
-                _vm.PropertyChanged -= ViewContainerPageView_PropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)_vm).PropertyChanged -= ViewContainerPageView_PropertyChanged;
 
             try {
                 _initializing = true;
@@ -124,7 +124,7 @@ namespace AppCommon.Views {
 
                         _vm = vm;
 
-                        _vm.PropertyChanged += ViewContainerPageView_PropertyChanged;
+                        ((System.ComponentModel.INotifyPropertyChanged)_vm).PropertyChanged += ViewContainerPageView_PropertyChanged;
                         // タブの●
                         if (IsPageMarkVisible) {
                             CircleStack.Children.Clear();

@@ -63,7 +63,7 @@ namespace AppCommon.Views
             foreach (var tu in tabs)
             {
                 var icon = string.IsNullOrEmpty(tu.Item1.IconPath) ? null : new FileImageSource() { File = tu.Item1.IconPath };
-                var cp = PageTypeRootPageImpl.CreateWrapPage(tu.Item2.Value[0], UseHMenu);
+                var cp = PageTypeRootPageImpl.CreateWrapPage(tu.Item2.Value[0], UseHMenu, false, false);
                 var np = new MyNavigationPage(cp)
                 {
                     Title = tu.Item1.Name,

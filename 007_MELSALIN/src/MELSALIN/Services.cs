@@ -38,5 +38,22 @@ namespace MELSALIN
         {
             return (T)resolveByType(typeof(T));
         }
+
+        /// <summary>
+        /// Builds a T through its public constructor with the most parameters, each taken from the
+        /// registry by its type; a parameter whose type is not registered gets its default value.
+        /// </summary>
+        public static T iocConstruct<T>()
+        {
+            var ctor = System.Linq.Enumerable.First(System.Linq.Enumerable.OrderByDescending(typeof(T).GetConstructors(), c => c.GetParameters().Length));
+            var args = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(ctor.GetParameters(), p =>
+            {
+                object obj;
+                if (registry.TryGetValue(p.ParameterType, out obj)) return obj;
+                if (p.HasDefaultValue) return p.DefaultValue;
+                return p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null;
+            }));
+            return (T)ctor.Invoke(args);
+        }
     }
 }

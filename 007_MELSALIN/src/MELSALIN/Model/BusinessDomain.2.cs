@@ -336,6 +336,10 @@ namespace MELSALIN.Model
         internal ICommand cmd;
 
         public NewsSymbolListItem(string text, ICommand cmd) { this.text = text; this.cmd = cmd; }
+
+        public string Text => text;
+
+        public ICommand Cmd => cmd;
     }
 
     [Serializable]
@@ -346,6 +350,11 @@ namespace MELSALIN.Model
         internal ICommand cmd;
 
         public RelatedThemeListItem(string themeName, ICommand cmd) { this.themeName = themeName; this.cmd = cmd; }
+
+        /// <summary>The theme's name, the button text.</summary>
+        public string Text => themeName;
+
+        public ICommand Cmd => cmd;
     }
 
     [Serializable]

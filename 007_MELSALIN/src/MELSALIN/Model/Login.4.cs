@@ -347,6 +347,16 @@ namespace MELSALIN.Model
 
         internal readonly CommonUtil.Subject<User> _userSub;
         internal readonly FSharpRef<Boolean> _onToOpenOrNotLogin;
+
+        /// <summary>
+        /// Starts with no user signed in (NotLogin) until login or startupLogin sets one.
+        /// </summary>
+        public LoginMgr(IRestRequester req)
+        {
+            this.req = req;
+            _userSub = new CommonUtil.Subject<User>(User.NotLogin);
+            _onToOpenOrNotLogin = new FSharpRef<Boolean>(false);
+        }
         /// <summary>
         /// Sign-in state is read from the user subject: CurrentUser is its latest value, and
         /// CurrentUserOb delivers changes.

@@ -30,6 +30,16 @@ namespace MELSALIN.Model
         public class ForceLoginMgr
         {
             internal bool _fstUserHandle = false;
+            internal IDisposable _userDisp;
+            /// <summary>
+            /// Listens to the login manager's users from now on (see forceLoginMgr); onUserF hears
+            /// each user that is handled.
+            /// </summary>
+            public ForceLoginMgr(Action<User> onUserF)
+            {
+                FSharpFunc<User, Unit> onUsr = this.forceLoginMgr(onUserF);
+                _userDisp = System.ObservableExtensions.Subscribe(((CommonServices.ILoginMgr)MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr))).CurrentUserOb, u => onUsr.Invoke(u));
+            }
             internal void setTaskResultIfNeedBe()
             {
                 // SetResult throws if the source is already completed, so the check lets both

@@ -588,6 +588,45 @@ namespace MELSALIN.Model
     }
 
     /// <summary>
+    /// The case tags as F# names them, for a switch on Tag.
+    /// </summary>
+    public static class Tags
+    {
+      public const int VMNone = 0;
+      public const int VMClosePopup = 1;
+      public const int VMCloseAllPopup = 2;
+      public const int VMCloseUntil = 3;
+      public const int VMNavigateTo = 4;
+      public const int VMShowAsNavPush = 5;
+      public const int VMShowAsNavPush2 = 6;
+      public const int VMShowAsNavPushThenNavigateTo = 7;
+      public const int VMPopToRoot = 8;
+      public const int VMShowAsPopup = 9;
+      public const int VMShowAsPopup2 = 10;
+      public const int VMShowAsTopmostPopup = 11;
+      public const int VMDoIfNoTopmostPopup = 12;
+      public const int VMCloseTopmostPopup = 13;
+      public const int VMShowHamburgerMenu = 14;
+      public const int VMCloseHamburgerMenu = 15;
+      public const int VMClosePopupThenNavigateTo = 16;
+      public const int VMAlert = 17;
+      public const int VMConfirm = 18;
+      public const int VMSelectAction = 19;
+      public const int VMShowNotify = 20;
+      public const int VMHideNotify = 21;
+      public const int VMSelect = 22;
+      public const int VMSelectTime = 23;
+      public const int VMOverwrap = 24;
+      public const int VMOverwrapWithCurrentV = 25;
+      public const int VMCloseOverwrapFromContent = 26;
+      public const int VMCloseOverwrapFromContentThen = 27;
+      public const int VMSwitchPageThenNavigateTo = 28;
+      public const int VMMessages = 29;
+      public const int VMShowCoachMark = 30;
+      public const int VMCloseCoachMark = 31;
+    }
+
+    /// <summary>
     /// Backs the DebuggerDisplay attribute on this class and on every case class. It formats with
     /// %+0.8A so that debugger tooltips stay compact.
     /// </summary>

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using MELSALIN.Model.BaseDef;
 
-public static class RegistVM {
+public static partial class RegistVM {
   /// <summary>
   /// The value is not stored here. Both the getter and the setter go straight to
   /// CompletionState.PendingCompletion, so a set here replaces the instance everyone else reads.
