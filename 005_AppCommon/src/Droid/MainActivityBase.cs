@@ -162,7 +162,7 @@ namespace AppCommon.Droid
                         Helper.ClipboardControl.CopyToClipboad(str);
                     };
 
-                    Views.ChartView2.GraphicsF = () => new AdGraphics();
+                    AppCommon.Views.ChartView2.GraphicsF = () => new AdGraphics();
 
                     preInitCmplSrc.SetResult(0);
                     perfAnalyzerT.Log("end");
@@ -175,10 +175,10 @@ namespace AppCommon.Droid
                 }
             });
 
-            Views.CustomRootPageImpl.HamburgerMenuContentF = prm.HamburgerMenuContentF;
-            Views.CustomRootPageImpl.OnDidShowAsPopup = (pView) =>
+            AppCommon.Views.CustomRootPageImpl.HamburgerMenuContentF = prm.HamburgerMenuContentF;
+            AppCommon.Views.CustomRootPageImpl.OnDidShowAsPopup = (pView) =>
             {
-                var vm = ((pView as Views.ChartIndSettingPageViewBase)?.BindingContext as ChartIndSettingVM);
+                var vm = ((pView as AppCommon.Views.ChartIndSettingPageViewBase)?.BindingContext as ChartIndSettingVM);
                 vm?.ResetPrmV();
             };
 
@@ -191,7 +191,7 @@ namespace AppCommon.Droid
             perfAnalyzer.Log("MA.after base.OnCre");
 
             Xamarin.Forms.DependencyService.Register<IOrientation, OrientationService>();
-            Views.CustomRootPageImpl.RequestAppClose += () =>
+            AppCommon.Views.CustomRootPageImpl.RequestAppClose += () =>
             {
                 Finish();
             };
@@ -236,7 +236,7 @@ namespace AppCommon.Droid
             GlobalDef.msgHandleTSrc.SetResult(0);
             Log.debug("======msgHandlerSrc.SetResult");
 
-            Views.CustomNavigationViewBase.JavaGC = () =>
+            AppCommon.Views.CustomNavigationViewBase.JavaGC = () =>
             {
                 Java.Lang.Runtime.GetRuntime().Gc();
             };

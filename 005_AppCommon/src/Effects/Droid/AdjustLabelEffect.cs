@@ -35,7 +35,7 @@ namespace AppCommon.Effects.Droid
             if (element.AdjustFontSize)
             {
                 control.SetSingleLine();
-                control.Gravity = UIUtil.TextAlignmentToGravityFlags(label);
+                control.Gravity = AppCommon.Droid.Helper.UIUtil.TextAlignmentToGravityFlags(label);
                 // Hooks element measurement so the label asks for at least its unshrunk text size.
                 element.OnMeasurePlatForm = GetDesiredSize;
 
