@@ -1068,7 +1068,8 @@ namespace MELSALIN.Model
 		{
 			SheetList,
 			SymbolSearch,
-			SymbolDetail
+			SymbolDetail,
+			PositionList
 		}
 
 		[Serializable]

@@ -22,6 +22,85 @@ namespace MELSALIN.Model
     [Serializable]
     public partial class PositionListViewModel : ListKVVM, IDisposable, IKVReqChanger
     {
+        /// <summary>
+        /// Positions of the logged-in account, one list "ResultList" (rows told apart by their
+        /// place in the reply), opened on stock positions. Picking a commodity button asks for
+        /// that commodity's positions; the refine panel's result re-filters the request; a user
+        /// who is not an account user gets the list cleared.
+        /// </summary>
+        public PositionListViewModel()
+            : base(null, MapModule.OfSeq(new[] { new Tuple<String, IEnumerable<String>>("ResultList", SeqModule.Empty<String>()) }))
+        {
+            this.postVMsg = new PositionListHelpers.PositionListPostVMsg(this);
+            this._loginMgr = MELSALIN.Services.resolve<ILoginMgr>();
+            this.foreignMgr = (IForeignSettingMgr)MELSALIN.Services.resolveByType(typeof(IForeignSettingMgr));
+            this._fReqHelper = new ForeignReqHelper();
+            this._positionRefineSearchVM = new PositionRefineSearchViewModel();
+            this._AppsFlyerVM = new AppsFlyerVM();
+            this.coachMarkNavi = new CoachMarkNavigater(CoachMarkPageType.PositionList);
+            this._openAcVis = new Subject<bool>(false);
+            this._kvOwnerQP = SeqModule.Empty<IKVOwner>();
+            this._qutQP = SeqModule.Empty<String>();
+
+            var canUse = this.ToProp<bool>(false).Invoke("CanUse");
+            this._canUse = canUse.Item1;
+            var allHyokaPaL = this.ToProp<String>("-").Invoke("AllHyokaPaL");
+            this._allHyokaPaL = allHyokaPaL.Item1;
+            this.setAllHyokaPaL = allHyokaPaL.Item2;
+            var allHyokaPaLPercent = this.ToProp<String>("-").Invoke("AllHyokaPaLPercent");
+            this._allHyokaPaLPercent = allHyokaPaLPercent.Item1;
+            this.setAllHyokaPaLPercent = allHyokaPaLPercent.Item2;
+            var totalMarketValue = this.ToProp<String>("-").Invoke("TotalMarketValue");
+            this._totalMarketVal = totalMarketValue.Item1;
+            this.setTotalMarketValue = totalMarketValue.Item2;
+            // The stock commodity is the one shown first, so its total market value starts visible.
+            var totalMarketValVisible = this.ToProp<bool>(true).Invoke("TotalMarketValVisible");
+            this._totalMarketValVisible = totalMarketValVisible.Item1;
+            var nothingVisible = this.ToProp<bool>(false).Invoke("NothingVisible");
+            this._nothingVisible = nothingVisible.Item1;
+            this.setNothingVisible = nothingVisible.Item2;
+            var messageVisible = this.ToProp<bool>(false).Invoke("MessageVisible");
+            this._messageVisible = messageVisible.Item1;
+            this.setMessageVisible = messageVisible.Item2;
+            var listVisible = this.ToProp<bool>(true).Invoke("ListVisible");
+            this._listVisible = listVisible.Item1;
+            this.setListVisible = listVisible.Item2;
+
+            // A row's command shows its fund types.
+            this.key2CmdToFXDetail = MapModule.OfSeq(new[] { new Tuple<String, ICommand>("ResultList", VmUtil.toEverCmd(new PositionListHelpers.DispFundTypeAlert())) });
+            // Commodity, then Symbol, SymbolCode, Exchange, ExchangeName, AccountType, LeavesQty and
+            // PositionStockList of one row.
+            this.forSymbolParser = JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<int>("Commodity", new PositionListHelpers.JTokenToInt()), new PositionListHelpers.SymbolParser { @this = this });
+            // The foreign totals: JP total P/L first (or "-"), then the rest of the chain.
+            this.foreignPLParser = JsonParseUtil.jparser.Bind(
+                FSharpFunc<JsonParseUtil.JsonParser<String>, String>.InvokeFast(JsonParseUtil.op_LessBarGreater<String>(), JsonParseUtil.atAs<String>("JPStockTotalPol", new PositionListHelpers.JTokenToStringG()), "-"),
+                new PositionListHelpers.ForeignTotalsStarter { @this = this });
+            // The refine panel's symbol choices are the symbols of the reply's rows.
+            var individualParser = JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<String>("Symbol", new PositionListHelpers.JTokenToStringA()), new PositionListHelpers.ParseIndividualSymbol());
+            this.refineParser = JsonParseUtil.jparser.Bind(JsonParseUtil.parseAt("ResultList", JsonParseUtil.arrayAs(individualParser)), new PositionListHelpers.ParseRefineSearchParameter());
+
+            // One button per commodity, in the order SSVM, ISVM, FSVM, OSVM, FXVM and CFDVM read them.
+            var cmdy = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+                new Tuple<ChoiceSType, Commodity>(ChoiceSType.NewS("現物"), BaseDef.Commodity.Genbutsu),
+                new Tuple<ChoiceSType, Commodity>(ChoiceSType.NewS("信用"), BaseDef.Commodity.Sinyou),
+                new Tuple<ChoiceSType, Commodity>(ChoiceSType.NewS("先物"), BaseDef.Commodity.Sakimono),
+                new Tuple<ChoiceSType, Commodity>(ChoiceSType.NewS("オプション"), BaseDef.Commodity.Option),
+                new Tuple<ChoiceSType, Commodity>(ChoiceSType.NewS("FX"), BaseDef.Commodity.Tfx),
+                new Tuple<ChoiceSType, Commodity>(ChoiceSType.NewS("CFD"), BaseDef.Commodity.CFD) })), BaseDef.Commodity.Genbutsu);
+            this._commodity = cmdy.Item1;
+            this._bvms = cmdy.Item2;
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Commodity>, Commodity>(new PositionListHelpers.CommodityChangedSubscriber(this._commodity), new PositionListHelpers.CommodityChangedUnsubscriber(this._commodity), new PositionListHelpers.CommodityHandlerFactory()),
+                new PositionListHelpers.CommodityChangeHandler { @this = this, _setTotalMarketValVisible = totalMarketValVisible.Item2 });
+
+            this._resultEvt = ObservableModule.Subscribe(new PositionListHelpers.RefineExecuteResultForwarder { @this = this }, this._positionRefineSearchVM.RefineExecuteResultEvt);
+            FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new PositionListHelpers.BeginInvokeMainThread();
+            FSharpFunc<User, Unit> onUser = new PositionListHelpers.UserChangeHandler { @this = this, setCanUse = canUse.Item2 };
+            this._subscription = ObservableModule.Subscribe(FuncConvert.FromAction<User>(u => onMain.Invoke(FuncConvert.FromAction(() => onUser.Invoke(u)))), this._loginMgr.CurrentUserOb);
+
+            // The first request asks for the stock positions with no filter.
+            new PositionListHelpers.ClearAndUpdateRequest { @this = this }.Invoke(null);
+        }
+
         public override void OnActivate()
         {
             // The foreign P/L rows are rebuilt only when the foreign settings have changed since
