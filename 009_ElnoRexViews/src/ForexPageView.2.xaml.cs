@@ -163,9 +163,9 @@ namespace ElnoRex.Views
 		/// Both price converters share fonts and colour and differ only in IsUpper. SmallFontSize
 		/// and LargeFontSize must already be in Resources before this is called.
 		/// </summary>
-		private ForexPriceStrConverter2 CreateForexPriceConverter(bool isUpper)
+		private ElnoRex.Converters.ForexPriceStrConverter2 CreateForexPriceConverter(bool isUpper)
 		{
-			return new ForexPriceStrConverter2
+			return new ElnoRex.Converters.ForexPriceStrConverter2
 			{
 				FontFamily = LookupResource<string>("NumFontName"),
 				SmallFontSize = LookupResource<double>("SmallFontSize"),

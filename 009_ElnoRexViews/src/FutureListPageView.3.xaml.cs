@@ -11,11 +11,11 @@ namespace ElnoRex.Views
 			// InitializeComponent must run first, because building the template reads
 			// this.Resources and the indexer throws if a key is not yet loaded.
 			InitializeComponent ();
-            base.LoadDataTemplate();
+            _list2.ItemTemplate = new DataTemplate(LoadDataTemplate);
         }
 
 
-        protected override object LoadDataTemplate()
+        protected object LoadDataTemplate()
         {
             var symbolNameLabel = new Label
             {

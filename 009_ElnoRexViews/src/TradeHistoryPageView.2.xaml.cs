@@ -132,7 +132,7 @@ namespace ElnoRex.Views
 			_list.SetBinding(ListView.ItemsSourceProperty, new Binding("ResultList"));
 			_list.RowHeight = 400;
 			_list.VerticalOptions = LayoutOptions.FillAndExpand;
-			_list.ItemTemplate = new DataTemplate(LoadResultItemTemplate);
+			_list.ItemTemplate = (DataTemplate)LoadDataTemplate();
 
 			var nothingView = new NothingDataView();
 			Grid.SetRow(nothingView, 2);

@@ -12,7 +12,7 @@ namespace ElnoRex.Views
         /// Builds one card per trade. Every element is created inside the template factory, so each
         /// cell gets its own instances rather than sharing views across rows.
         /// </summary>
-        protected override object LoadDataTemplate()
+        protected object LoadDataTemplate()
         {
             return new DataTemplate(() =>
             {

@@ -7,7 +7,6 @@ using System.Reactive.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static MELSALIN.Model.Setting;
-using Symbol = MELSALIN.Model.SymbolList.Symbol;
 using Microsoft.FSharp.Control;
 using static Trading.Chart.ColorDef;
 using static MELSALIN.Model.SymbolList;

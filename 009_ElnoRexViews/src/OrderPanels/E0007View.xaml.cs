@@ -3,8 +3,6 @@ using System.Reactive.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using PBOrder   = MELSALIN.Model.Order.PBOrder;
-using OrderCore = MELSALIN.Model.Order.OrderCore;
 using ElnoRex.Views.OrderPanels;
 
 namespace ElnoRex.Views.OrderPanels

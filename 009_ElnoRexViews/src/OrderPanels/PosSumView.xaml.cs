@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Ord = MELSALIN.Model.Order;
 using MELSALIN.Common;
 using MELSALIN.Model;
 
