@@ -152,6 +152,15 @@ namespace MELSALIN.Model
         /// </summary>
         internal FSharpMailboxProcessor<SessionMsg> _actor;
 
+        /// <summary>
+        /// The actor starts at once with no table and no waiters (SessionActorStart); StartReq
+        /// then fills it from the server.
+        /// </summary>
+        public SessionMgr()
+        {
+            _actor = FSharpMailboxProcessor<SessionMsg>.Start(new Trading.Orders.SessionActorSupport.SessionActorStart { @this = this }, null);
+        }
+
         void ISessionMgr.StartReq()
         {
             FSharpAsync.Start(request(), null);
