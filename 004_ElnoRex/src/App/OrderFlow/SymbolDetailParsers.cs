@@ -346,8 +346,8 @@ namespace App.OrderFlow
                 // The symbol is concatenated without encoding. For example, Symbol "2330" gives
                 // "Symbol=2330", and a null Symbol gives "Symbol=".
                 string query = "Symbol=" + Symbol;
-                // The request is always built for SecT.IND, whatever the caller's security type.
-                string request = ModelCommonUtil.modReqBySecT.Invoke(BaseDef.SecT.IND, "GetCompanyInfo");
+                // The request is always built for SecT.Index, whatever the caller's security type.
+                string request = ModelCommonUtil.modReqBySecT.Invoke(BaseDef.SecT.Index, "GetCompanyInfo");
                 // Parsed pairs go to conpF; UnitPassThrough is the other continuation given to
                 // reqOnceBase.
                 FSharpAsync<Unit> fetch = RestUtil.reqOnceBase<Pairs>(request, query, SimpleSymbolDetailUtil.ciParser, conpF, new UnitPassThrough(), true);
@@ -448,7 +448,7 @@ namespace App.OrderFlow
 
         /// <summary>
         /// Builds a deferred price-analysis request for Symbol. Source and the owner's secT go only
-        /// to the parser; the request itself always uses SecT.IND.
+        /// to the parser; the request itself always uses SecT.Index.
         /// </summary>
         internal sealed class StockAnalysisFetcher<T> : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
@@ -462,7 +462,7 @@ namespace App.OrderFlow
             {
                 // The symbol is not encoded, as in CompanyInfoFetcher.
                 string query = "Symbol=" + Symbol;
-                string request = ModelCommonUtil.modReqBySecT.Invoke(BaseDef.SecT.IND, "GetStockPriceAnalysis");
+                string request = ModelCommonUtil.modReqBySecT.Invoke(BaseDef.SecT.Index, "GetStockPriceAnalysis");
                 // owner must be set before Invoke, because owner.secT is read here while the
                 // request is being built.
                 FSharpAsync<Unit> fetch = RestUtil.reqOnceBase<Tuple<Tuple<KVOwner, FSharpList<string>, string, T>, string>>(request, query, SPAnalysisUtil.stockAnaParser<T>(Source, owner.secT), compF, new UnitNoOpContinuation(), true);

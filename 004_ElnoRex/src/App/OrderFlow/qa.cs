@@ -46,6 +46,7 @@ internal static class SymbolListFunctions{
   /// Set by the creator before Invoke is called; a null here fails on invoke.
   /// </summary>
   [global::System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)] public SecurityTransferStatusVM @this;
+  internal SecurityTransferConverter(SecurityTransferStatusVM @this){ this.@this=@this; }
   /// <summary>
   /// F# unit is represented by null, so returning null is the normal result.
   /// </summary>

@@ -44,9 +44,9 @@ namespace ElnoRex.FS {
             // OnActivate runs again.
             this.@this.Value
                 .Request(
-                    QPrm.NewQ("")
+                    QueryParam.NewQ("")
                     ,new App.OrderFlow.SymbolListFunctions.SecurityTransferConverter(this)
-                    ,RepT.NoPolling
+                    ,PollingMode.NoPolling
                     ,null
                 );
         }

@@ -216,9 +216,9 @@ namespace ElnoRex.FS
                 // JrNISA is kept only when a NISA account is opened; otherwise it falls back the
                 // same way. Any other value passes through unchanged. For example, a saved NISA
                 // with no NISA account but an opened Tokutei account gives Tokutei.
-                var genAccT_ = (genAccT == BaseDef.AccountType.Genbutsu || genAccT == BaseDef.AccountType.Tokutei ?
+                var genAccT_ = (genAccT == BaseDef.AccountType.Ippan || genAccT == BaseDef.AccountType.Tokutei ?
                     (accAttr.TokuteiKouzaKaisetsu ? BaseDef.AccountType.Tokutei : BaseDef.AccountType.Ippan) :
-                    (genAccT == BaseDef.AccountType.NISA || genAccT == BaseDef.AccountType.JrNISA) ?
+                    (genAccT == BaseDef.AccountType.NISA || genAccT == BaseDef.AccountType.NISA_GROWTH) ?
                     (accAttr.NISAKouzaKaisetsu ? genAccT :
                      accAttr.TokuteiKouzaKaisetsu ? BaseDef.AccountType.Tokutei : BaseDef.AccountType.Ippan) :
                     genAccT);

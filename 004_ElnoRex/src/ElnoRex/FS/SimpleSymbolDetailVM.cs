@@ -254,8 +254,8 @@ namespace ElnoRex.FS
 
     internal void toVisualClosing()
     {
-      FSharpFunc<GlobalSetting, string> getThemeF = VisualClosingUtil.getThemeF;
-      FSharpFunc<string, Unit> openUrlByBrowser = navUtil.openURLByBrowser;
+      var getThemeF = VisualClosingUtil.getThemeF;
+      var openUrlByBrowser = navUtil.openURLByBrowser;
       string visualClosingUrl = VisualClosingUtil.getVisualClosingUrl(this.secT, this.symbolCode, getThemeF.Invoke(this._settingMgr.GlobalSetting));
       openUrlByBrowser.Invoke(visualClosingUrl);
     }

@@ -246,7 +246,7 @@ namespace ElnoRex.FS
       this._sheetName = sheet.Name;
       // An empty sheet sends no request and switches the screen to the empty state with editing
       // turned off.
-      if (sheet.Count != 0)
+      if (sheet.SymbolList.Length != 0)
       {
         // Each symbol becomes one condition joined with "or", so a sheet of three symbols yields a
         // single filter with three alternatives.
@@ -256,7 +256,7 @@ namespace ElnoRex.FS
         string text3 = string.Concat("Ticket=", string.Join<Ticket>(",", Microsoft.FSharp.Collections.SeqModule.Distinct<Ticket>((IEnumerable<Ticket>)tickets)));
         // The full request runs once through the sheet converter, then the ticket query is polled
         // at an interval of 1000, and each reply goes to the partial converter.
-        this.@this.contents.Request(RestUtil.QPrm.NewQ(text2), (FSharpFunc<JToken, Unit>)new SymbolListHelpers.SheetConverter(this, sheet), RepT.NewQutPolling(1000, RestUtil.QPrm.NewQ(text3), (FSharpFunc<JToken, Unit>)new SymbolListHelpers.PartialConverter(this)), (FSharpOption<bool>)null);
+        this.@this.contents.Request(RestUtil.QueryParam.NewQ(text2), (FSharpFunc<JToken, Unit>)new SymbolListHelpers.SheetConverter(this, sheet), PollingMode.NewQutPolling(1000, RestUtil.QueryParam.NewQ(text3), (FSharpFunc<JToken, Unit>)new SymbolListHelpers.PartialConverter(this)), (FSharpOption<bool>)null);
       }
       else
       {

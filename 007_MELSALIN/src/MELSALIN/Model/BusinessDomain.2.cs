@@ -388,6 +388,8 @@ namespace MELSALIN.Model
         internal Dictionary<string, bool> items;
 
         public NewsRefineItemSetting(Dictionary<string, bool> items) { this.items = items; }
+
+        public Dictionary<string, bool> Items => items;
     }
 
     [Serializable]

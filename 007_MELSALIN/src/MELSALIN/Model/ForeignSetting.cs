@@ -78,6 +78,14 @@ namespace MELSALIN.Model
             return "&TargetSecurityTypes=" + s;
         }
 
+        /// <summary>
+        /// The TargetSecurityTypes parameter for every foreign security type, selected or not.
+        /// </summary>
+        public static string getSecTReqParamAll()
+        {
+            return toParam(getSecTsAll(), null);
+        }
+
         public static string secTEnumsToParam(BaseDef.SecT[] secTEnumArr)
         {
             return toParam(secTEnumArr.Select(x => ((int)x).ToString()).ToArray(), null);

@@ -109,7 +109,7 @@ namespace ElnoRex.FS.Model
         internal void req()
         {
             var disableOnOpenExists = MELSALIN.Model.Environment.disableOnOpenUserScreens.Contains("Ranking");
-            var recFrom = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<ILoginMgr>(Services.resolveByType(typeof(ILoginMgr))).CurrentUser;
+            var recFrom = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<ILoginMgr>(MELSALIN.Services.resolveByType(typeof(ILoginMgr))).CurrentUser;
             if (!disableOnOpenExists || recFrom is User.AccUser)
             {
                 // The request asks for 30 rows from offset 0, using this instance's ranking type
@@ -124,10 +124,10 @@ namespace ElnoRex.FS.Model
                 var matchVal = string.Equals(range, "");
                 if (!matchVal)
                 {
-                    RestUtil.QPrm q = RestUtil.QPrm.NewQ(range);
+                    RestUtil.QueryParam q = RestUtil.QueryParam.NewQ(range);
                     // This is a one-shot request with no polling; a later refresh comes from
                     // OnActivate or Reload.
-                    RepT repType = RepT.NoPolling;
+                    PollingMode repType = PollingMode.NoPolling;
                     this.@this.contents.RequestWithUrl(q, new HomeKantanHandlers.ConvertToken(this), repType, procNameForMarketSpeed, FSharpOption<bool>.Some(true));
                 }
             }
