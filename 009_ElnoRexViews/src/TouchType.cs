@@ -9,5 +9,7 @@ public enum TouchType
 	Begin,
 	Move,
 	End,
-	Cancel
+	Cancel,
+	/// <summary>No phase (a motion the renderer does not map); HandleTouch ignores it.</summary>
+	None
 }

@@ -35,11 +35,11 @@ namespace ElnoRex.Droid.Renderer
         {
             var type = TouchType.None;
             if (ev.Action == MotionEventActions.Down)
-                type = TouchType.Pressed;
+                type = TouchType.Begin;
             else if (ev.Action == MotionEventActions.Move)
-                type = TouchType.Moved;
+                type = TouchType.Move;
             else if (ev.Action == MotionEventActions.Up)
-                type = TouchType.Released;
+                type = TouchType.End;
 
             // Converts native pixels into Forms units, e.g. Element.Width 360 over Width 1080
             // gives 1/3, so x 540 becomes 180.
