@@ -304,6 +304,22 @@ namespace MELSALIN.Model
             internal RateSubjectSetter(ModelCommonUtil.ExRateVM @this) { this.@this = @this; }
         }
 
+        public partial class ExRateVM
+        {
+            /// <summary>
+            /// The USD rate popup: TTS and TTB start at 0 until OnActivate's request answers; the
+            /// close button posts VMCloseOverwrapFromContent with this VM as sender.
+            /// </summary>
+            public ExRateVM()
+            {
+                _ttsSub = new CommonUtil.Subject<decimal>(0m);
+                _ttbSub = new CommonUtil.Subject<decimal>(0m);
+                parser = JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<decimal>("TTS", new DecimalTokenReader()), new RateTupleParser());
+                _closeCmd = Core.VmUtil.toEverCmd(new CloseOverwrapNotifier(new ViewMessageForwarder(this)));
+                initStage = 1;
+            }
+        }
+
         /// <summary>The file writeTabs saves the tab order in.</summary>
         public static string sTabsSetting => "tabsSetting.txt";
 

@@ -33,13 +33,13 @@ namespace Trading.Orders
 
         internal static FSharpEvent<FSharpOption<string>> StatusChanged = new Microsoft.FSharp.Control.FSharpEvent<FSharpOption<string>>();
 
-        internal static readonly FSharpSet<string> PageNameSet = new Microsoft.FSharp.Collections.FSharpSet<string>((System.Collections.Generic.IEnumerable<string>)MELSALIN.Model.Services.ReqNameList);
-
         /// <summary>
-        /// Order here is kept as written; PageNameSet holds ReqNameList instead, so the two
-        /// collections need not match.
+        /// Order here is kept as written. It stands before PageNameSet, which is built from it
+        /// (ReqNameList) when the static fields initialise in order.
         /// </summary>
         internal static readonly FSharpList<string> PageNameList = FSharpList<string>.Cons("QutPolling", FSharpList<string>.Cons("Chart", FSharpList<string>.Cons("Ranking", FSharpList<string>.Cons("FutureList/p", FSharpList<string>.Cons("OPView/p", FSharpList<string>.Empty)))));
+
+        internal static readonly FSharpSet<string> PageNameSet = new Microsoft.FSharp.Collections.FSharpSet<string>((System.Collections.Generic.IEnumerable<string>)MELSALIN.Model.Services.ReqNameList);
 
         internal static string NormalUserGroup = "SPC_NormalUser";
 
