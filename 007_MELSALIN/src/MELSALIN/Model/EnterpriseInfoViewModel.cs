@@ -50,6 +50,21 @@ namespace MELSALIN.Model {
     {
         //公開
 
+        /// <summary>
+        /// The company-profile tab of the symbol in ticket: the reply's "ResultList" holds the
+        /// profile values the rows are built from; ticket, symbolInfoVM and enable2WaySub are
+        /// shared with the container's other tabs.
+        /// </summary>
+        public EnterpriseInfoVM(FSharpRef<Ticket> ticket, SymbolInfoExVM symbolInfoVM, CommonUtil.Subject<bool> enable2WaySub)
+            : base(null, MapModule.OfSeq(new[] { new Tuple<string, System.Collections.Generic.IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) }))
+        {
+            this.ticket = ticket;
+            this.symbolInfoVM = symbolInfoVM;
+            this.enable2WaySub = enable2WaySub;
+            this.@this = new FSharpRef<EnterpriseInfoVM>(this);
+            this.postVMsg = new Trading.Orders.EnterpriseInfoHandlers.EnterpriseMessagePoster(this);
+        }
+
         public override void OnActivate()
         {
             // Each activation reloads the profile from scratch.

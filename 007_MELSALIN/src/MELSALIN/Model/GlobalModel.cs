@@ -161,6 +161,17 @@ namespace MELSALIN.Model
         internal ICommand _closeCmd;
         internal int initState;
 
+        /// <summary>
+        /// Shows the rates and margin rates of info; closing posts the overlay's close message.
+        /// </summary>
+        public KaigaiKabuDisclaimerVM(KaigaiKabuDisclaimerInfo info)
+        {
+            this.info = info;
+            FSharpFunc<ViewMessage, Unit> postVMsg = new Trading.Orders.OrderParserCache.DisclaimerMessagePoster(this);
+            this._closeCmd = VmUtil.toEverCmd(new Trading.Orders.OrderParserCache.CloseOverwrapHandler(postVMsg));
+            this.initState = 1;
+        }
+
         public KaigaiKabuDisclaimerInfo Info
         {
             get
