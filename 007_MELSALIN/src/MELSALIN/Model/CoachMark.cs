@@ -850,6 +850,14 @@ namespace MELSALIN.Model
 			/// </summary>
 			internal FSharpMap<string, CoachMark.CoachMarkVM> _coachVmMap;
 
+			/// <summary>
+			/// Starts with no hint set; each screen's set is made on its first lookup.
+			/// </summary>
+			public CoachMarkMgr()
+			{
+				this._coachVmMap = MapModule.Empty<string, CoachMark.CoachMarkVM>();
+			}
+
 			CoachMark.CoachMarkVM CoachMark.ICoachMarkMgr.GetCoachMarkVM(string key)
 			{
 				CoachMark.CoachMarkMgr _obj = this;
