@@ -99,6 +99,8 @@ namespace App.OrderFlow {
       /// Adapts sellOrd to a two-argument order and price function, with Position fixed when the
       /// closure was built.
       /// </summary>
+      internal SellOrderFunc(global::ElnoRex.FS.SimpleOrderVM @this, global::MELSALIN.Model.CommonType.PosSum Position) { this.@this = @this; this.Position = Position; }
+
       public override global::
           System.Tuple<global::
           MELSALIN.Model.OrderUtil.Order, string, decimal> Invoke(global::
@@ -115,6 +117,8 @@ namespace App.OrderFlow {
           ElnoRex.FS.SimpleOrderVM @this;
       public global::
           MELSALIN.Model.CommonType.PosSum Position;
+
+      internal OrderChoiceContinuation(global::ElnoRex.FS.SimpleOrderVM @this, global::MELSALIN.Model.CommonType.PosSum Position) { this.@this = @this; this.Position = Position; }
 
       public override global::
           Microsoft.FSharp.Control.FSharpAsync<Unit> Invoke(FSharpChoice<Unit, Unit, Unit> choiceArg) {
@@ -201,6 +205,8 @@ namespace App.OrderFlow {
       public global::
           MELSALIN.Model.CommonType.PosSum Position;
 
+      internal WaitSellOrderTypeStep(global::ElnoRex.FS.SimpleOrderVM @this, global::MELSALIN.Model.CommonType.PosSum Position) { this.@this = @this; this.Position = Position; }
+
       public override global::
           Microsoft.FSharp.Control.FSharpAsync<Unit> Invoke(Unit unitVar) {
         global::
@@ -236,6 +242,8 @@ namespace App.OrderFlow {
           ElnoRex.FS.SimpleOrderVM @this;
       public global::
           MELSALIN.Model.CommonType.PosSum Position;
+
+      internal WaitSetRuleStep(global::ElnoRex.FS.SimpleOrderVM @this, global::MELSALIN.Model.CommonType.PosSum Position) { this.@this = @this; this.Position = Position; }
 
       public override global::
           Microsoft.FSharp.Control.FSharpAsync<Unit> Invoke(Unit unitArg) {
@@ -291,6 +299,8 @@ namespace App.OrderFlow {
       /// Same as SellOrderFunc. It is used on the validated set-rule path instead of the order-type
       /// path.
       /// </summary>
+      internal SellOrderCheckedFunc(global::ElnoRex.FS.SimpleOrderVM @this, global::MELSALIN.Model.CommonType.PosSum Position) { this.@this = @this; this.Position = Position; }
+
       public override global::
           System.Tuple<global::
           MELSALIN.Model.OrderUtil.Order, string, decimal> Invoke(global::
@@ -307,6 +317,8 @@ namespace App.OrderFlow {
           ElnoRex.FS.SimpleOrderVM @this;
       public global::
           MELSALIN.Model.CommonType.PosSum Position;
+
+      internal ProfitLossValidationStep(global::ElnoRex.FS.SimpleOrderVM @this, global::MELSALIN.Model.CommonType.PosSum Position) { this.@this = @this; this.Position = Position; }
 
       public override global::
           Microsoft.FSharp.Control.FSharpAsync<Unit> Invoke(FSharpChoice<Unit, Unit> choiceArg) {
@@ -416,6 +428,8 @@ namespace App.OrderFlow {
           ElnoRex.FS.SimpleOrderVM @this;
       public global::
           MELSALIN.Model.CommonType.PosSum Position;
+
+      internal WaitSetRuleEventStep(global::ElnoRex.FS.SimpleOrderVM @this, global::MELSALIN.Model.CommonType.PosSum Position) { this.@this = @this; this.Position = Position; }
 
       public override global::
           Microsoft.FSharp.Control.FSharpAsync<Unit> Invoke(Unit unitVar) {
@@ -594,6 +608,8 @@ namespace App.OrderFlow {
       /// Builds a market order through nariOrd. No position is captured, so the result depends only
       /// on the order and the current price.
       /// </summary>
+      internal NariOrderFunc(global::ElnoRex.FS.SimpleOrderVM @this) { this.@this = @this; }
+
       public override global::
           System.Tuple<global::
           MELSALIN.Model.OrderUtil.Order, string, decimal> Invoke(global::

@@ -95,7 +95,7 @@ namespace App.OrderFlow
                     // confirmation. A password edited while waiting is picked up here, not when
                     // the order was first built.
                     var order2 = new Order(
-                        MELSALIN.Model.BaseDef.ExecM.Execute,
+                        MELSALIN.Model.BaseDef.ExecM.Normal,
                         this.@this._pass.contents,
                         order.ChkInsider,
                         order.Symbol,
@@ -120,7 +120,7 @@ namespace App.OrderFlow
                     );
                     // The third argument is always false in this flow. The commodity is always
                     // TSEStock, whatever the order's own fields hold.
-                    var execResultAsync = OrderUtil.doOrder(MELSALIN.Model.BaseDef.Commodity.TSEStock, order2, false);
+                    var execResultAsync = OrderUtil.doOrder(MELSALIN.Model.BaseDef.Commodity.Genbutsu, order2, false);
                     // The handler gets order2, so a retry after a failure starts from the
                     // executable copy.
                     FSharpFunc<ExecResult<ORSuccessValue, ORErrorValue>, FSharpAsync<Unit>> next = new OrderResultHandler(@this, order2);

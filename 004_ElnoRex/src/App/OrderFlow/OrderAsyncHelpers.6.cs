@@ -267,7 +267,7 @@ namespace App.OrderFlow
             if (ArrayModule.IsEmpty(tplx))
             {
               logF.Invoke(LogType.LTERR, "SimpleOrderVM:expDays is empty");
-              step = showErrRetryOrOther;
+              step = MELSALIN.Model.ViewInteraction.showErrRetryOrOther;
               FSharpFunc<Unit, FSharpAsync<Unit>> closeStep = new ViewCloser(@this);
               return MakeAsync<Unit>(new AsyncBindUnit(step, closeStep));
             }

@@ -20,7 +20,7 @@ namespace App.OrderFlow
       /// </summary>
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
-        string sPath = ModelCommonUtil.modReqByCom.Invoke(MELSALIN.Model.BaseDef.Commodity.F, "OrderPanel");
+        string sPath = ModelCommonUtil.modReqByCom.Invoke(MELSALIN.Model.BaseDef.Commodity.Genbutsu, "OrderPanel");
         // Reads Item2 of _exPickSub.Value, so an exchange pick must already be set before this
         // runs; Commodity and CashMargin are fixed at 1 here.
         string sQuery = string.Format("Commodity=1&SecurityType={0}&Symbol={1}&Side={2}&CashMargin=1&Exchange={3}", (int)this.@this.secT, this.@this.symbol, (int)this.@this.side, (int)this.@this._exPickSub.Value.Item2);

@@ -13,6 +13,13 @@ namespace App.OrderFlow
     {
         internal sealed partial class NumBoxChangedHandler : FSharpFunc<FSharpOption<decimal>, Unit>
         {
+            public ElnoRex.FS.SimpleOrderVM @this;
+
+            internal NumBoxChangedHandler(ElnoRex.FS.SimpleOrderVM @this)
+            {
+                this.@this = @this;
+            }
+
             /// <summary>
             /// The incoming option is ignored; the current value is read back from the box itself.
             /// </summary>
@@ -125,14 +132,14 @@ namespace App.OrderFlow
                     if (num == 0m)
                     {
                         OrderResult noQtyError = OrderResult.NewError("売却注文中のため、注文可能数量がありません。注文照会より該当の注文を取り消したうえで、あらためてご発注ください。");
-                        return AsyncPrimitives.MakeAsync<OrderResult>(new UnitResultContinuation(noQtyError));
+                        return AsyncPrimitives.MakeAsync<OrderResult>(new AsyncSuccessReturn(noQtyError));
                     }
                     // A position smaller than one trading unit cannot be sold here; the user is
                     // pointed to normal mode, where the odd-lot buyback request is made.
                     if (num < vm._tradingUnitSub.Value)
                     {
                         OrderResult oddLotError = OrderResult.NewError("単元未満株の売却はできません。その他メニューの設定から「ノーマルモード」に切り替えを行い、単元未満買取請求を行ってください");
-                        return AsyncPrimitives.MakeAsync<OrderResult>(new UnitResultContinuationAlt(oddLotError));
+                        return AsyncPrimitives.MakeAsync<OrderResult>(new AsyncSuccessReturn(oddLotError));
                     }
 
                     // Sell quantity is entered in trading units, so the held share count is
@@ -172,7 +179,7 @@ namespace App.OrderFlow
                     // after every subscription has been attached; the early error returns attach
                     // none of them.
                     OrderResult sellReady = OrderResult.NewSuccess(null);
-                    return AsyncPrimitives.MakeAsync<OrderResult>(new UnitResultContinuationThird(sellReady));
+                    return AsyncPrimitives.MakeAsync<OrderResult>(new AsyncSuccessReturn(sellReady));
                 }
 
                 // Normal mode: the quantity box runs from 1 to the shared normal maximum in steps

@@ -29,6 +29,12 @@ namespace ElnoRex.FS.Model
         }
         internal FSharpFunc<ViewMessage, Unit> vMsgF;
         internal KantanSearchResultVM _resultVM;
+
+        public HomeKantanThemeSearchVM(FSharpFunc<ViewMessage, Unit> vMsgF) : base(new App.OrderFlow.HomeKantanHandlers.NavigateToDetail())
+        {
+            this.vMsgF = vMsgF;
+            this._resultVM = new KantanSearchResultVM();
+        }
         /// <summary>
         /// The theme is set before the popup is shown, so the result view opens already holding it.
         /// </summary>

@@ -198,7 +198,7 @@ namespace ElnoRex.FS.Model
         }
         void IDisposable.Dispose()
         {
-            _needLoginDelay.Dispose();
+            ((IDisposable)_needLoginDelay).Dispose();
         }
 
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
@@ -220,6 +220,39 @@ namespace ElnoRex.FS.Model
         internal ObservableItems<HomeRankingContainerVM> _rankingVmCons;
         internal HomeKantanThemeSearchVM _allThemeVm;
         internal HomeKantanThemeSearchVM _popThemeVm;
+
+        public HomeKantanVM()
+        {
+            postVMsg = new HomeKantanHandlers.PostKantanMessage(this);
+            _loginMgr = (ILoginMgr)MELSALIN.Services.resolveByType(typeof(ILoginMgr));
+            _needLoginDelay = new ModelCommonUtil.NeedLoginDelay(this);
+            _foreignMgr = (IForeignSettingMgr)MELSALIN.Services.resolveByType(typeof(IForeignSettingMgr));
+            _fReqHelper = new ForeignReqHelper();
+            _posVm = new HomePositionListViewModel();
+            _posListVm = new PositionListViewModel();
+            _posCellListSub = new MELSALIN.Common.CommonUtil.Subject<SimplePositionListCellVM[]>(new SimplePositionListCellVM[0]);
+            var popThemeVisible = this.ToProp(false).Invoke("PopThemeVisible");
+            _popThemeVisible = popThemeVisible.Item1;
+            setPopThemeVisible = popThemeVisible.Item2;
+            var accUserVisible = this.ToProp(false).Invoke("AccUserVisible");
+            _accUserVisible = accUserVisible.Item1;
+            setAccUserVisible = accUserVisible.Item2;
+            var rankingVisible = this.ToProp(false).Invoke("RankingVisible");
+            _rankingVisible = rankingVisible.Item1;
+            setRankingVisible = rankingVisible.Item2;
+            var posCellListVisible = this.ToProp(false).Invoke("PosCellListVisible");
+            _posCellListVisible = posCellListVisible.Item1;
+            setPosCellListVisible = posCellListVisible.Item2;
+            _rankingVmCons = new ObservableItems<HomeRankingContainerVM>(createRankingVmCons(_foreignMgr.Items));
+            _allThemeVm = new HomeKantanThemeSearchVM(postVMsg);
+            _popThemeVm = new HomeKantanThemeSearchVM(postVMsg);
+            _curSecT = ForeignSetting.getSecTs();
+            // Position cells follow the position list; a change of user clears them first.
+            var onPosChanged = new HomeKantanHandlers.OnPositionListChanged { @this = this };
+            ((ListKVVM)_posListVm).ResultList.CollectionChanged += (sender, e) => onPosChanged.Invoke(e);
+            disposable = CommonExtensions.SubscribeToObservable(_loginMgr.CurrentUserOb, new HomeKantanHandlers.OnUserChanged { @this = this });
+            visibleChange();
+        }
         /// <summary>
         /// Popular themes and the account sections are mutually exclusive. The position cells show
         /// only when there is at least one cell.

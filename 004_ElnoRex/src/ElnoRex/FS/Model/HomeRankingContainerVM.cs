@@ -63,6 +63,17 @@ namespace ElnoRex.FS.Model
         internal MELSALIN.Common.CommonUtil.Subject<int> _secTSub;
         internal MELSALIN.Common.CommonUtil.Subject<string> _changeSecTBtnNameSub;
         internal OPTBtnVM _changeSecTBtn;
+
+        public HomeRankingContainerVM(HomeRankingKantanVM[] rankingVms)
+        {
+            this.rankingVms = rankingVms;
+            this._currentIndex = 0;
+            var first = rankingVms.Length > 0 ? rankingVms[0] : null;
+            this._currentVmSub = new MELSALIN.Common.CommonUtil.Subject<HomeRankingKantanVM>(first);
+            this._secTSub = new MELSALIN.Common.CommonUtil.Subject<int>(first == null ? 0 : first.SecurityType);
+            this._changeSecTBtnNameSub = new MELSALIN.Common.CommonUtil.Subject<string>(first == null ? "" : first.SecurityTypeName);
+            this._changeSecTBtn = new OPTBtnVM(this._changeSecTBtnNameSub, new App.OrderFlow.HomeKantanHandlers.ChangeSecTAction { @this = this });
+        }
         /// <summary>
         /// Moves to the next ranking and wraps to the first after the last. With 3 rankings, index
         /// 2 moves to 0. An empty array fails on indexing.

@@ -78,6 +78,20 @@ namespace ElnoRex.FS.Model
             }
         }
         internal FSharpList<Tuple<string, string, string, string, string>> _valueNamesUnit;
+
+        public HomeRankingKantanVM(FSharpFunc<ViewMessage, Unit> postVMsg, string rankingType, string category, int secT, string secTName)
+        {
+            this.@this = new FSharpRef<HomeRankingKantanVM>(this);
+            this.rankingType = rankingType;
+            this.category = category;
+            this.secT = secT;
+            this.secTName = secTName;
+            var nothing = this.ToProp(false).Invoke("NothingVisible");
+            this._nothingVisible = nothing.Item1;
+            this.setNothingVisible = nothing.Item2;
+            this._items = new ObservableItems<KVOwner>();
+            this._valueNamesUnit = App.OrderFlow.RankingParamDefaults.RankingDisplayList;
+        }
         /// <summary>
         /// Turns a ranking reply into list items. A TotalCount of zero clears the existing list
         /// rather than parsing elements, so stale rows never stay on screen.
