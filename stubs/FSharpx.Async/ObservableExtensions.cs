@@ -39,6 +39,27 @@ namespace FSharp.Control
             }));
         }
 
+        /// <summary>
+        /// Waits for whichever of two sources gives a value first (FSharpx's two-way overload).
+        /// </summary>
+        public static FSharpAsync<FSharpChoice<T1, T2>> AwaitObservable<T1, T2>(IObservable<T1> ev1, IObservable<T2> ev2)
+        {
+            return AwaitObservable(System.Reactive.Linq.Observable.Merge(
+                System.Reactive.Linq.Observable.Select(ev1, FSharpChoice<T1, T2>.NewChoice1Of2),
+                System.Reactive.Linq.Observable.Select(ev2, FSharpChoice<T1, T2>.NewChoice2Of2)));
+        }
+
+        /// <summary>
+        /// Waits for whichever of three sources gives a value first (FSharpx's three-way overload).
+        /// </summary>
+        public static FSharpAsync<FSharpChoice<T1, T2, T3>> AwaitObservable<T1, T2, T3>(IObservable<T1> ev1, IObservable<T2> ev2, IObservable<T3> ev3)
+        {
+            return AwaitObservable(System.Reactive.Linq.Observable.Merge(
+                System.Reactive.Linq.Observable.Select(ev1, FSharpChoice<T1, T2, T3>.NewChoice1Of3),
+                System.Reactive.Linq.Observable.Select(ev2, FSharpChoice<T1, T2, T3>.NewChoice2Of3),
+                System.Reactive.Linq.Observable.Select(ev3, FSharpChoice<T1, T2, T3>.NewChoice3Of3)));
+        }
+
         sealed class Observer<T> : IObserver<T>
         {
             readonly Action<T> onNext;

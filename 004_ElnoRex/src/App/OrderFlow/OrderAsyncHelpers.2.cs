@@ -159,7 +159,7 @@ namespace App.OrderFlow {
                 MELSALIN.Model.CommonType.PosSum>.Some(Position);
             var cont = new SellOrderFunc(this.@this, Position);
             global::
-            Microsoft.FSharp.Control.FSharpAsync<string> async3 = this.@this.waitSeleOrdType(Position);
+            Microsoft.FSharp.Control.FSharpAsync<Unit> async3 = this.@this.waitSeleOrdType(Position);
             global::
             Microsoft.FSharp.Control.FSharpAsync<Unit> async4 = vm3.ifChecked(some, some2, cont, async3);
             return async4;

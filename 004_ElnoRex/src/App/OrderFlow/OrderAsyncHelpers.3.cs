@@ -152,7 +152,7 @@ namespace App.OrderFlow
                 FSharpAsync<FSharpChoice<Unit, Unit, Tuple<string, ExchangeCode>>> computation;
                 // Waits for the first of three sources: order, close or exchange pick. The choice
                 // order (1 order, 2 close, 3 pick) must match the matching in SubmitOrderStep.
-                computation = FSharp.Control.ObservableExtensions.__n69f177fa51220e9d0228e862<Unit, Unit, Tuple<string, ExchangeCode>>(orderEvent, publish, pick);
+                computation = FSharp.Control.ObservableExtensions.AwaitObservable<Unit, Unit, Tuple<string, ExchangeCode>>(orderEvent, publish, pick);
 
                 BindActivation bindActivation;
                 bindActivation = new BindActivation(computation, new ResultBinder(this.@this));

@@ -272,7 +272,7 @@ namespace App.OrderFlow
                 // The argument order fixes the choice mapping: re-enter quantity is Choice1Of3,
                 // deposit is Choice2Of3 and close is Choice3Of3. HandleWaitChoice depends on this
                 // mapping.
-                FSharpAsync<FSharpChoice<Unit, Unit, Unit>> choiceOp = FSharp.Control.ObservableExtensions.__n69f177fa51220e9d0228e862<Unit, Unit, Unit>(this.@this._reEnterNumEvt.Publish, this.@this._toNyukinEvt.Publish, this.@this._closeEvt.Publish);
+                FSharpAsync<FSharpChoice<Unit, Unit, Unit>> choiceOp = FSharp.Control.ObservableExtensions.AwaitObservable<Unit, Unit, Unit>(this.@this._reEnterNumEvt.Publish, this.@this._toNyukinEvt.Publish, this.@this._closeEvt.Publish);
                 FSharpFunc<FSharpChoice<Unit, Unit, Unit>, FSharpAsync<Unit>> handler = new HandleWaitChoice(this.@this);
                 return AsyncPrimitives.MakeAsync<Unit>(new BindWaitChoice(choiceOp, handler));
             }
@@ -349,7 +349,7 @@ namespace App.OrderFlow
                 // This waits on two events and continues with whichever fires first. The check
                 // event is Choice1Of2 and close is Choice2Of2, so the order of the arguments
                 // decides how HandleInsiderChoice reads the result.
-                FSharpAsync<FSharpChoice<Unit, Unit>> choiceOp = FSharp.Control.ObservableExtensions.__n69f177fa51220e9d0228e862<Unit, Unit>(this.@this._chkInsiderEvt.Publish, this.@this._closeEvt.Publish);
+                FSharpAsync<FSharpChoice<Unit, Unit>> choiceOp = FSharp.Control.ObservableExtensions.AwaitObservable<Unit, Unit>(this.@this._chkInsiderEvt.Publish, this.@this._closeEvt.Publish);
                 FSharpFunc<FSharpChoice<Unit, Unit>, FSharpAsync<Unit>> handler = new HandleInsiderChoice(this.@this, this.order);
                 return AsyncPrimitives.MakeAsync<Unit>(new BindInsiderChoice(choiceOp, handler));
             }

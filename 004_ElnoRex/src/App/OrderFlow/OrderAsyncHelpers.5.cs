@@ -174,7 +174,7 @@ namespace App.OrderFlow
                 this.@this._stateSub.Value = SimpleOrdState.WaitConfirm;
                 // Combines the confirm and close events into one async that yields a Choice.
                 // Whichever event fires first picks the branch.
-                var confirmUnits = FSharp.Control.ObservableExtensions.__n69f177fa51220e9d0228e862<Unit, Unit>(this.@this._confirmEvt.Publish, this.@this._closeEvt.Publish);
+                var confirmUnits = FSharp.Control.ObservableExtensions.AwaitObservable<Unit, Unit>(this.@this._confirmEvt.Publish, this.@this._closeEvt.Publish);
                 FSharpFunc<FSharpChoice<Unit, Unit>, FSharpAsync<Unit>> next = new ConfirmOrderHandler(@this, order);
                 return AsyncPrimitives.MakeAsync(new BindConfirmChoice(confirmUnits, next));
             }
@@ -243,7 +243,7 @@ namespace App.OrderFlow
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 this.@this._stateSub.Value = SimpleOrdState.WaitComplete;
-                var okayOrClosed = FSharp.Control.ObservableExtensions.__n69f177fa51220e9d0228e862<Unit, Unit>(this.@this._toOrdListEvt.Publish, this.@this._closeEvt.Publish);
+                var okayOrClosed = FSharp.Control.ObservableExtensions.AwaitObservable<Unit, Unit>(this.@this._toOrdListEvt.Publish, this.@this._closeEvt.Publish);
                 FSharpFunc<FSharpChoice<Unit, Unit>, FSharpAsync<Unit>> next = new ShowOrderListHandler(@this);
                 return AsyncPrimitives.MakeAsync(new BindOrderListChoice(okayOrClosed, next));
             }
@@ -440,6 +440,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public SimpleOrderVM @this;
+            internal CommonResultHandler(SimpleOrderVM @this) { this.@this = @this; }
         }
     }
 }

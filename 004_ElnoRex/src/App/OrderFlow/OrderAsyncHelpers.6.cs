@@ -335,6 +335,7 @@ namespace App.OrderFlow
     {
       [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
       public SimpleOrderVM @this;
+      internal OrderRequestStep(SimpleOrderVM @this) { this.@this = @this; }
     }
   }
 }

@@ -6,6 +6,6 @@ namespace ElnoRex.FS {
 public class SimpleMorePageRowVM{
  internal ICommand navCmd;
  internal string name;
- internal SimpleMorePageRowVM(string name, ICommand navCmd) { this.name = name; this.navCmd = navCmd; }
+ public SimpleMorePageRowVM(string name, ICommand navCmd) { this.name = name; this.navCmd = navCmd; }
 }
 }

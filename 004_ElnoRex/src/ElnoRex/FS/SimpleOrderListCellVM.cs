@@ -25,7 +25,7 @@ namespace ElnoRex.FS {
         internal FSharpFunc<ViewMessage, Unit> vMsgF;
 
         internal KVOwner kVOwner;
-        internal SimpleOrderListCellVM(FSharpFunc<ViewMessage, Unit> vMsgF, KVOwner kVOwner) { this.vMsgF = vMsgF; this.kVOwner = kVOwner; }
+        public SimpleOrderListCellVM(FSharpFunc<ViewMessage, Unit> vMsgF, KVOwner kVOwner) { this.vMsgF = vMsgF; this.kVOwner = kVOwner; }
 
         public KVOwner KVOwner => kVOwner;
 
