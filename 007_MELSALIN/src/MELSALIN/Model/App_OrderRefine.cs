@@ -26,6 +26,97 @@ namespace MELSALIN.Model
     {
         internal int initState;
         internal FSharpEvent<OrderRefineExecuteResultMessage> _evtOrderRefineExecuteResult;
+
+        /// <summary>
+        /// The order list's filter and sort panel: every product check starts checked, the state
+        /// checks unchecked, every picker at "指定なし"; the symbol choices come from Orders. The
+        /// start state is stored, so a cancel before any confirm brings it back.
+        /// </summary>
+        public OrderRefineSearchViewModel()
+        {
+            FSharpRef<OrderRefineSearchViewModel> selfRef = new FSharpRef<OrderRefineSearchViewModel>(null);
+            FSharpFunc<ViewMessage, Unit> postVMsg = new OrderRefineUtil.PostSearchViewMsgForwarder(this);
+            _evtOrderRefineExecuteResult = new FSharpEvent<OrderRefineExecuteResultMessage>();
+            Tuple<CommonUtil.Subject<bool>, OPTBtnVM> chk = ModelCommonUtil.checkBtn("現物", true);
+            _stockChk = chk.Item1;
+            _stockChkvm = chk.Item2;
+            chk = ModelCommonUtil.checkBtn("信用", true);
+            _marginChk = chk.Item1;
+            _marginChkvm = chk.Item2;
+            chk = ModelCommonUtil.checkBtn("先物", true);
+            _futureChk = chk.Item1;
+            _futureChkvm = chk.Item2;
+            chk = ModelCommonUtil.checkBtn("オプション", true);
+            _optionChk = chk.Item1;
+            _optionChkvm = chk.Item2;
+
+            _symbol = new FSharpRef<string>(string.Empty);
+            _symbolPickItems = ListModule.OfArray(new[] { new Tuple<string, string>("指定なし", string.Empty) });
+            Tuple<CommonUtil.Subject<Tuple<string, string>>, CommonUtil.Subject<string>, FSharpAsync<Unit>> symbolPick = ModelCommonUtil.updatablePickSub(new OrderRefineUtil.SymbolPickItemsGetter { @this = this }, new OrderRefineUtil.ZeroIntProvider(), new OrderRefineUtil.PickSetSelectForwarder(postVMsg));
+            _symbolPickBtnSub = symbolPick.Item1;
+            _symbolPickBtn = new OPTBtnVM(symbolPick.Item2, symbolPick.Item3);
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Tuple<string, string>>, Tuple<string, string>>(new OrderRefineUtil.SymbolChangedSubscriber(_symbolPickBtnSub), new OrderRefineUtil.SymbolChangedUnsubscriber(_symbolPickBtnSub), new OrderRefineUtil.SymbolChangedHandlerFactory()),
+                new OrderRefineUtil.SymbolTupleSetter(FuncConvert.FromAction<string>(v => _symbol.contents = v)));
+
+            _sortItem = new FSharpRef<OrderListParameter_SortKey>(OrderListParameter_SortKey.None);
+            Tuple<CommonUtil.Subject<Tuple<string, OrderListParameter_SortKey>>, CommonUtil.Subject<string>, FSharpAsync<Unit>> sortItemPick = ModelCommonUtil.updatablePickSub(FuncConvert.FromFunc<Unit, FSharpList<Tuple<string, OrderListParameter_SortKey>>>(_ => sortKeyItems), new OrderRefineUtil.ZeroIntProvider(), new OrderRefineUtil.PickSetSelectRelay(postVMsg));
+            _sortItemPickBtnSub = sortItemPick.Item1;
+            _sortItemPickBtn = new OPTBtnVM(sortItemPick.Item2, sortItemPick.Item3);
+            _sortOrder = new FSharpRef<OrderListParameter_SortOrder>(OrderListParameter_SortOrder.None);
+            Tuple<CommonUtil.Subject<Tuple<string, OrderListParameter_SortOrder>>, CommonUtil.Subject<string>, FSharpAsync<Unit>> sortOrderPick = ModelCommonUtil.updatablePickSub(FuncConvert.FromFunc<Unit, FSharpList<Tuple<string, OrderListParameter_SortOrder>>>(_ => sortOrderItems), new OrderRefineUtil.ZeroIntProvider(), new OrderRefineUtil.PickSetSelectNotifier(postVMsg));
+            _sortOrderPickSub = sortOrderPick.Item1;
+            _sortOrderPickBtn = new OPTBtnVM(sortOrderPick.Item2, sortOrderPick.Item3);
+            // The key and order pickers keep each other consistent (see the two handlers).
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Tuple<string, OrderListParameter_SortKey>>, Tuple<string, OrderListParameter_SortKey>>(new OrderRefineUtil.SortKeyChangedSubscriber(_sortItemPickBtnSub), new OrderRefineUtil.SortKeyChangedUnsubscriber(_sortItemPickBtnSub), new OrderRefineUtil.SortKeyChangedFactory()),
+                new OrderRefineUtil.SortKeySelectionHandler { @this = this, _setSortItem = FuncConvert.FromAction<OrderListParameter_SortKey>(v => _sortItem.contents = v) });
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Tuple<string, OrderListParameter_SortOrder>>, Tuple<string, OrderListParameter_SortOrder>>(new OrderRefineUtil.SortOrderChangedSubscriber(_sortOrderPickSub), new OrderRefineUtil.SortOrderChangedUnsubscriber(_sortOrderPickSub), new OrderRefineUtil.SortOrderChangedFactory()),
+                new OrderRefineUtil.SortOrderSelectionHandler { @this = this, _setSortOrder = FuncConvert.FromAction<OrderListParameter_SortOrder>(v => _sortOrder.contents = v) });
+
+            Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> accTypeVisible = ToProp<bool>(false).Invoke("AccTypeVisible");
+            _accTypeVisible = accTypeVisible.Item1;
+            setAccTypeVisible = accTypeVisible.Item2;
+            _accType = new FSharpRef<AccountType>(AccountType.None);
+            Tuple<CommonUtil.Subject<Tuple<string, AccountType>>, CommonUtil.Subject<string>, FSharpAsync<Unit>> accTypePick = ModelCommonUtil.updatablePickSub(FuncConvert.FromFunc<Unit, FSharpList<Tuple<string, AccountType>>>(_ => PositionRefineSearchViewModel.accTypeItems), new OrderRefineUtil.ZeroIntProvider(), new OrderRefineUtil.PickSetSelectPublisher(postVMsg));
+            _accTypePickSub = accTypePick.Item1;
+            _accTypePickBtn = new OPTBtnVM(accTypePick.Item2, accTypePick.Item3);
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Tuple<string, AccountType>>, Tuple<string, AccountType>>(new OrderRefineUtil.AccTypeSubscriber(_accTypePickSub), new OrderRefineUtil.AccTypeUnsubscriber(_accTypePickSub), new OrderRefineUtil.AccTypeHandlerFactory()),
+                new OrderRefineUtil.AccTypeTupleSetter(FuncConvert.FromAction<AccountType>(v => _accType.contents = v)));
+
+            chk = ModelCommonUtil.checkBtn("注文中", false);
+            _orderChk = chk.Item1;
+            _orderChkvm = chk.Item2;
+            chk = ModelCommonUtil.checkBtn("約定", false);
+            _executionChk = chk.Item1;
+            _executionChkvm = chk.Item2;
+            chk = ModelCommonUtil.checkBtn("失効", false);
+            _expireChk = chk.Item1;
+            _expireChkvm = chk.Item2;
+            // All days first, today only second (the message reads index 1).
+            _bvms = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+                new Tuple<ChoiceSType, int>(ChoiceSType.NewS("全て"), 0),
+                new Tuple<ChoiceSType, int>(ChoiceSType.NewS("当日"), 1) })), 0).Item2;
+
+            _refineExecute = VmUtil.toEverCmd(new OrderRefineUtil.RefineSearchOverwrapCloser { @this = this, selfRef = selfRef, postVMsg = postVMsg });
+            _refineCancel = VmUtil.toEverCmd(new OrderRefineUtil.RefineSearchStateRestorer { @this = this, postVMsg = postVMsg });
+            _clearCmd = VmUtil.toEverCmd(new OrderRefineUtil.RefineSearchResetAction { @this = this });
+            selfRef.contents = this;
+            initState = 1;
+            storeState();
+        }
+
+        /// <summary>The sort keys to pick from; "銘柄コード" is the key an order alone defaults to.</summary>
+        internal static readonly FSharpList<Tuple<string, OrderListParameter_SortKey>> sortKeyItems = ListModule.OfArray(new[] {
+            new Tuple<string, OrderListParameter_SortKey>("指定なし", OrderListParameter_SortKey.None),
+            new Tuple<string, OrderListParameter_SortKey>("銘柄コード", OrderListParameter_SortKey.Symbol),
+            new Tuple<string, OrderListParameter_SortKey>("注文状態", OrderListParameter_SortKey.Trade),
+            new Tuple<string, OrderListParameter_SortKey>("売買", OrderListParameter_SortKey.Side),
+            new Tuple<string, OrderListParameter_SortKey>("未約定数量", OrderListParameter_SortKey.UnexecutedCount) });
+
+        /// <summary>The sort orders to pick from; "指定なし" clears the sort key too.</summary>
+        internal static readonly FSharpList<Tuple<string, OrderListParameter_SortOrder>> sortOrderItems = ListModule.OfArray(new[] {
+            new Tuple<string, OrderListParameter_SortOrder>("指定なし", OrderListParameter_SortOrder.None),
+            new Tuple<string, OrderListParameter_SortOrder>("昇順", OrderListParameter_SortOrder.Asc),
+            new Tuple<string, OrderListParameter_SortOrder>("降順", OrderListParameter_SortOrder.Desc) });
         public IEvent<FSharpHandler<OrderRefineExecuteResultMessage>, OrderRefineExecuteResultMessage> OrderRefineExecuteResultEvt
         {
             get

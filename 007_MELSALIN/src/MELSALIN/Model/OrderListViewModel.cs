@@ -55,6 +55,79 @@ namespace MELSALIN.Model {
     internal IDisposable _d;
     internal AppsFlyerVM _AppsFlyerVM;
     internal int initStage;
+    /// <summary>
+    /// Orders of the logged-in account, one list "ResultList" (rows told apart by their place in
+    /// the reply), opened on stock orders. Picking a commodity button asks for that commodity's
+    /// orders; the refine panel's result re-filters the request; a user who is not an account user
+    /// gets the list cleared.
+    /// </summary>
+    public OrderListViewModel() : base(null, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) })) {
+      @this = new FSharpRef<OrderListViewModel>(this);
+      postVMsg = new OrderRefineUtil.OrderListVMsgForwarder(this);
+      _loginMgr = MELSALIN.Services.resolve<CommonServices.ILoginMgr>();
+      _settingMgr = (Setting.ISettingMgr) MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr));
+      _fReqHelper = new ForeignSetting.ForeignReqHelper();
+      _orders = null;
+      _orderRefineSearchVM = new OrderRefineSearchViewModel();
+      _reqCommodity = "1";
+      _requestString = string.Empty;
+      _requestStringByTransition = null;
+      _reqSymbol = string.Empty;
+      _reqSortKey = string.Empty;
+      _reqSort = string.Empty;
+      _reqAccType = string.Empty;
+      _curCmdy = BaseDef.Commodity.Genbutsu;
+      _openAcVis = new CommonUtil.Subject<bool>(false);
+      evtOrderListView = new FSharpEvent<VisibleMessage>();
+      _kvOwnerQP = SeqModule.Empty<IKVOwner>();
+      _qutQP = SeqModule.Empty<string>();
+      _AppsFlyerVM = new AppsFlyerVM();
+      Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> canUse = ToProp<bool>(false).Invoke("CanUse");
+      _canUse = canUse.Item1;
+      Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> nothingVisible = ToProp<bool>(false).Invoke("NothingVisible");
+      _nothingVisible = nothingVisible.Item1;
+      setNothingVisible = nothingVisible.Item2;
+      Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> messageVisible = ToProp<bool>(false).Invoke("MessageVisible");
+      _messageVisible = messageVisible.Item1;
+      setMessageVisible = messageVisible.Item2;
+      Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> listVisible = ToProp<bool>(true).Invoke("ListVisible");
+      _listVisible = listVisible.Item1;
+      setListVisible = listVisible.Item2;
+      Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> tooMenyItemsVisible = ToProp<bool>(false).Invoke("TooMenyItemsVisible");
+      _tooMenyItemsVisible = tooMenyItemsVisible.Item1;
+      setTooMenyItemsVisible = tooMenyItemsVisible.Item2;
+
+      // Commodity, then Symbol, SymbolCode, Exchange, AccountType, Note and CashMargin of one row.
+      forSymbolParser = JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<int>("Commodity", new OrderRefineUtil.JTokenIntConverterA()), new OrderRefineUtil.SymbolParser());
+      // The refine panel's symbol choices are the symbols of the reply's rows; a reply without
+      // rows (an error reply) gives none.
+      JsonParseUtil.JsonParser<OrderSymbol> orderSymbolParser = JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<string>("Symbol", new OrderRefineUtil.JTokenStringFormatterA()), new OrderRefineUtil.OrderSymbolParser());
+      orderRefineParser = FSharpFunc<JsonParseUtil.JsonParser<OrderRefineSearchParameter>, OrderRefineSearchParameter>.InvokeFast(JsonParseUtil.op_LessBarGreater<OrderRefineSearchParameter>(),
+        JsonParseUtil.jparser.Bind(JsonParseUtil.parseAt("ResultList", JsonParseUtil.arrayAs(orderSymbolParser)), new OrderRefineUtil.OrderRefineSearchParameterParser()),
+        new OrderRefineSearchParameter(0, new OrderSymbol[0]));
+
+      // One button per commodity, in the order SSVM, ISVM, FSVM, OSVM, FXVM and CFDVM read them.
+      Tuple<CommonUtil.Subject<BaseDef.Commodity>, FSharpList<ModelCommonUtil.OPTBtnVM>> cmdy = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+        new Tuple<ChoiceSType, BaseDef.Commodity>(ChoiceSType.NewS("現物"), BaseDef.Commodity.Genbutsu),
+        new Tuple<ChoiceSType, BaseDef.Commodity>(ChoiceSType.NewS("信用"), BaseDef.Commodity.Sinyou),
+        new Tuple<ChoiceSType, BaseDef.Commodity>(ChoiceSType.NewS("先物"), BaseDef.Commodity.Sakimono),
+        new Tuple<ChoiceSType, BaseDef.Commodity>(ChoiceSType.NewS("オプション"), BaseDef.Commodity.Option),
+        new Tuple<ChoiceSType, BaseDef.Commodity>(ChoiceSType.NewS("FX"), BaseDef.Commodity.Tfx),
+        new Tuple<ChoiceSType, BaseDef.Commodity>(ChoiceSType.NewS("CFD"), BaseDef.Commodity.CFD) })), BaseDef.Commodity.Genbutsu);
+      _commodity = cmdy.Item1;
+      _bvms = cmdy.Item2;
+      initStage = 1;
+      CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<BaseDef.Commodity>, BaseDef.Commodity>(new OrderRefineUtil.CommoditySubscriber(_commodity), new OrderRefineUtil.CommodityUnsubscriber(_commodity), new OrderRefineUtil.CommodityHandlerFactory()),
+        new OrderRefineUtil.CommodityChangeHandler { @this = this });
+
+      _resultEvt = ObservableModule.Subscribe(new OrderRefineUtil.RefineExecuteResultForwarder { @this = this }, _orderRefineSearchVM.OrderRefineExecuteResultEvt);
+      FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new OrderRefineUtil.MainThreadInvoker();
+      FSharpFunc<User, Unit> onUser = new OrderRefineUtil.UserChangeHandler { @this = this, setCanUse = canUse.Item2 };
+      _d = ObservableModule.Subscribe(FuncConvert.FromAction<User>(u => onMain.Invoke(FuncConvert.FromAction(() => onUser.Invoke(u)))), _loginMgr.CurrentUserOb);
+
+      // The first request asks for the stock orders with no filter.
+      new OrderRefineUtil.OrderListClearAction(this).Invoke(null);
+    }
     public override void OnActivate() {
       OrderListViewModel a = this;
       // Every member calls FailInit while initStage is below 1, which throws if this member is
@@ -552,7 +625,7 @@ namespace MELSALIN.Model {
       FSharpOption<string> value;
       string a_;
       FSharpFunc<string, FSharpFunc<string, string>> b_;
-      if (((object) f_) == null) {
+      if (((object) f_) != null) {
       }
       else {
         value = f_;
