@@ -40,13 +40,13 @@ namespace ElnoRex.Droid.Renderer
 							x1 = y1 = x2 = 0;
 							y2 = Height;
 							break;
-						case DrawingUtil.GradientDirection.Right_Bottom:
+						case DrawingUtil.GradientDirection.Slanting:
 							x1 = y1 = 0;
 							x2 = Width;
 							y2 = Height;
 							break;
-						// Right_Top runs from bottom-left to top-right.
-						case DrawingUtil.GradientDirection.Right_Top:
+						// InvertSlanting runs from bottom-left to top-right.
+						case DrawingUtil.GradientDirection.InvertSlanting:
 							x1 = 0;
 							y1 = Height;
 							x2 = Width;

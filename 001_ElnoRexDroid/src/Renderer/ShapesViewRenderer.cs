@@ -72,8 +72,8 @@ namespace ElnoRex.Droid.Renderer
 
 			// Absolute shapes scale their fractional coordinates by the full pixel size; others
 			// use the unit ratio, so a point X 0.5 lands at Width/2 or at 0.5*rX.
-			var w = (sp.Coordinate == ShapeObject.CoordinateType.Absoluted) ?(float) Width : rX;
-			var h = (sp.Coordinate == ShapeObject.CoordinateType.Absoluted) ?(float) Height : rY;
+			var w = (sp.Coordinate == ShapeObject.CoordinateType.Absolute) ?(float) Width : rX;
+			var h = (sp.Coordinate == ShapeObject.CoordinateType.Absolute) ?(float) Height : rY;
 			
 			var direct = sp.Direction ? Path.Direction.Cw : Path.Direction.Ccw;
 
@@ -92,9 +92,9 @@ namespace ElnoRex.Droid.Renderer
 				var y = h * rsp.Y;
 				var x2 = x + (w * rsp.Width);
 				var y2 = y + (h * rsp.Height);
-				var xRadius = rsp.XRadius * ((rsp.RadiusCoordinate == ShapeObject.CoordinateType.Absoluted) ? Width : rX);
+				var xRadius = rsp.XRadius * ((rsp.RadiusCoordinate == ShapeObject.CoordinateType.Absolute) ? Width : rX);
 				// The relative Y radius is scaled by rX, not rY.
-				var yRadius = rsp.YRadius * ((rsp.RadiusCoordinate == ShapeObject.CoordinateType.Absoluted) ? Height : rX);
+				var yRadius = rsp.YRadius * ((rsp.RadiusCoordinate == ShapeObject.CoordinateType.Absolute) ? Height : rX);
 
 				path.AddRoundRect(x, y, x2, y2, xRadius, yRadius, direct);
 			}

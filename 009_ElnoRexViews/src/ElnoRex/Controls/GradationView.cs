@@ -17,7 +17,7 @@ namespace ElnoRex.Controls {
         }
 
         public static readonly BindableProperty DirectionProperty =
-            BindableProperty.Create(propertyName: "Direction", returnType: typeof(DrawingUtil.GradientDirection), declaringType: typeof(GradationView), defaultValue: DrawingUtil.GradientDirection.LeftToRight, defaultBindingMode: BindingMode.TwoWay);
+            BindableProperty.Create(propertyName: "Direction", returnType: typeof(DrawingUtil.GradientDirection), declaringType: typeof(GradationView), defaultValue: DrawingUtil.GradientDirection.Horizontal, defaultBindingMode: BindingMode.TwoWay);
         public DrawingUtil.GradientDirection Direction {
             get { return (DrawingUtil.GradientDirection)GetValue(DirectionProperty); }
             set { SetValue(DirectionProperty, value); }
