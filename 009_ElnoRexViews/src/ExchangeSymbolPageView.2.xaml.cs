@@ -77,7 +77,7 @@ namespace ElnoRex.Views
             // header style
             var headerStyle = new Style(typeof(Grid)) { BasedOn = (Style)this.FindStaticResource("Xamarin.Forms.Grid") };
             headerStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new DynamicResource("HeaderBgColor") });
-            headerStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+            headerStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0d) });
             headerStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
             headerStyle.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
             resources.Add("FX_Header", headerStyle);
@@ -232,7 +232,7 @@ namespace ElnoRex.Views
             this.list.SetBinding(ListView.RowHeightProperty, new Binding(".", source: rowHeight));
             this.list.VerticalOptions = LayoutOptions.FillAndExpand;
             this.list.Behaviors.Add(new NotSelectableListViewBehavior());
-            this.list.ItemTemplate = new DataTemplate(this.LoadDataTemplate);
+            this.list.ItemTemplate = new DataTemplate(this.CreateSymbolCell);
             this.list.Footer = downloadFooter;
 
             var listGrid = new Grid { VerticalOptions = LayoutOptions.FillAndExpand };

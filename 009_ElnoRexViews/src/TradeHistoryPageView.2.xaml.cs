@@ -47,7 +47,7 @@ namespace ElnoRex.Views
 			var stackLayoutStyle = new Style(typeof(StackLayout));
 			stackLayoutStyle.Setters.Add(new Setter { Property = StackLayout.SpacingProperty, Value = 0d });
 			stackLayoutStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
-			stackLayoutStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+			stackLayoutStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0) });
 			resources.Add(stackLayoutStyle);
 
 			// Search box

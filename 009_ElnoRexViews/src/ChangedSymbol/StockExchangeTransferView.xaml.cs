@@ -60,7 +60,7 @@ namespace ElnoRex.Views.ChangedSymbol
             };
             listView.ItemSelected += ItemSelected;
             listView.SetBinding(ListView.ItemsSourceProperty, "DispList");
-            listView.ItemTemplate = new DataTemplate(LoadItemTemplate);
+            listView.ItemTemplate = new DataTemplate(CreateItemCell);
 
             Content = listView;
         }

@@ -83,7 +83,7 @@ namespace ElnoRex.Views.Ranking
                 var verticalSeparator = new SeparaterView
                 {
                     Margin = new Thickness(0, 4),
-                    Direction = SeparaterView.LineDirection.VerticalLine,
+                    Direction = SeparaterView.LineDirection.Vertical,
                     VerticalOptions = LayoutOptions.Fill,
                 };
                 Grid.SetColumn(verticalSeparator, 1);

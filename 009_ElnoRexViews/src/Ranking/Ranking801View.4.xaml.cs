@@ -89,7 +89,7 @@ namespace ElnoRex.Views.Ranking
                 separaterView.SetValue(Grid.ColumnProperty, 1);
                 separaterView.SetValue(View.MarginProperty, new Thickness(0.0, 4.0));
                 separaterView.SetDynamicResource(VisualElement.BackgroundColorProperty, "SeparateLineColor");
-                separaterView.SetValue(SeparaterView.DirectionProperty, SeparaterView.LineDirection.RIGHT);
+                separaterView.SetValue(SeparaterView.DirectionProperty, SeparaterView.LineDirection.Vertical);
                 separaterView.SetValue(View.VerticalOptionsProperty, LayoutOptions.Fill);
                 separaterView.SetValue(VisualElement.WidthRequestProperty, 1.0);
                 grid2.Children.Add(separaterView);

@@ -213,6 +213,11 @@ namespace MELSALIN.Model
         internal string name;
 
         public ExpenesesItem(string name, string value) { this.name = name; this.value = value; }
+
+        // the record's fields, read by the margin detail's expense rows (bindings "Name", "Value")
+        public string Name => name;
+
+        public string Value => value;
     }
     [Serializable]
     public class OrderSymbol
