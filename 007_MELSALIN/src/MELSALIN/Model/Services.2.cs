@@ -131,8 +131,9 @@ namespace MELSALIN.Model
       public override FSharpAsync<MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>> Invoke(Unit unitVar)
       {
         var builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
-        var send = reqAsStr(client, headers, HttpMethod.Post, new Uri("Token", UriKind.Relative), null);
-        var handled = builder.Bind(send, FSharpFunc<Tuple<HttpResponseMessage, HttpStatusCode, string>, FSharpAsync<MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>>>.FromConverter(r =>
+        // Delayed so that a request that fails while it is being built (a bad header) also ends in
+        // ToLoginResultAsync and the caller gets a reply.
+        var handled = builder.Delay(FSharpFunc<Unit, FSharpAsync<MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>>>.FromConverter(_ => builder.Bind(reqAsStr(client, headers, HttpMethod.Post, new Uri("Token", UriKind.Relative), null), FSharpFunc<Tuple<HttpResponseMessage, HttpStatusCode, string>, FSharpAsync<MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>>>.FromConverter(r =>
         {
           MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>> res;
           if (!r.Item1.IsSuccessStatusCode)
@@ -161,7 +162,7 @@ namespace MELSALIN.Model
             }
           }
           return builder.Return(res);
-        }));
+        }))));
         return builder.TryWith(handled, FSharpFunc<Exception, FSharpAsync<MELSALIN.Common.CommonUtil.ResultCommon<LoginData, Tuple<ReqErrType, string>>>>.FromConverter(ToLoginResultAsync));
       }
     }
