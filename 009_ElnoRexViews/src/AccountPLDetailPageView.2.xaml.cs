@@ -19,7 +19,7 @@ namespace ElnoRex.Views
 
 		private void InitializeComponent()
 		{
-			var plusMinusColorConv = new PlusMinusColorConverter();
+			var plusMinusColorConv = new ElnoRex.Converters.PlusMinusColorConverter();
 			var str2FmtDecConv = new StringToFormattedDecimalConverter();
 
 			var resources = new ResourceDictionary();

@@ -101,9 +101,9 @@ namespace ElnoRex.Views
                 return separator;
             }
 
-            ItemsView CreateItemsView(string path)
+            AppCommon.Views.ItemsView CreateItemsView(string path)
             {
-                var itemsView = new ItemsView();
+                var itemsView = new AppCommon.Views.ItemsView();
                 itemsView.ItemTemplate = rowTemplate;
                 itemsView.SetBinding(ItemsViewBase.SourceProperty, path);
                 return itemsView;

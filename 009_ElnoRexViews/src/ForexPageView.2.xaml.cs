@@ -31,7 +31,7 @@ namespace ElnoRex.Views
 
 			resources.Add("SmallFontSize", new OnPlatform<double> { iOS = 20d, Android = 20d, WinPhone = 20d });
 			resources.Add("LargeFontSize", new OnPlatform<double> { iOS = 36d, Android = 36d, WinPhone = 36d });
-			resources.Add("PMColorConv", new PlusMinusColorConverter());
+			resources.Add("PMColorConv", new ElnoRex.Converters.PlusMinusColorConverter());
 			resources.Add("Str2FmtDecConv", new StringToFormattedDecimalConverter());
 			resources.Add("Str2FmtDtConv", new StringToFormattedDateTimeConverter());
 			resources.Add("FlagPierConv", new FlagPairConverter());

@@ -29,7 +29,7 @@ namespace ElnoRex.Views
             if (vm != null) {
                 var item = e.SelectedItem as KVOwner;
                 if (item != null) {
-                    vm.OnTapF (item);
+                    vm.HandleTap (item);
                 }
             }
 

@@ -23,7 +23,7 @@ namespace ElnoRex.Views
 			// ページ内リソース
 			Resources = new ResourceDictionary
 			{
-				{ "PMColorConv", new PlusMinusColorConverter() },
+				{ "PMColorConv", new ElnoRex.Converters.PlusMinusColorConverter() },
 				{ "Str2FmtDecConv", new StringToFormattedDecimalConverter() },
 				{ "OrdPriceConv", new OrdPriceConverter() },
 				{ "BStrToStrConv", new BoolStrToStrConverter { FalseValue = "なし", TrueValue = "あり" } },

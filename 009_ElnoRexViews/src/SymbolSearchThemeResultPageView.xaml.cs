@@ -20,7 +20,7 @@ namespace ElnoRex.Views
 
             var resources = new ResourceDictionary();
             Resources = resources;
-            var plusMinusColorConverter = new PlusMinusColorConverter();
+            var plusMinusColorConverter = new ElnoRex.Converters.PlusMinusColorConverter();
             var formattedDecimalConverter = new StringToFormattedDecimalConverter();
             resources.Add("PMColorConv", plusMinusColorConverter);
             resources.Add("Str2FmtDecConv", formattedDecimalConverter);

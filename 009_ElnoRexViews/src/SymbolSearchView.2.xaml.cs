@@ -70,7 +70,7 @@ namespace ElnoRex.Views
 			Resources = resources;
 			resources.Add("CodeConv", new CodeConverter());
 			var keywordHighlightConv = new KeywordHighlightConverter();
-			keywordHighlightConv.HighlightColor = (Color)FindStaticResource("AccentColor");
+			keywordHighlightConv.HighlightColor = (Xamarin.Forms.Color)FindStaticResource("AccentColor");
 			resources.Add("KeywordHighlightConv", keywordHighlightConv);
 			resources.Add("FlagConv", new SecTFlagConverter { ExceptJp = true });
 

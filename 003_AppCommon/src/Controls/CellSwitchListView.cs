@@ -4,10 +4,25 @@ namespace AppCommon.Controls
 {
     /// <summary>
     /// The list view ElnoRex's result and order lists build in code (always with a caching strategy)
-    /// and switch cell templates on; it is a plain ListView. The part did not ship it.
+    /// and switch cell templates on. The part did not ship it. Rows bind their layouts' visibility
+    /// to CurrentCellIndex ("0" or "1", compared with strComp), and the page flips it when its
+    /// header is tapped, so every row switches together.
     /// </summary>
     public class CellSwitchListView : ListView
     {
+        public static readonly BindableProperty CurrentCellIndexProperty =
+            BindableProperty.Create(nameof(CurrentCellIndex), typeof(string), typeof(CellSwitchListView), "0");
+
+        public string CurrentCellIndex
+        {
+            get => (string)GetValue(CurrentCellIndexProperty);
+            set => SetValue(CurrentCellIndexProperty, value);
+        }
+
+        public CellSwitchListView() : this(ListViewCachingStrategy.RecycleElement)
+        {
+        }
+
         public CellSwitchListView(ListViewCachingStrategy cachingStrategy) : base(cachingStrategy)
         {
         }

@@ -28,7 +28,7 @@ namespace ElnoRex.Views.OrderPanels
 
             resources.Add( "pOptConverter", new POptToSVConverter { DecNum = 0, NoneS = "" } );
             resources.Add( "attrSToFmt", new AttrStrToFmtConverter() );
-            resources.Add( "PMColorConv", new PlusMinusColorConverter { MinusColor = "DownColor", PlusColor = "UpColor" } );
+            resources.Add( "PMColorConv", new ElnoRex.Converters.PlusMinusColorConverter { MinusColor = "DownColor", PlusColor = "UpColor" } );
             resources.Add( "IsValidVal", new DecStringToBoolConverter() );
             resources.Add( "Str2FmtDecConv", new StringToFormattedDecimalConverter() );
 

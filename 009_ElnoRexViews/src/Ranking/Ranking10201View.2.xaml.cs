@@ -68,7 +68,7 @@ namespace ElnoRex.Views.Ranking
 					Direction = SeparaterView.LineDirection.Vertical,
 					VerticalOptions = LayoutOptions.Fill,
 				};
-				separator.SetDynamicResource (VisualElement.BackgroundColorProperty, "SeparateLineColor");
+				separator.SetDynamicResource (Xamarin.Forms.VisualElement.BackgroundColorProperty, "SeparateLineColor");
 				row.Children.Add (separator, 1, 0);
 
 				row.Children.Add (new RankingSymbolCellView (), 2, 0);
@@ -144,7 +144,7 @@ namespace ElnoRex.Views.Ranking
 			object value;
 			if (Resources != null && Resources.TryGetValue (key, out value))
 				return value;
-			if (Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.TryGetValue (key, out value))
+			if (Xamarin.Forms.Application.Current != null && Xamarin.Forms.Application.Current.Resources != null && Xamarin.Forms.Application.Current.Resources.TryGetValue (key, out value))
 				return value;
 			return null;
 		}
