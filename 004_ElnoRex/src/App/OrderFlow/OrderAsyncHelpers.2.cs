@@ -341,10 +341,10 @@ namespace App.OrderFlow {
 
           if (needAlert) {
             string text;
-            // The alert text depends only on secT. FUT gets the first message and every other SecT
-            // gets the second.
+            // The alert text depends only on secT. A US stock (whose stop-loss box is hidden) gets
+            // the first message and every other SecT gets the second.
             if (this.@this.secT == global::
-                MELSALIN.Model.BaseDef.SecT.FUT) {
+                MELSALIN.Model.BaseDef.SecT.US_Kabushiki) {
               text = "儲けを入力してください";
             }
             else {

@@ -265,10 +265,9 @@ namespace App.OrderFlow
 
             public override Check<Order> Invoke(decimal qty)
             {
-                // Every order built here is an overseas stock, on margin, as a day trade, sent on
-                // the Tachibana route; only symbol, exchange, quantity, side, account type and
-                // expiry vary.
-                Check<Order> orderChk = OrderUtil.orderBase(Commodity.OvsStk, CashMrgn.Mrgn, this.@this.symbol, this.@this._exPickSub.Value.Item2, qty, this.@this.side, this.@this.secT, this.@this._expDay, this.accT, OrderUtil.uToClosePos(Commodity.OvsStk, this.Settings), new PosOptionProvider(this.posOpt), MarginTradeType.DayTrade, null, OrdRoute.Tachibana);
+                // Every order built here is a spot (genbutsu) order on the general route; only
+                // symbol, exchange, quantity, side, account type and expiry vary.
+                Check<Order> orderChk = OrderUtil.orderBase(Commodity.Genbutsu, CashMrgn.Genbutsu, this.@this.symbol, this.@this._exPickSub.Value.Item2, qty, this.@this.side, this.@this.secT, this.@this._expDay, this.accT, OrderUtil.uToClosePos(Commodity.Genbutsu, this.Settings), new PosOptionProvider(this.posOpt), MarginTerm.None, null, OrdRoute.General);
                 return check.Bind<Order, Order>(orderChk, new OrderCheckReturn());
             }
         }

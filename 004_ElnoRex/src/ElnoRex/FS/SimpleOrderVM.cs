@@ -83,6 +83,91 @@ namespace ElnoRex.FS
         internal ICommand _chkInsiderCmd;
         #endregion
 
+        /// <summary>
+        /// An order popup for one symbol: buy mode orders the symbol afresh, sell mode sells the
+        /// held position mode carries. Everything the server tells (name, units, exchanges,
+        /// expiry, price) is filled in when the flow starts (OnActivate).
+        /// </summary>
+        public SimpleOrderVM(SimpleOrdMode mode, MELSALIN.Model.BaseDef.SecT secT, string symbol, MELSALIN.Model.BaseDef.ExchangeCode ex)
+        {
+            this.symbol = symbol;
+            this.secT = secT;
+            this.mode = mode;
+            this.ex = ex;
+            this.postVMsg = FuncConvert.FromFunc<MELSALIN.Model.ViewMessage, Unit>(vMsg => { MELSALIN.Model.GlobalDef.postVMsg<SimpleOrderVM, MELSALIN.Model.ViewMessage>(this, vMsg); return null; });
+            this._nameSub = new MELSALIN.Common.CommonUtil.Subject<string>("");
+            this._tickSizeGrp = "";
+            this._ordDecsNum = 0;
+            this._decsNum = 0;
+            this._tradingUnitSub = new MELSALIN.Common.CommonUtil.Subject<decimal>(1m);
+            this._priceUnitNameSub = new MELSALIN.Common.CommonUtil.Subject<string>("");
+            this._qtyUnitNameSub = new MELSALIN.Common.CommonUtil.Subject<string>("");
+            this._expDay = 0;
+            this._orderEvt = new FSharpEvent<Unit>();
+            this._confirmEvt = new FSharpEvent<Unit>();
+            this._toOrdListEvt = new FSharpEvent<Unit>();
+            this._closeEvt = new FSharpEvent<Unit>();
+            this._seleSetRuleEvt = new FSharpEvent<Unit>();
+            this._seleOrderEvt = new FSharpEvent<Unit>();
+            this._setRuleEvt = new FSharpEvent<Unit>();
+            this._toNyukinEvt = new FSharpEvent<Unit>();
+            this._reEnterNumEvt = new FSharpEvent<Unit>();
+            this._chkInsiderEvt = new FSharpEvent<Unit>();
+            this._stateSub = new MELSALIN.Common.CommonUtil.Subject<SimpleOrdState>(SimpleOrdState.SOSNone);
+            this._chkInsiderSub = new MELSALIN.Common.CommonUtil.Subject<bool>(false);
+            this._ordConditionSub = new MELSALIN.Common.CommonUtil.Subject<string>("");
+            this._totalAmountSub = new MELSALIN.Common.CommonUtil.Subject<string>("");
+            this._setMgr = (MELSALIN.Model.Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(MELSALIN.Model.Setting.ISettingMgr));
+            this._numSub = new MELSALIN.Common.CommonUtil.Subject<decimal>(0m);
+            // Buy mode buys, sell mode sells the held position.
+            this.side = mode.IsSOMBuy ? MELSALIN.Model.BaseDef.Side.Buy : MELSALIN.Model.BaseDef.Side.Sell;
+            this._actionS = mode.IsSOMBuy ? "成行買" : "売却";
+            this._curPriceOptSub = new MELSALIN.Common.CommonUtil.Subject<FSharpOption<decimal>>(null);
+            this._useProfitSub = new MELSALIN.Common.CommonUtil.Subject<bool>(false);
+            this._profitNBox = new MELSALIN.Model.ModelCommonUtil.NumBoxVM(this.postVMsg);
+            this._profitRatioSub = new MELSALIN.Common.CommonUtil.Subject<string>("－");
+            this._useLossSub = new MELSALIN.Common.CommonUtil.Subject<bool>(false);
+            this._lossNBox = new MELSALIN.Model.ModelCommonUtil.NumBoxVM(this.postVMsg);
+            this._lossRatioSub = new MELSALIN.Common.CommonUtil.Subject<string>("－");
+            this._complProfitSSub = new MELSALIN.Common.CommonUtil.Subject<string>("");
+            this._complOrSSub = new MELSALIN.Common.CommonUtil.Subject<string>("");
+            this._complLossSSub = new MELSALIN.Common.CommonUtil.Subject<string>("");
+            this._exList = FSharpList<Tuple<string, MELSALIN.Model.BaseDef.ExchangeCode>>.Empty;
+            this._isOneExSub = new MELSALIN.Common.CommonUtil.Subject<bool>(true);
+            this._exPickSub = new MELSALIN.Common.CommonUtil.Subject<Tuple<string, MELSALIN.Model.BaseDef.ExchangeCode>>(Tuple.Create("", ex));
+            // The exchange button shows the picked exchange's name and opens a picker over the
+            // exchanges the order panel reply listed.
+            var exNameSub = new MELSALIN.Common.CommonUtil.Subject<string>("");
+            this._exPickSub.Changed += (sender, v) => exNameSub.Value = v.Item1;
+            this._exPickBtn = new MELSALIN.Model.ModelCommonUtil.OPTBtnVM(exNameSub, FuncConvert.FromAction<Unit>(_ =>
+                MELSALIN.Model.OrderUtil.pickEx<MELSALIN.Model.BaseDef.ExchangeCode>(
+                    FuncConvert.FromFunc<Unit, FSharpOption<Tuple<MELSALIN.Model.BaseDef.ExchangeCode, Tuple<MELSALIN.Model.BaseDef.ExchangeCode, string>[]>>>(__ =>
+                        FSharpOption<Tuple<MELSALIN.Model.BaseDef.ExchangeCode, Tuple<MELSALIN.Model.BaseDef.ExchangeCode, string>[]>>.Some(Tuple.Create(
+                            this._exPickSub.Value.Item2, this._exList.Select(e => Tuple.Create(e.Item2, e.Item1)).ToArray()))),
+                    FuncConvert.FromAction<Tuple<string, MELSALIN.Model.BaseDef.ExchangeCode>>(picked => this._exPickSub.Value = picked),
+                    FuncConvert.FromAction<MELSALIN.Model.PickSet>(ps => this.postVMsg.Invoke(MELSALIN.Model.ViewMessage.NewVMSelect(ps))))));
+            this._numNBox = new MELSALIN.Model.ModelCommonUtil.NumBoxVM(this.postVMsg);
+            var passSet = MELSALIN.Model.OrderUtil.tradePassSet(this);
+            this._pass = passSet.Item1;
+            this._setPass = passSet.Item2;
+            this._saveToMem = passSet.Item3;
+            this._setSaveToMem = passSet.Item4;
+            this._saveToSetting = passSet.Item5;
+            this._setSaveToSetting = passSet.Item6;
+            this.updPassSaveSetting = passSet.Item7;
+            // Each button only fires its event; the order flow awaits the events.
+            this._seleSetRuleCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(FuncConvert.FromAction<Unit>(_ => this._seleSetRuleEvt.Trigger(null)));
+            this._seleOrderCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(FuncConvert.FromAction<Unit>(_ => this._seleOrderEvt.Trigger(null)));
+            this._setRuleCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(FuncConvert.FromAction<Unit>(_ => this._setRuleEvt.Trigger(null)));
+            this._orderCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(FuncConvert.FromAction<Unit>(_ => this._orderEvt.Trigger(null)));
+            this._closeCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(FuncConvert.FromAction<Unit>(_ => this._closeEvt.Trigger(null)));
+            this._confirmCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(FuncConvert.FromAction<Unit>(_ => this._confirmEvt.Trigger(null)));
+            this._toOrdListCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(FuncConvert.FromAction<Unit>(_ => this._toOrdListEvt.Trigger(null)));
+            this._toNyukinCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(FuncConvert.FromAction<Unit>(_ => this._toNyukinEvt.Trigger(null)));
+            this._reEnterNumCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(FuncConvert.FromAction<Unit>(_ => this._reEnterNumEvt.Trigger(null)));
+            this._chkInsiderCmd = MELSALIN.Model.Core.VmUtil.toEverCmd(FuncConvert.FromAction<Unit>(_ => this._chkInsiderEvt.Trigger(null)));
+        }
+
         public override void OnActivate()
         {
             // StartImmediate starts the flow on the calling thread, so its steps run on the thread

@@ -81,6 +81,24 @@ public static partial class OrderUtil
 		nBox.UnitSSub.Value = priceUnitS;
 	}
 
+	/// <summary>
+	/// A difference box for a price above orgP (take-profit): from 0 up to the common largest
+	/// number, stepping by ticks of tsGrp times num.
+	/// </summary>
+	public static void setHigherPriceDiffNBox(decimal orgP, string tsGrp, string nPadName, decimal num, int dec, string priceUnitS, NumBoxVM nBox)
+	{
+		setPriceDiffNBox(orgP, tsGrp, 0M, ModelCommonUtil.normalMaxNum, 1M, nPadName, num, dec, priceUnitS, nBox);
+	}
+
+	/// <summary>
+	/// A difference box for a price below orgP (stop-loss): from 0 down to a price of 0,
+	/// stepping by ticks of tsGrp times num.
+	/// </summary>
+	public static void setLowerPriceDiffNBox(decimal orgP, string tsGrp, string nPadName, decimal num, int dec, string priceUnitS, NumBoxVM nBox)
+	{
+		setPriceDiffNBox(orgP, tsGrp, 0M, Math.Max(0M, orgP * num), -1M, nPadName, num, dec, priceUnitS, nBox);
+	}
+
 	// MrgnTT 系の話.まずは基礎(フラグ変換完了から
 	public static FSharpList<Tuple<Side, MarginTerm>> mFlagToSBMrgnTTs(bool smBuy, bool smSell, bool gmBuy, bool gmSell)
 	{
