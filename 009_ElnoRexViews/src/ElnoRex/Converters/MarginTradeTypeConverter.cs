@@ -27,12 +27,12 @@ namespace ElnoRex.Converters
             // try block guards the text lookup, and any failure is logged and shown as "-".
             if (int.TryParse(s, out int i)) {
                 try {
-                    var mt = (MELSALIN.Model.BaseDef.MrgnTT)i;
-                    if (mt == MELSALIN.Model.BaseDef.MrgnTT.NONE)
+                    var mt = (MELSALIN.Model.BaseDef.MarginTerm)i;
+                    if (mt == MELSALIN.Model.BaseDef.MarginTerm.None)
                     {
                         return "-";
                     }
-                    return MELSALIN.Model.OrderUtil.mrgnTTToS((MELSALIN.Model.BaseDef.MrgnTT)i);
+                    return MELSALIN.Model.OrderUtil.mrgnTTToS((MELSALIN.Model.BaseDef.MarginTerm)i);
                 } catch( Exception e) {
                     Log.error("想定しないMarginTradeType:" + s +"\r\n"+ e.ToString());
                     return "-";
@@ -56,7 +56,7 @@ namespace ElnoRex.Converters
         /// </summary>
         public static bool ObjecToSecT(object value, out MELSALIN.Model.BaseDef.SecT secT)
         {
-            secT = MELSALIN.Model.BaseDef.SecT.NONE;
+            secT = default(MELSALIN.Model.BaseDef.SecT);
 
             if (value == null) {
                 return false;
@@ -147,7 +147,7 @@ namespace ElnoRex.Converters
                 if (value)
                 {
                     _autoSimpleChange = value;
-                    var isSimple = MELSALIN.Services.resolve<MELSALIN.Model.Setting.ISettingMgr>().GlobalSetting.DispMode == MELSALIN.Model.Setting.DMModeList.SIMPLE;
+                    var isSimple = MELSALIN.Services.resolve<MELSALIN.Model.Setting.ISettingMgr>().GlobalSetting.DispMode == (int)ElnoRex.FS.DisplayMode.Kantan;
                     SetSimpleName(isSimple);
                 }
             }
@@ -399,7 +399,7 @@ namespace ElnoRex.Converters
             FormattedString fs = new FormattedString();
 
             try {
-                MELSALIN.Model.KVMapWrapper kvm = ((MELSALIN.Model.IKVOwner)((BindableObject)parameter).BindingContext).KV;
+                MELSALIN.Model.KVMapWrapper kvm = ((MELSALIN.Model.IKVOwner)((BindableObject)parameter).BindingContext).KeyValues;
                 var dNum = int.Parse(kvm["NumberOfDecimals"]);
                 // Fewer than two decimals cannot fill the two large digits, so this case is
                 // rejected.
