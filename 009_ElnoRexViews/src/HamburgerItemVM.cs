@@ -59,7 +59,7 @@ namespace ElnoRex.Views
     public class HamburgerItemVM
     {
         public HamburgerItemVM(string name, string iconPath, MorePageRowVM[] rowVMs, Subject badgeSSub)
-            : this(name, new FileImageSource() { File = iconPath }, rowVMs, badgeSSub) { }
+            : this(name, (ImageSource)new FileImageSource() { File = iconPath }, rowVMs, badgeSSub) { }
 
         public HamburgerItemVM(string name, ImageSource imageSource, IEnumerable<MorePageRowVM> rowVMs, Subject badgeSSub)
         {

@@ -62,24 +62,24 @@ namespace ElnoRex.Views
                     {
                         // Layouts A and B both map to SILABView.
                         if (l.IsSILA)
-                            View.Content = _viewAB != null ? _viewAB : new SILABView();
+                            _face.Content = _viewAB != null ? _viewAB : new SILABView();
                         else if (l.IsSILB)
-                            View.Content = _viewAB != null ? _viewAB : new SILABView();
+                            _face.Content = _viewAB != null ? _viewAB : new SILABView();
                         else if (l.IsSILC)
-                            View.Content = _viewC != null ? _viewC : new SILCView();
+                            _face.Content = _viewC != null ? _viewC : new SILCView();
                         else if (l.IsSILD)
-                            View.Content = _viewD != null ? _viewD : new SILDView();
+                            _face.Content = _viewD != null ? _viewD : new SILDView();
                         else if (l.IsSILE)
-                            View.Content = _viewE != null ? _viewE : new SILEView();
+                            _face.Content = _viewE != null ? _viewE : new SILEView();
                         else if (l.IsSILF)
-                            View.Content = _viewF != null ? _viewF : new SILFView();
+                            _face.Content = _viewF != null ? _viewF : new SILFView();
                     });
             }
             else
             {
                 // With no view model nothing is subscribed, and only the placeholder label is
                 // shown.
-                View.Content = new Label() { Text = "Empty" };
+                _face.Content = new Label() { Text = "Empty" };
             }
         }
     }

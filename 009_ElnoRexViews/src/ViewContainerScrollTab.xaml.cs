@@ -45,7 +45,7 @@ namespace ElnoRex.Views
             // drive this strip.
             if (null != _containerVM)
             {
-                _containerVM.PropertyChanged -= ViewContainerPageView_PropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)_containerVM).PropertyChanged -= ViewContainerPageView_PropertyChanged;
             }
 
             base.OnBindingContextChanged();
@@ -54,7 +54,7 @@ namespace ElnoRex.Views
             CreateTabs(_containerVM);
 
             // Subscribe after the tabs exist so the handler always finds them built.
-            _containerVM.PropertyChanged += ViewContainerPageView_PropertyChanged;
+            ((System.ComponentModel.INotifyPropertyChanged)_containerVM).PropertyChanged += ViewContainerPageView_PropertyChanged;
         }
 
 

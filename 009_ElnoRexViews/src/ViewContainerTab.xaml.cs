@@ -70,7 +70,7 @@ namespace ElnoRex.Views {
         /// </summary>
         protected override void OnBindingContextChanged() {
             if (null != this._containerVM) {
-                this._containerVM.PropertyChanged -= ViewContainerPageView_PropertyChanged;
+                ((INotifyPropertyChanged)this._containerVM).PropertyChanged -= ViewContainerPageView_PropertyChanged;
 			}
 			base.OnBindingContextChanged();
 
@@ -82,7 +82,7 @@ namespace ElnoRex.Views {
 				return;
 			}
 			this.CreateViewList (this._containerVM);
-            this._containerVM.PropertyChanged += ViewContainerPageView_PropertyChanged;
+            ((INotifyPropertyChanged)this._containerVM).PropertyChanged += ViewContainerPageView_PropertyChanged;
 		}
 
         void ViewContainerPageView_PropertyChanged(object sender, PropertyChangedEventArgs e) {

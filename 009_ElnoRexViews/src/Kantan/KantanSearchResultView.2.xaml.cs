@@ -57,7 +57,7 @@ namespace ElnoRex.Views.Kantan
             Resources.Add("secTToUnitConv", new SimpleSecTToUnitConverter());
             Resources.Add("secTFlagConv", new SimpleSecTFlagConverter { ExceptJp = true });
             Resources.Add("SecTBConv", new SecTToBoolConverter { IsJp = true });
-            Resources.Add("FilterBtnFace", new ControlTemplate(CreateFilterBtnFace));
+            Resources.Add("FilterBtnFace", CreateIconButtonTemplate());
 
             var labelStyle = new Style(typeof(Label)) { BasedOn = (Style)FindResource("SLabel") };
             labelStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = new DynamicResource("ContentMainColor") });
@@ -93,7 +93,7 @@ namespace ElnoRex.Views.Kantan
             midashiLabel.Setters.Add(new Setter { Property = VisualElement.HeightRequestProperty, Value = 20d });
             Resources.Add("midashiLabel", midashiLabel);
 
-            Resources.Add("cellTempl", new ControlTemplate(CreateCellTempl));
+            Resources.Add("cellTempl", new ControlTemplate(() => LoadDataTemplate().CreateContent()));
 
             var root = new Grid
             {
@@ -319,7 +319,7 @@ namespace ElnoRex.Views.Kantan
             _list.SetBinding(VisualElement.IsVisibleProperty, new Binding("NothingVisSub.Value", converter: (IValueConverter)FindResource("inverter")));
             _list.SetBinding(ListView.ItemsSourceProperty, "SymbolPairList");
             _list.Behaviors.Add(new NotSelectableListViewBehavior());
-            _list.ItemTemplate = new DataTemplate(CreateListItem);
+            _list.ItemTemplate = new DataTemplate(LoadResultCell);
             root.Children.Add(_list);
 
             _defaultLabel = new Label

@@ -35,7 +35,7 @@ namespace ElnoRex.Views.Kantan {
 		private ShadowFrame CreateResultFrame(string contextPath) {
 			var frame = new ShadowFrame();
 			frame.SetValue(View.MarginProperty, new Thickness(10));
-			frame.SetValue(Layout.PaddingProperty, new Thickness(0));
+			frame.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
 			// Each card binds to its own half of the row item, so the shared template and the tap
 			// handler see only that card's result.
 			frame.SetBinding(BindableObject.BindingContextProperty, contextPath);

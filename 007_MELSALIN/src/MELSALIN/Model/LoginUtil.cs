@@ -5,7 +5,7 @@ using Log = MELSALIN.Common.Log;
 
 namespace MELSALIN.Model
 {
-    public static class LoginUtil
+    public static partial class LoginUtil
     {
         internal static LoginVM toLoginVM(bool asPopup) =>
             new LoginVM(

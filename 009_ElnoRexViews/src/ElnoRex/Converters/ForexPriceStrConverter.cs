@@ -31,7 +31,7 @@ namespace ElnoRex.Converters
                 // The binding parameter must be a bindable whose context exposes KV with
                 // NumberOfDecimals; anything else throws and is logged, returning an empty string.
                 var m = (parameter as BindableObject).BindingContext as IKVOwner;
-                var kv = m.KV;
+                var kv = m.KeyValues;
                 var nd = int.Parse(kv["NumberOfDecimals"]);
                 // At least two decimals are needed for the substring arithmetic below.
                 if(nd<2)throw new Exception(string.Format("invalid dNum={0}",nd));
