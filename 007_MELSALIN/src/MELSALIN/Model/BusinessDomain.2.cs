@@ -666,6 +666,7 @@ namespace MELSALIN.Model
         /// tapped. The result state starts empty: no count, no "nothing" notice, no search word.
         /// </summary>
         public SymbolSearchVM(FSharpOption<JToken> jt, bool selectable, FSharpFunc<Tuple<Core.ViewModelBase, SecT, string, string, ExchangeCode, string>, Unit> onTapF)
+            : base(onTapF)
         {
             this.jt = jt;
             this.selectable = selectable;

@@ -21,6 +21,30 @@ namespace MELSALIN.Model
     [Serializable]
     public partial class SymbolSearchVMBase : ViewModelBase
     {
+        /// <summary>
+        /// A keyword search on the domestic symbol search: a search sends "Keywords=" the word;
+        /// each reply row ("ResultList") gives one cell per exchange, a tapped cell runs onTapF,
+        /// and the register button opens the selector on every cell found.
+        /// </summary>
+        public SymbolSearchVMBase(FSharpFunc<Tuple<ViewModelBase, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF)
+        {
+            FSharpRef<SymbolSearchVMBase> selfRef = new FSharpRef<SymbolSearchVMBase>(null);
+            api = "SearchSymbolKeywords";
+            keyword = "Keywords";
+            sele = "";
+            // One exchange of a row: its code, then its name.
+            JsonParser<Tuple<BaseDef.ExchangeCode, string>> exDivParser = JsonParseUtil.jparser.Bind(JsonParseUtil.atAs("Exchange", new global::Trading.Orders.SymbolSearchParsers.JTokenToExCode()), new global::Trading.Orders.SymbolSearchParsers.BindExchangeName());
+            // One row: Symbol first, then the SymbolCode chain.
+            JsonParser<SymbolSearchCellVM[]> rowParser = JsonParseUtil.jparser.Bind(JsonParseUtil.atAs("Symbol", new global::Trading.Orders.SymbolSearchParsers.JTokenToInvariantText()), new global::Trading.Orders.SymbolSearchParsers.SymbolCodeParser { @this = this, OnTap = onTapF, this0 = selfRef, exDivParser = exDivParser });
+            equitySymbolSearchParser = JsonParseUtil.jparser.Bind(JsonParseUtil.parseAt("ResultList", JsonParseUtil.arrayAs(rowParser)), new global::Trading.Orders.SymbolSearchParsers.ResultCombiner());
+            FSharpRef<bool> canRegister = new FSharpRef<bool>(false);
+            Tuple<ICommand, FSharpFunc<Unit, Unit>> register = VmUtil.toCmd(new global::Trading.Orders.SymbolSearchParsers.CanRegisterPredicate(canRegister), new global::Trading.Orders.SymbolSearchParsers.ShowResultSelectorAction { @this = this, postVMsg = new global::Trading.Orders.SymbolSearchParsers.PostSearchBaseMessage(this) });
+            registerCmd = register.Item1;
+            canRegE = register.Item2;
+            setCanRegister = FuncConvert.FromFunc<bool, Unit>(v => { canRegister.contents = v; canRegE.Invoke(null); return null; });
+            selfRef.contents = this;
+        }
+
 
         #region ---- privateな値 ------
         /// <summary>
@@ -243,6 +267,7 @@ namespace MELSALIN.Model
         /// tapped; dispAllEx shows every exchange of a result. The result state starts empty.
         /// </summary>
         public SymbolKeywordSearchVM(FSharpOption<Newtonsoft.Json.Linq.JToken> jt, bool selectable, FSharpFunc<Tuple<ViewModelBase, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF, bool dispAllEx)
+            : base(onTapF)
         {
             this.jt = jt;
             this.selectable = selectable;
