@@ -95,7 +95,7 @@ namespace App.OrderFlow
                     // confirmation. A password edited while waiting is picked up here, not when
                     // the order was first built.
                     var order2 = new Order(
-                        MELSALIN.Model.BaseDef.ExecM.Execute,
+                        MELSALIN.Model.BaseDef.ExecM.Normal,
                         this.@this._pass.contents,
                         order.ChkInsider,
                         order.Symbol,
@@ -120,7 +120,7 @@ namespace App.OrderFlow
                     );
                     // The third argument is always false in this flow. The commodity is always
                     // TSEStock, whatever the order's own fields hold.
-                    var execResultAsync = OrderUtil.doOrder(MELSALIN.Model.BaseDef.Commodity.TSEStock, order2, false);
+                    var execResultAsync = OrderUtil.doOrder(MELSALIN.Model.BaseDef.Commodity.Genbutsu, order2, false);
                     // The handler gets order2, so a retry after a failure starts from the
                     // executable copy.
                     FSharpFunc<ExecResult<ORSuccessValue, ORErrorValue>, FSharpAsync<Unit>> next = new OrderResultHandler(@this, order2);
@@ -174,7 +174,7 @@ namespace App.OrderFlow
                 this.@this._stateSub.Value = SimpleOrdState.WaitConfirm;
                 // Combines the confirm and close events into one async that yields a Choice.
                 // Whichever event fires first picks the branch.
-                var confirmUnits = FSharp.Control.ObservableExtensions.__n69f177fa51220e9d0228e862<Unit, Unit>(this.@this._confirmEvt.Publish, this.@this._closeEvt.Publish);
+                var confirmUnits = FSharp.Control.ObservableExtensions.AwaitObservable<Unit, Unit>(this.@this._confirmEvt.Publish, this.@this._closeEvt.Publish);
                 FSharpFunc<FSharpChoice<Unit, Unit>, FSharpAsync<Unit>> next = new ConfirmOrderHandler(@this, order);
                 return AsyncPrimitives.MakeAsync(new BindConfirmChoice(confirmUnits, next));
             }
@@ -243,7 +243,7 @@ namespace App.OrderFlow
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 this.@this._stateSub.Value = SimpleOrdState.WaitComplete;
-                var okayOrClosed = FSharp.Control.ObservableExtensions.__n69f177fa51220e9d0228e862<Unit, Unit>(this.@this._toOrdListEvt.Publish, this.@this._closeEvt.Publish);
+                var okayOrClosed = FSharp.Control.ObservableExtensions.AwaitObservable<Unit, Unit>(this.@this._toOrdListEvt.Publish, this.@this._closeEvt.Publish);
                 FSharpFunc<FSharpChoice<Unit, Unit>, FSharpAsync<Unit>> next = new ShowOrderListHandler(@this);
                 return AsyncPrimitives.MakeAsync(new BindOrderListChoice(okayOrClosed, next));
             }
@@ -440,6 +440,7 @@ namespace App.OrderFlow
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public SimpleOrderVM @this;
+            internal CommonResultHandler(SimpleOrderVM @this) { this.@this = @this; }
         }
     }
 }
