@@ -56,7 +56,7 @@ namespace ElnoRex.Converters
         /// </summary>
         public static bool ObjecToSecT(object value, out MELSALIN.Model.BaseDef.SecT secT)
         {
-            secT = default(MELSALIN.Model.BaseDef.SecT);
+            secT = MELSALIN.Model.BaseDef.SecT.None;
 
             if (value == null) {
                 return false;
@@ -147,7 +147,7 @@ namespace ElnoRex.Converters
                 if (value)
                 {
                     _autoSimpleChange = value;
-                    var isSimple = MELSALIN.Services.resolve<MELSALIN.Model.Setting.ISettingMgr>().GlobalSetting.DispMode == (int)ElnoRex.FS.DisplayMode.Kantan;
+                    var isSimple = MELSALIN.Services.resolve<MELSALIN.Model.Setting.ISettingMgr>().GlobalSetting.DispMode == 1;
                     SetSimpleName(isSimple);
                 }
             }
