@@ -14,18 +14,6 @@ namespace MELSALIN.Model
                 , asPopup
             );
         /// <summary>
-        /// Opens the login view as a popup on behalf of sender (the views' "login" buttons); the
-        /// async completes when the popup closes.
-        /// </summary>
-        public static Microsoft.FSharp.Control.FSharpAsync<Unit> showLoginVMAsPopup<T>(T sender)
-        {
-            var closed = new TaskCompletionSource<Unit>();
-            LoginVM loginVM = toLoginVM(true);
-            loginVM.OnCloseF = FSharpFunc<Unit, Unit>.FromConverter(_ => { closed.TrySetResult(null); return null; });
-            GlobalDef.postVMsg<T, ViewMessage>(sender, ViewMessage.NewVMShowAsPopup(loginVM));
-            return Microsoft.FSharp.Control.FSharpAsync.AwaitTask(closed.Task);
-        }
-        /// <summary>
         /// One source per process: waiters on initFrcLoginViewCloseTask are released once, by the
         /// first close of the forced login window or the first account user, and never again.
         /// </summary>
