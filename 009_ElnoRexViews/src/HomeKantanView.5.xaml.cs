@@ -15,6 +15,10 @@ namespace ElnoRex.Views
 	public partial class HomeKantanView : AppCommon.Views.PageViewBase, AppCommon.Views.ICompositeView
 	{
 
+		// Another program's home screen (FX market tables over HomeKantanViewModel, TORVATRAViewModel,
+		// FXTradeModel, the EX_lst* lists and PageViewBase overrides this PageViewBase lacks): none of it
+		// exists in this program, so it stays out of the build; the total row below is this view's.
+#if ACTION_SYSTEM_MARKET_TABLE
 		#region Action System Market Table
 
 		CompositeDisposable mea_ProductDisposer = null;
@@ -168,6 +172,7 @@ namespace ElnoRex.Views
             #endregion
         }
         #endregion
+#endif
 
         #region Total Item Template
 
