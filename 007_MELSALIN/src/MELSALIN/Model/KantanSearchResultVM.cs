@@ -99,6 +99,79 @@ namespace MELSALIN.Model {
         internal int initState;
 
         /// <summary>
+        /// One result screen of the simple search (keyword, theme or condition, by resType),
+        /// hosted by parentViewModel: a search sends "Keywords=" the word with the current
+        /// condition and sort; the reply's "ResultList" rows become cells shown two to a row; the
+        /// symbol, keyword and theme checks filter the hits by their type.
+        /// </summary>
+        public KantanSearchResultVM(KantanResultType resType, MELSALIN.Model.Core.ViewModelBase parentViewModel) {
+            this.resType = resType;
+            this.parentViewModel = parentViewModel;
+            this.messageSink = new SymbolSearchParsers.SearchResultMessagePoster(this);
+            this._needLoginDelay = new NeedLoginDelay(this);
+            this._loadingVm = new LoadingVM();
+            this._dispAllEx = false;
+            this._keyword = new Subject<string>("");
+            this._where = new Subject<string>("");
+            this._condTradv = new Subject<string>("");
+            this._condChangeR = new Subject<string>("");
+            this._condStockH = new Subject<string>("");
+            this._theme = new Subject<ThemeObj>(null);
+            this._canFilter = true;
+            Tuple<Subject<bool>, OPTBtnVM> chk = checkBtn("銘柄", true);
+            this._symbolChk = chk.Item1;
+            this._symbolChkvm = chk.Item2;
+            chk = checkBtn("キーワード", true);
+            this._keywordChk = chk.Item1;
+            this._keywordChkvm = chk.Item2;
+            chk = checkBtn("テーマ", true);
+            this._themeChk = chk.Item1;
+            this._themeChkvm = chk.Item2;
+            this._yuutaiChkvm = checkBtn("株主優待", false).Item2;
+            // Any type check change refilters the hits already found.
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<bool>, bool>(new SymbolSearchParsers.BoolChangedSubscriber(this._symbolChk), new SymbolSearchParsers.BoolChangedUnsubscriber(this._symbolChk), new SymbolSearchParsers.BoolHandlerFactory()), new SymbolSearchParsers.ChkChangedOnFlagHandler { @this = this });
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<bool>, bool>(new SymbolSearchParsers.BoolChangedSubscriberTwo(this._keywordChk), new SymbolSearchParsers.BoolChangedUnsubscriberTwo(this._keywordChk), new SymbolSearchParsers.BoolHandlerFactoryTwo()), new SymbolSearchParsers.ChkChangedOnToggleHandler { @this = this });
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<bool>, bool>(new SymbolSearchParsers.BoolChangedSubscriberThree(this._themeChk), new SymbolSearchParsers.BoolChangedUnsubscriberThree(this._themeChk), new SymbolSearchParsers.BoolHandlerFactoryThree()), new SymbolSearchParsers.ChkChangedOnOptionHandler { @this = this });
+
+            // The sort picker: picking an order stores it and searches again.
+            Tuple<Subject<Tuple<string, string>>, Subject<string>, FSharpAsync<Unit>> sortPick = updatablePickSub(FuncConvert.FromFunc<Unit, FSharpList<Tuple<string, string>>>(_ => sortItems), FuncConvert.FromFunc<Unit, int>(_ => 0), new SymbolSearchParsers.PickSetSelectForwarder(this.messageSink));
+            this._orderBy = new Subject<string>(sortPick.Item1.Value.Item2);
+            this._sortPickBtn = new OPTBtnVM(sortPick.Item2, sortPick.Item3);
+            this._dItems = ObservableModule.Subscribe(new SymbolSearchParsers.SortChangeHandler { @this = this }, Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Tuple<string, string>>, Tuple<string, string>>(new SymbolSearchParsers.SortPickSubscriber(sortPick.Item1), new SymbolSearchParsers.SortPickUnsubscriber(sortPick.Item1), new SymbolSearchParsers.SortPickHandlerFactory()));
+
+            // What the screen shows by its kind: the keyword input and type filter for a keyword
+            // search, the condition for a condition search, the theme for a theme search.
+            this._inputVis = new Subject<bool>(resType == KantanResultType.Keyword);
+            this._filterVis = new Subject<bool>(resType == KantanResultType.Keyword);
+            this._condBtnVis = new Subject<bool>(resType == KantanResultType.Condition);
+            this._condVis = new Subject<bool>(resType == KantanResultType.Condition);
+            this._themeInfoVis = new Subject<bool>(resType == KantanResultType.Theme);
+            this._nothingVis = new Subject<bool>(false);
+            this._defaultVis = new Subject<bool>(resType == KantanResultType.Keyword);
+            this._allowKeywordEmpty = resType != KantanResultType.Keyword;
+            this._resultList = new ObservableCollection<KantanSymbolSearchCellVM>();
+            this._allList = new ObservableCollection<KantanSymbolSearchCellVM>();
+            this._symbolPairList = new ObservableCollection<KantanSymbolSearchPairCellVM>();
+
+            // One row: Symbol first (also the default SymbolCode), then the SymbolCode chain.
+            JsonParseUtil.JsonParser<Tuple<KantanSymbolSearchCellVM, bool>> rowParser = JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<string>("Symbol", new SymbolSearchParsers.JTokenTextFour()), new SymbolSearchParsers.SymbolCodeStep { @this = this });
+            this.symbolSearchParser = JsonParseUtil.jparser.Bind(JsonParseUtil.parseAt("ResultList", JsonParseUtil.arrayAs(rowParser)), new SymbolSearchParsers.SymbolResultsArrayFn { @this = this });
+            this.monitor = new object();
+            this._exec = null;
+            this.searchCmd = toEverCmd(new SymbolSearchParsers.SearchStarter2 { @this = this, SelectFields = "" });
+            // A login change resets the loading state.
+            FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new SymbolSearchParsers.MainThreadInvoker();
+            FSharpFunc<User, Unit> onUser = new SymbolSearchParsers.LoadingVmInitializer { @this = this };
+            this._disposable = ObservableModule.Subscribe(FuncConvert.FromAction<User>(u => onMain.Invoke(FuncConvert.FromAction(() => onUser.Invoke(u)))), MELSALIN.Services.resolve<CommonServices.ILoginMgr>().CurrentUserOb);
+            this.initState = 1;
+        }
+
+        /// <summary>The sort orders to pick from, as (label, _orderby value).</summary>
+        internal static readonly FSharpList<Tuple<string, string>> sortItems = ListModule.OfArray(new[] {
+            new Tuple<string, string>("関連度順", "RelateDegree desc"),
+            new Tuple<string, string>("コード順", "SymbolCode asc") });
+
+        /// <summary>
         /// Every activation reruns the search for this screen's result type, so returning to the
         /// screen refreshes theme and condition results.
         /// </summary>

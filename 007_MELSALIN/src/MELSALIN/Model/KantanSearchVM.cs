@@ -21,6 +21,31 @@ namespace MELSALIN.Model {
 		internal int _curIdx;
 		internal MELSALIN.Common.CommonUtil.Subject<int> _type;
 		internal FSharpList<ModelCommonUtil.OPTBtnVM> _bvms;
+
+		/// <summary>
+		/// The simple search screen: the keyword, theme and condition tabs, each with its own
+		/// result screen; it opens on the keyword tab, and a tab button activates its tab in place
+		/// of the shown one.
+		/// </summary>
+		public KantanSearchVM () {
+			this._keywordVM = new KantanSearchResultVM(KantanResultType.Keyword, this);
+			this._themeVM = new KantanThemeSearchVM(new KantanSearchResultVM(KantanResultType.Theme, this));
+			this._conditionVM = new KantanConditionSearchVMSearch(new KantanSearchResultVM(KantanResultType.Condition, this));
+			this._currentVM = new MELSALIN.Common.CommonUtil.Subject<MELSALIN.Model.Core.ViewModelBase>(this._keywordVM);
+			this._curIdx = 0;
+			var choice = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+				new Tuple<ChoiceSType, int>(ChoiceSType.NewS("キーワード"), 0),
+				new Tuple<ChoiceSType, int>(ChoiceSType.NewS("テーマ"), 1),
+				new Tuple<ChoiceSType, int>(ChoiceSType.NewS("条件"), 2) })), 0);
+			this._type = choice.Item1;
+			this._bvms = choice.Item2;
+			var vmList = new[] {
+				new Tuple<int, MELSALIN.Model.Core.ViewModelBase>(0, this._keywordVM),
+				new Tuple<int, MELSALIN.Model.Core.ViewModelBase>(1, this._themeVM),
+				new Tuple<int, MELSALIN.Model.Core.ViewModelBase>(2, this._conditionVM) };
+			CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<int>, int>(new Trading.Orders.SymbolSearchParsers.SubscribeChanged(this._type), new Trading.Orders.SymbolSearchParsers.UnsubscribeChanged(this._type), new Trading.Orders.SymbolSearchParsers.ChangedHandlerFactory()),
+				new Trading.Orders.SymbolSearchParsers.ActivateViewAction { @this = this, _vmList = vmList });
+		}
 		
 		/// <summary>
 		/// _currentVM must hold a value before activation, because the call is made on its Value

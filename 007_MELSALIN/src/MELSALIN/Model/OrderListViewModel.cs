@@ -625,7 +625,7 @@ namespace MELSALIN.Model {
       FSharpOption<string> value;
       string a_;
       FSharpFunc<string, FSharpFunc<string, string>> b_;
-      if (((object) f_) != null) {
+      if (((object) f_) == null) {
       }
       else {
         value = f_;
