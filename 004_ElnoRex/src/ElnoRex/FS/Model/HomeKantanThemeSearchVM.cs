@@ -33,7 +33,7 @@ namespace ElnoRex.FS.Model
         public HomeKantanThemeSearchVM(FSharpFunc<ViewMessage, Unit> vMsgF) : base(new App.OrderFlow.HomeKantanHandlers.NavigateToDetail())
         {
             this.vMsgF = vMsgF;
-            this._resultVM = new KantanSearchResultVM();
+            this._resultVM = new KantanSearchResultVM(KantanResultType.Theme, this);
         }
         /// <summary>
         /// The theme is set before the popup is shown, so the result view opens already holding it.
