@@ -73,47 +73,47 @@ namespace ElnoRex.Views
                 // Separators go on even rows only. Rows 4 and 24 get none, which leaves the auto
                 // row and the last row unbordered below.
                 grid.Children.Add(new SeparaterView {
-                    Style = Resources["HSep"] as Style,
+                    Style = StaticResource("HSep") as Style,
                     VerticalOptions = LayoutOptions.FillAndExpand,
                 }, 0, 2, 0, 1);
                 grid.Children.Add(new SeparaterView {
-                    Style = Resources["HSep"] as Style,
+                    Style = StaticResource("HSep") as Style,
                     VerticalOptions = LayoutOptions.FillAndExpand,
                 }, 0, 2, 2, 3);
                 grid.Children.Add(new SeparaterView {
-                    Style = Resources["HSep"] as Style,
+                    Style = StaticResource("HSep") as Style,
                     VerticalOptions = LayoutOptions.FillAndExpand,
                 }, 0, 2, 6, 7);
                 grid.Children.Add(new SeparaterView {
-                    Style = Resources["HSep"] as Style,
+                    Style = StaticResource("HSep") as Style,
                     VerticalOptions = LayoutOptions.FillAndExpand,
                 }, 0, 2, 8, 9);
                 grid.Children.Add(new SeparaterView {
-                    Style = Resources["HSep"] as Style,
+                    Style = StaticResource("HSep") as Style,
                     VerticalOptions = LayoutOptions.FillAndExpand,
                 }, 0, 2, 10, 11);
                 grid.Children.Add(new SeparaterView {
-                    Style = Resources["HSep"] as Style,
+                    Style = StaticResource("HSep") as Style,
                     VerticalOptions = LayoutOptions.FillAndExpand,
                 }, 0, 2, 12, 13);
                 grid.Children.Add(new SeparaterView {
-                    Style = Resources["HSep"] as Style,
+                    Style = StaticResource("HSep") as Style,
                     VerticalOptions = LayoutOptions.FillAndExpand,
                 }, 0, 2, 14, 15);
                 grid.Children.Add(new SeparaterView {
-                    Style = Resources["HSep"] as Style,
+                    Style = StaticResource("HSep") as Style,
                     VerticalOptions = LayoutOptions.FillAndExpand,
                 }, 0, 2, 16, 17);
                 grid.Children.Add(new SeparaterView {
-                    Style = Resources["HSep"] as Style,
+                    Style = StaticResource("HSep") as Style,
                     VerticalOptions = LayoutOptions.FillAndExpand,
                 }, 0, 2, 18, 19);
                 grid.Children.Add(new SeparaterView {
-                    Style = Resources["HSep"] as Style,
+                    Style = StaticResource("HSep") as Style,
                     VerticalOptions = LayoutOptions.FillAndExpand,
                 }, 0, 2, 20, 21);
                 grid.Children.Add(new SeparaterView {
-                    Style = Resources["HSep"] as Style,
+                    Style = StaticResource("HSep") as Style,
                     VerticalOptions = LayoutOptions.FillAndExpand,
                 }, 0, 2, 22, 23);
                 // Outline spanning rows 0 to 24 and both columns. It is added after the shading
@@ -137,7 +137,7 @@ namespace ElnoRex.Views
                     Margin = new Thickness(0),
                     HorizontalOptions = LayoutOptions.Start,
                     MinimumFontSize = 1f,
-                    Style = Resources["SI_Name"] as Style,
+                    Style = StaticResource("SI_Name") as Style,
                 };
                 // Values come from the item's KV indexer by key. A key the item lacks simply
                 // leaves the label empty.

@@ -1,0 +1,50 @@
+using System.Linq;
+using ElnoRex.Tests.AppCommonTests;
+using Xamarin.Forms;
+using Xunit;
+
+namespace ElnoRex.Tests.ViewsTests {
+    [Collection("Forms")]
+    public class RankingAndHistoryViewsTests {
+        sealed class AppResourcesScope : System.IDisposable {
+            readonly AppResources _res;
+            public AppResourcesScope() {
+                FormsTestPlatform.Init();
+                MELSALIN.Services.regist<MELSALIN.Model.CommonServices.ILoginMgr>(new MELSALIN.Model.Login.LoginMgr(null));
+                _res = new AppResources();
+                _res["SeparateLineColor"] = Color.Gray; // a colour of the colour patterns, which the app loads at start
+                Application.Current.Resources.MergedDictionaries.Add(_res);
+            }
+            public void Dispose() => Application.Current.Resources.MergedDictionaries.Remove(_res);
+        }
+
+        [Fact]
+        public void RankingRowShowsRankSeparatorAndSymbolCell() {
+            using var scope = new AppResourcesScope();
+            var v = new ElnoRex.Views.Ranking.Ranking10001View();
+            var row = (Grid)((ViewCell)((DataTemplate)v.Resources["defTemplate"]).CreateContent()).View;
+            var data = (Grid)row.Children.First();
+            Assert.Contains(data.Children, c => c is ElnoRex.Views.RankingSymbolCellView && Grid.GetColumn(c) == 2);
+            var sep = data.Children.OfType<AppCommon.Controls.SeparaterView>().Single();
+            Assert.Equal(AppCommon.Controls.SeparaterView.LineDirection.Vertical, sep.Direction);
+        }
+
+        [Fact]
+        public void TradeHistoryCardHasItsSeparatorAndContentRows() {
+            using var scope = new AppResourcesScope();
+            var v = new ElnoRex.Views.TradeHistoryPageView();
+            var list = FindList(v.Content);
+            var card = (Grid)((ViewCell)list.ItemTemplate.CreateContent()).View;
+            // separator rows are 1 unit high, content rows share the height (row 3 sized to content)
+            Assert.Equal(new GridLength(1), card.RowDefinitions[0].Height);
+            Assert.Equal(GridLength.Star, card.RowDefinitions[1].Height);
+            Assert.Equal(GridLength.Auto, card.RowDefinitions[3].Height);
+            // the trade's summary code spans both columns of row 5
+            Assert.Contains(card.Children, c => c is Label && Grid.GetRow(c) == 5 && Grid.GetColumnSpan(c) == 2);
+        }
+
+        static ListView FindList(Element e) => e is ListView l ? l
+            : e is Layout<View> layout ? layout.Children.Select(FindList).FirstOrDefault(x => x != null)
+            : e is ContentView cv && cv.Content != null ? FindList(cv.Content) : null;
+    }
+}
