@@ -55,6 +55,12 @@ namespace MELSALIN.Model
         internal string id;
 
         public ValUnitRowVM(string id, string name, string value, string unit) { this.id = id; this.name = name; this.value = value; this.unit = unit; }
+
+        // The record's fields as F# shows them; the total rows bind Name, Value and Unit, the template selector reads Id.
+        public string Id => id;
+        public string Name => name;
+        public string Value => value;
+        public string Unit => unit;
     }
 
     [Serializable]
