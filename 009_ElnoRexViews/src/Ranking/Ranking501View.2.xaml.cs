@@ -103,7 +103,7 @@ namespace ElnoRex.Views.Ranking
                 Grid.SetColumn(updownData1, 0);
                 // The converter gets this row's outer grid as its parameter, so it can act on the
                 // row itself and not only on the value text.
-                updownData1.SetBinding(Label.TextProperty, new Binding("KV.[v1]", converter: (IValueConverter)App.Current.Resources["RankingConv"], converterParameter: grid));
+                updownData1.SetBinding(Label.TextProperty, new Binding("KV.[v1]", converter: (IValueConverter)StaticRes("RankingConv"), converterParameter: grid));
                 updownData1.TextColor = (Color)App.Current.Resources["TextColor1"];
                 updownData1.VerticalTextAlignment = TextAlignment.Center;
                 updowndata.Children.Add(updownData1);
