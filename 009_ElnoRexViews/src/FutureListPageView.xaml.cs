@@ -10,6 +10,8 @@ namespace ElnoRex.Views
 	{
 		private sealed partial class dd
 		{
+			internal object[] parentValues;
+
 			/// <summary>
 			/// Builds one list cell: an outer two-row grid holding the data grid and a one-unit
 			/// separator below it. Each call returns a fresh ViewCell with its own name scope.
@@ -216,16 +218,15 @@ namespace ElnoRex.Views
 			{
 				object value;
 				foreach (var parent in parentValues) {
-					var provider = parent as global::Xamarin.Forms.Internals.IResourcesProvider;
-					// A provider whose Resources were never created is skipped without forcing an
-					// empty dictionary into existence; a bare ResourceDictionary in the parent
-					// list is searched directly.
-					var resources = provider != null && provider.IsResourcesCreated ? provider.Resources : parent as global::Xamarin.Forms.ResourceDictionary;
+					var provider = parent as global::Xamarin.Forms.VisualElement;
+					// An element's own Resources are searched; a bare ResourceDictionary in the
+					// parent list is searched directly.
+					var resources = provider != null ? provider.Resources : parent as global::Xamarin.Forms.ResourceDictionary;
 					if (resources != null && resources.TryGetValue (key, out value))
 						return value;
 				}
-				var application = global::Xamarin.Forms.Application.Current as global::Xamarin.Forms.Internals.IResourcesProvider;
-				if (application != null && application.IsResourcesCreated && application.Resources.TryGetValue (key, out value))
+				var application = global::Xamarin.Forms.Application.Current;
+				if (application != null && application.Resources != null && application.Resources.TryGetValue (key, out value))
 					return value;
 				// Reached only when no parent and no application resource holds the key, so a
 				// misspelt key fails when the cell is built, not silently at bind time.

@@ -5,7 +5,7 @@ using MELSALIN.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace _ElnoRex.Views.OrderPanels
+namespace ElnoRex.Views.OrderPanels
 {
 	public partial class ReplacePanelPageView : AppCommon.Views.OrderPanels.ReplacePanelPageViewBase
     {
