@@ -75,13 +75,13 @@ namespace ElnoRex.Views
 
             var gridStyle = new Style(typeof(Grid));
             gridStyle.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
-            gridStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+            gridStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0) });
             gridStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
             resources.Add(gridStyle);
 
             var stackLayoutStyle = new Style(typeof(StackLayout));
             stackLayoutStyle.Setters.Add(new Setter { Property = StackLayout.SpacingProperty, Value = 0d });
-            stackLayoutStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+            stackLayoutStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0) });
             stackLayoutStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
             resources.Add(stackLayoutStyle);
 
@@ -255,7 +255,7 @@ namespace ElnoRex.Views
             list.IsPullToRefreshEnabled = true;
             list.SetBinding(ListView.RefreshCommandProperty, new Binding("PTRVM.ReloadCmd"));
             list.SetBinding(ListView.IsRefreshingProperty, new Binding("PTRVM.IsReloading"));
-            list.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            list.ItemTemplate = new DataTemplate(new OptionRowTemplate { root = this }.LoadDataTemplate);
             rootGrid.Children.Add(list);
 
             Content = rootGrid;

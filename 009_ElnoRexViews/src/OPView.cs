@@ -15,6 +15,8 @@ namespace ElnoRex.Views
    {
       private sealed partial class OptionRowTemplate
       {
+         internal OPView root;
+
          /// <summary>
          /// Three sections are positive;negative;zero, so 1234.5 shows as "1,234.5", -0.5 as "-0.5"
          /// and 0 as "0", with at most two decimals.
