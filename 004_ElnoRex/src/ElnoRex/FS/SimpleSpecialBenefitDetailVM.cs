@@ -24,6 +24,18 @@ namespace ElnoRex.FS
     internal MELSALIN.Model.Items.ObservableItems<KVOwner> _items;
     internal int initLevel;
 
+    /// <summary>The shareholder benefits of one symbol, loaded by Request.</summary>
+    public SimpleSpecialBenefitDetailVM()
+    {
+      this.@this = new FSharpRef<SimpleSpecialBenefitDetailVM>(null);
+      this.@this.contents = this;
+      var nothingVisible = this.ToProp<bool>(false).Invoke("NothingVisible");
+      this._nothingVisible = nothingVisible.Item1;
+      this.setNothingVisible = nothingVisible.Item2;
+      this._items = new MELSALIN.Model.Items.ObservableItems<KVOwner>();
+      this.initLevel = 1;
+    }
+
     public void Request(string symbol)
     {
       if (initLevel < 1)

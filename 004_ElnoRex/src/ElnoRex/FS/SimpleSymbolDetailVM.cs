@@ -42,6 +42,52 @@ namespace ElnoRex.FS
     internal ChartSet _chSet;
     internal int initLevel;
 
+    /// <summary>
+    /// The simple detail popup of one symbol: header, chart, stock analysis with two comparisons,
+    /// news, company info and (domestic stocks only) shareholder benefits. Ordering and the
+    /// visual closing page are open to account users only.
+    /// </summary>
+    public SimpleSymbolDetailVM(MELSALIN.Model.BaseDef.SecT secT, string symbol, string symbolCode, MELSALIN.Model.BaseDef.ExchangeCode ex, string symbolName)
+    {
+      this.symbolCode = symbolCode;
+      this.symbol = symbol;
+      this.secT = secT;
+      this.ex = ex;
+      this.postVMsg = new SymbolDetailParsers.PostSymbolDetailMessage(this);
+      this._needLoginDelay = new ModelCommonUtil.NeedLoginDelay(this);
+      this._settingMgr = (ISettingMgr) MELSALIN.Services.resolveByType(typeof (ISettingMgr));
+      this._newsVM = new SimpleNewsVM(FSharpOption<string>.Some(symbol), this.postVMsg);
+      this._slToggleBtnVM = new SymbolListToggleBtnVM(symbol, symbolCode, symbolName, secT, ((int) ex).ToString(System.Globalization.CultureInfo.InvariantCulture), 0);
+      this._spBenefitDetailVM = new SimpleSpecialBenefitDetailVM();
+      // Shareholder benefits exist for domestic stocks only.
+      this._spBenefitDetailVisbleSub = new MELSALIN.Common.CommonUtil.Subject<bool>(secT == MELSALIN.Model.BaseDef.SecT.Kabushiki);
+      this._stars = new MELSALIN.Common.CommonUtil.Subject<string>("");
+      this._kvOwner = new KVOwner();
+      this._kvOwner.SetKV(new[] { Tuple.Create("Name", symbolName), Tuple.Create("Symbol", symbol), Tuple.Create("SymbolCode", symbolCode) });
+      this._companyInfoKv = new KVOwner();
+      var canShowOrd = new FSharpRef<bool>(false);
+      var showOrd = VmUtil.toCmd(new SymbolDetailParsers.CanShowOrdReader(canShowOrd), new SymbolDetailParsers.ShowOrdInvoker { owner = this });
+      this._showOrdVMCmd = showOrd.Item1;
+      this._closeCmd = VmUtil.toEverCmd(new SymbolDetailParsers.ClosePopupRequester { owner = this });
+      var canToVisualClosing = new FSharpRef<bool>(false);
+      var toVisualClosing = VmUtil.toCmd(new SymbolDetailParsers.CanToVisualClosingReader(canToVisualClosing), new SymbolDetailParsers.ToVisualClosingInvoker { owner = this });
+      this._toVisualClosingCmd = toVisualClosing.Item1;
+      // Follows logins and logouts: both commands are enabled for account users only.
+      var lMgr = (MELSALIN.Model.CommonServices.ILoginMgr) MELSALIN.Services.resolveByType(typeof (MELSALIN.Model.CommonServices.ILoginMgr));
+      this.disposable = CommonExtensions.SubscribeToObservable<User>(lMgr.CurrentUserOb, new SymbolDetailParsers.UserAccessUpdater(
+        FuncConvert.FromAction<bool>(b => canShowOrd.contents = b), showOrd.Item2,
+        FuncConvert.FromAction<bool>(b => canToVisualClosing.contents = b), toVisualClosing.Item2));
+      this._stockAKVOwner = new KVOwner();
+      this._hikaku1 = new KVOwner();
+      this._hikaku2 = new KVOwner();
+      // The chart uses the saved chart setting's bar interval, request kind and main indicator.
+      var oSet = ChartUtil.savedSetting();
+      this._chSet = new ChartSet(new FSharpRef<MELSALIN.Model.BaseDef.Ticket>(new MELSALIN.Model.BaseDef.Ticket(secT, symbol, ex)),
+        new ChartSetPrm(null, oSet.Item4, oSet.Item5, oSet.Item1, null, false),
+        new SymbolDetailParsers.NeedLoginDelaySetter(this._needLoginDelay), Tuple.Create(true, false));
+      this.initLevel = 1;
+    }
+
     public override void OnActivate()
     {
       if (initLevel < 1)
