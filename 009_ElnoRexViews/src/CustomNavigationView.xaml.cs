@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
+using AppCommon;
 using AppCommon.Views;
 using AppCommon.Utils;
 using static MELSALIN.Services;

@@ -59,7 +59,7 @@ public static partial class ChartUtil3
 		}
 	}
 	// Trading.Chart.BaseTypesの現行のDataTypeを標記に変換.
-	public static string dtToName(DataType dt) {
+	public static string dtToName(this DataType dt) {
 		// Tag values 1 to 4 select minute, day, week and month bars; any other tag is logged as an
 		// error and shown as "-".
 		switch( dt.Tag ) {
