@@ -76,7 +76,7 @@ namespace _HSApp
             catch (Exception ex)
             {
                 AddLog(level, tag, message);
-                AddLog(MELSALIN.Common.Log.LogType.Error, tag, ex.Message);
+                AddLog(MELSALIN.Common.Log.LogType.LTERR, tag, ex.Message);
             }
         }
 
@@ -124,17 +124,17 @@ namespace _HSApp
 
         public void Diagnostic(String s)
         {
-            AddLog(MELSALIN.Common.Log.LogType.Diagonstic, "", s);
+            AddLog(MELSALIN.Common.Log.LogType.LTDEBUG, "", s);
         }
 
         public void Warning(String s)
         {
-            AddLog(MELSALIN.Common.Log.LogType.Warning, "", s);
+            AddLog(MELSALIN.Common.Log.LogType.LTWARN, "", s);
         }
 
         public void Error(String s)
         {
-            AddLog(MELSALIN.Common.Log.LogType.Error, "", s);
+            AddLog(MELSALIN.Common.Log.LogType.LTERR, "", s);
         }
     }
 }

@@ -15,13 +15,13 @@ namespace _HSApp
         {
             switch (msg.Tag)
             {
-                case MELSALIN.Model.ViewMessage.Tags.Alert:
+                case MELSALIN.Model.ViewMessage.Tags.VMAlert:
                     var cmd = (MELSALIN.Model.ViewMessage.VMAlert)msg;
 
                     // Alert passes null to okF because the callback takes no meaningful argument.
                     ShowAlert("", cmd.message, new[] { Tuple.Create(cmd.btnS, true, new Action(() => cmd.okF.Invoke(null))) });
                     break;
-                case MELSALIN.Model.ViewMessage.Tags.Confirm:
+                case MELSALIN.Model.ViewMessage.Tags.VMConfirm:
                     var omsg = (VMConfirm)msg;
                     ShowAlert("", omsg.message, new[] {
                             Tuple.Create(omsg.cancelBtnS, true, new Action(()=> omsg.cont.Invoke(false))),
