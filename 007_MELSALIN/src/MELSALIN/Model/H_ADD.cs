@@ -183,7 +183,7 @@ namespace MELSALIN.Model
     }
 
     [Serializable]
-    public class MailSettingVM : ViewModelBase
+    public partial class MailSettingVM : ViewModelBase
     {
         public override void OnActivate()
         {
