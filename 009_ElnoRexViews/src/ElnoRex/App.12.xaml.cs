@@ -50,8 +50,8 @@ namespace ElnoRex
                         background,
                         label
                     },
-                    RowDefinitions = { new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") } },
-                    ColumnDefinitions = { new ColumnDefinition { Width = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") } },
+                    RowDefinitions = { new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") } },
+                    ColumnDefinitions = { new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") } },
                     VerticalOptions = LayoutOptions.Center,
                     HorizontalOptions = LayoutOptions.Center,
                     Margin = new Thickness(0,0,0,0)

@@ -23,6 +23,7 @@ using MELSALIN.Common;
 using Microsoft.FSharp.Core;
 using System.Reactive.Disposables;
 using Environment = MELSALIN.Model.Environment;
+using Services = MELSALIN.Services;
 
 namespace ElnoRex
 {

@@ -21,6 +21,7 @@ using System.Reflection;
 using static MELSALIN.Model.ModelCommonUtil;
 using System.IO;
 using Environment = MELSALIN.Model.Environment;
+using MrgnTT = MELSALIN.Model.BaseDef.MarginTerm;
 
 namespace ElnoRex
 {
@@ -70,7 +71,7 @@ namespace ElnoRex
                 SetCurPriceForOrd = true,
                 StartViewKey = "SymbolListView",
                 IsMultiSecT = false,
-                SettingMenuF = SettingUtil.settingMenuF,
+                SettingMenuF = ElnoRex.FS.SettingUtil.settingMenuF,
                 ShowNotReadDocMode = ShowNotReadDocMode.NewSNRDWebView(url => webViewUtil.getNotReadDocVM()),
                 SetTradePassVMF = tSrc => webViewUtil.setTradePassVM(tSrc),
                 FutureListSortMode = FutureListSortMode.NotSplitByCM,
@@ -158,7 +159,7 @@ namespace ElnoRex
                 EnableUniChCtrls = true,
                 TurnOnReadVHandlerAtTheStart = false,
                 TitleSMargin = 5,
-                UserSettingAdjustFOpt = SettingUtil.userSettingAdjustFOpt,
+                UserSettingAdjustFOpt = ElnoRex.FS.SettingUtil.userSettingAdjustFOpt,
                 ColorPatternPrm = Tuple.Create
                 (
                     new []
@@ -240,7 +241,7 @@ namespace ElnoRex
                         ""
                         : prmStr + seleCond;
                 },
-                NewsSaveDataControler = new NewsRefineSaveControler(),
+                NewsSaveDataControler = new ElnoRex.FS.NewsRefineSaveControler(),
                 ModReqBySecT = ModReqBySecT,
                 SharedASPUri = sharedASPUri2,
             };
