@@ -11,6 +11,8 @@ namespace ElnoRex.Views
 	{
         private sealed partial class PositionCellTemplate
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Resolves a resource key the way a XAML StaticResource would: the nearest ancestor in
             /// parentValues whose Resources hold the key wins, then the application resources. A

@@ -12,6 +12,7 @@ namespace ElnoRex.Views
         public PositionListView()
         {
             InitializeComponent();
+            _list_.ItemTemplate = new DataTemplate(new PositionCellTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
         }
 
         public PositionListView(string title)
@@ -19,6 +20,7 @@ namespace ElnoRex.Views
             // The title is set before the XAML loads.
             SetTitle(title);
             InitializeComponent();
+            _list_.ItemTemplate = new DataTemplate(new PositionCellTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
         }
 
         protected override void OnBindingContextChanged()
@@ -30,7 +32,7 @@ namespace ElnoRex.Views
             {
                 // The panel can only stay visible or become hidden here, never be shown; switching
                 // away from FX hides it, and returning to FX leaves it hidden until tapped again.
-                _fpl.IsVisible = cm == MELSALIN.Model.BaseDef.Commodity.FX && _fpl.IsVisible;
+                _fpl.IsVisible = cm == MELSALIN.Model.BaseDef.Commodity.Tfx && _fpl.IsVisible;
             });
 
         }
