@@ -1,0 +1,37 @@
+using System.Linq;
+using System.Reflection;
+using ElnoRex.Tests.AppCommonTests;
+using Xamarin.Forms;
+using Xunit;
+
+namespace ElnoRex.Tests.ViewsTests {
+    [Collection("Forms")]
+    public class PositionListViewTests {
+        [Fact]
+        public void HeaderTapFlipsColumnSetOfHeaderAndRows() {
+            FormsTestPlatform.Init();
+            MELSALIN.Services.regist<MELSALIN.Model.CommonServices.ILoginMgr>(new MELSALIN.Model.Login.LoginMgr(null));
+            var res = new AppResources();
+            res["SeparateLineColor"] = Color.Gray;
+            Application.Current.Resources.MergedDictionaries.Add(res);
+            try {
+                var v = new ElnoRex.Views.PositionListView();
+                var list = v.FindByName<AppCommon.Controls.CellSwitchListView>("_list_");
+                var sw = v.FindByName<AppCommon.Views.SwitchView>("_switchViewHeader");
+                // a row builds with both column sets; the first shows while the list's index is "0"
+                var row = (Grid)((ViewCell)list.ItemTemplate.CreateContent()).View;
+                Assert.NotNull(row);
+
+                var tap = typeof(ElnoRex.Views.PositionListView).GetMethod("HeaderTapped", BindingFlags.Instance | BindingFlags.NonPublic);
+                tap.Invoke(v, new object[] { null, System.EventArgs.Empty });
+                Assert.Equal("1", list.CurrentCellIndex);
+                Assert.Same(v.FindByName<Grid>("_header2"), sw.CurrentView);
+                tap.Invoke(v, new object[] { null, System.EventArgs.Empty });
+                Assert.Equal("0", list.CurrentCellIndex);
+                Assert.Same(v.FindByName<Grid>("_header1"), sw.CurrentView);
+            } finally {
+                Application.Current.Resources.MergedDictionaries.Remove(res);
+            }
+        }
+    }
+}
