@@ -17,6 +17,9 @@ namespace MELSALIN.Model
 {
     public static partial class Setting
     {
+        /// <summary>The global-setting key the display mode is stored and announced under.</summary>
+        public const string skDispMode = "DispMode";
+
         public static Tuple<Tuple<string, string>[], string> colorPatternPrm
         {
             get => StorageCallbacks.DefaultPathPairs;
