@@ -21,9 +21,9 @@ namespace ElnoRex.Views
             {
                 switch (rvm.Type)
                 {
-                    case EIRowType.Label:
+                    case EIRowType.Text:
                         return TextTemplate;
-                    case EIRowType.Url:
+                    case EIRowType.URL:
                         return UrlTemplate;
                     case EIRowType.Date:
                         return DateTemplate;
