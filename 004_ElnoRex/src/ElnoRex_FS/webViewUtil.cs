@@ -110,6 +110,23 @@ namespace ElnoRex_FS
         }
 
         /// <summary>
+        /// The unread-documents page the login shows (ShowNotReadDocMode.SNRDWebView); it has no
+        /// close callback.
+        /// </summary>
+        public static WebViewVM getNotReadDocVM()
+        {
+            return new WebViewVM(new WebViewParam(WebViewMoveTo.NotReadDoc), FSharpOption<FSharpFunc<Unit, Unit>>.None);
+        }
+
+        /// <summary>
+        /// The page the position list's 品受/品渡 buttons open (Environment.webShinaShinaParam).
+        /// </summary>
+        public static FSharpOption<CommonUtil.IWebViewParam> getShinaShinaParam()
+        {
+            return FSharpOption<CommonUtil.IWebViewParam>.Some(new WebViewParam(WebViewMoveTo.SinaUkeSinaWatasi));
+        }
+
+        /// <summary>
         /// Asks the server for a sign-on URL. On success it calls openF with the URL and then
         /// closeF(true), in that order, and it ignores the Task that closeF returns. The failure
         /// callback does nothing, so on failure neither openF nor closeF runs.

@@ -94,6 +94,13 @@ namespace ElnoRex.FS
         }
 
         /// <summary>
+        /// The label of the switch to simple mode (the home tab App adds, and the menu item below).
+        /// </summary>
+        public static string toKantanModeS {
+            get { return "かんたんモードへ切替"; }
+        }
+
+        /// <summary>
         /// 取引モード切り替え
         /// </summary>
         public static MenuItem changeModeItem(SettingMenuPrm prm)
@@ -108,7 +115,7 @@ namespace ElnoRex.FS
                 }
                 default: {
                     FSharpFunc<Unit, Unit> action = new SwitchToKantanMode(prm);
-                    return new MenuItem("かんたんモードへ切替", MenuItemType.NewSMView(action));
+                    return new MenuItem(toKantanModeS, MenuItemType.NewSMView(action));
                 }
             }
         }

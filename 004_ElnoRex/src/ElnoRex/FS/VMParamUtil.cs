@@ -9,6 +9,11 @@ using BaseDef = MELSALIN.Model.BaseDef;
 
 namespace ElnoRex.FS {
     public static class VMParamUtil {
+        /// <summary>The important-notices popup shown after login (PreInitParam.ForceNotifyVMF).</summary>
+        public static MELSALIN.Model.Core.ViewModelBase forceNotifyVM(System.Threading.Tasks.TaskCompletionSource<int> tSrc) {
+            return new ForceNotifyVM(tSrc);
+        }
+
         /// <summary>
         /// These properties only forward to RankingParamDefaults, so each value is whatever that
         /// class holds when read.

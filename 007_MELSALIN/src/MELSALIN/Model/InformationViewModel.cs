@@ -123,6 +123,12 @@ namespace MELSALIN.Model {
     internal TaskCompletionSource<int> tSrc;
     internal FSharpRef<ForceNotifyVM> @this;
     internal FSharpFunc<ViewMessage, Unit> postVMsg;
+    /// <summary>The important-notices popup; closing it (or finding nothing unread) completes tSrc.</summary>
+    public ForceNotifyVM(TaskCompletionSource<int> tSrc) {
+      this.tSrc = tSrc;
+      this.@this = new FSharpRef<ForceNotifyVM>(this);
+      this.postVMsg = new InformationCallbacks.PostForceNotifyMessageHandler(this);
+    }
     public override void OnActivate() {
       this.RequestUnread();
     }
