@@ -1,5 +1,6 @@
 using MisaNo.UI.Primitive;
 using AppCommon.Views;
+using Xamarin.Forms;
 namespace ElnoRex.Views
 {
     public partial class StockPriceAnalysisAnaliseView : global::Xamarin.Forms.ContentView, IOnClose {
