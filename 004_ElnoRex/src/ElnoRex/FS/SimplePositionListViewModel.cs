@@ -11,7 +11,7 @@ namespace ElnoRex.FS
 
   [Serializable]
   [CompilationMapping(SourceConstructFlags.ObjectType)]
-  public class SimplePositionListViewModel : PositionListViewModel
+  public partial class SimplePositionListViewModel : PositionListViewModel
   {
     internal FSharpFunc<ViewMessage, Unit> postVMsg;
     internal ObservableCollection<ModelCommonUtil.PairCellVM<SimplePositionListCellVM>> _pairList;
