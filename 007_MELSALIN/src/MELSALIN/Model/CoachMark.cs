@@ -1077,7 +1077,8 @@ namespace MELSALIN.Model
 			SheetList,
 			SymbolSearch,
 			SymbolDetail,
-			PositionList
+			PositionList,
+			Home
 		}
 
 		[Serializable]

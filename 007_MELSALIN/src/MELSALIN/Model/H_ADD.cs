@@ -180,6 +180,30 @@ namespace MELSALIN.Model
         internal IDisposable subscription;
 
         internal CoachMark.CoachMarkNavigater coachMarkNavi;
+
+        /// <summary>
+        /// The home screen: the account's holdings and one tab per entry of tabInfos, keyed by tab
+        /// key; a user who is not an account holder can't use the tabs named in
+        /// disableOnOpenUserTabKeys. A change of user refreshes the tabs and IsAccUser.
+        /// </summary>
+        public HomeViewModel(System.Collections.Generic.IEnumerable<HomeTabInfo> tabInfos, string[] disableOnOpenUserTabKeys)
+        {
+            this.disableOnOpenUserTabKeys = disableOnOpenUserTabKeys;
+            this.@this = new FSharpRef<HomeViewModel>(this);
+            this.postVMsg = new HomeTabInfoHelpers.PostMessageHandler(this);
+            this._title = "ホーム";
+            this._posVm = new HomePositionListViewModel();
+            this._loginMgr = MELSALIN.Services.resolve<CommonServices.ILoginMgr>();
+            this.evtAppsFlyerLog = new FSharpEvent<EvtAppsFlyerAccountOpening>();
+            this._tabMap = MapModule.OfSeq(SeqModule.Map(FuncConvert.FromFunc<Tuple<string, string, string, Tuple<ICommand, FSharpFunc<Unit, Unit>>>, Tuple<string, HomeTabVM>>(
+                prm => HomeTabInfoHelpers.CreateHomeTabTuple(prm.Item1, prm.Item3, prm.Item2, prm.Item4)),
+                SeqModule.Map(new HomeTabInfoHelpers.ToHomeTabParams { @this = this }, tabInfos)));
+            this._isAccUser = new CommonUtil.Subject<bool>(this._loginMgr.CurrentUser is User.AccUser);
+            FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new HomeTabInfoHelpers.InvokeOnMainThread();
+            FSharpFunc<User, Unit> onUser = new HomeTabInfoHelpers.OnUserChanged { @this = this };
+            this.subscription = ObservableModule.Subscribe(FuncConvert.FromAction<User>(u => onMain.Invoke(FuncConvert.FromAction(() => onUser.Invoke(u)))), this._loginMgr.CurrentUserOb);
+            this.coachMarkNavi = new CoachMark.CoachMarkNavigater(CoachMark.CoachMarkPageType.Home);
+        }
     }
 
     [Serializable]

@@ -38,6 +38,45 @@ namespace MELSALIN.Model
         internal FSharpList<ModelCommonUtil.OPTBtnVM> _bvms;
         internal IDisposable subscription;
 
+        /// <summary>
+        /// Holdings of the logged-in account on the home screen, one button per commodity (in the
+        /// order SsButton … CfdButton read them), opened on stock. Picking a commodity shows its
+        /// stored list; a change of user empties the lists and asks again.
+        /// </summary>
+        public HomePositionListViewModel() : base(null, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) }))
+        {
+            @this = new FSharpRef<HomePositionListViewModel>(this);
+            postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg<HomePositionListViewModel, ViewMessage>(this, vMsg));
+            _loginMgr = MELSALIN.Services.resolve<CommonServices.ILoginMgr>();
+            toTotalValListSource = null;
+            targetComs = new[] { Commodity.Genbutsu, Commodity.Sinyou, Commodity.Sakimono, Commodity.Option, Commodity.Tfx, Commodity.CFD };
+            _resultMap = MapModule.Empty<Commodity, Tuple<ObservableCollection<KVOwner>, ValUnitRowVM[]>>();
+            _totalValList = new Items.ObservableItems<ValUnitRowVM>();
+            _isActive = false;
+            _selectedPosListSub = new CommonUtil.Subject<KVOwner[]>(new KVOwner[0]);
+            var posListCount = ToProp<int>(0).Invoke("PosListCount");
+            _posListCount = posListCount.Item1;
+            setPosListCount = posListCount.Item2;
+            var listVisible = ToProp<bool>(false).Invoke("ListVisible");
+            _listVisible = listVisible.Item1;
+            setListVisible = listVisible.Item2;
+            var nothingVisible = ToProp<bool>(false).Invoke("NothingVisible");
+            _nothingVisible = nothingVisible.Item1;
+            setNothingVisible = nothingVisible.Item2;
+            var cmdy = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+                new Tuple<ChoiceSType, Commodity>(ChoiceSType.NewS("現物"), Commodity.Genbutsu),
+                new Tuple<ChoiceSType, Commodity>(ChoiceSType.NewS("信用"), Commodity.Sinyou),
+                new Tuple<ChoiceSType, Commodity>(ChoiceSType.NewS("先物"), Commodity.Sakimono),
+                new Tuple<ChoiceSType, Commodity>(ChoiceSType.NewS("オプション"), Commodity.Option),
+                new Tuple<ChoiceSType, Commodity>(ChoiceSType.NewS("FX"), Commodity.Tfx),
+                new Tuple<ChoiceSType, Commodity>(ChoiceSType.NewS("CFD"), Commodity.CFD) })), Commodity.Genbutsu);
+            _commodity = cmdy.Item1;
+            _bvms = cmdy.Item2;
+            CommonExtensions.AddToObservable(Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<Commodity>, Commodity>(new PositionListHelpers.HomeCommoditySubscriber(_commodity), new PositionListHelpers.HomeCommodityUnsubscriber(_commodity), new PositionListHelpers.HomeCommodityHandlerFactory()),
+                new PositionListHelpers.CommodityHomeSelector { @this = this });
+            subscription = ObservableModule.Subscribe(new PositionListHelpers.HomeUserHandler { @this = this }, _loginMgr.CurrentUserOb);
+        }
+
         public override void OnActivate()
         {
             var _this = this;
