@@ -13,6 +13,10 @@ namespace ElnoRex.Views
 {
     public partial class HomeKantanView : PageViewBase, ICompositeView
     {
+        InertiaCarouselLayout _posCellList;
+        InertiaCarouselLayout _allTheme;
+        InertiaCarouselLayout _popTheme;
+
         /// <summary>
         /// Resources are registered before any view reads them through GetStaticResource, so this
         /// order must hold.
@@ -145,7 +149,7 @@ namespace ElnoRex.Views
 
             accountGrid.Children.Add(holdingGrid);
 
-            var totalValList = new ItemsView();
+            var totalValList = new AppCommon.Views.ItemsView();
             Grid.SetColumn(totalValList, 1);
             totalValList.ItemTemplate = templateSelector;
             totalValList.SetBinding(ItemsViewBase.SourceProperty, new Binding("PosWalletVm.TotalValList"));
@@ -282,7 +286,7 @@ namespace ElnoRex.Views
             contentGrid.Children.Add(popThemeGrid);
 
             // Ranking
-            var rankingList = new ItemsView();
+            var rankingList = new AppCommon.Views.ItemsView();
             Grid.SetRow(rankingList, 3);
             rankingList.SetBinding(VisualElement.IsVisibleProperty, new Binding("RankingVisible"));
             rankingList.ItemTemplate = rankingItem;

@@ -89,7 +89,7 @@ namespace ElnoRex.Views
         {
             _owner = owner;
             _kvo = kvo;
-            SymbolListToggleBtnVM = new SymbolListToggleBtnVM(kvo);
+            SymbolListToggleBtnVM = new SymbolListToggleBtnVM(kvo.KV["Symbol"], kvo.KV["SymbolCode"], kvo.KV["Name"], KVtoSecT(kvo), kvo.KV["Exchange"], 0);
 
             _showSymbolDetailCmd = new Command(() =>
             {

@@ -39,8 +39,8 @@ namespace ElnoRex.Views
 				this._contentDisp = vm.MailType.AsObservable().WeakSubscribe(mt => {
 					switch (mt) 
 					{
-						case MELSALIN.Model.MailSettingType.Simple: _switchView.CurrentView = _g; break;
-						case MELSALIN.Model.MailSettingType.Specified: _switchView.CurrentView = _o; break;
+						case MELSALIN.Model.MailSettingType.Genbutsu: _switchView.CurrentView = _g; break;
+						case MELSALIN.Model.MailSettingType.Other: _switchView.CurrentView = _o; break;
 						// Any unrecognised type falls back to the first list.
 						default: _switchView.CurrentView = _g; break;
 					}
