@@ -355,7 +355,7 @@ namespace ElnoRex.Views {
                         // inside the tab page.
                         if (!_asTabbedHamburger) vMgr.SwitchPage("tabPage", false);
                         else _closeF(true);
-                        vMgr.NavigateToFromOuter(tab.TabKey, tab.VMKey);
+                        vMgr.NavigateToFromOuter(new[] { tab.TabKey, tab.VMKey });
                     } else if (!string.IsNullOrEmpty(tab.OpenBrowserUrl)) {
                         OpenUrlInMenu(tab.OpenBrowserUrl);
                     } else {
@@ -414,7 +414,7 @@ namespace ElnoRex.Views {
             _lMgrD?.Dispose();
             _iMgrD?.Dispose();
             _vipD?.Dispose();
-            VipVm?.Dispose();
+            ((IDisposable)VipVm)?.Dispose();
         }
         #endregion
     }
