@@ -22,6 +22,7 @@ using static MELSALIN.Model.ModelCommonUtil;
 using System.IO;
 using Environment = MELSALIN.Model.Environment;
 using MrgnTT = MELSALIN.Model.BaseDef.MarginTerm;
+using SJ = MELSALIN.Model.OrderKind;
 
 namespace ElnoRex
 {
