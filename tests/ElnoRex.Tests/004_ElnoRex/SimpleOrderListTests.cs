@@ -11,22 +11,6 @@ namespace ElnoRex.Tests.ElnoRexFS {
     // The simple order list: tapping cancel on an order row opens the cancel popup for that
     // order only when the server marks the order as cancellable.
     public class SimpleOrderListTests {
-        // The cancel popup reads the password-save mode from the user settings.
-        sealed class Settings : Setting.ISettingMgr {
-            public Setting.UserSetting UserSetting { get; } = new Setting.UserSetting(null, false, null, PassSaveMode.PSOff, false,
-                AccountType.Tokutei, AccountType.Ippan, SeidoIppan.Ippan, null, ClosePosT.DateOld, null, ClosePosT.DateOld, ClosePosT.DateOld,
-                null, null, MarginTerm.SeidoShinyou, false, false, false);
-            public Setting.GlobalSetting GlobalSetting => throw new NotSupportedException();
-            public IObservable<Setting.GlobalSetting> GlobalSettingOb => throw new NotSupportedException();
-            public void UpdGlobalSetting(IEnumerable<string> keys, Setting.GlobalSetting g) => throw new NotSupportedException();
-            public IObservable<FSharpOption<Setting.UserSetting>> UserSettingOptOb => throw new NotSupportedException();
-            public void UpdUserSetting(IEnumerable<string> keys, Setting.UserSetting u) => throw new NotSupportedException();
-            public event FSharpHandler<Tuple<IEnumerable<string>, Setting.UserSetting>> UserSettingChanged { add { } remove { } }
-            public event FSharpHandler<Tuple<IEnumerable<string>, Setting.GlobalSetting>> GlobalSettingChanged { add { } remove { } }
-            public FSharpOption<User> CurUserOpt => null;
-            public IEvent<FSharpHandler<Unit>, Unit> CurUserChanged => throw new NotSupportedException();
-        }
-
         static (SimpleOrderListCellVM cell, List<ViewMessage> posted) Row(string canCancel) {
             var kvo = new KVOwner();
             ((IKVOwner)kvo).SetKV(new[] {
@@ -39,7 +23,7 @@ namespace ElnoRex.Tests.ElnoRexFS {
 
         [Fact]
         public void CancelOpensThePopupOnlyForACancellableOrder() {
-            MELSALIN.Services.regist<Setting.ISettingMgr>(new Settings());
+            MELSALIN.Services.regist<Setting.ISettingMgr>(new PassSaveSettings());
             var (cell, posted) = Row("True");
             cell.ToCanselOrderCmd.Execute(null);
             var popup = Assert.IsType<ViewMessage.VMShowAsPopup2>(Assert.Single(posted));

@@ -14,27 +14,11 @@ namespace ElnoRex.Tests.ElnoRexFS {
     // into the order it sends and the confirmation text it shows.
     [Collection("Forms")]
     public class SimplePositionSellTests {
-        // The popup reads the password-save mode from the user settings.
-        sealed class Settings : Setting.ISettingMgr {
-            public Setting.UserSetting UserSetting { get; } = new Setting.UserSetting(null, false, null, PassSaveMode.PSOff, false,
-                AccountType.Tokutei, AccountType.Ippan, SeidoIppan.Ippan, null, ClosePosT.DateOld, null, ClosePosT.DateOld, ClosePosT.DateOld,
-                null, null, MarginTerm.SeidoShinyou, false, false, false);
-            public Setting.GlobalSetting GlobalSetting => throw new NotSupportedException();
-            public IObservable<Setting.GlobalSetting> GlobalSettingOb => throw new NotSupportedException();
-            public void UpdGlobalSetting(IEnumerable<string> keys, Setting.GlobalSetting g) => throw new NotSupportedException();
-            public IObservable<FSharpOption<Setting.UserSetting>> UserSettingOptOb => throw new NotSupportedException();
-            public void UpdUserSetting(IEnumerable<string> keys, Setting.UserSetting u) => throw new NotSupportedException();
-            public event FSharpHandler<Tuple<IEnumerable<string>, Setting.UserSetting>> UserSettingChanged { add { } remove { } }
-            public event FSharpHandler<Tuple<IEnumerable<string>, Setting.GlobalSetting>> GlobalSettingChanged { add { } remove { } }
-            public FSharpOption<User> CurUserOpt => null;
-            public IEvent<FSharpHandler<Unit>, Unit> CurUserChanged => throw new NotSupportedException();
-        }
-
         // 300 held at a total of 300,000 (1,000 a share), 100 of them already held back by orders.
         static readonly MELSALIN.Model.CommonType.PosSum Pos = new MELSALIN.Model.CommonType.PosSum(AccountType.Tokutei, Side.Buy, MarginTerm.None, 300m, 100m, 300000m, 1000m);
 
         static SimpleOrderVM Popup(MELSALIN.Model.CommonType.PosSum pos = null) {
-            MELSALIN.Services.regist<Setting.ISettingMgr>(new Settings());
+            MELSALIN.Services.regist<Setting.ISettingMgr>(new PassSaveSettings());
             var vm = new SimpleOrderVM(pos == null ? SimpleOrdMode.SOMBuy : SimpleOrdMode.NewSOMSell(pos), SecT.Kabushiki, "7203", ExchangeCode.Tse);
             vm._tradingUnitSub.Value = 100m;
             vm._qtyUnitNameSub.Value = "株";
@@ -145,7 +129,7 @@ namespace ElnoRex.Tests.ElnoRexFS {
 
         [Fact]
         public void APositionRowOpensTheSellPopupForItsOwnPosition() {
-            MELSALIN.Services.regist<Setting.ISettingMgr>(new Settings());
+            MELSALIN.Services.regist<Setting.ISettingMgr>(new PassSaveSettings());
             var posted = new List<ViewMessage>();
             var post = FuncConvert.FromFunc<ViewMessage, Unit>(m => { posted.Add(m); return null; });
             new SimplePositionListCellVM(post, Row("300")).ToSellOrderCmd.Execute(null);
@@ -169,7 +153,7 @@ namespace ElnoRex.Tests.ElnoRexFS {
         public void TheListPairsItsPositionsAndOffersTheOrderList() {
             ElnoRex.Tests.AppCommonTests.FormsTestPlatform.Init();
             GlobalDef.beginInvokeOnMainThreadF ??= a => a();
-            MELSALIN.Services.regist<Setting.ISettingMgr>(new Settings());
+            MELSALIN.Services.regist<Setting.ISettingMgr>(new PassSaveSettings());
             MELSALIN.Services.regist<CommonServices.ILoginMgr>(new Login.LoginMgr(null));
             MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(new ForeignSetting.ForeignSettingMgr());
             MELSALIN.Services.regist<System.Threading.Tasks.Task<CoachMark.ICoachMarkMgr>>(System.Threading.Tasks.Task.FromResult<CoachMark.ICoachMarkMgr>(new CoachMark.CoachMarkMgr()));
