@@ -32,7 +32,7 @@ namespace ElnoRex.Views
             _userD = loginMgr.CurrentUserOb.WeakSubscribe(user =>
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    var acc = user.isAccUser();
+                    var acc = user.IsAccUser;
                     Log.debug($"### NeedLogCV:acc={acc}");
                     // The login cover is shown only for users without an account; the update runs
                     // on the main thread because the user stream may fire elsewhere.

@@ -1,6 +1,7 @@
 using AppCommon;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using CRSide = MELSALIN.Model.OrderUtil.ConfirmRowVM.CRSide;
 
 namespace ElnoRex.Views.OrderPanels
 {

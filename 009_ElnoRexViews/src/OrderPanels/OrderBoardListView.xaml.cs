@@ -77,12 +77,12 @@ namespace ElnoRex.Views.OrderPanels
     // Detaches from the previous view model before attaching to a new one so old models stop
     // triggering reloads.
     if(_vm != null)
-      _vm.PropertyChanged -= OrderFullBoardListView_PropertyChanged;
+      ((INotifyPropertyChanged)_vm).PropertyChanged -= OrderFullBoardListView_PropertyChanged;
 
       if(vm != null)
       {
         _vm = vm;
-        _vm.PropertyChanged += OrderFullBoardListView_PropertyChanged;
+        ((INotifyPropertyChanged)_vm).PropertyChanged += OrderFullBoardListView_PropertyChanged;
       ResetCollection();
       }
     }
