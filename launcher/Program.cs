@@ -3,6 +3,7 @@
 // MainLauncher (SplashActivity), creates it and runs its OnCreate, OnStart and OnResume on the main
 // thread, then keeps running the main thread's queue. This does the same through the Android
 // stand-in, and no more; once the main thread is idle it writes the app's first page as text.
+// The trading server is the stand-in of stubs/TradingServer, started here on loopback.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -16,6 +17,12 @@ static class Program
 	static int Main()
 	{
 		Looper.Prepare();
+
+		// The trading server cannot be reached from here: a plain stand-in answers on loopback, and
+		// the app's base addresses (App.ToPreInitParam) are pointed at it through their settings.
+		var server = ElnoRex.StandIns.TradingServerStandIn.Start();
+		Environment.SetEnvironmentVariable("ELNOREX_BASE_URI", server.BaseUri);
+		Environment.SetEnvironmentVariable("ELNOREX_SHARED_ASP_URI", server.SharedAspUri);
 
 		var app = Assembly.Load("ElnoRex.Droid");
 		var files = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), app.GetName().Name, "files");

@@ -34,9 +34,11 @@ namespace ElnoRex
         /// </summary>
         public static PreInitParam ToPreInitParam(string os)
         {
-            string baseURI = 
+            // A setting (environment variable) may point the app at another server, e.g. the
+            // launcher's loopback stand-in; without it the written addresses stand.
+            string baseURI = System.Environment.GetEnvironmentVariable("ELNOREX_BASE_URI") ??
                 "https://trade.example/Api/";
-            string sharedASPUri = 
+            string sharedASPUri = System.Environment.GetEnvironmentVariable("ELNOREX_SHARED_ASP_URI") ??
                 "https://market-api.example/Api/";
             // The copies are what the object initialiser assigns to BaseURI and SharedASPUri
             // further down.

@@ -1,0 +1,112 @@
+// Stand-in for the trading server the app talks to: the trading API (App.ToPreInitParam's base
+// address, https://trade.example/Api/) and the shared market API (its SharedASPUri,
+// https://market-api.example/Api/). Neither can be reached from here, so the launcher starts this
+// plain HTTP server on loopback (127.0.0.1, a free port) and points the app at it through the
+// settings ELNOREX_BASE_URI and ELNOREX_SHARED_ASP_URI. It answers the requests the app makes at
+// its start (HttpRestRequester: POST Token, then <path>/Message/<name>?<query>) with the keys the
+// app's parsers read and plain values: a fresh session id a sign-in, empty lists, no data of a real
+// product. A request it has no answer for gets 404 and a line on the error stream.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace ElnoRex.StandIns
+{
+    public sealed class TradingServerStandIn : IDisposable
+    {
+        const string TradePath = "/Api/";
+        const string SharedPath = "/MarketApi/";
+
+        readonly HttpListener listener = new HttpListener();
+        readonly string root;
+
+        /// <summary>Address the app takes as its trading API base (BaseURI).</summary>
+        public string BaseUri => root + TradePath.TrimStart('/');
+        /// <summary>Address the app takes as its shared market API base (SharedASPUri).</summary>
+        public string SharedAspUri => root + SharedPath.TrimStart('/');
+
+        /// <summary>Every request seen, as "METHOD path?query", in order.</summary>
+        public readonly List<string> Seen = new List<string>();
+
+        TradingServerStandIn(int port)
+        {
+            root = "http://127.0.0.1:" + port + "/";
+            listener.Prefixes.Add(root);
+        }
+
+        /// <summary>Starts the server on 127.0.0.1 on a port the system gives free.</summary>
+        public static TradingServerStandIn Start()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var server = new TradingServerStandIn(port);
+            server.listener.Start();
+            new Thread(server.Serve) { IsBackground = true, Name = "trading server stand-in" }.Start();
+            return server;
+        }
+
+        void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = listener.GetContext(); } catch (Exception) { return; }
+                try { Answer(ctx); }
+                catch (Exception ex) { Console.Error.WriteLine("trading server stand-in: " + ex.Message); }
+            }
+        }
+
+        void Answer(HttpListenerContext ctx)
+        {
+            var req = ctx.Request;
+            string path = req.Url.AbsolutePath;
+            lock (Seen) Seen.Add(req.HttpMethod + " " + req.Url.PathAndQuery);
+            string body = null;
+            if (req.HasEntityBody)
+                using (var r = new StreamReader(req.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
+
+            string api = path.StartsWith(TradePath) ? path.Substring(TradePath.Length)
+                : path.StartsWith(SharedPath) ? path.Substring(SharedPath.Length) : null;
+            string reply = api == null ? null : Reply(api, req.QueryString, body);
+            if (reply == null)
+                Console.Error.WriteLine("trading server stand-in: no answer for " + req.HttpMethod + " " + req.Url.PathAndQuery);
+            var bytes = Encoding.UTF8.GetBytes(reply ?? "{}");
+            ctx.Response.StatusCode = reply == null ? 404 : 200;
+            ctx.Response.ContentType = "application/json; charset=utf-8";
+            ctx.Response.ContentLength64 = bytes.Length;
+            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            ctx.Response.Close();
+        }
+
+        /// <summary>
+        /// The reply to one request ("Token", or "[path/]Message/Name"), or null when it has none.
+        /// </summary>
+        static string Reply(string api, System.Collections.Specialized.NameValueCollection q, string body)
+        {
+            if (api == "Token")
+                // Sign-in (Services.logResParser): Result "0" is success; StartupDecision 0 lets the
+                // start go on; the session id is sent back by the app as X-SessionID.
+                return "{\"Result\":\"0\",\"Message\":\"\",\"StartupDecision\":0,\"StartupDecisionMessage\":\"\","
+                    + "\"SessionID\":\"" + Guid.NewGuid().ToString("N") + "\",\"AuthenticationResult\":null}";
+            int m = api.IndexOf("Message/", StringComparison.Ordinal);
+            if (m < 0) return null;
+            string name = api.Substring(m + "Message/".Length);
+            switch (name)
+            {
+                default:
+                    return null;
+            }
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+    }
+}
