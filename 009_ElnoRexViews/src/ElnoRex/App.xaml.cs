@@ -186,11 +186,13 @@ namespace ElnoRex
                 CustomTabButtonContentF = () => new ElnoRex.Controls.CustomTabButtonContent(),
                 VContTempViewF = () => new ElnoRex.Controls.VContTempView(),
                 UseMultiGenMrgnTT = true,
+                // 制度 is SeidoShinyou; 無期限 and 1日 are the general margin terms 11 and 12 (the
+                // symbol header marks them 無期 and 1日).
                 MrgnTTTsInfo = new[]
                 {
-                    Tuple.Create (MrgnTT.GrgLngShrt, "制度", "制度", 0),
-                    Tuple.Create (MrgnTT.PolDayNomi, "無期限", "一般信用（無期限）", 1),
-                    Tuple.Create (MrgnTT.DayNomi, "1日", "一般信用（1日）", 2),
+                    Tuple.Create (MrgnTT.SeidoShinyou, "制度", "制度", 0),
+                    Tuple.Create (MrgnTT.IppanShinyou11, "無期限", "一般信用（無期限）", 1),
+                    Tuple.Create (MrgnTT.IppanShinyou12, "1日", "一般信用（1日）", 2),
                 },
                 ForeignInfos = new[]
                 {
@@ -265,20 +267,20 @@ namespace ElnoRex
         /// </summary>
         static View DefaultRepSJVMToView (object vm)
         {
-            if (vm is X0001VM) return new ElnoRex.Views.OrderPanels.X0001View();
-            if (vm is E0002VM) return new ElnoRex.Views.OrderPanels.E0002View();
-            if (vm is E0004VM) return new ElnoRex.Views.OrderPanels.E0004View();
-            if (vm is E0102VM) return new ElnoRex.Views.OrderPanels.E0102View();
-            if (vm is E0106VM) return new ElnoRex.Views.OrderPanels.E0106View();
-            if (vm is X0005VM) return new ElnoRex.Views.OrderPanels.X0005View();
-            if (vm is E0007VM) return new ElnoRex.Views.OrderPanels.E0007View();
-            if (vm is E0009VM) return new ElnoRex.Views.OrderPanels.E0009View();
-            if (vm is E0011VM) return new ElnoRex.Views.OrderPanels.E0011View();
-            if (vm is D0004VM) return new ElnoRex.Views.OrderPanels.D0004View();
-            if (vm is D0007VM) return new ElnoRex.Views.OrderPanels.D0007View();
-            if (vm is T0001VM) return new ElnoRex.Views.OrderPanels.T0001View();
-            if (vm is T0004VM) return new ElnoRex.Views.OrderPanels.T0004View();
-            if (vm is T0005VM) return new ElnoRex.Views.OrderPanels.T0005View();
+            if (vm is ExecutionPriceRepVM) return new ElnoRex.Views.OrderPanels.X0001View();
+            if (vm is GenPriceRepHostVM) return new ElnoRex.Views.OrderPanels.E0002View();
+            if (vm is ElementSignConditionVM) return new ElnoRex.Views.OrderPanels.E0004View();
+            if (vm is OrderTypeVM) return new ElnoRex.Views.OrderPanels.E0102View();
+            if (vm is TriggerOrderCondVM) return new ElnoRex.Views.OrderPanels.E0106View();
+            if (vm is ExecutionPriceRepAltVM) return new ElnoRex.Views.OrderPanels.X0005View();
+            if (vm is PriceConditionVM) return new ElnoRex.Views.OrderPanels.E0007View();
+            if (vm is PriceConditionAltVM) return new ElnoRex.Views.OrderPanels.E0009View();
+            if (vm is TriggerCondVM) return new ElnoRex.Views.OrderPanels.E0011View();
+            if (vm is PriceTriggerConditionVM) return new ElnoRex.Views.OrderPanels.D0004View();
+            if (vm is PriceTriggerEntryVM) return new ElnoRex.Views.OrderPanels.D0007View();
+            if (vm is PriceRepContainerVM) return new ElnoRex.Views.OrderPanels.T0001View();
+            if (vm is TriggerConditionRepVM) return new ElnoRex.Views.OrderPanels.T0004View();
+            if (vm is PriceRepHostVM) return new ElnoRex.Views.OrderPanels.T0005View();
             throw new Exception (string.Format ("unknown vm={0}", vm));
         }
         static string AsDerivReq (string req)
@@ -314,9 +316,9 @@ namespace ElnoRex
             {
                 ComToOPanelVMPrmF = com =>
                 {
-                    // Only stock and index CFD have an order panel; any other commodity throws, so
-                    // enabling a new commodity in this app needs a branch here.
-                    if (com == Commodity.Stock || com == Commodity.IdxCFD)
+                    // Only stock (cash and margin) and index CFD have an order panel; any other
+                    // commodity throws, so enabling a new commodity in this app needs a branch here.
+                    if (com == Commodity.Genbutsu || com == Commodity.Sinyou || com == Commodity.CFD)
                         return new OrderPanelVMPrm
                         (
                             new []
@@ -331,7 +333,7 @@ namespace ElnoRex
                             EDayPattern.EDPNormal,
                             true
                         );
-                    // Reached only for commodities other than Stock and IdxCFD.
+                    // Reached only for commodities other than stock and index CFD.
                     throw new Exception (string.Format ("ComToPanelVMPrmF:unexpected com={0}", com));
                 },
                 SJVMToViewF = sjvm =>

@@ -473,6 +473,10 @@ namespace MELSALIN.Model
         internal MELSALIN.Common.CommonUtil.Subject<string> limitSub;
 
         internal MELSALIN.Model.ModelCommonUtil.NumBoxVM nBox;
+
+        // What the replace views bind (VM.LimitSub.Value, VM.NumBoxVM).
+        public MELSALIN.Common.CommonUtil.Subject<string> LimitSub => limitSub;
+        public MELSALIN.Model.ModelCommonUtil.NumBoxVM NumBoxVM => nBox;
     }
 
     /// <summary>
@@ -535,6 +539,8 @@ namespace MELSALIN.Model
     {
         internal PriceRepVM priceRep;
 
+        public PriceRepVM VM => priceRep;
+
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
 
         /// <summary>T0001: a plain price change.</summary>
@@ -552,6 +558,9 @@ namespace MELSALIN.Model
 
         internal PriceRepVM priceRep;
 
+        public MELSALIN.Common.CommonUtil.Subject<string> TrgCondSub => trgCondSub;
+        public PriceRepVM VM => priceRep;
+
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
 
         /// <summary>T0004: a price change under a trigger condition.</summary>
@@ -568,6 +577,8 @@ namespace MELSALIN.Model
     {
         internal PriceRepVM priceRep;
 
+        public PriceRepVM VM => priceRep;
+
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
 
         /// <summary>T0005: a plain price change.</summary>
@@ -583,6 +594,8 @@ namespace MELSALIN.Model
     {
         internal PriceRepVM priceRep;
 
+        public PriceRepVM VM => priceRep;
+
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
 
         /// <summary>E0001/D0001: the order price under the panel's limit subject.</summary>
@@ -597,6 +610,8 @@ namespace MELSALIN.Model
     public class ExecutionPriceRepAltVM
     {
         internal PriceRepVM priceRep;
+
+        public PriceRepVM VM => priceRep;
 
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
 

@@ -36,6 +36,7 @@ namespace MELSALIN.Model
             : base(trgCondSub, limitSub, postVMsg) { }
 
         public GenPriceRepVM GenPriceRepViewModel => genPriceRep;
+        public GenPriceRepVM VM => genPriceRep;
         public CommonUtil.Subject<string> TrgCondSub => trgCondSub;
     }
 
@@ -50,6 +51,7 @@ namespace MELSALIN.Model
             : base(null, limitSub, postVMsg) { }
 
         public GenPriceRepVM GenPriceRepViewModel => genPriceRep;
+        public GenPriceRepVM VM => genPriceRep;
     }
 
     /// <summary>D0004: a price change of a derivative order under a trigger condition.</summary>
@@ -63,6 +65,7 @@ namespace MELSALIN.Model
             : base(trgCondSub, limitSub, postVMsg) { }
 
         public PriceRepVM PriceRepViewModel => priceRep;
+        public PriceRepVM VM => priceRep;
         public CommonUtil.Subject<string> TrgCondSub => trgCondSub;
     }
 
@@ -77,6 +80,7 @@ namespace MELSALIN.Model
             : base(trgCondSub, limitSub, postVMsg) { }
 
         public PriceRepVM PriceRepViewModel => priceRep;
+        public PriceRepVM VM => priceRep;
         public CommonUtil.Subject<string> TrgCondSub => trgCondSub;
     }
 
@@ -91,6 +95,7 @@ namespace MELSALIN.Model
             : base(null, limitSub, postVMsg) { }
 
         public GenPriceRepVM GenPriceRepViewModel => genPriceRep;
+        public GenPriceRepVM VM => genPriceRep;
     }
 
     /// <summary>E0004: a stop order: trigger element, sign and price, and the order price.</summary>
@@ -107,6 +112,7 @@ namespace MELSALIN.Model
             : base(trgCondSub, limitSub, postVMsg) { }
 
         public GenPriceRepVM GenPriceRepViewModel => genPriceRep;
+        public GenPriceRepVM VM => genPriceRep;
         public CommonUtil.Subject<string> TrgCondSub => trgCondSub;
         public CommonUtil.Subject<string> TrgElemSub => _trgElemSub;
         public CommonUtil.Subject<string> TrgSignSub => _trgSignSub;

@@ -321,6 +321,9 @@ namespace MELSALIN.Model.BaseDef
         CFD_DAX_JPY = 12003,
         CFD_DJI_JPY = 12004,
         CFD_RATE = 13000,
+        /// <summary>Equity kinds the app's request prefixing names (App.ModReqBySecT); codes unknown.</summary>
+        GPO = 65528,
+        DMMCFD = 65529,
         /// <summary>
         /// Kinds matched by the symbol-list, chart and order code (fund, stock, index, futures and
         /// options, OX). Their server codes are unknown, so they sit just below None, clear of every
