@@ -216,10 +216,9 @@ namespace ElnoRex.Views
             {
                 foreach (var parent in parentValues)
                 {
-                    var provider = parent as IResourcesProvider;
-                    // Providers whose resources have not been created yet are skipped, so their
-                    // dictionaries are not forced into existence.
-                    if (provider != null && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out var value))
+                    var provider = parent as VisualElement;
+                    // An element's own Resources are searched (IResourcesProvider is internal to Forms).
+                    if (provider != null && provider.Resources.TryGetValue(key, out var value))
                         return value;
                 }
 

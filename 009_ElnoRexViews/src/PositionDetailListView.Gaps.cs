@@ -1,0 +1,11 @@
+namespace ElnoRex.Views
+{
+    public partial class PositionDetailListView
+    {
+        private sealed partial class fn
+        {
+            // The elements whose resources and names the row builder looks up first (the page).
+            internal object[] parentValues;
+        }
+    }
+}
