@@ -114,7 +114,7 @@ namespace ElnoRex.Views
 			resultList.SetBinding(ListView.ItemsSourceProperty, new Binding("ResultList"));
 
 			var needLoginCont = new NeedLoginContView();
-			var itemTemplateLoader = new ResultItemTemplate();
+			var itemTemplateLoader = new DetailCellTemplate();
 			var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
 			itemTemplateLoader.parentValues = new object[] { itemTemplate, resultList, mainGrid, needLoginCont, this };
 			itemTemplateLoader.root = this;

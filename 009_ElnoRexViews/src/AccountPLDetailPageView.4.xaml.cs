@@ -170,7 +170,7 @@ namespace ElnoRex.Views
                 {
                     Margin = new Thickness(5),
                     HorizontalOptions = LayoutOptions.Start,
-                    Style = (Style)Application.Current.Resources["SI_Name"],
+                    Style = (Style)StaticResource("SI_Name"),
                     VerticalOptions = LayoutOptions.Center
                 };
                 // All bindings read keys from the KV indexer of the cell's binding context, so
@@ -183,7 +183,7 @@ namespace ElnoRex.Views
                 var symbolCode = new Label()
                 {
                     HorizontalOptions = LayoutOptions.StartAndExpand,
-                    Style = (Style)Application.Current.Resources["SLabel"],
+                    Style = (Style)StaticResource("SLabel"),
                     VerticalOptions = LayoutOptions.Center
                 };
                 symbolCode.SetBinding(Label.TextProperty,
@@ -201,7 +201,7 @@ namespace ElnoRex.Views
                 flag.SetBinding(Image.SourceProperty,
                     new Binding()
                     {
-                        Converter = Application.Current.Resources["FlagConv"] as IValueConverter,
+                        Converter = StaticResource("FlagConv") as IValueConverter,
                         Path = "KV.[SecurityType]",
                     });
 
@@ -225,7 +225,7 @@ namespace ElnoRex.Views
                 // 商品区分ヘッダー
                 grid.Children.Add(new Label()
                 {
-                    Style = (Style)Application.Current.Resources["Title_Label"],
+                    Style = (Style)StaticResource("Title_Label"),
                     Text = "商品区分",
 
                 },
@@ -252,7 +252,7 @@ namespace ElnoRex.Views
                 // 売買区分   
                 grid.Children.Add(new Label()
                 {
-                    Style = (Style)Application.Current.Resources["Title_Label"],
+                    Style = (Style)StaticResource("Title_Label"),
                     Text = "売買区分",
 
                 },
@@ -271,7 +271,7 @@ namespace ElnoRex.Views
                 l2.SetBinding(Label.TextProperty,
                     new Binding()
                     {
-                        Converter = Application.Current.Resources["CodeConv"] as IValueConverter,
+                        Converter = StaticResource("CodeConv") as IValueConverter,
                         ConverterParameter = "Side",
                         Path = "KV.[Side]",
                     });
@@ -281,7 +281,7 @@ namespace ElnoRex.Views
                 l2.SetBinding(Label.TextColorProperty,
                     new Binding()
                     {
-                        Converter = Application.Current.Resources["SideColorConv"] as IValueConverter,
+                        Converter = StaticResource("SideColorConv") as IValueConverter,
                         Path = "KV.[Side]",
                     });
 
@@ -293,7 +293,7 @@ namespace ElnoRex.Views
                 // 源泉徴収
                 grid.Children.Add(new Label()
                 {
-                    Style = (Style)Application.Current.Resources["Title_Label"],
+                    Style = (Style)StaticResource("Title_Label"),
                     Text = "源泉徴収",
 
                 },
@@ -318,7 +318,7 @@ namespace ElnoRex.Views
                 // 譲渡日
                 grid.Children.Add(new Label()
                 {
-                    Style = (Style)Application.Current.Resources["Title_Label"],
+                    Style = (Style)StaticResource("Title_Label"),
                     Text = "譲渡日",
 
                 },
@@ -343,7 +343,7 @@ namespace ElnoRex.Views
                 // 取得日 				
                 grid.Children.Add(new Label()
                 {
-                    Style = (Style)Application.Current.Resources["Title_Label"],
+                    Style = (Style)StaticResource("Title_Label"),
                     Text = "取得日",
 
                 },
@@ -368,7 +368,7 @@ namespace ElnoRex.Views
                 // 取引種別
                 grid.Children.Add(new Label()
                 {
-                    Style = (Style)Application.Current.Resources["Title_Label"],
+                    Style = (Style)StaticResource("Title_Label"),
                     Text = "取引種別",
 
                 },
@@ -396,7 +396,7 @@ namespace ElnoRex.Views
                 // 数量
                 grid.Children.Add(new Label()
                 {
-                    Style = (Style)Application.Current.Resources["Title_Label"],
+                    Style = (Style)StaticResource("Title_Label"),
                     Text = "数量",
 
                 },
@@ -416,7 +416,7 @@ namespace ElnoRex.Views
                 l7.SetBinding(Label.TextProperty,
                    new Binding()
                    {
-                       Converter = Application.Current.Resources["Str2FmtDecConv"] as IValueConverter,
+                       Converter = StaticResource("Str2FmtDecConv") as IValueConverter,
                        Path = "KV.[Qty]",
                        ConverterParameter = "{0:#,0.##}株",
                    });
@@ -429,7 +429,7 @@ namespace ElnoRex.Views
                 // 譲渡金額 ヘッダー
                 grid.Children.Add(new Label()
                 {
-                    Style = (Style)Application.Current.Resources["Title_Label"],
+                    Style = (Style)StaticResource("Title_Label"),
                     Text = "譲渡金額",
 
                 },
@@ -447,7 +447,7 @@ namespace ElnoRex.Views
                 lcash.SetBinding(Label.TextProperty,
                    new Binding()
                    {
-                       Converter = Application.Current.Resources["Str2FmtDecConv"] as IValueConverter,
+                       Converter = StaticResource("Str2FmtDecConv") as IValueConverter,
                        Path = "KV.[TransferValue]",
                        ConverterParameter = "{0:#,0.##}円",
                    });
@@ -460,7 +460,7 @@ namespace ElnoRex.Views
                 // 譲渡損益 ヘッダー
                 grid.Children.Add(new Label()
                 {
-                    Style = (Style)Application.Current.Resources["Title_Label"],
+                    Style = (Style)StaticResource("Title_Label"),
                     Text = "譲渡損益",
 
                 },
@@ -481,7 +481,7 @@ namespace ElnoRex.Views
                 lpm.SetBinding(Label.TextProperty,
                    new Binding()
                    {
-                       Converter = Application.Current.Resources["Str2FmtDecConv"] as IValueConverter,
+                       Converter = StaticResource("Str2FmtDecConv") as IValueConverter,
                        Path = "KV.[CapitalGain]",
                        ConverterParameter = "{0:+#,0;-#,0;0}円",
                    });
@@ -491,7 +491,7 @@ namespace ElnoRex.Views
                 lpm.SetBinding(Label.TextColorProperty,
                     new Binding()
                     {
-                        Converter = Application.Current.Resources["PMColorConv"] as IValueConverter,
+                        Converter = StaticResource("PMColorConv") as IValueConverter,
                         Path = "KV.[CapitalGain]",
 
                     });
@@ -504,7 +504,7 @@ namespace ElnoRex.Views
                 // 取得金額 ヘッダー
                 grid.Children.Add(new Label()
                 {
-                    Style = (Style)Application.Current.Resources["Title_Label"],
+                    Style = (Style)StaticResource("Title_Label"),
                     Text = "取得金額",
 
                 },
@@ -523,7 +523,7 @@ namespace ElnoRex.Views
                 lacc.SetBinding(Label.TextProperty,
                    new Binding()
                    {
-                       Converter = Application.Current.Resources["Str2FmtDecConv"] as IValueConverter,
+                       Converter = StaticResource("Str2FmtDecConv") as IValueConverter,
                        Path = "KV.[AcquisitionValue]",
                        ConverterParameter = "{0:#,0.##}円",
                    });

@@ -56,7 +56,7 @@ namespace ElnoRex.Views
             headerGridStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new DynamicResource("HeaderBgColor") });
             resources.Add("BGrid", headerGridStyle);
 
-            var rowTemplate = new DataTemplate(LoadRowTemplate);
+            var rowTemplate = new DataTemplate(CreateItemTemplateContent);
             resources.Add("rowTemplate", rowTemplate);
 
             SetDynamicResource(VisualElement.BackgroundColorProperty, "ContentBgColor");

@@ -219,7 +219,7 @@ namespace ElnoRex.Views {
             /// </summary>
             private Binding CellIndexBinding(string cellIndex) {
                 SLTOUListPageView page = parentValues.OfType<SLTOUListPageView>().FirstOrDefault();
-                object list = page?.FindByName<object>("_list");
+                object list = page?._list;
                 // The cell index is passed as a string and compared to CurrentCellIndex by the
                 // "strComp" converter, so the parameter text must match how that index is
                 // rendered.
@@ -233,10 +233,10 @@ namespace ElnoRex.Views {
             /// </summary>
             private object FindResource(string key) {
                 foreach (object parent in parentValues) {
-                    // Dictionaries whose resources are not yet created are skipped instead of
-                    // forcing creation, so a key defined only there falls through to the
-                    // application dictionary or the exception.
-                    if (parent is IResourcesProvider provider && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out object value)) {
+                    // Only visual elements carry resources; the template itself is skipped, so a
+                    // key defined nowhere on the chain falls through to the application dictionary
+                    // or the exception.
+                    if (parent is VisualElement provider && provider.Resources != null && provider.Resources.TryGetValue(key, out object value)) {
                         return value;
                     }
                 }

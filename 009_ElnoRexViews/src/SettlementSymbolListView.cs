@@ -49,9 +49,8 @@ namespace ElnoRex.Views
                 if (e.Item is KVOwner &&
                     vm.LastSymbol.Equals(((KVOwner)e.Item).KV["Symbol"]))
                 {
-                    // Only reading the property matters: the getter is what fetches the next
-                    // batch, so the discard cannot be dropped as an unused read.
-                    _ = vm.ShowNextSymbols;
+                    // The ShowNextSymbols getter is what fetches the next batch.
+                    vm.get_ShowNextSymbols();
                 }
             };
             this.SetNavBarBtn(vm);
