@@ -1,0 +1,86 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace ElnoRex.Views
+{
+    // The part ships OrderDetailPageView's code-behind, its runtime loader (.2) and the execution row
+    // builder (LoadDataTemplate, in .3) without Views/OrderDetailPageView.xaml; the page is built here
+    // in code, as the part's other views without markup are. It shows one order
+    // (OrderDetailViewModelBase): the symbol and the order's own fields from the reply's "Order"
+    // object (flattened as ResultObj.KV.[Order_<field>]), its executions (ExecList, one
+    // LoadDataTemplate row each), the amend and cancel buttons, and the overlay oWrapV.
+    public partial class OrderDetailPageView
+    {
+        void InitializeComponent()
+        {
+            var nameScope = new NameScope();
+            NameScope.SetNameScope(this, nameScope);
+            SetDynamicResource(BackgroundColorProperty, "ContentBgColor");
+
+            var rows = new StackLayout { Spacing = 0 };
+
+            var symbol = new StackLayout { Margin = new Thickness(15, 8), Spacing = 2 };
+            symbol.SetBinding(IsVisibleProperty, "SymbolVisible");
+            var symbolName = new Label { Style = (Style)Application.Current.Resources["Grid_Data_SymbolName"] };
+            symbolName.SetBinding(Label.TextProperty, "ResultObj.KV.[Order_SymbolName]");
+            symbol.Children.Add(symbolName);
+            var symbolCode = new Label { Style = (Style)Application.Current.Resources["SLabel"] };
+            symbolCode.SetBinding(Label.TextProperty, "ResultObj.KV.[Order_SymbolCode]");
+            symbolCode.SetDynamicResource(Label.TextColorProperty, "TextColor2");
+            symbol.Children.Add(symbolCode);
+            rows.Children.Add(symbol);
+
+            rows.Children.Add(Row("口座区分", "ResultObj.KV.[AccountTypeForDisp]", null));
+            rows.Children.Add(Row("備考", "ResultObj.KV.[Order_Note]", "NoteVisible"));
+
+            // the executions, one LoadDataTemplate row each; hidden while the order has none
+            var execs = new AppCommon.Views.ItemsView { Margin = new Thickness(15, 5) };
+            execs.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            execs.SetBinding(AppCommon.Views.ItemsViewBase.SourceProperty, "ExecList");
+            execs.SetBinding(IsVisibleProperty, "ExecViewVisible");
+            rows.Children.Add(execs);
+
+            var buttons = new Grid { Margin = new Thickness(15, 10), ColumnSpacing = 10 };
+            buttons.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            buttons.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            var replace = new OPTBtnView();
+            replace.SetBinding(BindingContextProperty, "ReplaceBtn");
+            buttons.Children.Add(replace, 0, 0);
+            var cancel = new OPTBtnView();
+            cancel.SetBinding(BindingContextProperty, "CancelBtn");
+            buttons.Children.Add(cancel, 1, 0);
+
+            var mainGrid = new Grid { RowSpacing = 0 };
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            mainGrid.Children.Add(new ScrollView { Content = rows }, 0, 0);
+            mainGrid.Children.Add(buttons, 0, 1);
+
+            oWrapV = new AppCommon.Controls.OverwrapView();
+            Grid.SetRowSpan(oWrapV, 2);
+            oWrapV.SetBinding(BindingContextProperty, "OverWrapSub");
+            mainGrid.Children.Add(oWrapV);
+            ((INameScope)nameScope).RegisterName("oWrapV", oWrapV);
+
+            Content = mainGrid;
+        }
+
+        /// <summary>Caption on the left, the order's value on the right; visiblePath (when given) shows or hides the row.</summary>
+        View Row(string title, string valuePath, string visiblePath)
+        {
+            var grid = new Grid { Padding = new Thickness(15, 5), ColumnSpacing = 0 };
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            var caption = new Label { Style = (Style)Application.Current.Resources["MLabel"], Text = title, VerticalTextAlignment = TextAlignment.Center };
+            caption.SetDynamicResource(Label.TextColorProperty, "TextColor2");
+            grid.Children.Add(caption, 0, 0);
+            var value = new Label { Style = (Style)Application.Current.Resources["MLabel"], HorizontalTextAlignment = TextAlignment.End, VerticalTextAlignment = TextAlignment.Center };
+            value.SetBinding(Label.TextProperty, valuePath);
+            value.SetDynamicResource(Label.TextColorProperty, "ContentMainColor");
+            grid.Children.Add(value, 1, 0);
+            if (visiblePath != null)
+                grid.SetBinding(IsVisibleProperty, visiblePath);
+            return grid;
+        }
+    }
+}
