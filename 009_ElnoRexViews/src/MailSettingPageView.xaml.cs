@@ -6,6 +6,7 @@ using AppCommon;
 
 namespace ElnoRex.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MailSettingPageView : AppCommon.Views.PageViewBase, AppCommon.Views.IOnClose
     {
         System.IDisposable _contentDisp;
@@ -35,13 +36,13 @@ namespace ElnoRex.Views
                 {
                     switch (mt)
                     {
-                        case MELSALIN.Model.MailSettingType.GMail:
+                        case MELSALIN.Model.MailSettingType.Genbutsu:
                             _switchView.CurrentView = _g;
                             break;
-                        case MELSALIN.Model.MailSettingType.YHMail:
+                        case MELSALIN.Model.MailSettingType.Shinyou:
                             _switchView.CurrentView = _s;
                             break;
-                        case MELSALIN.Model.MailSettingType.OtherMail:
+                        case MELSALIN.Model.MailSettingType.Other:
                             _switchView.CurrentView = _o;
                             break;
                         // Any MailSettingType value not listed falls back to the first list.

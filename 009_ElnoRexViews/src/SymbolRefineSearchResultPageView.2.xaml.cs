@@ -137,6 +137,7 @@ namespace ElnoRex.Views
 			layoutGrid.Children.Add(needLoginView);
 
 			Content = layoutGrid;
+			RegisterNames();
 		}
 
 		private Label CreateHeaderLabel(string text, int column, LayoutOptions horizontalOptions)
@@ -172,7 +173,7 @@ namespace ElnoRex.Views
 		/// These hide base-class members with new, so base code still sees its own fields, not
 		/// these.
 		/// </summary>
-		new protected ListView _list;
+		new protected CellSwitchListView _list;
 		new protected SwitchView _switchViewHeader;
 		new protected Grid _header;
 		new protected Grid _header1;

@@ -55,7 +55,7 @@ namespace ElnoRex.Views
                 {
                     switch (c)
                     {
-                        case ThemeCategory.キーワード検索: //キーワード検索
+                        case ThemeCategory.All: //キーワード検索
                             _switchView.CurrentView = _panel;
                             _keywdArea.IsVisible = true;
                             break;
