@@ -5,7 +5,9 @@ using AppCommon.Views;
 
 namespace ElnoRex.Views
 {
+#if CFD_RATE_EXPANDER_LAYOUT // another layout's module: no ViewUC stands anywhere, and nothing here uses the alias
     using vmUC = AppCommon.Views.ViewUC;
+#endif
 	using dVal = MELSALIN.Model.DelaySwitchInfo;
 	using static MELSALIN.Model.GlobalDef;
 
@@ -20,7 +22,7 @@ namespace ElnoRex.Views
 			InitializeComponent();
 			_titleSub.Value = "CFD";
 
-			App.Log.func(() =>
+			MELSALIN.Common.Log.func(() =>
 			{
 				_cvOn = new dVal(1000, () =>
 				{
@@ -38,6 +40,8 @@ namespace ElnoRex.Views
 		}
 
 
+#if CFD_RATE_EXPANDER_LAYOUT // another layout's binding (a rate check box, a setting button, a view model with
+		// IsRateEnabled and SearchedAndSelectedSymbolIndexInfoVms, endEdit); none of it stands in this program
 		protected override void OnBindingContextChanged()
 		{
 			// Any other binding context is ignored, so no bindings are set.
@@ -56,6 +60,7 @@ namespace ElnoRex.Views
 
 			base.OnBindingContextChanged();
 		}
+#endif
 
 	}
 }

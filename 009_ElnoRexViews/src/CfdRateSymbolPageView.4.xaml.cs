@@ -24,7 +24,7 @@ namespace ElnoRex.Views
             // The cell gets its own name scope so every row can register the same names "_grid",
             // "_bidPrice" and "_askPrice" without clashing with other rows; StyleId is set to the
             // same string as each registered name.
-            var nameScope = new NameScope();
+            INameScope nameScope = new NameScope();
             NameScope.SetNameScope(cell, nameScope);
             nameScope.RegisterName("_grid", grid);
             grid.StyleId = "_grid";

@@ -34,7 +34,7 @@ namespace ElnoRex.Views
 			resources.Add("PMColorConv", new ElnoRex.Converters.PlusMinusColorConverter());
 			resources.Add("Str2FmtDecConv", new StringToFormattedDecimalConverter());
 			resources.Add("Str2FmtDtConv", new StringToFormattedDateTimeConverter());
-			resources.Add("FlagPierConv", new FlagPairConverter());
+			resources.Add("FlagPierConv", new FlagConverter());
 			resources.Add("AArrowConv", new ArrowConverter { KVKey = "Ask" });
 			resources.Add("BArrowConv", new ArrowConverter { KVKey = "Bid" });
 			resources.Add("AskColorConv", new ArrowColorConverter { KVKey = "Ask" });
@@ -45,7 +45,7 @@ namespace ElnoRex.Views
 
 			var headerStyle = new Style(typeof(Grid)) { BasedOn = LookupResource<Style>("Xamarin.Forms.Grid") };
 			headerStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new DynamicResource("HeaderBgColor") });
-			headerStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0d) });
+			headerStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0d) });
 			headerStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d) });
 			headerStyle.Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0d });
 			resources.Add("FX_Header", headerStyle);

@@ -202,11 +202,11 @@ namespace ElnoRex.Views {
                 // resources.
                 if (parentValues != null) {
                     foreach (object parent in parentValues) {
-                        global::Xamarin.Forms.Internals.IResourcesProvider provider = parent as global::Xamarin.Forms.Internals.IResourcesProvider;
-                        // IsResourcesCreated is checked before Resources is read, so a parent
-                        // whose dictionary was never created is skipped and is not forced to
-                        // create one.
-                        if (provider != null && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out value)) {
+                        global::Xamarin.Forms.VisualElement provider = parent as global::Xamarin.Forms.VisualElement;
+                        // Forms 5 keeps IsResourcesCreated internal, so each element's dictionary
+                        // is read as it stands (an element without one gets an empty one); the
+                        // data template among the parents has none and is skipped.
+                        if (provider != null && provider.Resources.TryGetValue(key, out value)) {
                             return value;
                         }
                     }

@@ -42,5 +42,14 @@ public static class Log {
     var i = 0;
     error(Regex.Replace(format, "%[sdA]", m => i < args.Length ? Convert.ToString(args[i++]) : m.Value));
   }
+
+  /// <summary>Runs f; an exception it throws is logged as an error and goes no further.</summary>
+  public static void func(Action f) {
+    try {
+      f();
+    } catch (Exception ex) {
+      error("func:ex=" + ex);
+    }
+  }
 }
 }

@@ -1,0 +1,30 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ElnoRex.Views
+{
+    // What the pieces of CfdRateSymbolPageView call and none declares: the list field and the row
+    // loader of the code-built layout (CfdRateSymbolPageView.2), the XAML path of that layout for
+    // when a Views/CfdRateSymbolPageView.xaml ships (the part has none), and the delayed switch the
+    // constructor (CfdRateSymbolPageView.3) builds.
+    public partial class CfdRateSymbolPageView
+    {
+        ListView list;
+        MELSALIN.Model.DelaySwitchInfo _cvOn;
+
+        void __InitComponentRuntime()
+        {
+            this.LoadFromXaml(typeof(CfdRateSymbolPageView));
+            list = this.FindByName<ListView>("list");
+        }
+
+        // Each row of the list is the rate cell of CfdRateSymbolPageView.4.
+        sealed class ItemTemplateLoader
+        {
+            internal object[] parentValues;
+            internal CfdRateSymbolPageView root;
+
+            internal object LoadDataTemplate() => root.CreateRateCell();
+        }
+    }
+}

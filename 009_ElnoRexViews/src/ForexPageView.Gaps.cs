@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+
+namespace ElnoRex.Views
+{
+    // What the pieces of ForexPageView call and none declares: the list field of the code-built
+    // layout (ForexPageView.2) and what that layout hands the row loader (ForexPageView.4's dc):
+    // the objects whose resources a row looks up first, and the page.
+    public partial class ForexPageView
+    {
+        ListView list;
+
+        private sealed partial class dc
+        {
+            internal object[] parentValues;
+            internal ForexPageView root;
+        }
+    }
+}
