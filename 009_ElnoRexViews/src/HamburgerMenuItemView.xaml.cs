@@ -103,7 +103,7 @@ namespace ElnoRex.Views
                         // the child row has been added.
                         Device.BeginInvokeOnMainThread(() =>
                             {
-                                var parentList = this.FindFromAncestor<ResizableListView>() as ResizableListView;
+                                var parentList = UIUtil.FindFromAncestor<ResizableListView>(this) as ResizableListView;
                                 parentList?.OnDataChanged();
                             }
                                                    );
