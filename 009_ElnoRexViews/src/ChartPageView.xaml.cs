@@ -37,7 +37,7 @@ namespace ElnoRex.Views
                     TitleColor = () => "OrdRegBtnColor".ToColor(),
                     BackColor = () => "OrdRegBtnBgColor".ToColor(),
                     BorderColor = () => "OrdRegBtnBdColor".ToColor(),
-                    Template = App.Current.Resources["RegOrdBtnTemplate"] as ControlTemplate,
+                    Template = App.Current.Resources["orderedWrapTempl"] as ControlTemplate,
                 },
             };
         }

@@ -107,7 +107,7 @@ namespace ElnoRex.Views
 
             var arrowLabelStyle = new Style(typeof(AppCommon.Controls.AdjustLabel))
             {
-                BasedOn = (Style)FindStaticResource("ctrls:AdjustLabel")
+                BasedOn = (Style)FindStaticResource("AppCommon.Controls.AdjustLabel")
             };
             arrowLabelStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
             arrowLabelStyle.Setters.Add(new Setter { Property = Label.HorizontalTextAlignmentProperty, Value = TextAlignment.Center });

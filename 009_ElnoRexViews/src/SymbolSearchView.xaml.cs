@@ -82,7 +82,7 @@ namespace ElnoRex.Views
 					TitleColor = ()=>UIUtil.ToColor("OrdRegBtnColor"),
 					BackColor = () =>UIUtil.ToColor("OrdRegBtnBgColor"),
 					BorderColor = ()=>UIUtil.ToColor("OrdRegBtnBdColor"),
-					Template = Application.Current.Resources["RegOrdBtnTemplate"] as ControlTemplate,
+					Template = Application.Current.Resources["orderedWrapTempl"] as ControlTemplate,
 				},
 			};
 			// NavigateBarButton 単品だとBkColorが付かないので空押し

@@ -114,6 +114,43 @@ namespace ElnoRex.Converters
             throw new NotImplementedException();
         }
     }
+
+    /// <summary>
+    /// The chart's layout (ChartVM.Layout) to the visibility of its zoom buttons: the expand button
+    /// shows while the chart sits in its tab (layoutToVisible), the shrink button while it fills
+    /// the screen (layoutFullToVisible, Full set).
+    /// </summary>
+    public class ChartLayoutToVisibleConverter : IValueConverter
+    {
+        public bool Full { get; set; }
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value is MELSALIN.Model.ChartUtil.ChartLayout l && (Full ? l.IsCLFull : l.IsCLInTab);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
+
+    /// <summary>
+    /// A symbol's temporary post (SymbolInfoVM.TemporaryPostSub) to the header's text: the number
+    /// when one is set, nothing for 0.
+    /// </summary>
+    public class TemporaryPostConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value is int i && i != 0 ? i.ToString(CultureInfo.InvariantCulture) : "";
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
 }
 
 namespace ElnoRex.Views.OrderPanels
