@@ -59,6 +59,8 @@ namespace ElnoRex.Views
             };
             resources.Add("OrderList_Price", priceStyle);
 
+            // OrderListPageViewBase looks its named elements up when the view model is bound
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, new Xamarin.Forms.Internals.NameScope());
             this.SetDynamicResource(VisualElement.BackgroundColorProperty, "ContentBgColor");
 
             var header = new Grid();

@@ -231,6 +231,19 @@ namespace MELSALIN.Model
 		internal Setting.ISettingMgr setMgr;
 
 		/// <summary>
+		/// The pages that show it subscribe to AppsFlyerEvt when bound (the fields were never set).
+		/// The request's name shows nowhere (KVVM's null); the first flag read is the deposit's
+		/// "NyukinFlg" beside FlagParsers' "YakujoFlg".
+		/// </summary>
+		public AppsFlyerVM()
+		{
+			this.@this = new FSharpRef<AppsFlyerVM>(this);
+			this.evtAppsFlyerLog = new FSharpEvent<EvtAppsFlyerAPI>();
+			this.setMgr = (Setting.ISettingMgr)MELSALIN.Services.resolveByType(typeof(Setting.ISettingMgr));
+			this.AppsFlyerParser = JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<bool>("NyukinFlg", new Trading.Orders.FlagParsers.JTokenToBool()), new Trading.Orders.FlagParsers.ReadFlagPair());
+		}
+
+		/// <summary>
 		/// This screen's request needs a logged-in session.
 		/// </summary>
 		public override bool HaveToLogin()
