@@ -28,7 +28,7 @@ namespace ElnoRex.Views
             {
                 HorizontalTextAlignment = TextAlignment.End,
                 VerticalTextAlignment = TextAlignment.Center,
-                Style = (Style)this.Resources["Grid_Data_Price"]
+                Style = (Style)Application.Current.Resources["Grid_Data_Price"]
             };
             // With standard .NET formatting, "{0:#,0.##}" shows at most two decimals and drops
             // trailing zeros, so 1234.5 becomes "1,234.5" and 1234 becomes "1,234".
@@ -40,7 +40,7 @@ namespace ElnoRex.Views
             var askVolumeLabel = new AppCommon.Controls.BlinkLabel
             {
                 HorizontalTextAlignment = TextAlignment.End,
-                Style = (Style)this.Resources["Grid_Data_Label"]
+                Style = (Style)Application.Current.Resources["Grid_Data_Label"]
             };
             // "{0:N0}" rounds to a whole number with group separators, so 1234.56 becomes "1,235".
             askVolumeLabel.SetBinding(AppCommon.Controls.BlinkLabel.BlinkTextProperty, new Binding("KV.[AskVolume]", converter: (IValueConverter)this.Resources["Str2FmtDecConv"], converterParameter: "{0:N0}"));
@@ -49,7 +49,7 @@ namespace ElnoRex.Views
             {
                 HorizontalTextAlignment = TextAlignment.End,
                 VerticalTextAlignment = TextAlignment.Center,
-                Style = (Style)this.Resources["Grid_Data_Price"]
+                Style = (Style)Application.Current.Resources["Grid_Data_Price"]
             };
             bidLabel.SetBinding(AppCommon.Controls.BlinkLabel.BlinkTextProperty, new Binding("KV.[Bid]", converter: (IValueConverter)this.Resources["Str2FmtDecConv"], converterParameter: "{0:#,0.##}"));
             bidLabel.SetDynamicResource(Label.TextColorProperty, "UpColor");
@@ -57,7 +57,7 @@ namespace ElnoRex.Views
             var bidVolumeLabel = new AppCommon.Controls.BlinkLabel
             {
                 HorizontalTextAlignment = TextAlignment.End,
-                Style = (Style)this.Resources["Grid_Data_Label"]
+                Style = (Style)Application.Current.Resources["Grid_Data_Label"]
             };
             bidVolumeLabel.SetBinding(AppCommon.Controls.BlinkLabel.BlinkTextProperty, new Binding("KV.[BidVolume]", converter: (IValueConverter)this.Resources["Str2FmtDecConv"], converterParameter: "{0:N0}"));
 
@@ -77,7 +77,7 @@ namespace ElnoRex.Views
                     new ColumnDefinition { Width = new GridLength(15, GridUnitType.Absolute) },
                     new ColumnDefinition { Width = new GridLength(2, GridUnitType.Star) },
                 },
-                Style = (Style)this.Resources["ListViewRowMargin"]
+                Style = (Style)Application.Current.Resources["ListViewRowMargin"]
             };
             // The symbol spans column 0 only and rows 0 to 2 (left, right, top, bottom), so it
             // stays centred beside both the price line and the volume line.

@@ -15,7 +15,7 @@ namespace ElnoRex.Views
         /// </summary>
         internal object LoadDataTemplate()
         {
-            var HdrPaddingStyle = (Style)Resources["ListViewRowPadding"];
+            var HdrPaddingStyle = (Style)FindStaticResource("ListViewRowPadding");
 
             // Columns split 3:1:3, so with 350 units of width the outer columns get 150 each and
             // the middle one 50. Row 0 gets twice the height of row 1.
@@ -43,21 +43,21 @@ namespace ElnoRex.Views
 
             var symbolNameLabel = new Label
             {
-                Style = (Style)Resources["Grid_Data_SymbolNameS"],
+                Style = (Style)FindStaticResource("Grid_Data_SymbolNameS"),
             };
             symbolNameLabel.SetBinding(Label.TextProperty, "SymbolNameS");
             grid_data.Children.Add(symbolNameLabel, 0, 0);
 
             var symbolCodeLabel = new Label
             {
-                Style = (Style)Resources["Grid_Data_SymbolCode"],
+                Style = (Style)FindStaticResource("Grid_Data_SymbolCode"),
                 VerticalOptions = LayoutOptions.Center,
             };
             symbolCodeLabel.SetBinding(Label.TextProperty, "SymbolCode");
 
             var exchangeLabel = new Label
             {
-                Style = (Style)Resources["Grid_Data_Exchange"],
+                Style = (Style)FindStaticResource("Grid_Data_Exchange"),
                 VerticalOptions = LayoutOptions.Center,
             };
             exchangeLabel.SetBinding(Label.TextProperty, "ExchangeName");
@@ -84,7 +84,7 @@ namespace ElnoRex.Views
 
             var secCodeLabel = new Label
             {
-                Style = (Style)Resources["Grid_Data_Label"],
+                Style = (Style)FindStaticResource("Grid_Data_Label"),
                 VerticalOptions = LayoutOptions.Center,
                 VerticalTextAlignment = TextAlignment.Center,
                 HorizontalTextAlignment = TextAlignment.Start,
@@ -96,7 +96,7 @@ namespace ElnoRex.Views
 
             var keywordLabel = new Label
             {
-                Style = (Style)Resources["Grid_Data_Label"],
+                Style = (Style)FindStaticResource("Grid_Data_Label"),
                 VerticalOptions = LayoutOptions.Center,
                 VerticalTextAlignment = TextAlignment.Center,
                 HorizontalTextAlignment = TextAlignment.Start,

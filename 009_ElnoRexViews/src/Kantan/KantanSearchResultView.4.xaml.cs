@@ -169,7 +169,7 @@ namespace ElnoRex.Views.Kantan
                 // EzTradableValue
                 minInvestValue.SetBinding(Label.TextProperty, new TemplateBinding()
                 {
-                    Converter = (IValueConverter)this.Resources["Str2FmtDecConv"],
+                    Converter = (IValueConverter)FindResource("Str2FmtDecConv"),
                     ConverterParameter = "{0:#,0.##}",
                     Path = "BindingContext.EzTradableValue", 
                 });
@@ -230,7 +230,7 @@ namespace ElnoRex.Views.Kantan
                 // HaitouRimawari
                 yieldValue.SetBinding(Label.TextProperty, new TemplateBinding()
                 {
-                    Converter = (IValueConverter)this.Resources["Str2FmtDecConv"],
+                    Converter = (IValueConverter)FindResource("Str2FmtDecConv"),
                     ConverterParameter = "{0:#,0.##}%",
                     Path = "BindingContext.HaitouRimawari", 
                 });
@@ -300,7 +300,7 @@ namespace ElnoRex.Views.Kantan
 
             var relateTitle = new Label
             {
-                FontSize = (double)this.Resources["SSFont"],
+                FontSize = (double)FindResource("SSFont"),
                 Text = "関連度", 
             };
             Grid.SetRow(relateTitle, 0);
