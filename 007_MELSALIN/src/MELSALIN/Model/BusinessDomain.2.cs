@@ -199,6 +199,11 @@ namespace MELSALIN.Model
         internal MELSALIN.Common.CommonUtil.Subject<bool> enable;
 
         internal string mtype;
+
+        // what the mail-setting rows bind (Title, Switchable, EnableSub.Value)
+        public string Title => title;
+        public bool Switchable => switchable;
+        public MELSALIN.Common.CommonUtil.Subject<bool> EnableSub => enable;
     }
 
     /// <summary>
