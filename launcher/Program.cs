@@ -2,8 +2,9 @@
 // (which .NET reports as the Personal folder), reads the app's manifest, finds the activity marked
 // MainLauncher (SplashActivity), creates it and runs its OnCreate, OnStart and OnResume on the main
 // thread, then keeps running the main thread's queue. This does the same through the Android
-// stand-in, and no more; once the main thread is idle it writes the app's first page as text.
-// The trading server is the stand-in of stubs/TradingServer, started here on loopback.
+// stand-in, and no more; once the main thread is idle it writes the app's first page as text
+// (titles, labels, buttons, entries, images by file name). The trading server is the stand-in of
+// stubs/TradingServer, started here on loopback.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -86,6 +87,7 @@ static class Program
 			case Label label: return string.IsNullOrEmpty(label.Text) && label.FormattedText == null ? null : "[label] " + (label.Text ?? label.FormattedText.ToString());
 			case Button button: return "[button] " + button.Text;
 			case Entry entry: return $"[entry] {entry.Text ?? entry.Placeholder}";
+			case Image image when image.Source is FileImageSource file: return "[image] " + file.File;
 			default: return null;
 		}
 	}

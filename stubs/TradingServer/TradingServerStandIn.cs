@@ -99,6 +99,11 @@ namespace ElnoRex.StandIns
             string name = api.Substring(m + "Message/".Length);
             switch (name)
             {
+                case "GetChartSession":
+                    // The trading-session table the session manager polls for until it gets one
+                    // (SessionMgr.request: an array of {SecT, Exchange, Times: [{.., ChartTimes: [..]}]}).
+                    // This server keeps no sessions: an empty table.
+                    return "[]";
                 default:
                     return null;
             }
