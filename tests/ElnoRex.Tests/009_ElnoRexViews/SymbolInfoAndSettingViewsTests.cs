@@ -49,6 +49,8 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.Contains(ViewTestScope.All(sw.CurrentView).OfType<Label>(), l => l.Text == "ログイン成功通知");
             Tap(tabs[1]);
             Assert.Same(v.FindByName<View>("_s"), sw.CurrentView);
+            Assert.Equal(Application.Current.Resources["AccentColor"], tabs[1].TextColor);   // the chosen tab stands out
+            Assert.NotEqual(tabs[1].TextColor, tabs[2].TextColor);
         }
     }
 }

@@ -1,30 +1,43 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using System.Xml.Linq;
 using ElnoRex.Tests.AppCommonTests;
 using MELSALIN.Common;
 using MELSALIN.Model;
-using System.Net.Http;
-using System.Threading.Tasks;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Tests.ViewsTests {
     /// <summary>
-    /// The app's resources (AppResources with a colour of the colour patterns, as the app loads at
-    /// start) in the shared Application for one test, and the helpers the screen tests share.
+    /// The app's resources (App.xaml's dictionaries and the light colour pattern) in the shared
+    /// Application for one test, and the helpers the screen tests share.
     /// </summary>
     sealed class ViewTestScope : IDisposable {
-        readonly AppResources _res;
+        readonly ResourceDictionary[] _res;
         public ViewTestScope() {
             FormsTestPlatform.Init();
             GlobalDef.beginInvokeOnMainThreadF ??= a => a();
             MELSALIN.Services.regist<CommonServices.ILoginMgr>(new Login.LoginMgr(null));
-            _res = new AppResources();
-            _res["SeparateLineColor"] = Color.Gray;
-            Application.Current.Resources.MergedDictionaries.Add(_res);
+            var app = AppXamlResources();
+            // one level deep, as in the app (the indexer does not look into a merged dictionary's merged ones)
+            _res = app.MergedDictionaries.Append(app).ToArray();
+            app.MergedDictionaries.Clear();
+            foreach (var d in _res) Application.Current.Resources.MergedDictionaries.Add(d);
+            // the light colour pattern, read as the app's setupColor reads it and written where
+            // ColorPatternUtil.Change writes it (the app's own dictionary; UIUtil.ToColor looks only there)
+            var light = AppCommon.Utils.ColorPatternUtil.LoadColorPatternFromXml(typeof(AppResources).Assembly, "ElnoRex.ColorPatterns.xml", "Light");
+            foreach (var c in light) Application.Current.Resources[c.Key] = c.Value;
+            _colours = light.Keys.ToArray();
         }
+        readonly string[] _colours;
+
         /// <summary>
         /// Screens whose view model asks the server when bound: the app's requester stands in the
         /// registry; where no test put one there, one that never replies (the screen stays as built).
@@ -44,7 +57,25 @@ namespace ElnoRex.Tests.ViewsTests {
             public string BaseUri => "https://trade.example/Api/";
         }
 
-        public void Dispose() => Application.Current.Resources.MergedDictionaries.Remove(_res);
+        /// <summary>
+        /// App.xaml's Application.Resources (AppResources merged, the app's templates) read from the
+        /// part's App.xaml at run time (App itself does not build yet).
+        /// </summary>
+        static ResourceDictionary AppXamlResources() {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            const string path = "009_ElnoRexViews/src/ElnoRex/App.xaml";
+            while (!File.Exists(Path.Combine(dir.FullName, path))) dir = dir.Parent;
+            // its own namespaces (no assembly named) are ElnoRex's
+            var xaml = Regex.Replace(File.ReadAllText(Path.Combine(dir.FullName, path)), "\"clr-namespace:([\\w.]+)\"", "\"clr-namespace:$1;assembly=ElnoRex\"");
+            var app = XDocument.Parse(xaml);
+            var dict = app.Root.Elements().Single(e => e.Name.LocalName == "Application.Resources").Elements().Single();
+            return new ResourceDictionary().LoadFromXaml(dict.ToString());
+        }
+
+        public void Dispose() {
+            foreach (var d in _res) Application.Current.Resources.MergedDictionaries.Remove(d);
+            foreach (var k in _colours) Application.Current.Resources.Remove(k);
+        }
 
         /// <summary>A row of the list's template bound to one reply row (its KV values).</summary>
         public static View Row(ListView list, params (string key, string value)[] kv) {
