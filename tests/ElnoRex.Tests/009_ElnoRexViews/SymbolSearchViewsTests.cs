@@ -7,6 +7,7 @@ using ElnoRex.Converters;
 using ElnoRex.Views;
 using MELSALIN.Common;
 using MELSALIN.Model;
+using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Xamarin.Forms;
 using Xunit;
@@ -35,6 +36,32 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.False(((View)yield.Parent).IsVisible);
             Assert.True(Shown(benefit));
             Assert.Same(v.FindByName<Grid>("_header2"), v.FindByName<SwitchView>("_switchViewHeader").CurrentView);
+        }
+
+        [Fact]
+        public void ThemeResultDetailTabShowsTheRelatedThemesPanelForTheirCount() {
+            using var scope = new ViewTestScope();
+            SymbolSearchThemeResultVM Vm(params string[] related) => new SymbolSearchThemeResultVM(
+                new ThemeObj("T1", "半導体", "", "1.2", ListModule.Empty<ThemeSymbolObj>(),
+                    ListModule.OfSeq(related.Select((n, i) => new ThemeRelationObj("R" + i, n))), ListModule.Empty<ThemeImageObj>(), "1", "0", true, false),
+                null);
+            var v = new SymbolSearchThemeResultPageView("テーマ") { BindingContext = Vm("EV", "蓄電池") };
+            var sw = v.FindByName<SwitchView>("_switchView");
+            Assert.Same(v.FindByName<Grid>("_list"), sw.CurrentView);
+            var detailTab = ViewTestScope.All(v).OfType<ElnoRex.Controls.TabButton>().Single(t => t.Text == "テーマ詳細");
+            detailTab.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(detailTab);
+            Assert.Same(v.FindByName<Grid>("_detail"), sw.CurrentView);
+
+            var themes = v.FindByName<SwitchView>("_switchViewTheme");
+            Assert.Same(v.FindByName<Grid>("_twoThemes"), themes.CurrentView);
+            var names = ViewTestScope.All(themes.CurrentView).OfType<Label>().Select(l => l.Text).ToArray();
+            Assert.Contains("EV", names);
+            Assert.Contains("蓄電池", names);
+
+            v.BindingContext = Vm("EV");
+            Assert.Same(v.FindByName<Grid>("_oneTheme"), themes.CurrentView);
+            v.BindingContext = Vm("EV", "蓄電池", "全固体電池");
+            Assert.Same(v.FindByName<Button>("_relatedThemes"), themes.CurrentView);
         }
 
         static bool Shown(Element e) {

@@ -71,6 +71,8 @@ namespace MELSALIN.Model
         internal string id;
 
         public ThemeRelationObj(string id, string name) { this.id = id; this.name = name; }
+
+        public string Name => name;   // what the theme detail's buttons show
     }
 
     [Serializable]

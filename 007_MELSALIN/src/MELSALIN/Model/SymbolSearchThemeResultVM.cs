@@ -45,6 +45,11 @@ namespace MELSALIN.Model
             _needLoginDelay = new ModelCommonUtil.NeedLoginDelay(this);
             postVMsg = new Trading.Orders.ThemeParsers.SearchResultPoster(this);
             OPT.bindTabs(_bvms, _mode, m => m, i => i);
+            // the detail's related themes are the theme's own (nothing else fills them)
+            _relatedThemes = theme.relatedThemes;
+            _firstTheme.Value = ListModule.TryItem(0, _relatedThemes);
+            _secondTheme.Value = ListModule.TryItem(1, _relatedThemes);
+            _relatedThemeCntSub.Value = _relatedThemes.Length;
         }
 
         internal readonly FSharpFunc<ViewMessage, Unit> postVMsg;
@@ -206,8 +211,7 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
-        /// An index outside _relatedThemes fails on lookup. This class never fills _relatedThemes,
-        /// so it stays the empty list it starts with unless set elsewhere.
+        /// An index outside _relatedThemes (the theme's related themes) fails on lookup.
         /// </summary>
         internal void toSymDVM(int i)
         {
