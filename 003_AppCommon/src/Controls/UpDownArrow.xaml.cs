@@ -19,7 +19,8 @@ namespace AppCommon.Controls
                             returnType: typeof(object),
                             declaringType: typeof(UpDownArrow),
                             defaultValue: "0",
-                            defaultBindingMode: BindingMode.TwoWay,
+                            // display only: two-way sent the arrow back through attrSToFmt, which cannot convert back (threw)
+                            defaultBindingMode: BindingMode.OneWay,
                             propertyChanged: (bindableObject, oldValue, newValue) =>
                             {
                                 var control = bindableObject as UpDownArrow;

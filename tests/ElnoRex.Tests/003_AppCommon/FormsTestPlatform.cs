@@ -44,7 +44,12 @@ namespace ElnoRex.Tests.AppCommonTests {
         public OSAppTheme RequestedTheme => OSAppTheme.Unspecified;
         public string RuntimePlatform => Device.Android;
         public void BeginInvokeOnMainThread(Action action) => action();
-        public Ticker CreateTicker() => throw new NotSupportedException();
+        public Ticker CreateTicker() => new StillTicker();
+        /// <summary>Animations start and stay at their first frame (no frames tick).</summary>
+        sealed class StillTicker : Ticker {
+            protected override void EnableTimer() { }
+            protected override void DisableTimer() { }
+        }
         public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
         public string GetHash(string input) => input;
         public string GetMD5Hash(string input) => input;

@@ -25,6 +25,11 @@ namespace ElnoRex.Tests.ViewsTests {
             FormsTestPlatform.Init();
             GlobalDef.beginInvokeOnMainThreadF ??= a => a();
             MELSALIN.Services.regist<CommonServices.ILoginMgr>(new Login.LoginMgr(null));
+            // the settings files the app ships (props.json, ...), where no test put a reader
+            MELSALIN.Model.Environment._readAsStringF ??= f => {
+                using var r = new StreamReader(typeof(AppResources).Assembly.GetManifestResourceStream("ElnoRex.settings." + f));
+                return r.ReadToEnd();
+            };
             var app = AppXamlResources();
             // one level deep, as in the app (the indexer does not look into a merged dictionary's merged ones)
             _res = app.MergedDictionaries.Append(app).ToArray();
@@ -70,6 +75,21 @@ namespace ElnoRex.Tests.ViewsTests {
             var app = XDocument.Parse(xaml);
             var dict = app.Root.Elements().Single(e => e.Name.LocalName == "Application.Resources").Elements().Single();
             return new ResourceDictionary().LoadFromXaml(dict.ToString());
+        }
+
+        /// <summary>The user's settings as a screen's view model reads them (no storage).</summary>
+        public sealed class Settings : Setting.ISettingMgr {
+            public Setting.UserSetting UserSetting { get; } = new ElnoRex.Tests.ElnoRexFS.PassSaveSettings().UserSetting;
+            public Setting.GlobalSetting GlobalSetting => throw new NotSupportedException();
+            public IObservable<Setting.GlobalSetting> GlobalSettingOb => throw new NotSupportedException();
+            public void UpdGlobalSetting(System.Collections.Generic.IEnumerable<string> keys, Setting.GlobalSetting g) => throw new NotSupportedException();
+            public IObservable<FSharpOption<Setting.UserSetting>> UserSettingOptOb =>
+                new CommonUtil.Subject<FSharpOption<Setting.UserSetting>>(FSharpOption<Setting.UserSetting>.Some(UserSetting)).AsObservable();
+            public void UpdUserSetting(System.Collections.Generic.IEnumerable<string> keys, Setting.UserSetting u) => throw new NotSupportedException();
+            public event FSharpHandler<Tuple<System.Collections.Generic.IEnumerable<string>, Setting.UserSetting>> UserSettingChanged { add { } remove { } }
+            public event FSharpHandler<Tuple<System.Collections.Generic.IEnumerable<string>, Setting.GlobalSetting>> GlobalSettingChanged { add { } remove { } }
+            public FSharpOption<User> CurUserOpt => null;
+            public IEvent<FSharpHandler<Unit>, Unit> CurUserChanged => new FSharpEvent<Unit>().Publish;
         }
 
         public void Dispose() {

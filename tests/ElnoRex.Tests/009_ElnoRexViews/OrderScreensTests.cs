@@ -1,0 +1,50 @@
+using System.Linq;
+using AppCommon.Views;
+using ElnoRex.Views;
+using ElnoRex.Views.OrderPanels;
+using MELSALIN.Model;
+using MELSALIN.Model.BaseDef;
+using Xamarin.Forms;
+using Xunit;
+
+namespace ElnoRex.Tests.ViewsTests {
+    [Collection("Forms")]
+    public class OrderScreensTests {
+        [Fact]
+        public void OrderDetailExecutionRowShowsDateAmountsAndUnits() {
+            using var scope = new ViewTestScope();
+            var v = new OrderDetailPageView("注文詳細") { BindingContext = new OrderDetailViewModel(1, "7203", "1", "A1", 1, 1) };
+            var execs = ViewTestScope.All(v).OfType<AppCommon.Views.ItemsView>().Single();
+            var row = (View)execs.ItemTemplate.CreateContent();
+            row.BindingContext = ViewTestScope.Kv(("ExecutionDay", "20261214"), ("TotalPrice", "250000"), ("OrderPriceUnit", "円"),
+                ("Qty", "100"), ("ExecQtyUnit", "株"), ("Price", "2,500"), ("Commission", "99"), ("CommissionTax", "9"), ("ExecPriceUnit", "円"));
+            var texts = ViewTestScope.All(row).OfType<Label>().Select(l => l.Text).ToList();
+            Assert.Contains("2026/12/14", texts);
+            Assert.Contains("250,000", texts);
+            Assert.Contains("100", texts);
+            Assert.Contains("株", texts);
+            Assert.Contains("2,500", texts);                       // the price as the server gives it
+        }
+
+        [Fact]
+        public void TwoWayOrderShowsBuyingPowerRowsOfItsViewModel() {
+            using var scope = new ViewTestScope();
+            MELSALIN.Services.regist<Setting.ISettingMgr>(new ViewTestScope.Settings());
+            var vm = new Order2WayVM(Commodity.Genbutsu, new Ticket(SecT.Kabushiki, "7203", ExchangeCode.Tse), null);
+            var v = new Order2WayPageView { BindingContext = vm };
+            vm.AvCapInfos.Items = new[] { ViewTestScope.Kv(("Name", "現物買付可能額"), ("Value", "1,000,000"), ("Unit", "円")) };
+            var asset = ViewTestScope.All(v).OfType<AssetView>().Single();
+            var texts = ViewTestScope.All(asset).OfType<Label>().Select(l => l.Text).ToList();
+            Assert.Contains("現物買付可能額", texts);
+            Assert.Contains("1,000,000", texts);
+            Assert.Contains("円", texts);
+        }
+
+        [Fact]
+        public void BoardIsCoveredForAUserWithoutAnAccount() {
+            using var scope = new ViewTestScope();
+            var v = new BoardView();                                     // LoginMgr starts not signed in
+            Assert.True(v.FindByName<View>("coverGrid").IsVisible);
+        }
+    }
+}
