@@ -63,7 +63,7 @@ namespace ElnoRex.Views
                 name.SetDynamicResource(Label.TextColorProperty, "TextColor2");
                 var value = new Label { HorizontalTextAlignment = TextAlignment.End };
                 value.SetDynamicResource(Label.TextColorProperty, "TextColor1");
-                value.SetBinding(Label.TextProperty, "KV.[" + rows[i].Key + "]");
+                value.SetBinding(Label.TextProperty, "ResultObj.KV.[" + rows[i].Key + "]");   // the reply's values (KVVM.SetKV)
                 grid.Children.Add(name, 0, i + 1);
                 grid.Children.Add(value, 1, i + 1);
             }

@@ -52,5 +52,23 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.Equal(Application.Current.Resources["AccentColor"], tabs[1].TextColor);   // the chosen tab stands out
             Assert.NotEqual(tabs[1].TextColor, tabs[2].TextColor);
         }
+
+        [Fact]
+        public void MarginTabShowsTheRepliedBalances() {
+            using var scope = new ViewTestScope();
+            var vm = new SymbolInfoMarginViewModel(new FSharpRef<MELSALIN.Model.BaseDef.Ticket>(null), null,
+                FSharpFunc<bool, Unit>.FromConverter(_ => null), new MELSALIN.Common.CommonUtil.Subject<bool>(false));
+            var v = new SymbolInfoMarginView { BindingContext = vm };
+            // what the balance reply (SymbolDetailListAll's first row) sets
+            vm.SetKV(Newtonsoft.Json.Linq.JObject.Parse("{\"GoukeiUriZan\":\"12,300\",\"KashikabuZan\":\"4,500\"}"),
+                System.Linq.Enumerable.Empty<System.Tuple<string, string>>());
+            var labels = ViewTestScope.All(v).OfType<Label>().ToList();
+            Label ValueOf(string title) {
+                var name = labels.Single(l => l.Text == title);
+                return ((Grid)name.Parent).Children.OfType<Label>().Single(l => Grid.GetRow(l) == Grid.GetRow(name) && Grid.GetColumn(l) == 1);
+            }
+            Assert.Equal("12,300", ValueOf("売残").Text);
+            Assert.Equal("4,500", ValueOf("貸株残").Text);
+        }
     }
 }
