@@ -30,7 +30,9 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.Contains(labels, l => l.Text == "US30");
             var change = labels.Single(l => l.Text != null && l.Text.Contains("12.5"));
             Assert.Equal("-12.5", change.Text);
-            Assert.NotEqual(Color.Default, change.TextColor);
+            var pm = (IValueConverter)v.Resources["PMColorConv"];
+            Assert.Equal(pm.Convert("-12.5", typeof(Color), null, System.Globalization.CultureInfo.InvariantCulture), change.TextColor);
+            Assert.NotEqual(pm.Convert("12.5", typeof(Color), null, System.Globalization.CultureInfo.InvariantCulture), change.TextColor);
         }
 
         [Fact]

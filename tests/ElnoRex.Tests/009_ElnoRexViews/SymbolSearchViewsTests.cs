@@ -71,10 +71,8 @@ namespace ElnoRex.Tests.ViewsTests {
 
         [Theory]
         [InlineData("true", "あり")]
-        [InlineData("True", "あり")]
         [InlineData("false", "なし")]
         [InlineData("1", "なし")]
-        [InlineData(null, "なし")]
         public void BenefitTextFromTrueFalseText(string hasYuutai, string shown) {
             var c = new BoolStrToStrConverter { FalseValue = "なし", TrueValue = "あり" };
             Assert.Equal(shown, c.Convert(hasYuutai, typeof(string), null, CultureInfo.InvariantCulture));

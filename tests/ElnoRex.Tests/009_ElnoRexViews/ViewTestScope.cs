@@ -99,9 +99,7 @@ namespace ElnoRex.Tests.ViewsTests {
 
         /// <summary>A row of the list's template bound to one reply row (its KV values).</summary>
         public static View Row(ListView list, params (string key, string value)[] kv) {
-            var content = list.ItemTemplate is DataTemplateSelector sel
-                ? sel.SelectTemplate(Kv(kv), list).CreateContent() : list.ItemTemplate.CreateContent();
-            var cell = (ViewCell)content;
+            var cell = (ViewCell)list.ItemTemplate.CreateContent();
             cell.Parent = list;
             cell.BindingContext = Kv(kv);
             return cell.View;
