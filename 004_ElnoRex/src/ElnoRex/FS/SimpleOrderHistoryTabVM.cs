@@ -28,6 +28,25 @@ namespace ElnoRex.FS
         internal FSharpList<OPTBtnVM> _bvms;
 
         /// <summary>
+        /// Three tabs (positions 0, P/L detail 1, account P/L 2), the first shown; a tab button
+        /// sets the type, which switches the shown view model (SwitchTabHandler).
+        /// </summary>
+        public SimpleOrderHistoryTabVM()
+        {
+            postVMsg = new OrderHistoryBindings.PostViewMessageHandler(this);
+            _posListVM = new SimplePositionListViewModel();
+            _plDetailVM = new SimpleAccountPLDetailVM();
+            _acPLVM = new SimpleAccountPL();
+            _currentVM = new Subject<ViewModelBase>(_posListVM);
+            var tabs = MELSALIN.Model.OPanelUtil.toChoiceBtnVM2(MELSALIN.Model.OPanelUtil.asNVE(ListModule.OfArray(new[] {
+                Tuple.Create(ChoiceSType.NewS("保有銘柄"), 0), Tuple.Create(ChoiceSType.NewS("特定口座損益明細"), 1), Tuple.Create(ChoiceSType.NewS("特定口座損益状況"), 2) })), 0);
+            _type = tabs.Item1;
+            _bvms = tabs.Item2;
+            var switchTab = new OrderHistoryBindings.SwitchTabHandler { @this = this, _vmList = new[] { Tuple.Create(0, (ViewModelBase)_posListVM), Tuple.Create(1, (ViewModelBase)_plDetailVM), Tuple.Create(2, (ViewModelBase)_acPLVM) } };
+            _type.Changed += (sender, t) => switchTab.Invoke(t);
+        }
+
+        /// <summary>
         /// Forwards activation only to the tab shown now, so hidden tabs stay inactive until they
         /// are switched to.
         /// </summary>
@@ -107,6 +126,26 @@ namespace ElnoRex.FS
         internal VipVM _vipVm;
 
         internal IDisposable _keepAlive;
+
+        /// <summary>
+        /// The "more" menu: its rows are rebuilt for every signed-in user (RebuildMoreRowsAction);
+        /// the buy-back and account-close rows only tell the user to switch to normal mode.
+        /// </summary>
+        public SimpleMorePageVM()
+        {
+            postVMsg = new MorePageCommands.PostViewMessageFunc(this);
+            _loginMgr = (ILoginMgr)MELSALIN.Services.resolveByType(typeof(ILoginMgr));
+            _needLoginDelay = new NeedLoginDelay(this);
+            _moreRows = new System.Collections.ObjectModel.ObservableCollection<SimpleMorePageRowVM>();
+            _vipVm = new VipVM();
+            var rebuild = new MorePageCommands.RebuildMoreRowsAction {
+                @this = this, this0 = new FSharpRef<SimpleMorePageVM>(this),
+                toSLTOURow = new SimpleMorePageRowVM("単元未満株買取請求", VmUtil.toEverCmd(new MorePageCommands.OddLotAlertAction())),
+                toCancelAccountRow = new SimpleMorePageRowVM("口座解約", VmUtil.toEverCmd(new MorePageCommands.AccountCloseAlertAction())),
+                MenuParamsFactory = new MorePageCommands.BuildSettingMenuFromUserFunc(MELSALIN.Model.SettingUtil.settingPrmF()) };
+            rebuild.Invoke(_loginMgr.CurrentUser);
+            _keepAlive = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable(_loginMgr.CurrentUserOb, rebuild);
+        }
 
         public override void OnActivate()
         {

@@ -30,16 +30,17 @@ namespace MELSALIN.Model
         internal Items.ObservableItems<KVOwner> _t0Div;
         internal Items.ObservableItems<KVOwner> _t0Total;
 
-        /// <summary>
-        /// yearlyParser and PLReportParser are never assigned in this class and have to be set
-        /// before convF runs.
-        /// </summary>
         internal JsonParseUtil.JsonParser<Tuple<KVOwner[], KVOwner[], KVOwner[]>> yearlyParser;
         internal JsonParseUtil.JsonParser<Tuple<bool, bool, string, string, string, string, string>> PLReportParser;
 
-        public AccountPLVM()
+        public AccountPLVM() : base("AccountPL")
         {
             selfRef = new FSharpRef<AccountPLVM>(this);
+            // Report labels: the withholding flag, then the DividendFlagParser chain; each year: its
+            // capital gain rows, then DividendInfo and TotalInfo, every row read as Name/Unit/Value.
+            PLReportParser = JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<bool>("WithholdingFlg", new global::Trading.Orders.AccountPLParsers.BoolTokenConverter()), new global::Trading.Orders.AccountPLParsers.DividendFlagParser());
+            var rowParser = new global::Trading.Orders.AccountPLParsers.NameKVParser { viewModel = this }.Invoke(null);
+            yearlyParser = JsonParseUtil.jparser.Bind(JsonParseUtil.parseAt("CapitalGainInfo", JsonParseUtil.arrayAs(rowParser)), new global::Trading.Orders.AccountPLParsers.DividendInfoParser(rowParser));
 
             _creationDay = new MELSALIN.Common.CommonUtil.Subject<string>();
             _t1Sub = new MELSALIN.Common.CommonUtil.Subject<string>();

@@ -300,6 +300,11 @@ namespace MELSALIN.Model {
   public partial class SLTOUListVM : ListKVVM {
     internal FSharpRef<SLTOUListVM> @this;
     internal MELSALIN.Common.CommonUtil.Subject<bool> _nothingVisSub;
+    /// <summary>The special-sale list: rows from the reply's "ResultList", the nothing note off until a reply.</summary>
+    public SLTOUListVM() : base("SLTOUList", MapModule.OfSeq(new[] { new Tuple<string, System.Collections.Generic.IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) })) {
+      this.@this = new FSharpRef<SLTOUListVM>(this);
+      this._nothingVisSub = new MELSALIN.Common.CommonUtil.Subject<bool>(false);
+    }
     public override void OnActivate() {
       this.RequestList();
     }

@@ -39,6 +39,34 @@ namespace MELSALIN.Model
         // 登録ボタン制御用
         internal Subject<bool> _canRegistSub;
 
+        /// <summary>
+        /// The settlement-announcement list: five star buttons (1 to 5, each toggled on and off;
+        /// every toggle reloads the list with the stars that are on), paging by 50 rows, and the
+        /// register command that offers the listed symbols once there are any.
+        /// </summary>
+        public SettlementSymbolListVM()
+            : base(null, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) })) {
+            this.@this = new FSharpRef<SettlementSymbolListVM>(this);
+            _isRequestingSub = new Subject<bool>(false);
+            _resultCntSub = new Subject<int>(0);
+            _lastSymbol = new FSharpRef<string>(String.Empty);
+            setLastSymbol = FuncConvert.FromFunc<string, Unit>(v => { setProp(_lastSymbol, "LastSymbol", v); return null; });
+            _starSubVMs = Enumerable.Range(1, 5).Select(i => {
+                var sub = new Subject<Tuple<int, bool>>(Tuple.Create(i, false));
+                var btn = new ModelCommonUtil.OPTBtnVM(new Subject<string>(new string('★', i)), FuncConvert.FromAction<Unit>(_ => sub.Value = Tuple.Create(i, !sub.Value.Item2)));
+                sub.Changed += (o, v) => btn._onSub.Value = v.Item2;
+                return Tuple.Create(sub, btn); }).ToArray();
+            SeqModule.Iterate(new SymbolListHelpers.OPTBtnBinder { @this = this }, _starSubVMs);
+            _starBtnList = new Items.ObservableItems<ModelCommonUtil.OPTBtnVM>(_starSubVMs.Select(x => x.Item2).ToArray());
+            _canRegistSub = new Subject<bool>(false);
+            var reg = VmUtil.toCmd(new SymbolListHelpers.SettlementCanRegisterGetter { @this = this },
+                new SymbolListHelpers.SearchResultSelectorPopup { @this = this, postVMsg = new SymbolListHelpers.SettlementMessageForwarder(this) });
+            registerCmd = reg.Item1;
+            canRegE = reg.Item2;
+            _symbolList = new List<SymbolItem>();
+            symbolParser = JsonParseUtil.jparser.Bind(JsonParseUtil.atAs<string>("Symbol", new SymbolListHelpers.JsonValueToStringA()), new SymbolListHelpers.SymbolCodeBinder());
+        }
+
         public override void OnActivate() {
             // An empty last symbol marks a list that has not been loaded yet or was reset by
             // Reload, so reactivating an already loaded list does not request it again.

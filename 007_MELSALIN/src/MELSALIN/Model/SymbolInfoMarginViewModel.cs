@@ -73,6 +73,10 @@ namespace MELSALIN.Model
             @this.contents.SetKV(jo, SeqModule.Empty<Tuple<string, string>>());
             // The flag is re-published on every response, even when its value is unchanged.
             _kakuhouFlagSub.Value = JsonParseUtil.parse(kakuhouFlagParser, jo);
+            // Each section shows while the entry carries its date; the note shows while neither does.
+            setProp(_marginVisible, "MarginVisible", !string.IsNullOrEmpty((string)jo?["ShinyouHiduke"]));
+            setProp(_nissyoukinVisible, "NissyoukinVisible", !string.IsNullOrEmpty((string)jo?["SyoukinHiduke"]));
+            setProp(_nothingVisible, "NothingVisible", !(_marginVisible.contents || _nissyoukinVisible.contents));
         }
 
         /// <summary>

@@ -22,6 +22,20 @@ namespace MELSALIN.Model
     internal ILoginMgr _loginMgr;
     internal IDisposable _subscription;
 
+    /// <summary>
+    /// VIP status of the signed-in user: off at first, asked of the account info on activation,
+    /// and off again when the user is no longer an account user.
+    /// </summary>
+    public VipVM()
+    {
+      this.isVipUserParser = JsonParseUtil.atAs<bool>("IsVipUser", new VipContinuations.JTokenToBool());
+      this._isVipSub = new Subject<bool>(false);
+      this._loginMgr = (ILoginMgr)MELSALIN.Services.resolveByType(typeof(ILoginMgr));
+      var clear = new VipContinuations.ClearVipIfNotAccount { @this = this };
+      this._subscription = CommonExtensions.SubscribeToObservable<User>(this._loginMgr.CurrentUserOb,
+        FuncConvert.FromAction<User>(u => new VipContinuations.InvokeOnMainThread().Invoke(FuncConvert.FromAction<Unit>(_ => clear.Invoke(u)))));
+    }
+
     public override void OnActivate()
     {
       this.RequestVipStatus();
