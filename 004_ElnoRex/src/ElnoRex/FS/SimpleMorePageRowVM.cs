@@ -7,5 +7,7 @@ public class SimpleMorePageRowVM{
  internal ICommand navCmd;
  internal string name;
  public SimpleMorePageRowVM(string name, ICommand navCmd) { this.name = name; this.navCmd = navCmd; }
+ public string Name => name;
+ public ICommand NavCmd => navCmd;
 }
 }
