@@ -554,7 +554,7 @@ namespace MELSALIN.Model
         public PriceRepContainerVM(FSharpFunc<ViewMessage, Unit> postVMsg)
         {
             this.postVMsg = postVMsg;
-            priceRep = new PriceRepVM();
+            priceRep = new PriceRepVM { nBox = new MELSALIN.Model.ModelCommonUtil.NumBoxVM(postVMsg) };
         }
     }
 
@@ -575,7 +575,7 @@ namespace MELSALIN.Model
         {
             this.trgCondSub = trgCondSub;
             this.postVMsg = postVMsg;
-            priceRep = new PriceRepVM();
+            priceRep = new PriceRepVM { nBox = new MELSALIN.Model.ModelCommonUtil.NumBoxVM(postVMsg) };
         }
     }
 
@@ -592,7 +592,7 @@ namespace MELSALIN.Model
         public PriceRepHostVM(FSharpFunc<ViewMessage, Unit> postVMsg)
         {
             this.postVMsg = postVMsg;
-            priceRep = new PriceRepVM();
+            priceRep = new PriceRepVM { nBox = new MELSALIN.Model.ModelCommonUtil.NumBoxVM(postVMsg) };
         }
     }
 
@@ -609,7 +609,7 @@ namespace MELSALIN.Model
         public ExecutionPriceRepVM(MELSALIN.Common.CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
         {
             this.postVMsg = postVMsg;
-            priceRep = new PriceRepVM { limitSub = limitSub };
+            priceRep = new PriceRepVM { limitSub = limitSub, nBox = new MELSALIN.Model.ModelCommonUtil.NumBoxVM(postVMsg) };
         }
     }
 
@@ -626,7 +626,7 @@ namespace MELSALIN.Model
         public ExecutionPriceRepAltVM(MELSALIN.Common.CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
         {
             this.postVMsg = postVMsg;
-            priceRep = new PriceRepVM { limitSub = limitSub };
+            priceRep = new PriceRepVM { limitSub = limitSub, nBox = new MELSALIN.Model.ModelCommonUtil.NumBoxVM(postVMsg) };
         }
     }
 

@@ -6,7 +6,8 @@ namespace MELSALIN.Model
 {
     // View models of the replace patterns that RepUtil.sjToVM builds (E0002, E0004, E0007, E0009,
     // D0004, D0007): each keeps the panel's trigger-condition and limit subjects and its message
-    // poster, and holds the price part RepUtil reads (GenPriceRepViewModel or PriceRepViewModel).
+    // poster, and holds the price part RepUtil reads (GenPriceRepViewModel or PriceRepViewModel),
+    // built with the pattern as the panel's other price parts are (GenPriceRepVM, a fresh price box).
 
     /// <summary>What every replace pattern holds: the panel's trigger-condition and limit subjects
     /// (no trigger condition in the patterns without one) and the message poster.</summary>
@@ -33,7 +34,7 @@ namespace MELSALIN.Model
         internal GenPriceRepVM genPriceRep;
 
         public PriceConditionVM(CommonUtil.Subject<string> trgCondSub, CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
-            : base(trgCondSub, limitSub, postVMsg) { }
+            : base(trgCondSub, limitSub, postVMsg) { genPriceRep = new GenPriceRepVM(limitSub, postVMsg); }
 
         public GenPriceRepVM GenPriceRepViewModel => genPriceRep;
         public GenPriceRepVM VM => genPriceRep;
@@ -48,7 +49,7 @@ namespace MELSALIN.Model
         internal GenPriceRepVM genPriceRep;
 
         public PriceConditionAltVM(CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
-            : base(null, limitSub, postVMsg) { }
+            : base(null, limitSub, postVMsg) { genPriceRep = new GenPriceRepVM(limitSub, postVMsg); }
 
         public GenPriceRepVM GenPriceRepViewModel => genPriceRep;
         public GenPriceRepVM VM => genPriceRep;
@@ -62,7 +63,7 @@ namespace MELSALIN.Model
         internal PriceRepVM priceRep;
 
         public PriceTriggerConditionVM(CommonUtil.Subject<string> trgCondSub, CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
-            : base(trgCondSub, limitSub, postVMsg) { }
+            : base(trgCondSub, limitSub, postVMsg) { priceRep = new PriceRepVM { limitSub = limitSub, nBox = new ModelCommonUtil.NumBoxVM(postVMsg) }; }
 
         public PriceRepVM PriceRepViewModel => priceRep;
         public PriceRepVM VM => priceRep;
@@ -77,7 +78,7 @@ namespace MELSALIN.Model
         internal PriceRepVM priceRep;
 
         public PriceTriggerEntryVM(CommonUtil.Subject<string> trgCondSub, CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
-            : base(trgCondSub, limitSub, postVMsg) { }
+            : base(trgCondSub, limitSub, postVMsg) { priceRep = new PriceRepVM { limitSub = limitSub, nBox = new ModelCommonUtil.NumBoxVM(postVMsg) }; }
 
         public PriceRepVM PriceRepViewModel => priceRep;
         public PriceRepVM VM => priceRep;
@@ -92,7 +93,7 @@ namespace MELSALIN.Model
         internal GenPriceRepVM genPriceRep;
 
         public GenPriceRepHostVM(CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
-            : base(null, limitSub, postVMsg) { }
+            : base(null, limitSub, postVMsg) { genPriceRep = new GenPriceRepVM(limitSub, postVMsg); }
 
         public GenPriceRepVM GenPriceRepViewModel => genPriceRep;
         public GenPriceRepVM VM => genPriceRep;
@@ -109,7 +110,13 @@ namespace MELSALIN.Model
         internal ModelCommonUtil.NumBoxVM _trgNumBox;
 
         public ElementSignConditionVM(CommonUtil.Subject<string> trgCondSub, CommonUtil.Subject<string> limitSub, FSharpFunc<ViewMessage, Unit> postVMsg)
-            : base(trgCondSub, limitSub, postVMsg) { }
+            : base(trgCondSub, limitSub, postVMsg)
+        {
+            genPriceRep = new GenPriceRepVM(limitSub, postVMsg);
+            _trgElemSub = new CommonUtil.Subject<string>("");
+            _trgSignSub = new CommonUtil.Subject<string>("");
+            _trgNumBox = new ModelCommonUtil.NumBoxVM(postVMsg);
+        }
 
         public GenPriceRepVM GenPriceRepViewModel => genPriceRep;
         public GenPriceRepVM VM => genPriceRep;

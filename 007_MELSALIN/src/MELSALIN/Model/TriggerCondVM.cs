@@ -47,6 +47,7 @@ namespace MELSALIN.Model
             ptSub = new CommonUtil.Subject<FSharpChoice<ModelCommonUtil.Nari, ModelCommonUtil.DouneTeisei>>(FSharpChoice<ModelCommonUtil.Nari, ModelCommonUtil.DouneTeisei>.NewChoice2Of2(ModelCommonUtil.DouneTeisei.Instance));
             ptBVMs = FSharpList<ModelCommonUtil.OPTBtnVM>.Empty;
             _trgElemSub = new CommonUtil.Subject<string>("");
+            _trgNumBox = new ModelCommonUtil.NumBoxVM(postVMsg);
         }
     }
 }

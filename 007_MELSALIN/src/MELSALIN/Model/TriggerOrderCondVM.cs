@@ -65,6 +65,8 @@ namespace MELSALIN.Model
             this.postVMsg = postVMsg;
             _trgElemSub = new CommonUtil.Subject<string>("");
             _trgSignSub = new CommonUtil.Subject<string>("");
+            vm = new GenPriceRepVM(limitSub, postVMsg);
+            _trgNumBox = new ModelCommonUtil.NumBoxVM(postVMsg);
             _ordCondS = new CommonUtil.Subject<string>("");
             _aCondS = new CommonUtil.Subject<string>("");
             ptSub = new CommonUtil.Subject<FSharpChoice<ModelCommonUtil.DouneTeisei, ModelCommonUtil.Nari>>(FSharpChoice<ModelCommonUtil.DouneTeisei, ModelCommonUtil.Nari>.NewChoice1Of2(ModelCommonUtil.DouneTeisei.Instance));
