@@ -40,34 +40,10 @@ namespace ElnoRex.Views
             nothing.SetBinding(IsVisibleProperty, "NothingVisible");
             stack.Children.Add(nothing);
 
-            stack.Children.Add(Section("信用残", "MarginVisible", MarginRows));
-            stack.Children.Add(Section("日証金", "NissyoukinVisible", NissyoukinRows));
+            stack.Children.Add(SymbolInfoRecordView.Section("信用残", "MarginVisible", MarginRows, "ResultObj.KV"));
+            stack.Children.Add(SymbolInfoRecordView.Section("日証金", "NissyoukinVisible", NissyoukinRows, "ResultObj.KV"));
 
             Content = new ScrollView { Content = stack };
-        }
-
-        static View Section(string title, string visiblePath, (string Title, string Key)[] rows)
-        {
-            var grid = new Grid { Padding = new Thickness(15, 5), RowSpacing = 4 };
-            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-            grid.SetBinding(IsVisibleProperty, visiblePath);
-
-            var header = new Label { Text = title, FontAttributes = FontAttributes.Bold };
-            header.SetDynamicResource(Label.TextColorProperty, "ContentMainColor");
-            grid.Children.Add(header, 0, 2, 0, 1);
-
-            for (int i = 0; i < rows.Length; i++)
-            {
-                var name = new Label { Text = rows[i].Title };
-                name.SetDynamicResource(Label.TextColorProperty, "TextColor2");
-                var value = new Label { HorizontalTextAlignment = TextAlignment.End };
-                value.SetDynamicResource(Label.TextColorProperty, "TextColor1");
-                value.SetBinding(Label.TextProperty, "ResultObj.KV.[" + rows[i].Key + "]");   // the reply's values (KVVM.SetKV)
-                grid.Children.Add(name, 0, i + 1);
-                grid.Children.Add(value, 1, i + 1);
-            }
-            return grid;
         }
     }
 }

@@ -41,7 +41,8 @@ namespace ElnoRex.Views
             Content = new ScrollView { Content = stack };
         }
 
-        static View Section(string title, string visiblePath, (string Title, string Key)[] rows)
+        /// <summary>A titled two-column section of figures, bound to kvPath.[key] (the reply's values), shown while visiblePath says so.</summary>
+        internal static View Section(string title, string visiblePath, (string Title, string Key)[] rows, string kvPath = "KV")
         {
             var grid = new Grid { Padding = new Thickness(15, 5), RowSpacing = 4 };
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
@@ -58,7 +59,7 @@ namespace ElnoRex.Views
                 name.SetDynamicResource(Label.TextColorProperty, "TextColor2");
                 var value = new Label { HorizontalTextAlignment = TextAlignment.End };
                 value.SetDynamicResource(Label.TextColorProperty, "TextColor1");
-                value.SetBinding(Label.TextProperty, "KV.[" + rows[i].Key + "]");
+                value.SetBinding(Label.TextProperty, kvPath + ".[" + rows[i].Key + "]");
                 grid.Children.Add(name, 0, i + 1);
                 grid.Children.Add(value, 1, i + 1);
             }
