@@ -22,7 +22,7 @@ namespace MELSALIN
         }
 
         /// <summary>
-        /// Throws when nothing is registered for t.
+        /// Throws when nothing is registered for t (nor a Task of t).
         /// </summary>
         public static object resolveByType(Type t)
         {
@@ -30,6 +30,13 @@ namespace MELSALIN
             if (registry.TryGetValue(t, out obj))
             {
                 return obj;
+            }
+            // A service built in the background is registered as its Task (Startup: Task<ISymbolListMgr>)
+            // and read by its own type: the task's result.
+            var taskT = typeof(System.Threading.Tasks.Task<>).MakeGenericType(t);
+            if (registry.TryGetValue(taskT, out obj))
+            {
+                return taskT.GetProperty("Result").GetValue(obj);
             }
             throw new InvalidOperationException("no service registered for " + t.FullName);
         }

@@ -8,6 +8,8 @@ using ElnoRex.StandIns;
 using ElnoRex.Tests.AppCommonTests;
 using MELSALIN.Model;
 using Xamarin.Forms;
+using AppCommon.Views;
+using System.Linq;
 using Xunit;
 
 namespace ElnoRex.Tests.ViewsTests {
@@ -23,13 +25,84 @@ namespace ElnoRex.Tests.ViewsTests {
             // On a main thread of its own, outside the test's synchronisation context: the start's
             // page work keeps waiting (for the walkthrough) after Start returns.
             Exception error = null;
-            var main = new Thread(() => { try { StartAsOnAndroid(); } catch (Exception e) { error = e; } });
+            var main = new Thread(() => { try { StartAsOnAndroid(app => {
+                // The first page: the walkthrough (not finished yet in a fresh folder), shown alone.
+                Assert.IsType<ElnoRex.Views.CustomSingleRootPage>(app.MainPage);
+                // The start's sign-in goes through against the stand-in.
+                Assert.True(MELSALIN.Model.Startup.modelSUpTaskCmplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+            }); } catch (Exception e) { error = e; } });
             main.Start();
             main.Join();
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
 
-        static void StartAsOnAndroid() {
+        /// <summary>
+        /// From the start past the walkthrough (its "Normal" choice shows its last page, then the
+        /// walkthrough is finished) and the sign-in to the home page; the home page's tab buttons for
+        /// search (with its rankings page) and market (main indices) open the tab page on those tabs.
+        /// </summary>
+        [Fact]
+        public void FromTheStartThroughTheWalkthroughToTheHomeTabs() {
+            Exception error = null;
+            var main = new Thread(() => { try { StartAsOnAndroid(OpenTheHomeTabs); } catch (Exception e) { error = e; } });
+            main.Start();
+            main.Join();
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        // The test platform's ticker never ticks; the page animations (popups sliding in) are
+        // brought to their end as the device's ticker would.
+        static readonly System.Reflection.MethodInfo SendFinish = typeof(Xamarin.Forms.Internals.Ticker)
+            .GetMethod("SendFinish", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+        static T WaitFor<T>(Func<T> f, string what) where T : class {
+            for (int i = 0; i < 300; i++) {
+                SendFinish.Invoke(Xamarin.Forms.Internals.Ticker.Default, null);
+                var v = f(); if (v != null) return v; Thread.Sleep(100);
+            }
+            throw new TimeoutException(what);
+        }
+
+        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) {
+            yield return e;
+            foreach (var c in ((IElementController)e).LogicalChildren)
+                foreach (var d in Descendants(c)) yield return d;
+        }
+
+        static string Texts(View v) => string.Join("|", Descendants(v).OfType<Label>().Select(l => l.Text));
+
+        static void OpenTheHomeTabs(App app) {
+            var vMgr = MELSALIN.Services.resolve<ViewMgr>();
+            var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
+            // The walkthrough's last slide: "Normal" (the standard screens) shows its last page,
+            // and a second later the walkthrough is finished and the start goes on to the home page.
+            ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
+            Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+            Assert.True(MELSALIN.Model.WalkThroug.isWalkthroughFin());
+
+            // The home page, signed in; each of its tab buttons opens the tab page on that tab.
+            var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page");
+            var homePage = app.MainPage;
+            // The tab's first screen: search opens its container on the rankings and the keyword
+            // search; market opens on the main indices.
+            foreach (var (name, label) in new[] { ("銘柄検索", "ランキング"), ("マーケット", "主要指数") }) {
+                if (app.MainPage != homePage) vMgr.SwitchPage("homePage");
+                var button = Descendants(home).OfType<ElnoRex.Views.HomeTabView>().Single(b => (b.BindingContext as HomeTabVM)?.Name == name);
+                var tap = Descendants(button).OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>().First();
+                tap.Command.Execute(tap.CommandParameter);
+                WaitFor(() => app.MainPage as ElnoRex.Views.CustomRootPage, "tab page for " + name);
+                var view = WaitFor(() => vMgr.CurrentPageView, "screen of " + name);
+                Assert.IsType<ElnoRex.Views.ViewContainerPageView>(view);
+                Assert.Contains(label, Texts(view));
+            }
+        }
+
+        sealed class HeldOrientation : IOrientation {
+            public void SetAll() { }
+            public void SetPortrait() { }
+        }
+
+        static void StartAsOnAndroid(Action<App> afterStart) {
             var dir = Path.Combine(Path.GetTempPath(), "elnorex-app-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             FormsTestPlatform.Init();
@@ -38,6 +111,9 @@ namespace ElnoRex.Tests.ViewsTests {
             var colorInit = typeof(AppCommon.Droid.MainActivityBase).Assembly.GetType("AppCommon.Droid.Helper.ColorInitilizer", true);
             Array.Find(typeof(DependencyService).GetMethods(), m => m.Name == "Register" && m.GetGenericArguments().Length == 2)
                 .MakeGenericMethod(typeof(IColorSettingInitilizer), colorInit).Invoke(null, null);
+            // MainActivityBase registers its orientation service (it turns the activity); here no
+            // activity turns: one that does nothing.
+            DependencyService.Register<IOrientation, HeldOrientation>();
             var shared = Application.Current;
             var server = TradingServerStandIn.Start();
             System.Environment.SetEnvironmentVariable("ELNOREX_BASE_URI", server.BaseUri);
@@ -62,11 +138,9 @@ namespace ElnoRex.Tests.ViewsTests {
 
                 var app = new App();
                 app.Start();
-
-                // The first page: the walkthrough (not finished yet in a fresh folder), shown alone.
-                Assert.IsType<ElnoRex.Views.CustomSingleRootPage>(app.MainPage);
-                // The start's sign-in goes through against the stand-in.
-                Assert.True(MELSALIN.Model.Startup.modelSUpTaskCmplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+                // MainActivityBase after LoadApplication: the app is loaded, view messages may be handled.
+                GlobalDef.msgHandleTSrc.SetResult(0);
+                afterStart(app);
             } finally {
                 server.Dispose();
                 Application.Current = shared;

@@ -31,6 +31,12 @@ namespace MELSALIN.Model
             this.tabkey = tabkey; this.name = name; this.imageSource = imageSource; this.navCmd = navCmd;
             this._canNavCmdSub = new MELSALIN.Common.CommonUtil.Subject<bool>(true);
         }
+
+        // What HomeTabView binds (Name, IconPath, NavCmd, CanNavCmdSub.Value).
+        public string Name => name;
+        public string IconPath => imageSource;
+        public ICommand NavCmd => navCmd;
+        public MELSALIN.Common.CommonUtil.Subject<bool> CanNavCmdSub => _canNavCmdSub;
     }
 
     [Serializable]
