@@ -33,7 +33,7 @@ static class Program
 		var launcherType = app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
 		if (launcherType == null)
 		{
-			Console.Error.WriteLine("Stopped: ElnoRex.Droid has no MainLauncher activity in its build (SplashActivity does not compile yet).");
+			Console.Error.WriteLine("Stopped: ElnoRex.Droid has no MainLauncher activity in its build.");
 			return 1;
 		}
 
