@@ -85,6 +85,9 @@ namespace ElnoRex.FS
       this._chSet = new ChartSet(new FSharpRef<MELSALIN.Model.BaseDef.Ticket>(new MELSALIN.Model.BaseDef.Ticket(secT, symbol, ex)),
         new ChartSetPrm(null, oSet.Item4, oSet.Item5, oSet.Item1, null, false),
         new SymbolDetailParsers.NeedLoginDelaySetter(this._needLoginDelay), Tuple.Create(true, false));
+      // A mini chart (isEx (true, false)) gets the mini style, as ChartUtil's mini chart sets get it;
+      // without a style the chart cannot draw once the view binds it.
+      this._chSet.ChartWrap.SetStyle(ChartUtil.miniStyle());
       this.initLevel = 1;
     }
 
