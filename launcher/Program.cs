@@ -26,7 +26,7 @@ static class Program
 		Environment.SetEnvironmentVariable("ELNOREX_SHARED_ASP_URI", server.SharedAspUri);
 
 		var app = Assembly.Load("ElnoRex.Droid");
-		var files = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), app.GetName().Name, "files");
+		var files = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), app.GetName().Name, "files");
 		System.IO.Directory.CreateDirectory(files);
 		Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", files);
 
