@@ -26,14 +26,14 @@ static class Program
 		Environment.SetEnvironmentVariable("ELNOREX_SHARED_ASP_URI", server.SharedAspUri);
 
 		var app = Assembly.Load("ElnoRex.Droid");
-		var files = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), app.GetName().Name, "files");
+		var files = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), app.GetName().Name, "files");
 		System.IO.Directory.CreateDirectory(files);
 		Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", files);
 
 		var launcherType = app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
 		if (launcherType == null)
 		{
-			Console.Error.WriteLine("Stopped: ElnoRex.Droid has no MainLauncher activity in its build (SplashActivity does not compile yet).");
+			Console.Error.WriteLine("Stopped: ElnoRex.Droid has no MainLauncher activity in its build.");
 			return 1;
 		}
 
