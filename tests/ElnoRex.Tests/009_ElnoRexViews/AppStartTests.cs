@@ -38,8 +38,9 @@ namespace ElnoRex.Tests.ViewsTests {
 
         /// <summary>
         /// From the start past the walkthrough (its "Normal" choice shows its last page, then the
-        /// walkthrough is finished) and the sign-in to the home page; the home page's tab buttons for
-        /// search (with its rankings page) and market (main indices) open the tab page on those tabs.
+        /// walkthrough is finished) and the sign-in to the home page; the home page's buttons open
+        /// the search (rankings), order and market tabs, the start keys the account tab's positions
+        /// and orders.
         /// </summary>
         [Fact]
         public void FromTheStartThroughTheWalkthroughToTheHomeTabs() {
@@ -83,15 +84,25 @@ namespace ElnoRex.Tests.ViewsTests {
             // The home page, signed in; each of its tab buttons opens the tab page on that tab.
             var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page");
             var homePage = app.MainPage;
-            // The tab's first screen: search opens its container on the rankings and the keyword
-            // search; market opens on the main indices.
-            foreach (var (name, label) in new[] { ("銘柄検索", "ランキング"), ("マーケット", "主要指数") }) {
-                if (app.MainPage != homePage) vMgr.SwitchPage("homePage");
-                var button = Descendants(home).OfType<ElnoRex.Views.HomeTabView>().Single(b => (b.BindingContext as HomeTabVM)?.Name == name);
-                var tap = Descendants(button).OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>().First();
-                tap.Command.Execute(tap.CommandParameter);
-                WaitFor(() => app.MainPage as ElnoRex.Views.CustomRootPage, "tab page for " + name);
-                var view = WaitFor(() => vMgr.CurrentPageView, "screen of " + name);
+            // A home button opens the tab page on its tab: search on the rankings and the keyword
+            // search, order on the order's symbol choice, market on the main indices. The account
+            // tab has no home button: the app's start keys (StartScreensF) open its positions and
+            // orders from outside.
+            foreach (var (name, label) in new[] { ("銘柄検索", "ランキング"), ("注文", null),
+                ("AccountViewTab,PositionListView", "残高照会"), ("AccountViewTab,OrderListView", "注文約定照会"), ("マーケット", "主要指数") }) {
+                View view;
+                if (name.Contains(",")) {
+                    vMgr.NavigateToFromOuter(name.Split(','));
+                    view = WaitFor(() => Texts(vMgr.CurrentPageView).Contains(label) ? vMgr.CurrentPageView : null, "screen of " + name);
+                } else {
+                    if (app.MainPage != homePage) vMgr.SwitchPage("homePage");
+                    var button = Descendants(home).OfType<ElnoRex.Views.HomeTabView>().Single(b => (b.BindingContext as HomeTabVM)?.Name == name);
+                    var tap = Descendants(button).OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>().First();
+                    tap.Command.Execute(tap.CommandParameter);
+                    WaitFor(() => app.MainPage as ElnoRex.Views.CustomRootPage, "tab page for " + name);
+                    view = WaitFor(() => vMgr.CurrentPageView, "screen of " + name);
+                }
+                if (label == null) { Assert.IsType<ElnoRex.Views.OrderSymbolSelectPageView>(view); continue; }
                 Assert.IsType<ElnoRex.Views.ViewContainerPageView>(view);
                 Assert.Contains(label, Texts(view));
             }
