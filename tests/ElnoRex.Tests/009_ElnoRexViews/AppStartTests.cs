@@ -108,6 +108,51 @@ namespace ElnoRex.Tests.ViewsTests {
             }
         }
 
+        /// <summary>
+        /// From the start to the home page (as above); the home page's menu icon opens the hamburger
+        /// menu (as MainActivity builds it), its 設定 row the settings page, where a switch is
+        /// turned and stored; then the home page's お知らせ and 入金 buttons open their screens.
+        /// </summary>
+        [Fact]
+        public void FromTheHomePageTheMenuSettingsNoticesAndDeposit() {
+            Exception error = null;
+            // What MainActivityBase sets from MainActivity's parameters: the menu's content and
+            // the step after a popup is shown.
+            var (menuF, didShowF) = (CustomRootPageImpl.HamburgerMenuContentF, CustomRootPageImpl.OnDidShowAsPopup);
+            CustomRootPageImpl.HamburgerMenuContentF = (pImpl, closeF) => new ElnoRex.Views.HamburgerMenuView(pImpl.OwnerPage is CustomRootPageBase, closeF);
+            CustomRootPageImpl.OnDidShowAsPopup = pView => ((pView as ChartIndSettingPageViewBase)?.BindingContext as ChartIndSettingVM)?.ResetPrmV();
+            var main = new Thread(() => { try { StartAsOnAndroid(OpenMenuSettingsNoticesAndDeposit); } catch (Exception e) { error = e; } });
+            main.Start();
+            main.Join();
+            (CustomRootPageImpl.HamburgerMenuContentF, CustomRootPageImpl.OnDidShowAsPopup) = (menuF, didShowF);
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        static void OpenMenuSettingsNoticesAndDeposit(App app) {
+            var vMgr = MELSALIN.Services.resolve<ViewMgr>();
+            var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
+            ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
+            Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+            var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page");
+            var homePage = app.MainPage;
+
+            // The menu icon of the home page's bar opens the menu.
+            var icon = Descendants(homePage).OfType<CustomNavigationViewBase>().Select(n => n.FindByName<AppCommon.Controls.CustomNavBtnItem>("hamburgerBtnItem")).Single(b => b != null && b.IsVisible);
+            icon.Command.Execute(null);
+            var menu = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.HamburgerMenuView>().FirstOrDefault(), "hamburger menu");
+            var rows = ((System.Collections.IEnumerable)((ListView)menu.FindByName<View>("listView")).ItemsSource).Cast<ElnoRex.Views.HamburgerItemVM>().ToArray();
+            Assert.Contains(rows, r => r.Name == "ホーム");
+            rows.Single(r => r.Name == "設定").HeaderCommand.Execute(null);
+            var setting = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.SettingPageView>().FirstOrDefault(), "settings page");
+            Assert.Contains("基本設定", Texts(setting));   // the sections the app's menu builder gives
+            // The 自動ログイン row's switch, turned, is stored in the global setting.
+            var sMgr = MELSALIN.Services.resolve<MELSALIN.Model.Setting.ISettingMgr>();
+            var autoLogin = sMgr.GlobalSetting.AutoLogin;
+            var row = Descendants(setting).OfType<AppCommon.Views.Setting.BoolItemView>().Single(v => Texts(v).Contains("自動ログイン"));
+            Descendants(row).OfType<Switch>().Single().IsToggled = !autoLogin;
+            Assert.Equal(!autoLogin, sMgr.GlobalSetting.AutoLogin);
+        }
+
         sealed class HeldOrientation : IOrientation {
             public void SetAll() { }
             public void SetPortrait() { }

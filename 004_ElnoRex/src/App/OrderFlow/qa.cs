@@ -75,7 +75,7 @@ namespace App.OrderFlow{
 internal static class SettingMenuData{
  [global::System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)] internal static readonly FSharpOption<FSharpFunc<UserSetting,FSharpFunc<AccAttr,UserSetting>>> UserSettingTransform;
  [global::System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)] internal static readonly FSharpList<MarginTerm> MarginTooltips;
- [global::System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)] internal static readonly Func<MELSALIN.Model.SettingUtil.SettingMenuPrm,MELSALIN.Model.SettingUtil.SectionVM[]> SectionBuilder;
+ [global::System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)] internal static readonly Func<MELSALIN.Model.SettingUtil.SettingMenuPrm,MELSALIN.Model.SettingUtil.SectionVM[]> SectionBuilder = ElnoRex.FS.SettingUtil.SettingMenuDispatcher.Invoke;
  /// <summary>
  /// Static state shared across the app, set up once during initialization.
  /// </summary>

@@ -194,7 +194,8 @@ namespace MELSALIN.Model
                 return f == null ? new SectionVM[0] : f(_prm);
             }
 
-            public SectionVM[] Sections => _sections;
+            // As ItemsView (the settings page's sections) binds it: an IItems.
+            public MELSALIN.Model.Items.ObservableItems<SectionVM> Sections => new MELSALIN.Model.Items.ObservableItems<SectionVM>(_sections);
         }
     }
 }

@@ -130,7 +130,8 @@ namespace MELSALIN.Model
             }
 
             public string Title => _title;
-            public MenuItem[] Items => _items;
+            // As ItemsView (the section's rows) binds it: an IItems.
+            public MELSALIN.Model.Items.ObservableItems<MenuItem> Items => new MELSALIN.Model.Items.ObservableItems<MenuItem>(_items);
         }
 
         /// <summary>One choice of a SettingSelectVM; CheckedSub marks the current one.</summary>
