@@ -151,6 +151,21 @@ namespace ElnoRex.Tests.ViewsTests {
             var row = Descendants(setting).OfType<AppCommon.Views.Setting.BoolItemView>().Single(v => Texts(v).Contains("自動ログイン"));
             Descendants(row).OfType<Switch>().Single().IsToggled = !autoLogin;
             Assert.Equal(!autoLogin, sMgr.GlobalSetting.AutoLogin);
+            // The settings page closed, the home page's お知らせ button opens the notices page on
+            // the list of all notices (the start's user is not an account user: nothing is asked
+            // for); its 入金 button is for account users only.
+            GlobalDef.postVMsg(setting.BindingContext, ViewMessage.VMClosePopup);
+            WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page again");
+            var tabVMs = ((HomeViewModel)home.BindingContext).TabVmMap;
+            var button = Descendants(home).OfType<ElnoRex.Views.HomeTabView>().Single(b => b.BindingContext == tabVMs["InfoListView"]);
+            var tap = Descendants(button).OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>().First();
+            tap.Command.Execute(tap.CommandParameter);
+            var info = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.InformationPageView, "notices page");
+            Assert.Equal(AllOrIndividual.All, ((InformationViewModel)info.BindingContext).InfoType.Value);
+            Assert.Contains("全体のお知らせ", Texts(info));
+            Assert.Contains("お客様へのお知らせ", Texts(info));
+            Assert.False(MELSALIN.Services.resolve<MELSALIN.Model.CommonServices.ILoginMgr>().CurrentUser.IsAccUser);
+            Assert.False(tabVMs["NyukinTORVATRA"].NavCmd.CanExecute(null));
         }
 
         sealed class HeldOrientation : IOrientation {

@@ -24,6 +24,32 @@ namespace MELSALIN.Model {
     internal FSharpFunc<bool, Unit> setListVisible;
     internal FSharpRef<bool> _listVisible;
     internal IDisposable disposable;
+    /// <summary>
+    /// The notices page: the rows of the reply's "ResultList" of NotifyContents, the list of all
+    /// notices first; its two buttons switch between the personal and all notices, the unread
+    /// counts are the notice manager's, the rows are cleared when the user changes.
+    /// </summary>
+    public InformationViewModel() : base("NotifyContents", MapModule.OfSeq(new[] { new Tuple<string, System.Collections.Generic.IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) })) {
+      this.@this = new FSharpRef<InformationViewModel>(this);
+      this.postVMsg = new InformationCallbacks.PostInfoMessageHandler(this);
+      this._loginMgr = (CommonServices.ILoginMgr)MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr));
+      this._iMgr = (InfoList.InfoListMgr)MELSALIN.Services.resolveByType(typeof(InfoList.InfoListMgr));
+      this._infoType = new MELSALIN.Common.CommonUtil.Subject<AllOrIndividual>(AllOrIndividual.All);
+      var psl = new ModelCommonUtil.OPTBtnVM(new MELSALIN.Common.CommonUtil.Subject<string>(Environment.InfoBN_Individual), false);
+      var all = new ModelCommonUtil.OPTBtnVM(new MELSALIN.Common.CommonUtil.Subject<string>(Environment.InfoBN_All), true);
+      // A button turned on turns the other off and shows its list.
+      psl.OnSub.Changed += (s, on) => { if (on) { all.OnSub.Value = false; this._infoType.Value = AllOrIndividual.Individual; } };
+      all.OnSub.Changed += (s, on) => { if (on) { psl.OnSub.Value = false; this._infoType.Value = AllOrIndividual.All; } };
+      this._bvms = ListModule.OfArray(new[] { psl, all });
+      this._infoType.Changed += (s, t) => new InformationCallbacks.InfoTypeChangedHandler { @this = this }.Invoke(t);
+      this._allUnReadCntSub = this._iMgr._allUnReadCntSub;
+      this._indiUnReadCntSub = this._iMgr._indiUnReadCntSub;
+      this._nothingVisible = new FSharpRef<bool>(false);
+      this._listVisible = new FSharpRef<bool>(false);
+      this.setNothingVisible = FuncConvert.FromAction<bool>(v => { this._nothingVisible.contents = v; GlobalDef.beginInvokeOnMainThread(FuncConvert.FromAction(() => this.RaisePropertyChanged("NothingVisible"))); });
+      this.setListVisible = FuncConvert.FromAction<bool>(v => { this._listVisible.contents = v; GlobalDef.beginInvokeOnMainThread(FuncConvert.FromAction(() => this.RaisePropertyChanged("ListVisible"))); });
+      this.disposable = Microsoft.FSharp.Control.CommonExtensions.SubscribeToObservable<User>(this._loginMgr.CurrentUserOb, new InformationCallbacks.ClearResultListAction { @this = this });
+    }
     public override void OnActivate() {
       // Notifications are per account, so the list is fetched only for a logged-in account user;
       // any other user gets no request.
