@@ -108,6 +108,14 @@ namespace ElnoRex.StandIns
                     // The order list (OrderListViewModel.convF): Result 0 is success, TotalCount 0
                     // shows its empty state. This server keeps no orders.
                     return "{\"Result\":0,\"TotalCount\":0}";
+                case "SymbolSheetList":
+                    // The watch list's sheets (SymbolListApiService.syncParser2: MaxCount, then
+                    // SheetList of {SheetNo, SheetName, RegisteredCount}). This server keeps no
+                    // sheets: the app's default sheets stay.
+                    return "{\"MaxCount\":50,\"SheetList\":[]}";
+                case "SymbolSheet":
+                    // One sheet's symbols (slParser2: SymbolList, items from SeqNum on): none.
+                    return "{\"SymbolList\":[]}";
                 default:
                     return null;
             }
