@@ -87,9 +87,9 @@ namespace ElnoRex.Tests.ViewsTests {
             // A home button opens the tab page on its tab: search on the rankings and the keyword
             // search, order on the order's symbol choice, market on the main indices. The account
             // tab has no home button: the app's start keys (StartScreensF) open its positions and
-            // orders from outside.
+            // orders from outside. Last, order again: the market tab is left (its list deactivates).
             foreach (var (name, label) in new[] { ("銘柄検索", "ランキング"), ("注文", null),
-                ("AccountViewTab,PositionListView", "残高照会"), ("AccountViewTab,OrderListView", "注文約定照会"), ("マーケット", "主要指数") }) {
+                ("AccountViewTab,PositionListView", "残高照会"), ("AccountViewTab,OrderListView", "注文約定照会"), ("マーケット", "主要指数"), ("注文", null) }) {
                 View view;
                 if (name.Contains(",")) {
                     vMgr.NavigateToFromOuter(name.Split(','));

@@ -1078,7 +1078,8 @@ namespace MELSALIN.Model
 			SymbolSearch,
 			SymbolDetail,
 			PositionList,
-			Home
+			Home,
+			Index
 		}
 
 		[Serializable]

@@ -49,6 +49,50 @@ namespace MELSALIN.Model
         internal IDisposable _disposable;
         internal int _initState;
 
+        /// <summary>
+        /// A list read from apiName (rows keyed by Symbol and Exchange), opened on the selection
+        /// saved under apiName (none: empty); onTap runs with the tapped row. useFsa adds the
+        /// symbol detail request (its fields seleSA) and polls with it; sele names the fields of
+        /// the list request ("" asks for all); isFirstSetQp keeps the first load's rows as the
+        /// selection. Requests start once the current user is known (CanUse: not an open user).
+        /// </summary>
+        public GeneralSymbolListVMBase(string apiName, FSharpFunc<Tuple<GeneralSymbolListVMBase, KVOwner>, Unit> onTap, bool useFsa, string sele, string seleSA, bool isFirstSetQp)
+            : base(apiName, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("ResultList", new[] { "Symbol", "Exchange" }) }))
+        {
+            this._onTap = onTap;
+            this.apiName = apiName;
+            this.@this = new FSharpRef<GeneralSymbolListVMBase>(this);
+            this.reqSaveMgr = MELSALIN.Services.resolve<IRefineSaveMgr>();
+            FSharpOption<DisplaySymbol[]> saved = this.reqSaveMgr.Get<DisplaySymbol[]>(apiName);
+            this._displaySymbols = saved == null ? new DisplaySymbol[0] : saved.Value;
+            this._canUse = new FSharpRef<bool>(false);
+            this._isActive = false;
+            this._isUserHandled = false;
+            this._onLoaded = new FSharpEvent<DisplaySymbol[]>();
+            this._reqParam = "";
+            this._tickets = SeqModule.Empty<Ticket>();
+            this._first = true;
+            this._openAcVis = new CommonUtil.Subject<bool>(false);
+            this._isEnabledSub = new CommonUtil.Subject<bool>(true);
+            this._needLoginDelay = new ModelCommonUtil.NeedLoginDelay(this);
+            this._useFsa = useFsa;
+            this._setKVFunc = new SymbolListHelpers.CustomSetKVListInvoker { @this = this };
+            this._seleSA = seleSA;
+            this._sele = sele;
+            this._isFirstSetQp = isFirstSetQp;
+            this._disable = false;
+            FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new SymbolListHelpers.MainThreadInvokerA();
+            FSharpFunc<User, Unit> onUser = new SymbolListHelpers.UserChangedHandler { @this = this, setCanUse = FuncConvert.FromFunc<bool, Unit>(v => { setProp(this._canUse, "CanUse", v); return null; }) };
+            CommonServices.ILoginMgr loginMgr = MELSALIN.Services.resolve<CommonServices.ILoginMgr>();
+            this._disposable = ObservableModule.Subscribe(FuncConvert.FromAction<User>(u => onMain.Invoke(FuncConvert.FromAction(() => onUser.Invoke(u)))), loginMgr.CurrentUserOb);
+            this._initState = 1;
+        }
+
+        /// <summary>Lists that have no constructor of their own yet; they stay uninitialised.</summary>
+        protected GeneralSymbolListVMBase()
+        {
+        }
+
         public event FSharpHandler<DisplaySymbol[]> OnLoaded
         {
             add

@@ -21,6 +21,18 @@ namespace MELSALIN.Model
         internal CoachMark.CoachMarkNavigater coachMarkNavi;
         internal int _initState2;
 
+        /// <summary>
+        /// The main indices (IndexSymbolList, every field): with no saved selection the indices
+        /// whose code starts with "1", kept as the selection after the first load; a tapped row
+        /// opens its chart. Its coach mark is the Index set, shown while the list is active.
+        /// </summary>
+        public IndexSymbolListVM()
+            : base("IndexSymbolList", new Trading.Orders.SymbolListHelpers.NavToChartHandlerA(), false, "", "", true)
+        {
+            this.coachMarkNavi = new CoachMark.CoachMarkNavigater(CoachMark.CoachMarkPageType.Index);
+            this._initState2 = 1;
+        }
+
         public override void OnActivate()
         {
             if (_initState2 < 1)
