@@ -22,6 +22,7 @@ namespace ElnoRex.Tests.ViewsTests {
         [Fact]
         public void CfdRateRowShowsSymbolAndSignedChangeColoured() {
             using var scope = new ViewTestScope();
+            MELSALIN.Services.regist<IRefineSaveMgr>(new RefineSaveMgr());   // the list's saved selection (none)
             var v = new CfdRateSymbolPageView { BindingContext = new CfdRateSymbolListVM() };
             var list = ViewTestScope.All(v).OfType<ListView>().Single();
             var row = ViewTestScope.Row(list, ("Symbol", "US30"), ("ChangedPrice", "-12.5"), ("NumberOfDecimals", "1"),

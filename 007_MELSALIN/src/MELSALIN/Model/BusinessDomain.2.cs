@@ -721,24 +721,43 @@ namespace MELSALIN.Model
     public class ForexSymbolListVM : GeneralSymbolListVMBase
     {
         internal int symbolListCount;
+
+        /// <summary>The FX rates (ForexSymbolList, every field); a tapped row opens its chart.</summary>
+        public ForexSymbolListVM()
+            : this(new Trading.Orders.SymbolListHelpers.NavToChartHandlerB()) { }
+
+        /// <summary>The FX rates with onTap run for a tapped row.</summary>
+        protected ForexSymbolListVM(FSharpFunc<Tuple<GeneralSymbolListVMBase, KVOwner>, Unit> onTap)
+            : base("ForexSymbolList", onTap, false, "", "", false) { }
     }
 
     /// <summary>The CFD list screen, the CFD counterpart of ForexSymbolListVM.</summary>
     [Serializable]
     public class CFDSymbolListVM : GeneralSymbolListVMBase
     {
+        /// <summary>The CFD rates (CFDSymbolList, every field); a tapped row opens its chart.</summary>
+        public CFDSymbolListVM()
+            : this(new Trading.Orders.SymbolListHelpers.NavToChartHandlerC()) { }
+
+        /// <summary>The CFD rates with onTap run for a tapped row.</summary>
+        protected CFDSymbolListVM(FSharpFunc<Tuple<GeneralSymbolListVMBase, KVOwner>, Unit> onTap)
+            : base("CFDSymbolList", onTap, false, "", "", false) { }
     }
 
     /// <summary>The FX list opened to pick a pair for a two-way order (VN_FXSymbolList2Way).</summary>
     [Serializable]
     public class ForexSymbolList2WayVM : ForexSymbolListVM
     {
+        /// <summary>A tapped row opens its 2-way order panel.</summary>
+        public ForexSymbolList2WayVM() : base(new Trading.Orders.SymbolListHelpers.Pop2WayHandlerA()) { }
     }
 
     /// <summary>The CFD list opened to pick a symbol for a two-way order (VN_CFDSymbolList2Way).</summary>
     [Serializable]
     public class CFDSymbolList2WayVM : CFDSymbolListVM
     {
+        /// <summary>A tapped row opens its 2-way order panel.</summary>
+        public CFDSymbolList2WayVM() : base(new Trading.Orders.SymbolListHelpers.Pop2WayHandlerB()) { }
     }
 
     [Serializable]

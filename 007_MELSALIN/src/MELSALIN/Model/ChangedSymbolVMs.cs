@@ -88,5 +88,8 @@ namespace MELSALIN.Model
     [Serializable]
     public class CfdRateSymbolListVM : GeneralSymbolListVMBase
     {
+        /// <summary>The CFD rates of the market tab (CfdRateSymbolList, every field); a tapped row opens its chart.</summary>
+        public CfdRateSymbolListVM()
+            : base("CfdRateSymbolList", new Trading.Orders.SymbolListHelpers.NavToChartHandlerD(), false, "", "", false) { }
     }
 }
