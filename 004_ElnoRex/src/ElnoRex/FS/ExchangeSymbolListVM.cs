@@ -23,6 +23,19 @@ namespace ElnoRex.FS {
         internal Subject<bool> _fxAppDownloadInductionBtnDispFlg;
         internal IDisposable disposable;
 
+        /// <summary>
+        /// The FX rates of the market tab (ExchangeSymbolList, every field); a tapped row opens its
+        /// chart. Its FX transfer status is asked again whenever the user changes; both FX buttons
+        /// start hidden.
+        /// </summary>
+        public ExchangeSymbolListVM()
+            : base("ExchangeSymbolList", new App.OrderFlow.SymbolListFunctions.NavToChartHandler(), false, "", "", false) {
+            this._statusVM = new SecurityTransferStatusVM();
+            this._fxAccountOpeningBtnDispFlg = new Subject<bool>(false);
+            this._fxAppDownloadInductionBtnDispFlg = new Subject<bool>(false);
+            this.disposable = Microsoft.FSharp.Control.ObservableModule.Subscribe(new App.OrderFlow.SymbolListFunctions.ReloadStatusHandler { @this = this }, MELSALIN.Services.resolve<CommonServices.ILoginMgr>().CurrentUserOb);
+        }
+
 
         /// <summary>
         /// The base activation runs first, then the nested status view-model asks for a fresh FX

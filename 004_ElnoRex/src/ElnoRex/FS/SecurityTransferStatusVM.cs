@@ -22,6 +22,16 @@ namespace ElnoRex.FS {
         internal Subject<string> _fxStatus;
         internal JsonParser<int> parser;
 
+        /// <summary>
+        /// The FX transfer status (SecurityTransferStatus, its Status number), "0" (no FX button)
+        /// until the first reply.
+        /// </summary>
+        public SecurityTransferStatusVM() : base("SecurityTransferStatus") {
+            this.@this = new FSharpRef<SecurityTransferStatusVM>(this);
+            this._fxStatus = new Subject<string>("0");
+            this.parser = jparser.Bind(atAs<int>("Status", new App.OrderFlow.SymbolListFunctions.JTokenToInt()), new App.OrderFlow.SymbolListFunctions.ReturnIntParser());
+        }
+
 
         public Subject<string> FxStatus => this._fxStatus;
         internal void convF(JToken jt) { 
