@@ -14,7 +14,7 @@ namespace ElnoRex.Tests.MELSALINModel {
     public class SettingStorageTests : IDisposable {
         readonly string dir = Path.Combine(Path.GetTempPath(), "t007-setting-" + Guid.NewGuid().ToString("N"));
 
-        sealed class OpenUserLogin : CommonServices.ILoginMgr {
+        internal sealed class OpenUserLogin : CommonServices.ILoginMgr {
             public User CurrentUser => User.OpenUser;
             public IObservable<User> CurrentUserOb => new CommonUtil.Subject<User>(User.OpenUser).AsObservable();
             public FSharpAsync<FSharpOption<FSharpFunc<Unit, Unit>>> Login(string _uId, string _pwd) => throw new NotSupportedException();
@@ -23,7 +23,10 @@ namespace ElnoRex.Tests.MELSALINModel {
             public void OverrideAccAttrByMaster(Services.AccMaster _acc) => throw new NotSupportedException();
         }
 
-        public SettingStorageTests() {
+        public SettingStorageTests() => UseFolder(dir);
+
+        /// <summary>The app's storage (AppCommon's StorageUtil over files) in the folder dir.</summary>
+        internal static void UseFolder(string dir) {
             StorageUtil.GetPersonalFolderPath = () => dir;
             StorageUtil.DirectoryExists = Directory.Exists;
             StorageUtil.CreateDirectory = p => Directory.CreateDirectory(p);

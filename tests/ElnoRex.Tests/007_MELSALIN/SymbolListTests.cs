@@ -17,32 +17,12 @@ namespace ElnoRex.Tests.MELSALINModel {
         readonly string dir = Path.Combine(Path.GetTempPath(), "t007-symlist-" + Guid.NewGuid().ToString("N"));
         readonly CommonUtil.SymbolListMgrParam shared = MELSALIN.Model.Environment.symbolListMgrParam;
 
-        sealed class OpenUserLogin : CommonServices.ILoginMgr {
-            public User CurrentUser => User.OpenUser;
-            public IObservable<User> CurrentUserOb => new CommonUtil.Subject<User>(User.OpenUser).AsObservable();
-            public FSharpAsync<FSharpOption<FSharpFunc<Unit, Unit>>> Login(string _uId, string _pwd) => throw new NotSupportedException();
-            public void Logout() => throw new NotSupportedException();
-            public FSharpAsync<CommonServices.StartupLoginResult> StartupLogin() => throw new NotSupportedException();
-            public void OverrideAccAttrByMaster(Services.AccMaster _acc) => throw new NotSupportedException();
-        }
-
         public SymbolListTests() {
-            StorageUtil.GetPersonalFolderPath = () => dir;
-            StorageUtil.DirectoryExists = Directory.Exists;
-            StorageUtil.CreateDirectory = p => Directory.CreateDirectory(p);
-            StorageUtil.FileExists = File.Exists;
-            StorageUtil.ReadAllText = File.ReadAllText;
-            StorageUtil.WriteAllText = File.WriteAllText;
-            Storage._createUserDirIfNotExistF = StorageUtil.CreateUserDirIfNotExist;
-            Storage._toUserFilePathF = StorageUtil.ToUserFilePath;
-            Storage._readAsStringOptF = StorageUtil.ReadAsStrOpt;
-            Storage._writeAsStringF = StorageUtil.WriteAsString;
-            Storage._userReadAsStringOptF = StorageUtil.UserReadAsString;
-            Storage._userWriteAsStringF = StorageUtil.UserWriteAsString;
+            SettingStorageTests.UseFolder(dir);
             GlobalDef.beginInvokeOnMainThreadF ??= a => a();
             // As the app's parameter gives it for a user without an account: the local store.
             MELSALIN.Model.Environment.symbolListMgrParam = new CommonUtil.SymbolListMgrParam(FuncConvert.FromFunc<Unit, bool>(_ => true));
-            var login = new OpenUserLogin();
+            var login = new SettingStorageTests.OpenUserLogin();
             var storage = new Storage.StorageMgr(login);
             MELSALIN.Services.regist<CommonServices.ILoginMgr>(login);
             MELSALIN.Services.regist<Storage.IStorageMgr>(storage);
