@@ -16,7 +16,7 @@ using System.Threading;
 
 namespace ElnoRex.StandIns
 {
-    public sealed class TradingServerStandIn : IDisposable
+    public sealed partial class TradingServerStandIn : IDisposable
     {
         const string TradePath = "/Api/";
         const string SharedPath = "/MarketApi/";
@@ -73,7 +73,7 @@ namespace ElnoRex.StandIns
 
             string api = path.StartsWith(TradePath) ? path.Substring(TradePath.Length)
                 : path.StartsWith(SharedPath) ? path.Substring(SharedPath.Length) : null;
-            string reply = api == null ? null : Reply(api, req.QueryString, body);
+            string reply = api == null ? null : Reply(api, req, req.QueryString, body);
             if (reply == null)
                 Console.Error.WriteLine("trading server stand-in: no answer for " + req.HttpMethod + " " + req.Url.PathAndQuery);
             var bytes = Encoding.UTF8.GetBytes(reply ?? "{}");
@@ -87,7 +87,7 @@ namespace ElnoRex.StandIns
         /// <summary>
         /// The reply to one request ("Token", or "[path/]Message/Name"), or null when it has none.
         /// </summary>
-        static string Reply(string api, System.Collections.Specialized.NameValueCollection q, string body)
+        string Reply(string api, HttpListenerRequest req, System.Collections.Specialized.NameValueCollection q, string body)
         {
             if (api == "Token")
                 // Sign-in (Services.logResParser): Result "0" is success; StartupDecision 0 lets the
@@ -121,7 +121,9 @@ namespace ElnoRex.StandIns
                     // One sheet's symbols (slParser2: SymbolList, items from SeqNum on): none.
                     return "{\"SymbolList\":[]}";
                 default:
-                    return null;
+                    // The market requests (TradingServerStandIn.Market.cs), then the account's
+                    // (TradingServerStandIn.Account.cs).
+                    return MarketReply(name, req, q, body) ?? AccountReply(name, req, q, body);
             }
         }
 

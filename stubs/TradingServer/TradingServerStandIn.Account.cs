@@ -1,0 +1,19 @@
+// Stand-in for the trading server (see TradingServerStandIn.cs): the account's requests.
+using System.Collections.Specialized;
+using System.Net;
+
+namespace ElnoRex.StandIns
+{
+    public sealed partial class TradingServerStandIn
+    {
+        /// <summary>The reply to an account request named name, or null when it is not one.</summary>
+        string AccountReply(string name, HttpListenerRequest req, NameValueCollection q, string body)
+        {
+            switch (name)
+            {
+                default:
+                    return null;
+            }
+        }
+    }
+}
