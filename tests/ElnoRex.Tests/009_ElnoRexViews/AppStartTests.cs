@@ -168,6 +168,71 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.False(tabVMs["NyukinTORVATRA"].NavCmd.CanExecute(null));
         }
 
+        /// <summary>
+        /// The walkthrough's かんたん choice opens the simple home page, whose rising and falling
+        /// rankings are those of the foreign settings' selected markets (日本株 first).
+        /// </summary>
+        [Fact]
+        public void TheWalkthroughsKantanChoiceOpensTheSimpleHomeWithItsRankings() {
+            Exception error = null;
+            var main = new Thread(() => { try { StartAsOnAndroid(app => {
+                var vMgr = MELSALIN.Services.resolve<ViewMgr>();
+                var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
+                ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Kantan");
+                var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeKantanView, "simple home page");
+                WaitFor(() => Texts(home).Contains("値下がり率|データ取得中|該当するデータはありません|日本株") ? home : null, "rankings");
+            }); } catch (Exception e) { error = e; } });
+            main.Start();
+            main.Join();
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>
+        /// The search tab opens on the stock ranking; the menu's 市場選択 lists both markets, a tap
+        /// clears one (saved), and the last selected one cannot be cleared.
+        /// </summary>
+        [Fact]
+        public void TheRankingTabAndTheMenusMarketChoice() {
+            Exception error = null;
+            var (menuF, didShowF) = (CustomRootPageImpl.HamburgerMenuContentF, CustomRootPageImpl.OnDidShowAsPopup);
+            CustomRootPageImpl.HamburgerMenuContentF = (pImpl, closeF) => new ElnoRex.Views.HamburgerMenuView(pImpl.OwnerPage is CustomRootPageBase, closeF);
+            CustomRootPageImpl.OnDidShowAsPopup = pView => { };
+            var main = new Thread(() => { try { StartAsOnAndroid(app => {
+                var vMgr = MELSALIN.Services.resolve<ViewMgr>();
+                var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
+                ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
+                var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page");
+                var homePage = app.MainPage;
+                var button = Descendants(home).OfType<ElnoRex.Views.HomeTabView>().Single(b => (b.BindingContext as HomeTabVM)?.Name == "銘柄検索");
+                var tap = Descendants(button).OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>().First();
+                tap.Command.Execute(tap.CommandParameter);
+                // its tabs loop: the ranking, the last, is left of the first
+                ((ViewContainerVM)WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.ViewContainerPageView, "search tab").BindingContext).ChangeToLeft();
+                var ranking = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.RankingContainerPageView>().FirstOrDefault(r => r.BindingContext != null), "ranking");
+                Assert.Equal(MELSALIN.Model.BaseDef.SecT.Kabushiki, ((RankingContainerViewModel)ranking.BindingContext).CurrentVmSub.Value.SecurityType);
+
+                vMgr.SwitchPage("homePage");
+                var icon = WaitFor(() => Descendants(homePage).OfType<CustomNavigationViewBase>().Select(n => n.FindByName<AppCommon.Controls.CustomNavBtnItem>("hamburgerBtnItem")).SingleOrDefault(b => b != null && b.IsVisible), "menu icon");
+                icon.Command.Execute(null);
+                var menu = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.HamburgerMenuView>().FirstOrDefault(), "hamburger menu");
+                var rows = ((System.Collections.IEnumerable)((ListView)menu.FindByName<View>("listView")).ItemsSource).Cast<ElnoRex.Views.HamburgerItemVM>();
+                rows.Single(r => r.Name == "市場選択").HeaderCommand.Execute(null);
+                var markets = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.ForeignSettingView>().FirstOrDefault(), "market choice");
+                Assert.Contains("日本株|米国株", Texts(markets));
+                var vm = (ForeignSetting.ForeignSettingVM)markets.BindingContext;
+                var items = vm.DefSecTList.Items;
+                vm.SelectCmd.Execute(items[1]);
+                vm.SelectCmd.Execute(items[0]);
+                Assert.Equal(new[] { true, false }, items.Select(x => x.Selected));
+                Assert.Equal(new[] { "1" }, ForeignSetting.getSecTs());
+                Assert.Contains("\"Selected\":false", MELSALIN.Services.resolve<Storage.IStorageMgr>().ReadAsString("foreignSetting.json").Value.Replace(" ", ""));
+            }); } catch (Exception e) { error = e; } });
+            main.Start();
+            main.Join();
+            (CustomRootPageImpl.HamburgerMenuContentF, CustomRootPageImpl.OnDidShowAsPopup) = (menuF, didShowF);
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
         sealed class HeldOrientation : IOrientation {
             public void SetAll() { }
             public void SetPortrait() { }

@@ -148,7 +148,7 @@ namespace ElnoRex.Tests.ViewsTests {
             using var scope = new ViewTestScope();
             Server();
             MELSALIN.Services.regist<Setting.ISettingMgr>(new FirstStartSettings());
-            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(new ForeignSetting.ForeignSettingMgr());
+            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ElnoRex.Tests.ViewsTests.ViewTestScope.ForeignMgr());
             MELSALIN.Services.regist<Task<CoachMark.ICoachMarkMgr>>(Task.FromResult<CoachMark.ICoachMarkMgr>(new CoachMark.CoachMarkMgr()));
             var vm = new ElnoRex.FS.SimpleOrderHistoryTabVM();
             var v = new SimpleOrderHistoryTabView { BindingContext = vm };

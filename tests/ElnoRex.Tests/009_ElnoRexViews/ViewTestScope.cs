@@ -62,6 +62,23 @@ namespace ElnoRex.Tests.ViewsTests {
             public string BaseUri => "https://trade.example/Api/";
         }
 
+        /// <summary>The foreign-market setting as the start registers it, over a storage with no files.</summary>
+        public static ForeignSetting.ForeignSettingMgr ForeignMgr() {
+            MELSALIN.Services.regist<Storage.IStorageMgr>(new NoFiles());
+            return new ForeignSetting.ForeignSettingMgr();
+        }
+
+        sealed class NoFiles : Storage.IStorageMgr {
+            public IObservable<User> CurrentUserOb => throw new NotSupportedException();
+            public string ToUserFilePath(User user, string path) => path;
+            public FSharpOption<string> ReadAsStringCurrent(string path) => null;
+            public void WriteAsStringCurrent(string path, string s) { }
+            public FSharpOption<string> ReadAsStringBy(User user, string path) => null;
+            public void WriteAsStringBy(User user, string path, string s) { }
+            public FSharpOption<string> ReadAsString(string path) => null;
+            public void WriteAsString(string path, string s) { }
+        }
+
         /// <summary>
         /// App.xaml's Application.Resources (AppResources merged, the app's templates) read from the
         /// part's App.xaml at run time (App itself does not build yet).

@@ -192,6 +192,25 @@ namespace MELSALIN.Model
             internal string _fileName = "";
             internal ForeignSettingItem[] _items = new ForeignSettingItem[0];
 
+            /// <summary>
+            /// One item per entry of foreignSecTMap, selected as last saved (an entry never saved is
+            /// selected); each selection change is locked or unlocked and saved.
+            /// </summary>
+            public ForeignSettingMgr()
+            {
+                _storage = (Storage.IStorageMgr)MELSALIN.Services.resolveByType(typeof(Storage.IStorageMgr));
+                _fileName = "foreignSetting.json";
+                FSharpOption<string> text = _storage.ReadAsString(_fileName);
+                var saved = text == null ? new Newtonsoft.Json.Linq.JToken[0] : Newtonsoft.Json.Linq.JToken.Parse(text.Value)["ForeignSettingItems"].ToArray();
+                _items = CreateItems(FuncConvert.FromFunc<int, bool>(secT =>
+                    saved.Where(x => (int)x["SecT"] == secT).Select(x => (bool)x["Selected"]).DefaultIfEmpty(true).First()));
+                foreach (var item in _items)
+                {
+                    SubscribeSelection(this, item);
+                }
+                setCanSelect();
+            }
+
             ForeignSettingItem[] IForeignSettingMgr.Items
             {
                 get { return _items; }
@@ -272,6 +291,11 @@ namespace MELSALIN.Model
         public class ForeignSettingVM : ViewModelBase
         {
             internal ForeignSettingItem[] _defSecTItems;
+
+            public ForeignSettingVM()
+            {
+                _defSecTItems = ((IForeignSettingMgr)MELSALIN.Services.resolveByType(typeof(IForeignSettingMgr))).Items;
+            }
 
             public Items.ObservableItems<ForeignSettingItem> DefSecTList
             {
