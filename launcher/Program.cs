@@ -3,7 +3,8 @@
 // MainLauncher (SplashActivity), creates it and runs its OnCreate, OnStart and OnResume on the main
 // thread, then keeps running the main thread's queue. This does the same through the Android
 // stand-in, and no more; once the main thread is idle it writes the app's first page as text
-// (titles, labels, buttons, entries, images by file name). The trading server is the stand-in of
+// (Screen.cs), then runs the user's steps read from standard input (tap, type, pick, swipe, back,
+// quit), writing the page again after each. The trading server is the stand-in of
 // stubs/TradingServer, started here on loopback.
 using System;
 using System.Linq;
@@ -51,44 +52,35 @@ static class Program
 			return 1;
 		}
 
-		var page = Xamarin.Forms.Application.Current?.MainPage;
-		if (page == null)
+		var screen = new Screen();
+		if (!screen.Write())
 		{
 			Console.Error.WriteLine("Stopped: the app set no MainPage.");
 			return 1;
 		}
-		Write(page, 0);
+		// The user's steps, one a line, until the end of input or quit: each runs on the main
+		// thread, which then runs its queue until idle, and the page is written again.
+		string step;
+		while ((step = Console.ReadLine()) != null && step.Trim() != "quit")
+		{
+			if (step.Trim().Length == 0) continue;
+			Console.WriteLine();
+			Console.WriteLine("> " + step.Trim());
+			if (!screen.Run(step, out var error))
+			{
+				Console.WriteLine("(" + error + ")");
+				continue;
+			}
+			Looper.MainLooper.Loop(TimeSpan.FromSeconds(2), TimeSpan.FromSeconds(30));
+			if (Android.App.Instrumentation.ResumedActivity == null)
+			{
+				Console.WriteLine("(the app is closed)");
+				break;
+			}
+			if (!screen.Write()) Console.WriteLine("(the app shows no page)");
+		}
 		// Background work the app left running (timers, connections) ends with the process.
 		Environment.Exit(0);
 		return 0;
-	}
-
-	/// <summary>Writes an element's title or text and then its children, one line each, indented.</summary>
-	static void Write(Element element, int depth)
-	{
-		var text = Describe(element);
-		if (text != null) Console.WriteLine(new string(' ', depth * 2) + text);
-		if (element is Page p)
-		{
-			foreach (var item in p.ToolbarItems) Console.WriteLine(new string(' ', depth * 2 + 2) + "[toolbar] " + item.Text);
-		}
-		foreach (var child in ((IElementController)element).LogicalChildren)
-		{
-			if (child is VisualElement v && !v.IsVisible) continue;
-			Write(child, text == null ? depth : depth + 1);
-		}
-	}
-
-	static string Describe(Element element)
-	{
-		switch (element)
-		{
-			case Page page: return $"[{page.GetType().Name}] {page.Title}".TrimEnd();
-			case Label label: return string.IsNullOrEmpty(label.Text) && label.FormattedText == null ? null : "[label] " + (label.Text ?? label.FormattedText.ToString());
-			case Button button: return "[button] " + button.Text;
-			case Entry entry: return $"[entry] {entry.Text ?? entry.Placeholder}";
-			case Image image when image.Source is FileImageSource file: return "[image] " + file.File;
-			default: return null;
-		}
 	}
 }

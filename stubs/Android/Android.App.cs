@@ -225,7 +225,14 @@ namespace Android.App
 		protected virtual void OnStart() { }
 		protected virtual void OnResume() { }
 
-		public virtual void Finish() { IsFinishing = true; }
+		public virtual void Finish()
+		{
+			IsFinishing = true;
+			if (Instrumentation.ResumedActivity == this) Instrumentation.ResumedActivity = null;
+		}
+
+		/// <summary>The back button: the activity ends (the app goes to the background).</summary>
+		public virtual void OnBackPressed() => Finish();
 
 		internal void PerformCreate(Bundle bundle) => OnCreate(bundle);
 		internal void PerformStart() => OnStart();
@@ -235,6 +242,9 @@ namespace Android.App
 	/// <summary>How the system creates an activity and takes it to the front: the host's part.</summary>
 	public static class Instrumentation
 	{
+		/// <summary>The activity in front, which the screen, the keys and the back button go to.</summary>
+		public static Activity ResumedActivity { get; internal set; }
+
 		public static Activity NewActivity(Type type, Android.Content.Intent intent)
 		{
 			if (PackageManager.Instance.AppAssembly == null) PackageManager.Instance.AppAssembly = type.Assembly;
@@ -243,43 +253,115 @@ namespace Android.App
 			return activity;
 		}
 
-		/// <summary>Runs OnCreate, then OnStart and OnResume, as Android does for a new activity.</summary>
+		/// <summary>
+		/// Runs OnCreate, then OnStart and OnResume, as Android does for a new activity; it is the
+		/// activity in front unless it starts another one (which then is) or finishes.
+		/// </summary>
 		public static void CallActivityOnCreate(Activity activity, Bundle bundle)
 		{
+			ResumedActivity = activity;
 			activity.PerformCreate(bundle);
 			if (activity.IsFinishing) return;
 			activity.PerformStart();
 			activity.PerformResume();
 		}
+
+		/// <summary>The back button: a shown dialog is cancelled, else the activity in front has it.</summary>
+		public static void SendBackKey()
+		{
+			if (Dialog.Shown.Count > 0) Dialog.Shown[Dialog.Shown.Count - 1].Cancel();
+			else ResumedActivity?.OnBackPressed();
+		}
 	}
 
-	/// <summary>A window on top of the activity; nothing is drawn here, so Show only marks it shown.</summary>
+	/// <summary>
+	/// A window on top of the activity; nothing is drawn here. Show puts it on the list of shown
+	/// dialogs (the newest is in front and takes the touches), Dismiss takes it off.
+	/// </summary>
 	public class Dialog : Java.Lang.Object, IDialogInterface
 	{
+		static readonly List<Dialog> _shown = new List<Dialog>();
+
+		/// <summary>The dialogs shown now, the front one last.</summary>
+		public static IReadOnlyList<Dialog> Shown => _shown;
+
 		public bool IsShowing { get; private set; }
 		public bool CanceledOnTouchOutside { get; private set; }
 
 		public event EventHandler DismissEvent;
+		public event EventHandler CancelEvent;
 
 		public void SetCanceledOnTouchOutside(bool cancel) { CanceledOnTouchOutside = cancel; }
 
-		public virtual void Show() { IsShowing = true; }
+		public virtual void Show()
+		{
+			if (IsShowing) return;
+			IsShowing = true;
+			_shown.Add(this);
+		}
 
 		public void Dismiss()
 		{
 			if (!IsShowing) return;
 			IsShowing = false;
+			_shown.Remove(this);
 			DismissEvent?.Invoke(this, EventArgs.Empty);
 			OnDismissListener?.OnDismiss(this);
+		}
+
+		/// <summary>The back button (or a touch outside) cancels the dialog, which also dismisses it.</summary>
+		public void Cancel()
+		{
+			if (!IsShowing) return;
+			CancelEvent?.Invoke(this, EventArgs.Empty);
+			Dismiss();
 		}
 
 		internal IDialogInterfaceOnDismissListener OnDismissListener { get; set; }
 	}
 
+	/// <summary>
+	/// A dialog with a title, a message or a view, a list of items and up to three buttons
+	/// (positive, negative, neutral); a click on an item or a button runs its handler and then
+	/// dismisses the dialog, as Android does.
+	/// </summary>
 	public class AlertDialog : Dialog
 	{
 		public string Title { get; internal set; }
+		public string Message { get; internal set; }
 		public Android.Views.View View { get; internal set; }
+		public string[] Items { get; internal set; }
+		internal EventHandler<DialogClickEventArgs> ItemsHandler { get; set; }
+		readonly List<Tuple<int, string, EventHandler<DialogClickEventArgs>>> _buttons = new List<Tuple<int, string, EventHandler<DialogClickEventArgs>>>();
+
+		/// <summary>The buttons as Android lays them out: neutral, negative, positive.</summary>
+		public IReadOnlyList<string> Buttons => _buttons.ConvertAll(b => b.Item2);
+
+		public const int ButtonPositive = -1;
+		public const int ButtonNegative = -2;
+		public const int ButtonNeutral = -3;
+
+		internal void SetButton(int which, string text, EventHandler<DialogClickEventArgs> handler)
+		{
+			_buttons.RemoveAll(b => b.Item1 == which);
+			_buttons.Add(Tuple.Create(which, text, handler));
+			_buttons.Sort((a, b) => a.Item1.CompareTo(b.Item1));
+		}
+
+		/// <summary>A click on the item at index.</summary>
+		public void ClickItem(int index)
+		{
+			ItemsHandler?.Invoke(this, new DialogClickEventArgs(index));
+			Dismiss();
+		}
+
+		/// <summary>A click on the button at index (in the order of Buttons).</summary>
+		public void ClickButton(int index)
+		{
+			var button = _buttons[index];
+			button.Item3?.Invoke(this, new DialogClickEventArgs(button.Item1));
+			Dismiss();
+		}
 
 		public class Builder : Java.Lang.Object
 		{
@@ -288,12 +370,13 @@ namespace Android.App
 			public Builder(Android.Content.Context context) { }
 
 			public Builder SetTitle(string title) { _dialog.Title = title; return this; }
+			public Builder SetMessage(string message) { _dialog.Message = message; return this; }
 			public Builder SetView(Android.Views.View view) { _dialog.View = view; return this; }
-			public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) => this;
-			public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => this;
-			public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => this;
-			public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => this;
-			public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => this;
+			public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { _dialog.Items = items; _dialog.ItemsHandler = handler; return this; }
+			public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { _dialog.SetButton(ButtonPositive, text, handler); return this; }
+			public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { _dialog.SetButton(ButtonNegative, text, handler); return this; }
+			public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNegativeButton(textId == Android.Resource.String.Cancel ? "Cancel" : textId.ToString(), handler);
+			public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { _dialog.SetButton(ButtonNeutral, text, handler); return this; }
 			public Builder SetOnDismissListener(IDialogInterfaceOnDismissListener listener) { _dialog.OnDismissListener = listener; return this; }
 
 			public AlertDialog Create() => _dialog;

@@ -152,6 +152,12 @@ namespace Xamarin.Forms
 
 namespace Xamarin.Forms.Platform.Android
 {
+	/// <summary>
+	/// The activity that shows the app: LoadApplication puts the app's MainPage on the screen (the
+	/// platform enables it and it appears; a later MainPage or modal page takes its place), the
+	/// app's alerts and action sheets are shown as the platform's dialogs, and the back button goes
+	/// to the page shown.
+	/// </summary>
 	public class FormsAppCompatActivity : AndroidX.AppCompat.App.AppCompatActivity
 	{
 		Xamarin.Forms.Application _application;
@@ -162,6 +168,8 @@ namespace Xamarin.Forms.Platform.Android
 		protected override void OnCreate(Bundle savedInstanceState)
 		{
 			base.OnCreate(savedInstanceState);
+			MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, OnAlertRequested);
+			MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, OnActionSheetRequested);
 		}
 
 		/// <summary>Makes the app current; its MainPage is what the activity shows.</summary>
@@ -169,6 +177,24 @@ namespace Xamarin.Forms.Platform.Android
 		{
 			_application = application ?? throw new ArgumentNullException(nameof(application));
 			Xamarin.Forms.Application.Current = application;
+			application.PropertyChanging += (s, e) =>
+			{
+				if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage)) application.MainPage?.SendDisappearing();
+			};
+			application.PropertyChanged += (s, e) =>
+			{
+				if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage)) Show(application.MainPage);
+			};
+			application.ModalPushed += (s, e) => Show(e.Modal);
+			Show(application.MainPage);
+		}
+
+		/// <summary>A page put on the screen gets its platform (so it can raise alerts) and appears.</summary>
+		static void Show(Page page)
+		{
+			if (page == null) return;
+			page.IsPlatformEnabled = true;
+			page.SendAppearing();
 		}
 
 		/// <summary>The first start of the activity starts the app (Application.OnStart).</summary>
@@ -176,6 +202,51 @@ namespace Xamarin.Forms.Platform.Android
 		{
 			base.OnStart();
 			_application?.SendStart();
+		}
+
+		/// <summary>
+		/// The page in front (the top modal page, else MainPage) has the back button first; a modal
+		/// page that does not take it is closed, else the activity does what it does by default.
+		/// </summary>
+		public override void OnBackPressed()
+		{
+			var modals = _application?.MainPage?.Navigation.ModalStack;
+			var page = modals != null && modals.Count > 0 ? modals[modals.Count - 1] : _application?.MainPage;
+			if (page != null && page.SendBackButtonPressed()) return;
+			if (modals != null && modals.Count > 0)
+			{
+				_application.MainPage.Navigation.PopModalAsync();
+				return;
+			}
+			base.OnBackPressed();
+		}
+
+		/// <summary>An alert: a title, a message, the accept button (true) and the cancel button (false).</summary>
+		void OnAlertRequested(Page sender, AlertArguments arguments)
+		{
+			var builder = new global::Android.App.AlertDialog.Builder(this);
+			builder.SetTitle(arguments.Title);
+			builder.SetMessage(arguments.Message);
+			if (arguments.Accept != null) builder.SetPositiveButton(arguments.Accept, (o, args) => arguments.SetResult(true));
+			builder.SetNegativeButton(arguments.Cancel, (o, args) => arguments.SetResult(false));
+			var dialog = builder.Create();
+			dialog.CancelEvent += (o, args) => arguments.SetResult(false);
+			dialog.Show();
+		}
+
+		/// <summary>An action sheet: its buttons as the dialog's items, cancel and destruction as its buttons.</summary>
+		void OnActionSheetRequested(Page sender, ActionSheetArguments arguments)
+		{
+			var builder = new global::Android.App.AlertDialog.Builder(this);
+			builder.SetTitle(arguments.Title);
+			var items = System.Linq.Enumerable.ToArray(arguments.Buttons);
+			builder.SetItems(items, (o, args) => arguments.Result.TrySetResult(items[args.Which]));
+			if (arguments.Cancel != null) builder.SetPositiveButton(arguments.Cancel, (o, args) => arguments.Result.TrySetResult(arguments.Cancel));
+			if (arguments.Destruction != null) builder.SetNegativeButton(arguments.Destruction, (o, args) => arguments.Result.TrySetResult(arguments.Destruction));
+			var dialog = builder.Create();
+			dialog.SetCanceledOnTouchOutside(true);
+			dialog.CancelEvent += (o, args) => arguments.SetResult(null);
+			dialog.Show();
 		}
 	}
 

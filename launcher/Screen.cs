@@ -1,0 +1,336 @@
+// The screen, the finger and the keyboard of the launcher: writes the page the app shows (titles,
+// labels, buttons, entries, images by file name, list rows with their headers) with a number beside
+// each thing a finger can tap, and the dialog in front when the Android stand-in shows one; then
+// runs the user's steps (tap N, type N TEXT, pick N TEXT, swipe left/right, back) as the platform
+// delivers a touch, a key or a drag to the app.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AppCommon.Effects;
+using AppCommon.Views;
+using Xamarin.Forms;
+
+sealed class Screen
+{
+	/// <summary>Rows of a list written at most; the rest is counted.</summary>
+	const int MaxRows = 40;
+
+	readonly List<Action> _taps = new List<Action>();
+	readonly List<Element> _numbered = new List<Element>();
+	readonly List<CarouselLayout> _carousels = new List<CarouselLayout>();
+	/// <summary>A navigation view's page area and the page on top of its stack, which covers the ones under it.</summary>
+	readonly Dictionary<Element, View> _navTops = new Dictionary<Element, View>();
+
+	/// <summary>The dialog in front (the newest shown), which takes every touch while it shows.</summary>
+	static Android.App.AlertDialog Dialog =>
+		Android.App.Dialog.Shown.Count > 0 ? Android.App.Dialog.Shown[Android.App.Dialog.Shown.Count - 1] as Android.App.AlertDialog : null;
+
+	/// <summary>The page in front: the top modal page, else MainPage, down to a navigation or tabbed page's current page.</summary>
+	static Page ShownPage()
+	{
+		var page = Xamarin.Forms.Application.Current?.MainPage;
+		if (page == null) return null;
+		var modals = page.Navigation.ModalStack;
+		if (modals.Count > 0) page = modals[modals.Count - 1];
+		while (true)
+		{
+			if (page is NavigationPage nav && nav.CurrentPage != null) page = nav.CurrentPage;
+			else return page;
+		}
+	}
+
+	/// <summary>Writes the page in front and the dialog over it; false when there is no page.</summary>
+	public bool Write()
+	{
+		_taps.Clear();
+		_numbered.Clear();
+		_carousels.Clear();
+		_navTops.Clear();
+		var page = ShownPage();
+		if (page == null) return false;
+		var dialog = Dialog;
+		// While a dialog shows, only its items and buttons take a touch.
+		Write(page, 0, dialog == null);
+		if (dialog != null) WriteDialog(dialog);
+		return true;
+	}
+
+	void WriteDialog(Android.App.AlertDialog dialog)
+	{
+		_taps.Clear();
+		_numbered.Clear();
+		Console.WriteLine("[dialog] " + dialog.Title);
+		if (!string.IsNullOrEmpty(dialog.Message)) Console.WriteLine("  [message] " + dialog.Message);
+		if (dialog.View is Android.Widget.TextView text) Console.WriteLine("  [message] " + text.Text);
+		if (dialog.View is Xamarin.Forms.Platform.Android.IVisualElementRenderer renderer) Write(renderer.Element, 1, true);
+		for (var i = 0; i < (dialog.Items?.Length ?? 0); i++)
+		{
+			var index = i;
+			Console.WriteLine($"  [{Number(() => dialog.ClickItem(index), null)}] [item] {dialog.Items[i]}");
+		}
+		for (var i = 0; i < dialog.Buttons.Count; i++)
+		{
+			var index = i;
+			Console.WriteLine($"  [{Number(() => dialog.ClickButton(index), null)}] [button] {dialog.Buttons[i]}");
+		}
+	}
+
+	int Number(Action tap, Element element)
+	{
+		_taps.Add(tap);
+		_numbered.Add(element);
+		return _taps.Count;
+	}
+
+	/// <summary>Writes an element's title or text and then its children, one line each, indented.</summary>
+	void Write(Element element, int depth, bool touchable)
+	{
+		if (element is VisualElement ve && ve.InputTransparent) touchable = false;
+		if (element is CarouselLayout carousel && touchable) _carousels.Add(carousel);
+		var tap = touchable ? TapOf(element) : null;
+		var text = Describe(element);
+		if (tap != null) text = $"[{Number(tap, element)}] " + (text ?? "[tap]" + TapHint(element));
+		if (text != null) Console.WriteLine(new string(' ', depth * 2) + text);
+		var inner = text == null ? depth : depth + 1;
+		if (element is Page p)
+		{
+			foreach (var item in p.ToolbarItems)
+			{
+				var toolbarItem = item;
+				var number = touchable && item.IsEnabled ? $"[{Number(() => ((IMenuItemController)toolbarItem).Activate(), item)}] " : "";
+				Console.WriteLine(new string(' ', inner * 2) + number + "[toolbar] " + item.Text);
+			}
+		}
+		if (element is ListView list)
+		{
+			WriteRows(list, inner, touchable);
+			return;
+		}
+		if (element is CustomNavigationViewBase nav && nav.CurrentView?.Parent != null) _navTops[nav.CurrentView.Parent] = nav.CurrentView;
+		foreach (var child in Front(element))
+		{
+			Write(child, inner, touchable);
+		}
+	}
+
+	/// <summary>
+	/// The children the user sees: the visible ones, but only the top page of a navigation view's
+	/// stack, and of the app's root grid (a root page's stack, then its popups, menu and overlays
+	/// over it) only the last, which covers the rest and takes the touches.
+	/// </summary>
+	IEnumerable<Element> Front(Element element)
+	{
+		var children = ((IElementController)element).LogicalChildren.Where(c => !(c is VisualElement v) || v.IsVisible).ToList();
+		if (_navTops.TryGetValue(element, out var top)) return children.Where(c => c == top);
+		if (element is Grid grid && grid.Parent?.Parent is AppCommon.IViewHandler page && grid == ((Element)page).FindByName<Grid>("rootGrid")) return children.Skip(children.Count - 1);
+		return children;
+	}
+
+	/// <summary>A list's header, its rows (under their group headers when grouped) and its footer.</summary>
+	void WriteRows(ListView list, int depth, bool touchable)
+	{
+		var controller = (IListViewController)list;
+		if (controller.HeaderElement != null) Write(controller.HeaderElement, depth, touchable);
+		var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+		var written = 0;
+		var total = 0;
+		if (list.IsGroupingEnabled)
+		{
+			for (var g = 0; g < items.Count; g++)
+			{
+				var group = items.GetGroup(g);
+				total += group.Count;
+				if (written >= MaxRows) continue;
+				if (group.HeaderContent != null) WriteCell(list, group.HeaderContent, -1, -1, "[group]", depth, false);
+				for (var i = 0; i < group.Count && written < MaxRows; i++, written++)
+				{
+					WriteCell(list, group[i], g, i, "[row]", depth + 1, touchable);
+				}
+			}
+		}
+		else
+		{
+			total = items.Count;
+			for (var i = 0; i < items.Count && written < MaxRows; i++, written++)
+			{
+				WriteCell(list, items[i], 0, i, "[row]", depth, touchable);
+			}
+		}
+		if (total > written) Console.WriteLine(new string(' ', depth * 2) + $"({total - written} more rows)");
+		if (controller.FooterElement != null) Write(controller.FooterElement, depth, touchable);
+	}
+
+	/// <summary>A cell: a number taps the row (as the list's adapter does with a click on it), then its content.</summary>
+	void WriteCell(ListView list, Cell cell, int group, int row, string kind, int depth, bool touchable)
+	{
+		var line = kind;
+		// A row whose content takes the tap itself (a tap gesture over the whole row) gets no number of its own.
+		if (touchable && cell.IsEnabled && !(cell is ViewCell vc && vc.View != null && TapOf(vc.View) != null)) line = $"[{Number(() => list.NotifyRowTapped(group, row, cell), cell)}] " + line;
+		if (cell is TextCell textCell) line += " " + textCell.Text + (string.IsNullOrEmpty(textCell.Detail) ? "" : " / " + textCell.Detail);
+		Console.WriteLine(new string(' ', depth * 2) + line);
+		if (cell is ViewCell viewCell && viewCell.View != null && viewCell.View.IsVisible) Write(viewCell.View, depth + 1, touchable);
+	}
+
+	/// <summary>What a finger's tap on the element does, as the platform's renderer or gesture handler delivers it; null when it takes no tap.</summary>
+	static Action TapOf(Element element)
+	{
+		if (!(element is View view) || !view.IsEnabled) return null;
+		switch (view)
+		{
+			case Button button:
+				var bc = (IButtonController)button;
+				return () => { bc.SendPressed(); bc.SendReleased(); bc.SendClicked(); };
+			case Xamarin.Forms.ImageButton imageButton:
+				var ic = (IButtonController)imageButton;
+				return () => { ic.SendPressed(); ic.SendReleased(); ic.SendClicked(); };
+			case Switch toggle:
+				return () => toggle.IsToggled = !toggle.IsToggled;
+			case CheckBox check:
+				return () => check.IsChecked = !check.IsChecked;
+			// A touch on a text field or a picker focuses it; the steps type and pick then fill it.
+			case Entry _:
+			case Editor _:
+			case Picker _:
+				return () => view.Focus();
+		}
+		var taps = view.GestureRecognizers.OfType<TapGestureRecognizer>().Where(t => t.NumberOfTapsRequired == 1).ToArray();
+		if (taps.Length > 0) return () => { foreach (var t in taps) t.SendTapped(view); };
+		// A touch effect (the nav bar's buttons) gets the finger's press and its release.
+		var touch = view.Effects.OfType<TouchEffect>().FirstOrDefault();
+		if (touch != null)
+		{
+			var at = new Point(view.Width / 2, view.Height / 2);
+			return () =>
+			{
+				touch.OnTouchAction(view, new TouchActionEventArgs(0, TouchActionType.Pressed, at));
+				touch.OnTouchAction(view, new TouchActionEventArgs(0, TouchActionType.Released, at));
+			};
+		}
+		return null;
+	}
+
+	/// <summary>For a tap area that shows no text: the parameter its tap sends, if it is a word.</summary>
+	static string TapHint(Element element)
+	{
+		var parameter = (element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().Select(t => t.CommandParameter).OfType<string>().FirstOrDefault();
+		return parameter == null ? "" : $" ({parameter})";
+	}
+
+	static string Describe(Element element)
+	{
+		switch (element)
+		{
+			case Page page: return $"[{page.GetType().Name}] {page.Title}".TrimEnd();
+			case Label label: return string.IsNullOrEmpty(label.Text) && label.FormattedText == null ? null : "[label] " + (label.Text ?? label.FormattedText.ToString());
+			case Button button: return "[button] " + button.Text + (button.IsEnabled ? "" : " (disabled)");
+			case Entry entry: return $"[entry] {entry.Text ?? entry.Placeholder}";
+			case Editor editor: return $"[editor] {editor.Text ?? editor.Placeholder}";
+			case Picker picker: return $"[picker] {picker.Title}: {picker.SelectedItem ?? (picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "")} ({string.Join(" | ", picker.Items)})";
+			case Switch toggle: return "[switch] " + (toggle.IsToggled ? "on" : "off");
+			case CheckBox check: return "[checkbox] " + (check.IsChecked ? "on" : "off");
+			case DatePicker date: return $"[date] {date.Date:yyyy-MM-dd}";
+			case TimePicker time: return $"[time] {time.Time:hh\\:mm}";
+			case Image image when image.Source is FileImageSource file: return "[image] " + file.File;
+			case Xamarin.Forms.ImageButton imageButton when imageButton.Source is FileImageSource file: return "[image button] " + file.File;
+			default: return null;
+		}
+	}
+
+	/// <summary>Runs one step; false with a message when the step cannot be done (and nothing happened).</summary>
+	public bool Run(string step, out string error)
+	{
+		error = null;
+		var parts = step.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0) { error = "an empty step"; return false; }
+		switch (parts[0])
+		{
+			case "back":
+				Android.App.Instrumentation.SendBackKey();
+				return true;
+			case "swipe" when parts.Length == 2 && (parts[1] == "left" || parts[1] == "right"):
+				return Swipe(parts[1] == "left" ? -1 : 1, out error);
+			case "tap" when parts.Length == 2:
+				if (!TryNumber(parts[1], out var n, out error)) return false;
+				_taps[n]();
+				return true;
+			case "type" when parts.Length >= 2:
+			case "pick" when parts.Length >= 2:
+				if (!TryNumber(parts[1], out n, out error)) return false;
+				var text = parts.Length == 3 ? parts[2] : "";
+				return parts[0] == "type" ? Type(_numbered[n], text, out error) : Pick(_numbered[n], text, out error);
+			default:
+				error = "steps are: tap N, type N TEXT, pick N TEXT, swipe left, swipe right, back, quit";
+				return false;
+		}
+	}
+
+	bool TryNumber(string s, out int index, out string error)
+	{
+		error = null;
+		if (int.TryParse(s, out index) && index >= 1 && index <= _taps.Count)
+		{
+			index--;
+			return true;
+		}
+		error = $"no number {s} on the screen (1 to {_taps.Count})";
+		return false;
+	}
+
+	/// <summary>The keyboard: the text goes into the entry or editor, and an entry's return key completes it.</summary>
+	static bool Type(Element element, string text, out string error)
+	{
+		error = null;
+		switch (element)
+		{
+			case Entry entry:
+				entry.Text = text;
+				((IEntryController)entry).SendCompleted();
+				return true;
+			case Editor editor:
+				editor.Text = text;
+				return true;
+		}
+		error = "that is no entry";
+		return false;
+	}
+
+	/// <summary>A picker's item chosen by its text.</summary>
+	static bool Pick(Element element, string text, out string error)
+	{
+		error = null;
+		if (element is Picker picker)
+		{
+			var index = picker.Items.IndexOf(text);
+			if (index >= 0)
+			{
+				picker.SelectedIndex = index;
+				return true;
+			}
+			error = $"the picker has no item {text}";
+			return false;
+		}
+		error = "that is no picker";
+		return false;
+	}
+
+	/// <summary>
+	/// A finger's drag across the carousel in front, as its renderer delivers it: the swipe starts,
+	/// pans half the width and ends with a quick release (direction -1 to the left, 1 to the right).
+	/// </summary>
+	bool Swipe(int direction, out string error)
+	{
+		error = null;
+		var carousel = _carousels.LastOrDefault(c => c.PanEnable);
+		if (carousel == null)
+		{
+			error = "nothing on the screen swipes";
+			return false;
+		}
+		var ratio = 0.5 * direction;
+		carousel.Swiping = true;
+		carousel.Pan(ratio);
+		carousel.Swiping = false;
+		carousel.EndPan(ratio, direction);
+		return true;
+	}
+}
