@@ -24,6 +24,8 @@ static class Program
 		var server = ElnoRex.StandIns.TradingServerStandIn.Start();
 		Environment.SetEnvironmentVariable("ELNOREX_BASE_URI", server.BaseUri);
 		Environment.SetEnvironmentVariable("ELNOREX_SHARED_ASP_URI", server.SharedAspUri);
+		// Fresh keys for this run, for the app and the stand-in (RunKeys.cs).
+		RunKeys.Give(server);
 
 		var app = Assembly.Load("ElnoRex.Droid");
 		var files = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), app.GetName().Name, "files");

@@ -36,9 +36,11 @@ namespace ElnoRex.Droid
 											Services.accUId = "SPC_NormalUser02";
 											Services.openUId = "SPC_OpenUser02";
 											Services.useEncrypt = true;
-											Services.encryptF = EncryptUtil.ToRijndaelEncryptAuthF ( "YOUR_RIJNDAEL_KEY_BASE64", "YOUR_RIJNDAEL_IV_BASE64" );  // クライアント側暗号化鍵と初期ベクトル
-											MELSALIN.Model.Environment.StrToAES256 = EncryptUtil.ToAES256F ( "YOUR_AES256_IV", "YOUR_AES256_KEY" );
-											MELSALIN.Model.Environment.StrToMD5 = EncryptUtil.ToMD5F ( "YOUR_MD5_SALT" );
+											// The keys are a deployment's: settings (environment variables) give them, as
+											// App.ToPreInitParam's addresses; without them the written placeholders stand.
+											Services.encryptF = EncryptUtil.ToRijndaelEncryptAuthF ( Setting ( "ELNOREX_RIJNDAEL_KEY", "YOUR_RIJNDAEL_KEY_BASE64" ), Setting ( "ELNOREX_RIJNDAEL_IV", "YOUR_RIJNDAEL_IV_BASE64" ) );  // クライアント側暗号化鍵と初期ベクトル
+											MELSALIN.Model.Environment.StrToAES256 = EncryptUtil.ToAES256F ( Setting ( "ELNOREX_AES256_IV", "YOUR_AES256_IV" ), Setting ( "ELNOREX_AES256_KEY", "YOUR_AES256_KEY" ) );
+											MELSALIN.Model.Environment.StrToMD5 = EncryptUtil.ToMD5F ( Setting ( "ELNOREX_MD5_SALT", "YOUR_MD5_SALT" ) );
 											AppUtil.StrToMD5 = EncryptUtil.ToMD5F ( string.Empty );
 										}
 										, AppCenterIdentifier = "YOUR_APPCENTER_APP_SECRET"
@@ -68,6 +70,8 @@ namespace ElnoRex.Droid
 			AppsFlyerLib.Instance.Init ( Constants.AppsFlyerKey, AFDelegate, Application );
 			AppsFlyerLib.Instance.Start ( Application, Constants.AppsFlyerKey );
 		}
+
+		static string Setting ( string name, string written ) => System.Environment.GetEnvironmentVariable ( name ) ?? written;
 
 		static void SetAttrToFmt ()
 		{

@@ -4,8 +4,8 @@
 // plain HTTP server on loopback (127.0.0.1, a free port) and points the app at it through the
 // settings ELNOREX_BASE_URI and ELNOREX_SHARED_ASP_URI. It answers the requests the app makes at
 // its start (HttpRestRequester: POST Token, then <path>/Message/<name>?<query>) with the keys the
-// app's parsers read and plain values: a fresh session id a sign-in, empty lists, no data of a real
-// product. A request it has no answer for gets 404 and a line on the error stream.
+// app's parsers read and plain values: a fresh session id a sign-in (an account's, with its password
+// checked: TradingServerStandIn.SignIn.cs), empty lists, no data of a real product. A request it has no answer for gets 404 and a line on the error stream.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -90,10 +90,21 @@ namespace ElnoRex.StandIns
         string Reply(string api, HttpListenerRequest req, System.Collections.Specialized.NameValueCollection q, string body)
         {
             if (api == "Token")
+            {
                 // Sign-in (Services.logResParser): Result "0" is success; StartupDecision 0 lets the
-                // start go on; the session id is sent back by the app as X-SessionID.
+                // start go on; the session id is sent back by the app as X-SessionID. An account's
+                // sign-in (TradingServerStandIn.SignIn.cs) with a wrong password gets Result "1" and
+                // the message the app shows; a right one its AccountMaster. ClientSetting: the
+                // addresses of the sign-on (SSOUrl, SSOApi) on this server.
+                string sid = Guid.NewGuid().ToString("N");
+                string refused = SignIn(req, sid, out var account);
+                if (refused != null)
+                    return "{\"Result\":\"1\",\"Message\":\"" + refused + "\"}";
                 return "{\"Result\":\"0\",\"Message\":\"\",\"StartupDecision\":0,\"StartupDecisionMessage\":\"\","
-                    + "\"SessionID\":\"" + Guid.NewGuid().ToString("N") + "\",\"AuthenticationResult\":null}";
+                    + "\"SessionID\":\"" + sid + "\",\"AuthenticationResult\":null,"
+                    + (account == null ? "" : "\"AccountMaster\":" + AccountMaster(account) + ",")
+                    + "\"ClientSetting\":[{\"Key\":\"SSOUrl\",\"Value\":\"" + root + "SSO/\"},{\"Key\":\"SSOApi\",\"Value\":\"" + BaseUri + "\"}]}";
+            }
             int m = api.IndexOf("Message/", StringComparison.Ordinal);
             if (m < 0) return null;
             string name = api.Substring(m + "Message/".Length);
@@ -121,9 +132,10 @@ namespace ElnoRex.StandIns
                     // One sheet's symbols (slParser2: SymbolList, items from SeqNum on): none.
                     return "{\"SymbolList\":[]}";
                 default:
-                    // The market requests (TradingServerStandIn.Market.cs), then the account's
+                    // The requests after an account's sign-in (TradingServerStandIn.SignIn.cs), the
+                    // market requests (TradingServerStandIn.Market.cs), then the account's
                     // (TradingServerStandIn.Account.cs).
-                    return MarketReply(name, req, q, body) ?? AccountReply(name, req, q, body);
+                    return SignInReply(name, req, q, body) ?? MarketReply(name, req, q, body) ?? AccountReply(name, req, q, body);
             }
         }
 

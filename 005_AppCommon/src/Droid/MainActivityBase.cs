@@ -153,7 +153,7 @@ namespace AppCommon.Droid
 
                     perfAnalyzerT.Log("begin PreInit");
                     // Settings files are copied before PreInit, which reads them.
-                    Util.Util.CopySettings(prm.AppAssembly, prm.ProjectName, new[] { "props.json", "chartIndProps.json", "coach.json" });
+                    Util.Util.CopySettings(prm.AppAssembly, prm.ProjectName, new[] { "props.json", "chartIndProps.json", "coach.json", "apiurl.json", "apiurl_sharedASP.json" });
                     AppBaseUtil.PreInit(prm.PreInitPrmF());
                     perfAnalyzerT.Log("storage");
 

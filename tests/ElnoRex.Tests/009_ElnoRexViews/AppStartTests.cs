@@ -204,7 +204,7 @@ namespace ElnoRex.Tests.ViewsTests {
                 StorageUtil.WriteAllText = File.WriteAllText;
                 StorageUtil.EnumerateFiles = Directory.EnumerateFiles;
                 StorageUtil.EnumerateDirectories = Directory.EnumerateDirectories;
-                AppCommon.Util.Util.CopySettings(typeof(App).Assembly, "ElnoRex", new[] { "props.json", "chartIndProps.json", "coach.json" });
+                AppCommon.Util.Util.CopySettings(typeof(App).Assembly, "ElnoRex", new[] { "props.json", "chartIndProps.json", "coach.json", "apiurl.json", "apiurl_sharedASP.json" });
                 AppBaseUtil.PreInit(App.ToPreInitParam("Android"));
 
                 var app = new App();

@@ -1,0 +1,107 @@
+// Stand-in for the trading server (see TradingServerStandIn.cs): the sign-in of an account. It keeps
+// one made-up account (its id and password below, named in the README; they are this stand-in's, not
+// a secret of the product). The app sends the account's id in X-API-Account and "id:password"
+// encrypted with the run's key and IV (Rijndael, hex) in X-API-EncryptAuthText; the launcher makes
+// a fresh key and IV each run and gives them to the app (its settings) and to this server (UseKeys).
+// A right password gets a fresh session id, kept here with its account (AccountOf); a wrong one is
+// refused. It answers the requests the app makes after an account's sign-in (GetPriceRangeGroup).
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Globalization;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace ElnoRex.StandIns
+{
+    public sealed partial class TradingServerStandIn
+    {
+        /// <summary>An account this server keeps.</summary>
+        public sealed class Account
+        {
+            public string Id, Password, Branch, MailAddress;
+        }
+
+        /// <summary>The one made-up account.</summary>
+        public static readonly Account[] Accounts =
+        {
+            new Account { Id = "1234567", Password = "standin-pass", Branch = "001", MailAddress = "sample@example.invalid" },
+        };
+
+        /// <summary>The tick-size group this server's symbols are in (GetPriceRangeGroup's one group).</summary>
+        public const string PriceRangeGroupCode = "1";
+
+        byte[] authKey, authIV;
+        // Session id -> the account signed in with it (open-user sessions are not here).
+        readonly Dictionary<string, Account> sessions = new Dictionary<string, Account>();
+
+        /// <summary>The run's key and IV (Base64) the app encrypts the account's password with.</summary>
+        public void UseKeys(string keyBase64, string ivBase64)
+        {
+            authKey = Convert.FromBase64String(keyBase64);
+            authIV = Convert.FromBase64String(ivBase64);
+        }
+
+        /// <summary>The account signed in with the request's session (X-SessionID), or null for the open user.</summary>
+        public Account AccountOf(HttpListenerRequest req)
+        {
+            string sid = req.Headers["X-SessionID"];
+            lock (sessions) return sid != null && sessions.TryGetValue(sid, out var acc) ? acc : null;
+        }
+
+        /// <summary>
+        /// The Token request's account: null for the open user's sign-in (no X-API-Account), the
+        /// account when the decrypted "id:password" is one of Accounts', else a refusal's message.
+        /// </summary>
+        string SignIn(HttpListenerRequest req, string sessionId, out Account account)
+        {
+            account = null;
+            string id = req.Headers["X-API-Account"];
+            if (id == null) return null;
+            string text = req.Headers["X-API-EncryptAuthText"];
+            string plain = null;
+            if (text != null && authKey != null)
+            {
+                try
+                {
+                    using (var aes = Aes.Create())
+                    {
+                        aes.Key = authKey;
+                        plain = Encoding.UTF8.GetString(aes.DecryptCbc(Convert.FromHexString(text), authIV));
+                    }
+                }
+                catch (Exception ex) when (ex is CryptographicException || ex is FormatException) { }
+            }
+            account = Array.Find(Accounts, a => plain == a.Id + ":" + a.Password && id == a.Id);
+            if (account == null) return "口座番号またはパスワードが正しくありません。";
+            lock (sessions) sessions[sessionId] = account;
+            return null;
+        }
+
+        /// <summary>What the Token reply carries for a signed-in account (Services.accMasterParser's keys).</summary>
+        static string AccountMaster(Account a) =>
+            "{\"KAIIN_CD\":\"" + a.Id + "\",\"Branch\":\"" + a.Branch + "\",\"Account\":\"" + a.Id + "\","
+            + "\"KouzaKaisetsuMargin\":true,\"KouzaKaisetsuSakimono\":false,\"KaisetsuTokutei\":true,\"KaisetsuNISA\":true,"
+            + "\"KaisetsuJrNISA\":false,\"IsJrNISAAccount\":false,\"CorporationFlg\":false,"
+            + "\"TradeCourseType\":\"1\",\"TradeCourseTypeText\":\"標準コース\",\"DividendReceiveTypeText\":\"株式数比例配分方式\","
+            + "\"AccountProductTypes\":[{\"Type\":1,\"Name\":\"先物・オプション\",\"IsAvailable\":false},{\"Type\":2,\"Name\":\"FX\",\"IsAvailable\":false},{\"Type\":3,\"Name\":\"CFD\",\"IsAvailable\":false}],"
+            + "\"MailAddress\":\"" + a.MailAddress + "\",\"LastLoginTime\":\"" + DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "\"}";
+
+        /// <summary>The reply to a request the sign-in makes next, or null when it is not one.</summary>
+        string SignInReply(string name, HttpListenerRequest req, NameValueCollection q, string body)
+        {
+            switch (name)
+            {
+                case "GetPriceRangeGroup":
+                    // The tick-size tables (Login.pRangeGrpParser, priceQValParser): one group, its
+                    // bands From-To with their Tick.
+                    return "[{\"PriceRangeGroup\":\"" + PriceRangeGroupCode + "\",\"PriceRangeGroupList\":["
+                        + "{\"From\":0,\"To\":3000,\"Tick\":1},{\"From\":3000,\"To\":30000,\"Tick\":5},"
+                        + "{\"From\":30000,\"To\":99999999,\"Tick\":10}]}]";
+                default:
+                    return null;
+            }
+        }
+    }
+}
