@@ -108,10 +108,6 @@ namespace ElnoRex.StandIns
                     // The order list (OrderListViewModel.convF): Result 0 is success, TotalCount 0
                     // shows its empty state. This server keeps no orders.
                     return "{\"Result\":0,\"TotalCount\":0}";
-                case "IndexSymbolList":
-                    // The main indices (GeneralSymbolListVMBase.convF/convpF): ServerTime, the delay
-                    // flag IsDelay and the rows in ResultList. This server keeps no quotes: no rows.
-                    return "{\"Result\":0,\"ServerTime\":\"" + DateTime.Now.ToString("yyyyMMddHHmmss") + "\",\"IsDelay\":false,\"ResultList\":[]}";
                 case "SymbolSheetList":
                     // The watch list's sheets (SymbolListApiService.syncParser2: MaxCount, then
                     // SheetList of {SheetNo, SheetName, RegisteredCount}). This server keeps no

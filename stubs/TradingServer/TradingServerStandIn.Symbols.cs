@@ -1,0 +1,84 @@
+// Stand-in for the trading server (see TradingServerStandIn.cs): its small made-up table of
+// symbols (invented codes and names, no real company or market) and the quote computed from a
+// symbol's base price and the time of day. The market and account requests take their symbols
+// and prices from here.
+using System;
+using System.Linq;
+
+namespace ElnoRex.StandIns
+{
+    public sealed partial class TradingServerStandIn
+    {
+        /// <summary>One symbol of the table: code, name, security type (SecT) and exchange as the
+        /// app numbers them, the base price (the last close) and its number of decimals.</summary>
+        public sealed class Sym
+        {
+            public readonly string Code, Name;
+            public readonly int SecT, Exchange, Decimals;
+            public readonly decimal Base;
+            public Sym(string code, string name, int secT, int exchange, decimal basePrice, int decimals)
+            {
+                Code = code; Name = name; SecT = secT; Exchange = exchange; Base = basePrice; Decimals = decimals;
+            }
+            /// <summary>The app's ticket text for the symbol ("SecT@Code@Exchange").</summary>
+            public string Ticket => SecT + "@" + Code + "@" + Exchange;
+            public bool IsStock => SecT == 1;
+        }
+
+        /// <summary>A symbol's quote at one time: price, change from the base, change ratio (%), time.</summary>
+        public sealed class Quote
+        {
+            public decimal Price, Change, Ratio, Open, High, Low;
+            public DateTime Time;
+        }
+
+        /// <summary>The table: stocks on two exchanges, an index, a currency pair, a CFD, a future and an option.</summary>
+        public static readonly Sym[] Symbols =
+        {
+            new Sym("9901", "見本電機", 1, 1, 1250m, 0),
+            new Sym("9902", "試作食品", 1, 1, 480m, 0),
+            new Sym("9903", "架空商事", 1, 3, 2310m, 0),
+            new Sym("9904", "模擬海運", 1, 1, 86m, 0),
+            new Sym("1901", "見本総合指数", 0, 1, 1850.25m, 2),
+            new Sym("XTS/JPY", "試験通貨/円", 12000, 400, 101.250m, 3),
+            new Sym("MOCK50", "見本50指数CFD", 12001, 400, 15200.5m, 1),
+            new Sym("F2712", "見本先物 27/12", 101, 23, 15180m, 0),
+            new Sym("O2712C15000", "見本オプション 27/12 C15000", 103, 23, 420m, 0),
+        };
+
+        /// <summary>The symbol of a code (and, when given, security type and exchange), or null.</summary>
+        public static Sym FindSymbol(string code, int? secT = null, int? exchange = null)
+            => Symbols.FirstOrDefault(s => s.Code == code && (secT == null || s.SecT == secT) && (exchange == null || s.Exchange == exchange))
+               ?? Symbols.FirstOrDefault(s => s.Code == code);
+
+        /// <summary>The symbol of a ticket text ("SecT@Code@Exchange"), or null.</summary>
+        public static Sym FindTicket(string ticket)
+        {
+            var p = (ticket ?? "").Split('@');
+            return p.Length == 3 && int.TryParse(p[0], out int t) && int.TryParse(p[2], out int e) ? FindSymbol(p[1], t, e) : FindSymbol(ticket);
+        }
+
+        /// <summary>
+        /// The symbol's quote at time t: the price moves around the base by up to 2% in steps of
+        /// 0.2% that change with the minute of the day (each symbol at its own phase); open, high
+        /// and low are the day's range so far.
+        /// </summary>
+        public static Quote QuoteOf(Sym s, DateTime t)
+        {
+            decimal Step(int minute) => Math.Round(s.Base * 0.002m * (((minute + s.Code.Length * 7 + s.SecT) % 21) - 10), s.Decimals);
+            int now = t.Hour * 60 + t.Minute;
+            var day = Enumerable.Range(540, Math.Max(1, now - 539)).Select(m => s.Base + Step(m)).ToArray();
+            decimal price = s.Base + Step(now);
+            return new Quote
+            {
+                Price = price,
+                Change = price - s.Base,
+                Ratio = Math.Round((price - s.Base) * 100m / s.Base, 2),
+                Open = day[0],
+                High = Math.Max(day.Max(), price),
+                Low = Math.Min(day.Min(), price),
+                Time = t,
+            };
+        }
+    }
+}
