@@ -5,7 +5,8 @@
 // settings ELNOREX_BASE_URI and ELNOREX_SHARED_ASP_URI. It answers the requests the app makes at
 // its start (HttpRestRequester: POST Token, then <path>/Message/<name>?<query>) with the keys the
 // app's parsers read and plain values: a fresh session id a sign-in (an account's, with its password
-// checked: TradingServerStandIn.SignIn.cs), empty lists, no data of a real product. A request it has no answer for gets 404 and a line on the error stream.
+// checked: TradingServerStandIn.SignIn.cs), empty lists, no data of a real product. A request it
+// has no answer for gets 404 and a line on the error stream.
 using System;
 using System.Collections.Generic;
 using System.IO;
