@@ -51,9 +51,68 @@ namespace ElnoRex.StandIns
                 case "SpreadPrice": return Num(2 * tick, s.Decimals);
                 case "BidVolume": case "AskVolume": return 100 * (1 + s.Code.Length);
                 case "ShortSellingFlag": return s.IsStock ? "1" : "";
-                case "EXDVText": return "";
+                case "EXDVText": case "LoansMarginsText": return "";
+                case "ComplianceFlag": return false;
+                case "TemporaryPost": return 0;
+                case "Enable2Way": return false;
+                case "ExchangeName": return ExchangeName(s.Exchange);
+                case "ExchangeDivisions": return new JArray(new JObject { ["Exchange"] = s.Exchange, ["ExchangeName"] = ExchangeName(s.Exchange), ["Division"] = "" });
+                case "MainExchange": return s.Exchange.ToString(Inv);
+                case "JsecCode": return s.IsStock ? "90" + s.Code.Substring(2) : "";
+                case "JSecCodeName": return s.IsStock ? "見本業種" + s.Code.Substring(3) : "";
+                // the detail's figures: a day's trading, a year's and the listing's range, all from the base
+                case "OpenPriceTime": case "HighPriceTime": case "LowPriceTime": return q.Time.ToString("HH:mm", Inv);
+                case "LastCloseTime": return q.Time.AddDays(-1).ToString("MM/dd", Inv);
+                case "TradVolume": return Volume(s, q);
+                case "TradValue": return Math.Round(Volume(s, q) * q.Price);
+                case "VWAP": return Num((q.High + q.Low + q.Price) / 3, s.Decimals);
+                case "TradingUnit": return s.IsStock ? 100 : 1;
+                case "MinimumTradeValue": return Math.Round(q.Price * (s.IsStock ? 100 : 1));
+                case "IssuedStocks": return 1000000 * s.Code.Length;
+                case "TotalMarketValue": return Math.Round(q.Price * 1000000 * s.Code.Length);
+                case "YearlyHighPrice": return Num(s.Base * 1.3m, s.Decimals);
+                case "YearlyLowPrice": return Num(s.Base * 0.7m, s.Decimals);
+                case "ListedHighPrice": return Num(s.Base * 2m, s.Decimals);
+                case "ListedLowPrice": return Num(s.Base * 0.3m, s.Decimals);
+                case "YearlyHighDay": return q.Time.AddDays(-40).ToString("yyyy/MM/dd", Inv);
+                case "YearlyLowDay": return q.Time.AddDays(-200).ToString("yyyy/MM/dd", Inv);
+                case "ListedHighDay": return q.Time.AddYears(-3).ToString("yyyy/MM/dd", Inv);
+                case "ListedLowDay": return q.Time.AddYears(-9).ToString("yyyy/MM/dd", Inv);
+                case "SoukaiBi": return new DateTime(q.Time.Year, 6, 20).ToString("yyyy/MM/dd", Inv);
+                case "P_PER": return Num(q.Price / (s.Base / 15m), 2);
+                case "P_PBR": return Num(q.Price / (s.Base / 1.2m), 2);
+                case "HaitouRimawari": return Num(s.Base / 100m / q.Price * 100m * 2, 2);
+                case "P_Ekimawari": return Num(100m / (q.Price / (s.Base / 15m)), 2);
+                case "HasYuutai": return s.IsStock && s.Code.EndsWith("1") ? "true" : "false";
+                case "EzTradableValue": return Math.Round(q.Price * (s.IsStock ? 100 : 1)).ToString(Inv);
+                // the board: ten prices a side around the price, quantities from the price's place
+                case "DepthOfAskPrice": return Depth(s, q, +1);
+                case "DepthOfBidPrice": return Depth(s, q, -1);
+                case "MarketAskQty": case "MarketBidQty": return 0;
+                case "OverQty": return 100 * Volume(s, q) / 1000;
+                case "UnderQty": return 80 * Volume(s, q) / 1000;
+                case "AskQuoteFlag": case "BidQuoteFlag": return "0101";
                 default: return null;
             }
+        }
+
+        static string ExchangeName(int exchange)
+            => exchange == 1 ? "東証" : exchange == 3 ? "名証" : exchange == 23 ? "大証" : "";
+
+        /// <summary>The day's volume so far: a unit a minute since 9:00, more for a cheaper symbol.</summary>
+        static long Volume(Sym s, Quote q)
+            => (long)(Math.Max(1, q.Time.Hour * 60 + q.Time.Minute - 539) * Math.Max(1m, 10000m / s.Base)) * (s.IsStock ? 100 : 1);
+
+        /// <summary>One side of the book: ten rows {Index, Price, Qty} from the price a tick away outwards (side +1 asks, -1 bids).</summary>
+        static JArray Depth(Sym s, Quote q, int side)
+        {
+            decimal tick = s.Decimals == 0 ? Math.Max(1m, Math.Round(s.Base / 1000m)) : 1m / (decimal)Math.Pow(10, s.Decimals);
+            return new JArray(Enumerable.Range(1, 10).Select(i => new JObject
+            {
+                ["Index"] = i,
+                ["Price"] = Num(q.Price + side * i * tick, s.Decimals),
+                ["Qty"] = (s.IsStock ? 100 : 1) * (i * 3 + (s.Code.Length + i) % 5),
+            }));
         }
 
         /// <summary>A row of the symbol's quote now with the given keys (those the table has values for).</summary>
@@ -78,7 +137,61 @@ namespace ElnoRex.StandIns
         {
             var asked = (q["Symbol"] ?? "").Split(',').Where(c => c.Length > 0).ToArray();
             var list = rows.Where(s => asked.Length == 0 || asked.Contains(s.Code)).Select(s => Row(s, Selected(q, keys)));
-            return new JObject { ["Result"] = 0, ["ServerTime"] = Now(), ["IsDelay"] = false, ["ResultList"] = new JArray(list) }.ToString();
+            return new JObject { ["Result"] = 0, ["ServerTime"] = Now(), ["IsDelay"] = false, ["ResultList"] = new JArray(list) }.ToString(Newtonsoft.Json.Formatting.None);
+        }
+
+        // What the symbol parsers read (ModelCommonUtil.symbolInfoParser, sInfoPriceParser,
+        // sInfoOHLCPriceParser, OrderUtil.exListParser, enable2WayParser).
+        static readonly string[] InfoKeys = { "SecurityType", "SymbolName", "SymbolNameS", "Symbol", "NumberOfDecimals", "NumberOfDecimalsForOrder", "Exchange", "Division", "ComplianceFlag", "ShortSellingFlag", "TemporaryPost", "EXDVText", "SymbolCode", "LoansMarginsText" };
+        static readonly string[] PriceKeys = { "Symbol", "Exchange", "SecurityType", "Price", "PriceTime", "ChangedPrice", "ChangedRatio", "PriceStatus", "PriceCompare", "SpreadPrice", "OpenPrice", "HighPrice", "LowPrice", "CalcLastClose", "Bid", "Ask", "BidVolume", "AskVolume" };
+        static readonly string[] BookKeys = { "DepthOfAskPrice", "DepthOfBidPrice", "MarketAskQty", "MarketBidQty", "OverQty", "UnderQty", "AskQuoteFlag", "BidQuoteFlag" };
+        // A search's row (SymbolSearchVMBase's row parser, KantanSearchResultVM's).
+        static readonly string[] SearchKeys = { "Symbol", "SymbolCode", "SecurityType", "Exchange", "ExchangeName", "ExchangeDivisions", "Division", "SymbolName", "SymbolNameS", "MainExchange", "JsecCode", "NumberOfDecimals", "Price", "JSecCodeName", "HaitouRimawari", "EzTradableValue" };
+
+        /// <summary>The symbol the query names (SecurityType, Symbol, Exchange), or null.</summary>
+        static Sym Asked(NameValueCollection q)
+            => FindSymbol(q["Symbol"], int.TryParse(q["SecurityType"], out int t) ? t : (int?)null, int.TryParse(q["Exchange"], out int e) ? e : (int?)null);
+
+        /// <summary>The symbols of a comma-separated list of tickets ("SecT@Code@Exchange"), those the table has.</summary>
+        static IEnumerable<Sym> Tickets(string list)
+            => (list ?? "").Split(',').Select(FindTicket).Where(s => s != null);
+
+        /// <summary>The symbols whose code starts with, or whose name holds, each word of the keywords; none for no word.</summary>
+        static IEnumerable<Sym> Matching(string keywords, Func<Sym, bool> kind)
+        {
+            var words = (keywords ?? "").Split(new[] { ' ', '　' }, StringSplitOptions.RemoveEmptyEntries);
+            return Symbols.Where(s => kind(s) && words.Length > 0 && words.All(w => s.Code.StartsWith(w, StringComparison.OrdinalIgnoreCase) || s.Name.Contains(w)));
+        }
+
+        /// <summary>Bars of a chart (ChartUtil.chartDataParser): Columns and LegList, Count bars of LegType up to now (or from From on).</summary>
+        static string Chart(Sym s, NameValueCollection q)
+        {
+            string leg = q["LegType"] ?? "1D";
+            int count = int.TryParse(q["Count"], out int c) ? Math.Min(c, 500) : 500;
+            DateTime now = DateTime.Now;
+            Func<DateTime, DateTime> back;
+            Func<DateTime, int> step;
+            if (leg.EndsWith("m") && int.TryParse(leg.TrimEnd('m'), out int mins))
+            {
+                now = now.AddSeconds(-now.Second).AddMinutes(-(now.Minute % mins));
+                back = t => t.AddMinutes(-mins); step = t => (int)(t.Ticks / TimeSpan.TicksPerMinute / mins);
+            }
+            else if (leg == "1W") { now = now.Date.AddDays(-(int)now.DayOfWeek); back = t => t.AddDays(-7); step = t => (int)(t.Ticks / TimeSpan.TicksPerDay / 7); }
+            else if (leg == "1M") { now = new DateTime(now.Year, now.Month, 1); back = t => t.AddMonths(-1); step = t => t.Year * 12 + t.Month; }
+            else { now = now.Date; back = t => t.AddDays(-1); step = t => (int)(t.Ticks / TimeSpan.TicksPerDay); }
+            var times = new List<DateTime>();
+            decimal from = decimal.TryParse(q["From"], NumberStyles.Number, Inv, out decimal f) ? f : 0;
+            for (var t = now; times.Count < count && decimal.Parse(t.ToString("yyyyMMddHHmmss", Inv), Inv) >= from; t = back(t)) times.Add(t);
+            times.Reverse();
+            var legs = times.Select(t =>
+            {
+                int n = step(t);
+                decimal open = PriceAt(s, n - 1), close = PriceAt(s, n);
+                decimal time = decimal.Parse(t.ToString("yyyyMMddHHmmss", Inv), Inv);
+                return new JArray(time, time, open, Math.Max(open, close), Math.Min(open, close), close, 1000 + (n % 7) * 300, (open + close) / 2, 0, 0, 0);
+            });
+            var cols = new JArray("RealTime", "BusinessTime", "OpenPrice", "HighPrice", "LowPrice", "ClosePrice", "Volume", "VWAP", "VirtualLeg", "MarginBuying", "MarginSelling");
+            return new JObject { ["Chart"] = new JObject { ["Columns"] = cols, ["LegList"] = new JArray(legs) } }.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         /// <summary>The reply to a market request named name, or null when it is not one.</summary>
@@ -97,6 +210,55 @@ namespace ElnoRex.StandIns
                     return SymbolList(q, Symbols.Where(s => s.SecT > 12000 && s.SecT <= 13000), RateRowKeys);
                 case "ExchangeSymbolList":
                     return SymbolList(q, Symbols.Where(s => s.SecT >= 12000 && s.SecT <= 13000), RateRowKeys);
+                case "SearchSymbolKeywords":
+                {
+                    // The keyword search (stocks): the rows whose code or name matches Keywords,
+                    // with the word as Keyword and the matched words as SearchResultKeyword.
+                    string words = q["Keywords"] ?? (body == null ? null : (string)JObject.Parse(body)["Keywords"]);
+                    var rows = Matching(words, s => s.IsStock).Select(s =>
+                    {
+                        var o = Row(s, Selected(q, SearchKeys));
+                        o["Keyword"] = words;
+                        o["SearchResultKeyword"] = new JArray(words.Split(' ').Where(w => s.Name.Contains(w)));
+                        return o;
+                    }).ToArray();
+                    return new JObject { ["TotalCount"] = rows.Length, ["ResultList"] = new JArray(rows) }.ToString(Newtonsoft.Json.Formatting.None);
+                }
+                case "SymbolDetail":
+                {
+                    // The symbol detail (SymbolDetailUtil.updSInfo_Price under "Symbol"; IsDelay).
+                    var s = Asked(q);
+                    if (s == null) return null;
+                    return new JObject { ["IsDelay"] = false, ["Symbol"] = Row(s, InfoKeys.Concat(PriceKeys).Concat(new[] { "ExchangeDivisions", "Enable2Way" })) }.ToString(Newtonsoft.Json.Formatting.None);
+                }
+                case "OrderBook":
+                {
+                    // The board's first reply (BoardClosures.RefreshAsync: boardInfoParser and Enable2Way under "Symbol").
+                    var s = Asked(q);
+                    if (s == null) return null;
+                    return new JObject { ["Symbol"] = Row(s, InfoKeys.Concat(new[] { "ExchangeDivisions", "Enable2Way" })) }.ToString(Newtonsoft.Json.Formatting.None);
+                }
+                case "SymbolDetailListAll":
+                    // The listed symbols' fields (Symbols: tickets; _select: the fields).
+                    return new JObject { ["ResultList"] = new JArray(Tickets(q["Symbols"]).Select(s => Row(s, Selected(q, InfoKeys.Concat(PriceKeys))))) }.ToString(Newtonsoft.Json.Formatting.None);
+                case "QutPolling":
+                {
+                    // The quote poll (Ticket: tickets): a row a symbol with its quote under
+                    // "Symbol", and the book beside it when WithOrderBook=true.
+                    bool book = q["WithOrderBook"] == "true";
+                    var rows = Tickets(q["Ticket"]).Select(s =>
+                    {
+                        var o = book ? Row(s, BookKeys) : new JObject();
+                        o["Symbol"] = Row(s, PriceKeys);
+                        return o;
+                    });
+                    return new JObject { ["ServerTime"] = Now(), ["IsDelay"] = false, ["ResultList"] = new JArray(rows) }.ToString(Newtonsoft.Json.Formatting.None);
+                }
+                case "Chart":
+                {
+                    var s = Asked(q);
+                    return s == null ? null : Chart(s, q);
+                }
                 default:
                     return null;
             }

@@ -58,6 +58,10 @@ namespace ElnoRex.StandIns
             return p.Length == 3 && int.TryParse(p[0], out int t) && int.TryParse(p[2], out int e) ? FindSymbol(p[1], t, e) : FindSymbol(ticket);
         }
 
+        /// <summary>The symbol's price at step n (a minute of the day, or a bar's number): the base moved by -2% to +2% in 0.2% steps.</summary>
+        public static decimal PriceAt(Sym s, int n)
+            => s.Base + Math.Round(s.Base * 0.002m * ((((n + s.Code.Length * 7 + s.SecT) % 21) + 21) % 21 - 10), s.Decimals);
+
         /// <summary>
         /// The symbol's quote at time t: the price moves around the base by up to 2% in steps of
         /// 0.2% that change with the minute of the day (each symbol at its own phase); open, high
@@ -65,10 +69,9 @@ namespace ElnoRex.StandIns
         /// </summary>
         public static Quote QuoteOf(Sym s, DateTime t)
         {
-            decimal Step(int minute) => Math.Round(s.Base * 0.002m * (((minute + s.Code.Length * 7 + s.SecT) % 21) - 10), s.Decimals);
             int now = t.Hour * 60 + t.Minute;
-            var day = Enumerable.Range(540, Math.Max(1, now - 539)).Select(m => s.Base + Step(m)).ToArray();
-            decimal price = s.Base + Step(now);
+            var day = Enumerable.Range(540, Math.Max(1, now - 539)).Select(m => PriceAt(s, m)).ToArray();
+            decimal price = PriceAt(s, now);
             return new Quote
             {
                 Price = price,
