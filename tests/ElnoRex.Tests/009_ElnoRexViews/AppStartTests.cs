@@ -169,25 +169,6 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         /// <summary>
-        /// The walkthrough's かんたん choice opens the simple home page, whose rising and falling
-        /// rankings are those of the foreign settings' selected markets (日本株 first).
-        /// </summary>
-        [Fact]
-        public void TheWalkthroughsKantanChoiceOpensTheSimpleHomeWithItsRankings() {
-            Exception error = null;
-            var main = new Thread(() => { try { StartAsOnAndroid(app => {
-                var vMgr = MELSALIN.Services.resolve<ViewMgr>();
-                var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
-                ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Kantan");
-                var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeKantanView, "simple home page");
-                WaitFor(() => Texts(home).Contains("値下がり率|データ取得中|該当するデータはありません|日本株") ? home : null, "rankings");
-            }); } catch (Exception e) { error = e; } });
-            main.Start();
-            main.Join();
-            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
-        }
-
-        /// <summary>
         /// The search tab opens on the stock ranking; the menu's 市場選択 lists both markets, a tap
         /// clears one (saved), and the last selected one cannot be cleared.
         /// </summary>

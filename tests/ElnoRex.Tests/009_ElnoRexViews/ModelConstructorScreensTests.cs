@@ -143,6 +143,26 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.True(vm.ToRegisterViewCmd.CanExecute(null));
         }
 
+        /// <summary>
+        /// The simple mode's home (かんたん), activated as its tab activates it: its rising and
+        /// falling rankings are those of the app's markets, 日本株 shown first.
+        /// </summary>
+        [Fact]
+        public void TheSimpleHomeShowsTheRankingsOfTheAppsMarkets() {
+            using var scope = new ViewTestScope();
+            Server();
+            MELSALIN.Services.regist<Setting.ISettingMgr>(new FirstStartSettings());
+            ForeignSetting.foreignSecTMap = Microsoft.FSharp.Collections.MapModule.OfSeq(ElnoRex.App.ToPreInitParam("Android").ForeignInfos);
+            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ViewTestScope.ForeignMgr());
+            MELSALIN.Services.regist<Task<CoachMark.ICoachMarkMgr>>(Task.FromResult<CoachMark.ICoachMarkMgr>(new CoachMark.CoachMarkMgr()));
+            var vm = new ElnoRex.FS.Model.HomeKantanVM();
+            var v = new HomeKantanView { BindingContext = vm };
+            vm.OnActivate();
+            var texts = string.Join("|", ViewTestScope.All(v).OfType<Label>().Select(l => l.Text));
+            Assert.Contains("値上がり率|データ取得中|該当するデータはありません|日本株|値下がり率|データ取得中|該当するデータはありません|日本株", texts);
+            Assert.Equal(new[] { "日本株", "米国株" }, vm.RankingVmContainers.Items[0].RankingVms.Select(r => r.SecurityTypeName));
+        }
+
         [Fact]
         public void AHistoryTabButtonSwitchesTheShownList() {
             using var scope = new ViewTestScope();
