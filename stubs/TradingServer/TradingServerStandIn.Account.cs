@@ -1,19 +1,531 @@
-// Stand-in for the trading server (see TradingServerStandIn.cs): the account's requests.
+// Stand-in for the trading server (see TradingServerStandIn.cs): the account's requests. It keeps
+// the account's book for the run: its cash, the orders sent (each with a fresh order number) and
+// the positions. A limit order waits until it is replaced or cancelled; a market order executes at
+// once at the symbol's price (the symbol table, TradingServerStandIn.Symbols.cs) and opens a
+// position, or settles one (a sell of cash stock, a closing margin order). Nothing else executes.
+using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
+using System.Linq;
 using System.Net;
+using Newtonsoft.Json.Linq;
 
 namespace ElnoRex.StandIns
 {
     public sealed partial class TradingServerStandIn
     {
+        /// <summary>An order as sent (SendOrder's keys), its number, state and execution.</summary>
+        sealed class Order
+        {
+            public string Id;
+            public JObject Sent;
+            public Sym Sym;
+            public decimal Price, Qty, ExecPrice, ExecQty, Gain;   // Gain: of a settlement
+            public int State;                 // OrderState: 1 working, 2 executed, 3 cancelled
+            public DateTime Ordered, Updated;
+            public int Side => (int)Sent["Side"];
+            public int CashMargin => (int)Sent["CashMargin"];
+            public bool IsMarket => (int)Sent["PriceType"] == 1;
+        }
+
+        /// <summary>A position (a holding of cash stock or an open margin trade).</summary>
+        sealed class Position
+        {
+            public string Id;
+            public Sym Sym;
+            public int Side, CashMargin, AccountType, MarginTradeType;
+            public decimal Qty, Price;
+            public DateTime Opened;
+        }
+
+        const decimal StartCash = 3000000m;
+        decimal cash = StartCash;
+        readonly List<Order> orders = new List<Order>();
+        readonly List<Position> positions = new List<Position>();
+        // Settings the app sends and reads back (name of the setting -> its reply).
+        readonly Dictionary<string, JObject> kept = new Dictionary<string, JObject>();
+        readonly HashSet<string> readNotices = new HashSet<string>();
+        int lastOrderNo, lastPositionNo;
+
+        static string Day(DateTime t) => t.ToString("yyyyMMdd", Inv);
+        static string Stamp(DateTime t) => t.ToString("yyyyMMddHHmmss", Inv);
+        static decimal PriceNow(Sym s) => QuoteOf(s, DateTime.Now).Price;
+
         /// <summary>The reply to an account request named name, or null when it is not one.</summary>
         string AccountReply(string name, HttpListenerRequest req, NameValueCollection q, string body)
         {
-            switch (name)
+            JObject b = body == null ? new JObject() : JObject.Parse(body);
+            lock (orders)
+                switch (name)
+                {
+                    case "OrderPanel":
+                        return OrderPanel(b).ToString();
+                    case "SendOrder":
+                        return SendOrder(b).ToString();
+                    case "GetOrder":
+                        // The order list (OrderListViewModel.convF): Result 0, TotalCount, the rows.
+                        return new JObject { ["Result"] = 0, ["TotalCount"] = orders.Count, ["ResultList"] = new JArray(orders.Select(OrderRow)) }.ToString();
+                    case "GetOrderDetail":
+                        // One order (OrderDetailViewModelBase.convF): its fields under "Order", the
+                        // executions, whether it may still be replaced or cancelled.
+                        return OrderOf(q["ID"]) is Order d ? new JObject { ["Result"] = 0, ["Order"] = OrderDetail(d) }.ToString() : NoOrder();
+                    case "ReplacePanel":
+                    case "CancelPanel":
+                        // The replace panel's order (RepUtil.repInfoParser).
+                        return OrderOf(q["OrderID"]) is Order r ? ReplacePanel(r).ToString() : NoOrder();
+                    case "ReplaceOrder":
+                        return Replace(b).ToString();
+                    case "CancelOrder":
+                        return Cancel(b).ToString();
+                    case "GetPositionSummary":
+                        return PositionSummary(q).ToString();
+                    case "GetPosition":
+                        return PositionDetail(q).ToString();
+                    case "AccountAssetSummary":
+                        return AssetSummary().ToString();
+                    case "GetWallet":
+                        return Wallet().ToString();
+                    case "AccountPL":
+                        return ProfitAndLoss().ToString();
+                    case "AccountPLDetail":
+                        return ProfitAndLossDetail().ToString();
+                    case "TradeHistory":
+                        return TradeHistory().ToString();
+                    case "GetAccountCommission":
+                    case "GetCommissionCourseList":
+                    case "SetAccountCommission":
+                        return Commission(name, b).ToString();
+                    case "NotifyContents":
+                        return Notices(q).ToString();
+                    case "ReadNotifyContents":
+                        // {ID, ReadState 2}: the notice is read.
+                        readNotices.Add((string)b["ID"]);
+                        return Ok().ToString();
+                    case "MailInfo":
+                        // The mail notices (MailSettingVM's parser): MailInfoParam[0].MailTypes, as SetMailInfo sends them.
+                        return Kept("MailInfo", new JObject { ["MailInfoParam"] = new JArray(new JObject { ["MailTypes"] = new JArray(
+                            new[] { "Execution", "OrderExpire", "MarginCall" }.Select(t => new JObject { ["Type"] = t, ["Enable"] = true })) }) }).ToString();
+                    case "GetLoginInformSetting":
+                        // The login notices: SuccessInform, then ResultList.FailureInform.
+                        var inform = Kept("LoginInformSetting", new JObject { ["SuccessInform"] = false, ["FailureInform"] = true });
+                        return new JObject { ["Result"] = 0, ["SuccessInform"] = inform["SuccessInform"], ["ResultList"] = new JObject { ["FailureInform"] = inform["FailureInform"] } }.ToString();
+                    case "GetDividendReceiveType":
+                        // DividedReceiveClosures' parser: ResultCode, Message, DividendReceiveType and its text.
+                        var div = Kept("DividendReceiveType", new JObject { ["DividendReceiveType"] = 1 });
+                        div["ResultCode"] = "0";
+                        div["Message"] = "";
+                        div["BackOfficeDividendReceiveTypeText"] = (int)div["DividendReceiveType"] == 1 ? "株式数比例配分方式" : "登録配当金受領口座方式";
+                        return div.ToString();
+                    case "GetAccountInfo":
+                        // The account's master (SetJrNisaSupport, VipVM): AccountMaster with the NISA kind sent by SetAccountType.
+                        return new JObject { ["Result"] = 0, ["AccountMaster"] = Kept("AccountType", new JObject { ["IsJrNISAAccount"] = false }) }.ToString();
+                    case "GetNisaOpenAccount":
+                        // The NISA account (SetJrNISAVM): its account and opening day.
+                        return new JObject { ["Result"] = 0, ["Account"] = "NISA", ["Date"] = Day(DateTime.Today.AddYears(-1)) }.ToString();
+                    case "SetMailInfo":
+                    case "SetLoginInformSetting":
+                    case "SetDividendReceiveType":
+                    case "SetAccountType":
+                        // A setting sent: kept as sent, read back by its Get request.
+                        kept[name.Substring(3)] = b;
+                        return Ok().ToString();
+                    case "SetPasswordTrade":
+                    case "ResetPasswordTrade":
+                        kept["PasswordTrade"] = b;
+                        return Ok().ToString();
+                    case "KaitoriSeikyu":
+                        return Ok().ToString();
+                    case "SwapCalendar":
+                        return SwapCalendar(q).ToString();
+                    default:
+                        return null;
+                }
+        }
+
+        static JObject Ok() => new JObject { ["Result"] = 0, ["ResultCode"] = "0", ["Message"] = "" };
+
+        /// <summary>The defaults of a setting with what the app last sent for it.</summary>
+        JObject Kept(string setting, JObject defaults)
+        {
+            var r = (JObject)defaults.DeepClone();
+            if (kept.TryGetValue(setting, out var sent))
+                foreach (var kv in sent) r[kv.Key] = kv.Value.DeepClone();
+            r["Result"] = 0;
+            return r;
+        }
+
+        static string NoOrder() => new JObject { ["Result"] = 1, ["Message"] = "該当する注文がありません。" }.ToString();
+
+        Order OrderOf(string id) => orders.FirstOrDefault(o => o.Id == id);
+
+        /// <summary>The order panel's symbol, expiry days and the account's buying power (OPanelUtil.initParser).</summary>
+        JObject OrderPanel(JObject b)
+        {
+            var s = FindSymbol((string)b["Symbol"], (int?)b["SecurityType"], (int?)b["Exchange"]);
+            if (s == null) return new JObject { ["Result"] = 1, ["Message"] = "銘柄がありません。" };
+            decimal p = PriceNow(s);
+            return new JObject
             {
-                default:
-                    return null;
+                ["Result"] = 0,
+                ["Symbol"] = new JObject
+                {
+                    ["Symbol"] = s.Code, ["Exchange"] = s.Exchange, ["SecurityType"] = s.SecT, ["SymbolName"] = s.Name,
+                    ["CashSymbol"] = s.IsStock, ["StandardPrice"] = s.Base,
+                    ["UpperLimit"] = s.Base * 1.3m, ["LowerLimit"] = s.Base * 0.7m, ["TradingUnit"] = s.IsStock ? 100 : 1,
+                    ["TickSizeGroup"] = PriceRangeGroupCode, ["OrderPriceUnit"] = "円", ["QtyUnitName"] = s.IsStock ? "株" : "枚", ["ControlUnit"] = 1,
+                    ["ExchangeDivisions"] = new JArray(new JObject { ["Exchange"] = s.Exchange, ["Name"] = "東証" }),
+                },
+                ["ExpireList"] = new JArray(Enumerable.Range(0, 5).Select(i => new JObject
+                    { ["Caption"] = DateTime.Today.AddDays(i).ToString("MM/dd", Inv), ["ExpireDay"] = Day(DateTime.Today.AddDays(i)), ["IsDefault"] = i == 0 })),
+                ["Asset"] = new JArray(new JObject { ["Name"] = "現物買付可能額", ["Value"] = cash.ToString(Inv), ["Unit"] = "円" }),
+                // The account's positions of the symbol, which a sell or a closing order settles.
+                ["PositionSummary"] = new JArray(positions.Where(p => p.Sym == s).Select(PositionRow)),
+            };
+        }
+
+        /// <summary>
+        /// An order (OrderUtil.oResParser): the check (CheckMode 2) answers the confirm rows; the
+        /// order itself (CheckMode 1) is kept with a fresh number, and a market order executes.
+        /// </summary>
+        JObject SendOrder(JObject b)
+        {
+            var s = FindSymbol((string)b["Symbol"], (int?)b["SecurityType"], (int?)b["Exchange"]);
+            if (s == null) return new JObject { ["Result"] = "1", ["Message"] = "銘柄がありません。" };
+            var o = new Order { Sent = b, Sym = s, Qty = (decimal)b["Qty"], Price = (decimal)b["Price"], State = 1, Ordered = DateTime.Now, Updated = DateTime.Now };
+            decimal value = (o.IsMarket ? PriceNow(s) : o.Price) * o.Qty;
+            var reply = Accepted(ConfirmRows(s, b, o.IsMarket ? "成行" : o.Price.ToString("#,0.####", Inv) + "円", o.Qty, value));
+            if ((int)b["CheckMode"] == 2) return reply;
+            o.Id = (++lastOrderNo).ToString("D8", Inv);
+            orders.Add(o);
+            if (o.IsMarket) Execute(o);
+            ((JObject)reply["ResultMessage"])["OrderId"] = o.Id;
+            return reply;
+        }
+
+        /// <summary>A reply the order, replace and cancel parsers read as accepted (Result "0", ResultMessage).</summary>
+        static JObject Accepted(JObject rows) => new JObject { ["Result"] = "0", ["ResultMessage"] = rows };
+
+        /// <summary>
+        /// The confirm step's rows (OrderUtil.resMsgParser): the order's condition by row
+        /// (OrderConditionWithTrigger, the rows of OrderUtil.confirmRowKeys) and the estimates.
+        /// </summary>
+        static JObject ConfirmRows(Sym s, JObject b, string price, decimal qty, decimal value) => new JObject
+        {
+            ["OrderConditionWithTrigger"] = new JObject
+            {
+                ["Symbol"] = s.Name + " (" + s.Code + ")",
+                ["Exchange"] = "東証",
+                ["CashMargin"] = (int?)b["CashMargin"] == 2 ? "信用新規" : (int?)b["CashMargin"] == 3 ? "信用返済" : "現物",
+                ["MarginTradeType"] = (int?)b["MarginTradeType"] > 0 ? "制度" : "-",
+                ["Side"] = (string)b["Side"] == "2" ? "買" : "売",
+                ["Qty"] = qty.ToString("#,0", Inv),
+                ["OrdCondition"] = price,
+                ["ExpireDay"] = (string)b["ExpireDay"] ?? "",
+                ["AccountType"] = (int?)b["AccountType"] == 2 ? "一般" : "特定",
+                ["OrdPriceUnit"] = "円",
+            },
+            ["ExecutionValue"] = value.ToString("#,0", Inv),
+            ["Commission"] = "0",
+            ["DeliveryValue"] = value.ToString("#,0", Inv),
+        };
+
+        void Execute(Order o)
+        {
+            o.ExecPrice = PriceNow(o.Sym);
+            o.ExecQty = o.Qty;
+            o.State = 2;
+            o.Updated = DateTime.Now;
+            decimal value = o.ExecPrice * o.Qty;
+            bool opens = o.CashMargin == 2 || (o.CashMargin == 1 && o.Side == 2);
+            if (opens)
+            {
+                if (o.CashMargin == 1) cash -= value;
+                positions.Add(new Position
+                {
+                    Id = (++lastPositionNo).ToString("D8", Inv), Sym = o.Sym, Side = o.Side, CashMargin = o.CashMargin,
+                    AccountType = (int?)o.Sent["AccountType"] ?? 4, MarginTradeType = (int?)o.Sent["MarginTradeType"] ?? 0,
+                    Qty = o.Qty, Price = o.ExecPrice, Opened = o.Updated,
+                });
+                return;
+            }
+            // A settlement: the oldest positions of the symbol (or the ones named) are closed.
+            decimal left = o.Qty;
+            foreach (var p in positions.Where(p => p.Sym == o.Sym && p.Side != o.Side).ToList())
+            {
+                decimal n = Math.Min(left, p.Qty);
+                p.Qty -= n;
+                left -= n;
+                decimal gain = n * (o.ExecPrice - p.Price) * (p.Side == 2 ? 1 : -1);
+                o.Gain += gain;
+                cash += p.CashMargin == 1 ? n * o.ExecPrice : gain;
+                if (p.Qty == 0) positions.Remove(p);
+                if (left == 0) break;
             }
         }
+
+        static JObject OrderRow(Order o) => new JObject
+        {
+            ["OrderId"] = o.Id,
+            ["Symbol"] = o.Sym.Code, ["Exchange"] = o.Sym.Exchange, ["SecurityType"] = o.Sym.SecT, ["SymbolName"] = o.Sym.Name,
+            ["SymbolCode"] = o.Sym.Code, ["State"] = o.State, ["StateText"] = o.State == 1 ? "注文中" : o.State == 2 ? "約定" : "取消",
+            ["IsActive"] = o.State == 1,
+            ["Side"] = o.Side, ["SideText"] = o.Side == 2 ? "買" : "売", ["CashMargin"] = o.CashMargin,
+            ["AccountType"] = o.Sent["AccountType"], ["MarginTradeType"] = o.Sent["MarginTradeType"],
+            ["Commodity"] = o.CashMargin == 1 ? 1 : 2, ["ExchangeName"] = "東証",
+            ["OrderQty"] = o.Qty, ["CumQty"] = o.ExecQty, ["Price"] = o.IsMarket ? 0 : o.Price, ["OrderPriceUnit"] = "円",
+            ["CalculatedPrice"] = PriceNow(o.Sym), ["UpdateDateTime"] = Stamp(o.Updated), ["ExpireDay"] = o.Sent["ExpireDay"],
+            ["Note"] = "",
+        };
+
+        static JObject OrderDetail(Order o)
+        {
+            var d = OrderRow(o);
+            d["Commodity"] = o.CashMargin == 1 ? 1 : 2;
+            d["PriceUnitName"] = "円";
+            d["QtyUnitName"] = o.Sym.IsStock ? "株" : "枚";
+            d["NumberOfDecimals"] = o.Sym.Decimals;
+            d["CanReplaceOrder"] = o.State == 1;
+            d["CanCancelOrder"] = o.State == 1;
+            d["ExecutionList"] = new JArray(o.ExecQty == 0 ? new JObject[0] : new[] { new JObject
+            {
+                ["ExecutionDay"] = Day(o.Updated), ["Price"] = o.ExecPrice, ["Qty"] = o.ExecQty,
+                ["TotalPrice"] = o.ExecPrice * o.ExecQty, ["Commission"] = 0, ["CommissionTax"] = 0,
+            } });
+            return d;
+        }
+
+        /// <summary>
+        /// The order the replace panel changes (RepUtil.repInfoParser): under ReplaceContents the
+        /// symbol (as the order panel's), the order's terms and its replace pattern (E0001: price
+        /// and quantity may change).
+        /// </summary>
+        JObject ReplacePanel(Order o)
+        {
+            var c = (JObject)OrderPanel(new JObject { ["Symbol"] = o.Sym.Code, ["SecurityType"] = o.Sym.SecT, ["Exchange"] = o.Sym.Exchange })["Symbol"];
+            c["ExchangeName"] = "東証";
+            c["ExpireDayCaption"] = (string)o.Sent["ExpireDay"];
+            c["Side"] = o.Side.ToString(Inv);
+            c["OrderConditionText"] = o.IsMarket ? "成行" : "指値";
+            c["OrderConditionWithTrigger"] = null;
+            c["OrdType"] = o.Sent["OrdType"];
+            c["PriceType"] = o.Sent["PriceType"];
+            c["CashMargin"] = o.CashMargin;
+            c["OrderPrice"] = o.Price;
+            c["Qty"] = o.Qty;
+            c["ReplacePattern"] = "E0001";
+            return new JObject { ["Result"] = 0, ["ReplaceContents"] = c };
+        }
+
+        /// <summary>A replace (OrderUtil.repToJson): the new price and quantity, once not a check.</summary>
+        JObject Replace(JObject b)
+        {
+            var o = OrderOf((string)b["OrderId"]);
+            if (o == null || o.State != 1) return new JObject { ["Result"] = "1", ["Message"] = "訂正できる注文がありません。" };
+            decimal price = (decimal?)b["Price"] ?? o.Price, qty = (decimal?)b["Qty"] ?? o.Qty;
+            if ((int)b["CheckMode"] == 1)
+            {
+                o.Price = price;
+                o.Qty = qty;
+                o.Updated = DateTime.Now;
+            }
+            return Accepted(ConfirmRows(o.Sym, o.Sent, price.ToString("#,0.####", Inv) + "円", qty, price * qty));
+        }
+
+        /// <summary>A cancel (OrderUtil.cancelToJson): the order's state is cancelled, once not a check.</summary>
+        JObject Cancel(JObject b)
+        {
+            var o = OrderOf((string)b["OrderId"]);
+            if (o == null || o.State != 1) return new JObject { ["Result"] = "1", ["Message"] = "取消できる注文がありません。" };
+            if ((int)b["CheckMode"] == 1)
+            {
+                o.State = 3;
+                o.Updated = DateTime.Now;
+            }
+            return Accepted(ConfirmRows(o.Sym, o.Sent, o.IsMarket ? "成行" : o.Price.ToString("#,0.####", Inv) + "円", o.Qty, o.Price * o.Qty));
+        }
+
+        static JObject PositionRow(Position p)
+        {
+            decimal now = PriceNow(p.Sym), pl = (now - p.Price) * p.Qty * (p.Side == 2 ? 1 : -1);
+            return new JObject
+            {
+                ["ID"] = p.Id, ["Commodity"] = p.CashMargin == 1 ? 1 : 2,
+                ["Symbol"] = p.Sym.Code, ["Exchange"] = p.Sym.Exchange, ["SecurityType"] = p.Sym.SecT,
+                ["SymbolName"] = p.Sym.Name, ["SymbolForDisp"] = p.Sym.Code, ["ExchangeName"] = "東証",
+                ["Side"] = p.Side, ["AccountType"] = p.AccountType, ["MarginTradeType"] = p.MarginTradeType,
+                ["LeavesQty"] = p.Qty, ["HoldQty"] = 0, ["TradingUnit"] = p.Sym.IsStock ? 100 : 1,
+                ["PositionPrice"] = p.Price, ["CalculatedPrice"] = now, ["PositionValue"] = now * p.Qty,
+                ["ProfitOrLoss"] = pl, ["ProfifOrLossPercent"] = Math.Round(pl * 100m / (p.Price * p.Qty), 2),
+                ["ExecutionDay"] = Day(p.Opened),
+            };
+        }
+
+        IEnumerable<Position> PositionsOf(NameValueCollection q)
+        {
+            int commodity = int.TryParse(q["Commodity"], out int c) ? c : 1;
+            return positions.Where(p => (p.CashMargin == 1 ? 1 : 2) == commodity
+                && (q["Symbol"] == null || p.Sym.Code == q["Symbol"]) && (q["Side"] == null || p.Side.ToString(Inv) == q["Side"]));
+        }
+
+        /// <summary>The positions of a commodity (PositionListViewModel.convF): rows and the totals.</summary>
+        JObject PositionSummary(NameValueCollection q)
+        {
+            var rows = PositionsOf(q).Select(PositionRow).ToList();
+            decimal pl = rows.Sum(r => (decimal)r["ProfitOrLoss"]), value = rows.Sum(r => (decimal)r["PositionValue"]);
+            return new JObject
+            {
+                // Message: a text shown instead of the list (none: null).
+                ["Result"] = 0, ["Message"] = null, ["ResultList"] = new JArray(rows),
+                ["StockTotalMarketValue"] = value, ["StockTotalPol"] = pl, ["JPStockTotalPol"] = pl,
+                ["TotalMarginBuyValue"] = rows.Where(r => (int)r["Side"] == 2).Sum(r => (decimal)r["PositionValue"]),
+                ["TotalMarginSellValue"] = rows.Where(r => (int)r["Side"] == 1).Sum(r => (decimal)r["PositionValue"]),
+                ["MarginTotalPol"] = pl,
+            };
+        }
+
+        /// <summary>One symbol's positions, one row each (the position detail's GetPosition).</summary>
+        JObject PositionDetail(NameValueCollection q) =>
+            new JObject { ["Result"] = 0, ["ResultList"] = new JArray(PositionsOf(q).Select(PositionRow)) };
+
+        /// <summary>Rows of {Name, Value, Unit}, as the account screens list their figures.</summary>
+        static JArray Rows(params (string name, decimal value, string unit)[] rows) =>
+            new JArray(rows.Select(r => new JObject { ["Name"] = r.name, ["Value"] = r.value.ToString("#,0", Inv), ["Unit"] = r.unit }));
+
+        decimal StockValue => positions.Where(p => p.CashMargin == 1).Sum(p => PriceNow(p.Sym) * p.Qty);
+        decimal Reserved => orders.Where(o => o.State == 1 && o.Side == 2 && o.CashMargin == 1).Sum(o => o.Price * o.Qty);
+
+        /// <summary>The asset summary (AccountAssetSummaryVM.convF): Asset's sections and the shortage flag.</summary>
+        JObject AssetSummary() => new JObject
+        {
+            ["Result"] = 0,
+            ["Asset"] = new JObject
+            {
+                ["ReceivedAsset"] = Rows(("預り資産合計", cash + StockValue, "円"), ("現金残高", cash, "円"), ("株式評価額", StockValue, "円")),
+                ["RealTimeTradableWallet"] = Rows(("現物買付可能額", cash - Reserved, "円")),
+                ["RealTimeMarginRate"] = new JArray(),
+                ["SubstituteInfo"] = new JArray(),
+                ["ShortageFlg"] = false,
+            },
+            ["Shortage"] = new JArray(),
+        };
+
+        /// <summary>Buying power (CapacityViewModel.convF): WalletList's rows per section and the shortage flags.</summary>
+        JObject Wallet() => new JObject
+        {
+            ["Result"] = 0,
+            ["WalletList"] = new JObject { ["AssetStock"] = Rows(("現物買付可能額", cash - Reserved, "円"), ("出金可能額", cash - Reserved, "円")) },
+            ["Shortage"] = false,
+        };
+
+        /// <summary>Settled sells of cash stock, with their gain (the P/L screens' rows).</summary>
+        IEnumerable<Order> SettledSells => orders.Where(o => o.State == 2 && o.CashMargin == 1 && o.Side == 1);
+
+        /// <summary>The specified account's P/L report (AccountPLVM.convF): this year (TMinus0) and last (TMinus1).</summary>
+        JObject ProfitAndLoss()
+        {
+            decimal gain = SettledSells.Sum(o => o.Gain), sold = SettledSells.Sum(o => o.ExecPrice * o.Qty);
+            JObject Year(decimal g, decimal v) => new JObject
+            {
+                ["CapitalGainInfo"] = Rows(("譲渡益", Math.Max(g, 0), "円"), ("譲渡損", Math.Max(-g, 0), "円"), ("譲渡金額", v, "円")),
+                ["DividendInfo"] = Rows(("配当等", 0, "円")),
+                ["TotalInfo"] = Rows(("損益合計", g, "円")),
+            };
+            return new JObject
+            {
+                ["Result"] = 0,
+                ["SpecificAccountPLReport"] = new JObject
+                {
+                    ["WithholdingFlg"] = true, ["DividendFlg"] = false, ["DividendDay"] = "",
+                    ["CreationDay"] = DateTime.Today.ToString("yyyy/MM/dd", Inv),
+                    ["YearTMinus1"] = (DateTime.Today.Year - 1).ToString(Inv), ["YearTMinus0"] = DateTime.Today.Year.ToString(Inv),
+                    ["TotalPLValue"] = gain.ToString("#,0", Inv),
+                    ["TMinus1"] = Year(0, 0), ["TMinus0"] = Year(gain, sold),
+                },
+            };
+        }
+
+        /// <summary>The P/L detail (AccountPLDetailVM): one row per settled sell, and the totals.</summary>
+        JObject ProfitAndLossDetail()
+        {
+            var rows = SettledSells.Select(o => new JObject
+            {
+                ["SymbolCode"] = o.Sym.Code, ["SymbolName"] = o.Sym.Name, ["SecurityType"] = o.Sym.SecT, ["SecurityTypeText"] = "株式",
+                ["Side"] = o.Side, ["TradeDetailCodeText"] = "売却", ["Qty"] = o.Qty, ["DelivDayText"] = Day(o.Updated),
+                ["AcquisitionDayText"] = Day(o.Ordered), ["AcquisitionValue"] = o.ExecPrice * o.Qty - o.Gain,
+                ["TransferValue"] = o.ExecPrice * o.Qty, ["CapitalGain"] = o.Gain, ["WithholdingText"] = "源泉徴収あり",
+            }).ToList();
+            return new JObject
+            {
+                ["Result"] = 0, ["ResultList"] = new JArray(rows),
+                ["TotalQty"] = rows.Sum(r => (decimal)r["Qty"]).ToString(Inv),
+                ["TotalCapitalGain"] = rows.Sum(r => (decimal)r["CapitalGain"]).ToString(Inv),
+                ["TotalAcquisitionValue"] = rows.Sum(r => (decimal)r["AcquisitionValue"]).ToString(Inv),
+                ["TotalTransferValue"] = rows.Sum(r => (decimal)r["TransferValue"]).ToString(Inv),
+            };
+        }
+
+        /// <summary>The trade history (TradeHistoryVM): one row per executed order.</summary>
+        JObject TradeHistory() => new JObject
+        {
+            ["Result"] = 0,
+            ["ResultList"] = new JArray(orders.Where(o => o.State == 2).Select(o => new JObject
+            {
+                ["SymbolCode"] = o.Sym.Code, ["SymbolName"] = o.Sym.Name, ["SecurityType"] = o.Sym.SecT, ["SecurityTypeText"] = "株式",
+                ["Side"] = o.Side, ["SideText"] = o.Side == 2 ? "買" : "売", ["TradeSummaryCodeText"] = o.CashMargin == 1 ? "現物" : "信用",
+                ["AccountTypeText"] = (int?)o.Sent["AccountType"] == 2 ? "一般" : "特定",
+                ["ExecutionDayText"] = o.Updated.ToString("yyyy/MM/dd", Inv), ["DelivDayText"] = o.Updated.AddDays(2).ToString("yyyy/MM/dd", Inv),
+                ["Qty"] = o.Qty, ["QtyUnit"] = "株", ["Price"] = o.ExecPrice, ["PriceUnit"] = "円",
+                ["DeliveryValue"] = o.ExecPrice * o.Qty * (o.Side == 2 ? -1 : 1), ["DeliveryValueUnit"] = "円", ["TotalCommission"] = 0,
+            })),
+        };
+
+        /// <summary>The commission courses (AccountCommissionSettingVM's comListParser, AccountCommissionVM's rows).</summary>
+        static readonly (int type, int code, string name)[] Courses = { (0, 1, "標準コース"), (0, 2, "定額コース"), (1, 1, "電話標準コース") };
+
+        JObject Commission(string name, JObject b)
+        {
+            if (name == "SetAccountCommission")
+            {
+                // {"TypeCourseList": [{CommissionTradeType, CourseCode}]}: the chosen course per trade type.
+                foreach (var c in (JArray)b["TypeCourseList"] ?? new JArray())
+                    kept["Commission" + (int)c["CommissionTradeType"]] = (JObject)c;
+                return Ok();
+            }
+            var list = name == "GetCommissionCourseList" ? Courses
+                : Courses.Where(c => c.code == (kept.TryGetValue("Commission" + c.type, out var k) ? (int)k["CourseCode"] : 1)).ToArray();
+            return new JObject
+            {
+                ["Result"] = 0, ["ResultCode"] = "0", ["Message"] = "",
+                ["ResultList"] = new JArray(list.Select(c => new JObject
+                {
+                    ["CommissionType"] = c.type, ["CourseCode"] = c.code, ["CourseName"] = c.name,
+                    ["Title"] = c.type == 0 ? "インターネット取引" : "電話取引", ["CommissionRateName"] = c.name,
+                    ["ApplyFrom"] = Day(DateTime.Today), ["ApplyFromDisplayName"] = "適用開始日", ["ApplyTo"] = "", ["ApplyToDisplayName"] = "",
+                })),
+                ["CampaignList"] = new JArray(),
+            };
+        }
+
+        /// <summary>The notices (InformationViewModel, InfoList's unread count): a few plain rows, less the read ones when asked.</summary>
+        JObject Notices(NameValueCollection q)
+        {
+            var rows = Enumerable.Range(1, 3).Select(i => new JObject
+            {
+                ["ID"] = i.ToString(Inv), ["Title"] = "お知らせ " + i, ["Content"] = "見本のお知らせです (" + i + ")",
+                ["ImportantFlg"] = i == 1, ["StartDateTime"] = Stamp(DateTime.Today.AddDays(-i)), ["ShowDateFrom"] = Stamp(DateTime.Today.AddDays(-i)),
+                ["IsRead"] = readNotices.Contains(i.ToString(Inv)),
+            }).Where(r => !((q["_where"] ?? "").Contains("IsRead=false") && (bool)r["IsRead"])).ToList();
+            return new JObject { ["Result"] = 0, ["TotalCount"] = rows.Count, ["ResultList"] = new JArray(rows) };
+        }
+
+        /// <summary>The swap calendar (SwapCalendarVM): the months it may show and no rows.</summary>
+        static JObject SwapCalendar(NameValueCollection q) => new JObject
+        {
+            ["Result"] = 0,
+            ["YearMonthMin"] = DateTime.Today.AddMonths(-2).ToString("yyyyMM", Inv),
+            ["YearMonthMax"] = DateTime.Today.ToString("yyyyMM", Inv),
+            ["ResultList"] = new JArray(),
+        };
     }
 }

@@ -209,7 +209,12 @@ namespace ElnoRex.StandIns
                 case "CfdRateSymbolList":
                     return SymbolList(q, Symbols.Where(s => s.SecT > 12000 && s.SecT <= 13000), RateRowKeys);
                 case "ExchangeSymbolList":
-                    return SymbolList(q, Symbols.Where(s => s.SecT >= 12000 && s.SecT <= 13000), RateRowKeys);
+                    // The FX rates: the table's currency pair.
+                    return SymbolList(q, Symbols.Where(s => s.SecT == 12000), RateRowKeys);
+                case "SecurityTransferStatus":
+                    // The FX transfer status (SecurityTransferStatusVM.convF: Status; 5 shows no
+                    // transfer button, 0 shows it): 0 for a signed-in account, 5 without one.
+                    return new JObject { ["Status"] = AccountOf(req) == null ? 5 : 0 }.ToString(Newtonsoft.Json.Formatting.None);
                 case "SearchSymbolKeywords":
                 {
                     // The keyword search (stocks): the rows whose code or name matches Keywords,
@@ -254,6 +259,16 @@ namespace ElnoRex.StandIns
                     });
                     return new JObject { ["ServerTime"] = Now(), ["IsDelay"] = false, ["ResultList"] = new JArray(rows) }.ToString(Newtonsoft.Json.Formatting.None);
                 }
+                case "Ranking": return Ranking(q);
+                case "GetTheme": return GetTheme(q);
+                case "GetThemeSymbolList": return ThemeSymbols(q);
+                case "News": return News(q);
+                case "NewsCategory":
+                    // The news categories (NewsCategoryParser): one level, each checkable.
+                    return new JObject { ["ResultList"] = new JArray(NewsCategories.Select(c => new JObject { ["ParentCategory"] = "", ["Category"] = c.Category, ["Name"] = c.Name, ["CanCheck"] = true })) }.ToString(Newtonsoft.Json.Formatting.None);
+                case "FutureList": return FutureList(q);
+                case "OPView": return OptionBoard(q);
+                case "OptionSymbolYearMonthList": return OptionMonths();
                 case "Chart":
                 {
                     var s = Asked(q);

@@ -56,7 +56,7 @@ namespace ElnoRex.Tests.ViewsTests {
         static readonly System.Reflection.MethodInfo SendFinish = typeof(Xamarin.Forms.Internals.Ticker)
             .GetMethod("SendFinish", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 
-        static T WaitFor<T>(Func<T> f, string what) where T : class {
+        internal static T WaitFor<T>(Func<T> f, string what) where T : class {
             for (int i = 0; i < 300; i++) {
                 SendFinish.Invoke(Xamarin.Forms.Internals.Ticker.Default, null);
                 var v = f(); if (v != null) return v; Thread.Sleep(100);
@@ -64,13 +64,13 @@ namespace ElnoRex.Tests.ViewsTests {
             throw new TimeoutException(what);
         }
 
-        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) {
+        internal static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) {
             yield return e;
             foreach (var c in ((IElementController)e).LogicalChildren)
                 foreach (var d in Descendants(c)) yield return d;
         }
 
-        static string Texts(View v) => string.Join("|", Descendants(v).OfType<Label>().Select(l => l.Text));
+        internal static string Texts(View v) => string.Join("|", Descendants(v).OfType<Label>().Select(l => l.Text));
 
         static void OpenTheHomeTabs(App app) {
             var vMgr = MELSALIN.Services.resolve<ViewMgr>();
@@ -182,6 +182,7 @@ namespace ElnoRex.Tests.ViewsTests {
                 var vMgr = MELSALIN.Services.resolve<ViewMgr>();
                 var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
                 ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
+                Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
                 var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page");
                 var homePage = app.MainPage;
                 var button = Descendants(home).OfType<ElnoRex.Views.HomeTabView>().Single(b => (b.BindingContext as HomeTabVM)?.Name == "銘柄検索");
@@ -214,12 +215,56 @@ namespace ElnoRex.Tests.ViewsTests {
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
 
+        /// <summary>
+        /// From the start to the home page; its need-login cover's ログイン button opens the login
+        /// popup (LoginVM): a wrong password is refused with the stand-in's message, the right one
+        /// signs the account in.
+        /// </summary>
+        [Fact]
+        public void TheLoginPopupRefusesAWrongPasswordAndSignsInWithTheRight() {
+            Exception error = null;
+            var didShowF = CustomRootPageImpl.OnDidShowAsPopup;
+            CustomRootPageImpl.OnDidShowAsPopup = pView => ((pView as ChartIndSettingPageViewBase)?.BindingContext as ChartIndSettingVM)?.ResetPrmV();
+            var main = new Thread(() => { try { StartAsOnAndroid(SignInFromTheHomePage); } catch (Exception e) { error = e; } });
+            main.Start();
+            main.Join();
+            CustomRootPageImpl.OnDidShowAsPopup = didShowF;
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        static void SignInFromTheHomePage(App app) {
+            var vMgr = MELSALIN.Services.resolve<ViewMgr>();
+            var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
+            ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
+            Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+            var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page");
+            var alerts = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            // The app's alerts (Page.DisplayAlert) go to the platform once the page is on it, as on the device.
+            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(alerts, Page.AlertSignalName, (p, a) => { alerts.Enqueue(a.Message); a.SetResult(true); });
+            app.MainPage.IsPlatformEnabled = true;
+            var cover = Descendants(home).OfType<ElnoRex.Controls.NeedLoginView>().Single(v => v.IsVisible);
+            ((IButtonController)Descendants(cover).OfType<Button>().Single()).SendClicked();
+            var login = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.LoginPageView>().FirstOrDefault(), "login popup");
+            var vm = (LoginVM)login.BindingContext;
+            var account = TradingServerStandIn.Accounts[0];
+            var loginMgr = MELSALIN.Services.resolve<MELSALIN.Model.CommonServices.ILoginMgr>();
+            vm.Id = account.Id;
+            vm.Pass = account.Password + "x";
+            vm.LoginBtnVM.Command.Execute(null);
+            Assert.Equal(TradingServerStandIn.Refused, WaitFor(() => alerts.TryPeek(out var m) ? m : null, "refusal"));
+            Assert.False(loginMgr.CurrentUser.IsAccUser);
+            vm.Pass = account.Password;
+            vm.LoginBtnVM.Command.Execute(null);
+            WaitFor(() => loginMgr.CurrentUser.IsAccUser ? "" : null, "account signed in");
+            MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(alerts, Page.AlertSignalName);
+        }
+
         sealed class HeldOrientation : IOrientation {
             public void SetAll() { }
             public void SetPortrait() { }
         }
 
-        static void StartAsOnAndroid(Action<App> afterStart) {
+        internal static void StartAsOnAndroid(Action<App> afterStart) {
             var dir = Path.Combine(Path.GetTempPath(), "elnorex-app-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             FormsTestPlatform.Init();
@@ -233,6 +278,11 @@ namespace ElnoRex.Tests.ViewsTests {
             DependencyService.Register<IOrientation, HeldOrientation>();
             var shared = Application.Current;
             var server = TradingServerStandIn.Start();
+            // Fresh keys, as the launcher gives them to the stand-in and MainActivity to the app.
+            var (key, iv) = (Convert.ToBase64String(System.Security.Cryptography.RandomNumberGenerator.GetBytes(32)), Convert.ToBase64String(System.Security.Cryptography.RandomNumberGenerator.GetBytes(16)));
+            server.UseKeys(key, iv);
+            MELSALIN.Model.Services.useEncrypt = true;
+            MELSALIN.Model.Services.encryptF = EncryptUtil.ToRijndaelEncryptAuthF(key, iv);
             System.Environment.SetEnvironmentVariable("ELNOREX_BASE_URI", server.BaseUri);
             System.Environment.SetEnvironmentVariable("ELNOREX_SHARED_ASP_URI", server.SharedAspUri);
             try {
