@@ -20,6 +20,8 @@ sealed class Screen
 	readonly List<CarouselLayout> _carousels = new List<CarouselLayout>();
 	/// <summary>A navigation view's page area and the page on top of its stack, which covers the ones under it.</summary>
 	readonly Dictionary<Element, View> _navTops = new Dictionary<Element, View>();
+	/// <summary>Layouts whose children are touched each in its place (tab header strips).</summary>
+	readonly Dictionary<Element, TouchEffect> _strips = new Dictionary<Element, TouchEffect>();
 
 	/// <summary>The dialog in front (the newest shown), which takes every touch while it shows.</summary>
 	static Android.App.AlertDialog Dialog =>
@@ -46,6 +48,7 @@ sealed class Screen
 		_numbered.Clear();
 		_carousels.Clear();
 		_navTops.Clear();
+		_strips.Clear();
 		var page = ShownPage();
 		if (page == null) return false;
 		var dialog = Dialog;
@@ -87,9 +90,17 @@ sealed class Screen
 	{
 		if (element is VisualElement ve && ve.InputTransparent) touchable = false;
 		if (element is CarouselLayout carousel && touchable) _carousels.Add(carousel);
-		var tap = touchable ? TapOf(element) : null;
+		var strip = touchable && IsTouchStrip(element, out var stripTouch) ? stripTouch : null;
+		var tap = touchable && strip == null ? TapOf(element) : null;
+		if (element.Parent != null && _strips.TryGetValue(element.Parent, out var parentTouch) && element is View part && part.IsEnabled)
+		{
+			var layout = (View)element.Parent;
+			tap = Touch(parentTouch, layout, new Point(part.X + part.TranslationX + part.Width / 2, part.Y + part.TranslationY + part.Height / 2));
+		}
+		if (strip != null) _strips[element] = strip;
 		var text = Describe(element);
 		if (tap != null) text = $"[{Number(tap, element)}] " + (text ?? "[tap]" + TapHint(element));
+		if (Environment.GetEnvironmentVariable("I16DEBUG") != null) text = (text ?? "") + " {" + element.GetType().Name + (element is VisualElement dv ? " " + dv.Bounds : "") + "}";
 		if (text != null) Console.WriteLine(new string(' ', depth * 2) + text);
 		var inner = text == null ? depth : depth + 1;
 		if (element is Page p)
@@ -100,6 +111,18 @@ sealed class Screen
 				var number = touchable && item.IsEnabled ? $"[{Number(() => ((IMenuItemController)toolbarItem).Activate(), item)}] " : "";
 				Console.WriteLine(new string(' ', inner * 2) + number + "[toolbar] " + item.Text);
 			}
+		}
+		if (element is TabbedPage tabs)
+		{
+			// The tab bar: a header a page, the current page under it.
+			foreach (var tabPage in tabs.Children)
+			{
+				var child = tabPage;
+				var number = touchable ? $"[{Number(() => tabs.CurrentPage = child, child)}] " : "";
+				Console.WriteLine(new string(' ', inner * 2) + number + "[tab] " + child.Title + (child == tabs.CurrentPage ? " (current)" : ""));
+			}
+			if (tabs.CurrentPage != null) Write(tabs.CurrentPage, inner, touchable);
+			return;
 		}
 		if (element is ListView list)
 		{
@@ -122,6 +145,8 @@ sealed class Screen
 	{
 		var children = ((IElementController)element).LogicalChildren.Where(c => !(c is VisualElement v) || v.IsVisible).ToList();
 		if (_navTops.TryGetValue(element, out var top)) return children.Where(c => c == top);
+		// Of a strip, the children within its width (the others wait off the screen).
+		if (_strips.ContainsKey(element)) return children.OfType<View>().Where(c => c.Width > 0 && c.X + c.TranslationX + c.Width > 0 && c.X + c.TranslationX < ((View)element).Width);
 		if (element is Grid grid && grid.Parent?.Parent is AppCommon.IViewHandler page && grid == ((Element)page).FindByName<Grid>("rootGrid")) return children.Skip(children.Count - 1);
 		return children;
 	}
@@ -195,18 +220,25 @@ sealed class Screen
 		}
 		var taps = view.GestureRecognizers.OfType<TapGestureRecognizer>().Where(t => t.NumberOfTapsRequired == 1).ToArray();
 		if (taps.Length > 0) return () => { foreach (var t in taps) t.SendTapped(view); };
-		// A touch effect (the nav bar's buttons) gets the finger's press and its release.
+		// A touch effect (the nav bar's buttons) gets the finger's press and its release, in the middle.
 		var touch = view.Effects.OfType<TouchEffect>().FirstOrDefault();
-		if (touch != null)
-		{
-			var at = new Point(view.Width / 2, view.Height / 2);
-			return () =>
-			{
-				touch.OnTouchAction(view, new TouchActionEventArgs(0, TouchActionType.Pressed, at));
-				touch.OnTouchAction(view, new TouchActionEventArgs(0, TouchActionType.Released, at));
-			};
-		}
-		return null;
+		return touch == null ? null : Touch(touch, view, new Point(view.Width / 2, view.Height / 2));
+	}
+
+	static Action Touch(TouchEffect touch, View view, Point at) => () =>
+	{
+		touch.OnTouchAction(view, new TouchActionEventArgs(0, TouchActionType.Pressed, at));
+		touch.OnTouchAction(view, new TouchActionEventArgs(0, TouchActionType.Released, at));
+	};
+
+	/// <summary>
+	/// A layout with a touch effect over several children side by side (a strip of tab headers):
+	/// each child is a place to touch, in its middle, where it is laid out now.
+	/// </summary>
+	static bool IsTouchStrip(Element element, out TouchEffect touch)
+	{
+		touch = (element as Layout)?.Effects.OfType<TouchEffect>().FirstOrDefault();
+		return touch != null && ((IElementController)element).LogicalChildren.OfType<View>().Count(c => c.IsVisible && c.Width > 0) > 1;
 	}
 
 	/// <summary>For a tap area that shows no text: the parameter its tap sends, if it is a word.</summary>

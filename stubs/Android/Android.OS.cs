@@ -56,11 +56,43 @@ namespace Android.OS
 
 		public static Looper MainLooper => _main ?? Prepare();
 
-		/// <summary>Makes the calling thread the main thread (once).</summary>
+		/// <summary>
+		/// Makes the calling thread the main thread (once). As on Android, work that continues on the
+		/// main thread's synchronization context (an await begun there) comes back through its queue.
+		/// </summary>
 		public static Looper Prepare()
 		{
-			if (_main == null) _main = new Looper(Thread.CurrentThread);
+			if (_main == null)
+			{
+				_main = new Looper(Thread.CurrentThread);
+				SynchronizationContext.SetSynchronizationContext(new MainSynchronizationContext(_main));
+			}
 			return _main;
+		}
+
+		sealed class MainSynchronizationContext : SynchronizationContext
+		{
+			readonly Looper _looper;
+
+			public MainSynchronizationContext(Looper looper) { _looper = looper; }
+
+			public override void Post(SendOrPostCallback d, object state) => _looper.Post(() => d(state));
+
+			public override void Send(SendOrPostCallback d, object state)
+			{
+				if (_looper.IsCurrentThread)
+				{
+					d(state);
+					return;
+				}
+				using (var done = new ManualResetEventSlim())
+				{
+					_looper.Post(() => { try { d(state); } finally { done.Set(); } });
+					done.Wait();
+				}
+			}
+
+			public override SynchronizationContext CreateCopy() => this;
 		}
 
 		public bool IsCurrentThread => Thread.CurrentThread == Thread;

@@ -189,12 +189,29 @@ namespace Xamarin.Forms.Platform.Android
 			Show(application.MainPage);
 		}
 
-		/// <summary>A page put on the screen gets its platform (so it can raise alerts) and appears.</summary>
-		static void Show(Page page)
+		/// <summary>
+		/// A page put on the screen gets its platform, it and each element in it (as each gets its
+		/// renderer, also those added later), so the page can raise alerts and layouts lay out their
+		/// children; it is laid out over the whole screen (in dp, as the page's renderer lays it out)
+		/// and appears.
+		/// </summary>
+		void Show(Page page)
 		{
 			if (page == null) return;
 			page.IsPlatformEnabled = true;
+			foreach (var element in page.Descendants()) Enable(element);
+			page.DescendantAdded -= OnDescendantAdded;
+			page.DescendantAdded += OnDescendantAdded;
+			var metrics = Resources.DisplayMetrics;
+			page.Layout(new Rectangle(0, 0, metrics.WidthPixels / metrics.Density, metrics.HeightPixels / metrics.Density));
 			page.SendAppearing();
+		}
+
+		static void OnDescendantAdded(object sender, ElementEventArgs e) => Enable(e.Element);
+
+		static void Enable(Element element)
+		{
+			if (element is VisualElement visual) visual.IsPlatformEnabled = true;
 		}
 
 		/// <summary>The first start of the activity starts the app (Application.OnStart).</summary>
