@@ -254,6 +254,16 @@ namespace ElnoRex.StandIns
                     });
                     return new JObject { ["ServerTime"] = Now(), ["IsDelay"] = false, ["ResultList"] = new JArray(rows) }.ToString(Newtonsoft.Json.Formatting.None);
                 }
+                case "Ranking": return Ranking(q);
+                case "GetTheme": return GetTheme(q);
+                case "GetThemeSymbolList": return ThemeSymbols(q);
+                case "News": return News(q);
+                case "NewsCategory":
+                    // The news categories (NewsCategoryParser): one level, each checkable.
+                    return new JObject { ["ResultList"] = new JArray(NewsCategories.Select(c => new JObject { ["ParentCategory"] = "", ["Category"] = c.Category, ["Name"] = c.Name, ["CanCheck"] = true })) }.ToString(Newtonsoft.Json.Formatting.None);
+                case "FutureList": return FutureList(q);
+                case "OPView": return OptionBoard(q);
+                case "OptionSymbolYearMonthList": return OptionMonths();
                 case "Chart":
                 {
                     var s = Asked(q);

@@ -32,18 +32,18 @@ namespace ElnoRex.StandIns
             public DateTime Time;
         }
 
-        /// <summary>The table: stocks on two exchanges, an index, a currency pair, a CFD, a future and an option.</summary>
+        /// <summary>The table: stocks on two exchanges, an index, a currency pair, a CFD, a future and a call and a put.</summary>
         public static readonly Sym[] Symbols =
         {
             new Sym("9901", "見本電機", 1, 1, 1250m, 0),
             new Sym("9902", "試作食品", 1, 1, 480m, 0),
             new Sym("9903", "架空商事", 1, 3, 2310m, 0),
-            new Sym("9904", "模擬海運", 1, 1, 86m, 0),
-            new Sym("1901", "見本総合指数", 0, 1, 1850.25m, 2),
+            new Sym("1901", "見本総合指数", 0, 1, 15150.25m, 2),
             new Sym("XTS/JPY", "試験通貨/円", 12000, 400, 101.250m, 3),
             new Sym("MOCK50", "見本50指数CFD", 12001, 400, 15200.5m, 1),
             new Sym("F2712", "見本先物 27/12", 101, 23, 15180m, 0),
             new Sym("O2712C15000", "見本オプション 27/12 C15000", 103, 23, 420m, 0),
+            new Sym("O2712P15000", "見本オプション 27/12 P15000", 103, 23, 380m, 0),
         };
 
         /// <summary>The symbol of a code (and, when given, security type and exchange), or null.</summary>

@@ -1,0 +1,215 @@
+// Stand-in for the trading server (see TradingServerStandIn.cs): the market's ranked and grouped
+// lists (rankings, themes, news, the futures and options boards), built from the made-up symbol
+// table (TradingServerStandIn.Symbols.cs), a few made-up themes and news made from the table,
+// with the keys their parsers and screens read.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Globalization;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace ElnoRex.StandIns
+{
+    public sealed partial class TradingServerStandIn
+    {
+        /// <summary>A made-up theme: key, name, its symbols' codes and the keys of its related themes.</summary>
+        sealed class Theme
+        {
+            public readonly string Key, Name;
+            public readonly string[] Codes, Related;
+            public Theme(string key, string name, string[] codes, string[] related) { Key = key; Name = name; Codes = codes; Related = related; }
+            public IEnumerable<Sym> Members => Codes.Select(c => FindSymbol(c));
+            public decimal Ratio => Math.Round(Members.Average(s => QuoteOf(s, DateTime.Now).Ratio), 2);
+        }
+
+        static readonly Theme[] Themes =
+        {
+            new Theme("T01", "見本テーマ 電機", new[] { "9901", "9903" }, new[] { "T02" }),
+            new Theme("T02", "見本テーマ 食品", new[] { "9902" }, new[] { "T01", "T03" }),
+            new Theme("T03", "見本テーマ 商社", new[] { "9903", "9902" }, new[] { "T02" }),
+        };
+
+        static Theme FindTheme(string key) => Themes.FirstOrDefault(t => t.Key == key);
+
+        /// <summary>
+        /// A ranking (RankingViewModelBase.convF, RankingUtil.key2ctmKV): Type is the category
+        /// (its leading digits) and the market (its last two); the table's stocks of that market
+        /// ordered by the category's value, as many as _take; _where keeps rises or falls.
+        /// </summary>
+        static string Ranking(NameValueCollection q)
+        {
+            string type = q["Type"] ?? "101";
+            int market = int.Parse(type.Substring(type.Length - 2), CultureInfo.InvariantCulture);
+            int kind = int.Parse(type.Substring(0, type.Length - 2), CultureInfo.InvariantCulture);
+            // market 01 all, 02-05 and 07-09 Tokyo, 06 and 11 Nagoya (the codes of the app's ranking list)
+            int? exchange = market == 1 ? (int?)null : market == 6 || market == 11 ? 3 : market <= 9 ? 1 : -1;
+            var now = DateTime.Now;
+            var rows = Symbols.Where(s => s.IsStock && (exchange == null || s.Exchange == exchange))
+                .Select(s => new { s, q = QuoteOf(s, now) })
+                .Where(r => !(q["_where"] ?? "").Contains("ChangedRatio>0") || r.q.Ratio > 0)
+                .Where(r => !(q["_where"] ?? "").Contains("ChangedRatio<0") || r.q.Ratio < 0)
+                .Select(r => new { r.s, r.q, v = RankValue(kind, r.s, r.q) })
+                .OrderBy(r => kind == 2 || kind == 104 ? r.v : -r.v)
+                .Take(int.TryParse(q["_take"], out int take) ? take : 30)
+                .Select((r, i) =>
+                {
+                    var o = Row(r.s, new[] { "Symbol", "SymbolCode", "Exchange", "Price", "ChangedPrice", "ChangedRatio", "TradVolume", "TradValue" });
+                    o["Rank"] = i + 1;
+                    o["Name"] = r.s.Name;
+                    o["ExchangeDivision"] = ExchangeName(r.s.Exchange);
+                    o["TickCount"] = Volume(r.s, r.q) / 100 / 7;
+                    o["EstrangeFromTradVolume"] = o["EstrangeFromTradValue"] = Num(r.q.Ratio * 10, 2);
+                    o["MarginSellQty"] = o["MarginBuyQty"] = Num(Volume(r.s, r.q) / 3000m, 3);
+                    o["MarginDiffFromLastSellQty"] = o["MarginDiffFromLastBuyQty"] = Num(r.q.Change, 3);
+                    o["MarginRatio"] = Num(1m + r.s.Base / 1000m, 2);
+                    return o;
+                }).ToArray();
+            return new JObject { ["TotalCount"] = rows.Length, ["ResultList"] = new JArray(rows) }.ToString(Formatting.None);
+        }
+
+        static decimal RankValue(int kind, Sym s, Quote q)
+            => kind == 1 || kind == 2 || kind == 8 ? q.Ratio : kind == 3 || kind == 5 || kind == 6 ? Volume(s, q) : kind == 4 || kind == 7 ? Volume(s, q) * q.Price : s.Base;
+
+        /// <summary>
+        /// Themes (ThemeParseUtil.themeParser): ThemeID one theme; Keywords the themes whose name
+        /// holds it; RankedOnly 1 by popularity (members), 2 by rise; else all (all are parents).
+        /// </summary>
+        static string GetTheme(NameValueCollection q)
+        {
+            IEnumerable<Theme> list = Themes;
+            if (q["ThemeID"] != null) list = list.Where(t => t.Key == q["ThemeID"]);
+            if (q["Keywords"] != null) list = list.Where(t => t.Name.Contains(q["Keywords"]));
+            var byPopularity = Themes.OrderByDescending(t => t.Codes.Length).ThenBy(t => t.Key).ToList();
+            var byRise = Themes.OrderByDescending(t => t.Ratio).ToList();
+            if (q["RankedOnly"] == "1") list = byPopularity;
+            if (q["RankedOnly"] == "2") list = byRise;
+            var rows = list.Take(int.TryParse(q["_take"], out int take) ? take : 30).Select(t => new JObject
+            {
+                ["Key"] = t.Key,
+                ["Name"] = t.Name,
+                ["Description"] = t.Name + "に関わる銘柄（見本）",
+                ["ThemeSymbols"] = new JArray(t.Members.Select((s, i) => new JObject { ["Security"] = s.Code, ["RelateDegree"] = (3 - i).ToString(CultureInfo.InvariantCulture), ["SecurityType"] = s.SecT })),
+                ["ThemeRelations"] = new JArray(t.Related.Select(k => new JObject { ["DescribBegin"] = k, ["Name"] = FindTheme(k).Name })),
+                ["ThemeImages"] = new JArray(),
+                ["ChangedRatio"] = Num(t.Ratio, 2),
+                ["ThemeRanking"] = byPopularity.IndexOf(t) + 1,
+                ["ThemeIncreseRanking"] = byRise.IndexOf(t) + 1,
+                ["ThemeSymbolsCount"] = t.Codes.Length,
+            });
+            return new JObject { ["ResultList"] = new JArray(rows) }.ToString(Formatting.None);
+        }
+
+        /// <summary>A theme's symbols (SymbolSearchThemeResultVM.convF and its page's row): ThemeID's members.</summary>
+        static string ThemeSymbols(NameValueCollection q)
+        {
+            var t = FindTheme(q["ThemeID"]);
+            var rows = (t == null ? Enumerable.Empty<Sym>() : t.Members).Select((s, i) =>
+            {
+                var o = Row(s, new[] { "Symbol", "SymbolCode", "Exchange", "ExchangeName", "SecurityType", "SymbolName", "SymbolNameS", "CalculatedPrice", "MinimumTradeValue" });
+                o["CalculatedPriceTime"] = DateTime.Now.ToString("HH:mm", CultureInfo.InvariantCulture);
+                o["CompanyDescription"] = s.Name + "は" + t.Name + "の見本銘柄です。";
+                o["RelateDegreeStar"] = new string('★', 3 - i);
+                o["IsDelay"] = false;
+                return o;
+            });
+            return new JObject { ["ResultList"] = new JArray(rows) }.ToString(Formatting.None);
+        }
+
+        // The news categories (NewsCategoryParser) and their sources (the refine's Source values).
+        static readonly (string Category, string Name, string Source)[] NewsCategories =
+        {
+            ("N1", "見本ニュース 企業", "MSaaf"),
+            ("N2", "見本ニュース 市況", "MS"),
+        };
+
+        /// <summary>
+        /// News (NewsFunctions.NewsItemParser, the list's Title and UpdTime): an item a day a stock
+        /// (of the company, category N1) and an item a day on the market (N2), newest first, for
+        /// DayCount days; Symbol keeps one stock's, _where's Source values keep theirs; _skip/_take page.
+        /// </summary>
+        static string News(NameValueCollection q)
+        {
+            int days = int.TryParse(q["DayCount"], out int d) ? d : 1;
+            string where = q["_where"] ?? "";
+            var today = DateTime.Now.Date.AddHours(15);
+            var items = new List<JObject>();
+            for (int day = 0; day < days; day++)
+            {
+                var at = today.AddDays(-day);
+                foreach (var s in Symbols.Where(s => s.IsStock && (q["Symbol"] == null || q["Symbol"] == s.Code)))
+                    items.Add(NewsItem(at.AddMinutes(-s.Code.Length * 10 - int.Parse(s.Code.Substring(3), CultureInfo.InvariantCulture)), 0, s.Name + "、見本の新製品を発表", s));
+                if (q["Symbol"] == null)
+                    items.Add(NewsItem(at.AddMinutes(-90), 1, "見本市況：" + FindSymbol("1901").Name + "は" + Num(PriceAt(FindSymbol("1901"), day), 2), null));
+            }
+            var kept = items.Where(i => where.Length == 0 || where.Contains("'" + (string)i["Source"] + "'"))
+                .Skip(int.TryParse(q["_skip"], out int skip) ? skip : 0).Take(int.TryParse(q["_take"], out int take) ? take : 50).ToArray();
+            return new JObject { ["Result"] = 0, ["ResultList"] = new JArray(kept) }.ToString(Formatting.None);
+        }
+
+        static JObject NewsItem(DateTime at, int category, string title, Sym s) => new JObject
+        {
+            ["ID"] = at.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture) + (s == null ? "M" : s.Code),
+            ["Title"] = title,
+            ["UpdTime"] = at.ToString("yyyy/MM/dd HH:mm", CultureInfo.InvariantCulture),
+            ["Content"] = title + "。これは見本のニュースです（" + at.ToString("M/d", CultureInfo.InvariantCulture) + "）。",
+            ["Category"] = NewsCategories[category].Category,
+            ["CategoryName"] = NewsCategories[category].Name,
+            ["Source"] = NewsCategories[category].Source,
+            ["OpenMethod"] = "0",
+            ["SymbolList"] = new JArray(s == null ? new JObject[0] : new[] { Row(s, new[] { "Symbol", "SymbolCode", "SymbolNameS", "SecurityType", "Exchange", "ExchangeName" }) }),
+        };
+
+        /// <summary>The underlying index of the futures and options boards: its symbol, price and exchanges (indexSymbolInfoParser).</summary>
+        static JObject Underlying() => Row(FindSymbol("1901"), InfoKeys.Concat(PriceKeys).Concat(new[] { "ExchangeDivisions" }));
+
+        /// <summary>
+        /// The futures board (FutureListViewModel.convF/convpF): the index at the top (and its price
+        /// under "Index" for the poll) and the table's futures under "FutureList".
+        /// </summary>
+        static string FutureList(NameValueCollection q)
+        {
+            var o = Underlying();
+            o["Index"] = Row(FindSymbol("1901"), PriceKeys);
+            o["FutureList"] = new JArray(Symbols.Where(s => s.SecT == 101).Select(s => Row(s, ListRowKeys.Concat(new[] { "Bid", "Ask", "BidVolume", "AskVolume" }))));
+            return o.ToString(Formatting.None);
+        }
+
+        /// <summary>An option's year and month (yyyyMM) and strike from its code ("O" yyMM C|P strike).</summary>
+        static (string YearMonth, string PutOrCall, string Strike) OptionOf(Sym s)
+            => ("20" + s.Code.Substring(1, 4), s.Code[5] == 'P' ? "1" : "2", s.Code.Substring(6));
+
+        /// <summary>
+        /// The options board (OPViewViewModel.convF): the index at the top and a row an option of
+        /// YearMonth (PutOrCall 1 put, 2 call), the strike nearest the index flagged ATM.
+        /// </summary>
+        static string OptionBoard(NameValueCollection q)
+        {
+            var o = Underlying();
+            decimal index = QuoteOf(FindSymbol("1901"), DateTime.Now).Price;
+            o["ResultList"] = new JArray(Symbols.Where(s => s.SecT == 103 && (q["YearMonth"] == null || OptionOf(s).YearMonth == q["YearMonth"])).Select(s =>
+            {
+                var r = Row(s, new[] { "Symbol", "Exchange", "SecurityType", "NumberOfDecimals", "Price", "ChangedPrice", "Bid", "Ask", "BidVolume", "AskVolume" });
+                r["PutOrCall"] = OptionOf(s).PutOrCall;
+                r["StrikePrice"] = OptionOf(s).Strike;
+                r["ATMFlag"] = Math.Abs(decimal.Parse(OptionOf(s).Strike, CultureInfo.InvariantCulture) - index) < 250 ? "True" : "False";
+                return r;
+            }));
+            return o.ToString(Formatting.None);
+        }
+
+        /// <summary>The options' months (OPSymbolSelectorVM's item parser): a row a type and month of the table's options.</summary>
+        static string OptionMonths()
+            => new JObject
+            {
+                ["ResultList"] = new JArray(Symbols.Where(s => s.SecT == 103).GroupBy(s => OptionOf(s).YearMonth).Select(g => new JObject
+                {
+                    ["SecurityType"] = 103,
+                    ["Name"] = "見本オプション",
+                    ["YearMonthStr"] = g.Key.Substring(0, 4) + "年" + g.Key.Substring(4) + "月限",
+                    ["YearMonth"] = g.Key,
+                })),
+            }.ToString(Formatting.None);
+    }
+}
