@@ -4,7 +4,7 @@
 // encrypted with the run's key and IV (Rijndael, hex) in X-API-EncryptAuthText; the launcher makes
 // a fresh key and IV each run and gives them to the app (its settings) and to this server (UseKeys).
 // A right password gets a fresh session id, kept here with its account (AccountOf); a wrong one is
-// refused. It answers the requests the app makes after an account's sign-in (GetPriceRangeGroup).
+// refused. It answers the requests the app makes after a sign-in (GetPriceRangeGroup, GetAFSendTarget).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -28,6 +28,9 @@ namespace ElnoRex.StandIns
         {
             new Account { Id = "1234567", Password = "standin-pass", Branch = "001", MailAddress = "sample@example.invalid" },
         };
+
+        /// <summary>The message a refused sign-in gets (the app shows it).</summary>
+        public const string Refused = "口座番号またはパスワードが正しくありません。";
 
         /// <summary>The tick-size group this server's symbols are in (GetPriceRangeGroup's one group).</summary>
         public const string PriceRangeGroupCode = "1";
@@ -74,7 +77,7 @@ namespace ElnoRex.StandIns
                 catch (Exception ex) when (ex is CryptographicException || ex is FormatException) { }
             }
             account = Array.Find(Accounts, a => plain == a.Id + ":" + a.Password && id == a.Id);
-            if (account == null) return "口座番号またはパスワードが正しくありません。";
+            if (account == null) return Refused;
             lock (sessions) sessions[sessionId] = account;
             return null;
         }
@@ -99,6 +102,12 @@ namespace ElnoRex.StandIns
                     return "[{\"PriceRangeGroup\":\"" + PriceRangeGroupCode + "\",\"PriceRangeGroupList\":["
                         + "{\"From\":0,\"To\":3000,\"Tick\":1},{\"From\":3000,\"To\":30000,\"Tick\":5},"
                         + "{\"From\":30000,\"To\":99999999,\"Tick\":10}]}]";
+                case "GetAFSendTarget":
+                    // Whether the deposit and contract events go to the attribution service
+                    // (AppsFlyerVM.convF: ResultList {NyukinFlg, YakujoFlg}), asked after each
+                    // sign-in: the flags for an account (this server tracks no such events: false),
+                    // none for the open user.
+                    return "{\"ResultList\":{" + (AccountOf(req) == null ? "" : "\"NyukinFlg\":false,\"YakujoFlg\":false") + "}}";
                 default:
                     return null;
             }

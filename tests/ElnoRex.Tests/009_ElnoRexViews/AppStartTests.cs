@@ -168,6 +168,50 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.False(tabVMs["NyukinTORVATRA"].NavCmd.CanExecute(null));
         }
 
+        /// <summary>
+        /// From the start to the home page; its need-login cover's ログイン button opens the login
+        /// popup (LoginVM): a wrong password is refused with the stand-in's message, the right one
+        /// signs the account in.
+        /// </summary>
+        [Fact]
+        public void TheLoginPopupRefusesAWrongPasswordAndSignsInWithTheRight() {
+            Exception error = null;
+            var didShowF = CustomRootPageImpl.OnDidShowAsPopup;
+            CustomRootPageImpl.OnDidShowAsPopup = pView => ((pView as ChartIndSettingPageViewBase)?.BindingContext as ChartIndSettingVM)?.ResetPrmV();
+            var main = new Thread(() => { try { StartAsOnAndroid(SignInFromTheHomePage); } catch (Exception e) { error = e; } });
+            main.Start();
+            main.Join();
+            CustomRootPageImpl.OnDidShowAsPopup = didShowF;
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        static void SignInFromTheHomePage(App app) {
+            var vMgr = MELSALIN.Services.resolve<ViewMgr>();
+            var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
+            ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
+            Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+            var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page");
+            var alerts = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            // The app's alerts (Page.DisplayAlert) go to the platform once the page is on it, as on the device.
+            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(alerts, Page.AlertSignalName, (p, a) => { alerts.Enqueue(a.Message); a.SetResult(true); });
+            app.MainPage.IsPlatformEnabled = true;
+            var cover = Descendants(home).OfType<ElnoRex.Controls.NeedLoginView>().Single(v => v.IsVisible);
+            ((IButtonController)Descendants(cover).OfType<Button>().Single()).SendClicked();
+            var login = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.LoginPageView>().FirstOrDefault(), "login popup");
+            var vm = (LoginVM)login.BindingContext;
+            var account = TradingServerStandIn.Accounts[0];
+            var loginMgr = MELSALIN.Services.resolve<MELSALIN.Model.CommonServices.ILoginMgr>();
+            vm.Id = account.Id;
+            vm.Pass = account.Password + "x";
+            vm.LoginBtnVM.Command.Execute(null);
+            Assert.Equal(TradingServerStandIn.Refused, WaitFor(() => alerts.TryPeek(out var m) ? m : null, "refusal"));
+            Assert.False(loginMgr.CurrentUser.IsAccUser);
+            vm.Pass = account.Password;
+            vm.LoginBtnVM.Command.Execute(null);
+            WaitFor(() => loginMgr.CurrentUser.IsAccUser ? "" : null, "account signed in");
+            MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(alerts, Page.AlertSignalName);
+        }
+
         sealed class HeldOrientation : IOrientation {
             public void SetAll() { }
             public void SetPortrait() { }
@@ -187,6 +231,11 @@ namespace ElnoRex.Tests.ViewsTests {
             DependencyService.Register<IOrientation, HeldOrientation>();
             var shared = Application.Current;
             var server = TradingServerStandIn.Start();
+            // Fresh keys, as the launcher gives them to the stand-in and MainActivity to the app.
+            var (key, iv) = (Convert.ToBase64String(System.Security.Cryptography.RandomNumberGenerator.GetBytes(32)), Convert.ToBase64String(System.Security.Cryptography.RandomNumberGenerator.GetBytes(16)));
+            server.UseKeys(key, iv);
+            MELSALIN.Model.Services.useEncrypt = true;
+            MELSALIN.Model.Services.encryptF = EncryptUtil.ToRijndaelEncryptAuthF(key, iv);
             System.Environment.SetEnvironmentVariable("ELNOREX_BASE_URI", server.BaseUri);
             System.Environment.SetEnvironmentVariable("ELNOREX_SHARED_ASP_URI", server.SharedAspUri);
             try {

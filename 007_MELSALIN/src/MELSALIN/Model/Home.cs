@@ -232,10 +232,11 @@ namespace MELSALIN.Model
 
 		/// <summary>
 		/// The pages that show it subscribe to AppsFlyerEvt when bound (the fields were never set).
-		/// The request's name shows nowhere (KVVM's null); the first flag read is the deposit's
+		/// The request's name shows nowhere in the part: it is named after the targets it sets
+		/// (Environment.AFSendTargetNyukin/Yakujo); the first flag read is the deposit's
 		/// "NyukinFlg" beside FlagParsers' "YakujoFlg".
 		/// </summary>
-		public AppsFlyerVM()
+		public AppsFlyerVM() : base("GetAFSendTarget")
 		{
 			this.@this = new FSharpRef<AppsFlyerVM>(this);
 			this.evtAppsFlyerLog = new FSharpEvent<EvtAppsFlyerAPI>();
