@@ -104,10 +104,6 @@ namespace ElnoRex.StandIns
                     // (SessionMgr.request: an array of {SecT, Exchange, Times: [{.., ChartTimes: [..]}]}).
                     // This server keeps no sessions: an empty table.
                     return "[]";
-                case "GetOrder":
-                    // The order list (OrderListViewModel.convF): Result 0 is success, TotalCount 0
-                    // shows its empty state. This server keeps no orders.
-                    return "{\"Result\":0,\"TotalCount\":0}";
                 case "SymbolSheetList":
                     // The watch list's sheets (SymbolListApiService.syncParser2: MaxCount, then
                     // SheetList of {SheetNo, SheetName, RegisteredCount}). This server keeps no
