@@ -21,7 +21,7 @@ namespace ElnoRex.StandIns
             public string Id;
             public JObject Sent;
             public Sym Sym;
-            public decimal Price, Qty, ExecPrice, ExecQty;
+            public decimal Price, Qty, ExecPrice, ExecQty, Gain;   // Gain: of a settlement
             public int State;                 // OrderState: 1 working, 2 executed, 3 cancelled
             public DateTime Ordered, Updated;
             public int Side => (int)Sent["Side"];
@@ -45,6 +45,7 @@ namespace ElnoRex.StandIns
         readonly List<Position> positions = new List<Position>();
         // Settings the app sends and reads back (name of the setting -> its reply).
         readonly Dictionary<string, JObject> kept = new Dictionary<string, JObject>();
+        readonly HashSet<string> readNotices = new HashSet<string>();
         int lastOrderNo, lastPositionNo;
 
         static string Day(DateTime t) => t.ToString("yyyyMMdd", Inv);
@@ -81,9 +82,77 @@ namespace ElnoRex.StandIns
                         return PositionSummary(q).ToString();
                     case "GetPosition":
                         return PositionDetail(q).ToString();
+                    case "AccountAssetSummary":
+                        return AssetSummary().ToString();
+                    case "GetWallet":
+                        return Wallet().ToString();
+                    case "AccountPL":
+                        return ProfitAndLoss().ToString();
+                    case "AccountPLDetail":
+                        return ProfitAndLossDetail().ToString();
+                    case "TradeHistory":
+                        return TradeHistory().ToString();
+                    case "GetAccountCommission":
+                    case "GetCommissionCourseList":
+                    case "SetAccountCommission":
+                        return Commission(name, b).ToString();
+                    case "NotifyContents":
+                        return Notices(q).ToString();
+                    case "ReadNotifyContents":
+                        // {ID, ReadState 2}: the notice is read.
+                        readNotices.Add((string)b["ID"]);
+                        return Ok().ToString();
+                    case "MailInfo":
+                        // The mail notices (MailSettingVM's parser): MailInfoParam[0].MailTypes, as SetMailInfo sends them.
+                        return Kept("MailInfo", new JObject { ["MailInfoParam"] = new JArray(new JObject { ["MailTypes"] = new JArray(
+                            new[] { "Execution", "OrderExpire", "MarginCall" }.Select(t => new JObject { ["Type"] = t, ["Enable"] = true })) }) }).ToString();
+                    case "GetLoginInformSetting":
+                        // The login notices: SuccessInform, then ResultList.FailureInform.
+                        var inform = Kept("LoginInformSetting", new JObject { ["SuccessInform"] = false, ["FailureInform"] = true });
+                        return new JObject { ["Result"] = 0, ["SuccessInform"] = inform["SuccessInform"], ["ResultList"] = new JObject { ["FailureInform"] = inform["FailureInform"] } }.ToString();
+                    case "GetDividendReceiveType":
+                        // DividedReceiveClosures' parser: ResultCode, Message, DividendReceiveType and its text.
+                        var div = Kept("DividendReceiveType", new JObject { ["DividendReceiveType"] = 1 });
+                        div["ResultCode"] = "0";
+                        div["Message"] = "";
+                        div["BackOfficeDividendReceiveTypeText"] = (int)div["DividendReceiveType"] == 1 ? "株式数比例配分方式" : "登録配当金受領口座方式";
+                        return div.ToString();
+                    case "GetAccountInfo":
+                        // The account's master (SetJrNisaSupport, VipVM): AccountMaster with the NISA kind sent by SetAccountType.
+                        return new JObject { ["Result"] = 0, ["AccountMaster"] = Kept("AccountType", new JObject { ["IsJrNISAAccount"] = false }) }.ToString();
+                    case "GetNisaOpenAccount":
+                        // The NISA account (SetJrNISAVM): its account and opening day.
+                        return new JObject { ["Result"] = 0, ["Account"] = "NISA", ["Date"] = Day(DateTime.Today.AddYears(-1)) }.ToString();
+                    case "SetMailInfo":
+                    case "SetLoginInformSetting":
+                    case "SetDividendReceiveType":
+                    case "SetAccountType":
+                        // A setting sent: kept as sent, read back by its Get request.
+                        kept[name.Substring(3)] = b;
+                        return Ok().ToString();
+                    case "SetPasswordTrade":
+                    case "ResetPasswordTrade":
+                        kept["PasswordTrade"] = b;
+                        return Ok().ToString();
+                    case "KaitoriSeikyu":
+                        return Ok().ToString();
+                    case "SwapCalendar":
+                        return SwapCalendar(q).ToString();
                     default:
                         return null;
                 }
+        }
+
+        static JObject Ok() => new JObject { ["Result"] = 0, ["ResultCode"] = "0", ["Message"] = "" };
+
+        /// <summary>The defaults of a setting with what the app last sent for it.</summary>
+        JObject Kept(string setting, JObject defaults)
+        {
+            var r = (JObject)defaults.DeepClone();
+            if (kept.TryGetValue(setting, out var sent))
+                foreach (var kv in sent) r[kv.Key] = kv.Value.DeepClone();
+            r["Result"] = 0;
+            return r;
         }
 
         static string NoOrder() => new JObject { ["Result"] = 1, ["Message"] = "該当する注文がありません。" }.ToString();
@@ -187,7 +256,9 @@ namespace ElnoRex.StandIns
                 decimal n = Math.Min(left, p.Qty);
                 p.Qty -= n;
                 left -= n;
-                cash += p.CashMargin == 1 ? n * o.ExecPrice : n * (o.ExecPrice - p.Price) * (p.Side == 2 ? 1 : -1);
+                decimal gain = n * (o.ExecPrice - p.Price) * (p.Side == 2 ? 1 : -1);
+                o.Gain += gain;
+                cash += p.CashMargin == 1 ? n * o.ExecPrice : gain;
                 if (p.Qty == 0) positions.Remove(p);
                 if (left == 0) break;
             }
@@ -315,5 +386,145 @@ namespace ElnoRex.StandIns
         /// <summary>One symbol's positions, one row each (the position detail's GetPosition).</summary>
         JObject PositionDetail(NameValueCollection q) =>
             new JObject { ["Result"] = 0, ["ResultList"] = new JArray(PositionsOf(q).Select(PositionRow)) };
+
+        /// <summary>Rows of {Name, Value, Unit}, as the account screens list their figures.</summary>
+        static JArray Rows(params (string name, decimal value, string unit)[] rows) =>
+            new JArray(rows.Select(r => new JObject { ["Name"] = r.name, ["Value"] = r.value.ToString("#,0", Inv), ["Unit"] = r.unit }));
+
+        decimal StockValue => positions.Where(p => p.CashMargin == 1).Sum(p => PriceNow(p.Sym) * p.Qty);
+        decimal Reserved => orders.Where(o => o.State == 1 && o.Side == 2 && o.CashMargin == 1).Sum(o => o.Price * o.Qty);
+
+        /// <summary>The asset summary (AccountAssetSummaryVM.convF): Asset's sections and the shortage flag.</summary>
+        JObject AssetSummary() => new JObject
+        {
+            ["Result"] = 0,
+            ["Asset"] = new JObject
+            {
+                ["ReceivedAsset"] = Rows(("預り資産合計", cash + StockValue, "円"), ("現金残高", cash, "円"), ("株式評価額", StockValue, "円")),
+                ["RealTimeTradableWallet"] = Rows(("現物買付可能額", cash - Reserved, "円")),
+                ["RealTimeMarginRate"] = new JArray(),
+                ["SubstituteInfo"] = new JArray(),
+                ["ShortageFlg"] = false,
+            },
+            ["Shortage"] = new JArray(),
+        };
+
+        /// <summary>Buying power (CapacityViewModel.convF): WalletList's rows per section and the shortage flags.</summary>
+        JObject Wallet() => new JObject
+        {
+            ["Result"] = 0,
+            ["WalletList"] = new JObject { ["AssetStock"] = Rows(("現物買付可能額", cash - Reserved, "円"), ("出金可能額", cash - Reserved, "円")) },
+            ["Shortage"] = false,
+        };
+
+        /// <summary>Settled sells of cash stock, with their gain (the P/L screens' rows).</summary>
+        IEnumerable<Order> SettledSells => orders.Where(o => o.State == 2 && o.CashMargin == 1 && o.Side == 1);
+
+        /// <summary>The specified account's P/L report (AccountPLVM.convF): this year (TMinus0) and last (TMinus1).</summary>
+        JObject ProfitAndLoss()
+        {
+            decimal gain = SettledSells.Sum(o => o.Gain), sold = SettledSells.Sum(o => o.ExecPrice * o.Qty);
+            JObject Year(decimal g, decimal v) => new JObject
+            {
+                ["CapitalGainInfo"] = Rows(("譲渡益", Math.Max(g, 0), "円"), ("譲渡損", Math.Max(-g, 0), "円"), ("譲渡金額", v, "円")),
+                ["DividendInfo"] = Rows(("配当等", 0, "円")),
+                ["TotalInfo"] = Rows(("損益合計", g, "円")),
+            };
+            return new JObject
+            {
+                ["Result"] = 0,
+                ["SpecificAccountPLReport"] = new JObject
+                {
+                    ["WithholdingFlg"] = true, ["DividendFlg"] = false, ["DividendDay"] = "",
+                    ["CreationDay"] = DateTime.Today.ToString("yyyy/MM/dd", Inv),
+                    ["YearTMinus1"] = (DateTime.Today.Year - 1) + "年", ["YearTMinus0"] = DateTime.Today.Year + "年",
+                    ["TotalPLValue"] = gain.ToString("#,0", Inv),
+                    ["TMinus1"] = Year(0, 0), ["TMinus0"] = Year(gain, sold),
+                },
+            };
+        }
+
+        /// <summary>The P/L detail (AccountPLDetailVM): one row per settled sell, and the totals.</summary>
+        JObject ProfitAndLossDetail()
+        {
+            var rows = SettledSells.Select(o => new JObject
+            {
+                ["SymbolCode"] = o.Sym.Code, ["SymbolName"] = o.Sym.Name, ["SecurityType"] = o.Sym.SecT, ["SecurityTypeText"] = "株式",
+                ["Side"] = o.Side, ["TradeDetailCodeText"] = "売却", ["Qty"] = o.Qty, ["DelivDayText"] = Day(o.Updated),
+                ["AcquisitionDayText"] = Day(o.Ordered), ["AcquisitionValue"] = o.ExecPrice * o.Qty - o.Gain,
+                ["TransferValue"] = o.ExecPrice * o.Qty, ["CapitalGain"] = o.Gain, ["WithholdingText"] = "源泉徴収あり",
+            }).ToList();
+            return new JObject
+            {
+                ["Result"] = 0, ["ResultList"] = new JArray(rows),
+                ["TotalQty"] = rows.Sum(r => (decimal)r["Qty"]).ToString(Inv),
+                ["TotalCapitalGain"] = rows.Sum(r => (decimal)r["CapitalGain"]).ToString(Inv),
+                ["TotalAcquisitionValue"] = rows.Sum(r => (decimal)r["AcquisitionValue"]).ToString(Inv),
+                ["TotalTransferValue"] = rows.Sum(r => (decimal)r["TransferValue"]).ToString(Inv),
+            };
+        }
+
+        /// <summary>The trade history (TradeHistoryVM): one row per executed order.</summary>
+        JObject TradeHistory() => new JObject
+        {
+            ["Result"] = 0,
+            ["ResultList"] = new JArray(orders.Where(o => o.State == 2).Select(o => new JObject
+            {
+                ["SymbolCode"] = o.Sym.Code, ["SymbolName"] = o.Sym.Name, ["SecurityType"] = o.Sym.SecT, ["SecurityTypeText"] = "株式",
+                ["Side"] = o.Side, ["SideText"] = o.Side == 2 ? "買" : "売", ["TradeSummaryCodeText"] = o.CashMargin == 1 ? "現物" : "信用",
+                ["AccountTypeText"] = (int?)o.Sent["AccountType"] == 2 ? "一般" : "特定",
+                ["ExecutionDayText"] = o.Updated.ToString("yyyy/MM/dd", Inv), ["DelivDayText"] = o.Updated.AddDays(2).ToString("yyyy/MM/dd", Inv),
+                ["Qty"] = o.Qty, ["QtyUnit"] = "株", ["Price"] = o.ExecPrice, ["PriceUnit"] = "円",
+                ["DeliveryValue"] = o.ExecPrice * o.Qty * (o.Side == 2 ? -1 : 1), ["DeliveryValueUnit"] = "円", ["TotalCommission"] = 0,
+            })),
+        };
+
+        /// <summary>The commission courses (AccountCommissionSettingVM's comListParser, AccountCommissionVM's rows).</summary>
+        static readonly (int type, int code, string name)[] Courses = { (0, 1, "標準コース"), (0, 2, "定額コース"), (1, 1, "電話標準コース") };
+
+        JObject Commission(string name, JObject b)
+        {
+            if (name == "SetAccountCommission")
+            {
+                // {"TypeCourseList": [{CommissionTradeType, CourseCode}]}: the chosen course per trade type.
+                foreach (var c in (JArray)b["TypeCourseList"] ?? new JArray())
+                    kept["Commission" + (int)c["CommissionTradeType"]] = (JObject)c;
+                return Ok();
+            }
+            var list = name == "GetCommissionCourseList" ? Courses
+                : Courses.Where(c => c.code == (kept.TryGetValue("Commission" + c.type, out var k) ? (int)k["CourseCode"] : 1)).ToArray();
+            return new JObject
+            {
+                ["Result"] = 0, ["ResultCode"] = "0", ["Message"] = "",
+                ["ResultList"] = new JArray(list.Select(c => new JObject
+                {
+                    ["CommissionType"] = c.type, ["CourseCode"] = c.code, ["CourseName"] = c.name,
+                    ["Title"] = c.type == 0 ? "インターネット取引" : "電話取引", ["CommissionRateName"] = c.name,
+                    ["ApplyFrom"] = Day(DateTime.Today), ["ApplyFromDisplayName"] = "適用開始日", ["ApplyTo"] = "", ["ApplyToDisplayName"] = "",
+                })),
+                ["CampaignList"] = new JArray(),
+            };
+        }
+
+        /// <summary>The notices (InformationViewModel, InfoList's unread count): a few plain rows, less the read ones when asked.</summary>
+        JObject Notices(NameValueCollection q)
+        {
+            var rows = Enumerable.Range(1, 3).Select(i => new JObject
+            {
+                ["ID"] = i.ToString(Inv), ["Title"] = "お知らせ " + i, ["Content"] = "見本のお知らせです (" + i + ")",
+                ["ImportantFlg"] = i == 1, ["StartDateTime"] = Stamp(DateTime.Today.AddDays(-i)), ["ShowDateFrom"] = Stamp(DateTime.Today.AddDays(-i)),
+                ["IsRead"] = readNotices.Contains(i.ToString(Inv)),
+            }).Where(r => !((q["_where"] ?? "").Contains("IsRead=false") && (bool)r["IsRead"])).ToList();
+            return new JObject { ["Result"] = 0, ["TotalCount"] = rows.Count, ["ResultList"] = new JArray(rows) };
+        }
+
+        /// <summary>The swap calendar (SwapCalendarVM): the months it may show and no rows.</summary>
+        static JObject SwapCalendar(NameValueCollection q) => new JObject
+        {
+            ["Result"] = 0,
+            ["YearMonthMin"] = DateTime.Today.AddMonths(-2).ToString("yyyyMM", Inv),
+            ["YearMonthMax"] = DateTime.Today.ToString("yyyyMM", Inv),
+            ["ResultList"] = new JArray(),
+        };
     }
 }
