@@ -173,7 +173,7 @@ namespace ElnoRex.StandIns
                     ["Symbol"] = s.Code, ["Exchange"] = s.Exchange, ["SecurityType"] = s.SecT, ["SymbolName"] = s.Name,
                     ["CashSymbol"] = s.IsStock, ["StandardPrice"] = s.Base,
                     ["UpperLimit"] = s.Base * 1.3m, ["LowerLimit"] = s.Base * 0.7m, ["TradingUnit"] = s.IsStock ? 100 : 1,
-                    ["TickSizeGroup"] = "1", ["OrderPriceUnit"] = "円", ["QtyUnitName"] = s.IsStock ? "株" : "枚", ["ControlUnit"] = 1,
+                    ["TickSizeGroup"] = PriceRangeGroupCode, ["OrderPriceUnit"] = "円", ["QtyUnitName"] = s.IsStock ? "株" : "枚", ["ControlUnit"] = 1,
                     ["ExchangeDivisions"] = new JArray(new JObject { ["Exchange"] = s.Exchange, ["Name"] = "東証" }),
                 },
                 ["ExpireList"] = new JArray(Enumerable.Range(0, 5).Select(i => new JObject

@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using ElnoRex.StandIns;
+using ElnoRex.Tests.AppCommonTests;
+using MELSALIN.Model;
+using MELSALIN.Model.BaseDef;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Core;
+using Xunit;
+using OU = MELSALIN.Model.OrderUtil;
+
+namespace ElnoRex.Tests.MELSALINModel {
+    // An account's jobs as the app's own order code and screens do them, against the trading
+    // server's stand-in (signed in as the start signs in).
+    [Collection("Forms")]
+    public class AccountJobsTests : IDisposable {
+        readonly TradingServerStandIn server = TradingServerStandIn.Start();
+
+        sealed class Handlers : Services.IHttpClientHandlerFactory {
+            public HttpClientHandler GetHttpClientHandler() => new HttpClientHandler();
+        }
+
+        public AccountJobsTests() {
+            FormsTestPlatform.Init();
+            GlobalDef.beginInvokeOnMainThreadF ??= a => a();
+            MELSALIN.Model.Environment.userAgent = "test";
+            MELSALIN.Model.Environment._readAsStringF = _ => "{}";
+            MELSALIN.Services.regist<CommonServices.ILoginMgr>(new Login.LoginMgr(null));
+            MELSALIN.Services.regist<Services.IHttpClientHandlerFactory>(new Handlers());
+            MELSALIN.Services.regist<Services.INetIndiMgr>(new Services.NetIndiMgr());
+            Services.IRestRequester req = new Services.HttpRestRequester(server.BaseUri, server.SharedAspUri);
+            MELSALIN.Services.regist(req);
+            FSharpAsync.RunSynchronously(req.SetToken(null), 10000, null);
+        }
+
+        public void Dispose() => server.Dispose();
+
+        static void Until(Func<bool> f) { for (int i = 0; i < 100 && !f(); i++) Thread.Sleep(50); }
+
+        static OU.ExecResult<OU.ORSuccessValue, OU.ORErrorValue> Run(FSharpAsync<OU.ExecResult<OU.ORSuccessValue, OU.ORErrorValue>> a) {
+            var r = FSharpAsync.RunSynchronously(a, 10000, null);
+            Assert.IsType<OU.ExecResult<OU.ORSuccessValue, OU.ORErrorValue>.ERSuccess>(r);
+            return r;
+        }
+
+        static OU.Order Order(Side side, PriceT priceT, decimal price) =>
+            new OU.Order(ExecM.Normal, "pw", false, "9901", ExchangeCode.Tse, SecT.Kabushiki, side, CashMrgn.Genbutsu, MarginTerm.None, OrderType.Zaraba,
+                priceT, price, 200m, null, null, null, null, TIForce.Tuujou, 20261231, null, AccountType.Tokutei, OrdRoute.OrdPanel);
+
+        [Fact]
+        public void ALimitOrderIsShownInItsDetailThenReplacedThenCancelled() {
+            Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Buy, PriceT.Sasine, 1200m), false));
+            var detail = new OrderDetailViewModel(1, "9901", "1", "00000001", 1, 1);
+            detail.OnActivate();
+            Until(() => detail.ResultObj.KeyValues.Map.ContainsKey("Order_Price"));
+            Assert.Equal("見本電機", detail.ResultObj.KeyValues["Order_SymbolName"]);
+            Assert.True(detail.CancelBtn.Enable);
+
+            Run(OU.doRep(Commodity.Genbutsu, "00000001", new OU.Replace("00000001", "pw", SecT.Kabushiki, ExecM.Normal, null, FSharpOption<decimal>.Some(1210m), null, null, OrdRoute.OrdList, null)));
+            Run(OU.doCancel(Commodity.Genbutsu, "00000001", new OU.Cancel("00000001", "pw", SecT.Kabushiki, ExecM.Normal, OrdRoute.OrdList)));
+            detail.OnActivate();
+            Until(() => !detail.CancelBtn.Enable);
+            Assert.Equal("1210", detail.ResultObj.KeyValues["Order_Price"]);
+            Assert.False(detail.ReplaceBtn.Enable);
+        }
+
+        [Fact]
+        public void AMarketBuyThenItsSaleAreInTheTradeHistoryAndTheSaleInTheProfitAndLoss() {
+            Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Buy, PriceT.Nariyuki, 0m), false));
+            Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Sell, PriceT.Nariyuki, 0m), false));
+            var history = new TradeHistoryVM();
+            history.OnActivate();
+            Until(() => history.ResultList.Count == 2);
+            Assert.Equal(new[] { "買", "売" }, history.ResultList.Select(r => r.KeyValues["SideText"]));
+            var pl = new AccountPLDetailVM(null);
+            pl.OnActivate();
+            Until(() => pl.ResultList.Count == 1);
+            Assert.Equal("見本電機", pl.ResultList[0].KeyValues["SymbolName"]);
+            Assert.Equal("200", pl.TotalQty.Value);
+        }
+    }
+}
