@@ -237,6 +237,8 @@ namespace AppCommon
       Environment.SymbolDetailInitView = param.SymbolDetailInitView;
 
       Environment.UseNISA = param.UseNISA;
+
+      Environment.UseEnterpriseInfo = param.UseEnterpriseInfo;
       
       Environment.CapacityToWebViewDic = param.CapacityToWebViewDic;
 

@@ -134,6 +134,7 @@ namespace ElnoRex
                 // This entry and the few like it pass a VM_ value where most pass VN_. Both kinds
                 // are taken as they stand from Environment and handed to the screen constructor.
                 vMgr.RegistVMKeyToView(typeof(QuarterlyVM), () => new Views.ShikihoPageView(Environment.VM_Shikiho));
+                vMgr.RegistVMKeyToView(typeof(EnterpriseInfoVM), () => new Views.EnterpriseInfoView());
                 vMgr.RegistVMKeyToView(typeof(AccountCommissionVM), () => new Views.AccountCommissionPageView());
                 vMgr.RegistVMKeyToView(typeof(MELSALIN.Model.CoachMark.CoachMarkVM), () => new Views.CoachMarkView());
                 vMgr.RegistVMKeyToView(typeof(SetJrNISAVM), () => new Views.SetJrNISAPageView());

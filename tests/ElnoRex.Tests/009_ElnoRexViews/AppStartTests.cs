@@ -56,7 +56,7 @@ namespace ElnoRex.Tests.ViewsTests {
         static readonly System.Reflection.MethodInfo SendFinish = typeof(Xamarin.Forms.Internals.Ticker)
             .GetMethod("SendFinish", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 
-        static T WaitFor<T>(Func<T> f, string what) where T : class {
+        internal static T WaitFor<T>(Func<T> f, string what) where T : class {
             for (int i = 0; i < 300; i++) {
                 SendFinish.Invoke(Xamarin.Forms.Internals.Ticker.Default, null);
                 var v = f(); if (v != null) return v; Thread.Sleep(100);
@@ -64,13 +64,13 @@ namespace ElnoRex.Tests.ViewsTests {
             throw new TimeoutException(what);
         }
 
-        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) {
+        internal static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) {
             yield return e;
             foreach (var c in ((IElementController)e).LogicalChildren)
                 foreach (var d in Descendants(c)) yield return d;
         }
 
-        static string Texts(View v) => string.Join("|", Descendants(v).OfType<Label>().Select(l => l.Text));
+        internal static string Texts(View v) => string.Join("|", Descendants(v).OfType<Label>().Select(l => l.Text));
 
         static void OpenTheHomeTabs(App app) {
             var vMgr = MELSALIN.Services.resolve<ViewMgr>();
@@ -173,7 +173,7 @@ namespace ElnoRex.Tests.ViewsTests {
             public void SetPortrait() { }
         }
 
-        static void StartAsOnAndroid(Action<App> afterStart) {
+        internal static void StartAsOnAndroid(Action<App> afterStart) {
             var dir = Path.Combine(Path.GetTempPath(), "elnorex-app-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             FormsTestPlatform.Init();

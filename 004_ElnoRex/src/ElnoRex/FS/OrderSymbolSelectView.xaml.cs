@@ -18,6 +18,13 @@ namespace ElnoRex.FS {
     public class OrderSymbolSelectVM : MELSALIN.Model.OrderSymbolSelectVM {
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
 
+        /// <summary>
+        /// The base's choice with this program's theme search (ToThemeCmd).
+        /// </summary>
+        public OrderSymbolSelectVM() {
+            this.postVMsg = new App.OrderFlow.OrderSelectHandlers.ViewMessageForwarder(this);
+        }
+
         internal void toThemeSearch() {
             // Pushes theme search onto navigation with a new order type handler. Each call builds
             // a fresh search view-model instead of reusing the last one.

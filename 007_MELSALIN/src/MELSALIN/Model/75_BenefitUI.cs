@@ -42,6 +42,36 @@ namespace MELSALIN.Model
     /// construction has finished.
     /// </summary>
     internal int initFlag;
+    /// <summary>
+    /// The perk search's conditions: a toggle per vesting month (1月 to 12月), the minimum
+    /// investment (one at most, tapped again to clear; AmountType 1 up to, 2 from the Amount), no
+    /// category lists (nothing in the program names the categories), a keyword and the margin-sell
+    /// flag off.
+    /// </summary>
+    public SpecialBenefitConditionViewModel() {
+      postVMsg = new BindingHandlers.PostViewMessage(this);
+      _monthSubVMs = Enumerable.Range(1, 12).Select(m => ModelCommonUtil.checkBtn2<int>(m + "月", m, false)).ToArray();
+      _categorySubVMs = new Tuple<Subject<Tuple<string, bool>>, OPTBtnVM>[0];
+      _subCategorySubVMs = new Tuple<Subject<Tuple<string, bool>>, OPTBtnVM>[0];
+      var none = Tuple.Create<FSharpOption<int>, FSharpOption<int>>(null, null);
+      var amount = ViewHelper.toChoiceBtnVMWithNone(ListModule.OfArray(new[] {
+        Tuple.Create(ChoiceSType.NewS("5万円以下"), Tuple.Create(FSharpOption<int>.Some(1), FSharpOption<int>.Some(50000))),
+        Tuple.Create(ChoiceSType.NewS("10万円以下"), Tuple.Create(FSharpOption<int>.Some(1), FSharpOption<int>.Some(100000))),
+        Tuple.Create(ChoiceSType.NewS("30万円以下"), Tuple.Create(FSharpOption<int>.Some(1), FSharpOption<int>.Some(300000))),
+        Tuple.Create(ChoiceSType.NewS("30万円以上"), Tuple.Create(FSharpOption<int>.Some(2), FSharpOption<int>.Some(300000))) }), none, none);
+      _amountType = amount.Item1;
+      _monthList = new MELSALIN.Model.Items.ObservableItems<OPTBtnVM>(_monthSubVMs.Select(x => x.Item2).ToArray());
+      _categoryList = new MELSALIN.Model.Items.ObservableItems<OPTBtnVM>(_categorySubVMs.Select(x => x.Item2).ToArray());
+      _subCategoryList = new MELSALIN.Model.Items.ObservableItems<OPTBtnVM>(_subCategorySubVMs.Select(x => x.Item2).ToArray());
+      _amountList = new MELSALIN.Model.Items.ObservableItems<OPTBtnVM>(ListModule.ToArray(amount.Item2));
+      var searchWord = toProp("", "SearchWord");
+      _searchWord = searchWord.Item1;
+      _setSearchWord = searchWord.Item2;
+      var marginNewSell = toProp(false, "MarginNewSell");
+      _marginNewSell = marginNewSell.Item1;
+      _setMarginNewSell = marginNewSell.Item2;
+      initFlag = 1;
+    }
     public System.Windows.Input.ICommand SearchCmd {
       get {
         if (initFlag < 1) {
@@ -204,6 +234,18 @@ namespace MELSALIN.Model
     internal FSharpFunc<string, Unit> _setSearchWord;
     internal FSharpRef<string> _searchWord;
     internal int initFlag;
+    /// <summary>
+    /// The keyword perk search: an empty keyword; its buttons open the results or the condition
+    /// screen.
+    /// </summary>
+    public SpecialBenefitViewModel() {
+      @this = new FSharpRef<SpecialBenefitViewModel>(this);
+      postVMsg = new SpecialBenefitClosures.SpecialBenefitPostMessageFunc(this);
+      var searchWord = toProp("", "SearchWord");
+      _searchWord = searchWord.Item1;
+      _setSearchWord = searchWord.Item2;
+      initFlag = 1;
+    }
     /// <summary>
     /// Opens the stock detail for a list row; the row must carry "Symbol", "Exchange" and
     /// "SymbolName" keys, or the lookup throws and is swallowed.

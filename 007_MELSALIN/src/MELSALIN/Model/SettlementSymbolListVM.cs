@@ -391,6 +391,14 @@ namespace MELSALIN.Model
     {
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
 
+        /// <summary>
+        /// The order tab's symbol choice: each button opens its search screen, whose pick goes on
+        /// to the order type choice.
+        /// </summary>
+        public OrderSymbolSelectVM() {
+            postVMsg = new OrderSymbolSelectHandlers.OrderSymbolSelectMessageHandler(this);
+        }
+
         public ICommand ToHistoryCmd {
             // Each read builds a new command wrapping a new handler; the command holds no state
             // between reads.

@@ -34,7 +34,9 @@ namespace MELSALIN.Model
             this.onTapF = onTapF;
             _slMgr = MELSALIN.Services.resolve<SymbolList.ISymbolListMgr>();
             _onSheetNameChanged = new FSharpEvent<Unit>();
-            // Captured once here; sheets added or removed later do not change CanUse.
+            postVMsg = new Trading.Orders.SymbolListParsers.ListMessagePoster(this);
+            // Starts from whether the manager holds a sheet; each user the login manager announces
+            // sets it again (below).
             _canUse = new FSharpRef<bool>(_slMgr.GetSymbolListSheetList().Length > 0);
             _contVMSub = new MELSALIN.Common.CommonUtil.Subject<ViewContainerVM>();
             _selectedShtName = new FSharpRef<string>("");
@@ -43,6 +45,10 @@ namespace MELSALIN.Model
             setSelectedShtName = FuncConvert.FromAction<string>(name => _selectedShtName.contents = name);
             _canSelectorMenuSub = new MELSALIN.Common.CommonUtil.Subject<bool>();
             coachMarkNavi = new CoachMark.CoachMarkNavigater(CoachMark.CoachMarkPageType.SheetList);
+            // Every user but OpenUser may use the list; only an account user gets the sheet
+            // selector. A new user's sheets rebuild the container from the first sheet.
+            _d = ObservableModule.Subscribe(new Trading.Orders.SymbolListParsers.UserCanUseHandler { @this = this, setCanUse = FuncConvert.FromAction<bool>(v => setProp(_canUse, "CanUse", v)) }, MELSALIN.Services.resolve<CommonServices.ILoginMgr>().CurrentUserOb);
+            _sMgrD = ObservableModule.Subscribe(new Trading.Orders.SymbolListParsers.RebuildSheetVMs { @this = this }, _slMgr.OnUserListChanged);
 
             // ***  ライフサイクル : コンストラクタ後 *** //
             buildSheetVMs(true);
@@ -93,8 +99,6 @@ namespace MELSALIN.Model
 
         public void ToShowSelectorMenu()
         {
-            // postVMsg is never assigned in this class, so it has to be set from outside before
-            // any of the menu or popup actions run.
             postVMsg.Invoke(ViewMessage.NewVMOverwrap(
                 new SymbolListSheetSelectorVM(FuncConvert.FromAction<string>(vmKey => selectVM(vmKey))),
                 new LeftOverwrapVM()));
@@ -141,8 +145,6 @@ namespace MELSALIN.Model
         // ***  ライフサイクル : Dispose *** //
         void IDisposable.Dispose()
         {
-            // _d and _sMgrD are never assigned in this class; Dispose throws unless they are set
-            // from outside first.
             _d.Dispose();
             _sMgrD.Dispose();
             disposeContVMIfNeedBe();

@@ -26,6 +26,40 @@ namespace MELSALIN.Model
 
         internal ICommand _searchCmd;
 
+        /// <summary>
+        /// The refine search (絞り込み検索): the display order (one always chosen, the first at
+        /// start), the minimum investment range and the perks (each tapped again to clear it, none
+        /// at start) and a keyword; the search command opens the result screen.
+        /// </summary>
+        public SymbolRefineSearchVM()
+        {
+            postVMsg = new global::Trading.Orders.SymbolSearchParsers.PostRefineSearchMessage(this);
+            // 0 and 1 the minimum investment ascending and descending, 2 the dividend yield (see
+            // SymbolRefineSearchResultVM.getBody).
+            var dispOrder = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
+                Tuple.Create(ChoiceSType.NewS("最低投資額が低い順"), 0),
+                Tuple.Create(ChoiceSType.NewS("最低投資額が高い順"), 1),
+                Tuple.Create(ChoiceSType.NewS("配当利回りが高い順"), 2) })), 0);
+            _dispOrderSub = dispOrder.Item1;
+            dispOrderButtons = dispOrder.Item2;
+            // (lower, upper) of the minimum investment; a missing bound is open.
+            var amount = ViewHelper.toChoiceBtnVMWithNone(ListModule.OfArray(new[] {
+                Tuple.Create(ChoiceSType.NewS("5万円未満"), Tuple.Create<FSharpOption<int>, FSharpOption<int>>(null, FSharpOption<int>.Some(50000))),
+                Tuple.Create(ChoiceSType.NewS("5万円～10万円"), Tuple.Create<FSharpOption<int>, FSharpOption<int>>(FSharpOption<int>.Some(50000), FSharpOption<int>.Some(100000))),
+                Tuple.Create(ChoiceSType.NewS("10万円～30万円"), Tuple.Create<FSharpOption<int>, FSharpOption<int>>(FSharpOption<int>.Some(100000), FSharpOption<int>.Some(300000))),
+                Tuple.Create(ChoiceSType.NewS("30万円以上"), Tuple.Create<FSharpOption<int>, FSharpOption<int>>(FSharpOption<int>.Some(300000), null)) }),
+                _amountTypeSub.Value, _amountTypeSub.Value);
+            _amountTypeSub = amount.Item1;
+            amountButtons = amount.Item2;
+            // HasYuutai: 1 with perks, 2 without, 0 no condition.
+            var specialBene = ViewHelper.toChoiceBtnVMWithNone(ListModule.OfArray(new[] {
+                Tuple.Create(ChoiceSType.NewS("あり"), 1),
+                Tuple.Create(ChoiceSType.NewS("なし"), 2) }), 0, 0);
+            _specialBeneSub = specialBene.Item1;
+            specialBeneButtons = specialBene.Item2;
+            _searchCmd = Core.VmUtil.toEverCmd(new global::Trading.Orders.SymbolSearchParsers.TriggerSearch { @this = this });
+        }
+
         public CommonUtil.Subject<string> KeywordSub => _keywordSub;
 
         public ICommand SearchCmd => _searchCmd;

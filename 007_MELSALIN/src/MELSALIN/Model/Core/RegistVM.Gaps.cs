@@ -7,9 +7,13 @@ public static partial class RegistVM {
   /// Registers the screens the model builds, under the view keys the app's tabs, start screens
   /// and menus name, then the host's own (Environment.AdditionalVMInfos, registered last so a key
   /// of the host replaces the model's), and completes registVMTaskCmplSrc, which the first page
-  /// waits on. Titles are the view names the host set at PreInit.
+  /// waits on. Titles are the view names the host set at PreInit. A symbol's detail screen and the
+  /// watch-list registration popups (navUtil's hooks) are built by the factories below.
   /// </summary>
   public static void registVM() {
+    navUtil.getSymbolDetailVM = SymbolInfoDetailFactory.Invoke;
+    navUtil.getSymbolListRegisterVM = SymbolListRegisterFactory.Invoke;
+    navUtil.getSymbolListRegisterVMForTicket = SymbolListRegisterFromTicketFactory.Invoke;
     VMInfoUtil.registVMInfos(ListModule.OfArray(new[] {
       new VMInfo("IndexView", Environment.VN_Index, new IndexSymbolListFactory()),
       new VMInfo("ForexView", Environment.VN_Forex, new ForexSymbolListFactory()),

@@ -74,15 +74,18 @@ public static partial class RegistVM {
     }
 
     // Stock-only tabs, built from environment flags. The chain of Append calls fixes the order:
-    // price analysis, Shikiho, visual closing, shareholder benefit, then news, which is always
-    // present and always last.
+    // price analysis, company info (企業情報 where Environment.UseEnterpriseInfo is on, else
+    // Shikiho), visual closing, shareholder benefit, then news, which is always present and always
+    // last.
     var registerContainer = ListModule.Append(((Environment.useStockPriceAnalysis) ? 
                              FSharpList<VMInfo>.Cons(
                              new VMInfo("StockPriceAnalysis","株価分析",new StockPriceAnalysisFactory(ticketRef, enable2WaySub, symbolInfoExVM)),
                              FSharpList<VMInfo>.Empty) : FSharpList<VMInfo>.Empty),
                             ListModule.Append(
                              (Environment.UseEnterpriseInfo) ? (
-                             FSharpList<VMInfo>.Empty
+                             FSharpList<VMInfo>.Cons(
+                             new VMInfo("EnterpriseInfo", "企業情報", new EnterpriseInfoFactory(ticketRef, enable2WaySub, symbolInfoExVM)),
+                             FSharpList<VMInfo>.Empty)
                              ) : (
                              FSharpList<VMInfo>.Cons(
                              new VMInfo("Shikiho", (st == SecT.US_Kabushiki) ? "企業情報" : "四季報", new QuarterlyFactory(ticketRef, enable2WaySub, symbolInfoExVM)),
@@ -847,6 +850,19 @@ public static partial class RegistVM {
       this.symbolInfoVM = symbolInfoVM;
     }
     public override ViewModelBase Invoke(FSharpOption<Newtonsoft.Json.Linq.JToken> jt) => new QuarterlyVM(this.ticketRef, this.symbolInfoVM, this.enable2WaySub);
+  }
+
+  [global::System.Serializable]
+  internal sealed class EnterpriseInfoFactory : FSharpFunc<FSharpOption<Newtonsoft.Json.Linq.JToken>, global::MELSALIN.Model.Core.ViewModelBase> {
+    public FSharpRef<Ticket> ticketRef;
+    public Subject<bool> enable2WaySub;
+    public SymbolInfoExVM symbolInfoVM;
+    internal EnterpriseInfoFactory(FSharpRef<Ticket> ticketRef, Subject<bool> enable2WaySub, SymbolInfoExVM symbolInfoVM) {
+      this.ticketRef = ticketRef;
+      this.enable2WaySub = enable2WaySub;
+      this.symbolInfoVM = symbolInfoVM;
+    }
+    public override ViewModelBase Invoke(FSharpOption<Newtonsoft.Json.Linq.JToken> jt) => new EnterpriseInfoVM(this.ticketRef, this.symbolInfoVM, this.enable2WaySub);
   }
 
   [global::System.Serializable]
