@@ -212,10 +212,13 @@ sealed class Screen
 				return () => toggle.IsToggled = !toggle.IsToggled;
 			case CheckBox check:
 				return () => check.IsChecked = !check.IsChecked;
-			// A touch on a text field or a picker focuses it; the steps type and pick then fill it.
+			// A touch on a text field or a picker focuses it (a picker shows its items as a
+			// dialog); the steps type and pick fill them.
 			case Entry _:
 			case Editor _:
 			case Picker _:
+			case DatePicker _:
+			case TimePicker _:
 				return () => view.Focus();
 		}
 		var taps = view.GestureRecognizers.OfType<TapGestureRecognizer>().Where(t => t.NumberOfTapsRequired == 1).ToArray();
@@ -308,21 +311,36 @@ sealed class Screen
 		return false;
 	}
 
-	/// <summary>The keyboard: the text goes into the entry or editor, and an entry's return key completes it.</summary>
+	/// <summary>
+	/// The keyboard: the field is focused, the text goes in, and the return key takes the focus
+	/// away and completes an entry (an editor completes when it loses the focus); a date or time
+	/// field takes its value as its dialog would set it.
+	/// </summary>
 	static bool Type(Element element, string text, out string error)
 	{
 		error = null;
 		switch (element)
 		{
 			case Entry entry:
+				entry.Focus();
 				entry.Text = text;
+				entry.Unfocus();
 				((IEntryController)entry).SendCompleted();
 				return true;
 			case Editor editor:
+				editor.Focus();
 				editor.Text = text;
+				editor.Unfocus();
+				((IEditorController)editor).SendCompleted();
+				return true;
+			case DatePicker date when DateTime.TryParse(text, out var day):
+				date.Date = day.Date;
+				return true;
+			case TimePicker time when TimeSpan.TryParse(text, out var t):
+				time.Time = t;
 				return true;
 		}
-		error = "that is no entry";
+		error = element is DatePicker || element is TimePicker ? $"{text} is no date or time" : "that is no entry";
 		return false;
 	}
 

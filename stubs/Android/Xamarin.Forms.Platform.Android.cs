@@ -207,11 +207,34 @@ namespace Xamarin.Forms.Platform.Android
 			page.SendAppearing();
 		}
 
-		static void OnDescendantAdded(object sender, ElementEventArgs e) => Enable(e.Element);
+		void OnDescendantAdded(object sender, ElementEventArgs e) => Enable(e.Element);
 
-		static void Enable(Element element)
+		void Enable(Element element)
 		{
-			if (element is VisualElement visual) visual.IsPlatformEnabled = true;
+			if (!(element is VisualElement visual)) return;
+			visual.IsPlatformEnabled = true;
+			visual.FocusChangeRequested -= OnFocusChangeRequested;
+			visual.FocusChangeRequested += OnFocusChangeRequested;
+		}
+
+		/// <summary>
+		/// Focus and unfocus as the renderers do them: the element is focused (an entry takes the
+		/// keyboard); a picker's renderer shows its items as a dialog, a click on one selects it,
+		/// and the dialog's end takes the focus away.
+		/// </summary>
+		void OnFocusChangeRequested(object sender, VisualElement.FocusRequestArgs args)
+		{
+			var visual = (VisualElement)sender;
+			((IElementController)visual).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, args.Focus);
+			args.Result = true;
+			if (!args.Focus || !(visual is Picker picker)) return;
+			var builder = new global::Android.App.AlertDialog.Builder(this);
+			builder.SetTitle(picker.Title);
+			builder.SetItems(System.Linq.Enumerable.ToArray(picker.Items), (o, e) => ((IElementController)picker).SetValueFromRenderer(Picker.SelectedIndexProperty, e.Which));
+			builder.SetNegativeButton(global::Android.Resource.String.Cancel, (o, e) => { });
+			var dialog = builder.Create();
+			dialog.DismissEvent += (o, e) => ((IElementController)picker).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+			dialog.Show();
 		}
 
 		/// <summary>The first start of the activity starts the app (Application.OnStart).</summary>
