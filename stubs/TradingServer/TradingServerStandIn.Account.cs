@@ -375,7 +375,8 @@ namespace ElnoRex.StandIns
             decimal pl = rows.Sum(r => (decimal)r["ProfitOrLoss"]), value = rows.Sum(r => (decimal)r["PositionValue"]);
             return new JObject
             {
-                ["Result"] = 0, ["ResultList"] = new JArray(rows),
+                // Message: a text shown instead of the list (none: null).
+                ["Result"] = 0, ["Message"] = null, ["ResultList"] = new JArray(rows),
                 ["StockTotalMarketValue"] = value, ["StockTotalPol"] = pl, ["JPStockTotalPol"] = pl,
                 ["TotalMarginBuyValue"] = rows.Where(r => (int)r["Side"] == 2).Sum(r => (decimal)r["PositionValue"]),
                 ["TotalMarginSellValue"] = rows.Where(r => (int)r["Side"] == 1).Sum(r => (decimal)r["PositionValue"]),
@@ -437,7 +438,7 @@ namespace ElnoRex.StandIns
                 {
                     ["WithholdingFlg"] = true, ["DividendFlg"] = false, ["DividendDay"] = "",
                     ["CreationDay"] = DateTime.Today.ToString("yyyy/MM/dd", Inv),
-                    ["YearTMinus1"] = (DateTime.Today.Year - 1) + "年", ["YearTMinus0"] = DateTime.Today.Year + "年",
+                    ["YearTMinus1"] = (DateTime.Today.Year - 1).ToString(Inv), ["YearTMinus0"] = DateTime.Today.Year.ToString(Inv),
                     ["TotalPLValue"] = gain.ToString("#,0", Inv),
                     ["TMinus1"] = Year(0, 0), ["TMinus0"] = Year(gain, sold),
                 },

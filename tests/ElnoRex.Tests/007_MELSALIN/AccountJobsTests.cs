@@ -80,5 +80,13 @@ namespace ElnoRex.Tests.MELSALINModel {
             Assert.Equal("見本電機", pl.ResultList[0].KeyValues["SymbolName"]);
             Assert.Equal("200", pl.TotalQty.Value);
         }
+
+        [Fact]
+        public void TheCommissionScreenShowsTheAccountsCourses() {
+            var commission = new AccountCommissionVM();
+            commission.OnActivate();
+            Until(() => commission.CommissionCourseItems.Items.Length > 0);
+            Assert.Equal(new[] { "標準コース", "電話標準コース" }, commission.CommissionCourseItems.Items.Select(r => r.KeyValues["CourseName"]));
+        }
     }
 }

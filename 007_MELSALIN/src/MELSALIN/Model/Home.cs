@@ -498,6 +498,12 @@ namespace MELSALIN.Model
 
 		internal Items.ObservableItems<KVOwner> _campaignItems = new Items.ObservableItems<KVOwner>();
 
+		/// <summary>The account's courses (ResultList) and campaigns (CampaignList) of GetAccountCommission's reply.</summary>
+		public AccountCommissionVM() : base("GetAccountCommission", MapModule.OfSeq(new[] { new Tuple<string, System.Collections.Generic.IEnumerable<string>>("ResultList", SeqModule.Empty<string>()), new Tuple<string, System.Collections.Generic.IEnumerable<string>>("CampaignList", SeqModule.Empty<string>()) }))
+		{
+			this.@this = new FSharpRef<AccountCommissionVM>(this);
+		}
+
 		public override void OnActivate()
 		{
 			this.SendRequest();
