@@ -209,7 +209,12 @@ namespace ElnoRex.StandIns
                 case "CfdRateSymbolList":
                     return SymbolList(q, Symbols.Where(s => s.SecT > 12000 && s.SecT <= 13000), RateRowKeys);
                 case "ExchangeSymbolList":
-                    return SymbolList(q, Symbols.Where(s => s.SecT >= 12000 && s.SecT <= 13000), RateRowKeys);
+                    // The FX rates: the table's currency pair.
+                    return SymbolList(q, Symbols.Where(s => s.SecT == 12000), RateRowKeys);
+                case "SecurityTransferStatus":
+                    // The FX transfer status (SecurityTransferStatusVM.convF: Status; 5 shows no
+                    // transfer button, 0 shows it): 0 for a signed-in account, 5 without one.
+                    return new JObject { ["Status"] = AccountOf(req) == null ? 5 : 0 }.ToString(Newtonsoft.Json.Formatting.None);
                 case "SearchSymbolKeywords":
                 {
                     // The keyword search (stocks): the rows whose code or name matches Keywords,

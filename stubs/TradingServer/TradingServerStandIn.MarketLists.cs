@@ -152,7 +152,7 @@ namespace ElnoRex.StandIns
         {
             ["ID"] = at.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture) + (s == null ? "M" : s.Code),
             ["Title"] = title,
-            ["UpdTime"] = at.ToString("yyyy/MM/dd HH:mm", CultureInfo.InvariantCulture),
+            ["UpdTime"] = at.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture),
             ["Content"] = title + "。これは見本のニュースです（" + at.ToString("M/d", CultureInfo.InvariantCulture) + "）。",
             ["Category"] = NewsCategories[category].Category,
             ["CategoryName"] = NewsCategories[category].Name,

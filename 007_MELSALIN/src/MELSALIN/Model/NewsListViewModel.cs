@@ -48,6 +48,7 @@ namespace MELSALIN.Model
     /// applies, and a search from the category popup starts the list again.
     /// </summary>
     public NewsListViewModel(FSharpOption<string> symbolOpt)
+      : base(null, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("ResultList", new[] { "ID" }) }))
     {
       this.postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg(this, vMsg));
       this._reMgr = (IRefineSaveMgr)MELSALIN.Services.resolveByType(typeof(IRefineSaveMgr));

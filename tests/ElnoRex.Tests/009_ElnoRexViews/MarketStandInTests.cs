@@ -1,0 +1,51 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using ElnoRex.StandIns;
+using MELSALIN.Model;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Core;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using R = MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, System.Tuple<MELSALIN.Model.Services.ReqErrType, string>>;
+
+namespace ElnoRex.Tests.ViewsTests {
+    /// <summary>The market screens' view models asking the trading server's stand-in.</summary>
+    [Collection("Forms")]
+    public class MarketStandInTests {
+        /// <summary>The app's requests (Services.toUri) sent to the stand-in over HTTP, signed in or not.</summary>
+        sealed class StandInRequester : Services.IRestRequester {
+            readonly TradingServerStandIn server;
+            public StandInRequester(TradingServerStandIn server) { this.server = server; }
+            FSharpAsync<R> Get(string req, string q) => FSharpAsync.AwaitTask(new HttpClient().GetStringAsync(server.BaseUri + Services.toUri(req, q)).ContinueWith(t => R.NewSuccess(JToken.Parse(t.Result))));
+            public FSharpAsync<R> Request(HttpMethod p0, string req, string qParam, bool asPoll, FSharpOption<bool> fromSharedASP) => Get(req, qParam);
+            public FSharpAsync<R> Request(HttpMethod p0, string req, string qParam, string body, bool asPoll, FSharpOption<bool> fromSharedASP) => Get(req, qParam);
+            public FSharpAsync<MELSALIN.Common.CommonUtil.ResultCommon<Services.LoginData, Tuple<Services.ReqErrType, string>>> SetToken(FSharpOption<Tuple<string, string>> userPassOpt) => throw new NotSupportedException();
+            public IEvent<FSharpHandler<Unit>, Unit> UnAuthEvt => new FSharpEvent<Unit>().Publish;
+            public FSharpAsync<FSharpOption<string>> GetToken() => FSharpAsync.AwaitTask(System.Threading.Tasks.Task.FromResult(FSharpOption<string>.Some("t")));
+            public string BaseUri => server.BaseUri;
+        }
+
+        static void Wait(Func<bool> done) { for (int i = 0; i < 200 && !done(); i++) Thread.Sleep(20); }
+
+        // The news list (its list under ResultList) shows the stand-in's news of the days asked, newest first.
+        [Fact]
+        public void NewsListShowsTheStandInsNews() {
+            using var scope = new ViewTestScope();
+            using var server = TradingServerStandIn.Start();
+            MELSALIN.Services.regist<Services.IRestRequester>(new StandInRequester(server));
+            MELSALIN.Services.regist<IRefineSaveMgr>(new RefineSaveMgr());
+            NewsSettingControler.SaveDataControler = new ElnoRex.FS.NewsRefineSaveControler();
+            MELSALIN.Model.Environment.newsRefineKeyName ??= new System.Collections.Generic.Dictionary<string, string>();
+            var vm = new NewsListViewModel(null);
+            vm.OnActivate();
+            Wait(() => vm.ResultList.Count > 0);
+            Assert.False(vm.NothingVisible);
+            var titles = vm.ResultList.Select(r => r.KeyValues["Title"]).ToList();
+            Assert.Contains(TradingServerStandIn.Symbols[0].Name + "、見本の新製品を発表", titles);
+            var times = vm.ResultList.Select(r => r.KeyValues["UpdTime"]).ToList();
+            Assert.Equal(times.OrderByDescending(t => t), times);
+        }
+    }
+}
