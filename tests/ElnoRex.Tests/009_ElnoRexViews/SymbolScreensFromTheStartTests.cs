@@ -72,7 +72,7 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
-        public void TheOrderTabsButtonsOpenTheHistoryKeywordSearchAndWatchListWhoseEditButtonOpensTheEditor() {
+        public void TheOrderTabsButtonsOpenHistoryKeywordSearchAndWatchListWhoseEditorAddsAFoundSymbol() {
             FromTheHomePage((app, vMgr, home) => {
                 var homePage = app.MainPage;
                 foreach (var (button, page) in new[] { ("検索履歴", typeof(SymbolHistoryPageView)), ("キーワード検索", typeof(SymbolSearchView)), ("お気に入り", typeof(SymbolListSheetListPageView)) }) {
@@ -88,7 +88,18 @@ namespace ElnoRex.Tests.ViewsTests {
                 AppCommon.Views.NavigateBarButton[] buttons = null;
                 using (list.RightBtnsOb.Subscribe(bs => buttons = bs)) { }
                 buttons[0].Command.Execute(null);
-                Shown<SymbolListSheetEditPageView>(app);
+                var edit = Shown<SymbolListSheetEditPageView>(app);
+                // its 銘柄追加: the add popup's stock search, a found row picked for the sheet
+                ((SymbolListSheetEditVM)edit.BindingContext).ShowAddViewCmd.Execute(null);
+                var add = Shown<SymbolListItemAddPageView>(app);
+                var entry = Descendants(add).OfType<Entry>().Single();
+                entry.Text = "見本";
+                entry.SendCompleted();
+                var search = (SymbolSearchVM)((SymbolListItemAddVM)add.BindingContext).CurrentVM;
+                var row = WaitFor(() => search.ResultList.FirstOrDefault(), "a found row");
+                row.DoCmd.Execute(null);
+                Assert.True(row.Selected);
+                Assert.True(((SymbolListItemAddVM)add.BindingContext).RegisterCmd.CanExecute(null));
             });
         }
     }

@@ -267,7 +267,9 @@ namespace MELSALIN.Model
             FSharpFunc<ViewMessage, Unit> postVMsg = new SymbolSearchUtil.OptionPostViewMessage(this);
             this._onValidate = new FSharpEvent<Tuple<bool, FSharpFunc<Unit, Unit>>>();
             this._resultList = new ObservableCollection<OptionSymbolSearchCellVM>();
-            this._delivList = FSharpList<Tuple<string, string>>.Empty;
+            // No month until the first reply (its first month is then chosen); the picker starts on
+            // a blank one.
+            this._delivList = ListModule.OfArray(new[] { new Tuple<string, string>("", "") });
             this._isMultiSecT = new FSharpRef<bool>(Environment.IsMultiSecT);
             this._isVisible = new FSharpRef<bool>(false);
             this.setIsVisible = FSharpFunc<bool, Unit>.FromConverter(v => { setProp(this._isVisible, "Visible", v); return null; });

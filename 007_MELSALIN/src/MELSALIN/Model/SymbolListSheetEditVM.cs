@@ -152,11 +152,11 @@ namespace MELSALIN.Model {
         public ICommand ShowAddViewCmd {
             get {
                 if (initStage < 1) LanguagePrimitives.IntrinsicFunctions.FailInit();
-                // A new command object is built on every read of this property. Each one only
-                // fires evtShowAddView.
+                // A new command object is built on every read of this property. Each one fires
+                // evtShowAddView (the view keeps its edits), then opens the add popup.
                 return MELSALIN.Model.Core.VmUtil.toEverCmd(FuncConvert.FromFunc((Func<Unit, Unit>)(_ => {
                                     evtShowAddView.Trigger(null);
-                                    return null;
+                                    return new Trading.Orders.SymbolListSheetHandlers.ShowAddPopupHandler { viewModel = this }.Invoke(null);
                                 })));
             }
         }

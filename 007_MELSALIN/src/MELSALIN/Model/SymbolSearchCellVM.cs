@@ -48,7 +48,7 @@ namespace MELSALIN.Model
         /// </summary>
         internal void select()
         {
-            _onValidate.Trigger(Tuple.Create(!_selected.Value, FuncConvert.FromAction(() => setSelected.Invoke(_selected.Value))));
+            _onValidate.Trigger(Tuple.Create(!_selected.Value, FuncConvert.FromAction(() => setSelected.Invoke(!_selected.Value))));
         }
 
         internal void toView()

@@ -204,7 +204,8 @@ namespace MELSALIN.Model
         internal JsonParser<Tuple<int,SymbolSearchCellVM[]>> equitySymbolSearchParser;
 
         /// <summary>
-        /// Replaces the contents of _allList with list. The count argument is not used.
+        /// Replaces the contents of _allList with list, each cell's pick relayed to OnValidate. The
+        /// count argument is not used.
         /// </summary>
         internal void compF<TCount, TCell>(TCount cnt, IEnumerable<TCell> list) where TCell : SymbolSearchCellVM
         {
@@ -219,6 +220,8 @@ namespace MELSALIN.Model
                 vm2._disp.contents = dispAllEx;
                 vm2._activated.contents = dispAllEx && Equals(api, AnnaiJson.ApiPath.usSymbolSearch);
             }), vm);
+            // Each new cell's pick (selectable mode) goes to this search's OnValidate.
+            Microsoft.FSharp.Collections.SeqModule.Iterate(new global::Trading.Orders.SymbolSearchParsers.ValidationSubscriber { @this = this }, vm);
         }
 
         internal void transitionPage(SymbolSearchCellVM symbolSearchCellVM)
