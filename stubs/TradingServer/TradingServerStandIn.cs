@@ -96,7 +96,8 @@ namespace ElnoRex.StandIns
                 // start go on; the session id is sent back by the app as X-SessionID. An account's
                 // sign-in (TradingServerStandIn.SignIn.cs) with a wrong password gets Result "1" and
                 // the message the app shows; a right one its AccountMaster. ClientSetting: the
-                // addresses of the sign-on (SSOUrl, SSOApi) on this server.
+                // sign-on page's base address on this server (SSOUrl) and the resource posted to
+                // there (SSOApi), as the menu's 投資情報 (webViewUtil's GetURL, WebViewVM) reads them.
                 string sid = Guid.NewGuid().ToString("N");
                 string refused = SignIn(req, sid, out var account);
                 if (refused != null)
@@ -104,7 +105,7 @@ namespace ElnoRex.StandIns
                 return "{\"Result\":\"0\",\"Message\":\"\",\"StartupDecision\":0,\"StartupDecisionMessage\":\"\","
                     + "\"SessionID\":\"" + sid + "\",\"AuthenticationResult\":null,"
                     + (account == null ? "" : "\"AccountMaster\":" + AccountMaster(account) + ",")
-                    + "\"ClientSetting\":[{\"Key\":\"SSOUrl\",\"Value\":\"" + root + "SSO/\"},{\"Key\":\"SSOApi\",\"Value\":\"" + BaseUri + "\"}]}";
+                    + "\"ClientSetting\":[{\"Key\":\"SSOUrl\",\"Value\":\"" + root + "SSO/\"},{\"Key\":\"SSOApi\",\"Value\":\"SignOn\"}]}";
             }
             int m = api.IndexOf("Message/", StringComparison.Ordinal);
             if (m < 0) return null;
