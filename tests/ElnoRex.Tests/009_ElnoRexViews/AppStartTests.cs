@@ -171,7 +171,7 @@ namespace ElnoRex.Tests.ViewsTests {
         /// <summary>
         /// From the start to the home page; its need-login cover's ログイン button opens the login
         /// popup (LoginVM): a wrong password is refused with the stand-in's message, the right one
-        /// signs the account in.
+        /// signs the account in; logout returns to the open user.
         /// </summary>
         [Fact]
         public void TheLoginPopupRefusesAWrongPasswordAndSignsInWithTheRight() {
@@ -209,6 +209,9 @@ namespace ElnoRex.Tests.ViewsTests {
             vm.Pass = account.Password;
             vm.LoginBtnVM.Command.Execute(null);
             WaitFor(() => loginMgr.CurrentUser.IsAccUser ? "" : null, "account signed in");
+            // Logout (the menu's ログアウト) returns to the open user.
+            loginMgr.Logout();
+            WaitFor(() => loginMgr.CurrentUser.IsOpenUser ? "" : null, "open user again");
             MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(alerts, Page.AlertSignalName);
         }
 
