@@ -128,6 +128,7 @@ namespace ElnoRex
                 pageNames.Add(() => settingMgr.GlobalSetting.DispMode == 1 ? "kantanTabPage" : "homePage");
                 return Tuple.Create(pages.ToArray(), pageNames.ToArray());
             };
+            p.AndroidSndSplashViewF = () => new SndSplashView();
             p.IsSndSplashViewF = view => view is SndSplashView;
             p.IsWalkThroughShow = true;
             p.IsWalkThroughViewF = view => view is WalkThroughContainerView;

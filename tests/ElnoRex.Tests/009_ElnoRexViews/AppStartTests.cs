@@ -28,8 +28,12 @@ namespace ElnoRex.Tests.ViewsTests {
             var main = new Thread(() => { try { StartAsOnAndroid(app => {
                 // The first page: the walkthrough (not finished yet in a fresh folder), shown alone.
                 Assert.IsType<ElnoRex.Views.CustomSingleRootPage>(app.MainPage);
+                // The second splash hides it (no tap reaches it) until the start waits for it.
+                var vMgr = MELSALIN.Services.resolve<ViewMgr>();
+                Assert.IsType<SndSplashView>(vMgr.CurrentPageView);
                 // The start's sign-in goes through against the stand-in.
                 Assert.True(MELSALIN.Model.Startup.modelSUpTaskCmplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+                WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
             }); } catch (Exception e) { error = e; } });
             main.Start();
             main.Join();
