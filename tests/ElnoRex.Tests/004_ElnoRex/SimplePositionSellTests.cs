@@ -155,7 +155,7 @@ namespace ElnoRex.Tests.ElnoRexFS {
             GlobalDef.beginInvokeOnMainThreadF ??= a => a();
             MELSALIN.Services.regist<Setting.ISettingMgr>(new PassSaveSettings());
             MELSALIN.Services.regist<CommonServices.ILoginMgr>(new Login.LoginMgr(null));
-            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ElnoRex.Tests.ViewsTests.ViewTestScope.ForeignMgr());
+            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ElnoRex.Tests.ViewsTests.ViewTestScope.OverNoFiles<MELSALIN.Model.ForeignSetting.ForeignSettingMgr>());
             MELSALIN.Services.regist<System.Threading.Tasks.Task<CoachMark.ICoachMarkMgr>>(System.Threading.Tasks.Task.FromResult<CoachMark.ICoachMarkMgr>(new CoachMark.CoachMarkMgr()));
             var list = new SimplePositionListViewModel();
             var posted = new List<ViewMessage>();

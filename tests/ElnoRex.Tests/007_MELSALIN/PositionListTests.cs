@@ -12,7 +12,7 @@ namespace ElnoRex.Tests.MELSALINModel {
             FormsTestPlatform.Init();
             GlobalDef.beginInvokeOnMainThreadF ??= a => a();
             MELSALIN.Services.regist<CommonServices.ILoginMgr>(new Login.LoginMgr(null));
-            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ElnoRex.Tests.ViewsTests.ViewTestScope.ForeignMgr());
+            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ElnoRex.Tests.ViewsTests.ViewTestScope.OverNoFiles<MELSALIN.Model.ForeignSetting.ForeignSettingMgr>());
             MELSALIN.Services.regist<Task<CoachMark.ICoachMarkMgr>>(Task.FromResult<CoachMark.ICoachMarkMgr>(new CoachMark.CoachMarkMgr()));
             return new PositionListViewModel();
         }

@@ -35,7 +35,7 @@ namespace ElnoRex.Tests.ViewsTests {
             using var scope = new ViewTestScope();
             using var server = TradingServerStandIn.Start();
             MELSALIN.Services.regist<Services.IRestRequester>(new StandInRequester(server));
-            MELSALIN.Services.regist<IRefineSaveMgr>(new RefineSaveMgr());
+            MELSALIN.Services.regist<IRefineSaveMgr>(ViewTestScope.OverNoFiles<RefineSaveMgr>());
             NewsSettingControler.SaveDataControler = new ElnoRex.FS.NewsRefineSaveControler();
             MELSALIN.Model.Environment.newsRefineKeyName ??= new System.Collections.Generic.Dictionary<string, string>();
             var vm = new NewsListViewModel(null);

@@ -141,7 +141,7 @@ namespace ElnoRex.Tests.ViewsTests {
             try {
                 MELSALIN.Model.Environment.newsRefineKeyName = start.NewsRefineKeyName;
                 NewsSettingControler.SaveDataControler = start.NewsSaveDataControler;
-                MELSALIN.Services.regist<IRefineSaveMgr>(new RefineSaveMgr());
+                MELSALIN.Services.regist<IRefineSaveMgr>(ViewTestScope.OverNoFiles<RefineSaveMgr>());
                 MELSALIN.Services.regist(System.Reflection.DispatchProxy.Create<SymbolList.ISymbolListMgr, EmptySymbolLists>());
                 var server = new Replies();
                 server.Bodies["GetCompanyInfo"] = @"{""ResultList"":[{""Description"":""自動車の製造"",""EzTradableValue"":""250,000"",""HaitouRimawari"":""2.80""}]}";

@@ -153,7 +153,7 @@ namespace ElnoRex.Tests.ViewsTests {
             Server();
             MELSALIN.Services.regist<Setting.ISettingMgr>(new FirstStartSettings());
             ForeignSetting.foreignSecTMap = Microsoft.FSharp.Collections.MapModule.OfSeq(ElnoRex.App.ToPreInitParam("Android").ForeignInfos);
-            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ViewTestScope.ForeignMgr());
+            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ViewTestScope.OverNoFiles<ForeignSetting.ForeignSettingMgr>());
             MELSALIN.Services.regist<Task<CoachMark.ICoachMarkMgr>>(Task.FromResult<CoachMark.ICoachMarkMgr>(new CoachMark.CoachMarkMgr()));
             var vm = new ElnoRex.FS.Model.HomeKantanVM();
             var v = new HomeKantanView { BindingContext = vm };
@@ -168,7 +168,7 @@ namespace ElnoRex.Tests.ViewsTests {
             using var scope = new ViewTestScope();
             Server();
             MELSALIN.Services.regist<Setting.ISettingMgr>(new FirstStartSettings());
-            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ElnoRex.Tests.ViewsTests.ViewTestScope.ForeignMgr());
+            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ElnoRex.Tests.ViewsTests.ViewTestScope.OverNoFiles<MELSALIN.Model.ForeignSetting.ForeignSettingMgr>());
             MELSALIN.Services.regist<Task<CoachMark.ICoachMarkMgr>>(Task.FromResult<CoachMark.ICoachMarkMgr>(new CoachMark.CoachMarkMgr()));
             var vm = new ElnoRex.FS.SimpleOrderHistoryTabVM();
             var v = new SimpleOrderHistoryTabView { BindingContext = vm };

@@ -13,7 +13,7 @@ namespace ElnoRex.Tests.ViewsTests {
         public void MarketOrderShowsItsWordWithoutUnitAndHeaderTapSwitchesColumns() {
             using var scope = new ViewTestScope();
             MELSALIN.Services.regist<MELSALIN.Model.Setting.ISettingMgr>(new ElnoRex.Tests.ElnoRexFS.PassSaveSettings());
-            MELSALIN.Services.regist<MELSALIN.Model.ForeignSetting.IForeignSettingMgr>(ElnoRex.Tests.ViewsTests.ViewTestScope.ForeignMgr());
+            MELSALIN.Services.regist<MELSALIN.Model.ForeignSetting.IForeignSettingMgr>(ElnoRex.Tests.ViewsTests.ViewTestScope.OverNoFiles<MELSALIN.Model.ForeignSetting.ForeignSettingMgr>());
             ViewTestScope.NoReplyServer();
             var v = new OrderListPageView { BindingContext = new MELSALIN.Model.OrderListViewModel() };
             var list = ViewTestScope.All(v).OfType<CellSwitchListView>().Single();

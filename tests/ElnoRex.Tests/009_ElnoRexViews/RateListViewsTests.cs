@@ -23,7 +23,7 @@ namespace ElnoRex.Tests.ViewsTests {
         [Fact]
         public void CfdRateRowShowsSymbolAndSignedChangeColoured() {
             using var scope = new ViewTestScope();
-            MELSALIN.Services.regist<IRefineSaveMgr>(new RefineSaveMgr());   // the list's saved selection (none)
+            MELSALIN.Services.regist<IRefineSaveMgr>(ViewTestScope.OverNoFiles<RefineSaveMgr>());   // the list's saved selection (none)
             var v = new CfdRateSymbolPageView { BindingContext = new CfdRateSymbolListVM() };
             var list = ViewTestScope.All(v).OfType<ListView>().Single();
             var row = ViewTestScope.Row(list, ("Symbol", "US30"), ("ChangedPrice", "-12.5"), ("NumberOfDecimals", "1"),
@@ -54,7 +54,7 @@ namespace ElnoRex.Tests.ViewsTests {
         [Fact]
         public void EachRateListShowsTheRowOfItsOwnReply() {
             using var scope = new ViewTestScope();
-            MELSALIN.Services.regist<IRefineSaveMgr>(new RefineSaveMgr());
+            MELSALIN.Services.regist<IRefineSaveMgr>(ViewTestScope.OverNoFiles<RefineSaveMgr>());
             var server = new Replies();
             MELSALIN.Services.regist<Services.IRestRequester>(server);
             foreach (var (api, symbol) in new[] { ("ForexSymbolList", "USD/JPY"), ("CFDSymbolList", "JP225"), ("CfdRateSymbolList", "US30"), ("ExchangeSymbolList", "EUR/JPY") })

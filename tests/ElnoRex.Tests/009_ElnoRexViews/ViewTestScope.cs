@@ -62,10 +62,10 @@ namespace ElnoRex.Tests.ViewsTests {
             public string BaseUri => "https://trade.example/Api/";
         }
 
-        /// <summary>The foreign-market setting as the start registers it, over a storage with no files.</summary>
-        public static ForeignSetting.ForeignSettingMgr ForeignMgr() {
+        /// <summary>A store the start registers (the foreign-market setting, the refine save), over a storage with no files.</summary>
+        public static T OverNoFiles<T>() where T : new() {
             MELSALIN.Services.regist<Storage.IStorageMgr>(new NoFiles());
-            return new ForeignSetting.ForeignSettingMgr();
+            return new T();
         }
 
         sealed class NoFiles : Storage.IStorageMgr {

@@ -239,6 +239,15 @@ namespace MELSALIN.Model
         /// </summary>
         internal Dictionary<string, object> _cache;
 
+        /// <summary>
+        /// Saves in the app's storage, which must be registered first; nothing is cached yet.
+        /// </summary>
+        public RefineSaveMgr()
+        {
+            _sMgr = (Storage.IStorageMgr)MELSALIN.Services.resolveByType(typeof(Storage.IStorageMgr));
+            _cache = new Dictionary<string, object>();
+        }
+
         FSharpOption<T> IRefineSaveMgr.Get<T>(string name)
         {
             if (Environment.isRefineSave)
@@ -272,28 +281,16 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
-        /// Set never updates _cache, so a Get after an earlier Get of the same name keeps returning
-        /// the value cached before.
+        /// The value is written and then cached under its name (SaveHelpers.DelayedCacheSave), so
+        /// a later Get gives the value last set; a failed write is logged.
         /// </summary>
         void IRefineSaveMgr.Set<T>(string name, T value)
         {
             if (Environment.isRefineSave)
             {
-                var builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
-                FSharpAsync<Unit> save = builder.Delay(FSharpFunc<Unit, FSharpAsync<Unit>>.FromConverter(_ =>
-                {
-                    try
-                    {
-                        _sMgr.WriteAsString(name, JsonConvert.SerializeObject(value));
-                    }
-                    catch (System.Exception e)
-                    {
-                        Log.logF.Invoke(Log.LogType.LTERR, e.ToString());
-                    }
-                    return builder.Zero();
-                }));
+                var save = new Trading.Orders.SaveHelpers.DelayedCacheSave<T> { @this = this, name = name, value = value };
                 // StartImmediate runs the body on the calling thread up to the write call.
-                FSharpAsync.StartImmediate(save, null);
+                FSharpAsync.StartImmediate(ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(save), null);
             }
         }
     }
