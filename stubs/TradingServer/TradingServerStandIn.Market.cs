@@ -41,7 +41,7 @@ namespace ElnoRex.StandIns
                 case "ChangedPrice": return (q.Change > 0 ? "+" : "") + Num(q.Change, s.Decimals);
                 case "ChangedRatio": return (q.Ratio > 0 ? "+" : "") + Num(q.Ratio, 2);
                 case "PriceStatus": return 0;
-                case "PriceCompare": return q.Change > 0 ? 1 : q.Change < 0 ? 2 : 0;
+                case "PriceCompare": return q.Change > 0 ? 57 : q.Change < 0 ? 58 : 0;   // SymbolInfoUtil.pCmpToS: ↑, ↓, none
                 case "OpenPrice": return Num(q.Open, s.Decimals);
                 case "HighPrice": return Num(q.High, s.Decimals);
                 case "LowPrice": return Num(q.Low, s.Decimals);
@@ -163,7 +163,8 @@ namespace ElnoRex.StandIns
             return Symbols.Where(s => kind(s) && words.Length > 0 && words.All(w => s.Code.StartsWith(w, StringComparison.OrdinalIgnoreCase) || s.Name.Contains(w)));
         }
 
-        /// <summary>Bars of a chart (ChartUtil.chartDataParser): Columns and LegList, Count bars of LegType up to now (or from From on).</summary>
+        /// <summary>Bars of a chart (IsDelay; the quote and Enable2Way under Symbol, ChartClosures.ApplyEnable2WayFunc;
+        /// ChartUtil.chartDataParser under Chart): Columns and LegList, Count bars of LegType up to now (or from From on).</summary>
         static string Chart(Sym s, NameValueCollection q)
         {
             string leg = q["LegType"] ?? "1D";
@@ -191,7 +192,7 @@ namespace ElnoRex.StandIns
                 return new JArray(time, time, open, Math.Max(open, close), Math.Min(open, close), close, 1000 + (n % 7) * 300, (open + close) / 2, 0, 0, 0);
             });
             var cols = new JArray("RealTime", "BusinessTime", "OpenPrice", "HighPrice", "LowPrice", "ClosePrice", "Volume", "VWAP", "VirtualLeg", "MarginBuying", "MarginSelling");
-            return new JObject { ["Chart"] = new JObject { ["Columns"] = cols, ["LegList"] = new JArray(legs) } }.ToString(Newtonsoft.Json.Formatting.None);
+            return new JObject { ["IsDelay"] = false, ["Symbol"] = Row(s, PriceKeys.Concat(new[] { "Enable2Way" })), ["Chart"] = new JObject { ["Columns"] = cols, ["LegList"] = new JArray(legs) } }.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         /// <summary>The reply to a market request named name, or null when it is not one.</summary>
