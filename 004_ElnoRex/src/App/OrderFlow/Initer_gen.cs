@@ -253,8 +253,7 @@ namespace App.OrderFlow
 			public OrderSymbolSelectVM viewModel;
 			internal ThemeSearchInvoker(OrderSymbolSelectVM viewModel) { this.viewModel = viewModel; }
 			/// <summary>
-			/// The argument is ignored. viewModel has no constructor and must be assigned before
-			/// Invoke, or this throws NullReferenceException.
+			/// The argument is ignored; the theme search opens from viewModel.
 			/// </summary>
 			public override Unit Invoke(object _arg1)
 			{
