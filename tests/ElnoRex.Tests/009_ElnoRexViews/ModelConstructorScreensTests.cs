@@ -163,6 +163,58 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.Equal(new[] { "日本株", "米国株" }, vm.RankingVmContainers.Items[0].RankingVms.Select(r => r.SecurityTypeName));
         }
 
+        /// <summary>The watch list's first sheet: two symbols (its other calls are not this screen's).</summary>
+        public class TwoSymbols : System.Reflection.DispatchProxy {
+            protected override object Invoke(System.Reflection.MethodInfo m, object[] args) => m.Name switch {
+                "GetSymbolListSheet" => new SymbolList.SymbolListSheet(0, "シート1", 2, 20, Microsoft.FSharp.Collections.ListModule.OfArray(new[] {
+                    new SymbolList.SymbolListItem(1, MELSALIN.Model.BaseDef.SecT.Kabushiki, "7203", "7203", "1"), new SymbolList.SymbolListItem(2, MELSALIN.Model.BaseDef.SecT.Kabushiki, "6758", "6758", "1") })),
+                "SyncSheetItems" => null,
+                _ => throw new NotSupportedException(m.Name),
+            };
+        }
+
+        /// <summary>
+        /// The simple mode's お気に入り: the sheet's symbols, asked from the symbol search, shown two
+        /// to a row with their values; the editor may then be opened.
+        /// </summary>
+        [Fact]
+        public void TheSimpleWatchListShowsTheSheetsSymbolsInPairs() {
+            using var scope = new ViewTestScope();
+            var server = Server();
+            string Row(string code, string name) => "{\"Symbol\":\"" + code + "\",\"Exchange\":1,\"SecurityType\":1,\"SymbolName\":\"" + name + "\",\"EzTradableValue\":\"250,000\",\"HaitouRimawari\":\"2.80\",\"IsDelay\":false}";
+            server.Bodies[ModelCommonUtil.modReqBySecT.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, "SearchSymbolKeywords")] = "{\"ResultList\":[" + Row("7203", "トヨタ") + "," + Row("6758", "ソニー") + "]}";
+            MELSALIN.Services.regist<Setting.ISettingMgr>(new FirstStartSettings());
+            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ViewTestScope.OverNoFiles<ForeignSetting.ForeignSettingMgr>());
+            MELSALIN.Services.regist(System.Reflection.DispatchProxy.Create<SymbolList.ISymbolListMgr, TwoSymbols>());
+            var vm = new ElnoRex.FS.SimpleSymbolListVM();
+            var v = new SimpleSymbolListPageView { BindingContext = vm };
+            vm.OnActivate();
+            Until(() => vm.PairList.Count > 0);
+            Assert.Equal(new[] { "トヨタ", "ソニー" }, vm.PairList.SelectMany(p => new[] { p.CellL, p.CellR }).Select(c => c.SymbolName));
+            Assert.True(vm.ListVisible);
+            Assert.False(vm.NothingVisible);
+            Assert.True(vm.ToEditViewCmd.CanExecute(null));
+        }
+
+        /// <summary>預り資産照会: the reply's sections shown on the page, the received-asset total dated.</summary>
+        [Fact]
+        public void TheAssetSummaryShowsTheRepliedSections() {
+            using var scope = new ViewTestScope();
+            var server = Server();
+            MELSALIN.Services.regist<Setting.ISettingMgr>(new FirstStartSettings());
+            server.Bodies["AccountAssetSummary"] = @"{""Result"":0,""Asset"":{""ReceivedAsset"":[{""Name"":""預り資産合計"",""Value"":""3,000,000"",""Unit"":""円""},{""Name"":""現金残高"",""Value"":""2,500,000"",""Unit"":""円""}],
+                ""RealTimeTradableWallet"":[{""Name"":""現物買付可能額"",""Value"":""2,400,000"",""Unit"":""円""}],""RealTimeMarginRate"":[],""SubstituteInfo"":[],""ShortageFlg"":false},""Shortage"":[]}";
+            var vm = new AccountAssetSummaryVM();
+            var v = new AccountAssetSummaryPageView { BindingContext = vm };
+            vm.OnActivate();
+            Until(() => vm.RtTradableItems.Items.Length > 0);
+            var labels = ViewTestScope.All(v).OfType<Label>().Select(l => l.Text).ToList();
+            Assert.Contains("預り資産合計", labels);
+            Assert.Contains("現物買付可能額", labels);
+            Assert.Equal("3,000,000未受渡分含む", vm.ReceiveDateSub.Value);
+            Assert.False(vm.IsShortageSub.Value);
+        }
+
         [Fact]
         public void AHistoryTabButtonSwitchesTheShownList() {
             using var scope = new ViewTestScope();

@@ -63,6 +63,50 @@ namespace ElnoRex.FS
 
     internal int initState;
 
+    /// <summary>
+    /// The first sheet of the watch list in pairs of cells: the sheet's symbols asked from the
+    /// symbol search (SearchSymbolKeywords, one _where condition a symbol), their values from
+    /// SymbolDetailListAll; editing is allowed once the sheet has cells.
+    /// </summary>
+    public SimpleSymbolListVM()
+      : base(ModelCommonUtil.modReqBySecT.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, "SearchSymbolKeywords"), MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("ResultList", new[] { "Symbol", "Exchange" }) }))
+    {
+      this.@this = new FSharpRef<SimpleSymbolListVM>(this);
+      this.postVMsg = FuncConvert.FromFunc<ViewMessage, Unit>(m => { GlobalDef.postVMsg<SimpleSymbolListVM, ViewMessage>(this, m); return null; });
+      this._slMgr = MELSALIN.Services.resolve<ISymbolListMgr>();
+      this._needLoginDelay = new NeedLoginDelay(this);
+      var nothingVisible = this.ToProp(false).Invoke("NothingVisible");
+      this._nothingVisible = nothingVisible.Item1;
+      this.setNothingVisible = nothingVisible.Item2;
+      var listVisible = this.ToProp(false).Invoke("ListVisible");
+      this._listVisible = listVisible.Item1;
+      this.setListVisible = listVisible.Item2;
+      var canEditView = this.ToProp(false).Invoke("CanEditView");
+      this._canEditView = canEditView.Item1;
+      this.setCanEditView = canEditView.Item2;
+      var toEdit = VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => this._canEditView.contents), FuncConvert.FromFunc<object, Unit>(_ => { this.ToEditView(); return null; }));
+      this._toEditViewCmd = toEdit.Item1;
+      this._canEditViewE = toEdit.Item2;
+      this._sheetName = "";
+      this._symbolList = new ObservableCollection<SimpleSymbolListCellVM>();
+      this._pairList = new ObservableCollection<PairCellVM<SimpleSymbolListCellVM>>();
+      // The pairs follow the cells on every change.
+      this._symbolList.CollectionChanged += (sender, e) =>
+      {
+        this._pairList.Clear();
+        foreach (var pair in ModelCommonUtil.toPairList(this._symbolList, FuncConvert.FromFunc<SimpleSymbolListCellVM, SimpleSymbolListCellVM>(c => c)))
+          this._pairList.Add(pair);
+      };
+      string Str(JToken jt, string key) => jt[key]?.ToString() ?? "";
+      this.searchResultListParser = JsonParseUtil.parseAt("ResultList", JsonParseUtil.arrayAs(JsonParseUtil.jparser.Bind(SymbolListUtil.ticketParser,
+        FuncConvert.FromFunc<Ticket, JsonParser<Tuple<Ticket, SymbolListItemEx>>>(ticket => JsonParseUtil.asParser(FuncConvert.FromFunc<JToken, Tuple<Ticket, SymbolListItemEx>>(jt =>
+          Tuple.Create(ticket, new SymbolListItemEx(Str(jt, "SymbolName"), Str(jt, "EzTradableValue"), Str(jt, "HaitouRimawari"), Str(jt, "Color"), Str(jt, "SymbolCode")))))))));
+      // SymbolDetailListAll names the market ExchangeCode.
+      this.searchResItemParserSA = JsonParseUtil.asParser(FuncConvert.FromFunc<JToken, Tuple<Ticket, string, string>>(jt =>
+        Tuple.Create(new Ticket(ModelCommonUtil.toSecT(jt["SecurityType"].Value<int>()), jt["Symbol"].Value<string>(), ModelCommonUtil.toEx(jt["ExchangeCode"].Value<int>())), Str(jt, "EzTradableValue"), Str(jt, "HaitouRimawari"))));
+      this.initState = 1;
+    }
+
     public override void OnActivate()
     {
       // Every public member checks that initialization has finished before it touches any field.

@@ -33,6 +33,31 @@ namespace MELSALIN.Model
     internal AppsFlyerVM _AppsFlyerVM;
     internal FSharpRef<bool> _canUse;
 
+    /// <summary>
+    /// The account's asset summary (AccountAssetSummary): its sections listed by position; a
+    /// user who is not an account user clears it. Usable when opened by an account user.
+    /// </summary>
+    public AccountAssetSummaryVM()
+      : base("AccountAssetSummary", MapModule.OfSeq(new[] { "Asset.ReceivedAsset", "Asset.RealTimeTradableWallet", "Asset.RealTimeMarginRate", "Asset.SubstituteInfo", "Shortage" }
+          .Select(k => new Tuple<string, IEnumerable<string>>(k, SeqModule.Empty<string>()))))
+    {
+      this.@this = new FSharpRef<AccountAssetSummaryVM>(this);
+      this.postVMsg = new AccountSummaryHandlers.PostViewMessageHandler(this);
+      this._assetItems = new Items.ObservableItems<KVOwner>();
+      this._rtTradableItems = new Items.ObservableItems<KVOwner>();
+      this._rtMarginItems = new Items.ObservableItems<KVOwner>();
+      this._shortageItems = new Items.ObservableItems<KVOwner>();
+      this._fxSubInfoItems = new Items.ObservableItems<KVOwner>();
+      this._isShortageSub = new Subject<bool>(false);
+      this._receiveDateSub = new Subject<string>("");
+      ILoginMgr loginMgr = MELSALIN.Services.resolve<ILoginMgr>();
+      FSharpFunc<User, Unit> onUser = new AccountSummaryHandlers.ClearUnlessAccountHandler { @this = this };
+      FSharpFunc<FSharpFunc<Unit, Unit>, Unit> onMain = new AccountSummaryHandlers.InvokeOnMainThreadHandler();
+      this._subscription = ObservableModule.Subscribe(FuncConvert.FromAction<User>(u => onMain.Invoke(FuncConvert.FromAction<Unit>(_ => onUser.Invoke(u)))), loginMgr.CurrentUserOb);
+      this._AppsFlyerVM = new AppsFlyerVM();
+      this._canUse = new FSharpRef<bool>(loginMgr.CurrentUser is User.AccUser);
+    }
+
     public override void OnActivate()
     {
       this.RequestAssets();
