@@ -169,6 +169,53 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         /// <summary>
+        /// The search tab opens on the stock ranking; the menu's 市場選択 lists both markets, a tap
+        /// clears one (saved), and the last selected one cannot be cleared.
+        /// </summary>
+        [Fact]
+        public void TheRankingTabAndTheMenusMarketChoice() {
+            Exception error = null;
+            var (menuF, didShowF) = (CustomRootPageImpl.HamburgerMenuContentF, CustomRootPageImpl.OnDidShowAsPopup);
+            CustomRootPageImpl.HamburgerMenuContentF = (pImpl, closeF) => new ElnoRex.Views.HamburgerMenuView(pImpl.OwnerPage is CustomRootPageBase, closeF);
+            CustomRootPageImpl.OnDidShowAsPopup = pView => { };
+            var main = new Thread(() => { try { StartAsOnAndroid(app => {
+                var vMgr = MELSALIN.Services.resolve<ViewMgr>();
+                var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
+                ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
+                Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+                var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page");
+                var homePage = app.MainPage;
+                var button = Descendants(home).OfType<ElnoRex.Views.HomeTabView>().Single(b => (b.BindingContext as HomeTabVM)?.Name == "銘柄検索");
+                var tap = Descendants(button).OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>().First();
+                tap.Command.Execute(tap.CommandParameter);
+                // its tabs loop: the ranking, the last, is left of the first
+                ((ViewContainerVM)WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.ViewContainerPageView, "search tab").BindingContext).ChangeToLeft();
+                var ranking = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.RankingContainerPageView>().FirstOrDefault(r => r.BindingContext != null), "ranking");
+                Assert.Equal(MELSALIN.Model.BaseDef.SecT.Kabushiki, ((RankingContainerViewModel)ranking.BindingContext).CurrentVmSub.Value.SecurityType);
+
+                vMgr.SwitchPage("homePage");
+                var icon = WaitFor(() => Descendants(homePage).OfType<CustomNavigationViewBase>().Select(n => n.FindByName<AppCommon.Controls.CustomNavBtnItem>("hamburgerBtnItem")).SingleOrDefault(b => b != null && b.IsVisible), "menu icon");
+                icon.Command.Execute(null);
+                var menu = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.HamburgerMenuView>().FirstOrDefault(), "hamburger menu");
+                var rows = ((System.Collections.IEnumerable)((ListView)menu.FindByName<View>("listView")).ItemsSource).Cast<ElnoRex.Views.HamburgerItemVM>();
+                rows.Single(r => r.Name == "市場選択").HeaderCommand.Execute(null);
+                var markets = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.ForeignSettingView>().FirstOrDefault(), "market choice");
+                Assert.Contains("日本株|米国株", Texts(markets));
+                var vm = (ForeignSetting.ForeignSettingVM)markets.BindingContext;
+                var items = vm.DefSecTList.Items;
+                vm.SelectCmd.Execute(items[1]);
+                vm.SelectCmd.Execute(items[0]);
+                Assert.Equal(new[] { true, false }, items.Select(x => x.Selected));
+                Assert.Equal(new[] { "1" }, ForeignSetting.getSecTs());
+                Assert.Contains("\"Selected\":false", MELSALIN.Services.resolve<Storage.IStorageMgr>().ReadAsString("foreignSetting.json").Value.Replace(" ", ""));
+            }); } catch (Exception e) { error = e; } });
+            main.Start();
+            main.Join();
+            (CustomRootPageImpl.HamburgerMenuContentF, CustomRootPageImpl.OnDidShowAsPopup) = (menuF, didShowF);
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>
         /// From the start to the home page; its need-login cover's ログイン button opens the login
         /// popup (LoginVM): a wrong password is refused with the stand-in's message, the right one
         /// signs the account in; logout returns to the open user.
