@@ -258,8 +258,9 @@ sealed class Screen
 			case Page page: return $"[{page.GetType().Name}] {page.Title}".TrimEnd();
 			case Label label: return string.IsNullOrEmpty(label.Text) && label.FormattedText == null ? null : "[label] " + (label.Text ?? label.FormattedText.ToString());
 			case Button button: return "[button] " + button.Text + (button.IsEnabled ? "" : " (disabled)");
-			case Entry entry: return $"[entry] {entry.Text ?? entry.Placeholder}";
-			case Editor editor: return $"[editor] {editor.Text ?? editor.Placeholder}";
+			// A field shows its text (a password's as dots), or while empty its placeholder.
+			case Entry entry: return "[entry] " + (string.IsNullOrEmpty(entry.Text) ? $"({entry.Placeholder})" : entry.IsPassword ? new string('•', entry.Text.Length) : entry.Text);
+			case Editor editor: return "[editor] " + (string.IsNullOrEmpty(editor.Text) ? $"({editor.Placeholder})" : editor.Text);
 			case Picker picker: return $"[picker] {picker.Title}: {picker.SelectedItem ?? (picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "")} ({string.Join(" | ", picker.Items)})";
 			case Switch toggle: return "[switch] " + (toggle.IsToggled ? "on" : "off");
 			case CheckBox check: return "[checkbox] " + (check.IsChecked ? "on" : "off");
