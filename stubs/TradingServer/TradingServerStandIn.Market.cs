@@ -267,6 +267,7 @@ namespace ElnoRex.StandIns
                 case "NewsCategory":
                     // The news categories (NewsCategoryParser): one level, each checkable.
                     return new JObject { ["ResultList"] = new JArray(NewsCategories.Select(c => new JObject { ["ParentCategory"] = "", ["Category"] = c.Category, ["Name"] = c.Name, ["CanCheck"] = true })) }.ToString(Newtonsoft.Json.Formatting.None);
+                case "GetProfitAnnouncementList": return ProfitAnnouncements(q);
                 case "FutureList": return FutureList(q);
                 case "OPView": return OptionBoard(q);
                 case "OptionSymbolYearMonthList": return OptionMonths();

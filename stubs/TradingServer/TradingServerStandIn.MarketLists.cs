@@ -55,7 +55,7 @@ namespace ElnoRex.StandIns
                 .Take(int.TryParse(q["_take"], out int take) ? take : 30)
                 .Select((r, i) =>
                 {
-                    var o = Row(r.s, new[] { "Symbol", "SymbolCode", "Exchange", "Price", "ChangedPrice", "ChangedRatio", "TradVolume", "TradValue" });
+                    var o = Row(r.s, new[] { "Symbol", "SymbolCode", "Exchange", "SecurityType", "NumberOfDecimals", "Price", "ChangedPrice", "ChangedRatio", "TradVolume", "TradValue" });
                     o["Rank"] = i + 1;
                     o["Name"] = r.s.Name;
                     o["ExchangeDivision"] = ExchangeName(r.s.Exchange);
@@ -160,6 +160,28 @@ namespace ElnoRex.StandIns
             ["OpenMethod"] = "0",
             ["SymbolList"] = new JArray(s == null ? new JObject[0] : new[] { Row(s, new[] { "Symbol", "SymbolCode", "SymbolNameS", "SecurityType", "Exchange", "ExchangeName" }) }),
         };
+
+        /// <summary>
+        /// The results calendar (SettlementSymbolListVM: its symbol parser and rows): a stock's
+        /// announcement in the month after this quarter's end, its stars (1 to 5) from its code;
+        /// Star keeps the listed star counts; _skip/_take page.
+        /// </summary>
+        static string ProfitAnnouncements(NameValueCollection q)
+        {
+            var stars = (q["Star"] ?? "").Split(',').Where(x => x.Length > 0).ToArray();
+            var now = DateTime.Now;
+            var quarterEnd = new DateTime(now.Year, (now.Month - 1) / 3 * 3 + 1, 1).AddMonths(3);
+            var rows = Symbols.Where(s => s.IsStock).Select(s =>
+            {
+                var o = Row(s, new[] { "Symbol", "SymbolCode", "SymbolName", "SymbolNameS", "Exchange", "ExchangeName", "JSecCodeName", "SecurityType" });
+                o["Name"] = s.Name;
+                o["AnnounceDate"] = quarterEnd.AddDays(10 + int.Parse(s.Code.Substring(2), CultureInfo.InvariantCulture) % 20).ToString("yyyyMMdd", CultureInfo.InvariantCulture);
+                o["Star"] = (1 + int.Parse(s.Code, CultureInfo.InvariantCulture) % 5).ToString(CultureInfo.InvariantCulture);
+                return o;
+            }).Where(o => stars.Length == 0 || stars.Contains((string)o["Star"]))
+              .Skip(int.TryParse(q["_skip"], out int skip) ? skip : 0).Take(int.TryParse(q["_take"], out int take) ? take : 50);
+            return new JObject { ["ResultList"] = new JArray(rows) }.ToString(Formatting.None);
+        }
 
         /// <summary>The underlying index of the futures and options boards: its symbol, price and exchanges (indexSymbolInfoParser).</summary>
         static JObject Underlying() => Row(FindSymbol("1901"), InfoKeys.Concat(PriceKeys).Concat(new[] { "ExchangeDivisions" }));

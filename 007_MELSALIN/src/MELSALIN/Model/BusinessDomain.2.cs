@@ -108,6 +108,11 @@ namespace MELSALIN.Model
         {
             this.themeL = themeL; this.themeR = themeR;
         }
+
+        /// <summary>The left and right themes of the row, as the pair cells bind them.</summary>
+        public ThemeObj ThemeL => themeL;
+
+        public ThemeObj ThemeR => themeR;
     }
 
     [Serializable]
