@@ -100,7 +100,6 @@ sealed class Screen
 		if (strip != null) _strips[element] = strip;
 		var text = Describe(element);
 		if (tap != null) text = $"[{Number(tap, element)}] " + (text ?? "[tap]" + TapHint(element));
-		if (Environment.GetEnvironmentVariable("I16DEBUG") != null) text = (text ?? "") + " {" + element.GetType().Name + (element is VisualElement dv ? " " + dv.Bounds : "") + "}";
 		if (text != null) Console.WriteLine(new string(' ', depth * 2) + text);
 		var inner = text == null ? depth : depth + 1;
 		if (element is Page p)
