@@ -126,24 +126,25 @@ namespace ElnoRex.StandIns
 
         /// <summary>
         /// News (NewsFunctions.NewsItemParser, the list's Title and UpdTime): an item a day a stock
-        /// (of the company, category N1) and an item a day on the market (N2), newest first, for
-        /// DayCount days; Symbol keeps one stock's, _where's Source values keep theirs; _skip/_take page.
+        /// (of the company, category N1, in the morning) and an item a day on the market (N2, at
+        /// 15:30), newest first, for DayCount days up to now; Symbol keeps one stock's, _where's Source values keep theirs; _skip/_take page.
         /// </summary>
         static string News(NameValueCollection q)
         {
             int days = int.TryParse(q["DayCount"], out int d) ? d : 1;
             string where = q["_where"] ?? "";
-            var today = DateTime.Now.Date.AddHours(15);
+            var today = DateTime.Now.Date.AddHours(8);
             var items = new List<JObject>();
             for (int day = 0; day < days; day++)
             {
                 var at = today.AddDays(-day);
                 foreach (var s in Symbols.Where(s => s.IsStock && (q["Symbol"] == null || q["Symbol"] == s.Code)))
-                    items.Add(NewsItem(at.AddMinutes(-s.Code.Length * 10 - int.Parse(s.Code.Substring(3), CultureInfo.InvariantCulture)), 0, s.Name + "、見本の新製品を発表", s));
+                    items.Add(NewsItem(at.AddMinutes(s.Code.Length * 10 + int.Parse(s.Code.Substring(3), CultureInfo.InvariantCulture)), 0, s.Name + "、見本の新製品を発表", s));
                 if (q["Symbol"] == null)
-                    items.Add(NewsItem(at.AddMinutes(-90), 1, "見本市況：" + FindSymbol("1901").Name + "は" + Num(PriceAt(FindSymbol("1901"), day), 2), null));
+                    items.Add(NewsItem(at.AddHours(7.5), 1, "見本市況：" + FindSymbol("1901").Name + "は" + Num(PriceAt(FindSymbol("1901"), day), 2), null));
             }
-            var kept = items.Where(i => where.Length == 0 || where.Contains("'" + (string)i["Source"] + "'"))
+            var kept = items.OrderByDescending(i => (string)i["UpdTime"], StringComparer.Ordinal).Where(i => string.CompareOrdinal((string)i["UpdTime"], DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture)) <= 0)
+                .Where(i => where.Length == 0 || where.Contains("'" + (string)i["Source"] + "'"))
                 .Skip(int.TryParse(q["_skip"], out int skip) ? skip : 0).Take(int.TryParse(q["_take"], out int take) ? take : 50).ToArray();
             return new JObject { ["Result"] = 0, ["ResultList"] = new JArray(kept) }.ToString(Formatting.None);
         }
