@@ -131,6 +131,7 @@ namespace ElnoRex
                 vMgr.RegistVMKeyToView(typeof(MailSettingVM), () => new Views.MailSettingPageView());
                 vMgr.RegistVMKeyToView(typeof(AccountCommissionSettingVM), () => new Views.AccountCommissionSettingPageView());
                 vMgr.RegistVMKeyToView(typeof(AccountAssetSummaryVM), () => new Views.AccountAssetSummaryPageView(Environment.VN_Capacity));
+                vMgr.RegistVMKeyToView(typeof(CapacityViewModel), () => new Views.CapacityPageView(Environment.VN_Capacity));
                 // This entry and the few like it pass a VM_ value where most pass VN_. Both kinds
                 // are taken as they stand from Environment and handed to the screen constructor.
                 vMgr.RegistVMKeyToView(typeof(QuarterlyVM), () => new Views.ShikihoPageView(Environment.VM_Shikiho));

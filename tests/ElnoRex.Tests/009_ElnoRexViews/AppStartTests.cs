@@ -216,6 +216,31 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         /// <summary>
+        /// The buying-power screen the start registers (CapacityView): its view model and the app's
+        /// capacity page for it.
+        /// </summary>
+        [Fact]
+        public void TheBuyingPowerKeyGivesTheCapacityPage() {
+            Exception error = null;
+            var main = new Thread(() => { try { StartAsOnAndroid(app => {
+                var vMgr = MELSALIN.Services.resolve<ViewMgr>();
+                var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
+                ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
+                Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+                var vm = MELSALIN.Model.VMInfoUtil.keyToVMInfo("CapacityView").VMF.Invoke(null);
+                var page = Assert.IsType<ElnoRex.Views.CapacityPageView>(vMgr.ViewFromVM(vm));
+                Assert.IsType<CapacityViewModel>(vm);
+                page.BindingContext = vm;   // binds without fault
+                string title = null;
+                using (page.TitleSub.Subscribe(t => title = t)) { }
+                Assert.Equal("預り資産照会", title);
+            }); } catch (Exception e) { error = e; } });
+            main.Start();
+            main.Join();
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>
         /// From the start to the home page; its need-login cover's ログイン button opens the login
         /// popup (LoginVM): a wrong password is refused with the stand-in's message, the right one
         /// signs the account in; logout returns to the open user.

@@ -32,6 +32,7 @@ public static partial class RegistVM {
       new VMInfo("SymbolRefineSearchView", Environment.VN_SymbolRefineSearch, new SymbolRefineSearchFactory()),
       new VMInfo("SpecialBenefitConditionViewModel", Environment.VN_SpecialBenefit, new SpecialBenefitConditionFactory()),
       new VMInfo("SLTOUView", Environment.VN_SLTOU, new SLTOUListFactory()),
+      new VMInfo("CapacityView", Environment.VN_Capacity, new CapacityFactory()),
       new VMInfo("AccountPLView", Environment.VN_AccountPL, new AccountPLFactory()),
       new VMInfo("AccountPLDetailView", Environment.VN_AccountPLDetail, new AccountPLDetailFactory()),
       new VMInfo("SettingView", Environment.VN_Setting, new SettingFactory()),
