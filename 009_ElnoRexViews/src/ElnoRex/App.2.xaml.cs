@@ -46,6 +46,7 @@ namespace ElnoRex
                 vMgr.RegistVMKeyToView(typeof(PositionRefineSearchViewModel), () => new Views.PositionRefineSearchView());
                 vMgr.RegistVMKeyToView(typeof(PositionMenuViewModel), () => new Views.PositionMenuView());
                 vMgr.RegistVMKeyToView(typeof(IndexSymbolListVM), () => new Views.IndexPageView(Environment.VN_Index));
+                vMgr.RegistVMKeyToView(typeof(ForexSymbolListVM), () => new Views.ForexPageView());
                 vMgr.RegistVMKeyToView(typeof(InformationViewModel), () => new Views.InformationPageView());
                 // InformationDetailContainerVM and NewsDetailContainerVM share
                 // DetailContainerPageView. The only difference between them is the Environment

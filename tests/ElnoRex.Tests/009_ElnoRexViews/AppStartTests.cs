@@ -216,24 +216,28 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         /// <summary>
-        /// The buying-power screen the start registers (CapacityView): its view model and the app's
-        /// capacity page for it.
+        /// Keys the start registers with no page mapped before: buying power (CapacityView) and the
+        /// forex list (ForexView) give their view models on the app's pages, titled.
         /// </summary>
         [Fact]
-        public void TheBuyingPowerKeyGivesTheCapacityPage() {
+        public void TheBuyingPowerAndForexKeysGiveTheirPages() {
             Exception error = null;
             var main = new Thread(() => { try { StartAsOnAndroid(app => {
                 var vMgr = MELSALIN.Services.resolve<ViewMgr>();
                 var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
                 ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
                 Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
-                var vm = MELSALIN.Model.VMInfoUtil.keyToVMInfo("CapacityView").VMF.Invoke(null);
-                var page = Assert.IsType<ElnoRex.Views.CapacityPageView>(vMgr.ViewFromVM(vm));
-                Assert.IsType<CapacityViewModel>(vm);
-                page.BindingContext = vm;   // binds without fault
-                string title = null;
-                using (page.TitleSub.Subscribe(t => title = t)) { }
-                Assert.Equal("預り資産照会", title);
+                foreach (var (key, vmType, pageType, title) in new[] { ("CapacityView", typeof(CapacityViewModel), typeof(ElnoRex.Views.CapacityPageView), "預り資産照会"),
+                        ("ForexView", typeof(ForexSymbolListVM), typeof(ElnoRex.Views.ForexPageView), "為替") }) {
+                    var vm = MELSALIN.Model.VMInfoUtil.keyToVMInfo(key).VMF.Invoke(null);
+                    Assert.IsType(vmType, vm);
+                    var page = (PageViewBase)vMgr.ViewFromVM(vm);
+                    Assert.IsType(pageType, page);
+                    page.BindingContext = vm;   // binds without fault
+                    string shown = null;
+                    using (page.TitleSub.Subscribe(t => shown = t)) { }
+                    Assert.Equal(title, shown);
+                }
             }); } catch (Exception e) { error = e; } });
             main.Start();
             main.Join();
