@@ -54,7 +54,8 @@ namespace ElnoRex.StandIns
                 case "EXDVText": case "LoansMarginsText": return "";
                 case "ComplianceFlag": return false;
                 case "TemporaryPost": return 0;
-                case "Enable2Way": return false;
+                case "Enable2Way": case "IsDelay": return false;
+                case "RelateDegree": return "3";
                 case "ExchangeName": return ExchangeName(s.Exchange);
                 case "ExchangeDivisions": return new JArray(new JObject { ["Exchange"] = s.Exchange, ["ExchangeName"] = ExchangeName(s.Exchange), ["Division"] = "" });
                 case "MainExchange": return s.Exchange.ToString(Inv);
@@ -146,7 +147,7 @@ namespace ElnoRex.StandIns
         static readonly string[] PriceKeys = { "Symbol", "Exchange", "SecurityType", "Price", "PriceTime", "ChangedPrice", "ChangedRatio", "PriceStatus", "PriceCompare", "SpreadPrice", "OpenPrice", "HighPrice", "LowPrice", "CalcLastClose", "Bid", "Ask", "BidVolume", "AskVolume" };
         static readonly string[] BookKeys = { "DepthOfAskPrice", "DepthOfBidPrice", "MarketAskQty", "MarketBidQty", "OverQty", "UnderQty", "AskQuoteFlag", "BidQuoteFlag" };
         // A search's row (SymbolSearchVMBase's row parser, KantanSearchResultVM's).
-        static readonly string[] SearchKeys = { "Symbol", "SymbolCode", "SecurityType", "Exchange", "ExchangeName", "ExchangeDivisions", "Division", "SymbolName", "SymbolNameS", "MainExchange", "JsecCode", "NumberOfDecimals", "Price", "JSecCodeName", "HaitouRimawari", "EzTradableValue" };
+        static readonly string[] SearchKeys = { "Symbol", "SymbolCode", "SecurityType", "Exchange", "ExchangeName", "ExchangeDivisions", "Division", "SymbolName", "SymbolNameS", "MainExchange", "JsecCode", "NumberOfDecimals", "Price", "JSecCodeName", "HaitouRimawari", "EzTradableValue", "RelateDegree", "IsDelay" };
 
         /// <summary>The symbol the query names (SecurityType, Symbol, Exchange), or null.</summary>
         static Sym Asked(NameValueCollection q)

@@ -47,5 +47,38 @@ namespace ElnoRex.Tests.ViewsTests {
             var times = vm.ResultList.Select(r => r.KeyValues["UpdTime"]).ToList();
             Assert.Equal(times.OrderByDescending(t => t), times);
         }
+
+        // The rising themes tab lists the stand-in's themes two to a row (ThemeL, ThemeR), by their rise.
+        [Fact]
+        public void RisingThemesShowInPairsByRise() {
+            using var scope = new ViewTestScope();
+            using var server = TradingServerStandIn.Start();
+            MELSALIN.Services.regist<Services.IRestRequester>(new StandInRequester(server));
+            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ViewTestScope.OverNoFiles<ForeignSetting.ForeignSettingMgr>());
+            var vm = new SymbolSearchThemeVM(null, FSharpOption<ThemeCategory>.Some(ThemeCategory.Hot), null);
+            Wait(() => vm.ThemePairList.Count > 0);
+            var themes = vm.ThemePairList.SelectMany(p => new[] { p.ThemeL, p.ThemeR }).Where(t => t.Name != "").ToList();
+            Assert.Equal(3, themes.Count);
+            Assert.Equal(new[] { "1", "2", "3" }, themes.Select(t => t.Rank));
+            var ratios = themes.Select(t => decimal.Parse(t.ChangedRatio, System.Globalization.CultureInfo.InvariantCulture)).ToList();
+            Assert.Equal(ratios.OrderByDescending(r => r), ratios);
+        }
+
+        // The price-rise ranking (its first category) lists only the stand-in's rising stocks, highest first, with the ratio as its value.
+        [Fact]
+        public void RiseRankingListsRisingStocksHighestFirst() {
+            using var scope = new ViewTestScope();
+            using var server = TradingServerStandIn.Start();
+            MELSALIN.Services.regist<Services.IRestRequester>(new StandInRequester(server));
+            RankingUtil.secTtoRankingVMParamF = ElnoRex.FS.VMParamUtil.secTtoRankingVMParamF;
+            var vm = new RankingViewModelBase(MELSALIN.Model.BaseDef.SecT.Kabushiki, null);
+            Assert.Equal("値上がり率", vm.Category);
+            vm.OnActivate();
+            Wait(() => vm.ResultList.Count > 0 || vm.NothingVisible);
+            var values = vm.ResultList.Select(r => decimal.Parse(r.KeyValues["v1"], System.Globalization.CultureInfo.InvariantCulture)).ToList();
+            Assert.All(values, v => Assert.True(v > 0));
+            Assert.Equal(values.OrderByDescending(v => v), values);
+            Assert.Equal(vm.ResultList.Select(r => r.KeyValues["ChangedRatio"]), vm.ResultList.Select(r => r.KeyValues["v1"]));
+        }
     }
 }
