@@ -269,6 +269,12 @@ namespace ElnoRex.StandIns
                     // The news categories (NewsCategoryParser): one level, each checkable.
                     return new JObject { ["ResultList"] = new JArray(NewsCategories.Select(c => new JObject { ["ParentCategory"] = "", ["Category"] = c.Category, ["Name"] = c.Name, ["CanCheck"] = true })) }.ToString(Newtonsoft.Json.Formatting.None);
                 case "GetProfitAnnouncementList": return ProfitAnnouncements(q);
+                case "IPOSymbol": case "StockExchangeTransfer": case "ChangedFinanceSymbol": case "StableSymbol":
+                case "MergeredSymbol": case "ChangedCapitalSymbol": case "ChangedUnitSymbol": case "ChangedListingSymbol":
+                case "ListingSuspensionSymbol": case "ListingDelaySymbol": case "ChangedBusinessNameSymbol": case "DelistedSymbol":
+                    // The changed-symbol lists (ChangedSymbolVMBase.convF): the table's symbols are
+                    // all listed as they stand, none new, moved or changed, so no rows.
+                    return new JObject { ["ResultList"] = new JArray() }.ToString(Newtonsoft.Json.Formatting.None);
                 case "FutureList": return FutureList(q);
                 case "OPView": return OptionBoard(q);
                 case "OptionSymbolYearMonthList": return OptionMonths();
