@@ -269,6 +269,10 @@ namespace ElnoRex.StandIns
                     // The news categories (NewsCategoryParser): one level, each checkable.
                     return new JObject { ["ResultList"] = new JArray(NewsCategories.Select(c => new JObject { ["ParentCategory"] = "", ["Category"] = c.Category, ["Name"] = c.Name, ["CanCheck"] = true })) }.ToString(Newtonsoft.Json.Formatting.None);
                 case "GetProfitAnnouncementList": return ProfitAnnouncements(q);
+                case "GetCacheTime":
+                    // The quotes' stamp a poll compares with the last one (RestUtil's cache check
+                    // reads the reply as text): the quotes change each minute, so the minute.
+                    return new JObject { ["CacheTime"] = DateTime.Now.ToString("yyyyMMddHHmm", Inv) }.ToString(Newtonsoft.Json.Formatting.None);
                 case "IPOSymbol": case "StockExchangeTransfer": case "ChangedFinanceSymbol": case "StableSymbol":
                 case "MergeredSymbol": case "ChangedCapitalSymbol": case "ChangedUnitSymbol": case "ChangedListingSymbol":
                 case "ListingSuspensionSymbol": case "ListingDelaySymbol": case "ChangedBusinessNameSymbol": case "DelistedSymbol":
