@@ -336,6 +336,12 @@ namespace ElnoRex.Views
             oWrapV.SetBinding(BindingContextProperty, "OverWrapSub");
             rootElement.Children.Add(oWrapV);
 
+            // OrderPanelPageViewBase finds these by name.
+            Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            foreach (var (name, e) in new (string, object)[] { ("rootElement", rootElement), ("sInfoView", sInfoView), ("tankaSwitchView", tankaSwitchView), ("oWrapV", oWrapV) })
+                nameScope.RegisterName(name, e);
+
             Content = rootElement;
         }
 

@@ -119,7 +119,7 @@ namespace ElnoRex.StandIns
                         return div.ToString();
                     case "GetAccountInfo":
                         // The account's master (SetJrNisaSupport, VipVM): AccountMaster with the NISA kind sent by SetAccountType.
-                        return new JObject { ["Result"] = 0, ["AccountMaster"] = Kept("AccountType", new JObject { ["IsJrNISAAccount"] = false }) }.ToString();
+                        return new JObject { ["Result"] = 0, ["IsVipUser"] = false, ["AccountMaster"] = Kept("AccountType", new JObject { ["IsJrNISAAccount"] = false }) }.ToString();
                     case "GetNisaOpenAccount":
                         // The NISA account (SetJrNISAVM): its account and opening day.
                         return new JObject { ["Result"] = 0, ["Account"] = "NISA", ["Date"] = Day(DateTime.Today.AddYears(-1)) }.ToString();
@@ -178,7 +178,7 @@ namespace ElnoRex.StandIns
                 },
                 ["ExpireList"] = new JArray(Enumerable.Range(0, 5).Select(i => new JObject
                     { ["Caption"] = DateTime.Today.AddDays(i).ToString("MM/dd", Inv), ["ExpireDay"] = Day(DateTime.Today.AddDays(i)), ["IsDefault"] = i == 0 })),
-                ["Asset"] = new JArray(new JObject { ["Name"] = "現物買付可能額", ["Value"] = cash.ToString(Inv), ["Unit"] = "円" }),
+                ["Asset"] = Rows(("現物買付可能額", cash - Reserved, "円")),
                 // The account's positions of the symbol, which a sell or a closing order settles.
                 ["PositionSummary"] = new JArray(positions.Where(p => p.Sym == s).Select(PositionRow)),
             };
@@ -199,7 +199,6 @@ namespace ElnoRex.StandIns
             o.Id = (++lastOrderNo).ToString("D8", Inv);
             orders.Add(o);
             if (o.IsMarket) Execute(o);
-            ((JObject)reply["ResultMessage"])["OrderId"] = o.Id;
             return reply;
         }
 
@@ -220,6 +219,7 @@ namespace ElnoRex.StandIns
                 ["MarginTradeType"] = (int?)b["MarginTradeType"] > 0 ? "制度" : "-",
                 ["Side"] = (string)b["Side"] == "2" ? "買" : "売",
                 ["Qty"] = qty.ToString("#,0", Inv),
+                ["QtyUnit"] = s.IsStock ? "株" : "枚",
                 ["OrdCondition"] = price,
                 ["ExpireDay"] = (string)b["ExpireDay"] ?? "",
                 ["AccountType"] = (int?)b["AccountType"] == 2 ? "一般" : "特定",
@@ -266,7 +266,7 @@ namespace ElnoRex.StandIns
 
         static JObject OrderRow(Order o) => new JObject
         {
-            ["OrderId"] = o.Id,
+            ["ID"] = o.Id,
             ["Symbol"] = o.Sym.Code, ["Exchange"] = o.Sym.Exchange, ["SecurityType"] = o.Sym.SecT, ["SymbolName"] = o.Sym.Name,
             ["SymbolCode"] = o.Sym.Code, ["State"] = o.State, ["StateText"] = o.State == 1 ? "注文中" : o.State == 2 ? "約定" : "取消",
             ["IsActive"] = o.State == 1,

@@ -89,6 +89,8 @@ namespace MELSALIN.Model
             foreach (var b in new[] { _mSellBVM, _mBuyBVM, _mHenSellBVM, _mHenBuyBVM, _mBoardBVM, _mChartBVM, _m2WayBVM, _toMarginOrderListBVM }) margin.Invoke(b);
             _cancelExecute = VmUtil.toEverCmd(new Trading.Orders.OrderTypeSelectHandlers.CloseOverwrapFromContent { viewModel = this });
             _dummyCmd = VmUtil.toEverCmd(new Trading.Orders.OrderTypeSelectHandlers.NoOpContinuation());
+            // The popup's hints are the symbol detail's, the screen it opens over.
+            coachMarkNavi = new CoachMark.CoachMarkNavigater(CoachMark.CoachMarkPageType.SymbolDetail);
         }
 
         /// <summary>
