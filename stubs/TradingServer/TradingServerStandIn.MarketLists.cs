@@ -55,7 +55,7 @@ namespace ElnoRex.StandIns
                 .Take(int.TryParse(q["_take"], out int take) ? take : 30)
                 .Select((r, i) =>
                 {
-                    var o = Row(r.s, new[] { "Symbol", "SymbolCode", "Exchange", "Price", "ChangedPrice", "ChangedRatio", "TradVolume", "TradValue" });
+                    var o = Row(r.s, new[] { "Symbol", "SymbolCode", "Exchange", "SecurityType", "NumberOfDecimals", "Price", "ChangedPrice", "ChangedRatio", "TradVolume", "TradValue" });
                     o["Rank"] = i + 1;
                     o["Name"] = r.s.Name;
                     o["ExchangeDivision"] = ExchangeName(r.s.Exchange);
@@ -126,24 +126,25 @@ namespace ElnoRex.StandIns
 
         /// <summary>
         /// News (NewsFunctions.NewsItemParser, the list's Title and UpdTime): an item a day a stock
-        /// (of the company, category N1) and an item a day on the market (N2), newest first, for
-        /// DayCount days; Symbol keeps one stock's, _where's Source values keep theirs; _skip/_take page.
+        /// (of the company, category N1, in the morning) and an item a day on the market (N2, at
+        /// 15:30), newest first, for DayCount days up to now; Symbol keeps one stock's, _where's Source values keep theirs; _skip/_take page.
         /// </summary>
         static string News(NameValueCollection q)
         {
             int days = int.TryParse(q["DayCount"], out int d) ? d : 1;
             string where = q["_where"] ?? "";
-            var today = DateTime.Now.Date.AddHours(15);
+            var today = DateTime.Now.Date.AddHours(8);
             var items = new List<JObject>();
             for (int day = 0; day < days; day++)
             {
                 var at = today.AddDays(-day);
                 foreach (var s in Symbols.Where(s => s.IsStock && (q["Symbol"] == null || q["Symbol"] == s.Code)))
-                    items.Add(NewsItem(at.AddMinutes(-s.Code.Length * 10 - int.Parse(s.Code.Substring(3), CultureInfo.InvariantCulture)), 0, s.Name + "、見本の新製品を発表", s));
+                    items.Add(NewsItem(at.AddMinutes(s.Code.Length * 10 + int.Parse(s.Code.Substring(3), CultureInfo.InvariantCulture)), 0, s.Name + "、見本の新製品を発表", s));
                 if (q["Symbol"] == null)
-                    items.Add(NewsItem(at.AddMinutes(-90), 1, "見本市況：" + FindSymbol("1901").Name + "は" + Num(PriceAt(FindSymbol("1901"), day), 2), null));
+                    items.Add(NewsItem(at.AddHours(7.5), 1, "見本市況：" + FindSymbol("1901").Name + "は" + Num(PriceAt(FindSymbol("1901"), day), 2), null));
             }
-            var kept = items.Where(i => where.Length == 0 || where.Contains("'" + (string)i["Source"] + "'"))
+            var kept = items.OrderByDescending(i => (string)i["UpdTime"], StringComparer.Ordinal).Where(i => string.CompareOrdinal((string)i["UpdTime"], DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture)) <= 0)
+                .Where(i => where.Length == 0 || where.Contains("'" + (string)i["Source"] + "'"))
                 .Skip(int.TryParse(q["_skip"], out int skip) ? skip : 0).Take(int.TryParse(q["_take"], out int take) ? take : 50).ToArray();
             return new JObject { ["Result"] = 0, ["ResultList"] = new JArray(kept) }.ToString(Formatting.None);
         }
@@ -160,6 +161,28 @@ namespace ElnoRex.StandIns
             ["OpenMethod"] = "0",
             ["SymbolList"] = new JArray(s == null ? new JObject[0] : new[] { Row(s, new[] { "Symbol", "SymbolCode", "SymbolNameS", "SecurityType", "Exchange", "ExchangeName" }) }),
         };
+
+        /// <summary>
+        /// The results calendar (SettlementSymbolListVM: its symbol parser and rows): a stock's
+        /// announcement in the month after this quarter's end, its stars (1 to 5) from its code;
+        /// Star keeps the listed star counts; _skip/_take page.
+        /// </summary>
+        static string ProfitAnnouncements(NameValueCollection q)
+        {
+            var stars = (q["Star"] ?? "").Split(',').Where(x => x.Length > 0).ToArray();
+            var now = DateTime.Now;
+            var quarterEnd = new DateTime(now.Year, (now.Month - 1) / 3 * 3 + 1, 1).AddMonths(3);
+            var rows = Symbols.Where(s => s.IsStock).Select(s =>
+            {
+                var o = Row(s, new[] { "Symbol", "SymbolCode", "SymbolName", "SymbolNameS", "Exchange", "ExchangeName", "JSecCodeName", "SecurityType" });
+                o["Name"] = s.Name;
+                o["AnnounceDate"] = quarterEnd.AddDays(10 + int.Parse(s.Code.Substring(2), CultureInfo.InvariantCulture) % 20).ToString("yyyyMMdd", CultureInfo.InvariantCulture);
+                o["Star"] = (1 + int.Parse(s.Code, CultureInfo.InvariantCulture) % 5).ToString(CultureInfo.InvariantCulture);
+                return o;
+            }).Where(o => stars.Length == 0 || stars.Contains((string)o["Star"]))
+              .Skip(int.TryParse(q["_skip"], out int skip) ? skip : 0).Take(int.TryParse(q["_take"], out int take) ? take : 50);
+            return new JObject { ["ResultList"] = new JArray(rows) }.ToString(Formatting.None);
+        }
 
         /// <summary>The underlying index of the futures and options boards: its symbol, price and exchanges (indexSymbolInfoParser).</summary>
         static JObject Underlying() => Row(FindSymbol("1901"), InfoKeys.Concat(PriceKeys).Concat(new[] { "ExchangeDivisions" }));
