@@ -12,7 +12,9 @@ namespace Trading.Orders
         {
             /// <summary>
             /// A picked exchange: the ticket moves to it, the panel raises OnChangedEvt, then the
-            /// subscriber's callback runs (it reads the ticket anew).
+            /// subscriber's callback runs (it reads the ticket anew). The panel shows its exchange
+            /// again with each reply (SetEx); the ticket's own exchange is no pick and moves nothing,
+            /// else each reply would ask for the symbol again, without end.
             /// </summary>
             [Serializable]
             internal sealed class ExChangedSubscription : FSharpFunc<Tuple<string, ExchangeCode>, Unit>
@@ -29,6 +31,8 @@ namespace Trading.Orders
                 public override Unit Invoke(Tuple<string, ExchangeCode> ex)
                 {
                     Ticket t = this.ticketRef.contents;
+                    if (t.exchangeKind == ex.Item2)
+                        return null;
                     this.ticketRef.contents = new Ticket(t.securityType, t.ticketCode, ex.Item2);
                     this.vm._onChangedEvt.Trigger(null);
                     return this.onExChangedF.Invoke(ex);
