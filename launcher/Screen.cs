@@ -97,6 +97,8 @@ sealed class Screen
 			var layout = (View)element.Parent;
 			tap = Touch(parentTouch, layout, new Point(part.X + part.TranslationX + part.Width / 2, part.Y + part.TranslationY + part.Height / 2));
 		}
+		if (touchable && element.Parent?.Parent is ElnoRex.Views.InertiaCarouselLayout inertia && element is View card && card.TranslationX < inertia.Width && card.TranslationX + card.Width > 0)
+			tap = RendererTouch(inertia, new Point(card.TranslationX + card.Width / 2, card.Height / 2));
 		if (strip != null) _strips[element] = strip;
 		var text = Describe(element);
 		if (tap != null) text = $"[{Number(tap, element)}] " + (text ?? "[tap]" + TapHint(element));
@@ -232,6 +234,25 @@ sealed class Screen
 		touch.OnTouchAction(view, new TouchActionEventArgs(0, TouchActionType.Pressed, at));
 		touch.OnTouchAction(view, new TouchActionEventArgs(0, TouchActionType.Released, at));
 	};
+
+	/// <summary>
+	/// A finger's touch on a view whose renderer takes the raw touches (the theme cards' carousel):
+	/// down and up at one place (in the view's units), delivered to the renderer registered for it
+	/// as Android delivers them, in pixels; null when no renderer is registered for the view.
+	/// </summary>
+	static Action RendererTouch(VisualElement view, Point at)
+	{
+		if (Xamarin.Forms.Internals.Registrar.Registered.GetHandlerType(view.GetType()) == null) return null;
+		return () =>
+		{
+			var renderer = Xamarin.Forms.Platform.Android.RendererFactory.GetRenderer(view);
+			renderer.Tracker.UpdateLayout();
+			var density = renderer.View.Context.Resources.DisplayMetrics.Density;
+			float x = (float)(at.X * density), y = (float)(at.Y * density);
+			renderer.View.OnTouchEvent(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Down, new[] { x }, new[] { y }));
+			renderer.View.OnTouchEvent(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Up, new[] { x }, new[] { y }));
+		};
+	}
 
 	/// <summary>
 	/// A layout with a touch effect over several children side by side (a strip of tab headers):

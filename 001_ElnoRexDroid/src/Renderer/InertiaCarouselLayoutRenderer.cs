@@ -6,6 +6,8 @@ using Android.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(InertiaCarouselLayout), typeof(ElnoRex.Droid.Renderer.InertiaCarouselLayoutRenderer))]
+
 namespace ElnoRex.Droid.Renderer
 {
     /// <summary>
