@@ -158,7 +158,7 @@ namespace ElnoRex.StandIns
             ["Category"] = NewsCategories[category].Category,
             ["CategoryName"] = NewsCategories[category].Name,
             ["Source"] = NewsCategories[category].Source,
-            ["OpenMethod"] = "0",
+            ["OpenMethod"] = "detail",   // NewsDetailContainerVM opens "detail" items in the app
             ["SymbolList"] = new JArray(s == null ? new JObject[0] : new[] { Row(s, new[] { "Symbol", "SymbolCode", "SymbolNameS", "SecurityType", "Exchange", "ExchangeName" }) }),
         };
 

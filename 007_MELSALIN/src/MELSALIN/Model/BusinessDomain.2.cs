@@ -405,6 +405,13 @@ namespace MELSALIN.Model
 
         /// <summary>How the item opens: "detail" is the only way the news container knows.</summary>
         internal string openMethod;
+
+        /// <summary>The article's title, time and text as the detail view binds them.</summary>
+        public string Title => title;
+
+        public string UpdDateTime => updDateTime;
+
+        public string Content => content;
     }
 
     [Serializable]

@@ -202,7 +202,9 @@ namespace MELSALIN.Model
                 switch (ni.openMethod)
                 {
                     case "detail": {
-                            return new NewsDetailViewModel(ni);
+                            // The pager's page of one article: NewsDetailVM, the article view the
+                            // app registers (NewsDetailView), its close button left to the pager.
+                            return new NewsDetailVM(ni, false);
                         }
 
                     default: {
