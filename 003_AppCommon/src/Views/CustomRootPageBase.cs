@@ -160,10 +160,11 @@ namespace AppCommon.Views {
             return _pageImpl.PopToRoot();
         }
 
-        /// <summary>Closes every popup, overlay and the menu, and takes the shown tab to its root.</summary>
+        /// <summary>
+        /// Takes the shown tab to its root, as the other root pages' RewindAll take their stacks;
+        /// a popup (the sign-in's own) is left to the one that closes it.
+        /// </summary>
         public async Task RewindAll() {
-            await _pageImpl.CloseTopmostPopup(false, null);
-            await _pageImpl.CloseAllPopup();
             if (_activeInd >= 0) _navViews[_activeInd].PopToRoot(false);
         }
 

@@ -295,6 +295,38 @@ namespace ElnoRex.Tests.ViewsTests {
             MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(alerts, Page.AlertSignalName);
         }
 
+        /// <summary>
+        /// The ranking tab's need-login cover (on the tab page, which a sign-in rewinds) signs the
+        /// account in: the login popup closes (once) and the cover goes.
+        /// </summary>
+        [Fact]
+        public void TheRankingTabsCoverSignsIn() {
+            Exception error = null;
+            var didShowF = CustomRootPageImpl.OnDidShowAsPopup;
+            CustomRootPageImpl.OnDidShowAsPopup = pView => { };
+            var main = new Thread(() => { try { StartAsOnAndroid(app => {
+                var vMgr = MELSALIN.Services.resolve<ViewMgr>();
+                var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
+                ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
+                Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+                var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page");
+                var button = Descendants(home).OfType<ElnoRex.Views.HomeTabView>().Single(b => (b.BindingContext as HomeTabVM)?.Name == "銘柄検索");
+                var tap = Descendants(button).OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>().First();
+                tap.Command.Execute(tap.CommandParameter);
+                ((ViewContainerVM)WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.ViewContainerPageView, "search tab").BindingContext).ChangeToLeft();
+                var cover = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.RankingPageView>().SelectMany(Descendants).OfType<ElnoRex.Controls.NeedLoginView>().FirstOrDefault(v => v.IsVisible), "ranking's cover");
+                ((IButtonController)Descendants(cover).OfType<Button>().Single()).SendClicked();
+                var vm = (LoginVM)WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.LoginPageView>().FirstOrDefault(), "login popup").BindingContext;
+                (vm.Id, vm.Pass) = (TradingServerStandIn.Accounts[0].Id, TradingServerStandIn.Accounts[0].Password);
+                vm.LoginBtnVM.Command.Execute(null);
+                WaitFor(() => !cover.IsVisible && !Descendants(app.MainPage).OfType<ElnoRex.Views.LoginPageView>().Any() ? "" : null, "cover and popup gone");
+            }); } catch (Exception e) { error = e; } });
+            main.Start();
+            main.Join();
+            CustomRootPageImpl.OnDidShowAsPopup = didShowF;
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
         sealed class HeldOrientation : IOrientation {
             public void SetAll() { }
             public void SetPortrait() { }
