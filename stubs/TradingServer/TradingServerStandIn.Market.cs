@@ -129,6 +129,14 @@ namespace ElnoRex.StandIns
             return o;
         }
 
+        /// <summary>A list screen's row: its PriceTime a full stamp (yyyyMMddHHmmss, as the lists' rows show it; the quote parsers read HH:mm).</summary>
+        static JObject ListRow(Sym s, IEnumerable<string> keys)
+        {
+            var o = Row(s, keys);
+            if (o["PriceTime"] != null) o["PriceTime"] = Now();
+            return o;
+        }
+
         /// <summary>The keys the request names in _select, else the given ones.</summary>
         static IEnumerable<string> Selected(NameValueCollection q, IEnumerable<string> otherwise)
             => string.IsNullOrEmpty(q["_select"]) ? otherwise : q["_select"].Split(',').Where(k => k.Length > 0);
@@ -137,7 +145,7 @@ namespace ElnoRex.StandIns
         static string SymbolList(NameValueCollection q, IEnumerable<Sym> rows, string[] keys)
         {
             var asked = (q["Symbol"] ?? "").Split(',').Where(c => c.Length > 0).ToArray();
-            var list = rows.Where(s => asked.Length == 0 || asked.Contains(s.Code)).Select(s => Row(s, Selected(q, keys)));
+            var list = rows.Where(s => asked.Length == 0 || asked.Contains(s.Code)).Select(s => ListRow(s, Selected(q, keys)));
             return new JObject { ["Result"] = 0, ["ServerTime"] = Now(), ["IsDelay"] = false, ["ResultList"] = new JArray(list) }.ToString(Newtonsoft.Json.Formatting.None);
         }
 

@@ -195,7 +195,7 @@ namespace ElnoRex.StandIns
         {
             var o = Underlying();
             o["Index"] = Row(FindSymbol("1901"), PriceKeys);
-            o["FutureList"] = new JArray(Symbols.Where(s => s.SecT == 101).Select(s => Row(s, ListRowKeys.Concat(new[] { "Bid", "Ask", "BidVolume", "AskVolume" }))));
+            o["FutureList"] = new JArray(Symbols.Where(s => s.SecT == 101).Select(s => ListRow(s, ListRowKeys.Concat(new[] { "Bid", "Ask", "BidVolume", "AskVolume" }))));
             return o.ToString(Formatting.None);
         }
 
