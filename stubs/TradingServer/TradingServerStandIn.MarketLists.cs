@@ -158,7 +158,7 @@ namespace ElnoRex.StandIns
             ["Category"] = NewsCategories[category].Category,
             ["CategoryName"] = NewsCategories[category].Name,
             ["Source"] = NewsCategories[category].Source,
-            ["OpenMethod"] = "0",
+            ["OpenMethod"] = "detail",   // NewsDetailContainerVM opens "detail" items in the app
             ["SymbolList"] = new JArray(s == null ? new JObject[0] : new[] { Row(s, new[] { "Symbol", "SymbolCode", "SymbolNameS", "SecurityType", "Exchange", "ExchangeName" }) }),
         };
 
@@ -195,7 +195,7 @@ namespace ElnoRex.StandIns
         {
             var o = Underlying();
             o["Index"] = Row(FindSymbol("1901"), PriceKeys);
-            o["FutureList"] = new JArray(Symbols.Where(s => s.SecT == 101).Select(s => Row(s, ListRowKeys.Concat(new[] { "Bid", "Ask", "BidVolume", "AskVolume" }))));
+            o["FutureList"] = new JArray(Symbols.Where(s => s.SecT == 101).Select(s => ListRow(s, ListRowKeys.Concat(new[] { "Bid", "Ask", "BidVolume", "AskVolume" }))));
             return o.ToString(Formatting.None);
         }
 
