@@ -21,6 +21,9 @@ namespace ElnoRex.StandIns
         static readonly string[] ListRowKeys = { "Symbol", "Exchange", "SecurityType", "SymbolName", "NumberOfDecimals", "Price", "PriceTime", "ChangedPrice", "ChangedRatio" };
         static readonly string[] RateRowKeys = { "Symbol", "Exchange", "SecurityType", "SymbolName", "NumberOfDecimals", "Bid", "Ask", "ChangedPrice", "HighPrice", "LowPrice" };
 
+        /// <summary>Made-up middle rates to the yen of the currencies the app asks about.</summary>
+        static readonly Dictionary<string, decimal> CurrencyRates = new Dictionary<string, decimal> { ["USD"] = 120.00m };
+
         static string Num(decimal v, int decimals) => v.ToString("F" + decimals, Inv);
         static string Now() => DateTime.Now.ToString("yyyyMMddHHmmss", Inv);
 
@@ -221,6 +224,14 @@ namespace ElnoRex.StandIns
                 case "ExchangeSymbolList":
                     // The FX rates: the table's currency pair.
                     return SymbolList(q, Symbols.Where(s => s.SecT == 12000), RateRowKeys);
+                case "GetCurrencyConversionRate":
+                {
+                    // A currency's rates to the yen (ExRateVM's parser and the position list's: TTS,
+                    // then TTB): a made-up middle rate, the bank's selling rate one yen above it and
+                    // its buying rate one yen below.
+                    if (!CurrencyRates.TryGetValue(q["Currency"] ?? "", out var mid)) return null;
+                    return new JObject { ["TTS"] = mid + 1, ["TTB"] = mid - 1 }.ToString(Newtonsoft.Json.Formatting.None);
+                }
                 case "SecurityTransferStatus":
                     // The FX transfer status (SecurityTransferStatusVM.convF: Status; 5 shows no
                     // transfer button, 0 shows it): 0 for a signed-in account, 5 without one.

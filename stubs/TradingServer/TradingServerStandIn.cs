@@ -112,6 +112,10 @@ namespace ElnoRex.StandIns
             string name = api.Substring(m + "Message/".Length);
             switch (name)
             {
+                case "EventLog":
+                    // A usage event the simple mode posts (HomeKantanHandlers.PostEventLogAsync); the
+                    // app drops the reply. The events are kept with the requests seen.
+                    return "{}";
                 case "GetChartSession":
                     // The trading-session table the session manager polls for until it gets one
                     // (SessionMgr.request: an array of {SecT, Exchange, Times: [{.., ChartTimes: [..]}]}).
