@@ -86,6 +86,8 @@ namespace ElnoRex.StandIns
                         return AssetSummary().ToString();
                     case "GetWallet":
                         return Wallet().ToString();
+                    case "HomePositionList":
+                        return HomePositions().ToString();
                     case "AccountPL":
                         return ProfitAndLoss().ToString();
                     case "AccountPLDetail":
@@ -411,6 +413,29 @@ namespace ElnoRex.StandIns
             },
             ["Shortage"] = new JArray(),
         };
+
+        /// <summary>The home screen's holdings (HomePositionListViewModel.convF): the cash and margin positions,
+        /// their P/L totals and the wallet rows (ID, Name, Value, Unit) it picks by ID.</summary>
+        JObject HomePositions()
+        {
+            JArray Rows(IEnumerable<Position> ps) => new JArray(ps.Select(PositionRow));
+            var stock = Rows(positions.Where(p => p.CashMargin == 1));
+            var margin = Rows(positions.Where(p => p.CashMargin != 1));
+            decimal stockPl = stock.Sum(r => (decimal)r["ProfitOrLoss"]), marginPl = margin.Sum(r => (decimal)r["ProfitOrLoss"]);
+            JArray Wallet(string id, string name, decimal value) =>
+                new JArray(new JObject { ["ID"] = id, ["Name"] = name, ["Value"] = value.ToString("#,0", Inv), ["Unit"] = "円" });
+            return new JObject
+            {
+                ["Result"] = 0, ["StockPosition"] = stock, ["MarginPosition"] = margin,
+                ["WalletList"] = new JObject
+                {
+                    ["Stock"] = Wallet("StockTradableMoney", "現物買付可能額", cash - Reserved),
+                    ["Margin"] = Wallet("MarginTradableMoney", "信用新規建余力", (cash - Reserved) * 3),
+                    ["Other"] = Wallet("WithdrawableMoney", "出金可能額", cash - Reserved),
+                },
+                ["StockTotalPol"] = stockPl, ["MarginTotalPol"] = marginPl, ["GrandTotalPol"] = stockPl + marginPl,
+            };
+        }
 
         /// <summary>Buying power (CapacityViewModel.convF): WalletList's rows per section and the shortage flags.</summary>
         JObject Wallet() => new JObject

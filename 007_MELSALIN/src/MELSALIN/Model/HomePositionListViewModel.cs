@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Input;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
@@ -43,7 +44,7 @@ namespace MELSALIN.Model
         /// order SsButton … CfdButton read them), opened on stock. Picking a commodity shows its
         /// stored list; a change of user empties the lists and asks again.
         /// </summary>
-        public HomePositionListViewModel() : base(null, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) }))
+        public HomePositionListViewModel() : base("HomePositionList", MapModule.OfSeq(new[] { "StockPosition", "MarginPosition", "WalletList.Stock", "WalletList.Margin", "WalletList.Other" }.Select(k => new Tuple<string, IEnumerable<string>>(k, SeqModule.Empty<string>()))))
         {
             @this = new FSharpRef<HomePositionListViewModel>(this);
             postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg<HomePositionListViewModel, ViewMessage>(this, vMsg));
