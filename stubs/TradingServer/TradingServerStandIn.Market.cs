@@ -288,6 +288,7 @@ namespace ElnoRex.StandIns
                     // The news categories (NewsCategoryParser): one level, each checkable.
                     return new JObject { ["ResultList"] = new JArray(NewsCategories.Select(c => new JObject { ["ParentCategory"] = "", ["Category"] = c.Category, ["Name"] = c.Name, ["CanCheck"] = true })) }.ToString(Newtonsoft.Json.Formatting.None);
                 case "GetProfitAnnouncementList": return ProfitAnnouncements(q);
+                case "GetStockPriceAnalysis": return StockPriceAnalysis(q);
                 case "GetCacheTime":
                     // The quotes' stamp a poll compares with the last one (RestUtil's cache check
                     // reads the reply as text): the quotes change each minute, so the minute.

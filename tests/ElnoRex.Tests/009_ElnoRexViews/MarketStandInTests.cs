@@ -80,5 +80,17 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.Equal(values.OrderByDescending(v => v), values);
             Assert.Equal(vm.ResultList.Select(r => r.KeyValues["ChangedRatio"]), vm.ResultList.Select(r => r.KeyValues["v1"]));
         }
+
+        // The analysis tab's parsers (StockPriceAnalysisVM.convF) read the stand-in's analysis of a stock: the analysts' counts, the stocks to compare, the valuation rows.
+        [Fact]
+        public void StockAnalysisParsersReadCountsPeersAndValuation() {
+            using var scope = new ViewTestScope();
+            using var server = TradingServerStandIn.Start();
+            string req = ModelCommonUtil.modReqBySecT.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, "GetStockPriceAnalysis");
+            var jt = JToken.Parse(new HttpClient().GetStringAsync(server.BaseUri + Services.toUri(req, "Symbol=9902")).Result);
+            Assert.Equal("3", JsonParseUtil.parse(SPAnalysisUtil.analystRatingTableParser, jt).KeyValues["Buy"]);
+            Assert.Equal(new[] { "9902", "9901", "9903" }, JsonParseUtil.parse(SPAnalysisUtil.comStocksParser, jt));
+            Assert.Equal("利益(PER)", JsonParseUtil.parse(SPAnalysisUtil.valuationRatingTableParser, jt).Item2.KeyValues["Name"]);
+        }
     }
 }

@@ -22,15 +22,6 @@ namespace Trading.Orders
                 new SPAnalysisUtil.TokenStringsToList());
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static readonly JsonParseUtil.JsonParser<KVOwner> ResultListParser =
-            JsonParseUtil.jparser.Bind<KVOwner, KVOwner>(
-                FSharpFunc<JsonParseUtil.JsonParser<KVOwner>, KVOwner>.InvokeFast(
-                    JsonParseUtil.op_LessBarGreater<KVOwner>(),
-                    JsonParseUtil.parseAt<KVOwner>("ResultList", SPAnalysisUtil.PeerTableParser),
-                    new KVOwner()),
-                new SPAnalysisUtil.KvPassthroughD());
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly JsonParseUtil.JsonParser<KVOwner> BuyParser =
             JsonParseUtil.jparser.Bind<IEnumerable<JToken>, KVOwner>(
                 FSharpFunc<JsonParseUtil.JsonParser<IEnumerable<JToken>>, IEnumerable<JToken>>.InvokeFast(
@@ -67,12 +58,6 @@ namespace Trading.Orders
                 new SPAnalysisUtil.KvPassthroughC());
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static readonly JsonParseUtil.JsonParser<FSharpList<string>> ResultSymbolsParser =
-            JsonParseUtil.jparser.Bind<FSharpList<string>, FSharpList<string>>(
-                JsonParseUtil.parseAt<FSharpList<string>>("ResultList", SPAnalysisUtil.IndexStocksParser),
-                new SPAnalysisUtil.StringListPassthroughE());
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly JsonParseUtil.JsonParser<FSharpList<string>> ComparisonStocksParser =
             JsonParseUtil.jparser.Bind<FSharpList<string>, FSharpList<string>>(
                 FSharpFunc<JsonParseUtil.JsonParser<FSharpList<string>>, FSharpList<string>>.InvokeFast(
@@ -98,15 +83,6 @@ namespace Trading.Orders
                     JsonParseUtil.parseAt<FSharpList<string>>("Contents", SPAnalysisUtil.SectorStocksParser),
                     FSharpList<string>.Empty),
                 new SPAnalysisUtil.StringListPassthroughD());
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static readonly JsonParseUtil.JsonParser<KVTuple> ResultListTableParser =
-            JsonParseUtil.jparser.Bind<KVTuple, KVTuple>(
-                FSharpFunc<JsonParseUtil.JsonParser<KVTuple>, KVTuple>.InvokeFast(
-                    JsonParseUtil.op_LessBarGreater<KVTuple>(),
-                    JsonParseUtil.parseAt<KVTuple>("ResultList", SPAnalysisUtil.SummaryTableParser),
-                    new KVTuple(new KVOwner(), new KVOwner(), new KVOwner(), new KVOwner())),
-                new SPAnalysisUtil.TuplePassthroughD());
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly JsonParseUtil.JsonParser<KVTuple> CloseValueParser =
@@ -140,6 +116,31 @@ namespace Trading.Orders
                     JsonParseUtil.parseAt<KVTuple>("Contents", SPAnalysisUtil.TargetTableParser),
                     new KVTuple(new KVOwner(), new KVOwner(), new KVOwner(), new KVOwner())),
                 new SPAnalysisUtil.TuplePassthroughC());
+
+        // The three parsers at ResultList read the ones above: static fields start in the order they are written.
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal static readonly JsonParseUtil.JsonParser<KVOwner> ResultListParser =
+            JsonParseUtil.jparser.Bind<KVOwner, KVOwner>(
+                FSharpFunc<JsonParseUtil.JsonParser<KVOwner>, KVOwner>.InvokeFast(
+                    JsonParseUtil.op_LessBarGreater<KVOwner>(),
+                    JsonParseUtil.parseAt<KVOwner>("ResultList", SPAnalysisUtil.PeerTableParser),
+                    new KVOwner()),
+                new SPAnalysisUtil.KvPassthroughD());
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal static readonly JsonParseUtil.JsonParser<FSharpList<string>> ResultSymbolsParser =
+            JsonParseUtil.jparser.Bind<FSharpList<string>, FSharpList<string>>(
+                JsonParseUtil.parseAt<FSharpList<string>>("ResultList", SPAnalysisUtil.IndexStocksParser),
+                new SPAnalysisUtil.StringListPassthroughE());
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal static readonly JsonParseUtil.JsonParser<KVTuple> ResultListTableParser =
+            JsonParseUtil.jparser.Bind<KVTuple, KVTuple>(
+                FSharpFunc<JsonParseUtil.JsonParser<KVTuple>, KVTuple>.InvokeFast(
+                    JsonParseUtil.op_LessBarGreater<KVTuple>(),
+                    JsonParseUtil.parseAt<KVTuple>("ResultList", SPAnalysisUtil.SummaryTableParser),
+                    new KVTuple(new KVOwner(), new KVOwner(), new KVOwner(), new KVOwner())),
+                new SPAnalysisUtil.TuplePassthroughD());
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static int LoadCount;
