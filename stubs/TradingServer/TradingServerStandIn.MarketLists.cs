@@ -101,19 +101,25 @@ namespace ElnoRex.StandIns
             return new JObject { ["ResultList"] = new JArray(rows) }.ToString(Formatting.None);
         }
 
-        /// <summary>A theme's symbols (SymbolSearchThemeResultVM.convF and its page's row): ThemeID's members.</summary>
+        /// <summary>
+        /// A theme's symbols (SymbolSearchThemeResultVM.convF and its page's row; the simple mode's
+        /// KantanSearchResultVM names its fields in _select): ThemeID's members, by relation
+        /// (RelateDegree, a percent) or by code for _orderby SymbolCode.
+        /// </summary>
         static string ThemeSymbols(NameValueCollection q)
         {
             var t = FindTheme(q["ThemeID"]);
             var rows = (t == null ? Enumerable.Empty<Sym>() : t.Members).Select((s, i) =>
             {
-                var o = Row(s, new[] { "Symbol", "SymbolCode", "Exchange", "ExchangeName", "SecurityType", "SymbolName", "SymbolNameS", "CalculatedPrice", "MinimumTradeValue" });
+                var o = Row(s, Selected(q, new[] { "Symbol", "SymbolCode", "Exchange", "ExchangeName", "SecurityType", "SymbolName", "SymbolNameS", "CalculatedPrice", "MinimumTradeValue" }));
+                if (o["RelateDegree"] != null) o["RelateDegree"] = (100 - 20 * i).ToString(CultureInfo.InvariantCulture);
                 o["CalculatedPriceTime"] = DateTime.Now.ToString("HH:mm", CultureInfo.InvariantCulture);
                 o["CompanyDescription"] = s.Name + "は" + t.Name + "の見本銘柄です。";
                 o["RelateDegreeStar"] = new string('★', 3 - i);
                 o["IsDelay"] = false;
                 return o;
             });
+            if ((q["_orderby"] ?? "").StartsWith("SymbolCode")) rows = rows.OrderBy(o => (string)o["SymbolCode"], StringComparer.Ordinal);
             return new JObject { ["ResultList"] = new JArray(rows) }.ToString(Formatting.None);
         }
 

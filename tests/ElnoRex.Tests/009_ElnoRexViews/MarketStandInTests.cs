@@ -64,6 +64,24 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.Equal(ratios.OrderByDescending(r => r), ratios);
         }
 
+        // The simple search's theme tab lists the themes two to a row; a theme's result shows its symbols two to a card row (CellL, CellR).
+        [Fact]
+        public void SimpleThemeTabShowsThemesAndTheirSymbols() {
+            using var scope = new ViewTestScope();
+            using var server = TradingServerStandIn.Start();
+            MELSALIN.Services.regist<Services.IRestRequester>(new StandInRequester(server));
+            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ViewTestScope.OverNoFiles<ForeignSetting.ForeignSettingMgr>());
+            MELSALIN.Services.regist(System.Reflection.DispatchProxy.Create<SymbolList.ISymbolListMgr, MenuAndSimpleDetailTests.EmptySymbolLists>());
+            var vm = new KantanSearchVM().ThemeVM;
+            vm.OnActivate();
+            Wait(() => vm.ThemePairList.Count > 0);
+            var theme = vm.ThemePairList[0].ThemeL;
+            vm.ToResult(theme);
+            Wait(() => vm.ResultVM.SymbolPairList.Count > 0);
+            var row = vm.ResultVM.SymbolPairList[0];
+            Assert.Equal(TradingServerStandIn.Symbols[0].Name, row.CellL.SymbolName);
+        }
+
         // The price-rise ranking (its first category) lists only the stand-in's rising stocks, highest first, with the ratio as its value.
         [Fact]
         public void RiseRankingListsRisingStocksHighestFirst() {

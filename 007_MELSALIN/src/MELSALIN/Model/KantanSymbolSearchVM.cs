@@ -206,6 +206,11 @@ namespace MELSALIN.Model
         {
             this.leftCell = leftCell; this.rightCell = rightCell;
         }
+
+        /// <summary>The row's left and right cards (the result row binds CellL and CellR).</summary>
+        public KantanSymbolSearchCellVM CellL => leftCell;
+
+        public KantanSymbolSearchCellVM CellR => rightCell;
         #endregion
 
         /// <summary>

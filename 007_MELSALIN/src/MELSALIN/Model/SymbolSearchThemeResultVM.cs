@@ -281,9 +281,10 @@ namespace MELSALIN.Model
         internal readonly ObservableCollection<ThemeObj> _themeList = new ObservableCollection<ThemeObj>();
         internal readonly ObservableCollection<ThemePair> _themePairList = new ObservableCollection<ThemePair>();
         /// <summary>
-        /// Only Hot uses the paired layout; every other category uses the flat list.
+        /// Every category's list shows its themes in pairs (the theme page's lists and the simple
+        /// search's theme tab bind ThemePairList); the flat list feeds the simple home's cards.
         /// </summary>
-        private readonly Func<ThemeCategory, bool> _usePairListF = arg => arg == ThemeCategory.Hot;
+        private readonly Func<ThemeCategory, bool> _usePairListF = arg => true;
         private readonly CommonUtil.Subject<ThemeCategory> _ctgr = new CommonUtil.Subject<ThemeCategory>(ThemeCategory.All);
         /// <summary>
         /// The button order must match the AllVM, PopVM and HotVM indexes below.
@@ -366,8 +367,7 @@ namespace MELSALIN.Model
                 return;
             }
             _nothingVisible.Value = false;
-            // The paired layout is built only for the Hot category; the flat list below is filled
-            // for every category.
+            // The paired layout and the flat list below are filled for every category.
             if (_usePairListF(_ctgr.Value))
             {
                 FSharpList<ThemeObj> themeObjs2;
