@@ -7,7 +7,7 @@ namespace AppCommon.Converters
     /// <summary>
     /// Formats a number given as text with the composite format in the parameter, e.g. "1234.5"
     /// with "{0:#,0.##}株" gives "1,234.5株". Text that is not a number shows "-", as
-    /// StringToFormattedDateTimeConverter does for dates. Not among the shipped files; written
+    /// StringToFormattedDateTimeConverter does for dates; a leading "{}" (XAML's escape) is dropped. Not among the shipped files; written
     /// from its users' bindings.
     /// </summary>
     public class StringToFormattedDecimalConverter : IValueConverter
@@ -15,7 +15,8 @@ namespace AppCommon.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             if (decimal.TryParse(value?.ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal d))
-                return string.Format(culture, (string)parameter ?? "{0}", d);
+                // A parameter may start with XAML's "{}" escape, which is no part of the format.
+                return string.Format(culture, ((string)parameter ?? "{0}").StartsWith("{}") ? ((string)parameter).Substring(2) : (string)parameter ?? "{0}", d);
             return "-";
         }
 
