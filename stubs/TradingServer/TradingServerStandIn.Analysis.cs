@@ -1,9 +1,11 @@
 // Stand-in for the trading server (see TradingServerStandIn.cs): the symbol detail's stock price
-// analysis (GetStockPriceAnalysis). Its figures are made up from the table's stock
-// (TradingServerStandIn.Symbols.cs): per-share sales, earnings, book and dividend from the base
-// price, the price now from its quote, and targets and counts from the code's last digit.
+// analysis (GetStockPriceAnalysis) and the stockholder benefits (StockholderBenefit). The
+// analysis is made up from the table's stock (TradingServerStandIn.Symbols.cs): per-share sales,
+// earnings, book and dividend from the base price, the price now from its quote, and targets and
+// counts from the code's last digit. The benefits are a small made-up table of the stocks' perks.
 using System;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -101,6 +103,72 @@ namespace ElnoRex.StandIns
             };
             var result = new JObject { ["StockHeader"] = new JObject { ["CompanyName"] = s.Name }, ["Contents"] = contents };
             return new JObject { ["ResultList"] = result, ["Stars"] = (d + 2).ToString() }.ToString(Newtonsoft.Json.Formatting.None);
+        }
+        /// <summary>A stock's made-up benefit: its vesting months, the kind and what a holder of 100 shares gets.</summary>
+        public sealed class Benefit
+        {
+            public readonly string Code, SubCategoryName, Content;
+            public readonly int[] Months;
+            public Benefit(string code, int[] months, string subCategoryName, string content)
+            {
+                Code = code; Months = months; SubCategoryName = subCategoryName; Content = content;
+            }
+        }
+
+        /// <summary>The table's stocks' benefits (no real company's).</summary>
+        public static readonly Benefit[] Benefits =
+        {
+            new Benefit("9901", new[] { 3, 9 }, "自社製品", "見本電機の小型家電（100株以上）"),
+            new Benefit("9902", new[] { 3 }, "食品", "試作食品の詰め合わせ（100株以上）"),
+            new Benefit("9903", new[] { 12 }, "商品券", "見本商品券1,000円分（100株以上）"),
+        };
+
+        /// <summary>The last day to buy with the right for a month: two weekdays before the month's last weekday, this year or next.</summary>
+        static DateTime AllotDay(int month, DateTime today)
+        {
+            DateTime Day(int year)
+            {
+                var d = new DateTime(year, month, DateTime.DaysInMonth(year, month)).AddDays(1);
+                for (int n = 0; n < 3; n++)
+                    do d = d.AddDays(-1); while (d.DayOfWeek == DayOfWeek.Saturday || d.DayOfWeek == DayOfWeek.Sunday);
+                return d;
+            }
+            var day = Day(today.Year);
+            return day >= today.Date ? day : Day(today.Year + 1);
+        }
+
+        /// <summary>
+        /// The stockholder benefits (SpecialBenefitResultViewModel.convF: Result and ResultList; the
+        /// rows' keys its page, the symbol's benefit page and the tap to the symbol bind): those of
+        /// the table's stocks whose code starts with, or whose name holds, Symbol; with a vesting
+        /// month among Month ("03,12"); whose minimum investment (the price now times 100 shares) is
+        /// up to Amount (AmountType 1) or from it (2); by name, at most _take.
+        /// </summary>
+        static string StockholderBenefit(NameValueCollection q)
+        {
+            var months = (q["Month"] ?? "").Split(',').Where(m => m.Length > 0).Select(m => int.Parse(m, Inv)).ToArray();
+            decimal amount = decimal.TryParse(q["Amount"], NumberStyles.Number, Inv, out decimal a) ? a : 0;
+            var today = DateTime.Now;
+            var rows = Benefits.Select(b => new { b, s = FindSymbol(b.Code, 1) }).Where(x =>
+            {
+                decimal needed = QuoteOf(x.s, today).Price * 100;
+                return (string.IsNullOrEmpty(q["Symbol"]) || x.s.Code.StartsWith(q["Symbol"], StringComparison.OrdinalIgnoreCase) || x.s.Name.Contains(q["Symbol"]))
+                    && (months.Length == 0 || x.b.Months.Any(months.Contains))
+                    && (q["AmountType"] == "1" ? needed <= amount : q["AmountType"] == "2" ? needed >= amount : true);
+            }).OrderBy(x => x.s.Name, StringComparer.Ordinal).Take(int.TryParse(q["_take"], out int take) ? take : int.MaxValue).Select(x => new JObject
+            {
+                ["Symbol"] = x.s.Code,
+                ["Exchange"] = x.s.Exchange,
+                ["SymbolName"] = x.s.Name,
+                ["SymbolNameS"] = x.s.Name,
+                ["ExchangeName"] = ExchangeName(x.s.Exchange),
+                ["SubCategoryName"] = x.b.SubCategoryName,
+                ["Content"] = x.b.Content,
+                ["Months"] = string.Join("・", x.b.Months.Select(m => m + "月")),
+                ["AllotDays"] = string.Join("・", x.b.Months.Select(m => AllotDay(m, today).ToString("yyyy/MM/dd", Inv))),
+                ["NeededAmount"] = Math.Round(QuoteOf(x.s, today).Price * 100).ToString(Inv),
+            });
+            return new JObject { ["Result"] = 0, ["ResultList"] = new JArray(rows) }.ToString(Newtonsoft.Json.Formatting.None);
         }
     }
 }

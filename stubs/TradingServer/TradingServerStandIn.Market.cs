@@ -87,7 +87,7 @@ namespace ElnoRex.StandIns
                 case "P_PBR": return Num(q.Price / (s.Base / 1.2m), 2);
                 case "HaitouRimawari": return Num(s.Base / 100m / q.Price * 100m * 2, 2);
                 case "P_Ekimawari": return Num(100m / (q.Price / (s.Base / 15m)), 2);
-                case "HasYuutai": return s.IsStock && s.Code.EndsWith("1") ? "true" : "false";
+                case "HasYuutai": return Benefits.Any(b => b.Code == s.Code) ? "true" : "false";
                 case "EzTradableValue": return Math.Round(q.Price * (s.IsStock ? 100 : 1)).ToString(Inv);
                 // the board: ten prices a side around the price, quantities from the price's place
                 case "DepthOfAskPrice": return Depth(s, q, +1);
@@ -289,6 +289,7 @@ namespace ElnoRex.StandIns
                     return new JObject { ["ResultList"] = new JArray(NewsCategories.Select(c => new JObject { ["ParentCategory"] = "", ["Category"] = c.Category, ["Name"] = c.Name, ["CanCheck"] = true })) }.ToString(Newtonsoft.Json.Formatting.None);
                 case "GetProfitAnnouncementList": return ProfitAnnouncements(q);
                 case "GetStockPriceAnalysis": return StockPriceAnalysis(q);
+                case "StockholderBenefit": return StockholderBenefit(q);
                 case "GetCacheTime":
                     // The quotes' stamp a poll compares with the last one (RestUtil's cache check
                     // reads the reply as text): the quotes change each minute, so the minute.

@@ -92,5 +92,17 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.Equal(new[] { "9902", "9901", "9903" }, JsonParseUtil.parse(SPAnalysisUtil.comStocksParser, jt));
             Assert.Equal("利益(PER)", JsonParseUtil.parse(SPAnalysisUtil.valuationRatingTableParser, jt).Item2.KeyValues["Name"]);
         }
+
+        // The benefit search's results list the stand-in's stocks of the month whose minimum investment fits the amount.
+        [Fact]
+        public void BenefitSearchListsTheMonthsStocksWithinTheAmount() {
+            using var scope = new ViewTestScope();
+            using var server = TradingServerStandIn.Start();
+            MELSALIN.Services.regist<Services.IRestRequester>(new StandInRequester(server));
+            var vm = new SpecialBenefitResultViewModel(new SpecialBenefitUtil.StockHolderReqParam("", "03", "", "", "100000", "1", "False"));
+            vm.OnActivate();
+            Wait(() => vm.ResultCount > 0);
+            Assert.Equal(new[] { "9902" }, vm.ResultList.Select(r => r.KeyValues["Symbol"]));
+        }
     }
 }

@@ -238,7 +238,7 @@ namespace MELSALIN.Model
     /// The keyword perk search: an empty keyword; its buttons open the results or the condition
     /// screen.
     /// </summary>
-    public SpecialBenefitViewModel() {
+    public SpecialBenefitViewModel() : base(null, Microsoft.FSharp.Collections.MapModule.OfSeq(new[] { new Tuple<string, System.Collections.Generic.IEnumerable<string>>("ResultList", Microsoft.FSharp.Collections.SeqModule.Empty<string>()) })) {
       @this = new FSharpRef<SpecialBenefitViewModel>(this);
       postVMsg = new SpecialBenefitClosures.SpecialBenefitPostMessageFunc(this);
       var searchWord = toProp("", "SearchWord");

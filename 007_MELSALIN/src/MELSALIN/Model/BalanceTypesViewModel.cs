@@ -49,7 +49,7 @@ namespace MELSALIN.Model
     [Serializable]
     public class SpecialBenefitDetailViewModel : ListKVVM, ISymbolInfoAcceptable, IDisplayRegisterAndOrderAction
     {
-        public SpecialBenefitDetailViewModel(FSharpRef<MELSALIN.Model.BaseDef.Ticket> ticket, SymbolInfoExVM symbolInfoVM, T.Subject<bool> enable2WaySub)
+        public SpecialBenefitDetailViewModel(FSharpRef<MELSALIN.Model.BaseDef.Ticket> ticket, SymbolInfoExVM symbolInfoVM, T.Subject<bool> enable2WaySub) : base(null, Microsoft.FSharp.Collections.MapModule.OfSeq(new[] { new Tuple<string, System.Collections.Generic.IEnumerable<string>>("ResultList", Microsoft.FSharp.Collections.SeqModule.Empty<string>()) }))
         {
             this.ticket = ticket;
             this.symbolInfoVM = symbolInfoVM;
@@ -156,7 +156,7 @@ namespace MELSALIN.Model
         /// The search of reqParam; the sort buttons start at name, ascending, and each pick asks
         /// again.
         /// </summary>
-        public SpecialBenefitResultViewModel(SpecialBenefitUtil.StockHolderReqParam reqParam)
+        public SpecialBenefitResultViewModel(SpecialBenefitUtil.StockHolderReqParam reqParam) : base(null, Microsoft.FSharp.Collections.MapModule.OfSeq(new[] { new Tuple<string, System.Collections.Generic.IEnumerable<string>>("ResultList", Microsoft.FSharp.Collections.SeqModule.Empty<string>()) }))
         {
             this.reqParam = reqParam;
             @this = new FSharpRef<SpecialBenefitResultViewModel>(this);
