@@ -224,6 +224,16 @@ namespace ElnoRex.StandIns
                 case "ExchangeSymbolList":
                     // The FX rates: the table's currency pair.
                     return SymbolList(q, Symbols.Where(s => s.SecT == 12000), RateRowKeys);
+                case "GetCompanyInfo":
+                {
+                    // The company's outline (SimpleSymbolDetailUtil.ciParser: ResultList's first row,
+                    // Description, EzTradableValue, HaitouRimawari) of a table stock.
+                    var s = Asked(q);
+                    if (s == null) return null;
+                    var row = Row(s, new[] { "EzTradableValue", "HaitouRimawari" });
+                    row["Description"] = s.Name + "（" + Field(s, QuoteOf(s, DateTime.Now), "JSecCodeName") + "）の見本の会社";
+                    return new JObject { ["ResultList"] = new JArray(row) }.ToString(Newtonsoft.Json.Formatting.None);
+                }
                 case "GetCurrencyConversionRate":
                 {
                     // A currency's rates to the yen (ExRateVM's parser and the position list's: TTS,
