@@ -60,7 +60,8 @@ namespace ElnoRex.StandIns
                 switch (name)
                 {
                     case "OrderPanel":
-                        return OrderPanel(b).ToString();
+                        // The simple mode's panel asks with the query (GET), the others with the body.
+                        return OrderPanel(b.HasValues ? b : new JObject(q.AllKeys.Select(k => new JProperty(k, q[k])))).ToString();
                     case "SendOrder":
                         return SendOrder(b).ToString();
                     case "GetOrder":
