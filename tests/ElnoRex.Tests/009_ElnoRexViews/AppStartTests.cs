@@ -22,10 +22,7 @@ namespace ElnoRex.Tests.ViewsTests {
         /// </summary>
         [Fact]
         public void NewAppThenStartSetsTheFirstPage() {
-            // On a main thread of its own, outside the test's synchronisation context: the start's
-            // page work keeps waiting (for the walkthrough) after Start returns.
-            Exception error = null;
-            var main = new Thread(() => { try { StartAsOnAndroid(app => {
+            var error = OnMainThread(() => { StartAsOnAndroid(app => {
                 // The first page: the walkthrough (not finished yet in a fresh folder), shown alone.
                 Assert.IsType<ElnoRex.Views.CustomSingleRootPage>(app.MainPage);
                 // The second splash hides it (no tap reaches it) until the start waits for it.
@@ -34,9 +31,7 @@ namespace ElnoRex.Tests.ViewsTests {
                 // The start's sign-in goes through against the stand-in.
                 Assert.True(MELSALIN.Model.Startup.modelSUpTaskCmplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
                 WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
-            }); } catch (Exception e) { error = e; } });
-            main.Start();
-            main.Join();
+            }); });
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
 
@@ -48,11 +43,17 @@ namespace ElnoRex.Tests.ViewsTests {
         /// </summary>
         [Fact]
         public void FromTheStartThroughTheWalkthroughToTheHomeTabs() {
+            var error = OnMainThread(() => { StartAsOnAndroid(OpenTheHomeTabs); });
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>Runs body on a main thread of its own, outside the test's synchronisation context (the start's page work goes on waiting after Start returns); what it threw, or null.</summary>
+        internal static Exception OnMainThread(Action body) {
             Exception error = null;
-            var main = new Thread(() => { try { StartAsOnAndroid(OpenTheHomeTabs); } catch (Exception e) { error = e; } });
+            var main = new Thread(() => { try { body(); } catch (Exception e) { error = e; } });
             main.Start();
             main.Join();
-            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+            return error;
         }
 
         // The test platform's ticker never ticks; the page animations (popups sliding in) are
@@ -119,15 +120,12 @@ namespace ElnoRex.Tests.ViewsTests {
         /// </summary>
         [Fact]
         public void FromTheHomePageTheMenuSettingsNoticesAndDeposit() {
-            Exception error = null;
             // What MainActivityBase sets from MainActivity's parameters: the menu's content and
             // the step after a popup is shown.
             var (menuF, didShowF) = (CustomRootPageImpl.HamburgerMenuContentF, CustomRootPageImpl.OnDidShowAsPopup);
             CustomRootPageImpl.HamburgerMenuContentF = (pImpl, closeF) => new ElnoRex.Views.HamburgerMenuView(pImpl.OwnerPage is CustomRootPageBase, closeF);
             CustomRootPageImpl.OnDidShowAsPopup = pView => ((pView as ChartIndSettingPageViewBase)?.BindingContext as ChartIndSettingVM)?.ResetPrmV();
-            var main = new Thread(() => { try { StartAsOnAndroid(OpenMenuSettingsNoticesAndDeposit); } catch (Exception e) { error = e; } });
-            main.Start();
-            main.Join();
+            var error = OnMainThread(() => { StartAsOnAndroid(OpenMenuSettingsNoticesAndDeposit); });
             (CustomRootPageImpl.HamburgerMenuContentF, CustomRootPageImpl.OnDidShowAsPopup) = (menuF, didShowF);
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
@@ -178,11 +176,10 @@ namespace ElnoRex.Tests.ViewsTests {
         /// </summary>
         [Fact]
         public void TheRankingTabAndTheMenusMarketChoice() {
-            Exception error = null;
             var (menuF, didShowF) = (CustomRootPageImpl.HamburgerMenuContentF, CustomRootPageImpl.OnDidShowAsPopup);
             CustomRootPageImpl.HamburgerMenuContentF = (pImpl, closeF) => new ElnoRex.Views.HamburgerMenuView(pImpl.OwnerPage is CustomRootPageBase, closeF);
             CustomRootPageImpl.OnDidShowAsPopup = pView => { };
-            var main = new Thread(() => { try { StartAsOnAndroid(app => {
+            var error = OnMainThread(() => { StartAsOnAndroid(app => {
                 var vMgr = MELSALIN.Services.resolve<ViewMgr>();
                 var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
                 ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
@@ -212,9 +209,7 @@ namespace ElnoRex.Tests.ViewsTests {
                 Assert.Equal(new[] { true, false }, items.Select(x => x.Selected));
                 Assert.Equal(new[] { "1" }, ForeignSetting.getSecTs());
                 Assert.Contains("\"Selected\":false", MELSALIN.Services.resolve<Storage.IStorageMgr>().ReadAsString("foreignSetting.json").Value.Replace(" ", ""));
-            }); } catch (Exception e) { error = e; } });
-            main.Start();
-            main.Join();
+            }); });
             (CustomRootPageImpl.HamburgerMenuContentF, CustomRootPageImpl.OnDidShowAsPopup) = (menuF, didShowF);
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
@@ -225,8 +220,7 @@ namespace ElnoRex.Tests.ViewsTests {
         /// </summary>
         [Fact]
         public void TheBuyingPowerAndForexKeysGiveTheirPages() {
-            Exception error = null;
-            var main = new Thread(() => { try { StartAsOnAndroid(app => {
+            var error = OnMainThread(() => { StartAsOnAndroid(app => {
                 var vMgr = MELSALIN.Services.resolve<ViewMgr>();
                 var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
                 ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
@@ -242,9 +236,7 @@ namespace ElnoRex.Tests.ViewsTests {
                     using (page.TitleSub.Subscribe(t => shown = t)) { }
                     Assert.Equal(title, shown);
                 }
-            }); } catch (Exception e) { error = e; } });
-            main.Start();
-            main.Join();
+            }); });
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
 
@@ -255,12 +247,9 @@ namespace ElnoRex.Tests.ViewsTests {
         /// </summary>
         [Fact]
         public void TheLoginPopupRefusesAWrongPasswordAndSignsInWithTheRight() {
-            Exception error = null;
             var didShowF = CustomRootPageImpl.OnDidShowAsPopup;
             CustomRootPageImpl.OnDidShowAsPopup = pView => ((pView as ChartIndSettingPageViewBase)?.BindingContext as ChartIndSettingVM)?.ResetPrmV();
-            var main = new Thread(() => { try { StartAsOnAndroid(SignInFromTheHomePage); } catch (Exception e) { error = e; } });
-            main.Start();
-            main.Join();
+            var error = OnMainThread(() => { StartAsOnAndroid(SignInFromTheHomePage); });
             CustomRootPageImpl.OnDidShowAsPopup = didShowF;
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
@@ -301,10 +290,9 @@ namespace ElnoRex.Tests.ViewsTests {
         /// </summary>
         [Fact]
         public void TheRankingTabsCoverSignsIn() {
-            Exception error = null;
             var didShowF = CustomRootPageImpl.OnDidShowAsPopup;
             CustomRootPageImpl.OnDidShowAsPopup = pView => { };
-            var main = new Thread(() => { try { StartAsOnAndroid(app => {
+            var error = OnMainThread(() => { StartAsOnAndroid(app => {
                 var vMgr = MELSALIN.Services.resolve<ViewMgr>();
                 var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
                 ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
@@ -320,9 +308,7 @@ namespace ElnoRex.Tests.ViewsTests {
                 (vm.Id, vm.Pass) = (TradingServerStandIn.Accounts[0].Id, TradingServerStandIn.Accounts[0].Password);
                 vm.LoginBtnVM.Command.Execute(null);
                 WaitFor(() => !cover.IsVisible && !Descendants(app.MainPage).OfType<ElnoRex.Views.LoginPageView>().Any() ? "" : null, "cover and popup gone");
-            }); } catch (Exception e) { error = e; } });
-            main.Start();
-            main.Join();
+            }); });
             CustomRootPageImpl.OnDidShowAsPopup = didShowF;
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }

@@ -15,19 +15,16 @@ namespace ElnoRex.Tests.ViewsTests {
     [Collection("Forms")]
     public class SymbolScreensFromTheStartTests {
         static void FromTheHomePage(Action<App, ViewMgr, HomeView> f) {
-            Exception error = null;
             // what MainActivityBase sets: the step after a popup is shown
             var didShowF = AppCommon.Views.CustomRootPageImpl.OnDidShowAsPopup;
             AppCommon.Views.CustomRootPageImpl.OnDidShowAsPopup = pView => ((pView as AppCommon.Views.ChartIndSettingPageViewBase)?.BindingContext as ChartIndSettingVM)?.ResetPrmV();
-            var main = new Thread(() => { try { StartAsOnAndroid(app => {
+            var error = AppStartTests.OnMainThread(() => { StartAsOnAndroid(app => {
                 var vMgr = MELSALIN.Services.resolve<ViewMgr>();
                 var walk = WaitFor(() => vMgr.CurrentPageView as WalkThroughContainerView, "walkthrough");
                 ((WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
                 Assert.True(GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
                 f(app, vMgr, WaitFor(() => vMgr.CurrentPageView as HomeView, "home page"));
-            }); } catch (Exception e) { error = e; } });
-            main.Start();
-            main.Join();
+            }); });
             AppCommon.Views.CustomRootPageImpl.OnDidShowAsPopup = didShowF;
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
