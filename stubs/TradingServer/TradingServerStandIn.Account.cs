@@ -279,6 +279,10 @@ namespace ElnoRex.StandIns
             ["OrderQty"] = o.Qty, ["CumQty"] = o.ExecQty, ["Price"] = o.IsMarket ? 0 : o.Price, ["OrderPriceUnit"] = "円",
             ["CalculatedPrice"] = PriceNow(o.Sym), ["UpdateDateTime"] = Stamp(o.Updated), ["ExpireDay"] = o.Sent["ExpireDay"],
             ["Note"] = "",
+            // The simple mode's order cells (SimpleOrderListCellView, SimpleOrderListCellVM): the
+            // amount, the trading unit the quantity is shown in, whether a tap may cancel.
+            ["EzTradingValue"] = (o.State == 2 ? o.ExecPrice : o.IsMarket ? PriceNow(o.Sym) : o.Price) * o.Qty,
+            ["TradingUnit"] = o.Sym.IsStock ? 100 : 1, ["CanCancelOrder"] = o.State == 1,
         };
 
         static JObject OrderDetail(Order o)

@@ -82,6 +82,22 @@ namespace ElnoRex.Tests.MELSALINModel {
         }
 
         [Fact]
+        public void TheSimpleOrderListShowsTheAccountsOrdersTwoToARow() {
+            Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Buy, PriceT.Nariyuki, 0m), false));
+            Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Sell, PriceT.Sasine, 1300m), false));
+            MELSALIN.Services.regist<Setting.ISettingMgr>(new ElnoRex.Tests.ElnoRexFS.PassSaveSettings());
+            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ElnoRex.Tests.ViewsTests.ViewTestScope.OverNoFiles<ForeignSetting.ForeignSettingMgr>());
+            var list = new ElnoRex.FS.SimpleOrderListViewModel();
+            list.OnActivate();
+            Until(() => list.PairList.Count == 1);
+            var row = Assert.Single(list.PairList);
+            Assert.True(row.CellRVisibleSub.Value);
+            // the quantity in trading units: 200 shares of a 100-share unit
+            Assert.Equal("2", row.CellL.KV["OrderUnitQty"]);
+            Assert.Equal("True", row.CellR.KV["CanCancelOrder"]);
+        }
+
+        [Fact]
         public void TheCommissionScreenShowsTheAccountsCourses() {
             var commission = new AccountCommissionVM();
             commission.OnActivate();

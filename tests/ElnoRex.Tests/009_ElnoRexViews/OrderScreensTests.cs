@@ -41,6 +41,27 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
+        public void SimpleOrderShowsTheStepItsFlowWaitsIn() {
+            using var scope = new ViewTestScope();
+            MELSALIN.Services.regist<Setting.ISettingMgr>(new ViewTestScope.Settings());
+            var vm = new ElnoRex.FS.SimpleOrderVM(ElnoRex.FS.SimpleOrdMode.SOMBuy, SecT.Kabushiki, "9901", ExchangeCode.Tse);
+            var v = new SimpleOrderView { BindingContext = vm };
+            bool Shown(Element e) => e == v || ((VisualElement)e).IsVisible && Shown(e.Parent);
+            string[] Shows() => ViewTestScope.All(v).Where(e => e is Button || e is Label).Where(Shown)
+                .Select(e => e is Button b ? b.Text : ((Label)e).Text).ToArray();
+            vm._stateSub.Value = ElnoRex.FS.SimpleOrdState.WaitOrder;
+            Assert.Contains("注文", Shows());
+            Assert.DoesNotContain("確認", Shows());
+            vm._ordConditionSub.Value = "※この注文は成行(100株)で発注します。";
+            vm._stateSub.Value = ElnoRex.FS.SimpleOrdState.WaitConfirm;
+            Assert.Contains("※この注文は成行(100株)で発注します。", Shows());
+            Assert.DoesNotContain("注文", Shows());
+            vm._stateSub.Value = ElnoRex.FS.SimpleOrdState.WaitComplete;
+            Assert.Contains("注文を受け付けました", Shows());
+            Assert.Contains("注文一覧", Shows());
+        }
+
+        [Fact]
         public void BoardIsCoveredForAUserWithoutAnAccount() {
             using var scope = new ViewTestScope();
             var v = new BoardView();                                     // LoginMgr starts not signed in

@@ -346,12 +346,13 @@ namespace App.OrderFlow
 
                 if (choice is FSharpChoice<AccountType, bool, Unit>.Choice2Of3 choice2)
                 {
-                    // True opens the settings popup and keeps the screen waiting; false closes the
+                    // True opens the settings popup and ends this flow: closing the popup activates
+                    // the panel again, which starts the flow afresh (OnActivate); false closes the
                     // screen and ends the flow.
                     if (choice2.Item)
                     {
                         this.@this.postVMsg.Invoke(ViewMessage.NewVMShowAsPopup(new MELSALIN.Model.SettingUtil.SettingVM()));
-                        return this.normalErrState;
+                        return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
                     }
                     this.@this.close();
                     return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();

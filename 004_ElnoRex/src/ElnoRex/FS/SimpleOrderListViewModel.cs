@@ -26,6 +26,23 @@ namespace ElnoRex.FS {
         internal ObservableCollection<PairCellVM<SimpleOrderListCellVM>> _pairList;
         internal SimpleOrderListFilterVM _filterVM;
 
+        /// <summary>
+        /// The account's orders two to a row: rows post through the app's message sink; the pair
+        /// rows are rebuilt from ResultList on every change (RebuildPairListHandler); the filter's
+        /// result refines the list as the base's refine panel does.
+        /// </summary>
+        public SimpleOrderListViewModel() {
+            this.@this = new FSharpRef<SimpleOrderListViewModel>(this);
+            this.postVMsg = new App.OrderFlow.OrderListHandlers.PostViewMessageHandler(this);
+            this._pairList = new ObservableCollection<PairCellVM<SimpleOrderListCellVM>>();
+            this._filterVM = new SimpleOrderListFilterVM();
+            var resultList = this.ResultList;
+            var changed = Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<System.Collections.Specialized.NotifyCollectionChangedEventHandler, System.Collections.Specialized.NotifyCollectionChangedEventArgs>(
+                new App.OrderFlow.OrderListHandlers.SubscribeCollectionChanged(resultList), new App.OrderFlow.OrderListHandlers.UnsubscribeCollectionChanged(resultList), new App.OrderFlow.OrderListHandlers.CollectionChangedHandlerFactory());
+            Microsoft.FSharp.Control.CommonExtensions.AddToObservable(changed, new App.OrderFlow.OrderListHandlers.RebuildPairListHandler { @this = this });
+            Microsoft.FSharp.Control.ObservableModule.Subscribe(this.EvtRefineExecuteResult, this._filterVM.OrderRefineExecuteResultEvt);
+        }
+
         internal SimpleOrderListCellVM kvoToCellVM(KVOwner kvo) {
             // Each cell gets the same message sink as the list, so cancel popups open from the
             // parent's context.
