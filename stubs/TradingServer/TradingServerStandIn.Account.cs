@@ -45,7 +45,7 @@ namespace ElnoRex.StandIns
         readonly List<Position> positions = new List<Position>();
         // Settings the app sends and reads back (name of the setting -> its reply).
         readonly Dictionary<string, JObject> kept = new Dictionary<string, JObject>();
-        readonly HashSet<string> readNotices = new HashSet<string>();
+        readonly Dictionary<string, DateTime> readNotices = new Dictionary<string, DateTime>();   // notice ID -> when read
         int lastOrderNo, lastPositionNo;
 
         static string Day(DateTime t) => t.ToString("yyyyMMdd", Inv);
@@ -103,7 +103,7 @@ namespace ElnoRex.StandIns
                         return Notices(q).ToString();
                     case "ReadNotifyContents":
                         // {ID, ReadState 2}: the notice is read.
-                        readNotices.Add((string)b["ID"]);
+                        readNotices[(string)b["ID"]] = DateTime.Now;
                         return Ok().ToString();
                     case "MailInfo":
                         // The mail notices (MailSettingVM's parser): MailInfoParam[0].MailTypes, as SetMailInfo sends them.
@@ -118,7 +118,7 @@ namespace ElnoRex.StandIns
                         var div = Kept("DividendReceiveType", new JObject { ["DividendReceiveType"] = 1 });
                         div["ResultCode"] = "0";
                         div["Message"] = "";
-                        div["BackOfficeDividendReceiveTypeText"] = (int)div["DividendReceiveType"] == 1 ? "株式数比例配分方式" : "登録配当金受領口座方式";
+                        div["BackOfficeDividendReceiveTypeText"] = new[] { "", "株式数比例配分方式", "登録配当金受領口座方式", "配当金領収証方式" }[(int)div["DividendReceiveType"]];
                         return div.ToString();
                     case "GetAccountInfo":
                         // The account's master (SetJrNisaSupport, VipVM): AccountMaster with the NISA kind sent by SetAccountType.
@@ -535,14 +535,18 @@ namespace ElnoRex.StandIns
             };
         }
 
-        /// <summary>The notices (InformationViewModel, InfoList's unread count): a few plain rows, less the read ones when asked.</summary>
+        /// <summary>The notices (InformationViewModel, InformationDetailVM, InfoList's unread count): three plain
+        /// rows of the list asked (NotifyContentsType 0 all, 1 the account's own), less the read ones when asked.</summary>
         JObject Notices(NameValueCollection q)
         {
+            string type = q["NotifyContentsType"] == "1" ? "1" : "0";
             var rows = Enumerable.Range(1, 3).Select(i => new JObject
             {
-                ["ID"] = i.ToString(Inv), ["Title"] = "お知らせ " + i, ["Content"] = "見本のお知らせです (" + i + ")",
+                ["ID"] = type + i, ["Title"] = (type == "1" ? "お客様へのお知らせ " : "お知らせ ") + i,
+                ["Contents"] = "見本のお知らせです (" + type + i + ")", ["Priority"] = i == 1 ? 1 : 0,
                 ["ImportantFlg"] = i == 1, ["StartDateTime"] = Stamp(DateTime.Today.AddDays(-i)), ["ShowDateFrom"] = Stamp(DateTime.Today.AddDays(-i)),
-                ["IsRead"] = readNotices.Contains(i.ToString(Inv)),
+                ["ApplyDateTo"] = Stamp(DateTime.Today.AddDays(30 - i)),
+                ["IsRead"] = readNotices.ContainsKey(type + i), ["ReadTime"] = readNotices.TryGetValue(type + i, out var t) ? Stamp(t) : "",
             }).Where(r => !((q["_where"] ?? "").Contains("IsRead=false") && (bool)r["IsRead"])).ToList();
             return new JObject { ["Result"] = 0, ["TotalCount"] = rows.Count, ["ResultList"] = new JArray(rows) };
         }

@@ -50,13 +50,17 @@ namespace MELSALIN.Model
     }
 
     /// <summary>
-    /// How dividends are received; sent to the server as its integer. None means no type chosen
-    /// (DividedReceiveSettingVM.setReq then sends nothing).
+    /// How dividends are received; sent to the server as its integer (GetDividendReceiveType's
+    /// DividendReceiveType). None means no type chosen (DividedReceiveSettingVM.setReq then sends
+    /// nothing).
     /// </summary>
     [Serializable]
     public enum DividedReceiveType
     {
-        None = 0
+        None = 0,
+        KabushikiSuuHirei = 1,
+        TourokuKouza = 2,
+        Ryoushuusho = 3
     }
 
     /// <summary>

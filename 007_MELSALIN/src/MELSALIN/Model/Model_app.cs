@@ -395,6 +395,25 @@ namespace MELSALIN.Model
         internal JsonParseUtil.JsonParser<Tuple<string, string, int, string>> divRecParser;
         internal int initState;
 
+        /// <summary>
+        /// The dividend receive type: the current one (GetDividendReceiveType: ResultCode, Message,
+        /// DividendReceiveType and its text) shown above the list of types to change to.
+        /// </summary>
+        public DividedReceiveSettingVM()
+        {
+            postVMsg = new DividedReceiveClosures.ViewMessagePoster(this);
+            types = ListModule.OfArray(new[] {
+                Tuple.Create("株式数比例配分方式", DividedReceiveType.KabushikiSuuHirei),
+                Tuple.Create("登録配当金受領口座方式", DividedReceiveType.TourokuKouza),
+                Tuple.Create("配当金領収証方式", DividedReceiveType.Ryoushuusho) });
+            _curValSub = new CommonUtil.Subject<DividedReceiveType>(DividedReceiveType.None);
+            _curValStrSub = new CommonUtil.Subject<string>("");
+            _seleVM = SettingUtil.toSeleVM("配当金受取方式", types, _curValSub);
+            divRecParser = JsonParseUtil.jparser.Bind(FSharpFunc<JsonParseUtil.JsonParser<string>, string>.InvokeFast(JsonParseUtil.op_LessBarGreater<string>(),
+                JsonParseUtil.atAs<string>("ResultCode", new DividedReceiveClosures.InvariantStringConverter()), ""), new DividedReceiveClosures.ErrorMessageParser());
+            initState = 1;
+        }
+
         public override void OnActivate()
         {
             if (initState < 1) { LanguagePrimitives.IntrinsicFunctions.FailInit(); }
