@@ -88,5 +88,33 @@ namespace ElnoRex.Tests.MELSALINModel {
             Until(() => commission.CommissionCourseItems.Items.Length > 0);
             Assert.Equal(new[] { "標準コース", "電話標準コース" }, commission.CommissionCourseItems.Items.Select(r => r.KeyValues["CourseName"]));
         }
+
+        [Fact]
+        public void ADividendReceiveTypeChosenIsSavedAndReadBack() {
+            var div = new DividedReceiveSettingVM();
+            div.OnActivate();
+            Until(() => div.CurrentValue.Value != "");
+            Assert.Equal("株式数比例配分方式", div.CurrentValue.Value);
+            div.SeleVM.Candidates[1].SeleCmd.Execute(null);
+            div.SetDibidedReceiveCmd.Execute(null);
+            DividedReceiveSettingVM again = null;
+            Until(() => { again = new DividedReceiveSettingVM(); again.OnActivate(); Thread.Sleep(100); return again.CurrentValue.Value == "登録配当金受領口座方式"; });
+            Assert.True(again.SeleVM.Candidates[1].CheckedSub.Value);
+        }
+
+        [Fact]
+        public void MailNoticesSwitchedOffAreSavedAndReadBack() {
+            var mail = new MailSettingVM(null);
+            mail.OnActivate();
+            Until(() => mail.GItems.Items[1].EnableSub.Value && mail.OItems.Items[1].EnableSub.Value);
+            mail.GItems.Items[1].EnableSub.Value = false;
+            mail.OItems.Items[0].EnableSub.Value = true;
+            mail.SendCmd.Execute(null);
+            // the sends are not awaited: the screen is opened again until it reads them back
+            MailSettingVM again = null;
+            Until(() => { again = new MailSettingVM(null); again.OnActivate(); Thread.Sleep(100); return again.OItems.Items[0].EnableSub.Value && again.GItems.Items[0].EnableSub.Value; });
+            Assert.Equal(new[] { true, false }, again.GItems.Items.Select(i => i.EnableSub.Value));
+            Assert.True(again.OItems.Items[1].EnableSub.Value);
+        }
     }
 }

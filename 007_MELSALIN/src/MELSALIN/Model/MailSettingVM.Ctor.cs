@@ -25,10 +25,12 @@ namespace MELSALIN.Model
             this._execSub = new CommonUtil.Subject<bool>(false);
             this._execUSSub = new CommonUtil.Subject<bool>(false);
             this._visibleMailTypeSet = visibleMailTypes == null ? SetModule.Empty<string>() : SetModule.OfArray(visibleMailTypes.Value);
-            this._address = new CommonUtil.Subject<string>("");
+            // The address shown and sent is the signed-in account's (its AccountMaster's MailAddress).
+            this._address = new CommonUtil.Subject<string>(MELSALIN.Services.resolve<CommonServices.ILoginMgr>().CurrentUser is User.AccUser acc ? acc.accAttr.MailAddress : "");
             this._loginInformFlag = new CommonUtil.Subject<bool>(true);
-            this._genbutsuList = this.mailTypeFilter(new MailSettingItem[0]);
-            this._shionyouList = this.mailTypeFilter(new MailSettingItem[0]);
+            // The server's mail types of cash and of margin trades (the trading server's stand-in names them).
+            this._genbutsuList = this.mailTypeFilter(new[] { item("約定通知", "Execution"), item("注文失効通知", "OrderExpire") });
+            this._shionyouList = this.mailTypeFilter(new[] { item("追証発生通知", "MarginCall") });
             // The login notices are the only mail types the code names (SuccessOrFailureFilter).
             this._otherList = this.mailTypeFilter(new[] { item("ログイン成功通知", "SuccessInform"), item("ログイン失敗通知", "FailureInform") });
             this._hiddenList = new Items.ObservableItems<MailSettingItem>(new MailSettingItem[0]);
