@@ -134,9 +134,17 @@ namespace ElnoRex.StandIns
                         kept[name.Substring(3)] = b;
                         return Ok().ToString();
                     case "SetPasswordTrade":
-                    case "ResetPasswordTrade":
+                        // The trade password set ({TradePassword}); a reset asked for is done.
                         kept["PasswordTrade"] = b;
+                        kept.Remove("ResetPasswordTrade");
                         return Ok().ToString();
+                    case "ResetPasswordTrade":
+                        // A reset asked for: the next sign-in asks for a new trade password (AuthenticationResult).
+                        kept["ResetPasswordTrade"] = b;
+                        return Ok().ToString();
+                    case "GetAccountContract":
+                        // The count of executed orders (the review prompt after a sign-in, ModelCommonUtil's LoginCountAsyncBody).
+                        return new JObject { ["Result"] = 0, ["ContractCount"] = orders.Count(o => o.State == 2) }.ToString();
                     case "KaitoriSeikyu":
                         return Ok().ToString();
                     case "SwapCalendar":
@@ -144,6 +152,14 @@ namespace ElnoRex.StandIns
                     default:
                         return null;
                 }
+        }
+
+        /// <summary>The sign-in's AuthenticationResult (Services.authResParser): after a trade password
+        /// reset the account must set a new one (NotChangeTradePasswordFlg), else nothing (null).</summary>
+        string AuthenticationResult()
+        {
+            lock (orders)
+                return kept.ContainsKey("ResetPasswordTrade") ? "{\"NotReadDocumentFlg\":false,\"NotChangeTradePasswordFlg\":true}" : "null";
         }
 
         static JObject Ok() => new JObject { ["Result"] = 0, ["ResultCode"] = "0", ["Message"] = "" };

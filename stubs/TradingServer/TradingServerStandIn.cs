@@ -103,7 +103,7 @@ namespace ElnoRex.StandIns
                 if (refused != null)
                     return "{\"Result\":\"1\",\"Message\":\"" + refused + "\"}";
                 return "{\"Result\":\"0\",\"Message\":\"\",\"StartupDecision\":0,\"StartupDecisionMessage\":\"\","
-                    + "\"SessionID\":\"" + sid + "\",\"AuthenticationResult\":null,"
+                    + "\"SessionID\":\"" + sid + "\",\"AuthenticationResult\":" + (account == null ? "null" : AuthenticationResult()) + ","
                     + (account == null ? "" : "\"AccountMaster\":" + AccountMaster(account) + ",")
                     + "\"ClientSetting\":[{\"Key\":\"SSOUrl\",\"Value\":\"" + root + "SSO/\"},{\"Key\":\"SSOApi\",\"Value\":\"SignOn\"}]}";
             }
