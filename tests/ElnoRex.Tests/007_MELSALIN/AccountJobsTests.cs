@@ -116,5 +116,18 @@ namespace ElnoRex.Tests.MELSALINModel {
             Assert.Equal(new[] { true, false }, again.GItems.Items.Select(i => i.EnableSub.Value));
             Assert.True(again.OItems.Items[1].EnableSub.Value);
         }
+
+        [Fact]
+        public void ATradePasswordIsSetOnlyOnceItsConfirmationMatches() {
+            var done = new System.Threading.Tasks.TaskCompletionSource<int>();
+            var set = new SetPasswordTradeVM(done);
+            set.NewPassSub.Value = "1234";
+            set.NewChkPassSub.Value = "1243";
+            set.SetPasswordCmd.Execute(null);
+            Assert.False(done.Task.Wait(300));
+            set.NewChkPassSub.Value = "1234";
+            set.SetPasswordCmd.Execute(null);
+            Assert.True(done.Task.Wait(5000));
+        }
     }
 }
