@@ -368,8 +368,10 @@ namespace ElnoRex.StandIns
             return Accepted(ConfirmRows(o.Sym, o.Sent, o.IsMarket ? "成行" : o.Price.ToString("#,0.####", Inv) + "円", o.Qty, o.Price * o.Qty));
         }
 
-        static JObject PositionRow(Position p)
+        JObject PositionRow(Position p)
         {
+            // HoldQty: what the working orders that settle the symbol's positions hold back.
+            decimal held = orders.Where(o => o.State == 1 && o.Sym == p.Sym && o.Side != p.Side && o.CashMargin == (p.CashMargin == 1 ? 1 : 3)).Sum(o => o.Qty);
             decimal now = PriceNow(p.Sym), pl = (now - p.Price) * p.Qty * (p.Side == 2 ? 1 : -1);
             return new JObject
             {
@@ -377,7 +379,7 @@ namespace ElnoRex.StandIns
                 ["Symbol"] = p.Sym.Code, ["Exchange"] = p.Sym.Exchange, ["SecurityType"] = p.Sym.SecT,
                 ["SymbolName"] = p.Sym.Name, ["SymbolForDisp"] = p.Sym.Code, ["ExchangeName"] = "東証",
                 ["Side"] = p.Side, ["AccountType"] = p.AccountType, ["MarginTradeType"] = p.MarginTradeType,
-                ["LeavesQty"] = p.Qty, ["HoldQty"] = 0, ["TradingUnit"] = p.Sym.IsStock ? 100 : 1,
+                ["LeavesQty"] = p.Qty, ["HoldQty"] = Math.Min(p.Qty, held), ["TradingUnit"] = p.Sym.IsStock ? 100 : 1,
                 ["PositionPrice"] = p.Price, ["CalculatedPrice"] = now, ["PositionValue"] = now * p.Qty,
                 ["ProfitOrLoss"] = pl, ["ProfifOrLossPercent"] = Math.Round(pl * 100m / (p.Price * p.Qty), 2),
                 ["ExecutionDay"] = Day(p.Opened),
