@@ -145,7 +145,11 @@ namespace ElnoRex.StandIns
                     case "GetAccountContract":
                         // The count of executed orders (the review prompt after a sign-in, ModelCommonUtil's LoginCountAsyncBody).
                         return new JObject { ["Result"] = 0, ["ContractCount"] = orders.Count(o => o.State == 2) }.ToString();
+                    case "SLTOUList":
+                        return OddLots().ToString();
                     case "KaitoriSeikyu":
+                        // A buy-back request of a symbol's odd lot in an account type ({Symbol, AccountType, TradePassword, ...}).
+                        kept["Kaitori@" + b["Symbol"] + "@" + b["AccountType"]] = b;
                         return Ok().ToString();
                     case "SwapCalendar":
                         return SwapCalendar(q).ToString();
@@ -566,6 +570,28 @@ namespace ElnoRex.StandIns
             }).Where(r => !((q["_where"] ?? "").Contains("IsRead=false") && (bool)r["IsRead"])).ToList();
             return new JObject { ["Result"] = 0, ["TotalCount"] = rows.Count, ["ResultList"] = new JArray(rows) };
         }
+
+        /// <summary>The odd lots (SLTOUListVM, SLTOUConfirmVM): per symbol and account type, the cash holding's
+        /// shares below a trading unit of 100, to be bought back at today's price; State 12 while a
+        /// buy-back may be asked, 13 once asked (KaitoriSeikyu).</summary>
+        JObject OddLots() => new JObject
+        {
+            ["Result"] = 0,
+            ["ResultList"] = new JArray(positions.Where(p => p.CashMargin == 1 && p.Sym.IsStock).GroupBy(p => (p.Sym, p.AccountType))
+                .Select(g => (g.Key.Sym, g.Key.AccountType, odd: g.Sum(p => p.Qty) % 100)).Where(l => l.odd > 0).Select(l =>
+                {
+                    bool asked = kept.ContainsKey("Kaitori@" + l.Sym.Code + "@" + l.AccountType);
+                    decimal price = PriceNow(l.Sym);
+                    return new JObject
+                    {
+                        ["Symbol"] = l.Sym.Code, ["SymbolName"] = l.Sym.Name, ["AccountType"] = l.AccountType.ToString(Inv),
+                        ["AccountTypeText"] = l.AccountType == 2 ? "一般" : "特定", ["OddQty"] = l.odd,
+                        ["KaitoriFlag"] = !asked, ["State"] = asked ? 13 : 12, ["StateText"] = asked ? "受付済" : "請求可",
+                        ["KaitoriDay"] = Day(DateTime.Today.AddDays(1)), ["KaitoriPrice"] = price, ["KaitoriValue"] = Math.Floor(price * l.odd),
+                        ["UpdateDay"] = Day(DateTime.Today),
+                    };
+                })),
+        };
 
         /// <summary>The swap calendar (SwapCalendarVM): the months it may show and no rows.</summary>
         static JObject SwapCalendar(NameValueCollection q) => new JObject
