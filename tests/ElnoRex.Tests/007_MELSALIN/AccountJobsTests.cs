@@ -45,9 +45,9 @@ namespace ElnoRex.Tests.MELSALINModel {
             return r;
         }
 
-        static OU.Order Order(Side side, PriceT priceT, decimal price) =>
+        static OU.Order Order(Side side, PriceT priceT, decimal price, decimal qty = 200m) =>
             new OU.Order(ExecM.Normal, "pw", false, "9901", ExchangeCode.Tse, SecT.Kabushiki, side, CashMrgn.Genbutsu, MarginTerm.None, OrderType.Zaraba,
-                priceT, price, 200m, null, null, null, null, TIForce.Tuujou, 20261231, null, AccountType.Tokutei, OrdRoute.OrdPanel);
+                priceT, price, qty, null, null, null, null, TIForce.Tuujou, 20261231, null, AccountType.Tokutei, OrdRoute.OrdPanel);
 
         [Fact]
         public void ALimitOrderIsShownInItsDetailThenReplacedThenCancelled() {
@@ -128,6 +128,22 @@ namespace ElnoRex.Tests.MELSALINModel {
             set.NewChkPassSub.Value = "1234";
             set.SetPasswordCmd.Execute(null);
             Assert.True(done.Task.Wait(5000));
+        }
+
+        [Fact]
+        public void AnOddLotIsListedAndItsBuyBackAskedWithTheTradePassword() {
+            Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Buy, PriceT.Nariyuki, 0m, 150m), false));
+            var list = new SLTOUListVM();
+            list.OnActivate();
+            Until(() => list.ResultList.Count == 1);
+            Assert.Equal("50", list.ResultList[0].KeyValues["OddQty"]);
+            MELSALIN.Services.regist<Setting.ISettingMgr>(new ElnoRex.Tests.ElnoRexFS.PassSaveSettings());
+            var confirm = new SLTOUConfirmVM(list.ResultList[0]);
+            confirm.ExecuteCmd.Execute(null);   // no trade password: nothing is sent
+            confirm.Pass = "1234";
+            confirm.ExecuteCmd.Execute(null);
+            Until(() => { list.OnActivate(); Thread.Sleep(100); return list.ResultList[0].KeyValues["KaitoriFlag"] == "False"; });
+            Assert.Equal("受付済", list.ResultList[0].KeyValues["StateText"]);
         }
     }
 }
