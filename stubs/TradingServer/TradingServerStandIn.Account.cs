@@ -178,10 +178,14 @@ namespace ElnoRex.StandIns
                     ["UpperLimit"] = s.Base * 1.3m, ["LowerLimit"] = s.Base * 0.7m, ["TradingUnit"] = s.IsStock ? 100 : 1,
                     ["TickSizeGroup"] = PriceRangeGroupCode, ["OrderPriceUnit"] = "円", ["QtyUnitName"] = s.IsStock ? "株" : "枚", ["ControlUnit"] = 1,
                     ["ExchangeDivisions"] = new JArray(new JObject { ["Exchange"] = s.Exchange, ["Name"] = "東証" }),
+                    // A stock trades on margin, sold or bought: 制度信用 (MarginTerm 1; the app reads the term lists).
+                    ["MarginSellTradeTypes"] = new JArray(s.IsStock ? new[] { 1 } : new int[0]),
+                    ["MarginBuyTradeTypes"] = new JArray(s.IsStock ? new[] { 1 } : new int[0]),
                 },
                 ["ExpireList"] = new JArray(Enumerable.Range(0, 5).Select(i => new JObject
                     { ["Caption"] = DateTime.Today.AddDays(i).ToString("MM/dd", Inv), ["ExpireDay"] = Day(DateTime.Today.AddDays(i)), ["IsDefault"] = i == 0 })),
-                ["Asset"] = Rows(("現物買付可能額", cash - Reserved, "円")),
+                // The buying power of the trade: cash, or margin (CashMargin 2 new, 3 closing).
+                ["Asset"] = (string)b["CashMargin"] is "2" or "3" ? Rows(("信用新規建余力", MarginPower, "円")) : Rows(("現物買付可能額", cash - Reserved, "円")),
                 // The account's positions of the symbol, which a sell or a closing order settles.
                 ["PositionSummary"] = new JArray(positions.Where(p => p.Sym == s).Select(PositionRow)),
             };
@@ -252,11 +256,12 @@ namespace ElnoRex.StandIns
                 });
                 return;
             }
-            // A settlement: the oldest positions of the symbol (or the ones named) are closed.
+            // A settlement: the positions named (ClosePositions: HoldID and Qty), else the oldest of the symbol, are closed.
+            var named = ((o.Sent["ClosePositions"] as JArray) ?? new JArray()).ToDictionary(c => (string)c["HoldID"], c => (decimal)c["Qty"]);
             decimal left = o.Qty;
-            foreach (var p in positions.Where(p => p.Sym == o.Sym && p.Side != o.Side).ToList())
+            foreach (var p in positions.Where(p => p.Sym == o.Sym && p.Side != o.Side && (named.Count == 0 || named.ContainsKey(p.Id))).ToList())
             {
-                decimal n = Math.Min(left, p.Qty);
+                decimal n = Math.Min(left, named.Count == 0 ? p.Qty : Math.Min(p.Qty, named[p.Id]));
                 p.Qty -= n;
                 left -= n;
                 decimal gain = n * (o.ExecPrice - p.Price) * (p.Side == 2 ? 1 : -1);
@@ -387,15 +392,37 @@ namespace ElnoRex.StandIns
             };
         }
 
-        /// <summary>One symbol's positions, one row each (the position detail's GetPosition).</summary>
-        JObject PositionDetail(NameValueCollection q) =>
-            new JObject { ["Result"] = 0, ["ResultList"] = new JArray(PositionsOf(q).Select(PositionRow)) };
+        /// <summary>
+        /// One symbol's positions of a side (the position detail's GetPosition, BasePositionDetailListViewModel):
+        /// under PositionList one row each, with its P/L rate and its Expenses (Name, Value): a margin
+        /// position's interest (2.8% a year; 1.1% lending fee for a sell) for the days held, at least one,
+        /// and its due day (ExpireDay).
+        /// </summary>
+        JObject PositionDetail(NameValueCollection q) => new JObject
+        {
+            ["Result"] = 0,
+            ["PositionList"] = new JArray(PositionsOf(q).Select(p =>
+            {
+                var r = PositionRow(p);
+                r["ProfitOrLossPercent"] = r["ProfifOrLossPercent"];
+                r["ExpireDay"] = p.CashMargin == 1 ? "" : Day(p.Opened.AddMonths(6));   // 制度信用: six months
+                decimal days = Math.Max(1, (DateTime.Today - p.Opened.Date).Days);
+                r["Expenses"] = new JArray(p.CashMargin == 1 ? new JObject[0] : new[] { new JObject
+                {
+                    ["Name"] = p.Side == 2 ? "買方金利" : "貸株料",
+                    ["Value"] = Math.Round(p.Price * p.Qty * (p.Side == 2 ? 0.028m : 0.011m) * days / 365m).ToString("#,0", Inv),
+                } });
+                return r;
+            })),
+        };
 
         /// <summary>Rows of {Name, Value, Unit}, as the account screens list their figures.</summary>
         static JArray Rows(params (string name, decimal value, string unit)[] rows) =>
             new JArray(rows.Select(r => new JObject { ["Name"] = r.name, ["Value"] = r.value.ToString("#,0", Inv), ["Unit"] = r.unit }));
 
         decimal StockValue => positions.Where(p => p.CashMargin == 1).Sum(p => PriceNow(p.Sym) * p.Qty);
+        /// <summary>Margin buying power: three times the free cash, less the open margin positions' value.</summary>
+        decimal MarginPower => (cash - Reserved) * 3 - positions.Where(p => p.CashMargin != 1).Sum(p => p.Price * p.Qty);
         decimal Reserved => orders.Where(o => o.State == 1 && o.Side == 2 && o.CashMargin == 1).Sum(o => o.Price * o.Qty);
 
         /// <summary>The asset summary (AccountAssetSummaryVM.convF): Asset's sections and the shortage flag.</summary>
@@ -431,7 +458,7 @@ namespace ElnoRex.StandIns
                 ["WalletList"] = new JObject
                 {
                     ["Stock"] = Wallet("StockTradableMoney", "現物買付可能額", cash - Reserved),
-                    ["Margin"] = Wallet("MarginTradableMoney", "信用新規建余力", (cash - Reserved) * 3),
+                    ["Margin"] = Wallet("MarginTradableMoney", "信用新規建余力", MarginPower),
                     ["Other"] = Wallet("WithdrawableMoney", "出金可能額", cash - Reserved),
                 },
                 ["StockTotalPol"] = stockPl, ["MarginTotalPol"] = marginPl, ["GrandTotalPol"] = stockPl + marginPl,

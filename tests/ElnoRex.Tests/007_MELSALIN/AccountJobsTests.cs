@@ -82,6 +82,21 @@ namespace ElnoRex.Tests.MELSALINModel {
         }
 
         [Fact]
+        public void AMarginBuysPositionDetailListsItClosableWithItsInterest() {
+            Run(OU.doOrder(Commodity.Sinyou, new OU.Order(ExecM.Normal, "pw", false, "9901", ExchangeCode.Tse, SecT.Kabushiki, Side.Buy, CashMrgn.Sinki, MarginTerm.SeidoShinyou,
+                OrderType.Zaraba, PriceT.Nariyuki, 0m, 300m, null, null, null, null, TIForce.Tuujou, 20261231, null, AccountType.Tokutei, OrdRoute.OrdPanel), false));
+            var row = new KVOwner();
+            row.SetKV(new[] { ("Commodity", "2"), ("Symbol", "9901"), ("Exchange", "1"), ("SecurityType", "1"), ("SymbolName", "見本電機"), ("Side", "2"),
+                ("AccountType", "4"), ("MarginTradeType", "1") }.Select(p => Tuple.Create(p.Item1, p.Item2)));
+            var detail = new PositionDetailListViewModel(row);
+            detail.OnActivate();
+            Until(() => detail.DetailList.Count == 1);
+            Assert.True(detail.CanHensai);
+            Assert.Equal("300", detail.DetailList[0].KVOwner.KeyValues["LeavesQty"]);
+            Assert.Equal("買方金利", Assert.Single(detail.DetailList[0].ExpensesDetailList.Items).Name);
+        }
+
+        [Fact]
         public void TheCommissionScreenShowsTheAccountsCourses() {
             var commission = new AccountCommissionVM();
             commission.OnActivate();

@@ -77,13 +77,14 @@ namespace MELSALIN.Model
         public System.Windows.Input.ICommand ToOrderCmd {
             get {
                 MELSALIN.Model.BaseDef.Side side = default(MELSALIN.Model.BaseDef.Side);
-                // Side 1 maps to Sell and 2 to Buy; any other value falls back to Sell.
+                // The order settles the position, so it takes the opposite side: a sold position
+                // (1) is bought back, a bought one (2) sold; any other value falls back to Sell.
                 switch (this.side) {
                     case (int)1:
-                        side = MELSALIN.Model.BaseDef.Side.Sell;
+                        side = MELSALIN.Model.BaseDef.Side.Buy;
                         break;
                     case (int)2:
-                        side = MELSALIN.Model.BaseDef.Side.Buy;
+                        side = MELSALIN.Model.BaseDef.Side.Sell;
                         break;
                     default:
                         side = MELSALIN.Model.BaseDef.Side.Sell;
@@ -459,10 +460,10 @@ namespace MELSALIN.Model
                 MELSALIN.Model.BaseDef.Side side = default(MELSALIN.Model.BaseDef.Side);
                 switch (this.side) {
                     case (int)1:
-                        side = MELSALIN.Model.BaseDef.Side.Sell;
+                        side = MELSALIN.Model.BaseDef.Side.Buy;
                         break;
                     case (int)2:
-                        side = MELSALIN.Model.BaseDef.Side.Buy;
+                        side = MELSALIN.Model.BaseDef.Side.Sell;
                         break;
                     default:
                         side = MELSALIN.Model.BaseDef.Side.Sell;
