@@ -97,11 +97,68 @@ namespace ElnoRex.Tests.MELSALINModel {
         }
 
         [Fact]
+        public void TheSimpleOrderListShowsTheAccountsOrdersTwoToARow() {
+            Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Buy, PriceT.Nariyuki, 0m), false));
+            Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Sell, PriceT.Sasine, 1300m), false));
+            MELSALIN.Services.regist<Setting.ISettingMgr>(new ElnoRex.Tests.ElnoRexFS.PassSaveSettings());
+            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ElnoRex.Tests.ViewsTests.ViewTestScope.OverNoFiles<ForeignSetting.ForeignSettingMgr>());
+            var list = new ElnoRex.FS.SimpleOrderListViewModel();
+            list.OnActivate();
+            Until(() => list.PairList.Count == 1);
+            var row = Assert.Single(list.PairList);
+            Assert.True(row.CellRVisibleSub.Value);
+            // the quantity in trading units: 200 shares of a 100-share unit
+            Assert.Equal("2", row.CellL.KV["OrderUnitQty"]);
+            Assert.Equal("True", row.CellR.KV["CanCancelOrder"]);
+        }
+
+        [Fact]
         public void TheCommissionScreenShowsTheAccountsCourses() {
             var commission = new AccountCommissionVM();
             commission.OnActivate();
             Until(() => commission.CommissionCourseItems.Items.Length > 0);
             Assert.Equal(new[] { "標準コース", "電話標準コース" }, commission.CommissionCourseItems.Items.Select(r => r.KeyValues["CourseName"]));
+        }
+
+        [Fact]
+        public void ADividendReceiveTypeChosenIsSavedAndReadBack() {
+            var div = new DividedReceiveSettingVM();
+            div.OnActivate();
+            Until(() => div.CurrentValue.Value != "");
+            Assert.Equal("株式数比例配分方式", div.CurrentValue.Value);
+            div.SeleVM.Candidates[1].SeleCmd.Execute(null);
+            div.SetDibidedReceiveCmd.Execute(null);
+            DividedReceiveSettingVM again = null;
+            Until(() => { again = new DividedReceiveSettingVM(); again.OnActivate(); Thread.Sleep(100); return again.CurrentValue.Value == "登録配当金受領口座方式"; });
+            Assert.True(again.SeleVM.Candidates[1].CheckedSub.Value);
+        }
+
+        [Fact]
+        public void MailNoticesSwitchedOffAreSavedAndReadBack() {
+            var mail = new MailSettingVM(null);
+            mail.OnActivate();
+            Until(() => mail.GItems.Items[1].EnableSub.Value && mail.OItems.Items[1].EnableSub.Value);
+            mail.GItems.Items[1].EnableSub.Value = false;
+            mail.OItems.Items[0].EnableSub.Value = true;
+            mail.SendCmd.Execute(null);
+            // the sends are not awaited: the screen is opened again until it reads them back
+            MailSettingVM again = null;
+            Until(() => { again = new MailSettingVM(null); again.OnActivate(); Thread.Sleep(100); return again.OItems.Items[0].EnableSub.Value && again.GItems.Items[0].EnableSub.Value; });
+            Assert.Equal(new[] { true, false }, again.GItems.Items.Select(i => i.EnableSub.Value));
+            Assert.True(again.OItems.Items[1].EnableSub.Value);
+        }
+
+        [Fact]
+        public void ATradePasswordIsSetOnlyOnceItsConfirmationMatches() {
+            var done = new System.Threading.Tasks.TaskCompletionSource<int>();
+            var set = new SetPasswordTradeVM(done);
+            set.NewPassSub.Value = "1234";
+            set.NewChkPassSub.Value = "1243";
+            set.SetPasswordCmd.Execute(null);
+            Assert.False(done.Task.Wait(300));
+            set.NewChkPassSub.Value = "1234";
+            set.SetPasswordCmd.Execute(null);
+            Assert.True(done.Task.Wait(5000));
         }
     }
 }
