@@ -45,9 +45,9 @@ namespace ElnoRex.Tests.MELSALINModel {
             return r;
         }
 
-        static OU.Order Order(Side side, PriceT priceT, decimal price) =>
+        static OU.Order Order(Side side, PriceT priceT, decimal price, decimal qty = 200m) =>
             new OU.Order(ExecM.Normal, "pw", false, "9901", ExchangeCode.Tse, SecT.Kabushiki, side, CashMrgn.Genbutsu, MarginTerm.None, OrderType.Zaraba,
-                priceT, price, 200m, null, null, null, null, TIForce.Tuujou, 20261231, null, AccountType.Tokutei, OrdRoute.OrdPanel);
+                priceT, price, qty, null, null, null, null, TIForce.Tuujou, 20261231, null, AccountType.Tokutei, OrdRoute.OrdPanel);
 
         [Fact]
         public void ALimitOrderIsShownInItsDetailThenReplacedThenCancelled() {
@@ -79,6 +79,21 @@ namespace ElnoRex.Tests.MELSALINModel {
             Until(() => pl.ResultList.Count == 1);
             Assert.Equal("見本電機", pl.ResultList[0].KeyValues["SymbolName"]);
             Assert.Equal("200", pl.TotalQty.Value);
+        }
+
+        [Fact]
+        public void AMarginBuysPositionDetailListsItClosableWithItsInterest() {
+            Run(OU.doOrder(Commodity.Sinyou, new OU.Order(ExecM.Normal, "pw", false, "9901", ExchangeCode.Tse, SecT.Kabushiki, Side.Buy, CashMrgn.Sinki, MarginTerm.SeidoShinyou,
+                OrderType.Zaraba, PriceT.Nariyuki, 0m, 300m, null, null, null, null, TIForce.Tuujou, 20261231, null, AccountType.Tokutei, OrdRoute.OrdPanel), false));
+            var row = new KVOwner();
+            row.SetKV(new[] { ("Commodity", "2"), ("Symbol", "9901"), ("Exchange", "1"), ("SecurityType", "1"), ("SymbolName", "見本電機"), ("Side", "2"),
+                ("AccountType", "4"), ("MarginTradeType", "1") }.Select(p => Tuple.Create(p.Item1, p.Item2)));
+            var detail = new PositionDetailListViewModel(row);
+            detail.OnActivate();
+            Until(() => detail.DetailList.Count == 1);
+            Assert.True(detail.CanHensai);
+            Assert.Equal("300", detail.DetailList[0].KVOwner.KeyValues["LeavesQty"]);
+            Assert.Equal("買方金利", Assert.Single(detail.DetailList[0].ExpensesDetailList.Items).Name);
         }
 
         [Fact]
@@ -144,6 +159,22 @@ namespace ElnoRex.Tests.MELSALINModel {
             set.NewChkPassSub.Value = "1234";
             set.SetPasswordCmd.Execute(null);
             Assert.True(done.Task.Wait(5000));
+        }
+
+        [Fact]
+        public void AnOddLotIsListedAndItsBuyBackAskedWithTheTradePassword() {
+            Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Buy, PriceT.Nariyuki, 0m, 150m), false));
+            var list = new SLTOUListVM();
+            list.OnActivate();
+            Until(() => list.ResultList.Count == 1);
+            Assert.Equal("50", list.ResultList[0].KeyValues["OddQty"]);
+            MELSALIN.Services.regist<Setting.ISettingMgr>(new ElnoRex.Tests.ElnoRexFS.PassSaveSettings());
+            var confirm = new SLTOUConfirmVM(list.ResultList[0]);
+            confirm.ExecuteCmd.Execute(null);   // no trade password: nothing is sent
+            confirm.Pass = "1234";
+            confirm.ExecuteCmd.Execute(null);
+            Until(() => { list.OnActivate(); Thread.Sleep(100); return list.ResultList[0].KeyValues["KaitoriFlag"] == "False"; });
+            Assert.Equal("受付済", list.ResultList[0].KeyValues["StateText"]);
         }
     }
 }
