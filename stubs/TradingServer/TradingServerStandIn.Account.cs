@@ -66,7 +66,8 @@ namespace ElnoRex.StandIns
                         return SendOrder(b).ToString();
                     case "GetOrder":
                         // The order list (OrderListViewModel.convF): Result 0, TotalCount, the rows.
-                        return new JObject { ["Result"] = 0, ["TotalCount"] = orders.Count, ["ResultList"] = new JArray(orders.Select(OrderRow)) }.ToString();
+                        var listed = orders.Where(o => Kept(o, q["_where"])).ToList();
+                        return new JObject { ["Result"] = 0, ["TotalCount"] = listed.Count, ["ResultList"] = new JArray(listed.Select(OrderRow)) }.ToString();
                     case "GetOrderDetail":
                         // One order (OrderDetailViewModelBase.convF): its fields under "Order", the
                         // executions, whether it may still be replaced or cancelled.
@@ -176,6 +177,23 @@ namespace ElnoRex.StandIns
                 foreach (var kv in sent) r[kv.Key] = kv.Value.DeepClone();
             r["Result"] = 0;
             return r;
+        }
+
+        /// <summary>
+        /// Whether the order list's refine (GetOrder's _where, OrderListViewModel) keeps an order:
+        /// Symbol='code', then any of IsActive=true (working), IsActive=false (ended unexecuted),
+        /// CumQty > 0 (executed).
+        /// </summary>
+        static bool Kept(Order o, string where)
+        {
+            if (string.IsNullOrEmpty(where)) return true;
+            var sym = System.Text.RegularExpressions.Regex.Match(where, "Symbol='([^']*)'");
+            if (sym.Success && sym.Groups[1].Value != o.Sym.Code) return false;
+            int any = where.IndexOf('(');
+            if (any < 0) return true;
+            string states = where.Substring(any);
+            return states.Contains("IsActive=true") && o.State == 1 || states.Contains("IsActive=false") && o.State != 1 && o.ExecQty == 0
+                || states.Contains("CumQty > 0") && o.ExecQty > 0;
         }
 
         static string NoOrder() => new JObject { ["Result"] = 1, ["Message"] = "該当する注文がありません。" }.ToString();

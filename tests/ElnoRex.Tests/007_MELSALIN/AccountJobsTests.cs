@@ -110,6 +110,13 @@ namespace ElnoRex.Tests.MELSALINModel {
             // the quantity in trading units: 200 shares of a 100-share unit
             Assert.Equal("2", row.CellL.KV["OrderUnitQty"]);
             Assert.Equal("True", row.CellR.KV["CanCancelOrder"]);
+
+            // the filter's 約定 only: the executed buy is left
+            list._filterVM.ExecutionChkBtn.Command.Execute(null);
+            list._filterVM.OnOrderRefineExecuteResultEvt();
+            Until(() => !list.PairList[0].CellRVisibleSub.Value);
+            Assert.False(list.PairList[0].CellRVisibleSub.Value);
+            Assert.Equal("約定", list.PairList[0].CellL.KV["StateText"]);
         }
 
         [Fact]
