@@ -203,7 +203,7 @@ namespace ElnoRex.StandIns
                 // The buying power of the trade: cash, or margin (CashMargin 2 new, 3 closing).
                 ["Asset"] = (string)b["CashMargin"] is "2" or "3" ? Rows(("信用新規建余力", MarginPower, "円")) : Rows(("現物買付可能額", cash - Reserved, "円")),
                 // The account's positions of the symbol, which a sell or a closing order settles.
-                ["PositionSummary"] = new JArray(positions.Where(p => p.Sym == s).Select(PositionRow)),
+                ["PositionSummary"] = new JArray(Sums(positions.Where(p => p.Sym == s))),
             };
         }
 
@@ -396,10 +396,28 @@ namespace ElnoRex.StandIns
                 && (q["Symbol"] == null || p.Sym.Code == q["Symbol"]) && (q["Side"] == null || p.Side.ToString(Inv) == q["Side"]));
         }
 
+        /// <summary>
+        /// The positions summed by symbol, account type, side and margin term (the order panel's
+        /// PositionSummary, one row a kind, and the position list): the quantity, the total value
+        /// (TotalPositionValue) and the average price.
+        /// </summary>
+        static IEnumerable<JObject> Sums(IEnumerable<Position> ps) =>
+            ps.GroupBy(p => (p.Sym, p.CashMargin, p.AccountType, p.Side, p.MarginTradeType)).Select(g =>
+            {
+                decimal qty = g.Sum(p => p.Qty), value = g.Sum(p => p.Price * p.Qty);
+                var r = PositionRow(new Position
+                {
+                    Id = g.First().Id, Sym = g.Key.Sym, CashMargin = g.Key.CashMargin, AccountType = g.Key.AccountType, Side = g.Key.Side,
+                    MarginTradeType = g.Key.MarginTradeType, Qty = qty, Price = Math.Round(value / qty, 2), Opened = g.First().Opened,
+                });
+                r["TotalPositionValue"] = value;
+                return r;
+            });
+
         /// <summary>The positions of a commodity (PositionListViewModel.convF): rows and the totals.</summary>
         JObject PositionSummary(NameValueCollection q)
         {
-            var rows = PositionsOf(q).Select(PositionRow).ToList();
+            var rows = Sums(PositionsOf(q)).ToList();
             decimal pl = rows.Sum(r => (decimal)r["ProfitOrLoss"]), value = rows.Sum(r => (decimal)r["PositionValue"]);
             return new JObject
             {

@@ -82,7 +82,7 @@ namespace ElnoRex.Tests.MELSALINModel {
         }
 
         [Fact]
-        public void AMarginBuysPositionDetailListsItClosableWithItsInterest() {
+        public void AMarginBuysPositionDetailListsItWithItsInterestAndItsRepaymentCanBeOrdered() {
             Run(OU.doOrder(Commodity.Sinyou, new OU.Order(ExecM.Normal, "pw", false, "9901", ExchangeCode.Tse, SecT.Kabushiki, Side.Buy, CashMrgn.Sinki, MarginTerm.SeidoShinyou,
                 OrderType.Zaraba, PriceT.Nariyuki, 0m, 300m, null, null, null, null, TIForce.Tuujou, 20261231, null, AccountType.Tokutei, OrdRoute.OrdPanel), false));
             var row = new KVOwner();
@@ -90,10 +90,16 @@ namespace ElnoRex.Tests.MELSALINModel {
                 ("AccountType", "4"), ("MarginTradeType", "1") }.Select(p => Tuple.Create(p.Item1, p.Item2)));
             var detail = new PositionDetailListViewModel(row);
             detail.OnActivate();
-            Until(() => detail.DetailList.Count == 1);
-            Assert.True(detail.CanHensai);
-            Assert.Equal("300", detail.DetailList[0].KVOwner.KeyValues["LeavesQty"]);
-            Assert.Equal("買方金利", Assert.Single(detail.DetailList[0].ExpensesDetailList.Items).Name);
+            Until(() => detail.CanHensai);
+            var cell = Assert.Single(detail.DetailList);
+            Assert.Equal("300", cell.KVOwner.KeyValues["LeavesQty"]);
+            Assert.Equal("買方金利", Assert.Single(cell.ExpensesDetailList.Items).Name);
+            // the position chosen for a specified repayment can be ordered
+            var repay = new PositionRepaymentSpecifiedViewModel(row, new[] { "00000001" });
+            repay.OnActivate();
+            Until(() => repay.CanHensai);
+            Assert.True(repay.CanHensai);
+            Assert.Single(repay.DetailList);
         }
 
         [Fact]

@@ -15,6 +15,7 @@ using R = MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, S
 namespace ElnoRex.Tests.MELSALINModel {
     // The app's own REST path (HttpRestRequester: sign-in, request, reply or error) against a
     // loopback server, and a screen (the USD rate popup) parsing the reply into its figures.
+    [Collection("Forms")]   // it registers its own requester, which the account jobs' tests use too
     public class RestRequestTests : IDisposable {
         sealed class Handlers : Services.IHttpClientHandlerFactory {
             public HttpClientHandler GetHttpClientHandler() => new HttpClientHandler();

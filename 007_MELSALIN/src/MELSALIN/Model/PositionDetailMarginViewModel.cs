@@ -737,6 +737,8 @@ namespace MELSALIN.Model
 
             var posList = JsonParseUtil.parse<Microsoft.FSharp.Collections.FSharpMap<string, Items.ObservableItems<ExpenesesItem>>>(positionListParser, posjt);
             Trading.Orders.PositionCellFactory.AddRepaymentCells<Items.ObservableItems<ExpenesesItem>>(this, d, posList);
+            // As in the detail list: the check runs on the rebuilt cells, so 返済注文 follows them.
+            this.validate.Invoke(null);
 
             // If no rows remain after rebuilding, an alert says there are no valid positions for
             // the symbol.

@@ -365,6 +365,8 @@ namespace MELSALIN.Model.CommonType
     }
 
     [Serializable]
+    // The F# record's mapping, which %A (ToString) reads; without it %A falls back to ToString, over and over.
+    [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class PosSum : IEquatable<PosSum>, IStructuralEquatable, IComparable<PosSum>, IComparable, IStructuralComparable
     {
         internal AccountType accountType;
@@ -375,36 +377,43 @@ namespace MELSALIN.Model.CommonType
         internal decimal totalPositionVal;
         internal decimal dispAvg;
 
+        [CompilationMapping(SourceConstructFlags.Field, 0)]
         public AccountType AccT
         {
             get { return accountType; }
         }
 
+        [CompilationMapping(SourceConstructFlags.Field, 1)]
         public Side Side
         {
             get { return side; }
         }
 
+        [CompilationMapping(SourceConstructFlags.Field, 2)]
         public MarginTerm MrgnTT
         {
             get { return marginType; }
         }
 
+        [CompilationMapping(SourceConstructFlags.Field, 3)]
         public decimal LeavesQty
         {
             get { return leavesQty; }
         }
 
+        [CompilationMapping(SourceConstructFlags.Field, 4)]
         public decimal HoldQty
         {
             get { return holdQty; }
         }
 
+        [CompilationMapping(SourceConstructFlags.Field, 5)]
         public decimal TotalPositionVal
         {
             get { return totalPositionVal; }
         }
 
+        [CompilationMapping(SourceConstructFlags.Field, 6)]
         public decimal DispAvg
         {
             get { return dispAvg; }
