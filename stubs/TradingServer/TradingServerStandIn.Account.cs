@@ -121,15 +121,22 @@ namespace ElnoRex.StandIns
                         div["BackOfficeDividendReceiveTypeText"] = new[] { "", "株式数比例配分方式", "登録配当金受領口座方式", "配当金領収証方式" }[(int)div["DividendReceiveType"]];
                         return div.ToString();
                     case "GetAccountInfo":
-                        // The account's master (SetJrNisaSupport, VipVM): AccountMaster with the NISA kind sent by SetAccountType.
-                        return new JObject { ["Result"] = 0, ["IsVipUser"] = false, ["AccountMaster"] = Kept("AccountType", new JObject { ["IsJrNISAAccount"] = false }) }.ToString();
+                        // The account's master (SetJrNisaSupport, VipVM): AccountMaster.IsJrNISAAccount as SetAccountType set it.
+                        return new JObject { ["Result"] = 0, ["IsVipUser"] = false, ["AccountMaster"] = new JObject { ["IsJrNISAAccount"] = IsJrNisa() } }.ToString();
                     case "GetNisaOpenAccount":
-                        // The NISA account (SetJrNISAVM): its account and opening day.
-                        return new JObject { ["Result"] = 0, ["Account"] = "NISA", ["Date"] = Day(DateTime.Today.AddYears(-1)) }.ToString();
+                        // The NISA account (SetJrNISAVM): the day it opened, 30 days ago, as an OLE date (Account) and a date (Date).
+                        return new JObject { ["Result"] = 0, ["Account"] = DateTime.Today.AddDays(-30).ToOADate(), ["Date"] = DateTime.Today.AddDays(-30) }.ToString();
+                    case "SetAccountType":
+                        // {Type}: 1 the general account, 2 the Junior NISA account; the reply carries the
+                        // type and the account's master as it is now (SetJrNISAUtil.setAccTypeResParser).
+                        kept["AccountType"] = b;
+                        var set = Ok();
+                        set["Type"] = b["Type"];
+                        set["AccountMaster"] = JObject.Parse(AccountMaster(AccountOf(req)));
+                        return set.ToString();
                     case "SetMailInfo":
                     case "SetLoginInformSetting":
                     case "SetDividendReceiveType":
-                    case "SetAccountType":
                         // A setting sent: kept as sent, read back by its Get request.
                         kept[name.Substring(3)] = b;
                         return Ok().ToString();
@@ -164,6 +171,13 @@ namespace ElnoRex.StandIns
         {
             lock (orders)
                 return kept.ContainsKey("ResetPasswordTrade") ? "{\"NotReadDocumentFlg\":false,\"NotChangeTradePasswordFlg\":true}" : "null";
+        }
+
+        /// <summary>Whether the account is switched to its Junior NISA account (SetAccountType's Type 2).</summary>
+        bool IsJrNisa()
+        {
+            lock (orders)
+                return kept.TryGetValue("AccountType", out var t) && (int)t["Type"] == 2;
         }
 
         static JObject Ok() => new JObject { ["Result"] = 0, ["ResultCode"] = "0", ["Message"] = "" };

@@ -83,10 +83,10 @@ namespace ElnoRex.StandIns
         }
 
         /// <summary>What the Token reply carries for a signed-in account (Services.accMasterParser's keys).</summary>
-        static string AccountMaster(Account a) =>
+        string AccountMaster(Account a) =>
             "{\"KAIIN_CD\":\"" + a.Id + "\",\"Branch\":\"" + a.Branch + "\",\"Account\":\"" + a.Id + "\","
             + "\"KouzaKaisetsuMargin\":true,\"KouzaKaisetsuSakimono\":false,\"KaisetsuTokutei\":true,\"KaisetsuNISA\":true,"
-            + "\"KaisetsuJrNISA\":false,\"IsJrNISAAccount\":false,\"CorporationFlg\":false,"
+            + "\"KaisetsuJrNISA\":true,\"IsJrNISAAccount\":" + (IsJrNisa() ? "true" : "false") + ",\"CorporationFlg\":false,"
             + "\"TradeCourseType\":\"1\",\"TradeCourseTypeText\":\"標準コース\",\"DividendReceiveTypeText\":\"株式数比例配分方式\","
             + "\"AccountProductTypes\":[{\"Type\":1,\"Name\":\"先物・オプション\",\"IsAvailable\":false},{\"Type\":2,\"Name\":\"FX\",\"IsAvailable\":false},{\"Type\":3,\"Name\":\"CFD\",\"IsAvailable\":false}],"
             + "\"MailAddress\":\"" + a.MailAddress + "\",\"LastLoginTime\":\"" + DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "\"}";

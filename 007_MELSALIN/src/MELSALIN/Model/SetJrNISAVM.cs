@@ -18,6 +18,27 @@ namespace MELSALIN.Model
         internal ICommand _closeCmd = null;
         internal ModelCommonUtil.OPTBtnVM _changeBtnVM = null;
 
+        /// <summary>
+        /// The switch between the general and the Junior NISA account: the account's NISA state
+        /// (GetNisaOpenAccount) shown, a button to the other type (GetAccountInfo's
+        /// AccountMaster.IsJrNISAAccount tells the current one) that posts SetAccountType, and a
+        /// back button that does nothing while a switch runs.
+        /// </summary>
+        public SetJrNISAVM()
+        {
+            var labelSub = new CommonUtil.Subject<string>("");
+            _curAccSub.Changed += (s, v) => labelSub.Value = new Trading.Orders.SetJrNisaSupport.NextAccountTypeLabelFunc().Invoke(v);
+            _changeBtnVM = new ModelCommonUtil.OPTBtnVM(labelSub, ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new Trading.Orders.SetJrNisaSupport.DelayedSetAccountType { @this = this }));
+            _closeCmd = Core.VmUtil.toCmd(new Trading.Orders.SetJrNisaSupport.CanExecutePredicate { @this = this },
+                new Trading.Orders.SetJrNisaSupport.ClosePopupOnExecute { @this = this, postVMsg = new Trading.Orders.SetJrNisaSupport.PostVMsgFunc(this) }).Item1;
+        }
+
+        public override void OnActivate()
+        {
+            getCurType();
+            FSharpAsync.StartImmediate(ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new Trading.Orders.SetJrNisaSupport.LoadAccountInfoRequest { @this = this }), null);
+        }
+
         public CommonUtil.Subject<string> TypeNameSub
         {
             get { return _typeNameSub; }
