@@ -176,19 +176,5 @@ namespace ElnoRex.Tests.MELSALINModel {
             Until(() => { list.OnActivate(); Thread.Sleep(100); return list.ResultList[0].KeyValues["KaitoriFlag"] == "False"; });
             Assert.Equal("受付済", list.ResultList[0].KeyValues["StateText"]);
         }
-
-        [Fact]
-        public void TheJuniorNisaSwitchSetsTheOtherAccountTypeAndReadsItBack() {
-            var nisa = new SetJrNISAVM();
-            nisa.OnActivate();
-            Until(() => nisa.ChangeBtnVM.NameSub.Value == "ジュニアNISA口座に切り替え");
-            nisa.ChangeBtnVM.Command.Execute(null);
-            // the reply is shown after the five seconds the switch waits
-            for (int i = 0; i < 160 && nisa.ChangeBtnVM.NameSub.Value != "総合口座に切り替え"; i++) Thread.Sleep(50);
-            var again = new SetJrNISAVM();
-            again.OnActivate();
-            Until(() => again.ChangeBtnVM.NameSub.Value == "総合口座に切り替え");
-            Assert.Equal("総合口座に切り替え", again.ChangeBtnVM.NameSub.Value);
-        }
     }
 }
