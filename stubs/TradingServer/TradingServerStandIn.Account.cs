@@ -121,15 +121,22 @@ namespace ElnoRex.StandIns
                         div["BackOfficeDividendReceiveTypeText"] = new[] { "", "株式数比例配分方式", "登録配当金受領口座方式", "配当金領収証方式" }[(int)div["DividendReceiveType"]];
                         return div.ToString();
                     case "GetAccountInfo":
-                        // The account's master (SetJrNisaSupport, VipVM): AccountMaster with the NISA kind sent by SetAccountType.
-                        return new JObject { ["Result"] = 0, ["IsVipUser"] = false, ["AccountMaster"] = Kept("AccountType", new JObject { ["IsJrNISAAccount"] = false }) }.ToString();
+                        // The account's master (SetJrNisaSupport, VipVM): AccountMaster.IsJrNISAAccount as SetAccountType set it.
+                        return new JObject { ["Result"] = 0, ["IsVipUser"] = false, ["AccountMaster"] = new JObject { ["IsJrNISAAccount"] = IsJrNisa() } }.ToString();
                     case "GetNisaOpenAccount":
-                        // The NISA account (SetJrNISAVM): its account and opening day.
-                        return new JObject { ["Result"] = 0, ["Account"] = "NISA", ["Date"] = Day(DateTime.Today.AddYears(-1)) }.ToString();
+                        // The NISA account (SetJrNISAVM): the day it opened, 30 days ago, as an OLE date (Account) and a date (Date).
+                        return new JObject { ["Result"] = 0, ["Account"] = DateTime.Today.AddDays(-30).ToOADate(), ["Date"] = DateTime.Today.AddDays(-30) }.ToString();
+                    case "SetAccountType":
+                        // {Type}: 1 the general account, 2 the Junior NISA account; the reply carries the
+                        // type and the account's master as it is now (SetJrNISAUtil.setAccTypeResParser).
+                        kept["AccountType"] = b;
+                        var set = Ok();
+                        set["Type"] = b["Type"];
+                        set["AccountMaster"] = JObject.Parse(AccountMaster(AccountOf(req)));
+                        return set.ToString();
                     case "SetMailInfo":
                     case "SetLoginInformSetting":
                     case "SetDividendReceiveType":
-                    case "SetAccountType":
                         // A setting sent: kept as sent, read back by its Get request.
                         kept[name.Substring(3)] = b;
                         return Ok().ToString();
@@ -145,7 +152,11 @@ namespace ElnoRex.StandIns
                     case "GetAccountContract":
                         // The count of executed orders (the review prompt after a sign-in, ModelCommonUtil's LoginCountAsyncBody).
                         return new JObject { ["Result"] = 0, ["ContractCount"] = orders.Count(o => o.State == 2) }.ToString();
+                    case "SLTOUList":
+                        return OddLots().ToString();
                     case "KaitoriSeikyu":
+                        // A buy-back request of a symbol's odd lot in an account type ({Symbol, AccountType, TradePassword, ...}).
+                        kept["Kaitori@" + b["Symbol"] + "@" + b["AccountType"]] = b;
                         return Ok().ToString();
                     case "SwapCalendar":
                         return SwapCalendar(q).ToString();
@@ -160,6 +171,13 @@ namespace ElnoRex.StandIns
         {
             lock (orders)
                 return kept.ContainsKey("ResetPasswordTrade") ? "{\"NotReadDocumentFlg\":false,\"NotChangeTradePasswordFlg\":true}" : "null";
+        }
+
+        /// <summary>Whether the account is switched to its Junior NISA account (SetAccountType's Type 2).</summary>
+        bool IsJrNisa()
+        {
+            lock (orders)
+                return kept.TryGetValue("AccountType", out var t) && (int)t["Type"] == 2;
         }
 
         static JObject Ok() => new JObject { ["Result"] = 0, ["ResultCode"] = "0", ["Message"] = "" };
@@ -373,8 +391,10 @@ namespace ElnoRex.StandIns
             return Accepted(ConfirmRows(o.Sym, o.Sent, o.IsMarket ? "成行" : o.Price.ToString("#,0.####", Inv) + "円", o.Qty, o.Price * o.Qty));
         }
 
-        static JObject PositionRow(Position p)
+        JObject PositionRow(Position p)
         {
+            // HoldQty: what the working orders that settle the symbol's positions hold back.
+            decimal held = orders.Where(o => o.State == 1 && o.Sym == p.Sym && o.Side != p.Side && o.CashMargin == (p.CashMargin == 1 ? 1 : 3)).Sum(o => o.Qty);
             decimal now = PriceNow(p.Sym), pl = (now - p.Price) * p.Qty * (p.Side == 2 ? 1 : -1);
             return new JObject
             {
@@ -382,7 +402,7 @@ namespace ElnoRex.StandIns
                 ["Symbol"] = p.Sym.Code, ["Exchange"] = p.Sym.Exchange, ["SecurityType"] = p.Sym.SecT,
                 ["SymbolName"] = p.Sym.Name, ["SymbolForDisp"] = p.Sym.Code, ["ExchangeName"] = "東証",
                 ["Side"] = p.Side, ["AccountType"] = p.AccountType, ["MarginTradeType"] = p.MarginTradeType,
-                ["LeavesQty"] = p.Qty, ["HoldQty"] = 0, ["TradingUnit"] = p.Sym.IsStock ? 100 : 1,
+                ["LeavesQty"] = p.Qty, ["HoldQty"] = Math.Min(p.Qty, held), ["TradingUnit"] = p.Sym.IsStock ? 100 : 1,
                 ["PositionPrice"] = p.Price, ["CalculatedPrice"] = now, ["PositionValue"] = now * p.Qty,
                 ["ProfitOrLoss"] = pl, ["ProfifOrLossPercent"] = Math.Round(pl * 100m / (p.Price * p.Qty), 2),
                 ["ExecutionDay"] = Day(p.Opened),
@@ -615,6 +635,28 @@ namespace ElnoRex.StandIns
             }).Where(r => !((q["_where"] ?? "").Contains("IsRead=false") && (bool)r["IsRead"])).ToList();
             return new JObject { ["Result"] = 0, ["TotalCount"] = rows.Count, ["ResultList"] = new JArray(rows) };
         }
+
+        /// <summary>The odd lots (SLTOUListVM, SLTOUConfirmVM): per symbol and account type, the cash holding's
+        /// shares below a trading unit of 100, to be bought back at today's price; State 12 while a
+        /// buy-back may be asked, 13 once asked (KaitoriSeikyu).</summary>
+        JObject OddLots() => new JObject
+        {
+            ["Result"] = 0,
+            ["ResultList"] = new JArray(positions.Where(p => p.CashMargin == 1 && p.Sym.IsStock).GroupBy(p => (p.Sym, p.AccountType))
+                .Select(g => (g.Key.Sym, g.Key.AccountType, odd: g.Sum(p => p.Qty) % 100)).Where(l => l.odd > 0).Select(l =>
+                {
+                    bool asked = kept.ContainsKey("Kaitori@" + l.Sym.Code + "@" + l.AccountType);
+                    decimal price = PriceNow(l.Sym);
+                    return new JObject
+                    {
+                        ["Symbol"] = l.Sym.Code, ["SymbolName"] = l.Sym.Name, ["AccountType"] = l.AccountType.ToString(Inv),
+                        ["AccountTypeText"] = l.AccountType == 2 ? "一般" : "特定", ["OddQty"] = l.odd,
+                        ["KaitoriFlag"] = !asked, ["State"] = asked ? 13 : 12, ["StateText"] = asked ? "受付済" : "請求可",
+                        ["KaitoriDay"] = Day(DateTime.Today.AddDays(1)), ["KaitoriPrice"] = price, ["KaitoriValue"] = Math.Floor(price * l.odd),
+                        ["UpdateDay"] = Day(DateTime.Today),
+                    };
+                })),
+        };
 
         /// <summary>The swap calendar (SwapCalendarVM): the months it may show and no rows.</summary>
         static JObject SwapCalendar(NameValueCollection q) => new JObject
