@@ -421,7 +421,7 @@ namespace ElnoRex.StandIns
         /// PositionSummary, one row a kind, and the position list): the quantity, the total value
         /// (TotalPositionValue) and the average price.
         /// </summary>
-        static IEnumerable<JObject> Sums(IEnumerable<Position> ps) =>
+        IEnumerable<JObject> Sums(IEnumerable<Position> ps) =>
             ps.GroupBy(p => (p.Sym, p.CashMargin, p.AccountType, p.Side, p.MarginTradeType)).Select(g =>
             {
                 decimal qty = g.Sum(p => p.Qty), value = g.Sum(p => p.Price * p.Qty);
