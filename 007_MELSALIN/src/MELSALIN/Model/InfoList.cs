@@ -35,6 +35,16 @@ namespace MELSALIN.Model
             internal readonly CommonUtil.Subject<int> _allUnReadCntSub = new CommonUtil.Subject<int>(0);
             internal readonly CommonUtil.Subject<int> _indiUnReadCntSub = new CommonUtil.Subject<int>(0);
 
+            /// <summary>An account's sign-in asks for the unread counts of both lists; any other user has none.</summary>
+            public InfoListMgr()
+            {
+                MELSALIN.Services.resolve<CommonServices.ILoginMgr>().CurrentUserOb.Subscribe(u =>
+                {
+                    if (u is User.AccUser) { reqAll(); reqIndi(); }
+                    else { _allUnReadCntSub.Value = 0; _indiUnReadCntSub.Value = 0; }
+                });
+            }
+
             public IObservable<int> AllUnReadCntOb => _allUnReadCntSub.AsObservable();
             public IObservable<int> IndiUnReadCntOb => _indiUnReadCntSub.AsObservable();
 
