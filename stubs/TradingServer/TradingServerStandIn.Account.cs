@@ -122,15 +122,22 @@ namespace ElnoRex.StandIns
                         div["BackOfficeDividendReceiveTypeText"] = new[] { "", "株式数比例配分方式", "登録配当金受領口座方式", "配当金領収証方式" }[(int)div["DividendReceiveType"]];
                         return div.ToString();
                     case "GetAccountInfo":
-                        // The account's master (SetJrNisaSupport, VipVM): AccountMaster with the NISA kind sent by SetAccountType.
-                        return new JObject { ["Result"] = 0, ["IsVipUser"] = false, ["AccountMaster"] = Kept("AccountType", new JObject { ["IsJrNISAAccount"] = false }) }.ToString();
+                        // The account's master (SetJrNisaSupport, VipVM): AccountMaster.IsJrNISAAccount as SetAccountType set it.
+                        return new JObject { ["Result"] = 0, ["IsVipUser"] = false, ["AccountMaster"] = new JObject { ["IsJrNISAAccount"] = IsJrNisa() } }.ToString();
                     case "GetNisaOpenAccount":
-                        // The NISA account (SetJrNISAVM): its account and opening day.
-                        return new JObject { ["Result"] = 0, ["Account"] = "NISA", ["Date"] = Day(DateTime.Today.AddYears(-1)) }.ToString();
+                        // The NISA account (SetJrNISAVM): the day it opened, 30 days ago, as an OLE date (Account) and a date (Date).
+                        return new JObject { ["Result"] = 0, ["Account"] = DateTime.Today.AddDays(-30).ToOADate(), ["Date"] = DateTime.Today.AddDays(-30) }.ToString();
+                    case "SetAccountType":
+                        // {Type}: 1 the general account, 2 the Junior NISA account; the reply carries the
+                        // type and the account's master as it is now (SetJrNISAUtil.setAccTypeResParser).
+                        kept["AccountType"] = b;
+                        var set = Ok();
+                        set["Type"] = b["Type"];
+                        set["AccountMaster"] = JObject.Parse(AccountMaster(AccountOf(req)));
+                        return set.ToString();
                     case "SetMailInfo":
                     case "SetLoginInformSetting":
                     case "SetDividendReceiveType":
-                    case "SetAccountType":
                         // A setting sent: kept as sent, read back by its Get request.
                         kept[name.Substring(3)] = b;
                         return Ok().ToString();
@@ -165,6 +172,13 @@ namespace ElnoRex.StandIns
         {
             lock (orders)
                 return kept.ContainsKey("ResetPasswordTrade") ? "{\"NotReadDocumentFlg\":false,\"NotChangeTradePasswordFlg\":true}" : "null";
+        }
+
+        /// <summary>Whether the account is switched to its Junior NISA account (SetAccountType's Type 2).</summary>
+        bool IsJrNisa()
+        {
+            lock (orders)
+                return kept.TryGetValue("AccountType", out var t) && (int)t["Type"] == 2;
         }
 
         static JObject Ok() => new JObject { ["Result"] = 0, ["ResultCode"] = "0", ["Message"] = "" };
@@ -225,7 +239,7 @@ namespace ElnoRex.StandIns
                 // The buying power of the trade: cash, or margin (CashMargin 2 new, 3 closing).
                 ["Asset"] = (string)b["CashMargin"] is "2" or "3" ? Rows(("信用新規建余力", MarginPower, "円")) : Rows(("現物買付可能額", cash - Reserved, "円")),
                 // The account's positions of the symbol, which a sell or a closing order settles.
-                ["PositionSummary"] = new JArray(positions.Where(p => p.Sym == s).Select(PositionRow)),
+                ["PositionSummary"] = new JArray(Sums(positions.Where(p => p.Sym == s))),
             };
         }
 
@@ -420,10 +434,28 @@ namespace ElnoRex.StandIns
                 && (q["Symbol"] == null || p.Sym.Code == q["Symbol"]) && (q["Side"] == null || p.Side.ToString(Inv) == q["Side"]));
         }
 
+        /// <summary>
+        /// The positions summed by symbol, account type, side and margin term (the order panel's
+        /// PositionSummary, one row a kind, and the position list): the quantity, the total value
+        /// (TotalPositionValue) and the average price.
+        /// </summary>
+        IEnumerable<JObject> Sums(IEnumerable<Position> ps) =>
+            ps.GroupBy(p => (p.Sym, p.CashMargin, p.AccountType, p.Side, p.MarginTradeType)).Select(g =>
+            {
+                decimal qty = g.Sum(p => p.Qty), value = g.Sum(p => p.Price * p.Qty);
+                var r = PositionRow(new Position
+                {
+                    Id = g.First().Id, Sym = g.Key.Sym, CashMargin = g.Key.CashMargin, AccountType = g.Key.AccountType, Side = g.Key.Side,
+                    MarginTradeType = g.Key.MarginTradeType, Qty = qty, Price = Math.Round(value / qty, 2), Opened = g.First().Opened,
+                });
+                r["TotalPositionValue"] = value;
+                return r;
+            });
+
         /// <summary>The positions of a commodity (PositionListViewModel.convF): rows and the totals.</summary>
         JObject PositionSummary(NameValueCollection q)
         {
-            var rows = PositionsOf(q).Select(PositionRow).ToList();
+            var rows = Sums(PositionsOf(q)).ToList();
             decimal pl = rows.Sum(r => (decimal)r["ProfitOrLoss"]), value = rows.Sum(r => (decimal)r["PositionValue"]);
             return new JObject
             {
