@@ -253,6 +253,10 @@ namespace ElnoRex.StandIns
             if (s == null) return new JObject { ["Result"] = "1", ["Message"] = "銘柄がありません。" };
             var o = new Order { Sent = b, Sym = s, Qty = (decimal)b["Qty"], Price = (decimal)b["Price"], State = 1, Ordered = DateTime.Now, Updated = DateTime.Now };
             decimal value = (o.IsMarket ? PriceNow(s) : o.Price) * o.Qty;
+            // A cash buy beyond the buying power is refused (Result 1000007: the shortage the
+            // simple order popup answers with its deposit step; a guess at the code).
+            if (o.CashMargin == 1 && o.Side == 2 && value > cash - Reserved)
+                return new JObject { ["Result"] = "1000007", ["Message"] = "現物買付可能額が不足しています。" };
             var reply = Accepted(ConfirmRows(s, b, o.IsMarket ? "成行" : o.Price.ToString("#,0.####", Inv) + "円", o.Qty, value));
             if ((int)b["CheckMode"] == 2) return reply;
             o.Id = (++lastOrderNo).ToString("D8", Inv);
