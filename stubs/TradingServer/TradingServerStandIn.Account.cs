@@ -492,7 +492,7 @@ namespace ElnoRex.StandIns
                 // Its first row's Value is the day the figures stand at (the screen adds 未受渡分含む).
                 ["ReceivedAsset"] = new JArray(new[] { new JObject { ["Name"] = "受渡日", ["Value"] = DateTime.Today.AddDays(2).ToString("MM/dd", Inv), ["Unit"] = "" } }
                     .Concat(Rows(("預り資産合計", cash + StockValue, "円"), ("現金残高", cash, "円"), ("株式評価額", StockValue, "円")))),
-                ["RealTimeTradableWallet"] = Rows(("現物買付可能額", cash - Reserved, "円")),
+                ["RealTimeTradableWallet"] = Rows(("現物買付可能額", cash - Reserved, "円"), ("信用新規建余力", MarginPower, "円")),
                 ["RealTimeMarginRate"] = new JArray(),
                 ["SubstituteInfo"] = new JArray(),
                 ["ShortageFlg"] = false,
