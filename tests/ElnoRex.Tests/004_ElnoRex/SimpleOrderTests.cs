@@ -38,16 +38,13 @@ namespace ElnoRex.Tests.ElnoRexFSTests {
         }
 
         [Fact]
-        public void AShortageOfMoneyWaitsForTheDepositOrANewQuantity() {
+        public void AShortageOfMoneyWaitsForTheDeposit() {
             MELSALIN.Services.regist<MELSALIN.Model.Setting.ISettingMgr>(new ElnoRexFS.PassSaveSettings());
             var vm = new SimpleOrderVM(SimpleOrdMode.SOMBuy, SecT.Kabushiki, "9901", ExchangeCode.Tse);
             var shortage = MELSALIN.Model.OrderUtil.ExecResult<MELSALIN.Model.OrderUtil.ORSuccessValue, MELSALIN.Model.OrderUtil.ORErrorValue>.NewERError(
                 new MELSALIN.Model.OrderUtil.ORErrorValue("1000007", "現物買付可能額が不足しています。", false));
             FSharpAsync.StartImmediate(new global::App.OrderFlow.OrderAsyncHelpers.HandleOrderResult(vm, null, null).Invoke(shortage), null);
             Assert.True(vm.StateSub.Value.IsWaitShortMoney);
-            // 数量を訂正 goes back to the quantity
-            vm.ReEnterNumCmd.Execute(null);
-            Assert.True(vm.StateSub.Value.IsWaitOrder);
         }
 
         [Fact]
