@@ -549,8 +549,8 @@ namespace ElnoRex.StandIns
             ["Shortage"] = false,
         };
 
-        /// <summary>Settled sells of cash stock, with their gain (the P/L screens' rows).</summary>
-        IEnumerable<Order> SettledSells => orders.Where(o => o.State == 2 && o.CashMargin == 1 && o.Side == 1);
+        /// <summary>Settled sells of cash stock and closed margin trades, with their gain (the P/L screens' rows).</summary>
+        IEnumerable<Order> SettledSells => orders.Where(o => o.State == 2 && (o.CashMargin == 1 && o.Side == 1 || o.CashMargin == 3));
 
         /// <summary>The specified account's P/L report (AccountPLVM.convF): this year (TMinus0) and last (TMinus1).</summary>
         JObject ProfitAndLoss()
@@ -582,7 +582,7 @@ namespace ElnoRex.StandIns
             var rows = SettledSells.Select(o => new JObject
             {
                 ["SymbolCode"] = o.Sym.Code, ["SymbolName"] = o.Sym.Name, ["SecurityType"] = o.Sym.SecT, ["SecurityTypeText"] = "株式",
-                ["Side"] = o.Side, ["TradeDetailCodeText"] = "売却", ["Qty"] = o.Qty, ["DelivDayText"] = Day(o.Updated),
+                ["Side"] = o.Side, ["TradeDetailCodeText"] = o.CashMargin == 3 ? "信用返済" : "売却", ["Qty"] = o.Qty, ["DelivDayText"] = Day(o.Updated),
                 ["AcquisitionDayText"] = Day(o.Ordered), ["AcquisitionValue"] = o.ExecPrice * o.Qty - o.Gain,
                 ["TransferValue"] = o.ExecPrice * o.Qty, ["CapitalGain"] = o.Gain, ["WithholdingText"] = "源泉徴収あり",
             }).ToList();
