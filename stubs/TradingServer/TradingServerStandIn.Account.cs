@@ -47,6 +47,7 @@ namespace ElnoRex.StandIns
         readonly Dictionary<string, JObject> kept = new Dictionary<string, JObject>();
         readonly Dictionary<string, DateTime> readNotices = new Dictionary<string, DateTime>();   // notice ID -> when read
         int lastOrderNo, lastPositionNo;
+        string panelCashMargin;   // the last order panel's trade (its polls name only the ticket)
 
         static string Day(DateTime t) => t.ToString("yyyyMMdd", Inv);
         static string Stamp(DateTime t) => t.ToString("yyyyMMddHHmmss", Inv);
@@ -217,6 +218,7 @@ namespace ElnoRex.StandIns
         /// <summary>The order panel's symbol, expiry days and the account's buying power (OPanelUtil.initParser).</summary>
         JObject OrderPanel(JObject b)
         {
+            panelCashMargin = (string)b["CashMargin"] ?? panelCashMargin;
             var s = FindSymbol((string)b["Symbol"], (int?)b["SecurityType"], (int?)b["Exchange"]);
             if (s == null) return new JObject { ["Result"] = 1, ["Message"] = "銘柄がありません。" };
             decimal p = PriceNow(s);

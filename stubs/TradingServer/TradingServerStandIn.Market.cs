@@ -286,6 +286,12 @@ namespace ElnoRex.StandIns
                     {
                         var o = book ? Row(s, BookKeys) : new JObject();
                         o["Symbol"] = Row(s, PriceKeys);
+                        // An open order panel polls here too (OrderPanelHelpers.PollingResponseAsync
+                        // reads the row's PositionSummary and Asset): those of its last OrderPanel.
+                        JObject panel;
+                        lock (orders) panel = OrderPanel(new JObject { ["Symbol"] = s.Code, ["SecurityType"] = s.SecT, ["Exchange"] = s.Exchange, ["CashMargin"] = panelCashMargin });
+                        o["PositionSummary"] = panel["PositionSummary"];
+                        o["Asset"] = panel["Asset"];
                         return o;
                     });
                     return new JObject { ["ServerTime"] = Now(), ["IsDelay"] = false, ["ResultList"] = new JArray(rows) }.ToString(Newtonsoft.Json.Formatting.None);
