@@ -61,6 +61,15 @@ namespace ElnoRex.Tests.ViewsTests {
         static readonly System.Reflection.MethodInfo SendFinish = typeof(Xamarin.Forms.Internals.Ticker)
             .GetMethod("SendFinish", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 
+        /// <summary>The walkthrough's "Normal" choice and the start's end (the home page comes next).</summary>
+        internal static ViewMgr PastTheWalkthrough() {
+            var vMgr = MELSALIN.Services.resolve<ViewMgr>();
+            var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
+            ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
+            Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+            return vMgr;
+        }
+
         internal static T WaitFor<T>(Func<T> f, string what) where T : class {
             for (int i = 0; i < 300; i++) {
                 SendFinish.Invoke(Xamarin.Forms.Internals.Ticker.Default, null);
@@ -131,10 +140,7 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         static void OpenMenuSettingsNoticesAndDeposit(App app) {
-            var vMgr = MELSALIN.Services.resolve<ViewMgr>();
-            var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
-            ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
-            Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+            var vMgr = PastTheWalkthrough();
             var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page");
             var homePage = app.MainPage;
 
@@ -180,10 +186,7 @@ namespace ElnoRex.Tests.ViewsTests {
             CustomRootPageImpl.HamburgerMenuContentF = (pImpl, closeF) => new ElnoRex.Views.HamburgerMenuView(pImpl.OwnerPage is CustomRootPageBase, closeF);
             CustomRootPageImpl.OnDidShowAsPopup = pView => { };
             var error = OnMainThread(() => { StartAsOnAndroid(app => {
-                var vMgr = MELSALIN.Services.resolve<ViewMgr>();
-                var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
-                ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
-                Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+                var vMgr = PastTheWalkthrough();
                 var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page");
                 var homePage = app.MainPage;
                 var button = Descendants(home).OfType<ElnoRex.Views.HomeTabView>().Single(b => (b.BindingContext as HomeTabVM)?.Name == "銘柄検索");
@@ -221,10 +224,7 @@ namespace ElnoRex.Tests.ViewsTests {
         [Fact]
         public void TheBuyingPowerAndForexKeysGiveTheirPages() {
             var error = OnMainThread(() => { StartAsOnAndroid(app => {
-                var vMgr = MELSALIN.Services.resolve<ViewMgr>();
-                var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
-                ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
-                Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+                var vMgr = PastTheWalkthrough();
                 foreach (var (key, vmType, pageType, title) in new[] { ("CapacityView", typeof(CapacityViewModel), typeof(ElnoRex.Views.CapacityPageView), "預り資産照会"),
                         ("ForexView", typeof(ForexSymbolListVM), typeof(ElnoRex.Views.ForexPageView), "為替") }) {
                     var vm = MELSALIN.Model.VMInfoUtil.keyToVMInfo(key).VMF.Invoke(null);
@@ -255,10 +255,7 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         static void SignInFromTheHomePage(App app) {
-            var vMgr = MELSALIN.Services.resolve<ViewMgr>();
-            var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
-            ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
-            Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+            var vMgr = PastTheWalkthrough();
             var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page");
             var alerts = new System.Collections.Concurrent.ConcurrentQueue<string>();
             // The app's alerts (Page.DisplayAlert) go to the platform once the page is on it, as on the device.
@@ -293,10 +290,7 @@ namespace ElnoRex.Tests.ViewsTests {
             var didShowF = CustomRootPageImpl.OnDidShowAsPopup;
             CustomRootPageImpl.OnDidShowAsPopup = pView => { };
             var error = OnMainThread(() => { StartAsOnAndroid(app => {
-                var vMgr = MELSALIN.Services.resolve<ViewMgr>();
-                var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
-                ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
-                Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+                var vMgr = PastTheWalkthrough();
                 var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page");
                 var button = Descendants(home).OfType<ElnoRex.Views.HomeTabView>().Single(b => (b.BindingContext as HomeTabVM)?.Name == "銘柄検索");
                 var tap = Descendants(button).OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>().First();

@@ -19,10 +19,7 @@ namespace ElnoRex.Tests.ViewsTests {
             var didShowF = AppCommon.Views.CustomRootPageImpl.OnDidShowAsPopup;
             AppCommon.Views.CustomRootPageImpl.OnDidShowAsPopup = pView => ((pView as AppCommon.Views.ChartIndSettingPageViewBase)?.BindingContext as ChartIndSettingVM)?.ResetPrmV();
             var error = AppStartTests.OnMainThread(() => { StartAsOnAndroid(app => {
-                var vMgr = MELSALIN.Services.resolve<ViewMgr>();
-                var walk = WaitFor(() => vMgr.CurrentPageView as WalkThroughContainerView, "walkthrough");
-                ((WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
-                Assert.True(GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+                var vMgr = AppStartTests.PastTheWalkthrough();
                 f(app, vMgr, WaitFor(() => vMgr.CurrentPageView as HomeView, "home page"));
             }); });
             AppCommon.Views.CustomRootPageImpl.OnDidShowAsPopup = didShowF;
