@@ -20,7 +20,7 @@ namespace ElnoRex.Tests.ViewsTests {
     [Collection("Forms")]
     public class ModelConstructorScreensTests {
         /// <summary>Replies with the given body to the named requests, records what was asked; never replies to others.</summary>
-        sealed class Replies : Services.IRestRequester {
+        internal sealed class Replies : Services.IRestRequester {
             public readonly ConcurrentDictionary<string, string> Bodies = new ConcurrentDictionary<string, string>();
             public readonly ConcurrentQueue<string> Asked = new ConcurrentQueue<string>();
             FSharpAsync<R> Reply(string req, string qParam) {

@@ -5,7 +5,6 @@ using ElnoRex.Views;
 using MELSALIN.Model;
 using Xamarin.Forms;
 using Xunit;
-using R = MELSALIN.Common.CommonUtil.ResultCommon<Newtonsoft.Json.Linq.JToken, System.Tuple<MELSALIN.Model.Services.ReqErrType, string>>;
 
 namespace ElnoRex.Tests.ViewsTests {
     [Collection("Forms")]
@@ -37,25 +36,12 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.NotEqual(pm.Convert("12.5", typeof(Color), null, System.Globalization.CultureInfo.InvariantCulture), change.TextColor);
         }
 
-        sealed class Replies : Services.IRestRequester {
-            public readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> Bodies = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
-            Microsoft.FSharp.Control.FSharpAsync<R> Reply(string req) => Bodies.TryGetValue(req, out var b)
-                ? Microsoft.FSharp.Control.FSharpAsync.AwaitTask(System.Threading.Tasks.Task.FromResult(R.NewSuccess(Newtonsoft.Json.Linq.JToken.Parse(b))))
-                : Microsoft.FSharp.Control.FSharpAsync.AwaitTask(new System.Threading.Tasks.TaskCompletionSource<R>().Task);
-            public Microsoft.FSharp.Control.FSharpAsync<R> Request(System.Net.Http.HttpMethod p0, string req, string qParam, bool asPoll, Microsoft.FSharp.Core.FSharpOption<bool> fromSharedASP) => Reply(req);
-            public Microsoft.FSharp.Control.FSharpAsync<R> Request(System.Net.Http.HttpMethod p0, string req, string qParam, string body, bool asPoll, Microsoft.FSharp.Core.FSharpOption<bool> fromSharedASP) => Reply(req);
-            public Microsoft.FSharp.Control.FSharpAsync<MELSALIN.Common.CommonUtil.ResultCommon<Services.LoginData, System.Tuple<Services.ReqErrType, string>>> SetToken(Microsoft.FSharp.Core.FSharpOption<System.Tuple<string, string>> userPassOpt) => Microsoft.FSharp.Control.FSharpAsync.AwaitTask(new System.Threading.Tasks.TaskCompletionSource<MELSALIN.Common.CommonUtil.ResultCommon<Services.LoginData, System.Tuple<Services.ReqErrType, string>>>().Task);
-            public Microsoft.FSharp.Control.IEvent<Microsoft.FSharp.Control.FSharpHandler<Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit> UnAuthEvt => new Microsoft.FSharp.Control.FSharpEvent<Microsoft.FSharp.Core.Unit>().Publish;
-            public Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.FSharpOption<string>> GetToken() => Microsoft.FSharp.Control.FSharpAsync.AwaitTask(System.Threading.Tasks.Task.FromResult(Microsoft.FSharp.Core.FSharpOption<string>.Some("t")));
-            public string BaseUri => "https://trade.example/Api/";
-        }
-
         // The four rate lists ask their own request and list its row (the CFD list has no screen in 009).
         [Fact]
         public void EachRateListShowsTheRowOfItsOwnReply() {
             using var scope = new ViewTestScope();
             MELSALIN.Services.regist<IRefineSaveMgr>(ViewTestScope.OverNoFiles<RefineSaveMgr>());
-            var server = new Replies();
+            var server = new ModelConstructorScreensTests.Replies();
             MELSALIN.Services.regist<Services.IRestRequester>(server);
             foreach (var (api, symbol) in new[] { ("ForexSymbolList", "USD/JPY"), ("CFDSymbolList", "JP225"), ("CfdRateSymbolList", "US30"), ("ExchangeSymbolList", "EUR/JPY") })
                 server.Bodies[api] = "{\"Result\":0,\"ServerTime\":\"20261214110000\",\"IsDelay\":false,\"ResultList\":[{\"Symbol\":\"" + symbol + "\",\"Exchange\":\"0\",\"SecurityType\":1,\"SymbolName\":\"" + symbol + "\",\"NumberOfDecimals\":\"3\"}]}";
