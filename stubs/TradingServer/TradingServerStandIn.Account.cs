@@ -58,11 +58,18 @@ namespace ElnoRex.StandIns
         {
             JObject b = body == null ? new JObject() : JObject.Parse(body);
             lock (orders)
+            {
+                // An order, replace, cancel or buy-back sent (CheckMode 1, not the confirm step's
+                // check) with a wrong trade PIN is refused and nothing is kept.
+                if (name is "SendOrder" or "ReplaceOrder" or "CancelOrder" or "KaitoriSeikyu" && (string)b["CheckMode"] == "1" && (string)b["TradePassword"] != TradePassword())
+                    return new JObject { ["Result"] = "1", ["ResultCode"] = "1", ["Message"] = "取引暗証番号が正しくありません。" }.ToString();
                 switch (name)
                 {
                     case "OrderPanel":
                         // The simple mode's panel asks with the query (GET), the others with the body.
                         return OrderPanel(b.HasValues ? b : new JObject(q.AllKeys.Select(k => new JProperty(k, q[k])))).ToString();
+                    case "OrderBookPanel":
+                        return OrderBookPanel(q).ToString();
                     case "SendOrder":
                         return SendOrder(b).ToString();
                     case "GetOrder":
@@ -96,7 +103,7 @@ namespace ElnoRex.StandIns
                     case "AccountPLDetail":
                         return ProfitAndLossDetail().ToString();
                     case "TradeHistory":
-                        return TradeHistory().ToString();
+                        return TradeHistory(q).ToString();
                     case "GetAccountCommission":
                     case "GetCommissionCourseList":
                     case "SetAccountCommission":
@@ -165,7 +172,12 @@ namespace ElnoRex.StandIns
                     default:
                         return null;
                 }
+            }
         }
+
+        /// <summary>The trade PIN of the account whose book this is: the one SetPasswordTrade last set, else its own.</summary>
+        string TradePassword() =>
+            kept.TryGetValue("PasswordTrade", out var set) ? (string)set["TradePassword"] : Accounts[0].TradePassword;
 
         /// <summary>The sign-in's AuthenticationResult (Services.authResParser): after a trade password
         /// reset the account must set a new one (NotChangeTradePasswordFlg), else nothing (null).</summary>
@@ -246,6 +258,26 @@ namespace ElnoRex.StandIns
         }
 
         /// <summary>
+        /// The board order panel (板注文, OrderFullBoardVM: its first reply's Symbol and expiry days,
+        /// then OrderBoardAsync's OrderingList, PositionSummaryReal and Asset): the order panel's
+        /// reply with the symbol's working orders and its positions.
+        /// </summary>
+        JObject OrderBookPanel(NameValueCollection q)
+        {
+            var r = OrderPanel(new JObject(q.AllKeys.Select(k => new JProperty(k, q[k]))));
+            if ((int)r["Result"] != 0) return r;
+            r["OrderingList"] = new JArray(orders.Where(o => o.State == 1 && o.Sym.Code == (string)r["Symbol"]["Symbol"]).Select(o =>
+            {
+                var row = OrderRow(o);
+                row["OrderPrice"] = row["Price"];
+                row["LeavesQty"] = o.Qty - o.ExecQty;
+                return row;
+            }));
+            r["PositionSummaryReal"] = r["PositionSummary"];
+            return r;
+        }
+
+        /// <summary>
         /// An order (OrderUtil.oResParser): the check (CheckMode 2) answers the confirm rows; the
         /// order itself (CheckMode 1) is kept with a fresh number, and a market order executes.
         /// </summary>
@@ -253,6 +285,7 @@ namespace ElnoRex.StandIns
         {
             var s = FindSymbol((string)b["Symbol"], (int?)b["SecurityType"], (int?)b["Exchange"]);
             if (s == null) return new JObject { ["Result"] = "1", ["Message"] = "銘柄がありません。" };
+            if (OffUnit(s, (decimal)b["Qty"])) return OffUnitRefusal(s);
             var o = new Order { Sent = b, Sym = s, Qty = (decimal)b["Qty"], Price = (decimal)b["Price"], State = 1, Ordered = DateTime.Now, Updated = DateTime.Now };
             decimal value = (o.IsMarket ? PriceNow(s) : o.Price) * o.Qty;
             // A cash buy beyond the buying power is refused (Result 1000007: the shortage the
@@ -267,14 +300,29 @@ namespace ElnoRex.StandIns
             return reply;
         }
 
+        /// <summary>Whether a quantity is off the symbol's trading unit (100 shares a stock, else 1).</summary>
+        static bool OffUnit(Sym s, decimal qty) => qty % (s.IsStock ? 100 : 1) != 0;
+
+        static JObject OffUnitRefusal(Sym s) =>
+            new JObject { ["Result"] = "1", ["Message"] = "数量は売買単位(" + (s.IsStock ? "100株" : "1枚") + ")の整数倍で指定してください。" };
+
+        /// <summary>
+        /// The commission of a trade (tax included) on the account's internet course (SetAccountCommission's
+        /// CommissionTradeType 0; made-up rates): 標準コース 0.1% of the value, at least 100 and at most
+        /// 1,000 円; 定額コース none up to 1,000,000 円, else 1,000 円.
+        /// </summary>
+        decimal CommissionOf(decimal value) =>
+            (kept.TryGetValue("Commission0", out var c) ? (int)c["CourseCode"] : 1) == 2 ? (value <= 1000000 ? 0 : 1000) : Math.Min(1000, Math.Max(100, Math.Round(value * 0.001m)));
+
         /// <summary>A reply the order, replace and cancel parsers read as accepted (Result "0", ResultMessage).</summary>
         static JObject Accepted(JObject rows) => new JObject { ["Result"] = "0", ["ResultMessage"] = rows };
 
         /// <summary>
         /// The confirm step's rows (OrderUtil.resMsgParser): the order's condition by row
-        /// (OrderConditionWithTrigger, the rows of OrderUtil.confirmRowKeys) and the estimates.
+        /// (OrderConditionWithTrigger, the rows of OrderUtil.confirmRowKeys) and the estimates, as
+        /// display text: the app adds the price unit to ExecutionValue only, the others carry theirs.
         /// </summary>
-        static JObject ConfirmRows(Sym s, JObject b, string price, decimal qty, decimal value) => new JObject
+        JObject ConfirmRows(Sym s, JObject b, string price, decimal qty, decimal value) => new JObject
         {
             ["OrderConditionWithTrigger"] = new JObject
             {
@@ -286,13 +334,14 @@ namespace ElnoRex.StandIns
                 ["Qty"] = qty.ToString("#,0", Inv),
                 ["QtyUnit"] = s.IsStock ? "株" : "枚",
                 ["OrdCondition"] = price,
-                ["ExpireDay"] = (string)b["ExpireDay"] ?? "",
+                ["ExpireDay"] = DateTime.TryParseExact((string)b["ExpireDay"], "yyyyMMdd", Inv, DateTimeStyles.None, out var e) ? e.ToString("yyyy/MM/dd", Inv) : "",
                 ["AccountType"] = (int?)b["AccountType"] == 2 ? "一般" : "特定",
                 ["OrdPriceUnit"] = "円",
             },
             ["ExecutionValue"] = value.ToString("#,0", Inv),
-            ["Commission"] = "0",
-            ["DeliveryValue"] = value.ToString("#,0", Inv),
+            ["Commission"] = CommissionOf(value).ToString("#,0", Inv) + "円",
+            // A buy pays the value and the commission; a sell receives the value less it.
+            ["DeliveryValue"] = (value + CommissionOf(value) * ((string)b["Side"] == "2" ? 1 : -1)).ToString("#,0", Inv) + "円",
         };
 
         void Execute(Order o)
@@ -393,6 +442,7 @@ namespace ElnoRex.StandIns
             var o = OrderOf((string)b["OrderId"]);
             if (o == null || o.State != 1) return new JObject { ["Result"] = "1", ["Message"] = "訂正できる注文がありません。" };
             decimal price = (decimal?)b["Price"] ?? o.Price, qty = (decimal?)b["Qty"] ?? o.Qty;
+            if (OffUnit(o.Sym, qty)) return OffUnitRefusal(o.Sym);
             if ((int)b["CheckMode"] == 1)
             {
                 o.Price = price;
@@ -602,11 +652,12 @@ namespace ElnoRex.StandIns
             };
         }
 
-        /// <summary>The trade history (TradeHistoryVM): one row per executed order.</summary>
-        JObject TradeHistory() => new JObject
+        /// <summary>The trade history (TradeHistoryVM): one row per executed order, executed from DayFrom to DayTo (yyyy/MM/dd) when given.</summary>
+        JObject TradeHistory(NameValueCollection q) => new JObject
         {
             ["Result"] = 0,
-            ["ResultList"] = new JArray(orders.Where(o => o.State == 2).Select(o => new JObject
+            ["ResultList"] = new JArray(orders.Where(o => o.State == 2 && (q["DayFrom"] == null || string.CompareOrdinal(o.Updated.ToString("yyyy/MM/dd", Inv), q["DayFrom"]) >= 0)
+                && (q["DayTo"] == null || string.CompareOrdinal(o.Updated.ToString("yyyy/MM/dd", Inv), q["DayTo"]) <= 0)).Select(o => new JObject
             {
                 ["SymbolCode"] = o.Sym.Code, ["SymbolName"] = o.Sym.Name, ["SecurityType"] = o.Sym.SecT, ["SecurityTypeText"] = "株式",
                 ["Side"] = o.Side, ["SideText"] = o.Side == 2 ? "買" : "売", ["TradeSummaryCodeText"] = o.CashMargin == 1 ? "現物" : "信用",
@@ -662,11 +713,12 @@ namespace ElnoRex.StandIns
 
         /// <summary>The odd lots (SLTOUListVM, SLTOUConfirmVM): per symbol and account type, the cash holding's
         /// shares below a trading unit of 100, to be bought back at today's price; State 12 while a
-        /// buy-back may be asked, 13 once asked (KaitoriSeikyu).</summary>
+        /// buy-back may be asked, 13 once asked (KaitoriSeikyu). Orders are in trading units, so
+        /// the odd lots are those the account holds from before the run (EarlierOddLots).</summary>
         JObject OddLots() => new JObject
         {
             ["Result"] = 0,
-            ["ResultList"] = new JArray(positions.Where(p => p.CashMargin == 1 && p.Sym.IsStock).GroupBy(p => (p.Sym, p.AccountType))
+            ["ResultList"] = new JArray(positions.Where(p => p.CashMargin == 1 && p.Sym.IsStock).Concat(EarlierOddLots).GroupBy(p => (p.Sym, p.AccountType))
                 .Select(g => (g.Key.Sym, g.Key.AccountType, odd: g.Sum(p => p.Qty) % 100)).Where(l => l.odd > 0).Select(l =>
                 {
                     bool asked = kept.ContainsKey("Kaitori@" + l.Sym.Code + "@" + l.AccountType);
@@ -681,6 +733,9 @@ namespace ElnoRex.StandIns
                     };
                 })),
         };
+
+        /// <summary>The account's odd lot from before the run (made up: 30 shares of 9903 in 特定, left by a split).</summary>
+        static IEnumerable<Position> EarlierOddLots => new[] { new Position { Sym = FindSymbol("9903"), CashMargin = 1, AccountType = 4, Side = 2, Qty = 30 } };
 
         /// <summary>The swap calendar (SwapCalendarVM): the months it may show and no rows.</summary>
         static JObject SwapCalendar(NameValueCollection q) => new JObject

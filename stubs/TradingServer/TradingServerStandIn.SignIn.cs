@@ -1,5 +1,5 @@
 // Stand-in for the trading server (see TradingServerStandIn.cs): the sign-in of an account. It keeps
-// one made-up account (its id and password below, named in the README; they are this stand-in's, not
+// one made-up account (its id, password and trade PIN below, named in the README; they are this stand-in's, not
 // a secret of the product). The app sends the account's id in X-API-Account and "id:password"
 // encrypted with the run's key and IV (Rijndael, hex) in X-API-EncryptAuthText; the launcher makes
 // a fresh key and IV each run and gives them to the app (its settings) and to this server (UseKeys).
@@ -20,13 +20,13 @@ namespace ElnoRex.StandIns
         /// <summary>An account this server keeps.</summary>
         public sealed class Account
         {
-            public string Id, Password, Branch, MailAddress;
+            public string Id, Password, TradePassword, Branch, MailAddress;
         }
 
         /// <summary>The one made-up account.</summary>
         public static readonly Account[] Accounts =
         {
-            new Account { Id = "1234567", Password = "standin-pass", Branch = "001", MailAddress = "sample@example.invalid" },
+            new Account { Id = "1234567", Password = "standin-pass", TradePassword = "2468", Branch = "001", MailAddress = "sample@example.invalid" },
         };
 
         /// <summary>The message a refused sign-in gets (the app shows it).</summary>

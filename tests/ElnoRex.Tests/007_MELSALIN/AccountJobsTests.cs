@@ -37,6 +37,8 @@ namespace ElnoRex.Tests.MELSALINModel {
 
         public void Dispose() => server.Dispose();
 
+        static readonly string Pin = TradingServerStandIn.Accounts[0].TradePassword;
+
         static void Until(Func<bool> f) { for (int i = 0; i < 100 && !f(); i++) Thread.Sleep(50); }
 
         static OU.ExecResult<OU.ORSuccessValue, OU.ORErrorValue> Run(FSharpAsync<OU.ExecResult<OU.ORSuccessValue, OU.ORErrorValue>> a) {
@@ -46,7 +48,7 @@ namespace ElnoRex.Tests.MELSALINModel {
         }
 
         static OU.Order Order(Side side, PriceT priceT, decimal price, decimal qty = 200m) =>
-            new OU.Order(ExecM.Normal, "pw", false, "9901", ExchangeCode.Tse, SecT.Kabushiki, side, CashMrgn.Genbutsu, MarginTerm.None, OrderType.Zaraba,
+            new OU.Order(ExecM.Normal, Pin, false, "9901", ExchangeCode.Tse, SecT.Kabushiki, side, CashMrgn.Genbutsu, MarginTerm.None, OrderType.Zaraba,
                 priceT, price, qty, null, null, null, null, TIForce.Tuujou, 20261231, null, AccountType.Tokutei, OrdRoute.OrdPanel);
 
         [Fact]
@@ -58,8 +60,8 @@ namespace ElnoRex.Tests.MELSALINModel {
             Assert.Equal("見本電機", detail.ResultObj.KeyValues["Order_SymbolName"]);
             Assert.True(detail.CancelBtn.Enable);
 
-            Run(OU.doRep(Commodity.Genbutsu, "00000001", new OU.Replace("00000001", "pw", SecT.Kabushiki, ExecM.Normal, null, FSharpOption<decimal>.Some(1210m), null, null, OrdRoute.OrdList, null)));
-            Run(OU.doCancel(Commodity.Genbutsu, "00000001", new OU.Cancel("00000001", "pw", SecT.Kabushiki, ExecM.Normal, OrdRoute.OrdList)));
+            Run(OU.doRep(Commodity.Genbutsu, "00000001", new OU.Replace("00000001", Pin, SecT.Kabushiki, ExecM.Normal, null, FSharpOption<decimal>.Some(1210m), null, null, OrdRoute.OrdList, null)));
+            Run(OU.doCancel(Commodity.Genbutsu, "00000001", new OU.Cancel("00000001", Pin, SecT.Kabushiki, ExecM.Normal, OrdRoute.OrdList)));
             detail.OnActivate();
             Until(() => !detail.CancelBtn.Enable);
             Assert.Equal("1210", detail.ResultObj.KeyValues["Order_Price"]);
@@ -83,7 +85,7 @@ namespace ElnoRex.Tests.MELSALINModel {
 
         [Fact]
         public void AMarginBuysPositionDetailListsItWithItsInterestAndItsRepaymentCanBeOrdered() {
-            Run(OU.doOrder(Commodity.Sinyou, new OU.Order(ExecM.Normal, "pw", false, "9901", ExchangeCode.Tse, SecT.Kabushiki, Side.Buy, CashMrgn.Sinki, MarginTerm.SeidoShinyou,
+            Run(OU.doOrder(Commodity.Sinyou, new OU.Order(ExecM.Normal, Pin, false, "9901", ExchangeCode.Tse, SecT.Kabushiki, Side.Buy, CashMrgn.Sinki, MarginTerm.SeidoShinyou,
                 OrderType.Zaraba, PriceT.Nariyuki, 0m, 300m, null, null, null, null, TIForce.Tuujou, 20261231, null, AccountType.Tokutei, OrdRoute.OrdPanel), false));
             var row = new KVOwner();
             row.SetKV(new[] { ("Commodity", "2"), ("Symbol", "9901"), ("Exchange", "1"), ("SecurityType", "1"), ("SymbolName", "見本電機"), ("Side", "2"),
@@ -176,15 +178,14 @@ namespace ElnoRex.Tests.MELSALINModel {
 
         [Fact]
         public void AnOddLotIsListedAndItsBuyBackAskedWithTheTradePassword() {
-            Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Buy, PriceT.Nariyuki, 0m, 150m), false));
             var list = new SLTOUListVM();
             list.OnActivate();
             Until(() => list.ResultList.Count == 1);
-            Assert.Equal("50", list.ResultList[0].KeyValues["OddQty"]);
+            Assert.Equal("30", list.ResultList[0].KeyValues["OddQty"]);
             MELSALIN.Services.regist<Setting.ISettingMgr>(new ElnoRex.Tests.ElnoRexFS.PassSaveSettings());
             var confirm = new SLTOUConfirmVM(list.ResultList[0]);
             confirm.ExecuteCmd.Execute(null);   // no trade password: nothing is sent
-            confirm.Pass = "1234";
+            confirm.Pass = Pin;
             confirm.ExecuteCmd.Execute(null);
             Until(() => { list.OnActivate(); Thread.Sleep(100); return list.ResultList[0].KeyValues["KaitoriFlag"] == "False"; });
             Assert.Equal("受付済", list.ResultList[0].KeyValues["StateText"]);

@@ -88,9 +88,10 @@ namespace MELSALIN.Model
             var month = ModelCommonUtil.updatablePickSub<int>(new Trading.Orders.AccountPLParsers.MonthPickItemsGetter { viewModel = this }, new Trading.Orders.AccountPLParsers.ZeroProvider(), new Trading.Orders.AccountPLParsers.PickSetSelectForwarder(postVMsg));
             _monthPickSub = month.Item1;
             _monthPickBtn = new ModelCommonUtil.OPTBtnVM(month.Item2, month.Item3);
-            // The span names are the SpanType cases.
-            var spans = ListModule.OfArray(new[] { SpanType.PrevDay, SpanType.Week, SpanType.Month, SpanType.LastMonth, SpanType.ThisYear, SpanType.LastYear }.Select(v => new Tuple<string, SpanType>(v.ToString(), v)).ToArray());
-            var span = new ModelCommonUtil.OptionButtonFactory<SpanType>(spans, new Trading.Orders.AccountPLParsers.PassThroughString(), 0, initSpanOpt == null ? null : FSharpOption<Tuple<string, SpanType>>.Some(new Tuple<string, SpanType>(initSpanOpt.Value.ToString(), initSpanOpt.Value)))
+            // The spans with their captions (SpanType's order, from 1).
+            var captions = new[] { "前日", "1週間", "今月", "先月", "今年", "昨年" };
+            var spans = ListModule.OfArray(new[] { SpanType.PrevDay, SpanType.Week, SpanType.Month, SpanType.LastMonth, SpanType.ThisYear, SpanType.LastYear }.Select(v => new Tuple<string, SpanType>(captions[(int)v - 1], v)).ToArray());
+            var span = new ModelCommonUtil.OptionButtonFactory<SpanType>(spans, new Trading.Orders.AccountPLParsers.PassThroughString(), 0, initSpanOpt == null ? null : FSharpOption<Tuple<string, SpanType>>.Some(new Tuple<string, SpanType>(captions[(int)initSpanOpt.Value - 1], initSpanOpt.Value)))
                 .Invoke(new Trading.Orders.AccountPLParsers.PickSetSelectionRelay(postVMsg));
             _spanPickBtn = span.Item1;
             _spanPickSub = span.Item2;

@@ -81,7 +81,7 @@ namespace MELSALIN.Model
         internal static CommonUtil.CheckResult<BaseDef.AccountType> chkAccTSet(BaseDef.AccountType accT, string name)
         {
             if (accT == BaseDef.AccountType.None)
-                return CommonUtil.CheckResult<BaseDef.AccountType>.NewChkErr(accT, FSharpList<string>.Cons(name + "が設定されていません。", FSharpList<string>.Empty));
+                return CommonUtil.CheckResult<BaseDef.AccountType>.NewChkErr(accT, FSharpList<string>.Cons(name, FSharpList<string>.Empty));
             return CommonUtil.CheckResult<BaseDef.AccountType>.NewChkSuc(accT);
         }
 
