@@ -249,13 +249,33 @@ namespace ElnoRex.StandIns
                 case "SearchSymbolKeywords":
                 {
                     // The keyword search (stocks): the rows whose code or name matches Keywords,
-                    // with the word as Keyword and the matched words as SearchResultKeyword.
-                    string words = q["Keywords"] ?? (body == null ? null : (string)JObject.Parse(body)["Keywords"]);
-                    var rows = Matching(words, s => s.IsStock).Select(s =>
+                    // with the name (or code) the first word matched as Keyword and, as
+                    // SearchResultKeyword, its three parts the row's highlight reads (before the
+                    // word, the word, after it). The refine search (絞り込み検索) posts its body:
+                    // without Keywords all stocks; LowerMinimumTradeValue (from) and
+                    // UpperMinimumTradeValue (below) bound the minimum investment (the price times
+                    // the trading unit); HasYuutai 1 keeps the stocks with a benefit, 2 those
+                    // without (the benefit table); _orderby sorts.
+                    var b = body == null ? new JObject() : JObject.Parse(body);
+                    string Arg(string key) => q[key] ?? (b[key] == null || b[key].Type == JTokenType.Null ? null : (string)b[key]);
+                    string words = Arg("Keywords");
+                    decimal Least(Sym s) => (decimal)Field(s, QuoteOf(s, DateTime.Now), "MinimumTradeValue");
+                    var found = (words == null ? Symbols.Where(s => s.IsStock) : Matching(words, s => s.IsStock))
+                        .Where(s => Arg("LowerMinimumTradeValue") == null || Least(s) >= decimal.Parse(Arg("LowerMinimumTradeValue"), Inv))
+                        .Where(s => Arg("UpperMinimumTradeValue") == null || Least(s) < decimal.Parse(Arg("UpperMinimumTradeValue"), Inv))
+                        .Where(s => Arg("HasYuutai") != "1" && Arg("HasYuutai") != "2" || Benefits.Any(x => x.Code == s.Code) == (Arg("HasYuutai") == "1"));
+                    string order = Arg("_orderby") ?? "";
+                    if (order.StartsWith("MinimumTradeValue")) found = order.EndsWith("desc") ? found.OrderByDescending(Least) : found.OrderBy(Least);
+                    if (order.StartsWith("HaitouRimawari")) found = found.OrderByDescending(s => decimal.Parse((string)Field(s, QuoteOf(s, DateTime.Now), "HaitouRimawari"), Inv));
+                    var rows = found.Select(s =>
                     {
-                        var o = Row(s, Selected(q, SearchKeys));
-                        o["Keyword"] = words;
-                        o["SearchResultKeyword"] = new JArray(words.Split(' ').Where(w => s.Name.Contains(w)));
+                        var o = Row(s, string.IsNullOrEmpty(Arg("_select")) ? SearchKeys : Arg("_select").Split(','));
+                        if (words == null) return o;
+                        string w = words.Split(new[] { ' ', '　' }, StringSplitOptions.RemoveEmptyEntries)[0];
+                        string text = s.Name.Contains(w) ? s.Name : s.Code;
+                        int at = text.IndexOf(w, StringComparison.OrdinalIgnoreCase);
+                        o["Keyword"] = text;
+                        o["SearchResultKeyword"] = new JArray(text.Substring(0, at), text.Substring(at, w.Length), text.Substring(at + w.Length));
                         return o;
                     }).ToArray();
                     return new JObject { ["TotalCount"] = rows.Length, ["ResultList"] = new JArray(rows) }.ToString(Newtonsoft.Json.Formatting.None);

@@ -33,30 +33,44 @@ namespace ElnoRex.StandIns
 
         static Theme FindTheme(string key) => Themes.FirstOrDefault(t => t.Key == key);
 
+        /// <summary>Made-up sector indices (業種別指数) of the table's stocks' sectors (JSecCodeName).</summary>
+        public static readonly Sym[] SectorIndices =
+        {
+            new Sym("1911", "見本業種1", 0, 1, 1520.40m, 2),
+            new Sym("1912", "見本業種2", 0, 1, 980.15m, 2),
+            new Sym("1913", "見本業種3", 0, 1, 2105.70m, 2),
+        };
+
         /// <summary>
-        /// A ranking (RankingViewModelBase.convF, RankingUtil.key2ctmKV): Type is the category
-        /// (its leading digits) and the market (its last two); the table's stocks of that market
-        /// ordered by the category's value, as many as _take; _where keeps rises or falls.
+        /// A ranking (RankingViewModelBase.convF, RankingUtil.key2ctmKV): Type is the category and
+        /// the market (Initer_gen's RankingCodeList: three digits, the category's first and the
+        /// market's last two; a margin ranking's five, the market's the last one); the table's
+        /// stocks of that market (the sector indices for 業種別指数, 801 and 802) ordered by the
+        /// category's value, as many as _take; _where keeps rises or falls. 出来高 is sent in
+        /// thousands of shares and 売買代金 in millions of yen, the units the rows show.
         /// </summary>
         static string Ranking(NameValueCollection q)
         {
             string type = q["Type"] ?? "101";
-            int market = int.Parse(type.Substring(type.Length - 2), CultureInfo.InvariantCulture);
-            int kind = int.Parse(type.Substring(0, type.Length - 2), CultureInfo.InvariantCulture);
-            // market 01 all, 02-05 and 07-09 Tokyo, 06 and 11 Nagoya (the codes of the app's ranking list)
+            int digits = type.Length == 5 ? 1 : 2;
+            int market = int.Parse(type.Substring(type.Length - digits), CultureInfo.InvariantCulture);
+            int kind = int.Parse(type.Substring(0, type.Length - digits), CultureInfo.InvariantCulture);
+            // market 1 all, 2-5 and 7-9 Tokyo, 6 and 11 Nagoya (the codes of the app's ranking list)
             int? exchange = market == 1 ? (int?)null : market == 6 || market == 11 ? 3 : market <= 9 ? 1 : -1;
             var now = DateTime.Now;
-            var rows = Symbols.Where(s => s.IsStock && (exchange == null || s.Exchange == exchange))
+            var rows = (kind == 8 ? SectorIndices : Symbols.Where(s => s.IsStock && (exchange == null || s.Exchange == exchange)))
                 .Select(s => new { s, q = QuoteOf(s, now) })
                 .Where(r => !(q["_where"] ?? "").Contains("ChangedRatio>0") || r.q.Ratio > 0)
                 .Where(r => !(q["_where"] ?? "").Contains("ChangedRatio<0") || r.q.Ratio < 0)
                 .Select(r => new { r.s, r.q, v = RankValue(kind, r.s, r.q) })
-                .OrderBy(r => kind == 2 || kind == 104 ? r.v : -r.v)
+                .OrderBy(r => kind == 2 || kind == 1001 || kind == 1020 || kind == 1040 ? r.v : -r.v)
                 .Take(int.TryParse(q["_take"], out int take) ? take : 30)
                 .Select((r, i) =>
                 {
                     var o = Row(r.s, new[] { "Symbol", "SymbolCode", "Exchange", "SecurityType", "NumberOfDecimals", "Price", "ChangedPrice", "ChangedRatio", "TradVolume", "TradValue" });
                     o["Rank"] = i + 1;
+                    o["TradVolume"] = Num(Volume(r.s, r.q) / 1000m, 0);
+                    o["TradValue"] = Num(Volume(r.s, r.q) * r.q.Price / 1000000m, 0);
                     o["Name"] = r.s.Name;
                     o["ExchangeDivision"] = ExchangeName(r.s.Exchange);
                     o["TickCount"] = Volume(r.s, r.q) / 100 / 7;
@@ -70,7 +84,8 @@ namespace ElnoRex.StandIns
         }
 
         static decimal RankValue(int kind, Sym s, Quote q)
-            => kind == 1 || kind == 2 || kind == 8 ? q.Ratio : kind == 3 || kind == 5 || kind == 6 ? Volume(s, q) : kind == 4 || kind == 7 ? Volume(s, q) * q.Price : s.Base;
+            => kind == 1 || kind == 2 || kind == 8 ? q.Ratio : kind == 3 || kind == 5 || kind == 6 ? Volume(s, q) : kind == 4 || kind == 7 ? Volume(s, q) * q.Price
+               : kind == 1030 || kind == 1040 ? s.Base : q.Change;
 
         /// <summary>
         /// Themes (ThemeParseUtil.themeParser): ThemeID one theme; Keywords the themes whose name
@@ -104,18 +119,24 @@ namespace ElnoRex.StandIns
         /// <summary>
         /// A theme's symbols (SymbolSearchThemeResultVM.convF and its page's row; the simple mode's
         /// KantanSearchResultVM names its fields in _select): ThemeID's members, by relation
-        /// (RelateDegree, a percent) or by code for _orderby SymbolCode.
+        /// (RelateDegree, a percent) or by code for _orderby SymbolCode; a refine's _where keeps
+        /// those whose MinimumTradeValue (the price times the trading unit) is within its bounds.
         /// </summary>
         static string ThemeSymbols(NameValueCollection q)
         {
             var t = FindTheme(q["ThemeID"]);
-            var rows = (t == null ? Enumerable.Empty<Sym>() : t.Members).Select((s, i) =>
+            var bounds = System.Text.RegularExpressions.Regex.Matches(q["_where"] ?? "", @"MinimumTradeValue (>=|<) (\d+)");
+            var rows = (t == null ? Enumerable.Empty<Sym>() : t.Members).Where(s => bounds.Cast<System.Text.RegularExpressions.Match>().All(m =>
             {
-                var o = Row(s, Selected(q, new[] { "Symbol", "SymbolCode", "Exchange", "ExchangeName", "SecurityType", "SymbolName", "SymbolNameS", "CalculatedPrice", "MinimumTradeValue" }));
+                decimal least = (decimal)Field(s, QuoteOf(s, DateTime.Now), "MinimumTradeValue"), bound = decimal.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture);
+                return m.Groups[1].Value == ">=" ? least >= bound : least < bound;
+            })).Select((s, i) =>
+            {
+                var o = Row(s, Selected(q, new[] { "Symbol", "SymbolCode", "Exchange", "ExchangeName", "SecurityType", "SymbolName", "SymbolNameS", "NumberOfDecimals", "CalculatedPrice", "MinimumTradeValue" }));
                 if (o["RelateDegree"] != null) o["RelateDegree"] = (100 - 20 * i).ToString(CultureInfo.InvariantCulture);
-                o["CalculatedPriceTime"] = DateTime.Now.ToString("HH:mm", CultureInfo.InvariantCulture);
+                o["CalculatedPriceTime"] = Now();
                 o["CompanyDescription"] = s.Name + "は" + t.Name + "の見本銘柄です。";
-                o["RelateDegreeStar"] = new string('★', 3 - i);
+                o["RelateDegreeStar"] = (3 - i).ToString(CultureInfo.InvariantCulture);   // the stars' count (RelateDegreeConverter)
                 o["IsDelay"] = false;
                 return o;
             });
@@ -133,7 +154,8 @@ namespace ElnoRex.StandIns
         /// <summary>
         /// News (NewsFunctions.NewsItemParser, the list's Title and UpdTime): an item a day a stock
         /// (of the company, category N1, in the morning) and an item a day on the market (N2, at
-        /// 15:30), newest first, for DayCount days up to now; Symbol keeps one stock's, _where's Source values keep theirs; _skip/_take page.
+        /// 15:30), newest first, for DayCount days up to now; Symbol keeps one stock's, _where's Source values keep theirs,
+        /// Title those whose title holds it, Categories (N1,N2) those of the categories listed; _skip/_take page.
         /// </summary>
         static string News(NameValueCollection q)
         {
@@ -151,6 +173,8 @@ namespace ElnoRex.StandIns
             }
             var kept = items.OrderByDescending(i => (string)i["UpdTime"], StringComparer.Ordinal).Where(i => string.CompareOrdinal((string)i["UpdTime"], DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture)) <= 0)
                 .Where(i => where.Length == 0 || where.Contains("'" + (string)i["Source"] + "'"))
+                .Where(i => string.IsNullOrEmpty(q["Title"]) || ((string)i["Title"]).Contains(q["Title"]))
+                .Where(i => string.IsNullOrEmpty(q["Categories"]) || q["Categories"].Split(',').Contains((string)i["Category"]))
                 .Skip(int.TryParse(q["_skip"], out int skip) ? skip : 0).Take(int.TryParse(q["_take"], out int take) ? take : 50).ToArray();
             return new JObject { ["Result"] = 0, ["ResultList"] = new JArray(kept) }.ToString(Formatting.None);
         }

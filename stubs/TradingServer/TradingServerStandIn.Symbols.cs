@@ -46,10 +46,10 @@ namespace ElnoRex.StandIns
             new Sym("O2712P15000", "見本オプション 27/12 P15000", 103, 23, 380m, 0),
         };
 
-        /// <summary>The symbol of a code (and, when given, security type and exchange), or null.</summary>
+        /// <summary>The symbol of a code (and, when given, security type and exchange; else a sector index of the code), or null.</summary>
         public static Sym FindSymbol(string code, int? secT = null, int? exchange = null)
             => Symbols.FirstOrDefault(s => s.Code == code && (secT == null || s.SecT == secT) && (exchange == null || s.Exchange == exchange))
-               ?? Symbols.FirstOrDefault(s => s.Code == code);
+               ?? Symbols.FirstOrDefault(s => s.Code == code) ?? SectorIndices.FirstOrDefault(s => s.Code == code);
 
         /// <summary>The symbol of a ticket text ("SecT@Code@Exchange"), or null.</summary>
         public static Sym FindTicket(string ticket)

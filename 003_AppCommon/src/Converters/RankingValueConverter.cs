@@ -7,9 +7,9 @@ namespace AppCommon.Converters
 {
     /// <summary>
     /// A ranking's value (KV "v1" of a row) as text, named by ElnoRex's ranking views, which pass
-    /// the row's grid as the parameter; the part did not ship it. A number gets thousands separators
-    /// and, when the row's KV holds "NumberOfDecimals", that many decimals (as PriceConv does);
-    /// otherwise it keeps its own decimals. No value gives "-"; other text is shown as it is.
+    /// the row's grid as the parameter; the part did not ship it. A number is written in the row's
+    /// "Format" (the ranking's composite format, RankingUtil.key2ctmKV); otherwise it gets thousands
+    /// separators and keeps its own decimals. No value gives "-"; other text is shown as it is.
     /// </summary>
     public class RankingValueConverter : IValueConverter
     {
@@ -19,8 +19,8 @@ namespace AppCommon.Converters
             var s = value.ToString();
             if (!decimal.TryParse(s, out var d)) return s;
             var row = (parameter as View)?.BindingContext as KVOwner;
-            if (row != null && row.KV.Map.ContainsKey("NumberOfDecimals"))
-                return d.ToString("N" + row.KV["NumberOfDecimals"]);
+            if (row != null && row.KV.Map.ContainsKey("Format"))
+                return string.Format(row.KV["Format"], d);
             return d.ToString("#,0.############");
         }
 

@@ -53,9 +53,6 @@ namespace AppCommon.Views
 			{
 				Bind(_chSet.ChartWrap, _chSet.TouchMgr);
 				SetColorPattern(Utils.ColorPatternUtil.Current);
-				_chSet.Controller.Chart.ChDataPlot = Trading.Chart.Proto.Util.linePlot(
-					3,
-					_chSet.Controller.Chart.ColorF);
 				_chSet.ChartWrap.SetStyle(new Trading.Chart.Proto.ChartWrapStyle(
 					new Tuple<bool, bool>(false, false),
 					false,
@@ -73,6 +70,10 @@ namespace AppCommon.Views
 					0.7,
 					true)
 				);
+				// the plot after the style: setting it draws the chart, which reads the style
+				_chSet.Controller.Chart.ChDataPlot = Trading.Chart.Proto.Util.linePlot(
+					3,
+					_chSet.Controller.Chart.ColorF);
 				// Subscribes only when chart colour patterns are enabled. Unsubscribing later is
 				// harmless either way.
 				if (MELSALIN.Model.Environment.useChartColorPattern)

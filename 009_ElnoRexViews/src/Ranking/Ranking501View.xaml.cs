@@ -14,7 +14,7 @@ namespace ElnoRex.Views.Ranking
         }
 
 		// The rows: that of Ranking501View.4, and for the upper rows (ranks 1 to 3) that of .2.
-		private object CreateDefaultTemplate () => LoadDataTemplate ().CreateContent ();
+		private object CreateDefaultTemplate () => new ViewCell { View = (View)LoadDataTemplate ().CreateContent () };
 
 		private object CreateUpperTemplate ()
 		{

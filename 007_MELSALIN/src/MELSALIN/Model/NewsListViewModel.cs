@@ -272,9 +272,18 @@ namespace MELSALIN.Model
       // asks for the newest days.
       if (this._searchSymbol != string.Empty)
         query = string.Format("{0}&Symbol={1}", query, this._searchSymbol);
+      query = string.Format("{0}{1}", query, this.getQPBySearch());
       if (oldestDay != 0)
         query = string.Format("{0}&BeforeDay={1}", query, oldestDay);
       return query;
+    }
+
+    internal string getQPBySearch()
+    {
+      // The category popup's title (Title, escaped) and selected categories (Categories, joined
+      // with commas), each only when set, as Symbol is.
+      string query = this._searchTitle != string.Empty ? string.Format("&Title={0}", Uri.EscapeDataString(this._searchTitle)) : "";
+      return this._searchCategories != string.Empty ? string.Format("{0}&Categories={1}", query, this._searchCategories) : query;
     }
 
     internal string getQPByRefine()
@@ -292,6 +301,7 @@ namespace MELSALIN.Model
         query = string.Format("{0}&WithDetail=true", query);
       if (this._searchSymbol != string.Empty)
         query = string.Format("{0}&Symbol={1}", query, this._searchSymbol);
+      query = string.Format("{0}{1}", query, this.getQPBySearch());
       string refine = this.getQPByRefine();
       if (!string.IsNullOrEmpty(refine))
         query = string.Format("{0}{1}", query, refine);

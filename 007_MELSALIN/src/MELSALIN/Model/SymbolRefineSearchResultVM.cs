@@ -21,6 +21,7 @@ namespace MELSALIN.Model
         internal FSharpFunc<ViewMessage, Unit> postVMsg;
 
         public SymbolRefineSearchResultVM(CommonUtil.Subject<int> order, CommonUtil.Subject<Tuple<FSharpOption<int>, FSharpOption<int>>> amount, CommonUtil.Subject<int> spbene, string searchWord)
+            : base(null, MapModule.OfSeq(new[] { new Tuple<string, System.Collections.Generic.IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) }))
         {
             this.spbene = spbene;
             this.searchWord = searchWord;

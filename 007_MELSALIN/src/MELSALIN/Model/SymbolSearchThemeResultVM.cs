@@ -36,6 +36,7 @@ namespace MELSALIN.Model
         private IDisposable _refineEvt = null;
 
         public SymbolSearchThemeResultVM(ThemeObj theme, FSharpFunc<Tuple<SymbolSearchThemeResultVM, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF)
+            : base(null, MapModule.OfSeq(new[] { new Tuple<string, System.Collections.Generic.IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) }))
         {
             this.theme = theme;
             this.onTapF = onTapF;
@@ -50,6 +51,9 @@ namespace MELSALIN.Model
             _firstTheme.Value = ListModule.TryItem(0, _relatedThemes);
             _secondTheme.Value = ListModule.TryItem(1, _relatedThemes);
             _relatedThemeCntSub.Value = _relatedThemes.Length;
+            // the theme's symbols, until a refine rebuilds the query
+            _reqQp = $"ThemeID={theme.key}";
+            _refineEvt = ObservableModule.Subscribe(new Trading.Orders.ThemeParsers.ForwardRefineExec { @this = this }, _refineCondVM.RefineExecEvt);
         }
 
         internal readonly FSharpFunc<ViewMessage, Unit> postVMsg;
@@ -141,8 +145,7 @@ namespace MELSALIN.Model
                 Log.logF.Invoke(Log.LogType.LTDEBUG, log);
                 LoadingVM.Init();
                 LoadingVM.Start();
-                // Before any refine run, _reqQp is empty, so the request carries only the
-                // foreign-setting parameters and no ThemeID.
+                // _reqQp names the theme (ThemeID) and, after a refine run, its range and order.
                 var req = _reqQp + ForeignSetting.toParam(ForeignSetting.getSecTs(), null);
                 var path = ModelCommonUtil.modReqBySecT.Invoke(BaseDef.SecT.Kabushiki, "GetThemeSymbolList");
                 RequestWithUrl(RestUtil.QueryParam.NewQ(req), FuncConvert.FromAction<JToken>(convF), PollingMode.NoPolling, path, FSharpOption<bool>.Some(true));

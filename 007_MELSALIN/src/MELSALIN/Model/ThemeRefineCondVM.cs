@@ -1,5 +1,6 @@
 namespace MELSALIN.Model
 {
+    using Microsoft.FSharp.Collections;
     using Microsoft.FSharp.Control;
     using Microsoft.FSharp.Core;
     using System;
@@ -152,6 +153,34 @@ namespace MELSALIN.Model
         internal ModelCommonUtil.OPTBtnVM _sortPickBtn;
         internal ICommand _refineExeCmd;
         internal ICommand _refineCancelCmd;
+
+        /// <summary>
+        /// A theme's refine (絞り込み条件): the minimum investment range (all at start) and the
+        /// order (関連度順 at start) picked; 決定 closes the overlay, sends both as RefineExecEvt
+        /// and keeps them, キャンセル closes it and brings back the kept ones.
+        /// </summary>
+        public ThemeRefineCondVM()
+        {
+            this._evtRefineExec = new FSharpEvent<RefineExecMsg>();
+            FSharpFunc<ViewMessage, Unit> postVMsg = new Trading.Orders.ThemeParsers.ThemeRefineCondPoster(this);
+            var amountPick = ModelCommonUtil.updatablePickSub(FuncConvert.FromFunc<Unit, FSharpList<Tuple<string, Tuple<FSharpOption<int>, FSharpOption<int>>>>>(_ => amountItems), FuncConvert.FromFunc<Unit, int>(_ => 0), new Trading.Orders.ThemeParsers.PickSetToVMSelect(postVMsg));
+            this._amountTypePickSub = amountPick.Item1;
+            this._amountTypePickBtn = new ModelCommonUtil.OPTBtnVM(amountPick.Item2, amountPick.Item3);
+            var sortPick = ModelCommonUtil.updatablePickSub(FuncConvert.FromFunc<Unit, FSharpList<Tuple<string, string>>>(_ => KantanSearchResultVM.sortItems), FuncConvert.FromFunc<Unit, int>(_ => 0), new Trading.Orders.ThemeParsers.PickSetToVMSelectAlt(postVMsg));
+            this._sortPickSub = sortPick.Item1;
+            this._sortPickBtn = new ModelCommonUtil.OPTBtnVM(sortPick.Item2, sortPick.Item3);
+            this._refineExeCmd = VmUtil.toEverCmd(new Trading.Orders.ThemeParsers.RefineExecThenStore { @this = this, this0 = new FSharpRef<ThemeRefineCondVM>(this), postVMsg = postVMsg });
+            this._refineCancelCmd = VmUtil.toEverCmd(new Trading.Orders.ThemeParsers.RefineRestoreAfterClose { @this = this, postVMsg = postVMsg });
+            this.storeState();
+        }
+
+        /// <summary>The minimum investment ranges to pick from, as (label, (lower, upper)); a missing bound is open.</summary>
+        internal static readonly FSharpList<Tuple<string, Tuple<FSharpOption<int>, FSharpOption<int>>>> amountItems = ListModule.OfArray(new[] {
+            Tuple.Create("すべて", Tuple.Create<FSharpOption<int>, FSharpOption<int>>(null, null)),
+            Tuple.Create("5万円未満", Tuple.Create<FSharpOption<int>, FSharpOption<int>>(null, FSharpOption<int>.Some(50000))),
+            Tuple.Create("5万円～10万円", Tuple.Create(FSharpOption<int>.Some(50000), FSharpOption<int>.Some(100000))),
+            Tuple.Create("10万円～30万円", Tuple.Create(FSharpOption<int>.Some(100000), FSharpOption<int>.Some(300000))),
+            Tuple.Create("30万円以上", Tuple.Create<FSharpOption<int>, FSharpOption<int>>(FSharpOption<int>.Some(300000), null)) });
 
         public ModelCommonUtil.OPTBtnVM AmountPickBtn =>
             this._amountTypePickBtn;
