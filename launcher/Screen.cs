@@ -88,7 +88,8 @@ sealed class Screen
 	/// <summary>Writes an element's title or text and then its children, one line each, indented.</summary>
 	void Write(Element element, int depth, bool touchable)
 	{
-		if (element is VisualElement ve && ve.InputTransparent) touchable = false;
+		// A disabled view takes no touch, nor do its children (as Android delivers none to them).
+		if (element is VisualElement ve && (ve.InputTransparent || !ve.IsEnabled)) touchable = false;
 		if (element is CarouselLayout carousel && touchable) _carousels.Add(carousel);
 		var strip = touchable && IsTouchStrip(element, out var stripTouch) ? stripTouch : null;
 		var tap = touchable && strip == null ? TapOf(element) : null;
@@ -287,6 +288,9 @@ sealed class Screen
 			case DatePicker date: return $"[date] {date.Date:yyyy-MM-dd}";
 			case TimePicker time: return $"[time] {time.Time:hh\\:mm}";
 			case Image image when image.Source is FileImageSource file: return "[image] " + file.File;
+			// A web view: the address it loaded, or the title of the HTML it holds.
+			case WebView web when web.Source is UrlWebViewSource url: return "[web] " + url.Url;
+			case WebView web when web.Source is HtmlWebViewSource html: return "[web] " + System.Text.RegularExpressions.Regex.Match(html.Html ?? "", "<title>(.*?)</title>", System.Text.RegularExpressions.RegexOptions.Singleline).Groups[1].Value;
 			case Xamarin.Forms.ImageButton imageButton when imageButton.Source is FileImageSource file: return "[image button] " + file.File;
 			default: return null;
 		}

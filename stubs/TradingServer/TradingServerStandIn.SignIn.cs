@@ -36,6 +36,8 @@ namespace ElnoRex.StandIns
         public const string PriceRangeGroupCode = "1";
 
         byte[] authKey, authIV;
+        // Account id -> the times of its previous and its present sign-in in this run (LastLoginTime).
+        readonly Dictionary<string, (DateTime Previous, DateTime Now)> signIns = new Dictionary<string, (DateTime Previous, DateTime Now)>();
         // Session id -> the account signed in with it (open-user sessions are not here).
         readonly Dictionary<string, Account> sessions = new Dictionary<string, Account>();
 
@@ -79,6 +81,8 @@ namespace ElnoRex.StandIns
             account = Array.Find(Accounts, a => plain == a.Id + ":" + a.Password && id == a.Id);
             if (account == null) return Refused;
             lock (sessions) sessions[sessionId] = account;
+            // The previous sign-in of the run; before the first, a plain earlier time (yesterday 09:00).
+            lock (signIns) signIns[id] = (signIns.TryGetValue(id, out var last) ? last.Now : DateTime.Today.AddDays(-1).AddHours(9), DateTime.Now);
             return null;
         }
 
@@ -89,7 +93,31 @@ namespace ElnoRex.StandIns
             + "\"KaisetsuJrNISA\":true,\"IsJrNISAAccount\":" + (IsJrNisa() ? "true" : "false") + ",\"CorporationFlg\":false,"
             + "\"TradeCourseType\":\"1\",\"TradeCourseTypeText\":\"標準コース\",\"DividendReceiveTypeText\":\"株式数比例配分方式\","
             + "\"AccountProductTypes\":[{\"Type\":1,\"Name\":\"先物・オプション\",\"IsAvailable\":false},{\"Type\":2,\"Name\":\"FX\",\"IsAvailable\":false},{\"Type\":3,\"Name\":\"CFD\",\"IsAvailable\":false}],"
-            + "\"MailAddress\":\"" + a.MailAddress + "\",\"LastLoginTime\":\"" + DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "\"}";
+            + "\"MailAddress\":\"" + a.MailAddress + "\",\"LastLoginTime\":\"" + LastSignIn(a).ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "\"}";
+
+        /// <summary>The time of the account's sign-in before its present one (the sign-in's LastLoginTime).</summary>
+        DateTime LastSignIn(Account a)
+        {
+            lock (signIns) return signIns[a.Id].Previous;
+        }
+
+        /// <summary>
+        /// The account pages' sign-on (WebViewParam.getBody's form post: Account, SessionID, Redirect,
+        /// Theme): a plain HTML page made from what was posted, in the posted theme; a session this
+        /// server did not issue to the account gets a plain page saying it is refused.
+        /// </summary>
+        string SignOnPage(string body)
+        {
+            var form = System.Web.HttpUtility.ParseQueryString(body ?? "");
+            Account account;
+            lock (sessions) sessions.TryGetValue(form["SessionID"] ?? "", out account);
+            if (account == null || account.Id != form["Account"])
+                return "<html><head><title>ログインできません</title></head><body><p>セッションが無効です。もう一度ログインしてください。</p></body></html>";
+            var enc = (Func<string, string>)WebUtility.HtmlEncode;
+            string colour = form["Theme"] == "white" ? "#ffffff" : "#000000";
+            return "<html><head><title>お客様ページ " + enc(account.Id) + " (" + enc(form["Theme"]) + ")</title></head><body style=\"background:" + colour + "\">"
+                + "<p>口座番号: " + enc(account.Id) + "</p><p>テーマ: " + enc(form["Theme"]) + "</p><p>画面: " + enc(form["Redirect"]) + "</p></body></html>";
+        }
 
         /// <summary>The reply to a request the sign-in makes next, or null when it is not one.</summary>
         string SignInReply(string name, HttpListenerRequest req, NameValueCollection q, string body)
