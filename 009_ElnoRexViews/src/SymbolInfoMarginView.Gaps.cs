@@ -40,8 +40,8 @@ namespace ElnoRex.Views
             nothing.SetBinding(IsVisibleProperty, "NothingVisible");
             stack.Children.Add(nothing);
 
-            stack.Children.Add(SymbolInfoRecordView.Section("信用残", "MarginVisible", MarginRows, "ResultObj.KV"));
-            stack.Children.Add(SymbolInfoRecordView.Section("日証金", "NissyoukinVisible", NissyoukinRows, "ResultObj.KV"));
+            stack.Children.Add(SymbolInfoRecordView.Section("信用残", "MarginVisible", MarginRows));
+            stack.Children.Add(SymbolInfoRecordView.Section("日証金", "NissyoukinVisible", NissyoukinRows));
 
             Content = new ScrollView { Content = stack };
         }

@@ -41,13 +41,13 @@ namespace ElnoRex.Views
             Content = new ScrollView { Content = stack };
         }
 
-        /// <summary>A titled two-column section of figures, bound to kvPath.[key] (the reply's values), shown while visiblePath says so.</summary>
-        internal static View Section(string title, string visiblePath, (string Title, string Key)[] rows, string kvPath = "KV")
+        /// <summary>A titled two-column section of figures, bound to kvPath.[key] (the reply's values), shown while visiblePath (if any) says so.</summary>
+        internal static View Section(string title, string visiblePath, (string Title, string Key)[] rows, string kvPath = "ResultObj.KV")
         {
             var grid = new Grid { Padding = new Thickness(15, 5), RowSpacing = 4 };
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-            grid.SetBinding(IsVisibleProperty, visiblePath);
+            if (visiblePath != null) grid.SetBinding(IsVisibleProperty, visiblePath);
 
             var header = new Label { Text = title, FontAttributes = FontAttributes.Bold };
             header.SetDynamicResource(Label.TextColorProperty, "ContentMainColor");

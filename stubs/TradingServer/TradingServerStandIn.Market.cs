@@ -96,7 +96,8 @@ namespace ElnoRex.StandIns
                 case "OverQty": return 100 * Volume(s, q) / 1000;
                 case "UnderQty": return 80 * Volume(s, q) / 1000;
                 case "AskQuoteFlag": case "BidQuoteFlag": return "0101";
-                default: return null;
+                // a stock's results and margin balances (TradingServerStandIn.Figures.cs)
+                default: return s.IsStock ? Figure(s, q, key) : null;
             }
         }
 
@@ -227,11 +228,17 @@ namespace ElnoRex.StandIns
                 case "GetCompanyInfo":
                 {
                     // The company's outline (SimpleSymbolDetailUtil.ciParser: ResultList's first row,
-                    // Description, EzTradableValue, HaitouRimawari) of a table stock.
+                    // Description, EzTradableValue, HaitouRimawari; the 企業情報 tab's rows,
+                    // EnterpriseInfoVM._rowType, also its founding and listing days, yyyyMMdd, made
+                    // from the code's last digit, and a home page under the reserved example.com) of
+                    // a table stock.
                     var s = Asked(q);
                     if (s == null) return null;
                     var row = Row(s, new[] { "EzTradableValue", "HaitouRimawari" });
                     row["Description"] = s.Name + "（" + Field(s, QuoteOf(s, DateTime.Now), "JSecCodeName") + "）の見本の会社";
+                    row["EstablishedDate"] = (1950 + 7 * Digit(s)) + "0" + Digit(s) + "01";
+                    row["ListedDate"] = (1970 + 5 * Digit(s)) + "1001";
+                    row["HomePage"] = "https://example.com/" + s.Code;
                     return new JObject { ["ResultList"] = new JArray(row) }.ToString(Newtonsoft.Json.Formatting.None);
                 }
                 case "GetCurrencyConversionRate":

@@ -82,10 +82,15 @@ namespace MELSALIN.Model {
         readonly FSharpFunc<ViewMessage, Unit> postVMsg;
 
         /// <summary>
-        /// rowTypeの定義
+        /// rowTypeの定義: (key in GetCompanyInfo's ResultList, title, type), in the order shown
         /// </summary>
-        readonly FSharpList<Tuple<string, string, EIRowType>> _rowType =
-        new FSharpList<Tuple<string, string, EIRowType>>(new Tuple<string, string, EIRowType>(null, null, EIRowType.Text), FSharpList<Tuple<string, string, EIRowType>>.Empty);
+        readonly FSharpList<Tuple<string, string, EIRowType>> _rowType = ListModule.OfArray(new[] {
+            new Tuple<string, string, EIRowType>("Description", "会社概要", EIRowType.Text),
+            new Tuple<string, string, EIRowType>("EstablishedDate", "設立日", EIRowType.Date),
+            new Tuple<string, string, EIRowType>("ListedDate", "上場日", EIRowType.Date),
+            new Tuple<string, string, EIRowType>("EzTradableValue", "最低購入金額", EIRowType.Text),
+            new Tuple<string, string, EIRowType>("HaitouRimawari", "配当利回り", EIRowType.Text),
+            new Tuple<string, string, EIRowType>("HomePage", "ホームページ", EIRowType.URL) });
 
         //外部公開データソース
 

@@ -45,9 +45,9 @@ namespace MELSALIN.Model
             this._currentVM = current.Item1;
             this.setCurrentVM = current.Item2;
             var choice = OPanelUtil.toChoiceBtnVM2(OPanelUtil.asNVE(ListModule.OfArray(new[] {
-                new Tuple<ChoiceSType, FSharpChoice<int, int, int>>(ChoiceSType.NewS("Detail"), FSharpChoice<int, int, int>.NewChoice1Of3(0)),
-                new Tuple<ChoiceSType, FSharpChoice<int, int, int>>(ChoiceSType.NewS("Record"), FSharpChoice<int, int, int>.NewChoice2Of3(1)),
-                new Tuple<ChoiceSType, FSharpChoice<int, int, int>>(ChoiceSType.NewS("Margin"), FSharpChoice<int, int, int>.NewChoice3Of3(2)) })), FSharpChoice<int, int, int>.NewChoice1Of3(0));
+                new Tuple<ChoiceSType, FSharpChoice<int, int, int>>(ChoiceSType.NewS("詳細"), FSharpChoice<int, int, int>.NewChoice1Of3(0)),
+                new Tuple<ChoiceSType, FSharpChoice<int, int, int>>(ChoiceSType.NewS("業績"), FSharpChoice<int, int, int>.NewChoice2Of3(1)),
+                new Tuple<ChoiceSType, FSharpChoice<int, int, int>>(ChoiceSType.NewS("信用残"), FSharpChoice<int, int, int>.NewChoice3Of3(2)) })), FSharpChoice<int, int, int>.NewChoice1Of3(0));
             this._infoType = choice.Item1;
             this._bvms = choice.Item2;
             var changed = Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.CreateEvent<FSharpHandler<FSharpChoice<int, int, int>>, FSharpChoice<int, int, int>>(new Trading.Orders.SymbolDetailClosures.SubjectChangedSubscriber(this._infoType), new Trading.Orders.SymbolDetailClosures.SubjectChangedUnsubscriber(this._infoType), new Trading.Orders.SymbolDetailClosures.HandlerFactory());

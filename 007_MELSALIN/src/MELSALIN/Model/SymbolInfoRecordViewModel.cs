@@ -74,6 +74,10 @@ namespace MELSALIN.Model
             // cast or the dereference throws.
             var jo = (JObject)((JArray)jt["ResultList"]).First;
             _this.@this.contents.SetKV(jo, SeqModule.Empty<Tuple<string, string>>());
+            // Each section shows while the entry carries its fiscal period; the note shows while neither does.
+            setProp(_CR_Visible, "CR_Visible", !string.IsNullOrEmpty((string)jo["CR_KessanKi"]));
+            setProp(_SR_Visible, "SR_Visible", !string.IsNullOrEmpty((string)jo["SR_KessanKi"]));
+            setProp(_nothingVisible, "NothingVisible", !(_CR_Visible.contents || _SR_Visible.contents));
         }
 
         internal void reqSA()

@@ -54,7 +54,7 @@ namespace MELSALIN.Model {
     internal Subject<bool> _isOneExSub;
     internal FSharpList<Tuple<string, ExchangeCode>> _exList;
     internal Subject<Tuple<string, ExchangeCode>> _exSub, _exPickSub;
-    internal M.OPTBtnVM _exPickBtn = new M.OPTBtnVM();
+    internal M.OPTBtnVM _exPickBtn;
     internal System.Windows.Input.ICommand _complCmd = null;
 
     /// <summary>
@@ -99,6 +99,18 @@ namespace MELSALIN.Model {
       _exList = FSharpList<Tuple<string, ExchangeCode>>.Empty;
       _exSub = new Subject<Tuple<string, ExchangeCode>>(Tuple.Create("", ExchangeCode.None));
       _exPickSub = new Subject<Tuple<string, ExchangeCode>>(Tuple.Create("", ExchangeCode.None));
+      // The exchange button shows the picked exchange's name and opens a pick over the symbol's
+      // exchanges; a pick moves the panel (ExChanged: its ticket) to that exchange.
+      var exNameSub = new Subject<string>("");
+      _exPickSub.Changed += (sender, v) => exNameSub.Value = v.Item1;
+      _exPickBtn = new M.OPTBtnVM(exNameSub, FSharpFunc<Unit, Unit>.FromConverter(_ => {
+        OrderUtil.pickEx<ExchangeCode>(
+          FSharpFunc<Unit, FSharpOption<Tuple<ExchangeCode, Tuple<ExchangeCode, string>[]>>>.FromConverter(__ =>
+            FSharpOption<Tuple<ExchangeCode, Tuple<ExchangeCode, string>[]>>.Some(Tuple.Create(_exPickSub.Value.Item2, _exList.Select(e => Tuple.Create(e.Item2, e.Item1)).ToArray()))),
+          FSharpFunc<Tuple<string, ExchangeCode>, Unit>.FromConverter(picked => { _exPickSub.Value = picked; _exSub.Value = picked; return null; }),
+          FSharpFunc<PickSet, Unit>.FromConverter(ps => { GlobalDef.postVMsg(this, ViewMessage.NewVMSelect(ps)); return null; }));
+        return null;
+      }));
       _complCmd = VmUtil.toEverCmd(FSharpFunc<object, Unit>.FromConverter(_ => { _complTapEvt.Trigger(null); return null; }));
       setVis();
     }

@@ -702,9 +702,9 @@ public static partial class RegistVM {
       var ticketRef = new FSharpRef<Ticket>(new Ticket(st, s, ex));
       // The subject starts at true, so two-way mode is on for every view built from this call.
       var enable2WaySub = new Subject<bool>(true);
-      // SecT.None does not get a tab container. It returns a standalone full-layout chart with the
-      // SILE layout.
-      if (st == SecT.None) {
+      // SecT.None and an index do not get a tab container. They return a standalone full-layout
+      // chart with the SILE layout.
+      if (st == SecT.None || st == SecT.Index) {
         var symbolInfoExVM = new SymbolInfoExVM(false, SymbolInfoLayout.SILE);
         return new ChartVM(ticketRef, ChartUtil.ChartLayout.CLFull, symbolInfoExVM, enable2WaySub, null, true, null);
       }
