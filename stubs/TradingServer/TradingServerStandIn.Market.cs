@@ -36,7 +36,7 @@ namespace ElnoRex.StandIns
                 case "Symbol": case "SymbolCode": return s.Code;
                 case "SymbolName": case "SymbolNameS": return s.Name;
                 case "SecurityType": case "SecType": return s.SecT;
-                case "Exchange": return s.Exchange;
+                case "Exchange": case "ExchangeCode": return s.Exchange;
                 case "Division": return "";
                 case "NumberOfDecimals": case "NumberOfDecimalsForOrder": return s.Decimals;
                 case "Price": case "CalculatedPrice": return Num(q.Price, s.Decimals);
@@ -157,6 +157,8 @@ namespace ElnoRex.StandIns
         static readonly string[] InfoKeys = { "SecurityType", "SymbolName", "SymbolNameS", "Symbol", "NumberOfDecimals", "NumberOfDecimalsForOrder", "Exchange", "Division", "ComplianceFlag", "ShortSellingFlag", "TemporaryPost", "EXDVText", "SymbolCode", "LoansMarginsText" };
         static readonly string[] PriceKeys = { "Symbol", "Exchange", "SecurityType", "Price", "PriceTime", "ChangedPrice", "ChangedRatio", "PriceStatus", "PriceCompare", "SpreadPrice", "OpenPrice", "HighPrice", "LowPrice", "CalcLastClose", "Bid", "Ask", "BidVolume", "AskVolume" };
         static readonly string[] BookKeys = { "DepthOfAskPrice", "DepthOfBidPrice", "MarketAskQty", "MarketBidQty", "OverQty", "UnderQty", "AskQuoteFlag", "BidQuoteFlag" };
+        // A row of the phone's own sheet (SymbolListSheetVM.convpF2 and the sheet screen's row).
+        static readonly string[] SheetRowKeys = { "SecType", "SymbolCode", "SymbolName", "SymbolNameS", "ExchangeName", "NumberOfDecimals" };
         // A search's row (SymbolSearchVMBase's row parser, KantanSearchResultVM's).
         static readonly string[] SearchKeys = { "Symbol", "SymbolCode", "SecurityType", "Exchange", "ExchangeName", "ExchangeDivisions", "Division", "SymbolName", "SymbolNameS", "MainExchange", "JsecCode", "NumberOfDecimals", "Price", "JSecCodeName", "HaitouRimawari", "EzTradableValue", "RelateDegree", "IsDelay" };
 
@@ -249,9 +251,12 @@ namespace ElnoRex.StandIns
                 case "SearchSymbolKeywords":
                 {
                     // The keyword search (stocks): the rows whose code or name matches Keywords,
-                    // with the word as Keyword and the matched words as SearchResultKeyword.
-                    string words = q["Keywords"] ?? (body == null ? null : (string)JObject.Parse(body)["Keywords"]);
-                    var rows = Matching(words, s => s.IsStock).Select(s =>
+                    // with the word as Keyword and the matched words as SearchResultKeyword; or the
+                    // symbols a refine names (_where: Symbol='code' or ..., the simple mode's お気に入り).
+                    string words = q["Keywords"] ?? (body == null ? null : (string)JObject.Parse(body)["Keywords"]) ?? "";
+                    var named = System.Text.RegularExpressions.Regex.Matches(q["_where"] ?? "", "Symbol='([^']*)'").Select(m => m.Groups[1].Value).ToArray();
+                    var found = named.Length > 0 ? Symbols.Where(s => s.IsStock && named.Contains(s.Code)) : Matching(words, s => s.IsStock);
+                    var rows = found.Select(s =>
                     {
                         var o = Row(s, Selected(q, SearchKeys));
                         o["Keyword"] = words;
@@ -280,12 +285,17 @@ namespace ElnoRex.StandIns
                 case "QutPolling":
                 {
                     // The quote poll (Ticket: tickets): a row a symbol with its quote under
-                    // "Symbol", and the book beside it when WithOrderBook=true.
+                    // "Symbol", and the book beside it when WithOrderBook=true. Only an account
+                    // polls (Requester.request); without one the app's one request here is the
+                    // phone's own sheet's (SymbolListSheetVM.convpF2, ModelCommonUtil.toSymbolListItem),
+                    // which reads each row flat: SecType, Symbol, Exchange, the names and the quote.
+                    if (AccountOf(req) == null)
+                        return new JObject { ["ServerTime"] = Now(), ["IsDelay"] = false, ["ResultList"] = new JArray(Tickets(q["Ticket"]).Select(s => ListRow(s, SheetRowKeys.Concat(PriceKeys)))) }.ToString(Newtonsoft.Json.Formatting.None);
                     bool book = q["WithOrderBook"] == "true";
                     var rows = Tickets(q["Ticket"]).Select(s =>
                     {
                         var o = book ? Row(s, BookKeys) : new JObject();
-                        o["Symbol"] = Row(s, PriceKeys);
+                        o["Symbol"] = Row(s, PriceKeys.Concat(new[] { "EzTradableValue" }));
                         // An open order panel polls here too (OrderPanelHelpers.PollingResponseAsync
                         // reads the row's PositionSummary and Asset): those of its last OrderPanel.
                         JObject panel;

@@ -121,19 +121,11 @@ namespace ElnoRex.StandIns
                     // (SessionMgr.request: an array of {SecT, Exchange, Times: [{.., ChartTimes: [..]}]}).
                     // This server keeps no sessions: an empty table.
                     return "[]";
-                case "SymbolSheetList":
-                    // The watch list's sheets (SymbolListApiService.syncParser2: MaxCount, then
-                    // SheetList of {SheetNo, SheetName, RegisteredCount}). This server keeps no
-                    // sheets: the app's default sheets stay.
-                    return "{\"MaxCount\":50,\"SheetList\":[]}";
-                case "SymbolSheet":
-                    // One sheet's symbols (slParser2: SymbolList, items from SeqNum on): none.
-                    return "{\"SymbolList\":[]}";
                 default:
                     // The requests after an account's sign-in (TradingServerStandIn.SignIn.cs), the
-                    // market requests (TradingServerStandIn.Market.cs), then the account's
-                    // (TradingServerStandIn.Account.cs).
-                    return SignInReply(name, req, q, body) ?? MarketReply(name, req, q, body) ?? AccountReply(name, req, q, body);
+                    // market requests (TradingServerStandIn.Market.cs), the watch-list sheets
+                    // (TradingServerStandIn.Sheets.cs), then the account's (TradingServerStandIn.Account.cs).
+                    return SignInReply(name, req, q, body) ?? MarketReply(name, req, q, body) ?? SheetReply(name, req, q, body) ?? AccountReply(name, req, q, body);
             }
         }
 

@@ -179,13 +179,14 @@ namespace App.OrderFlow
             public override SymbolListItem Invoke(SimpleSymbolListCellVM cell) => cell.OrgItem;
         }
 
-        /// <summary>One quote-poll result (QutPolling: SecType, Symbol, Exchange) as (ticket, EzTradableValue).</summary>
+        /// <summary>One quote-poll result (QutPolling: the quote under Symbol: SecurityType, Symbol, Exchange) as (ticket, EzTradableValue).</summary>
         [Serializable]
         internal sealed class SymbolTicketParser : FSharpFunc<JToken, Tuple<Ticket, string>>
         {
-            public override Tuple<Ticket, string> Invoke(JToken jt)
+            public override Tuple<Ticket, string> Invoke(JToken row)
             {
-                Ticket ticket = new Ticket(ModelCommonUtil.toSecT(jt["SecType"].Value<int>()), jt["Symbol"].Value<string>(), ModelCommonUtil.toEx(jt["Exchange"].Value<int>()));
+                JToken jt = row["Symbol"];
+                Ticket ticket = new Ticket(ModelCommonUtil.toSecT(jt["SecurityType"].Value<int>()), jt["Symbol"].Value<string>(), ModelCommonUtil.toEx(jt["Exchange"].Value<int>()));
                 return new Tuple<Ticket, string>(ticket, jt["EzTradableValue"]?.ToString() ?? "");
             }
         }

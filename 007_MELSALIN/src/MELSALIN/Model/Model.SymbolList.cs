@@ -2187,10 +2187,6 @@ namespace MELSALIN.Model
             {
                 this.no = no;
             }
-            /// <summary>
-            /// SymbolName is passed where the parameter order elsewhere puts symbolCode; the
-            /// constructor's signature decides which field each value lands in.
-            /// </summary>
             public override SymbolList.SymbolListItem Invoke(int i, SymbolList.SymbolListItem item)
             {
                 // Sequence numbers start at 1: the item at list position 0 gets 1, position 4 gets
@@ -2199,8 +2195,8 @@ namespace MELSALIN.Model
                     i + 1,
                     item.SecT,
                     item.Symbol,
-                    item.SymbolName,
                     item.SymbolCode,
+                    item.SymbolName,
                     item.Exchange,
                     item.ExchangeName,
                     item.Memo);

@@ -36,7 +36,7 @@ namespace MELSALIN.Model
         public override void OnActivate()
         {
             FSharpList<KVOwner> keyValues =
-                makeKVList(ListModule.Filter(FuncConvert.FromFunc<SymbolList.SymbolListSheet, bool>(sh => sh.RegisteredCount != 0),
+                makeKVList(ListModule.Filter(FuncConvert.FromFunc<SymbolList.SymbolListSheet, bool>(sh => sh.MaxCount != 0),
                                              _slMgr.GetSymbolListSheetList()));
             // Each activation appends the items again without clearing first, so activating twice
             // shows duplicates.

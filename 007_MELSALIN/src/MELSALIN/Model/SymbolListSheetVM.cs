@@ -237,13 +237,13 @@ namespace MELSALIN.Model {
         }
         
         /// <summary>
-        /// Handles a polling update. Rows are keyed by Symbol and merged into existing entries by
+        /// Handles a polling update: each row's quote under Symbol, merged into existing entries by
         /// Symbol plus Exchange. ServerTime falls back to an empty string when it is absent.
         /// </summary>
         internal void convpF(JToken jt) {
             JArray resultList = ((JArray)(jt["ResultList"]));
             IEnumerable<IEnumerable<Tuple<string, string>>> rows = SeqModule.Map(FuncConvert.FromFunc((Func<JToken, IEnumerable<Tuple<string, string>>>)(row => {
-                        return RestUtil.FlattenJson(true, "", (JObject)row);
+                        return RestUtil.FlattenJson(true, "", (JObject)row["Symbol"]);
                     })), resultList);
             Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.CheckThis<SymbolListSheetVM>(this.@this.contents).UpdateKVLists<IEnumerable<Tuple<string, string>>>(rows, "SymbolList", null, Operators.CreateSequence<string>(ListModule.OfArray<string>(new string[] {
                             "Symbol",
@@ -274,6 +274,7 @@ namespace MELSALIN.Model {
                                                 else {
                                                     symbol = row["Symbol"].Value<string>();
                                                 }
+                                                rowKV.SetKV(RestUtil.FlattenJson(true, "", (JObject)row));
                                                 rowKV.SetKV(Operators.CreateSequence<Tuple<string, string>>(ListModule.OfArray<Tuple<string, string>>(new Tuple<string, string>[] {
                                                                 new Tuple<string, string>("Symbol", symbol),
                                                                 new Tuple<string, string>("Exchange", ModelCommonUtil.toEx(row["Exchange"].Value<int>()).ToString())})));
