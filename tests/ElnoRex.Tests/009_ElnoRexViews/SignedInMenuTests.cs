@@ -1,0 +1,94 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Runtime.ExceptionServices;
+using AppCommon;
+using AppCommon.Views;
+using ElnoRex.StandIns;
+using MELSALIN.Model;
+using Xamarin.Forms;
+using Xunit;
+using static ElnoRex.Tests.ViewsTests.AppStartTests;
+
+namespace ElnoRex.Tests.ViewsTests {
+    /// <summary>From the start, signed in against the stand-in: the menu's web pages, its last sign-in's time and the notices list.</summary>
+    [Collection("Forms")]
+    public class SignedInMenuTests {
+        /// <summary>Runs body from the start with the menu as MainActivity builds it.</summary>
+        static void FromTheStart(Action<App> body) {
+            var (menuF, didShowF) = (CustomRootPageImpl.HamburgerMenuContentF, CustomRootPageImpl.OnDidShowAsPopup);
+            CustomRootPageImpl.HamburgerMenuContentF = (pImpl, closeF) => new ElnoRex.Views.HamburgerMenuView(pImpl.OwnerPage is CustomRootPageBase, closeF);
+            CustomRootPageImpl.OnDidShowAsPopup = pView => { };
+            var error = OnMainThread(() => StartAsOnAndroid(body));
+            (CustomRootPageImpl.HamburgerMenuContentF, CustomRootPageImpl.OnDidShowAsPopup) = (menuF, didShowF);
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>The home page's need-login cover signs the stand-in's account in.</summary>
+        static void SignIn(App app) {
+            var home = WaitFor(() => MELSALIN.Services.resolve<ViewMgr>().CurrentPageView as ElnoRex.Views.HomeView, "home page");
+            var cover = WaitFor(() => Descendants(home).OfType<ElnoRex.Controls.NeedLoginView>().SingleOrDefault(v => v.IsVisible), "cover");
+            ((IButtonController)Descendants(cover).OfType<Button>().Single()).SendClicked();
+            var vm = (LoginVM)WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.LoginPageView>().FirstOrDefault(), "login popup").BindingContext;
+            (vm.Id, vm.Pass) = (TradingServerStandIn.Accounts[0].Id, TradingServerStandIn.Accounts[0].Password);
+            vm.LoginBtnVM.Command.Execute(null);
+            WaitFor(() => MELSALIN.Services.resolve<CommonServices.ILoginMgr>().CurrentUser.IsAccUser && !Descendants(app.MainPage).OfType<ElnoRex.Views.LoginPageView>().Any() ? "" : null, "signed in");
+        }
+
+        static ElnoRex.Views.HamburgerMenuView OpenMenu(App app) {
+            var icon = WaitFor(() => Descendants(app.MainPage).OfType<CustomNavigationViewBase>().Select(n => n.FindByName<AppCommon.Controls.CustomNavBtnItem>("hamburgerBtnItem")).FirstOrDefault(b => b != null && b.IsVisible), "menu icon");
+            icon.Command.Execute(null);
+            return WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.HamburgerMenuView>().FirstOrDefault(), "menu");
+        }
+
+        [Fact]
+        public void AMenuWebPageShowsThePageTheAccountsSignOnPostGets() {
+            FromTheStart(app => {
+                PastTheWalkthrough();
+                SignIn(app);
+                var rows = ((System.Collections.IEnumerable)((ListView)OpenMenu(app).FindByName<View>("listView")).ItemsSource).Cast<ElnoRex.Views.HamburgerItemVM>();
+                rows.Single(r => r.Name == "投資情報").HeaderCommand.Execute(null);
+                var html = WaitFor(() => Descendants(app.MainPage).OfType<CustomWebView>().Select(w => w.Source).OfType<HtmlWebViewSource>().FirstOrDefault(), "web page");
+                Assert.Contains("お客様ページ " + TradingServerStandIn.Accounts[0].Id, html.Html);
+            });
+        }
+
+        [Fact]
+        public void TheMenusLastSignInIsTheOneBeforeThePresent() {
+            FromTheStart(app => {
+                PastTheWalkthrough();
+                string Shown() {
+                    var menu = OpenMenu(app);
+                    var shown = Descendants(menu).OfType<Label>().Select(l => l.Text).Single(t => t?.StartsWith("前回ログイン日時") == true);
+                    ((System.Windows.Input.ICommand)menu.BindingContext.GetType().GetProperty("CloseCmd").GetValue(menu.BindingContext)).Execute(null);
+                    return shown;
+                }
+                DateTime At(string shown) => DateTime.ParseExact(shown.Substring(shown.IndexOf(' ') + 1), "yyyy/MM/dd HH:mm", CultureInfo.InvariantCulture);
+                var first = DateTime.Now.AddMinutes(-1);
+                SignIn(app);
+                Assert.True(At(Shown()) < first);   // not this sign-in's time
+                MELSALIN.Services.resolve<CommonServices.ILoginMgr>().Logout();
+                WaitFor(() => MELSALIN.Services.resolve<CommonServices.ILoginMgr>().CurrentUser.IsOpenUser ? "" : null, "signed out");
+                SignIn(app);
+                Assert.InRange(At(Shown()), first, DateTime.Now);   // the first sign-in's
+            });
+        }
+
+        [Fact]
+        public void TheNoticesListShowsItsDatesFormatted() {
+            FromTheStart(app => {
+                var vMgr = PastTheWalkthrough();
+                SignIn(app);
+                var home = (ElnoRex.Views.HomeView)vMgr.CurrentPageView;
+                var button = Descendants(home).OfType<ElnoRex.Views.HomeTabView>().Single(b => b.BindingContext == ((HomeViewModel)home.BindingContext).TabVmMap["InfoListView"]);
+                var tap = Descendants(button).OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>().First();
+                tap.Command.Execute(tap.CommandParameter);
+                var info = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.InformationPageView, "notices page");
+                // the list shown (all notices first): its first row's date
+                var rows = ((ITemplatedItemsView<Cell>)Descendants(info).OfType<ListView>().Single()).TemplatedItems;
+                var cell = (ViewCell)WaitFor(() => rows.Count > 0 ? rows[0] : null, "a notice");
+                Assert.Matches(@"^\d\d/\d\d \d\d:\d\d$", Descendants(cell.View).OfType<Label>().First().Text);
+            });
+        }
+    }
+}
