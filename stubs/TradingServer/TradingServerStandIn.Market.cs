@@ -36,7 +36,7 @@ namespace ElnoRex.StandIns
                 case "Symbol": case "SymbolCode": return s.Code;
                 case "SymbolName": case "SymbolNameS": return s.Name;
                 case "SecurityType": case "SecType": return s.SecT;
-                case "Exchange": return s.Exchange;
+                case "Exchange": case "ExchangeCode": return s.Exchange;
                 case "Division": return "";
                 case "NumberOfDecimals": case "NumberOfDecimalsForOrder": return s.Decimals;
                 case "Price": case "CalculatedPrice": return Num(q.Price, s.Decimals);
@@ -96,7 +96,8 @@ namespace ElnoRex.StandIns
                 case "OverQty": return 100 * Volume(s, q) / 1000;
                 case "UnderQty": return 80 * Volume(s, q) / 1000;
                 case "AskQuoteFlag": case "BidQuoteFlag": return "0101";
-                default: return null;
+                // a stock's results and margin balances (TradingServerStandIn.Figures.cs)
+                default: return s.IsStock ? Figure(s, q, key) : null;
             }
         }
 
@@ -157,6 +158,8 @@ namespace ElnoRex.StandIns
         static readonly string[] InfoKeys = { "SecurityType", "SymbolName", "SymbolNameS", "Symbol", "NumberOfDecimals", "NumberOfDecimalsForOrder", "Exchange", "Division", "ComplianceFlag", "ShortSellingFlag", "TemporaryPost", "EXDVText", "SymbolCode", "LoansMarginsText" };
         static readonly string[] PriceKeys = { "Symbol", "Exchange", "SecurityType", "Price", "PriceTime", "ChangedPrice", "ChangedRatio", "PriceStatus", "PriceCompare", "SpreadPrice", "OpenPrice", "HighPrice", "LowPrice", "CalcLastClose", "Bid", "Ask", "BidVolume", "AskVolume" };
         static readonly string[] BookKeys = { "DepthOfAskPrice", "DepthOfBidPrice", "MarketAskQty", "MarketBidQty", "OverQty", "UnderQty", "AskQuoteFlag", "BidQuoteFlag" };
+        // A row of the phone's own sheet (SymbolListSheetVM.convpF2 and the sheet screen's row).
+        static readonly string[] SheetRowKeys = { "SecType", "SymbolCode", "SymbolName", "SymbolNameS", "ExchangeName", "NumberOfDecimals" };
         // A search's row (SymbolSearchVMBase's row parser, KantanSearchResultVM's).
         static readonly string[] SearchKeys = { "Symbol", "SymbolCode", "SecurityType", "Exchange", "ExchangeName", "ExchangeDivisions", "Division", "SymbolName", "SymbolNameS", "MainExchange", "JsecCode", "NumberOfDecimals", "Price", "JSecCodeName", "HaitouRimawari", "EzTradableValue", "RelateDegree", "IsDelay" };
 
@@ -227,11 +230,17 @@ namespace ElnoRex.StandIns
                 case "GetCompanyInfo":
                 {
                     // The company's outline (SimpleSymbolDetailUtil.ciParser: ResultList's first row,
-                    // Description, EzTradableValue, HaitouRimawari) of a table stock.
+                    // Description, EzTradableValue, HaitouRimawari; the 企業情報 tab's rows,
+                    // EnterpriseInfoVM._rowType, also its founding and listing days, yyyyMMdd, made
+                    // from the code's last digit, and a home page under the reserved example.com) of
+                    // a table stock.
                     var s = Asked(q);
                     if (s == null) return null;
                     var row = Row(s, new[] { "EzTradableValue", "HaitouRimawari" });
                     row["Description"] = s.Name + "（" + Field(s, QuoteOf(s, DateTime.Now), "JSecCodeName") + "）の見本の会社";
+                    row["EstablishedDate"] = (1950 + 7 * Digit(s)) + "0" + Digit(s) + "01";
+                    row["ListedDate"] = (1970 + 5 * Digit(s)) + "1001";
+                    row["HomePage"] = "https://example.com/" + s.Code;
                     return new JObject { ["ResultList"] = new JArray(row) }.ToString(Newtonsoft.Json.Formatting.None);
                 }
                 case "GetCurrencyConversionRate":
@@ -249,13 +258,35 @@ namespace ElnoRex.StandIns
                 case "SearchSymbolKeywords":
                 {
                     // The keyword search (stocks): the rows whose code or name matches Keywords,
-                    // with the word as Keyword and the matched words as SearchResultKeyword.
-                    string words = q["Keywords"] ?? (body == null ? null : (string)JObject.Parse(body)["Keywords"]);
-                    var rows = Matching(words, s => s.IsStock).Select(s =>
+                    // with the name (or code) the first word matched as Keyword and, as
+                    // SearchResultKeyword, its three parts the row's highlight reads (before the
+                    // word, the word, after it); or the symbols a refine names (_where: Symbol='code'
+                    // or ..., the simple mode's お気に入り). The refine search (絞り込み検索) posts its
+                    // body: without Keywords all stocks; LowerMinimumTradeValue (from) and
+                    // UpperMinimumTradeValue (below) bound the minimum investment (the price times
+                    // the trading unit); HasYuutai 1 keeps the stocks with a benefit, 2 those
+                    // without (the benefit table); _orderby sorts.
+                    var b = body == null ? new JObject() : JObject.Parse(body);
+                    string Arg(string key) => q[key] ?? (b[key] == null || b[key].Type == JTokenType.Null ? null : (string)b[key]);
+                    string words = Arg("Keywords");
+                    var named = System.Text.RegularExpressions.Regex.Matches(q["_where"] ?? "", "Symbol='([^']*)'").Select(m => m.Groups[1].Value).ToArray();
+                    decimal Least(Sym s) => (decimal)Field(s, QuoteOf(s, DateTime.Now), "MinimumTradeValue");
+                    var found = (named.Length > 0 ? Symbols.Where(s => s.IsStock && named.Contains(s.Code)) : words == null ? Symbols.Where(s => s.IsStock) : Matching(words, s => s.IsStock))
+                        .Where(s => Arg("LowerMinimumTradeValue") == null || Least(s) >= decimal.Parse(Arg("LowerMinimumTradeValue"), Inv))
+                        .Where(s => Arg("UpperMinimumTradeValue") == null || Least(s) < decimal.Parse(Arg("UpperMinimumTradeValue"), Inv))
+                        .Where(s => Arg("HasYuutai") != "1" && Arg("HasYuutai") != "2" || Benefits.Any(x => x.Code == s.Code) == (Arg("HasYuutai") == "1"));
+                    string order = Arg("_orderby") ?? "";
+                    if (order.StartsWith("MinimumTradeValue")) found = order.EndsWith("desc") ? found.OrderByDescending(Least) : found.OrderBy(Least);
+                    if (order.StartsWith("HaitouRimawari")) found = found.OrderByDescending(s => decimal.Parse((string)Field(s, QuoteOf(s, DateTime.Now), "HaitouRimawari"), Inv));
+                    var rows = found.Select(s =>
                     {
-                        var o = Row(s, Selected(q, SearchKeys));
-                        o["Keyword"] = words;
-                        o["SearchResultKeyword"] = new JArray(words.Split(' ').Where(w => s.Name.Contains(w)));
+                        var o = Row(s, string.IsNullOrEmpty(Arg("_select")) ? SearchKeys : Arg("_select").Split(','));
+                        if (named.Length > 0 || words == null) return o;
+                        string w = words.Split(new[] { ' ', '　' }, StringSplitOptions.RemoveEmptyEntries)[0];
+                        string text = s.Name.Contains(w) ? s.Name : s.Code;
+                        int at = text.IndexOf(w, StringComparison.OrdinalIgnoreCase);
+                        o["Keyword"] = text;
+                        o["SearchResultKeyword"] = new JArray(text.Substring(0, at), text.Substring(at, w.Length), text.Substring(at + w.Length));
                         return o;
                     }).ToArray();
                     return new JObject { ["TotalCount"] = rows.Length, ["ResultList"] = new JArray(rows) }.ToString(Newtonsoft.Json.Formatting.None);
@@ -280,12 +311,17 @@ namespace ElnoRex.StandIns
                 case "QutPolling":
                 {
                     // The quote poll (Ticket: tickets): a row a symbol with its quote under
-                    // "Symbol", and the book beside it when WithOrderBook=true.
+                    // "Symbol", and the book beside it when WithOrderBook=true. Only an account
+                    // polls (Requester.request); without one the app's one request here is the
+                    // phone's own sheet's (SymbolListSheetVM.convpF2, ModelCommonUtil.toSymbolListItem),
+                    // which reads each row flat: SecType, Symbol, Exchange, the names and the quote.
+                    if (AccountOf(req) == null)
+                        return new JObject { ["ServerTime"] = Now(), ["IsDelay"] = false, ["ResultList"] = new JArray(Tickets(q["Ticket"]).Select(s => ListRow(s, SheetRowKeys.Concat(PriceKeys)))) }.ToString(Newtonsoft.Json.Formatting.None);
                     bool book = q["WithOrderBook"] == "true";
                     var rows = Tickets(q["Ticket"]).Select(s =>
                     {
                         var o = book ? Row(s, BookKeys) : new JObject();
-                        o["Symbol"] = Row(s, PriceKeys);
+                        o["Symbol"] = Row(s, PriceKeys.Concat(new[] { "EzTradableValue" }));
                         // An open order panel polls here too (OrderPanelHelpers.PollingResponseAsync
                         // reads the row's PositionSummary and Asset): those of its last OrderPanel.
                         JObject panel;
