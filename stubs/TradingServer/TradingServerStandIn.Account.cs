@@ -21,7 +21,7 @@ namespace ElnoRex.StandIns
             public string Id;
             public JObject Sent;
             public Sym Sym;
-            public decimal Price, Qty, ExecPrice, ExecQty, Gain;   // Gain: of a settlement
+            public decimal Price, Qty, ExecPrice, ExecQty, Gain, Commission;   // Gain: of a settlement
             public int State;                 // OrderState: 1 working, 2 executed, 3 cancelled
             public DateTime Ordered, Updated;
             public int Side => (int)Sent["Side"];
@@ -50,6 +50,8 @@ namespace ElnoRex.StandIns
         string panelCashMargin;   // the last order panel's trade (its polls name only the ticket)
 
         static string Day(DateTime t) => t.ToString("yyyyMMdd", Inv);
+        /// <summary>A day sent as yyyyMMdd, as the screens show it (yyyy/MM/dd); "" when none.</summary>
+        static string DayText(JToken day) => DateTime.TryParseExact((string)day, "yyyyMMdd", Inv, DateTimeStyles.None, out var d) ? d.ToString("yyyy/MM/dd", Inv) : "";
         static string Stamp(DateTime t) => t.ToString("yyyyMMddHHmmss", Inv);
         static decimal PriceNow(Sym s) => QuoteOf(s, DateTime.Now).Price;
 
@@ -334,7 +336,7 @@ namespace ElnoRex.StandIns
                 ["Qty"] = qty.ToString("#,0", Inv),
                 ["QtyUnit"] = s.IsStock ? "株" : "枚",
                 ["OrdCondition"] = price,
-                ["ExpireDay"] = DateTime.TryParseExact((string)b["ExpireDay"], "yyyyMMdd", Inv, DateTimeStyles.None, out var e) ? e.ToString("yyyy/MM/dd", Inv) : "",
+                ["ExpireDay"] = DayText(b["ExpireDay"]),
                 ["AccountType"] = (int?)b["AccountType"] == 2 ? "一般" : "特定",
                 ["OrdPriceUnit"] = "円",
             },
@@ -351,6 +353,8 @@ namespace ElnoRex.StandIns
             o.State = 2;
             o.Updated = DateTime.Now;
             decimal value = o.ExecPrice * o.Qty;
+            o.Commission = CommissionOf(value);
+            cash -= o.Commission;
             bool opens = o.CashMargin == 2 || (o.CashMargin == 1 && o.Side == 2);
             if (opens)
             {
@@ -397,6 +401,9 @@ namespace ElnoRex.StandIns
             ["TradingUnit"] = o.Sym.IsStock ? 100 : 1, ["CanCancelOrder"] = o.State == 1,
         };
 
+        /// <summary>The consumption tax within a commission (10%).</summary>
+        static decimal TaxIn(decimal commission) => Math.Round(commission * 10m / 110m);
+
         static JObject OrderDetail(Order o)
         {
             var d = OrderRow(o);
@@ -409,7 +416,7 @@ namespace ElnoRex.StandIns
             d["ExecutionList"] = new JArray(o.ExecQty == 0 ? new JObject[0] : new[] { new JObject
             {
                 ["ExecutionDay"] = Day(o.Updated), ["Price"] = o.ExecPrice, ["Qty"] = o.ExecQty,
-                ["TotalPrice"] = o.ExecPrice * o.ExecQty, ["Commission"] = 0, ["CommissionTax"] = 0,
+                ["TotalPrice"] = o.ExecPrice * o.ExecQty, ["Commission"] = o.Commission - TaxIn(o.Commission), ["CommissionTax"] = TaxIn(o.Commission),
             } });
             return d;
         }
@@ -423,7 +430,7 @@ namespace ElnoRex.StandIns
         {
             var c = (JObject)OrderPanel(new JObject { ["Symbol"] = o.Sym.Code, ["SecurityType"] = o.Sym.SecT, ["Exchange"] = o.Sym.Exchange })["Symbol"];
             c["ExchangeName"] = "東証";
-            c["ExpireDayCaption"] = (string)o.Sent["ExpireDay"];
+            c["ExpireDayCaption"] = DayText(o.Sent["ExpireDay"]);
             c["Side"] = o.Side.ToString(Inv);
             c["OrderConditionText"] = o.IsMarket ? "成行" : "指値";
             c["OrderConditionWithTrigger"] = null;
@@ -664,7 +671,7 @@ namespace ElnoRex.StandIns
                 ["AccountTypeText"] = (int?)o.Sent["AccountType"] == 2 ? "一般" : "特定",
                 ["ExecutionDayText"] = o.Updated.ToString("yyyy/MM/dd", Inv), ["DelivDayText"] = o.Updated.AddDays(2).ToString("yyyy/MM/dd", Inv),
                 ["Qty"] = o.Qty, ["QtyUnit"] = "株", ["Price"] = o.ExecPrice, ["PriceUnit"] = "円",
-                ["DeliveryValue"] = o.ExecPrice * o.Qty * (o.Side == 2 ? -1 : 1), ["DeliveryValueUnit"] = "円", ["TotalCommission"] = 0,
+                ["DeliveryValue"] = (o.ExecPrice * o.Qty * (o.Side == 2 ? -1 : 1)) - o.Commission, ["DeliveryValueUnit"] = "円", ["TotalCommission"] = o.Commission,
             })),
         };
 
