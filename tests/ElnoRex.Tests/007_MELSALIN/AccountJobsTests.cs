@@ -69,6 +69,33 @@ namespace ElnoRex.Tests.MELSALINModel {
         }
 
         [Fact]
+        public void AnOrderWithAWrongTradePinOrOffTheTradingUnitIsRefusedWithTheServersMessageAndNotKept() {
+            var wrongPin = new OU.Order(ExecM.Normal, "0000", false, "9901", ExchangeCode.Tse, SecT.Kabushiki, Side.Buy, CashMrgn.Genbutsu, MarginTerm.None, OrderType.Zaraba,
+                PriceT.Sasine, 1200m, 100m, null, null, null, null, TIForce.Tuujou, 20261231, null, AccountType.Tokutei, OrdRoute.OrdPanel);
+            var refused = FSharpAsync.RunSynchronously(OU.doOrder(Commodity.Genbutsu, wrongPin, false), 10000, null);
+            Assert.Equal("取引暗証番号が正しくありません。", Assert.IsType<OU.ExecResult<OU.ORSuccessValue, OU.ORErrorValue>.ERError>(refused).Item.Message);
+            var offUnit = FSharpAsync.RunSynchronously(OU.doOrder(Commodity.Genbutsu, Order(Side.Buy, PriceT.Sasine, 1200m, 150m), false), 10000, null);
+            Assert.Contains("売買単位", Assert.IsType<OU.ExecResult<OU.ORSuccessValue, OU.ORErrorValue>.ERError>(offUnit).Item.Message);
+            // the first order kept gets the first number
+            Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Buy, PriceT.Sasine, 1200m), false));
+            var detail = new OrderDetailViewModel(1, "9901", "1", "00000001", 1, 1);
+            detail.OnActivate();
+            Until(() => detail.ResultObj.KeyValues.Map.ContainsKey("Order_OrderQty"));
+            Assert.Equal("200", detail.ResultObj.KeyValues["Order_OrderQty"]);
+        }
+
+        [Fact]
+        public void TheConfirmRowsReadWithTheirUnitsTheExpiryAsADayAndACommission() {
+            var check = Run(OU.doOrder(Commodity.Genbutsu, new OU.Order(ExecM.Check, "", false, "9901", ExchangeCode.Tse, SecT.Kabushiki, Side.Buy, CashMrgn.Genbutsu,
+                MarginTerm.None, OrderType.Zaraba, PriceT.Sasine, 1200m, 100m, null, null, null, null, TIForce.Tuujou, 20261231, null, AccountType.Tokutei, OrdRoute.OrdPanel), false));
+            var rows = ((OU.ExecResult<OU.ORSuccessValue, OU.ORErrorValue>.ERSuccess)check).Item.OResMsgs.Msgs.ToDictionary(r => r.Item1, r => r.Item2.Value);
+            Assert.Equal("120,000円", rows["ExecutionValue"]);
+            Assert.Equal("120円", rows["Commission"]);
+            Assert.Equal("120,120円", rows["DeliveryValue"]);
+            Assert.Equal("2026/12/31", rows["ExpireDay"]);
+        }
+
+        [Fact]
         public void AMarketBuyThenItsSaleAreInTheTradeHistoryAndTheSaleInTheProfitAndLoss() {
             Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Buy, PriceT.Nariyuki, 0m), false));
             Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Sell, PriceT.Nariyuki, 0m), false));

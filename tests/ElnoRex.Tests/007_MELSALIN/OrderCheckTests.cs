@@ -1,5 +1,6 @@
 using System;
 using MELSALIN.Model;
+using MELSALIN.Model.BaseDef;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Xunit;
@@ -21,6 +22,15 @@ namespace ElnoRex.Tests.MELSALINModel {
             var err = Assert.IsType<C.CheckResult<int>.ChkErr>(C.runCheck(chk));
             Assert.Equal(101, err.Item1);
             Assert.Equal(new[] { "数量", "値段" }, err.Item2);
+        }
+
+        [Fact]
+        public void AnUnsetAccountTypeFailsWithTheNameOfItsSettingForTheDialogsSentence() {
+            var u = new Setting.UserSetting(null, false, null, PassSaveMode.PSOff, false, AccountType.None, AccountType.None, SeidoIppan.Ippan, null,
+                ClosePosT.DateOld, null, ClosePosT.DateOld, ClosePosT.DateOld, null, null, MarginTerm.SeidoShinyou, false, false, false);
+            var r = OrderUtil.chkOrdAccountType(Commodity.Genbutsu, CashMrgn.Genbutsu, Side.Buy, false, u, false);
+            // OrderUtil.navToSetIfNeedBe asks "システム設定より" + the name + "を選択してください。"
+            Assert.Equal(new[] { "現物口座区分" }, Assert.IsType<MELSALIN.Common.CommonUtil.CheckResult<AccountType>.ChkErr>(r).Item2);
         }
 
         [Fact]

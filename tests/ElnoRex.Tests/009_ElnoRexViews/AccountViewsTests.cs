@@ -23,6 +23,14 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
+        public void PLDetailsPeriodPickerReadsInJapanese() {
+            using var scope = new ViewTestScope();
+            var vm = new AccountPLDetailVM(FSharpOption<SpanType>.Some(SpanType.LastMonth));
+            Assert.Equal("先月", vm.SpanPickBtn.NameSub.Value);
+            Assert.Equal("前日", new AccountPLDetailVM(null).SpanPickBtn.NameSub.Value);
+        }
+
+        [Fact]
         public void PLDetailRowShowsSignedGainInItsColour() {
             using var scope = new ViewTestScope();
             var v = new AccountPLDetailPageView("損益明細") { BindingContext = new AccountPLDetailVM(null) };

@@ -27,6 +27,22 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
+        public void OrderDetailShowsTheOrdersFieldsUnderCaptionsAndOnlyTheButtonsItAllows() {
+            using var scope = new ViewTestScope();
+            var vm = new OrderDetailViewModel(1, "9901", "1", "00000001", 1, 1);
+            var v = new OrderDetailPageView("注文詳細") { BindingContext = vm };
+            vm.SetKVList(Newtonsoft.Json.Linq.JObject.Parse(@"{""Order"":{""StateText"":""約定"",""SideText"":""買"",""OrderQty"":100,""CumQty"":100,""QtyUnitName"":""株"",
+                ""Price"":0,""ExpireDay"":""20261214"",""UpdateDateTime"":""20261214093000""}}"), new System.Tuple<string, string>[0], null,
+                Microsoft.FSharp.Collections.MapModule.Empty<string, System.Windows.Input.ICommand>(), true);
+            vm.ReplaceBtn.Enable = false;
+            var texts = ViewTestScope.All(v).OfType<Label>().Select(l => l.Text).ToList();
+            foreach (var shown in new[] { "状態", "約定", "注文数量", "100", "株", "注文単価", "成行", "2026/12/14", "2026/12/14 09:30", "約定日", "約定単価" })
+                Assert.Contains(shown, texts);
+            var buttons = ViewTestScope.All(v).OfType<ElnoRex.Views.OPTBtnView>().ToList();
+            Assert.Equal(new[] { false, true }, buttons.Select(b => b.IsVisible));
+        }
+
+        [Fact]
         public void TwoWayOrderShowsBuyingPowerRowsOfItsViewModel() {
             using var scope = new ViewTestScope();
             MELSALIN.Services.regist<Setting.ISettingMgr>(new ViewTestScope.Settings());
