@@ -44,14 +44,15 @@ namespace ElnoRex.Views
         {
             base.OnBindingContextChanged();
 
-            // Sets the initial state from the text already bound: search needs at least two
-            // characters, so null, empty or one-character text disables it.
-            search.IsEnabled = (_input.Text?.Length ?? 0) > 1;
+            // Sets the initial state from the text already bound: a keyword needs at least two
+            // characters, so one-character text disables search; without one (null or empty, as
+            // the XAML's trigger has it) the conditions alone search (SymbolRefineSearchVM._search).
+            search.IsEnabled = (_input.Text?.Length ?? 0) != 1;
             _input.TextChanged += (s,e) =>
                 {
                     // Re-checked on every edit, e.g. typing "AB" enables search and deleting back
                     // to "A" disables it.
-                    search.IsEnabled = (_input.Text?.Length ?? 0) > 1;
+                    search.IsEnabled = (_input.Text?.Length ?? 0) != 1;
                 };
         }
 	}

@@ -30,6 +30,22 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
+        public void TickCountRowIsACellWritingItsValueInTheRowsFormat() {
+            using var scope = new AppResourcesScope();
+            var (graphics, colours) = (AppCommon.Views.ChartView2.GraphicsF, AppCommon.Views.ChartView2.ToColorPatternF);
+            try {
+                // the row's chart draws as the start sets it up
+                AppCommon.Views.ChartView2.GraphicsF = () => System.Reflection.DispatchProxy.Create<global::MisaNo.UI.IGraphics, MenuAndSimpleDetailTests.NoDrawing>();
+                AppCommon.Views.ChartView2.ToColorPatternF = ElnoRex.App.ToPreInitParam("Android").ToChartColorPatternF;
+                var cell = (ViewCell)((DataTemplate)new ElnoRex.Views.Ranking.Ranking501View().Resources["defTemplate"]).CreateContent();
+                cell.BindingContext = ViewTestScope.Kv(("v1", "1.25"), ("Format", "{0:+#,0.00;-#,0.00;0.00}"), ("SecurityType", "Kabushiki"), ("Symbol", "9901"));
+                Assert.Contains(ViewTestScope.All(cell.View).OfType<Label>(), l => l.Text == "+1.25");
+            } finally {
+                (AppCommon.Views.ChartView2.GraphicsF, AppCommon.Views.ChartView2.ToColorPatternF) = (graphics, colours);
+            }
+        }
+
+        [Fact]
         public void TradeHistoryCardHasItsSeparatorAndContentRows() {
             using var scope = new AppResourcesScope();
             var v = new ElnoRex.Views.TradeHistoryPageView();

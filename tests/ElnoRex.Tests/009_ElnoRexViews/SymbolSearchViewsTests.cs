@@ -64,6 +64,18 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.Same(v.FindByName<Button>("_relatedThemes"), themes.CurrentView);
         }
 
+        [Fact]
+        public void RefineSearchButtonTakesNoKeywordOrOneOfTwoCharacters() {
+            using var scope = new ViewTestScope();
+            var v = new SymbolRefineSearchPageView("絞り込み検索") { BindingContext = new SymbolRefineSearchVM() };
+            var (search, input) = (v.FindByName<RButton>("search"), v.FindByName<Entry>("_input"));
+            Assert.True(search.IsEnabled);   // the conditions alone
+            input.Text = "見";
+            Assert.False(search.IsEnabled);
+            input.Text = "見本";
+            Assert.True(search.IsEnabled);
+        }
+
         static bool Shown(Element e) {
             for (; e is View view; e = e.Parent) if (!view.IsVisible) return false;
             return true;
