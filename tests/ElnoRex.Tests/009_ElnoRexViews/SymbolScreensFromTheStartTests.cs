@@ -31,15 +31,87 @@ namespace ElnoRex.Tests.ViewsTests {
         static ModelCommonUtil.OPTBtnVM Btn(Element page, string name) =>
             Descendants(page).OfType<CheckBtnView>().Select(b => (ModelCommonUtil.OPTBtnVM)b.BindingContext).Single(b => b.NameSub.Value == name);
 
+        /// <summary>What a stock row's tap asks for (navUtil, joined at the start): 9901's detail on the tab key, pushed as the row pushes it.</summary>
+        static SymbolInfoContainerVM Detail(HomeView home, string tab) {
+            var vm = (SymbolInfoContainerVM)navUtil.getSymbolDetailVM.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, "9901", MELSALIN.Model.BaseDef.ExchangeCode.Tse, "見本電機", FSharpOption<string>.Some(tab));
+            GlobalDef.postVMsg(home.BindingContext, ViewMessage.NewVMShowAsNavPush(vm));
+            return vm;
+        }
+
+        static bool Seen(Element e) => e == null || (!(e is VisualElement v) || v.IsVisible) && Seen(e.Parent);
+
+        /// <summary>A label the page shows (it and all it stands in visible) with the text.</summary>
+        static Label Shows(App app, string text) => WaitFor(() => Descendants(app.MainPage).OfType<Label>().FirstOrDefault(l => l.Text == text && Seen(l)), text);
+
         [Fact]
         public void AStocksDetailHasTheCompanyInfoTabShownByItsView() {
             FromTheHomePage((app, vMgr, home) => {
-                // what a stock row's tap asks for (navUtil, joined at the start), on the tab key the
-                // perk lists give; not shown (the stand-in does not answer its requests yet)
-                var vm = (SymbolInfoContainerVM)navUtil.getSymbolDetailVM.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, "1001", MELSALIN.Model.BaseDef.ExchangeCode.Tse, "銘柄A", FSharpOption<string>.Some("EnterpriseInfo"));
-                var tabs = vm.ContentContainer;
+                // on the tab key the perk lists give: the company's rows from the stand-in
+                var tabs = Detail(home, "EnterpriseInfo").ContentContainer;
                 Assert.Equal("企業情報", tabs.NameByInd(tabs.IndexByKey("EnterpriseInfo")));
                 Assert.IsType<EnterpriseInfoView>(vMgr.ViewFromVM(tabs.CurrentVM()));
+                var rows = ((EnterpriseInfoVM)tabs.CurrentVM()).ItemList;
+                WaitFor(() => rows.Count == 6 ? rows : null, "company rows");
+                Assert.Equal(("ホームページ", "https://example.com/9901", EIRowType.URL), (rows[5].Title, rows[5].Value, rows[5].Type));
+            });
+        }
+
+        // The index rows (主要指数's navToChart, ランキング's 業種別指数) open the index's chart.
+        [Fact]
+        public void AnIndexOpensItsChart() {
+            FromTheHomePage((app, vMgr, home) => {
+                var vm = navUtil.getSymbolDetailVM.Invoke(MELSALIN.Model.BaseDef.SecT.Index, "1901", MELSALIN.Model.BaseDef.ExchangeCode.Tse, "見本総合指数", FSharpOption<string>.Some("ChartView"));
+                Assert.IsType<ChartPageView>(vMgr.ViewFromVM(vm));
+            });
+        }
+
+        // 銘柄詳細: the header's exchange, the stock's figures, then its results (業績) and margin balances (信用残).
+        [Fact]
+        public void AStocksDetailTabsShowItsFigures() {
+            FromTheHomePage((app, vMgr, home) => {
+                Detail(home, "SymbolDetailView");
+                Shows(app, "東証");
+                Shows(app, "4000000");   // 発行済株式数
+                var vm = (SymbolDetailViewModel)WaitFor(() => Descendants(app.MainPage).OfType<SymbolDetailPageView>().FirstOrDefault(), "detail").BindingContext;
+                Assert.Equal(new[] { "詳細", "業績", "信用残" }, new[] { vm.DVM, vm.RVM, vm.MVM }.Select(b => b.NameSub.Value));
+                vm.RVM.Command.Execute(null);
+                Shows(app, "6250");      // 売上高
+                vm.MVM.Command.Execute(null);
+                Shows(app, "80000");     // 買残
+            });
+        }
+
+        // The header's exchange button: its name, and a pick over the symbol's exchanges (the stand-in's stocks
+        // trade on one each, which leaves the button off: two are handed to the panel as a reply would).
+        [Fact]
+        public void TheExchangeButtonPicksAmongTheSymbolsExchanges() {
+            var showPicker = UIUtil.ShowPicker;
+            MELSALIN.Model.PickSet pick = null;
+            UIUtil.ShowPicker = p => pick = p;
+            try {
+                FromTheHomePage((app, vMgr, home) => {
+                    var panel = Detail(home, "SymbolDetailView").SymbolInfo;
+                    Shows(app, "東証");
+                    Assert.False(panel.ExPickBtn.EnableSub.Value);
+                    var tse = Tuple.Create("東証", MELSALIN.Model.BaseDef.ExchangeCode.Tse);
+                    panel.SetEx(tse, new[] { tse, Tuple.Create("名証", MELSALIN.Model.BaseDef.ExchangeCode.Nagoya) });
+                    panel.ExPickBtn.Command.Execute(null);
+                    Assert.Equal(new[] { "東証", "名証" }, WaitFor(() => pick, "the exchanges' pick").Pairs);
+                    pick.CancelCont.Invoke(null);
+                });
+            } finally { UIUtil.ShowPicker = showPicker; }
+        }
+
+        // 株価分析: the targets' ratings and the analysts' counts; 銘柄比較: the stocks side by side.
+        [Fact]
+        public void AStocksAnalysisShowsRatingsAndTheStocksCompared() {
+            FromTheHomePage((app, vMgr, home) => {
+                Detail(home, "StockPriceAnalysis");
+                Shows(app, "割高");      // 総合 (Overvalue)
+                var vm = (StockPriceAnalysisVM)WaitFor(() => Descendants(app.MainPage).OfType<StockPriceAnalysisView>().FirstOrDefault(), "analysis").BindingContext;
+                Assert.Equal("3", vm.AnalystRatingTable.KeyValues["Hold"]);
+                vm.CompBVM.Command.Execute(null);
+                Shows(app, "試作食品");
             });
         }
 
