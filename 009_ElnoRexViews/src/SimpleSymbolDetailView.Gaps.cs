@@ -76,8 +76,8 @@ namespace ElnoRex.Views
             _lblTag6 = Tag("配当利回り");
             _lblTag7 = Tag("取引可能額");
             _cell3 = Separator();
-            Add(_lblTag6, BoundLabel("CompanyInfoKV.KV.[HaitouRimawari]", "MLabel"),
-                _lblTag7, BoundLabel("CompanyInfoKV.KV.[EzTradableValue]", "MLabel"), _cell3);
+            Add(_lblTag6, BoundLabel("CompanyInfoKV.KV.[HaitouRimawari]", "MLabel", "{0:#,0.##}%"),
+                _lblTag7, BoundLabel("CompanyInfoKV.KV.[EzTradableValue]", "MLabel", "{0:#,0.##}"), _cell3);
 
             // the benefits show for domestic stocks only (SpBenefitVisibleSub), one CreateBenefitDetailContent each
             _lblTag8 = Tag("株主優待");
@@ -126,10 +126,11 @@ namespace ElnoRex.Views
             return new Label { HeightRequest = 1 };
         }
 
-        Label BoundLabel(string path, string style)
+        /// <summary>A label of path in style; with format, the value goes through Str2FmtDecConv (as the lists show it).</summary>
+        Label BoundLabel(string path, string style, string format = null)
         {
             var label = new Label { Style = (Style)FindStaticResource(style) };
-            label.SetBinding(Label.TextProperty, path);
+            label.SetBinding(Label.TextProperty, new Binding(path, converter: format == null ? null : (IValueConverter)FindStaticResource("Str2FmtDecConv"), converterParameter: format));
             label.SetDynamicResource(Label.TextColorProperty, "ContentMainColor");
             return label;
         }

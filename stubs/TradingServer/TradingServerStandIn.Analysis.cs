@@ -87,8 +87,8 @@ namespace ElnoRex.StandIns
             };
 
             var valuation = Target(s, theory, price, Value(theory));
-            // The comparison: the stock first, then the table's other stocks (four at most).
-            valuation["ComparisonStocks"] = new JObject { ["Industry"] = new JArray(stocks.OrderBy(x => x != s).Take(4).Select(x => x.Code)) };
+            // The comparison: the table's other stocks (four at most), not the stock asked.
+            valuation["ComparisonStocks"] = new JObject { ["Industry"] = new JArray(stocks.Where(x => x != s).Take(4).Select(x => x.Code)) };
             valuation["ValuationRatingTable"] = table;
             var consensus = Target(s, analyst, price, analystRating);
             consensus["AnalystRatingTable"] = new JObject(words.Select((w, i) => new JProperty(w, new JArray(counts[i]))));

@@ -58,9 +58,10 @@ namespace ElnoRex.StandIns
             return p.Length == 3 && int.TryParse(p[0], out int t) && int.TryParse(p[2], out int e) ? FindSymbol(p[1], t, e) : FindSymbol(ticket);
         }
 
-        /// <summary>The symbol's price at step n (a minute of the day, or a bar's number): the base moved by -2% to +2% in 0.2% steps.</summary>
+        /// <summary>The symbol's price at step n (a minute of the day, or a bar's number): the base moved by -2% to +2% in 0.2% steps,
+        /// at a phase of the code's length and last character (the three stocks a third of the cycle apart: one rises while another falls).</summary>
         public static decimal PriceAt(Sym s, int n)
-            => s.Base + Math.Round(s.Base * 0.002m * ((((n + s.Code.Length * 7 + s.SecT) % 21) + 21) % 21 - 10), s.Decimals);
+            => s.Base + Math.Round(s.Base * 0.002m * ((((n + (s.Code.Length + s.Code[s.Code.Length - 1]) * 7 + s.SecT) % 21) + 21) % 21 - 10), s.Decimals);
 
         /// <summary>
         /// The symbol's quote at time t: the price moves around the base by up to 2% in steps of

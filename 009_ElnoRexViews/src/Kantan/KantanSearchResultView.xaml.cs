@@ -10,9 +10,12 @@ using ElnoRex.FS;
 namespace ElnoRex.Views.Kantan
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class KantanSearchResultView : AppCommon.Views.PageViewBase
+	public partial class KantanSearchResultView : AppCommon.Views.PageViewBase, AppCommon.Views.ICompositeView
 	{
 		private Command _SearchCmd;
+
+		// Shown as a popup (a home theme card's list), the page receives what its host view model posts (ToDetail)
+		System.Collections.Generic.IEnumerable<object> AppCommon.Views.ICompositeView.CandidateVMs => new object[] { ((KantanSearchResultVM)BindingContext).ParentVM };
 
 		public KantanSearchResultView()
 		{

@@ -107,7 +107,7 @@ namespace ElnoRex.Tests.ViewsTests {
             string req = ModelCommonUtil.modReqBySecT.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, "GetStockPriceAnalysis");
             var jt = JToken.Parse(new HttpClient().GetStringAsync(server.BaseUri + Services.toUri(req, "Symbol=9902")).Result);
             Assert.Equal("3", JsonParseUtil.parse(SPAnalysisUtil.analystRatingTableParser, jt).KeyValues["Buy"]);
-            Assert.Equal(new[] { "9902", "9901", "9903" }, JsonParseUtil.parse(SPAnalysisUtil.comStocksParser, jt));
+            Assert.Equal(new[] { "9901", "9903" }, JsonParseUtil.parse(SPAnalysisUtil.comStocksParser, jt));
             Assert.Equal("利益(PER)", JsonParseUtil.parse(SPAnalysisUtil.valuationRatingTableParser, jt).Item2.KeyValues["Name"]);
         }
 

@@ -144,7 +144,7 @@ namespace ElnoRex.Tests.ViewsTests {
                 MELSALIN.Services.regist<IRefineSaveMgr>(ViewTestScope.OverNoFiles<RefineSaveMgr>());
                 MELSALIN.Services.regist(System.Reflection.DispatchProxy.Create<SymbolList.ISymbolListMgr, EmptySymbolLists>());
                 var server = new Replies();
-                server.Bodies["GetCompanyInfo"] = @"{""ResultList"":[{""Description"":""自動車の製造"",""EzTradableValue"":""250,000"",""HaitouRimawari"":""2.80""}]}";
+                server.Bodies["GetCompanyInfo"] = @"{""ResultList"":[{""Description"":""自動車の製造"",""EzTradableValue"":""250000"",""HaitouRimawari"":""2.80""}]}";
                 MELSALIN.Services.regist<Services.IRestRequester>(server);
                 vm = new ElnoRex.FS.SimpleSymbolDetailVM(MELSALIN.Model.BaseDef.SecT.Kabushiki, "7203", "7203", MELSALIN.Model.BaseDef.ExchangeCode.Tse, "トヨタ自動車");
                 var posted = new List<ViewMessage>();
@@ -157,8 +157,9 @@ namespace ElnoRex.Tests.ViewsTests {
                 var labels = ViewTestScope.All(v).OfType<Label>().Select(l => l.Text).ToList();
                 Assert.Contains("トヨタ自動車", labels);
                 Assert.Contains("自動車の製造", labels);
+                // the amount and the yield formatted as the lists show them
                 Assert.Contains("250,000", labels);
-                Assert.Contains("2.80", labels);
+                Assert.Contains("2.8%", labels);
 
                 var buttons = ViewTestScope.All(v).OfType<Button>().ToList();
                 // a guest cannot order from here

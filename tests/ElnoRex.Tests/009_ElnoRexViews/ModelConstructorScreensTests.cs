@@ -151,6 +151,13 @@ namespace ElnoRex.Tests.ViewsTests {
         public void TheSimpleHomeShowsTheRankingsOfTheAppsMarkets() {
             using var scope = new ViewTestScope();
             Server();
+            var (vm, v) = SimpleHome();
+            var texts = string.Join("|", ViewTestScope.All(v).OfType<Label>().Select(l => l.Text));
+            Assert.Contains("値上がり率|データ取得中|該当するデータはありません|日本株|値下がり率|データ取得中|該当するデータはありません|日本株", texts);
+            Assert.Equal(new[] { "日本株", "米国株" }, vm.RankingVmContainers.Items[0].RankingVms.Select(r => r.SecurityTypeName));
+        }
+
+        static (ElnoRex.FS.Model.HomeKantanVM, HomeKantanView) SimpleHome() {
             MELSALIN.Services.regist<Setting.ISettingMgr>(new FirstStartSettings());
             ForeignSetting.foreignSecTMap = Microsoft.FSharp.Collections.MapModule.OfSeq(ElnoRex.App.ToPreInitParam("Android").ForeignInfos);
             MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ViewTestScope.OverNoFiles<ForeignSetting.ForeignSettingMgr>());
@@ -158,9 +165,31 @@ namespace ElnoRex.Tests.ViewsTests {
             var vm = new ElnoRex.FS.Model.HomeKantanVM();
             var v = new HomeKantanView { BindingContext = vm };
             vm.OnActivate();
-            var texts = string.Join("|", ViewTestScope.All(v).OfType<Label>().Select(l => l.Text));
-            Assert.Contains("値上がり率|データ取得中|該当するデータはありません|日本株|値下がり率|データ取得中|該当するデータはありません|日本株", texts);
-            Assert.Equal(new[] { "日本株", "米国株" }, vm.RankingVmContainers.Items[0].RankingVms.Select(r => r.SecurityTypeName));
+            return (vm, v);
+        }
+
+        /// <summary>The simple home's rankings list the replied stocks (the reply's ResultList).</summary>
+        [Fact]
+        public void TheSimpleHomesRankingsListTheRepliedStocks() {
+            using var scope = new ViewTestScope();
+            Server().Bodies[ModelCommonUtil.modReqBySecT.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, "Ranking")] =
+                "{\"TotalCount\":1,\"ResultList\":[{\"Rank\":1,\"Symbol\":\"7203\",\"Exchange\":1,\"SecurityType\":1,\"Name\":\"トヨタ\",\"ChangedRatio\":\"1.5\",\"TradVolume\":\"1000\"}]}";
+            var rising = SimpleHome().Item1.RankingVmContainers.Items[0].RankingVms[0];
+            Until(() => rising.Items.Items.Length > 0);
+            Assert.Equal("トヨタ", rising.Items.Items.Single().KeyValues["Name"]);
+            Assert.False(rising.NothingVisible);
+        }
+
+        /// <summary>A changed-symbol list (its first category, 新規上場) shows the replied symbols (the reply's ResultList).</summary>
+        [Fact]
+        public void AChangedSymbolListShowsTheRepliedSymbols() {
+            using var scope = new ViewTestScope();
+            Server().Bodies[ModelCommonUtil.modReqBySecT.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, "IPOSymbol")] = "{\"ResultList\":[{\"Symbol\":\"7203\",\"SymbolName\":\"トヨタ\"}]}";
+            var vm = new ChangedSymbolVMJp();
+            vm.OnActivate();
+            Until(() => vm.DispList.Count > 0);
+            Assert.Equal("トヨタ", vm.DispList.Single().KeyValues["SymbolName"]);
+            Assert.False(vm.NothingVisSub.Value);
         }
 
         /// <summary>The watch list's first sheet: two symbols (its other calls are not this screen's).</summary>

@@ -26,6 +26,7 @@ namespace ElnoRex.FS
 
     /// <summary>The shareholder benefits of one symbol, loaded by Request.</summary>
     public SimpleSpecialBenefitDetailVM()
+      : base(null, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) }))
     {
       this.@this = new FSharpRef<SimpleSpecialBenefitDetailVM>(null);
       this.@this.contents = this;

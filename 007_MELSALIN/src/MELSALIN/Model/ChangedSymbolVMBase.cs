@@ -44,6 +44,11 @@ namespace MELSALIN.Model
         public Subject<bool> NothingVisSub { get { return this._nothingVisSub; } }
         public Subject<SecT> SecTSub { get { return _secTSub; } }
 
+        public ChangedSymbolVMBase()
+            : base(null, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) }))
+        {
+        }
+
         /// <summary>
         /// Every activation fetches the list again for the category currently selected.
         /// </summary>

@@ -80,6 +80,7 @@ namespace ElnoRex.FS.Model
         internal FSharpList<Tuple<string, string, string, string, string>> _valueNamesUnit;
 
         public HomeRankingKantanVM(FSharpFunc<ViewMessage, Unit> postVMsg, string rankingType, string category, int secT, string secTName)
+            : base(null, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) }))
         {
             this.@this = new FSharpRef<HomeRankingKantanVM>(this);
             this.rankingType = rankingType;
