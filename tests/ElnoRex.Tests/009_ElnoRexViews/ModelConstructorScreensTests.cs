@@ -174,10 +174,17 @@ namespace ElnoRex.Tests.ViewsTests {
             using var scope = new ViewTestScope();
             Server().Bodies[ModelCommonUtil.modReqBySecT.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, "Ranking")] =
                 "{\"TotalCount\":1,\"ResultList\":[{\"Rank\":1,\"Symbol\":\"7203\",\"Exchange\":1,\"SecurityType\":1,\"Name\":\"トヨタ\",\"ChangedRatio\":\"1.5\",\"TradVolume\":\"1000\"}]}";
-            var rising = SimpleHome().Item1.RankingVmContainers.Items[0].RankingVms[0];
-            Until(() => rising.Items.Items.Length > 0);
-            Assert.Equal("トヨタ", rising.Items.Items.Single().KeyValues["Name"]);
-            Assert.False(rising.NothingVisible);
+            // the rankings an account user is asked for (a start in this run may have kept them from the open user)
+            var disabled = MELSALIN.Model.Environment.disableOnOpenUserScreens;
+            MELSALIN.Model.Environment.disableOnOpenUserScreens = Microsoft.FSharp.Collections.SetModule.Empty<string>();
+            try {
+                var rising = SimpleHome().Item1.RankingVmContainers.Items[0].RankingVms[0];
+                Until(() => rising.Items.Items.Length > 0);
+                Assert.Equal("トヨタ", rising.Items.Items.Single().KeyValues["Name"]);
+                Assert.False(rising.NothingVisible);
+            } finally {
+                MELSALIN.Model.Environment.disableOnOpenUserScreens = disabled;
+            }
         }
 
         /// <summary>A changed-symbol list (its first category, 新規上場) shows the replied symbols (the reply's ResultList).</summary>
