@@ -29,6 +29,7 @@ namespace MELSALIN.Model
 		#region Constructor
 		
 		public SwapCalendarVM(BaseDef.Commodity commodity, string title)
+			: base(null, MapModule.OfSeq(new[] { new Tuple<string, IEnumerable<string>>("ResultList", SeqModule.Empty<string>()) }))
 		{
 			this.title = title;
 			this.selectedCommodity = commodity;
