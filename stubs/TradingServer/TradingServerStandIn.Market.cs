@@ -289,7 +289,7 @@ namespace ElnoRex.StandIns
                     // polls (Requester.request); without one the app's one request here is the
                     // phone's own sheet's (SymbolListSheetVM.convpF2, ModelCommonUtil.toSymbolListItem),
                     // which reads each row flat: SecType, Symbol, Exchange, the names and the quote.
-                    if (AccountOf(req) == null)
+                    if (AccountFor(req) == null)
                         return new JObject { ["ServerTime"] = Now(), ["IsDelay"] = false, ["ResultList"] = new JArray(Tickets(q["Ticket"]).Select(s => ListRow(s, SheetRowKeys.Concat(PriceKeys)))) }.ToString(Newtonsoft.Json.Formatting.None);
                     bool book = q["WithOrderBook"] == "true";
                     var rows = Tickets(q["Ticket"]).Select(s =>

@@ -22,7 +22,7 @@ namespace ElnoRex.StandIns
         /// <summary>The reply to a watch-list request named name, or null when it is not one.</summary>
         string SheetReply(string name, HttpListenerRequest req, NameValueCollection q, string body)
         {
-            var account = AccountOf(req);
+            var account = AccountFor(req);
             SortedDictionary<int, JObject> kept;
             lock (sheets)
             {
@@ -43,14 +43,14 @@ namespace ElnoRex.StandIns
                     case "SymbolSheet":
                     {
                         // One sheet's symbols in order (slParser2: SymbolList of SeqNum from 1, SecurityType,
-                        // Symbol, SymbolCode, SymbolNameS, Exchange, ExchangeName, Memo; the sheet screen's
-                        // rows also read SymbolName and NumberOfDecimals).
+                        // Symbol, SymbolCode, SymbolNameS, Exchange, ExchangeName, Memo), each with the
+                        // quote the sheet screen's row shows (SymbolListSheetVM.convF lists these rows).
                         kept.TryGetValue(int.TryParse(q["SheetNo"], out int no) ? no : -1, out var sheet);
                         var rows = ((JArray)sheet?["SymbolList"] ?? new JArray()).Select((item, i) =>
                         {
                             var s = FindSymbol((string)item["Symbol"], (int?)item["SecurityType"], (int?)item["Exchange"]);
                             var row = s == null ? new JObject { ["Symbol"] = item["Symbol"], ["SymbolCode"] = item["Symbol"], ["SymbolNameS"] = item["Symbol"], ["ExchangeName"] = "" }
-                                : Row(s, new[] { "Symbol", "SymbolCode", "SymbolName", "SymbolNameS", "ExchangeName", "NumberOfDecimals" });
+                                : ListRow(s, SheetRowKeys.Concat(PriceKeys));
                             row["SeqNum"] = i + 1;
                             row["SecurityType"] = item["SecurityType"];
                             row["Exchange"] = item["Exchange"];

@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
+using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -51,6 +52,17 @@ namespace ElnoRex.StandIns
         {
             string sid = req.Headers["X-SessionID"];
             lock (sessions) return sid != null && sessions.TryGetValue(sid, out var acc) ? acc : null;
+        }
+
+        /// <summary>
+        /// The account a request is made for: its session's, else, for the shared API (whose
+        /// session stays the open user's), the one its RequestID names ("id@account",
+        /// Services.CreateRequestIdPair) while that account is signed in; null for the open user.
+        /// </summary>
+        public Account AccountFor(HttpListenerRequest req)
+        {
+            string named = (req.Headers["RequestID"] ?? "").Split('@')[^1];
+            lock (sessions) return AccountOf(req) ?? sessions.Values.FirstOrDefault(a => a.Id == named);
         }
 
         /// <summary>

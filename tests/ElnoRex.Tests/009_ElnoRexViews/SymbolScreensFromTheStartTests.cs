@@ -86,6 +86,7 @@ namespace ElnoRex.Tests.ViewsTests {
                 // its 銘柄追加: the add popup's stock search, a found row picked for the sheet
                 ((SymbolListSheetEditVM)edit.BindingContext).ShowAddViewCmd.Execute(null);
                 var add = Shown<SymbolListItemAddPageView>(app);
+                Assert.Contains("|株式|株価指標|", Texts(add));   // the type buttons
                 var entry = Descendants(add).OfType<Entry>().Single();
                 entry.Text = "見本";
                 entry.SendCompleted();

@@ -1,0 +1,71 @@
+using System;
+using System.Linq;
+using System.Runtime.ExceptionServices;
+using ElnoRex.StandIns;
+using MELSALIN.Model;
+using MELSALIN.Model.BaseDef;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Core;
+using Xamarin.Forms;
+using Xunit;
+using static ElnoRex.Tests.ViewsTests.AppStartTests;
+
+namespace ElnoRex.Tests.ViewsTests {
+    // The favourites (お気に入り) from the start's home page (as AppStartTests starts the app against the stand-in).
+    [Collection("Forms")]
+    public class FavouritesTests {
+        static void FromTheHomePage(Action<SymbolList.ISymbolListMgr> f) {
+            var error = OnMainThread(() => { StartAsOnAndroid(app => {
+                WaitFor(() => PastTheWalkthrough().CurrentPageView as ElnoRex.Views.HomeView, "home page");
+                f(MELSALIN.Services.resolve<SymbolList.ISymbolListMgr>());
+            }); });
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        static FSharpFunc<Unit, Unit> Done(Action a) => FuncConvert.FromAction<Unit>(_ => a());
+
+        static SymbolList.SymbolListItem Item(string code, string name) => new SymbolList.SymbolListItem(0, SecT.Kabushiki, code, code, name, "1", "東証");
+
+        [Fact]
+        public void ThePhonesSheetShowsItsSymbolsWithTheirPrices() {
+            FromTheHomePage(mgr => {
+                bool saved = false;
+                mgr.UpdateSheet(0, "シート1", ListModule.OfArray(new[] { Item("9901", ""), Item("9902", "") }), Done(() => saved = true));
+                Assert.True(saved);
+                var sheet = new SymbolListSheetVM(0, "シート1", null);
+                sheet.OnActivate();
+                var rows = WaitFor(() => sheet.ResultList.Count == 2 ? sheet.ResultList : null, "the sheet's rows");
+                Assert.Equal(new[] { "見本電機", "試作食品" }, rows.Select(r => r.KeyValues["SymbolNameS"]));
+                Assert.All(rows, r => Assert.True(decimal.Parse(r.KeyValues["Price"]) > 0));
+            });
+        }
+
+        [Fact]
+        public void AnAccountsSavedSheetKeepsItsNameAndEachSymbolsCodeAndName() {
+            FromTheHomePage(mgr => {
+                var login = MELSALIN.Services.resolve<CommonServices.ILoginMgr>();
+                FSharpAsync.StartImmediate(FSharpAsync.Ignore(login.Login(TradingServerStandIn.Accounts[0].Id, TradingServerStandIn.Accounts[0].Password)), null);
+                WaitFor(() => login.CurrentUser.IsAccUser && !mgr.IsLocalStore() ? "" : null, "account signed in");
+                string saved = null;
+                mgr.UpdateSheet(0, "主力", ListModule.OfArray(new[] { Item("9901", "見本電機") }), Done(() => saved = mgr.GetSymbolListSheet(0).Name));
+                Assert.Equal("主力", WaitFor(() => saved, "the sheet saved"));
+                var item = Assert.Single(mgr.GetSymbolListSheet(0).SymbolList);
+                Assert.Equal(("9901", "見本電機"), (item.SymbolCode, item.SymbolName));
+            });
+        }
+
+        [Fact]
+        public void ADetailsSheetChoiceListsThePhonesSheetAndItsRowRegistersTheSymbol() {
+            FromTheHomePage(mgr => {
+                var vm = new SymbolListRegisterViewModel(new[] { Tuple.Create("1", "9903", "9903", "架空商事", "3", "名証") }, false);
+                var view = new ElnoRex.Views.SymbolListRegisterView { BindingContext = vm };
+                vm.OnActivate();
+                var row = (KVOwner)Assert.Single(Descendants(view).OfType<ListView>().Single().ItemsSource.Cast<object>());
+                Assert.Equal("シート1", row.KeyValues["SheetName"]);
+                row.SomeCommand.Execute(null);
+                WaitFor(() => mgr.GetSymbolListSheet(0).SymbolList.Any(i => i.Symbol == "9903") ? "" : null, "the symbol registered");
+            });
+        }
+    }
+}
