@@ -18,7 +18,10 @@ namespace ElnoRex.Tests.ViewsTests {
         static void FromTheHomePage(Action<SymbolList.ISymbolListMgr> f) {
             var error = OnMainThread(() => { StartAsOnAndroid(app => {
                 WaitFor(() => PastTheWalkthrough().CurrentPageView as ElnoRex.Views.HomeView, "home page");
-                f(MELSALIN.Services.resolve<SymbolList.ISymbolListMgr>());
+                // the start's manager (a test before may have registered another under its type)
+                var mgr = MELSALIN.Services.resolve<System.Threading.Tasks.Task<SymbolList.ISymbolListMgr>>().Result;
+                MELSALIN.Services.regist(mgr);
+                f(mgr);
             }); });
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
