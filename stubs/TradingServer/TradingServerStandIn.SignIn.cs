@@ -1,5 +1,5 @@
 // Stand-in for the trading server (see TradingServerStandIn.cs): the sign-in of an account. It keeps
-// one made-up account (its id and password below, named in the README; they are this stand-in's, not
+// one made-up account (its id, password and trade PIN below, named in the README; they are this stand-in's, not
 // a secret of the product). The app sends the account's id in X-API-Account and "id:password"
 // encrypted with the run's key and IV (Rijndael, hex) in X-API-EncryptAuthText; the launcher makes
 // a fresh key and IV each run and gives them to the app (its settings) and to this server (UseKeys).
@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
+using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -20,13 +21,13 @@ namespace ElnoRex.StandIns
         /// <summary>An account this server keeps.</summary>
         public sealed class Account
         {
-            public string Id, Password, Branch, MailAddress;
+            public string Id, Password, TradePassword, Branch, MailAddress;
         }
 
         /// <summary>The one made-up account.</summary>
         public static readonly Account[] Accounts =
         {
-            new Account { Id = "1234567", Password = "standin-pass", Branch = "001", MailAddress = "sample@example.invalid" },
+            new Account { Id = "1234567", Password = "standin-pass", TradePassword = "2468", Branch = "001", MailAddress = "sample@example.invalid" },
         };
 
         /// <summary>The message a refused sign-in gets (the app shows it).</summary>
@@ -36,6 +37,8 @@ namespace ElnoRex.StandIns
         public const string PriceRangeGroupCode = "1";
 
         byte[] authKey, authIV;
+        // Account id -> the times of its previous and its present sign-in in this run (LastLoginTime).
+        readonly Dictionary<string, (DateTime Previous, DateTime Now)> signIns = new Dictionary<string, (DateTime Previous, DateTime Now)>();
         // Session id -> the account signed in with it (open-user sessions are not here).
         readonly Dictionary<string, Account> sessions = new Dictionary<string, Account>();
 
@@ -51,6 +54,17 @@ namespace ElnoRex.StandIns
         {
             string sid = req.Headers["X-SessionID"];
             lock (sessions) return sid != null && sessions.TryGetValue(sid, out var acc) ? acc : null;
+        }
+
+        /// <summary>
+        /// The account a request is made for: its session's, else, for the shared API (whose
+        /// session stays the open user's), the one its RequestID names ("id@account",
+        /// Services.CreateRequestIdPair) while that account is signed in; null for the open user.
+        /// </summary>
+        public Account AccountFor(HttpListenerRequest req)
+        {
+            string named = (req.Headers["RequestID"] ?? "").Split('@')[^1];
+            lock (sessions) return AccountOf(req) ?? sessions.Values.FirstOrDefault(a => a.Id == named);
         }
 
         /// <summary>
@@ -79,6 +93,8 @@ namespace ElnoRex.StandIns
             account = Array.Find(Accounts, a => plain == a.Id + ":" + a.Password && id == a.Id);
             if (account == null) return Refused;
             lock (sessions) sessions[sessionId] = account;
+            // The previous sign-in of the run; before the first, a plain earlier time (yesterday 09:00).
+            lock (signIns) signIns[id] = (signIns.TryGetValue(id, out var last) ? last.Now : DateTime.Today.AddDays(-1).AddHours(9), DateTime.Now);
             return null;
         }
 
@@ -89,7 +105,31 @@ namespace ElnoRex.StandIns
             + "\"KaisetsuJrNISA\":true,\"IsJrNISAAccount\":" + (IsJrNisa() ? "true" : "false") + ",\"CorporationFlg\":false,"
             + "\"TradeCourseType\":\"1\",\"TradeCourseTypeText\":\"標準コース\",\"DividendReceiveTypeText\":\"株式数比例配分方式\","
             + "\"AccountProductTypes\":[{\"Type\":1,\"Name\":\"先物・オプション\",\"IsAvailable\":false},{\"Type\":2,\"Name\":\"FX\",\"IsAvailable\":false},{\"Type\":3,\"Name\":\"CFD\",\"IsAvailable\":false}],"
-            + "\"MailAddress\":\"" + a.MailAddress + "\",\"LastLoginTime\":\"" + DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "\"}";
+            + "\"MailAddress\":\"" + a.MailAddress + "\",\"LastLoginTime\":\"" + LastSignIn(a).ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "\"}";
+
+        /// <summary>The time of the account's sign-in before its present one (the sign-in's LastLoginTime).</summary>
+        DateTime LastSignIn(Account a)
+        {
+            lock (signIns) return signIns[a.Id].Previous;
+        }
+
+        /// <summary>
+        /// The account pages' sign-on (WebViewParam.getBody's form post: Account, SessionID, Redirect,
+        /// Theme): a plain HTML page made from what was posted, in the posted theme; a session this
+        /// server did not issue to the account gets a plain page saying it is refused.
+        /// </summary>
+        string SignOnPage(string body)
+        {
+            var form = System.Web.HttpUtility.ParseQueryString(body ?? "");
+            Account account;
+            lock (sessions) sessions.TryGetValue(form["SessionID"] ?? "", out account);
+            if (account == null || account.Id != form["Account"])
+                return "<html><head><title>ログインできません</title></head><body><p>セッションが無効です。もう一度ログインしてください。</p></body></html>";
+            var enc = (Func<string, string>)WebUtility.HtmlEncode;
+            string colour = form["Theme"] == "white" ? "#ffffff" : "#000000";
+            return "<html><head><title>お客様ページ " + enc(account.Id) + " (" + enc(form["Theme"]) + ")</title></head><body style=\"background:" + colour + "\">"
+                + "<p>口座番号: " + enc(account.Id) + "</p><p>テーマ: " + enc(form["Theme"]) + "</p><p>画面: " + enc(form["Redirect"]) + "</p></body></html>";
+        }
 
         /// <summary>The reply to a request the sign-in makes next, or null when it is not one.</summary>
         string SignInReply(string name, HttpListenerRequest req, NameValueCollection q, string body)

@@ -46,10 +46,10 @@ namespace ElnoRex.StandIns
             new Sym("O2712P15000", "見本オプション 27/12 P15000", 103, 23, 380m, 0),
         };
 
-        /// <summary>The symbol of a code (and, when given, security type and exchange), or null.</summary>
+        /// <summary>The symbol of a code (and, when given, security type and exchange; else a sector index of the code), or null.</summary>
         public static Sym FindSymbol(string code, int? secT = null, int? exchange = null)
             => Symbols.FirstOrDefault(s => s.Code == code && (secT == null || s.SecT == secT) && (exchange == null || s.Exchange == exchange))
-               ?? Symbols.FirstOrDefault(s => s.Code == code);
+               ?? Symbols.FirstOrDefault(s => s.Code == code) ?? SectorIndices.FirstOrDefault(s => s.Code == code);
 
         /// <summary>The symbol of a ticket text ("SecT@Code@Exchange"), or null.</summary>
         public static Sym FindTicket(string ticket)
@@ -58,9 +58,10 @@ namespace ElnoRex.StandIns
             return p.Length == 3 && int.TryParse(p[0], out int t) && int.TryParse(p[2], out int e) ? FindSymbol(p[1], t, e) : FindSymbol(ticket);
         }
 
-        /// <summary>The symbol's price at step n (a minute of the day, or a bar's number): the base moved by -2% to +2% in 0.2% steps.</summary>
+        /// <summary>The symbol's price at step n (a minute of the day, or a bar's number): the base moved by -2% to +2% in 0.2% steps,
+        /// at a phase of the code's length and last character (the three stocks a third of the cycle apart: one rises while another falls).</summary>
         public static decimal PriceAt(Sym s, int n)
-            => s.Base + Math.Round(s.Base * 0.002m * ((((n + s.Code.Length * 7 + s.SecT) % 21) + 21) % 21 - 10), s.Decimals);
+            => s.Base + Math.Round(s.Base * 0.002m * ((((n + (s.Code.Length + s.Code[s.Code.Length - 1]) * 7 + s.SecT) % 21) + 21) % 21 - 10), s.Decimals);
 
         /// <summary>
         /// The symbol's quote at time t: the price moves around the base by up to 2% in steps of
