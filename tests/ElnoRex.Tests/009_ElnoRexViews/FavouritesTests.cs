@@ -70,5 +70,17 @@ namespace ElnoRex.Tests.ViewsTests {
                 WaitFor(() => mgr.GetSymbolListSheet(0).SymbolList.Any(i => i.Symbol == "9903") ? "" : null, "the symbol registered");
             });
         }
+
+        [Fact]
+        public void TheSimpleModesConfirmedRemovalIsSavedForTheNextStart() {
+            FromTheHomePage(mgr => {
+                mgr.UpdateSheet(0, "シート1", ListModule.OfArray(new[] { Item("9901", ""), Item("9902", "") }), Done(() => { }));
+                var vm = new ElnoRex.FS.SimpleSymbolListVM();
+                vm.RequestSymbolList(mgr.GetSymbolListSheet(0));
+                var cells = WaitFor(() => vm._symbolList.Count == 2 ? vm._symbolList : null, "the list's cells");
+                new global::App.OrderFlow.SymbolListHelpers.CellRemovalSheetUpdater(vm, cells[0]).Invoke(null);   // the alert's 解除
+                Assert.Equal(new[] { "9902" }, ((SymbolList.ISymbolListMgr)new SymbolList.SymbolListMgr()).GetSymbolListSheet(0).SymbolList.Select(i => i.Symbol));
+            });
+        }
     }
 }

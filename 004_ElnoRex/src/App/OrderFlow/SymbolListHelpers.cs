@@ -268,8 +268,8 @@ namespace App.OrderFlow
         }
 
         /// <summary>
-        /// The confirmed removal: takes the cell out of the list, stores the remaining items as
-        /// sheet 0 and shows the empty state when nothing is left.
+        /// The confirmed removal: takes the cell out of the list, removes its symbol from sheet 0
+        /// (saved, as the detail's mark removes it) and shows the empty state when nothing is left.
         /// </summary>
         [Serializable]
         internal sealed class CellRemovalSheetUpdater : FSharpFunc<Unit, Unit>
@@ -282,7 +282,7 @@ namespace App.OrderFlow
             public override Unit Invoke(Unit unitVar)
             {
                 ((Collection<SimpleSymbolListCellVM>)this.@this._symbolList).Remove(this.cell);
-                this.@this._slMgr.SyncSheetItems(0, SeqModule.ToList<SymbolListItem>(SeqModule.Map<SimpleSymbolListCellVM, SymbolListItem>(new CellOrgItemGetter(), this.@this._symbolList)));
+                this.@this._slMgr.SymbolRemove(0, this.cell.OrgItem, new NoOpUnitHandler(), new NoOpUnitHandler());
                 if (this.@this._symbolList.Count == 0)
                 {
                     this.@this.setNothingVisible.Invoke(true);
