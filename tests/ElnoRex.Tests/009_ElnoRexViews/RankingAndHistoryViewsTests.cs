@@ -38,8 +38,10 @@ namespace ElnoRex.Tests.ViewsTests {
                 AppCommon.Views.ChartView2.GraphicsF = () => System.Reflection.DispatchProxy.Create<global::MisaNo.UI.IGraphics, MenuAndSimpleDetailTests.NoDrawing>();
                 AppCommon.Views.ChartView2.ToColorPatternF = ElnoRex.App.ToPreInitParam("Android").ToChartColorPatternF;
                 var cell = (ViewCell)((DataTemplate)new ElnoRex.Views.Ranking.Ranking501View().Resources["defTemplate"]).CreateContent();
-                cell.BindingContext = ViewTestScope.Kv(("v1", "1.25"), ("Format", "{0:+#,0.00;-#,0.00;0.00}"), ("SecurityType", "Kabushiki"), ("Symbol", "9901"));
+                cell.BindingContext = ViewTestScope.Kv(("v1", "1.25"), ("Format", "{0:+#,0.00;-#,0.00;0.00}"));
                 Assert.Contains(ViewTestScope.All(cell.View).OfType<Label>(), l => l.Text == "+1.25");
+                var chart = ViewTestScope.All(cell.View).OfType<AppCommon.Views.KVOwnerChartView>().Single();
+                ((Grid)chart.Parent).Children.Remove(chart);   // torn down, as a row leaving the list (its colour-pattern handler off)
             } finally {
                 (AppCommon.Views.ChartView2.GraphicsF, AppCommon.Views.ChartView2.ToColorPatternF) = (graphics, colours);
             }
