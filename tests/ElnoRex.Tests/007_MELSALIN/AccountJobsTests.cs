@@ -111,6 +111,21 @@ namespace ElnoRex.Tests.MELSALINModel {
         }
 
         [Fact]
+        public void TheTradeHistorysDayRangeListsOnlyTheTradesInIt() {
+            Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Buy, PriceT.Nariyuki, 0m), false));
+            var history = new TradeHistoryVM();
+            // the refine panel's view model, as the screen's 絞り込み shows it
+            var refine = (TradeHistoryRefineVM)typeof(TradeHistoryVM).GetField("_refineVM", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(history);
+            history.OnActivate();
+            Until(() => history.ResultList.Count == 1);
+            Assert.Single(history.ResultList);
+            refine.DayTo = DateTime.Today.AddDays(-1);
+            refine.OnRefineExecEvt();
+            Until(() => history.NothingVisSub.Value);
+            Assert.True(history.NothingVisSub.Value);   // the reply's rows: none
+        }
+
+        [Fact]
         public void AMarginBuysPositionDetailListsItWithItsInterestAndItsRepaymentCanBeOrdered() {
             Run(OU.doOrder(Commodity.Sinyou, new OU.Order(ExecM.Normal, Pin, false, "9901", ExchangeCode.Tse, SecT.Kabushiki, Side.Buy, CashMrgn.Sinki, MarginTerm.SeidoShinyou,
                 OrderType.Zaraba, PriceT.Nariyuki, 0m, 300m, null, null, null, null, TIForce.Tuujou, 20261231, null, AccountType.Tokutei, OrdRoute.OrdPanel), false));
