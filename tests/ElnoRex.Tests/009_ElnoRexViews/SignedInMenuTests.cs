@@ -11,7 +11,7 @@ using Xunit;
 using static ElnoRex.Tests.ViewsTests.AppStartTests;
 
 namespace ElnoRex.Tests.ViewsTests {
-    /// <summary>From the start, signed in against the stand-in: the menu's web pages, its last sign-in's time and the notices list.</summary>
+    /// <summary>From the start, signed in against the stand-in: the menu's web pages, its last sign-in's time, the notices list and the board order panel.</summary>
     [Collection("Forms")]
     public class SignedInMenuTests {
         /// <summary>Runs body from the start with the menu as MainActivity builds it.</summary>
@@ -88,6 +88,20 @@ namespace ElnoRex.Tests.ViewsTests {
                 var rows = ((ITemplatedItemsView<Cell>)Descendants(info).OfType<ListView>().Single()).TemplatedItems;
                 var cell = (ViewCell)WaitFor(() => rows.Count > 0 ? rows[0] : null, "a notice");
                 Assert.Matches(@"^\d\d/\d\d \d\d:\d\d$", Descendants(cell.View).OfType<Label>().First().Text);
+            });
+        }
+
+        /// <summary>板注文 (a position's menu opens it signed in): the board's panel request sets it up with the buying power.</summary>
+        [Fact]
+        public void TheBoardOrderPanelOpensWithItsBuyingPower() {
+            FromTheStart(app => {
+                PastTheWalkthrough();
+                SignIn(app);
+                var board = new OrderFullBoardVM(MELSALIN.Model.BaseDef.Commodity.Genbutsu, new MELSALIN.Model.BaseDef.Ticket(MELSALIN.Model.BaseDef.SecT.Kabushiki, "9901", MELSALIN.Model.BaseDef.ExchangeCode.Tse), null);
+                board.OnActivate();
+                var power = WaitFor(() => board.AvCapInfos.Items.FirstOrDefault(), "buying power");
+                Assert.Equal("現物買付可能額", power.KeyValues["Name"]);
+                board.OnDeactivate();
             });
         }
     }
