@@ -55,6 +55,9 @@ sealed class Screen
 		// While a dialog shows, only its items and buttons take a touch.
 		Write(page, 0, dialog == null);
 		if (dialog != null) WriteDialog(dialog);
+		// An address the app sent to the browser, which a phone shows in front of the app.
+		foreach (var url in Android.Content.Context.Browsed) Console.WriteLine("[browser] " + url);
+		Android.Content.Context.Browsed.Clear();
 		return true;
 	}
 

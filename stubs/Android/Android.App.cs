@@ -1,7 +1,8 @@
 // Stand-in for Android.App and Android.Content of Mono.Android, which cannot be had here: only the
 // members that parts 001 and 005 use. Activities start as Android starts them: StartActivity with an
-// activity type creates that activity and runs its OnCreate, OnStart and OnResume; intents for other
-// apps (browser, dialler) find no activity here and do nothing.
+// activity type creates that activity and runs its OnCreate, OnStart and OnResume; an address to view
+// goes to the browser, which here only keeps it (Browsed) for the launcher to show; a dialler's intent
+// does nothing.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -25,12 +26,16 @@ namespace Android.Content
 
 		public void StartActivity(Type type) => StartActivity(new Intent(this, type));
 
+		/// <summary>The addresses the browser was asked to show, oldest first (the launcher takes them).</summary>
+		public static readonly List<string> Browsed = new List<string>();
+
 		/// <summary>
-		/// An intent naming an activity type creates and starts that activity; any other intent
-		/// (view a url, dial) has no activity to go to here.
+		/// An intent naming an activity type creates and starts that activity; an address to view is
+		/// kept in Browsed; any other intent (dial) has no activity to go to here.
 		/// </summary>
 		public virtual void StartActivity(Intent intent)
 		{
+			if (intent.ComponentType == null && intent.Action == Intent.ActionView) Browsed.Add(intent.Data.ToString());
 			if (intent.ComponentType == null) return;
 			var activity = Android.App.Instrumentation.NewActivity(intent.ComponentType, intent);
 			Android.App.Instrumentation.CallActivityOnCreate(activity, null);
