@@ -46,9 +46,17 @@ namespace ElnoRex.Tests.AppCommonTests {
         public void BeginInvokeOnMainThread(Action action) => action();
         public Ticker CreateTicker() => new StillTicker();
         /// <summary>Animations start and stay at their first frame (no frames tick).</summary>
-        sealed class StillTicker : Ticker {
+        /// <remarks>Animations start on any thread here (work runs on its caller's): the ticker's list of
+        /// animations is changed and brought to its end one caller at a time.</remarks>
+        public sealed class StillTicker : Ticker {
+            readonly object _gate = new object();
             protected override void EnableTimer() { }
             protected override void DisableTimer() { }
+            public override int Insert(Func<long, bool> timeout) { lock (_gate) return base.Insert(timeout); }
+            public override void Remove(int handle) { lock (_gate) base.Remove(handle); }
+            public override void Remove(int handle, IDispatcher dispatcher) { lock (_gate) base.Remove(handle, dispatcher); }
+            /// <summary>Brings the running animations to their end, as the device's ticker would.</summary>
+            public void Finish() { lock (_gate) SendFinish(); }
         }
         public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
         public string GetHash(string input) => input;

@@ -10,6 +10,7 @@ using Xunit;
 namespace ElnoRex.Tests.ElnoRexFS {
     // The simple order list: tapping cancel on an order row opens the cancel popup for that
     // order only when the server marks the order as cancellable.
+    [Collection("Forms")]   // it registers a setting manager (process-wide), as the app starts of that collection do
     public class SimpleOrderListTests {
         static (SimpleOrderListCellVM cell, List<ViewMessage> posted) Row(string canCancel) {
             var kvo = new KVOwner();

@@ -11,6 +11,7 @@ using Xunit;
 namespace ElnoRex.Tests.MELSALINModel {
     // The settings screens change a setting through SettingMgr; it is saved as JSON through the
     // app's storage (AppCommon's StorageUtil over files) and read back by the next start.
+    [Collection("Forms")]   // it sets the storage folder (process-wide), as the app starts of that collection do
     public class SettingStorageTests : IDisposable {
         readonly string dir = Path.Combine(Path.GetTempPath(), "t007-setting-" + Guid.NewGuid().ToString("N"));
 

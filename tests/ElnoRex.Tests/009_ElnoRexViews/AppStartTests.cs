@@ -56,11 +56,6 @@ namespace ElnoRex.Tests.ViewsTests {
             return error;
         }
 
-        // The test platform's ticker never ticks; the page animations (popups sliding in) are
-        // brought to their end as the device's ticker would.
-        static readonly System.Reflection.MethodInfo SendFinish = typeof(Xamarin.Forms.Internals.Ticker)
-            .GetMethod("SendFinish", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-
         /// <summary>The walkthrough's "Normal" choice and the start's end (the home page comes next).</summary>
         internal static ViewMgr PastTheWalkthrough() {
             var vMgr = MELSALIN.Services.resolve<ViewMgr>();
@@ -70,10 +65,15 @@ namespace ElnoRex.Tests.ViewsTests {
             return vMgr;
         }
 
+        // The test platform's ticker never ticks; the page animations (popups sliding in) are
+        // brought to their end as the device's ticker would.
         internal static T WaitFor<T>(Func<T> f, string what) where T : class {
             for (int i = 0; i < 300; i++) {
-                SendFinish.Invoke(Xamarin.Forms.Internals.Ticker.Default, null);
-                var v = f(); if (v != null) return v; Thread.Sleep(100);
+                ((FormsTestPlatform.StillTicker)Xamarin.Forms.Internals.Ticker.Default).Finish();
+                T v;
+                // the app's threads change its pages and lists while they are read here: read again
+                try { v = f(); } catch (InvalidOperationException e) when (e.Message.StartsWith("Collection was modified")) { v = null; }
+                if (v != null) return v; Thread.Sleep(100);
             }
             throw new TimeoutException(what);
         }
@@ -114,7 +114,8 @@ namespace ElnoRex.Tests.ViewsTests {
                     var tap = Descendants(button).OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>().First();
                     tap.Command.Execute(tap.CommandParameter);
                     WaitFor(() => app.MainPage as ElnoRex.Views.CustomRootPage, "tab page for " + name);
-                    view = WaitFor(() => vMgr.CurrentPageView, "screen of " + name);
+                    // the tab page is kept between taps: its screen is the tab's once the tab is activated
+                    view = WaitFor(() => vMgr.CurrentPageView is View v && (label == null ? v is ElnoRex.Views.OrderSymbolSelectPageView : Texts(v).Contains(label)) ? v : null, "screen of " + name);
                 }
                 if (label == null) { Assert.IsType<ElnoRex.Views.OrderSymbolSelectPageView>(view); continue; }
                 Assert.IsType<ElnoRex.Views.ViewContainerPageView>(view);
@@ -147,7 +148,7 @@ namespace ElnoRex.Tests.ViewsTests {
             // The menu icon of the home page's bar opens the menu.
             var icon = Descendants(homePage).OfType<CustomNavigationViewBase>().Select(n => n.FindByName<AppCommon.Controls.CustomNavBtnItem>("hamburgerBtnItem")).Single(b => b != null && b.IsVisible);
             icon.Command.Execute(null);
-            var menu = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.HamburgerMenuView>().FirstOrDefault(), "hamburger menu");
+            var menu = WaitFor(() => vMgr.CurrentPageView is OverwrapContainerView c ? Descendants(c).OfType<ElnoRex.Views.HamburgerMenuView>().FirstOrDefault() : null, "hamburger menu");   // open once the page holds it
             var rows = ((System.Collections.IEnumerable)((ListView)menu.FindByName<View>("listView")).ItemsSource).Cast<ElnoRex.Views.HamburgerItemVM>().ToArray();
             Assert.Contains(rows, r => r.Name == "ホーム");
             rows.Single(r => r.Name == "設定").HeaderCommand.Execute(null);
@@ -200,7 +201,7 @@ namespace ElnoRex.Tests.ViewsTests {
                 vMgr.SwitchPage("homePage");
                 var icon = WaitFor(() => Descendants(homePage).OfType<CustomNavigationViewBase>().Select(n => n.FindByName<AppCommon.Controls.CustomNavBtnItem>("hamburgerBtnItem")).SingleOrDefault(b => b != null && b.IsVisible), "menu icon");
                 icon.Command.Execute(null);
-                var menu = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.HamburgerMenuView>().FirstOrDefault(), "hamburger menu");
+                var menu = WaitFor(() => vMgr.CurrentPageView is OverwrapContainerView c ? Descendants(c).OfType<ElnoRex.Views.HamburgerMenuView>().FirstOrDefault() : null, "hamburger menu");   // open once the page holds it
                 var rows = ((System.Collections.IEnumerable)((ListView)menu.FindByName<View>("listView")).ItemsSource).Cast<ElnoRex.Views.HamburgerItemVM>();
                 rows.Single(r => r.Name == "市場選択").HeaderCommand.Execute(null);
                 var markets = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.ForeignSettingView>().FirstOrDefault(), "market choice");

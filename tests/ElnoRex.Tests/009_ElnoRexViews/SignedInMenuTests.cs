@@ -38,7 +38,9 @@ namespace ElnoRex.Tests.ViewsTests {
         static ElnoRex.Views.HamburgerMenuView OpenMenu(App app) {
             var icon = WaitFor(() => Descendants(app.MainPage).OfType<CustomNavigationViewBase>().Select(n => n.FindByName<AppCommon.Controls.CustomNavBtnItem>("hamburgerBtnItem")).FirstOrDefault(b => b != null && b.IsVisible), "menu icon");
             icon.Command.Execute(null);
-            return WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.HamburgerMenuView>().FirstOrDefault(), "menu");
+            // the menu is open once the page holds it as its top view (the menu closes only then)
+            var vMgr = MELSALIN.Services.resolve<ViewMgr>();
+            return WaitFor(() => vMgr.CurrentPageView is OverwrapContainerView c ? Descendants(c).OfType<ElnoRex.Views.HamburgerMenuView>().FirstOrDefault() : null, "menu");
         }
 
         [Fact]
