@@ -200,7 +200,7 @@ namespace ElnoRex.Tests.MELSALINModel {
             mail.SendCmd.Execute(null);
             // the sends are not awaited: the screen is opened again until it reads them back
             MailSettingVM again = null;
-            Until(() => { again = new MailSettingVM(null); again.OnActivate(); Thread.Sleep(100); return again.OItems.Items[0].EnableSub.Value && again.GItems.Items[0].EnableSub.Value; });
+            Until(() => { again = new MailSettingVM(null); again.OnActivate(); Thread.Sleep(100); return again.OItems.Items[0].EnableSub.Value && again.GItems.Items[0].EnableSub.Value && !again.GItems.Items[1].EnableSub.Value; });
             Assert.Equal(new[] { true, false }, again.GItems.Items.Select(i => i.EnableSub.Value));
             Assert.True(again.OItems.Items[1].EnableSub.Value);
         }

@@ -42,8 +42,9 @@ namespace ElnoRex.Tests.ViewsTests {
 
                 var detail = WaitFor(() => vMgr.CurrentPageView as SimpleSymbolDetailView, "detail");
                 var benefit = TradingServerStandIn.Benefits.Single(b => b.Code == code).Content;
-                var texts = WaitFor(() => Texts(detail).Contains(benefit) && Texts(detail).Contains("比較銘柄|") ? Texts(detail) : null, "detail's sections");
                 var peers = TradingServerStandIn.Symbols.Where(s => s.IsStock && s.Code != code).Select(s => s.Name);
+                // the sections fill in as their replies come
+                var texts = WaitFor(() => Texts(detail) is var t && t.Contains(benefit) && t.Contains("比較銘柄|") && peers.All(t.Contains) && t.Contains("強気") ? t : null, "detail's sections");
                 Assert.Contains("比較銘柄|" + peers.First(), texts);
                 Assert.Contains(peers.Last(), texts);
                 Assert.DoesNotContain("|-|", texts);

@@ -109,7 +109,8 @@ namespace ElnoRex.Tests.ViewsTests {
                 Detail(home, "StockPriceAnalysis");
                 Shows(app, "割高");      // 総合 (Overvalue)
                 var vm = (StockPriceAnalysisVM)WaitFor(() => Descendants(app.MainPage).OfType<StockPriceAnalysisView>().FirstOrDefault(), "analysis").BindingContext;
-                Assert.Equal("3", vm.AnalystRatingTable.KeyValues["Hold"]);
+                // the analysts' counts come with their own reply
+                Assert.Equal("3", WaitFor(() => vm.AnalystRatingTable.KeyValues.Map.TryFind("Hold")?.Value, "the analysts' counts"));
                 vm.CompBVM.Command.Execute(null);
                 Shows(app, "試作食品");
             });
