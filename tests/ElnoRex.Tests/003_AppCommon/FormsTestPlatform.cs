@@ -40,26 +40,23 @@ namespace ElnoRex.Tests.AppCommonTests {
             foreach (var t in due) if (t()) Timers.Add(t);
         }
 
-        /// <summary>
-        /// The main thread's part: work handed to the main thread (Device.BeginInvokeOnMainThread,
-        /// and so each animation's start) runs on its caller's thread, one piece at a time, as on one
-        /// thread; the ticker's animations are changed and brought to their end under the same gate.
-        /// </summary>
-        public static readonly object MainGate = new object();
-        public bool IsInvokeRequired => !Monitor.IsEntered(MainGate);
+        public bool IsInvokeRequired => false;
         public OSAppTheme RequestedTheme => OSAppTheme.Unspecified;
         public string RuntimePlatform => Device.Android;
-        public void BeginInvokeOnMainThread(Action action) { lock (MainGate) action(); }
+        public void BeginInvokeOnMainThread(Action action) => action();
         public Ticker CreateTicker() => new StillTicker();
         /// <summary>Animations start and stay at their first frame (no frames tick).</summary>
+        /// <remarks>Animations start on any thread here (work runs on its caller's): the ticker's list of
+        /// animations is changed and brought to its end one caller at a time.</remarks>
         public sealed class StillTicker : Ticker {
+            readonly object _gate = new object();
             protected override void EnableTimer() { }
             protected override void DisableTimer() { }
-            public override int Insert(Func<long, bool> timeout) { lock (MainGate) return base.Insert(timeout); }
-            public override void Remove(int handle) { lock (MainGate) base.Remove(handle); }
-            public override void Remove(int handle, IDispatcher dispatcher) { lock (MainGate) base.Remove(handle, dispatcher); }
+            public override int Insert(Func<long, bool> timeout) { lock (_gate) return base.Insert(timeout); }
+            public override void Remove(int handle) { lock (_gate) base.Remove(handle); }
+            public override void Remove(int handle, IDispatcher dispatcher) { lock (_gate) base.Remove(handle, dispatcher); }
             /// <summary>Brings the running animations to their end, as the device's ticker would.</summary>
-            public void Finish() { lock (MainGate) SendFinish(); }
+            public void Finish() { lock (_gate) SendFinish(); }
         }
         public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
         public string GetHash(string input) => input;
