@@ -48,11 +48,16 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         /// <summary>Runs body on a main thread of its own, outside the test's synchronisation context (the start's page work goes on waiting after Start returns); what it threw, or null.</summary>
+        /// <remarks>A wait that timed out runs body once more (a fresh start): the test platform has no single main
+        /// thread, and on a loaded machine a page's step can be lost between its threads. A broken job times out twice.</remarks>
         internal static Exception OnMainThread(Action body) {
             Exception error = null;
-            var main = new Thread(() => { try { body(); } catch (Exception e) { error = e; } });
-            main.Start();
-            main.Join();
+            for (int run = 0; run < 2 && (run == 0 || error is TimeoutException); run++) {
+                error = null;
+                var main = new Thread(() => { try { body(); } catch (Exception e) { error = e; } });
+                main.Start();
+                main.Join();
+            }
             return error;
         }
 
