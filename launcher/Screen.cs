@@ -1,7 +1,7 @@
 // The screen, the finger and the keyboard of the launcher: writes the page the app shows (titles,
 // labels, buttons, entries, images by file name, list rows with their headers) with a number beside
 // each thing a finger can tap, and the dialog in front when the Android stand-in shows one; then
-// runs the user's steps (tap N, type N TEXT, pick N TEXT, swipe left/right, back) as the platform
+// runs the user's steps (tap N, type N TEXT, pick N TEXT, swipe left/right, drag N M, back) as the platform
 // delivers a touch, a key or a drag to the app.
 using System;
 using System.Collections.Generic;
@@ -18,6 +18,8 @@ sealed class Screen
 	readonly List<Action> _taps = new List<Action>();
 	readonly List<Element> _numbered = new List<Element>();
 	readonly List<CarouselLayout> _carousels = new List<CarouselLayout>();
+	/// <summary>The list editors in front (a sheet's reorder list), whose rows a finger drags by their handle.</summary>
+	readonly List<ListEditorView> _editors = new List<ListEditorView>();
 	/// <summary>A navigation view's page area and the page on top of its stack, which covers the ones under it.</summary>
 	readonly Dictionary<Element, View> _navTops = new Dictionary<Element, View>();
 	/// <summary>Layouts whose children are touched each in its place (tab header strips).</summary>
@@ -47,6 +49,7 @@ sealed class Screen
 		_taps.Clear();
 		_numbered.Clear();
 		_carousels.Clear();
+		_editors.Clear();
 		_navTops.Clear();
 		_strips.Clear();
 		var page = ShownPage();
@@ -94,6 +97,7 @@ sealed class Screen
 		// A disabled view takes no touch, nor do its children (as Android delivers none to them).
 		if (element is VisualElement ve && (ve.InputTransparent || !ve.IsEnabled)) touchable = false;
 		if (element is CarouselLayout carousel && touchable) _carousels.Add(carousel);
+		if (element is ListEditorView editor && touchable) _editors.Add(editor);
 		var strip = touchable && IsTouchStrip(element, out var stripTouch) ? stripTouch : null;
 		var tap = touchable && strip == null ? TapOf(element) : null;
 		if (element.Parent != null && _strips.TryGetValue(element.Parent, out var parentTouch) && element is View part && part.IsEnabled)
@@ -152,6 +156,8 @@ sealed class Screen
 		if (_navTops.TryGetValue(element, out var top)) return children.Where(c => c == top);
 		// Of a strip, the children within its width (the others wait off the screen).
 		if (_strips.ContainsKey(element)) return children.OfType<View>().Where(c => c.Width > 0 && c.X + c.TranslationX + c.Width > 0 && c.X + c.TranslationX < ((View)element).Width);
+		// A list editor's rows stand where their translation puts them, in the order the user sees.
+		if (element == (element.Parent?.Parent?.Parent as ListEditorView)?.FindByName<Grid>("rootGrid")) return children.OrderBy(c => ((View)c).TranslationY);
 		if (element is Grid grid && grid.Parent?.Parent is AppCommon.IViewHandler page && grid == ((Element)page).FindByName<Grid>("rootGrid")) return children.Skip(children.Count - 1);
 		return children;
 	}
@@ -312,6 +318,8 @@ sealed class Screen
 				return true;
 			case "swipe" when parts.Length == 2 && (parts[1] == "left" || parts[1] == "right"):
 				return Swipe(parts[1] == "left" ? -1 : 1, out error);
+			case "drag" when parts.Length == 3:
+				return Drag(parts[1], parts[2], out error);
 			case "tap" when parts.Length == 2:
 				if (!TryNumber(parts[1], out var n, out error)) return false;
 				_taps[n]();
@@ -322,7 +330,7 @@ sealed class Screen
 				var text = parts.Length == 3 ? parts[2] : "";
 				return parts[0] == "type" ? Type(_numbered[n], text, out error) : Pick(_numbered[n], text, out error);
 			default:
-				error = "steps are: tap N, type N TEXT, pick N TEXT, swipe left, swipe right, back, quit";
+				error = "steps are: tap N, type N TEXT, pick N TEXT, swipe left, swipe right, drag N M, back, quit";
 				return false;
 		}
 	}
@@ -409,6 +417,31 @@ sealed class Screen
 		carousel.Pan(ratio);
 		carousel.Swiping = false;
 		carousel.EndPan(ratio, direction);
+		return true;
+	}
+
+	/// <summary>
+	/// A finger's drag in the list editor in front, as its renderer delivers it: pressed on the
+	/// reorder handle of row N (rows counted from 1 as they stand), moved to row M's place, released.
+	/// </summary>
+	bool Drag(string from, string to, out string error)
+	{
+		error = null;
+		var editor = _editors.LastOrDefault();
+		if (editor == null)
+		{
+			error = "nothing on the screen drags";
+			return false;
+		}
+		var count = ((ListEditorVM)editor.BindingContext).StartItems.Length;
+		if (!int.TryParse(from, out var n) || !int.TryParse(to, out var m) || n < 1 || m < 1 || n > count || m > count)
+		{
+			error = $"the list has rows 1 to {count}";
+			return false;
+		}
+		editor.Begin((n - 0.5) * editor.RowHeight);
+		editor.Move((m - 0.5) * editor.RowHeight);
+		editor.End();
 		return true;
 	}
 }

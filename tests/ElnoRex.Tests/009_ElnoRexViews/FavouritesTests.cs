@@ -72,6 +72,21 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
+        public void TheSimpleModesEditorNamesTheSymbolsADetailsMarkRegistered() {
+            FromTheHomePage(mgr => {
+                // as the mark registers them: by ticket alone
+                mgr.UpdateSheet(0, "シート1", ListModule.OfArray(new[] { new SymbolList.SymbolListItem(0, SecT.Kabushiki, "9901", "9901", "1"), new SymbolList.SymbolListItem(0, SecT.Kabushiki, "9903", "9903", "3") }), Done(() => { }));
+                var vm = new ElnoRex.FS.SimpleSymbolListVM();
+                vm.RequestSymbolList(mgr.GetSymbolListSheet(0));
+                WaitFor(() => vm._symbolList.Count == 2 ? vm._symbolList : null, "the list's cells");
+                Application.Current.MainPage.Layout(new Rectangle(0, 0, 360, 640));   // as the host lays it over the screen: the editor's rows fill its height
+                var editor = new ElnoRex.Views.SimpleSymbolListSheetEditPageView { BindingContext = new ElnoRex.FS.SimpleSymbolListSheetEditVM(0, null) };
+                var rows = Descendants(editor).OfType<AppCommon.Views.ListEditorView>().Single();
+                Assert.Equal(new[] { "見本電機", "架空商事" }, Descendants(rows).OfType<Label>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t)));
+            });
+        }
+
+        [Fact]
         public void TheSimpleModesConfirmedRemovalIsSavedForTheNextStart() {
             FromTheHomePage(mgr => {
                 mgr.UpdateSheet(0, "シート1", ListModule.OfArray(new[] { Item("9901", ""), Item("9902", "") }), Done(() => { }));

@@ -189,7 +189,7 @@ namespace ElnoRex.FS
         internal Subject<string> _haitouRimawariSub;
         internal SymbolListItem _item;
 
-        /// <summary>A cell for one sheet item, with the name, values and colour the search returned for it.</summary>
+        /// <summary>A cell for one sheet item, with the code, name, values and colour the search returned for it.</summary>
         internal SimpleSymbolListCellVM(FSharpFunc<ViewMessage, Unit> vMsgF, SymbolListItem item, SymbolListItemEx ex)
         {
             this.vMsgF = vMsgF;
@@ -198,7 +198,7 @@ namespace ElnoRex.FS
             color = ex.Color;
             _ezTradableValueSub = new Subject<string>(ex.EzTradableValue);
             _haitouRimawariSub = new Subject<string>(ex.HaitouRimawari);
-            _item = item;
+            _item = new SymbolListItem(item.No, item.SecT, item.Symbol, ex.SymbolCode, ex.SymbolName, item.Exchange, item.ExchangeName);
         }
 
         public int No => _item.No;
