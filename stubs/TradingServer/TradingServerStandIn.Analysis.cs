@@ -141,12 +141,14 @@ namespace ElnoRex.StandIns
         /// The stockholder benefits (SpecialBenefitResultViewModel.convF: Result and ResultList; the
         /// rows' keys its page, the symbol's benefit page and the tap to the symbol bind): those of
         /// the table's stocks whose code starts with, or whose name holds, Symbol; with a vesting
-        /// month among Month ("03,12"); whose minimum investment (the price now times 100 shares) is
-        /// up to Amount (AmountType 1) or from it (2); by name, at most _take.
+        /// month among Month ("03,12"); with a category among SubCategory ("食品,商品券"); whose minimum
+        /// investment (the price now times 100 shares) is up to Amount (AmountType 1) or from it (2);
+        /// by name, at most _take.
         /// </summary>
         static string StockholderBenefit(NameValueCollection q)
         {
             var months = (q["Month"] ?? "").Split(',').Where(m => m.Length > 0).Select(m => int.Parse(m, Inv)).ToArray();
+            var categories = (q["SubCategory"] ?? "").Split(',').Where(c => c.Length > 0).ToArray();
             decimal amount = decimal.TryParse(q["Amount"], NumberStyles.Number, Inv, out decimal a) ? a : 0;
             var today = DateTime.Now;
             var rows = Benefits.Select(b => new { b, s = FindSymbol(b.Code, 1) }).Where(x =>
@@ -154,6 +156,7 @@ namespace ElnoRex.StandIns
                 decimal needed = QuoteOf(x.s, today).Price * 100;
                 return (string.IsNullOrEmpty(q["Symbol"]) || x.s.Code.StartsWith(q["Symbol"], StringComparison.OrdinalIgnoreCase) || x.s.Name.Contains(q["Symbol"]))
                     && (months.Length == 0 || x.b.Months.Any(months.Contains))
+                    && (categories.Length == 0 || categories.Contains(x.b.SubCategoryName))
                     && (q["AmountType"] == "1" ? needed <= amount : q["AmountType"] == "2" ? needed >= amount : true);
             }).OrderBy(x => x.s.Name, StringComparer.Ordinal).Take(int.TryParse(q["_take"], out int take) ? take : int.MaxValue).Select(x => new JObject
             {

@@ -131,10 +131,26 @@ namespace ElnoRex.Tests.ViewsTests {
 
                 vMgr.NavigateToFromOuter(new[] { "SymbolSearchTab", "SpecialBenefitConditionViewModel" });
                 var benefit = Shown<SpecialBenefitConditionPageView>(app);
-                Assert.Equal(16, Descendants(benefit).OfType<CheckBtnView>().Count());
+                // 12 months, the stand-in's 3 benefit categories (asked), 4 amounts
+                WaitFor(() => Descendants(benefit).OfType<CheckBtnView>().Count() == 19 ? benefit : null, "the perk conditions");
                 var december = Btn(benefit, "12月");
                 december.Command.Execute(null);
                 Assert.True(december.OnSub.Value);
+            });
+        }
+
+        [Fact]
+        public void ThePerkSearchsTwoCategoriesPickedListTheirBenefitsAlone() {
+            FromTheHomePage((app, vMgr, home) => {
+                vMgr.NavigateToFromOuter(new[] { "SymbolSearchTab", "SpecialBenefitConditionViewModel" });
+                var benefit = Shown<SpecialBenefitConditionPageView>(app);
+                WaitFor(() => Descendants(benefit).OfType<CheckBtnView>().Count() == 19 ? benefit : null, "the perk categories");
+                Btn(benefit, "食品").Command.Execute(null);
+                Btn(benefit, "商品券").Command.Execute(null);
+                ((SpecialBenefitConditionViewModel)benefit.BindingContext).SearchCmd.Execute(null);
+                var result = (SpecialBenefitResultViewModel)Shown<SpecialBenefitResultPageView>(app).BindingContext;
+                var rows = WaitFor(() => result.ResultList.Count > 0 ? result.ResultList : null, "the results");
+                Assert.Equal(new[] { ("9903", "商品券"), ("9902", "食品") }, rows.Select(r => (r.KeyValues["Symbol"], r.KeyValues["SubCategoryName"])));
             });
         }
 

@@ -44,9 +44,9 @@ namespace MELSALIN.Model
     internal int initFlag;
     /// <summary>
     /// The perk search's conditions: a toggle per vesting month (1月 to 12月), the minimum
-    /// investment (one at most, tapped again to clear; AmountType 1 up to, 2 from the Amount), no
-    /// category lists (nothing in the program names the categories), a keyword and the margin-sell
-    /// flag off.
+    /// investment (one at most, tapped again to clear; AmountType 1 up to, 2 from the Amount), a
+    /// toggle per category the benefits carry (SubCategoryName, asked once; the view's 優待カテゴリ
+    /// shows SubCategoryList), a keyword and the margin-sell flag off.
     /// </summary>
     public SpecialBenefitConditionViewModel() {
       postVMsg = new BindingHandlers.PostViewMessage(this);
@@ -71,6 +71,10 @@ namespace MELSALIN.Model
       _marginNewSell = marginNewSell.Item1;
       _setMarginNewSell = marginNewSell.Item2;
       initFlag = 1;
+      SpecialBenefitUtil.reqStockholderBenefit(new SpecialBenefitUtil.StockHolderReqParam("", "", "", "", "", "", ""), null, FuncConvert.FromAction<JToken>(jt => {
+        _subCategorySubVMs = jt["ResultList"].Select(r => (string)r["SubCategoryName"]).Distinct().Select(c => ModelCommonUtil.checkBtn2<string>(c, c, false)).ToArray();
+        _subCategoryList.Items = _subCategorySubVMs.Select(x => x.Item2).ToArray();
+      }));
     }
     public System.Windows.Input.ICommand SearchCmd {
       get {
