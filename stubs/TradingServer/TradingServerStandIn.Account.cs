@@ -103,7 +103,7 @@ namespace ElnoRex.StandIns
                     case "AccountPL":
                         return ProfitAndLoss().ToString();
                     case "AccountPLDetail":
-                        return ProfitAndLossDetail().ToString();
+                        return ProfitAndLossDetail(q).ToString();
                     case "TradeHistory":
                         return TradeHistory(q).ToString();
                     case "GetAccountCommission":
@@ -245,13 +245,15 @@ namespace ElnoRex.StandIns
                     ["CashSymbol"] = s.IsStock, ["StandardPrice"] = s.Base,
                     ["UpperLimit"] = s.Base * 1.3m, ["LowerLimit"] = s.Base * 0.7m, ["TradingUnit"] = s.IsStock ? 100 : 1,
                     ["TickSizeGroup"] = PriceRangeGroupCode, ["OrderPriceUnit"] = "円", ["QtyUnitName"] = s.IsStock ? "株" : "枚", ["ControlUnit"] = 1,
-                    ["ExchangeDivisions"] = new JArray(new JObject { ["Exchange"] = s.Exchange, ["Name"] = "東証" }),
+                    ["ExchangeDivisions"] = new JArray(new JObject { ["Exchange"] = s.Exchange, ["Name"] = ExchangeName(s.Exchange) }),
                     // A stock trades on margin, sold or bought: 制度信用 (MarginTerm 1; the app reads the term lists).
                     ["MarginSellTradeTypes"] = new JArray(s.IsStock ? new[] { 1 } : new int[0]),
                     ["MarginBuyTradeTypes"] = new JArray(s.IsStock ? new[] { 1 } : new int[0]),
                 },
-                ["ExpireList"] = new JArray(Enumerable.Range(0, 5).Select(i => new JObject
-                    { ["Caption"] = DateTime.Today.AddDays(i).ToString("MM/dd", Inv), ["ExpireDay"] = Day(DateTime.Today.AddDays(i)), ["IsDefault"] = i == 0 })),
+                // The trading days (Monday to Friday) of two weeks from today; IsDefault flags those up to
+                // this week's Friday (on a weekend the coming one), so 今週中 is the last flagged.
+                ["ExpireList"] = new JArray(Enumerable.Range(0, 14).Select(i => DateTime.Today.AddDays(i)).Where(d => d.DayOfWeek is not (DayOfWeek.Saturday or DayOfWeek.Sunday)).Select(d => new JObject
+                    { ["Caption"] = d.ToString("MM/dd", Inv), ["ExpireDay"] = Day(d), ["IsDefault"] = d <= DateTime.Today.AddDays((12 - (int)DateTime.Today.DayOfWeek) % 7) })),
                 // The buying power of the trade: cash, or margin (CashMargin 2 new, 3 closing).
                 ["Asset"] = (string)b["CashMargin"] is "2" or "3" ? Rows(("信用新規建余力", MarginPower, "円")) : Rows(("現物買付可能額", cash - Reserved, "円")),
                 // The account's positions of the symbol, which a sell or a closing order settles.
@@ -329,7 +331,7 @@ namespace ElnoRex.StandIns
             ["OrderConditionWithTrigger"] = new JObject
             {
                 ["Symbol"] = s.Name + " (" + s.Code + ")",
-                ["Exchange"] = "東証",
+                ["Exchange"] = ExchangeName(s.Exchange),
                 ["CashMargin"] = (int?)b["CashMargin"] == 2 ? "信用新規" : (int?)b["CashMargin"] == 3 ? "信用返済" : "現物",
                 ["MarginTradeType"] = (int?)b["MarginTradeType"] > 0 ? "制度" : "-",
                 ["Side"] = (string)b["Side"] == "2" ? "買" : "売",
@@ -391,7 +393,7 @@ namespace ElnoRex.StandIns
             ["IsActive"] = o.State == 1,
             ["Side"] = o.Side, ["SideText"] = o.Side == 2 ? "買" : "売", ["CashMargin"] = o.CashMargin,
             ["AccountType"] = o.Sent["AccountType"], ["MarginTradeType"] = o.Sent["MarginTradeType"],
-            ["Commodity"] = o.CashMargin == 1 ? 1 : 2, ["ExchangeName"] = "東証",
+            ["Commodity"] = o.CashMargin == 1 ? 1 : 2, ["ExchangeName"] = ExchangeName(o.Sym.Exchange),
             ["OrderQty"] = o.Qty, ["CumQty"] = o.ExecQty, ["Price"] = o.IsMarket ? 0 : o.Price, ["OrderPriceUnit"] = "円",
             ["CalculatedPrice"] = PriceNow(o.Sym), ["UpdateDateTime"] = Stamp(o.Updated), ["ExpireDay"] = o.Sent["ExpireDay"],
             ["Note"] = "",
@@ -429,7 +431,7 @@ namespace ElnoRex.StandIns
         JObject ReplacePanel(Order o)
         {
             var c = (JObject)OrderPanel(new JObject { ["Symbol"] = o.Sym.Code, ["SecurityType"] = o.Sym.SecT, ["Exchange"] = o.Sym.Exchange })["Symbol"];
-            c["ExchangeName"] = "東証";
+            c["ExchangeName"] = ExchangeName(o.Sym.Exchange);
             c["ExpireDayCaption"] = DayText(o.Sent["ExpireDay"]);
             c["Side"] = o.Side.ToString(Inv);
             c["OrderConditionText"] = o.IsMarket ? "成行" : "指値";
@@ -481,7 +483,7 @@ namespace ElnoRex.StandIns
             {
                 ["ID"] = p.Id, ["Commodity"] = p.CashMargin == 1 ? 1 : 2,
                 ["Symbol"] = p.Sym.Code, ["Exchange"] = p.Sym.Exchange, ["SecurityType"] = p.Sym.SecT,
-                ["SymbolName"] = p.Sym.Name, ["SymbolForDisp"] = p.Sym.Code, ["ExchangeName"] = "東証",
+                ["SymbolName"] = p.Sym.Name, ["SymbolForDisp"] = p.Sym.Code, ["ExchangeName"] = ExchangeName(p.Sym.Exchange), ["NumberOfDecimals"] = p.Sym.Decimals,
                 ["Side"] = p.Side, ["AccountType"] = p.AccountType, ["MarginTradeType"] = p.MarginTradeType,
                 ["LeavesQty"] = p.Qty, ["HoldQty"] = Math.Min(p.Qty, held), ["TradingUnit"] = p.Sym.IsStock ? 100 : 1,
                 ["PositionPrice"] = p.Price, ["CalculatedPrice"] = now, ["PositionValue"] = now * p.Qty,
@@ -520,14 +522,16 @@ namespace ElnoRex.StandIns
         {
             var rows = Sums(PositionsOf(q)).ToList();
             decimal pl = rows.Sum(r => (decimal)r["ProfitOrLoss"]), value = rows.Sum(r => (decimal)r["PositionValue"]);
+            // The P/L rate of the total: the P/L against what the positions cost.
+            decimal rate = rows.Count == 0 ? 0 : Math.Round(pl * 100m / rows.Sum(r => (decimal)r["TotalPositionValue"]), 2);
             return new JObject
             {
                 // Message: a text shown instead of the list (none: null).
                 ["Result"] = 0, ["Message"] = null, ["ResultList"] = new JArray(rows),
-                ["StockTotalMarketValue"] = value, ["StockTotalPol"] = pl, ["JPStockTotalPol"] = pl,
+                ["StockTotalMarketValue"] = value, ["StockTotalPol"] = pl, ["StockTotalPolPercent"] = rate, ["JPStockTotalPol"] = pl,
                 ["TotalMarginBuyValue"] = rows.Where(r => (int)r["Side"] == 2).Sum(r => (decimal)r["PositionValue"]),
                 ["TotalMarginSellValue"] = rows.Where(r => (int)r["Side"] == 1).Sum(r => (decimal)r["PositionValue"]),
-                ["MarginTotalPol"] = pl,
+                ["MarginTotalPol"] = pl, ["MarginTotalPolPercent"] = rate,
             };
         }
 
@@ -639,14 +643,22 @@ namespace ElnoRex.StandIns
             };
         }
 
-        /// <summary>The P/L detail (AccountPLDetailVM): one row per settled sell, and the totals.</summary>
-        JObject ProfitAndLossDetail()
+        /// <summary>The P/L detail (AccountPLDetailVM): one row per settled sell inside the span DayBefore
+        /// names (SpanType: 1 前日 (from yesterday), 2 1週間, 3 今月, 4 先月, 5 今年, 6 昨年; none: all), and the totals.</summary>
+        JObject ProfitAndLossDetail(NameValueCollection q)
         {
-            var rows = SettledSells.Select(o => new JObject
+            DateTime today = DateTime.Today, month = new DateTime(today.Year, today.Month, 1), year = new DateTime(today.Year, 1, 1);
+            var (from, to) = q["DayBefore"] switch
+            {
+                "1" => (today.AddDays(-1), today), "2" => (today.AddDays(-7), today), "3" => (month, today),
+                "4" => (month.AddMonths(-1), month.AddDays(-1)), "5" => (year, today),
+                "6" => (year.AddYears(-1), year.AddDays(-1)), _ => (DateTime.MinValue, today),
+            };
+            var rows = SettledSells.Where(o => o.Updated.Date >= from && o.Updated.Date <= to).Select(o => new JObject
             {
                 ["SymbolCode"] = o.Sym.Code, ["SymbolName"] = o.Sym.Name, ["SecurityType"] = o.Sym.SecT, ["SecurityTypeText"] = "株式",
-                ["Side"] = o.Side, ["TradeDetailCodeText"] = o.CashMargin == 3 ? "信用返済" : "売却", ["Qty"] = o.Qty, ["DelivDayText"] = Day(o.Updated),
-                ["AcquisitionDayText"] = Day(o.Ordered), ["AcquisitionValue"] = o.ExecPrice * o.Qty - o.Gain,
+                ["Side"] = o.Side, ["TradeDetailCodeText"] = o.CashMargin == 3 ? "信用返済" : "売却", ["Qty"] = o.Qty, ["DelivDayText"] = o.Updated.ToString("yyyy/MM/dd", Inv),
+                ["AcquisitionDayText"] = o.Ordered.ToString("yyyy/MM/dd", Inv), ["AcquisitionValue"] = o.ExecPrice * o.Qty - o.Gain,
                 ["TransferValue"] = o.ExecPrice * o.Qty, ["CapitalGain"] = o.Gain, ["WithholdingText"] = "源泉徴収あり",
             }).ToList();
             return new JObject

@@ -108,6 +108,12 @@ namespace ElnoRex.Tests.MELSALINModel {
             Until(() => pl.ResultList.Count == 1);
             Assert.Equal("見本電機", pl.ResultList[0].KeyValues["SymbolName"]);
             Assert.Equal("200", pl.TotalQty.Value);
+            Assert.Equal(DateTime.Today.ToString("yyyy/MM/dd"), pl.ResultList[0].KeyValues["DelivDayText"]);
+            // the span picked: last month's has no sale of today
+            var lastMonth = new AccountPLDetailVM(FSharpOption<SpanType>.Some(SpanType.LastMonth));
+            lastMonth.OnActivate();
+            Until(() => lastMonth.NothingVisibleSub.Value);
+            Assert.Empty(lastMonth.ResultList);
         }
 
         [Fact]
@@ -175,6 +181,14 @@ namespace ElnoRex.Tests.MELSALINModel {
             commission.OnActivate();
             Until(() => commission.CommissionCourseItems.Items.Length > 0);
             Assert.Equal(new[] { "標準コース", "電話標準コース" }, commission.CommissionCourseItems.Items.Select(r => r.KeyValues["CourseName"]));
+        }
+
+        [Fact]
+        public void TheCommissionCourseChangeCaptionsItsGroupsInJapanese() {
+            var setting = new AccountCommissionSettingVM();
+            setting.OnActivate();
+            Until(() => setting.Items.Items.Length == 2);
+            Assert.Equal(new[] { "インターネット取引", "電話取引" }, setting.Items.Items.Select(r => r.Title));
         }
 
         [Fact]

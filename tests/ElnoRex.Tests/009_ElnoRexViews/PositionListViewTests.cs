@@ -33,5 +33,20 @@ namespace ElnoRex.Tests.ViewsTests {
                 Application.Current.Resources.MergedDictionaries.Remove(res);
             }
         }
+
+        [Fact]
+        public void TheCommodityButtonRowsMarginButtonPicksTheMarginPositions() {
+            using var scope = new ViewTestScope();
+            ViewTestScope.NoReplyServer();
+            MELSALIN.Services.regist<MELSALIN.Model.Setting.ISettingMgr>(new ElnoRex.Tests.ElnoRexFS.PassSaveSettings());
+            MELSALIN.Services.regist<MELSALIN.Model.ForeignSetting.IForeignSettingMgr>(ViewTestScope.OverNoFiles<MELSALIN.Model.ForeignSetting.ForeignSettingMgr>());
+            MELSALIN.Services.regist<System.Threading.Tasks.Task<MELSALIN.Model.CoachMark.ICoachMarkMgr>>(System.Threading.Tasks.Task.FromResult<MELSALIN.Model.CoachMark.ICoachMarkMgr>(new MELSALIN.Model.CoachMark.CoachMarkMgr()));
+            var vm = new MELSALIN.Model.PositionListViewModel();
+            var v = new ElnoRex.Views.PositionListView { BindingContext = vm };
+            // the button of the row the mode shows
+            var margin = ViewTestScope.All(v).OfType<ElnoRex.Controls.TabButton>().Single(b => b.Text == "信用" && ((View)b.Parent).IsVisible);
+            margin.GestureRecognizers.OfType<TapGestureRecognizer>().Single().Command.Execute(null);
+            Assert.Equal(MELSALIN.Model.BaseDef.Commodity.Sinyou, vm.Commodity.Value);
+        }
     }
 }

@@ -106,5 +106,21 @@ namespace ElnoRex.Tests.ViewsTests {
                 board.OnDeactivate();
             });
         }
+
+        /// <summary>The order panel's 今週中 (its day as the order takes it): this week's Friday, on a weekend the coming one.</summary>
+        [Fact]
+        public void TheOrderPanelsThisWeekIsThisWeeksLastTradingDay() {
+            FromTheStart(app => {
+                PastTheWalkthrough();
+                SignIn(app);
+                var panel = new OrderPanelVM(MELSALIN.Model.BaseDef.Commodity.Genbutsu, new MELSALIN.Model.BaseDef.Ticket(MELSALIN.Model.BaseDef.SecT.Kabushiki, "9901", MELSALIN.Model.BaseDef.ExchangeCode.Tse),
+                    Microsoft.FSharp.Core.FSharpOption<MELSALIN.Model.BaseDef.Side>.Some(MELSALIN.Model.BaseDef.Side.Buy), MELSALIN.Model.BaseDef.CashMrgn.Genbutsu, null, null, null);
+                panel.OnActivate();
+                var week = typeof(OrderPanelVM).GetField("_thisWeekEDay", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                var friday = DateTime.Today.AddDays((12 - (int)DateTime.Today.DayOfWeek) % 7);
+                Assert.Equal(int.Parse(friday.ToString("yyyyMMdd")), WaitFor(() => (int)week.GetValue(panel) != 0 ? week.GetValue(panel) : null, "the panel's expiry days"));
+                panel.OnDeactivate();
+            });
+        }
     }
 }

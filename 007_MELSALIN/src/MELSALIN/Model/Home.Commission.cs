@@ -60,10 +60,10 @@ namespace MELSALIN.Model
         public AccountCommissionSettingVM()
         {
             this.postVMsg = FuncConvert.FromAction<ViewMessage>(vMsg => GlobalDef.postVMsg(this, vMsg));
-            // Titles per commission type, as AccountVM.cs names them.
+            // Titles per commission type, as the course list names them.
             this.titleDic = ListModule.OfArray(new[] {
-                new Tuple<int, string>(0, "온라인 매매"),
-                new Tuple<int, string>(1, "전화주문매매"),
+                new Tuple<int, string>(0, "インターネット取引"),
+                new Tuple<int, string>(1, "電話取引"),
             });
             // Every element of ResultList carries CommissionType, CourseCode and CourseName; the
             // course list and the account's current courses share this parser.
