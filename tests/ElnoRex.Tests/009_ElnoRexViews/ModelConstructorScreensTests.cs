@@ -38,7 +38,7 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         /// <summary>The test user's settings, with the app's first-start global setting.</summary>
-        sealed class FirstStartSettings : Setting.ISettingMgr {
+        internal sealed class FirstStartSettings : Setting.ISettingMgr {
             readonly ViewTestScope.Settings _s = new ViewTestScope.Settings();
             public Setting.UserSetting UserSetting => _s.UserSetting;
             public Setting.GlobalSetting GlobalSetting { get; } = new Setting.GlobalSetting(null, null, false, "", "Light", 0, false);

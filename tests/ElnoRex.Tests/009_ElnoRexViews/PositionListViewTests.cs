@@ -38,7 +38,7 @@ namespace ElnoRex.Tests.ViewsTests {
         public void TheCommodityButtonRowsMarginButtonPicksTheMarginPositions() {
             using var scope = new ViewTestScope();
             ViewTestScope.NoReplyServer();
-            MELSALIN.Services.regist<MELSALIN.Model.Setting.ISettingMgr>(new ElnoRex.Tests.ElnoRexFS.PassSaveSettings());
+            MELSALIN.Services.regist<MELSALIN.Model.Setting.ISettingMgr>(new ModelConstructorScreensTests.FirstStartSettings());
             MELSALIN.Services.regist<MELSALIN.Model.ForeignSetting.IForeignSettingMgr>(ViewTestScope.OverNoFiles<MELSALIN.Model.ForeignSetting.ForeignSettingMgr>());
             MELSALIN.Services.regist<System.Threading.Tasks.Task<MELSALIN.Model.CoachMark.ICoachMarkMgr>>(System.Threading.Tasks.Task.FromResult<MELSALIN.Model.CoachMark.ICoachMarkMgr>(new MELSALIN.Model.CoachMark.CoachMarkMgr()));
             var vm = new MELSALIN.Model.PositionListViewModel();
