@@ -7,6 +7,7 @@
 // quit), writing the page again after each. The trading server is the stand-in of
 // stubs/TradingServer, started here on loopback.
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Android.App;
@@ -18,6 +19,9 @@ static class Program
 {
 	static int Main()
 	{
+		// A phone for this app runs in Japanese: the process's culture (dates, numbers) is ja-JP.
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture
+			= CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("ja-JP");
 		Looper.Prepare();
 
 		// The trading server cannot be reached from here: a plain stand-in answers on loopback, and

@@ -61,6 +61,9 @@ sealed class Screen
 		// An address the app sent to the browser, which a phone shows in front of the app.
 		foreach (var url in Android.Content.Context.Browsed) Console.WriteLine("[browser] " + url);
 		Android.Content.Context.Browsed.Clear();
+		// A number the app handed to the dialler, which a phone shows in front of the app too.
+		foreach (var number in Android.Content.Context.Dialled) Console.WriteLine("[dial] " + number);
+		Android.Content.Context.Dialled.Clear();
 		return true;
 	}
 

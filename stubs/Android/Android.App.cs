@@ -1,8 +1,8 @@
 // Stand-in for Android.App and Android.Content of Mono.Android, which cannot be had here: only the
 // members that parts 001 and 005 use. Activities start as Android starts them: StartActivity with an
 // activity type creates that activity and runs its OnCreate, OnStart and OnResume; an address to view
-// goes to the browser, which here only keeps it (Browsed) for the launcher to show; a dialler's intent
-// does nothing.
+// goes to the browser, which here only keeps it (Browsed) for the launcher to show; a number to dial
+// goes to the dialler, which keeps it (Dialled) the same way.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -29,13 +29,17 @@ namespace Android.Content
 		/// <summary>The addresses the browser was asked to show, oldest first (the launcher takes them).</summary>
 		public static readonly List<string> Browsed = new List<string>();
 
+		/// <summary>The numbers the dialler was given (tel:...), oldest first (the launcher takes them).</summary>
+		public static readonly List<string> Dialled = new List<string>();
+
 		/// <summary>
 		/// An intent naming an activity type creates and starts that activity; an address to view is
-		/// kept in Browsed; any other intent (dial) has no activity to go to here.
+		/// kept in Browsed, a number to dial in Dialled.
 		/// </summary>
 		public virtual void StartActivity(Intent intent)
 		{
 			if (intent.ComponentType == null && intent.Action == Intent.ActionView) Browsed.Add(intent.Data.ToString());
+			if (intent.ComponentType == null && intent.Action == Intent.ActionDial) Dialled.Add(intent.Data.ToString());
 			if (intent.ComponentType == null) return;
 			var activity = Android.App.Instrumentation.NewActivity(intent.ComponentType, intent);
 			Android.App.Instrumentation.CallActivityOnCreate(activity, null);
@@ -146,8 +150,9 @@ namespace Android.Content.PM
 			return new PackageInfo { PackageName = packageName, VersionName = $"{v.Major}.{v.Minor}.{Math.Max(v.Build, 0)}" };
 		}
 
-		/// <summary>No other app is installed, so no activity answers an implicit intent.</summary>
-		public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags) => new List<ResolveInfo>();
+		/// <summary>The phone's dialler answers a dial intent; no other app is installed to answer an implicit intent.</summary>
+		public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags)
+			=> intent.Action == Intent.ActionDial ? new List<ResolveInfo> { new ResolveInfo() } : new List<ResolveInfo>();
 	}
 }
 

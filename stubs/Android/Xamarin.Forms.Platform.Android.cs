@@ -133,8 +133,8 @@ namespace Xamarin.Forms
 
 			public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("The Android stand-in has no isolated storage.");
 
-			/// <summary>No browser is installed here.</summary>
-			public void OpenUriAction(Uri uri) { }
+			/// <summary>As Forms on Android: the address goes to the browser in a view intent.</summary>
+			public void OpenUriAction(Uri uri) => _context.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(uri.ToString())));
 
 			public void QuitApplication() => (_context as Android.App.Activity)?.Finish();
 

@@ -178,7 +178,8 @@ namespace ElnoRex.StandIns
             return Symbols.Where(s => kind(s) && words.Length > 0 && words.All(w => s.Code.StartsWith(w, StringComparison.OrdinalIgnoreCase) || s.Name.Contains(w)));
         }
 
-        /// <summary>Bars of a chart (IsDelay; the quote and Enable2Way under Symbol, ChartClosures.ApplyEnable2WayFunc;
+        /// <summary>Bars of a chart (IsDelay; the symbol, its name and exchanges (ChartUtil.initParser, the page's title), quote and
+        /// Enable2Way under Symbol, ChartClosures.ApplyEnable2WayFunc;
         /// ChartUtil.chartDataParser under Chart): Columns and LegList, Count bars of LegType up to now (or from From on).</summary>
         static string Chart(Sym s, NameValueCollection q)
         {
@@ -207,7 +208,7 @@ namespace ElnoRex.StandIns
                 return new JArray(time, time, open, Math.Max(open, close), Math.Min(open, close), close, 1000 + (n % 7) * 300, (open + close) / 2, 0, 0, 0);
             });
             var cols = new JArray("RealTime", "BusinessTime", "OpenPrice", "HighPrice", "LowPrice", "ClosePrice", "Volume", "VWAP", "VirtualLeg", "MarginBuying", "MarginSelling");
-            return new JObject { ["IsDelay"] = false, ["Symbol"] = Row(s, PriceKeys.Concat(new[] { "Enable2Way" })), ["Chart"] = new JObject { ["Columns"] = cols, ["LegList"] = new JArray(legs) } }.ToString(Newtonsoft.Json.Formatting.None);
+            return new JObject { ["IsDelay"] = false, ["Symbol"] = Row(s, InfoKeys.Concat(PriceKeys).Concat(new[] { "ExchangeDivisions", "Enable2Way" })), ["Chart"] = new JObject { ["Columns"] = cols, ["LegList"] = new JArray(legs) } }.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         /// <summary>The reply to a market request named name, or null when it is not one.</summary>
@@ -346,12 +347,9 @@ namespace ElnoRex.StandIns
                     // The quotes' stamp a poll compares with the last one (RestUtil's cache check
                     // reads the reply as text): the quotes change each minute, so the minute.
                     return new JObject { ["CacheTime"] = DateTime.Now.ToString("yyyyMMddHHmm", Inv) }.ToString(Newtonsoft.Json.Formatting.None);
-                case "IPOSymbol": case "StockExchangeTransfer": case "ChangedFinanceSymbol": case "StableSymbol":
-                case "MergeredSymbol": case "ChangedCapitalSymbol": case "ChangedUnitSymbol": case "ChangedListingSymbol":
-                case "ListingSuspensionSymbol": case "ListingDelaySymbol": case "ChangedBusinessNameSymbol": case "DelistedSymbol":
-                    // The changed-symbol lists (ChangedSymbolVMBase.convF): the table's symbols are
-                    // all listed as they stand, none new, moved or changed, so no rows.
-                    return new JObject { ["ResultList"] = new JArray() }.ToString(Newtonsoft.Json.Formatting.None);
+                case var kind when ChangeKinds.Contains(kind):
+                    // The changed-symbol lists (TradingServerStandIn.ChangedSymbols.cs).
+                    return ChangedSymbols(kind, q);
                 case "FutureList": return FutureList(q);
                 case "OPView": return OptionBoard(q);
                 case "OptionSymbolYearMonthList": return OptionMonths();

@@ -4,7 +4,8 @@
 // encrypted with the run's key and IV (Rijndael, hex) in X-API-EncryptAuthText; the launcher makes
 // a fresh key and IV each run and gives them to the app (its settings) and to this server (UseKeys).
 // A right password gets a fresh session id, kept here with its account (AccountOf); a wrong one is
-// refused. It answers the requests the app makes after a sign-in (GetPriceRangeGroup, GetAFSendTarget).
+// refused. It answers the requests the app makes after a sign-in (GetPriceRangeGroup, GetAFSendTarget)
+// and the menu's 報告書 (GetSSOUrl: the address of the account's report page here).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -131,6 +132,26 @@ namespace ElnoRex.StandIns
                 + "<p>口座番号: " + enc(account.Id) + "</p><p>テーマ: " + enc(form["Theme"]) + "</p><p>画面: " + enc(form["Redirect"]) + "</p></body></html>";
         }
 
+        // Ticket -> the account a report page's address (GetSSOUrl) was given to.
+        readonly Dictionary<string, Account> reportTickets = new Dictionary<string, Account>();
+
+        /// <summary>
+        /// The account's report page (GET /SSO/Report?Ticket=..., the address GetSSOUrl gave): a
+        /// plain HTML page titled 報告書 with the account and its executed orders; a ticket this
+        /// server did not give gets the refusal page.
+        /// </summary>
+        string ReportPage(string ticket)
+        {
+            Account account;
+            lock (reportTickets) reportTickets.TryGetValue(ticket ?? "", out account);
+            if (account == null)
+                return "<html><head><title>ログインできません</title></head><body><p>セッションが無効です。もう一度ログインしてください。</p></body></html>";
+            string id = WebUtility.HtmlEncode(account.Id);
+            int executed;
+            lock (orders) executed = orders.Count(o => o.State == 2);
+            return "<html><head><title>報告書 " + id + "</title></head><body><p>口座番号: " + id + "</p><p>約定件数: " + executed + "</p></body></html>";
+        }
+
         /// <summary>The reply to a request the sign-in makes next, or null when it is not one.</summary>
         string SignInReply(string name, HttpListenerRequest req, NameValueCollection q, string body)
         {
@@ -148,6 +169,16 @@ namespace ElnoRex.StandIns
                     // sign-in: the flags for an account (this server tracks no such events: false),
                     // none for the open user.
                     return "{\"ResultList\":{" + (AccountOf(req) == null ? "" : "\"NyukinFlg\":false,\"YakujoFlg\":false") + "}}";
+                case "GetSSOUrl":
+                {
+                    // The menu's 報告書 (webViewUtil.getODKSSOUrl, ScreenID 1): the address of the
+                    // signed-in account's report page on this server, under a fresh ticket.
+                    var account = AccountOf(req);
+                    if (account == null) return null;
+                    string ticket = Guid.NewGuid().ToString("N");
+                    lock (reportTickets) reportTickets[ticket] = account;
+                    return "{\"Url\":\"" + root + ReportPath.TrimStart('/') + "?ScreenID=" + WebUtility.UrlEncode(q["ScreenID"]) + "&Ticket=" + ticket + "\"}";
+                }
                 default:
                     return null;
             }

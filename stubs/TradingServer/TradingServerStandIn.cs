@@ -22,6 +22,7 @@ namespace ElnoRex.StandIns
         const string TradePath = "/Api/";
         const string SharedPath = "/MarketApi/";
         const string SignOnPath = "/SSO/SignOn";
+        const string ReportPath = "/SSO/Report";
 
         readonly HttpListener listener = new HttpListener();
         readonly string root;
@@ -75,14 +76,15 @@ namespace ElnoRex.StandIns
 
             string api = path.StartsWith(TradePath) ? path.Substring(TradePath.Length)
                 : path.StartsWith(SharedPath) ? path.Substring(SharedPath.Length) : null;
-            // The account pages' sign-on (webViewUtil's WebViewParam: SSOUrl + SSOApi) gets HTML.
-            bool signOn = req.HttpMethod == "POST" && path == SignOnPath;
-            string reply = signOn ? SignOnPage(body) : api == null ? null : Reply(api, req, req.QueryString, body);
+            // The account pages' sign-on (webViewUtil's WebViewParam: SSOUrl + SSOApi) and the
+            // report page GetSSOUrl gives the address of (TradingServerStandIn.SignIn.cs) get HTML.
+            bool signOn = req.HttpMethod == "POST" && path == SignOnPath, report = req.HttpMethod == "GET" && path == ReportPath;
+            string reply = signOn ? SignOnPage(body) : report ? ReportPage(req.QueryString["Ticket"]) : api == null ? null : Reply(api, req, req.QueryString, body);
             if (reply == null)
                 Console.Error.WriteLine("trading server stand-in: no answer for " + req.HttpMethod + " " + req.Url.PathAndQuery);
             var bytes = Encoding.UTF8.GetBytes(reply ?? "{}");
             ctx.Response.StatusCode = reply == null ? 404 : 200;
-            ctx.Response.ContentType = signOn ? "text/html; charset=utf-8" : "application/json; charset=utf-8";
+            ctx.Response.ContentType = signOn || report ? "text/html; charset=utf-8" : "application/json; charset=utf-8";
             ctx.Response.ContentLength64 = bytes.Length;
             ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
             ctx.Response.Close();

@@ -15,6 +15,8 @@ namespace ElnoRex.Tests.AppCommonTests {
     public sealed class FormsTestPlatform : IPlatformServices {
         public static readonly FormsTestPlatform Instance = new FormsTestPlatform();
         public readonly List<Func<bool>> Timers = new List<Func<bool>>();
+        /// <summary>The addresses Device.OpenUri handed to the platform (a phone's browser), oldest first.</summary>
+        public readonly List<Uri> Opened = new List<Uri>();
 
         static readonly object Gate = new object();
 
@@ -65,7 +67,7 @@ namespace ElnoRex.Tests.AppCommonTests {
         public Color GetNamedColor(string name) => Color.Default;
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
         public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
-        public void OpenUriAction(Uri uri) { }
+        public void OpenUriAction(Uri uri) { lock (Opened) Opened.Add(uri); }
         public void StartTimer(TimeSpan interval, Func<bool> callback) { lock (Timers) Timers.Add(callback); }
         public void QuitApplication() { }
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(0, 0));

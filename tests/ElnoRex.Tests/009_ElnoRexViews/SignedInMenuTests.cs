@@ -93,6 +93,20 @@ namespace ElnoRex.Tests.ViewsTests {
             });
         }
 
+        /// <summary>The menu's 取引状況 → 報告書 hands the address GetSSOUrl gives (the account's report page on the server) to the browser.</summary>
+        [Fact]
+        public void TheMenusReportOpensTheAccountsReportPage() {
+            var opened = AppCommonTests.FormsTestPlatform.Instance.Opened;
+            FromTheStart(app => {
+                PastTheWalkthrough();
+                SignIn(app);
+                var rows = ((System.Collections.IEnumerable)((ListView)OpenMenu(app).FindByName<View>("listView")).ItemsSource).Cast<ElnoRex.Views.HamburgerItemVM>();
+                rows.Single(r => r.Name == "取引状況").RowVMs.Value.Items.Single(r => r.Name == "報告書").NavCmd.Execute(null);
+                var server = new Uri(System.Environment.GetEnvironmentVariable("ELNOREX_BASE_URI"));
+                WaitFor(() => { lock (opened) return opened.FirstOrDefault(u => u.Authority == server.Authority && u.AbsolutePath == "/SSO/Report"); }, "the report page's address");
+            });
+        }
+
         /// <summary>板注文 (a position's menu opens it signed in): the board's panel request sets it up with the buying power.</summary>
         [Fact]
         public void TheBoardOrderPanelOpensWithItsBuyingPower() {

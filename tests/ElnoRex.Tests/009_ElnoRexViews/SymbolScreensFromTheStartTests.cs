@@ -56,12 +56,16 @@ namespace ElnoRex.Tests.ViewsTests {
             });
         }
 
-        // The index rows (主要指数's navToChart, ランキング's 業種別指数) open the index's chart.
+        // The index rows (主要指数's navToChart, ランキング's 業種別指数) open the index's chart, whose title (its
+        // symbol panel's name) is the name the chart's reply carries (the row's name is not handed on).
         [Fact]
         public void AnIndexOpensItsChart() {
             FromTheHomePage((app, vMgr, home) => {
-                var vm = navUtil.getSymbolDetailVM.Invoke(MELSALIN.Model.BaseDef.SecT.Index, "1901", MELSALIN.Model.BaseDef.ExchangeCode.Tse, "見本総合指数", FSharpOption<string>.Some("ChartView"));
+                var vm = (ChartVM)navUtil.getSymbolDetailVM.Invoke(MELSALIN.Model.BaseDef.SecT.Index, "1901", MELSALIN.Model.BaseDef.ExchangeCode.Tse, "", FSharpOption<string>.Some("ChartView"));
                 Assert.IsType<ChartPageView>(vMgr.ViewFromVM(vm));
+                vm.OnActivate();
+                WaitFor(() => vm.SInfoVM.NameSub.Value == "見本総合指数" ? "" : null, "the index's name");
+                vm.OnDeactivate();
             });
         }
 

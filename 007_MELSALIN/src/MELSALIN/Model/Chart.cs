@@ -673,6 +673,14 @@ namespace MELSALIN.Model
                 // Responses that arrive after dispose are dropped without raising the event.
                 if (!this.@this._disposed)
                 {
+                    // The first response's symbol (ChartUtil.initParser at "Symbol": its name and
+                    // exchanges) goes to the info subscribers first, the page's title among them.
+                    if (this.@this._infoOpt == null)
+                    {
+                        ChartUtil.ChartInfo info = JsonParseUtil.parse(JsonParseUtil.parseAt("Symbol", ChartUtil.initParser), jObj);
+                        this.@this._infoOpt = FSharpOption<ChartUtil.ChartInfo>.Some(info);
+                        this.@this.trg<ChartUtil.ChartInfo>(this.@this._infoEvt, info);
+                    }
                     this.@this.trg<JToken>(this.@this._jObjEvt, jObj);
                     return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
                 }
