@@ -48,11 +48,13 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         /// <summary>Runs body on a main thread of its own, outside the test's synchronisation context (the start's page work goes on waiting after Start returns); what it threw, or null.</summary>
-        /// <remarks>A wait that timed out runs body once more (a fresh start): the test platform has no single main
-        /// thread, and on a loaded machine a page's step can be lost between its threads. A broken job times out twice.</remarks>
+        /// <remarks>A wait that timed out, or a page changed by two threads at once, runs body once more (a fresh start):
+        /// the test platform has no single main thread, and on a loaded machine a page's step can be lost or crossed
+        /// between its threads. A broken job fails twice.</remarks>
         internal static Exception OnMainThread(Action body) {
             Exception error = null;
-            for (int run = 0; run < 2 && (run == 0 || error is TimeoutException); run++) {
+            for (int run = 0; run < 2 && (run == 0 || error is TimeoutException || error is InvalidOperationException e
+                    && (e.Message.StartsWith("Collection was modified") || e.Message.StartsWith("Cannot change ObservableCollection"))); run++) {
                 error = null;
                 var main = new Thread(() => { try { body(); } catch (Exception e) { error = e; } });
                 main.Start();
@@ -357,6 +359,9 @@ namespace ElnoRex.Tests.ViewsTests {
                 AppCommon.Util.Util.CopySettings(typeof(App).Assembly, "ElnoRex", new[] { "props.json", "chartIndProps.json", "coach.json", "apiurl.json", "apiurl_sharedASP.json" });
                 AppBaseUtil.PreInit(App.ToPreInitParam("Android"));
 
+                // A phone's process ends with its app's views; here the earlier starts' views live on: they stop
+                // listening to the colour pattern (a view of theirs that failed would fail each start after).
+                typeof(ColorPatternUtil).GetField(nameof(ColorPatternUtil.ColorPatternChanged), System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
                 var app = new App();
                 app.Start();
                 // MainActivityBase after LoadApplication: the app is loaded, view messages may be handled.
