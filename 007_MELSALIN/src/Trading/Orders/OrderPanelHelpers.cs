@@ -380,7 +380,8 @@ namespace Trading.Orders
                     if (pos is FSharpChoice<string, string, Tuple<BaseDef.AccountType, CommonType.PosSum[]>>.Choice2Of3 none)
                     {
                         MELSALIN.Common.CommonUtil.disposeOpt(vm._reqDOpt);
-                        return ViewInteraction.showOKAlertThenClose(none.Item, vm.postVMsg);
+                        FSharpAsync.StartImmediate(ViewInteraction.showOKAlertThenClose(none.Item, vm.postVMsg), null);
+                        return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
                     }
                     if (pos is FSharpChoice<string, string, Tuple<BaseDef.AccountType, CommonType.PosSum[]>>.Choice1Of3 several)
                     {
