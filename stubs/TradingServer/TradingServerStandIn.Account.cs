@@ -72,6 +72,8 @@ namespace ElnoRex.StandIns
                         return OrderPanel(b.HasValues ? b : new JObject(q.AllKeys.Select(k => new JProperty(k, q[k])))).ToString();
                     case "OrderBookPanel":
                         return OrderBookPanel(q).ToString();
+                    case "2WayPanel":
+                        return TwoWayPanel(q).ToString();
                     case "SendOrder":
                         return SendOrder(b).ToString();
                     case "GetOrder":
@@ -268,7 +270,7 @@ namespace ElnoRex.StandIns
         /// </summary>
         JObject OrderBookPanel(NameValueCollection q)
         {
-            var r = OrderPanel(new JObject(q.AllKeys.Select(k => new JProperty(k, q[k]))));
+            var r = OrderPanel(PanelAsked(q));
             if ((int)r["Result"] != 0) return r;
             r["OrderingList"] = new JArray(orders.Where(o => o.State == 1 && o.Sym.Code == (string)r["Symbol"]["Symbol"]).Select(o =>
             {
@@ -279,6 +281,33 @@ namespace ElnoRex.StandIns
             }));
             r["PositionSummaryReal"] = r["PositionSummary"];
             return r;
+        }
+
+        /// <summary>
+        /// The two-way panel (2WAY注文 and チャート注文, Order2WayUtil.initParser): the order panel's
+        /// reply with, beside its Symbol, the order's expiry day (ExpireDay, today as yyyyMMdd) and
+        /// the margin terms; its orders are sent as the order panel's (SendOrder).
+        /// </summary>
+        JObject TwoWayPanel(NameValueCollection q)
+        {
+            var r = OrderPanel(PanelAsked(q));
+            if ((int)r["Result"] != 0) return r;
+            r["ExpireDay"] = int.Parse(Day(DateTime.Today), Inv);
+            r["MarginSellTradeTypes"] = r["Symbol"]["MarginSellTradeTypes"];
+            r["MarginBuyTradeTypes"] = r["Symbol"]["MarginBuyTradeTypes"];
+            return r;
+        }
+
+        /// <summary>
+        /// The query of the board and two-way panels as the order panel's request: they name the
+        /// trade by Commodity (1 cash, 2 margin); the board sends CashMargin=1 whatever it is
+        /// (OrderFullBoardVM.restartReq).
+        /// </summary>
+        static JObject PanelAsked(NameValueCollection q)
+        {
+            var b = new JObject(q.AllKeys.Select(k => new JProperty(k, q[k])));
+            b["CashMargin"] = q["Commodity"] == "2" ? "2" : "1";
+            return b;
         }
 
         /// <summary>

@@ -57,7 +57,8 @@ namespace ElnoRex.StandIns
                 case "EXDVText": case "LoansMarginsText": return "";
                 case "ComplianceFlag": return false;
                 case "TemporaryPost": return 0;
-                case "Enable2Way": case "IsDelay": return false;
+                case "Enable2Way": return s.IsStock;
+                case "IsDelay": return false;
                 case "RelateDegree": return "3";
                 case "ExchangeName": return ExchangeName(s.Exchange);
                 case "ExchangeDivisions": return new JArray(new JObject { ["Exchange"] = s.Exchange, ["ExchangeName"] = ExchangeName(s.Exchange), ["Division"] = "" });
