@@ -15,7 +15,7 @@ namespace ElnoRex.Tests.ViewsTests {
     [Collection("Forms")]
     public class SignedInMenuTests {
         /// <summary>Runs body from the start with the menu as MainActivity builds it.</summary>
-        static void FromTheStart(Action<App> body) {
+        internal static void FromTheStart(Action<App> body) {
             var (menuF, didShowF) = (CustomRootPageImpl.HamburgerMenuContentF, CustomRootPageImpl.OnDidShowAsPopup);
             CustomRootPageImpl.HamburgerMenuContentF = (pImpl, closeF) => new ElnoRex.Views.HamburgerMenuView(pImpl.OwnerPage is CustomRootPageBase, closeF);
             CustomRootPageImpl.OnDidShowAsPopup = pView => { };
@@ -25,7 +25,7 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         /// <summary>The home page's need-login cover signs the stand-in's account in.</summary>
-        static void SignIn(App app) {
+        internal static void SignIn(App app) {
             var home = WaitFor(() => MELSALIN.Services.resolve<ViewMgr>().CurrentPageView as ElnoRex.Views.HomeView, "home page");
             var cover = WaitFor(() => Descendants(home).OfType<ElnoRex.Controls.NeedLoginView>().SingleOrDefault(v => v.IsVisible), "cover");
             ((IButtonController)Descendants(cover).OfType<Button>().Single()).SendClicked();

@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using AppCommon;
+using AppCommon.Views;
+using ElnoRex.StandIns;
+using MELSALIN.Model;
+using MELSALIN.Model.BaseDef;
+using Microsoft.FSharp.Core;
+using Xamarin.Forms;
+using Xunit;
+using static ElnoRex.Tests.ViewsTests.AppStartTests;
+using static ElnoRex.Tests.ViewsTests.SignedInMenuTests;
+
+namespace ElnoRex.Tests.ViewsTests {
+    /// <summary>From the start, signed in: a stock detail's 注文・登録 menu opens the 2WAY and chart order panels and the sell panel.</summary>
+    [Collection("Forms")]
+    public class SymbolOrderMenuTests {
+        /// <summary>Signed in, the stock's detail (as a row's tap pushes it) with its reply in, then its 注文・登録 menu.</summary>
+        static OrderTypeSelectViewModel OrderMenu(App app, string code, string name) {
+            var vMgr = PastTheWalkthrough();
+            SignIn(app);
+            var detail = (SymbolInfoContainerVM)navUtil.getSymbolDetailVM.Invoke(SecT.Kabushiki, code, ExchangeCode.Tse, name, FSharpOption<string>.Some("SymbolDetailView"));
+            GlobalDef.postVMsg(vMgr.CurrentPageView.BindingContext, ViewMessage.NewVMShowAsNavPush(detail));
+            WaitFor(() => Descendants(app.MainPage).OfType<Label>().FirstOrDefault(l => l.Text == "4000000"), "the detail's figures");   // 発行済株式数
+            detail.ShowOrdTypeSeleCmd.Execute(null);
+            return Shown<OrderTypeSelectViewModel>(app);
+        }
+
+        static T Shown<T>(App app) where T : class =>
+            WaitFor(() => Descendants(app.MainPage).Select(e => e.BindingContext).OfType<T>().FirstOrDefault(), typeof(T).Name);
+
+        /// <summary>The app's alerts and action sheets (their message or title), answered with their first button.</summary>
+        static ConcurrentQueue<string> Dialogs(App app) {
+            var shown = new ConcurrentQueue<string>();
+            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(shown, Page.AlertSignalName, (p, a) => { shown.Enqueue(a.Message); a.SetResult(true); });
+            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.ActionSheetArguments>(shown, Page.ActionSheetSignalName, (p, a) => { shown.Enqueue(a.Title); a.SetResult(a.Cancel); });
+            app.MainPage.IsPlatformEnabled = true;
+            return shown;
+        }
+
+        static void Unsubscribe(ConcurrentQueue<string> shown) {
+            MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(shown, Page.AlertSignalName);
+            MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.ActionSheetArguments>(shown, Page.ActionSheetSignalName);
+        }
+
+        // 2WAY注文: the symbol's reply allows it, and its panel loads the account's buying power.
+        [Fact]
+        public void TheTwoWayEntryOpensItsPanelWithTheBuyingPower() {
+            FromTheStart(app => {
+                var menu = OrderMenu(app, "9901", "見本電機");
+                Assert.True(menu.Cash2WayBVM.EnableSub.Value);
+                menu.Cash2WayBVM.Command.Execute(null);
+                var panel = Shown<Order2WayVM>(app);
+                Assert.Equal("現物買付可能額", WaitFor(() => panel.AvCapInfos.Items.FirstOrDefault(), "buying power").KeyValues["Name"]);
+            });
+        }
+
+        // チャート注文: the page holds the two-way panel, whose buy (confirmed with the trade PIN) is accepted.
+        [Fact]
+        public void AChartOrdersBuyIsAccepted() {
+            var graphics = ChartView2.GraphicsF;
+            // the device's drawing surface (the platform's; the page's chart draws on it)
+            ChartView2.GraphicsF = () => System.Reflection.DispatchProxy.Create<global::MisaNo.UI.IGraphics, MenuAndSimpleDetailTests.NoDrawing>();
+            FromTheStart(app => {
+                // the main thread's context the app takes at its start (the device's main looper; here none): the chart's redraws go there
+                ChartView2.Ctx = new System.Threading.SynchronizationContext();
+                var menu = OrderMenu(app, "9901", "見本電機");
+                var settings = MELSALIN.Services.resolve<Setting.ISettingMgr>();
+                var u = settings.UserSetting;   // 現物口座区分 chosen, as the settings page saves it
+                settings.UpdUserSetting(new[] { "GenAccT" }, new Setting.UserSetting(u.PollingInterval, u.QuickMenu, u.TradePassOpt, u.PassSaveMode, u.OmitConfirm, AccountType.Tokutei,
+                    u.SinyouAccT, u.SeidoIppan, u.DelivTOpt, u.ClosePosT, u.SymbolListSyncOpt, u.ClosePosTFX, u.ClosePosTCFD, u.SlippageFX, u.SlippageCFD, u.DefMarginTradeT,
+                    u.FstTLoginAfterVSChange, u.AFFirstSendNyukin, u.AFFirstSendYakujo));
+                var shown = Dialogs(app);
+                menu.CashChartBVM.Command.Execute(null);
+                var page = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.OrderPanels.ChartOrderPageView>().FirstOrDefault(), "chart order page");
+                var buy = WaitFor(() => Descendants(page).OfType<ElnoRex.Views.OrderPanels.Order2wayBtnView>().FirstOrDefault(b => ((Order2WayVM)b.BindingContext).BuyBtnEnableSub.Value), "the panel's buy");
+                ((Order2WayVM)buy.BindingContext).BuyCmd.Execute(null);
+                var confirm = Shown<OrderUtil.OrderConfirmVM>(app);
+                confirm.Pass = TradingServerStandIn.Accounts[0].TradePassword;
+                confirm.ExecuteCmd.Execute(null);
+                Assert.Equal("注文を受け付けました", WaitFor(() => shown.FirstOrDefault(), "the acceptance"));
+                Unsubscribe(shown);
+            });
+            ChartView2.GraphicsF = graphics;
+        }
+
+        // 売 of a stock the account does not hold: the app's alert, whose OK closes the panel.
+        [Fact]
+        public void ASellOfAStockNotHeldSaysSoAndCloses() {
+            FromTheStart(app => {
+                var menu = OrderMenu(app, "9901", "見本電機");
+                var shown = Dialogs(app);
+                menu.CashSellBVM.Command.Execute(null);
+                var panel = Shown<OrderPanelVM>(app);
+                Assert.Equal("この銘柄の残高はありません。", WaitFor(() => shown.FirstOrDefault(), "the alert"));
+                WaitFor(() => Descendants(app.MainPage).All(e => e.BindingContext != panel) ? "" : null, "the panel closed");
+                Unsubscribe(shown);
+            });
+        }
+    }
+}
