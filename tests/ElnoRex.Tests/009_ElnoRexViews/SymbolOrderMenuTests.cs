@@ -16,21 +16,27 @@ namespace ElnoRex.Tests.ViewsTests {
     /// <summary>From the start, signed in: a stock detail's 注文・登録 menu opens the 2WAY and chart order panels and the sell panel.</summary>
     [Collection("Forms")]
     public class SymbolOrderMenuTests {
-        /// <summary>Signed in, the stock's detail (as a row's tap pushes it) with its reply in, then its 注文・登録 menu.</summary>
-        static OrderTypeSelectViewModel OrderMenu(App app, string code, string name) {
-            var vMgr = PastTheWalkthrough();
-            SignIn(app);
-            var detail = (SymbolInfoContainerVM)navUtil.getSymbolDetailVM.Invoke(SecT.Kabushiki, code, ExchangeCode.Tse, name, FSharpOption<string>.Some("SymbolDetailView"));
-            GlobalDef.postVMsg(vMgr.CurrentPageView.BindingContext, ViewMessage.NewVMShowAsNavPush(detail));
-            WaitFor(() => Descendants(app.MainPage).OfType<Label>().FirstOrDefault(l => l.Text == "4000000"), "the detail's figures");   // 発行済株式数
-            detail.ShowOrdTypeSeleCmd.Execute(null);
-            return Shown<OrderTypeSelectViewModel>(app);
+        /// <summary>From the start, signed in, 見本電機's detail (as a row's tap pushes it) with its reply in, then its 注文・登録 menu.</summary>
+        static void FromTheOrderMenu(Action<App, OrderTypeSelectViewModel> body) {
+            FromTheStart(app => {
+                var vMgr = PastTheWalkthrough();
+                SignIn(app);
+                var detail = (SymbolInfoContainerVM)navUtil.getSymbolDetailVM.Invoke(SecT.Kabushiki, "9901", ExchangeCode.Tse, "見本電機", FSharpOption<string>.Some("SymbolDetailView"));
+                GlobalDef.postVMsg(vMgr.CurrentPageView.BindingContext, ViewMessage.NewVMShowAsNavPush(detail));
+                WaitFor(() => Descendants(app.MainPage).OfType<Label>().FirstOrDefault(l => l.Text == "4000000"), "the detail's figures");   // 発行済株式数
+                detail.ShowOrdTypeSeleCmd.Execute(null);
+                try {
+                    body(app, Shown<OrderTypeSelectViewModel>(app));
+                } finally {
+                    detail.OnDeactivate();   // the account's polls end (as when the detail closes), not to reach a later start
+                }
+            });
         }
 
         static T Shown<T>(App app) where T : class =>
             WaitFor(() => Descendants(app.MainPage).Select(e => e.BindingContext).OfType<T>().FirstOrDefault(), typeof(T).Name);
 
-        /// <summary>The app's alerts and action sheets (their message or title), answered with their first button.</summary>
+        /// <summary>The app's alerts and action sheets (their message or title), answered with OK and with the sheet's 閉じる.</summary>
         static ConcurrentQueue<string> Dialogs(App app) {
             var shown = new ConcurrentQueue<string>();
             MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(shown, Page.AlertSignalName, (p, a) => { shown.Enqueue(a.Message); a.SetResult(true); });
@@ -47,12 +53,12 @@ namespace ElnoRex.Tests.ViewsTests {
         // 2WAY注文: the symbol's reply allows it, and its panel loads the account's buying power.
         [Fact]
         public void TheTwoWayEntryOpensItsPanelWithTheBuyingPower() {
-            FromTheStart(app => {
-                var menu = OrderMenu(app, "9901", "見本電機");
+            FromTheOrderMenu((app, menu) => {
                 Assert.True(menu.Cash2WayBVM.EnableSub.Value);
                 menu.Cash2WayBVM.Command.Execute(null);
                 var panel = Shown<Order2WayVM>(app);
                 Assert.Equal("現物買付可能額", WaitFor(() => panel.AvCapInfos.Items.FirstOrDefault(), "buying power").KeyValues["Name"]);
+                panel.OnDeactivate();   // its polls end (as when it closes), not to reach a later start
             });
         }
 
@@ -62,10 +68,9 @@ namespace ElnoRex.Tests.ViewsTests {
             var graphics = ChartView2.GraphicsF;
             // the device's drawing surface (the platform's; the page's chart draws on it)
             ChartView2.GraphicsF = () => System.Reflection.DispatchProxy.Create<global::MisaNo.UI.IGraphics, MenuAndSimpleDetailTests.NoDrawing>();
-            FromTheStart(app => {
+            try { FromTheOrderMenu((app, menu) => {
                 // the main thread's context the app takes at its start (the device's main looper; here none): the chart's redraws go there
                 ChartView2.Ctx = new System.Threading.SynchronizationContext();
-                var menu = OrderMenu(app, "9901", "見本電機");
                 var settings = MELSALIN.Services.resolve<Setting.ISettingMgr>();
                 var u = settings.UserSetting;   // 現物口座区分 chosen, as the settings page saves it
                 settings.UpdUserSetting(new[] { "GenAccT" }, new Setting.UserSetting(u.PollingInterval, u.QuickMenu, u.TradePassOpt, u.PassSaveMode, u.OmitConfirm, AccountType.Tokutei,
@@ -74,28 +79,35 @@ namespace ElnoRex.Tests.ViewsTests {
                 var shown = Dialogs(app);
                 menu.CashChartBVM.Command.Execute(null);
                 var page = WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.OrderPanels.ChartOrderPageView>().FirstOrDefault(), "chart order page");
-                var buy = WaitFor(() => Descendants(page).OfType<ElnoRex.Views.OrderPanels.Order2wayBtnView>().FirstOrDefault(b => ((Order2WayVM)b.BindingContext).BuyBtnEnableSub.Value), "the panel's buy");
-                ((Order2WayVM)buy.BindingContext).BuyCmd.Execute(null);
-                var confirm = Shown<OrderUtil.OrderConfirmVM>(app);
-                confirm.Pass = TradingServerStandIn.Accounts[0].TradePassword;
-                confirm.ExecuteCmd.Execute(null);
-                Assert.Equal("注文を受け付けました", WaitFor(() => shown.FirstOrDefault(), "the acceptance"));
-                Unsubscribe(shown);
-            });
-            ChartView2.GraphicsF = graphics;
+                var vm = (ChartOrderVM)page.BindingContext;
+                try {
+                    var buy = WaitFor(() => Descendants(page).OfType<ElnoRex.Views.OrderPanels.Order2wayBtnView>().FirstOrDefault(b => ((Order2WayVM)b.BindingContext).BuyBtnEnableSub.Value), "the panel's buy");
+                    ((Order2WayVM)buy.BindingContext).BuyCmd.Execute(null);
+                    var confirm = Shown<OrderUtil.OrderConfirmVM>(app);
+                    confirm.Pass = TradingServerStandIn.Accounts[0].TradePassword;
+                    confirm.ExecuteCmd.Execute(null);
+                    Assert.Equal("注文を受け付けました", WaitFor(() => shown.FirstOrDefault(), "the acceptance"));
+                } finally {
+                    Unsubscribe(shown);
+                    // the panel's and chart's polls end (as when it closes), and the page's colour-change
+                    // subscription is static: neither is to reach a later start
+                    vm.OnDeactivate();
+                    page.Dispose();
+                }
+            }); } finally { ChartView2.GraphicsF = graphics; }
         }
 
         // 売 of a stock the account does not hold: the app's alert, whose OK closes the panel.
         [Fact]
         public void ASellOfAStockNotHeldSaysSoAndCloses() {
-            FromTheStart(app => {
-                var menu = OrderMenu(app, "9901", "見本電機");
+            FromTheOrderMenu((app, menu) => {
                 var shown = Dialogs(app);
-                menu.CashSellBVM.Command.Execute(null);
-                var panel = Shown<OrderPanelVM>(app);
-                Assert.Equal("この銘柄の残高はありません。", WaitFor(() => shown.FirstOrDefault(), "the alert"));
-                WaitFor(() => Descendants(app.MainPage).All(e => e.BindingContext != panel) ? "" : null, "the panel closed");
-                Unsubscribe(shown);
+                try {
+                    menu.CashSellBVM.Command.Execute(null);
+                    var panel = Shown<OrderPanelVM>(app);
+                    Assert.Equal("この銘柄の残高はありません。", WaitFor(() => shown.FirstOrDefault(), "the alert"));
+                    WaitFor(() => Descendants(app.MainPage).All(e => e.BindingContext != panel) ? "" : null, "the panel closed");
+                } finally { Unsubscribe(shown); }
             });
         }
     }
