@@ -22,6 +22,12 @@ namespace ElnoRex.Views
             var resources = new ResourceDictionary();
             // the news row (LoadDataTemplate) formats its update time with this
             resources.Add("Str2FmtDtConv", new AppCommon.Converters.StringToFormattedDateTimeConverter());
+            // the header's stars (StarsSub: a count) as the settlement list draws its Star, filled and empty of five
+            resources.Add("RelateDegreeConv", new AppCommon.Converters.RelateDegreeConverter
+            {
+                Color1 = (Color)FindStaticResource("AccentColor"), Color2 = Color.Gray,
+                FontFamily = (string)FindStaticResource("JpFontName"), FontSize = 24d, MaxCount = 5,
+            });
             Resources = resources;
             SetDynamicResource(BackgroundColorProperty, "ContentBgColor");
 
@@ -34,7 +40,9 @@ namespace ElnoRex.Views
             names.Children.Add(BoundLabel("KVOwner.KV.[Name]", "LLabel"));
             var codeLine = new StackLayout { Orientation = StackOrientation.Horizontal };
             codeLine.Children.Add(BoundLabel("KVOwner.KV.[SymbolCode]", "SLabel"));
-            codeLine.Children.Add(BoundLabel("StarsSub.Value", "SLabel"));
+            var stars = new Label { VerticalTextAlignment = TextAlignment.Center };
+            stars.SetBinding(Label.FormattedTextProperty, new Binding("StarsSub.Value", converter: (IValueConverter)resources["RelateDegreeConv"]));
+            codeLine.Children.Add(stars);
             names.Children.Add(codeLine);
             header.Children.Add(names, 0, 0);
             var toggle = new ElnoRex.Controls.SymbolListToggleButton { VerticalOptions = LayoutOptions.Center };

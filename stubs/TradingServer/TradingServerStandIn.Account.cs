@@ -515,7 +515,7 @@ namespace ElnoRex.StandIns
                 ["SymbolName"] = p.Sym.Name, ["SymbolForDisp"] = p.Sym.Code, ["ExchangeName"] = ExchangeName(p.Sym.Exchange), ["NumberOfDecimals"] = p.Sym.Decimals,
                 ["Side"] = p.Side, ["AccountType"] = p.AccountType, ["MarginTradeType"] = p.MarginTradeType,
                 ["LeavesQty"] = p.Qty, ["HoldQty"] = Math.Min(p.Qty, held), ["TradingUnit"] = p.Sym.IsStock ? 100 : 1,
-                ["PositionPrice"] = p.Price, ["CalculatedPrice"] = now, ["PositionValue"] = now * p.Qty,
+                ["PositionPrice"] = p.Price, ["CalculatedPrice"] = now, ["PositionValue"] = p.Price * p.Qty, ["MarketValue"] = now * p.Qty,
                 ["ProfitOrLoss"] = pl, ["ProfifOrLossPercent"] = Math.Round(pl * 100m / (p.Price * p.Qty), 2),
                 ["ExecutionDay"] = Day(p.Opened),
             };
@@ -542,7 +542,7 @@ namespace ElnoRex.StandIns
                     Id = g.First().Id, Sym = g.Key.Sym, CashMargin = g.Key.CashMargin, AccountType = g.Key.AccountType, Side = g.Key.Side,
                     MarginTradeType = g.Key.MarginTradeType, Qty = qty, Price = Math.Round(value / qty, 2), Opened = g.First().Opened,
                 });
-                r["TotalPositionValue"] = value;
+                r["TotalPositionValue"] = r["PositionValue"] = value;
                 return r;
             });
 
@@ -550,7 +550,7 @@ namespace ElnoRex.StandIns
         JObject PositionSummary(NameValueCollection q)
         {
             var rows = Sums(PositionsOf(q)).ToList();
-            decimal pl = rows.Sum(r => (decimal)r["ProfitOrLoss"]), value = rows.Sum(r => (decimal)r["PositionValue"]);
+            decimal pl = rows.Sum(r => (decimal)r["ProfitOrLoss"]), value = rows.Sum(r => (decimal)r["MarketValue"]);
             // The P/L rate of the total: the P/L against what the positions cost.
             decimal rate = rows.Count == 0 ? 0 : Math.Round(pl * 100m / rows.Sum(r => (decimal)r["TotalPositionValue"]), 2);
             return new JObject
@@ -558,8 +558,8 @@ namespace ElnoRex.StandIns
                 // Message: a text shown instead of the list (none: null).
                 ["Result"] = 0, ["Message"] = null, ["ResultList"] = new JArray(rows),
                 ["StockTotalMarketValue"] = value, ["StockTotalPol"] = pl, ["StockTotalPolPercent"] = rate, ["JPStockTotalPol"] = pl,
-                ["TotalMarginBuyValue"] = rows.Where(r => (int)r["Side"] == 2).Sum(r => (decimal)r["PositionValue"]),
-                ["TotalMarginSellValue"] = rows.Where(r => (int)r["Side"] == 1).Sum(r => (decimal)r["PositionValue"]),
+                ["TotalMarginBuyValue"] = rows.Where(r => (int)r["Side"] == 2).Sum(r => (decimal)r["MarketValue"]),
+                ["TotalMarginSellValue"] = rows.Where(r => (int)r["Side"] == 1).Sum(r => (decimal)r["MarketValue"]),
                 ["MarginTotalPol"] = pl, ["MarginTotalPolPercent"] = rate,
             };
         }

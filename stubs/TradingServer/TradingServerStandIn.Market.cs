@@ -262,7 +262,7 @@ namespace ElnoRex.StandIns
                     // The keyword search (stocks): the rows whose code or name matches Keywords,
                     // with the name (or code) the first word matched as Keyword and, as
                     // SearchResultKeyword, its three parts the row's highlight reads (before the
-                    // word, the word, after it); or the symbols a refine names (_where: Symbol='code'
+                    // word, the word, after it) and Type, what it hit; or the symbols a refine names (_where: Symbol='code'
                     // or ..., the simple mode's お気に入り). The refine search (絞り込み検索) posts its
                     // body: without Keywords all stocks; LowerMinimumTradeValue (from) and
                     // UpperMinimumTradeValue (below) bound the minimum investment (the price times
@@ -288,6 +288,7 @@ namespace ElnoRex.StandIns
                         string text = s.Name.Contains(w) ? s.Name : s.Code;
                         int at = text.IndexOf(w, StringComparison.OrdinalIgnoreCase);
                         o["Keyword"] = text;
+                        o["Type"] = text == s.Name ? 2 : 1;   // the hit's kind (the かんたん filters: 1-3 銘柄, 4 キーワード, 5 テーマ): a code 1, a name 2
                         o["SearchResultKeyword"] = new JArray(text.Substring(0, at), text.Substring(at, w.Length), text.Substring(at + w.Length));
                         return o;
                     }).ToArray();

@@ -16,7 +16,7 @@ namespace ElnoRex.Tests.ViewsTests {
     public class KantanHomeFromTheStartTests {
         /// <summary>
         /// A home theme card opens its list; a symbol's tap there opens the symbol's detail, with its
-        /// ratings (not "-"), the other stocks to compare and its benefit.
+        /// ratings (not "-") and stars, the other stocks to compare and its benefit.
         /// </summary>
         [Fact]
         public void AHomeThemeCardsSymbolOpensItsDetailWithRatingsPeersAndBenefit() {
@@ -49,6 +49,9 @@ namespace ElnoRex.Tests.ViewsTests {
                 Assert.Contains(peers.Last(), texts);
                 Assert.DoesNotContain("|-|", texts);
                 Assert.Contains("強気", texts);
+                // the header draws the analysis's stars (a count, of five) as the settlement list draws its Star
+                int stars = int.Parse(((ElnoRex.FS.SimpleSymbolDetailVM)detail.BindingContext).StarsSub.Value);
+                Assert.Contains(Descendants(detail).OfType<Label>(), l => l.FormattedText?.ToString() == new string('★', stars) + new string('☆', 5 - stars));
             }); });
             (CustomRootPageImpl.OnDidShowAsPopup, ChartView2.GraphicsF) = (didShowF, graphics);
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();

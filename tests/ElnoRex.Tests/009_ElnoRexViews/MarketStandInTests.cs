@@ -82,6 +82,28 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.Equal(TradingServerStandIn.Symbols[0].Name, row.CellL.SymbolName);
         }
 
+        // The simple search's keyword hits follow the filters of their kind: 見本電機, a name hit, goes with 銘柄 off and
+        // comes back with it on; キーワード off keeps it.
+        [Fact]
+        public void SimpleKeywordHitsFollowTheFilterOfTheirKind() {
+            using var scope = new ViewTestScope();
+            using var server = TradingServerStandIn.Start();
+            MELSALIN.Services.regist<Services.IRestRequester>(new StandInRequester(server));
+            MELSALIN.Services.regist<ForeignSetting.IForeignSettingMgr>(ViewTestScope.OverNoFiles<ForeignSetting.ForeignSettingMgr>());
+            MELSALIN.Services.regist(System.Reflection.DispatchProxy.Create<SymbolList.ISymbolListMgr, MenuAndSimpleDetailTests.EmptySymbolLists>());
+            var vm = new KantanSearchVM().KeywordVM;
+            vm.SearchCmd.Execute(new SearchCmdParam("見本", false));
+            Wait(() => vm.SymbolPairList.Count > 0);
+            string Listed() => string.Join(",", vm.SymbolPairList.SelectMany(p => new[] { p.CellL, p.CellR }).Select(c => c.SymbolName).Where(n => n != ""));
+            Assert.Equal("見本電機", Listed());
+            vm.KeywordChk.Command.Execute(null);
+            Assert.Equal("見本電機", Listed());
+            vm.SymbolChk.Command.Execute(null);
+            Assert.Equal("", Listed());
+            vm.SymbolChk.Command.Execute(null);
+            Assert.Equal("見本電機", Listed());
+        }
+
         // The price-rise ranking (its first category) lists only the stand-in's rising stocks, highest first, with the ratio as its value.
         [Fact]
         public void RiseRankingListsRisingStocksHighestFirst() {
