@@ -528,7 +528,7 @@ namespace MELSALIN.Model
                 _reqDOpt = null;
             }
             internal void stopReq() { disposeReq(); }
-            /// <summary>Later responses are dropped (see TriggerJObjEvent).</summary>
+            /// <summary>Later responses are dropped (see czd).</summary>
             internal void dispose()
             {
                 _disposed = true;
@@ -537,7 +537,7 @@ namespace MELSALIN.Model
             [CompilationArgumentCounts(new[] { 1, 1 })]
             internal FSharpAsync<Unit> jObjF<TArg>(TArg arg, JToken jObj)
             {
-                return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new TriggerJObjEvent(this, jObj));
+                return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new czd(this, jObj));
             }
             internal void startReq()
             {
@@ -651,6 +651,11 @@ namespace MELSALIN.Model
         {
             public ChDataRequester @this;
             public ChartUtil.ChartInfo info;
+            [DebuggerNonUserCode]
+            internal DelayedStartAsync(ChDataRequester @this, ChartUtil.ChartInfo info)
+            {
+                this.@this = @this; this.info = info;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 FSharpAsync<Unit> computation = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new SessionFetchAsync(this.@this, info));
@@ -673,14 +678,6 @@ namespace MELSALIN.Model
                 // Responses that arrive after dispose are dropped without raising the event.
                 if (!this.@this._disposed)
                 {
-                    // The first response's symbol (ChartUtil.initParser at "Symbol": its name and
-                    // exchanges) goes to the info subscribers first, the page's title among them.
-                    if (this.@this._infoOpt == null)
-                    {
-                        ChartUtil.ChartInfo info = JsonParseUtil.parse(JsonParseUtil.parseAt("Symbol", ChartUtil.initParser), jObj);
-                        this.@this._infoOpt = FSharpOption<ChartUtil.ChartInfo>.Some(info);
-                        this.@this.trg<ChartUtil.ChartInfo>(this.@this._infoEvt, info);
-                    }
                     this.@this.trg<JToken>(this.@this._jObjEvt, jObj);
                     return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
                 }
@@ -712,6 +709,11 @@ namespace MELSALIN.Model
         {
             public ChDataRequester @this;
             public JToken jObj;
+            [DebuggerNonUserCode]
+            internal SetDelayAndHandleAsync(ChDataRequester @this, JToken jObj)
+            {
+                this.@this = @this; this.jObj = jObj;
+            }
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // The delay flag is applied before the bars are processed, so consumers see the
@@ -795,6 +797,46 @@ namespace MELSALIN.Model
             public override AsyncReturn Invoke(AsyncActivation<Unit> ctxt)
             {
                 return AsyncPrimitives.Bind<Unit, Unit>(ctxt, computation1, part2);
+            }
+        }
+
+        [Serializable]
+        internal sealed class czd : FSharpFunc<Unit, FSharpAsync<Unit>>
+        {
+            public ChDataRequester @this;
+            public JToken jObj;
+            [DebuggerNonUserCode]
+            internal czd(ChDataRequester @this, JToken jObj)
+            {
+                this.@this = @this; this.jObj = jObj;
+            }
+            public override FSharpAsync<Unit> Invoke(Unit unitVar)
+            {
+                // Responses that arrive after dispose are dropped.
+                if (this.@this._disposed)
+                {
+                    return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
+                }
+                // Every reply ends a waiting pull-to-refresh.
+                this.@this.trg<Unit>(this.@this._recvEvt, null);
+                FSharpAsync<Unit> computation1;
+                // The first reply's symbol (ChartUtil.initParser at "Symbol") goes to the info
+                // subscribers, then its sessions set up the controller; SessionsReceiver stores
+                // the info, so later replies skip this.
+                if (this.@this._infoOpt == null)
+                {
+                    ChartUtil.ChartInfo info = JsonParseUtil.parse(JsonParseUtil.parseAt("Symbol", ChartUtil.initParser), jObj);
+                    this.@this.trg<ChartUtil.ChartInfo>(this.@this._infoEvt, info);
+                    computation1 = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new DelayedStartAsync(this.@this, info));
+                }
+                else
+                {
+                    computation1 = ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
+                }
+                FSharpAsync<Unit> handle = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new SetDelayAndHandleAsync(this.@this, jObj));
+                FSharpAsync<Unit> log = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new LogJObjAsync());
+                FSharpAsync<Unit> computation2 = AsyncPrimitives.MakeAsync<Unit>(new BindStoredAsync(handle, new ReturnStoredAsyncLazy(log)));
+                return AsyncPrimitives.MakeAsync<Unit>(new BindComputation(computation1, new ReturnStoredAsync(computation2)));
             }
         }
 
