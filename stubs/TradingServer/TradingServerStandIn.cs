@@ -10,10 +10,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Newtonsoft.Json.Linq;
 
 namespace ElnoRex.StandIns
 {
@@ -123,9 +125,19 @@ namespace ElnoRex.StandIns
                     return "{}";
                 case "GetChartSession":
                     // The trading-session table the session manager polls for until it gets one
-                    // (SessionMgr.request: an array of {SecT, Exchange, Times: [{.., ChartTimes: [..]}]}).
-                    // This server keeps no sessions: an empty table.
-                    return "[]";
+                    // (SessionUtil.keyToSessionTplParser): an entry for each security type and
+                    // exchange of the table, whose charts wait for it. The sessions are made up: one
+                    // from 00:00 to 00:00 (the whole day, HHmm), applying from 1970-01-01
+                    // (yyyyMMdd), as this server's bars run round the clock.
+                    return new JArray(Symbols.Concat(SectorIndices).Select(s => (s.SecT, s.Exchange)).Distinct().Select(k => new JObject
+                    {
+                        ["SecurityType"] = k.SecT, ["Exchange"] = k.Exchange,
+                        ["Times"] = new JArray(new JObject
+                        {
+                            ["ApplyFrom"] = 19700101,
+                            ["ChartTimes"] = new JArray(new JObject { ["ChartStartTime"] = 0, ["ChartEndTime"] = 0 }),
+                        }),
+                    })).ToString(Newtonsoft.Json.Formatting.None);
                 default:
                     // The requests after an account's sign-in (TradingServerStandIn.SignIn.cs), the
                     // market requests (TradingServerStandIn.Market.cs), the watch-list sheets
