@@ -13,6 +13,7 @@ using Microsoft.AppCenter.Crashes;
 using MELSALIN.Model;
 using MELSALIN.Common;
 
+[assembly: ExportRenderer(typeof(AC.Views.ChartView2), typeof(AppCommon.Droid.Views.ChartView2Renderer))]
 
 namespace AppCommon.Droid.Views
 {
