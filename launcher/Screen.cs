@@ -110,6 +110,8 @@ sealed class Screen
 		}
 		if (touchable && element.Parent?.Parent is ElnoRex.Views.InertiaCarouselLayout inertia && element is View card && card.TranslationX < inertia.Width && card.TranslationX + card.Width > 0)
 			tap = RendererTouch(inertia, new Point(card.TranslationX + card.Width / 2, card.Height / 2));
+		// A chart takes a finger's touch through its renderer (in its middle), as a phone delivers it.
+		if (touchable && element is ChartView2 chart) tap = RendererTouch(chart, new Point(chart.Width / 2, chart.Height / 2));
 		if (strip != null) _strips[element] = strip;
 		var text = Describe(element);
 		if (tap != null) text = $"[{Number(tap, element)}] " + (text ?? "[tap]" + TapHint(element));
@@ -288,6 +290,7 @@ sealed class Screen
 	{
 		switch (element)
 		{
+			case ChartView2 chart: return ChartScreen.Describe(chart);
 			case Page page: return $"[{page.GetType().Name}] {page.Title}".TrimEnd();
 			case Label label: return string.IsNullOrEmpty(label.Text) && label.FormattedText == null ? null : "[label] " + (label.Text ?? label.FormattedText.ToString());
 			case Button button: return "[button] " + button.Text + (button.IsEnabled ? "" : " (disabled)");

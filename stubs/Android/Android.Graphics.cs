@@ -1,7 +1,7 @@
 // Stand-in for Android.Graphics (and its Drawables) of Mono.Android, which cannot be had here: only
 // the members that AdGraphics and the renderers of parts 001 and 005 draw with. Nothing reaches a
-// screen: a Canvas keeps its size and clip state, a Paint its settings, and text is measured with
-// fixed proportions of the text size.
+// screen: a Canvas keeps its size, clip state and the texts drawn on it, a Paint its settings, and
+// text is measured with fixed proportions of the text size.
 using System;
 using System.Collections.Generic;
 
@@ -178,7 +178,7 @@ namespace Android.Graphics
 		public void AddPath(Path src) { Count += src.Count; }
 	}
 
-	/// <summary>A drawing surface of a given size; draw calls leave no pixels here.</summary>
+	/// <summary>A drawing surface of a given size; draw calls leave no pixels here, only the texts drawn.</summary>
 	public class Canvas : Java.Lang.Object
 	{
 		readonly Stack<int> _saves = new Stack<int>();
@@ -189,6 +189,7 @@ namespace Android.Graphics
 		public int Width { get; }
 		public int Height { get; }
 		public int SaveCount => _saves.Count;
+		public List<string> Texts { get; } = new List<string>();
 
 		public int Save() { _saves.Push(_saves.Count); return _saves.Count; }
 		public void Restore() { _saves.Pop(); }
@@ -203,7 +204,7 @@ namespace Android.Graphics
 		public void DrawRect(float left, float top, float right, float bottom, Paint paint) { }
 		public void DrawRoundRect(RectF rect, float rx, float ry, Paint paint) { }
 		public void DrawArc(RectF oval, float startAngle, float sweepAngle, bool useCenter, Paint paint) { }
-		public void DrawText(string text, float x, float y, Paint paint) { }
+		public void DrawText(string text, float x, float y, Paint paint) { Texts.Add(text); }
 		public void DrawPath(Path path, Paint paint) { }
 		public void DrawPaint(Paint paint) { }
 	}
