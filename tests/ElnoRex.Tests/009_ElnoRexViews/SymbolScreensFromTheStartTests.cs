@@ -57,7 +57,8 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         // The index rows (主要指数's navToChart, ランキング's 業種別指数) open the index's chart, whose title (its
-        // symbol panel's name) is the name the chart's reply carries (the row's name is not handed on).
+        // symbol panel's name) is the name the chart's reply carries (the row's name is not handed on); its
+        // chart set holds the reply's bars once the sessions came (around the index's price, 15,150.25).
         [Fact]
         public void AnIndexOpensItsChart() {
             FromTheHomePage((app, vMgr, home) => {
@@ -65,6 +66,9 @@ namespace ElnoRex.Tests.ViewsTests {
                 Assert.IsType<ChartPageView>(vMgr.ViewFromVM(vm));
                 vm.OnActivate();
                 WaitFor(() => vm.SInfoVM.NameSub.Value == "見本総合指数" ? "" : null, "the index's name");
+                var chSet = ((ChartSetVal.UniChartSet)vm.CurChartSetSub.Value).SingleChartSet.Value;
+                var bars = WaitFor(() => chSet.DNodeDataOpt?.Value is { Length: > 1 } b ? b : null, "the chart's bars");
+                Assert.InRange(bars[bars.Length - 1].Close, 15150.25 * 0.98, 15150.25 * 1.02);
                 vm.OnDeactivate();
             });
         }
