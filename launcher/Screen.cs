@@ -1,5 +1,5 @@
 // The screen, the finger and the keyboard of the launcher: writes the page the app shows (titles,
-// labels, buttons, entries, images by file name, list rows with their headers) with a number beside
+// labels, buttons, entries, images by file name, list rows with their headers, charts by the texts they draw) with a number beside
 // each thing a finger can tap, and the dialog in front when the Android stand-in shows one; then
 // runs the user's steps (tap N, type N TEXT, pick N TEXT, swipe left/right, drag N M, back) as the platform
 // delivers a touch, a key or a drag to the app.
