@@ -110,5 +110,21 @@ namespace ElnoRex.Tests.ViewsTests {
                 } finally { Unsubscribe(shown); }
             });
         }
+
+        // A panel the server refuses (a symbol it does not have): the server's message, whose OK closes the panel.
+        [Fact]
+        public void APanelTheServerRefusesSaysWhyAndCloses() {
+            FromTheStart(app => {
+                var vMgr = PastTheWalkthrough();
+                SignIn(app);
+                var shown = Dialogs(app);
+                try {
+                    var panel = new OrderPanelVM(Commodity.Genbutsu, new Ticket(SecT.Kabushiki, "9999", ExchangeCode.Tse), FSharpOption<Side>.Some(Side.Buy), CashMrgn.Genbutsu, null, null, null);
+                    GlobalDef.postVMsg(vMgr.CurrentPageView.BindingContext, ViewMessage.NewVMShowAsPopup(panel));
+                    Assert.Equal("銘柄がありません。", WaitFor(() => shown.FirstOrDefault(), "the alert"));
+                    WaitFor(() => Descendants(app.MainPage).All(e => e.BindingContext != panel) ? "" : null, "the panel closed");
+                } finally { Unsubscribe(shown); }
+            });
+        }
     }
 }

@@ -368,7 +368,8 @@ namespace Trading.Orders
                     if (res is MELSALIN.Common.CommonUtil.ResultCommon<OPanelInfo, string>.Error err)
                     {
                         MELSALIN.Common.CommonUtil.disposeOpt(vm._reqDOpt);
-                        return ViewInteraction.showOKAlertThenClose(err.item, vm.postVMsg);
+                        FSharpAsync.StartImmediate(ViewInteraction.showOKAlertThenClose(err.item, vm.postVMsg), null);
+                        return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
                     }
                     OPanelInfo oInfo = ((MELSALIN.Common.CommonUtil.ResultCommon<OPanelInfo, string>.Success)res).item;
                     vm.setUpFromInfo(oInfo);
