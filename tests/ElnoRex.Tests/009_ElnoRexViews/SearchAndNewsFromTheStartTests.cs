@@ -65,6 +65,13 @@ namespace ElnoRex.Tests.ViewsTests {
                 Assert.Equal(new[] { "9901", "9903" }, Codes(result));
                 result.FirstThemeCmd.Execute(null);   // its related theme, 見本テーマ 食品
                 Assert.Equal(new[] { "9902" }, WaitFor(() => Codes(result).Length == 1 ? Codes(result) : null, "the related theme's rows"));
+                // its refine refines the related theme's list: 10万円～30万円 leaves none of it (試作食品 costs under 50,000)
+                result.RefineViewShowCmd.Execute(null);
+                var refine = WaitFor(() => Descendants(app.MainPage).Select(e => e.BindingContext).OfType<ThemeRefineCondVM>().FirstOrDefault(), "the refine");
+                var amount = typeof(ThemeRefineCondVM).GetField("_amountTypePickSub", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(refine);
+                amount.GetType().GetProperty("Value").SetValue(amount, Tuple.Create("10万円～30万円", Tuple.Create(Microsoft.FSharp.Core.FSharpOption<int>.Some(100000), Microsoft.FSharp.Core.FSharpOption<int>.Some(300000))));
+                refine.RefineExecCmd.Execute(null);
+                WaitFor(() => result.ResultCnt.Value == "検索結果：0件" ? "" : null, "the refined list, empty");
             });
         }
 

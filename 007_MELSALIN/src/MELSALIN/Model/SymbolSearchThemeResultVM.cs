@@ -33,6 +33,8 @@ namespace MELSALIN.Model
         private string _select = "";
         private ThemeRefineCondVM _refineCondVM = new ThemeRefineCondVM();
         private string _reqQp = "";
+        // the theme whose list is shown (the page's own, or a related theme opened from its detail)
+        private string _themeQp = "";
         private IDisposable _refineEvt = null;
 
         public SymbolSearchThemeResultVM(ThemeObj theme, FSharpFunc<Tuple<SymbolSearchThemeResultVM, BaseDef.SecT, string, string, BaseDef.ExchangeCode, string>, Unit> onTapF)
@@ -40,8 +42,6 @@ namespace MELSALIN.Model
         {
             this.theme = theme;
             this.onTapF = onTapF;
-            // _currentTheme starts as the theme passed in, while refine queries always use the
-            // original theme's key.
             _currentTheme = theme;
             _needLoginDelay = new ModelCommonUtil.NeedLoginDelay(this);
             postVMsg = new Trading.Orders.ThemeParsers.SearchResultPoster(this);
@@ -52,7 +52,8 @@ namespace MELSALIN.Model
             _secondTheme.Value = ListModule.TryItem(1, _relatedThemes);
             _relatedThemeCntSub.Value = _relatedThemes.Length;
             // the theme's symbols, until a refine rebuilds the query
-            _reqQp = $"ThemeID={theme.key}";
+            _themeQp = $"ThemeID={theme.key}";
+            _reqQp = _themeQp;
             _refineEvt = ObservableModule.Subscribe(new Trading.Orders.ThemeParsers.ForwardRefineExec { @this = this }, _refineCondVM.RefineExecEvt);
         }
 
@@ -158,9 +159,9 @@ namespace MELSALIN.Model
 
         internal void _evtRefineExec(RefineExecMsg msg)
         {
-            // The query string is rebuilt from scratch on each refine run, so earlier filter and
-            // sort terms never pile up.
-            _reqQp = $"ThemeID={theme.key}";
+            // The query string is rebuilt from the shown theme on each refine run, so earlier
+            // filter and sort terms never pile up.
+            _reqQp = _themeQp;
             var lower = msg.amountRange.Item1;
             var higher = msg.amountRange.Item2;
             string where;
@@ -205,7 +206,8 @@ namespace MELSALIN.Model
             // real asynchronous step runs on the calling thread.
             // The related theme's symbols load into this list through the same request as the
             // theme's own, keyed by the related theme's id.
-            _reqQp = $"ThemeID={themeObj.id}";
+            _themeQp = $"ThemeID={themeObj.id}";
+            _reqQp = _themeQp;
             LoadingVM.Init();
             LoadingVM.Start();
             var req = _reqQp + ForeignSetting.toParam(ForeignSetting.getSecTs(), null);
