@@ -672,12 +672,13 @@ namespace ElnoRex.StandIns
             };
         }
 
-        /// <summary>The P/L detail (AccountPLDetailVM): one row per settled sell inside the span DayBefore
-        /// names (SpanType: 1 前日 (from yesterday), 2 1週間, 3 今月, 4 先月, 5 今年, 6 昨年; none: all), and the totals.</summary>
+        /// <summary>The P/L detail (AccountPLDetailVM): one row per settled sell from DayFrom to DayTo (yyyyMMdd, the
+        /// かんたん mode's year and month) or inside the span DayBefore names (SpanType: 1 前日 (from yesterday), 2 1週間,
+        /// 3 今月, 4 先月, 5 今年, 6 昨年; none: all), and the totals.</summary>
         JObject ProfitAndLossDetail(NameValueCollection q)
         {
             DateTime today = DateTime.Today, month = new DateTime(today.Year, today.Month, 1), year = new DateTime(today.Year, 1, 1);
-            var (from, to) = q["DayBefore"] switch
+            var (from, to) = q["DayFrom"] != null ? (DateTime.ParseExact(q["DayFrom"], "yyyyMMdd", Inv), DateTime.ParseExact(q["DayTo"], "yyyyMMdd", Inv)) : q["DayBefore"] switch
             {
                 "1" => (today.AddDays(-1), today), "2" => (today.AddDays(-7), today), "3" => (month, today),
                 "4" => (month.AddMonths(-1), month.AddDays(-1)), "5" => (year, today),

@@ -114,6 +114,18 @@ namespace ElnoRex.Tests.MELSALINModel {
             lastMonth.OnActivate();
             Until(() => lastMonth.NothingVisibleSub.Value);
             Assert.Empty(lastMonth.ResultList);
+            // かんたん 損益明細: the month its year and month pickers chose (this month at the start)
+            var simple = new ElnoRex.FS.SimpleAccountPLDetailVM();
+            simple.OnActivate();
+            Until(() => simple.ResultList.Count == 1);
+            Assert.Single(simple.ResultList);
+            void Pick(string sub, int v) => ((MELSALIN.Common.CommonUtil.Subject<Tuple<string, int>>)typeof(AccountPLDetailVM)
+                .GetField(sub, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(simple)).Value = Tuple.Create("", v);
+            var prev = DateTime.Today.AddMonths(-1);
+            if (prev.Year != DateTime.Today.Year) Pick("_yearPickSub", prev.Year);
+            Pick("_monthPickSub", prev.Month);
+            Until(() => simple.NothingVisibleSub.Value);
+            Assert.Empty(simple.ResultList);
         }
 
         [Fact]

@@ -26,6 +26,8 @@ namespace ElnoRex.FS
 
         public SimpleAccountPLDetailVM() : base(null)
         {
+            // the view's year and month pickers choose the report's month
+            _isYearMonthFilter = true;
             _pairList = new ObservableCollection<PairCellVM<KVOwner>>();
             var this0 = new Microsoft.FSharp.Core.FSharpRef<SimpleAccountPLDetailVM>(this);
             var reload = new App.OrderFlow.AccountPLBindings.ReloadPairList { @this = this, this0 = this0 };

@@ -30,7 +30,7 @@ namespace MELSALIN.Model
         internal FSharpList<Tuple<string, int>> _monthPickItems;
 
         //年フィルタ年月フィルタフラグ
-        bool _isYearMonthFilter = false;
+        protected bool _isYearMonthFilter = false;
 
         #endregion
 
