@@ -12,6 +12,8 @@ namespace ElnoRex.Views
         public DataTemplate TextTemplate { get; set; }
         public DataTemplate UrlTemplate { get; set; }
         public DataTemplate DateTemplate { get; set; }
+        public DataTemplate AmountTemplate { get; set; }
+        public DataTemplate RateTemplate { get; set; }
 
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
@@ -27,6 +29,10 @@ namespace ElnoRex.Views
                         return UrlTemplate;
                     case EIRowType.Date:
                         return DateTemplate;
+                    case EIRowType.Amount:
+                        return AmountTemplate;
+                    case EIRowType.Rate:
+                        return RateTemplate;
                     // Row types without their own template fall back to text rather than failing.
                     default:
                         return TextTemplate;

@@ -10,25 +10,25 @@ namespace ElnoRex.Views
     /// </summary>
     public partial class SymbolInfoMarginView
     {
-        static readonly (string Title, string Key)[] MarginRows =
+        static readonly (string Title, string Key, string Format)[] MarginRows =
         {
-            ("信用日付", "ShinyouHiduke"),
-            ("売残", "GoukeiUriZan"), ("売残前週比", "GoukeiUriZanZenhi"),
-            ("一般売残", "IppanUriZan"), ("一般売残前週比", "IppanUriZanZenhi"),
-            ("制度売残", "SeidoUriZan"), ("制度売残前週比", "SeidoUriZanZenhi"),
-            ("買残", "GoukeiKaiZan"), ("買残前週比", "GoukeiKaiZanZenhi"),
-            ("一般買残", "IppanKaiZan"), ("一般買残前週比", "IppanKaiZanZenhi"),
-            ("制度買残", "SeidoKaiZan"), ("制度買残前週比", "SeidoKaiZanZenhi"),
-            ("信用倍率", "GoukeiShinyouBairitsu"), ("一般信用倍率", "IppanShinyouBairitsu"), ("制度信用倍率", "SeidoShinyouBairitsu"),
+            ("信用日付", "ShinyouHiduke", "yyyyMMdd@yyyy/MM/dd"),
+            ("売残", "GoukeiUriZan", "{0:N0}"), ("売残前週比", "GoukeiUriZanZenhi", "{0:+#,0.##;-#,0.##;0.##}"),
+            ("一般売残", "IppanUriZan", "{0:N0}"), ("一般売残前週比", "IppanUriZanZenhi", "{0:+#,0.##;-#,0.##;0.##}"),
+            ("制度売残", "SeidoUriZan", "{0:N0}"), ("制度売残前週比", "SeidoUriZanZenhi", "{0:+#,0.##;-#,0.##;0.##}"),
+            ("買残", "GoukeiKaiZan", "{0:N0}"), ("買残前週比", "GoukeiKaiZanZenhi", "{0:+#,0.##;-#,0.##;0.##}"),
+            ("一般買残", "IppanKaiZan", "{0:N0}"), ("一般買残前週比", "IppanKaiZanZenhi", "{0:+#,0.##;-#,0.##;0.##}"),
+            ("制度買残", "SeidoKaiZan", "{0:N0}"), ("制度買残前週比", "SeidoKaiZanZenhi", "{0:+#,0.##;-#,0.##;0.##}"),
+            ("信用倍率", "GoukeiShinyouBairitsu", "{0:#,0.00}"), ("一般信用倍率", "IppanShinyouBairitsu", "{0:#,0.00}"), ("制度信用倍率", "SeidoShinyouBairitsu", "{0:#,0.00}"),
         };
 
-        static readonly (string Title, string Key)[] NissyoukinRows =
+        static readonly (string Title, string Key, string Format)[] NissyoukinRows =
         {
-            ("日証金日付", "SyoukinHiduke"),
-            ("貸株新規", "KashikabuShinki"), ("貸株返済", "KashikabuHensai"), ("貸株残", "KashikabuZan"), ("貸株残前日比", "KashikabuZanZenhi"),
-            ("融資新規", "YuushiShinki"), ("融資返済", "YuushiHensai"), ("融資残", "YuushiZan"), ("融資残前日比", "YuushiZanZenhi"),
-            ("差引新規", "SashihikiShinki"), ("差引返済", "SashihikiHensai"), ("差引残", "SashihikiZan"), ("差引残前日比", "SashihikiZanZenhi"),
-            ("貸借倍率", "TaishakuBairitsu"), ("回転日数", "KaitenNissuu"), ("逆日歩", "GyakuHibu"), ("日歩日数", "HibuNissuu"),
+            ("日証金日付", "SyoukinHiduke", "yyyyMMdd@yyyy/MM/dd"),
+            ("貸株新規", "KashikabuShinki", "{0:N0}"), ("貸株返済", "KashikabuHensai", "{0:N0}"), ("貸株残", "KashikabuZan", "{0:N0}"), ("貸株残前日比", "KashikabuZanZenhi", "{0:+#,0.##;-#,0.##;0.##}"),
+            ("融資新規", "YuushiShinki", "{0:N0}"), ("融資返済", "YuushiHensai", "{0:N0}"), ("融資残", "YuushiZan", "{0:N0}"), ("融資残前日比", "YuushiZanZenhi", "{0:+#,0.##;-#,0.##;0.##}"),
+            ("差引新規", "SashihikiShinki", "{0:N0}"), ("差引返済", "SashihikiHensai", "{0:N0}"), ("差引残", "SashihikiZan", "{0:N0}"), ("差引残前日比", "SashihikiZanZenhi", "{0:+#,0.##;-#,0.##;0.##}"),
+            ("貸借倍率", "TaishakuBairitsu", "{0:#,0.00}"), ("回転日数", "KaitenNissuu", "{0:#,0.##}"), ("逆日歩", "GyakuHibu", "{0:#,0.00}"), ("日歩日数", "HibuNissuu", "{0:N0}"),
         };
 
         private void InitializeComponent()

@@ -17,7 +17,7 @@ namespace ElnoRex.StandIns
         {
             int d = Digit(s);
             decimal shares = 1000000m * s.Code.Length;
-            // the last fiscal year (to March), the week's margin date (last Friday), the day before
+            // the last fiscal year (to March), the week's margin date (last Friday), the day before (days yyyyMMdd)
             DateTime fy = new DateTime(q.Time.Month > 3 ? q.Time.Year : q.Time.Year - 1, 3, 31);
             DateTime friday = q.Time.Date.AddDays(-(((int)q.Time.DayOfWeek + 1) % 7 + 1));
             string M(decimal perShare, decimal ratio) => Num(perShare * shares / 1000000m / ratio, 0);   // 百万円
@@ -27,7 +27,7 @@ namespace ElnoRex.StandIns
                 decimal r = key.StartsWith("CR_") ? 1m : 1.2m;
                 switch (key.Substring(3))
                 {
-                    case "KessanKi": return fy.ToString("yyyy/MM", Inv);
+                    case "KessanKi": return fy.ToString("yyyyMMdd", Inv);
                     case "Uriagedaka": return M(s.Base / 0.8m, r);
                     case "KeijouRieki": return M(s.Base / 10m, r);
                     case "JunRieki": return M(s.Base / 15m, r);
@@ -48,8 +48,8 @@ namespace ElnoRex.StandIns
             string Signed(long v) => (v > 0 ? "+" : "") + v.ToString(Inv);
             switch (key)
             {
-                case "ShinyouHiduke": return friday.ToString("yyyy/MM/dd", Inv);
-                case "SyoukinHiduke": return q.Time.Date.AddDays(-1).ToString("yyyy/MM/dd", Inv);
+                case "ShinyouHiduke": return friday.ToString("yyyyMMdd", Inv);
+                case "SyoukinHiduke": return q.Time.Date.AddDays(-1).ToString("yyyyMMdd", Inv);
                 case "KakuhoFlag": return "1";
                 case "SeidoKaiZan": return seidoKai;
                 case "IppanKaiZan": return ippanKai;

@@ -65,9 +65,9 @@ namespace ElnoRex.StandIns
                 case "MainExchange": return s.Exchange.ToString(Inv);
                 case "JsecCode": return s.IsStock ? "90" + s.Code.Substring(2) : "";
                 case "JSecCodeName": return s.IsStock ? "見本業種" + s.Code.Substring(3) : "";
-                // the detail's figures: a day's trading, a year's and the listing's range, all from the base
+                // the detail's figures: a day's trading, a year's and the listing's range, all from the base (days yyyyMMdd)
                 case "OpenPriceTime": case "HighPriceTime": case "LowPriceTime": return q.Time.ToString("HH:mm", Inv);
-                case "LastCloseTime": return q.Time.AddDays(-1).ToString("MM/dd", Inv);
+                case "LastCloseTime": return q.Time.AddDays(-1).ToString("yyyyMMdd", Inv);
                 case "TradVolume": return Volume(s, q);
                 case "TradValue": return Math.Round(Volume(s, q) * q.Price);
                 case "VWAP": return Num((q.High + q.Low + q.Price) / 3, s.Decimals);
@@ -79,11 +79,11 @@ namespace ElnoRex.StandIns
                 case "YearlyLowPrice": return Num(s.Base * 0.7m, s.Decimals);
                 case "ListedHighPrice": return Num(s.Base * 2m, s.Decimals);
                 case "ListedLowPrice": return Num(s.Base * 0.3m, s.Decimals);
-                case "YearlyHighDay": return q.Time.AddDays(-40).ToString("yyyy/MM/dd", Inv);
-                case "YearlyLowDay": return q.Time.AddDays(-200).ToString("yyyy/MM/dd", Inv);
-                case "ListedHighDay": return q.Time.AddYears(-3).ToString("yyyy/MM/dd", Inv);
-                case "ListedLowDay": return q.Time.AddYears(-9).ToString("yyyy/MM/dd", Inv);
-                case "SoukaiBi": return new DateTime(q.Time.Year, 6, 20).ToString("yyyy/MM/dd", Inv);
+                case "YearlyHighDay": return q.Time.AddDays(-40).ToString("yyyyMMdd", Inv);
+                case "YearlyLowDay": return q.Time.AddDays(-200).ToString("yyyyMMdd", Inv);
+                case "ListedHighDay": return q.Time.AddYears(-3).ToString("yyyyMMdd", Inv);
+                case "ListedLowDay": return q.Time.AddYears(-9).ToString("yyyyMMdd", Inv);
+                case "SoukaiBi": return new DateTime(q.Time.Year, 6, 20).ToString("yyyyMMdd", Inv);
                 case "P_PER": return Num(q.Price / (s.Base / 15m), 2);
                 case "P_PBR": return Num(q.Price / (s.Base / 1.2m), 2);
                 case "HaitouRimawari": return Num(s.Base / 100m / q.Price * 100m * 2, 2);

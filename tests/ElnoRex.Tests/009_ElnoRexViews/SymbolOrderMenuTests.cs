@@ -23,7 +23,7 @@ namespace ElnoRex.Tests.ViewsTests {
                 SignIn(app);
                 var detail = (SymbolInfoContainerVM)navUtil.getSymbolDetailVM.Invoke(SecT.Kabushiki, "9901", ExchangeCode.Tse, "見本電機", FSharpOption<string>.Some("SymbolDetailView"));
                 GlobalDef.postVMsg(vMgr.CurrentPageView.BindingContext, ViewMessage.NewVMShowAsNavPush(detail));
-                WaitFor(() => Descendants(app.MainPage).OfType<Label>().FirstOrDefault(l => l.Text == "4000000"), "the detail's figures");   // 発行済株式数
+                WaitFor(() => Descendants(app.MainPage).OfType<Label>().FirstOrDefault(l => l.Text == "4,000,000"), "the detail's figures");   // 発行済株式数
                 detail.ShowOrdTypeSeleCmd.Execute(null);
                 try {
                     body(app, Shown<OrderTypeSelectViewModel>(app));

@@ -53,6 +53,10 @@ namespace ElnoRex.Tests.ViewsTests {
                 var rows = ((EnterpriseInfoVM)tabs.CurrentVM()).ItemList;
                 WaitFor(() => rows.Count == 6 ? rows : null, "company rows");
                 Assert.Equal(("ホームページ", "https://example.com/9901", EIRowType.URL), (rows[5].Title, rows[5].Value, rows[5].Type));
+                // the figures grouped as the app's other screens show them
+                var cells = ((ITemplatedItemsView<Cell>)Descendants(app.MainPage).OfType<ListView>().Single(l => l.ItemsSource == rows)).TemplatedItems;
+                Assert.Equal("最低購入金額|" + decimal.Parse(rows[3].Value).ToString("N0"), Texts(((ViewCell)cells[3]).View));
+                Assert.Equal("配当利回り|" + decimal.Parse(rows[4].Value).ToString("#,0.##") + "%", Texts(((ViewCell)cells[4]).View));
             });
         }
 
@@ -79,13 +83,14 @@ namespace ElnoRex.Tests.ViewsTests {
             FromTheHomePage((app, vMgr, home) => {
                 Detail(home, "SymbolDetailView");
                 Shows(app, "東証");
-                Shows(app, "4000000");   // 発行済株式数
+                Shows(app, "4,000,000");   // 発行済株式数
+                Shows(app, DateTime.Now.Year + "/06/20");   // 株主総会日
                 var vm = (SymbolDetailViewModel)WaitFor(() => Descendants(app.MainPage).OfType<SymbolDetailPageView>().FirstOrDefault(), "detail").BindingContext;
                 Assert.Equal(new[] { "詳細", "業績", "信用残" }, new[] { vm.DVM, vm.RVM, vm.MVM }.Select(b => b.NameSub.Value));
                 vm.RVM.Command.Execute(null);
-                Shows(app, "6250");      // 売上高
+                Shows(app, "6,250");      // 売上高
                 vm.MVM.Command.Execute(null);
-                Shows(app, "80000");     // 買残
+                Shows(app, "80,000");     // 買残
             });
         }
 

@@ -88,8 +88,8 @@ namespace MELSALIN.Model {
             new Tuple<string, string, EIRowType>("Description", "会社概要", EIRowType.Text),
             new Tuple<string, string, EIRowType>("EstablishedDate", "設立日", EIRowType.Date),
             new Tuple<string, string, EIRowType>("ListedDate", "上場日", EIRowType.Date),
-            new Tuple<string, string, EIRowType>("EzTradableValue", "最低購入金額", EIRowType.Text),
-            new Tuple<string, string, EIRowType>("HaitouRimawari", "配当利回り", EIRowType.Text),
+            new Tuple<string, string, EIRowType>("EzTradableValue", "最低購入金額", EIRowType.Amount),
+            new Tuple<string, string, EIRowType>("HaitouRimawari", "配当利回り", EIRowType.Rate),
             new Tuple<string, string, EIRowType>("HomePage", "ホームページ", EIRowType.URL) });
 
         //外部公開データソース

@@ -22,7 +22,9 @@ namespace MELSALIN.Model
     {
         Text = 0,
         URL = 1,
-        Date = 2
+        Date = 2,
+        Amount = 3,
+        Rate = 4
     }
 
     [Serializable]
