@@ -157,6 +157,15 @@ namespace ElnoRex.Tests.TradingChart {
             Assert.All(r.Item1, t => Assert.True(t.Item1));
         }
 
+        [Fact]
+        public void YLabelsOfASmallRangeAreValuesNotUnits() {
+            // 0..10 with one decimal is counted in units of 0.1: the step of 20 units gives the
+            // values 2, 4, 6 and 8 (a sector index's 1500..1516 scale the same way).
+            var r = Trading.Chart.Util.LabelPositions(100, 10, 10, 5, 0, 10, FSharpOption<int>.Some(1), false, false);
+            Assert.Equal(0.1, r.Item2, 10);
+            Assert.Equal(new[] { 2.0, 4.0, 6.0, 8.0 }, r.Item1.Select(t => Math.Round(t.Item2, 6)).ToArray());
+        }
+
         static ProcessorBase.TypedSeriesPair TypedSeriesPairOf(ProcessorBase.SeriesPair<ChDatum> p) => ProcessorBase.TypedSeriesPair.NewChDatumSerPair(p);
     }
 }

@@ -44,14 +44,15 @@ namespace Trading.Chart
         /// <summary>
         /// Places the label of unit curUnit when its position (from the minimum, in pixels) lies
         /// between lowPos and highPos, or below lowPos when labels under the minimum are wanted.
-        /// Gives whether it was placed and the labels so far (newest first, in units).
+        /// Gives whether it was placed and the labels so far (newest first, as values: the unit
+        /// times toValRatio).
         /// </summary>
         internal static Tuple<bool, FSharpList<Tuple<bool, double>>> AddLabel(bool withUnderMin, double toValRatio, double unitToPosRatio, double minUnit, double lowPos, double highPos, FSharpList<Tuple<bool, double>> acc, bool isMajor, double curUnit)
         {
             double pos = (curUnit - minUnit) * unitToPosRatio;
             if (pos <= highPos && (pos >= lowPos || withUnderMin))
             {
-                return new Tuple<bool, FSharpList<Tuple<bool, double>>>(true, FSharpList<Tuple<bool, double>>.Cons(new Tuple<bool, double>(isMajor, curUnit), acc));
+                return new Tuple<bool, FSharpList<Tuple<bool, double>>>(true, FSharpList<Tuple<bool, double>>.Cons(new Tuple<bool, double>(isMajor, curUnit * toValRatio), acc));
             }
             return new Tuple<bool, FSharpList<Tuple<bool, double>>>(false, acc);
         }
