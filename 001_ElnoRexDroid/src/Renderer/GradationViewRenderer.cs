@@ -8,6 +8,8 @@ using System.Linq;
 using ElnoRex.Controls;
 using Xamarin.Forms;
 
+[assembly: ExportRenderer(typeof(GradationView), typeof(ElnoRex.Droid.Renderer.GradationViewRenderer))]
+
 namespace ElnoRex.Droid.Renderer
 {
 	/// <summary>

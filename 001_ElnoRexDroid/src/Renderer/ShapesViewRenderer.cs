@@ -10,6 +10,8 @@ using Android.Graphics;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(ShapesView), typeof(ElnoRex.Droid.Renderer.ShapesViewRenderer))]
+
 namespace ElnoRex.Droid.Renderer
 {
 	public class ShapesViewRenderer : BoxRenderer

@@ -4,6 +4,9 @@ using AppCommon;
 using Xamarin.Forms.Platform.Android;
 using AppCommon.Utils;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.Slider), typeof(ElnoRex.Droid.Renderer.CustomSliderRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.Switch), typeof(ElnoRex.Droid.Renderer.CustomSwitchRenderer))]
+
 namespace ElnoRex.Droid.Renderer
 {
 	/// <summary>

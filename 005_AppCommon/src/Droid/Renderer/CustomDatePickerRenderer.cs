@@ -7,6 +7,8 @@ using Android.Views;
 using Android.Graphics;
 using Android.Graphics.Drawables.Shapes;
 
+[assembly: ExportRenderer(typeof(CustomDatePicker), typeof(AppCommon.Droid.Renderer.CustomDatePickerRenderer))]
+
 namespace AppCommon.Droid.Renderer
 {
    /// <summary>

@@ -10,6 +10,8 @@ using Android.Graphics;
 using MELSALIN.Common;
 using MELSALIN.Model;
 
+[assembly: ExportRenderer(typeof(CustomWebView), typeof(AppCommon.Droid.Renderer.CustomWebViewRenderer))]
+
 namespace AppCommon.Droid.Renderer
 {
    /// <summary>

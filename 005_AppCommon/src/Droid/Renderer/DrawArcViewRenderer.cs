@@ -6,6 +6,8 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(DrawArcView), typeof(AppCommon.Droid.Renderer.DrawArcViewRenderer))]
+
 namespace AppCommon.Droid.Renderer
 {
    /// <summary>

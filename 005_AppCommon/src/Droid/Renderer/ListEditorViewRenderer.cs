@@ -5,6 +5,8 @@ using AppCommon.Controls;
 using AppCommon.Views;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ListEditorView), typeof(AppCommon.Droid.Renderer.ListEditorViewRenderer))]
+
 namespace AppCommon.Droid.Renderer
 {
    /// <summary>

@@ -2,6 +2,8 @@ using Android.Content;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(AppCommon.Controls.LongLabel), typeof(AppCommon.Droid.Renderer.LongLabelRenderer))]
+
 namespace AppCommon.Droid.Renderer
 {
     /// <summary>

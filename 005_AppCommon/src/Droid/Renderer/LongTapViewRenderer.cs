@@ -5,6 +5,8 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(LongTapView), typeof(AppCommon.Droid.Renderer.LongTapViewRenderer))]
+
 namespace AppCommon.Droid.Renderer
 {
     /// <summary>

@@ -8,6 +8,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using MELSALIN.Common;
 
+[assembly: ExportRenderer(typeof(AppCommon.Controls.MyLabel), typeof(AppCommon.Droid.Renderer.MyLabelRenderer))]
+
 namespace AppCommon.Droid.Renderer
 {
    /// <summary>

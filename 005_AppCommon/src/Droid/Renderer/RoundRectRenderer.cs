@@ -6,6 +6,8 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(RoundRectView), typeof(AppCommon.Droid.Renderer.RoundRectRenderer))]
+
 namespace AppCommon.Droid.Renderer
 {
     /// <summary>

@@ -7,6 +7,8 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(SeparaterView), typeof(AppCommon.Droid.Renderer.SeparaterRenderer))]
+
 namespace AppCommon.Droid.Renderer
 {
     /// <summary>

@@ -3,6 +3,8 @@ using AppCommon.Droid;
 using AppCommon.Controls;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ShadowFrame), typeof(AppCommon.Droid.Renderer.ShadowFrameRenderer))]
+
 namespace AppCommon.Droid.Renderer
 {
     /// <summary>
