@@ -115,6 +115,8 @@ namespace ElnoRex.Controls {
             // Taps on the overlay view go through OnTapped, so the enabled check and the flash run
             // before the command.
             _tapview.Command = new Command(() => OnTapped());
+            // A press held steps again at the buttons' intervals (a press with none has no repeat to start).
+            _tapview.Intervals = AppCommon.UIUtil.BtnIntervals;
         }
 
         protected override void OnBindingContextChanged() {
