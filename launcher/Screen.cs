@@ -112,6 +112,9 @@ sealed class Screen
 			tap = RendererTouch(inertia, new Point(card.TranslationX + card.Width / 2, card.Height / 2));
 		// A chart takes a finger's touch through its renderer (in its middle), as a phone delivers it.
 		if (touchable && element is ChartView2 chart) tap = RendererTouch(chart, new Point(chart.Width / 2, chart.Height / 2));
+		// A ± of a number box (a long-tap area) takes the finger's press and release through its renderer.
+		if (touchable && element is AppCommon.Controls.LongTapView longTap && longTap.IsEnabled)
+			tap = RendererTouch(longTap, new Point(longTap.Width / 2, longTap.Height / 2));
 		if (strip != null) _strips[element] = strip;
 		var text = Describe(element);
 		if (tap != null) text = $"[{Number(tap, element)}] " + (text ?? "[tap]" + TapHint(element));
@@ -251,21 +254,26 @@ sealed class Screen
 	};
 
 	/// <summary>
-	/// A finger's touch on a view whose renderer takes the raw touches (the theme cards' carousel):
-	/// down and up at one place (in the view's units), delivered to the renderer registered for it
-	/// as Android delivers them, in pixels; null when no renderer is registered for the view.
+	/// A finger's touch on a view whose renderer takes the raw touches (the theme cards' carousel,
+	/// a ±, the list editor): down at the first place, a move to each next one, up at the last (in
+	/// the view's units), delivered to the renderer registered for it as Android delivers them, in
+	/// pixels, its view in its parent's; the rest of the gesture only when the view took the down.
+	/// Null when no renderer is registered for the view.
 	/// </summary>
-	static Action RendererTouch(VisualElement view, Point at)
+	static Action RendererTouch(VisualElement view, params Point[] path)
 	{
 		if (Xamarin.Forms.Internals.Registrar.Registered.GetHandlerType(view.GetType()) == null) return null;
 		return () =>
 		{
 			var renderer = Xamarin.Forms.Platform.Android.RendererFactory.GetRenderer(view);
+			Xamarin.Forms.Platform.Android.RendererFactory.GetRenderer((VisualElement)view.Parent).ViewGroup.AddView(renderer.View);
 			renderer.Tracker.UpdateLayout();
 			var density = renderer.View.Context.Resources.DisplayMetrics.Density;
-			float x = (float)(at.X * density), y = (float)(at.Y * density);
-			renderer.View.OnTouchEvent(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Down, new[] { x }, new[] { y }));
-			renderer.View.OnTouchEvent(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Up, new[] { x }, new[] { y }));
+			Android.Views.MotionEvent At(Android.Views.MotionEventActions action, Point at) =>
+				new Android.Views.MotionEvent(action, new[] { (float)(at.X * density) }, new[] { (float)(at.Y * density) });
+			if (!renderer.View.DispatchTouchEvent(At(Android.Views.MotionEventActions.Down, path[0]))) return;
+			foreach (var at in path.Skip(1)) renderer.View.DispatchTouchEvent(At(Android.Views.MotionEventActions.Move, at));
+			renderer.View.DispatchTouchEvent(At(Android.Views.MotionEventActions.Up, path[path.Length - 1]));
 		};
 	}
 
@@ -427,8 +435,8 @@ sealed class Screen
 	}
 
 	/// <summary>
-	/// A finger's drag in the list editor in front, as its renderer delivers it: pressed on the
-	/// reorder handle of row N (rows counted from 1 as they stand), moved to row M's place, released.
+	/// A finger's drag in the list editor in front, through its renderer: pressed on the reorder
+	/// handle of row N (rows counted from 1 as they stand), moved to row M's place, released.
 	/// </summary>
 	bool Drag(string from, string to, out string error)
 	{
@@ -445,9 +453,8 @@ sealed class Screen
 			error = $"the list has rows 1 to {count}";
 			return false;
 		}
-		editor.Begin((n - 0.5) * editor.RowHeight);
-		editor.Move((m - 0.5) * editor.RowHeight);
-		editor.End();
+		var handle = editor.Width - editor.ReOrderAreaWidth / 2;
+		RendererTouch(editor, new Point(handle, (n - 0.5) * editor.RowHeight), new Point(handle, (m - 0.5) * editor.RowHeight))();
 		return true;
 	}
 }

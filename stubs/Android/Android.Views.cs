@@ -140,6 +140,18 @@ namespace Android.Views
 
 		public virtual void Draw(Canvas canvas) { }
 		public virtual bool OnTouchEvent(MotionEvent e) => false;
+
+		/// <summary>A touch as Android delivers it: to the Touch listener first (handled unless it says not), else to OnTouchEvent; true when the view takes it.</summary>
+		public virtual bool DispatchTouchEvent(MotionEvent e)
+		{
+			if (Touch != null)
+			{
+				var args = new TouchEventArgs(true, e);
+				Touch(this, args);
+				if (args.Handled) return true;
+			}
+			return OnTouchEvent(e);
+		}
 		protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
 		protected virtual void OnDetachedFromWindow() { }
 	}
@@ -158,6 +170,24 @@ namespace Android.Views
 		public bool DisallowIntercept { get; private set; }
 
 		public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
+
+		/// <summary>Puts a child view in this group, which becomes its parent.</summary>
+		public void AddView(View child) { child.Parent = this; }
+
+		/// <summary>
+		/// A touch on the group where no child view takes it (the stand-in lays out none): a down
+		/// clears the disallow flag and is offered to OnInterceptTouchEvent, then the group itself
+		/// takes each event as a view does.
+		/// </summary>
+		public override bool DispatchTouchEvent(MotionEvent ev)
+		{
+			if (ev.Action == MotionEventActions.Down)
+			{
+				DisallowIntercept = false;
+				OnInterceptTouchEvent(ev);
+			}
+			return base.DispatchTouchEvent(ev);
+		}
 
 		public virtual void RequestDisallowInterceptTouchEvent(bool disallowIntercept)
 		{
