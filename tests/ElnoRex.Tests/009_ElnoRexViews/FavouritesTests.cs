@@ -87,6 +87,27 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
+        public void AFingersDragOfTheFirstRowsHandleThroughTheEditorsRendererPutsItSecond() {
+            FromTheHomePage(mgr => {
+                mgr.UpdateSheet(0, "シート1", ListModule.OfArray(new[] { Item("9901", "見本電機"), Item("9903", "架空商事") }), Done(() => { }));
+                Application.Current.MainPage.Layout(new Rectangle(0, 0, 360, 640));
+                var editor = new ElnoRex.Views.SimpleSymbolListSheetEditPageView { BindingContext = new ElnoRex.FS.SimpleSymbolListSheetEditVM(0, null) };
+                editor.Layout(new Rectangle(0, 0, 360, 640));
+                var rows = Descendants(editor).OfType<AppCommon.Views.ListEditorView>().Single();
+                // as Android lays it out in its parent and delivers a finger's touches, in pixels
+                var renderer = new AppCommon.Droid.Renderer.ListEditorViewRenderer(new Android.App.Activity());
+                renderer.SetElement(rows);
+                new Android.Views.ViewGroup(renderer.Context).AddView(renderer);
+                renderer.Tracker.UpdateLayout();
+                float d = renderer.Context.Resources.DisplayMetrics.Density, x = (float)(rows.Width - 20) * d;
+                foreach (var (action, y) in new[] { (Android.Views.MotionEventActions.Down, 25f), (Android.Views.MotionEventActions.Move, 75f), (Android.Views.MotionEventActions.Up, 75f) })
+                    renderer.DispatchTouchEvent(new Android.Views.MotionEvent(action, new[] { x }, new[] { y * d }));
+                var vm = (AppCommon.Views.ListEditorVM)rows.BindingContext;
+                Assert.Equal(vm.StartItems.Reverse(), vm.EditedItemsSub.Value);
+            });
+        }
+
+        [Fact]
         public void TheSimpleModesConfirmedRemovalIsSavedForTheNextStart() {
             FromTheHomePage(mgr => {
                 mgr.UpdateSheet(0, "シート1", ListModule.OfArray(new[] { Item("9901", ""), Item("9902", "") }), Done(() => { }));
