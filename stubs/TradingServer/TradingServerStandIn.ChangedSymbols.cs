@@ -1,9 +1,9 @@
 // Stand-in for the trading server (see TradingServerStandIn.cs): the changed-symbol lists of the
 // マーケット tab's 銘柄異動 (ChangedSymbolVMBase.apiTtoApi's requests), from a small made-up table of
-// changes: two of the table's own stocks (TradingServerStandIn.Symbols.cs) and one made-up US stock,
-// dated from today, with the keys the list's parser (SymbolChangeHelpers) and rows read. The 日本株
-// and 米国株 screens send the same request for a kind both have (新規上場, 株式分割・併合, 商号変更), so
-// the table holds only kinds of one market.
+// changes: the table's own stocks (TradingServerStandIn.Symbols.cs), one made-up new listing and one
+// made-up US stock, dated from today, with the keys the list's parser (SymbolChangeHelpers) and rows
+// read. The 日本株 and 米国株 screens send the same request for a kind both have (新規上場, 株式分割・併合,
+// 商号変更), so such a kind's row answers both screens alike.
 using System;
 using System.Collections.Specialized;
 using System.Linq;
@@ -37,9 +37,20 @@ namespace ElnoRex.StandIns
         /// <summary>The made-up changes, each with the kind (request) it is listed under.</summary>
         static (string Kind, JObject Row)[] Changes(DateTime today)
         {
-            Sym food = FindSymbol("9902"), trade = FindSymbol("9903");
+            Sym elec = FindSymbol("9901"), food = FindSymbol("9902"), trade = FindSymbol("9903");
             return new[]
             {
+                // 新規上場: a made-up company lists on 東証 in three weeks (仮条件 shown, its price decided in ten days).
+                ("IPOSymbol", ChangeRow("9904", "見本新興", ExchangeName(1), today.AddDays(21), new JObject
+                {
+                    ["RecruitPrice"] = "1500", ["LowerTemporaryPrice"] = "1400", ["UpperTemporaryPrice"] = "1600",
+                    ["PriceDicisionDate"] = today.AddDays(10).ToString("yyyyMMdd", Inv), ["TemporaryDicisionDate"] = today.AddDays(3).ToString("yyyyMMdd", Inv),
+                    ["TradingUnit"] = "100",
+                })),
+                // 株式分割・併合: 見本電機 splits each share in two (権利落ち日 in two weeks).
+                ("ChangedCapitalSymbol", ChangeRow(elec.Code, elec.Name, ExchangeName(elec.Exchange), today.AddDays(14), new JObject { ["ChangedContents"] = "株式分割", ["WariateRitsu"] = "1:2" })),
+                // 商号変更: 架空商事 takes a new name next month.
+                ("ChangedBusinessNameSymbol", ChangeRow(trade.Code, trade.Name, ExchangeName(trade.Exchange), today.AddDays(30), new JObject { ["NewName"] = "架空ホールディングス" })),
                 // 単元株変更: 試作食品's trading unit went from 1,000 to the 100 shares it trades in now.
                 ("ChangedUnitSymbol", ChangeRow(food.Code, food.Name, ExchangeName(food.Exchange), today.AddDays(-20), new JObject { ["TradingUnit"] = "1000", ["NewTradingUnit"] = "100" })),
                 // 上場市場変更: 架空商事 moves its listing from 名証 to 東証 next month.
