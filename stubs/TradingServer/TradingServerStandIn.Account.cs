@@ -137,8 +137,10 @@ namespace ElnoRex.StandIns
                         // The account's master (SetJrNisaSupport, VipVM): AccountMaster.IsJrNISAAccount as SetAccountType set it.
                         return new JObject { ["Result"] = 0, ["IsVipUser"] = false, ["AccountMaster"] = new JObject { ["IsJrNISAAccount"] = IsJrNisa() } }.ToString();
                     case "GetNisaOpenAccount":
-                        // The NISA account (SetJrNISAVM): the day it opened, 30 days ago, as an OLE date (Account) and a date (Date).
-                        return new JObject { ["Result"] = 0, ["Account"] = DateTime.Today.AddDays(-30).ToOADate(), ["Date"] = DateTime.Today.AddDays(-30) }.ToString();
+                        // The NISA account (SetJrNISAVM): the day it opened, 30 days ago (Date), and as an OLE date (Account)
+                        // the account type the switch set, by the app's rule: up to 120 days before now 一般NISA, 120 to 121 ジュニアNISA.
+                        var nisaAccount = IsJrNisa() ? DateTime.Now.AddDays(-120.5).ToOADate() : DateTime.Today.AddDays(-30).ToOADate();
+                        return new JObject { ["Result"] = 0, ["Account"] = nisaAccount, ["Date"] = DateTime.Today.AddDays(-30) }.ToString();
                     case "SetAccountType":
                         // {Type}: 1 the general account, 2 the Junior NISA account; the reply carries the
                         // type and the account's master as it is now (SetJrNISAUtil.setAccTypeResParser).
@@ -256,22 +258,27 @@ namespace ElnoRex.StandIns
                 // this week's Friday (on a weekend the coming one), so 今週中 is the last flagged.
                 ["ExpireList"] = new JArray(Enumerable.Range(0, 14).Select(i => DateTime.Today.AddDays(i)).Where(d => d.DayOfWeek is not (DayOfWeek.Saturday or DayOfWeek.Sunday)).Select(d => new JObject
                     { ["Caption"] = d.ToString("MM/dd", Inv), ["ExpireDay"] = Day(d), ["IsDefault"] = d <= DateTime.Today.AddDays((12 - (int)DateTime.Today.DayOfWeek) % 7) })),
-                // The buying power of the trade: cash, or margin (CashMargin 2 new, 3 closing).
-                ["Asset"] = (string)b["CashMargin"] is "2" or "3" ? Rows(("信用新規建余力", MarginPower, "円")) : Rows(("現物買付可能額", cash - Reserved, "円")),
+                // The buying power of the trade: cash, or margin (CashMargin 2 new, 3 closing); a cash sell's (Side 1)
+                // is the shares of the symbol held, less those working sells hold back.
+                ["Asset"] = (string)b["CashMargin"] is "2" or "3" ? Rows(("信用新規建余力", MarginPower, "円"))
+                    : (string)b["Side"] == "1" ? Rows(("売却可能数量", positions.Where(p => p.Sym == s && p.CashMargin == 1).Sum(p => p.Qty)
+                        - orders.Where(o => o.State == 1 && o.Sym == s && o.Side == 1 && o.CashMargin == 1).Sum(o => o.Qty), "株"))
+                    : Rows(("現物買付可能額", cash - Reserved, "円")),
                 // The account's positions of the symbol, which a sell or a closing order settles.
                 ["PositionSummary"] = new JArray(Sums(positions.Where(p => p.Sym == s))),
             };
         }
 
         /// <summary>
-        /// The board order panel (板注文, OrderFullBoardVM: its first reply's Symbol and expiry days,
-        /// then OrderBoardAsync's OrderingList, PositionSummaryReal and Asset): the order panel's
-        /// reply with the symbol's working orders and its positions.
+        /// The board order panel (板注文, OrderFullBoardVM: its first reply's Symbol with its ExpireDay,
+        /// today as yyyyMMdd, then OrderBoardAsync's OrderingList, PositionSummaryReal and Asset): the
+        /// order panel's reply with the symbol's working orders and its positions.
         /// </summary>
         JObject OrderBookPanel(NameValueCollection q)
         {
             var r = OrderPanel(PanelAsked(q));
             if ((int)r["Result"] != 0) return r;
+            r["Symbol"]["ExpireDay"] = int.Parse(Day(DateTime.Today), Inv);
             r["OrderingList"] = new JArray(orders.Where(o => o.State == 1 && o.Sym.Code == (string)r["Symbol"]["Symbol"]).Select(o =>
             {
                 var row = OrderRow(o);
@@ -593,8 +600,9 @@ namespace ElnoRex.StandIns
             new JArray(rows.Select(r => new JObject { ["Name"] = r.name, ["Value"] = r.value.ToString("#,0", Inv), ["Unit"] = r.unit }));
 
         decimal StockValue => positions.Where(p => p.CashMargin == 1).Sum(p => PriceNow(p.Sym) * p.Qty);
-        /// <summary>Margin buying power: three times the free cash, less the open margin positions' value.</summary>
-        decimal MarginPower => (cash - Reserved) * 3 - positions.Where(p => p.CashMargin != 1).Sum(p => p.Price * p.Qty);
+        /// <summary>Margin buying power: three times the free cash, less the open margin positions' value and the working new margin orders'.</summary>
+        decimal MarginPower => (cash - Reserved) * 3 - positions.Where(p => p.CashMargin != 1).Sum(p => p.Price * p.Qty)
+            - orders.Where(o => o.State == 1 && o.CashMargin == 2).Sum(o => o.Price * o.Qty);
         decimal Reserved => orders.Where(o => o.State == 1 && o.Side == 2 && o.CashMargin == 1).Sum(o => o.Price * o.Qty);
 
         /// <summary>The asset summary (AccountAssetSummaryVM.convF): Asset's sections and the shortage flag.</summary>
@@ -701,21 +709,28 @@ namespace ElnoRex.StandIns
             };
         }
 
-        /// <summary>The trade history (TradeHistoryVM): one row per executed order, executed from DayFrom to DayTo (yyyy/MM/dd) when given.</summary>
+        /// <summary>
+        /// The trade history (TradeHistoryVM): one row per executed order, delivered (two days after the
+        /// execution) from DayFrom to DayTo (yyyy/MM/dd) when given, of the Symbol (code or name) and Side sent.
+        /// </summary>
         JObject TradeHistory(NameValueCollection q) => new JObject
         {
             ["Result"] = 0,
-            ["ResultList"] = new JArray(orders.Where(o => o.State == 2 && (q["DayFrom"] == null || string.CompareOrdinal(o.Updated.ToString("yyyy/MM/dd", Inv), q["DayFrom"]) >= 0)
-                && (q["DayTo"] == null || string.CompareOrdinal(o.Updated.ToString("yyyy/MM/dd", Inv), q["DayTo"]) <= 0)).Select(o => new JObject
+            ["ResultList"] = new JArray(orders.Where(o => o.State == 2 && (q["DayFrom"] == null || string.CompareOrdinal(DelivDay(o), q["DayFrom"]) >= 0)
+                && (q["DayTo"] == null || string.CompareOrdinal(DelivDay(o), q["DayTo"]) <= 0)
+                && (q["Symbol"] == null || o.Sym.Code.Contains(q["Symbol"]) || o.Sym.Name.Contains(q["Symbol"]))
+                && (q["Side"] == null || o.Side.ToString(Inv) == q["Side"])).Select(o => new JObject
             {
                 ["SymbolCode"] = o.Sym.Code, ["SymbolName"] = o.Sym.Name, ["SecurityType"] = o.Sym.SecT, ["SecurityTypeText"] = "株式",
                 ["Side"] = o.Side, ["SideText"] = o.Side == 2 ? "買" : "売", ["TradeSummaryCodeText"] = o.CashMargin == 1 ? "現物" : "信用",
                 ["AccountTypeText"] = (int?)o.Sent["AccountType"] == 2 ? "一般" : "特定",
-                ["ExecutionDayText"] = o.Updated.ToString("yyyy/MM/dd", Inv), ["DelivDayText"] = o.Updated.AddDays(2).ToString("yyyy/MM/dd", Inv),
+                ["ExecutionDayText"] = o.Updated.ToString("yyyy/MM/dd", Inv), ["DelivDayText"] = DelivDay(o),
                 ["Qty"] = o.Qty, ["QtyUnit"] = "株", ["Price"] = o.ExecPrice, ["PriceUnit"] = "円",
                 ["DeliveryValue"] = (o.ExecPrice * o.Qty * (o.Side == 2 ? -1 : 1)) - o.Commission, ["DeliveryValueUnit"] = "円", ["TotalCommission"] = o.Commission,
             })),
         };
+
+        static string DelivDay(Order o) => o.Updated.AddDays(2).ToString("yyyy/MM/dd", Inv);
 
         /// <summary>The commission courses (AccountCommissionSettingVM's comListParser, AccountCommissionVM's rows).</summary>
         static readonly (int type, int code, string name)[] Courses = { (0, 1, "標準コース"), (0, 2, "定額コース"), (1, 1, "電話標準コース") };

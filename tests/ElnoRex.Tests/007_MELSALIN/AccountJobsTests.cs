@@ -100,7 +100,11 @@ namespace ElnoRex.Tests.MELSALINModel {
             Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Buy, PriceT.Nariyuki, 0m), false));
             Run(OU.doOrder(Commodity.Genbutsu, Order(Side.Sell, PriceT.Nariyuki, 0m), false));
             var history = new TradeHistoryVM();
+            var refine = (TradeHistoryRefineVM)typeof(TradeHistoryVM).GetField("_refineVM", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(history);
             history.OnActivate();
+            // the range of delivery days up to the trades' (two days on)
+            refine.DayTo = DateTime.Today.AddDays(2);
+            refine.OnRefineExecEvt();
             Until(() => history.ResultList.Count == 2);
             Assert.Equal(new[] { "買", "売" }, history.ResultList.Select(r => r.KeyValues["SideText"]));
             var pl = new AccountPLDetailVM(null);
@@ -135,9 +139,11 @@ namespace ElnoRex.Tests.MELSALINModel {
             // the refine panel's view model, as the screen's 絞り込み shows it
             var refine = (TradeHistoryRefineVM)typeof(TradeHistoryVM).GetField("_refineVM", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(history);
             history.OnActivate();
+            refine.DayTo = DateTime.Today.AddDays(2);   // the trade's delivery day, two days on
+            refine.OnRefineExecEvt();
             Until(() => history.ResultList.Count == 1);
             Assert.Single(history.ResultList);
-            refine.DayTo = DateTime.Today.AddDays(-1);
+            refine.DayTo = DateTime.Today.AddDays(1);
             refine.OnRefineExecEvt();
             Until(() => history.NothingVisSub.Value);
             Assert.True(history.NothingVisSub.Value);   // the reply's rows: none
