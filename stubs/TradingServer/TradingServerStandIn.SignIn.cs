@@ -132,6 +132,12 @@ namespace ElnoRex.StandIns
                 + "<p>口座番号: " + enc(account.Id) + "</p><p>テーマ: " + enc(form["Theme"]) + "</p><p>画面: " + enc(form["Redirect"]) + "</p></body></html>";
         }
 
+        /// <summary>
+        /// The sign-on's base address (GET /SSO/, the SSOUrl the browser opens for クイック入金, with
+        /// no session of the app's): a plain HTML page titled お客様ページ that asks for a sign-in.
+        /// </summary>
+        const string SsoPage = "<html><head><title>お客様ページ</title></head><body><p>口座番号とパスワードでログインしてください。</p></body></html>";
+
         // Ticket -> the account a report page's address (GetSSOUrl) was given to.
         readonly Dictionary<string, Account> reportTickets = new Dictionary<string, Account>();
 

@@ -25,6 +25,7 @@ namespace ElnoRex.StandIns
         const string SharedPath = "/MarketApi/";
         const string SignOnPath = "/SSO/SignOn";
         const string ReportPath = "/SSO/Report";
+        const string SsoPath = "/SSO/";
 
         readonly HttpListener listener = new HttpListener();
         readonly string root;
@@ -78,15 +79,18 @@ namespace ElnoRex.StandIns
 
             string api = path.StartsWith(TradePath) ? path.Substring(TradePath.Length)
                 : path.StartsWith(SharedPath) ? path.Substring(SharedPath.Length) : null;
-            // The account pages' sign-on (webViewUtil's WebViewParam: SSOUrl + SSOApi) and the
-            // report page GetSSOUrl gives the address of (TradingServerStandIn.SignIn.cs) get HTML.
+            // The account pages' sign-on (webViewUtil's WebViewParam: SSOUrl + SSOApi), the report
+            // page GetSSOUrl gives the address of (TradingServerStandIn.SignIn.cs) and the sign-on's
+            // base address itself (SSOUrl, which クイック入金 hands to the browser) get HTML.
             bool signOn = req.HttpMethod == "POST" && path == SignOnPath, report = req.HttpMethod == "GET" && path == ReportPath;
-            string reply = signOn ? SignOnPage(body) : report ? ReportPage(req.QueryString["Ticket"]) : api == null ? null : Reply(api, req, req.QueryString, body);
+            bool sso = req.HttpMethod == "GET" && path == SsoPath;
+            string reply = signOn ? SignOnPage(body) : report ? ReportPage(req.QueryString["Ticket"]) : sso ? SsoPage
+                : api == null ? null : Reply(api, req, req.QueryString, body);
             if (reply == null)
                 Console.Error.WriteLine("trading server stand-in: no answer for " + req.HttpMethod + " " + req.Url.PathAndQuery);
             var bytes = Encoding.UTF8.GetBytes(reply ?? "{}");
             ctx.Response.StatusCode = reply == null ? 404 : 200;
-            ctx.Response.ContentType = signOn || report ? "text/html; charset=utf-8" : "application/json; charset=utf-8";
+            ctx.Response.ContentType = signOn || report || sso ? "text/html; charset=utf-8" : "application/json; charset=utf-8";
             ctx.Response.ContentLength64 = bytes.Length;
             ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
             ctx.Response.Close();
