@@ -64,7 +64,23 @@ sealed class Screen
 		// A number the app handed to the dialler, which a phone shows in front of the app too.
 		foreach (var number in Android.Content.Context.Dialled) Console.WriteLine("[dial] " + number);
 		Android.Content.Context.Dialled.Clear();
+		// A notice the app showed for a moment (ShowNotify) since the last page.
+		foreach (var notice in Notices) Console.WriteLine("[notify] " + notice);
+		Notices.Clear();
 		return true;
+	}
+
+	/// <summary>The notices the app showed (a NotifyView's Message), kept until the page is written.</summary>
+	static readonly List<string> Notices = new List<string>();
+
+	/// <summary>Keeps each notice the app shows: its notice view is added under the application's pages, then given its message.</summary>
+	public Screen()
+	{
+		Xamarin.Forms.Application.Current.DescendantAdded += (sender, e) =>
+		{
+			if (e.Element is AppCommon.Controls.NotifyView notice)
+				notice.PropertyChanged += (s, p) => { if (p.PropertyName == nameof(notice.Message)) Notices.Add(notice.Message); };
+		};
 	}
 
 	void WriteDialog(Android.App.AlertDialog dialog)
@@ -162,8 +178,8 @@ sealed class Screen
 	{
 		var children = ((IElementController)element).LogicalChildren.Where(c => !(c is VisualElement v) || v.IsVisible).ToList();
 		if (_navTops.TryGetValue(element, out var top)) return children.Where(c => c == top);
-		// Of a strip, the children within its width (the others wait off the screen).
-		if (_strips.ContainsKey(element)) return children.OfType<View>().Where(c => c.Width > 0 && c.X + c.TranslationX + c.Width > 0 && c.X + c.TranslationX < ((View)element).Width);
+		// Of a strip, the children within its width (the others wait off the screen), in the order they stand.
+		if (_strips.ContainsKey(element)) return children.OfType<View>().Where(c => c.Width > 0 && c.X + c.TranslationX + c.Width > 0 && c.X + c.TranslationX < ((View)element).Width).OrderBy(c => c.X + c.TranslationX);
 		// A list editor's rows stand where their translation puts them, in the order the user sees.
 		if (element == (element.Parent?.Parent?.Parent as ListEditorView)?.FindByName<Grid>("rootGrid")) return children.OrderBy(c => ((View)c).TranslationY);
 		if (element is Grid grid && grid.Parent?.Parent is AppCommon.IViewHandler page && grid == ((Element)page).FindByName<Grid>("rootGrid")) return children.Skip(children.Count - 1);
@@ -294,6 +310,15 @@ sealed class Screen
 		return parameter == null ? "" : $" ({parameter})";
 	}
 
+	/// <summary>An HTML page's title, or with no title its text (the tags left out).</summary>
+	static string HtmlTitleOrText(string html)
+	{
+		var title = System.Text.RegularExpressions.Regex.Match(html, "<title>(.*?)</title>", System.Text.RegularExpressions.RegexOptions.Singleline);
+		if (title.Success) return title.Groups[1].Value;
+		var text = System.Text.RegularExpressions.Regex.Replace(html, "<[^>]*>", " ");
+		return System.Text.RegularExpressions.Regex.Replace(System.Net.WebUtility.HtmlDecode(text), "\\s+", " ").Trim();
+	}
+
 	static string Describe(Element element)
 	{
 		switch (element)
@@ -301,7 +326,8 @@ sealed class Screen
 			case ChartView2 chart: return ChartScreen.Describe(chart);
 			case Page page: return $"[{page.GetType().Name}] {page.Title}".TrimEnd();
 			case Label label: return string.IsNullOrEmpty(label.Text) && label.FormattedText == null ? null : "[label] " + (label.Text ?? label.FormattedText.ToString());
-			case Button button: return "[button] " + button.Text + (button.IsEnabled ? "" : " (disabled)");
+			// A button with only an image is written with the image's file name, as an image is.
+			case Button button: return "[button] " + (string.IsNullOrEmpty(button.Text) && button.ImageSource is FileImageSource face ? face.File : button.Text) + (button.IsEnabled ? "" : " (disabled)");
 			// A field shows its text (a password's as dots), or while empty its placeholder.
 			case Entry entry: return "[entry] " + (string.IsNullOrEmpty(entry.Text) ? $"({entry.Placeholder})" : entry.IsPassword ? new string('•', entry.Text.Length) : entry.Text);
 			case Editor editor: return "[editor] " + (string.IsNullOrEmpty(editor.Text) ? $"({editor.Placeholder})" : editor.Text);
@@ -311,9 +337,9 @@ sealed class Screen
 			case DatePicker date: return $"[date] {date.Date:yyyy-MM-dd}";
 			case TimePicker time: return $"[time] {time.Time:hh\\:mm}";
 			case Image image when image.Source is FileImageSource file: return "[image] " + file.File;
-			// A web view: the address it loaded, or the title of the HTML it holds.
+			// A web view: the address it loaded, or the title of the HTML it holds (with no title, its text).
 			case WebView web when web.Source is UrlWebViewSource url: return "[web] " + url.Url;
-			case WebView web when web.Source is HtmlWebViewSource html: return "[web] " + System.Text.RegularExpressions.Regex.Match(html.Html ?? "", "<title>(.*?)</title>", System.Text.RegularExpressions.RegexOptions.Singleline).Groups[1].Value;
+			case WebView web when web.Source is HtmlWebViewSource html: return "[web] " + HtmlTitleOrText(html.Html ?? "");
 			case Xamarin.Forms.ImageButton imageButton when imageButton.Source is FileImageSource file: return "[image button] " + file.File;
 			default: return null;
 		}
