@@ -63,7 +63,7 @@ namespace ElnoRex.StandIns
             {
                 // An order, replace, cancel or buy-back sent (CheckMode 1, not the confirm step's
                 // check) with a wrong trade PIN is refused and nothing is kept.
-                if (name is "SendOrder" or "ReplaceOrder" or "CancelOrder" or "KaitoriSeikyu" && (string)b["CheckMode"] == "1" && (string)b["TradePassword"] != TradePassword())
+                if (name is "SendOrder" or "ReplaceOrder" or "CancelOrder" or "CancelOrders" or "KaitoriSeikyu" && (string)b["CheckMode"] == "1" && (string)b["TradePassword"] != TradePassword())
                     return new JObject { ["Result"] = "1", ["ResultCode"] = "1", ["Message"] = "取引暗証番号が正しくありません。" }.ToString();
                 switch (name)
                 {
@@ -92,6 +92,15 @@ namespace ElnoRex.StandIns
                         return Replace(b).ToString();
                     case "CancelOrder":
                         return Cancel(b).ToString();
+                    case "CancelOrders":
+                    {
+                        // A board row's working orders cancelled at once (OrderUtil.seleCancelToJson, CheckMode 1):
+                        // OrderCount the orders asked, ExecutedCount those cancelled (seleCancelResParser).
+                        var asked = ((JArray)b["OrderIds"]).Select(id => OrderOf((string)id)).ToList();
+                        var working = asked.Where(o => o != null && o.State == 1 && (int)b["CheckMode"] == 1).ToList();
+                        foreach (var o in working) { o.State = 3; o.Updated = DateTime.Now; }
+                        return new JObject { ["Result"] = "0", ["OrderCount"] = asked.Count, ["ExecutedCount"] = working.Count }.ToString();
+                    }
                     case "GetPositionSummary":
                         return PositionSummary(q).ToString();
                     case "GetPosition":
