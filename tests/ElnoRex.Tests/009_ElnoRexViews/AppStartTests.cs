@@ -68,7 +68,7 @@ namespace ElnoRex.Tests.ViewsTests {
             var vMgr = MELSALIN.Services.resolve<ViewMgr>();
             var walk = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.WalkThroughContainerView, "walkthrough");
             ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
-            Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+            if (!MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30))) throw new TimeoutException("the start's end");
             return vMgr;
         }
 
@@ -99,7 +99,7 @@ namespace ElnoRex.Tests.ViewsTests {
             // The walkthrough's last slide: "Normal" (the standard screens) shows its last page,
             // and a second later the walkthrough is finished and the start goes on to the home page.
             ((MELSALIN.Model.WalkThroug.WalkThrougVM)walk.BindingContext).KeyToNavCmd.Execute("Normal");
-            Assert.True(MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30)));
+            if (!MELSALIN.Model.GlobalDef.allStartupComplSrc.Task.Wait(TimeSpan.FromSeconds(30))) throw new TimeoutException("the start's end");
             Assert.True(MELSALIN.Model.WalkThroug.isWalkthroughFin());
 
             // The home page, signed in; each of its tab buttons opens the tab page on that tab.
@@ -362,7 +362,14 @@ namespace ElnoRex.Tests.ViewsTests {
                 // A phone's process ends with its app's views; here the earlier starts' views live on: they stop
                 // listening to the colour pattern (a view of theirs that failed would fail each start after).
                 typeof(ColorPatternUtil).GetField(nameof(ColorPatternUtil.ColorPatternChanged), System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+                // Likewise the process's one message actor: a message of an earlier start's app that never ended (its
+                // process would have ended with it) no longer holds back this app's.
+                var actor = typeof(GlobalDef).GetProperty("msgHandlerActor", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+                var actorField = (Func<string, System.Reflection.FieldInfo>)(name => typeof(MELSALIN.Common.ActorUtil.ActorWrap).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic));
+                lock (actorField("_gate").GetValue(actor)) actorField("_tail").SetValue(actor, System.Threading.Tasks.Task.CompletedTask);
                 var app = new App();
+                // AppBase takes the charts' context from its thread (MainActivity's looper on a phone); this thread has none.
+                AppCommon.Views.ChartView2.Ctx = new SynchronizationContext();
                 app.Start();
                 // MainActivityBase after LoadApplication: the app is loaded, view messages may be handled.
                 GlobalDef.msgHandleTSrc.SetResult(0);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -28,8 +29,12 @@ namespace ElnoRex.Tests.ViewsTests {
 
         static T Shown<T>(App app) where T : Element => WaitFor(() => Descendants(app.MainPage).OfType<T>().FirstOrDefault(), typeof(T).Name);
 
+        // A toggle by its name. The perk page's categories come back on another thread here, which can fill the grid while
+        // its binding does (a phone runs both on its main thread), so a toggle's button may stand twice: each toggle counts once.
         static ModelCommonUtil.OPTBtnVM Btn(Element page, string name) =>
-            Descendants(page).OfType<CheckBtnView>().Select(b => (ModelCommonUtil.OPTBtnVM)b.BindingContext).Single(b => b.NameSub.Value == name);
+            Toggles(page).Single(b => b.NameSub.Value == name);
+        static IEnumerable<ModelCommonUtil.OPTBtnVM> Toggles(Element page) =>
+            Descendants(page).OfType<CheckBtnView>().Select(b => (ModelCommonUtil.OPTBtnVM)b.BindingContext).Distinct();
 
         /// <summary>What a stock row's tap asks for (navUtil, joined at the start): 9901's detail on the tab key, pushed as the row pushes it.</summary>
         static SymbolInfoContainerVM Detail(HomeView home, string tab) {
@@ -54,7 +59,7 @@ namespace ElnoRex.Tests.ViewsTests {
                 WaitFor(() => rows.Count == 6 ? rows : null, "company rows");
                 Assert.Equal(("ホームページ", "https://example.com/9901", EIRowType.URL), (rows[5].Title, rows[5].Value, rows[5].Type));
                 // the figures grouped as the app's other screens show them
-                var cells = ((ITemplatedItemsView<Cell>)Descendants(app.MainPage).OfType<ListView>().Single(l => l.ItemsSource == rows)).TemplatedItems;
+                var cells = ((ITemplatedItemsView<Cell>)WaitFor(() => Descendants(app.MainPage).OfType<ListView>().SingleOrDefault(l => l.ItemsSource == rows), "the rows' list")).TemplatedItems;
                 Assert.Equal("最低購入金額|" + decimal.Parse(rows[3].Value).ToString("N0"), Texts(((ViewCell)cells[3]).View));
                 Assert.Equal("配当利回り|" + decimal.Parse(rows[4].Value).ToString("#,0.##") + "%", Texts(((ViewCell)cells[4]).View));
             });
@@ -145,7 +150,7 @@ namespace ElnoRex.Tests.ViewsTests {
                 vMgr.NavigateToFromOuter(new[] { "SymbolSearchTab", "SpecialBenefitConditionViewModel" });
                 var benefit = Shown<SpecialBenefitConditionPageView>(app);
                 // 12 months, the stand-in's 3 benefit categories (asked), 4 amounts
-                WaitFor(() => Descendants(benefit).OfType<CheckBtnView>().Count() == 19 ? benefit : null, "the perk conditions");
+                WaitFor(() => Toggles(benefit).Count() == 19 ? benefit : null, "the perk conditions");
                 var december = Btn(benefit, "12月");
                 december.Command.Execute(null);
                 Assert.True(december.OnSub.Value);
@@ -157,7 +162,7 @@ namespace ElnoRex.Tests.ViewsTests {
             FromTheHomePage((app, vMgr, home) => {
                 vMgr.NavigateToFromOuter(new[] { "SymbolSearchTab", "SpecialBenefitConditionViewModel" });
                 var benefit = Shown<SpecialBenefitConditionPageView>(app);
-                WaitFor(() => Descendants(benefit).OfType<CheckBtnView>().Count() == 19 ? benefit : null, "the perk categories");
+                WaitFor(() => Toggles(benefit).Count() == 19 ? benefit : null, "the perk categories");
                 Btn(benefit, "食品").Command.Execute(null);
                 Btn(benefit, "商品券").Command.Execute(null);
                 ((SpecialBenefitConditionViewModel)benefit.BindingContext).SearchCmd.Execute(null);
