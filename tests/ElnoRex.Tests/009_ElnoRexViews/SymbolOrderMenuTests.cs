@@ -97,6 +97,29 @@ namespace ElnoRex.Tests.ViewsTests {
             }); } finally { ChartView2.GraphicsF = graphics; }
         }
 
+        // 注文・登録 on the チャート tab (the full chart's is the same ChartVM's): the chart's order action (OrderUtil.toOrdTypeSeleVM,
+        // set with navUtil's hooks) opens the same menu, with the chart's two-way flag.
+        [Fact]
+        public void TheChartTabsOrderButtonOpensTheOrderMenu() {
+            var graphics = ChartView2.GraphicsF;
+            ChartView2.GraphicsF = () => System.Reflection.DispatchProxy.Create<global::MisaNo.UI.IGraphics, MenuAndSimpleDetailTests.NoDrawing>();
+            try { FromTheStart(app => {
+                var vMgr = PastTheWalkthrough();
+                SignIn(app);
+                ChartView2.Ctx = new System.Threading.SynchronizationContext();   // the main thread's context (as in AChartOrdersBuyIsAccepted)
+                var detail = (SymbolInfoContainerVM)navUtil.getSymbolDetailVM.Invoke(SecT.Kabushiki, "9901", ExchangeCode.Tse, "見本電機", FSharpOption<string>.Some("ChartView"));
+                GlobalDef.postVMsg(vMgr.CurrentPageView.BindingContext, ViewMessage.NewVMShowAsNavPush(detail));
+                var chart = Shown<ChartVM>(app);
+                try {
+                    detail.ShowOrdTypeSeleCmd.Execute(null);
+                    Assert.True(Shown<OrderTypeSelectViewModel>(app).Cash2WayBVM.EnableSub.Value);   // the chart's flag for a stock
+                } finally {
+                    chart.OnDeactivate();   // the chart's and the account's polls end (as when the detail closes), not to reach a later start
+                    detail.OnDeactivate();
+                }
+            }); } finally { ChartView2.GraphicsF = graphics; }
+        }
+
         // 売 of a stock the account does not hold: the app's alert, whose OK closes the panel.
         [Fact]
         public void ASellOfAStockNotHeldSaysSoAndCloses() {

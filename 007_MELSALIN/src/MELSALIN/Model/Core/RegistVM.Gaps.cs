@@ -14,6 +14,7 @@ public static partial class RegistVM {
     navUtil.getSymbolDetailVM = SymbolInfoDetailFactory.Invoke;
     navUtil.getSymbolListRegisterVM = SymbolListRegisterFactory.Invoke;
     navUtil.getSymbolListRegisterVMForTicket = SymbolListRegisterFromTicketFactory.Invoke;
+    OrderUtil.toOrdTypeSeleVM = new OrderTypeSelectWithTicketFactory();
     VMInfoUtil.registVMInfos(ListModule.OfArray(new[] {
       new VMInfo("IndexView", Environment.VN_Index, new IndexSymbolListFactory()),
       new VMInfo("ForexView", Environment.VN_Forex, new ForexSymbolListFactory()),
