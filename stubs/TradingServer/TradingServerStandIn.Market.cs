@@ -181,32 +181,33 @@ namespace ElnoRex.StandIns
 
         /// <summary>Bars of a chart (IsDelay; the symbol, its name and exchanges (ChartUtil.initParser, the page's title), quote and
         /// Enable2Way under Symbol, ChartClosures.ApplyEnable2WayFunc;
-        /// ChartUtil.chartDataParser under Chart): Columns and LegList, Count bars of LegType up to now (or from From on).</summary>
+        /// ChartUtil.chartDataParser under Chart): Columns and LegList, Count bars of LegType up to now (or from From on), each made of
+        /// its minutes' prices up to now as the quote (QuoteOf; today's 日 bar is the quote's day); 日 bars on weekdays, a 週 bar on its Monday.</summary>
         static string Chart(Sym s, NameValueCollection q)
         {
             string leg = q["LegType"] ?? "1D";
             int count = int.TryParse(q["Count"], out int c) ? Math.Min(c, 500) : 500;
-            DateTime now = DateTime.Now;
-            Func<DateTime, DateTime> back;
-            Func<DateTime, int> step;
+            DateTime clock = DateTime.Now, now = clock;
+            Func<DateTime, DateTime> back, end;
+            Func<DateTime, DateTime> weekday = d => d.AddDays(d.DayOfWeek == DayOfWeek.Sunday ? -2 : d.DayOfWeek == DayOfWeek.Saturday ? -1 : 0);
             if (leg.EndsWith("m") && int.TryParse(leg.TrimEnd('m'), out int mins))
             {
                 now = now.AddSeconds(-now.Second).AddMinutes(-(now.Minute % mins));
-                back = t => t.AddMinutes(-mins); step = t => (int)(t.Ticks / TimeSpan.TicksPerMinute / mins);
+                back = t => t.AddMinutes(-mins); end = t => t.AddMinutes(mins);
             }
-            else if (leg == "1W") { now = now.Date.AddDays(-(int)now.DayOfWeek); back = t => t.AddDays(-7); step = t => (int)(t.Ticks / TimeSpan.TicksPerDay / 7); }
-            else if (leg == "1M") { now = new DateTime(now.Year, now.Month, 1); back = t => t.AddMonths(-1); step = t => t.Year * 12 + t.Month; }
-            else { now = now.Date; back = t => t.AddDays(-1); step = t => (int)(t.Ticks / TimeSpan.TicksPerDay); }
+            else if (leg == "1W") { now = now.Date.AddDays(-(((int)now.DayOfWeek + 6) % 7)); back = t => t.AddDays(-7); end = t => t.AddDays(5); }
+            else if (leg == "1M") { now = new DateTime(now.Year, now.Month, 1); back = t => t.AddMonths(-1); end = t => t.AddMonths(1); }
+            else { now = weekday(now.Date); back = t => weekday(t.AddDays(-1)); end = t => t.AddDays(1); }
             var times = new List<DateTime>();
             decimal from = decimal.TryParse(q["From"], NumberStyles.Number, Inv, out decimal f) ? f : 0;
             for (var t = now; times.Count < count && decimal.Parse(t.ToString("yyyyMMddHHmmss", Inv), Inv) >= from; t = back(t)) times.Add(t);
             times.Reverse();
             var legs = times.Select(t =>
             {
-                int n = step(t);
-                decimal open = PriceAt(s, n - 1), close = PriceAt(s, n);
+                int n = MinuteOf(t);
+                var (open, high, low, close) = BarOf(s, n, Math.Min(MinuteOf(end(t)) - 1, MinuteOf(clock)));
                 decimal time = decimal.Parse(t.ToString("yyyyMMddHHmmss", Inv), Inv);
-                return new JArray(time, time, open, Math.Max(open, close), Math.Min(open, close), close, 1000 + (n % 7) * 300, (open + close) / 2, 0, 0, 0);
+                return new JArray(time, time, open, high, low, close, 1000 + (n % 7) * 300, (open + close) / 2, 0, 0, 0);
             });
             var cols = new JArray("RealTime", "BusinessTime", "OpenPrice", "HighPrice", "LowPrice", "ClosePrice", "Volume", "VWAP", "VirtualLeg", "MarginBuying", "MarginSelling");
             return new JObject { ["IsDelay"] = false, ["Symbol"] = Row(s, InfoKeys.Concat(PriceKeys).Concat(new[] { "ExchangeDivisions", "Enable2Way" })), ["Chart"] = new JObject { ["Columns"] = cols, ["LegList"] = new JArray(legs) } }.ToString(Newtonsoft.Json.Formatting.None);

@@ -58,29 +58,38 @@ namespace ElnoRex.StandIns
             return p.Length == 3 && int.TryParse(p[0], out int t) && int.TryParse(p[2], out int e) ? FindSymbol(p[1], t, e) : FindSymbol(ticket);
         }
 
-        /// <summary>The symbol's price at step n (a minute of the day, or a bar's number): the base moved by -2% to +2% in 0.2% steps,
+        /// <summary>The symbol's price in minute n (minutes since year 1, MinuteOf; the news' made-up steps too): the base moved by -2% to +2% in 0.2% steps,
         /// at a phase of the code's length and last character (the three stocks a third of the cycle apart: one rises while another falls).</summary>
         public static decimal PriceAt(Sym s, int n)
             => s.Base + Math.Round(s.Base * 0.002m * ((((n + (s.Code.Length + s.Code[s.Code.Length - 1]) * 7 + s.SecT) % 21) + 21) % 21 - 10), s.Decimals);
 
+        /// <summary>The minute of time t, PriceAt's n.</summary>
+        public static int MinuteOf(DateTime t) => (int)(t.Ticks / TimeSpan.TicksPerMinute);
+
+        /// <summary>The bar of the minutes first to last: the first's price, the highest and lowest, the last's
+        /// (the prices repeat every 21 minutes, so 21 of them hold a longer span's range).</summary>
+        public static (decimal Open, decimal High, decimal Low, decimal Close) BarOf(Sym s, int first, int last)
+        {
+            var span = Enumerable.Range(first, Math.Min(last - first + 1, 21)).Select(m => PriceAt(s, m)).ToArray();
+            return (span[0], span.Max(), span.Min(), PriceAt(s, last));
+        }
+
         /// <summary>
-        /// The symbol's quote at time t: the price moves around the base by up to 2% in steps of
-        /// 0.2% that change with the minute of the day (each symbol at its own phase); open, high
-        /// and low are the day's range so far.
+        /// The symbol's quote at time t: the price of its minute (PriceAt, each symbol at its own
+        /// phase); open, high and low are the day's range from its start up to t, as the chart's bars.
         /// </summary>
         public static Quote QuoteOf(Sym s, DateTime t)
         {
-            int now = t.Hour * 60 + t.Minute;
-            var day = Enumerable.Range(540, Math.Max(1, now - 539)).Select(m => PriceAt(s, m)).ToArray();
-            decimal price = PriceAt(s, now);
+            var day = BarOf(s, MinuteOf(t.Date), MinuteOf(t));
+            decimal price = day.Close;
             return new Quote
             {
                 Price = price,
                 Change = price - s.Base,
                 Ratio = Math.Round((price - s.Base) * 100m / s.Base, 2),
-                Open = day[0],
-                High = Math.Max(day.Max(), price),
-                Low = Math.Min(day.Min(), price),
+                Open = day.Open,
+                High = day.High,
+                Low = day.Low,
                 Time = t,
             };
         }
