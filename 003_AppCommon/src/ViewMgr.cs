@@ -740,9 +740,9 @@ namespace AppCommon
         //VMで引き回しているViewModelに対し対応するビューを作成して渡す
         public async Task<View> VMToViewWithBindAsync(ViewModelBase vm)
         {
-            // The view is built on a pool thread, and its binding context is set after the await
-            // returns.
-            var view = await Task.Run(() => ViewFromVM(vm));
+            // The view is built and bound on the calling (main) thread, so its bindings are never
+            // applied on two threads at once.
+            var view = ViewFromVM(vm);
             view.BindingContext = vm;
             return view;
         }

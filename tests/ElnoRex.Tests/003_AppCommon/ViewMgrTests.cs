@@ -37,5 +37,23 @@ namespace ElnoRex.Tests.AppCommonTests {
             var unknown = Assert.IsType<Label>(vMgr.ViewFromVM(new OtherVM()));
             Assert.Equal("unknown VM:OtherVM", unknown.Text);
         }
+
+        /// <summary>
+        /// A view model shown as a popup or a pushed page (VMToViewWithBindAsync, which the app's view messages run
+        /// on the main thread) gets its view built on that thread: a view's bindings queue their work to the main
+        /// thread, so a view built on another would have its bindings applied on two threads at once.
+        /// </summary>
+        [Fact]
+        public void AShownViewModelsViewIsBuiltOnTheThreadShowingIt() {
+            var vMgr = NewViewMgr();
+            System.Threading.Thread builtOn = null;
+            vMgr.RegistVMKeyToView(typeof(ListVM), () => { builtOn = System.Threading.Thread.CurrentThread; return new StackLayout(); });
+            vMgr.EndRegistVMKeyToView();
+
+            var vm = new ListVM();
+            var shown = vMgr.VMToViewWithBindAsync(vm);
+            Assert.Same(System.Threading.Thread.CurrentThread, builtOn);
+            Assert.Same(vm, shown.Result.BindingContext);
+        }
     }
 }
