@@ -85,7 +85,7 @@ namespace ElnoRex.Views
         HorizontalOptions = LayoutOptions.CenterAndExpand,
         HorizontalTextAlignment = TextAlignment.Center,
         LineBreakMode = LineBreakMode.TailTruncation,
-        Style = (Xamarin.Forms.Style)this.Resources["Grid_Data_SymbolCode"],
+        Style = (Xamarin.Forms.Style)FindStaticResource("Grid_Data_SymbolCode"),
       };
       symbolCode.SetBinding(Label.TextProperty, new TemplateBinding("BindingContext.KV.[SymbolCode]"));
       // A dynamic resource keeps the code colour in step with theme changes at run time.
@@ -111,7 +111,7 @@ namespace ElnoRex.Views
       {
         Margin = new Thickness(0.0),
         LineBreakMode = LineBreakMode.TailTruncation,
-        Style = (Xamarin.Forms.Style)this.Resources["Grid_Data_SymbolName"],
+        Style = (Xamarin.Forms.Style)FindStaticResource("Grid_Data_SymbolName"),
       };
       symbolName.SetBinding(Label.TextProperty, new TemplateBinding("BindingContext.KV.[SymbolName]"));
       nameGrid.Children.Add(symbolName);
@@ -138,7 +138,7 @@ namespace ElnoRex.Views
       // Sell and buy markers share row 2 and are told apart only by the Side value: "1" shows the
       // sell image, "2" the buy image. Any other value shows neither, so the row collapses to
       // nothing.
-      easySell.SetBinding(IsVisibleProperty, new TemplateBinding("BindingContext.KV.[Side]", converter: (IValueConverter)this.Resources["strComp"], converterParameter: "1"));
+      easySell.SetBinding(IsVisibleProperty, new TemplateBinding("BindingContext.KV.[Side]", converter: (IValueConverter)FindStaticResource("strComp"), converterParameter: "1"));
       symbolGrid.Children.Add(easySell);
 
       var easyBuy = new Image
@@ -150,7 +150,7 @@ namespace ElnoRex.Views
       Grid.SetRow(easyBuy, 2);
       // Same row as the sell marker; the "strComp" parameter is what keeps only one of the two
       // visible.
-      easyBuy.SetBinding(IsVisibleProperty, new TemplateBinding("BindingContext.KV.[Side]", converter: (IValueConverter)this.Resources["strComp"], converterParameter: "2"));
+      easyBuy.SetBinding(IsVisibleProperty, new TemplateBinding("BindingContext.KV.[Side]", converter: (IValueConverter)FindStaticResource("strComp"), converterParameter: "2"));
       symbolGrid.Children.Add(easyBuy);
 
       content.Children.Add(symbolGrid);
@@ -188,7 +188,7 @@ namespace ElnoRex.Views
       var evaluationLabel = new AppCommon.Controls.MyLabel
       {
         HorizontalTextAlignment = TextAlignment.Center,
-        FontSize = (Double)this.Resources["SFont"],
+        FontSize = (Double)FindStaticResource("SFont"),
         Text = "評価損益",
         VerticalOptions = LayoutOptions.Center
       };
@@ -223,7 +223,7 @@ namespace ElnoRex.Views
       {
         HorizontalOptions = LayoutOptions.End,
         HorizontalTextAlignment = TextAlignment.End,
-        Style = (Xamarin.Forms.Style)this.Resources["SLabel"],
+        Style = (Xamarin.Forms.Style)FindStaticResource("SLabel"),
         Text = "円",
         VerticalOptions = LayoutOptions.End,
         VerticalTextAlignment = TextAlignment.End
@@ -265,7 +265,7 @@ namespace ElnoRex.Views
       {
         HorizontalOptions = LayoutOptions.Start,
         HorizontalTextAlignment = TextAlignment.Start,
-        Style = (Xamarin.Forms.Style)this.Resources["SLabel"],
+        Style = (Xamarin.Forms.Style)FindStaticResource("SLabel"),
         Text = "%",
         VerticalOptions = LayoutOptions.End,
         VerticalTextAlignment = TextAlignment.End

@@ -22,6 +22,7 @@ namespace ElnoRex.Views
 		public CirclePositionListView()
 		{
 			InitializeComponent();
+			_showcase.ItemTemplate = new ControlTemplate(LoadDataTemplate);
 
 			_showcase.ItemTapped += ToPositionListView;
 			_scaleChackGrid.SizeChanged += _scaleChackGrid_SizeChanged;

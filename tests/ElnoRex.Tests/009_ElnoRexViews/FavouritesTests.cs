@@ -59,6 +59,26 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
+        public void TheAddPopupsIndexSearchListsTheIndexByNameAndRegistersItsPick() {
+            FromTheHomePage(mgr => {
+                SymbolList.SymbolListItem[] registered = null;
+                var add = new SymbolListItemAddVM(0, 0, FuncConvert.FromAction<System.Collections.Generic.IEnumerable<SymbolList.SymbolListItem>>(items => registered = items.ToArray()));
+                add.OnActivate();
+                add.IndexSearchButton.Command.Execute(null);   // 株価指標
+                var index = Assert.IsType<IndexSymbolSearchVM>(add.CurrentVM);
+                var list = Descendants(new ElnoRex.Views.IndexSymbolSearchView { BindingContext = index }).OfType<ListView>().Single();
+                var cell = WaitFor(() => index.ResultList.FirstOrDefault(), "the index rows");
+                var row = (ViewCell)list.ItemTemplate.CreateContent();
+                row.BindingContext = cell;
+                Assert.Contains("見本総合指数", Descendants(row.View).OfType<Label>().Select(l => l.Text));
+                list.SelectedItem = cell;   // the row's tap
+                add.RegisterCmd.Execute(null);
+                var item = Assert.Single(WaitFor(() => registered, "the pick registered"));
+                Assert.Equal((SecT.Index, "1901", "見本総合指数"), (item.SecT, item.Symbol, item.SymbolName));
+            });
+        }
+
+        [Fact]
         public void ADetailsSheetChoiceListsThePhonesSheetAndItsRowRegistersTheSymbol() {
             FromTheHomePage(mgr => {
                 var vm = new SymbolListRegisterViewModel(new[] { Tuple.Create("1", "9903", "9903", "架空商事", "3", "名証") }, false);

@@ -43,6 +43,18 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
+        public void TheHomesBalanceCarouselShowsTheHoldingsCodeNameAndProfitOrLoss() {
+            using var scope = new ViewTestScope();
+            var v = new CirclePositionListView();
+            v.Layout(new Rectangle(0, 0, 360, 640));
+            var showcase = v.FindByName<InertiaCarouselLayout>("_showcase");
+            // as the view hands the home's selected positions (HomePositionList's rows) to its carousel
+            showcase.ItemsSource = new[] { ViewTestScope.Kv(("SymbolCode", "9901"), ("SymbolName", "見本電機"), ("Side", "2"), ("ProfitOrLoss", "1300"), ("ProfifOrLossPercent", "1.06")) };
+            var texts = ViewTestScope.All(showcase).OfType<Label>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t));
+            Assert.Equal(new[] { "9901", "見本電機", "評価損益", "1,300", "円", "+1.06", "%" }, texts);
+        }
+
+        [Fact]
         public void RepaymentRowMarksAnAmountOverTheClosableAndHeaderCyclesThreeColumnSets() {
             using var scope = new ViewTestScope();
             var v = new PositionRepaymentSpecifiedView("返済数量指定") { BindingContext = new PositionRepaymentSpecifiedViewModel(Position(), new string[0]) };

@@ -826,6 +826,8 @@ namespace MELSALIN.Model
             this.symbol = symbol; this.symbolName = symbolName; this.exchange = exchange;
         }
 
+        public string SymbolName => this.symbolName;
+
         public override FSharpOption<CommonType.RegisterItem> GetSelected()
         {
             return this._selected.contents ? FSharpOption<CommonType.RegisterItem>.Some(new CommonType.RegisterItem(SecT.Index, this.symbol, this.symbol, this.symbolName, this.exchange, "")) : null;

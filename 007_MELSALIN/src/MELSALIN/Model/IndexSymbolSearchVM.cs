@@ -26,7 +26,7 @@ namespace MELSALIN.Model {
 			this._resultList = new System.Collections.ObjectModel.ObservableCollection<IndexSymbolSearchCellVM>();
 			this._vis = new Microsoft.FSharp.Core.FSharpRef<bool>(false);
 			this.setVis = Microsoft.FSharp.Core.FSharpFunc<bool, Microsoft.FSharp.Core.Unit>.FromConverter(v => { setProp(this._vis, "Visible", v); return null; });
-			this.indexParser = JsonParseUtil.jparser.Bind(JsonParseUtil.arrayAs(JsonParseUtil.jparser.Bind(JsonParseUtil.atAs("Symbol", new Trading.Orders.SymbolSearchUtil.JTokenStringConverter()), new Trading.Orders.SymbolSearchUtil.IndexCellParser())), new Trading.Orders.SymbolSearchUtil.IndexCellArrayParser());
+			this.indexParser = JsonParseUtil.jparser.Bind(JsonParseUtil.parseAt("ResultList", JsonParseUtil.arrayAs(JsonParseUtil.jparser.Bind(JsonParseUtil.atAs("Symbol", new Trading.Orders.SymbolSearchUtil.JTokenStringConverter()), new Trading.Orders.SymbolSearchUtil.IndexCellParser()))), new Trading.Orders.SymbolSearchUtil.IndexCellArrayParser());
 		}
 
 		public System.Collections.ObjectModel.ObservableCollection<IndexSymbolSearchCellVM> ResultList {
