@@ -47,7 +47,7 @@ namespace ElnoRex.StandIns
         readonly Dictionary<string, JObject> kept = new Dictionary<string, JObject>();
         readonly Dictionary<string, DateTime> readNotices = new Dictionary<string, DateTime>();   // notice ID -> when read
         int lastOrderNo, lastPositionNo;
-        string panelCashMargin;   // the last order panel's trade (its polls name only the ticket)
+        string panelCashMargin, panelSide;   // the last order panel's trade and side (its polls name only the ticket)
 
         static string Day(DateTime t) => t.ToString("yyyyMMdd", Inv);
         /// <summary>A day sent as yyyyMMdd, as the screens show it (yyyy/MM/dd); "" when none.</summary>
@@ -245,7 +245,7 @@ namespace ElnoRex.StandIns
         /// <summary>The order panel's symbol, expiry days and the account's buying power (OPanelUtil.initParser).</summary>
         JObject OrderPanel(JObject b)
         {
-            panelCashMargin = (string)b["CashMargin"] ?? panelCashMargin;
+            if ((string)b["CashMargin"] != null) (panelCashMargin, panelSide) = ((string)b["CashMargin"], (string)b["Side"]);
             var s = FindSymbol((string)b["Symbol"], (int?)b["SecurityType"], (int?)b["Exchange"]);
             if (s == null) return new JObject { ["Result"] = 1, ["Message"] = "銘柄がありません。" };
             decimal p = PriceNow(s);
@@ -528,7 +528,7 @@ namespace ElnoRex.StandIns
             {
                 ["ID"] = p.Id, ["Commodity"] = p.CashMargin == 1 ? 1 : 2,
                 ["Symbol"] = p.Sym.Code, ["Exchange"] = p.Sym.Exchange, ["SecurityType"] = p.Sym.SecT,
-                ["SymbolName"] = p.Sym.Name, ["SymbolForDisp"] = p.Sym.Code, ["ExchangeName"] = ExchangeName(p.Sym.Exchange), ["NumberOfDecimals"] = p.Sym.Decimals,
+                ["SymbolCode"] = p.Sym.Code, ["SymbolName"] = p.Sym.Name, ["SymbolForDisp"] = p.Sym.Code, ["ExchangeName"] = ExchangeName(p.Sym.Exchange), ["NumberOfDecimals"] = p.Sym.Decimals,
                 ["Side"] = p.Side, ["AccountType"] = p.AccountType, ["MarginTradeType"] = p.MarginTradeType,
                 ["LeavesQty"] = p.Qty, ["HoldQty"] = Math.Min(p.Qty, held), ["TradingUnit"] = p.Sym.IsStock ? 100 : 1,
                 ["PositionPrice"] = p.Price, ["CalculatedPrice"] = now, ["PositionValue"] = p.Price * p.Qty, ["MarketValue"] = now * p.Qty,

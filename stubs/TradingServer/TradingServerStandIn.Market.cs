@@ -329,7 +329,7 @@ namespace ElnoRex.StandIns
                         // An open order panel polls here too (OrderPanelHelpers.PollingResponseAsync
                         // reads the row's PositionSummary and Asset): those of its last OrderPanel.
                         JObject panel;
-                        lock (orders) panel = OrderPanel(new JObject { ["Symbol"] = s.Code, ["SecurityType"] = s.SecT, ["Exchange"] = s.Exchange, ["CashMargin"] = panelCashMargin });
+                        lock (orders) panel = OrderPanel(new JObject { ["Symbol"] = s.Code, ["SecurityType"] = s.SecT, ["Exchange"] = s.Exchange, ["CashMargin"] = panelCashMargin, ["Side"] = panelSide });
                         o["PositionSummary"] = panel["PositionSummary"];
                         o["Asset"] = panel["Asset"];
                         return o;

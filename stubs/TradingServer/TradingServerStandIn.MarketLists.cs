@@ -75,12 +75,12 @@ namespace ElnoRex.StandIns
                     o["ExchangeDivision"] = ExchangeName(r.s.Exchange);
                     o["TickCount"] = Volume(r.s, r.q) / 100 / 7;
                     o["EstrangeFromTradVolume"] = o["EstrangeFromTradValue"] = Num(r.q.Ratio * 10, 2);
-                    // The margin balances and their change, as the 信用残 tab's 合計 has them.
+                    // The margin balances, their change and the ratio, as the 信用残 tab's 合計 has them.
                     o["MarginSellQty"] = Num(Margin(r.s, r.q, "GoukeiUriZan"), 3);
                     o["MarginBuyQty"] = Num(Margin(r.s, r.q, "GoukeiKaiZan"), 3);
                     o["MarginDiffFromLastSellQty"] = Num(Margin(r.s, r.q, "GoukeiUriZanZenhi"), 3);
                     o["MarginDiffFromLastBuyQty"] = Num(Margin(r.s, r.q, "GoukeiKaiZanZenhi"), 3);
-                    o["MarginRatio"] = Num(1m + r.s.Base / 1000m, 2);
+                    o["MarginRatio"] = Figure(r.s, r.q, "GoukeiShinyouBairitsu");
                     return o;
                 }).ToArray();
             return new JObject { ["TotalCount"] = rows.Length, ["ResultList"] = new JArray(rows) }.ToString(Formatting.None);
@@ -89,7 +89,7 @@ namespace ElnoRex.StandIns
         static decimal RankValue(int kind, Sym s, Quote q)
             => kind == 1 || kind == 2 || kind == 8 ? q.Ratio : kind == 3 || kind == 5 || kind == 6 ? Volume(s, q) : kind == 4 || kind == 7 ? Volume(s, q) * q.Price
                : kind == 1000 || kind == 1001 ? Margin(s, q, "GoukeiUriZanZenhi") : kind == 1010 || kind == 1020 ? Margin(s, q, "GoukeiKaiZanZenhi")
-               : kind == 1030 || kind == 1040 ? s.Base : q.Change;
+               : kind == 1030 || kind == 1040 ? (decimal)Figure(s, q, "GoukeiShinyouBairitsu") : q.Change;
 
         /// <summary>A stock's margin figure of the 信用残 tab (a balance or its change from the week before) in thousands of shares.</summary>
         static decimal Margin(Sym s, Quote q, string key) => (decimal)Figure(s, q, key) / 1000m;
