@@ -93,6 +93,26 @@ namespace ElnoRex.Tests.ViewsTests {
             });
         }
 
+        /// <summary>Signed out, the home's お知らせ shows the notices page's need-login cover; its ログイン signs in and the notices show.</summary>
+        [Fact]
+        public void TheNoticesPageSignedOutShowsTheCoverThatSignsIn() {
+            FromTheStart(app => {
+                var vMgr = PastTheWalkthrough();
+                var home = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.HomeView, "home page");
+                var button = Descendants(home).OfType<ElnoRex.Views.HomeTabView>().Single(b => b.BindingContext == ((HomeViewModel)home.BindingContext).TabVmMap["InfoListView"]);
+                var tap = Descendants(button).OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>().First();
+                tap.Command.Execute(tap.CommandParameter);
+                var info = WaitFor(() => vMgr.CurrentPageView as ElnoRex.Views.InformationPageView, "notices page");
+                var cover = WaitFor(() => Descendants(info).OfType<ElnoRex.Controls.NeedLoginView>().SingleOrDefault(v => v.IsVisible), "cover");
+                ((IButtonController)Descendants(cover).OfType<Button>().Single()).SendClicked();
+                var vm = (LoginVM)WaitFor(() => Descendants(app.MainPage).OfType<ElnoRex.Views.LoginPageView>().FirstOrDefault(), "login popup").BindingContext;
+                (vm.Id, vm.Pass) = (TradingServerStandIn.Accounts[0].Id, TradingServerStandIn.Accounts[0].Password);
+                vm.LoginBtnVM.Command.Execute(null);
+                var rows = ((ITemplatedItemsView<Cell>)Descendants(info).OfType<ListView>().Single()).TemplatedItems;
+                WaitFor(() => !cover.IsVisible && rows.Count > 0 ? "" : null, "cover gone, the notices shown");
+            });
+        }
+
         /// <summary>The menu's 取引状況 → 報告書 hands the address GetSSOUrl gives (the account's report page on the server) to the browser.</summary>
         [Fact]
         public void TheMenusReportOpensTheAccountsReportPage() {
