@@ -30,7 +30,7 @@ namespace ElnoRex.StandIns
         /// <summary>The value of one key for a symbol and its quote, or null for a key the table has no value for.</summary>
         static JToken Field(Sym s, Quote q, string key)
         {
-            decimal tick = s.Decimals == 0 ? 1m : 1m / (decimal)Math.Pow(10, s.Decimals);
+            decimal tick = Tick(s);
             switch (key)
             {
                 case "Symbol": case "SymbolCode": return s.Code;
@@ -66,7 +66,9 @@ namespace ElnoRex.StandIns
                 case "JsecCode": return s.IsStock ? "90" + s.Code.Substring(2) : "";
                 case "JSecCodeName": return s.IsStock ? "見本業種" + s.Code.Substring(3) : "";
                 // the detail's figures: a day's trading, a year's and the listing's range, all from the base (days yyyyMMdd)
-                case "OpenPriceTime": case "HighPriceTime": case "LowPriceTime": return q.Time.ToString("HH:mm", Inv);
+                case "OpenPriceTime": return q.OpenTime.ToString("HH:mm", Inv);
+                case "HighPriceTime": return q.HighTime.ToString("HH:mm", Inv);
+                case "LowPriceTime": return q.LowTime.ToString("HH:mm", Inv);
                 case "LastCloseTime": return q.Time.AddDays(-1).ToString("yyyyMMdd", Inv);
                 case "TradVolume": return Volume(s, q);
                 case "TradValue": return Math.Round(Volume(s, q) * q.Price);
@@ -112,7 +114,7 @@ namespace ElnoRex.StandIns
         /// <summary>One side of the book: ten rows {Index, Price, Qty} from the price a tick away outwards (side +1 asks, -1 bids).</summary>
         static JArray Depth(Sym s, Quote q, int side)
         {
-            decimal tick = s.Decimals == 0 ? Math.Max(1m, Math.Round(s.Base / 1000m)) : 1m / (decimal)Math.Pow(10, s.Decimals);
+            decimal tick = Tick(s);
             return new JArray(Enumerable.Range(1, 10).Select(i => new JObject
             {
                 ["Index"] = i,

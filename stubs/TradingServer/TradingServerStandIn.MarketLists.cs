@@ -46,7 +46,8 @@ namespace ElnoRex.StandIns
         /// the market (Initer_gen's RankingCodeList: three digits, the category's first and the
         /// market's last two; a margin ranking's five, the market's the last one); the table's
         /// stocks of that market (the sector indices for 業種別指数, 801 and 802) ordered by the
-        /// category's value, as many as _take; _where keeps rises or falls. 出来高 is sent in
+        /// category's value (the falls', 値下がり率 and 802, and the 減 and 低倍率 ones' ascending), as many as _take; _where keeps
+        /// rises or falls, and a margin balance's 増 and 減 the stocks whose balance rose or fell. 出来高 is sent in
         /// thousands of shares and 売買代金 in millions of yen, the units the rows show.
         /// </summary>
         static string Ranking(NameValueCollection q)
@@ -63,7 +64,8 @@ namespace ElnoRex.StandIns
                 .Where(r => !(q["_where"] ?? "").Contains("ChangedRatio>0") || r.q.Ratio > 0)
                 .Where(r => !(q["_where"] ?? "").Contains("ChangedRatio<0") || r.q.Ratio < 0)
                 .Select(r => new { r.s, r.q, v = RankValue(kind, r.s, r.q) })
-                .OrderBy(r => kind == 2 || kind == 1001 || kind == 1020 || kind == 1040 ? r.v : -r.v)
+                .Where(r => kind == 1000 || kind == 1010 ? r.v > 0 : kind == 1001 || kind == 1020 ? r.v < 0 : true)
+                .OrderBy(r => kind == 2 || type == "802" || kind == 1001 || kind == 1020 || kind == 1040 ? r.v : -r.v)
                 .Take(int.TryParse(q["_take"], out int take) ? take : 30)
                 .Select((r, i) =>
                 {

@@ -25,11 +25,11 @@ namespace ElnoRex.StandIns
             public bool IsStock => SecT == 1;
         }
 
-        /// <summary>A symbol's quote at one time: price, change from the base, change ratio (%), time.</summary>
+        /// <summary>A symbol's quote at one time: price, change from the base, change ratio (%), time; the day's open, high and low and their minutes.</summary>
         public sealed class Quote
         {
             public decimal Price, Change, Ratio, Open, High, Low;
-            public DateTime Time;
+            public DateTime Time, OpenTime, HighTime, LowTime;
         }
 
         /// <summary>The table: stocks on two exchanges, an index, a currency pair, a CFD, a future and a call and a put.</summary>
@@ -58,10 +58,13 @@ namespace ElnoRex.StandIns
             return p.Length == 3 && int.TryParse(p[0], out int t) && int.TryParse(p[2], out int e) ? FindSymbol(p[1], t, e) : FindSymbol(ticket);
         }
 
-        /// <summary>The symbol's price in minute n (minutes since year 1, MinuteOf; the news' made-up steps too): the base moved by -2% to +2% in 0.2% steps,
-        /// at a phase of the code's length and last character (the three stocks a third of the cycle apart: one rises while another falls).</summary>
+        /// <summary>The symbol's tick, the step of its prices and of its board's rows: a thousandth of the base (at least 1) for a whole price, else its last decimal's unit.</summary>
+        public static decimal Tick(Sym s) => s.Decimals == 0 ? Math.Max(1m, Math.Round(s.Base / 1000m)) : 1m / (decimal)Math.Pow(10, s.Decimals);
+
+        /// <summary>The symbol's price in minute n (minutes since year 1, MinuteOf; the news' made-up steps too): the base moved by -2% to +2% in 0.2% steps
+        /// (each rounded to the tick, so the price stays on the board's rows), at a phase of the code's length and last character (the three stocks a third of the cycle apart: one rises while another falls).</summary>
         public static decimal PriceAt(Sym s, int n)
-            => s.Base + Math.Round(s.Base * 0.002m * ((((n + (s.Code.Length + s.Code[s.Code.Length - 1]) * 7 + s.SecT) % 21) + 21) % 21 - 10), s.Decimals);
+            => s.Base + Math.Round(s.Base * 0.002m * ((((n + (s.Code.Length + s.Code[s.Code.Length - 1]) * 7 + s.SecT) % 21) + 21) % 21 - 10) / Tick(s)) * Tick(s);
 
         /// <summary>The minute of time t, PriceAt's n.</summary>
         public static int MinuteOf(DateTime t) => (int)(t.Ticks / TimeSpan.TicksPerMinute);
@@ -76,12 +79,14 @@ namespace ElnoRex.StandIns
 
         /// <summary>
         /// The symbol's quote at time t: the price of its minute (PriceAt, each symbol at its own
-        /// phase); open, high and low are the day's range from its start up to t, as the chart's bars.
+        /// phase); open, high and low are the day's range from its start up to t, as the chart's bars,
+        /// each with the minute it was first reached (the open the day's first minute).
         /// </summary>
         public static Quote QuoteOf(Sym s, DateTime t)
         {
             var day = BarOf(s, MinuteOf(t.Date), MinuteOf(t));
             decimal price = day.Close;
+            DateTime First(decimal p) => t.Date.AddMinutes(Enumerable.Range(0, 21).First(i => PriceAt(s, MinuteOf(t.Date) + i) == p));
             return new Quote
             {
                 Price = price,
@@ -91,6 +96,9 @@ namespace ElnoRex.StandIns
                 High = day.High,
                 Low = day.Low,
                 Time = t,
+                OpenTime = t.Date,
+                HighTime = First(day.High),
+                LowTime = First(day.Low),
             };
         }
     }
