@@ -1,7 +1,7 @@
 // The screen, the finger and the keyboard of the launcher: writes the page the app shows (titles,
 // labels, buttons, entries, images by file name, list rows with their headers, charts by the texts they draw) with a number beside
 // each thing a finger can tap, and the dialog in front when the Android stand-in shows one; then
-// runs the user's steps (tap N, type N TEXT, pick N TEXT, swipe left/right, drag N M, back) as the platform
+// runs the user's steps (tap N, type N TEXT, pick N TEXT, swipe left/right [N], drag N M, back) as the platform
 // delivers a touch, a key or a drag to the app.
 using System;
 using System.Collections.Generic;
@@ -18,6 +18,8 @@ sealed class Screen
 	readonly List<Action> _taps = new List<Action>();
 	readonly List<Element> _numbered = new List<Element>();
 	readonly List<CarouselLayout> _carousels = new List<CarouselLayout>();
+	/// <summary>The carousels that take a finger's drag through their renderer (the home's cards, the かんたん home's).</summary>
+	readonly List<ElnoRex.Views.InertiaCarouselLayout> _inertias = new List<ElnoRex.Views.InertiaCarouselLayout>();
 	/// <summary>The list editors in front (a sheet's reorder list), whose rows a finger drags by their handle.</summary>
 	readonly List<ListEditorView> _editors = new List<ListEditorView>();
 	/// <summary>A navigation view's page area and the page on top of its stack, which covers the ones under it.</summary>
@@ -49,6 +51,7 @@ sealed class Screen
 		_taps.Clear();
 		_numbered.Clear();
 		_carousels.Clear();
+		_inertias.Clear();
 		_editors.Clear();
 		_navTops.Clear();
 		_strips.Clear();
@@ -116,6 +119,7 @@ sealed class Screen
 		// A disabled view takes no touch, nor do its children (as Android delivers none to them).
 		if (element is VisualElement ve && (ve.InputTransparent || !ve.IsEnabled)) touchable = false;
 		if (element is CarouselLayout carousel && touchable) _carousels.Add(carousel);
+		if (element is ElnoRex.Views.InertiaCarouselLayout cards && touchable) _inertias.Add(cards);
 		if (element is ListEditorView editor && touchable) _editors.Add(editor);
 		var strip = touchable && IsTouchStrip(element, out var stripTouch) ? stripTouch : null;
 		var tap = touchable && strip == null ? TapOf(element) : null;
@@ -124,8 +128,13 @@ sealed class Screen
 			var layout = (View)element.Parent;
 			tap = Touch(parentTouch, layout, new Point(part.X + part.TranslationX + part.Width / 2, part.Y + part.TranslationY + part.Height / 2));
 		}
-		if (touchable && element.Parent?.Parent is ElnoRex.Views.InertiaCarouselLayout inertia && element is View card && card.TranslationX < inertia.Width && card.TranslationX + card.Width > 0)
-			tap = RendererTouch(inertia, new Point(card.TranslationX + card.Width / 2, card.Height / 2));
+		// A card of the cards' carousel, and what is on it, take a touch only while it stands on the screen
+		// (in whole units: a glide's sums leave one off the screen a hair inside).
+		if (touchable && element.Parent?.Parent is ElnoRex.Views.InertiaCarouselLayout inertia && element is View card)
+		{
+			touchable = Math.Round(card.TranslationX) < inertia.Width && Math.Round(card.TranslationX) + card.Width > 0;
+			tap = touchable ? RendererTouch(inertia, new Point(card.TranslationX + card.Width / 2, card.Height / 2)) : null;
+		}
 		// A chart takes a finger's touch through its renderer (in its middle), as a phone delivers it.
 		if (touchable && element is ChartView2 chart) tap = RendererTouch(chart, new Point(chart.Width / 2, chart.Height / 2));
 		// A ± of a number box (a long-tap area) takes the finger's press and release through its renderer.
@@ -276,7 +285,10 @@ sealed class Screen
 	/// pixels, its view in its parent's; the rest of the gesture only when the view took the down.
 	/// Null when no renderer is registered for the view.
 	/// </summary>
-	static Action RendererTouch(VisualElement view, params Point[] path)
+	static Action RendererTouch(VisualElement view, params Point[] path) => RendererTouch(view, (IEnumerable<Point>)path);
+
+	/// <summary>The same, along a path taken one place at a time as the finger goes (each place may look at what the last did).</summary>
+	static Action RendererTouch(VisualElement view, IEnumerable<Point> path)
 	{
 		if (Xamarin.Forms.Internals.Registrar.Registered.GetHandlerType(view.GetType()) == null) return null;
 		return () =>
@@ -287,9 +299,12 @@ sealed class Screen
 			var density = renderer.View.Context.Resources.DisplayMetrics.Density;
 			Android.Views.MotionEvent At(Android.Views.MotionEventActions action, Point at) =>
 				new Android.Views.MotionEvent(action, new[] { (float)(at.X * density) }, new[] { (float)(at.Y * density) });
-			if (!renderer.View.DispatchTouchEvent(At(Android.Views.MotionEventActions.Down, path[0]))) return;
-			foreach (var at in path.Skip(1)) renderer.View.DispatchTouchEvent(At(Android.Views.MotionEventActions.Move, at));
-			renderer.View.DispatchTouchEvent(At(Android.Views.MotionEventActions.Up, path[path.Length - 1]));
+			var finger = path.GetEnumerator();
+			finger.MoveNext();
+			var last = finger.Current;
+			if (!renderer.View.DispatchTouchEvent(At(Android.Views.MotionEventActions.Down, last))) return;
+			while (finger.MoveNext()) renderer.View.DispatchTouchEvent(At(Android.Views.MotionEventActions.Move, last = finger.Current));
+			renderer.View.DispatchTouchEvent(At(Android.Views.MotionEventActions.Up, last));
 		};
 	}
 
@@ -356,8 +371,8 @@ sealed class Screen
 			case "back":
 				Android.App.Instrumentation.SendBackKey();
 				return true;
-			case "swipe" when parts.Length == 2 && (parts[1] == "left" || parts[1] == "right"):
-				return Swipe(parts[1] == "left" ? -1 : 1, out error);
+			case "swipe" when parts.Length >= 2 && (parts[1] == "left" || parts[1] == "right"):
+				return Swipe(parts[1] == "left" ? -1 : 1, parts.Length == 3 ? parts[2] : null, out error);
 			case "drag" when parts.Length == 3:
 				return Drag(parts[1], parts[2], out error);
 			case "tap" when parts.Length == 2:
@@ -370,7 +385,7 @@ sealed class Screen
 				var text = parts.Length == 3 ? parts[2] : "";
 				return parts[0] == "type" ? Type(_numbered[n], text, out error) : Pick(_numbered[n], text, out error);
 			default:
-				error = "steps are: tap N, type N TEXT, pick N TEXT, swipe left, swipe right, drag N M, back, quit";
+				error = "steps are: tap N, type N TEXT, pick N TEXT, swipe left, swipe right, swipe left N, swipe right N, drag N M, back, quit";
 				return false;
 		}
 	}
@@ -442,14 +457,23 @@ sealed class Screen
 	/// <summary>
 	/// A finger's drag across the carousel in front, as its renderer delivers it: the swipe starts,
 	/// pans half the width and ends with a quick release (direction -1 to the left, 1 to the right).
+	/// With no such carousel, or with the number of a card, the cards' carousel (the only one, or that card's) is dragged.
 	/// </summary>
-	bool Swipe(int direction, out string error)
+	bool Swipe(int direction, string card, out string error)
 	{
 		error = null;
-		var carousel = _carousels.LastOrDefault(c => c.PanEnable);
+		var carousel = card == null ? _carousels.LastOrDefault(c => c.PanEnable) : null;
 		if (carousel == null)
 		{
-			error = "nothing on the screen swipes";
+			var n = -1;
+			if (card != null && !TryNumber(card, out n, out error)) return false;
+			var cards = card != null ? _numbered[n]?.Parent?.Parent as ElnoRex.Views.InertiaCarouselLayout : _inertias.Count == 1 ? _inertias[0] : null;
+			if (cards != null)
+			{
+				RendererTouch(cards, CardsDrag(cards, direction))();
+				return true;
+			}
+			error = card != null ? $"{card} is no carousel's card" : _inertias.Count > 1 ? "several carousels swipe: swipe left N or right N names one by the number of a card" : "nothing on the screen swipes";
 			return false;
 		}
 		var ratio = 0.5 * direction;
@@ -458,6 +482,27 @@ sealed class Screen
 		carousel.Swiping = false;
 		carousel.EndPan(ratio, direction);
 		return true;
+	}
+
+	/// <summary>
+	/// A finger's drag of the cards: pressed in the carousel's middle, moved along (direction -1 to
+	/// the left) until the card beside the middle one covers the middle (at most the carousel's width),
+	/// held there, and lifted: the carousel settles on that card, with no fling.
+	/// </summary>
+	static IEnumerable<Point> CardsDrag(ElnoRex.Views.InertiaCarouselLayout carousel, int direction)
+	{
+		var middle = new Point(carousel.Width / 2, carousel.Height / 2);
+		var cards = ((Layout<View>)carousel.Content).Children;
+		View Middle() => cards.FirstOrDefault(c => c.TranslationX <= middle.X && middle.X <= c.TranslationX + c.Width);
+		var start = Middle();
+		var at = middle;
+		yield return at;
+		do
+		{
+			at = new Point(at.X + direction * 4, at.Y);
+			yield return at;
+		} while ((Middle() ?? start) == start && Math.Abs(at.X - middle.X) < carousel.Width);
+		for (var i = 0; i < 6; i++) yield return at;
 	}
 
 	/// <summary>
