@@ -128,12 +128,12 @@ sealed class Screen
 			var layout = (View)element.Parent;
 			tap = Touch(parentTouch, layout, new Point(part.X + part.TranslationX + part.Width / 2, part.Y + part.TranslationY + part.Height / 2));
 		}
-		// A card of the cards' carousel, and what is on it, take a touch only while it stands on the screen
-		// (in whole units: a glide's sums leave one off the screen a hair inside).
-		if (touchable && element.Parent?.Parent is ElnoRex.Views.InertiaCarouselLayout inertia && element is View card)
+		// A card of the cards' carousel, and what is on it, show only while it stands on the screen
+		// (in whole units: a glide's sums leave one off the screen a hair inside); there it takes a touch.
+		if (element.Parent?.Parent is ElnoRex.Views.InertiaCarouselLayout inertia && element is View card)
 		{
-			touchable = Math.Round(card.TranslationX) < inertia.Width && Math.Round(card.TranslationX) + card.Width > 0;
-			tap = touchable ? RendererTouch(inertia, new Point(card.TranslationX + card.Width / 2, card.Height / 2)) : null;
+			if (Math.Round(card.TranslationX) >= inertia.Width || Math.Round(card.TranslationX) + card.Width <= 0) return;
+			if (touchable) tap = RendererTouch(inertia, new Point(card.TranslationX + card.Width / 2, card.Height / 2));
 		}
 		// A chart takes a finger's touch through its renderer (in its middle), as a phone delivers it.
 		if (touchable && element is ChartView2 chart) tap = RendererTouch(chart, new Point(chart.Width / 2, chart.Height / 2));
