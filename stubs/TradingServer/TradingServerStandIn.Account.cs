@@ -547,7 +547,7 @@ namespace ElnoRex.StandIns
         /// <summary>
         /// The positions summed by symbol, account type, side and margin term (the order panel's
         /// PositionSummary, one row a kind, and the position list): the quantity, the total value
-        /// (TotalPositionValue) and the average price.
+        /// (TotalPositionValue), the average price and the P/L (and its %) of the lots: the market value less the total value.
         /// </summary>
         IEnumerable<JObject> Sums(IEnumerable<Position> ps) =>
             ps.GroupBy(p => (p.Sym, p.CashMargin, p.AccountType, p.Side, p.MarginTradeType)).Select(g =>
@@ -559,6 +559,9 @@ namespace ElnoRex.StandIns
                     MarginTradeType = g.Key.MarginTradeType, Qty = qty, Price = Math.Round(value / qty, 2), Opened = g.First().Opened,
                 });
                 r["TotalPositionValue"] = r["PositionValue"] = value;
+                decimal pl = ((decimal)r["MarketValue"] - value) * (g.Key.Side == 2 ? 1 : -1);
+                r["ProfitOrLoss"] = pl;
+                r["ProfifOrLossPercent"] = Math.Round(pl * 100m / value, 2);
                 return r;
             });
 

@@ -37,6 +37,9 @@ namespace ElnoRex.StandIns
         /// <summary>The tick-size group this server's symbols are in (GetPriceRangeGroup's one group).</summary>
         public const string PriceRangeGroupCode = "1";
 
+        /// <summary>The group's bands (GetPriceRangeGroup's list, and a stock's Tick): a price from From up to To steps by Tick.</summary>
+        public static readonly (decimal From, decimal To, decimal Tick)[] PriceRanges = { (0m, 3000m, 1m), (3000m, 30000m, 5m), (30000m, 99999999m, 10m) };
+
         byte[] authKey, authIV;
         // Account id -> the times of its previous and its present sign-in in this run (LastLoginTime).
         readonly Dictionary<string, (DateTime Previous, DateTime Now)> signIns = new Dictionary<string, (DateTime Previous, DateTime Now)>();
@@ -167,8 +170,7 @@ namespace ElnoRex.StandIns
                     // The tick-size tables (Login.pRangeGrpParser, priceQValParser): one group, its
                     // bands From-To with their Tick.
                     return "[{\"PriceRangeGroup\":\"" + PriceRangeGroupCode + "\",\"PriceRangeGroupList\":["
-                        + "{\"From\":0,\"To\":3000,\"Tick\":1},{\"From\":3000,\"To\":30000,\"Tick\":5},"
-                        + "{\"From\":30000,\"To\":99999999,\"Tick\":10}]}]";
+                        + string.Join(",", PriceRanges.Select(r => "{\"From\":" + r.From.ToString(Inv) + ",\"To\":" + r.To.ToString(Inv) + ",\"Tick\":" + r.Tick.ToString(Inv) + "}")) + "]}]";
                 case "GetAFSendTarget":
                     // Whether the deposit and contract events go to the attribution service
                     // (AppsFlyerVM.convF: ResultList {NyukinFlg, YakujoFlg}), asked after each
