@@ -58,10 +58,9 @@ namespace ElnoRex.StandIns
             return p.Length == 3 && int.TryParse(p[0], out int t) && int.TryParse(p[2], out int e) ? FindSymbol(p[1], t, e) : FindSymbol(ticket);
         }
 
-        /// <summary>The symbol's tick, the step of its prices and of its board's rows: a stock's the sign-in's tick-size table (PriceRanges) gives for its base price
-        /// (its prices stay within 2% of it), as the order panel's price steps; else a thousandth of the base (at least 1) for a whole price, else its last decimal's unit.</summary>
-        public static decimal Tick(Sym s) => s.IsStock ? PriceRanges.Last(r => r.From <= s.Base).Tick
-            : s.Decimals == 0 ? Math.Max(1m, Math.Round(s.Base / 1000m)) : 1m / (decimal)Math.Pow(10, s.Decimals);
+        /// <summary>The symbol's tick, the step of its prices and of its board's rows: for a whole price the one the sign-in's tick-size table (PriceRanges) gives for its base
+        /// (its prices stay within 2% of it), as the order panel's price steps; else its last decimal's unit.</summary>
+        public static decimal Tick(Sym s) => s.Decimals == 0 ? PriceRanges.Last(r => r.From <= s.Base).Tick : 1m / (decimal)Math.Pow(10, s.Decimals);
 
         /// <summary>The symbol's price in minute n (minutes since year 1, MinuteOf; the news' made-up steps too): the base moved by -2% to +2% in 0.2% steps
         /// (each rounded to the tick, so the price stays on the board's rows), at a phase of the code's length and last character (the three stocks a third of the cycle apart: one rises while another falls).</summary>
