@@ -141,6 +141,33 @@ namespace ElnoRex.Tests.ViewsTests {
             });
         }
 
+        /// <summary>板注文 with 確認画面を省略 on (the PIN saved): two taps on a row's 買数量 order at once, and the board is asked for again.</summary>
+        [Fact]
+        public void ABoardOrderWithTheConfirmOmittedAsksForTheBoardAgain() {
+            FromTheStart(app => {
+                PastTheWalkthrough();
+                SignIn(app);
+                var settings = MELSALIN.Services.resolve<Setting.ISettingMgr>();
+                // 自動更新間隔 なし (the board asks only when told), 現物口座区分 and the PIN saved, as the settings page saves them
+                var u = settings.UserSetting;
+                settings.UpdUserSetting(new[] { "PollingInterval", "GenAccT", "TradePassOpt", "PassSaveMode" }, new Setting.UserSetting(null, u.QuickMenu,
+                    Microsoft.FSharp.Core.FSharpOption<string>.Some(TradingServerStandIn.Accounts[0].TradePassword), PassSaveMode.PSEver, u.OmitConfirm, MELSALIN.Model.BaseDef.AccountType.Tokutei,
+                    u.SinyouAccT, u.SeidoIppan, u.DelivTOpt, u.ClosePosT, u.SymbolListSyncOpt, u.ClosePosTFX, u.ClosePosTCFD, u.SlippageFX, u.SlippageCFD, u.DefMarginTradeT,
+                    u.FstTLoginAfterVSChange, u.AFFirstSendNyukin, u.AFFirstSendYakujo));
+                var board = new OrderFullBoardVM(MELSALIN.Model.BaseDef.Commodity.Genbutsu, new MELSALIN.Model.BaseDef.Ticket(MELSALIN.Model.BaseDef.SecT.Kabushiki, "9901", MELSALIN.Model.BaseDef.ExchangeCode.Tse), null);
+                board.OnActivate();
+                try {
+                    var power = WaitFor(() => board.AvCapInfos.Items.FirstOrDefault(), "buying power").KeyValues["Value"];
+                    board.OmitConfirmSub.Value = true;   // the board's 確認画面を省略
+                    var row = WaitFor(() => board.RowsVM.Collection.LastOrDefault(r => r.Price.IsRPSasi), "a priced row");
+                    row.BuyTapCmd.Execute(null);
+                    WaitFor(() => board.OrderNaviVisibleSub.Value ? "" : null, "the row's price marked");
+                    row.BuyTapCmd.Execute(null);
+                    WaitFor(() => board.AvCapInfos.Items.FirstOrDefault()?.KeyValues["Value"] != power ? "" : null, "the board asked for again, its buying power less the order's");
+                } finally { board.OnDeactivate(); }
+            });
+        }
+
         /// <summary>The order panel's 今週中 (its day as the order takes it): this week's Friday, on a weekend the coming one.</summary>
         [Fact]
         public void TheOrderPanelsThisWeekIsThisWeeksLastTradingDay() {

@@ -79,7 +79,7 @@ namespace Trading.Orders
                             BaseDef.OrderType.Zaraba, isSasi ? BaseDef.PriceT.Sasine : BaseDef.PriceT.Nariyuki, p, o.quantity, o.closePositionOpt, o.triggerOpt, o.timeTriggerOpt, o.uTurnOpt, o.timeInForce, o.expireDay, o.closePositionIdsOpt, o.accountType, o.orderRoute))))));
                 var orderF = FuncConvert.FromFunc<OrderUtil.Order, FSharpAsync<Unit>>(order =>
                     OrderUtil.doWithOverWrap(vm._overWrapSub, OrderUtil.confirmOrOrder<OrderFullBoardVM>(vm._omitConfirmSub.Value, order, vm.Commodity, si.Symbol, si.SymbolCode, si.Name,
-                        OrderUtil.OrderSrc.NewOSBoard(s), FuncConvert.FromAction(() => { }), vm, vm.postVMsg)));
+                        OrderUtil.OrderSrc.NewOSBoard(s), new AfterFHandler { @this = vm }, vm, vm.postVMsg)));
                 return OrderUtil.ifChkOK(orderF, chk);
             }
         }
@@ -111,7 +111,7 @@ namespace Trading.Orders
                 var osii = CommonUtil.someValue<OrderUtil.OrderSymbolInfo2>(vm._osInfoOpt);
                 var si = osii.symbolInfo;
                 FSharpList<MELSALIN.Model.CommonType.Ordering> ords = Orders.ordsValue;
-                FSharpFunc<Unit, Unit> afterF = FuncConvert.FromAction(() => { });
+                FSharpFunc<Unit, Unit> afterF = new AfterFHandler { @this = vm };
                 FSharpAsync<Unit> cancel;
                 if (ords.Length == 1)
                 {
