@@ -28,8 +28,8 @@ namespace ElnoRex.Views
             rows.Children.Add(Row("建単価", "PositionPrice", "{0:#,0.##}", "円"));
             rows.Children.Add(Row("現在値", "CalculatedPrice", "{0:#,0.##}", "円"));
             rows.Children.Add(Row("評価損益", "ProfitOrLoss", "{0:+#,0;-#,0;0}", "円"));
-            rows.Children.Add(Row("建日", "ExecutionDay", null, null));
-            rows.Children.Add(Row("期日", "ExpireDay", null, null));
+            rows.Children.Add(Row("建日", "ExecutionDay", "yyyyMMdd@yyyy/MM/dd", null, "Str2FmtDtConv"));
+            rows.Children.Add(Row("期日", "ExpireDay", "yyyyMMdd@yyyy/MM/dd", null, "Str2FmtDtConv"));
 
             // the expenses of the position, one CreateMarginItemLayout row each
             var expenses = new StackLayout { Spacing = 0 };
@@ -60,8 +60,8 @@ namespace ElnoRex.Views
             return style;
         }
 
-        /// <summary>Title on the left, the position's value (formatted when a format is given) and its unit on the right.</summary>
-        View Row(string title, string key, string format, string unit)
+        /// <summary>Title on the left, the position's value (formatted by the converter when a format is given) and its unit on the right.</summary>
+        View Row(string title, string key, string format, string unit, string converter = "Str2FmtDecConv")
         {
             var grid = new Grid { ColumnSpacing = 0 };
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
@@ -71,7 +71,7 @@ namespace ElnoRex.Views
             var value = new Label { Style = (Style)FindStaticResource("PDMV_NumDataLabel") };
             value.SetBinding(Label.TextProperty, format == null
                 ? new Binding("ResultObj.KV.[" + key + "]")
-                : new Binding("ResultObj.KV.[" + key + "]", converter: (IValueConverter)FindStaticResource("Str2FmtDecConv"), converterParameter: format));
+                : new Binding("ResultObj.KV.[" + key + "]", converter: (IValueConverter)FindStaticResource(converter), converterParameter: format));
             values.Children.Add(value);
             if (unit != null)
                 values.Children.Add(new Label { Style = (Style)FindStaticResource("PDMV_Unit"), Text = unit });
