@@ -69,7 +69,7 @@ namespace ElnoRex.Droid.Effects
         protected override void OnDetached()
         {
             // Disposing the wrapper releases both gradient drawables and the state list.
-            Shape.Dispose();
+            Shape?.Dispose();
 
             FormsButton = null;
             NativeButton = null;
@@ -87,6 +87,10 @@ namespace ElnoRex.Droid.Effects
         protected override void OnElementPropertyChanged(PropertyChangedEventArgs e)
         {
             base.OnElementPropertyChanged(e);
+            if (Shape == null)
+            {
+                return;
+            }
             if (e.PropertyName == VisualElement.BackgroundColorProperty.PropertyName)
             {
                 UpdateBackgroundColor();
