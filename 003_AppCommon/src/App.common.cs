@@ -330,9 +330,8 @@ namespace AppCommon
           return Tuple.Create(scdSecT, flag);
         }).toFSMap();
 
-      // This is a plain SynchronizationContext created on the calling thread, so Login posts
-      // through it rather than through a platform UI dispatcher.
-      var uiCtx = new SynchronizationContext();
+      // This context posts to the platform main thread, so Login's UI work runs on the UI thread.
+      var uiCtx = new MainThreadSyncContext();
       Login._uiCtx = uiCtx; 
       // Fresh completion sources are created on every call; anything awaiting those from an
       // earlier call will not see these complete.
@@ -385,5 +384,13 @@ namespace AppCommon
     /// </summary>
     static View DefaultRepSJVMToView(object vm) =>
       throw new Exception($"unknown vm={vm}");
+
+    private sealed class MainThreadSyncContext : SynchronizationContext
+    {
+      public override void Post(SendOrPostCallback d, object state) =>
+        Device.BeginInvokeOnMainThread(() => d(state));
+
+      public override SynchronizationContext CreateCopy() => this;
+    }
   }
 }
