@@ -13,8 +13,8 @@ namespace AppCommon.Controls
     public partial class CustomNavBtnItem : ContentView, IDisposable
     {
         /// <summary>
-        /// Set on the first press and never cleared, so once the button has been pressed, every
-        /// later Released runs the command.
+        /// Set on press and cleared on release or when the finger slides off the button, so only
+        /// a Released that ends an uninterrupted press runs the command.
         /// </summary>
         private bool fPress = false;
 
@@ -45,6 +45,7 @@ namespace AppCommon.Controls
                     // has been seen by this instance.
                     if(fPress)
                     {
+                        fPress = false;
                         TapGestureRecognizer_OnTapped(null, null);
                     }
                     // Restoring the image after the command runs lets GetImage see any change to
@@ -60,6 +61,7 @@ namespace AppCommon.Controls
                     break;
 
                 case TouchActionType.Exited:
+                    fPress = false;
                     ImageSource = GetImage(false);
                     break;
             }
