@@ -42,7 +42,9 @@ namespace AppCommon.Controls
                     else
                     {
                         var animation = new Animation((v1) => this.BackgroundColor = fromColor.MultiplyAlpha(v1), 0.4, 0);
-                        this.Animate(_animKey, animation, 16, _animDuration, finished: (_, __) => {
+                        this.Animate(_animKey, animation, 16, _animDuration, finished: (_, cancelled) => {
+                            if (cancelled)
+                                return;
                             this.IsVisible = false;
                             this.InputTransparent = true;
                         });
