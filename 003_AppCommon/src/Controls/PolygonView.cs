@@ -91,13 +91,13 @@ namespace AppCommon.Controls
                 case DrawingUtil.OriginPosition.RightBottom:
                     return new Point((float)(rc.Right + magX * pos.X), (float)(rc.Bottom + magY * pos.Y));
                 case DrawingUtil.OriginPosition.TopCenter:
-                    return new Point((float)(rc.Width / 2 + magX * pos.X), (float)(rc.Top + magY * pos.Y));
+                    return new Point((float)(rc.Left + rc.Width / 2 + magX * pos.X), (float)(rc.Top + magY * pos.Y));
                 case DrawingUtil.OriginPosition.BottomCenter:
-                    return new Point((float)(rc.Width / 2 + magX * pos.X), (float)(rc.Bottom + magY * pos.Y));
+                    return new Point((float)(rc.Left + rc.Width / 2 + magX * pos.X), (float)(rc.Bottom + magY * pos.Y));
                 case DrawingUtil.OriginPosition.LeftCenter:
-                    return new Point((float)(rc.Left + magX * pos.X), (float)(rc.Height / 2 + magY * pos.Y));
+                    return new Point((float)(rc.Left + magX * pos.X), (float)(rc.Top + rc.Height / 2 + magY * pos.Y));
                 case DrawingUtil.OriginPosition.RightCenter:
-                    return new Point((float)(rc.Right + magX * pos.X), (float)(rc.Height / 2 + magY * pos.Y));
+                    return new Point((float)(rc.Right + magX * pos.X), (float)(rc.Top + rc.Height / 2 + magY * pos.Y));
                 // Any other origin ignores rc and returns X and Y as they stand.
                 default:
                     return new Point((float)(pos.X), (float)(pos.Y));
