@@ -83,9 +83,9 @@ namespace AppCommon.Controls
 
             if (propertyName == IsEnabledProperty.PropertyName)
             {
-                // Full opacity needs both IsEnabled and a command whose CanExecute(null) is true;
-                // otherwise the button dims to 0.4.
-                base.Opacity = (base.IsEnabled && IsCommanEnable) ? 1.0 : 0.4;
+                // Full opacity needs IsEnabled and, when a command is bound, its CanExecute(null)
+                // being true; otherwise the button dims to 0.4.
+                base.Opacity = (base.IsEnabled && (Command == null || IsCommanEnable)) ? 1.0 : 0.4;
             }
             else if (propertyName == CommandProperty.PropertyName)
             {
@@ -95,6 +95,16 @@ namespace AppCommon.Controls
                     Command.CanExecuteChanged += Command_CanExecuteChanged;
                 }
                 base.Opacity = (base.IsEnabled && IsCommanEnable) ? 1.0 : 0.4;
+            }
+        }
+
+        protected override void OnPropertyChanging([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        {
+            base.OnPropertyChanging(propertyName);
+
+            if (propertyName == CommandProperty.PropertyName && Command != null)
+            {
+                Command.CanExecuteChanged -= Command_CanExecuteChanged;
             }
         }
 
@@ -136,8 +146,8 @@ namespace AppCommon.Controls
         {
             get
             {
-                // With no command bound this is false, so the opacity checks above treat a
-                // command-less button as unable to run.
+                // With no command bound this is false, so the IsEnabled check above reads it only
+                // when a command is bound.
                 return (this.Command == null) ? false : this.Command.CanExecute(null);
             }
         }
