@@ -386,7 +386,7 @@ namespace AppCommon.Converters
                 var len = label.Text;
                 // Switches to the Small size once the label's current text is longer than Limit
                 // characters. With the default Limit, Default is always used.
-                if (len.Length > Limit)
+                if (len != null && len.Length > Limit)
                 {
                     return this.Small;
                 }
