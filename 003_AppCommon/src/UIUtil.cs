@@ -96,14 +96,14 @@ namespace AppCommon
 
         /// <summary>
         /// The modal top wins only when the stack holds at least a per-platform minimum: 1 on iOS,
-        /// 2 on Android, 0 elsewhere, so with 0 an empty stack would index -1.
+        /// 2 on Android, 0 elsewhere, and never when the stack is empty.
         /// </summary>
         public static Xamarin.Forms.Page GetTopPage()
         {
             var topModalPages = Application.Current.MainPage.Navigation.ModalStack;
             var minStackCount = Device.OnPlatform<int>(1, 2, 0);
 
-            return topModalPages.Count >= minStackCount ?
+            return topModalPages.Count > 0 && topModalPages.Count >= minStackCount ?
                 topModalPages[topModalPages.Count - 1] : 
                 Application.Current.MainPage;
         }
