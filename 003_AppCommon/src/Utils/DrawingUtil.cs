@@ -57,23 +57,23 @@ namespace AppCommon.Utils
                         (float)(rc.Right + modRate * pos.X),
                         (float)(rc.Bottom + elaspRate * pos.Y));
                 case OriginPosition.TopCenter:
-                    // The centre uses Width/2 with no rc.Left added, so it equals the true centre
-                    // only when the rectangle starts at x=0; the same holds for Height/2 below.
+                    // The centre adds rc.Left to Width/2, so it is the true centre wherever the
+                    // rectangle starts; the same holds for rc.Top and Height/2 below.
                     return new Point(
-                        (float)((rc.Width / 2.0) + modRate * pos.X),
+                        (float)(rc.Left + (rc.Width / 2.0) + modRate * pos.X),
                         (float)(rc.Top + elaspRate * pos.Y));
                 case OriginPosition.BottomCenter:
                     return new Point(
-                        (float)((rc.Width / 2.0) + modRate * pos.X),
+                        (float)(rc.Left + (rc.Width / 2.0) + modRate * pos.X),
                         (float)(rc.Bottom + elaspRate * pos.Y));
                 case OriginPosition.LeftCenter:
                     return new Point(
                         (float)(rc.Left + modRate * pos.X),
-                        (float)((rc.Height / 2.0) + elaspRate * pos.Y));
+                        (float)(rc.Top + (rc.Height / 2.0) + elaspRate * pos.Y));
                 case OriginPosition.RightCenter:
                     return new Point(
                         (float)(rc.Right + modRate * pos.X),
-                        (float)((rc.Height / 2.0) + elaspRate * pos.Y));
+                        (float)(rc.Top + (rc.Height / 2.0) + elaspRate * pos.Y));
                 // An unlisted origin returns X and Y as given, ignoring both the rectangle and the
                 // relative flag.
                 default:
