@@ -21,6 +21,7 @@ namespace AppCommon.Utils
         public Action<ModelCommonUtil.OPTBtnVM> VisibleChanged;
         public bool IsEnableTapImpl { get; set; } = false;
         TapGestureRecognizer _tapGestureRecognizer = null;
+        WeakColorPatternHandler _colorHandler;
 
         /// <summary>
         /// The helper subscribes to the view's binding changes, so it must be created before the
@@ -30,6 +31,7 @@ namespace AppCommon.Utils
         {
             _view = view;
             _view.BindingContextChanged += _view_BindingContextChanged;
+            _colorHandler = new WeakColorPatternHandler(this);
         }
 
         private void ColorPatternUtil_ColorPatternChanged(string name, Dictionary<string, Color> pattern)
@@ -37,11 +39,30 @@ namespace AppCommon.Utils
             this.SetPropertys(_vm);
         }
 
+        private class WeakColorPatternHandler
+        {
+            readonly WeakReference<OPTBtnViewHelper> _owner;
+
+            public WeakColorPatternHandler(OPTBtnViewHelper owner)
+            {
+                _owner = new WeakReference<OPTBtnViewHelper>(owner);
+            }
+
+            public void Handle(string name, Dictionary<string, Color> pattern)
+            {
+                OPTBtnViewHelper owner;
+                if (_owner.TryGetTarget(out owner))
+                    owner.ColorPatternUtil_ColorPatternChanged(name, pattern);
+                else
+                    ColorPatternUtil.ColorPatternChanged -= Handle;
+            }
+        }
+
         private void _view_BindingContextChanged(object sender, EventArgs e)
         {
             // The handler is removed first so that repeated binding changes never register it
             // twice.
-            ColorPatternUtil.ColorPatternChanged -= ColorPatternUtil_ColorPatternChanged;
+            ColorPatternUtil.ColorPatternChanged -= _colorHandler.Handle;
             var hash = _view.BindingContext != null ? _view.BindingContext.GetHashCode() : -1;
 
             // Subscriptions to the previous view-model are dropped so its changes no longer reach
@@ -73,7 +94,7 @@ namespace AppCommon.Utils
 
                 // Subscribed only while a view-model is bound; after a change to null it stays
                 // unsubscribed.
-                ColorPatternUtil.ColorPatternChanged += ColorPatternUtil_ColorPatternChanged;
+                ColorPatternUtil.ColorPatternChanged += _colorHandler.Handle;
             }
         }
 
