@@ -145,7 +145,7 @@ namespace AppCommon.Utils
 
         /// <summary>
         /// Per list: a header with total time and offsets from start, then one line per adjacent
-        /// pair. A list with no entries throws at iList[0].
+        /// pair. A list with no entries is skipped.
         /// </summary>
         public string[] ToLogS(bool asNest) {
             Func<PerfInfo, PerfInfo, string> chf = (l1, l2) => {
@@ -156,6 +156,7 @@ namespace AppCommon.Utils
             return _keyToPInfoListDic.OrderBy(kv => kv.Value.Item1).SelectMany(kv => {
                 var iList = kv.Value.Item2;
                 var l = new List<string>();
+                if (iList.Count == 0) return l;
 
                 var l0 = iList[0];
                 var l1 = iList[iList.Count - 1];
