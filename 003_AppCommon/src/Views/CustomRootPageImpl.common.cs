@@ -79,12 +79,14 @@ namespace AppCommon.Views {
                     CloseTopmostPopup(true, null);
                     handled = true;
                 } else
-                    handled = false;
+                    handled = true;
             }
             if (handled) return true;
 
             if (_overwrapView != null) {
                 CloseOverwrap();
+            } else if (_hamburgerMenuContainer != null) {
+                CloseHamburgerMenu(true);
             } else if (_popupList.Count > 0) {
                 if (FrontPopupView is CustomNavigationViewBase nView && nView.ViewCount >= 2)
                     nView.Pop(true);
