@@ -26,7 +26,7 @@ namespace AppCommon.Views {
     }
 
     /// <summary>
-    /// Each bound view model adds new InfoType and ItemSelected handlers. The page starts on the
+    /// Each bound view model adds a new InfoType handler; ItemSelected stays attached once. The page starts on the
     /// all list.
     /// </summary>
     protected override void OnBindingContextChanged() {
@@ -40,7 +40,9 @@ namespace AppCommon.Views {
         // The dictionary indexer throws for a value that is not in the map.
         vm.InfoType.Changed += new FSharpHandler<AllOrIndividual>((s, e) => _switchView.CurrentView = views[e]);
         _switchView.CurrentView = allList;
+        perList.ItemSelected -= ItemSelected;
         perList.ItemSelected += ItemSelected;
+        allList.ItemSelected -= ItemSelected;
         allList.ItemSelected += ItemSelected;
         _navBtnSub.Value = new NavigateBarButton[] { new NavigateBarButton { Text = "更", Command = new Command(vm.Reload), Icon = new FileImageSource { File = "refresh.png" } } };
       }
