@@ -115,6 +115,7 @@ namespace AppCommon.Views
 			{
 				Dispose();
 				_chSet.StopReq();
+				_ticketRef.Value = Ticket.New(SecT.Index, "", default(Ex));
 				_didBind = false;
 				Utils.ColorPatternUtil.ColorPatternChanged -= ColorPatternUtil_ColorPatternChanged;
 			}
