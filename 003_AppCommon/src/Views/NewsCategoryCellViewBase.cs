@@ -11,6 +11,7 @@ namespace AppCommon.Views
 	{
 		StackLayout _grid => this.FindByName<StackLayout>("_grid");
 		StackLayout _children => this.FindByName<StackLayout>("_children");
+		TapGestureRecognizer _tapGesture;
 
 		public NewsCategoryCellViewBase()
 		{
@@ -32,10 +33,11 @@ namespace AppCommon.Views
 				}
 			}
 
+			if (_tapGesture == null)
 			{
-				var tapGesture = new TapGestureRecognizer();
-				tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, "DoCmd");
-				this.GestureRecognizers.Add(tapGesture);
+				_tapGesture = new TapGestureRecognizer();
+				_tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, "DoCmd");
+				this.GestureRecognizers.Add(_tapGesture);
 			}
 		}
 
