@@ -43,6 +43,7 @@ namespace AppCommon.Views
             // With no items the grid gets zero rows and no buttons.
             int divmod = items.Items.Count() % col == 0 ? 0 : 1;
             int row = items.Items.Count() / col + divmod;
+            grid.Children.Clear();
             grid.ColumnDefinitions = new ColumnDefinitionCollection();
             for (int c = 1; c < col + 1; c++)
             {
