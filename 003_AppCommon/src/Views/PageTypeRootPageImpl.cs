@@ -111,13 +111,33 @@ namespace AppCommon.Views
             DependencyService.Get<IOrientation>().SetPortrait();
 
             // Pops one modal at a time until the stack is empty. A topmost popup is popped too,
-            // but _topMostPopup is not cleared here.
+            // and its close tasks and queued actions then run as in CloseTopmostPopup.
             while (Navigation.ModalStack.Count > 0)
             {
                 await Navigation.PopModalAsync();
             }
 
+            var hadTopMost = _topMostPopup != null;
+            _topMostPopup = null;
+            if (hadTopMost)
+            {
+                foreach (Func<Task> f in _onCloseTopMostTasks)
+                {
+                    await f();
+                }
+                _onCloseTopMostTasks.Clear();
+            }
+
             SetRotate(CurrentPageView);
+
+            if (hadTopMost)
+            {
+                foreach (Action doF in _noTMPFList)
+                {
+                    doF();
+                }
+                _noTMPFList.Clear();
+            }
         }
 
         public async Task ShowAsPopup(View pView, bool wrapByNav, bool animate)
