@@ -258,6 +258,9 @@ namespace AppCommon.Views {
                 (kv.Value as IOnClose)?.OnClose();
             _indToViewDic.Clear();
             Carousel.OnClose();
+            if (_vm != null)
+                ((System.ComponentModel.INotifyPropertyChanged)_vm).PropertyChanged -= ViewContainerPageView_PropertyChanged;
+            base.OnClose();
         }
     }
 
