@@ -51,6 +51,11 @@ namespace AppCommon.Views
                                 _curPicker = null;
                             }
                         };
+                        picker.Unfocused += (object sender, FocusEventArgs e) =>
+                        {
+                            if (picker.SelectedIndex < 0)
+                                _showing = false;
+                        };
                     }
                     else if (Device.OS == TargetPlatform.iOS)
                     {
