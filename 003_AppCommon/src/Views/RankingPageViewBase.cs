@@ -28,6 +28,12 @@ namespace AppCommon.Views
 
 		protected abstract void InitCategoryMap();
 
+		protected override void OnBindingContextChanged()
+		{
+			base.OnBindingContextChanged();
+			vm = BindingContext as RankingViewModelBase;
+		}
+
 		private ContentView _content => this.FindByName<ContentView>("_content");
 
 		/// <summary>
