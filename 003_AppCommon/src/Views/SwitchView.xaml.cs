@@ -73,7 +73,7 @@ namespace AppCommon.Views
 				getter: view => view.CurrentView,
 				defaultValue: null,
 				defaultBindingMode: BindingMode.TwoWay,
-				propertyChanged: (bindableObject, oldValue, newValue) => ((SwitchView) bindableObject).CurrentViewChanged());
+				propertyChanged: (bindableObject, oldValue, newValue) => ((SwitchView) bindableObject).CurrentView = newValue);
 
 		void CurrentViewChanged()
 		{
