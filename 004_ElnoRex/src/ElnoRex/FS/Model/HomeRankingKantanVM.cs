@@ -113,8 +113,9 @@ namespace ElnoRex.FS.Model
             else
             {
                 setNothingVisible.Invoke(true);
-                // Items is not reset on this path; only ResultList is cleared.
+                // ResultList is cleared and Items is reset from it.
                 this.@this.contents.ResultList.Clear();
+                _items.Items = ArrayModule.OfSeq(this.@this.contents.ResultList);
             }
         }
         /// <summary>
