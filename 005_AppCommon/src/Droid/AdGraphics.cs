@@ -109,8 +109,8 @@ namespace AppCommon.Droid
                 // so colour changes vertically and the first two colours are the only ones used.
                 var gradient = new LinearGradient((float) tl_.X, (float) tl_.Y, (float) bl_.X, (float) bl_.Y,
                     gb.Colors[0].ToAGColor(), gb.Colors[1].ToAGColor(), Shader.TileMode.Clamp);
-                    // The shader stays set on the shared paint after this call, and later solid
-                    // fills that only set the colour may still draw with it.
+                    // The shader is cleared from the shared paint once the polygon is drawn, so
+                    // later solid fills that only set the colour draw with that colour.
                     Paint.SetShader(gradient);
             }
             Paint.SetStyle(Paint.Style.Fill);
@@ -128,6 +128,7 @@ namespace AppCommon.Droid
                 path.LineTo((float)pt.X, (float)pt.Y);
             }
             Canvas.DrawPath(path, Paint);
+            Paint.SetShader(null);
         }
         public void FillRectangleR(Brush brush, RectangleF rect)
         {
