@@ -152,9 +152,9 @@ namespace AppCommon.Droid
 
             foreach (var span in cpl.Spans)
             {
-                // Span sizes are not clamped to minimumFontSize here.
+                // Span sizes do not shrink below minimumFontSize; a span already smaller keeps its size.
                 var v = Math.Truncate(span.FontSize * Math.Min(rate_w, rate_h));
-                span.FontSize = v;
+                span.FontSize = Math.Max(v, Math.Min(span.FontSize, minimumFontSize));
                 isOverWidth = true;
             }
 
