@@ -88,6 +88,10 @@ namespace AppCommon.Droid.Renderer
                                 // Each Down starts undecided; a swipe only begins on a later Move.
                                 Element.Swiping = false;
                             }
+                            else
+                            {
+                                _noSwipe = true;
+                            }
                         }
                         break;
                     case MotionEventActions.Move:
