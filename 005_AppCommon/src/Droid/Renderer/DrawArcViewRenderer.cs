@@ -32,8 +32,8 @@ namespace AppCommon.Droid.Renderer
       protected override void OnElementChanged(ElementChangedEventArgs<View> e)
       {
          base.OnElementChanged(e);
-         // The element is cached only on the first attach; a later swap keeps the old reference.
-         if (e.OldElement != null || this.Element == null)
+         // The element is cached on every attach, so a later swap replaces the old reference.
+         if (this.Element == null)
          {
             return;
          }
