@@ -26,6 +26,8 @@ namespace AppCommon.Droid.Renderer
                 Control.LayoutChange += (s, args) =>
                 {
                     WrappedTruncatedLabel mLabel = Element as WrappedTruncatedLabel;
+                    if (mLabel == null)
+                        return;
                     Control.Ellipsize = TextUtils.TruncateAt.End;
                     Control.SetMaxLines(mLabel.Lines);
                 };
