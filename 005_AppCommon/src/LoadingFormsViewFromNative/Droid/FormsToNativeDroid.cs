@@ -26,9 +26,9 @@ namespace LoadingFormsViewFromNative.Droid
             nativeView.LayoutParameters = layoutParams;
 
             view.Layout(size);
-            // The native view is laid out from WidthRequest and HeightRequest, not from size; with
-            // no request set these are -1 and the native bounds collapse.
-            nativeView.Layout(0, 0, (int)view.WidthRequest, (int)view.HeightRequest);
+            // The native view is laid out from the given size, so it does not depend on
+            // WidthRequest or HeightRequest being set.
+            nativeView.Layout(0, 0, (int)size.Width, (int)size.Height);
 
             return nativeView;
         }
