@@ -78,12 +78,10 @@ internal static partial class TsViewClosures {
 	internal class RBaseInterSetter : FSharpFunc<double,Unit> {
 		public TSView @this;
 		public override Unit Invoke(double inter) {
-			// The value is rounded before it is stored and applied, so the getter returns the same
-			// whole value that setRBaseByInter received. For example, 12.6 is stored and applied
-			// as 13.
-			double rounded=Math.Round(inter);
-			this.@this._rBaseInterOpt=FSharpOption<double>.Some(rounded);
-			this.@this.setRBaseByInter(rounded);
+			// The value is stored and applied as given, so the getter returns the same value that
+			// setRBaseByInter received.
+			this.@this._rBaseInterOpt=FSharpOption<double>.Some(inter);
+			this.@this.setRBaseByInter(inter);
 			return null;
 		}
 	}
