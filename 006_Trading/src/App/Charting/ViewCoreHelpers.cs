@@ -55,15 +55,15 @@ namespace App.Charting
             double reduction = view._mainHReduceR;
             int exponent = view._subA_TSetFList.Length - 1;
             double divisor;
-            // When the list is empty the exponent is -1. This branch then yields 1 / 0.8^-1 = 0.8,
-            // so the divisor equals the reduction itself rather than its inverse.
+            // When the list is empty the exponent is -1. This branch then yields 1 / 0.8^1 = 1.25,
+            // so the divisor equals the inverse of the reduction.
             if (exponent >= 0)
             {
                 divisor = Microsoft.FSharp.Core.Operators.OperatorIntrinsics.PowDouble(reduction, exponent);
             }
             else
             {
-                divisor = 1d / Microsoft.FSharp.Core.Operators.OperatorIntrinsics.PowDouble(reduction, exponent);
+                divisor = 1d / Microsoft.FSharp.Core.Operators.OperatorIntrinsics.PowDouble(reduction, -exponent);
             }
             return ratio / divisor;
         }
