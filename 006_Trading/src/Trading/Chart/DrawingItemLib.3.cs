@@ -326,10 +326,10 @@ namespace Trading.Chart {
             global::Trading.Chart.DrawingItemLib.DItemHandle handle = this.getDIHandle.Invoke(null);
             global::Trading.Chart.DrawingItemLib.DItemHandle.DIHMove moving = handle as global::Trading.Chart.DrawingItemLib.DItemHandle.DIHMove;
             if (moving != null) {
-              global::Trading.Chart.BaseTypes.IDrawingItem movedItem = moving.item2;
-              global::Trading.Chart.BaseTypes.IDrawingItem originalItem = moving.item1;
-              // On release, the item taken at the press (item1) is swapped in the store for its
-              // dragged state (item2) under the current key; the handle is then cleared so the
+              global::Trading.Chart.BaseTypes.IDrawingItem movedItem = moving.item1;
+              global::Trading.Chart.BaseTypes.IDrawingItem originalItem = moving.item2;
+              // On release, the item taken at the press (item2) is swapped in the store for its
+              // dragged state (item1) under the current key; the handle is then cleared so the
               // next gesture starts from DIHNone.
               global::Trading.Chart.DrawingItemLib.store.Replace(this.toKey.Invoke(null), originalItem, movedItem);
               this.setDIHandle.Invoke(global::Trading.Chart.DrawingItemLib.DItemHandle.DIHNone);
