@@ -112,14 +112,14 @@ namespace Trading.Chart
     /// <summary>
     /// Snaps a screen point to the nearest price of the first candle under its X. sticks[0] enables
     /// high/low snapping, sticks[1] open/close; with both false the unsnapped point is returned.
-    /// With no candle at that X, X stays as given and Y comes back as 1000000.0.
+    /// With no candle at that X, X and Y stay as given.
     /// </summary>
     public static PointF getNearCandlePoint(bool[] sticks, BaseTypes.IView view, BaseTypes.AbXYTransform trans, BaseTypes.AbsolutePoint absP, bool isCheckX)
     {
       bool sFlag = true;
       PointF pt = ptFromAb(trans, absP);
       double orgX = pt.X;
-      double orgY = 1000000.0;
+      double orgY = pt.Y;
       FSharpList<BaseTypes.DNodeValFromX> bList = view.ValueFromX(pt.X).Item1;
       FSharpList<Tuple<BaseTypes.TypedValue, FSharpOption<int>>> candles = ListModule.Choose(new CandleValueSelector(), bList);
 
@@ -143,10 +143,11 @@ namespace Trading.Chart
             orgX = tarX;
           }
 
-          double leftOption = 0.0;
+          orgY = 1000000.0;
+          double leftOption = 1000000.0;
           // Start values so that, when only open/close snapping is on, the first open/close
           // comparison always replaces them; 1000000.0 acts as "far below any on-screen Y".
-          double rightOption = 1000000.0;
+          double rightOption = 0.0;
 
           if (sticks[0] == sFlag)
           {
@@ -169,8 +170,8 @@ namespace Trading.Chart
             double openDev = trans.yInterToUiFn.Invoke(trans.valToInterFn.Invoke(fstBar.open));
             double closeDev = trans.yInterToUiFn.Invoke(trans.valToInterFn.Invoke(fstBar.close));
 
-            // Widens the span from high/low to cover open and close. This only narrows the left
-            // bound if high/low snapping already set it above 0.
+            // Widens the span from high/low to cover open and close, or sets it from them when
+            // high/low snapping is off.
             if (openDev < leftOption)
               leftOption = openDev;
             if (closeDev < leftOption)
