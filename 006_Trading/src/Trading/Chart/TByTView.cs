@@ -161,12 +161,12 @@ namespace Trading.Chart {
     Tuple<double, double> IView.CurrentFromTo { get { return CoreView.fromTo(); } }
     Tuple<FSharpList<DNodeValFromX>, FSharpList<MDNodeValFromX>> IView.ValueFromX(double x) {
       // Converts the screen x into the main area's data coordinate with the main area's reverse
-      // transform; the lookup below takes the raw x together with the node list.
+      // transform; the lookup below takes that data coordinate together with the node list.
       var x_ = ((CoreView._mATransSetF.Invoke(CoreView._mAInfo)).xyRevTransformFactory.Invoke(null)).xUIToInterFunc.Invoke(x);
       var dataList = ListModule.Map<SymbolDataNode, Tuple<SymbolDataNode, FSharpFunc<TickDatum, TypedValue>, Series<TickDatum>, FSharpFunc<int, double>>>
       (new TByTClosureFactory.NodeToSeriesTuple(this), CoreView.allDataNodeList());
       return new Tuple<FSharpList<DNodeValFromX>, FSharpList<MDNodeValFromX>>
-        (ValFromXUtil.dNodeValFromX(x, dataList, CoreView._multiDataPolicy), FSharpList<MDNodeValFromX>.Empty);
+        (ValFromXUtil.dNodeValFromX(x_, dataList, CoreView._multiDataPolicy), FSharpList<MDNodeValFromX>.Empty);
     }
     double IView.Main1SubRatio { get { return CoreView._main1SubRatio; }
       set { CoreView._main1SubRatio = value; }
