@@ -68,10 +68,11 @@ namespace Trading.Chart
         }
         public static double emaAtr(ISeries<double> trs, ISeries<double> atrs, int cnt)
         {
-            // An empty atrs means there is no earlier ATR. The value is seeded with the simple
+            // An atrs holding at most the slot for the current value means there is no earlier
+            // ATR. The value is seeded with the simple
             // mean of the first cnt true ranges, so trs must hold at least cnt values. With cnt =
             // 0 the division gives NaN.
-            if (atrs.Count == 0)
+            if (atrs.Count <= 1)
             {
                 var avsum = default(double);
                 foreach (var uu in SeqModule.ToArray(Operators.CreateSequence(Operators.OperatorIntrinsics.RangeInt32(0, 1, cnt - 1))))
