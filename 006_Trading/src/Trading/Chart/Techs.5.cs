@@ -41,7 +41,7 @@ namespace Trading.Chart
 			// so %K carries forward the previous value instead, or 0 when no %K has been produced
 			// yet.
 			if (Math.Abs(highest - lowest) == 0d)
-				percentK = kSPair.procSeries.count() == 0 ? 0d : kSPair.procSeries.item(1);
+				percentK = kSPair.procSeries.count() <= 1 ? 0d : kSPair.procSeries.item(1);
 			else
 				percentK = (src[0].close - lowest) / (highest - lowest) * 100d;
 			// %K is written on every call, even before enough bars exist for %D, so the %K line
