@@ -320,9 +320,9 @@ namespace Trading.Chart
                     }
                     // Sample standard deviation via the one-pass formula sqrt((N*Σx² − (Σx)²) /
                     // (N*(N−1))). Example: prices 1,2,3 with Period 3 give var=14, sum=6, so
-                    // sqrt((42−36)/6) = 1. A Period of 1 makes the divisor zero, and rounding can
-                    // push the numerator slightly below zero for flat prices, giving NaN.
-                    double std = Math.Sqrt((Period * var - sum * sum) / (Period * (Period - 1)));
+                    // sqrt((42−36)/6) = 1. A Period of 1 gives a deviation of zero, and a numerator
+                    // pushed slightly below zero by rounding for flat prices is treated as zero.
+                    double std = Period > 1 ? Math.Sqrt(Math.Max(0.0, Period * var - sum * sum) / (Period * (Period - 1))) : 0.0;
                     avgSPair.procSeries.setLast(avg);
                     // The average is written first and then each band, all at the same last
                     // position.
