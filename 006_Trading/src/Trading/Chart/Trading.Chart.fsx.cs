@@ -749,7 +749,7 @@ namespace Trading.Chart
                     throw new global::System.Exception("TSView.Add-SubData:tried to add different type data");
                 case 2:
                     tsView.setMapper(sInfo);
-                    return node;
+                    break;
             }
 
             _tsTMap.Init(node.identifier.id, sInfo.dType, sInfo.sessionInfo);
