@@ -555,7 +555,8 @@ namespace MELSALIN.Model
 
         internal void _request()
         {
-            this.@this.contents.Request(RestUtil.QueryParam.NewQ(string.Format("PpNewsNo={0}", this._currentNo)), FSharpFunc<Newtonsoft.Json.Linq.JToken, Unit>.FromConverter(jt => { this.convF(jt); return null; }), PollingMode.NoPolling, null);
+            string no = this._currentNo;
+            this.@this.contents.Request(RestUtil.QueryParam.NewQ(string.Format("PpNewsNo={0}", no)), FSharpFunc<Newtonsoft.Json.Linq.JToken, Unit>.FromConverter(jt => { if (string.Equals(no, this._currentNo)) { this.convF(jt); } return null; }), PollingMode.NoPolling, null);
         }
 
         /// <summary>
