@@ -34,9 +34,9 @@ namespace MELSALIN.Model
             new PrintfFormat<FSharpFunc<ReqErrType, FSharpFunc<string, string>>, Unit, string, string, Tuple<ReqErrType, string>>("sharedAPI login err %A,msg=%s"));
           string message = FSharpFunc<ReqErrType, string>.InvokeFast<string>(new ErrorFormatSelector(format), failure.item.Item1, failure.item.Item2);
           MELSALIN.Common.Log.logF.Invoke(MELSALIN.Common.Log.LogType.LTINFO, message);
-          // A failed shared sign-in clears the primary token as well as the shared one, even
-          // though the primary login succeeded.
-          var cleared = new RestData(null, restData.accOpt2, restData.isAccUser2, restData.cli, null, restData.sharedASPCli);
+          // A failed shared sign-in clears only the shared token; the primary token and account
+          // from the successful primary login are kept.
+          var cleared = new RestData(FSharpOption<string>.Some(loginData.sessionId), OptionModule.Map(new FirstItemSelector(), accOpt), accOpt != null, restData.cli, null, restData.sharedASPCli);
           return AsyncPrimitives.MakeAsync(new ReturnRestDataOnSuccess(cleared));
         }
         LoginData sharedLogin = ((LoginResult.Success)result).item;
