@@ -87,8 +87,8 @@ namespace MELSALIN.Model
 
             public override Unit Invoke(Unit unitVar)
             {
-                // This runs whether the action finishes, fails or is cancelled. It also runs when
-                // ExecuteIfIdle skipped the action, which leaves the flag false in every case.
+                // This runs whether the action finishes, fails or is cancelled. A press that finds
+                // the flag already set never reaches this step, so a running action keeps it true.
                 this.@this._executingSub.Value = false;
                 return null;
             }
@@ -134,6 +134,8 @@ namespace MELSALIN.Model
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
+                if (this.@this._executingSub.Value)
+                    return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
                 // Delay makes the idle check run when the async starts rather than when it is
                 // built, so every press checks the flag at that moment.
                 FSharpAsync<Unit> body = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new ModelCommonUtil.ExecuteIfIdle(this.@this, this.asyncF));
