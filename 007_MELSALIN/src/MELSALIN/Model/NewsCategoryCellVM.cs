@@ -112,7 +112,7 @@ namespace MELSALIN.Model
 		{
 			NewsCategoryCellVM self = this;
 			FSharpList<string> first;
-			if (self.Selected)
+			if (self.Selected && self.Children._items.Length != 0)
 			{
 				first = FSharpList<string>.Cons(self.Category, FSharpList<string>.Empty);
 			}
