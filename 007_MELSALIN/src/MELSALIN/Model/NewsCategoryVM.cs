@@ -335,10 +335,10 @@ namespace MELSALIN.Model
             if (this.initCounter < 1) {
                 Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.FailInit();
             }
-            // Values in place before this call are saved for _cancel to restore, not the new
-            // _symbol and _title, so cancelling goes back to the state before the popup opened.
-            this._initSymbol = this._searchSymbol.contents;
-            this._initTitle = this._searchTitle.contents;
+            // The new _symbol and _title are saved for _cancel to restore, so cancelling goes
+            // back to the values the popup was opened with.
+            this._initSymbol = _symbol;
+            this._initTitle = _title;
             this._searchSymbol.contents = _symbol;
             this._searchTitle.contents = _title;
             // Clears the category list and notifies listeners; the list is filled again only when
