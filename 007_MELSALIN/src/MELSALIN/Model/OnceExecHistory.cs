@@ -452,10 +452,20 @@ namespace MELSALIN.Model
                 if (flag)
                 {
                     string value2 = text.Value;
-                    // Malformed JSON text makes DeserializeObject throw before the parser runs.
+                    // Malformed JSON text is logged and gives initial before the parser runs.
                     // Only content that is valid JSON but has the wrong shape reaches the
                     // JParseError branch.
-                    JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord> jsonParseResult = this.jsonParser.item.Invoke(JsonConvert.DeserializeObject<JToken>(value2));
+                    JToken token;
+                    try
+                    {
+                        token = JsonConvert.DeserializeObject<JToken>(value2);
+                    }
+                    catch (JsonException ex)
+                    {
+                        MELSALIN.Common.Log.logF.Invoke(MELSALIN.Common.Log.LogType.LTERR, "failed to parse OnceExecHistory.\n" + ex.Message + "\njson=" + value2);
+                        return this.initial;
+                    }
+                    JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord> jsonParseResult = this.jsonParser.item.Invoke(token);
                     bool flag2 = jsonParseResult is JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord>.JParseError;
                     if (flag2)
                     {
