@@ -122,14 +122,14 @@ namespace MELSALIN.Model {
 		public IEnumerable<MELSALIN.Model.CommonType.RegisterItem> GetSelected() {
 			FSharpOption<MELSALIN.Model.CommonType.RegisterItem> callBool;
 			if (this._callSelected.contents) {
-				callBool = FSharpOption<MELSALIN.Model.CommonType.RegisterItem>.Some(new MELSALIN.Model.CommonType.RegisterItem(this._secT, put.SymbolText, put.SymbolText, put.SymbolNameText, this.exchange, this.exchangeName));
+				callBool = FSharpOption<MELSALIN.Model.CommonType.RegisterItem>.Some(new MELSALIN.Model.CommonType.RegisterItem(this._secT, call.SymbolText, call.SymbolText, call.SymbolNameText, this.exchange, this.exchangeName));
 			}
 			else {
 				callBool = null;
 			}
 			FSharpOption<MELSALIN.Model.CommonType.RegisterItem> putBool;
 			if (this._putSelected.contents) {
-				putBool = FSharpOption<MELSALIN.Model.CommonType.RegisterItem>.Some(new MELSALIN.Model.CommonType.RegisterItem(this._secT, call.SymbolText, call.SymbolText, call.SymbolNameText, this.exchange, this.exchangeName));
+				putBool = FSharpOption<MELSALIN.Model.CommonType.RegisterItem>.Some(new MELSALIN.Model.CommonType.RegisterItem(this._secT, put.SymbolText, put.SymbolText, put.SymbolNameText, this.exchange, this.exchangeName));
 			}
 			else {
 				putBool = null;
