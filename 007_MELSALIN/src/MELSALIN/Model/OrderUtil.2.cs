@@ -261,8 +261,8 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
-        /// Checks every field of a Replace except ordId5. Two amendments to different orders with
-        /// identical contents compare equal here, yet ReplaceEquals tells them apart.
+        /// Checks every field of a Replace, ordId5 included, so two amendments to different orders
+        /// with identical contents compare unequal here, as they do in ReplaceEquals.
         /// </summary>
         internal static bool ReplaceEqualsWithComparer(
           OrderUtil.Replace _this,
@@ -270,7 +270,7 @@ namespace MELSALIN.Model
           IEqualityComparer comp,
           Unit unitVar)
         {
-            if (string.Equals(_this.pass4, that.pass4) && _this.secT3 == that.secT3 && _this.execM == that.execM && HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<BaseDef.OrderType>>(comp, _this.ordTOpt, that.ordTOpt) && HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<decimal>>(comp, _this.priceOpt, that.priceOpt) && HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<BaseDef.PriceT>>(comp, _this.priceTOpt, that.priceTOpt) && HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<decimal>>(comp, _this.qtyOpt, that.qtyOpt) && _this.ordRoute4 == that.ordRoute4)
+            if (string.Equals(_this.ordId5, that.ordId5) && string.Equals(_this.pass4, that.pass4) && _this.secT3 == that.secT3 && _this.execM == that.execM && HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<BaseDef.OrderType>>(comp, _this.ordTOpt, that.ordTOpt) && HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<decimal>>(comp, _this.priceOpt, that.priceOpt) && HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<BaseDef.PriceT>>(comp, _this.priceTOpt, that.priceTOpt) && HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<decimal>>(comp, _this.qtyOpt, that.qtyOpt) && _this.ordRoute4 == that.ordRoute4)
                 return HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<OrderUtil.Trigger>>(comp, _this.triggerOpt, that.triggerOpt);
             return false;
         }
