@@ -690,10 +690,12 @@ namespace MELSALIN.Model
         {
             PositionRepaymentSpecifiedViewModel d = this;
             // Snapshot each row's entered quantity by id before the rows are rebuilt; a duplicate
-            // id throws from Dictionary.Add, and an empty box throws on Value.
+            // id throws from Dictionary.Add, and an empty box is skipped.
             System.Collections.Generic.Dictionary<string, decimal> map = new System.Collections.Generic.Dictionary<string, decimal>();
             Microsoft.FSharp.Collections.SeqModule.Iterate<Model.PositionDetailListCellVM>(Microsoft.FSharp.Core.FSharpFunc<Model.PositionDetailListCellVM, Microsoft.FSharp.Core.Unit>.FromConverter(delegate (Model.PositionDetailListCellVM p) {
-                map.Add(p.Id, p.NumBoxVM.NumOptSub.Value.Value);
+                if (p.NumBoxVM.NumOptSub.Value != null) {
+                    map.Add(p.Id, p.NumBoxVM.NumOptSub.Value.Value);
+                }
                 return null;
             }), detailList);
 
