@@ -1049,11 +1049,11 @@ namespace MELSALIN.Model
                             {
                                 return "";
                             }
-                            // The price chosen here is Ask for a buy and Bid for a sell, and any
+                            // The price chosen here is Bid for a buy and Ask for a sell, and any
                             // other side gives empty, which falls back to the previous day's
                             // settlement below.
-                            var _ = sideT_ == Side.Buy ? _this.fromkvs(kvs, "Ask")
-                                : sideT_ == Side.Sell ? _this.fromkvs(kvs, "Bid")
+                            var _ = sideT_ == Side.Buy ? _this.fromkvs(kvs, "Bid")
+                                : sideT_ == Side.Sell ? _this.fromkvs(kvs, "Ask")
                                 : "";
                             if(String.IsNullOrEmpty(_))
                             {
