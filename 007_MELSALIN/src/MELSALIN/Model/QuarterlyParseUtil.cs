@@ -367,8 +367,12 @@ namespace MELSALIN.Model
       public override J.JsonParser<string> Invoke(string[] segments)
       {
         // segments[0] is placed directly before the rest with no separator, and only the remaining
-        // items are joined with "、". For ["A","B","C"] the result is "AB、C". An empty array throws
-        // IndexOutOfRangeException at segments[0].
+        // items are joined with "、". For ["A","B","C"] the result is "AB、C". An empty array yields
+        // an empty string.
+        if (segments.Length == 0)
+        {
+          return J.jparser.Return<string>("");
+        }
         var rest = string.Join("、", SeqModule.Skip(1, segments));
         return J.jparser.Return<string>(segments[0] + rest);
       }
