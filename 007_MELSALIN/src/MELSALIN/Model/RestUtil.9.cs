@@ -201,6 +201,8 @@ namespace MELSALIN.Model
         FSharpAsync<Unit> part1 = stop
           ? AsyncPrimitives.MakeAsync<Unit>(new SuccessReturn())
           : ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
+        if (stop)
+          return part1;
         // Delay defers building the request until the async actually runs, so resolving the
         // requester and starting the GET happen at run time, not at construction.
         var computation = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new RequestStarter<a>(req, QueryParams, parser, OnSuccess, wait, RefreshFlag, stopRef));
