@@ -493,13 +493,12 @@ namespace MELSALIN.Model
                 FSharpAsync<Unit> arg10;
                 var _TokenOpt = _arg2.tokenOpt2;
                 var _SharedASPTokenOpt = _arg2.sharedASPTokenOpt;
-                // A request goes out only when both the main token and the shared token are
-                // present. If either one is None the request fails as not logged in, even when it
-                // targets the other server.
-                if (_TokenOpt != null && _SharedASPTokenOpt != null)
+                // A request goes out only when the token for the server it targets is present.
+                // If that token is None the request fails as not logged in.
+                if (this.fromSharedASP ? _SharedASPTokenOpt != null : _TokenOpt != null)
                 {
-                    string token = _TokenOpt.Value;
-                    string sharedASPToken = _SharedASPTokenOpt.Value;
+                    string token = _TokenOpt?.Value;
+                    string sharedASPToken = _SharedASPTokenOpt?.Value;
                     // The flag picks which token and client pair is used. The shared token always
                     // goes with SharedASPCli and the main token with Cli, so a request never
                     // carries the other server's token.
