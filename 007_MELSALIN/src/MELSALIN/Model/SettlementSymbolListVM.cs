@@ -29,6 +29,8 @@ namespace MELSALIN.Model
         internal Subject<int> _resultCntSub;
 
         internal FSharpFunc<string, Unit> setLastSymbol;
+        // 要求中に再読み込みが要求された
+        internal bool _reloadPending = false;
         // 直前に要求したシンボル
         internal FSharpRef<string> _lastSymbol;
         // 要求済み件数
@@ -78,6 +80,7 @@ namespace MELSALIN.Model
         public override void OnDeactivate() { base.OnDeactivate(); }
         public override void Reload() {
             var x = this;
+            if (this._isRequestingSub.Value) { this._reloadPending = true; return; }
             // The last symbol and _skip must be cleared before RequestSymbols so that it takes the
             // first-page path, which resets the loading state and the result list.
             setLastSymbol.Invoke(String.Empty); this._skip = 0; _symbolList.Clear();
@@ -124,6 +127,7 @@ namespace MELSALIN.Model
         internal List<SymbolItem> _symbolList;
         internal JsonParseUtil.JsonParser<SymbolItem> symbolParser;
         internal void convF(JToken jt) {
+            if (this._reloadPending) { this._reloadPending = false; this._isRequestingSub.Value = false; this.Reload(); return; }
             // SetKVList is fed the full response token; the symbol items built below are read from
             // the same "ResultList" array.
             this.@this.Value.SetKVList(jt, SeqModule.Empty<Tuple<string, string>>(), null, MapModule.Empty<string, ICommand>(), false);
@@ -153,7 +157,7 @@ namespace MELSALIN.Model
         // 簡略化のため文字列を直接利用。利用側は注意すること。
         internal void RequestSymbols() {
             // The flag doubles as a re-entry guard: while a page request is in flight, further
-            // calls (scrolling, reload) are dropped, and only convF clears it again.
+            // calls (scrolling) are dropped, a reload is deferred to convF, and only convF clears it again.
             if (this._isRequestingSub.Value == false) {
                 this._isRequestingSub.Value = true;
                 // 初回
