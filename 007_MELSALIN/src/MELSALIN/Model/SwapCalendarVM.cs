@@ -171,10 +171,12 @@ namespace MELSALIN.Model{
       FSharpFunc<FSharpList<Tuple<String,String>>,Unit> func = FSharpFunc<FSharpList<Tuple<String,String>>, Unit>.FromConverter(s => {
           _symbols = s;
           //一覧がある場合は、デフォルトの先頭選択肢入れる
-          _symbolPickVM.Init(_symbols.Head, _symbols);
-          // First throws if no entry equals the current yyyyMM, so _months must already contain
-          // this month.
-          _monthPickVM.Init(_months.First(t => t.Item2 == DateTime.Now.ToString("yyyyMM")), _months);
+          if(!_symbols.IsEmpty) { _symbolPickVM.Init(_symbols.Head, _symbols); }
+          // The current yyyyMM is chosen; before the first calendar reply fills _months it holds
+          // the current month alone.
+          var nowYM = DateTime.Now.ToString("yyyyMM");
+          if(_months.IsEmpty) { _months = this.toYearMonthRange(nowYM, nowYM); }
+          _monthPickVM.Init(_months.First(t => t.Item2 == nowYM), _months);
           this.RequestSwapCalendar(); //リクエスト投げる
           return null; });
       FSharpAsync<Unit> task = RestUtil.reqOnceBase<FSharpList<Tuple<String,String>>>(symbListKey, "", this.slParser, func, FSharpFunc<Unit, Unit>.FromConverter(_ => null), false); //一覧を取得
