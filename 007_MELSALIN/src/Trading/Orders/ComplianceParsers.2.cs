@@ -22,7 +22,7 @@ internal static partial class ComplianceParsers {
       if (string.Equals(key, "SymbolRegulation")) {
         // The level is read as a string, so the codes are compared as text. A numeric 1 in JSON
         // and the string "1" are treated alike only if Value<string> converts them the same way.
-        string level = Extensions.Value<string>((IEnumerable<JToken>)body["RegLevel"]);
+        string level = body["RegLevel"] == null ? null : Extensions.Value<string>((IEnumerable<JToken>)body["RegLevel"]);
         bool isError;
         string levelText;
         // Level "1" is a caution, shown with IsError False. Level "10" is a prohibition, shown
