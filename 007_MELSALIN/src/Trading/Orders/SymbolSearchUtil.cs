@@ -108,9 +108,9 @@ namespace Trading.Orders
 			// Only strings that parse exactly as `yyyyMM` survive. Each becomes a pair of (display
 			// text, raw `yyyyMM` value), kept in server order.
 			vm._delivList = SeqModule.ToList(SeqModule.Map(new ExpiryMonthFormatter(), SeqModule.Filter(new ExpiryMonthParser(), deliveries)));
-			if (init) {
+			if (init && !vm._delivList.IsEmpty) {
 				// On the first load the first valid expiry month becomes the selected one.
-				// `_delivList[0]` throws when no delivery string passes the `yyyyMM` filter.
+				// When no delivery string passes the `yyyyMM` filter, the selection is left as is.
 				vm._deliverySub.Value = vm._delivList[0];
 				vm._delivVM.NameSub.Value = vm._delivList[0].Item1;
 			}
