@@ -127,9 +127,9 @@ namespace MELSALIN.Model
         public static FSharpOption<System.Tuple<string, FSharpOption<IKVValueConverter>>> ParseKVBinding(string s)
         {
             // Matches the first word then a dotted name anywhere in the string, e.g. "KVBinding
-            // Price.Last, Converter=Fmt@2" gives type "KVBinding" and param "Price.Last"; the dot
-            // is unescaped, so any character may join the parts.
-            Match match = Regex.Match(s, "\\s*(?<type>\\w+)\\s+(?<param>\\w+(.\\w+)*)\\s*");
+            // Price.Last, Converter=Fmt@2" gives type "KVBinding" and param "Price.Last"; only a
+            // literal dot may join the parts.
+            Match match = Regex.Match(s, "\\s*(?<type>\\w+)\\s+(?<param>\\w+(\\.\\w+)*)\\s*");
             // Any text whose leading word is not exactly "KVBinding" (ordinal, case-sensitive)
             // gives None rather than an error.
             if (!match.Success || !string.Equals(match.Groups["type"].Value, "KVBinding"))
