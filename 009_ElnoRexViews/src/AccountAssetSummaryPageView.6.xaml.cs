@@ -38,7 +38,7 @@ namespace ElnoRex.Views
 			var depositDateValue = CreateValueLabel();
 			depositDateValue.SetBinding(Label.TextProperty, new Binding("KV.[SystemDate]",
 				converter: (IValueConverter)FindStaticResource("Str2FmtDtConv"),
-				converterParameter: "yyyyMMddhhmmss@yyyy/MM/dd"));
+				converterParameter: "yyyyMMddHHmmss@yyyy/MM/dd"));
 			depositDateValue.SetDynamicResource(Label.TextColorProperty, "TextColor2");
 			depositDateGrid.Children.Add(depositDateValue);
 			grid.Children.Add(depositDateGrid);
