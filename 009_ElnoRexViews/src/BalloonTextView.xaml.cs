@@ -26,6 +26,7 @@ namespace ElnoRex.Views
         Action _setBaloonF = null;
         VisualElement _targetItem = null;
         WrapPage _wrapPage = null;
+        bool _finished = false;
 
         public BalloonTextView()
         {
@@ -41,7 +42,7 @@ namespace ElnoRex.Views
                     this._navBarEndYPos = GetNavBarEndYPos();
                     var vm = BindingContext as BalloonTextVM;
                     if (vm != null) Init(vm.Param);
-                    this._balloon.IsVisible = true;
+                    if (!this._finished) this._balloon.IsVisible = true;
                 }
                 catch (Exception ex)
                 {
@@ -138,6 +139,7 @@ namespace ElnoRex.Views
         }
         void DoFinish()
         {
+            this._finished = true;
             this._balloon.IsVisible = false;
         }
 
