@@ -80,7 +80,7 @@ namespace ElnoRex.Views {
                 symbolNameLabel.LineBreakMode = LineBreakMode.TailTruncation;
                 symbolNameLabel.Style = (Style)FindResource("Grid_Data_SymbolName");
                 symbolNameLabel.SetBinding(Label.TextProperty, KvBinding("SymbolName"));
-                symbolNameLabel.SetBinding(Label.TextColorProperty, KvBinding("State", "bToTxtColorConv"));
+                symbolNameLabel.SetBinding(Label.TextColorProperty, KvBinding("KaitoriFlag", "bToTxtColorConv"));
                 symbolNameLabel.VerticalOptions = LayoutOptions.Center;
                 symbolNameLabel.VerticalTextAlignment = TextAlignment.Center;
                 symbolGrid.Children.Add(symbolNameLabel);
