@@ -57,9 +57,24 @@ namespace ElnoRex.Controls
 
         public CPImage()
         {
-            // Static event subscription; every instance follows later theme changes.
-            AppCommon.Utils.ColorPatternUtil.ColorPatternChanged += ColorPatternUtil_ColorPatternChanged;
+            // Static event subscription is held while the control has a parent (see OnParentSet).
             IsDark = AppCommon.Utils.ColorPatternUtil.Current == "Dark";
+        }
+
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            AppCommon.Utils.ColorPatternUtil.ColorPatternChanged -= ColorPatternUtil_ColorPatternChanged;
+            if (Parent != null)
+            {
+                AppCommon.Utils.ColorPatternUtil.ColorPatternChanged += ColorPatternUtil_ColorPatternChanged;
+                var isDark = AppCommon.Utils.ColorPatternUtil.Current == "Dark";
+                if (isDark != IsDark)
+                {
+                    IsDark = isDark;
+                    SetImage(isDark);
+                }
+            }
         }
 
         private void ColorPatternUtil_ColorPatternChanged(string patternName, Dictionary<string, Color> pattern)
