@@ -95,6 +95,7 @@ namespace ElnoRex.Controls {
                                     propertyChanged: (bindableObject, oldValue, newValue) => {
                                         var control = bindableObject as LongTapBtn;
                                         if (control != null) {
+                                            control._orgBack = (Color)newValue;
                                             control._face.BackColor = (Color)newValue;
                                         }
                                     }
