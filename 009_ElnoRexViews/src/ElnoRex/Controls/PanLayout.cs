@@ -250,7 +250,6 @@ namespace ElnoRex.Controls
                             isBeingDragged = false;
                             EndPan(offset3, offset3 < 0 ? -1 : 1);
                         }
-                        isBeingDragged = false;
                     }
                     break;
             }
