@@ -30,6 +30,7 @@ namespace ElnoRex.Converters
 					return "やや強気";
 				case "hold":
 					return "中立";
+				case "underperform":
 				case "underperforme":
 					return "やや弱気";
 				case "sell":
