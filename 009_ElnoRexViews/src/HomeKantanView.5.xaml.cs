@@ -99,13 +99,14 @@ namespace ElnoRex.Views
                         this.Lb_PL.BindingContext = pl;
                     }));
 
-                // SelectMany keeps the subscription to each earlier total's Value when VM_TotalPL
-                // is replaced, so an older object that still changes can overwrite the label.
+                // Switch drops the subscription to each earlier total's Value when VM_TotalPL
+                // is replaced, so only the current object can update the label.
                 this.mea_ProductDisposer.Add(
                     vm.ObserveProperty(p => p.VM_TotalPL)
                     .Where(pl => pl.IsNotNull())
-                    .SelectMany(pl =>
+                    .Select(pl =>
                         pl.ObserveProperty(p => p.Value))
+                    .Switch()
                     .Subscribe(p =>
                     {
                         // Zero gets a plus sign because the sign prefix is added only for values
