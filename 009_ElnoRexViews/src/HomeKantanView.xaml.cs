@@ -48,11 +48,11 @@ namespace ElnoRex.Views
             var vm = this.BindingContext as HomeKantanVM;
             if ( null == vm ) return;
 
-            // Each call adds new tap handlers and never removes earlier ones. So every change of
-            // binding context stacks one more handler on each carousel.
+            // Tap handlers are added only on the first call. Later changes of binding context
+            // reuse the handlers already on each carousel.
             this.SetPosCellListTapped();
-            // The theme VM is captured at wiring time, but the page VM is read again from
-            // BindingContext on each tap.
+            // The theme VM is recorded per carousel on each call, and the page VM is read again
+            // from BindingContext on each tap.
             this.SetTheme( this._allTheme, vm.AllThemeVm );
             this.SetTheme( this._popTheme, vm.PopThemeVm );
             // Replaces the navigation-bar buttons with a single refresh button tied to the Reload
@@ -64,8 +64,14 @@ namespace ElnoRex.Views
                 } };
         }
 
+        private bool _posCellListTappedSet;
+        private readonly Dictionary<InertiaCarouselLayout, HomeKantanThemeSearchVM> _themeVms =
+            new Dictionary<InertiaCarouselLayout, HomeKantanThemeSearchVM>();
+
         private void SetPosCellListTapped()
         {
+            if ( this._posCellListTappedSet ) return;
+            this._posCellListTappedSet = true;
             this._posCellList.ItemTapped += ind => {
                 var vm = this.BindingContext as HomeKantanVM;
                 if ( null != vm ) {
@@ -81,14 +87,18 @@ namespace ElnoRex.Views
 
         private void SetTheme( InertiaCarouselLayout icLayout, HomeKantanThemeSearchVM themeVm )
         {
+            bool wired = this._themeVms.ContainsKey( icLayout );
+            this._themeVms[icLayout] = themeVm;
+            if ( wired ) return;
             icLayout.ItemTapped += ind => {
                 var vm = this.BindingContext as HomeKantanVM;
+                var curThemeVm = this._themeVms[icLayout];
                 if ( null != vm) {
                     // Guards against taps on a list that has shrunk since layout. Only indexes
                     // below ThemeList.Count open a result.
-                    if ( themeVm.ThemeList.Count > ind ) {
-                        var item = themeVm.ThemeList[ind];
-                        vm.ToThemeResult(themeVm, item);
+                    if ( curThemeVm.ThemeList.Count > ind ) {
+                        var item = curThemeVm.ThemeList[ind];
+                        vm.ToThemeResult(curThemeVm, item);
                     }
                 }
             };
