@@ -11,6 +11,7 @@ namespace ElnoRex.Views
 		/// No BindingContext is set here, so bindings use the inherited parent context.
 		/// </summary>
 		public HomeRankingView() {
+			InitializeComponent();
 		}
 	}
 }
