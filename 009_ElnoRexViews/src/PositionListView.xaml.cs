@@ -28,6 +28,8 @@ namespace ElnoRex.Views
             base.OnBindingContextChanged();
 
             var vm = BindingContext as MELSALIN.Model.PositionListViewModel;
+            if (vm == null)
+                return;
             _cDisp = vm.Commodity.AsObservable().WeakSubscribe((cm) =>
             {
                 // The panel can only stay visible or become hidden here, never be shown; switching
