@@ -178,6 +178,7 @@ namespace ElnoRex.Views.Ranking
                 label5.SetValue(Label.VerticalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Center"));
                 grid5.Children.Add(label5);
                 Label label6 = new Label();
+                label6.SetValue(Grid.ColumnProperty, 1);
                 label6.SetValue(View.MarginProperty, new Thickness(0.0, 4.0));
                 // The unit's font size is bound to the resource object, so it follows that
                 // resource instead of any size the style below might set.
