@@ -52,12 +52,13 @@ namespace ElnoRex.Views
             // cycle.
             anim.Commit(img, "Loop", 16, 3000, Easing.Linear, (v, b) =>
             {
-                animate();
+                if (!b)
+                    animate();
             });
         }
         void IDisposable.Dispose()
         {
-            img.CancelAnimations();
+            img.AbortAnimation("Loop");
         }
     }
 }
