@@ -47,7 +47,7 @@ namespace ElnoRex.Views
 				HorizontalTextAlignment = TextAlignment.End,
 				Style = (Style)FindStaticResource("ResponceCount_Label"),
 			};
-			Grid.SetRow(resultCountLabel, 1);
+			Grid.SetRow(resultCountLabel, 0);
 			resultCountLabel.SetBinding(IsVisibleProperty, new Binding("NothingVisible", converter: inverter));
 			resultCountLabel.SetBinding(Label.TextProperty, "ResultCnt.Value");
 			layoutGrid.Children.Add(resultCountLabel);
