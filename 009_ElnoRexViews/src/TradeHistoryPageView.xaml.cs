@@ -56,7 +56,8 @@ namespace ElnoRex.Views
 
 
 
-			// Runs on every matching context change, so a repeated change adds another handler.
+			// Runs on every matching context change; the handler is removed first so only one stays attached.
+			ColorPatternUtil.ColorPatternChanged -= ColorPatternUtil_ColorPatternChanged;
 			ColorPatternUtil.ColorPatternChanged += ColorPatternUtil_ColorPatternChanged;
 			this._navBtnSub.Value = new []
 			{
@@ -65,6 +66,12 @@ namespace ElnoRex.Views
 					Icon = new FileImageSource{File = "refine.png"}
 				},
 			};
+		}
+
+		public override void OnClose()
+		{
+			base.OnClose();
+			ColorPatternUtil.ColorPatternChanged -= ColorPatternUtil_ColorPatternChanged;
 		}
 
 		void ColorPatternUtil_ColorPatternChanged(string name, Dictionary<string, Color> pattern)
