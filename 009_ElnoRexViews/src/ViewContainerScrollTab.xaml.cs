@@ -18,6 +18,9 @@ namespace ElnoRex.Views
 
         List<TemplatedView> _lines = new List<TemplatedView>();
 
+        // View index of each entry in _lines, since entries with a null VM get no tab.
+        List<int> _lineIndexes = new List<int>();
+
         Dictionary<TemplatedView, View> _dicTabs = new Dictionary<TemplatedView, View>();
 
         public ViewContainerScrollTab ()
@@ -70,9 +73,11 @@ namespace ElnoRex.Views
                 if (null == _containerVM) return;
                 SetCurrentMark(_containerVM);
 
-                // _lines holds only views whose VM was non-null, so an index can drift from
-                // CurrentIndex when CreateTabs skips an entry.
-                var line = _lines[_containerVM.CurrentIndex];
+                // _lines holds only views whose VM was non-null, so the tab is found through
+                // its view index rather than by position.
+                int pos = _lineIndexes.IndexOf(_containerVM.CurrentIndex);
+                if (pos < 0) return;
+                var line = _lines[pos];
                 _scroll.ScrollToAsync(line, ScrollToPosition.Start, false);
             }
         }
@@ -80,6 +85,7 @@ namespace ElnoRex.Views
         private void CreateTabs(ViewContainerVM vm)
         {
             _lines.Clear();
+            _lineIndexes.Clear();
             _dicTabs.Clear();
 
             _viewnamestack.Children.Clear();
@@ -101,6 +107,7 @@ namespace ElnoRex.Views
 
                 var line = new TemplatedView();
                 _lines.Add(line);
+                _lineIndexes.Add(i);
                 // Runs each time a template is applied, not only once; it re-reads colors and
                 // re-registers the underline view for this tab.
                 line.ChildAdded += delegate (object sender, ElementEventArgs e)  {
@@ -139,7 +146,7 @@ namespace ElnoRex.Views
 
             foreach(var shape in _lines)
             {
-                _dicTabs[shape].BackgroundColor = vm.CurrentIndex == _lines.IndexOf(shape) ? "AccentColor".ToColor() : Color.Transparent;
+                _dicTabs[shape].BackgroundColor = vm.CurrentIndex == _lineIndexes[_lines.IndexOf(shape)] ? "AccentColor".ToColor() : Color.Transparent;
             }
         }
 
