@@ -52,8 +52,8 @@ namespace _HSApp
             );
 
             // Labels must be unique, since the first match wins. A dismissal result that matches
-            // no label makes First throw inside async void, which callers cannot catch.
-            actions.First(action => action.Item1 == actionS).Item3();
+            // no label runs the cancel entry.
+            (actions.FirstOrDefault(action => action.Item1 == actionS) ?? actions.First(action => action.Item2)).Item3();
         }
     }
 }
