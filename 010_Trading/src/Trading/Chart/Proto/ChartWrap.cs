@@ -739,8 +739,8 @@ namespace Trading.Chart.Proto{
                                     var max = xform.Invoke(toIdx);
                                     // A negative min means the window starting at st does not fit.
                                     // In that case the window is re-anchored so it ends at the
-                                    // last visible index en: toIdx = en - kikan + 1 and fromIdx =
-                                    // en.
+                                    // last visible index en: toIdx = en - kikan + 1 (at least 0)
+                                    // and fromIdx = en.
                                     if (min >= 0) {
                                         var vPortTo = ((IHasViewport)((TSView)_chart.View)).Viewport.To;
                                         // When the st-based window fits, the right edge is not
@@ -750,7 +750,7 @@ namespace Trading.Chart.Proto{
                                         }
                                     }
                                     else {
-                                        toIdx = en - kikan + 1;
+                                        toIdx = Math.Max(0, en - kikan + 1);
                                         fromIdx = en;
                                         min = xform.Invoke(fromIdx);
                                         max = xform.Invoke(toIdx);
