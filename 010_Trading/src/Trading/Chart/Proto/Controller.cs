@@ -1034,6 +1034,7 @@ namespace Trading.Chart.Proto
 			}
 			public void Cancel(){
 				pointerEventMgr.onCancel();
+				this.touchMap=MapModule.Empty<uint, Touch>();
 			}
 			/// <summary>
 			/// The id is fixed at 0 and the start point is used, because the controller's pointer
