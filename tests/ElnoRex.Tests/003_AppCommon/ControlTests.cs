@@ -1,3 +1,4 @@
+using System.Linq;
 using AppCommon.Controls;
 using AppCommon.Views.Setting;
 using MELSALIN.Common;
@@ -48,6 +49,27 @@ namespace ElnoRex.Tests.AppCommonTests {
 
             FormsTestPlatform.Instance.RunTimers();
             Assert.True(Brush.IsNullOrEmpty(label.Background));
+        }
+    }
+
+    [Collection("Forms")]
+    public class CustomNavBtnItemTests {
+        [Fact]
+        public void AFingerSlidOffTheButtonBeforeLiftingRunsNothing() {
+            FormsTestPlatform.Init();
+            int runs = 0;
+            var btn = new CustomNavBtnItem { Command = new Command(() => runs++) };
+            var touch = btn.Effects.OfType<AppCommon.Effects.TouchEffect>().Single();
+            void Touch(AppCommon.Effects.TouchActionType t) => touch.OnTouchAction(btn, new AppCommon.Effects.TouchActionEventArgs(0, t, Point.Zero));
+
+            Touch(AppCommon.Effects.TouchActionType.Pressed);
+            Touch(AppCommon.Effects.TouchActionType.Released);
+            Assert.Equal(1, runs);
+
+            Touch(AppCommon.Effects.TouchActionType.Pressed);
+            Touch(AppCommon.Effects.TouchActionType.Exited);
+            Touch(AppCommon.Effects.TouchActionType.Released);
+            Assert.Equal(1, runs);
         }
     }
 
