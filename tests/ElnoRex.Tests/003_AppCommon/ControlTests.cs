@@ -73,6 +73,20 @@ namespace ElnoRex.Tests.AppCommonTests {
         }
     }
 
+    [Collection("Forms")]
+    public class OverwrapViewTests {
+        [Fact]
+        public void ShownAgainWhileFadingOutItStaysShown() {
+            FormsTestPlatform.Init();
+            var shown = new CommonUtil.Subject<bool>(true);
+            var view = new OverwrapView { BindingContext = shown };
+            shown.Value = false;   // the fade-out starts
+            shown.Value = true;    // shown again before it ends
+            Assert.True(view.IsVisible);
+            Assert.False(view.InputTransparent);
+        }
+    }
+
     public class SettingItemTemplateSelectorTests {
         [Fact]
         public void EachKindOfSettingRowGetsItsOwnTemplate() {
