@@ -30,8 +30,8 @@ namespace AppCommon.Utils
             int d = (items.Count() % col == 0) ? 0 : 1;
             int row = items.Count() / col + d;
 
-            // Existing row and column definitions are replaced, but children already in the grid
-            // are not removed.
+            // Existing children, row and column definitions are replaced.
+            grid.Children.Clear();
             grid.ColumnDefinitions = new ColumnDefinitionCollection();
             for (int i = 1; i < col + 1; i++)
             {
