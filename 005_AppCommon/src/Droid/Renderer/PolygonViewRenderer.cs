@@ -19,7 +19,7 @@ namespace AppCommon.Droid.Renderer
         protected override void OnElementChanged(ElementChangedEventArgs<BoxView> e)
         {
             base.OnElementChanged(e);
-            if (e.OldElement != null || this.Element == null)
+            if (this.Element == null)
             {
                 return;
             }
