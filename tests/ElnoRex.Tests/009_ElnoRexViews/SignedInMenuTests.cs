@@ -44,6 +44,16 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
+        public void BackClosesTheOpenMenu() {
+            FromTheStart(app => {
+                var vMgr = PastTheWalkthrough();
+                OpenMenu(app);
+                app.MainPage.SendBackButtonPressed();
+                Assert.IsType<ElnoRex.Views.HomeView>(vMgr.CurrentPageView);
+            });
+        }
+
+        [Fact]
         public void AMenuWebPageShowsThePageTheAccountsSignOnPostGets() {
             FromTheStart(app => {
                 PastTheWalkthrough();
