@@ -187,6 +187,29 @@ namespace ElnoRex.Tests.ViewsTests {
             }
         }
 
+        /// <summary>A simple home's ranking asked again, whose reply has no stocks, lists none of the earlier reply's.</summary>
+        [Fact]
+        public void TheSimpleHomesRankingListsNoneWhenTheNextReplyHasNone() {
+            using var scope = new ViewTestScope();
+            var server = Server();
+            var ranking = ModelCommonUtil.modReqBySecT.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, "Ranking");
+            server.Bodies[ranking] =
+                "{\"TotalCount\":1,\"ResultList\":[{\"Rank\":1,\"Symbol\":\"7203\",\"Exchange\":1,\"SecurityType\":1,\"Name\":\"トヨタ\",\"ChangedRatio\":\"1.5\",\"TradVolume\":\"1000\"}]}";
+            var disabled = MELSALIN.Model.Environment.disableOnOpenUserScreens;
+            MELSALIN.Model.Environment.disableOnOpenUserScreens = Microsoft.FSharp.Collections.SetModule.Empty<string>();
+            try {
+                var rising = SimpleHome().Item1.RankingVmContainers.Items[0].RankingVms[0];
+                Until(() => rising.Items.Items.Length > 0);
+                server.Bodies[ranking] = "{\"TotalCount\":0,\"ResultList\":[]}";
+                rising.OnActivate();
+                Until(() => rising.Items.Items.Length == 0);
+                Assert.Empty(rising.Items.Items);
+                Assert.True(rising.NothingVisible);
+            } finally {
+                MELSALIN.Model.Environment.disableOnOpenUserScreens = disabled;
+            }
+        }
+
         /// <summary>A changed-symbol list (its first category, 新規上場) shows the replied symbols (the reply's ResultList).</summary>
         [Fact]
         public void AChangedSymbolListShowsTheRepliedSymbols() {
