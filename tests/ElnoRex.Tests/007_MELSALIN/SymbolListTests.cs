@@ -52,5 +52,19 @@ namespace ElnoRex.Tests.MELSALINModel {
             Assert.Equal(SecT.Kabushiki, item.SecT);
             Assert.Equal("1", item.Exchange);
         }
+
+        // An option row of the symbol search pairs a call and a put at one strike: ticking its
+        // call gives the call to register.
+        [Fact]
+        public void TickingTheCallOfAnOptionRowGivesTheCallToRegister() {
+            var call = new OptionSymbolSearchItem("138040018", "日経225 C 04月 40000", 40000m, "1", true);
+            var put = new OptionSymbolSearchItem("148040018", "日経225 P 04月 40000", 40000m, "2", true);
+            var cell = new OptionSymbolSearchCellVM(ExchangeCode.OsakaDerivative, "大証", call, put, SecT.NK225Option);
+            cell.OnValidate.AddHandler((s, v) => v.Item2.Invoke(null));
+            cell.CallChkInversion.Execute(null);
+            var item = Assert.Single(cell.GetSelected());
+            Assert.Equal("138040018", item.Symbol);
+            Assert.Equal("日経225 C 04月 40000", item.SymbolName);
+        }
     }
 }
