@@ -101,6 +101,22 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
+        public void SwipeHintRestartsOnANewSizeAndStopsWhenDisposed() {
+            // the coach mark's swipe hint: laid out again while it loops, then let go
+            FormsTestPlatform.Init();
+            var v = new ElnoRex.Views.SwipeAnimView();
+            var img = (Image)v.Content;
+            var relaid = System.Threading.Tasks.Task.Run(() => {
+                v.Layout(new Rectangle(0, 0, 100, 50));
+                v.Layout(new Rectangle(0, 0, 200, 50));
+            });
+            Assert.True(relaid.Wait(5000), "the second layout does not return");
+            Assert.True(img.AnimationIsRunning("Loop"));
+            ((System.IDisposable)v).Dispose();
+            Assert.False(img.AnimationIsRunning("Loop"));
+        }
+
+        [Fact]
         public void ColorPatternsGiveDarkAndLightTheSameKeys() {
             // the shape ColorPatternUtil.LoadColorPatternFromXml reads: Pattern[@Key]/Color[@Key]
             var root = XElement.Parse(Resource("ElnoRex.ColorPatterns.xml"));
