@@ -39,6 +39,15 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
+        public void RefineResultCountStandsAboveTheHeaderNotOnIt() {
+            using var scope = new ViewTestScope();
+            var v = new SymbolRefineSearchResultPageView();
+            var count = ((Grid)v.Content).Children.OfType<Label>().Single(l => l.HorizontalTextAlignment == TextAlignment.End);
+            Assert.Equal(0, Grid.GetRow(count));
+            Assert.Equal(1, Grid.GetRow(v.FindByName<Grid>("_header")));
+        }
+
+        [Fact]
         public void ThemeResultDetailTabShowsTheRelatedThemesPanelForTheirCount() {
             using var scope = new ViewTestScope();
             SymbolSearchThemeResultVM Vm(params string[] related) => new SymbolSearchThemeResultVM(
