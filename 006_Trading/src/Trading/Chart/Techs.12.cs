@@ -633,10 +633,9 @@ namespace Trading.Chart
 
                     // Population standard deviation as E[x²] − E[x]². For the values 2 and 4, avg0
                     // = 10 and avg = 3, so the result is √(10 − 9) = 1. With nearly equal values,
-                    // rounding can make the difference slightly negative, and Math.Sqrt then
-                    // returns NaN. A cnt of 0 passes the length check and gives 0/0, which is also
-                    // NaN.
-                    sPair.procSeries.setLast(Math.Sqrt(avg0 - avg * avg));
+                    // a difference pushed slightly below zero by rounding is treated as zero. A cnt
+                    // of 0 passes the length check and gives 0/0, which is NaN.
+                    sPair.procSeries.setLast(Math.Sqrt(Math.Max(0.0, avg0 - avg * avg)));
                     return null;
                 }
                 return null;
