@@ -58,6 +58,22 @@ namespace ElnoRex.Tests.TradingChart {
         }
 
         [Fact]
+        public void BollingerBandsOfFlatClosesLieOnTheAverage() {
+            var src = Values(2.7, 2.7, 2.7);
+            var prms = ListModule.OfArray(new[] {
+                Tuple.Create("Kikan", Tuple.Create((object)3, TypeOfValue.INT)),
+                Tuple.Create("Sigma1", Tuple.Create((object)1.0, TypeOfValue.DOUBLE)),
+                Tuple.Create("Sigma2", Tuple.Create((object)2.0, TypeOfValue.DOUBLE)),
+                Tuple.Create("Sigma3", Tuple.Create((object)3.0, TypeOfValue.DOUBLE)) });
+            var t = Techs.bolingerCalcSet(prms, src);
+            var cs = new ProcessorBase.CalculateSet(t.Item1, t.Item2);
+            Run(cs.CalcAll_Tasks());
+            // no spread, so every band sits on the average
+            Assert.Equal(new[] { 2.7 }, Shown(cs, "BolSigma1"));
+            Assert.Equal(new[] { 2.7 }, Shown(cs, "BolSigma3m"));
+        }
+
+        [Fact]
         public void AroonCountsBarsSinceTheExtremeAndTiesKeepTheNewerBar() {
             var s = new Series<ChDatum>();
             s.Append(Bar(0, 10, 15, 9, 10));
