@@ -224,6 +224,18 @@ namespace ElnoRex.Tests.TradingChart {
         }
 
         [Fact]
+        public void APeriodLongerThanTheDataEndsTheChartAtTheNewestBar() {
+            WithChart((cw, g) => {
+                cw.Draw();
+                // 100 days asked of 60 bars (2020-01-01 .. 2020-02-29): from an earlier date to the last
+                var r = cw.UpdatePortKikan(100).ToArray();
+                Assert.Equal(2, r.Length);
+                Assert.True(r[0] < r[1], r[0] + " " + r[1]);
+                Assert.Equal(20200229, r[1]);
+            });
+        }
+
+        [Fact]
         public void AOneFingerDragRightScrollsTheChartBackInTime() {
             WithChart((cw, g) => {
                 cw.Draw();
