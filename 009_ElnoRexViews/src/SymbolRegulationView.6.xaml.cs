@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Views
 {
-    [XamlFilePath("Views/SymbolRegulationView.xaml")]
     public partial class SymbolRegulationView : SymbolRegulationViewBase
     {
 
