@@ -48,5 +48,18 @@ namespace ElnoRex.Tests.ViewsTests {
             margin.GestureRecognizers.OfType<TapGestureRecognizer>().Single().Command.Execute(null);
             Assert.Equal(MELSALIN.Model.BaseDef.Commodity.Sinyou, vm.Commodity.Value);
         }
+
+        /// <summary>Closing the screen (the app's DisposeView clears its BindingContext) does not throw.</summary>
+        [Fact]
+        public void ClosingThePositionsScreenClearsItsContextWithoutThrowing() {
+            using var scope = new ViewTestScope();
+            ViewTestScope.NoReplyServer();
+            MELSALIN.Services.regist<MELSALIN.Model.Setting.ISettingMgr>(new ModelConstructorScreensTests.FirstStartSettings());
+            MELSALIN.Services.regist<MELSALIN.Model.ForeignSetting.IForeignSettingMgr>(ViewTestScope.OverNoFiles<MELSALIN.Model.ForeignSetting.ForeignSettingMgr>());
+            MELSALIN.Services.regist<System.Threading.Tasks.Task<MELSALIN.Model.CoachMark.ICoachMarkMgr>>(System.Threading.Tasks.Task.FromResult<MELSALIN.Model.CoachMark.ICoachMarkMgr>(new MELSALIN.Model.CoachMark.CoachMarkMgr()));
+            var v = new ElnoRex.Views.PositionListView { BindingContext = new MELSALIN.Model.PositionListViewModel() };
+            AppCommon.UIUtil.DisposeView(v);
+            Assert.Null(v.BindingContext);
+        }
     }
 }
