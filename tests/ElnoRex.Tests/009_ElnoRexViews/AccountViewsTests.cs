@@ -64,5 +64,17 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.False(buyBack.IsVisible);
             Assert.True(update.IsVisible);
         }
+
+        [Fact]
+        public void SpecialSaleRowsSymbolNameTakesTheBuyBackColour() {
+            using var scope = new ViewTestScope();
+            var v = new SLTOUListPageView("特別売却") { BindingContext = new SLTOUListVM() };
+            var list = ViewTestScope.All(v).OfType<AppCommon.Controls.CellSwitchListView>().Single();
+            var row = ViewTestScope.Row(list, ("SymbolName", "トヨタ自動車"), ("KaitoriFlag", "True"), ("State", "12"));
+            var name = ViewTestScope.All(row).OfType<Label>().Single(l => l.Text == "トヨタ自動車");
+            var conv = (IValueConverter)v.Resources["bToTxtColorConv"];
+            Assert.Equal(conv.Convert("True", typeof(Color), null, CultureInfo.InvariantCulture), name.TextColor);
+            Assert.NotEqual(conv.Convert("False", typeof(Color), null, CultureInfo.InvariantCulture), name.TextColor);
+        }
     }
 }
