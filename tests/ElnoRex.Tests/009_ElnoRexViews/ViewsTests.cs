@@ -28,6 +28,11 @@ namespace ElnoRex.Tests.ViewsTests {
         }
 
         [Fact]
+        public void RatingConverterNamesUnderperform() {
+            Assert.Equal("やや弱気", new AnalysisValuationRatingConverter().Convert("Underperform", typeof(string), null, CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
         public void RankingLoopColorCyclesByRank() {
             var c = new RankingLoopColorConverter();
             Assert.Equal(c.Colors[1], c.Convert("5", typeof(Color), null, CultureInfo.InvariantCulture));
