@@ -25,7 +25,7 @@ namespace MELSALIN.Model
         /// The prices open positions are valued at, taken from the symbol entry jSymInfo, and the
         /// currency rate ("RateToJPY", None when missing) read from the reply the parser is run on.
         /// FX and CFD positions are valued at the quote they close against, as the position list
-        /// values them (a buy position at "Ask", a sell position at "Bid"); other commodities at
+        /// values them (a buy position at "Bid", a sell position at "Ask"); other commodities at
         /// the current "Price".
         /// </summary>
         public static JsonParseUtil.JsonParser<PosEvalPrice> posEvalParser(BaseDef.Commodity com, JToken jSymInfo)
@@ -41,8 +41,8 @@ namespace MELSALIN.Model
             {
                 case BaseDef.Commodity.Tfx:
                 case BaseDef.Commodity.CFD:
-                    sellEval = priceAt("Bid");
-                    buyEval = priceAt("Ask");
+                    sellEval = priceAt("Ask");
+                    buyEval = priceAt("Bid");
                     break;
                 default:
                     sellEval = priceAt("Price");
