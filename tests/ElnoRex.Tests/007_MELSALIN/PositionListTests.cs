@@ -31,5 +31,17 @@ namespace ElnoRex.Tests.MELSALINModel {
             Assert.True(vm.ISVM.On);
             Assert.False(vm.SSVM.On);
         }
+
+        [Fact]
+        public void AnFXBuyPositionIsValuedAtTheBidAndASellAtTheAsk() {
+            var vm = NewList();
+            var getCalcPrice = typeof(PositionListViewModel).GetMethod("getCalcPrice", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            var quote = new[] { System.Tuple.Create("SystemDay", "20261115"), System.Tuple.Create("ReferenceSystemDay", "20261115"),
+                System.Tuple.Create("Bid", "150.10"), System.Tuple.Create("Ask", "150.13") };
+            string Price(string side) => (string)getCalcPrice.Invoke(vm, new object[] {
+                Microsoft.FSharp.Collections.MapModule.OfSeq(new[] { System.Tuple.Create("Commodity", "5"), System.Tuple.Create("Side", side) }), quote });
+            Assert.Equal("150.10", Price("2"));
+            Assert.Equal("150.13", Price("1"));
+        }
     }
 }
