@@ -7,8 +7,7 @@ namespace ElnoRex.FS
   using Microsoft.FSharp.Core;
   using MELSALIN.Model;
 
-  // Gap: the first commit has the list's fields and closures but not its constructor. Rows post
-  // through the app's message sink; the pair rows are rebuilt from ResultList on every change
+  // Rows post through the app's message sink; the pair rows are rebuilt from ResultList on every change
   // (PairListRefresher).
   public partial class SimplePositionListViewModel
   {

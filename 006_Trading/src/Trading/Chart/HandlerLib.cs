@@ -4,8 +4,7 @@ using Microsoft.FSharp.Core;
 namespace Trading.Chart
 {
     /// <summary>
-    /// Hit tests shared by the mouse handler sources (gap: used by MoveYMinMaxPtHandlerSrc and its
-    /// closures, defined nowhere else).
+    /// Hit tests shared by the mouse handler sources.
     /// </summary>
     public static class HandlerLib
     {

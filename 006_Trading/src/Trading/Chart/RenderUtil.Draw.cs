@@ -117,8 +117,7 @@ namespace Trading.Chart
         }
 
         /// <summary>
-        /// Draws the y grid lines and labels of one area (gap: GridLabelRenderer calls it, no part
-        /// held it). Tick values come from labelPositions over the label range; their unit value,
+        /// Draws the y grid lines and labels of one area. Tick values come from labelPositions over the label range; their unit value,
         /// when 1000 or more, becomes the ratio the labels are divided by, named once by the unit
         /// label at the top. Ticks outside the label range are dropped unless
         /// drawYAxisBeyondMinMax.

@@ -241,7 +241,7 @@ namespace Trading.Chart {
       return CoreView._mAInfo.Bounds;
     }
     /// <summary>
-    /// Draws the x grid of the tick-by-tick view (gap: DrawXAdapter calls it, nothing defined it).
+    /// Draws the x grid of the tick-by-tick view.
     /// Values are laid out by inter position (0 = newest tick). A line is drawn where the day
     /// changes when the day grid is on, and every gridInterval-th visible tick gets an hour:minute
     /// label, placed right to left so labels never overlap.

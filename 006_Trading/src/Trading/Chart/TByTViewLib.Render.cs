@@ -10,8 +10,7 @@ namespace Trading.Chart
     public static partial class TByTViewLib
     {
         /// <summary>
-        /// Draws the visible ticks with the view's plot (gap: RenderTickClosure calls it, no part
-        /// held it): a dot per tick, a line through the prices, or both (line under the dots).
+        /// Draws the visible ticks with the view's plot: a dot per tick, a line through the prices, or both (line under the dots).
         /// </summary>
         internal static void renderTick(MisaNo.UI.IGraphics g, MisaNo.SeriesData.Series<TickDatum> ser, FSharpFunc<int, double> indToInter, XYTransform trans, TByTPlot plot, FSharpFunc<Unit, Tuple<double, double>> fromToF)
         {

@@ -313,8 +313,7 @@ namespace Trading.Chart {
         OptionModule.Iterate<SymbolDataNode>(new TickViewFunctions.XGridLabelRenderer(this, drawXPrm, aInfo, g), me._mainData);
       }
       /// <summary>
-      /// The drawing items this view shows (gap: its DrawingItemFilter calls it, nothing defined
-      /// it): those whose points are times, the only absolute x its time mapper places.
+      /// The drawing items this view shows: those whose points are times, the only absolute x its time mapper places.
       /// </summary>
       internal FSharpList<IDrawingItem> dItemFilter(FSharpList<IDrawingItem> dItemList) {
         return DrawingItemLib.filterByPt(FSharpFunc<AbsolutePoint, bool>.FromConverter(pt => pt.X is AbsoluteX.TimeSeriesAbsoluteX), dItemList);

@@ -8,8 +8,7 @@ using static Trading.Chart.BaseTypes;
 namespace Trading.Chart {
     public partial class ViewCore<datum> {
         /// <summary>
-        /// Lays the areas out in the view's size (gap: called by the size, style, loupe and
-        /// splitter changes, defined nowhere). The style's margin surrounds everything; the y
+        /// Lays the areas out in the view's size. The style's margin surrounds everything; the y
         /// labels (their current width, at least the style's minimum when the y axis is on) and
         /// the style's extra right margin sit right of the areas. Side areas take their ratio of
         /// the width at the left of the main area's row. The height left after the x axes (under

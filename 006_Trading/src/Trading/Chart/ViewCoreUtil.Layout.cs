@@ -14,8 +14,7 @@ namespace Trading.Chart
     public static partial class ViewCoreUtil
     {
         /// <summary>
-        /// Builds the areas of a view that has main data (gap: setAInfoList calls it, no part held
-        /// it), out of the closures the parts hold:
+        /// Builds the areas of a view that has main data, out of the closures the parts hold:
         /// - main area: the main node (through the view's node renderer) and its SameArea
         ///   indicators (cloud-type plots under the node, the others over it) and the sub data
         ///   nodes. Under AbsoluteDiffAxis each sub node has its own y range and y axis; under

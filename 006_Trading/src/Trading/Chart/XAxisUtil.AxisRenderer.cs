@@ -9,7 +9,7 @@ namespace Trading.Chart
     public static partial class XAxisUtil
     {
         /// <summary>
-        /// Draws the main x grid (gap: named by CreateXAxisDrawer, defined nowhere). Each (time,
+        /// Draws the main x grid. Each (time,
         /// first) pair gets a grid line; with labels on, its label goes below the area where it
         /// overlaps no label already placed, formatted by fstFmt for the first time of a main key
         /// and by fmt otherwise. Times right of rightEnd are skipped.

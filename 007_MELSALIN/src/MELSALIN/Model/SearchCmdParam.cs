@@ -4,8 +4,7 @@ namespace MELSALIN.Model
 
     /// <summary>
     /// The parameter a search screen hands to its search command: the text typed and whether the
-    /// result may open the symbol at once (gap: the views and SymbolSearchParsers use it, nothing
-    /// declared it).
+    /// result may open the symbol at once.
     /// </summary>
     [Serializable]
     public sealed class SearchCmdParam

@@ -7,8 +7,7 @@ namespace Trading.Chart.Proto
     public partial class ChartWrap
     {
         /// <summary>
-        /// The value distance a new parallel line starts at (gap: DrawFigure reads it for
-        /// FigureDrawType.ParallelLine, nothing defines it): a tenth of the value span the main
+        /// The value distance a new parallel line starts at: a tenth of the value span the main
         /// area shows, read through the main area's reverse transform.
         /// </summary>
         public double GetValueWidth

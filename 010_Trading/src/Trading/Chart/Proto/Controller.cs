@@ -966,8 +966,7 @@ namespace Trading.Chart.Proto
 		public class TouchMgr{
 			/// <summary>
 			/// Touches of a chart view go to controller: one finger presses, drags and releases
-			/// through its pointer functions, two fingers pinch (gap: the screens hold a TouchMgr,
-			/// nothing built one). No gesture is under way at first.
+			/// through its pointer functions, two fingers pinch. No gesture is under way at first.
 			/// </summary>
 			public TouchMgr(ChartController controller){
 				pointerEventMgr=new Primitive.PointerEventManager();
