@@ -9,7 +9,7 @@ namespace ElnoRex
     public partial class App : AppCommon.AppBase
     {
         public bool initialUpdate_=true;
-        // The first App constructed (see the constructor in App.2.cs).
+        // The first App constructed (see the constructor in App.Constructor.cs).
         public static App Instance { get; private set; }
 
         protected override void OnStart()
