@@ -8,7 +8,7 @@ namespace ElnoRex.Views {
     
     public partial class SLTOUListPageView : AppCommon.Views.SLTOUListPageViewBase {
         
-        private sealed partial class hh {
+        private sealed partial class ListRowTemplate {
             
             internal object LoadDataTemplate() {
                 ViewCell cell = new ViewCell();

@@ -3,13 +3,13 @@ using Xamarin.Forms;
 namespace ElnoRex.Views
 {
     // What the pieces of ForexPageView call and none declares: the list field of the code-built
-    // layout (ForexPageView.2) and what that layout hands the row loader (ForexPageView.4's dc):
+    // layout (ForexPageView.2) and what that layout hands the row loader (ForexPageView.4's RateRowTemplate):
     // the objects whose resources a row looks up first, and the page.
     public partial class ForexPageView
     {
         ListView list;
 
-        private sealed partial class dc
+        private sealed partial class RateRowTemplate
         {
             internal object[] parentValues;
             internal ForexPageView root;

@@ -147,7 +147,7 @@ namespace ElnoRex.Views
 			list.VerticalOptions = LayoutOptions.FillAndExpand;
 
 			var itemTemplate = new DataTemplate();
-			var templateLoader = new dc
+			var templateLoader = new RateRowTemplate
 			{
 				parentValues = new object[] { itemTemplate, list, content, this },
 				root = this

@@ -9,7 +9,7 @@ namespace ElnoRex.Views {
     /// </remarks>
     public partial class ForexPageView : global::AppCommon.Views.ForexPageViewBase {
         
-        private sealed partial class dc {
+        private sealed partial class RateRowTemplate {
             
             /// <summary>
             /// Builds one list row as a fresh ViewCell on each call, so no control is shared

@@ -8,7 +8,7 @@ namespace ElnoRex.Views
 #pragma warning disable XF0002
 	public partial class FutureListPageView : FutureListPageViewBase
 	{
-		private sealed partial class dd
+		private sealed partial class PriceRowTemplate
 		{
 			internal object[] parentValues;
 

@@ -10,7 +10,7 @@ namespace ElnoRex.Views
 {
 	public partial class PositionDetailListView : AppCommon.Views.PositionDetailListViewBase
 	{
-		private sealed partial class fn
+		private sealed partial class PositionRowTemplate
 		{
 			/// <summary>
 			/// Looks a key up in the ancestors listed in parentValues, in their order, so a

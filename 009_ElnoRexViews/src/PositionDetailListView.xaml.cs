@@ -12,12 +12,12 @@ namespace ElnoRex.Views
         bool isView1 = true;
         public PositionDetailListView(){
             InitializeComponent ();
-            _list.ItemTemplate = new DataTemplate(new fn { parentValues = new object[] { this } }.LoadDataTemplate);
+            _list.ItemTemplate = new DataTemplate(new PositionRowTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
         }
 
         public PositionDetailListView(string title):base(title){
             InitializeComponent ();
-            _list.ItemTemplate = new DataTemplate(new fn { parentValues = new object[] { this } }.LoadDataTemplate);
+            _list.ItemTemplate = new DataTemplate(new PositionRowTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
         }
 
         protected void HeaderTapped(object sender, EventArgs e){

@@ -9,7 +9,7 @@ namespace ElnoRex.Views
 {
     public partial class PositionRepaymentSpecifiedView : global::AppCommon.Views.PositionRepaymentSpecifiedViewBase
     {
-        private sealed partial class fs
+        private sealed partial class RepaymentRowTemplate
         {
             internal object LoadDataTemplate()
             {

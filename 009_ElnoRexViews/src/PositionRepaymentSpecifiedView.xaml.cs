@@ -19,7 +19,7 @@ namespace ElnoRex.Views
         public PositionRepaymentSpecifiedView()
         {
             InitializeComponent();
-            _list.ItemTemplate = new DataTemplate(new fs { parentValues = new object[] { this } }.LoadDataTemplate);
+            _list.ItemTemplate = new DataTemplate(new RepaymentRowTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
         }
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace ElnoRex.Views
         public PositionRepaymentSpecifiedView(string title) : base(title)
         {
             InitializeComponent();
-            _list.ItemTemplate = new DataTemplate(new fs { parentValues = new object[] { this } }.LoadDataTemplate);
+            _list.ItemTemplate = new DataTemplate(new RepaymentRowTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
         }
 
         /// <summary>

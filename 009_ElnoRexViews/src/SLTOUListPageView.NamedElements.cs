@@ -13,7 +13,7 @@ namespace ElnoRex.Views
 		private Grid _header2;
 		private CellSwitchListView _list;
 
-		private sealed partial class hh
+		private sealed partial class ListRowTemplate
 		{
 			// Set by InitializeComponent: the template, list, grid, login cover and page, nearest first.
 			internal object[] parentValues;

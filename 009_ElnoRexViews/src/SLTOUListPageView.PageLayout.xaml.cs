@@ -205,7 +205,7 @@ namespace ElnoRex.Views
 			_list.SetBinding( ListView.RowHeightProperty, new Binding( ".", source: rowHeight ) );
 
 			var itemTemplate = new DataTemplate();
-			var itemTemplateLoader = new hh
+			var itemTemplateLoader = new ListRowTemplate
 			{
 				parentValues = new object[] { itemTemplate, _list, mainGrid, loginContent, this },
 				root = this,

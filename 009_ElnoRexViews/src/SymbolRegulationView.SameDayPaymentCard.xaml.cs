@@ -6,7 +6,7 @@ namespace ElnoRex.Views
 {
     public partial class SymbolRegulationView : AppCommon.Views.SymbolRegulationViewBase
     {
-        private sealed partial class hy
+        private sealed partial class SameDayPaymentCardTemplate
         {
             /// <summary>
             /// The parameter holds two date patterns joined by '@'. Both value rows pass the same

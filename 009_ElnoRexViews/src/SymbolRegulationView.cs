@@ -72,14 +72,14 @@ namespace ElnoRex.Views
         }
 
         // The four card templates: the regulation cell (SymbolRegulationView.3), the same-day cash
-        // deposit card (hy, .5), the margin-rate card (.7) and the published-daily card (.8).
+        // deposit card (SameDayPaymentCardTemplate, .5), the margin-rate card (.7) and the published-daily card (.8).
         private object LoadReguTemplate() => CreateRegulationCell();
 
-        private object LoadSameDayPaymentTemplate() => new hy { parentValues = new object[] { this } }.LoadDataTemplate();
+        private object LoadSameDayPaymentTemplate() => new SameDayPaymentCardTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
 
         private object LoadPublishedDailyTemplate() => new RegulationItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
 
-        private sealed partial class hy
+        private sealed partial class SameDayPaymentCardTemplate
         {
             internal object[] parentValues;
         }

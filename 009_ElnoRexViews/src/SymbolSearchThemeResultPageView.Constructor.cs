@@ -38,7 +38,7 @@ namespace ElnoRex.Views
         }
 
         /// <summary>The result list's row loader.</summary>
-        private sealed class ie
+        private sealed class ResultItemTemplateLoader
         {
             internal object[] parentValues;
             internal SymbolSearchThemeResultPageView root;
@@ -50,7 +50,7 @@ namespace ElnoRex.Views
         }
 
         /// <summary>The related markets' flag loader.</summary>
-        private sealed class ig
+        private sealed class RelatedMarketTemplateLoader
         {
             internal object[] parentValues;
             internal SymbolSearchThemeResultPageView root;

@@ -150,7 +150,7 @@ namespace ElnoRex.Views
             list.ItemSelected += ItemSelected;
             list.SetBinding(ListView.ItemsSourceProperty, "ResultList");
             var resultItemTemplate = new DataTemplate();
-            var resultItemTemplateLoader = new ie
+            var resultItemTemplateLoader = new ResultItemTemplateLoader
             {
                 parentValues = new object[] { resultItemTemplate, list, _list, _switchView, rootGrid, this },
                 root = this
@@ -276,7 +276,7 @@ namespace ElnoRex.Views
             relatedMarkets.SetValue(ItemsViewBase.OrientationProperty, StackOrientation.Horizontal);
             relatedMarkets.SetBinding(ItemsViewBase.SourceProperty, "CurrentTheme.RelatedSecTInt");
             var relatedMarketTemplate = new DataTemplate();
-            var relatedMarketTemplateLoader = new ig
+            var relatedMarketTemplateLoader = new RelatedMarketTemplateLoader
             {
                 parentValues = new object[] { relatedMarketTemplate, relatedMarkets, themeGrid, themeScroll, _detail, _switchView, rootGrid, this },
                 root = this

@@ -50,12 +50,12 @@ namespace ElnoRex.Views
 		}
 
 		// The two result-row templates: the plain row (SymbolSearchView.3) and the row with a
-		// selection mark (ij, .5).
+		// selection mark (SelectableResultRowTemplate, .5).
 		private object LoadListItemTemplate() => LoadDataTemplate();
 
-		private object LoadSelectableListItemTemplate() => new ij { parentValues = new object[] { Resources, this } }.LoadDataTemplate();
+		private object LoadSelectableListItemTemplate() => new SelectableResultRowTemplate { parentValues = new object[] { Resources, this } }.LoadDataTemplate();
 
-		private sealed partial class ij
+		private sealed partial class SelectableResultRowTemplate
 		{
 			internal object[] parentValues;
 		}

@@ -8,7 +8,7 @@ namespace ElnoRex.Views
 {
 	public partial class SymbolSearchView : PageViewBase
 	{
-		private sealed partial class ij
+		private sealed partial class SelectableResultRowTemplate
 		{
 			internal object LoadDataTemplate ()
 			{

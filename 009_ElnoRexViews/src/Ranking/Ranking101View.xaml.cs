@@ -36,7 +36,7 @@ namespace ElnoRex.Views.Ranking
       resources.Add("defTemplate", defTemplate);
 
       var upperTemplate = new DataTemplate();
-      var upperLoader = new jp { parentValues = new object[] { upperTemplate, resources, this }, root = this };
+      var upperLoader = new UpperTemplateLoader { parentValues = new object[] { upperTemplate, resources, this }, root = this };
       ((IDataTemplate)upperTemplate).LoadTemplate = upperLoader.LoadDataTemplate;
       resources.Add("upperTemplate", upperTemplate);
 
@@ -61,7 +61,7 @@ namespace ElnoRex.Views.Ranking
     }
 
     // The upper rows (ranks 1 to 3) are built like the other rows.
-    private sealed class jp
+    private sealed class UpperTemplateLoader
     {
       internal object[] parentValues;
       internal Ranking101View root;

@@ -30,7 +30,7 @@ namespace ElnoRex.Views.Ranking {
             resources.Add("PMColorConvd", new ElnoRex.Converters.PlusMinusColorConverter());
 
             var defaultTemplate = new DataTemplate();
-            var defaultLoader = new jw {
+            var defaultLoader = new DefaultTemplateLoader {
                 parentValues = new object[] { defaultTemplate, resources, this },
                 root = this
             };
@@ -38,7 +38,7 @@ namespace ElnoRex.Views.Ranking {
             resources.Add("defTemplate", defaultTemplate);
 
             var upperTemplate = new DataTemplate();
-            var upperLoader = new jx {
+            var upperLoader = new UpperTemplateLoader {
                 parentValues = new object[] { upperTemplate, resources, this },
                 root = this
             };
@@ -63,7 +63,7 @@ namespace ElnoRex.Views.Ranking {
             Content = grid;
         }
 
-        private sealed partial class jw {
+        private sealed partial class DefaultTemplateLoader {
             internal object[] parentValues;
             internal Ranking201View root;
             // The row of Ranking201View.2.
@@ -71,7 +71,7 @@ namespace ElnoRex.Views.Ranking {
         }
 
         // The upper rows (ranks 1 to 3) are built like the other rows.
-        private sealed class jx {
+        private sealed class UpperTemplateLoader {
             internal object[] parentValues;
             internal Ranking201View root;
             internal object LoadDataTemplate() => root.CreateRowTemplate().CreateContent();

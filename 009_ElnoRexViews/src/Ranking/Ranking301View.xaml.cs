@@ -38,13 +38,13 @@ namespace ElnoRex.Views.Ranking
 			});
 			resources.Add("PMColorConvd", new ElnoRex.Converters.PlusMinusColorConverter());
 
-			var defaultLoader = new jy();
+			var defaultLoader = new DefaultTemplateLoader();
 			var defTemplate = new DataTemplate(defaultLoader.LoadDataTemplate);
 			defaultLoader.parentValues = new object[] { defTemplate, resources, this };
 			defaultLoader.root = this;
 			resources.Add("defTemplate", defTemplate);
 
-			var upperLoader = new jz();
+			var upperLoader = new UpperTemplateLoader();
 			var upperTemplate = new DataTemplate(upperLoader.LoadDataTemplate);
 			upperLoader.parentValues = new object[] { upperTemplate, resources, this };
 			upperLoader.root = this;
@@ -68,7 +68,7 @@ namespace ElnoRex.Views.Ranking
 			Content = grid;
 		}
 
-		private sealed partial class jy
+		private sealed partial class DefaultTemplateLoader
 		{
 			/// <summary>
 			/// Holds the template, resource dictionary and owning view, set right after the loader
@@ -77,7 +77,7 @@ namespace ElnoRex.Views.Ranking
 			internal object[] parentValues;
 			internal Ranking301View root;
 
-			public jy()
+			public DefaultTemplateLoader()
 			{
 			}
 
@@ -86,7 +86,7 @@ namespace ElnoRex.Views.Ranking
 		}
 
 		// The upper rows (ranks 1 to 3) are built like the other rows.
-		private sealed class jz
+		private sealed class UpperTemplateLoader
 		{
 			internal object[] parentValues;
 			internal Ranking301View root;

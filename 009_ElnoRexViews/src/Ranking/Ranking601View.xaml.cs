@@ -74,8 +74,8 @@ namespace ElnoRex.Views.Ranking
     {
       internal object[] parentValues;
       internal Ranking601View root;
-      // The row of ke (Ranking601View.xaml.cs.cs).
-      internal object LoadDataTemplate() => new ke { parentValues = parentValues, root = root }.LoadDataTemplate();
+      // The row of RankingRowTemplate (Ranking601View.xaml.cs.cs).
+      internal object LoadDataTemplate() => new RankingRowTemplate { parentValues = parentValues, root = root }.LoadDataTemplate();
     }
 
     // The upper rows (ranks 1 to 3): the taller row of Ranking601View.3.
@@ -86,7 +86,7 @@ namespace ElnoRex.Views.Ranking
       internal object LoadDataTemplate() => root.LoadDataTemplate();
     }
 
-    private sealed partial class ke
+    private sealed partial class RankingRowTemplate
     {
       internal object[] parentValues;
       internal Ranking601View root;

@@ -12,7 +12,7 @@ namespace ElnoRex.Views.Ranking
     // ElnoRex.Views.Ranking.Ranking601View
     public partial class Ranking601View : ElnoRex.Views.Ranking.RankingViewBase
     {
-        private sealed partial class ke
+        private sealed partial class RankingRowTemplate
         {
             /// <summary>
             /// Builds one ViewCell per row: a 64-unit data row above a 1-unit row for the bottom

@@ -33,7 +33,7 @@ namespace ElnoRex.Views.Ranking
 			resources.Add("PMColorConvd", new ElnoRex.Converters.PlusMinusColorConverter());
 
 			var defTemplate = new DataTemplate();
-			var defLoader = new kg
+			var defLoader = new DefaultTemplateLoader
 			{
 				parentValues = new object[] { defTemplate, resources, this },
 				root = this
@@ -42,7 +42,7 @@ namespace ElnoRex.Views.Ranking
 			resources.Add("defTemplate", defTemplate);
 
 			var upperTemplate = new DataTemplate();
-			var upperLoader = new kh
+			var upperLoader = new UpperTemplateLoader
 			{
 				parentValues = new object[] { upperTemplate, resources, this },
 				root = this
@@ -68,7 +68,7 @@ namespace ElnoRex.Views.Ranking
 			Content = grid;
 		}
 
-		private sealed partial class kg
+		private sealed partial class DefaultTemplateLoader
 		{
 			internal object[] parentValues;
 			internal Ranking701View root;
@@ -77,7 +77,7 @@ namespace ElnoRex.Views.Ranking
 		}
 
 		// The upper rows (ranks 1 to 3) are built like the other rows.
-		private sealed class kh
+		private sealed class UpperTemplateLoader
 		{
 			internal object[] parentValues;
 			internal Ranking701View root;

@@ -528,7 +528,7 @@ namespace MELSALIN.Model
                 _reqDOpt = null;
             }
             internal void stopReq() { disposeReq(); }
-            /// <summary>Later responses are dropped (see czd).</summary>
+            /// <summary>Later responses are dropped (see HandleResponseAsync).</summary>
             internal void dispose()
             {
                 _disposed = true;
@@ -537,7 +537,7 @@ namespace MELSALIN.Model
             [CompilationArgumentCounts(new[] { 1, 1 })]
             internal FSharpAsync<Unit> jObjF<TArg>(TArg arg, JToken jObj)
             {
-                return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new czd(this, jObj));
+                return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new HandleResponseAsync(this, jObj));
             }
             internal void startReq()
             {
@@ -801,12 +801,12 @@ namespace MELSALIN.Model
         }
 
         [Serializable]
-        internal sealed class czd : FSharpFunc<Unit, FSharpAsync<Unit>>
+        internal sealed class HandleResponseAsync : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
             public ChDataRequester @this;
             public JToken jObj;
             [DebuggerNonUserCode]
-            internal czd(ChDataRequester @this, JToken jObj)
+            internal HandleResponseAsync(ChDataRequester @this, JToken jObj)
             {
                 this.@this = @this; this.jObj = jObj;
             }
