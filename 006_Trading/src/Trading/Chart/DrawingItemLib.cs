@@ -18,9 +18,9 @@ namespace Trading.Chart
   /// </summary>
   public static partial class DrawingItemLib
   {
-    public static void dumpAbX(BaseTypes.AbsoluteX _arg1)
+    public static void dumpAbX(BaseTypes.AbsoluteX abX)
     {
-      if (_arg1 is BaseTypes.AbsoluteX.IndexAbsoluteX)
+      if (abX is BaseTypes.AbsoluteX.IndexAbsoluteX)
       {
         return;
       }

@@ -281,9 +281,9 @@ namespace Trading.Chart
             {
             }
 
-            public override bool Invoke(Tuple<CalcNode, SeriesPlotInfo, ValueSeries> _arg152)
+            public override bool Invoke(Tuple<CalcNode, SeriesPlotInfo, ValueSeries> nodePlot)
             {
-                return _arg152.Item1.nodeIndicatorInfo.areaValue.Equals(IndicatorArea.SameArea, LanguagePrimitives.GenericEqualityComparer);
+                return nodePlot.Item1.nodeIndicatorInfo.areaValue.Equals(IndicatorArea.SameArea, LanguagePrimitives.GenericEqualityComparer);
             }
         }
 
@@ -363,9 +363,9 @@ namespace Trading.Chart
             {
             }
 
-            public override bool Invoke(Tuple<CalcNode, SeriesPlotInfo, ValueSeries> _arg152)
+            public override bool Invoke(Tuple<CalcNode, SeriesPlotInfo, ValueSeries> nodePlot)
             {
-                return _arg152.Item1.nodeIndicatorInfo.areaValue.Equals(IndicatorArea.SameArea, LanguagePrimitives.GenericEqualityComparer);
+                return nodePlot.Item1.nodeIndicatorInfo.areaValue.Equals(IndicatorArea.SameArea, LanguagePrimitives.GenericEqualityComparer);
             }
         }
 

@@ -113,8 +113,8 @@ public static partial class ChartUtil3
 		}
 	}
 	
-	public static string reqTToName(ChartUtil.ReqType _arg1) {
-		switch( _arg1 ) {
+	public static string reqTToName(ChartUtil.ReqType reqType) {
+		switch( reqType ) {
 			case ChartUtil.ReqType.Normal: return "現値";
 			case ChartUtil.ReqType.Bid: return "Bid";
 			case ChartUtil.ReqType.Ask: return "Ask";

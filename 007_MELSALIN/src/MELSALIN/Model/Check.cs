@@ -77,13 +77,13 @@ namespace MELSALIN.Model
 
         /// <summary>运行检查式</summary>
         /// <typeparam name="a"></typeparam>
-        /// <param name="_arg1"></param>
+        /// <param name="checkToRun"></param>
         /// <returns></returns>
-        public static CheckResult<a> runCheck<a>(Check<a> _arg1)
+        public static CheckResult<a> runCheck<a>(Check<a> checkToRun)
         {
             // Each call runs the stored function again; results are never cached, so side effects
             // in the check repeat on every run.
-            return _arg1.item.Invoke(null);
+            return checkToRun.item.Invoke(null);
         }
 
         /// <summary>monad工具建造</summary>

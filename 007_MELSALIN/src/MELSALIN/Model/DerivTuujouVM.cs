@@ -175,17 +175,17 @@ namespace MELSALIN.Model
 		/// <summary>
 		/// 板タブのアイテムの値段をセットする。
 		/// </summary>
-		internal void ApplyRowPrice(RowPrice _arg1)
+		internal void ApplyRowPrice(RowPrice rowPrice)
 		{
 			decimal strPrice;
 
-			switch (_arg1.Tag)
+			switch (rowPrice.Tag)
 			{
 				case 0:
 					{
 						// Tag 0 is a limit row: its price goes into the quantity/price box and the
 						// button group switches to Sasi.
-						strPrice = ((RowPrice.RPSasi)_arg1).item;
+						strPrice = ((RowPrice.RPSasi)rowPrice).item;
 						this._ptSub.Value = FSharpChoice<Sasi, Nari, Sairyo>.NewChoice1Of3(Sasi.Instance);
 						// The same Some value is assigned twice in a row; the second write stores
 						// an identical value.
@@ -202,7 +202,7 @@ namespace MELSALIN.Model
 				// Any other RowPrice case formats the value with %A and throws through the F#
 				// failwith path, so new RowPrice cases must be handled here.
 				default:
-					PrintFormatToStringThenFail<FSharpFunc<RowPrice, Unit>, Unit>(new PrintfFormat<FSharpFunc<RowPrice, Unit>, Unit, string, Unit, RowPrice>("DerivTuujouVM.rpF:unknown v=%A")).Invoke(_arg1);
+					PrintFormatToStringThenFail<FSharpFunc<RowPrice, Unit>, Unit>(new PrintfFormat<FSharpFunc<RowPrice, Unit>, Unit, string, Unit, RowPrice>("DerivTuujouVM.rpF:unknown v=%A")).Invoke(rowPrice);
 					break;
 			}
 		}

@@ -82,17 +82,17 @@ namespace MELSALIN.Model
 		/// <summary>
 		/// 板タブのアイテムの値段をセットする。
 		/// </summary>
-		internal void ApplyRowPrice(RowPrice _arg1)
+		internal void ApplyRowPrice(RowPrice rowPrice)
 		{
 			decimal strPrice;
 
-			switch (_arg1.Tag)
+			switch (rowPrice.Tag)
 			{
 				case 0:
 					{
 						// Tag 0 carries a limit price: the group selects Sasi and the box takes
 						// the row's price.
-						strPrice = ((RowPrice.RPSasi)_arg1).item;
+						strPrice = ((RowPrice.RPSasi)rowPrice).item;
 						this._ptSub.Value = FSharpChoice<Sasi, Nari>.NewChoice1Of2(Sasi.Instance);
 						this._nBox.NumOpt = FSharpOption<decimal>.Some(strPrice);
 						this._nBox.NumOpt = FSharpOption<decimal>.Some(strPrice);
@@ -108,7 +108,7 @@ namespace MELSALIN.Model
 				// An unknown tag formats the value and throws through the F# failwith path, so it
 				// never falls through silently.
 				default:
-					PrintFormatToStringThenFail<FSharpFunc<RowPrice, Unit>, Unit>(new PrintfFormat<FSharpFunc<RowPrice, Unit>, Unit, string, Unit, RowPrice>("FXTuujouVM.rpF:unknown v=%A")).Invoke(_arg1);
+					PrintFormatToStringThenFail<FSharpFunc<RowPrice, Unit>, Unit>(new PrintfFormat<FSharpFunc<RowPrice, Unit>, Unit, string, Unit, RowPrice>("FXTuujouVM.rpF:unknown v=%A")).Invoke(rowPrice);
 					break;
 			}
 		}

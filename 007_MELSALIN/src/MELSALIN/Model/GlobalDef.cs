@@ -45,9 +45,9 @@ namespace MELSALIN.Model
             allStartupComplSrc = new TaskCompletionSource<int>();
         }
 
-        internal static FSharpAsync<Unit> LogHandlerException(Exception _arg3)
+        internal static FSharpAsync<Unit> LogHandlerException(Exception ex)
         {
-            string s = "handlerAsAsync:ex=" + _arg3.ToString();
+            string s = "handlerAsAsync:ex=" + ex.ToString();
             FSharpFunc<Log.LogType, string>.InvokeFast(Log.logF, Log.LogType.LTERR, s);
             // Swallows the exception after logging, so the message is dropped and the actor keeps
             // running.

@@ -22,10 +22,10 @@ namespace MELSALIN.Model {
     /// </summary>
     public static string kvSymbolCode(IKVOwner kvOwner)
     {
-      var _arg1 = MapModule.TryFind<string, string>("SymbolCode", kvOwner.KeyValues.map);
-      if (_arg1 != null)
+      var symbolCodeOpt = MapModule.TryFind<string, string>("SymbolCode", kvOwner.KeyValues.map);
+      if (symbolCodeOpt != null)
       {
-        return _arg1.Value;
+        return symbolCodeOpt.Value;
       }
       else
       {

@@ -11,11 +11,11 @@ namespace MELSALIN.Model
     {
         internal sealed partial class AccountCheckThunk : FSharpFunc<Unit, CommonUtil.Check<AccountType>>
         {
-            public AccountType _arg1;
+            public AccountType accountType;
 
             internal AccountCheckThunk(AccountType accountType)
             {
-                this._arg1 = accountType;
+                this.accountType = accountType;
             }
 
             /// <summary>
@@ -24,7 +24,7 @@ namespace MELSALIN.Model
             public override CommonUtil.Check<AccountType> Invoke(Unit unitVar)
             {
                 // Always succeeds with the captured account type; the Unit argument is ignored.
-                return CommonUtil.check.Return<AccountType>(_arg1);
+                return CommonUtil.check.Return<AccountType>(accountType);
             }
         }
 

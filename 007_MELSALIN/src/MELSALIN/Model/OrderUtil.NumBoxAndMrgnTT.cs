@@ -118,9 +118,9 @@ public static partial class OrderUtil
 	}
 
 	#region MrgnTT の細かい話
-	public static BaseDef.SeidoIppan prileNorToSeidoIppan(BaseDef.MarginTerm _arg1)
+	public static BaseDef.SeidoIppan prileNorToSeidoIppan(BaseDef.MarginTerm mrgnTT)
 	{
-		switch (_arg1)
+		switch (mrgnTT)
 		{
 			case BaseDef.MarginTerm.SeidoShinyou:
 				return BaseDef.SeidoIppan.Seido;
@@ -129,7 +129,7 @@ public static partial class OrderUtil
 			default:
 				// Only SeidoShinyou and IppanShinyou map to a group; any other MarginTerm fails
 				// with an exception carrying the value.
-				return Microsoft.FSharp.Core.PrintfModule.PrintFormatToStringThenFail<Microsoft.FSharp.Core.FSharpFunc<MarginTerm, BaseDef.SeidoIppan>, BaseDef.SeidoIppan>(new Microsoft.FSharp.Core.PrintfFormat<Microsoft.FSharp.Core.FSharpFunc<MarginTerm, BaseDef.SeidoIppan>, Microsoft.FSharp.Core.Unit, string, BaseDef.SeidoIppan, MarginTerm>("unexpexted mrgnTT=%A")).Invoke(_arg1);
+				return Microsoft.FSharp.Core.PrintfModule.PrintFormatToStringThenFail<Microsoft.FSharp.Core.FSharpFunc<MarginTerm, BaseDef.SeidoIppan>, BaseDef.SeidoIppan>(new Microsoft.FSharp.Core.PrintfFormat<Microsoft.FSharp.Core.FSharpFunc<MarginTerm, BaseDef.SeidoIppan>, Microsoft.FSharp.Core.Unit, string, BaseDef.SeidoIppan, MarginTerm>("unexpexted mrgnTT=%A")).Invoke(mrgnTT);
 		}
 	}
 	/// <summary>

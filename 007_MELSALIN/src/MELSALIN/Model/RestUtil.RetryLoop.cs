@@ -42,11 +42,11 @@ namespace MELSALIN.Model
       /// this step without scheduling another request here. Any other outcome is logged as an
       /// error, followed by a pause and a fresh pass.
       /// </summary>
-      public override FSharpAsync<Unit> Invoke(ReqResult _arg1)
+      public override FSharpAsync<Unit> Invoke(ReqResult reqResult)
       {
         // The parser and the raw result both go to Services.parseReqRes, so transport errors and
         // parse failures arrive here as one non-success value.
-        var x = Services.parseReqRes<a, JToken>(parser, _arg1);
+        var x = Services.parseReqRes<a, JToken>(parser, reqResult);
         if (x is Services.ReqParseRes<a>.RPRSuccess rpRes)
         {
           var value = rpRes.item;

@@ -509,9 +509,9 @@ namespace MELSALIN.Model
         /// Only the exact, case-sensitive text "Seido" maps to Seido. Any other text, including "",
         /// maps to Ippan. The writer in uSettingToJson emits exactly these two spellings.
         /// </summary>
-        internal static SeidoIppan ParseSeidoIppan(string _arg8)
+        internal static SeidoIppan ParseSeidoIppan(string text)
         {
-            if (string.Equals(_arg8, "Seido"))
+            if (string.Equals(text, "Seido"))
             {
                 return SeidoIppan.Seido;
             }

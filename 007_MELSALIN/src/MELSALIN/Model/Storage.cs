@@ -40,11 +40,11 @@ namespace MELSALIN.Model {
         /// Any user that is not an AccUser shares one folder name, so all such users read and write
         /// the same per-user files.
         /// </summary>
-        public static string userToDirName(MELSALIN.Model.User _arg1) {
-            if (_arg1 is MELSALIN.Model.User.AccUser) {
+        public static string userToDirName(MELSALIN.Model.User user) {
+            if (user is MELSALIN.Model.User.AccUser) {
                 // The folder name is the raw _id, so two AccUser values with the same _id map to
                 // the same folder.
-                return ((MELSALIN.Model.User.AccUser)_arg1)._id;
+                return ((MELSALIN.Model.User.AccUser)user)._id;
             }
             else {
                 return "_openUser";

@@ -611,11 +611,11 @@ namespace MELSALIN.Model
         /// <summary>
         /// None is shown as "なし", the same label used for the empty choice in pickInd.
         /// </summary>
-        internal string toName(FSharpOption<string> _arg4)
+        internal string toName(FSharpOption<string> indNameOpt)
         {
-            if (_arg4 != null)
+            if (indNameOpt != null)
             {
-                FSharpOption<string> r4 = _arg4;
+                FSharpOption<string> r4 = indNameOpt;
                 return ChartUtil.toIndName(r4.Value);
             }
             else

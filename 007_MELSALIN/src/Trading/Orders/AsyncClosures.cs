@@ -158,9 +158,9 @@ namespace Trading.Orders {
       {
           this.@this = @this;
       }
-      public override FSharpAsync<Unit> Invoke(ViewMessage _arg2) {
+      public override FSharpAsync<Unit> Invoke(ViewMessage msg) {
         // Posting is synchronous. Zero then completes the workflow with unit.
-        this.@this.postVMsg.Invoke(_arg2);
+        this.@this.postVMsg.Invoke(msg);
         return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
       }
     }

@@ -69,11 +69,11 @@ namespace Trading.Orders
             [DebuggerNonUserCode]
             internal ParseStringList() { }
 
-            public override JsonParseUtil.JsonParser<FSharpList<string>> Invoke(IEnumerable<JToken> _arg1)
+            public override JsonParseUtil.JsonParser<FSharpList<string>> Invoke(IEnumerable<JToken> tokens)
             {
                 // ToList reads the whole sequence right away. A token that cannot become a string
                 // fails here, inside the parser, and not later when the list is used.
-                return JsonParseUtil.jparser.Return<FSharpList<string>>(SeqModule.ToList<string>(SeqModule.Map<JToken, string>(new SpecialBenefitFunctions.JTokenToString(), _arg1)));
+                return JsonParseUtil.jparser.Return<FSharpList<string>>(SeqModule.ToList<string>(SeqModule.Map<JToken, string>(new SpecialBenefitFunctions.JTokenToString(), tokens)));
             }
         }
 

@@ -107,9 +107,9 @@ namespace Trading.Orders
                 this.@this = @this;
             }
 
-            public override FSharpAsync<Unit> Invoke(ResultCommon<JToken, Tuple<ReqErrType, string>> _arg1)
+            public override FSharpAsync<Unit> Invoke(ResultCommon<JToken, Tuple<ReqErrType, string>> reqResult)
             {
-                ReqParseRes<bool> rpr = Services.parseReqRes(@this.isVipUserParser, _arg1);
+                ReqParseRes<bool> rpr = Services.parseReqRes(@this.isVipUserParser, reqResult);
                 if (rpr.IsRPRSuccess)
                 {
                     // The cast is valid only because IsRPRSuccess held; any other case carries an

@@ -593,12 +593,12 @@ namespace Trading.Chart {
     /// The tracking entry of a pointer that has just gone down at pv: still within the tap
     /// margin, with new events for its moves, release, cancel and barrel press.
     /// </summary>
-    internal PEInner my(PointerDeviceType dType, PointerValue pv, Unit unitVar) {
+    internal PEInner newTrackedPointer(PointerDeviceType dType, PointerValue pv, Unit unitVar) {
       return new PEInner(dType, pv.originPosition, true, pv, DateTime.UtcNow, new FSharpEvent<PointerValue>(), new FSharpEvent<PointerValue>(), new FSharpEvent<Unit>(), new FSharpEvent<Unit>());
     }
 
     /// <summary>The public gesture of a tracked pointer.</summary>
-    internal PointerEvent mz(PEInner inner) {
+    internal PointerEvent toPointerEvent(PEInner inner) {
       return new PointerEvent(inner.pointerDevice, inner.lastPoint, inner.moveEvent.Publish, inner.releaseEvent.Publish, inner.cancelEvent.Publish, inner.barrelPressEvent.Publish);
     }
 
@@ -634,9 +634,9 @@ namespace Trading.Chart {
       // A third or later pointer is not added and raises nothing.
       switch (_pIdToEMap.Count) {
       case 0:
-        first = my(dType, pv, null);
+        first = newTrackedPointer(dType, pv, null);
         _pIdToEMap = _pIdToEMap.Add(id, first);
-        _pointerE.Trigger(mz(first));
+        _pointerE.Trigger(toPointerEvent(first));
         return;
       case 1:
         first = _pIdToEMap.First().Value;
@@ -644,7 +644,7 @@ namespace Trading.Chart {
         // press is dropped: it is not added to the map, so its later moves and releases find no
         // entry and only reach Remove.
         if (dType == PointerDeviceType.Touch && first.pointerDevice == PointerDeviceType.Touch) {
-          PEInner second = my(dType, pv, null);
+          PEInner second = newTrackedPointer(dType, pv, null);
           _pIdToEMap = _pIdToEMap.Add(id, second);
           // The two-finger gesture gets its own release and cancel events. Release or cancel of
           // either finger fires them, so subscribers learn of the end as soon as one finger lifts.
