@@ -759,7 +759,7 @@ namespace App.Charting {
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        readonly internal static FSharpFunc<double, double> IdentityScale = new ScrollUtil.MarginClamp();
+        readonly internal static FSharpFunc<double, double> ClampMargin = new ScrollUtil.MarginClamp();
 
         internal class EmptyPointsFunc : FSharpFunc<Unit, Tuple<double, double>[]> {
             internal EmptyPointsFunc() {

@@ -13,9 +13,9 @@ namespace Trading.Chart
 		{
 			get
 			{
-				// The margin passes through unchanged here; MarginClamp is not applied by this
-				// getter.
-				return App.Charting.ChartScrollOps.IdentityScale;
+				// The margin is clamped to the range 5 to 2000 (MarginClamp); one shared instance
+				// serves every call.
+				return App.Charting.ChartScrollOps.ClampMargin;
 			}
 		}
 		
