@@ -74,7 +74,7 @@ namespace ElnoRex.Views.Ranking
     {
       internal object[] parentValues;
       internal Ranking601View root;
-      // The row of RankingRowTemplate (Ranking601View.xaml.cs.cs).
+      // The row of RankingRowTemplate (Ranking601View.RowTemplate.xaml.cs).
       internal object LoadDataTemplate() => new RankingRowTemplate { parentValues = parentValues, root = root }.LoadDataTemplate();
     }
 
