@@ -4,7 +4,7 @@ namespace AppCommon.Controls
 {
     /// <summary>
     /// The list view ElnoRex's result and order lists build in code (always with a caching strategy)
-    /// and switch cell templates on. The part did not ship it. Rows bind their layouts' visibility
+    /// and switch cell templates on. Rows bind their layouts' visibility
     /// to CurrentCellIndex ("0" or "1", compared with strComp), and the page flips it when its
     /// header is tapped, so every row switches together.
     /// </summary>

@@ -6,8 +6,7 @@ using Xamarin.Forms;
 
 namespace AppCommon.Converters
 {
-    // Converters the XAML of AppCommon and ElnoRex names under AppCommon.Converters that were not
-    // among the shipped files; each does what its users' bindings ask of it.
+    // Converters the XAML of AppCommon and ElnoRex names under AppCommon.Converters.
 
     /// <summary>true gives TrueColor, anything else FalseColor.</summary>
     public class BoolToColorConverter : IValueConverter

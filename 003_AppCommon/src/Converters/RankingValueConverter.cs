@@ -7,7 +7,7 @@ namespace AppCommon.Converters
 {
     /// <summary>
     /// A ranking's value (KV "v1" of a row) as text, named by ElnoRex's ranking views, which pass
-    /// the row's grid as the parameter; the part did not ship it. A number is written in the row's
+    /// the row's grid as the parameter. A number is written in the row's
     /// "Format" (the ranking's composite format, RankingUtil.key2ctmKV); otherwise it gets thousands
     /// separators and keeps its own decimals. No value gives "-"; other text is shown as it is.
     /// </summary>

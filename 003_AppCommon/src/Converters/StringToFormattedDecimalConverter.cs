@@ -7,8 +7,7 @@ namespace AppCommon.Converters
     /// <summary>
     /// Formats a number given as text with the composite format in the parameter, e.g. "1234.5"
     /// with "{0:#,0.##}株" gives "1,234.5株". Text that is not a number shows "-", as
-    /// StringToFormattedDateTimeConverter does for dates; a leading "{}" (XAML's escape) is dropped. Not among the shipped files; written
-    /// from its users' bindings.
+    /// StringToFormattedDateTimeConverter does for dates; a leading "{}" (XAML's escape) is dropped.
     /// </summary>
     public class StringToFormattedDecimalConverter : IValueConverter
     {

@@ -3,8 +3,7 @@ using System.Globalization;
 using Xamarin.Forms;
 using MELSALIN.Model.BaseDef;
 
-// Converters that ElnoRex's views name in AppCommon.Converters (assembly=AppCommon) but that the
-// part did not ship; each does what its callers' bindings ask of it.
+// Converters that ElnoRex's views name in AppCommon.Converters (assembly=AppCommon).
 namespace AppCommon.Converters
 {
     /// <summary>An order side to BuyColor or SellColor; anything else gives Color.Default.</summary>

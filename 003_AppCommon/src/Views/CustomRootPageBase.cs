@@ -12,8 +12,7 @@ namespace AppCommon.Views {
     /// CustomNavigationViewBase in the XAML's tabPageGrid, the bar is a row of CustomTabButtons in
     /// tabBtnStack, and popups, overlays, notices and the hamburger menu go through
     /// CustomRootPageImpl over rootGrid and overwrapGrid. Tabs follow TabbedRootPageBase's rules
-    /// (the More tab sits at Constants.NonMoreTabNum). The part did not ship this class; its
-    /// members are those its callers and the interfaces ask for.
+    /// (the More tab sits at Constants.NonMoreTabNum).
     /// </summary>
     public class CustomRootPageBase : ContentPage, IViewHandler, IHasHamburgerMenu, IHasTab {
 

@@ -4,7 +4,7 @@ namespace AppCommon.Views
 {
     /// <summary>
     /// An image button whose enabled state can be bound through IsEnable (ElnoRex binds a view
-    /// model's availability to it); IsEnable sets IsEnabled. The part did not ship it.
+    /// model's availability to it); IsEnable sets IsEnabled.
     /// </summary>
     public class ImageButton : Xamarin.Forms.ImageButton
     {

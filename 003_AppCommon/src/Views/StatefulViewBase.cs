@@ -4,7 +4,7 @@ namespace AppCommon.Views
 {
     /// <summary>
     /// Named by ElnoRex's Kantan search result view (<c>using static AppCommon.Views.StatefulViewBase</c>),
-    /// which uses none of its members; the part did not ship it.
+    /// which uses none of its members.
     /// </summary>
     public abstract class StatefulViewBase : ContentView
     {

@@ -7,7 +7,7 @@ namespace AppCommon.Views.OrderPanels
     /// <summary>
     /// Picks the order confirm list's cell by the row's case (symbol, normal, side, tail); the
     /// subclass gives the four templates in that order. ElnoRex's ConfirmRowTemplateSelector derives
-    /// from it; the part did not ship it.
+    /// from it.
     /// </summary>
     public abstract class ConfirmRowTemplateSelectorBase : DataTemplateSelector
     {

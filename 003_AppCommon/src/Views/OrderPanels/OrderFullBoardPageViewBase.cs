@@ -9,7 +9,7 @@ namespace AppCommon.Views.OrderPanels
     /// OrderFullBoardVM, takes the page title from it and gives the bar its setting and refresh
     /// buttons. The subclass builds the page and sets the symbol info view, the overwrap view and
     /// the all-prices button, which OnClose releases. ElnoRex's OrderFullBoardPageView derives from
-    /// it; the part did not ship it.
+    /// it.
     /// </summary>
     public abstract class OrderFullBoardPageViewBase : PageViewBase, IOnClose
     {
@@ -44,7 +44,7 @@ namespace AppCommon.Views.OrderPanels
     /// <summary>
     /// The full board's row of order controls: the subclass gives the margin (信用) set and the
     /// derivatives (派生) set, both hidden, and the one the bound OrderFullBoardVM's SubCtrlLayout
-    /// names is shown; spot (現物) shows neither. The part did not ship it.
+    /// names is shown; spot (現物) shows neither.
     /// </summary>
     public abstract class OrderFullBoardSubCtrlViewBase : ContentView
     {

@@ -14,8 +14,7 @@ namespace AppCommon.Views.OrderPanels
     /// binds a ReplacePanelVM, shows the view of its current execution-condition view model in the
     /// XAML's sjSwitchView (made once per view model through SJVMToViewF), follows its title and
     /// side, and gives the bar its setting and refresh buttons. The side's colours are the
-    /// subclass's (SetSideColor). ElnoRex's ReplacePanelPageView derives from it; the part did not
-    /// ship it.
+    /// subclass's (SetSideColor). ElnoRex's ReplacePanelPageView derives from it.
     /// </summary>
     public abstract class ReplacePanelPageViewBase : PageViewBase, IOnClose
     {
