@@ -11,7 +11,7 @@ using static MELSALIN.Common.CommonUtil;
 namespace App.OrderFlow
 {
     /// <summary>
-    /// The simple order popup's pieces its flow calls but no file of the part held: the order
+    /// The simple order popup's pieces its flow calls: the order
     /// panel reply parsers, the ratio and message wiring of the sell mode boxes and the error
     /// paths of the order and start flows.
     /// </summary>

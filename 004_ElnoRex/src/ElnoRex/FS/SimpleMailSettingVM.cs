@@ -1,8 +1,7 @@
 using System;
 using MELSALIN.Model;
 
-// Written from its callers (SettingUtil.ShowSimpleMailSettingPopup, SimpleMailSettingPageView);
-// it stands nowhere in the parts.
+// Used by SettingUtil.ShowSimpleMailSettingPopup and SimpleMailSettingPageView.
 namespace ElnoRex.FS
 {
     /// <summary>
