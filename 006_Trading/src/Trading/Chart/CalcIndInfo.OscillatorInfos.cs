@@ -7,7 +7,6 @@ using static Trading.Chart.ProcessorBase;
 
 namespace Trading.Chart
 {
-    // Gaps of CalcIndInfo that its callers use and no file defines.
     public static partial class CalcIndInfo
     {
         /// <summary>

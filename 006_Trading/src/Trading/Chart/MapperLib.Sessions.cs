@@ -4,8 +4,7 @@ using Microsoft.FSharp.Collections;
 
 namespace Trading.Chart
 {
-  // Session-mapping functions that MapperLib, MapperLibInner and SEFT call but that were missing,
-  // worked out from their callers.
+  // Session-mapping functions that MapperLib, MapperLibInner and SEFT call.
   public static partial class MapperLib
   {
     /// <summary>Trims chronological sessions so that they span no more than 24 hours from the first start.</summary>

@@ -10,7 +10,7 @@ using static Trading.Chart.BaseTypes;
 namespace Trading.Chart
 {
     // The price-volume (volume by price band) drawing that priceVolumeRenderF and
-    // VolumeBarDrawer call and no part defined.
+    // VolumeBarDrawer call.
     public static partial class PriceVolume
     {
         /// <summary>

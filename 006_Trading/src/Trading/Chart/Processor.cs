@@ -11,11 +11,11 @@ using static Trading.Chart.BaseTypes;
 namespace Trading.Chart
 {
     /// <summary>
-    /// The chart's data processor (module Trading.Chart.Processor), which the parts use but did
-    /// not hold. One ProcessHub serves one chart: it keeps the data nodes the view shows, takes
+    /// The chart's data processor (module Trading.Chart.Processor).
+    /// One ProcessHub serves one chart: it keeps the data nodes the view shows, takes
     /// their data from the series data provider, keeps their indicators (calc nodes), data-event
     /// procs and multi-data-node handlers computed, and reports each change as (node id,
-    /// ProcessType) through ProcessedEvt. Its members are worked out from their callers.
+    /// ProcessType) through ProcessedEvt.
     /// </summary>
     [CompilationMapping(SourceConstructFlags.Module)]
     public static partial class Processor

@@ -7,7 +7,7 @@ namespace Trading.Chart
 {
     /// <summary>
     /// The drawing helpers of RenderUtil that its callers (axes, grids, loupes, drawing items)
-    /// use but the parts did not hold.
+    /// use.
     /// </summary>
     public static partial class RenderUtil
     {

@@ -6,7 +6,7 @@ using Trading.SeriesData;
 namespace Trading.Chart
 {
     /// <summary>
-    /// The indicator formulas the calc closures of Techs call but the parts did not hold. Series
+    /// The indicator formulas the calc closures of Techs call. Series
     /// are read newest first: src[0] is the current bar, src[1] the one before it.
     /// </summary>
     public static partial class Techs

@@ -7,7 +7,6 @@ using System.Collections;
 
 namespace Trading.Chart
 {
-    // Members of Tenkan that its callers use but that were missing, worked out from those callers.
     public static partial class Tenkan
     {
         /// <summary>

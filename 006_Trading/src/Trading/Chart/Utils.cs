@@ -12,8 +12,7 @@ namespace Trading.Chart
     /// <summary>
     /// The chart's helper module (Trading.Chart.Utils) that the views, renderers and drawing items
     /// call: ranges and min/max folds, binary searches over series indices, index-to-time
-    /// mapping and the calc-node list edits. It was missing from the parts; its members are
-    /// worked out from their callers.
+    /// mapping and the calc-node list edits.
     /// </summary>
     [CompilationMapping(SourceConstructFlags.Module)]
     public static partial class Utils

@@ -9,7 +9,7 @@ namespace Trading.Chart
 {
     /// <summary>
     /// The transform builders and small helpers of ViewCoreUtil that its closures call under
-    /// compiler names (cfo, cfp, cfq, cfu, cfw, cfx, cfy) or plain names, and no part defined.
+    /// compiler names (cfo, cfp, cfq, cfu, cfw, cfx, cfy) or plain names.
     /// X: the from/to inter range spans the area's width, left to right. Y: values go to inter
     /// values through the area's transform pair; the inter min/max span the area's drawing
     /// rectangle (the bounds inset by the area's y fractions, or the full bounds under an XY

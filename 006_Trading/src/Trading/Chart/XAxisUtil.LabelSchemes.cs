@@ -10,7 +10,6 @@ using AxisTickSet = System.Tuple<Microsoft.FSharp.Collections.FSharpList<System.
 
 namespace Trading.Chart
 {
-    // Members of XAxisUtil its callers use and no part defines.
     public static partial class XAxisUtil
     {
         const int MinsPerDay = 1440;
