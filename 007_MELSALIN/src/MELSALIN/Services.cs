@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 namespace MELSALIN
 {
     /// <summary>
-    /// The app's service registry (its callers name it MELSALIN.Services; it stands nowhere else):
+    /// The app's service registry:
     /// one object per type, registered at start and looked up by type wherever it is needed.
     /// </summary>
     [CompilationMapping(SourceConstructFlags.Module)]

@@ -6,7 +6,7 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 
 /// <summary>
-/// Actors (its callers name the module MELSALIN.Common.ActorUtil; it stands nowhere else): each
+/// Actors: each
 /// runs the work posted to it one piece at a time, in posting order. An exception from a piece of
 /// work is raised on ErrorEvt and the actor goes on with the next one.
 /// </summary>

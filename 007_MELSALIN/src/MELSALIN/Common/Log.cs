@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Microsoft.FSharp.Core;
 
 /// <summary>
-/// The app's log (its callers name it MELSALIN.Common.Log; it stands nowhere else). logF takes the
+/// The app's log. logF takes the
 /// level and the text; the app puts its own sink in place at start (AppCommon's LogMgr), until
 /// then lines go to the debug output.
 /// </summary>

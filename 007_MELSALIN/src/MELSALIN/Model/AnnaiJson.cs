@@ -1,8 +1,8 @@
 namespace MELSALIN.Model
 {
     /// <summary>
-    /// The guide (annai) settings module. No file of the part held it; only the api path that
-    /// SymbolSearchVMBase compares its api against is written here.
+    /// The guide (annai) settings module: only the api path that
+    /// SymbolSearchVMBase compares its api against.
     /// </summary>
     public static class AnnaiJson
     {

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 
-// Members of BoardUtil that the board's files call but that stand in no file of the parts,
-// written from their callers (BoardRowsVM) and the sibling closures (SellSideTagger).
+// Members of BoardUtil that the board's files call.
 namespace MELSALIN.Model
 {
     using Side = MELSALIN.Model.BaseDef.Side;

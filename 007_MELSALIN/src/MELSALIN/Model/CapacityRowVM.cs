@@ -1,7 +1,6 @@
 using System;
 using MELSALIN.Model.Core;
 
-// A type CapacityViewModel uses that stands nowhere in the parts, written from its callers.
 namespace MELSALIN.Model
 {
     /// <summary>

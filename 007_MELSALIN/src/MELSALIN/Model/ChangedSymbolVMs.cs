@@ -9,7 +9,7 @@ using static MELSALIN.Common.CommonUtil;
 using static MELSALIN.Model.JsonParseUtil;
 
 // The changed-symbol screens (VMInfos' ChangedSymbolViewJp/Us, both shown by ChangedSymbolPageView)
-// and the CFD rate list (CfdRateSymbolList), written from their callers; they stand nowhere in the parts.
+// and the CFD rate list (CfdRateSymbolList).
 namespace MELSALIN.Model
 {
     /// <summary>

@@ -5,8 +5,7 @@ using Microsoft.FSharp.Collections;
 using MisaNo.UI.Primitive;
 using Trading.Chart;
 
-// The bodies of ChartUtil closures whose pieces hold only their fields, written from their names
-// and the sibling code (chartutilF.cs ind_color).
+// The bodies of ChartUtil closures whose pieces hold only their fields.
 namespace MELSALIN.Model
 {
     public static partial class ChartUtil
@@ -48,8 +47,7 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
-        /// The style of the four mini charts. No values of their own are known, so they take the
-        /// single chart's style.
+        /// The style of the four mini charts: the single chart's style.
         /// </summary>
         public static Trading.Chart.Proto.ChartWrapStyle miniStyle()
         {

@@ -105,7 +105,7 @@ namespace MELSALIN.Model
             this._dTypeChoiceVMs = ListModule.OfArray(choices.Select(dt => new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(dtName.Invoke(dt)), FuncConvert.FromAction<Unit>(_ => setChoice.Invoke(dt)))).ToArray());
             FSharpFunc<ChartUtil.ReqType, string> rtName = new ChartClosures.ReqTypeNameFunc();
             this._reqTypeBtnVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(rtName.Invoke(this._reqTypeSub.Value)), new ChartClosures.PickReqTypeFunc { @this = this });
-            // No label for the indicator-setting and trend-line buttons is known; they start unnamed.
+            // The indicator-setting and trend-line buttons start unnamed.
             this._showSeleIndSetBtnVM = new ModelCommonUtil.OPTBtnVM(new CommonUtil.Subject<string>(""), new ChartClosures.ShowSeleIndSettingFunc { @this = this });
             var logMgr = (CommonServices.ILoginMgr)MELSALIN.Services.resolveByType(typeof(CommonServices.ILoginMgr));
             var tlCmd = Core.VmUtil.toCmd(new ChartClosures.IsAccUserPredicate(logMgr), new ChartClosures.EnableTLineCreateFunc { @this = this });
@@ -117,7 +117,7 @@ namespace MELSALIN.Model
             this._toUniCmd = Core.VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new ChartClosures.SetUniChartSetFunc { @this = this }).Item1;
             this._toQuadCmd = Core.VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new ChartClosures.SetMultiChartSetFunc { @this = this }).Item1;
             this._ordRegCmd = Core.VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new ChartClosures.OrderRegisterCommandFunc { @this = this }).Item1;
-            // No label for the order/register command is known.
+            // The order/register command has no label.
             this._ordRegCmdSOpt = null;
             this._refreshCmd = Core.VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new ChartClosures.ApplyStartReqFunc { @this = this }).Item1;
             this._pullRefreshCmd = Core.VmUtil.toCmd(FuncConvert.FromFunc<object, bool>(_ => true), new ChartClosures.RefreshChartFunc { @this = this }).Item1;

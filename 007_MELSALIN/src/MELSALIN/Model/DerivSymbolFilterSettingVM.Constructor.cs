@@ -3,8 +3,8 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using MELSALIN.Model.Core;
 
-// The constructor DerivSymbolFilterSettingVM's callers (OPSymbolSelectorVM, RVM) use, written from
-// its fields and those calls. It rests on DSViewHelper, so it comes into the build with it.
+// The constructor DerivSymbolFilterSettingVM's callers (OPSymbolSelectorVM, RVM) use.
+// It rests on DSViewHelper.
 namespace MELSALIN.Model
 {
     public partial class DerivSymbolFilterSettingVM

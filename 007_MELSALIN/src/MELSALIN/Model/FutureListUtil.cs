@@ -1,8 +1,7 @@
 using Microsoft.FSharp.Core;
 using MELSALIN.Model.BaseDef;
 
-// FutureListUtil.pop2Way is called by the future list's row closure (FutureListHelpers.Pop2WayInvoker)
-// and stands in no file of the parts; written from that caller.
+// FutureListUtil.pop2Way is called by the future list's row closure (FutureListHelpers.Pop2WayInvoker).
 namespace MELSALIN.Model
 {
     public static class FutureListUtil

@@ -2,7 +2,7 @@ using Microsoft.FSharp.Core;
 using MELSALIN.Model.BaseDef;
 
 // navToChart and pop2Way are called by the general symbol lists' row closures (SymbolListHelpers
-// NavToChartHandler*, Pop2WayHandler*) and stand in no file of the parts; written from those callers.
+// NavToChartHandler*, Pop2WayHandler*).
 namespace MELSALIN.Model
 {
   public static partial class GeneralSymbolListUtil

@@ -268,7 +268,6 @@ namespace MELSALIN.Model
             Tuple<FSharpRef<bool>, FSharpFunc<bool, Unit>> autoLogin = toPropF.Invoke(gs.autoLogin, new Trading.Orders.LoginFlowHelpers.AutoLogSetter { @this = this }).Invoke("AutoLogin");
             this._autoLogin = autoLogin.Item1; this._setAutoLogin = autoLogin.Item2;
             this.setByAutoLog(gs.autoLogin);
-            // AppsFlyerVM has no constructor yet: its request URL and first flag key show nowhere.
             this._AppsFlyerVM = new AppsFlyerVM();
             this._tryingLoginSub = new CommonUtil.Subject<bool>(false);
             this.onCloseF = new Trading.Orders.LoginFlowHelpers.UnitIdentity();

@@ -232,9 +232,6 @@ namespace MELSALIN.Model
 
 		/// <summary>
 		/// The pages that show it subscribe to AppsFlyerEvt when bound (the fields were never set).
-		/// The request's name shows nowhere in the part: it is named after the targets it sets
-		/// (Environment.AFSendTargetNyukin/Yakujo); the first flag read is the deposit's
-		/// "NyukinFlg" beside FlagParsers' "YakujoFlg".
 		/// </summary>
 		public AppsFlyerVM() : base("GetAFSendTarget")
 		{

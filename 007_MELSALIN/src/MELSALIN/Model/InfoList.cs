@@ -8,8 +8,8 @@ using MELSALIN.Common;
 namespace MELSALIN.Model
 {
     /// <summary>
-    /// Unread notice counts for the notices screen and the menu badge. No file of the part held
-    /// this module; it is written from its callers: the app registers one InfoListMgr, the menu
+    /// Unread notice counts for the notices screen and the menu badge:
+    /// the app registers one InfoListMgr, the menu
     /// shows TotalUnReadCntOb as a badge, and marking a notice read asks again for the count of
     /// its list (reqAll / reqIndi).
     /// </summary>

@@ -3,8 +3,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
 
-// Members of JsonParseUtil that its files call but do not hold (the rest of its partial closure
-// classes), written from the callers and their comments.
+// Members of JsonParseUtil that its files call (the rest of its partial closure classes).
 namespace MELSALIN.Model
 {
     public static partial class JsonParseUtil

@@ -7,8 +7,7 @@ namespace MELSALIN.Model
     {
         /// <summary>
         /// Opens the login screen as a popup from vm (the "ログイン" buttons of the screens that need
-        /// a login and the hamburger menu call it and start it as a task). The part names it and
-        /// did not ship it: it posts the popup request as vm's screen would, with a LoginVM made
+        /// a login and the hamburger menu call it and start it as a task): it posts the popup request as vm's screen would, with a LoginVM made
         /// for a popup.
         /// </summary>
         public static FSharpAsync<Unit> showLoginVMAsPopup<a>(a vm) =>

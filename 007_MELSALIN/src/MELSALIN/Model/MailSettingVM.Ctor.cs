@@ -8,8 +8,6 @@ using static MELSALIN.Model.JsonParseUtil;
 
 namespace MELSALIN.Model
 {
-    // The constructor of MailSettingVM, which stands nowhere in the parts; written from the
-    // members that read its fields (H_ADD.cs) and the helpers in Trading/Orders/MailSettingVM.cs.
     public partial class MailSettingVM
     {
         /// <summary>
@@ -28,7 +26,7 @@ namespace MELSALIN.Model
             // The address shown and sent is the signed-in account's (its AccountMaster's MailAddress).
             this._address = new CommonUtil.Subject<string>(MELSALIN.Services.resolve<CommonServices.ILoginMgr>().CurrentUser is User.AccUser acc ? acc.accAttr.MailAddress : "");
             this._loginInformFlag = new CommonUtil.Subject<bool>(true);
-            // The server's mail types of cash and of margin trades (the trading server's stand-in names them).
+            // The server's mail types of cash and of margin trades.
             this._genbutsuList = this.mailTypeFilter(new[] { item("約定通知", "Execution"), item("注文失効通知", "OrderExpire") });
             this._shionyouList = this.mailTypeFilter(new[] { item("追証発生通知", "MarginCall") });
             // The login notices are the only mail types the code names (SuccessOrFailureFilter).

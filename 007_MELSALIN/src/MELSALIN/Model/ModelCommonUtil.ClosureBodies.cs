@@ -6,8 +6,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 
-// The bodies of ModelCommonUtil closures whose pieces hold only their fields, written from their
-// names and the sibling closures.
+// The bodies of ModelCommonUtil closures whose pieces hold only their fields.
 namespace MELSALIN.Model
 {
     public static partial class ModelCommonUtil

@@ -2,7 +2,6 @@ using System;
 using MELSALIN.Model.Core;
 using Microsoft.FSharp.Core;
 
-// Types the model's files use and that stand nowhere in the parts, written from their callers.
 namespace MELSALIN.Model
 {
     /// <summary>

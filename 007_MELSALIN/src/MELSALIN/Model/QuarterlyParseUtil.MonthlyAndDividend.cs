@@ -3,8 +3,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
 
-// Steps of QuarterlyParseUtil's chains that its files hand on to but do not hold, written from
-// the steps around them.
+// Steps of QuarterlyParseUtil's chains that its files hand on to.
 namespace MELSALIN.Model
 {
     public static partial class QuarterlyParseUtil

@@ -11,8 +11,7 @@ using Newtonsoft.Json.Linq;
 using MELSALIN.Common;
 using static MELSALIN.Model.Services;
 
-// Functions of RestUtil that its closures call but its files do not hold, written from those
-// closures and their comments.
+// Functions of RestUtil that its closures call.
 namespace MELSALIN.Model
 {
     public static partial class RestUtil

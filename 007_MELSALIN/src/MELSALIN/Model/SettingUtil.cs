@@ -9,9 +9,7 @@ namespace MELSALIN.Model
 {
     /// <summary>
     /// The settings menu: rows (MenuItem) grouped in sections (SectionVM) on the settings page
-    /// (SettingVM), and the choice page a select row opens (SettingSelectVM). No file of the part
-    /// held this module; it is written from its callers (the views of 003/009, ElnoRex.FS's menus,
-    /// the order screens) and the module's start-up values in Trading/Orders/____.cs.
+    /// (SettingVM), and the choice page a select row opens (SettingSelectVM).
     /// </summary>
     [CompilationMapping(SourceConstructFlags.Module)]
     public static partial class SettingUtil

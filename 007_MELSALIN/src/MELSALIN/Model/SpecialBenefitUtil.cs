@@ -7,8 +7,7 @@ using Newtonsoft.Json.Linq;
 namespace MELSALIN.Model
 {
     /// <summary>
-    /// The stockholder benefit (株主優待) search. No file of the part held this module; it is
-    /// written from its callers: the search screen fills the seven conditions as text (an empty
+    /// The stockholder benefit (株主優待) search: the search screen fills the seven conditions as text (an empty
     /// text leaves a condition out), the result screen asks for at most 200 rows, a symbol's
     /// benefit page for all of them.
     /// </summary>
@@ -88,8 +87,7 @@ namespace MELSALIN.Model
     }
 
     /// <summary>
-    /// Function objects of the symbol's benefit page (SpecialBenefitDetailViewModel); no file of
-    /// the part held them.
+    /// Function objects of the symbol's benefit page (SpecialBenefitDetailViewModel).
     /// </summary>
     internal static class BenefitParserStore
     {

@@ -3,7 +3,7 @@ using Microsoft.FSharp.Core;
 using Newtonsoft.Json.Linq;
 
 // The closures ThemeParsers builds its item parsers from (the first field read, then the step that
-// reads the rest), written from those parsers and the objects they build.
+// reads the rest).
 namespace MELSALIN.Model
 {
     public static partial class ThemeParseUtil

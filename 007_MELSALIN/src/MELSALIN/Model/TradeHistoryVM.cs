@@ -13,9 +13,7 @@ namespace MELSALIN.Model
 {
     /// <summary>
     /// The refine conditions of the trade history (取引報告書) list: commodity, trade kind and the
-    /// delivery days from/to. No file of the part held the trade history screen's model; it is
-    /// written from its views (TradeHistoryPageView, TradeHistoryRefineCondView) and its closures
-    /// (Trading/Orders/TradeHistoryClosures.cs).
+    /// delivery days from/to.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]

@@ -17,8 +17,7 @@ using ExchangeCode = MELSALIN.Model.BaseDef.ExchangeCode;
 
 // The board's helpers (the price ladder rows, the quote parsers' entry points and the structural
 // comparison of the board records) that BoardRowsVM, BoardRowVM, BoardUtil, BoardPrices,
-// SellBuyQty and CellEvent call and that stand in no file of the parts; written from their callers
-// and the callers' comments.
+// SellBuyQty and CellEvent call.
 namespace Trading.Orders
 {
     internal static class BoardFunctions

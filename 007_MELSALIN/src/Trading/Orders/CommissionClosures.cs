@@ -12,8 +12,7 @@ namespace Trading.Orders
 {
     /// <summary>
     /// Function objects of the commission course screens (Home.cs): loading the course list and
-    /// the account's current courses, and saving the chosen course per trade type. No file of the
-    /// part held them; their work follows AccountVM.cs's draft of the same screen.
+    /// the account's current courses, and saving the chosen course per trade type.
     /// </summary>
     internal static class CommissionClosures
     {

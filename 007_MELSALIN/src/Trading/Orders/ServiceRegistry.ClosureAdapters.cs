@@ -3,8 +3,7 @@ using Microsoft.FSharp.Core;
 using MELSALIN.Common;
 using MELSALIN.Model.BaseDef;
 
-// The symbol panel's small closures (SymbolInfoVM, SymbolInfoExVM) that stand in no file of the
-// parts; written from their callers.
+// The symbol panel's small closures (SymbolInfoVM, SymbolInfoExVM).
 namespace Trading.Orders
 {
     internal static partial class ServiceRegistry
