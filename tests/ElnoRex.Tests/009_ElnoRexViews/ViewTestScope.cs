@@ -81,7 +81,7 @@ namespace ElnoRex.Tests.ViewsTests {
 
         /// <summary>
         /// App.xaml's Application.Resources (AppResources merged, the app's templates) read from the
-        /// part's App.xaml at run time (App itself does not build yet).
+        /// part's App.xaml at run time.
         /// </summary>
         static ResourceDictionary AppXamlResources() {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
