@@ -11,7 +11,7 @@ using HashCompare = Microsoft.FSharp.Core.LanguagePrimitives.HashCompare;
 
 namespace MELSALIN.Model
 {
-    // Members of the OrderUtil module that its pieces call but that stand in none of them: the
+    // Members of the OrderUtil module that its pieces call: the
     // later halves of the records' structural comparison and equality (fields in declaration
     // order), small bound/label helpers, the order and replace confirm flows and the
     // multi-order cancel request.

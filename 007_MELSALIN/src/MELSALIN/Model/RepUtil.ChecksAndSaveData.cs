@@ -7,7 +7,7 @@ using HashCompare = Microsoft.FSharp.Core.LanguagePrimitives.HashCompare;
 
 namespace MELSALIN.Model
 {
-    // Members of the RepUtil module that its pieces call but that stand in none of them: the
+    // Members of the RepUtil module that its pieces call: the
     // later half of ReplacePanelSaveData's structural comparison, equality and hash (fields in
     // declaration order) and the price step of a replace.
     public static partial class RepUtil
