@@ -3,9 +3,9 @@ using Xamarin.Forms.Xaml;
 
 namespace ElnoRex.Views
 {
-    // What the pieces of CfdRateSymbolPageView call and none declares: the list field and the row
+    // What the pieces of CfdRateSymbolPageView call: the list field and the row
     // loader of the code-built layout (CfdRateSymbolPageView.2), the XAML path of that layout for
-    // when a Views/CfdRateSymbolPageView.xaml ships (the part has none), and the delayed switch the
+    // when a Views/CfdRateSymbolPageView.xaml exists (there is none), and the delayed switch the
     // constructor (CfdRateSymbolPageView.3) builds.
     public partial class CfdRateSymbolPageView
     {

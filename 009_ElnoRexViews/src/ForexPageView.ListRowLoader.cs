@@ -2,8 +2,8 @@ using Xamarin.Forms;
 
 namespace ElnoRex.Views
 {
-    // What the pieces of ForexPageView call and none declares: the list field of the code-built
-    // layout (ForexPageView.2) and what that layout hands the row loader (ForexPageView.4's RateRowTemplate):
+    // What the pieces of ForexPageView call: the list field of the code-built
+    // layout (ForexPageView.PageLayout.xaml.cs) and what that layout hands the row loader (ForexPageView.RateRow.xaml.cs's RateRowTemplate):
     // the objects whose resources a row looks up first, and the page.
     public partial class ForexPageView
     {

@@ -1,6 +1,6 @@
 using Xamarin.Forms;
 
-// The two row cells FutureListPageView.xaml puts in its lists (the part did not ship them): the
+// The two row cells FutureListPageView.xaml puts in its lists: the
 // values the XAML binds to each, laid out like the page's headers. _list1's row (header 銘柄名 /
 // 現在値 / 前日比) shows the name, the price with its arrow, the change and the quote time;
 // _list2's row (銘柄名 / 売気配 / 買気配) shows the name, the ask and the bid with their quantities.

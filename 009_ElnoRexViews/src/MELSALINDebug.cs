@@ -4,7 +4,7 @@ namespace ElnoRex.Views
 {
     /// <summary>
     /// The debug check the container tabs call where a state should not occur (a binding context
-    /// that is not a ViewContainerVM); the part names it and did not ship it. A failed check is
+    /// that is not a ViewContainerVM). A failed check is
     /// logged with its caller, and the caller goes on as its code says.
     /// </summary>
     public static class MELSALINDebug

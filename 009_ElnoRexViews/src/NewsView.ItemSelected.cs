@@ -4,8 +4,8 @@ using Xamarin.Forms;
 namespace ElnoRex.Views
 {
     /// <summary>
-    /// The news list's row handler, which NewsView.xaml.cs attaches to its list but the part did not
-    /// ship: a chosen story opens in the detail container (NewsDetailContainerVM, registered in App),
+    /// The news list's row handler, which NewsView.xaml.cs attaches to its list:
+    /// a chosen story opens in the detail container (NewsDetailContainerVM, registered in App),
     /// then the selection is cleared so the same row can be chosen again.
     /// </summary>
     public partial class NewsView

@@ -3,9 +3,9 @@ using Xamarin.Forms.Internals;
 
 namespace ElnoRex.Views
 {
-    // The part ships OrderDetailPageView's code-behind, its runtime loader (.2) and the execution row
-    // builder (LoadDataTemplate, in .3) without Views/OrderDetailPageView.xaml; the page is built here
-    // in code, as the part's other views without markup are. It shows one order
+    // OrderDetailPageView has its code-behind, its runtime loader (.2) and the execution row
+    // builder (LoadDataTemplate, in .3) but no Views/OrderDetailPageView.xaml; the page is built here
+    // in code. It shows one order
     // (OrderDetailViewModelBase): the symbol and the order's own fields from the reply's "Order"
     // object (flattened as ResultObj.KV.[Order_<field>]: state, side, quantities, price, expiry,
     // time, account type, note), its executions under their captions (ExecList, one

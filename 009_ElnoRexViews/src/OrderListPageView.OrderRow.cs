@@ -8,9 +8,9 @@ using Xamarin.Forms;
 
 namespace ElnoRex.Views
 {
-    // OrderListPage.xaml.cs builds the order list page in code but the part ships neither the fields it
-    // fills nor its row (CreateItemCell) nor the two converters its resources name (CmdyComv,
-    // OrdPriceTBConv). They are written here from the page: a row of the list (one order of
+    // OrderListPage.xaml.cs builds the order list page in code; here are the fields it
+    // fills, its row (CreateItemCell) and the two converters its resources name (CmdyComv,
+    // OrdPriceTBConv). A row of the list (one order of
     // OrderListViewModel.ResultList, the reply's fields as KV) has the columns of the page's header,
     // column 0 the state, symbol and code over the side, account, trade and market; columns 1-2
     // either the quantities and prices (list index "0", under _header1) or the update time, expiry,

@@ -3,9 +3,9 @@ using Xamarin.Forms.Internals;
 
 namespace ElnoRex.Views
 {
-    // The part ships PositionDetailMarginView's code-behind and its row builder (CreateMarginItemLayout,
-    // in PositionDetailMarginView.2) without Views/PositionDetailMarginView.xaml; the page is built here
-    // in code, as the part's other views without markup are. It shows one held margin position
+    // PositionDetailMarginView has its code-behind and its row builder (CreateMarginItemLayout,
+    // in PositionDetailMarginView.2) but no Views/PositionDetailMarginView.xaml; the page is built here
+    // in code. It shows one held margin position
     // (PositionDetailMarginViewModel: ResultObj holds the position row's key-values, ExpensesDetail
     // its expenses as name/value rows) with the button that opens the order for it (ToOrderCmd).
     public partial class PositionDetailMarginView

@@ -4,8 +4,8 @@ using AppCommon.Converters;
 
 namespace ElnoRex.Views
 {
-    // The part ships PriceInfoView's code-behind without its Views/PriceInfoView.xaml; the layout
-    // is built here in code, as the part's other views without markup are. The panel heads the
+    // PriceInfoView has its code-behind but no Views/PriceInfoView.xaml; the layout
+    // is built here in code. The panel heads the
     // futures and options detail views, bound to their ResultObj (a KVOwner whose keys the detail
     // reply gives as "Symbol_<name>"): price and change, the session's prices and volume, and the
     // three rows PriceInfoViewBase shows or hides (trade value, ask and bid with their volumes).

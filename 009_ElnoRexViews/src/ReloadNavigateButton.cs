@@ -5,7 +5,7 @@ using AppCommon.Views;
 namespace ElnoRex.Views
 {
     /// <summary>
-    /// The navigation bar's reload button (the part names it and did not ship it): the "更新" text
+    /// The navigation bar's reload button: the "更新" text
     /// and refresh icon the other pages give their reload buttons; the caller sets the command.
     /// </summary>
     public class ReloadNavigateButton : NavigateBarButton

@@ -3,7 +3,7 @@ using Xamarin.Forms;
 namespace ElnoRex.Views
 {
     /// <summary>
-    /// The finance tab's layout (bound to a QuarterlyVM), which the part names but did not ship: the
+    /// The finance tab's layout (bound to a QuarterlyVM): the
     /// business results (BlockF) as two tables that a tap on either header swaps (_br1: sales and
     /// profits, _br2: net profit, EPS, dividend), and the financials (BlockG) as title/value rows,
     /// each table's rows built by the row templates of .2 and .3.

@@ -3,7 +3,7 @@ using Xamarin.Forms;
 namespace ElnoRex.Views
 {
     /// <summary>
-    /// The summary tab's layout (bound to a QuarterlyVM), which the part names but did not ship: a
+    /// The summary tab's layout (bound to a QuarterlyVM): a
     /// scroll view holding the three lists the code binds as they scroll into view (holders, other
     /// holders, executives), each row built by LoadKeyValueRow.
     /// </summary>

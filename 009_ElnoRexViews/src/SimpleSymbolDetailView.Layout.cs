@@ -3,10 +3,10 @@ using Xamarin.Forms;
 
 namespace ElnoRex.Views
 {
-    // The part ships SimpleSymbolDetailView's code-behind (the chart binding, the news tap, the
+    // SimpleSymbolDetailView has its code-behind (the chart binding, the news tap, the
     // theme restyling of the named elements) and its builders (LoadDataTemplate for a news row,
-    // CreateBenefitDetailContent for a shareholder benefit) without its markup; the view is built
-    // here in code, as the part's other views without markup are. It shows one symbol of a
+    // CreateBenefitDetailContent for a shareholder benefit) but no markup; the view is built
+    // here in code. It shows one symbol of a
     // FS.SimpleSymbolDetailVM: its name and code with the symbol-list toggle, then in _contentView
     // the chart, the stock analysis with its two comparisons, the news, the company info and (domestic
     // stocks only) the shareholder benefits, and the buttons for the visual closing page and the order.

@@ -3,7 +3,7 @@ using Xamarin.Forms;
 namespace ElnoRex.Views
 {
     /// <summary>
-    /// The constructor's start-up step, which the part names but did not ship: the view has no XAML
+    /// The constructor's start-up step: the view has no XAML
     /// of its own, so it notes in the app's log that the view was made and lays out the symbol's
     /// detail tab (bound to a SymbolInfoDetailViewModel): one row a figure the view model requests
     /// (its SymbolDetailListAll _select list).

@@ -3,8 +3,8 @@ using Xamarin.Forms;
 namespace ElnoRex.Views
 {
     /// <summary>
-    /// The layout of the symbol's margin tab (bound to a SymbolInfoMarginViewModel), which the part
-    /// names but did not ship: the margin balances (信用残) and the securities-finance balances
+    /// The layout of the symbol's margin tab (bound to a SymbolInfoMarginViewModel):
+    /// the margin balances (信用残) and the securities-finance balances
     /// (日証金), each shown while the view model says it has them, one row a figure the view model
     /// requests (its SymbolDetailListAll _select list), and a note while it has neither.
     /// </summary>

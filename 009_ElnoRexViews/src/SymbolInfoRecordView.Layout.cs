@@ -4,8 +4,8 @@ using Xamarin.Forms;
 namespace ElnoRex.Views
 {
     /// <summary>
-    /// The layout of the symbol's results tab (bound to a SymbolInfoRecordViewModel), which the part
-    /// names (Views/SymbolInfoRecordView.xaml) but did not ship: the consolidated (CR_) and the
+    /// The layout of the symbol's results tab (bound to a SymbolInfoRecordViewModel;
+    /// its code names Views/SymbolInfoRecordView.xaml): the consolidated (CR_) and the
     /// non-consolidated (SR_) results, each shown while the view model says it has them, one row a
     /// figure the view model requests, and a note while it has neither.
     /// </summary>

@@ -7,9 +7,9 @@ using ElnoRex.Converters;
 
 namespace ElnoRex.Views
 {
-    // The part ships SymbolListSheetView's code-behind (header tap, row tap) and its row builder
-    // (SymbolListSheetView.2) without Views/SymbolList/SymbolListSheetView.xaml; the page is built
-    // here in code, as the part's other views without markup are, with the names the code uses and
+    // SymbolListSheetView has its code-behind (header tap, row tap) and its row builder
+    // (SymbolListSheetView.2) but no Views/SymbolList/SymbolListSheetView.xaml; the page is built
+    // here in code, with the names the code uses and
     // SymbolListSheetViewBase looks up: a header (銘柄名, then 現在値/前日比 or 売気配/買気配 in
     // _switchViewHeader) whose tap flips the header and the rows, and the watch list _list.
     public partial class SymbolListSheetView
@@ -20,7 +20,7 @@ namespace ElnoRex.Views
 
         void InitializeComponent()
         {
-            // The keys the row builder looks up, made as the part's other symbol lists make them.
+            // The keys the row builder looks up, made as the other symbol lists make them.
             Resources = new ResourceDictionary
             {
                 { "PMColorConv", new ElnoRex.Converters.PlusMinusColorConverter() },

@@ -3,8 +3,8 @@ using Xamarin.Forms.Internals;
 
 namespace ElnoRex.Views
 {
-    // Pieces the code-built layout (SymbolRefineSearchResultPageView.2) names and the part did not
-    // ship: its row template's loader, and the names the base page looks its views up by.
+    // Pieces the code-built layout (SymbolRefineSearchResultPageView.2) names:
+    // its row template's loader, and the names the base page looks its views up by.
     public partial class SymbolRefineSearchResultPageView
     {
         /// <summary>The result list's row loader: each row is built by LoadDataTemplate (.4).</summary>

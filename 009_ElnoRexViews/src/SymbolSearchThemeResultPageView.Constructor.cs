@@ -4,8 +4,8 @@ using Xamarin.Forms.Internals;
 
 namespace ElnoRex.Views
 {
-    // Pieces the code-built layout (SymbolSearchThemeResultPageView.xaml.cs) names and the part did
-    // not ship: its views' fields, the constructor App names (the page title), and the two row
+    // Pieces the code-built layout (SymbolSearchThemeResultPageView.xaml.cs) names:
+    // its views' fields, the constructor App names (the page title), and the two row
     // loaders, which build their rows with LoadResultItemTemplate (.2) and LoadFlagImage (.3).
     public partial class SymbolSearchThemeResultPageView
     {

@@ -3,9 +3,9 @@ using Xamarin.Forms.Internals;
 
 namespace ElnoRex.Views.OrderPanels
 {
-    // The part ships Order2WayPageView's code-behind and the generated row template of its asset list
-    // (KeyValueRowTemplate, in Order2WayPageView.g.cs) without Views/OrderPanels/Order2WayPageView.xaml;
-    // the page is built here in code from the part's own order-panel views. It shows one symbol's
+    // Order2WayPageView has its code-behind and the generated row template of its asset list
+    // (KeyValueRowTemplate, in Order2WayPageView.g.cs) but no Views/OrderPanels/Order2WayPageView.xaml;
+    // the page is built here in code from the order-panel views. It shows one symbol's
     // two-way order (Order2WayVM): the symbol, the buying power rows (AvCapInfos, one
     // KeyValueRowTemplate row each), the held sell/buy positions, the quantity, the sell and buy
     // buttons, and the overlay (oWrapV, looked up by name in Order2WayPageViewBase).

@@ -2,8 +2,7 @@ using System;
 using System.Globalization;
 using Xamarin.Forms;
 
-// Named by SymbolRefineSearchResultPageView (its "BStrToStrConv", the benefit column's HasYuutai);
-// the part did not ship it.
+// Named by SymbolRefineSearchResultPageView (its "BStrToStrConv", the benefit column's HasYuutai).
 namespace ElnoRex.Converters
 {
     /// <summary>

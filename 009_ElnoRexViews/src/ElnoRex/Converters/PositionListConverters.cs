@@ -6,7 +6,7 @@ namespace ElnoRex.Converters
 {
     /// <summary>
     /// True when the bound value's text is Value: the position row's IsGenbutsuConv ("1", cash)
-    /// and IsSinyouConv ("2", margin) test KV.[Commodity] with it. The part names the keys only.
+    /// and IsSinyouConv ("2", margin) test KV.[Commodity] with it.
     /// </summary>
     public class StringIsConverter : IValueConverter
     {

@@ -3,8 +3,7 @@ using System.Globalization;
 using AppCommon;
 using Xamarin.Forms;
 
-// Converters the views name (XAML with assembly=ElnoRex, and code that builds the same views) and
-// the part did not ship; each does what its callers' keys, properties and bound values show.
+// Converters the views name (XAML with assembly=ElnoRex, and code that builds the same views).
 namespace ElnoRex.Converters
 {
     /// <summary>
