@@ -206,7 +206,7 @@ namespace ElnoRex.Views
 		}
 
 		// The three row templates: a plain row (AccountAssetSummary.xaml.cs), a row coloured by its
-		// ID (.5) and the shortage card (.6).
+		// ID (AccountAssetSummaryPageView.ColoredRow.xaml.cs) and the shortage card (AccountAssetSummaryPageView.ShortageCard.xaml.cs).
 		private object LoadRowTemplate() => CreateAssetSummaryItem();
 
 		private object LoadColoredRowTemplate() => LoadDataTemplate();

@@ -4,9 +4,9 @@ using Xamarin.Forms.Xaml;
 namespace ElnoRex.Views
 {
     // What the pieces of CfdRateSymbolPageView call: the list field and the row
-    // loader of the code-built layout (CfdRateSymbolPageView.2), the XAML path of that layout for
+    // loader of the code-built layout (CfdRateSymbolPageView.PageLayout.xaml.cs), the XAML path of that layout for
     // when a Views/CfdRateSymbolPageView.xaml exists (there is none), and the delayed switch the
-    // constructor (CfdRateSymbolPageView.3) builds.
+    // constructor (CfdRateSymbolPageView.EditPopupSwitch.xaml.cs) builds.
     public partial class CfdRateSymbolPageView
     {
         ListView list;
@@ -18,7 +18,7 @@ namespace ElnoRex.Views
             list = this.FindByName<ListView>("list");
         }
 
-        // Each row of the list is the rate cell of CfdRateSymbolPageView.4.
+        // Each row of the list is the rate cell of CfdRateSymbolPageView.RateCell.xaml.cs.
         sealed class ItemTemplateLoader
         {
             internal object[] parentValues;

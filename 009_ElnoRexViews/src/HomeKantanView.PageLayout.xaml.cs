@@ -326,7 +326,7 @@ namespace ElnoRex.Views
         }
 
         // The loaders of the page's templates: each builds one template's content with the page's
-        // own builders (button faces in HomeKantanView.3, total rows in .4 and .5, cells in .6).
+        // own builders (button faces in HomeKantanView.PillButtons.xaml.cs, total rows in HomeKantanView.TotalTemplate.xaml.cs and HomeKantanView.MarketTableUpDown.xaml.cs, cells in HomeKantanView.RankingTemplates.xaml.cs).
         private abstract class TemplateLoader
         {
             internal HomeKantanView root;

@@ -3,8 +3,8 @@ using Xamarin.Forms.Internals;
 
 namespace ElnoRex.Views
 {
-    // OrderDetailPageView has its code-behind, its runtime loader (.2) and the execution row
-    // builder (LoadDataTemplate, in .3) but no Views/OrderDetailPageView.xaml; the page is built here
+    // OrderDetailPageView has its code-behind, its runtime loader (OrderDetailPageView.RuntimeXamlLoad.xaml.cs) and the execution row
+    // builder (LoadDataTemplate, in OrderDetailPageView.ExecutionRow.xaml.cs) but no Views/OrderDetailPageView.xaml; the page is built here
     // in code. It shows one order
     // (OrderDetailViewModelBase): the symbol and the order's own fields from the reply's "Order"
     // object (flattened as ResultObj.KV.[Order_<field>]: state, side, quantities, price, expiry,

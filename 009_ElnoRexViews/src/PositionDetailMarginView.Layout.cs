@@ -4,7 +4,7 @@ using Xamarin.Forms.Internals;
 namespace ElnoRex.Views
 {
     // PositionDetailMarginView has its code-behind and its row builder (CreateMarginItemLayout,
-    // in PositionDetailMarginView.2) but no Views/PositionDetailMarginView.xaml; the page is built here
+    // in PositionDetailMarginView.MarginRow.xaml.cs) but no Views/PositionDetailMarginView.xaml; the page is built here
     // in code. It shows one held margin position
     // (PositionDetailMarginViewModel: ResultObj holds the position row's key-values, ExpensesDetail
     // its expenses as name/value rows) with the button that opens the order for it (ToOrderCmd).

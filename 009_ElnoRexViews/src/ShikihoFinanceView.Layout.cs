@@ -6,7 +6,7 @@ namespace ElnoRex.Views
     /// The finance tab's layout (bound to a QuarterlyVM): the
     /// business results (BlockF) as two tables that a tap on either header swaps (_br1: sales and
     /// profits, _br2: net profit, EPS, dividend), and the financials (BlockG) as title/value rows,
-    /// each table's rows built by the row templates of .2 and .3.
+    /// each table's rows built by the row templates of ShikihoFinanceView.ItemTemplates.xaml.cs and ShikihoFinanceView.FinanceRow.xaml.cs.
     /// </summary>
     public partial class ShikihoFinanceView
     {

@@ -8,7 +8,7 @@ using ElnoRex.Converters;
 namespace ElnoRex.Views
 {
     // SymbolListSheetView has its code-behind (header tap, row tap) and its row builder
-    // (SymbolListSheetView.2) but no Views/SymbolList/SymbolListSheetView.xaml; the page is built
+    // (SymbolListSheetView.SymbolRow.xaml.cs) but no Views/SymbolList/SymbolListSheetView.xaml; the page is built
     // here in code, with the names the code uses and
     // SymbolListSheetViewBase looks up: a header (銘柄名, then 現在値/前日比 or 売気配/買気配 in
     // _switchViewHeader) whose tap flips the header and the rows, and the watch list _list.

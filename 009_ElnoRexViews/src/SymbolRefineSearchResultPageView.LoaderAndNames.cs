@@ -3,11 +3,11 @@ using Xamarin.Forms.Internals;
 
 namespace ElnoRex.Views
 {
-    // Pieces the code-built layout (SymbolRefineSearchResultPageView.2) names:
+    // Pieces the code-built layout (SymbolRefineSearchResultPageView.PageLayout.xaml.cs) names:
     // its row template's loader, and the names the base page looks its views up by.
     public partial class SymbolRefineSearchResultPageView
     {
-        /// <summary>The result list's row loader: each row is built by LoadDataTemplate (.4).</summary>
+        /// <summary>The result list's row loader: each row is built by LoadDataTemplate (SymbolRefineSearchResultPageView.ResultRow.xaml.cs).</summary>
         private sealed class ItemTemplateLoader
         {
             internal object[] parentValues;

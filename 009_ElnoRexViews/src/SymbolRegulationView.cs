@@ -71,8 +71,8 @@ namespace ElnoRex.Views
             Content = new ScrollView { Content = stack };
         }
 
-        // The four card templates: the regulation cell (SymbolRegulationView.3), the same-day cash
-        // deposit card (SameDayPaymentCardTemplate, .5), the margin-rate card (.7) and the published-daily card (.8).
+        // The four card templates: the regulation cell (SymbolRegulationView.RegulationCell.xaml.cs), the same-day cash
+        // deposit card (SameDayPaymentCardTemplate, SymbolRegulationView.SameDayPaymentCard.xaml.cs), the margin-rate card (SymbolRegulationView.MarginRateCard.xaml.cs) and the published-daily card (SymbolRegulationView.PublishedDailyCard.xaml.cs).
         private object LoadReguTemplate() => CreateRegulationCell();
 
         private object LoadSameDayPaymentTemplate() => new SameDayPaymentCardTemplate { parentValues = new object[] { this } }.LoadDataTemplate();

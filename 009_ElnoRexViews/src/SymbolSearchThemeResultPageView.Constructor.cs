@@ -6,7 +6,7 @@ namespace ElnoRex.Views
 {
     // Pieces the code-built layout (SymbolSearchThemeResultPageView.xaml.cs) names:
     // its views' fields, the constructor App names (the page title), and the two row
-    // loaders, which build their rows with LoadResultItemTemplate (.2) and LoadFlagImage (.3).
+    // loaders, which build their rows with LoadResultItemTemplate (SymbolSearchThemeResultPageView.ResultRow.xaml.cs) and LoadFlagImage (SymbolSearchThemeResultPageView.FlagImage.xaml.cs).
     public partial class SymbolSearchThemeResultPageView
     {
         SwitchView _switchView;

@@ -49,8 +49,8 @@ namespace ElnoRex.Views
 			throw new KeyNotFoundException("StaticResource not found for key " + key);
 		}
 
-		// The two result-row templates: the plain row (SymbolSearchView.3) and the row with a
-		// selection mark (SelectableResultRowTemplate, .5).
+		// The two result-row templates: the plain row (SymbolSearchView.ResultRow.xaml.cs) and the row with a
+		// selection mark (SelectableResultRowTemplate, SymbolSearchView.SelectableResultRow.xaml.cs).
 		private object LoadListItemTemplate() => LoadDataTemplate();
 
 		private object LoadSelectableListItemTemplate() => new SelectableResultRowTemplate { parentValues = new object[] { Resources, this } }.LoadDataTemplate();

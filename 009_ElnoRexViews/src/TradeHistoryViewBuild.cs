@@ -3,7 +3,7 @@ using Xamarin.Forms;
 
 namespace ElnoRex.Views
 {
-    // The row builder of TradeHistoryPageView.4 reads grid sizes as XAML writes them
+    // The row builder of TradeHistoryPageView.TradeCard.xaml.cs reads grid sizes as XAML writes them
     // (GridLength.Parse("1*"), "auto", "1") and sets up a view inside an expression with .Also(...);
     // neither exists in Xamarin.Forms, so both are written here.
     public static class TradeHistoryViewBuild

@@ -13,7 +13,7 @@ namespace ElnoRex.Views.Ranking
         /// Builds the page in code; recycled rows must take all display state from their bound
         /// item.
         /// </summary>
-        // The rows of Ranking10201View.2; the upper rows (ranks 1 to 3) are built like the others.
+        // The rows of Ranking10201View.RowTemplate.xaml.cs; the upper rows (ranks 1 to 3) are built like the others.
         private object CreateDefaultCell() => LoadDataTemplate().CreateContent();
 
         private object CreateUpperCell() => LoadDataTemplate().CreateContent();

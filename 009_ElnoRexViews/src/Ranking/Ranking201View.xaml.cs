@@ -66,7 +66,7 @@ namespace ElnoRex.Views.Ranking {
         private sealed partial class DefaultTemplateLoader {
             internal object[] parentValues;
             internal Ranking201View root;
-            // The row of Ranking201View.2.
+            // The row of Ranking201View.RowTemplate.xaml.cs.
             internal object LoadDataTemplate() => root.CreateRowTemplate().CreateContent();
         }
 

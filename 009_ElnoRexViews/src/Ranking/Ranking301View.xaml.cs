@@ -81,7 +81,7 @@ namespace ElnoRex.Views.Ranking
 			{
 			}
 
-			// The row of Ranking301View.2.
+			// The row of Ranking301View.RowTemplate.xaml.cs.
 			internal object LoadDataTemplate() => root.CreateRankingRowCell();
 		}
 

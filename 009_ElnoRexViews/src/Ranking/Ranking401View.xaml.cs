@@ -71,11 +71,11 @@ namespace ElnoRex.Views.Ranking
             /// </summary>
             internal object[] parentValues;
             internal Ranking401View root;
-            // The row of Ranking401View.2.
+            // The row of Ranking401View.DefaultRow.xaml.cs.
             internal object LoadDataTemplate() => root.CreateRankingCell();
         }
 
-        // The upper rows (ranks 1 to 3): the taller row with a chart of Ranking401View.3.
+        // The upper rows (ranks 1 to 3): the taller row with a chart of Ranking401View.UpperRow.xaml.cs.
         private sealed partial class UpperTemplateLoader
         {
             internal object[] parentValues;

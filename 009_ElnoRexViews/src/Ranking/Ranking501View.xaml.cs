@@ -13,7 +13,7 @@ namespace ElnoRex.Views.Ranking
 			InitializeComponent ();
         }
 
-		// The rows: that of Ranking501View.4, and for the upper rows (ranks 1 to 3) that of .2.
+		// The rows: that of Ranking501View.DefaultRow.xaml.cs, and for the upper rows (ranks 1 to 3) that of Ranking501View.UpperRow.xaml.cs.
 		private object CreateDefaultTemplate () => new ViewCell { View = (View)LoadDataTemplate ().CreateContent () };
 
 		private object CreateUpperTemplate ()
@@ -22,7 +22,7 @@ namespace ElnoRex.Views.Ranking
 			return DataTemplate.CreateContent ();
 		}
 
-		// The template CreateDataTemplate (Ranking501View.2) builds.
+		// The template CreateDataTemplate (Ranking501View.UpperRow.xaml.cs) builds.
 		private DataTemplate DataTemplate { get; set; }
 
 		private void InitializeComponent ()

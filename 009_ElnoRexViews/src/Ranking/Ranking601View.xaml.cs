@@ -78,7 +78,7 @@ namespace ElnoRex.Views.Ranking
       internal object LoadDataTemplate() => new RankingRowTemplate { parentValues = parentValues, root = root }.LoadDataTemplate();
     }
 
-    // The upper rows (ranks 1 to 3): the taller row of Ranking601View.3.
+    // The upper rows (ranks 1 to 3): the taller row of Ranking601View.UpperRow.xaml.cs.
     private sealed class UpperTemplateLoader
     {
       internal object[] parentValues;

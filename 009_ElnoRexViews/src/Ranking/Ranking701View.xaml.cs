@@ -72,7 +72,7 @@ namespace ElnoRex.Views.Ranking
 		{
 			internal object[] parentValues;
 			internal Ranking701View root;
-			// The row of Ranking701View.2.
+			// The row of Ranking701View.RowTemplate.xaml.cs.
 			internal object LoadDataTemplate() => root.LoadDataTemplate();
 		}
 

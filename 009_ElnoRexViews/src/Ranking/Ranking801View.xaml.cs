@@ -12,8 +12,8 @@ namespace ElnoRex.Views.Ranking
         public Ranking801View()
         {
             InitializeComponent();
-            // The XAML's two templates get their rows here: that of Ranking801View.2, and for the
-            // upper rows (ranks 1 to 3) that of Ranking801View.4.
+            // The XAML's two templates get their rows here: that of Ranking801View.DefaultRow.xaml.cs, and for the
+            // upper rows (ranks 1 to 3) that of Ranking801View.UpperRow.xaml.cs.
             ((IDataTemplate)Resources["defTemplate"]).LoadTemplate = () => CreateRankingItemTemplate().CreateContent();
             ((IDataTemplate)Resources["upperTemplate"]).LoadTemplate = new DataTemplateLoader { root = this }.LoadDataTemplate;
         }
