@@ -62,8 +62,7 @@ namespace MELSALIN.Model
         /// </summary>
         public override bool HaveToLogin()
         {
-            bool success = true;
-            return success;
+            return true;
         }
 
         public string StartDateTime
@@ -426,8 +425,7 @@ namespace MELSALIN.Model
 
         public override bool HaveToLogin()
         {
-            bool success = true;
-            return success;
+            return true;
         }
 
         /// <summary>

@@ -104,8 +104,7 @@ namespace MELSALIN.Model
 		/// </summary>
 		public FSharpList<NewsCategoryCellVM> GetLeafCategories()
 		{
-			NewsCategoryCellVM self = this;
-			return self.getLeafCategories(this);
+			return this.getLeafCategories(this);
 		}
 		
 		public FSharpList<string> GetAllSelectedCategories()
@@ -126,8 +125,7 @@ namespace MELSALIN.Model
 		}
 		public FSharpList<string> SelectedCategories()
 		{
-			NewsCategoryCellVM self = this;
-			return ListModule.Map<NewsCategoryCellVM, string>(new NewsFunctions.CategoryNameSelector(), ListModule.Filter<NewsCategoryCellVM>(new NewsFunctions.SelectedFlagSelector(), self.getLeafCategories(this)));
+			return ListModule.Map<NewsCategoryCellVM, string>(new NewsFunctions.CategoryNameSelector(), ListModule.Filter<NewsCategoryCellVM>(new NewsFunctions.SelectedFlagSelector(), this.getLeafCategories(this)));
 		}
 		
 		public void Select(bool sts)

@@ -420,10 +420,7 @@ namespace MELSALIN.Model
                 // Only runs when every character of the symbol is 0-9; an empty symbol passes,
                 // because ForAll over an empty string is true.
                 string content = FSharpFunc<string, string>.InvokeFast<string>(new NewsFunctions.CurriedStringStepB(PrintfModule.PrintFormatToStringThen<Microsoft.FSharp.Core.FSharpFunc<string, Microsoft.FSharp.Core.FSharpFunc<string, string>>>(new Microsoft.FSharp.Core.PrintfFormat<Microsoft.FSharp.Core.FSharpFunc<string, Microsoft.FSharp.Core.FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("*** search *** SearchSymbol[%s] SearchTitle[%s]"))), this._searchSymbol.contents, this._searchTitle.contents);
-                FSharpFunc<Log.LogType, FSharpFunc<string, Unit>> logFunction = Log.logF;
-                Log.LogType logType = Log.LogType.LTINFO;
-                string logMessage = content;
-                logFunction.Invoke(logType).Invoke(logMessage);
+                Log.logF.Invoke(Log.LogType.LTINFO).Invoke(content);
                 FSharpEvent<CategoryExecuteResultMessage> resultEvent = this._evtCategoryExecuteResult;
                 // Symbol is cut to 4 characters and title to 50 before sending, e.g. "72030" goes
                 // out as "7203". The categories are the selected ones joined with commas, in fold
@@ -436,16 +433,12 @@ namespace MELSALIN.Model
                 // getSelected. This runs after the event is triggered, so handlers of the event
                 // still see the previous selection.
                 this._selectedCategories = Microsoft.FSharp.Collections.SeqModule.Fold<NewsCategoryCellVM, Microsoft.FSharp.Collections.FSharpList<string>>(collectSelected, Microsoft.FSharp.Collections.FSharpList<string>.Empty, cells);
-                FSharpFunc<ViewMessage, Unit> post = this.postVMsg;
-                ViewMessage closePopup = ViewMessage.VMClosePopup;
-                post.Invoke(closePopup);
+                this.postVMsg.Invoke(ViewMessage.VMClosePopup);
                 return;
             }
-            FSharpFunc<ViewMessage, Unit> postAlert = this.postVMsg;
             // Non-digit symbol: the popup stays open and nothing is sent, and the selection is
             // left unchanged.
-            ViewMessage alert = ViewMessage.NewVMAlert("銘柄コードは、半角数字のみ入力可能です。", "OK", new NewsFunctions.EmptyUnitFunctionB());
-            postAlert.Invoke(alert);
+            this.postVMsg.Invoke(ViewMessage.NewVMAlert("銘柄コードは、半角数字のみ入力可能です。", "OK", new NewsFunctions.EmptyUnitFunctionB()));
         }
 
         internal void _cancel() {
@@ -454,13 +447,8 @@ namespace MELSALIN.Model
             this._searchSymbol.contents = this._initSymbol;
             this._searchTitle.contents = this._initTitle;
             string content = FSharpFunc<string, string>.InvokeFast<string>(new NewsFunctions.CurriedStringStepC(PrintfModule.PrintFormatToStringThen<Microsoft.FSharp.Core.FSharpFunc<string, Microsoft.FSharp.Core.FSharpFunc<string, string>>>(new Microsoft.FSharp.Core.PrintfFormat<Microsoft.FSharp.Core.FSharpFunc<string, Microsoft.FSharp.Core.FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("*** cancel *** SearchSymbol[%s] SearchTitle[%s]"))), this._searchSymbol.contents, this._searchTitle.contents);
-            FSharpFunc<Log.LogType, FSharpFunc<string, Unit>> logFunction = Log.logF;
-            Log.LogType logType = Log.LogType.LTINFO;
-            string logMessage = content;
-            logFunction.Invoke(logType).Invoke(logMessage);
-            FSharpFunc<ViewMessage, Unit> post = this.postVMsg;
-            ViewMessage closePopup = ViewMessage.VMClosePopup;
-            post.Invoke(closePopup);
+            Log.logF.Invoke(Log.LogType.LTINFO).Invoke(content);
+            this.postVMsg.Invoke(ViewMessage.VMClosePopup);
         }
     }
 }

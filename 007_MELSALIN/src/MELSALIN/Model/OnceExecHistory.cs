@@ -70,15 +70,13 @@ namespace MELSALIN.Model
                             num = (((flag ? 1 : 0) > (flag2 ? 1 : 0)) ? 1 : 0);
                         }
                         int num2 = num;
-                        bool flag3 = num2 < 0;
-                        if (flag3)
+                        if (num2 < 0)
                         {
                             result = num2;
                         }
                         else
                         {
-                            bool flag4 = num2 > 0;
-                            if (flag4)
+                            if (num2 > 0)
                             {
                                 result = num2;
                             }
@@ -97,15 +95,13 @@ namespace MELSALIN.Model
                                     num3 = (((flag ? 1 : 0) > (flag2 ? 1 : 0)) ? 1 : 0);
                                 }
                                 int num4 = num3;
-                                bool flag5 = num4 < 0;
-                                if (flag5)
+                                if (num4 < 0)
                                 {
                                     result = num4;
                                 }
                                 else
                                 {
-                                    bool flag6 = num4 > 0;
-                                    if (flag6)
+                                    if (num4 > 0)
                                     {
                                         result = num4;
                                     }
@@ -131,8 +127,7 @@ namespace MELSALIN.Model
                 }
                 else
                 {
-                    bool flag7 = obj != (OnceExecRecord)null;
-                    if (flag7)
+                    if (obj != (OnceExecRecord)null)
                     {
                         result = -1;
                     }
@@ -176,15 +171,13 @@ namespace MELSALIN.Model
                             num = (((flag ? 1 : 0) > (flag2 ? 1 : 0)) ? 1 : 0);
                         }
                         int num2 = num;
-                        bool flag3 = num2 < 0;
-                        if (flag3)
+                        if (num2 < 0)
                         {
                             result = num2;
                         }
                         else
                         {
-                            bool flag4 = num2 > 0;
-                            if (flag4)
+                            if (num2 > 0)
                             {
                                 result = num2;
                             }
@@ -202,15 +195,13 @@ namespace MELSALIN.Model
                                     num3 = (((flag ? 1 : 0) > (flag2 ? 1 : 0)) ? 1 : 0);
                                 }
                                 int num4 = num3;
-                                bool flag5 = num4 < 0;
-                                if (flag5)
+                                if (num4 < 0)
                                 {
                                     result = num4;
                                 }
                                 else
                                 {
-                                    bool flag6 = num4 > 0;
-                                    if (flag6)
+                                    if (num4 > 0)
                                     {
                                         result = num4;
                                     }
@@ -234,8 +225,7 @@ namespace MELSALIN.Model
                 }
                 else
                 {
-                    bool flag7 = (OnceExecRecord)obj != (OnceExecRecord)null;
-                    if (flag7)
+                    if ((OnceExecRecord)obj != (OnceExecRecord)null)
                     {
                         result = -1;
                     }
@@ -253,9 +243,8 @@ namespace MELSALIN.Model
             /// </summary>
             public int GetHashCode(IEqualityComparer comp)
             {
-                bool flag = this == null;
                 int result;
-                if (flag)
+                if (this == null)
                 {
                     result = 0;
                 }
@@ -283,23 +272,19 @@ namespace MELSALIN.Model
             /// </summary>
             public bool Equals(object obj, IEqualityComparer comp)
             {
-                bool flag = this == null;
                 bool result;
-                if (flag)
+                if (this == null)
                 {
                     result = object.ReferenceEquals(obj, null);
                 }
                 else
                 {
                     OnceExecRecord record = obj as OnceExecRecord;
-                    bool flag2 = record != null;
-                    if (flag2)
+                    if (record != null)
                     {
-                        bool flag3 = this.finWalkThrough == record.finWalkThrough;
-                        if (flag3)
+                        if (this.finWalkThrough == record.finWalkThrough)
                         {
-                            bool flag4 = this.finDerivTab == record.finDerivTab;
-                            if (flag4)
+                            if (this.finDerivTab == record.finDerivTab)
                             {
                                 FSharpList<string> obj2 = this.finCoachMarks;
                                 FSharpList<string> other = record.finCoachMarks;
@@ -328,22 +313,18 @@ namespace MELSALIN.Model
             /// </summary>
             public bool Equals(OnceExecRecord obj)
             {
-                bool flag = this == null;
                 bool result;
-                if (flag)
+                if (this == null)
                 {
                     result = (obj == (OnceExecRecord)null);
                 }
                 else
                 {
-                    bool flag2 = obj != (OnceExecRecord)null;
-                    if (flag2)
+                    if (obj != (OnceExecRecord)null)
                     {
-                        bool flag3 = this.finWalkThrough == obj.finWalkThrough;
-                        if (flag3)
+                        if (this.finWalkThrough == obj.finWalkThrough)
                         {
-                            bool flag4 = this.finDerivTab == obj.finDerivTab;
-                            if (flag4)
+                            if (this.finDerivTab == obj.finDerivTab)
                             {
                                 result = LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpList<string>>(this.finCoachMarks, obj.finCoachMarks);
                             }
@@ -370,9 +351,8 @@ namespace MELSALIN.Model
             public sealed override bool Equals(object obj)
             {
                 OnceExecRecord record = obj as OnceExecRecord;
-                bool flag = record != null;
                 bool result;
-                if (flag)
+                if (record != null)
                 {
                     result = this.Equals(record);
                 }
@@ -447,9 +427,8 @@ namespace MELSALIN.Model
                 FSharpOption<string> text = ((Storage.IStorageMgr)MELSALIN.Services.resolveByType(typeof(Storage.IStorageMgr))).ReadAsString(this._fileName);
                 // ReadAsString returns an F# option. In the compiled form None is null, so this
                 // checks whether the file exists.
-                bool flag = text != null;
                 OnceExecHistory.OnceExecRecord value;
-                if (flag)
+                if (text != null)
                 {
                     string value2 = text.Value;
                     // Malformed JSON text is logged and gives initial before the parser runs.
@@ -466,8 +445,7 @@ namespace MELSALIN.Model
                         return this.initial;
                     }
                     JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord> jsonParseResult = this.jsonParser.item.Invoke(token);
-                    bool flag2 = jsonParseResult is JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord>.JParseError;
-                    if (flag2)
+                    if (jsonParseResult is JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord>.JParseError)
                     {
                         JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord>.JParseError jParseError = (JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord>.JParseError)jsonParseResult;
                         string item = jParseError.item1;
@@ -480,8 +458,7 @@ namespace MELSALIN.Model
                     else
                     {
                         JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord>.JParseSuccess jParseSuccess = (JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord>.JParseSuccess)jsonParseResult;
-                        OnceExecHistory.OnceExecRecord item2 = jParseSuccess.item1;
-                        value = item2;
+                        value = jParseSuccess.item1;
                     }
                 }
                 else
@@ -496,9 +473,8 @@ namespace MELSALIN.Model
             /// </summary>
             internal void update(OnceExecHistory.OnceExecRecord data)
             {
-                OnceExecHistory.OnceExecHistoryMgr onceExecHistoryMgr = this;
                 this._data = data;
-                string json = JsonRenderUtil.renderJson(onceExecHistoryMgr.toJson(data));
+                string json = JsonRenderUtil.renderJson(this.toJson(data));
                 string fileName = this._fileName;
                 Storage.IStorageMgr storageMgr = (Storage.IStorageMgr)MELSALIN.Services.resolveByType(typeof(Storage.IStorageMgr));
                 storageMgr.WriteAsString(fileName, json);
@@ -517,8 +493,7 @@ namespace MELSALIN.Model
             }
             public override bool Invoke(JToken jt)
             {
-                bool result = (bool)jt;
-                return result;
+                return (bool)jt;
             }
         }
 
@@ -531,8 +506,7 @@ namespace MELSALIN.Model
             }
             public override bool Invoke(JToken jt)
             {
-                bool result = (bool)jt;
-                return result;
+                return (bool)jt;
             }
         }
 

@@ -80,10 +80,10 @@ namespace MELSALIN.Model
                 // The order settles the position, so it takes the opposite side: a sold position
                 // (1) is bought back, a bought one (2) sold; any other value falls back to Sell.
                 switch (this.side) {
-                    case (int)1:
+                    case (int)MELSALIN.Model.BaseDef.Side.Sell:
                         side = MELSALIN.Model.BaseDef.Side.Buy;
                         break;
-                    case (int)2:
+                    case (int)MELSALIN.Model.BaseDef.Side.Buy:
                         side = MELSALIN.Model.BaseDef.Side.Sell;
                         break;
                     default:
@@ -111,8 +111,7 @@ namespace MELSALIN.Model
                 if (_acType != null) {
                     
                     if (_marginTradeType == null) {
-                        int act = _acType.Value;
-                        account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>((MELSALIN.Model.BaseDef.AccountType) act, MELSALIN.Model.BaseDef.MarginTerm.None));
+                        account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>((MELSALIN.Model.BaseDef.AccountType) _acType.Value, MELSALIN.Model.BaseDef.MarginTerm.None));
                     } else {
                         account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>((MELSALIN.Model.BaseDef.AccountType) acType.Value, (MELSALIN.Model.BaseDef.MarginTerm) marginTradeType.Value));
                     }
@@ -120,8 +119,7 @@ namespace MELSALIN.Model
                 } else {
                     
                     if (_marginTradeType != null) {
-                        int prilenor = _marginTradeType.Value;
-                        account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>(MELSALIN.Model.BaseDef.AccountType.None, (MELSALIN.Model.BaseDef.MarginTerm) prilenor));
+                        account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>(MELSALIN.Model.BaseDef.AccountType.None, (MELSALIN.Model.BaseDef.MarginTerm) _marginTradeType.Value));
                     }
                     
                 }
@@ -459,10 +457,10 @@ namespace MELSALIN.Model
             get {
                 MELSALIN.Model.BaseDef.Side side = default(MELSALIN.Model.BaseDef.Side);
                 switch (this.side) {
-                    case (int)1:
+                    case (int)MELSALIN.Model.BaseDef.Side.Sell:
                         side = MELSALIN.Model.BaseDef.Side.Buy;
                         break;
-                    case (int)2:
+                    case (int)MELSALIN.Model.BaseDef.Side.Buy:
                         side = MELSALIN.Model.BaseDef.Side.Sell;
                         break;
                     default:
@@ -485,8 +483,7 @@ namespace MELSALIN.Model
                 if (_acType != null) {
                     
                     if (_marginTradeType == null) {
-                        int act = _acType.Value;
-                        account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>((MELSALIN.Model.BaseDef.AccountType) act, MELSALIN.Model.BaseDef.MarginTerm.None));
+                        account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>((MELSALIN.Model.BaseDef.AccountType) _acType.Value, MELSALIN.Model.BaseDef.MarginTerm.None));
                     } else {
                         account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>((MELSALIN.Model.BaseDef.AccountType) acType.Value, (MELSALIN.Model.BaseDef.MarginTerm) marginTradeType.Value));
                     }
@@ -494,8 +491,7 @@ namespace MELSALIN.Model
                 } else {
                     
                     if (_marginTradeType != null) {
-                        int prilenor = _marginTradeType.Value;
-                        account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>(MELSALIN.Model.BaseDef.AccountType.None, (MELSALIN.Model.BaseDef.MarginTerm) prilenor));
+                        account = Microsoft.FSharp.Core.FSharpOption<Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>>.Some(new Tuple<MELSALIN.Model.BaseDef.AccountType, MELSALIN.Model.BaseDef.MarginTerm>(MELSALIN.Model.BaseDef.AccountType.None, (MELSALIN.Model.BaseDef.MarginTerm) _marginTradeType.Value));
                     }
                     
                 }
@@ -551,16 +547,14 @@ namespace MELSALIN.Model
             string strAccountType;
 
             if (_accountType != null) {
-                int v = _accountType.Value;
-                strAccountType = String.Format("&AccountType={0}", v);
+                strAccountType = String.Format("&AccountType={0}", _accountType.Value);
             } else {
                 strAccountType = "";
             }
             string strMarginTradeType;
 
             if (_marginTradeType != null) {
-                int v_2 = _marginTradeType.Value;
-                strMarginTradeType = String.Format("&MarginTradeType={0}", v_2);
+                strMarginTradeType = String.Format("&MarginTradeType={0}", _marginTradeType.Value);
             } else {
                 strMarginTradeType = "";
             }

@@ -804,8 +804,7 @@ namespace MELSALIN.Model
 
             if (_ != null)
             {
-                var __ = _.Value;
-                _ = FSharpOption<decimal>.Some(System.Math.Round(__, 2));
+                _ = FSharpOption<decimal>.Some(System.Math.Round(_.Value, 2));
             }
 
             return new Tuple<FSharpOption<decimal>, FSharpOption<decimal>, FSharpOption<decimal>, FSharpOption<a>>(posPL, _, inp1, null);
@@ -863,8 +862,7 @@ namespace MELSALIN.Model
             var result = (JArray)jt["ResultList"];
             var jarr = SeqModule.Map(FuncConvert.FromFunc<JToken, IEnumerable<Tuple<String, String>>>(objJt =>
             {
-                var kvSeq = new PositionListHelpers.LdfRowsGetter().Invoke(objJt);
-                return kvSeq;
+                return new PositionListHelpers.LdfRowsGetter().Invoke(objJt);
             }), result);
             this.UpdateKVLists<IEnumerable<Tuple<String, String>>>(jarr, "ResultList", null, FSharpList<String>.Cons("Symbol", FSharpList<String>.Cons("Exchange", FSharpList<String>.Empty)));
         }
@@ -907,8 +905,7 @@ namespace MELSALIN.Model
                 switch (this._commodity.Value)
                 {
                     case BaseDef.Commodity.Genbutsu:
-                        var praser = foreignPLParser;
-                        var pls = JsonParseUtil.parse(praser, jt);
+                        var pls = JsonParseUtil.parse(foreignPLParser, jt);
                         this._foreignPLs._items = pls;
                         this._foreignPLs._itemsChgdEvt.Trigger(null);
 

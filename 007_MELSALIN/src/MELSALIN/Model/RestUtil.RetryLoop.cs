@@ -49,10 +49,9 @@ namespace MELSALIN.Model
         var x = Services.parseReqRes<a, JToken>(parser, reqResult);
         if (x is Services.ReqParseRes<a>.RPRSuccess rpRes)
         {
-          var value = rpRes.item;
           // OnSuccess runs on the async worker before the step completes, so a slow callback
           // delays completion of this step.
-          OnSuccess.Invoke(value);
+          OnSuccess.Invoke(rpRes.item);
           return AsyncPrimitives.MakeAsync<Unit>(new EmptySuccessReturn());
         }
         // Only the rendered error text is kept; the error case itself is not inspected further.

@@ -195,10 +195,9 @@ namespace MELSALIN.Model
       public override FSharpAsync<RestData> Invoke(Unit unitValue)
       {
         MELSALIN.Common.Log.logF.Invoke(MELSALIN.Common.Log.LogType.LTINFO, "login...");
-        HttpClient client = restData.cli;
         // The primary login sends no Notice and passes false, which marks it as the non-shared
         // request.
-        FSharpAsync<LoginResult> login = tokenReq(client, accOpt, userId, pass, null, false);
+        FSharpAsync<LoginResult> login = tokenReq(restData.cli, accOpt, userId, pass, null, false);
         var handler = new LoginResponseHandler(restData, accOpt, userId, pass, repOpt);
         return AsyncPrimitives.MakeAsync(new AsyncBindResult(login, handler));
       }

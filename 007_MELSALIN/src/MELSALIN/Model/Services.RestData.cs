@@ -257,8 +257,7 @@ namespace MELSALIN.Model
             /// </summary>
             public override Unit Invoke(FSharpOption<string> keyus)
             {
-                var arg00 = keyus;
-                this.action(arg00);
+                this.action(keyus);
                 return null;
             }
         }
@@ -359,10 +358,9 @@ namespace MELSALIN.Model
 
             public override FSharpFunc<string, string> Invoke(string arg10)
             {
-                FSharpFunc<string, string> arg20 = this.curriedFunc.Invoke(arg10);
                 // The inner function is wrapped in one more closure, which changes nothing about
                 // the string result.
-                return new Services.ComposedStringFunc(arg20);
+                return new Services.ComposedStringFunc(this.curriedFunc.Invoke(arg10));
             }
         }
 

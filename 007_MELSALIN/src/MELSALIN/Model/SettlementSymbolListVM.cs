@@ -372,9 +372,8 @@ namespace MELSALIN.Model
             if (f0 != null && f0.Length == 0) { f1 = ArrayModule.ToSeq(symHist); }
             else { f1 = SeqModule.Filter<ModelCommonUtil.SymbolHistory>(new SymbolHistoryHelpers.SecurityTypeFilter(f0), symHist);
             }
-            IEnumerable<ModelCommonUtil.SymbolHistory> lst = f1;
 
-            KVOwner[] lstKo = SeqModule.ToArray(SeqModule.Map<ModelCommonUtil.SymbolHistory, KVOwner>(new SymbolHistoryHelpers.SymbolHistoryToKV(), lst));
+            KVOwner[] lstKo = SeqModule.ToArray(SeqModule.Map<ModelCommonUtil.SymbolHistory, KVOwner>(new SymbolHistoryHelpers.SymbolHistoryToKV(), f1));
 
             var items = this._items;
             // The array is replaced whole and the change event is raised by hand, so listeners

@@ -136,8 +136,7 @@ namespace MELSALIN.Model{
         DateTime dtmin = new DateTime(LanguagePrimitives.ParseInt32(sliceStr(min,0,3)) , LanguagePrimitives.ParseInt32(sliceStr(min,4,5)) ,1) ;
         DateTime dtmax = new DateTime(LanguagePrimitives.ParseInt32(sliceStr(max,0,3)) , LanguagePrimitives.ParseInt32(sliceStr(max,4,5)) ,1) ;
         var diff = getElapsedMonths(dtmin, dtmax) ;
-        var ret = SeqModule.ToList(monthLabels(dtmin, diff));
-        return ret;
+        return SeqModule.ToList(monthLabels(dtmin, diff));
       }
       catch(Exception e) { Log.logF.Invoke(Log.LogType.LTINFO, e.ToString()); return FSharpList<Tuple<String,String>>.Cons((new Tuple<String,String>(
         DateTime.Now.ToString("yyyy年MM月"), DateTime.Now.ToString("yyyyMM"))),FSharpList<Tuple<String,String>>.Empty); }
