@@ -12,8 +12,7 @@ internal static partial class TsViewClosures {
 	/// Each point pairs the inter x position of index i with that item's close value.
 	/// </summary>
 	internal static System.Tuple<double,double> ToInterValuePair(TSView @this,BaseTypes.SymbolDataNode node,MisaNo.SeriesData.Series<ChDatum> ser,int i) {
-		var view=@this;
-		return new System.Tuple<double,double>(view.nodeToIndToInter(node,i),ser.item(i).close);
+		return new System.Tuple<double,double>(@this.nodeToIndToInter(node,i),ser.item(i).close);
 	}
 	internal class ColorProvider : FSharpFunc<Unit,MisaNo.UI.Primitive.Color> {
 		internal ColorProvider() {

@@ -366,7 +366,6 @@ namespace Trading.Chart {
       internal global::Microsoft.FSharp.Core.FSharpOption<global::Trading.Chart.BaseTypes.DItemHandler> _mOverHandler;
       internal bool _shrinking;
       public void ShrinkIndKey(int shCnt) {
-        global::Trading.Chart.DrawingItemLib.DItemFacade obj = this;
         // Every stored item is remapped by ShrinkIndexer with the same shCnt before the flag is
         // raised, so the mapping itself runs with _shrinking still false.
         global::Microsoft.FSharp.Collections.FSharpList<global::Trading.Chart.BaseTypes.IDrawingItem> fixed_items = global::Microsoft.FSharp.Collections.ListModule.Map<global::Trading.Chart.BaseTypes.IDrawingItem, global::Trading.Chart.BaseTypes.IDrawingItem>(new global::Trading.Chart.DrawingItemLib.ShrinkIndexer(shCnt), this._items);
@@ -374,7 +373,7 @@ namespace Trading.Chart {
         // _shrinking is true only while upd_trig runs, so code reached from that update can tell a
         // shrink-driven store change from a user edit.
         this._shrinking = true;
-          global::Trading.Chart.DrawingItemLib.store.upd_trig(obj.toKey(), fixed_items);
+          global::Trading.Chart.DrawingItemLib.store.upd_trig(this.toKey(), fixed_items);
         }
         finally {
           // Resetting in finally keeps the flag from staying true when upd_trig throws; otherwise

@@ -72,15 +72,13 @@ namespace Trading.Chart {
     }
     void IDisposable.Dispose() {
       {
-        var matchValue = CoreView;
-        ((IDisposable)matchValue).Dispose();
+        ((IDisposable)CoreView).Dispose();
       }
       unSubP.Dispose();
       unSubPW.Dispose();
     }
     SymbolDataNode IView.SetData(SymbolInfo sInfo) {
-      var _this = this;
-      var node = _this.toNode(sInfo);
+      var node = this.toNode(sInfo);
       CoreView.setData(node);
       return node;
     }
@@ -131,8 +129,7 @@ namespace Trading.Chart {
     LayoutBase IView.LayoutBase { get { return CoreView._layoutB; } }
     IEnumerable<SymbolDataNode> IView.EnumSymbolTree { get {
       {
-        var matchValue = CoreView;
-        return matchValue.allDataNodeList();
+        return CoreView.allDataNodeList();
       }
     }
     }
@@ -175,20 +172,17 @@ namespace Trading.Chart {
     ChartSetting IView.Setting { set { _sVCommon.setSetting (value); } }
     MouseHandleResult IMouseHandlerSource.Match(MouseEvent me, MouseHandleContext ctx) {
       {
-        var matchValue = _sVCommon;
-        return matchValue._handlerSrcSet.Match(me, ctx);
+        return _sVCommon._handlerSrcSet.Match(me, ctx);
       }
     }
     void IMouseHandlerSource.ClearMatchState(MouseHandleContext ctx) {
       {
-        var matchValue = _sVCommon;
-        matchValue._handlerSrcSet.ClearMatchState(ctx);
+        _sVCommon._handlerSrcSet.ClearMatchState(ctx);
       }
     }
     IMouseHandler IMouseHandlerSource.Handler(MouseEvent me) {
       {
-        var matchValue = _sVCommon;
-        return matchValue._handlerSrcSet.Handler(me);
+        return _sVCommon._handlerSrcSet.Handler(me);
       }
     }
     ViewportAttr IHasViewport.Attribute { get { return _vpSet._attr; } set { _vpSet._attr = value; } }

@@ -99,8 +99,7 @@ namespace Trading.Chart
         /// </param>
         public void SetSubDataPlot(BaseTypes.AreaInfo dNode, BaseTypes.ChDataPlot v)
         {
-            global::Trading.Chart.TSView tsView = this;
-            tsView.setSubDataPlot(dNode, v);
+            this.setSubDataPlot(dNode, v);
         }
 
         public void SetSubDataToPlotF(global::Microsoft.FSharp.Core.FSharpFunc<int, BaseTypes.ChDataPlot> f)
@@ -132,8 +131,7 @@ namespace Trading.Chart
             }
             set
             {
-                global::Trading.Chart.TSView tsView = this;
-                tsView.setMultiDataPolicy(value);
+                this.setMultiDataPolicy(value);
             }
         }
 
@@ -168,8 +166,7 @@ namespace Trading.Chart
         /// </param>
         public void ResetRBase(double pos)
         {
-            global::Trading.Chart.TSView tsView = this;
-            tsView.setRBaseByInter(pos);
+            this.setRBaseByInter(pos);
         }
 
         void global::System.IDisposable.Dispose()
@@ -185,8 +182,7 @@ namespace Trading.Chart
         /// </param>
         BaseTypes.SymbolDataNode BaseTypes.IView.SetData(BaseTypes.SymbolInfo sInfo)
         {
-            global::Trading.Chart.TSView tsView = this;
-            return tsView.setData(sInfo);
+            return this.setData(sInfo);
         }
 
         /// <param name="sInfo">
@@ -194,8 +190,7 @@ namespace Trading.Chart
         /// </param>
         BaseTypes.SymbolDataNode BaseTypes.IView.AddSubData(BaseTypes.SymbolInfo sInfo)
         {
-            global::Trading.Chart.TSView tsView = this;
-            return tsView.addSubData(sInfo);
+            return this.addSubData(sInfo);
         }
 
         /// <param name="dNode">
@@ -678,12 +673,11 @@ namespace Trading.Chart
         /// </param>
         internal void setMultiDataPolicy(BaseTypes.MultiDataPolicy v)
         {
-            global::Trading.Chart.TSView tsView = this;
             ViewCore<global::Trading.SeriesData.ChDatum> viewCore = core;
             viewCore._multiDataPolicy = v;
             viewCore.resetMDNHandlerFromSrc();
             viewCore.resetThenRender();
-            tsView.setRBaseIfNeedBe();
+            this.setRBaseIfNeedBe();
         }
 
         /// <param name="sInfo">

@@ -539,9 +539,7 @@ namespace Trading.Chart
 
             public override FSharpFunc<bool, Unit> Invoke(FSharpList<Tuple<string, Tuple<object, TypeOfValue>>> prms)
             {
-                var arg10 = ProcessorBase.toInt(prms, "Kikan1");
-                var arg20 = ProcessorBase.toInt(prms, "Kikan2");
-                return new RocUpdater(src, sPair, sPair2, arg10, arg20);
+                return new RocUpdater(src, sPair, sPair2, ProcessorBase.toInt(prms, "Kikan1"), ProcessorBase.toInt(prms, "Kikan2"));
             }
         }
 
@@ -658,8 +656,7 @@ namespace Trading.Chart
 
             public override FSharpFunc<bool, Unit> Invoke(FSharpList<Tuple<string, Tuple<object, TypeOfValue>>> prms)
             {
-                var arg10 = ProcessorBase.toInt(prms, "Kikan");
-                return new StandardDeviationUpdater(src, sPair, arg10);
+                return new StandardDeviationUpdater(src, sPair, ProcessorBase.toInt(prms, "Kikan"));
             }
         }
 
