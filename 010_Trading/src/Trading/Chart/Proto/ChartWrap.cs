@@ -362,7 +362,6 @@ namespace Trading.Chart.Proto{
         /// chosen factory when the user draws it.
         /// </summary>
         public void DrawFigure(FigureDrawType figureType, FSharpFunc<Unit, Font>fontF, FSharpFunc<Unit, double[]> linPF, FSharpFunc<Unit, bool[]> sticksF, FSharpFunc<Unit, double> fWeightF) {
-            var ch = this;
             // All three option functions are invoked for every figure type, including types that
             // do not use their results.
             var levels = linPF.Invoke(null);
@@ -433,7 +432,7 @@ namespace Trading.Chart.Proto{
                 case FigureDrawType.ParallelLine:
                     // The parallel line takes the value width from this wrapper instead of the x/y
                     // transforms the other figures use.
-                    var valueWidth = ch.GetValueWidth;
+                    var valueWidth = this.GetValueWidth;
                     _chart.View.ViewOperation = ViewOperation.NewVOpDItem(DrawingItemOperation.NewDIOpInsert(
                         new ChartFunctions.ParallelLineFactory(valueWidth, new ChartFunctions.TrendLineColorF6(this), _chart.View)));
                     break;
