@@ -68,7 +68,7 @@ namespace AppCommon.Controls
         public double FontSize { set => SetValue(FontSizeProperty, value); get => (double)GetValue(FontSizeProperty); }
         public bool IsImageVisible { set => SetValue(IsImageVisibleProperty, value); get => (bool)GetValue(IsImageVisibleProperty); }
         public ControlTemplate Template { set => SetValue(TemplateProperty, value); get => (ControlTemplate)GetValue(TemplateProperty); }
-        public bool AdjustFontSize { set => SetValue(AdjustFontSizeProperty, (bool)value); get => (bool)GetValue(AdjustFontSizeProperty); }
+        public bool AdjustFontSize { set => SetValue(AdjustFontSizeProperty, value); get => (bool)GetValue(AdjustFontSizeProperty); }
 
 
         public RButton()
