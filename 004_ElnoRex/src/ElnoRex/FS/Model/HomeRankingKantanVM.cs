@@ -133,18 +133,15 @@ namespace ElnoRex.FS.Model
                 var range = RankingUtil.reqParamFormat<string>(rankingType, "30", "0", category);
                 // The process name is always built for SecT.Kabushiki, whatever secT this instance
                 // holds.
-                var securityType = SecT.Kabushiki;
-                var procNameForMarketSpeed = ModelCommonUtil.modReqBySecT.Invoke(securityType, "Ranking");
+                var procNameForMarketSpeed = ModelCommonUtil.modReqBySecT.Invoke(SecT.Kabushiki, "Ranking");
                 // An empty parameter string means no request is sent. This happens for an
                 // unexpected security type, which gets an empty key.
-                var matchVal = string.Equals(range, "");
-                if (!matchVal)
+                if (!string.Equals(range, ""))
                 {
                     RestUtil.QueryParam q = RestUtil.QueryParam.NewQ(range);
                     // This is a one-shot request with no polling; a later refresh comes from
                     // OnActivate or Reload.
-                    PollingMode repType = PollingMode.NoPolling;
-                    this.@this.contents.RequestWithUrl(q, new HomeKantanHandlers.ConvertToken(this), repType, procNameForMarketSpeed, FSharpOption<bool>.Some(true));
+                    this.@this.contents.RequestWithUrl(q, new HomeKantanHandlers.ConvertToken(this), PollingMode.NoPolling, procNameForMarketSpeed, FSharpOption<bool>.Some(true));
                 }
             }
         }
