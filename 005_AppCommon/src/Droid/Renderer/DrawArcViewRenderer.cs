@@ -52,7 +52,7 @@ namespace AppCommon.Droid.Renderer
          float sweepAngle = (float)(360 * (percent / 100));
          // The ring is centred as a square the size of the height, e.g. width 200 and height 100
          // give a left edge at 50, inset 2 px to leave room for the stroke.
-         int startW = (int)((this.Width - this.Height)/2);
+         int startW = (this.Width - this.Height)/2;
          // 設置圓對應得矩形區域
          RectF rectF = new RectF(startW + 2f, 2, startW+this.Height - 2, this.Height - 2);
          using (Paint paint = new Paint())

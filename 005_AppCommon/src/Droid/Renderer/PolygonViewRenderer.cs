@@ -52,10 +52,10 @@ namespace AppCommon.Droid.Renderer
                 {
                     PointF ptF = OffsetPositionToPointF(pos, calcArea);
                     if (fMoved) {
-                        path.MoveTo((float)ptF.X * wRatio, (float)ptF.Y * hRatio);
+                        path.MoveTo(ptF.X * wRatio, ptF.Y * hRatio);
                         fMoved = false;
                     } else {
-                        path.LineTo((float)ptF.X * wRatio, (float)ptF.Y * hRatio);
+                        path.LineTo(ptF.X * wRatio, ptF.Y * hRatio);
                     }
                 }
                 canvas.DrawPath(path, paint);
