@@ -602,8 +602,7 @@ namespace ElnoRex.Controls
         public virtual Rectangle GetPaneRect(int index)
         {
             double width = Width / (PaneCount-1);
-            var i = index - 0;
-            var x = i * width + width / 2;
+            var x = index * width + width / 2;
             return new Rectangle(x, 0, width, Height);
         }
 
