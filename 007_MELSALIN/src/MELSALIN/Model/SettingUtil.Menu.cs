@@ -11,7 +11,7 @@ namespace MELSALIN.Model
 {
     /// <summary>
     /// The settings page's parameters and rows that rest on the stored settings (Setting) and on
-    /// the module's option lists (Trading/Orders/____.cs SelectorOptions).
+    /// the module's option lists (Trading/Orders/SelectorOptions.cs SelectorOptions).
     /// </summary>
     public static partial class SettingUtil
     {
