@@ -1,5 +1,5 @@
 // Stand-in for Android.App and Android.Content of Mono.Android, which cannot be had here: only the
-// members that parts 001 and 005 use. Activities start as Android starts them: StartActivity with an
+// members that ElnoRex.Droid and AppCommon.Droid use. Activities start as Android starts them: StartActivity with an
 // activity type creates that activity and runs its OnCreate, OnStart and OnResume; an address to view
 // goes to the browser, which here only keeps it (Browsed) for the launcher to show; a number to dial
 // goes to the dialler, which keeps it (Dialled) the same way.

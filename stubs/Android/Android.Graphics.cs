@@ -1,5 +1,5 @@
 // Stand-in for Android.Graphics (and its Drawables) of Mono.Android, which cannot be had here: only
-// the members that AdGraphics and the renderers of parts 001 and 005 draw with. Nothing reaches a
+// the members that AdGraphics and the renderers of ElnoRex.Droid and AppCommon.Droid draw with. Nothing reaches a
 // screen: a Canvas keeps its size, clip state and the texts drawn on it, a Paint its settings, and
 // text is measured with fixed proportions of the text size.
 using System;

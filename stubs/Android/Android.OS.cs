@@ -1,5 +1,5 @@
 // Stand-in for Android.OS, Android.Net, Android.Runtime and Android.Media of Mono.Android, which cannot be had here:
-// only the members that parts 001 and 005 use, plus the main thread's message queue (Looper) that
+// only the members that ElnoRex.Droid and AppCommon.Droid use, plus the main thread's message queue (Looper) that
 // the Forms stand-in runs main-thread work on.
 using System;
 using System.Collections.Concurrent;

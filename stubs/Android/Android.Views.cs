@@ -1,6 +1,6 @@
 // Stand-in for Android.Views, Android.Widget, Android.Text, Android.Util, Android.Webkit and
-// Android.Animation of Mono.Android, which cannot be had here: only the members that parts 001 and
-// 005 use. Views keep the state set on them; nothing is laid out on a screen or drawn.
+// Android.Animation of Mono.Android, which cannot be had here: only the members that ElnoRex.Droid and
+// AppCommon.Droid use. Views keep the state set on them; nothing is laid out on a screen or drawn.
 using System;
 using Android.Content;
 using Android.Content.Res;

@@ -1,5 +1,5 @@
 // Stand-in for the AndroidX (Jetpack AppCompat) bindings, which cannot be had here: only the members
-// that parts 001 and 005 use.
+// that ElnoRex.Droid and AppCommon.Droid use.
 using Android.Content;
 
 namespace AndroidX.AppCompat.App

@@ -1,5 +1,5 @@
 // Stand-in for Java.Lang of Mono.Android (the Java interop base types), which cannot be had here:
-// only the members that parts 001 and 005 use.
+// only the members that ElnoRex.Droid and AppCommon.Droid use.
 using System;
 
 namespace Java.Lang

@@ -1,5 +1,5 @@
 // Stand-ins for Microsoft.AppCenter (Analytics, Crashes), the AppsFlyer SDK binding (Com.Appsflyer)
-// and Firebase messaging, which cannot be had here: only the members that parts 001 and 005 use, and
+// and Firebase messaging, which cannot be had here: only the members that ElnoRex.Droid and AppCommon.Droid use, and
 // none of them sends anything or does anything visible.
 using System.Collections.Generic;
 using Android.Content;

@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Forms.Platform.Android (the Android half of Xamarin.Forms 5), which cannot be
-// had here: only the members that parts 001 and 005 use. Forms.Init puts a stand-in
+// had here: only the members that ElnoRex.Droid and AppCommon.Droid use. Forms.Init puts a stand-in
 // Device.PlatformServices in place that reports the Android platform and runs main-thread work on the
 // main Looper; LoadApplication sets the app going. Renderers keep their element and native control;
 // nothing is drawn on a screen.

@@ -1,4 +1,4 @@
-// Stand-in for two outside pieces that the App constructor (009 App.Constructor.cs) calls and that cannot be
+// Stand-in for two outside pieces that the App constructor (ElnoRex's App.Constructor.cs) calls and that cannot be
 // had here: PortableSpice's LogUtil (exception logging) and the Android background power-tools
 // service (MELSALIN.Common.Background.PowerToolsAndroid). Logging goes to MisaNo's log hook; the
 // service has nothing to start off Android.

@@ -36,7 +36,7 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.NotEqual(pm.Convert("12.5", typeof(Color), null, System.Globalization.CultureInfo.InvariantCulture), change.TextColor);
         }
 
-        // The four rate lists ask their own request and list its row (the CFD list has no screen in 009).
+        // The four rate lists ask their own request and list its row (the CFD list has no screen in ElnoRex).
         [Fact]
         public void EachRateListShowsTheRowOfItsOwnReply() {
             using var scope = new ViewTestScope();

@@ -85,7 +85,7 @@ namespace ElnoRex.Tests.ViewsTests {
         /// </summary>
         static ResourceDictionary AppXamlResources() {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            const string path = "009_ElnoRexViews/src/ElnoRex/App.xaml";
+            const string path = "ElnoRex/src/ElnoRex/App.xaml";
             while (!File.Exists(Path.Combine(dir.FullName, path))) dir = dir.Parent;
             // its own namespaces (no assembly named) are ElnoRex's
             var xaml = Regex.Replace(File.ReadAllText(Path.Combine(dir.FullName, path)), "\"clr-namespace:([\\w.]+)\"", "\"clr-namespace:$1;assembly=ElnoRex\"");
