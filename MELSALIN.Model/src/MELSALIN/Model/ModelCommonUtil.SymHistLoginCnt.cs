@@ -145,17 +145,15 @@ namespace MELSALIN.Model {
         return new ModelCommonUtil.SymbolHistory[0];
       }
       string json = stored.Value;
-      JToken token;
+      JsonParseUtil.JsonParseResult<ModelCommonUtil.SymbolHistory[]> result;
       try
       {
-        token = JsonConvert.DeserializeObject<JToken>(json);
+        result = symHistParser.item.Invoke(JsonConvert.DeserializeObject<JToken>(json));
       }
       catch (JsonException ex)
       {
-        logF.Invoke(LogType.LTERR, "failed to parse symbolHistory.\n" + ex.Message + "\njson=" + json);
-        return new ModelCommonUtil.SymbolHistory[0];
+        result = JsonParseUtil.JsonParseResult<ModelCommonUtil.SymbolHistory[]>.NewJParseError(ex.Message, null);
       }
-      JsonParseUtil.JsonParseResult<ModelCommonUtil.SymbolHistory[]> result = symHistParser.item.Invoke(token);
       // A parse failure is logged with the raw json and treated like an empty history, so a bad
       // file does not stop callers.
       if (result is JsonParseUtil.JsonParseResult<ModelCommonUtil.SymbolHistory[]>.JParseError parseError)
@@ -311,17 +309,15 @@ namespace MELSALIN.Model {
         return new Tuple<int, bool, int, int>(0, false, 0, 0);
       }
       string json = stored.Value;
-      JToken token;
+      JsonParseUtil.JsonParseResult<Tuple<int, bool, int, int>> result;
       try
       {
-        token = JsonConvert.DeserializeObject<JToken>(json);
+        result = loginCntParser.item.Invoke(JsonConvert.DeserializeObject<JToken>(json));
       }
       catch (JsonException ex)
       {
-        logF.Invoke(LogType.LTERR, "failed to parse loginCnt.\n" + ex.Message + "\njson=" + json);
-        return new Tuple<int, bool, int, int>(0, false, 0, 0);
+        result = JsonParseUtil.JsonParseResult<Tuple<int, bool, int, int>>.NewJParseError(ex.Message, null);
       }
-      JsonParseUtil.JsonParseResult<Tuple<int, bool, int, int>> result = loginCntParser.item.Invoke(token);
       // A parse failure is logged and falls back to the same defaults as a missing file.
       if (result is JsonParseUtil.JsonParseResult<Tuple<int, bool, int, int>>.JParseError parseError)
       {

@@ -431,20 +431,17 @@ namespace MELSALIN.Model
                 if (text != null)
                 {
                     string value2 = text.Value;
-                    // Malformed JSON text is logged and gives initial before the parser runs.
-                    // Only content that is valid JSON but has the wrong shape reaches the
-                    // JParseError branch.
-                    JToken token;
+                    // Malformed JSON text, like content of the wrong shape, takes the JParseError
+                    // branch.
+                    JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord> jsonParseResult;
                     try
                     {
-                        token = JsonConvert.DeserializeObject<JToken>(value2);
+                        jsonParseResult = this.jsonParser.item.Invoke(JsonConvert.DeserializeObject<JToken>(value2));
                     }
                     catch (JsonException ex)
                     {
-                        MELSALIN.Common.Log.logF.Invoke(MELSALIN.Common.Log.LogType.LTERR, "failed to parse OnceExecHistory.\n" + ex.Message + "\njson=" + value2);
-                        return this.initial;
+                        jsonParseResult = JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord>.NewJParseError(ex.Message, null);
                     }
-                    JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord> jsonParseResult = this.jsonParser.item.Invoke(token);
                     if (jsonParseResult is JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord>.JParseError)
                     {
                         JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord>.JParseError jParseError = (JsonParseUtil.JsonParseResult<OnceExecHistory.OnceExecRecord>.JParseError)jsonParseResult;
