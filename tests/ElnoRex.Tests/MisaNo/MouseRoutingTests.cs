@@ -56,6 +56,20 @@ namespace ElnoRex.Tests.MisaNo {
         }
 
         [Fact]
+        public void AHoverMoveOverASourceSetsItsCursorWithoutBuildingAHandler() {
+            var cursors = new List<Cursor>();
+            var ui = new MouseUIInteraction(null, null,
+                FSharpFunc<Cursor, Unit>.FromConverter(c => { cursors.Add(c); return null; }), null);
+            var src = new Source();
+            var root = new HandlerRoot(ui);
+            root.RegistHandlerSrcs(FSharpList<IMouseHandlerSource>.Cons(src, FSharpList<IMouseHandlerSource>.Empty));
+
+            Assert.True(root.OnMouseEvent(new MouseEvent(5, 5, 0, MouseEventType.Move, MouseButtons.None, false, false, false)).IsMHRHandled);
+            Assert.True(Assert.Single(cursors).IsCurHand);
+            Assert.Empty(src.Handler_.Seen);
+        }
+
+        [Fact]
         public void AllTimeHandlersSeeEveryEventUntilRemoved() {
             var ui = new MouseUIInteraction(null, null,
                 FSharpFunc<Cursor, Unit>.FromConverter(c => null), null);

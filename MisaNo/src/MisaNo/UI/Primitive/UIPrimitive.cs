@@ -156,12 +156,12 @@ namespace MisaNo.UI.Primitive
 
             switch (me.EventKind)
             {
-              case MouseEventType.Move:
               case MouseEventType.Wheel:
               case MouseEventType.DblClick:
                 // These kinds go straight to a fresh handler from the source without capture,
                 // since none of them can begin a drag.
                 return handlerSrc.Handler(me).OnMouseEvent(me, mCtx);
+              case MouseEventType.Move:
               default:
                 {
                   setCursorByHR(handleRslt);
