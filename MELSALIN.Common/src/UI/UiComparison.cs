@@ -48,13 +48,17 @@ namespace MELSALIN.Common.UI
         }
 
         /// <summary>
-        /// Orders by Top, then Width, then Height; Left is never compared, while EqualsRect does compare
-        /// Left, so two rects that differ only in Left compare as 0 yet are unequal.
+        /// Orders by Left, then Top, then Width, then Height, the fields EqualsRect compares.
         /// </summary>
         internal static int CompareRect(Rect @this, Rect obj, Unit unitVar)
         {
             IComparer comp = LanguagePrimitives.GenericComparer;
-            int result = CompareFloats(comp, @this.Top, obj.Top);
+            int result = CompareFloats(comp, @this.Left, obj.Left);
+            if (result < 0) return result;
+            if (result > 0) return result;
+
+            comp = LanguagePrimitives.GenericComparer;
+            result = CompareFloats(comp, @this.Top, obj.Top);
             if (result < 0) return result;
             if (result > 0) return result;
 
@@ -73,7 +77,11 @@ namespace MELSALIN.Common.UI
         /// </summary>
         internal static int CompareRectWith(IComparer comp, Rect @this, Rect objTemp, Unit unitVar)
         {
-            int result = CompareFloats(comp, @this.Top, objTemp.Top);
+            int result = CompareFloats(comp, @this.Left, objTemp.Left);
+            if (result < 0) return result;
+            if (result > 0) return result;
+
+            result = CompareFloats(comp, @this.Top, objTemp.Top);
             if (result < 0) return result;
             if (result > 0) return result;
 

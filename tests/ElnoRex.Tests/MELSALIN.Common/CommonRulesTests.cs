@@ -15,6 +15,15 @@ namespace ElnoRex.Tests.MELSALINCommon {
         }
 
         [Fact]
+        public void RectComparisonsOrderRectsThatDifferOnlyInLeft() {
+            var helpers = typeof(Rect).Assembly.GetType("MELSALIN.Common.UI.UiComparison");
+            object a = new Rect(1, 2, 3, 4), b = new Rect(5, 2, 3, 4);
+            Assert.True((int)helpers.GetMethod("CompareRect", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new[] { a, b, null }) < 0);
+            Assert.True((int)helpers.GetMethod("CompareRectWith", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new[] { Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer, b, a, null }) > 0);
+        }
+
+        [Fact]
         public void AsDisposableRunsTheActionOnDispose() {
             int n = 0;
             IDisposable d = Helper.asDisposable(() => n++);
