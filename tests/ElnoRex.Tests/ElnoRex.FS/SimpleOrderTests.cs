@@ -48,6 +48,35 @@ namespace ElnoRex.Tests.ElnoRexFSTests {
         }
 
         [Fact]
+        public void AFailedPriceRequestAlertsAndClosesWithoutStartingTheOrder() {
+            MELSALIN.Services.regist<MELSALIN.Model.Setting.ISettingMgr>(new ElnoRexFS.PassSaveSettings());
+            // a sell of a position all held back: a started order would alert and close once more
+            var pos = new MELSALIN.Model.CommonType.PosSum(AccountType.Tokutei, Side.Buy, MarginTerm.None, 100m, 100m, 100000m, 1000m);
+            var vm = new SimpleOrderVM(SimpleOrdMode.NewSOMSell(pos), SecT.Kabushiki, "9901", ExchangeCode.Tse);
+            int closes = 0;
+            vm.postVMsg = FuncConvert.FromFunc<MELSALIN.Model.ViewMessage, Unit>(m => { if (m.IsVMClosePopup) closes++; return null; });
+            var alerts = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var (handler, ready) = (MELSALIN.Model.GlobalDef.msgHandlerF, MELSALIN.Model.GlobalDef.msgHandleTSrc);
+            MELSALIN.Model.GlobalDef.msgHandleTSrc = new System.Threading.Tasks.TaskCompletionSource<int>();
+            MELSALIN.Model.GlobalDef.msgHandleTSrc.SetResult(0);
+            // the user answers each alert with its OK
+            MELSALIN.Model.GlobalDef.msgHandlerF = t => {
+                if (t.Item2 is MELSALIN.Model.ViewMessage.VMAlert a) { alerts.Enqueue(a.message); a.okF.Invoke(null); }
+                return System.Threading.Tasks.Task.FromResult<Unit>(null);
+            };
+            try {
+                var failed = ResultCommon<Newtonsoft.Json.Linq.JToken, Tuple<MELSALIN.Model.Services.ReqErrType, string>>.NewError(
+                    Tuple.Create(MELSALIN.Model.Services.ReqErrType.RETOther, "現在値を取得できませんでした"));
+                FSharpAsync.RunSynchronously(new global::App.OrderFlow.OrderAsyncHelpers.PriceResultHandler(vm, 1000m).Invoke(failed), 10000, null);
+            } finally {
+                (MELSALIN.Model.GlobalDef.msgHandlerF, MELSALIN.Model.GlobalDef.msgHandleTSrc) = (handler, ready);
+            }
+            Assert.Contains("現在値を取得できませんでした", alerts);
+            Assert.DoesNotContain(alerts, m => m.StartsWith("売却注文中のため"));
+            Assert.Equal(1, closes);
+        }
+
+        [Fact]
         public void SimpleSellTakesNoAccountTypeFromTheSettings() {
             var ok = Assert.IsType<CheckResult<AccountType>.ChkSuc>(Run(SimpleOrdMode.NewSOMSell(null), AccountType.None));
             Assert.Equal(AccountType.None, ok.Item);

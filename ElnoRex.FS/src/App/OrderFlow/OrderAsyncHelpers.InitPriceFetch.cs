@@ -134,7 +134,7 @@ namespace App.OrderFlow
     }
     /// <summary>
     /// Handles the current-price response, stores the price, then continues with init and the wait
-    /// steps.
+    /// steps; an error alerts and closes the view instead.
     /// </summary>
     [Serializable]
     internal sealed class PriceResultHandler : FSharpFunc<ResultCommon<JToken, Tuple<ReqErrType, string>>, FSharpAsync<Unit>>
@@ -160,8 +160,7 @@ namespace App.OrderFlow
             // Only the message part of the error tuple is shown; the error kind is ignored here.
             FSharpAsync<Unit> alert = showAlert(error.Item.Item2, "OK");
             FSharpFunc<Unit, FSharpAsync<Unit>> closeStep = new ViewCloserAsync(@this);
-            step = MakeAsync<Unit>(new AsyncChainUnit(alert, closeStep));
-            break;
+            return MakeAsync<Unit>(new AsyncChainUnit(alert, closeStep));
           default:
             var resultList = ((ResultCommon<JToken, Tuple<ReqErrType, string>>.Success)obj).Item["ResultList"];
             JToken curPriceTk = (JObject)((JArray)resultList).First;
@@ -174,8 +173,8 @@ namespace App.OrderFlow
             step = DefaultAsyncBuilder.Zero();
             break;
         }
-        // Init is delayed and sequenced after the price step, so it also runs after the error
-        // branch's alert and close; reordering would let init see an unset price.
+        // Init is delayed and sequenced after the price step; reordering would let init see an
+        // unset price.
         FSharpAsync<Unit> computation2 = DefaultAsyncBuilder.Delay(new InitAndBind(@this));
         FSharpFunc<Unit, FSharpAsync<Unit>> next = new ReturnComputation(computation2);
         return MakeAsync<Unit>(new SequenceThen(step, next));
