@@ -221,10 +221,10 @@ namespace AppCommon
                         await IfSenderIsCurrent(sender, vMsg, useSenderChk, async () =>
                         {
                             var cmd = (ViewMessage.VMClosePopupThenNavigateTo)obj;
-                            await NavigateTo(cmd.uiKey, false);
-                            // Navigation is done before the popup closes, so the target is already
-                            // in place when the popup goes.
+                            // The popup closes before navigation, so a target that opens as a
+                            // popup is not the one closed.
                             await _handler.ClosePopup();
+                            await NavigateTo(cmd.uiKey, false);
                         });
                         break;
                     case ViewMessage.Tags.VMShowAsNavPush:
