@@ -251,6 +251,23 @@ namespace ElnoRex.Tests.MELSALINModel {
         }
 
         [Fact]
+        public void TheImportantNoticesPopupClosedBeforeItsReplyTakesAReplyWithNothingUnread() {
+            MELSALIN.Services.regist(new InfoList.InfoListMgr());
+            var notices = new InformationViewModel();
+            foreach (var id in new[] { "01", "02", "03" }) notices.UpdRead(id, null);
+            // the reads are not awaited: a popup opened now finds nothing unread and closes itself
+            Until(() => { var done = new System.Threading.Tasks.TaskCompletionSource<int>(); var p = new ForceNotifyVM(done); p.OnActivate(); return done.Task.Wait(200); });
+            var closed = new System.Threading.Tasks.TaskCompletionSource<int>();
+            var popup = new ForceNotifyVM(closed);
+            popup.LoadingVM.Init();
+            popup.OnActivate();
+            popup.CloseCmd.Execute(null);   // closed before the reply comes
+            Assert.True(closed.Task.Wait(5000));
+            Until(() => !popup.LoadingVM.IsLoading);
+            Assert.False(popup.LoadingVM.IsLoading);   // the reply was taken to its end
+        }
+
+        [Fact]
         public void AnOddLotIsListedAndItsBuyBackAskedWithTheTradePassword() {
             var list = new SLTOUListVM();
             list.OnActivate();

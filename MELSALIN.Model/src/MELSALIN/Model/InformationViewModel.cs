@@ -170,8 +170,9 @@ namespace MELSALIN.Model {
     internal void close() {
       this.postVMsg.Invoke(ViewMessage.VMCloseTopmostPopup);
       // Runs after the popup close message so the awaiting caller sees the popup already gone.
-      // SetResult throws if the task was already completed.
-      this.tSrc.SetResult(0);
+      // A second close (the button tapped, then a reply with nothing unread) keeps the first
+      // result.
+      this.tSrc.TrySetResult(0);
     }
     internal void convF(JToken jt) {
       this.@this.contents.SetKVList(jt, SeqModule.Empty<Tuple<string, string>>(), null, MapModule.Empty<string, ICommand>(), true);
@@ -183,8 +184,7 @@ namespace MELSALIN.Model {
       var unreads = parts.Item2;
       var reads = parts.Item1;
       // Closing when nothing is unread completes tSrc, so whoever awaits this popup resumes.
-      // Logging still runs afterwards, and convF being called again with no unreads would call
-      // SetResult a second time, which TaskCompletionSource rejects with an exception.
+      // Logging still runs afterwards.
       if (unreads.Length == 0) {
         this.close();
       }
