@@ -78,6 +78,22 @@ namespace ElnoRex.Tests.MELSALINModel {
         }
 
         [Fact]
+        public void TheStubbingRequesterSendsASharedApiRequestToTheSharedAddress() {
+            string baseUri = System.Linq.Enumerable.Single(server.Prefixes);
+            replies["/shared/Token"] = replies["/Token"];
+            replies["/shared/Message/GetCacheTime"] = Tuple.Create(200, "{\"Result\":0}");
+            Services.IRestRequester mock = new Services.MockRestRequester(baseUri, baseUri + "shared/");
+            try {
+                FSharpAsync.RunSynchronously(mock.SetToken(null), 10000, null);
+                // no stored reply for it: the request goes on to the shared API
+                Assert.IsType<R.Success>(FSharpAsync.RunSynchronously(mock.Request(HttpMethod.Get, "GetCacheTime", "", false, Microsoft.FSharp.Core.FSharpOption<bool>.Some(true)), 10000, null));
+                Assert.Contains("/shared/Message/GetCacheTime S1", seen);
+            } finally {
+                ((IDisposable)mock).Dispose();
+            }
+        }
+
+        [Fact]
         public void AnHttpErrorComesBackAsTheErrorKindWithTheServerText() {
             replies["/Message/GetAccountCommission"] = Tuple.Create(400, "{\"error\":\"invalid_account\",\"error_description\":\"口座が無効です\"}");
             var err = Assert.IsType<R.Error>(FSharpAsync.RunSynchronously(req.Request(HttpMethod.Get, "GetAccountCommission", "", false, null), 10000, null));

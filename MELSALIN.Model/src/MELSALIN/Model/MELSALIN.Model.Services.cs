@@ -307,19 +307,19 @@ namespace MELSALIN.Model
 				_hReq = hReq;
 			}
 			/// <summary>
-			/// The shared-ASP flag given by the caller is not forwarded. Requests with and without
-			/// stubbing both go through findOrReq.
+			/// The shared-ASP flag given by the caller goes on to the real requester. Requests with
+			/// and without stubbing both go through findOrReq.
 			/// </summary>
 			FSharpAsync<ResultCommon<JToken, Tuple<ReqErrType, string>>> IRestRequester.Request(HttpMethod m, string req, string qParam, bool asPoll, FSharpOption<bool> b)
 			{
 				MockRestRequester requester = this;
-				return requester.findOrReq(m, req, qParam, null, asPoll);
+				return requester.findOrReq(m, req, qParam, null, asPoll, b);
 			}
 
 			FSharpAsync<ResultCommon<JToken, Tuple<ReqErrType, string>>> IRestRequester.Request(HttpMethod m, string req, string qParam, string body, bool asPoll, FSharpOption<bool> b)
 			{
 				MockRestRequester requester = this;
-				return requester.findOrReq(m, req, qParam, FSharpOption<string>.Some(body), asPoll);
+				return requester.findOrReq(m, req, qParam, FSharpOption<string>.Some(body), asPoll, b);
 			}
 
 			[CompilationArgumentCounts(new int[]
@@ -328,13 +328,14 @@ namespace MELSALIN.Model
 				1,
 				1,
 				1,
+				1,
 				1
 			})]
-			internal FSharpAsync<ResultCommon<JToken, Tuple<ReqErrType, string>>> findOrReq(HttpMethod m, string req, string qParam, FSharpOption<string> bodyOpt, bool asPoll)
+			internal FSharpAsync<ResultCommon<JToken, Tuple<ReqErrType, string>>> findOrReq(HttpMethod m, string req, string qParam, FSharpOption<string> bodyOpt, bool asPoll, FSharpOption<bool> fromSharedASP)
 			{
 				// The work is delayed, so the props.json checks and the stub lookup happen each
 				// time the async is run, not when findOrReq is called.
-				return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<ResultCommon<JToken, Tuple<ReqErrType, string>>>(new MockRequestComputation(this, m, req, qParam, bodyOpt, asPoll));
+				return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<ResultCommon<JToken, Tuple<ReqErrType, string>>>(new MockRequestComputation(this, m, req, qParam, bodyOpt, asPoll, fromSharedASP));
 			}
 
 			FSharpAsync<ResultCommon<LoginData, Tuple<ReqErrType, string>>> IRestRequester.SetToken(FSharpOption<Tuple<string, string>> upOpt)
@@ -459,8 +460,10 @@ namespace MELSALIN.Model
 
 			public bool asPoll;
 
+			public FSharpOption<bool> fromSharedASP;
+
 			[DebuggerNonUserCode]
-			internal MockRequestComputation(MockRestRequester @this, HttpMethod method, string req, string qParam, FSharpOption<string> bodyOpt, bool asPoll)
+			internal MockRequestComputation(MockRestRequester @this, HttpMethod method, string req, string qParam, FSharpOption<string> bodyOpt, bool asPoll, FSharpOption<bool> fromSharedASP)
 			{
 				this.@this = @this;
 				this.Method = method;
@@ -468,6 +471,7 @@ namespace MELSALIN.Model
 				this.qParam = qParam;
 				this.bodyOpt = bodyOpt;
 				this.asPoll = asPoll;
+				this.fromSharedASP = fromSharedASP;
 			}
 
 			public override FSharpAsync<ResultCommon<JToken, Tuple<ReqErrType, string>>> Invoke(Unit unitVar)
@@ -510,15 +514,14 @@ namespace MELSALIN.Model
 					}
 				}
 				// A request that carried a body must go through the overload that takes a body, or
-				// the body would be dropped. That call passes Some(false) for the shared-ASP flag;
-				// the call without a body passes no value.
+				// the body would be dropped. Both calls pass on the caller's shared-ASP flag.
 				if (bodyOpt != null)
 				{
 					FSharpOption<string> bodyValue = bodyOpt;
 					string value = bodyValue.Value;
-					return @this._hReq.Request(Method, req, qParam, value, asPoll, FSharpOption<bool>.Some(false));
+					return @this._hReq.Request(Method, req, qParam, value, asPoll, fromSharedASP);
 				}
-				return @this._hReq.Request(Method, req, qParam, asPoll, null);
+				return @this._hReq.Request(Method, req, qParam, asPoll, fromSharedASP);
 			}
 		}
 
