@@ -143,6 +143,24 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.True(vm.ToRegisterViewCmd.CanExecute(null));
         }
 
+        [Fact]
+        public void TheResultsCalendarLeftBeforeItsReplyCameAsksAgainWhenShownAgain() {
+            using var scope = new ViewTestScope();
+            var server = Server();
+            var req = ModelCommonUtil.modReqBySecT.Invoke(MELSALIN.Model.BaseDef.SecT.Kabushiki, "GetProfitAnnouncementList");
+            var vm = new SettlementSymbolListVM();
+            vm.OnActivate();
+            vm.OnDeactivate();
+
+            server.Bodies[req] = @"{""ResultList"":[{""Symbol"":""7203@T"",""SymbolCode"":""7203"",""SymbolName"":""トヨタ自動車"",""SymbolNameS"":""トヨタ"",
+                ""AnnounceDate"":""20261211"",""Exchange"":""1"",""ExchangeName"":""東証"",""JSecCodeName"":""輸送用機器"",""SecurityType"":1,""Star"":""3""}]}";
+            vm.OnActivate();
+            Until(() => vm.ResultList.Count > 0);
+            Assert.Equal(2, server.Asked.Count(a => a.StartsWith(req + "?Star=&_skip=0")));
+            Assert.Equal("トヨタ", vm.ResultList.Single().KeyValues["SymbolNameS"]);
+            Assert.False(vm.IsRequestingSub.Value);
+        }
+
         /// <summary>
         /// The simple mode's home (かんたん), activated as its tab activates it: its rising and
         /// falling rankings are those of the app's markets, 日本株 shown first.

@@ -77,7 +77,8 @@ namespace MELSALIN.Model
                 this.RequestSymbols();
             }
         }
-        public override void OnDeactivate() { base.OnDeactivate(); }
+        // Deactivation cancels a page request in flight, whose reply then never reaches convF.
+        public override void OnDeactivate() { base.OnDeactivate(); this._isRequestingSub.Value = false; }
         public override void Reload() {
             var x = this;
             if (this._isRequestingSub.Value) { this._reloadPending = true; return; }
@@ -157,7 +158,8 @@ namespace MELSALIN.Model
         // 簡略化のため文字列を直接利用。利用側は注意すること。
         internal void RequestSymbols() {
             // The flag doubles as a re-entry guard: while a page request is in flight, further
-            // calls (scrolling) are dropped, a reload is deferred to convF, and only convF clears it again.
+            // calls (scrolling) are dropped, a reload is deferred to convF, and only convF (or a
+            // deactivation, which cancels the request) clears it again.
             if (this._isRequestingSub.Value == false) {
                 this._isRequestingSub.Value = true;
                 // 初回
