@@ -161,6 +161,22 @@ namespace ElnoRex.Tests.ViewsTests {
             Assert.False(vm.IsRequestingSub.Value);
         }
 
+        [Fact]
+        public void TheOptionMonthListGroupsTheRepliedMonthsByType() {
+            using var scope = new ViewTestScope();
+            var server = Server();
+            server.Bodies["OptionSymbolYearMonthList"] = @"{""ResultList"":[{""SecurityType"":103,""Name"":""日経225オプション"",""YearMonthStr"":""2027年01月限"",""YearMonth"":""202701""},
+                {""SecurityType"":103,""Name"":""日経225オプション"",""YearMonthStr"":""2027年02月限"",""YearMonth"":""202702""}]}";
+            var vm = new OPSymbolSelectorVM();
+            vm.OnActivate();
+            Until(() => vm.SymbolGroups.Count > 0);
+            Assert.Contains("OptionSymbolYearMonthList?&_orderby=SecurityType asc", server.Asked);
+            var grp = Assert.Single(vm.SymbolGroups);
+            Assert.Equal("日経225オプション", grp.Name);
+            Assert.Equal(new[] { "2027年01月限", "2027年02月限" }, grp.Symbols.Items.Select(s => s.YearMonthS));
+            Assert.False(vm.RefreshingSub.Value);
+        }
+
         /// <summary>
         /// The simple mode's home (かんたん), activated as its tab activates it: its rising and
         /// falling rankings are those of the app's markets, 日本株 shown first.

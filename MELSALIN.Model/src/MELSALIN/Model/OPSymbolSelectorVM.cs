@@ -25,6 +25,20 @@ namespace MELSALIN.Model
         internal readonly Subject<bool> _openAcVis;
         internal readonly Subject<bool> _isEnabledSub;
         internal readonly ICommand _refreshCmd;
+        /// <summary>
+        /// The option month list: no groups until the first reply, all months in ascending order,
+        /// the settings button enabled; the refresh command asks again.
+        /// </summary>
+        public OPSymbolSelectorVM()
+        {
+            postVMsg = new Trading.Orders.OptionChainUtil.SelectorPostMessage(this);
+            _loginMgr = MELSALIN.Services.resolve<CommonServices.ILoginMgr>();
+            _sGrpCol = new ObservableCollection<OPSymbolGrp>();
+            _refreshingSub = new Subject<bool>(false);
+            _openAcVis = new Subject<bool>(false);
+            _isEnabledSub = new Subject<bool>(true);
+            _refreshCmd = VmUtil.toEverCmd(new Trading.Orders.OptionChainUtil.SetRefreshingAndRequest { @this = this });
+        }
         public ObservableCollection<OPSymbolGrp> SymbolGroups => _sGrpCol;
         public override void OnActivate()
         {
