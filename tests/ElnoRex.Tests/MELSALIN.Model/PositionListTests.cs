@@ -43,5 +43,22 @@ namespace ElnoRex.Tests.MELSALINModel {
             Assert.Equal("150.10", Price("2"));
             Assert.Equal("150.13", Price("1"));
         }
+
+        [Fact]
+        public void ARowsMenuShowsTheFXCFDRowsForAnFXPositionAndTheDerivativeRowsForAnOption() {
+            FormsTestPlatform.Init();
+            PositionMenuViewModel Menu(string commodity) {
+                var kv = new KVOwner();
+                kv.SetKV(new[] { System.Tuple.Create("Commodity", commodity), System.Tuple.Create("Symbol", "USDJPY"), System.Tuple.Create("Exchange", "1"),
+                    System.Tuple.Create("SecurityType", "1"), System.Tuple.Create("SymbolName", "米ドル/円"), System.Tuple.Create("Side", "1") });
+                return new PositionMenuViewModel(kv, null);
+            }
+            var fx = Menu("5");
+            Assert.True(fx.FXCFDVisible);
+            Assert.False(fx.DerivVisible);
+            var option = Menu("4");
+            Assert.False(option.FXCFDVisible);
+            Assert.True(option.DerivVisible);
+        }
     }
 }

@@ -261,14 +261,14 @@ namespace MELSALIN.Model
         {
             get
             {
-                // True only for the futures kinds listed; every other commodity hides the
-                // derivative rows.
+                // True only for the futures and option kinds listed; every other commodity hides
+                // the derivative rows.
                 MELSALIN.Model.BaseDef.Commodity commodity = this.commodity;
                 Commodity commodity3 = commodity;
                 switch (commodity3)
                 {
-                    case Commodity.Tfx:
                     case Commodity.Sakimono:
+                    case Commodity.Option:
                         {
                             return true;
                         }
@@ -288,8 +288,8 @@ namespace MELSALIN.Model
                 Commodity commodity3 = commodity;
                 switch (commodity3)
                 {
+                    case Commodity.Tfx:
                     case Commodity.CFD:
-                    case Commodity.Option:
                         {
                             return true;
                         }
