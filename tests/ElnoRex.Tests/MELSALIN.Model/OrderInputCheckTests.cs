@@ -34,5 +34,25 @@ namespace ElnoRex.Tests.MELSALINModel {
             Assert.Equal(new[] { "売却可能な数量で指定してください。" }, Assert.IsType<OR.ChkFatal>(SpotSell(301m, held)).Item);
             Assert.Equal(new[] { "この銘柄の残高はありません。" }, Assert.IsType<OR.ChkFatal>(SpotSell(1m, null)).Item);
         }
+
+        [Fact]
+        public void AnOCOReplaceSendsTheStopLossWhenOnlyItsKindChangesAndNoneWhenNothingChanges() {
+            // A working order's stop loss: a market order at 500.
+            var cond = new RepTrgOrdCond("", "", "", "", "", OrderUtil.sLossM, "", "500", "", "", "", PriceT.Nariyuki);
+            var info = new RepPanelInfo(null, "", 0m, 0m, System.Tuple.Create(0m, 0m), Side.Sell, SecT.Kabushiki, "", cond, CashMrgn.Genbutsu,
+                OrderType.Zaraba, PriceT.Sasine, 1000m, 100m, DiagnosticCode.CodeE0106, 0, AccountType.Tokutei);
+            var rep = new OrderUtil.Replace("00000001", "2468", SecT.Kabushiki, ExecM.Normal, null, null, null, null, OrdRoute.OrdPanel, null);
+            FSharpOption<OrderUtil.Trigger> Sent(bool limit) {
+                var vm = new TriggerOrderCondVM(new CommonUtil.Subject<string>(""), new CommonUtil.Subject<string>(""), FSharpFunc<ViewMessage, Unit>.FromConverter(_ => null));
+                vm.TrgNumBoxVM.NumOpt = FSharpOption<decimal>.Some(500m);
+                vm.PTSub.Value = limit ? FSharpChoice<ModelCommonUtil.DouneTeisei, ModelCommonUtil.Nari>.NewChoice1Of2(ModelCommonUtil.DouneTeisei.Instance)
+                    : FSharpChoice<ModelCommonUtil.DouneTeisei, ModelCommonUtil.Nari>.NewChoice2Of2(ModelCommonUtil.Nari.Instance);
+                return Assert.IsType<CommonUtil.CheckResult<OrderUtil.Replace>.ChkSuc>(CommonUtil.runCheck(RepUtil.ocoTrgPriceRep(info, vm, rep))).Item.TriggerOpt;
+            }
+            var kindChanged = Sent(true);
+            Assert.NotNull(kindChanged);
+            Assert.Equal(500m, Assert.IsType<OrderUtil.Trigger.TrgStopLossLimit>(kindChanged.Value).price);
+            Assert.Null(Sent(false));
+        }
     }
 }

@@ -586,16 +586,15 @@ namespace MELSALIN.Model
                 if (vm.ptSub.Value.IsChoice1Of2)
                 {
                     makeTrigger = new StopLossLimitTriggerFunc();
-                    // A trigger is sent when the existing kind already matches, even at an
-                    // unchanged price, or when the price moved. Only a kind mismatch with an equal
-                    // price leaves the trigger as None.
-                    needTrigger = rInfo.TriggerOrdCond.TrgType == OrderUtil.sLossL || current != price;
+                    // A trigger is sent when the kind changes or the price moves. The same kind
+                    // at an equal price leaves the trigger as None.
+                    needTrigger = rInfo.TriggerOrdCond.TrgType != OrderUtil.sLossL || current != price;
                 }
                 else
                 {
                     makeTrigger = new StopLossMarketTriggerFunc();
                     // This mirrors the limit branch for the market kind.
-                    needTrigger = rInfo.TriggerOrdCond.TrgType == OrderUtil.sLossM || current != price;
+                    needTrigger = rInfo.TriggerOrdCond.TrgType != OrderUtil.sLossM || current != price;
                 }
 
                 FSharpOption<OrderUtil.Trigger> trigger = needTrigger
