@@ -282,5 +282,19 @@ namespace ElnoRex.Tests.TradingChart {
                 Assert.Contains("2/18", g.Strings);
             });
         }
+
+        [Fact]
+        public void TheSessionTableAnswersASymbolWhoseKindAndExchangeItDoesNotHoldWithNoSessions() {
+            var mgr = new MELSALIN.Model.SessionMgr();
+            // What GetChartSession's reply posts: stocks on the Tokyo exchange, 9:00 for 390 minutes.
+            var actor = (Microsoft.FSharp.Control.FSharpMailboxProcessor<MELSALIN.Model.SessionMgrMsg<Tuple<MELSALIN.Model.BaseDef.SecT, MELSALIN.Model.BaseDef.ExchangeCode>, Tuple<DateTime, Session[]>[]>>)
+                typeof(MELSALIN.Model.SessionMgr).GetField("_actor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(mgr);
+            actor.Post(MELSALIN.Model.SessionMgrMsg<Tuple<MELSALIN.Model.BaseDef.SecT, MELSALIN.Model.BaseDef.ExchangeCode>, Tuple<DateTime, Session[]>[]>.NewSMSessions(MapModule.OfArray(new[] {
+                Tuple.Create(Tuple.Create(MELSALIN.Model.BaseDef.SecT.Kabushiki, MELSALIN.Model.BaseDef.ExchangeCode.Tse), new[] { Tuple.Create(new DateTime(1970, 1, 1), new[] { new Session(9, 0, 390) }) }) })));
+            // a stock on the Nagoya exchange, which the table does not hold: its chart gets no sessions
+            var nagoya = Microsoft.FSharp.Control.FSharpAsync.StartAsTask(((MELSALIN.Model.ISessionMgr)mgr).ToSessionAsync(MELSALIN.Model.BaseDef.SecT.Kabushiki, MELSALIN.Model.BaseDef.ExchangeCode.Nagoya), null, null);
+            Assert.True(nagoya.Wait(5000));
+            Assert.Empty(nagoya.Result);
+        }
     }
 }

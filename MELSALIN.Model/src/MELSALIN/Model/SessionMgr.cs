@@ -167,8 +167,8 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
-        /// The reply arrives only after the actor handles the request; if the key is never found no
-        /// reply is sent (see repIfFind), so the caller keeps waiting.
+        /// The reply arrives only after the actor handles the request; a key not in the table is
+        /// answered with no sessions (see repIfFind).
         /// </summary>
         FSharpAsync<SessionEntry[]> ISessionMgr.ToSessionAsync(BaseDef.SecT secT, BaseDef.ExchangeCode ex)
         {
@@ -179,14 +179,14 @@ namespace MELSALIN.Model
         }
 
         /// <summary>
-        /// Replies only on a hit; a miss or an exception is logged and the channel is left
-        /// unanswered.
+        /// Replies with the key's sessions on a hit and with none on a logged miss; an exception is
+        /// logged and the channel is left unanswered.
         /// </summary>
-        internal void repIfFind<TKey, TValue>(TKey key, FSharpMap<TKey, TValue> sMap, FSharpAsyncReplyChannel<TValue> rep)
+        internal void repIfFind(SessionKey key, FSharpMap<SessionKey, SessionEntry[]> sMap, FSharpAsyncReplyChannel<SessionEntry[]> rep)
         {
             try
             {
-                FSharpOption<TValue> sessions = MapModule.TryFind(key, sMap);
+                FSharpOption<SessionEntry[]> sessions = MapModule.TryFind(key, sMap);
                 if (sessions != null)
                 {
                     rep.Reply(sessions.Value);
@@ -194,6 +194,7 @@ namespace MELSALIN.Model
                 else
                 {
                     Log.logF.Invoke(Log.LogType.LTERR, $"failed to find sessions for {key}");
+                    rep.Reply(new SessionEntry[0]);
                 }
             }
             catch (System.Exception e)
