@@ -18,7 +18,7 @@ namespace AppCommon.Views
             // use.
             InitializeComponent ();
 
-            // This view always passes showActionButton as true.
+            // This view always passes showNavBar as true.
             Initialize (
                 lazyViews: lazyViews,
                 showHamburgerIfNeedBe: showHamburgerIfNeedBe,

@@ -108,8 +108,8 @@ namespace AppCommon.Views {
       _items = items;
       if (items != null) {
         _items.NoTypedItemsChanged += new FSharpHandler<Unit>(_items_ItemsChanged);
-        SetItems();
       }
+      SetItems();
     }
 
     /// <summary>

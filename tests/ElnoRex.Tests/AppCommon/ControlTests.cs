@@ -103,4 +103,18 @@ namespace ElnoRex.Tests.AppCommonTests {
             Assert.Same(viewT, For(SettingUtil.MenuItemType.NewSMView(noop)));
         }
     }
+
+    [Collection("Forms")]
+    public class ItemsViewTests {
+        [Fact]
+        public void ASourceSetBackToNothingTakesAwayTheRowsOfTheItemsBefore() {
+            FormsTestPlatform.Init();
+            var view = new AppCommon.Views.ItemsView { ItemTemplate = new DataTemplate(typeof(Label)) };
+            view.Source = new Items.ObservableItems<string>(new[] { "a", "b" });
+            Assert.Equal(2, view.Stack.Children.Count);
+
+            view.Source = null;
+            Assert.Empty(view.Stack.Children);
+        }
+    }
 }

@@ -131,8 +131,8 @@ namespace MELSALIN.Model
 			return FSharpFunc<FSharpList<Tuple<string, string>>, Unit>.FromConverter((lst) => {
 				this._symbols = lst;
 				// Setting the picked symbol raises Changed, which calls RequestSwapCalendar again.
-				// Head throws on an empty list.
-				this._symbolPickSub.Value = this._symbols.Head;
+				// An empty list keeps the current pick.
+				if (!this._symbols.IsEmpty) { this._symbolPickSub.Value = this._symbols.Head; }
 				return null;
 			});
 		}
